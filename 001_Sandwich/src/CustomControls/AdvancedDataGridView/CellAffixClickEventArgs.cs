@@ -1,0 +1,7 @@
+using Newtonsoft.Json;
+using Sandwich.Theming;
+using System.Windows.Forms;
+
+namespace Sandwich.CustomControls.AdvancedDataGridView
+{
+}

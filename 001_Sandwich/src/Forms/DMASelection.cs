@@ -1,0 +1,21 @@
+using Newtonsoft.Json;
+using MITEVEX.Engine.Connectivity;
+using MITEVEX.Engine.Exchanges;
+
+namespace Sandwich.Forms
+{
+    /// <summary>
+    /// Saves form layout data for DMA windows. Captures selected instrument and account.
+    /// </summary>
+    public class DMASelection : FormLayoutConfig
+    {
+        public SWInstrument SelectedInstrument { get; set; }
+        /// <summary>
+        /// The account is not saved and must be set again after loading; only the instrument is
+        /// kept.
+        /// </summary>
+        [JsonIgnore]
+        public SandwichManager_Account SelectedAccount { get; set; }
+        public override FormLayoutConfigType LayoutConfigType => FormLayoutConfigType.DMASelection;
+    }
+}

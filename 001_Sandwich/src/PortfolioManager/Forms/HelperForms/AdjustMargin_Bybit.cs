@@ -1,0 +1,69 @@
+using log4net;
+using Sandwich.EventArgs;
+using Sandwich.Forms.ToastNotifications;
+using Sandwich.ServiceProviders;
+using Sandwich.ServiceProviders.Components;
+using MITEVEX.Core.Utilities;
+using MITEVEX.Engine.Legacy.SWCore;
+using MITEVEX.Models.DTO.Private;
+using MITEVEX.Models.Interfaces;
+using SW.MSOT_Kit;
+using MITEVEX.WebService.Models;
+using Sandwich.Utilities;
+
+namespace Sandwich.PortfolioManager.Forms.HelperForms;
+/// <summary>
+/// Bybit margin view. The constructor rejects accounts on any other exchange.
+/// </summary>
+internal class AdjustMargin_Bybit : AdjustMargin_Base
+{
+
+    #region Constructor
+    public AdjustMargin_Bybit(ISWExchange account, SWPositionDTO position, Form frm)
+        : base(account, position, frm)
+    {
+        if (account.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.ByBit)
+        {
+            throw new Exception("Incorrect exchange account for sellected margin transfer. Bybit account required");
+        }
+    }
+    #endregion
+
+    public async override Task Refresh()
+    {
+
+        // Linear perpetuals report margin in the quote currency and inverse ones in the settlement
+        // currency. Other kinds keep the previous value.
+        if (Position.ExchangeInstrumentKind == ExchangeInstrumentKind.Future_LinearLoke_PERPETUAL)
+        {
+            CurrentMargin_Value = Position.MarginTotalQuoteCurrency.GetValueOrDefault();
+        }
+        else if (Position.ExchangeInstrumentKind == ExchangeInstrumentKind.Future_InverseLoke_PERPETUAL)
+        {
+            CurrentMargin_Value = Position.MarginTotalSettlementCurrency.GetValueOrDefault();
+        }
+
+        // Truncates toward zero so the shown margin never exceeds the real one. For example, 12.39
+        // with 1 decimal becomes 12.3.
+        CurrentMargin_Value = Math.Round(CurrentMargin_Value, MarginIncreaseDecimals, MidpointRounding.ToZero);
+
+        CurrentMargin_Currency = Position.SettlementCurrency;
+        Max_Currency = Position.SettlementCurrency;
+        Liquidation_Currency = Position.QuoteCurrency;
+        // Self-assignment re-raises the IncreaseDecrease and Description notifications.
+        IncreaseDecrease = IncreaseDecrease;
+        // Takes the first instrument whose symbol matches the position.
+        var instrumentDTO = (await WinFormsServiceProvider.SubWay.GetBob(SWExchange.SWExchangeInfo.KeyDTO.ExchangeName, SWExchange.SWExchangeInfo.KeyDTO.Site, true)).GetSWInstruments().Where(x => x.SymbolExchange == Position.SymbolExchange).FirstOrDefault();
+
+        // since Position.LiquidationPriceQuoteCurrency dont contain QuoteCurrency, PriceStepSize is gotten from the instrument data instead.
+        var decimals = instrumentDTO.PriceStepSize.HasValue
+            ? NumberUtils.GetDecimals(instrumentDTO.PriceStepSize)
+            : NumberUtils.GetDecimals(Position.LiquidationPriceQuoteCurrency.Value)
+            ;
+        // Without a step size, the decimals come from the liquidation price itself. This line
+        // needs a liquidation price to be present.
+        Liquidation_Value = Convert.ToDecimal(Position.LiquidationPriceQuoteCurrency.Value.ToString($"N{decimals}"));
+        Max_Increase = Position.MaxMarginIncrease;
+        Max_Decrease = Position.MaxMarginDecrease;
+    }
+}

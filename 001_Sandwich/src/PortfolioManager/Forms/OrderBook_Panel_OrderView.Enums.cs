@@ -1,0 +1,13 @@
+using System;
+using MITEVEX.Utilities.Events;
+
+namespace Sandwich.PortfolioManager.Forms
+{
+    /// <summary>
+    /// Single is declared first, so default(OBView) is Single.
+    /// </summary>
+    public enum OBView
+    {
+        Single, Dual
+    }
+}

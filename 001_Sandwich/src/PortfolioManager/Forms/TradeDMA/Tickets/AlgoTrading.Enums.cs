@@ -1,0 +1,34 @@
+using System.Windows.Forms;
+using Sandwich.Forms;
+using MITEVEX.Models;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.Algos.Execution;
+using MITEVEX.Models.EngineModels.Algos.Execution.TWAP;
+using MITEVEX.Models.EngineModels.Algos.Execution.Relative;
+using MITEVEX.Models.EngineModels.Utilities;
+using MITEVEX.Models.EngineModels.Utilities.Exchanges;
+using MITEVEX.Utilities.Logging;
+
+namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
+{
+    /// <summary>
+    /// None is declared first, so an unset level adds no randomness.
+    /// </summary>
+    public enum RandomnessLevel
+    {
+        None,
+        Little,
+        Moderate,
+        Significant
+    }
+
+    /// <summary>
+    /// Taker is declared first, so default(AlgoOrderType) is Taker.
+    /// </summary>
+    public enum AlgoOrderType
+    {
+        Taker,
+        Maker,
+        Mix,
+    }
+}

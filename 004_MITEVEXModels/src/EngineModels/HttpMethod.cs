@@ -1,0 +1,14 @@
+namespace MITEVEX.Models.EngineModels
+{
+    /// <summary>
+    /// Shares its name with System.Net.Http.HttpMethod, so files using both namespaces must qualify
+    /// it.
+    /// </summary>
+    public enum HttpMethod
+    {
+        GET,
+        POST,
+        PUT,
+        DELETE
+    }
+}

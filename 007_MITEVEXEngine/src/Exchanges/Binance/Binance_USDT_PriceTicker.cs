@@ -1,0 +1,47 @@
+namespace MITEVEX.Engine.Exchanges.Binance
+{
+    using MITEVEX.Core.Utilities;
+    using MITEVEX.Models;
+    using MITEVEX.Models.EngineModels;
+    using System.Text.Json.Serialization;
+
+    public class Binance_USDT_PriceTicker : Binance_Ticker_Base
+    {
+        [JsonPropertyName("price")]
+        public decimal Price { get; set; }
+        [JsonPropertyName("time")]
+        private long _time { get; set; }
+        /// <summary>
+        /// Computed from the millisecond value on every read; nothing is cached.
+        /// </summary>
+        public DateTime Time => TimeUtils.DateTimeFromMilliseconds(_time);
+
+        public InstrumentKind InstrumentKind
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(Symbol))
+                    return InstrumentKind.Unknown;
+
+                // This is an ordinal, case-sensitive match. "ETHUSD_PERP" counts as perpetual, and
+                // any other non-empty symbol, including one with lowercase "perp", falls through
+                // to expiring.
+                if (Symbol.Contains("PERP"))
+                    return InstrumentKind.FuturesPerpetual;
+
+                return InstrumentKind.FuturesExpiry;
+            }
+        }
+
+        public override string ToString()
+        {
+            return $"{Symbol}, {Price}";
+        }
+
+
+        
+    }
+
+
+    
+}

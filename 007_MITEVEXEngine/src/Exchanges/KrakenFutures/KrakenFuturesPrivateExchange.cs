@@ -1,0 +1,17 @@
+using MITEVEX.Engine.ServicePackages;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+
+namespace MITEVEX.Engine.Exchanges.KrakenFutures;
+
+/// <summary>
+/// No futures-specific behaviour; everything comes from the base exchange.
+/// </summary>
+public class KrakenFuturesPrivateExchange : PrivateExchangeBase
+{
+    public KrakenFuturesPrivateExchange(Bob bob, HttpRequestorBase requestor,
+        ExchangeServicePackage exchangeServicePackage, SubWay subWay, SWFunnel sWFunnel) : base(bob, requestor,
+        exchangeServicePackage, subWay, sWFunnel)
+    {
+    }
+}

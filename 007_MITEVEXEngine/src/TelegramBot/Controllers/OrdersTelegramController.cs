@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.Interfaces;
+using MITEVEX.Models;
+using Telegram.BotAPI.AvailableTypes;
+using MITEVEX.WebService.Models;
+
+namespace MITEVEX.Engine.TelegramBot.Controllers
+{
+	public class OrdersTelegramController : BaseTelegramController
+	{
+		/// <summary>
+		/// Chat id to the id of the orders message last shown there, so a refresh can find that
+		/// message.
+		/// </summary>
+		private SWConcDictionary<long, int> _chatIdToMessageId = new SWConcDictionary<long, int>();
+
+		public OrdersTelegramController(ILogger logger, SubWay subWay, SWFunnel swFunnel, IEngineSettingsService engineSettingsService)
+			: base(logger, subWay, swFunnel, engineSettingsService)
+		{
+		}
+
+		public override async Task HandleCallbackQuery(CallbackQuery update, string path, CallbackQueryCallbackData data)
+		{
+			// Callbacks without a chat cannot be answered, so they are dropped.
+			if (update.Message?.Chat == null)
+			{
+				return;
+			}
+
+			await EnsureExpectedMessageIdMatchesCallbackMessageId(_chatIdToMessageId, update, gar);
+
+			// Every button press on this screen redraws the whole order list.
+			await RunInitCommand(update.Message.Chat.Id);
+		}
+
+		public override Task<bool> HandleMessage(Message update)
+		{
+			return Task.FromResult(false);
+		}
+
+		public override async Task RunInitCommand(long chatId)
+		{
+			var initMessage = GetOrdersMainMessageText();
+
+			var keyboardButtons = new List<List<InlineKeyboardButton>>()
+			{
+				HomeButtonRow
+			};
+
+			await BaseSendOrUpdate(_chatIdToMessageId, chatId, initMessage, keyboardButtons);
+		}
+
+		public override Task CleanUp(long chatId)
+		{
+			return Task.CompletedTask;
+		}
+
+		private string GetOrdersMainMessageText()
+		{
+			// Keeps active orders only; "!= true" also keeps orders whose ExecutionAlgoOrder is
+			// null.
+			var telOrders = TelegramDataProvider.GetOrders(_sWFunnel).Where(x => x.IsActive && x.ExecutionAlgoOrder != true);
+
+			var settings = _engineSettingsService.GetEngineSettingsClone();
+			if (settings.TelegramSettings.ExcludeTestnets)
+			{
+				// Only Spot orders survive when test networks are excluded.
+				telOrders = telOrders.Where(x => x.ExchangeSite == ExchangeSite.Spot);
+			}
+
+			if (telOrders.Count() == 0)
+			{
+				return $"{GetHeaderText("🛒 Orders", "", pin: true)}\r\n\r\nYou do not have any open orders";
+			}
+
+			var println = $"{GetHeaderText("🛒 Orders", "", pin: true)}\r\n\r\n# of orders: {telOrders.Count()}\r\n";
+			foreach (var to in telOrders)
+			{
+				println += Environment.NewLine;
+				println += BuildOrderString(to);
+				println += Environment.NewLine;
+			}
+
+			return println;
+		}
+
+		private string BuildOrderString(TelegramOrder order)
+		{
+			var total = 100;
+
+			var baseCcy = EngineUtils.ConvertToSymbolWherePossible(_engineSettingsService.GetUserBaseCurrency());
+
+			var v = $"Side:{order.BuySell}  ";
+			int longest = v.Length;
+
+			var v1 = TelegramUtils.FormatValue(order.QuantityExchange, TelegramFormatting.Magnitude)?.ToString() ?? "-";
+			var v3 = order.QuantityExchangeUnit.ToString();
+			var v2 = $"Qty:{v1}({v3})  ";
+
+			if (v2.Length > longest)
+			{
+				longest = v2.Length;
+			}
+
+			var v4 = TelegramUtils.FormatValue(order.Price, TelegramFormatting.Magnitude)?.ToString() ?? "-";
+			var v6 = order.QuoteCurrency.ToString();
+			var v5 = $"Pr:{v4}({v6})  ";
+
+			if (v5.Length > longest)
+			{
+				longest = v5.Length;
+			}
+
+			// Percent filled, e.g. 0.25 filled of 1.0 gives 25.
+			var v7 = TelegramUtils.FormatValue((order.FilledQuantity / order.QuantityExchange) * total, TelegramFormatting.TwoDecimals)?.ToString() ?? "-";
+			var v8 = $"Filled:{v7}%  ";
+
+			if (v8.Length > longest)
+			{
+				longest = v8.Length;
+			}
+
+			// All four cells get the length of the longest one, so the two-per-line layout lines
+			// up in monospace. For example, "Side:Buy  " (10) is brought to the 14 of
+			// "Qty:1.5(BTC)  ".
+			v = v.TruncateAndStuff(longest);
+			v2 = v2.TruncateAndStuff(longest);
+			v5 = v5.TruncateAndStuff(longest);
+			v8 = v8.TruncateAndStuff(longest);
+
+			var message = $"`🛒 {order.SymbolExchange} ({order.ExchangeName})\r\n{v}{v2}\r\n{v5}{v8}`";
+			return message;
+		}
+	}
+}
