@@ -299,3 +299,119 @@ public class NullableBoolConverter : JsonConverter<bool?>
         }
     }
 }
+
+/// <summary>
+/// Reads a string token as it is, and a number or boolean token as its raw text, since some
+/// venues send numbers where a string is expected.
+/// </summary>
+public class StringConverter : JsonConverter<string>
+{
+    public override string Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+    {
+        switch (reader.TokenType)
+        {
+            case JsonTokenType.Null:
+                return null;
+            case JsonTokenType.String:
+                return reader.GetString();
+            case JsonTokenType.Number:
+            case JsonTokenType.True:
+            case JsonTokenType.False:
+                return System.Text.Encoding.UTF8.GetString(reader.HasValueSequence ? System.Buffers.BuffersExtensions.ToArray(reader.ValueSequence) : reader.ValueSpan.ToArray());
+            default:
+                using (var document = JsonDocument.ParseValue(ref reader))
+                    return document.RootElement.GetRawText();
+        }
+    }
+
+    public override void Write(Utf8JsonWriter writer, string value, JsonSerializerOptions options)
+    {
+        writer.WriteStringValue(value);
+    }
+}
+
+/// <summary>
+/// Accepts a date string or a number of milliseconds since the Unix epoch (UTC).
+/// </summary>
+public class DateTimeConverter : JsonConverter<DateTime>
+{
+    public override DateTime Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+    {
+        if (reader.TokenType == JsonTokenType.Number)
+            return TimeUtils.DateTimeFromMilliseconds(reader.GetInt64());
+
+        string text = reader.GetString();
+        if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out long milliseconds))
+            return TimeUtils.DateTimeFromMilliseconds(milliseconds);
+
+        return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+    }
+
+    public override void Write(Utf8JsonWriter writer, DateTime value, JsonSerializerOptions options)
+    {
+        writer.WriteStringValue(value.ToString("O", CultureInfo.InvariantCulture));
+    }
+}
+
+/// <summary>
+/// A null token or an empty string gives null; otherwise as DateTimeConverter.
+/// </summary>
+public class NullableDateTimeConverter : JsonConverter<DateTime?>
+{
+    private static readonly DateTimeConverter _dateTimeConverter = new();
+
+    public override DateTime? Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+    {
+        if (reader.TokenType == JsonTokenType.Null || (reader.TokenType == JsonTokenType.String && string.IsNullOrEmpty(reader.GetString())))
+            return null;
+
+        return _dateTimeConverter.Read(ref reader, typeof(DateTime), options);
+    }
+
+    public override void Write(Utf8JsonWriter writer, DateTime? value, JsonSerializerOptions options)
+    {
+        if (value == null)
+            writer.WriteNullValue();
+        else
+            _dateTimeConverter.Write(writer, value.Value, options);
+    }
+}
+
+/// <summary>
+/// Reads a number or a numeric string of any size; writes a JSON number.
+/// </summary>
+public class BigIntegerConverter : JsonConverter<BigInteger>
+{
+    public override BigInteger Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+    {
+        string text = reader.TokenType == JsonTokenType.String
+            ? reader.GetString()
+            : System.Text.Encoding.UTF8.GetString(reader.HasValueSequence ? System.Buffers.BuffersExtensions.ToArray(reader.ValueSequence) : reader.ValueSpan.ToArray());
+        return BigInteger.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);
+    }
+
+    public override void Write(Utf8JsonWriter writer, BigInteger value, JsonSerializerOptions options)
+    {
+        writer.WriteRawValue(value.ToString(CultureInfo.InvariantCulture));
+    }
+}
+
+/// <summary>
+/// Writes a colour as "#AARRGGBB"; reads that form, "#RRGGBB" or a colour name.
+/// </summary>
+public class ColorConverter : JsonConverter<System.Drawing.Color>
+{
+    public override System.Drawing.Color Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+    {
+        string text = reader.GetString();
+        if (text.StartsWith("#") && text.Length == 9)
+            return System.Drawing.Color.FromArgb(int.Parse(text.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
+
+        return System.Drawing.ColorTranslator.FromHtml(text);
+    }
+
+    public override void Write(Utf8JsonWriter writer, System.Drawing.Color value, JsonSerializerOptions options)
+    {
+        writer.WriteStringValue($"#{value.ToArgb():X8}");
+    }
+}

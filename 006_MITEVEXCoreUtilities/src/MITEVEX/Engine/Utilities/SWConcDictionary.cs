@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using MITEVEX.Core.Utilities;
 
 namespace MITEVEX.Engine.Utilities
 {
