@@ -1,6 +1,7 @@
 using NuGet.Versioning;
 using MITEVEX.Models.UtilitiesModels;
 using Velopack;
+using SemanticVersion = NuGet.Versioning.SemanticVersion;
 namespace MITEVEX.Models.Interfaces;
 
 /// <summary>

@@ -13,17 +13,17 @@ namespace MITEVEX.Models.Interfaces
         void RestartNotifications(object aggregatedContext);
 
         void AggregateSingleRowToContext(object aggregatedContext, object rowToAggregateFrom);
-
-        /// <summary>
-        /// Default implementation that runs the whole suspend, reset, aggregate, complete and
-        /// restart cycle. Implementers may replace it.
-        /// </summary>
-        void AggregateMultipleRowsToContext(object aggregatedContext, IEnumerable<object> rowsGroupToAggregateFrom) => 
-               DataAggrUtils.DoRowAggregation(this, aggregatedContext, rowsGroupToAggregateFrom);
     }
 
     public static class DataAggrUtils
     {
+        /// <summary>
+        /// Default implementation that runs the whole suspend, reset, aggregate, complete and
+        /// restart cycle.
+        /// </summary>
+        public static void AggregateMultipleRowsToContext(this IDataAggregator dataAggregator, object aggregatedContext, IEnumerable<object> rowsGroupToAggregateFrom) => 
+               DataAggrUtils.DoRowAggregation(dataAggregator, aggregatedContext, rowsGroupToAggregateFrom);
+
         /// <summary>
         /// Notifications are suspended before the reset so listeners never see a half-built row. A
         /// null sequence leaves the row untouched, while an empty one yields a reset, completed

@@ -1,6 +1,7 @@
 using NuGet.Versioning;
 using System.Collections.Concurrent;
 using Velopack;
+using SemanticVersion = NuGet.Versioning.SemanticVersion;
 
 namespace MITEVEX.Models.UtilitiesModels;
 

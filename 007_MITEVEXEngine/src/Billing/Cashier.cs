@@ -11,8 +11,6 @@ using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities.Buffers;
-using MITEVEX.Utilities.Collections;
-using MITEVEX.Utilities.Logging;
 using MITEVEX.WebService.Models;
 using Telegram.BotAPI;
 using MITEVEX.Engine.Services;
@@ -425,8 +423,8 @@ namespace MITEVEX.Engine.Billing
                     return;
                 }
 
-                // Orders that are neither limit nor market are billed as None.
-                var orderType = OrderTypeForBilling.None;
+                // Orders that are neither limit nor market are billed as Unknown.
+                var orderType = OrderTypeForBilling.Unknown;
                 if (newOrderPlacementBufferParameter.OrderFeedback.PlaceOrder is SWPlaceLimitOrder)
                 {
                     orderType = OrderTypeForBilling.Limit;

@@ -1,7 +1,7 @@
 using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Billing;
 using MITEVEX.WebService.Models;
-using Cashier = MITEVEX.Engine.IEngine.Cashier;
+using Cashier = MITEVEX.Engine.Billing.Cashier;
 namespace MITEVEX.Engine.Billing;
 
 /// <summary>

@@ -13,7 +13,6 @@ using MITEVEX.Models;
 using MITEVEX.Models.DTO;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.WebService.Interfaces;
 using MITEVEX.WebService.Models;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.SubscriptionModels;

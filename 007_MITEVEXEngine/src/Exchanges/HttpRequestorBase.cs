@@ -1,7 +1,6 @@
 #nullable disable warnings
 
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Collections;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.ServicePackages;

@@ -1,5 +1,4 @@
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.Response;
 using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Exchanges

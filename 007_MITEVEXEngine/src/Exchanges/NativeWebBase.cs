@@ -1,7 +1,6 @@
 using ConcurrentCollections;
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.ExchangeServices;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;

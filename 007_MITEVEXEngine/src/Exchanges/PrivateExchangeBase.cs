@@ -1,11 +1,8 @@
 using Microsoft.Extensions.DependencyInjection;
-using MITEVEX.Engine.Exchanges.Models;
-using MITEVEX.Engine.ExchangeServices;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Response;
 using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Exchanges;

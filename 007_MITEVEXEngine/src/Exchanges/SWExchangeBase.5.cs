@@ -7,7 +7,6 @@ using MITEVEX.Utilities;
 using System.Security.Cryptography;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.ExecutionAlgos.Modules.Core;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;

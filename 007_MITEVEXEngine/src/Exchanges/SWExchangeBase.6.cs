@@ -6,18 +6,14 @@ using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Interfaces.Trading;
 using MITEVEX.Utilities;
 using MITEVEX.Utilities.Buffers;
-using MITEVEX.Utilities.Extensions;
 using System.Collections.Concurrent;
 using System.Linq;
-using MITEVEX.Engine.AppValidations;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Exchanges.ClientSide;
-using MITEVEX.Models.API.Public.RestResponses;
 using MITEVEX.Engine.Time;
 
 namespace MITEVEX.Engine.Exchanges

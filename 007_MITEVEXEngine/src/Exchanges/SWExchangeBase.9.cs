@@ -1,7 +1,6 @@
 using ConcurrentCollections;
 using MySqlConnector;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Bot;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;

@@ -5,7 +5,6 @@ using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.ClientSide;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.NewDelhi;
-using MITEVEX.Engine.NewDelhi.OrderBook;
 using MITEVEX.Engine.Services;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;

@@ -5,7 +5,6 @@ using MITEVEX.Models.EngineModels.Algos;
 using MITEVEX.Models.EngineModels.Algos.Bots;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.EngineModels.Automations;
-using MITEVEX.Models.EngineModels.Monitoring;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Logging;
 using MITEVEX.Utilities.Buffers;

@@ -1,11 +1,9 @@
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations;
-using MITEVEX.Models.EngineModels.Monitoring;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Logging;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.Utilities.FilePathService;
-using MITEVEX.Utilities.Helpers;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

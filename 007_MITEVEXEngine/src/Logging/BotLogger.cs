@@ -1,7 +1,6 @@
 using MITEVEX.Models.DTO.Algo.Bots;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Bots;
-using MITEVEX.Models.EngineModels.Monitoring;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Logging;
 using MITEVEX.Utilities.Buffers;

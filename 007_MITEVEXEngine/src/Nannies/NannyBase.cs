@@ -1,6 +1,5 @@
 using ConcurrentCollections;
 using MITEVEX.Engine.Time;
-using MITEVEX.Models.Constants;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.DTO.System;
 using MITEVEX.Models.EngineModels;

@@ -1,7 +1,6 @@
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Engine.Validators;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.DTO.Settings;
 using MITEVEX.Models.DTO.System;

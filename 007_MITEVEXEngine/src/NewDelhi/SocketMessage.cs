@@ -1,15 +1,10 @@
-using MITEVEX.Core.Utilities.Extensions;
 using MITEVEX.Models.DTO.Algo.Bots;
 using MITEVEX.Models.DTO.Algo.Execution;
-using MITEVEX.Models.DTO.Enums;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.UpdateDTOs;
-using MITEVEX.Models.EngineModels.Collections;
-using MITEVEX.Models.EngineModels.Messaging.Algo;
-using MITEVEX.Models.EngineModels.Public;
 using MITEVEX.Utilities;
 using System;
 using System.Collections.Generic;

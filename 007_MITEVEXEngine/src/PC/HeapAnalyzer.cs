@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Microsoft.Diagnostics.NETCore.Client;
 using Microsoft.Diagnostics.Runtime;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.FilePath;
 using MITEVEX.Utilities.FilePathService;
 
 namespace MITEVEX.Engine.PC;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using MITEVEX.Utilities;
 using ConcurrentCollections;
-using MITEVEX.Models.Exchanges.CurrencyConverters;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities.Buffers;

@@ -3,10 +3,7 @@ using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO;
 using MITEVEX.Models.DTO.System;
-using MITEVEX.Models.Exchanges;
-using MITEVEX.Models.Exchanges.WebServices;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.Json;
 
 
 namespace MITEVEX.Engine.Time

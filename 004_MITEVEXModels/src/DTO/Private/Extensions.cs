@@ -2,11 +2,9 @@
 using System;
 using System.Security.Principal;
 
-using SW.Extensions;
 
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Enums;
 using Public = MITEVEX.Models.DTO.Public;
 
 namespace MITEVEX.Models.DTO.Private;

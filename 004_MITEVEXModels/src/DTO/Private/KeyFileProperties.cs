@@ -1,5 +1,4 @@
 using MITEVEX.Models;
-using static MITEVEX.Core.Utilities.Constants;
 
 namespace MITEVEX.Models.DTO.Private;
 

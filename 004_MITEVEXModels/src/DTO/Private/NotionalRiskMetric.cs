@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using MITEVEX.WebService.Models;
 using MITEVEX.Models.EngineModels;
-using UpdateGenerator;
 
 namespace MITEVEX.Models.DTO.Private;
 

@@ -1,7 +1,6 @@
 using System.Text.Json.Serialization;
 
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Enums;
 
 namespace MITEVEX.Models.DTO.Private;
 

@@ -2,7 +2,6 @@
 #nullable enable
 
 using System;
-using MITEVEX.Models.CSharpSourceGeneration;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using System.Text.Json.Serialization;

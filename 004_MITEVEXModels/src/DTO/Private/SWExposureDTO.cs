@@ -1,7 +1,6 @@
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Models;
-using UpdateMethodGenerator;
 
 namespace MITEVEX.Models.DTO.Private
 {

@@ -1,4 +1,3 @@
-using MITEVEX.Core.Interfaces;
 using MITEVEX.Models.EngineModels;
 using System;
 using System.Text.Json.Serialization;

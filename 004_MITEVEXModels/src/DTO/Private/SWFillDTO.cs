@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using MITEVEX.Core.Interfaces;
-using MITEVEX.Models.Attributes;
 using MITEVEX.WebService.Models;
 using System.Text.Json.Serialization;
 

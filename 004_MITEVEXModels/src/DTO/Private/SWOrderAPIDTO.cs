@@ -1,6 +1,5 @@
   using MITEVEX.Models.DTO;
   using MITEVEX.Models.EngineModels;
-  using MITEVEX.Models.EngineModels.POCO;
   using MITEVEX.Models.Interfaces;
   using MITEVEX.WebService.Models;
   using System;

@@ -5,33 +5,33 @@ public record SWPositionDTO : SWPositionAPIDTO, ISWPosition, ISWPositionAPI, MIT
 	/// The short names b1 to b14 are the wire format; renaming one breaks reading data written
 	/// under the old name, and none may repeat a name the base record uses.
 	/// </summary>
-	[System.Text.Json.Serialization.JsonPropertyName("b1")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b1")]
 	public MITEVEX.WebService.Models.ExchangeName ExchangeName { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b2")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b2")]
 	public MITEVEX.WebService.Models.ExchangeSite ExchangeSite { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b3")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b3")]
 	public string SymbolExchange { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b4")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b4")]
 	public MITEVEX.WebService.Models.ExchangeInstrumentKind ExchangeInstrumentKind { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b5")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b5")]
 	public MITEVEX.Models.EngineModels.InstrumentKind InstrumentKind { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b6")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b6")]
 	public string BaseCurrency { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b7")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b7")]
 	public string QuoteCurrency { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b8")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b8")]
 	public string SettlementCurrency { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b9")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b9")]
 	public string SWDisplayBaseCurrency { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b10")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b10")]
 	public decimal Multiplier { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b11")]
-	public System.DateTime? ExpiryDateTime { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b12")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b11")]
+	public global::System.DateTime? ExpiryDateTime { get; set; }
+	[global::System.Text.Json.Serialization.JsonPropertyName("b12")]
 	public MITEVEX.Models.EngineModels.OptionKind OptionKind { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b13")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b13")]
 	public decimal? StrikePrice { get; set; }
-	[System.Text.Json.Serialization.JsonPropertyName("b14")]
+	[global::System.Text.Json.Serialization.JsonPropertyName("b14")]
 	public int InstrumentHashCode { get; set; }
 	
 	public SWPositionDTO GetDTO()

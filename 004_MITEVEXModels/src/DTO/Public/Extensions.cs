@@ -4,7 +4,7 @@ namespace MITEVEX.Models.DTO.Public
     using MITEVEX.Models;
     using MITEVEX.Models.EngineModels;
     using System;
-    using System.Linq;
+    using global::System.Linq;
 
     public static class Extensions
     {

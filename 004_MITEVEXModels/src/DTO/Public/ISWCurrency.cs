@@ -1,5 +1,4 @@
 using System;
-using MITEVEX.Core.Utility.WebUtility.Attributes;
 
 namespace MITEVEX.Models.DTO.Public
 {

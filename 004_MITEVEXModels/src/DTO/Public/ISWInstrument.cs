@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MITEVEX.Core.Utility.WebUtility.Attributes;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 

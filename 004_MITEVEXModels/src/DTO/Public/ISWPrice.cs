@@ -1,4 +1,3 @@
-using MITEVEX.Core.Utility.WebUtility.Attributes;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 

@@ -1,5 +1,4 @@
 using System;
-using MITEVEX.Core.Utility.WebUtility.Attributes;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 

@@ -1,8 +1,6 @@
 using System;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Database.Models;
 using System.ComponentModel.DataAnnotations;
-using MITEVEX.WebService.Utilities;
 namespace MITEVEX.Models.DTO.Public;
 
 /// <summary>

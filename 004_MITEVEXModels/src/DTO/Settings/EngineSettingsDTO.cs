@@ -32,13 +32,13 @@ namespace MITEVEX.Models.DTO.Settings
         public Models.EngineModels.TelegramSettings TelegramSettings { get; set; } = new();
 
         /// <summary>
-        /// System.Text.Json skips the plain secrets, so only TelegramSecretsEncrpted reaches the
+        /// global::System.Text.Json skips the plain secrets, so only TelegramSecretsEncrpted reaches the
         /// saved JSON, and TelegramSecrets starts empty after loading.
         /// </summary>
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public Models.EngineModels.TelegramBotSecrets TelegramSecrets { get; set; } = new();
         /// <summary>
-        /// System.Text.Json writes a byte array as one Base64 string.
+        /// global::System.Text.Json writes a byte array as one Base64 string.
         /// </summary>
         public byte[]? TelegramSecretsEncrpted { get; set; }
         public string? SandwichServerPublicKeyBase64 { get; set; }

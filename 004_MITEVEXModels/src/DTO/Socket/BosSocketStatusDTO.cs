@@ -1,4 +1,3 @@
-using MITEVEX.Core.Extensions;
 using System;
 using System.Collections.Generic;
 

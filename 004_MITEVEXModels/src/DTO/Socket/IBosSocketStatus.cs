@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MITEVEX.Core.Utility.WebUtility.Attributes;
 
 namespace MITEVEX.Models.DTO.Socket
 {

@@ -8,18 +8,6 @@ using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Models.DTO.System
 {
-    /// <summary>
-    /// Each level reuses a TypeOfStatus value, so casting between the two enums keeps the meaning.
-    /// Changing TypeOfStatus values changes these.
-    /// </summary>
-    public enum NannyStatusLevel
-    {
-        UNSTABLE = TypeOfStatus.Exception,
-        DELAYED = TypeOfStatus.Warning,
-        HEALTHY = TypeOfStatus.Success,
-        NOT_APPLICABLE = TypeOfStatus.Disabled
-    }
-
     public class NannyStatus
     {
         public NannyStatus(NannyStatusLevel status, DateTime utcNow)

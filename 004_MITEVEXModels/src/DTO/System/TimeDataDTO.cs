@@ -1,4 +1,3 @@
-using MITEVEX.Core.Extensions;
 using MITEVEX.Core.Utilities;
 using System;
 

@@ -3,6 +3,8 @@ using System.Text.Json.Serialization;
 using MITEVEX.Models.EngineModels.Automations.Actions.CreationParameters;
 using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
 using MITEVEX.Models.EngineModels.Automations.Notifications.CreationParameters;
+using MITEVEX.Models.EngineModels.Automations.Actions;
+using MITEVEX.Models.EngineModels.Automations.Notifications;
 
 namespace MITEVEX.Models.EngineModels.Automations;
 

@@ -5,7 +5,6 @@ using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.EngineModels.Automations.Notifications.CreationParameters;
-using MITEVEX.Models.ExchangeModels.CreateOrder2;
 
 using Environment = System.Environment;
 

@@ -4,7 +4,6 @@ using System.Net.Http.Json;
 using System.Text;
 using System.Threading.Tasks;
 
-using MITEVEX.Core.Network;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges.HyperLiquid;
 using MITEVEX.Engine.Exchanges.Lighter;

@@ -1,5 +1,4 @@
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.State;
 using System.Threading.Tasks;
 
 namespace MITEVEX.Engine.Exchanges.BacktestingExchange

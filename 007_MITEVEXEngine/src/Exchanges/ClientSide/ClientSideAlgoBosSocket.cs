@@ -5,11 +5,8 @@ using NuGet.Versioning;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.ClientSide;
-using MITEVEX.Engine.MainProgram;
 using MITEVEX.Engine.NewDelhi;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.Symbols;
-using MITEVEX.Engine.Tasks;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Algo.Bots;
 using MITEVEX.Models.DTO.Algo.Execution;
@@ -17,7 +14,6 @@ using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Utilities;
-using MITEVEX.Utilities.Time;
 
 namespace MITEVEX.Engine.Exchanges.ClientSide
 {

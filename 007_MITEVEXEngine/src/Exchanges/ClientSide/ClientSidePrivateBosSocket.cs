@@ -5,20 +5,15 @@ using NuGet.Versioning;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.ClientSide;
-using MITEVEX.Engine.MainProgram;
 using MITEVEX.Engine.NewDelhi;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.Symbols;
-using MITEVEX.Engine.Tasks;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Algo.Bots;
 using MITEVEX.Models.DTO.Algo.Execution;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities;
-using MITEVEX.Utilities.Time;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Utilities.Objects;
 namespace MITEVEX.Engine.Exchanges.ClientSide
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using ConcurrentCollections;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Models.BackendModels.EngineModels;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.API;

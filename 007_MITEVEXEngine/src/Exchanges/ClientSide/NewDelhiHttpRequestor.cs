@@ -6,7 +6,6 @@ using MITEVEX.Engine.NewDelhi;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Services;
 using MITEVEX.Models.DTO.Algo.Bots.Spreader;
-using MITEVEX.Models.DTO.Classification;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.DTO.System;
@@ -15,7 +14,6 @@ using MITEVEX.Models.EngineModels.Algos.Bots;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.EngineModels.API;
 using MITEVEX.Models.EngineModels.Automations;
-using MITEVEX.Models.Wallets;
 using HttpMethod = MITEVEX.Models.EngineModels.HttpMethod;
 
 namespace MITEVEX.Engine.Exchanges.ClientSide

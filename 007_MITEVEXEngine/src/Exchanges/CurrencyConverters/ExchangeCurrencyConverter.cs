@@ -1,6 +1,4 @@
 using Microsoft.Extensions.DependencyInjection;
-using MITEVEX.Engine.Exchanges.Orderbooks;
-using MITEVEX.Engine.Exchanges.RestClients;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;

@@ -3,7 +3,6 @@ using MITEVEX.Engine.Exchanges.CoinGecko;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Models.Balance;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using System.ComponentModel.Design;

@@ -204,7 +204,7 @@ public class SimExchangeSWExchange(
         // repeat subscribers do not add duplicate handlers.
         if (!_swExchangeInfo.OrdersLoaded)
         {
-            await _simExchangePrivateExchange.SubscribeToOrders(SWSubscribeType.ONCE, OnOrder);
+            await _simExchangePrivateExchange.SubscribeToOrders(SWSubscribeType.Subscribe, OnOrder);
             _swExchangeInfo.OrdersLoaded = true;
             await NotifySWExchangeInfoChanged();   
         }
@@ -222,7 +222,7 @@ public class SimExchangeSWExchange(
         // As with orders, OnFill is registered with the engine only once.
         if (!_swExchangeInfo.FillsLoaded)
         {
-            await _simExchangePrivateExchange.SubscribeToFills(SWSubscribeType.ONCE, OnFill);
+            await _simExchangePrivateExchange.SubscribeToFills(SWSubscribeType.Subscribe, OnFill);
             _swExchangeInfo.FillsLoaded = true;
             await NotifySWExchangeInfoChanged();
         }
@@ -526,7 +526,7 @@ public class SimExchangeSWExchange(
         if (swPosition.QuantityExchange == 0 && newQty != 0)
         {
             await Bob.SubscribeToSWPrices(
-                SWSubscribeType.ONCE,
+                SWSubscribeType.Subscribe,
                 swInstrument.SymbolSW,
                 this.OnSWPrices,
                 includeSnapshot: false);

@@ -7,7 +7,6 @@ using MITEVEX.Engine.Exchanges.Binance;
 using MITEVEX.Engine.Exchanges.Bitget;
 using MITEVEX.Engine.Exchanges.BitMEX;
 using MITEVEX.Engine.Exchanges.Bybit;
-using MITEVEX.Engine.Exchanges.Common;
 using MITEVEX.Engine.Exchanges.Coinbase;
 using MITEVEX.Engine.Exchanges.Deribit;
 using MITEVEX.Engine.Exchanges.HTX;

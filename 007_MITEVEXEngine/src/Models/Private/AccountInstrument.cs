@@ -1,11 +1,9 @@
-using MITEVEX.Core.Extensions;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Service.ConfigReader;
 
 namespace MITEVEX.Engine.Models.Private;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Text.Json.Serialization;
-using MITEVEX.Core.Extensions;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Service.ConfigReader;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
 

@@ -1,7 +1,6 @@
 using MITEVEX.Utilities;
 using MITEVEX.Models.EngineModels;
 using System.Linq.Expressions;
-using MITEVEX.Models.Core;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.DTO.Private;
 

@@ -3,7 +3,6 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.WebService.Models;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.DTO;
-using MITEVEX.Models.DTO.Web;
 
 namespace MITEVEX.Engine.Models.Private;
 

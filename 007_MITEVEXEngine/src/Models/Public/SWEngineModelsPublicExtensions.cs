@@ -1,8 +1,6 @@
 using System;
 using MITEVEX.Core;
-using MITEVEX.Core.Extensions;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Service.ConfigReader;
 using MITEVEX.Utilities;
 
 namespace MITEVEX.Engine.Models.Public;

@@ -8,7 +8,6 @@ using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Bots;
 using MITEVEX.Models.Interfaces.Algos.Bots;
-using MITEVEX.Utilities.Extensions;
 
 namespace MITEVEX.Engine.NewDelhi.EngineSideModels
 {

@@ -2,7 +2,6 @@ using System.Net.WebSockets;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.ServicePackages.Utilities;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.Interfaces;

@@ -2,7 +2,6 @@ using MITEVEX.Engine.Nannies;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Extensions.Buffers;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities.Buffers;
 

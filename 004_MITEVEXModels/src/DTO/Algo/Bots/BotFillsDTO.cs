@@ -1,8 +1,6 @@
 using MITEVEX.Models.DTO.Algo.Bots;
 using MITEVEX.Models.DTO.Algo.Bots.Legs;
 using MITEVEX.Models.EngineModels.Algos.Bots;
-using MITEVEX.Models.EngineModels.Orders;
-using MITEVEX.Models.EngineModels.Products;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using MITEVEX.Models.DTO.Algo.Contracts;
 using System;
 using System.Reflection;
 using System.Text.Json;
@@ -6,7 +5,7 @@ using System.Text.Json.Serialization;
 
 namespace MITEVEX.Models.DTO.Algo.Execution
 {
-    public class ExecutionAlgoFeedbackConverter : System.Text.Json.Serialization.JsonConverter<ExecutionAlgoFeedbackDTO>
+    public class ExecutionAlgoFeedbackConverter : global::System.Text.Json.Serialization.JsonConverter<ExecutionAlgoFeedbackDTO>
     {
 
         /// <summary>

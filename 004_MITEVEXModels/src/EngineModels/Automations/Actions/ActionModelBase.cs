@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text.Json.Serialization;
 using MITEVEX.Models.EngineModels.Automations.Actions.CreationParameters;
+using MITEVEX.Models.EngineModels.Automations.Conditions;
 
 namespace MITEVEX.Models.EngineModels.Automations.Actions;
 

@@ -5,6 +5,7 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 
 namespace MITEVEX.Engine.Exchanges.SimExchange.Matching;
+using EngineModels = MITEVEX.Models.EngineModels;
 
 public class SimulationEngine : ISimulationEngine
 {
@@ -42,7 +43,7 @@ public class SimulationEngine : ISimulationEngine
     {
         _logger = logger;
         _config = config;
-        _matchingEngine = new MatchingEngine(_config.Symbol, _config.FeeProvider, _config.StepSize, _config.QuoteCurrencyDecimalPlaces);
+        _matchingEngine = new MatchingEngine(_config.Symbol, _config.FeeProvider, _config.StepSize, _config.QuoteCurrencyDecimalPlaces, _logger);
         // Trades feed candles only when the listener is the concrete PublicDataListener.
         if (_matchingEngine.PublicListener is PublicDataListener publicListener)
         {

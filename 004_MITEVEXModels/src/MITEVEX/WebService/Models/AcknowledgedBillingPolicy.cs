@@ -1,0 +1,6 @@
+namespace MITEVEX.WebService.Models;
+
+public class AcknowledgedBillingPolicy
+{
+    public int PolicyId { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace MITEVEX.WebService.Models;
+
+public class TermsOfServiceVersion
+{
+    public int Id { get; set; }
+    public int Version { get; set; }
+}
