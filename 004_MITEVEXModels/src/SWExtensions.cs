@@ -79,7 +79,7 @@ public static class SWExtensions
         };
 
     /// <summary>
-    /// Email text starts with "Name:", and each condition goes on its own line. For webhooks the
+    /// Telegram text starts with "Name:", and each condition goes on its own line. For webhooks the
     /// whole text is wrapped as a JSON object with a single "text" field. Other types get plain
     /// text.
     /// </summary>
@@ -87,7 +87,7 @@ public static class SWExtensions
     {
         System.Text.StringBuilder stringBuilder = new();
 
-        if (notificationType == NotificationType.Email)
+        if (notificationType == NotificationType.Telegram)
         {
             stringBuilder.Append($"{automationParameters.Name}:");
         }

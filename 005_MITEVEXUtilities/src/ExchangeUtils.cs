@@ -21,11 +21,11 @@ namespace MITEVEX.Utilities
         /// CheckIntegrity does not read this table; it uses its own minute counts per interval.
         /// </summary>
         private static Dictionary<Interval, TimeSpan> _intervalLookups = new() {
-            { Interval.Minute_1, TimeSpan.FromMinutes(1) },
-            { Interval.Minute_10, TimeSpan.FromMinutes(10) },
-            { Interval.Hour_1, TimeSpan.FromHours(1) },
-            { Interval.Hour_4, TimeSpan.FromHours(4) },
-            { Interval.Day_1, TimeSpan.FromDays(1) }
+            { Interval.OneMinute, TimeSpan.FromMinutes(1) },
+            { Interval.TenMinute, TimeSpan.FromMinutes(10) },
+            { Interval.OneHour, TimeSpan.FromHours(1) },
+            { Interval.FourHours, TimeSpan.FromHours(4) },
+            { Interval.OneDay, TimeSpan.FromDays(1) }
         };
         /// <summary>
         /// HashAlgorithm instances hold state between calls and must not be shared across threads,
@@ -74,7 +74,7 @@ namespace MITEVEX.Utilities
             int duration;
             switch (interval)
             {
-                case Interval.Minute_1:
+                case Interval.OneMinute:
                     {
                         duration = 1;
                         // Seeding one interval before the first candle makes the first comparison
@@ -102,7 +102,7 @@ namespace MITEVEX.Utilities
                         break;
                     }
 
-                case Interval.Minute_10:
+                case Interval.TenMinute:
                     {
                         duration = 10;
                         // Same walk as the Minute_1 case with a 10-minute step. A change to one
@@ -157,38 +157,38 @@ namespace MITEVEX.Utilities
 
         public static PositionSide GetPositionSideForNewEntry(BuySell orderBuySell, bool hedgeMode)
         {
-            // With hedge mode off, orderBuySell is not checked, so even BuySell.Error gets the net
-            // side. GetOrderSide then turns that into OrderSide.Error.
-            if (!hedgeMode) return PositionSide.BothNetDefaultHedgeModeOff;
-            if (orderBuySell == BuySell.Buy) return PositionSide.HedgeModeLong;
-            if (orderBuySell == BuySell.Sell) return PositionSide.HedgeModeShort;
-            return PositionSide.Error;
+            // With hedge mode off, orderBuySell is not checked, so even BuySell.None gets the net
+            // side. GetOrderSide then turns that into OrderSide.None.
+            if (!hedgeMode) return PositionSide.Net;
+            if (orderBuySell == BuySell.Buy) return PositionSide.Long;
+            if (orderBuySell == BuySell.Sell) return PositionSide.Short;
+            return PositionSide.None;
         }
 
         /// <summary>
-        /// Any pair not listed, including PositionSide.Error, maps to OrderSide.Error.
+        /// Any pair not listed, including PositionSide.None, maps to OrderSide.None.
         /// </summary>
         public static OrderSide GetOrderSide(BuySell orderBuySell, PositionSide positionSide)
         {
             switch (positionSide)
             {
-                case PositionSide.BothNetDefaultHedgeModeOff:
+                case PositionSide.Net:
                     if (orderBuySell == BuySell.Buy) return OrderSide.Buy;
                     if (orderBuySell == BuySell.Sell) return OrderSide.Sell;
-                    return OrderSide.Error;
+                    return OrderSide.None;
 
-                case PositionSide.HedgeModeLong:
-                    if (orderBuySell == BuySell.Buy) return OrderSide.BuyToIncreaseLongPosition;
-                    if (orderBuySell == BuySell.Sell) return OrderSide.SellToReduceLongPosition;
-                    return OrderSide.Error;
+                case PositionSide.Long:
+                    if (orderBuySell == BuySell.Buy) return OrderSide.OpenLong;
+                    if (orderBuySell == BuySell.Sell) return OrderSide.CloseLong;
+                    return OrderSide.None;
 
-                case PositionSide.HedgeModeShort:
-                    if (orderBuySell == BuySell.Buy) return OrderSide.BuyToReduceShortPosition;
-                    if (orderBuySell == BuySell.Sell) return OrderSide.SellToIncreaseShortPosition;
-                    return OrderSide.Error;
+                case PositionSide.Short:
+                    if (orderBuySell == BuySell.Buy) return OrderSide.CloseShort;
+                    if (orderBuySell == BuySell.Sell) return OrderSide.OpenShort;
+                    return OrderSide.None;
 
                 default:
-                    return OrderSide.Error;
+                    return OrderSide.None;
             }
         }
 
@@ -201,17 +201,17 @@ namespace MITEVEX.Utilities
             switch (orderSide)
             {
                 case OrderSide.Buy:
-                case OrderSide.BuyToIncreaseLongPosition:
-                case OrderSide.BuyToReduceShortPosition:
+                case OrderSide.OpenLong:
+                case OrderSide.CloseShort:
                     return BuySell.Buy;
 
                 case OrderSide.Sell:
-                case OrderSide.SellToReduceLongPosition:
-                case OrderSide.SellToIncreaseShortPosition:
+                case OrderSide.CloseLong:
+                case OrderSide.OpenShort:
                     return BuySell.Sell;
 
                 default:
-                    return BuySell.Error;
+                    return BuySell.None;
             }
         }
 
@@ -304,17 +304,17 @@ namespace MITEVEX.Utilities
             if (placeOrder is SWPlaceMarketOrder) return OrderType.Market;
             if (placeOrder is SWPlaceLimitOrder) return OrderType.Limit;
             if (placeOrder is SWPlaceMaxPercentSlippageIOCLimitOrder) return OrderType.Limit; // this creates a IOC into limit which provides execution protection
-            return OrderType.Error; //force correct order setup
+            return OrderType.Unknown; //force correct order setup
         }
 
         public static TimeInForce GetTimeInForceFromPlaceOrder(SWPlaceOrder placeOrder)
         {
-            if (placeOrder is SWPlaceMarketOrder) return TimeInForce.Unset;
+            if (placeOrder is SWPlaceMarketOrder) return TimeInForce.Unknown;
             // A limit order keeps whatever time in force it was given. Only the slippage order is
             // forced to immediate-or-cancel.
             if (placeOrder is SWPlaceLimitOrder) return ((SWPlaceLimitOrder)placeOrder).TimeInForce;
-            if (placeOrder is SWPlaceMaxPercentSlippageIOCLimitOrder) return TimeInForce.ImmediateOrCancel; // we assume here the order will always be placed as an IOC
-            return TimeInForce.Unset; //force correct order setup
+            if (placeOrder is SWPlaceMaxPercentSlippageIOCLimitOrder) return TimeInForce.IOC; // we assume here the order will always be placed as an IOC
+            return TimeInForce.Unknown; //force correct order setup
         }
 
         /// <summary>
@@ -703,8 +703,8 @@ namespace MITEVEX.Utilities
             new ExchangeDetail(ExchangeName.Bybit , "Private Key", "API Key", "Name", true, false, ""                     , false, false, false, false, false),
             new ExchangeDetail(ExchangeName.Ig , "", "Auto generated ID", "Label", false, false, ""                       , false, false, false, false, false),
             new ExchangeDetail(ExchangeName.Coinbase , "Client Secret", "Client ID", "Name", true, false, ""              , true, true, true, true, true),
-            new ExchangeDetail(ExchangeName.DYDX , "Signature for 'dYdX Stark Key'", "Signature for 'dYdX Onboarding'", "Name", true, false, "", true, false, false, false, false),
-            new ExchangeDetail(ExchangeName.Kraken , "", "Address", "Label", false, false, ""                                              , false, false, false, false, false),
+            new ExchangeDetail(ExchangeName.dYdX , "Signature for 'dYdX Stark Key'", "Signature for 'dYdX Onboarding'", "Name", true, false, "", true, false, false, false, false),
+            new ExchangeDetail(ExchangeName.KrakenSpot , "", "Address", "Label", false, false, ""                                              , false, false, false, false, false),
             new ExchangeDetail(ExchangeName.Bitstamp , "API Secret", "API Key", "Name", true, false, ""                                     , true, false, false, false, false),
             new ExchangeDetail(ExchangeName.StarkWareSpot , "API Secret", "API Key", "Name", true, false, ""                                , true, false, false, false, false),
             new ExchangeDetail(ExchangeName.GateIO , "API Secret", "API Key", "Name", true, false, ""                                       , false, false, false, false, false),
@@ -712,7 +712,7 @@ namespace MITEVEX.Utilities
             new ExchangeDetail(ExchangeName.DigitalOcean , "Private Key", "Public Key", "Name", true, false, ""                             , false, false, false, false, false),
             new ExchangeDetail(ExchangeName.Delta , "Secret", "Key ID", "Name", true, false, ""                                               , false, false, false, false, false),
             new ExchangeDetail(ExchangeName.FTX , "Secret Key", "API Key", "Label", true, true, "Passphrase"                                , false, false, false, false, false),
-            new ExchangeDetail(ExchangeName.HardwareWallet , "", "xPub, yPub, zPub", "Label", false, false, ""                              , false, false, false, false, false),
+            new ExchangeDetail(ExchangeName.Trezor , "", "xPub, yPub, zPub", "Label", false, false, ""                              , false, false, false, false, false),
             new ExchangeDetail(ExchangeName.Hitbtc3 , "Secret", "API Key", "Name", true, false, ""                                          , false, true, true, true, false),
             new ExchangeDetail(ExchangeName.OKX , "Secret", "API Key", "Name", true, true, "Passphrase"                                      , false, true, true, true, false),
             new ExchangeDetail(ExchangeName.Phemex , "Secret Key", "Access Key", "Label", true, false, ""                                   , false, false, false, false, false),

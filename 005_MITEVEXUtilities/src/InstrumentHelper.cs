@@ -351,7 +351,7 @@ namespace MITEVEX.Utilities
             if (quantityInContracts is null) return null;
             if (quantityInContracts == 0) return 0;
 
-            if (sWInstrument.MultiplierCurrencyType == CurrencyType.Unknown)
+            if (sWInstrument.MultiplierCurrencyType == CurrencyType.None)
             {
                 throw new Exception("MultiplierCurrency not set for symbolSW " + sWInstrument.SymbolSW +
                                     " on exchange " + sWInstrument.ExchangeName +
@@ -450,11 +450,11 @@ namespace MITEVEX.Utilities
             switch (swInstrument.DefaultQuantityCurrencyType)
             {
 
-                case CurrencyType.Quote:
+                case CurrencyType.QuoteCurrency:
                     return quantityExchange;
-                case CurrencyType.Base:
+                case CurrencyType.BaseCurrency:
                     return averagePrice * quantityExchange;
-                case CurrencyType.Settlement:
+                case CurrencyType.SettlementCurrency:
                     // A settlement currency equal to quote or base is handled with the price
                     // directly, with no converter call.
                     if (swInstrument.SettlementCurrency == swInstrument.QuoteCurrency)
@@ -485,11 +485,11 @@ namespace MITEVEX.Utilities
                     switch (swInstrument.MultiplierCurrencyType)
                     {
 
-                        case CurrencyType.Quote:
+                        case CurrencyType.QuoteCurrency:
                             return swInstrument.Multiplier.Value * quantityExchange;
-                        case CurrencyType.Base:
+                        case CurrencyType.BaseCurrency:
                             return swInstrument.Multiplier.Value * averagePrice * quantityExchange;
-                        case CurrencyType.Settlement:
+                        case CurrencyType.SettlementCurrency:
                             if (swInstrument.SettlementCurrency == swInstrument.QuoteCurrency)
                             {
                                 return swInstrument.Multiplier.Value * quantityExchange;
@@ -527,13 +527,13 @@ namespace MITEVEX.Utilities
             decimal result;
             switch (swInstrument.DefaultQuantityCurrencyType)
             {
-                case CurrencyType.Quote:
+                case CurrencyType.QuoteCurrency:
                     result = quantityQuote;
                     break;
-                case CurrencyType.Base:
+                case CurrencyType.BaseCurrency:
                     result = quantityQuote / price;
                     break;
-                case CurrencyType.Settlement:
+                case CurrencyType.SettlementCurrency:
                     if (swInstrument.SettlementCurrency == swInstrument.QuoteCurrency)
                     {
                         result = quantityQuote;
@@ -563,15 +563,15 @@ namespace MITEVEX.Utilities
                     }
                     switch (swInstrument.MultiplierCurrencyType)
                     {
-                        case CurrencyType.Quote:
+                        case CurrencyType.QuoteCurrency:
                             result = quantityQuote / swInstrument.Multiplier.Value;
                             break;
-                        case CurrencyType.Base:
+                        case CurrencyType.BaseCurrency:
                             // For example, 1500 quote at price 50000 with a base multiplier of
                             // 0.01 gives 1500 / 50000 / 0.01 = 3 contracts.
                             result = quantityQuote / price / swInstrument.Multiplier.Value;
                             break;
-                        case CurrencyType.Settlement:
+                        case CurrencyType.SettlementCurrency:
                             if (swInstrument.SettlementCurrency == swInstrument.QuoteCurrency)
                             {
                                 result = quantityQuote / swInstrument.Multiplier.Value;

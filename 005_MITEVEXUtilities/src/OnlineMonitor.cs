@@ -95,19 +95,19 @@ namespace MITEVEX.Utilities
         /// </summary>
         private Dictionary<string, ExchangeName> _hostNames = new Dictionary<string, ExchangeName>
         {
-            { "www.google.com", ExchangeName.SWSSystem },
-            { "www.microsoft.com", ExchangeName.SWSSystem },
+            { "www.google.com", ExchangeName.None },
+            { "www.microsoft.com", ExchangeName.None },
             { "api.binance.com", ExchangeName.Binance },
             { "www.bitmex.com", ExchangeName.BitMEX },
-            { "api.bybit.com", ExchangeName.ByBit },
+            { "api.bybit.com", ExchangeName.Bybit },
             { "api.coinbase.com", ExchangeName.Coinbase },
             { "www.deribit.com", ExchangeName.Deribit },
-            { "api.huobi.pro", ExchangeName.Huobi },
-            { "api.kraken.com", ExchangeName.Kraken },
-            { "www.okx.com", ExchangeName.OKEx },
+            { "api.huobi.pro", ExchangeName.HTX },
+            { "api.kraken.com", ExchangeName.KrakenSpot },
+            { "www.okx.com", ExchangeName.OKX },
             { "api.valr.com", ExchangeName.VALR },
             { "api.bitget.com", ExchangeName.Bitget },
-            { "api.upbit.com", ExchangeName.Upbit },
+            { "api.upbit.com", ExchangeName.UPbit },
             { "app.hyperliquid.xyz", ExchangeName.Hyperliquid },
         };
 
@@ -281,7 +281,7 @@ namespace MITEVEX.Utilities
 
                     if (connectionIsVolatile)
                     {
-                        StatusAtLastCheck = OnlineStatus.OnlineButUnstable;
+                        StatusAtLastCheck = OnlineStatus.Unstable;
                     }
                     else
                     {
@@ -390,7 +390,7 @@ namespace MITEVEX.Utilities
                                 case OnlineStatus.Online:
                                     await _logger.Debug("Internet connection ONLINE.");
                                     break;
-                                case OnlineStatus.OnlineButUnstable:
+                                case OnlineStatus.Unstable:
                                     await _logger.Debug("Internet connection UNSTABLE.");
                                     await LogInternetHealth();
                                     break;
@@ -447,7 +447,7 @@ namespace MITEVEX.Utilities
                 eph.AvgRoundTripTime = Math.Round(eph.AvgRoundTripTime.Value, 0);
                 // SWSSystem hosts are not exchanges, so they are left out. When several hosts map
                 // to one exchange, the last one processed sets the value.
-                if (eph.ExchangeName != ExchangeName.SWSSystem)
+                if (eph.ExchangeName != ExchangeName.None)
                 {
                     LatestAverageRoundTripTimes[eph.ExchangeName] = eph.AvgRoundTripTime.Value;
                 }
@@ -566,7 +566,7 @@ namespace MITEVEX.Utilities
             // With no measured RTT, 300 ms is assumed, which gives a 900 ms timeout.
             if (!LatestAverageRoundTripTimes.TryGetValue(exchangeName, out var latestRtt))
             {
-                if (exchangeName != ExchangeName.iDontKnow)
+                if (exchangeName != ExchangeName.None)
                 {
                     await _logger.LogWarningMessageOnce($"Unable to retrieve average round trip time for exchange {exchangeName}. Will default to 300ms.");
                 }
@@ -575,7 +575,7 @@ namespace MITEVEX.Utilities
             }
 
             var suggestedTimeout = 0;
-            if (exchangeName == ExchangeName.Kraken)
+            if (exchangeName == ExchangeName.KrakenSpot)
             {
                 suggestedTimeout += 900; //Need a more reliable way to calculate this because Kraken's Rtt is a bit sporadic
             }
@@ -587,7 +587,7 @@ namespace MITEVEX.Utilities
             }
             // For Kraken the value is always 900, which is already inside 200..2000, so the clamp
             // leaves it as it is.
-            var lowerClamp = exchangeName == ExchangeName.Kraken ? 200 : 50;
+            var lowerClamp = exchangeName == ExchangeName.KrakenSpot ? 200 : 50;
             var timeout = Math.Clamp(suggestedTimeout, lowerClamp, 2000);
             return timeout;
         }
@@ -616,7 +616,7 @@ namespace MITEVEX.Utilities
             // Offline.
             if (isOnline)
             {
-                Status = connectionIsVolatile ? OnlineStatus.OnlineButUnstable : OnlineStatus.Online;
+                Status = connectionIsVolatile ? OnlineStatus.Unstable : OnlineStatus.Online;
             }
             else
             {

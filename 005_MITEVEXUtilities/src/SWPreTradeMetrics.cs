@@ -29,7 +29,7 @@ namespace MITEVEX.Utilities
 
         public string Path { get; set; } = "";
 
-        public SWTradeQtyDetail(SWTradeQtyStatus status, decimal? value, string feedback)
+        public SWTradeQtyDetail(SWTradeQtyStatus status, decimal? value, string feedback = "")
         {
             Status = status;
             Value = value;

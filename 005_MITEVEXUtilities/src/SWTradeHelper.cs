@@ -188,11 +188,11 @@ public class SWTradeHelper : ISWTradeHelper
 
         return requiredCurrency switch
         {
-            CurrencyType.Base => qtyBase,
-            CurrencyType.Quote => qtyQuote,
+            CurrencyType.BaseCurrency => qtyBase,
+            CurrencyType.QuoteCurrency => qtyQuote,
             CurrencyType.Contracts => qtyContracts,
-            CurrencyType.User => qtyUser,
-            CurrencyType.Multiplier => qtyMultiplier,
+            CurrencyType.UserCurrency => qtyUser,
+            CurrencyType.MultiplierCurrency => qtyMultiplier,
             _ => new SWTradeQtyDetail()
         };
     }
@@ -205,19 +205,19 @@ public class SWTradeHelper : ISWTradeHelper
     /// </summary>
     public CurrencyType GetCurrencyTypeFromCurrency(string currency)
     {
-        if (Instrument == null) return CurrencyType.Unknown;
+        if (Instrument == null) return CurrencyType.None;
         if (currency == Instrument.GetDefaultQuantityCurrency()) return Instrument.DefaultQuantityCurrencyType;
-        if (currency == Instrument.BaseCurrency) return CurrencyType.Base;
-        if (currency == Instrument.QuoteCurrency) return CurrencyType.Quote;
+        if (currency == Instrument.BaseCurrency) return CurrencyType.BaseCurrency;
+        if (currency == Instrument.QuoteCurrency) return CurrencyType.QuoteCurrency;
 
         if (currency == "cont") return CurrencyType.Contracts;
-        if (currency == Instrument.SettlementCurrency) return CurrencyType.Settlement;
+        if (currency == Instrument.SettlementCurrency) return CurrencyType.SettlementCurrency;
 
-        if (currency == Instrument.GetMultiplierCurrency()) return CurrencyType.Multiplier;
+        if (currency == Instrument.GetMultiplierCurrency()) return CurrencyType.MultiplierCurrency;
 
-        if (currency == _engineSettingsService.GetUserBaseCurrency()) return CurrencyType.User;
+        if (currency == _engineSettingsService.GetUserBaseCurrency()) return CurrencyType.UserCurrency;
 
-        return CurrencyType.Unknown;
+        return CurrencyType.None;
     }
 
 
@@ -232,23 +232,23 @@ public class SWTradeHelper : ISWTradeHelper
     /// </summary>
     public Task SetQty(string currency, decimal? value)
     {
-        CurrencyType type = CurrencyType.User;
+        CurrencyType type = CurrencyType.UserCurrency;
 
         if (currency == Instrument.BaseCurrency)
         {
-            type = CurrencyType.Base;
+            type = CurrencyType.BaseCurrency;
         }
         else if (currency == Instrument.QuoteCurrency)
         {
-            type = CurrencyType.Quote;
+            type = CurrencyType.QuoteCurrency;
         }
         else if (currency == Instrument.GetMultiplierCurrency())
         {
-            type = CurrencyType.Multiplier;
+            type = CurrencyType.MultiplierCurrency;
         }
         else if (currency == Instrument.SettlementCurrency)
         {
-            type = CurrencyType.Settlement;
+            type = CurrencyType.SettlementCurrency;
         }
 
         return SetQty(type, value);
@@ -262,10 +262,10 @@ public class SWTradeHelper : ISWTradeHelper
     {
         return type switch
         {
-            CurrencyType.Base => QtyBase?.Value.HasValue != true ? null : QtyBase.Value.Value,
-            CurrencyType.Quote => QtyQuote?.Value.HasValue != true ? null : QtyQuote.Value.Value,
+            CurrencyType.BaseCurrency => QtyBase?.Value.HasValue != true ? null : QtyBase.Value.Value,
+            CurrencyType.QuoteCurrency => QtyQuote?.Value.HasValue != true ? null : QtyQuote.Value.Value,
             CurrencyType.Contracts => QtyContracts?.Value.HasValue != true ? null : QtyContracts.Value.Value,
-            CurrencyType.User => QtyUser?.Value.HasValue != true ? null : QtyUser.Value.Value,
+            CurrencyType.UserCurrency => QtyUser?.Value.HasValue != true ? null : QtyUser.Value.Value,
             _ => LogErrorAndReturnNull()
         };
     }
@@ -289,10 +289,10 @@ public class SWTradeHelper : ISWTradeHelper
     {
         return new Dictionary<CurrencyType, SWTradeQtyDetail>
         {
-            { CurrencyType.Base, QtyBase},
-            { CurrencyType.Quote, QtyQuote},
-            { CurrencyType.User, QtyUser},
-            { CurrencyType.Multiplier, QtyMultiplier},
+            { CurrencyType.BaseCurrency, QtyBase},
+            { CurrencyType.QuoteCurrency, QtyQuote},
+            { CurrencyType.UserCurrency, QtyUser},
+            { CurrencyType.MultiplierCurrency, QtyMultiplier},
             { CurrencyType.Contracts, QtyContracts},
         };
 
@@ -468,11 +468,11 @@ public class SWTradeHelper : ISWTradeHelper
             {
                 (detailQtyBase, detailQtyQuote, detailQtyUser, detailQtyCont, detailQtyMult) = await ValidateDefaultQty_Contract(suppliedCurrency, value.Value, priceQty);
             }
-            else if (Instrument.DefaultQuantityCurrencyType == CurrencyType.Base)
+            else if (Instrument.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
             {
                 (detailQtyBase, detailQtyQuote, detailQtyUser, detailQtyCont, detailQtyMult) = await ValidateDefaultQty_BaseCurrency(suppliedCurrency, value.Value, priceQty);
             }
-            else if (Instrument.DefaultQuantityCurrencyType == CurrencyType.Quote)
+            else if (Instrument.DefaultQuantityCurrencyType == CurrencyType.QuoteCurrency)
             {
                 (detailQtyBase, detailQtyQuote, detailQtyUser, detailQtyCont, detailQtyMult) = await ValidateDefaultQty_QuoteCurrency(suppliedCurrency, value.Value, priceQty);
             }
@@ -524,19 +524,19 @@ public class SWTradeHelper : ISWTradeHelper
             string suppliedCurr = "";
             switch (suppliedCurrency)
             {
-                case CurrencyType.Base:
+                case CurrencyType.BaseCurrency:
                     suppliedCurr = Instrument.BaseCurrency;
                     break;
-                case CurrencyType.Quote:
+                case CurrencyType.QuoteCurrency:
                     suppliedCurr = Instrument.QuoteCurrency;
                     break;
-                case CurrencyType.Settlement:
+                case CurrencyType.SettlementCurrency:
                     suppliedCurr = Instrument.SettlementCurrency;
                     break;
-                case CurrencyType.User:
+                case CurrencyType.UserCurrency:
                     suppliedCurr = userCurrency;
                     break;
-                case CurrencyType.Multiplier:
+                case CurrencyType.MultiplierCurrency:
                     suppliedCurr = Instrument.GetMultiplierCurrency();
                     break;
             }
@@ -576,7 +576,7 @@ public class SWTradeHelper : ISWTradeHelper
             // follows the base or quote route.
             var calcAltQtyReturnedInMultiplier = new Func<CurrencyType, string, Task<decimal>>(async (type, currency) =>
             {
-                if (type == CurrencyType.Multiplier || type == Instrument.MultiplierCurrencyType || currency == Instrument.GetMultiplierCurrency())
+                if (type == CurrencyType.MultiplierCurrency || type == Instrument.MultiplierCurrencyType || currency == Instrument.GetMultiplierCurrency())
                 {
                     var qtyMult = value / Instrument.Multiplier.Value;
                     AddValueToPath(contPath, $"supplied currency is multiplier: value/multiplier ({value}/{Instrument.Multiplier.Value})", qtyMult);
@@ -585,15 +585,15 @@ public class SWTradeHelper : ISWTradeHelper
 
                 if (currency == Instrument.QuoteCurrency)
                 {
-                    type = CurrencyType.Quote;
+                    type = CurrencyType.QuoteCurrency;
                 }
                 else if (currency == Instrument.BaseCurrency)
                 {
-                    type = CurrencyType.Base;
+                    type = CurrencyType.BaseCurrency;
                 }
                 else if (currency == Instrument.SettlementCurrency)
                 {
-                    type = CurrencyType.Settlement;
+                    type = CurrencyType.SettlementCurrency;
                 }
                 else
                 {
@@ -609,9 +609,9 @@ public class SWTradeHelper : ISWTradeHelper
 
                 // we end up here if type is base, quote or settlement
 
-                if (Instrument.MultiplierCurrencyType != CurrencyType.Base
-                   && Instrument.MultiplierCurrencyType != CurrencyType.Quote
-                   && Instrument.MultiplierCurrencyType != CurrencyType.Settlement)
+                if (Instrument.MultiplierCurrencyType != CurrencyType.BaseCurrency
+                   && Instrument.MultiplierCurrencyType != CurrencyType.QuoteCurrency
+                   && Instrument.MultiplierCurrencyType != CurrencyType.SettlementCurrency)
                 {
                     var error = "Unknown MultiplierCurrencyType " + Instrument.MultiplierCurrencyType.ToString() + " for SymbolExchange " + Instrument.SymbolExchange + " on Exchange " + Instrument.ExchangeName.ToString() + " " + Instrument.ExchangeSite.ToString() + ".Developer: Investigate.";
                     await _logger.Error(error, "ValidateDefaultQty_Contract");
@@ -628,7 +628,7 @@ public class SWTradeHelper : ISWTradeHelper
                 }
 
                 // settlement-settled currency
-                if (Instrument.MultiplierCurrencyType == CurrencyType.Settlement)
+                if (Instrument.MultiplierCurrencyType == CurrencyType.SettlementCurrency)
                 {
                     var conversion = await _theCurrencyConverter.ConvertCurrency(currency, Instrument.GetMultiplierCurrency(), value, Instrument.ExchangeName, Instrument.ExchangeSite, 0);
                     decimal convertedValue = conversion.ReturnedValue ?? 0;
@@ -644,7 +644,7 @@ public class SWTradeHelper : ISWTradeHelper
                 // Arriving here with Base means the multiplier is Quote, since a matching type
                 // returned at the top. Example: 2 base at 50000 with multiplier 10 gives 100000 /
                 // 10 = 10000 contracts.
-                if (type == CurrencyType.Base)
+                if (type == CurrencyType.BaseCurrency)
                 {
                     // want to know how much the settlement in multiplier CC is worth when value is expressed as base, therefor need to multiply
                     var qtyMult = value * price;
@@ -673,20 +673,20 @@ public class SWTradeHelper : ISWTradeHelper
                     qtyCont = value;
                     AddValueToPath(contPath, "supplied currency is cont", qtyCont);
                     break;
-                case CurrencyType.Multiplier:
-                    var qtyMultAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.Multiplier, Instrument.GetMultiplierCurrency());
+                case CurrencyType.MultiplierCurrency:
+                    var qtyMultAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.MultiplierCurrency, Instrument.GetMultiplierCurrency());
                     qtyCont = qtyMultAlt;
                     break;
-                case CurrencyType.Base:
-                    var qtyBaseAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.Base, Instrument.BaseCurrency);
+                case CurrencyType.BaseCurrency:
+                    var qtyBaseAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.BaseCurrency, Instrument.BaseCurrency);
                     qtyCont = qtyBaseAlt;
                     break;
-                case CurrencyType.Quote:
-                    var qtyQuoteAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.Quote, Instrument.QuoteCurrency);
+                case CurrencyType.QuoteCurrency:
+                    var qtyQuoteAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.QuoteCurrency, Instrument.QuoteCurrency);
                     qtyCont = qtyQuoteAlt;
                     break;
-                case CurrencyType.User:
-                    var qtyUserAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.User, userCurrency);
+                case CurrencyType.UserCurrency:
+                    var qtyUserAlt = await calcAltQtyReturnedInMultiplier(CurrencyType.UserCurrency, userCurrency);
                     qtyCont = qtyUserAlt;
                     break;
                 default:
@@ -733,15 +733,15 @@ public class SWTradeHelper : ISWTradeHelper
                 return qtyMult; // convN retuned from fnc above is the same as the multiplier
             }
 
-            if (Instrument.MultiplierCurrencyType != CurrencyType.Base
-               && Instrument.MultiplierCurrencyType != CurrencyType.Quote
-               && Instrument.MultiplierCurrencyType != CurrencyType.Settlement)
+            if (Instrument.MultiplierCurrencyType != CurrencyType.BaseCurrency
+               && Instrument.MultiplierCurrencyType != CurrencyType.QuoteCurrency
+               && Instrument.MultiplierCurrencyType != CurrencyType.SettlementCurrency)
             {
                 var error = "Unknown MultiplierCurrencyType " + Instrument.MultiplierCurrencyType.ToString() + " for SymbolExchange " + Instrument.SymbolExchange + " on Exchange " + Instrument.ExchangeName.ToString() + " " + Instrument.ExchangeSite.ToString() + ". Developer: Investigate.";
                 await _logger.Error(error, "ValidateDefaultQty_Contract");
 
                 AddValueToPath(sb, error, 0);
-                if (type == CurrencyType.User)
+                if (type == CurrencyType.UserCurrency)
                 {
                     var conversion = await _theCurrencyConverter.ConvertCurrency(Instrument.GetMultiplierCurrency(), userCurrency, qtyMult, Instrument.ExchangeName, Instrument.ExchangeSite, 0);
                     qty = conversion.ReturnedValue ?? 0;
@@ -758,7 +758,7 @@ public class SWTradeHelper : ISWTradeHelper
 
             // from here we are in the situation where multipler CC is base (in quantity), quote or settlement
 
-            if (type == CurrencyType.User)
+            if (type == CurrencyType.UserCurrency)
             {
                 var conversion = await _theCurrencyConverter.ConvertCurrency(Instrument.GetMultiplierCurrency(), userCurrency, qtyMult, Instrument.ExchangeName, Instrument.ExchangeSite, 0);
                 qty = conversion.ReturnedValue ?? 0;
@@ -778,7 +778,7 @@ public class SWTradeHelper : ISWTradeHelper
 
             decimal price = priceNull.Value; // from this point on we do conversions using the price provided
 
-            if (Instrument.MultiplierCurrencyType == CurrencyType.Settlement)
+            if (Instrument.MultiplierCurrencyType == CurrencyType.SettlementCurrency)
             {
                 AddValueToPath(sb, "multiplierCurrencyType is settlementCurrency");
 
@@ -786,7 +786,7 @@ public class SWTradeHelper : ISWTradeHelper
 
                 // Settlement multiplier: for base, convert to quote and then divide by price. For
                 // quote, convert to base and then multiply by price.
-                if (type == CurrencyType.Base)
+                if (type == CurrencyType.BaseCurrency)
                 {
                     var conversion = await _theCurrencyConverter.ConvertCurrency(Instrument.GetMultiplierCurrency(), Instrument.QuoteCurrency, qtyMult, Instrument.ExchangeName, Instrument.ExchangeSite, 0);
                     qtySett = conversion.ReturnedValue ?? 0;
@@ -794,7 +794,7 @@ public class SWTradeHelper : ISWTradeHelper
                     qty = qtySett / price;
                     AddValueToPath(sb, $"multiplier value / price ({qtySett} / {price})", qty);
                 }
-                else if (type == CurrencyType.Quote)
+                else if (type == CurrencyType.QuoteCurrency)
                 {
                     var conversion = await _theCurrencyConverter.ConvertCurrency(Instrument.GetMultiplierCurrency(), Instrument.BaseCurrency, qtyMult, Instrument.ExchangeName, Instrument.ExchangeSite, 0);
                     qtySett = conversion.ReturnedValue ?? 0;
@@ -803,13 +803,13 @@ public class SWTradeHelper : ISWTradeHelper
                     AddValueToPath(sb, $"multiplier value * price ({qtySett} * {price})", qty);
                 }
             }
-            else if (Instrument.MultiplierCurrencyType == CurrencyType.Quote)
+            else if (Instrument.MultiplierCurrencyType == CurrencyType.QuoteCurrency)
             {
                 AddValueToPath(sb, "multiplierCurrencyType is quote");
 
                 // Quote multiplier: base = qtyMult / price, e.g. 100000 / 50000 = 2. Quote itself
                 // returned at the top, so only other units reach the error branch.
-                if (type == CurrencyType.Base)
+                if (type == CurrencyType.BaseCurrency)
                 {
                     qty = qtyMult.Value / price;
                     AddValueToPath(sb, $"qtyMult / price ({qtyMult.Value}/{price})", qty);
@@ -824,13 +824,13 @@ public class SWTradeHelper : ISWTradeHelper
                     await _logger.Error(error, "ValidateDefaultQty_Contract");
                 }
             }
-            else // Instrument.MultiplierCurrencyType == CurrencyType.Base - this is the default assumption for the rest
+            else // Instrument.MultiplierCurrencyType == CurrencyType.BaseCurrency - this is the default assumption for the rest
             {
                 AddValueToPath(sb, "multiplierCurrencyType is base (assumed)");
 
                 // Base multiplier: quote = qtyMult × price, e.g. 0.02 × 50000 = 1000. Base itself
                 // returned at the top.
-                if (type == CurrencyType.Quote)
+                if (type == CurrencyType.QuoteCurrency)
                 {
                     qty = qtyMult.Value * price;
                     AddValueToPath(sb, $"qtyMult * price ({qtyMult.Value}*{price})", qty);
@@ -853,14 +853,14 @@ public class SWTradeHelper : ISWTradeHelper
 
         // Each call reads only qtyMult, the price and the user currency, so the order of these
         // three calls does not change the results.
-        qtyUser = await SetQuantity(CurrencyType.User, userCurrency, userPath);
-        qtyBase = await SetQuantity(CurrencyType.Base, Instrument.BaseCurrency, basePath);
-        qtyQuote = await SetQuantity(CurrencyType.Quote, Instrument.QuoteCurrency, quotePath);
+        qtyUser = await SetQuantity(CurrencyType.UserCurrency, userCurrency, userPath);
+        qtyBase = await SetQuantity(CurrencyType.BaseCurrency, Instrument.BaseCurrency, basePath);
+        qtyQuote = await SetQuantity(CurrencyType.QuoteCurrency, Instrument.QuoteCurrency, quotePath);
 
         // The maximum value is checked in MaxValueCurrency. A currency that is not on the
         // instrument is reached by converting the quote amount, and a failed conversion gives 0.
         var type = GetCurrencyTypeFromCurrency(maxValueCurrency);
-        if (type == CurrencyType.Unknown) // not in symbol, so need to do conversion
+        if (type == CurrencyType.None) // not in symbol, so need to do conversion
         {
             var conversion = await _theCurrencyConverter.ConvertCurrency(Instrument.QuoteCurrency, maxValueCurrency, qtyQuote, Instrument.ExchangeName, Instrument.ExchangeSite, 0);
             decimal convertedValue = conversion.ReturnedValue ?? 0;
@@ -938,16 +938,16 @@ public class SWTradeHelper : ISWTradeHelper
         // PerformDefaultCurrencyChecks.
         switch (suppliedCurrency)
         {
-            case CurrencyType.Base:
+            case CurrencyType.BaseCurrency:
                 if (qtyBase.HasValue) detailQtyBase = detailWarning(qtyBase.Value, Instrument.BaseCurrency);
                 break;
-            case CurrencyType.Quote:
+            case CurrencyType.QuoteCurrency:
                 if (qtyQuote.HasValue) detailQtyQuote = detailWarning(qtyQuote.Value, Instrument.QuoteCurrency);
                 break;
-            case CurrencyType.User:
+            case CurrencyType.UserCurrency:
                 if (qtyUser.HasValue) detailQtyUser = detailWarning(qtyUser.Value, userCurrency);
                 break;
-            case CurrencyType.Multiplier:
+            case CurrencyType.MultiplierCurrency:
                 if (qtyMult.HasValue) detailQtyMult = detailWarning(qtyMult.Value, Instrument.GetMultiplierCurrency());
                 break;
         }
@@ -987,7 +987,7 @@ public class SWTradeHelper : ISWTradeHelper
 
             // Only a typed base amount survives without a price. Quote and user stay 0 and are
             // reported as errors below.
-            if (suppliedCurrency == CurrencyType.Base)
+            if (suppliedCurrency == CurrencyType.BaseCurrency)
             {
                 qtyBase = value;
                 qtyBase = ApplyMinQtyStepSize(qtyBase, roundDown: true);
@@ -1001,15 +1001,15 @@ public class SWTradeHelper : ISWTradeHelper
             decimal tempBase;
             switch (suppliedCurrency)
             {
-                case CurrencyType.Base:
+                case CurrencyType.BaseCurrency:
                     tempBase = value;
                     AddValueToPath(basePath, "supplied currency is base", tempBase);
                     break;
-                case CurrencyType.Quote:
+                case CurrencyType.QuoteCurrency:
                     tempBase = price == 0 ? 0 : value / price;
                     AddValueToPath(basePath, $"supplied currency is quote ({value} / price: {price})", tempBase);
                     break;
-                case CurrencyType.User:
+                case CurrencyType.UserCurrency:
                     // handle the conversion
                     if (userCurrency == Instrument.BaseCurrency)
                     {
@@ -1046,7 +1046,7 @@ public class SWTradeHelper : ISWTradeHelper
             // other unit rounds to nearest. Example: quote 1000 at price 40000 gives 0.025 base.
             // With step 0.01 that becomes 0.02, so quote is recomputed as 800 and the quote detail
             // carries a "±" warning.
-            if (suppliedCurrency == CurrencyType.Base)
+            if (suppliedCurrency == CurrencyType.BaseCurrency)
             {
                 // order is critical so do not move qtyBase = ApplyMinQtyStepSize
                 qtyBase = ApplyMinQtyStepSize(tempBase, roundDown: true);
@@ -1117,13 +1117,13 @@ public class SWTradeHelper : ISWTradeHelper
         // reached from the quote amount through the converter, and a failed conversion gives 0.
         switch (typeDefault)
         {
-            case CurrencyType.Base:
+            case CurrencyType.BaseCurrency:
                 totalBaseQuantity = qtyBase;
                 break;
-            case CurrencyType.Quote:
+            case CurrencyType.QuoteCurrency:
                 totalBaseQuantity = qtyQuote;
                 break;
-            case CurrencyType.User:
+            case CurrencyType.UserCurrency:
                 totalBaseQuantity = qtyUser;
                 break;
             default:
@@ -1136,7 +1136,7 @@ public class SWTradeHelper : ISWTradeHelper
         SWTradeQtyDetail detailQtyBase;
         // Without a price, the base detail is an error only when base was not the unit entered. A
         // typed base amount is still checked against the limits.
-        if (!priceNull.HasValue && suppliedCurrency != CurrencyType.Base)
+        if (!priceNull.HasValue && suppliedCurrency != CurrencyType.BaseCurrency)
         {
             detailQtyBase = new SWTradeQtyDetail(SWTradeQtyStatus.Error, null, "No price to perform conversion");
         }
@@ -1170,7 +1170,7 @@ public class SWTradeHelper : ISWTradeHelper
                 else
                 {
                     // default way to build
-                    if (suppliedCurrency == CurrencyType.Quote && qtyQuote != value)
+                    if (suppliedCurrency == CurrencyType.QuoteCurrency && qtyQuote != value)
                     {
                         string feedback = "± " + NumberUtils.ToNiceNumber(qtyQuote) + " " + Instrument.QuoteCurrency;
                         detailQtyQuote = new SWTradeQtyDetail(SWTradeQtyStatus.Warning, qtyQuote, feedback);
@@ -1183,7 +1183,7 @@ public class SWTradeHelper : ISWTradeHelper
             }
             else // default way to build
             {
-                if (suppliedCurrency == CurrencyType.Quote && qtyQuote != value)
+                if (suppliedCurrency == CurrencyType.QuoteCurrency && qtyQuote != value)
                 {
                     string feedback = "± " + NumberUtils.ToNiceNumber(qtyQuote) + " " + Instrument.QuoteCurrency;
                     detailQtyQuote = new SWTradeQtyDetail(SWTradeQtyStatus.Warning, qtyQuote, feedback);
@@ -1202,7 +1202,7 @@ public class SWTradeHelper : ISWTradeHelper
         {
             detailQtyUser = new SWTradeQtyDetail(SWTradeQtyStatus.Error, null, "No price to perform conversion");
         }
-        else if (suppliedCurrency == CurrencyType.User && qtyUser != value)
+        else if (suppliedCurrency == CurrencyType.UserCurrency && qtyUser != value)
         {
             // A typed user amount that differs from the computed one shows the warning and skips
             // the minimum check.
@@ -1270,7 +1270,7 @@ public class SWTradeHelper : ISWTradeHelper
         if (!priceNull.HasValue) // perform no conversions - can't do anything we don't have a price and are converting quote<=>base
         {
 
-            if (suppliedCurrency == CurrencyType.Quote)
+            if (suppliedCurrency == CurrencyType.QuoteCurrency)
             {
                 qtyQuote = value;
                 qtyQuote = ApplyMinQtyStepSize(qtyQuote, roundDown: true);
@@ -1284,15 +1284,15 @@ public class SWTradeHelper : ISWTradeHelper
             decimal tempQuote;
             switch (suppliedCurrency)
             {
-                case CurrencyType.Base:
+                case CurrencyType.BaseCurrency:
                     tempQuote = value * price;
                     AddValueToPath(quotePath, $"supplied currency is base ({value} * price: {price})", tempQuote);
                     break;
-                case CurrencyType.Quote:
+                case CurrencyType.QuoteCurrency:
                     tempQuote = value;
                     AddValueToPath(quotePath, "supplied currency is quote", tempQuote);
                     break;
-                case CurrencyType.User:
+                case CurrencyType.UserCurrency:
                     // handle the conversion
                     if (userCurrency == Instrument.QuoteCurrency)
                     {
@@ -1313,7 +1313,7 @@ public class SWTradeHelper : ISWTradeHelper
                     break;
             }
 
-            if (suppliedCurrency == CurrencyType.Quote)
+            if (suppliedCurrency == CurrencyType.QuoteCurrency)
             {
                 qtyQuote = ApplyMinQtyStepSize(tempQuote, roundDown: true);
                 AddValueToPath(quotePath, "supplied currency is quote ApplyMinQtyStepSize(round down)", qtyQuote);
@@ -1376,13 +1376,13 @@ public class SWTradeHelper : ISWTradeHelper
         var typeDefault = GetCurrencyTypeFromCurrency(Instrument.MaxValueCurrency);
         switch (typeDefault)
         {
-            case CurrencyType.Quote:
+            case CurrencyType.QuoteCurrency:
                 totalBaseQuantity = qtyQuote;
                 break;
-            case CurrencyType.Base:
+            case CurrencyType.BaseCurrency:
                 totalBaseQuantity = qtyBase;
                 break;
-            case CurrencyType.User:
+            case CurrencyType.UserCurrency:
                 totalBaseQuantity = qtyUser;
                 break;
             default:
@@ -1393,7 +1393,7 @@ public class SWTradeHelper : ISWTradeHelper
         }
 
         SWTradeQtyDetail detailQtyQuote;
-        if (!priceNull.HasValue && suppliedCurrency != CurrencyType.Quote)
+        if (!priceNull.HasValue && suppliedCurrency != CurrencyType.QuoteCurrency)
         {
             detailQtyQuote = new SWTradeQtyDetail(SWTradeQtyStatus.Error, null, "No price to perform conversion");
         }
@@ -1421,7 +1421,7 @@ public class SWTradeHelper : ISWTradeHelper
         else
         {
             // default way to build
-            if (suppliedCurrency == CurrencyType.Base && qtyBase != value)
+            if (suppliedCurrency == CurrencyType.BaseCurrency && qtyBase != value)
             {
                 string feedback = "± " + NumberUtils.ToNiceNumber(qtyBase) + " " + Instrument.BaseCurrency;
                 detailQtyBase = new SWTradeQtyDetail(SWTradeQtyStatus.Warning, qtyBase, feedback);
@@ -1440,7 +1440,7 @@ public class SWTradeHelper : ISWTradeHelper
         {
             detailQtyUser = new SWTradeQtyDetail(SWTradeQtyStatus.Error, null, "No price to perform conversion");
         }
-        else if (suppliedCurrency == CurrencyType.User && qtyUser != value)
+        else if (suppliedCurrency == CurrencyType.UserCurrency && qtyUser != value)
         {
             string feedback = "± " + NumberUtils.ToNiceNumber(qtyUser) + " " + userCurrency;
             detailQtyUser = new SWTradeQtyDetail(SWTradeQtyStatus.Warning, qtyUser, feedback);
@@ -1472,7 +1472,7 @@ public class SWTradeHelper : ISWTradeHelper
 
         // The time-in-force name appears in limit messages only for IOC and FOK, e.g. "max limit
         // ImmediateOrCancel quantity exceeded".
-        string allowIOCFOK = TimeInForce == TimeInForce.ImmediateOrCancel || TimeInForce == TimeInForce.FillOrKill
+        string allowIOCFOK = TimeInForce == TimeInForce.IOC || TimeInForce == TimeInForce.FOK
            ? $" {TimeInForce.ToString()} "
            : " ";
 
@@ -1596,7 +1596,7 @@ public class SWTradeHelper : ISWTradeHelper
         if (!Volume24Hr.HasValue) return retVal;
         if (Volume24Hr.Value == 0) return retVal;
 
-        CurrencyType type = CurrencyType.Unknown;
+        CurrencyType type = CurrencyType.None;
 
         if (Volume24HrCurrency == Instrument.GetDefaultQuantityCurrency())
         {
@@ -1604,22 +1604,22 @@ public class SWTradeHelper : ISWTradeHelper
         }
         else if (Volume24HrCurrency == Instrument.BaseCurrency)
         {
-            type = CurrencyType.Base;
+            type = CurrencyType.BaseCurrency;
         }
         else if (Volume24HrCurrency == Instrument.QuoteCurrency)
         {
-            type = CurrencyType.Quote;
+            type = CurrencyType.QuoteCurrency;
         }
         else if (Volume24HrCurrency == Instrument.GetMultiplierCurrency())
         {
-            type = CurrencyType.Multiplier;
+            type = CurrencyType.MultiplierCurrency;
         }
         else if (Volume24HrCurrency == _engineSettingsService.GetUserBaseCurrency())
         {
-            type = CurrencyType.User;
+            type = CurrencyType.UserCurrency;
         }
 
-        if (type == CurrencyType.Unknown) return retVal;
+        if (type == CurrencyType.None) return retVal;
 
         var qty = GetQtyToTrade(type);
 
@@ -1755,7 +1755,7 @@ public class SWTradeHelper : ISWTradeHelper
         finally
         {
             // need to unsubscribe the previous subscription due to the engines multiple-subscriber-with-different-ClOrdId per topic baked in design
-            await _bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, Instrument.SymbolSW, previousSub);
+            await _bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, Instrument.SymbolSW, previousSub);
         }
     }
 
@@ -1912,7 +1912,7 @@ public class SWTradeHelper : ISWTradeHelper
         // Runs the full quantity conversion on local objects, so the order quantities are left
         // untouched. It goes through GetPriceForValidation, so an entered limit price also drives
         // this conversion. A null OpenInterest gives an empty detail.
-        OpenInterestUserCurrency = (await ConvertCurrencyType(openInterestCurrencyType, OpenInterest, CurrencyType.User)).Value;
+        OpenInterestUserCurrency = (await ConvertCurrencyType(openInterestCurrencyType, OpenInterest, CurrencyType.UserCurrency)).Value;
 
         FundingRate = swTradeMetadatum.PredictedFundingRate;
         FundingRateTime = swTradeMetadatum.PredictedFundingTimeUTC;
@@ -2022,12 +2022,12 @@ public class SWTradeHelper : ISWTradeHelper
 
         var subscriptions = new List<Task>()
         {
-            _bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, Instrument.SymbolSW, CallBack_Prices),
-            _bob.SubscribeToSWTrades(SWSubscribeType.Unsubscribe, Instrument.SymbolSW, CallBack_Trades),
-            _bob.SubscribeToSWBBO(SWSubscribeType.Unsubscribe, Instrument.SymbolSW, CallBack_BBO),
-            _bob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe, Instrument.SymbolSW, CallBack_TradeMetaDatum),
-            _bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, Instrument.SymbolSW, _defaultCurrencyOrderbookSubscription),
-            _bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, Instrument.SymbolSW, _selectedCurrencyOrderbookSubscription
+            _bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, Instrument.SymbolSW, CallBack_Prices),
+            _bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe, Instrument.SymbolSW, CallBack_Trades),
+            _bob.SubscribeToSWBBO(SWSubscribeType.UnSubscribe, Instrument.SymbolSW, CallBack_BBO),
+            _bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, Instrument.SymbolSW, CallBack_TradeMetaDatum),
+            _bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, Instrument.SymbolSW, _defaultCurrencyOrderbookSubscription),
+            _bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, Instrument.SymbolSW, _selectedCurrencyOrderbookSubscription
             ),
         };
 

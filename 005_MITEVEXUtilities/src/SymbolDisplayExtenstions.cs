@@ -28,9 +28,9 @@ namespace MITEVEX.Utilities
             return symbolDisplay.InstrumentKind switch
             {
                 InstrumentKind.Spot => $"{symbolDisplay.BaseCurrency}/{symbolDisplay.QuoteCurrency}",
-                InstrumentKind.MarginedSpot => $"{symbolDisplay.BaseCurrency}/{symbolDisplay.QuoteCurrency}",
+                InstrumentKind.Margin => $"{symbolDisplay.BaseCurrency}/{symbolDisplay.QuoteCurrency}",
                 InstrumentKind.Future => $"{symbolDisplay.BaseCurrency}-{symbolDisplay.QuoteCurrency}",
-                InstrumentKind.Perpetual => $"{symbolDisplay.BaseCurrency}-{symbolDisplay.QuoteCurrency}",
+                InstrumentKind.Perp => $"{symbolDisplay.BaseCurrency}-{symbolDisplay.QuoteCurrency}",
                 InstrumentKind.Option => $"{symbolDisplay.BaseCurrency}-{symbolDisplay.QuoteCurrency} {symbolDisplay.OptionKind} @{symbolDisplay.StrikePrice}",
                 _ => $"{symbolDisplay.BaseCurrency}-{symbolDisplay.QuoteCurrency}"
             };
@@ -48,9 +48,9 @@ namespace MITEVEX.Utilities
             return symbolDisplay.InstrumentKind switch
             {
                 InstrumentKind.Spot => "Spot",
-                InstrumentKind.MarginedSpot => "Margin",
+                InstrumentKind.Margin => "Margin",
                 InstrumentKind.Future => symbolDisplay.ExpiryDateTime?.ToString(_dateFormat) ?? "Future",
-                InstrumentKind.Perpetual => "Perp",
+                InstrumentKind.Perp => "Perp",
                 InstrumentKind.Option => symbolDisplay.ExpiryDateTime?.ToString(_dateFormat) ?? "Option",
                 _ => "Unknown"
             };

@@ -89,7 +89,7 @@ public class UISettingsService : IUISettingsService
         {
             QuickTradeQuantities = quickTradeQtys,
             PricingWidgetIncrement = pricingIncrements,
-            QuantityInputView = Models.Enums.QuantityInputOption.Coins
+            QuantityInputView = Models.Enums.QuantityInputOption.ExchangeCurrency
         };
 
         // Each call makes new Guids, so these keys differ between calls.

@@ -10,8 +10,8 @@ public static class UserFriendlyStrings
         // Two kinds get hand-written labels. The others are split on capital letters.
         SExchangeInstrumentKindNames = GetEnumNames<WebService.Models.ExchangeInstrumentKind>(x => x switch
         {
-            WebService.Models.ExchangeInstrumentKind.StableCoinDerivative => "Stable Coin Margined Derivative",
-            WebService.Models.ExchangeInstrumentKind.CoinDerivative => "Coin Margined Derivative",
+            WebService.Models.ExchangeInstrumentKind.LinearDerivative => "Stable Coin Margined Derivative",
+            WebService.Models.ExchangeInstrumentKind.InverseDerivative => "Coin Margined Derivative",
             _ => Core.Utilities.StringUtils.SeparateOnCapitalLetters(x)
         });
     }

@@ -9,6 +9,6 @@ public record TelegramSettings
     public bool PrivacyMode { get; init; } = false;
     public bool ExcludeTestnets { get; init; } = true;
     public bool Ping_AutoPing { get; init; } = false;
-    public PingMetric Ping_MetricToShow { get; init; } = PingMetric.Average;
+    public PingMetric Ping_MetricToShow { get; init; } = PingMetric.None;
     public bool Pos_ShowActionButtonsPerPosition { get; init; } = false;
 }

@@ -106,7 +106,7 @@ public class AlgoTradeAction : TradeAction
 
         // Math.Round rounds halves to even by default, so a ratio of 7.5 gives 8 and a ratio of
         // 6.5 gives 6.
-        int newNumberOfClips = int.Max(oldNumberOfClips, (int)Math.Round(Math.Abs(newTotalQty) / Math.Abs(oldClipSize)));
+        int newNumberOfClips = Math.Max(oldNumberOfClips, (int)Math.Round(Math.Abs(newTotalQty) / Math.Abs(oldClipSize)));
 
         // This is reached only when the old clip count was zero or less and the ratio rounds to
         // zero.

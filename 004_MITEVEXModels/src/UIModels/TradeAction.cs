@@ -47,10 +47,10 @@ namespace MITEVEX.Models.UIModels
             int actionType = type.GetInt32();
             return actionType switch
             {
-                (int)TradeActionType.AlgoTrade => JsonSerializer.Deserialize<AlgoTradeAction>(jsonDocument.RootElement.GetRawText(), options),
-                (int)TradeActionType.ClosePositionAlgoTrade => JsonSerializer.Deserialize<ClosePositionAlgoTradeAction>(jsonDocument.RootElement.GetRawText(), options),
-                (int)TradeActionType.ClosePositionPlaceOrder => JsonSerializer.Deserialize<ClosePositionPlaceOrderTradeAction>(jsonDocument.RootElement.GetRawText(), options),
-                (int)TradeActionType.PlaceOrder => JsonSerializer.Deserialize<PlaceOrderTradeAction>(jsonDocument.RootElement.GetRawText(), options),
+                (int)TradeActionType.AlgoTradeAction => JsonSerializer.Deserialize<AlgoTradeAction>(jsonDocument.RootElement.GetRawText(), options),
+                (int)TradeActionType.ClosePositionAlgoTradeAction => JsonSerializer.Deserialize<ClosePositionAlgoTradeAction>(jsonDocument.RootElement.GetRawText(), options),
+                (int)TradeActionType.ClosePositionPlaceOrderTradeAction => JsonSerializer.Deserialize<ClosePositionPlaceOrderTradeAction>(jsonDocument.RootElement.GetRawText(), options),
+                (int)TradeActionType.PlaceOrderTradeAction => JsonSerializer.Deserialize<PlaceOrderTradeAction>(jsonDocument.RootElement.GetRawText(), options),
                 _ => throw new JsonException("Unknown TradeAction"),
             };
         }

@@ -11,13 +11,13 @@ namespace MITEVEX.Utilities.Buffers
         /// <summary>
         /// Every item is passed to filterOutBeforeEnqueue before it is queued.
         /// </summary>
-        SWSingleActionBuffer<T> CreateAllItemsBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue);
-        SWSingleActionBuffer<T> CreateLastItemBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, string name, Func<T, bool> filterOutBeforeEnqueue);
-        SWSingleActionBuffer<T> CreateStraightThroughBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue);
+        SWSingleActionBuffer<T> CreateAllItemsBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue = null);
+        SWSingleActionBuffer<T> CreateLastItemBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, string name, Func<T, bool> filterOutBeforeEnqueue = null);
+        SWSingleActionBuffer<T> CreateStraightThroughBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue = null);
         /// <summary>
         /// getKey assigns each item to its own per-key channel.
         /// </summary>
-        SWBuffer<T> CreateChannelPerKeyBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, Func<T, string> getKey, string name, Func<T, bool> filterOutBeforeEnqueue);
+        SWBuffer<T> CreateChannelPerKeyBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, Func<T, string> getKey, string name, Func<T, bool> filterOutBeforeEnqueue = null);
         List<BufferStatus> GetBufferStatuses();
         List<string> GetBuffersStateOrderedByName();
         List<string> GetBuffersStateOrderedBySize();

@@ -69,7 +69,7 @@ namespace MITEVEX.Utilities.PositionUtilities
                     // Runs on success, timeout or exception, so the subscription never outlives
                     // this sampling. The unsubscribe task is discarded rather than awaited, so
                     // returning the snapshot is not held up by it.
-                    _ = bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, placeOrderAction.Order.SymbolSW, orderBookSub);
+                    _ = bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, placeOrderAction.Order.SymbolSW, orderBookSub);
                 }
 
             };
@@ -123,13 +123,13 @@ namespace MITEVEX.Utilities.PositionUtilities
 
             // Flags are combined with OR, so the caller's source is kept and the close-at-market
             // flag is added.
-            placeOrder.AddOrderCreationSource(orderCreationSource | OrderCreationSource.SWCloseAtMarketOrder);
+            placeOrder.AddOrderCreationSource(orderCreationSource | OrderCreationSource.Positions);
 
-            var placeOrderTradeAction = new PlaceOrderTradeAction(key: apiKeyDTO, instrument: instrument, order: placeOrder); // Key doesn't matter for GetCorrectlySizedOrders (yet)
+            var placeOrderTradeAction = new PlaceOrderTradeAction(apiKeyDTO: apiKeyDTO, accountInstrument: instrument, order: placeOrder); // Key doesn't matter for GetCorrectlySizedOrders (yet)
 
             var correctlySizedOrders = await GetCorrectlySizedOrders(placeOrderTradeAction, position, currencyConverter, bob);
 
-            return new ClosePositionPlaceOrderTradeAction(placeOrderAction: placeOrderTradeAction, correctlySizedOrders: correctlySizedOrders, position: position);
+            return new ClosePositionPlaceOrderTradeAction(placeOrderTradeAction: placeOrderTradeAction, correctlySizedOrders: correctlySizedOrders, position: position);
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace MITEVEX.Utilities.PositionUtilities
 
             var hasError = false;
 
-            validationFeedbacks = await algoHelper.GetValdidationFeedBack(ExecutionAlgoName.TWAP, parameters, orderCreationSource | OrderCreationSource.SWClosePositionWithAlgo);
+            validationFeedbacks = await algoHelper.GetValdidationFeedBack(ExecutionAlgoName.SmartTWAP, parameters, orderCreationSource | OrderCreationSource.Positions);
 
             // Every feedback message is appended with a trailing newline, warnings included.
             // HasError is only set when at least one feedback is of Error type. No feedback gives
@@ -242,7 +242,7 @@ namespace MITEVEX.Utilities.PositionUtilities
 
             // Validation runs before the UI dictionary entries below are added, so it never sees
             // them.
-            validationFeedbacks = await algoHelper.GetValdidationFeedBack(ExecutionAlgoName.AdaptiveChase, parameters, orderCreationSource | OrderCreationSource.SWClosePositionWithAlgo);
+            validationFeedbacks = await algoHelper.GetValdidationFeedBack(ExecutionAlgoName.AdaptiveChase, parameters, orderCreationSource | OrderCreationSource.Positions);
 
             foreach (var validation in validationFeedbacks)
             {

@@ -1,4 +1,5 @@
 using MITEVEX.Utilities;
+using ConcurrentCollections;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.IdentityModel.Tokens;
 using MITEVEX.Engine.Components.Orderbooks;

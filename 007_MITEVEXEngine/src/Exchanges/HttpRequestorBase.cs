@@ -273,19 +273,26 @@ namespace MITEVEX.Engine.Exchanges
         }
 
         /// <summary>
-        /// Request is the central method of this class.  It must be implemented in the derived class.  Request handles making the HTTP call for the
+        /// Request is the central method of this class.  Derived classes override it to add authentication; the base sends the standard request.  Request handles making the HTTP call for the
         /// given query parameters, including any authentication requirements, and returns the HTTP response.
         /// </summary>
-        protected abstract Task<HttpResponseMessage> Request(QueryParameters qp);
+        protected virtual Task<HttpResponseMessage> Request(QueryParameters qp)
+        {
+            var request = CreateStandardRequestMessage(qp);
+            AddHeadersToRequestIfPresent(request, qp);
+            AddJsonToPostIfNecessary(request, qp);
+            WaitForSynchronizedSendOperationsIfNecessary(qp);
+            return _httpClient.SendAsync(request);
+        }
 
         // This is used to build an exchange error given the response of Request isn't null i.e. it is able to parse into the EXPECTED object.
         // It can get the responseString from qrb.ResultJson. Should only need overridden if there IS still useful error information in the responseString from the exchange.
-        protected abstract void BuildExchangeErrorIfThereIsInformationInResultDespite2xxStatusCode<T>(QueryResponseBase<T> qrb, QueryParameters qp);
+        protected virtual void BuildExchangeErrorIfThereIsInformationInResultDespite2xxStatusCode<T>(QueryResponseBase<T> qrb, QueryParameters qp) { }
 
         // This is used to build an exchange error if there is "useful" information in the responseString given a non-2xx status code.
         // It can get the responseString from qrb.ResultJson. You can assume the responseString is valid and can parse into the expected object.
         // Should only need overridden if there IS still useful error information in the responseString from the exchange.
-        protected abstract void BuildExchangeErrorIfThereIsInformationInResultGivenNon2xxStatusCode<T>(QueryResponseBase<T> qrb, QueryParameters qp);
+        protected virtual void BuildExchangeErrorIfThereIsInformationInResultGivenNon2xxStatusCode<T>(QueryResponseBase<T> qrb, QueryParameters qp) { }
 
         public long GetServerUtcMillisecondsEstimate()
         {

@@ -9,7 +9,7 @@ namespace MITEVEX.Engine.Exchanges
         /// Built by the same helper as the Available, Used and Limit records, so a model's id
         /// matches records with the same key, requestor and topic.
         /// </summary>
-        string RateLimitModelUniqueId => RateLimitHelper.GetRateLimitModelUniqueId(ApiKeyUniqueId, RequestorId, Topic);
+        string RateLimitModelUniqueId { get; }
         string ApiKeyUniqueId { get; }
         string RequestorId { get; }
         string Topic { get; }

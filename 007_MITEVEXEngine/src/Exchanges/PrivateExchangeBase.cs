@@ -40,5 +40,8 @@ public abstract class PrivateExchangeBase : NativeWebBase
         base.Dispose();
     }
 
-    public abstract Task<Dictionary<string, List<object>>?> GetHistoricalTrades(HistoricalTradesParams historicalTradesParams);
+    /// <summary>
+    /// Exchanges without historical trades keep this, which throws.
+    /// </summary>
+    public virtual Task<Dictionary<string, List<object>>?> GetHistoricalTrades(HistoricalTradesParams historicalTradesParams) => throw new NotSupportedException();
 }

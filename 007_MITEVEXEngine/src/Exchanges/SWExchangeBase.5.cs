@@ -460,7 +460,7 @@ namespace MITEVEX.Engine.Exchanges
         /// <param name="isNumeric"></param>
         /// <param name="orderCreationSource"></param>
         /// <returns></returns>
-        protected virtual async Task<string> GetBaseClientOrderId(bool isNumeric, int maxCharacters = 32,bool is128BitHexString=false, OrderCreationSource orderCreationSource = OrderCreationSource.NotSpecified)
+        protected virtual async Task<string> GetBaseClientOrderId(bool isNumeric, int maxCharacters = 32,bool is128BitHexString=false, OrderCreationSource orderCreationSource = OrderCreationSource.None)
         {
             //EncodingVersion is the index, add new versions to the top
             //EncodingVersions

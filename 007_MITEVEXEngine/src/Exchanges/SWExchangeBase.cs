@@ -1,3 +1,4 @@
+using ConcurrentCollections;
 using HtmlAgilityPack;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;

@@ -1104,7 +1104,7 @@ namespace MITEVEX.Engine.Exchanges
         /// </summary>
         public async Task AppFeedback(string message, 
             LoggerLevel logLevel, 
-            ExchangeName exchangeName = ExchangeName.Unknown, 
+            ExchangeName exchangeName = ExchangeName.None, 
             object sender = null)
         {
             try

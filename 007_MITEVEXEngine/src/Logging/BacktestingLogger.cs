@@ -167,7 +167,7 @@ namespace MITEVEX.Engine.Logging
 
     public class BacktestingLogEntry
     {
-        public Models.Logging.LoggerLevel LoggerLevel { get; set; }
+        public MITEVEX.Models.Logging.LoggerLevel LoggerLevel { get; set; }
         public string Message { get; set; }
 
         public override string ToString()

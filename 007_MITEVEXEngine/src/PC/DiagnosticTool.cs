@@ -659,22 +659,22 @@ namespace MITEVEX.Engine.PC
 
                 var sleepResult = await _sleepHelper.ComputerIsSetToSleep();
 
-                if (sleepResult.ACLineStatus == ACLineStatus.OnLine) { 
+                if (sleepResult.Item3 == ACLineStatus.Online) { 
                     sb.AppendLine($"PC is running on AC power.");
-                } else if (sleepResult.ACLineStatus == ACLineStatus.OffLine) {
+                } else if (sleepResult.Item3 == ACLineStatus.Offline) {
                     sb.AppendLine($"PC is not running on AC power, it likely running on battery.");
                 } else {
                     sb.AppendLine($"Unable to determine whether PC is running on AC power or not.");
                 }
                 
                 // Three states: null means unknown, false means never sleeps, true means sleeps
-                // after the reported number of seconds.
-                if (sleepResult.ComputerIsSetToSleep == null) {
+                // after the reported number of minutes.
+                if (sleepResult.Item1 == null) {
                     sb.AppendLine($"Unable to determine whether PC is set to sleep.");
-                } else if (sleepResult.ComputerIsSetToSleep.Value == false) {
+                } else if (sleepResult.Item1.Value == false) {
                     sb.AppendLine($"PC is set to never go to sleep.");
-                } else if (sleepResult.ComputerIsSetToSleep.Value == true) {
-                    sb.AppendLine($"PC is set to go to sleep after {sleepResult.SleepTimeSeconds} seconds of inactivity.");
+                } else if (sleepResult.Item1.Value == true) {
+                    sb.AppendLine($"PC is set to go to sleep after {sleepResult.Item2} minutes of inactivity.");
                 }
 
                 return true;

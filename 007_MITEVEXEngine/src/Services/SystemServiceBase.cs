@@ -55,7 +55,7 @@ public abstract class SystemServiceBase : ISystemService, IDisposable
             await subscriber(args);
     }
 
-    public async Task<(bool inSync, long msOff)> IsPCTimeInSync()
+    public async Task<(bool isInSync, long offsetMillis)> IsPCTimeInSync()
     {
         var diff = await _timeHelper.GetMilliSecondsDifferenceBetweenSWOracleAndPC();
         // The limit is strict and the sign is kept. With a limit of 1000, a diff of -1500 gives

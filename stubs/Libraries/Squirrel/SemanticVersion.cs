@@ -15,7 +15,8 @@ public class SemanticVersion : IComparable<SemanticVersion>, IEquatable<Semantic
         var text = version.Trim();
         var dash = text.IndexOf('-');
         var label = dash < 0 ? null : text.Substring(dash + 1);
-        _version = new Velopack.SemanticVersion(System.Version.Parse(dash < 0 ? text : text.Substring(0, dash)), label, null);
+        var number = System.Version.Parse(dash < 0 ? text : text.Substring(0, dash));
+        _version = new Velopack.SemanticVersion(number.Major, number.Minor, Math.Max(number.Build, 0), Math.Max(number.Revision, 0), label, null);
     }
 
     internal SemanticVersion(Velopack.SemanticVersion version)

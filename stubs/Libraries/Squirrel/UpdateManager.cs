@@ -18,6 +18,7 @@ public class UpdateManager : IDisposable
     private static Velopack.VelopackAsset _pendingRelease;
 
     private readonly Velopack.UpdateManager _manager;
+    private readonly InvalidOperationException _notInstalled;
 
     /// <summary>
     /// urlOrPath is the update feed, a web address or a folder. The other arguments are taken for
@@ -25,15 +26,25 @@ public class UpdateManager : IDisposable
     /// </summary>
     public UpdateManager(string urlOrPath, string applicationName = null, string rootDirectory = null, object urlDownloader = null)
     {
-        _manager = new Velopack.UpdateManager(urlOrPath);
+        try
+        {
+            _manager = new Velopack.UpdateManager(urlOrPath);
+        }
+        catch (InvalidOperationException ex)
+        {
+            // Velopack finds no installation of this app: it was not started by the updater.
+            _notInstalled = ex;
+        }
     }
+
+    private Velopack.UpdateManager Manager => _manager ?? throw new InvalidOperationException("This app was not installed by the updater, so it cannot be updated.", _notInstalled);
 
     /// <summary>
     /// Null when the app was not installed by the updater.
     /// </summary>
     public SemanticVersion CurrentlyInstalledVersion(string executable = null)
     {
-        var current = _manager.CurrentVersion;
+        var current = _manager?.CurrentVersion;
         return current == null ? null : new SemanticVersion(current);
     }
 
@@ -43,8 +54,7 @@ public class UpdateManager : IDisposable
     /// </summary>
     public async Task<UpdateInfo> CheckForUpdate(bool ignoreDeltaUpdates = false, Action<int> progress = null, UpdaterIntention intention = UpdaterIntention.Update)
     {
-        var update = await _manager.CheckForUpdatesAsync().ConfigureAwait(false);
-        progress?.Invoke(100);
+        var update = await Manager.CheckForUpdatesAsync().ConfigureAwait(false);
         var current = CurrentlyInstalledVersion();
         var future = update?.TargetFullRelease?.Version;
         return new UpdateInfo(
@@ -58,7 +68,7 @@ public class UpdateManager : IDisposable
     /// </summary>
     public async Task<ReleaseEntry> UpdateApp(Action<int> progress = null)
     {
-        var update = await _manager.CheckForUpdatesAsync().ConfigureAwait(false);
+        var update = await Manager.CheckForUpdatesAsync().ConfigureAwait(false);
         if (update == null)
         {
             return null;

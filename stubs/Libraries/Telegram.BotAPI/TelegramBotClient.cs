@@ -11,7 +11,7 @@ namespace Telegram.BotAPI;
 
 public class TelegramBotClient
 {
-    public const string DefaultServerAddress = "https://api.telegram.org";
+    private const string DefaultServerAddress = "https://api.telegram.org";
 
     private static readonly HttpClient SharedHttpClient = new HttpClient();
 
@@ -21,18 +21,16 @@ public class TelegramBotClient
     };
 
     private readonly HttpClient _httpClient;
+    private readonly string _token;
+    private readonly string _serverAddress;
 
     public TelegramBotClient(string botToken, HttpClient httpClient = null, string serverAddress = null)
     {
         if (string.IsNullOrWhiteSpace(botToken)) throw new ArgumentNullException(nameof(botToken));
-        Token = botToken;
+        _token = botToken;
         _httpClient = httpClient ?? SharedHttpClient;
-        ServerAddress = (serverAddress ?? ConfigurationManager.AppSettings["TelegramBotApiServer"] ?? DefaultServerAddress).TrimEnd('/');
+        _serverAddress = (serverAddress ?? ConfigurationManager.AppSettings["TelegramBotApiServer"] ?? DefaultServerAddress).TrimEnd('/');
     }
-
-    public string Token { get; }
-
-    public string ServerAddress { get; }
 
     /// <summary>
     /// Posts the arguments as JSON to {server}/bot{token}/{method} and returns the "result" of the
@@ -42,7 +40,7 @@ public class TelegramBotClient
     {
         var json = args == null ? "{}" : JsonConvert.SerializeObject(args, SerializerSettings);
         using var content = new StringContent(json, Encoding.UTF8, "application/json");
-        using var response = await _httpClient.PostAsync($"{ServerAddress}/bot{Token}/{method}", content, cancellationToken).ConfigureAwait(false);
+        using var response = await _httpClient.PostAsync($"{_serverAddress}/bot{_token}/{method}", content, cancellationToken).ConfigureAwait(false);
         var body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
         JObject reply;

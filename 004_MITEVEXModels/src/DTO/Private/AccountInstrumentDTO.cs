@@ -6,7 +6,7 @@ namespace MITEVEX.Models.DTO.Private
     /// <summary>
     /// Symboldatas that are account-linked. Supplements core Symboldatas, which are exchange-wide
     /// </summary>
-    public record AccountInstrumentDTO : Public.SWInstrumentDTO, IAccountInstrument
+    public record AccountInstrumentDTO : Public.SWInstrumentDTO, IAccountInstrument, IGetDTO<AccountInstrumentDTO>
     {
         #region Symboldata fields
         /// <summary>
@@ -21,7 +21,7 @@ namespace MITEVEX.Models.DTO.Private
         /// <summary>
         /// Raw one-way mode might only let the order go through as a buy to open, or sell to close.
         /// </summary>
-        public PositionMode PositionMode { get; set; } = PositionMode.TwoWayMode;
+        public PositionMode PositionMode { get; set; } = PositionMode.Hedge;
         /// <summary>
         /// This symbol can have its HedgeMode userDefined, or can only be used in one mode
         /// </summary>
@@ -43,20 +43,20 @@ namespace MITEVEX.Models.DTO.Private
         public string MaxPositionValueCurrency { get; set; }
         public MarginMode MarginMode { get; set; }
         /// <summary>
-        /// Unlike the two leverage levels, which default to Adjustable, margin mode starts as
-        /// UserDefined.
+        /// Unlike the two leverage levels, which default to AccountInstrument, margin mode starts
+        /// as None.
         /// </summary>
-        public AdjustmentLevel MarginModeAdjustmentLevel { get; set; } = AdjustmentLevel.UserDefined;
+        public AdjustmentLevel MarginModeAdjustmentLevel { get; set; } = AdjustmentLevel.None;
         public decimal? CrossMarginLeverage { get; set; }
         /// <summary>
         /// If this is a crossMarginOnlySymbod, you only need the first (one number). Furthermore you only need step adjustment.
         /// </summary>
         public decimal? IsolatedMarginLeverage { get; set; }
-        public AdjustmentLevel CrossMarginLeverageAdjustmentLevel { get; set; } = AdjustmentLevel.Adjustable;
+        public AdjustmentLevel CrossMarginLeverageAdjustmentLevel { get; set; } = AdjustmentLevel.AccountInstrument;
         /// <summary>
         /// If this is a crossMarginOnlySymbol, you only need the first (one number). Furthermore you only need step adjustment.
         /// </summary>
-        public AdjustmentLevel IsolatedMarginLeverageAdjustmentLevel { get; set; } = AdjustmentLevel.Adjustable;
+        public AdjustmentLevel IsolatedMarginLeverageAdjustmentLevel { get; set; } = AdjustmentLevel.AccountInstrument;
 
         #endregion
 

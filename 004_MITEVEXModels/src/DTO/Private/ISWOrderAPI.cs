@@ -60,7 +60,7 @@ namespace MITEVEX.Models.DTO.Private
         decimal? FeesBaseCurrency { get; set; }
         decimal? FeesUserCurrency { get; set; }
         decimal? TriggerPrice { get; set; }
-        TriggerReferencePrice? TriggerReferencePrice { get; set; }
+        TriggerReferencePrice TriggerReferencePrice { get; set; }
         decimal? TriggerOffsetPrice { get; set; }
         decimal? TriggerOffsetPercentage { get; set; }
         bool IsActive { get; set; }

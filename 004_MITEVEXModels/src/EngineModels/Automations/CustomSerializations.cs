@@ -214,7 +214,7 @@ public class NotificationModelConverter : JsonConverter<NotificationModelBase>
         return typeValue switch
         {
             NotificationType.Telegram => JsonSerializer.Deserialize<TelegramNotificationModel>(root.GetRawText(), options),
-            NotificationType.CloudWebhook => JsonSerializer.Deserialize<WebhookNotificationModel>(root.GetRawText(), options),
+            NotificationType.Webhook => JsonSerializer.Deserialize<WebhookNotificationModel>(root.GetRawText(), options),
             NotificationType.Toast => JsonSerializer.Deserialize<ToastNotificationModel>(root.GetRawText(), options),
             _ => throw new JsonException($"Unknown {discriminator}")
         };

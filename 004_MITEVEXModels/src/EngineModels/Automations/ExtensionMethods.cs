@@ -125,14 +125,14 @@ public static class ExtensionMethods
     }
 
     /// <summary>
-    /// Any operator other than LessThanEqualTo is shown as "≥".
+    /// Any operator other than LessThanOrEqualToTargetPrice is shown as "≥".
     /// </summary>
     public static string TranslateOperator(this PriceBasedConditionOperators priceOperator)
     {
         return priceOperator switch
         {
-            PriceBasedConditionOperators.LessThanEqualTo => "≤",
-            PriceBasedConditionOperators.GreaterThanEqualTo => "≥",
+            PriceBasedConditionOperators.LessThanOrEqualToTargetPrice => "≤",
+            PriceBasedConditionOperators.GreaterThanOrEqualToTargetPrice => "≥",
             _ => "≥"
         };
     }

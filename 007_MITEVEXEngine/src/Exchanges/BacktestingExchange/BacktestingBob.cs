@@ -44,6 +44,14 @@ namespace MITEVEX.Engine.Exchanges.BacktestingExchange
 			_swMarketCandles[subscription] = candle;
 		}
 
+		/// <summary>
+		/// Instruments arrive through AddOrUpdateSWInstruments, not from the market data provider.
+		/// </summary>
+		protected override Task UpdateSWInstruments()
+		{
+			return Task.CompletedTask;
+		}
+
 		public override Task<List<CurrencyConverterPriceDTO>> TryGetAllCurrencyConverterPricesForVolumeMapping()
 		{
 			return null;

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 
 using ConcurrentCollections;
-using MITEVEX.Core.Logging;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.EngineModels.Public;

@@ -1,12 +1,9 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.DTOs;
-using MITEVEX.Engine.Exchanges.Coinbase.Models;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Exchange;
 using System.Text;
 using System.Text.Json.Serialization;
 using System.Web;

@@ -1,12 +1,9 @@
 using ConcurrentCollections;
 using Microsoft.IdentityModel.Tokens;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exceptions;
 using MITEVEX.Engine.Exchanges.Coinbase;
-using MITEVEX.Engine.Models.Operations;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
-using MITEVEX.Engine.Models.Storage;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;

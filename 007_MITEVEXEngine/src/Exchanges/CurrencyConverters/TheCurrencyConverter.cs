@@ -1,4 +1,7 @@
 using System.Threading;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.Interfaces;
+using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Exchanges.CurrencyConverters
 {

@@ -62,12 +62,12 @@ namespace MITEVEX.Engine.Exchanges.CustomBalance
         /// The usual subscription paths only log a warning once. Custom balances subscribe through
         /// SubscribeToCustomBalancePrice.
         /// </summary>
-        internal override async Task SubscribeToCurrencyConverterPrice(EngineModels.SWSubscribeType subscribeType, string symbolSW, Func<CurrencyConverterPrice, Task> callBack)
+        internal override async Task SubscribeToCurrencyConverterPrice(MITEVEX.Models.EngineModels.SWSubscribeType subscribeType, string symbolSW, Func<CurrencyConverterPrice, Task> callBack)
         {
             await Logger.LogWarningMessageOnce("CustomBalanceBob does not implement the usual SubscribeToCurrencyConverterPrice method.");
         }
 
-        protected override async Task SubscribeToCurrencyConverterPriceInternal(EngineModels.SWSubscribeType subscribeType, SWInstrument swInstrument)
+        protected override async Task SubscribeToCurrencyConverterPriceInternal(MITEVEX.Models.EngineModels.SWSubscribeType subscribeType, SWInstrument swInstrument)
         {
             await Logger.LogWarningMessageOnce("CustomBalanceBob does not implement the usual SubscribeToCurrencyConverterPriceInternal method.");
         }

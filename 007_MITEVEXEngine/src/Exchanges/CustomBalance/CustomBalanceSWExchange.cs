@@ -86,7 +86,7 @@ public class CustomBalanceSWExchange : SWExchangeBase, ICustomBalanceSWExchange
 
     }
 
-    private async Task OnBalanceUpdate(List<CustomBalance> arg)
+    private async Task OnBalanceUpdate(List<MITEVEX.Models.EngineModels.CustomBalance> arg)
     {
         // Existing entries are zeroed first so a group whose holdings are gone reports zero;
         // entries are never removed from _balances.
@@ -136,8 +136,8 @@ public class CustomBalanceSWExchange : SWExchangeBase, ICustomBalanceSWExchange
         await NotifyBalancesChanged();
     }
 
-    public List<CustomBalance> GetCustomBalances() => _privateExchange.GetBalances();
-    public async Task AddCustomBalance(CustomBalance balance)
+    public List<MITEVEX.Models.EngineModels.CustomBalance> GetCustomBalances() => _privateExchange.GetBalances();
+    public async Task AddCustomBalance(MITEVEX.Models.EngineModels.CustomBalance balance)
     {
         var balances = _privateExchange.GetBalances();
         balances.Add(balance);

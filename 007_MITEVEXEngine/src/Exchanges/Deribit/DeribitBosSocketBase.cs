@@ -2,7 +2,6 @@ using HtmlAgilityPack;
 using log4net.Layout;
 using NuGet.Versioning;
 using MITEVEX.Engine.Exchanges.Binance;
-using MITEVEX.Engine.Exchanges.CoinBase;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.EngineModels;

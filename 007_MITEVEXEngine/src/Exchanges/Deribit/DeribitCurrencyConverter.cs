@@ -2,19 +2,12 @@ using System.Net.WebSockets;
 using MessagePack;
 using MITEVEX.Engine.Exchanges.CurrencyConverters;
 using MITEVEX.Engine.Models.Public;
-using MITEVEX.Engine.Models.WebsocketResponses;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.Interfaces;
 using static MITEVEX.Core.Utilities.Extensions;
-using static MITEVEX.Engine.Constants.TestConstants;
 using static MITEVEX.Engine.Models.Private.SWPocoExtensions;
-using static MITEVEX.Engine.Exchanges.Deribit.Deribit_Constants;
-using MITEVEX.Core.Models;
-using MITEVEX.Core.Exceptions;
-using TraceEventInternal;
-using static MITEVEX.Engine.Utilities.Extensions;
 
 namespace MITEVEX.Engine.Exchanges.Deribit;
 

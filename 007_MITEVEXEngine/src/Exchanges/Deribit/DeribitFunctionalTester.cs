@@ -1,10 +1,8 @@
 using MITEVEX.Engine.Exchanges.TradeTesting;
-using MITEVEX.Engine.Exchanges.TradingPairMapping;
 using MITEVEX.Engine.Utilities;
 using static MITEVEX.Core.Utilities.Extensions;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Core.Models;
 
 namespace MITEVEX.Engine.Exchanges.Deribit;
 

@@ -1,8 +1,6 @@
 using System.Net.Http.Headers;
 using System.Security.Authentication;
-using MITEVEX.Core.Models;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.WebsocketConnectors;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.DTO.Private;
@@ -11,7 +9,6 @@ using MITEVEX.Engine.Models.Private;
 using System.Net.WebSockets;
 using MITEVEX.WebService.Models;
 using static MITEVEX.Engine.Models.Private.SWPocoExtensions;
-using static MITEVEX.Engine.Models.Private.RestModels;
 
 namespace MITEVEX.Engine.Exchanges.Deribit;
 

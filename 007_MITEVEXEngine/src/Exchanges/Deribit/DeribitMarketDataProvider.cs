@@ -1,12 +1,8 @@
 using ConcurrentCollections;
-using MITEVEX.CloudServices.API.Entity;
-using MITEVEX.CloudServices.API.Queuing.ExchangePublic;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Actors;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.IO.TEXT;
 using MITEVEX.Models.EngineModels;
 using System.Threading.Tasks;
 using System.Timers;

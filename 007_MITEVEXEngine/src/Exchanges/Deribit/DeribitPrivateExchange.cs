@@ -4,7 +4,6 @@ using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.Metrics;
 using MITEVEX.Models.Enums;
 using System.Timers;
 

@@ -2,7 +2,6 @@ using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.EngineModels.Public;
-using MITEVEX.Engine.ExchangeAPIs.GateIO;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;

@@ -1,11 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
-using MITEVEX.Engine.Accounting;
 using MITEVEX.Engine.Exchanges.CurrencyConverters;
-using MITEVEX.Engine.Exchanges.FeesProviders;
-using MITEVEX.Engine.Exchanges.LendingProviders;
-using MITEVEX.Engine.ExchangesModels.CurrencyConverter;
-using MITEVEX.Engine.ManagedTableConnection;
-using MITEVEX.Engine.OrdersConversion;
 using MITEVEX.Engine.ServicePackages;
 
 

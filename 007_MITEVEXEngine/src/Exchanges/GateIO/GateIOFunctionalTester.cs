@@ -1,6 +1,3 @@
-using MITEVEX.Engine.HealthChecks;
-using MITEVEX.Engine.ManagedTableConnection;
-using MITEVEX.Engine.Orders;
 
 namespace MITEVEX.Engine.Exchanges.GateIO
 {

@@ -3,7 +3,6 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Exchanges.Exceptions;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;

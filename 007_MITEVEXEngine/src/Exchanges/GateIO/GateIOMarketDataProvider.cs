@@ -1,15 +1,8 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.CandleStickManagement;
-using MITEVEX.Engine.Exchanges.Exceptions;
-using MITEVEX.Engine.Exchanges.MarketDataProvider;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.ExchangesModels;
-using MITEVEX.Engine.ExchangesModels.MarketData;
-using MITEVEX.Engine.Orders;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.SubWaySystem;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +10,6 @@ using System.Net.WebSockets;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
-using static MITEVEX.Engine.Utilities.GlobalConstants;
 
 
 namespace MITEVEX.Engine.Exchanges.GateIO

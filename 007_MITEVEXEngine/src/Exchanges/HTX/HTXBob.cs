@@ -14,8 +14,6 @@ using MITEVEX.Core.Utilities;
 using System.Linq;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Core.WebUtils;
-using MITEVEX.Models.Graphing;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.Models.Interfaces;
 

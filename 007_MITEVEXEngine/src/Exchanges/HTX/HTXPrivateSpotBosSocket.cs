@@ -1,7 +1,6 @@
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.Binance;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.Models.Common;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;

@@ -1,8 +1,6 @@
 using System.Diagnostics.Metrics;
 using Microsoft.IdentityModel.Tokens;
-using MITEVEX.Core.Telegram;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.ExchangeRequests;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;

@@ -8,7 +8,6 @@ using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
-using MITEVEX.Funnel;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Logging;

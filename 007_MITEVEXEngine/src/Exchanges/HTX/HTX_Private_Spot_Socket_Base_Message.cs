@@ -1,12 +1,8 @@
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.ExchangeHelpers;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
-using MITEVEX.Engine.Upserters;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Funnel;
 using MITEVEX.WebService.Models;
 using System.Security.Cryptography;
 using System.Text.Json.Serialization;

@@ -1,14 +1,10 @@
 using System.Text.Json.Serialization;
 
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.ExchangeHelpers;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
-using MITEVEX.Engine.Upserters;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Funnel;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Logging;

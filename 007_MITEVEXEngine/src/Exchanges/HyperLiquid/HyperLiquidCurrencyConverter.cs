@@ -1,6 +1,4 @@
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.Private.Interfaces;
-using MITEVEX.Models.Models;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine;
 using MITEVEX.Engine.Credentials;
@@ -9,7 +7,6 @@ using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Models.Constants;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
@@ -18,7 +15,6 @@ using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
 using System.Collections.Concurrent;
 using static MITEVEX.Utilities.ExchangeUtils;
-using static MITEVEX.WebService.Models.BalanceTypeEnum;
 
 namespace MITEVEX.Engine.Exchanges.HyperLiquid;
 

@@ -1,16 +1,10 @@
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.ExchangeSockets.HyperLiquid;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.Response;
-using MITEVEX.Models.Exchanges.Hyperliquid;
-using MITEVEX.Models.Exchanges.MarketData;
-using MITEVEX.Models.SWAlertSubscription;
-using MITEVEX.Utilities.Cryptography;
 using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Generic;

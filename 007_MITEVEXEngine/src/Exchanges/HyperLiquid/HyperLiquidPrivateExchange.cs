@@ -2,8 +2,6 @@ using ConcurrentCollections;
 using Microsoft.IdentityModel.Tokens;
 using Nethereum.Signer;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.BrokersAndExchanges;
-using MITEVEX.Engine.ExchangeHelpers;
 using MITEVEX.Engine.Exchanges.ApiKeyHelpers;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;

@@ -1,6 +1,5 @@
 using MITEVEX.Engine.Models;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.Environments;
 using MITEVEX.WebService.Models;
 using System.Collections.Generic;
 using System.Linq;

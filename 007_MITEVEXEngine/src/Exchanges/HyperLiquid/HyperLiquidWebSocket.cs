@@ -5,7 +5,6 @@ using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.Environments;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;

@@ -1,6 +1,4 @@
 using Microsoft.Extensions.Logging;
-using MITEVEX.Engine.Instruments;
-using MITEVEX.Engine.Interfaces;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;

@@ -1,4 +1,3 @@
-using MITEVEX.Core.Utilities.General;
 using MITEVEX.Engine.Exchanges.CurrencyConverters;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.EngineModels;

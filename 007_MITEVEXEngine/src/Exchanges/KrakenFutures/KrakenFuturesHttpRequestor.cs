@@ -1,8 +1,6 @@
 using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.CryptoExchange;
-using MITEVEX.Engine.General.Extensions;
 using MITEVEX.Engine.ServicePackages;
 
 namespace MITEVEX.Engine.Exchanges.KrakenFutures;

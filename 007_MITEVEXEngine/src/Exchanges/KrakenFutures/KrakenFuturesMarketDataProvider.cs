@@ -1,4 +1,3 @@
-using MITEVEX.Engine.Exchanges.CryptoExchange;
 using MITEVEX.Engine.ServicePackages;
 
 namespace MITEVEX.Engine.Exchanges.KrakenFutures;

@@ -1,16 +1,9 @@
-using MITEVEX.Core.Utilities.Exceptions;
-using MITEVEX.Engine.Exchanges.ClassficationHelpers;
-using MITEVEX.Engine.Exchanges.Private;
-using MITEVEX.Engine.Exchanges.SWExchange;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.WebService.Models;
-using static MITEVEX.Engine.Exchanges.Classification.SWOrderFeedback;
-using BosOrderStatusEnum = MITEVEX.Engine.Exchanges.Private.BosOrderStatusEnum;
-using BosOrderTypeEnum = MITEVEX.Engine.Exchanges.Private.BosOrderTypeEnum;
 
 namespace MITEVEX.Engine.Exchanges.KrakenFutures;
 

@@ -4,7 +4,6 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Text;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.Requesting;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Core.Utilities;

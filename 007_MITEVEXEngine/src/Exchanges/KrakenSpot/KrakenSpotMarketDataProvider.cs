@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Errors;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;

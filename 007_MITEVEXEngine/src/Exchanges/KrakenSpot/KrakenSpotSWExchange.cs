@@ -1,7 +1,5 @@
 using MessagePack;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Kraken;
-using MITEVEX.Engine.Models.Caching;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;

@@ -1,6 +1,5 @@
 using System.Text.Json;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.General.Extensions;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.EngineModels;

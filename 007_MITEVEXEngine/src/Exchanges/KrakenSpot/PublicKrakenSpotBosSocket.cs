@@ -1,7 +1,6 @@
 using System.Net.WebSockets;
 using System.Text.Json;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.General.Extensions;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;

@@ -358,7 +358,7 @@ namespace MITEVEX.Engine.Models.Private
             #endregion
 
             public static void SetExchangeErrorMessageAndCode(
-                this SW.Models.Logging.ExchangeError error, 
+                this MITEVEX.Models.Logging.ExchangeError error, 
                 ExchangeName exchange, 
                 string errorMessage, 
                 string errorCode, 

@@ -104,8 +104,8 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
             catch (Exception ex) { _logger.Error(ex, nameof(BuildLatencies)); }
         }
 
-        private async Task OnStabilityUpdated(Models.DTO.System.StabilitySnapshots _) => await PushSnapshot();
-        private async Task OnTimeSyncUpdated(Models.DTO.System.TimeDataSnapshot _) => await PushSnapshot();
+        private async Task OnStabilityUpdated(MITEVEX.Models.DTO.System.StabilitySnapshots _) => await PushSnapshot();
+        private async Task OnTimeSyncUpdated(MITEVEX.Models.DTO.System.TimeDataSnapshot _) => await PushSnapshot();
 
         private async Task PushSnapshot()
         {
@@ -137,14 +137,14 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
     {
         public DateTime TimestampUtc { get; set; }
         public Dictionary<string, ExchangeStabilityDTO> ExchangeStability { get; set; } = new();
-        public Dictionary<string, Models.DTO.System.RttStats> Latencies { get; set; } = new();
+        public Dictionary<string, MITEVEX.Models.DTO.System.RttStats> Latencies { get; set; } = new();
     }
 
     public record PublicServerHealthSnapshotDTO
     {
         public DateTime TimestampUtc { get; set; }
         public Dictionary<string, ExchangeStabilityDTO> ExchangeStability { get; set; } = new();
-        public Dictionary<string, Models.DTO.System.RttStats> Latencies { get; set; } = new();
+        public Dictionary<string, MITEVEX.Models.DTO.System.RttStats> Latencies { get; set; } = new();
     }
 
     public class ExchangeStabilityDTO

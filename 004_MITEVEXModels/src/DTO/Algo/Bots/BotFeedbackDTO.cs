@@ -74,7 +74,7 @@ namespace MITEVEX.Models.DTO.Algo.Bots
 		{
 			// Throws InsufficientExecutionStackException instead of overflowing the stack if
 			// nested members recurse through ToString too deeply.
-			System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
+			global::System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
 			builder.Append("BotGuid = "); builder.Append(this.BotGuid.ToString());
 			builder.Append(", OnlineStatus = "); builder.Append(this.OnlineStatus.ToString());
 			builder.Append(", UpdatedDateTimeUTC = "); builder.Append(this.UpdatedDateTimeUTC.ToString());

@@ -67,7 +67,7 @@ namespace MITEVEX.Models.DTO.Algo.Bots
 		{
 			// Guards against deep recursion through nested ToString calls by throwing before the
 			// stack runs out.
-			System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
+			global::System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
 			builder.Append("BotGuid = "); builder.Append(this.BotGuid.ToString());
 			builder.Append(", DateTimeUTC = "); builder.Append(this.DateTimeUTC.ToString());
 			// List<T> prints its type name, so the individual leg fills never show in this text.

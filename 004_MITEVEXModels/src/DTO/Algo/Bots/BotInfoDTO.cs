@@ -138,7 +138,7 @@ namespace MITEVEX.Models.DTO.Algo.Bots
 		{
 			// Throws InsufficientExecutionStackException rather than overflowing the stack if a
 			// member's ToString recurses deeply.
-			System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
+			global::System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
 			builder.Append("InfoDateTimeUTC = "); builder.Append(this.InfoDateTimeUTC.ToString());
 			builder.Append(", BotGuid = "); builder.Append(this.BotGuid.ToString());
 			builder.Append(", CreationSource = "); builder.Append(this.CreationSource.ToString());

@@ -1,0 +1,41 @@
+namespace MITEVEX.Core.Utilities;
+
+/// <summary>
+/// A query parameter or header. Equal when key and value are equal.
+/// </summary>
+public record StringObjectPair(string Key, object Value);
+
+/// <summary>
+/// Query parameters or headers in the order they were added; a key may repeat unless set through
+/// AddOrOverride.
+/// </summary>
+public class StringObjectPairCollection : List<StringObjectPair>
+{
+    public void Add(string key, object value)
+    {
+        Add(new StringObjectPair(key, value));
+    }
+
+    /// <summary>
+    /// Replaces the value of the first pair with this key in place, or adds the pair at the end.
+    /// </summary>
+    public void AddOrOverride(string key, object value)
+    {
+        var index = FindIndex(x => x.Key == key);
+        if (index >= 0)
+            this[index] = new StringObjectPair(key, value);
+        else
+            Add(key, value);
+    }
+
+    /// <summary>
+    /// The first value of a repeated key wins; a null value becomes null.
+    /// </summary>
+    public Dictionary<string, string> ToStringStringDictionary()
+    {
+        var result = new Dictionary<string, string>();
+        foreach (var pair in this)
+            result.TryAdd(pair.Key, pair.Value?.ToString());
+        return result;
+    }
+}
