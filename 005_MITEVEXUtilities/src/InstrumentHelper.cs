@@ -200,7 +200,7 @@ namespace MITEVEX.Utilities
             if (instrument.PriceStepSize is not null)
             {
                 if (instrument.PriceStepSize.Value != decimal.Zero)
-                    return Math.Round(price / instrument.PriceStepSize.Value, MidpointRounding.ToZero) *
+                    return Math.Truncate(price / instrument.PriceStepSize.Value) *
                            instrument.PriceStepSize.Value;
             }
 
@@ -291,7 +291,7 @@ namespace MITEVEX.Utilities
             if (instrument.QuantityStepSize is not null)
             {
                 if (instrument.QuantityStepSize.Value != decimal.Zero)
-                    return Math.Round(quantity / instrument.QuantityStepSize.Value, MidpointRounding.ToZero) *
+                    return Math.Truncate(quantity / instrument.QuantityStepSize.Value) *
                            instrument.QuantityStepSize.Value;
             }
 

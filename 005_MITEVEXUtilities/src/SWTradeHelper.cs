@@ -1812,8 +1812,8 @@ public class SWTradeHelper : ISWTradeHelper
             _bob = await _subway.GetBob(Instrument.ExchangeName, Instrument.ExchangeSite, true);
 
             // start listening for prices and boading prior to exec comms
-            _selectedCurrencyOrderbookSubscription = new SWOrderBookSubscription(CallBack_OrderBookSelectedCurrency, Instrument, Instrument.DefaultQuantityCurrencyType);
-            _defaultCurrencyOrderbookSubscription = new SWOrderBookSubscription(CallBack_OrderBookDefaultCurrency, Instrument, Instrument.DefaultQuantityCurrencyType);
+            _selectedCurrencyOrderbookSubscription = new SWOrderBookSubscription(CallBack_OrderBookSelectedCurrency, Instrument, (OrderbookQuantityCurrencyType)Instrument.DefaultQuantityCurrencyType);
+            _defaultCurrencyOrderbookSubscription = new SWOrderBookSubscription(CallBack_OrderBookDefaultCurrency, Instrument, (OrderbookQuantityCurrencyType)Instrument.DefaultQuantityCurrencyType);
 
             // Only the default book is subscribed here. The selected subscription starts on the
             // same unit and is fed by CallBack_OrderBookDefaultCurrency. All five requests run at

@@ -1,4 +1,3 @@
-using MITEVEX.Models.DTO.Trading;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 

@@ -77,7 +77,7 @@ public class UISettingsService : IUISettingsService
         }
 
         // Created last. Save enqueues into it, so it must exist before any update.
-        _onSettingsChangedBuffer = _bufferManager.CreateAllItemsBuffer<UISettingsDTO>(NotifySettingsChanged, nameof(OnUISettingsChanged));
+        _onSettingsChangedBuffer = _bufferManager.CreateAllItemsBuffer<UISettingsDTO>(NotifySettingsChanged, "OnUISettingsChanged");
     }
 
     public UISettingsDTO GetUISettingsDefaults()

@@ -50,8 +50,8 @@ public static class UserFriendlyStrings
     /// use of the class.
     /// </summary>
     private static Dictionary<int, string> GetEnumNames<TEnum>() where TEnum : struct, Enum =>
-        new(Enum.GetValues<TEnum>().Select(x => new KeyValuePair<int, string>(x.GetHashCode(), x.ToString())));
+        Enum.GetValues<TEnum>().ToDictionary(x => x.GetHashCode(), x => x.ToString());
 
     private static Dictionary<int, string> GetEnumNames<TEnum>(Func<TEnum, string> transform) where TEnum : struct, Enum =>
-        new(Enum.GetValues<TEnum>().Select(x => new KeyValuePair<int, string>(x.GetHashCode(), transform(x))));
+        Enum.GetValues<TEnum>().ToDictionary(x => x.GetHashCode(), transform);
 }

@@ -2,7 +2,6 @@ using log4net;
 using log4net.Appender;
 using log4net.Repository.Hierarchy;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Models.Interfaces.Services;
 using System;
 using System.IO;
 using System.Linq;

@@ -42,7 +42,7 @@ namespace MITEVEX.Utilities.PositionUtilities
                     return Task.CompletedTask;
                 };
 
-                var orderBookSub = new SWOrderBookSubscription(callback, placeOrderAction.AccountInstrument, placeOrderAction.AccountInstrument.DefaultQuantityCurrencyType);
+                var orderBookSub = new SWOrderBookSubscription(callback, placeOrderAction.AccountInstrument, (OrderbookQuantityCurrencyType)placeOrderAction.AccountInstrument.DefaultQuantityCurrencyType);
 
                 try
                 {

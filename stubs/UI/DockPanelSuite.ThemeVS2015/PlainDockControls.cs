@@ -63,11 +63,13 @@ namespace WeifenLuo.WinFormsUI.ThemeVS2015
             int x = 0;
             foreach (Tab tab in Tabs)
             {
-                int width = TextRenderer.MeasureText(tab.Content.DockHandler.TabText ?? "", Font).Width + 2 * Plain.Pad + (IsDocument ? Plain.ButtonSize : 0);
+                int width = TextRenderer.MeasureText(tab.Content.DockHandler.TabText ?? "", Font).Width + 2 * Plain.Pad + (IsDocument ? Plain.ButtonSize : 0) + IconWidth;
                 tab.Rectangle = new Rectangle(x, 0, width, Height);
                 x += width;
             }
         }
+
+        private int IconWidth => IsDocument && DockPane.DockPanel.ShowDocumentIcon ? Plain.ButtonSize + 2 : 0;
 
         private static Rectangle CloseBox(Rectangle tab) => new Rectangle(tab.Right - Plain.Pad - Plain.ButtonSize, tab.Y, Plain.ButtonSize, tab.Height);
 
@@ -127,7 +129,11 @@ namespace WeifenLuo.WinFormsUI.ThemeVS2015
                     fore = palette?.Text ?? p.ToolWindowTabUnselected.Text;
                 }
                 Plain.Fill(e.Graphics, back, rect);
-                Plain.Text(e.Graphics, tab.Content.DockHandler.TabText, Font, new Rectangle(rect.X + Plain.Pad, rect.Y, rect.Width - 2 * Plain.Pad, rect.Height), fore);
+                if (IconWidth > 0 && tab.ContentForm?.Icon != null)
+                {
+                    e.Graphics.DrawIcon(tab.ContentForm.Icon, new Rectangle(rect.X + Plain.Pad, rect.Y + (rect.Height - Plain.ButtonSize) / 2, Plain.ButtonSize, Plain.ButtonSize));
+                }
+                Plain.Text(e.Graphics, tab.Content.DockHandler.TabText, Font, new Rectangle(rect.X + Plain.Pad + IconWidth, rect.Y, rect.Width - 2 * Plain.Pad - IconWidth, rect.Height), fore);
                 if (IsDocument && tab.Content.DockHandler.CloseButton)
                 {
                     Plain.Text(e.Graphics, "×", Font, CloseBox(rect), fore, true);

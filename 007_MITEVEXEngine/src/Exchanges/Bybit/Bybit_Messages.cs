@@ -202,8 +202,8 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         [JsonPropertyName("minOrderQty")] public decimal? MinOrderQty { get; set; }
         [JsonPropertyName("maxOrderQty")] public decimal? MaxOrderQty { get; set; }
         [JsonPropertyName("maxLimitOrderQty")] public decimal? MaxLimitOrderQtyApi { get; set; }
-        [JsonPropertyName("maxMktOrderQty")] public decimal? MaxMarketOrderQtyApi { get; set; }
-        [JsonPropertyName("maxMarketOrderQty")] public decimal? MaxMarketOrderQty { get; set; }
+        [JsonPropertyName("maxMarketOrderQty")] public decimal? MaxMarketOrderQtyApi { get; set; }
+        [JsonPropertyName("maxMktOrderQty")] public decimal? MaxMarketOrderQty { get; set; }
         [JsonPropertyName("minOrderAmt")] public decimal? MinOrderAmt { get; set; }
         [JsonPropertyName("maxOrderAmt")] public decimal? MaxOrderAmt { get; set; }
         [JsonPropertyName("qtyStep")] public decimal? QtyStep { get; set; }

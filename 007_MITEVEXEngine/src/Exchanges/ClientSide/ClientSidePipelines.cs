@@ -1,6 +1,7 @@
 using MITEVEX.Models.DTO.Algo.Bots;
 using MITEVEX.Models.DTO.Algo.Execution;
 using MITEVEX.Models.DTO.Private;
+using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 

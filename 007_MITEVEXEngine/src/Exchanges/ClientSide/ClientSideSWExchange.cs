@@ -19,6 +19,22 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
 		{
 		}
 
+		/// <summary>
+		/// The server the order is routed to assigns its client id.
+		/// </summary>
+		protected override Task AssignClientIdToOrder(SWPlaceOrder order, ExchangeInstrumentKind exchangeInstrumentKind, SWPlaceOrderFeedback sWPlaceOrderFeedback)
+		{
+			return Task.CompletedTask;
+		}
+
+		/// <summary>
+		/// The kinds of the account instruments the server has sent.
+		/// </summary>
+		public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
+		{
+			return GetAccountInstrumentsInternal().Select(x => x.ExchangeInstrumentKind).Distinct().ToList();
+		}
+
 		protected override async Task Init_Internal()
 		{
 			await Init_Internal_Common();

@@ -1,4 +1,5 @@
 using MessagePack;
+using System.Net.Http;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Logging;

@@ -1,3 +1,4 @@
+using ConcurrentCollections;
 using MessagePack.Internal;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
