@@ -12,6 +12,33 @@ using DeviceId.Windows.WmiLight;
 
 public class DeviceIdBuilder : IDeviceIdBuilder
 {
+    /// <summary>
+    /// Reads this machine's components (the OS-specific ones only on their OS). The file token
+    /// is kept in the application data folder, so it survives restarts.
+    /// </summary>
+    public Device GetCurrentDevice(DeviceComponents components)
+    {
+        var deviceIdBuilder = new DeviceId.DeviceIdBuilder()
+            .AddMachineName()
+            .AddOsVersion()
+            .AddMacAddress(excludeWireless: true)
+            .AddFileToken(Path.Combine(FilePathService.FilePathService.GetApplicationDataFolder(), "device.token"))
+            .OnWindows(windows => windows
+                .AddMachineGuid()
+                .AddProcessorId()
+                .AddMotherboardSerialNumber()
+                .AddSystemDriveSerialNumber())
+            .OnLinux(linux => linux
+                .AddMachineId()
+                .AddProductUuid()
+                .AddMotherboardSerialNumber())
+            .OnMac(mac => mac
+                .AddPlatformSerialNumber()
+                .AddSystemDriveSerialNumber());
+
+        return GetDeviceComponentValues(components, deviceIdBuilder);
+    }
+
     private static Device GetDeviceComponentValues(DeviceComponents components, DeviceId.DeviceIdBuilder deviceIdBuilder)
     {
         var device = new Device()

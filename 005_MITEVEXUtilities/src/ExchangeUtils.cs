@@ -150,7 +150,7 @@ namespace MITEVEX.Utilities
         /// BuyToIncreaseLongPosition and Sell to SellToIncreaseShortPosition. It never maps to a
         /// reduce side.
         /// </summary>
-        public static OrderSide GetOrderSide(BuySell orderBuySell, bool hedgeMode)
+        public static OrderSide GetOrderSide(this BuySell orderBuySell, bool hedgeMode)
         {
             return GetOrderSide(orderBuySell, GetPositionSideForNewEntry(orderBuySell, hedgeMode));
         }
@@ -168,7 +168,7 @@ namespace MITEVEX.Utilities
         /// <summary>
         /// Any pair not listed, including PositionSide.None, maps to OrderSide.None.
         /// </summary>
-        public static OrderSide GetOrderSide(BuySell orderBuySell, PositionSide positionSide)
+        public static OrderSide GetOrderSide(this BuySell orderBuySell, PositionSide positionSide)
         {
             switch (positionSide)
             {

@@ -2,7 +2,7 @@ using System;
 
 namespace MITEVEX.Core.Utilities;
 
-public class TimeUtils
+public static class TimeUtils
 {
 	/// <summary>
 	/// Example "2022-08-25 21:29:09:613Z", 24hr format
@@ -10,7 +10,7 @@ public class TimeUtils
 	public static string DateFormatUTC => "yyyy-MM-dd HH:mm:ss:fffZ";
 	public static string DateFormatDefault => "yyyy-MM-dd HH:mm:ss";
 
-	public static DateTime DateTimeFromMilliseconds( long milliseconds )
+	public static DateTime DateTimeFromMilliseconds( this long milliseconds )
 	{
 		return new DateTime( 1970, 1, 1 ).AddMilliseconds( milliseconds );
 	}

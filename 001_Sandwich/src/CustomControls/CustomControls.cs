@@ -7,8 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Security.Policy;
 using System.Windows.Forms;
-using MITEVEX.Models.Models.Binding;
-using static MITEVEX.Core.API.sw_enums;
 using Sandwich.Theming;
 using Sandwich.ServiceProviders;
 

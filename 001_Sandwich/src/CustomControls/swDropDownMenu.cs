@@ -13,7 +13,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections;
 using System.ComponentModel.Design.Serialization;
-using Sandwich.Fields;
 
 namespace Sandwich.CustomControls;
 

@@ -1,5 +1,3 @@
-using Sandwich.Definitions.Interfaces;
-using Sandwich.Exceptions;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;

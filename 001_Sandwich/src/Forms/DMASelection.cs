@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MITEVEX.Engine.Connectivity;
 using MITEVEX.Engine.Exchanges;
 
 namespace Sandwich.Forms

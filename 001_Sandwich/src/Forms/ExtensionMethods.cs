@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Runtime.InteropServices;
 using Sandwich.CustomControls;
-using Sandwich.Forms.CustomControls;
 using MITEVEX.Core.Utilities;
 
 namespace Sandwich.Forms;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using static Sandwich.SupportTools.Utilities.UserControlDynamicTableLayout;
 
 namespace Sandwich.Forms
 {

@@ -7,7 +7,6 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.PortfolioManager.Forms.DOMTrader;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl.PriceWidgetModels;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Models.DTO.Settings;
@@ -17,7 +16,6 @@ using MITEVEX.Models.EngineModels.Automations.Actions;
 using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.Enums;
-using MITEVEX.Models.SWAssets;
 using MITEVEX.WebService.Models.Enums;
 
 namespace Sandwich.Forms {

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.SupportTools;
 using Sandwich.SupportTools.Utilities;
-using Sandwich.SupportTools.Widgets;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -8,7 +8,6 @@ using Sandwich.Forms;
 using Sandwich.Theming;
 using MITEVEX.Models;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.DTO.Integration.Hyper;
 using System.Collections.Concurrent;
 
 namespace Sandwich.PortfolioManager

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Sandwich.Forms;
-using SW.Interfaces;
 using MITEVEX.Models;
 using MITEVEX.WebService.Models;
 using System.Runtime.CompilerServices;

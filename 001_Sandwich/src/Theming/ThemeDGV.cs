@@ -1,5 +1,4 @@
 using Sandwich.CustomControls;
-using Sandwich.Helpers_Classes;
 using MITEVEX.Models;
 using MITEVEX.Utilities;
 using System;

@@ -1,4 +1,3 @@
-using Sandwich.Helpers_Classes;
 using Sandwich.CustomControls;
 using System.Drawing;
 using System.Windows.Forms;

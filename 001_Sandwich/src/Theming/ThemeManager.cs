@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
-using Sandwich.Tooling;
 using System;
 using System.IO;
 using System.Linq;

@@ -9,6 +9,10 @@ namespace MITEVEX.Models.EngineModels
         GET,
         POST,
         PUT,
-        DELETE
+        DELETE,
+        Get = GET,
+        Post = POST,
+        Put = PUT,
+        Delete = DELETE
     }
 }

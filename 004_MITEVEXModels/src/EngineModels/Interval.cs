@@ -24,5 +24,9 @@ public enum Interval
     ThreeDays,
     OneWeek,
     OneMonth,
-    ThreeMonths
+    ThreeMonths,
+    FortyFiveMinutes,
+    ThreeHours,
+    TwoWeeks,
+    OneYear
 }

@@ -8,11 +8,9 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Accounts;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.Automations.Actions;
 using MITEVEX.Engine.Automations.Conditions;
-using MITEVEX.Engine.Automations.Old;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.TelegramBot;
 using MITEVEX.Engine.Time;
@@ -36,9 +34,6 @@ using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.Utilities.FilePathService;
-using MITEVEX.Utilities.GlobalServices;
-using MITEVEX.Utilities.RequestSystem.StaticPosts;
-using MITEVEX.Utilities.TimerUtilities;
 
 // ReSharper disable ImpureMethodCallOnReadonlyValueField
 
@@ -73,7 +68,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
 
         // Pre-order subscription to reload-all progress, so that workers are stopped when a reload
         // starts and rebuilt when it finishes.
-        _automationServicePackage.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.PreOrder, SandwichManager_OnReloadAll);
+        _automationServicePackage.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.Subscribe, SandwichManager_OnReloadAll);
         // Loading runs in the background, so the constructor returns before any overviews or
         // workers exist. The lists read as empty until loading completes.
         Task.Run(async () =>
@@ -339,7 +334,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
                 // Find all workers and stop them for the moment.
                 foreach (AutomationWorker worker in this.AutomationsWorkers)
                 {
-                    if (worker.GetState() == AutomationState.Running)
+                    if (worker.GetState() == AutomationState.Monitoring)
                     {
                         _previouslyRunningWorkers.Add(worker, true);
                         await worker.DisableAutomation();
@@ -351,7 +346,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
                 }
             }
 
-            if (e.Status == ReloadAllStatus.Finishing)
+            if (e.Status == ReloadAllStatus.Done)
             {
                 foreach (KeyValuePair<AutomationWorker, bool> workerToRestart in _previouslyRunningWorkers)
                 {
@@ -381,7 +376,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
             return;
         }
 
-        if (worker.GetState() == AutomationState.Running)
+        if (worker.GetState() == AutomationState.Monitoring)
         {
             await worker.DisableAutomation();
         }
@@ -478,7 +473,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
 
             if (
                 AutomationWorker.DoesStateRepresentActivelyMonitoring(overview.AutomationState)
-                || overview.AutomationState == AutomationState.Paused) // Paused is seen as an active state for now. Otherwise if we load low priority, it will take the automatation a really long time to reach the paused state (as it can be a lot of file io, would only load ~12 a second)
+                || overview.AutomationState == AutomationState.Disabled) // Paused is seen as an active state for now. Otherwise if we load low priority, it will take the automatation a really long time to reach the paused state (as it can be a lot of file io, would only load ~12 a second)
             {
                 // Priority automations load back to back with no delay, before any of the others.
                 priorityOne.Add(automationId);
@@ -629,7 +624,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
                     return false;
                 }
 
-                model = await ConversionHelper.ConvertToNewModel(this, oldModel);
+                model = await Old.ConversionHelper.ConvertToNewModel(this, oldModel);
             }
 
             if (model == null)
@@ -1083,7 +1078,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
         message = "";
 
         List<ApiKeyDTO> keysNecessaryForRunningAutomations = [];
-        IEnumerable<AutomationWorker> workers = from item in _automationWorkers where item.Value.GetState() == AutomationState.Running select item.Value;
+        IEnumerable<AutomationWorker> workers = from item in _automationWorkers where item.Value.GetState() == AutomationState.Monitoring select item.Value;
         foreach (AutomationWorker? worker in workers)
         {
             List<ApiKeyDTO> automationKeys = worker.GetNecessaryAccounts();
@@ -1553,7 +1548,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
             // Copies the subscriber set so that later subscribe or unsubscribe calls do not change
             // the set being turned into subscriptions.
             ConcurrentHashSet<Func<AutomationAddedOrRemoved, Task>> subscribers = new(AutomationsAddUpdateRemoveSubscribers);
-            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.AutomationAddedOrRemoved.ToString(), subscribers, invocationTargetClass));
+            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.AutomationAddUpdateRemove.ToString(), subscribers, invocationTargetClass));
         }
 
         return swSubscriptions;

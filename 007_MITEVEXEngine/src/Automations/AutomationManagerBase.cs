@@ -14,7 +14,7 @@ public abstract class AutomationManagerBase
     {
         return subscribe switch
         {
-            SWSubscribeType.subscribe => AutomationsAddUpdateRemoveSubscribers.Add(callback),
+            SWSubscribeType.Subscribe => AutomationsAddUpdateRemoveSubscribers.Add(callback),
             _ => AutomationsAddUpdateRemoveSubscribers.TryRemove(callback)
         };
     }
@@ -32,7 +32,7 @@ public abstract class AutomationManagerBase
             }
             catch (Exception e)
             {
-                await Utilities.GlobalServices.Logger.Error_UI(e, nameof(NotifyAutomationAddUpdateRemoveChanged));
+                await MITEVEX.Utilities.GlobalServices.Logger.Error_UI(e, nameof(NotifyAutomationAddUpdateRemoveChanged));
             }
         }
     }

@@ -8,15 +8,15 @@ public static class AutomationStaticHelper
 {
     public static LoggerLevel GetLoggerLevel(this AutomationLogLevel automationLogLevel)
     {
-        // Critical turns logging off just like Off does. Any value not listed here, including an
-        // undefined cast number, throws.
+        // Verbose and Debug both log at Debug. Any value not listed here, including an undefined
+        // cast number, throws.
         return automationLogLevel switch
         {
-            AutomationLogLevel.Off => LoggerLevel.none,
-            AutomationLogLevel.Critical => LoggerLevel.none,
+            AutomationLogLevel.Verbose => LoggerLevel.Debug,
+            AutomationLogLevel.Debug => LoggerLevel.Debug,
             AutomationLogLevel.Error => LoggerLevel.Error,
-            AutomationLogLevel.Warning => LoggerLevel.Info,
-            AutomationLogLevel.Information => LoggerLevel.Debug,
+            AutomationLogLevel.Warn => LoggerLevel.Info,
+            AutomationLogLevel.Info => LoggerLevel.Debug,
             _ => throw new Exception($"Unknown AutomationLogLevel: {automationLogLevel}")
         };
     }

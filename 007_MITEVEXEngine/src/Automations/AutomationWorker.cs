@@ -3,9 +3,6 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Automations.Actions;
 using MITEVEX.Engine.Automations.Conditions;
 using MITEVEX.Engine.Automations.Notifications;
-using MITEVEX.Engine.ClientServices;
-using MITEVEX.Engine.ClientServices.Interfaces;
-using MITEVEX.Engine.Exchanges.AllExchanges;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.TelegramBot;
@@ -14,27 +11,20 @@ using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations;
+using MITEVEX.Models.EngineModels.Automations.Notifications.Events;
 using MITEVEX.Models.EngineModels.Automations.Actions;
-using MITEVEX.Models.EngineModels.Automations.Actions.Accounts;
 using MITEVEX.Models.EngineModels.Automations.Conditions;
-using MITEVEX.Models.EngineModels.Automations.Conditions.Timeframes;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.EngineModels.Automations.UpdateDTOs;
 using MITEVEX.Models.Interfaces.Automations;
 using MITEVEX.Models.SubscriptionModels;
-using MITEVEX.Models.WebRequests;
 using MITEVEX.Utilities;
 using MITEVEX.Utilities.Buffers;
 using System.Diagnostics;
 using System.Text.Json;
 using ActionType = MITEVEX.Models.EngineModels.Automations.ActionType;
-using BooleanComparisonOperator = MITEVEX.Models.EngineModels.Automations.BooleanComparisonOperator;
-using ComparisonType = MITEVEX.Models.EngineModels.Automations.ComparisonType;
 using ConditionType = MITEVEX.Models.EngineModels.Automations.ConditionType;
-using Lookup = MITEVEX.Models.EngineModels.Automations.Lookup;
 using NotificationType = MITEVEX.Models.EngineModels.Automations.NotificationType;
-using Timeframe = MITEVEX.Models.EngineModels.Automations.Timeframe;
-using TimeframeType = MITEVEX.Models.EngineModels.Automations.TimeframeType;
 
 namespace MITEVEX.Engine.Automations
 {
@@ -308,7 +298,7 @@ namespace MITEVEX.Engine.Automations
             {
                 try
                 {
-                    await AddLogEntry(message, AutomationLogLevel.Good);
+                    await AddLogEntry(message, AutomationLogLevel.Info);
                 }
                 catch (Exception ex)
                 {
@@ -466,7 +456,7 @@ namespace MITEVEX.Engine.Automations
             // The workers are rebuilt with the shared factory instances, not with the factories
             // used when this worker was first created.
             await SetupAutomationWorker(AutomationModel, ConditionWorkerFactory.Instance, ActionWorkerFactory.Instance, this, _automationServicePackage, _telegramBot);
-            if (lastState == AutomationState.ActivelyMonitoringReadyToRun)
+            if (lastState == AutomationState.Monitoring)
             {
                 await StartAutomationProcesses();
             }
@@ -638,7 +628,7 @@ namespace MITEVEX.Engine.Automations
             {
                 if (sender is BaseActionWorker actionWorker)
                 {
-                    await AddLogEntry($"{actionWorker.ActionModel.ActionType} is {(actionWorker.IsReadyToRunAction ? "" : "not ")} ready", AutomationLogLevel.Good);
+                    await AddLogEntry($"{actionWorker.ActionModel.ActionType} is {(actionWorker.IsReadyToRunAction ? "" : "not ")} ready", AutomationLogLevel.Info);
                 }
                 // This starts as false, so with no action workers the combined readiness stays
                 // false. The loop stops at the first worker that is not ready.
@@ -811,12 +801,12 @@ namespace MITEVEX.Engine.Automations
             }
             // A not-ready automation returns here without shutting down, unlike the terminal case
             // above, so its workers keep running and can become ready later.
-            if (GetState() == AutomationState.ActionsNotReadyToRun)
+            if (GetState() == AutomationState.ActionsNotReady)
             {
                 await AddLogEntry($"Cannot start an automation who's actions are not ready.", AutomationLogLevel.Error);
                 return false;
             }
-            await AddLogEntry($"Starting the automation processes.", AutomationLogLevel.Good);
+            await AddLogEntry($"Starting the automation processes.", AutomationLogLevel.Info);
 
             // Condition workers are initialized before Enabled is set. If their initialization
             // throws, the automation stays disabled.
@@ -849,7 +839,7 @@ namespace MITEVEX.Engine.Automations
             //is already above 10 When starting the automation.
             if (_conditionWorkers.All(x => x.Value.ConditionIsMet == true))
             {
-                await AddLogEntry($"All conditions were met when the automation was started.", AutomationLogLevel.Good);
+                await AddLogEntry($"All conditions were met when the automation was started.", AutomationLogLevel.Info);
                 await CheckStateAndRunActionsIfConditionsAreAllMet();
             }
             await NotifyAutomationUpdate();
@@ -865,7 +855,7 @@ namespace MITEVEX.Engine.Automations
             {
                 if (sender is BaseConditionWorker conditionWorker)
                 {
-                    await AddLogEntry($"{conditionWorker.ConditionModelBase.Name}'s condition is met", AutomationLogLevel.Good);
+                    await AddLogEntry($"{conditionWorker.ConditionModelBase.Name}'s condition is met", AutomationLogLevel.Info);
                 }
                 await CheckStateAndRunActionsIfConditionsAreAllMet();
             }
@@ -891,14 +881,14 @@ namespace MITEVEX.Engine.Automations
                 var state = GetState();
 
                 //Shut down any subprocesses of the condition workers if theyre no longer needed. IE, shutdown any monitoring as the auotmation has ended (so no need to monitor)
-                if (state == AutomationState.InactiveExpired || state == AutomationState.InactiveDisabled ||
-                    state == AutomationState.InactiveCompleted || state == AutomationState.InactiveForcedCompletion)
+                if (state == AutomationState.Expired || state == AutomationState.Disabled ||
+                    state == AutomationState.Completed || state == AutomationState.ForcedComplete)
                 {
                     await ShutDown();
                 }
 
                 //only an automation that is actively monitoring and ready to run may proceed
-                if (state != AutomationState.ActivelyMonitoringReadyToRun)
+                if (state != AutomationState.Monitoring)
                 {
                     return;
                 }
@@ -911,7 +901,7 @@ namespace MITEVEX.Engine.Automations
                     return;
                 }
 
-                await AddLogEntry($"About to start running actions", AutomationLogLevel.Good);
+                await AddLogEntry($"About to start running actions", AutomationLogLevel.Info);
 
                 // This call is not awaited, so the semaphore is released without waiting for the
                 // actions and notifications to finish.
@@ -999,35 +989,35 @@ namespace MITEVEX.Engine.Automations
             // checked next, then Enabled, then the condition workers.
             if (AutomationModel.ExpireyDateUtc != null && AutomationModel.ExpireyDateUtc < SWDateTime.UTCNow)
             {
-                return AutomationState.InactiveExpired;
+                return AutomationState.Expired;
             }
             else if (AutomationModel.ForcedCompletion)
             {
-                return AutomationState.InactiveForcedCompletion;
+                return AutomationState.ForcedComplete;
             }
 
             else if (AutomationModel is AutomationModel automation)
             {
                 // A run with Repetition None counts as completed as soon as
                 // LastAutomaticExecutionUtc has been set.
-                if (automation.LastAutomaticExecutionUtc != null && automation.Repetition == AutomationRepetition.None)
-                    return AutomationState.InactiveCompleted;
+                if (automation.LastAutomaticExecutionUtc != null && automation.Repetition == AutomationRepetition.OnceOnly)
+                    return AutomationState.Completed;
             }
             if (_actionWorkers.Any(x => x.Value.IsReadyToRunAction == false)) //we dont put this higher because I want to see in the UI that the automation ran regardless of whether it could rerun if not ready
             {
-                return AutomationState.ActionsNotReadyToRun;
+                return AutomationState.ActionsNotReady;
             }
             else if (!AutomationModel.Enabled)
             {
-                return AutomationState.InactiveDisabled;
+                return AutomationState.Disabled;
             }
             else if (!_conditionWorkers.Any())//if theres no workers, then initialize has never been called before
             {
-                return AutomationState.Created;
+                return AutomationState.NoConditions;
             }
             else if (_conditionWorkers.Any(x => x.Value.ConditionIsMet != true && x.Value.Initialized == false))
             {
-                return AutomationState.ConditionsNotReadyToRun;
+                return AutomationState.ConditionsNotInitialized;
             }
             else if (_conditionWorkers.All(x => x.Value.Initialized))
             {
@@ -1036,12 +1026,12 @@ namespace MITEVEX.Engine.Automations
                 // InactiveTerminalCondition.
                 if (_conditionWorkers.Any(x => x.Value.IsMonitoring == false))//not monitoring implies that a fire event Occurred and the monitor is shut down or theres a fault; we still need to check because if the action just now refreshed it may still be monitoring
                 {
-                    return AutomationState.InactiveTerminalCondition;
+                    return AutomationState.ConditionsInitializedButNotMonitoring;
                 }
             }
             if (AutomationModel.LastAutomaticExecutionUtc == null)
             {
-                return AutomationState.ActivelyMonitoringReadyToRun;
+                return AutomationState.Monitoring;
             }
             //conditions are ready, monitoring and we've already run actions
             else
@@ -1053,32 +1043,32 @@ namespace MITEVEX.Engine.Automations
                 TimeSpan delta = SWDateTime.UTCNow - AutomationModel.LastAutomaticExecutionUtc.Value;
                 switch (AutomationModel.Repetition)
                 {
-                    case AutomationRepetition.Seconds:
+                    case AutomationRepetition.EveryOccuranceLimitSecond:
                         if (delta.TotalSeconds < 1)
-                            return AutomationState.InflightTransitionalStateWaitingToBeActive;
+                            return AutomationState.WaitingForRepetitionTimeToLapse;
                         break;
-                    case AutomationRepetition.Minutes:
+                    case AutomationRepetition.EveryOccuranceLimitMinute:
                         if (delta.TotalMinutes < 1)
-                            return AutomationState.InflightTransitionalStateWaitingToBeActive;
+                            return AutomationState.WaitingForRepetitionTimeToLapse;
                         break;
-                    case AutomationRepetition.Hours:
+                    case AutomationRepetition.EveryOccuranceLimitHour:
                         if (delta.TotalHours < 1)
-                            return AutomationState.InflightTransitionalStateWaitingToBeActive;
+                            return AutomationState.WaitingForRepetitionTimeToLapse;
                         break;
-                    case AutomationRepetition.Days:
+                    case AutomationRepetition.EveryOccuranceLimitDay:
                         // delta.Days is the whole-day part of the span, so any gap under 24 hours
                         // counts as less than one day.
                         if (delta.Days < 1)
-                            return AutomationState.InflightTransitionalStateWaitingToBeActive; // issue here is that the actions are running but the condition workers are still shut down.
+                            return AutomationState.WaitingForRepetitionTimeToLapse; // issue here is that the actions are running but the condition workers are still shut down.
                         break;
-                    case AutomationRepetition.None:
-                        return AutomationState.InactiveCompleted;
+                    case AutomationRepetition.OnceOnly:
+                        return AutomationState.Completed;
                     // A repetition value that none of these cases handles makes the state Unknown,
                     // which IsInTerminalState treats as terminal.
                     default:
                         return AutomationState.Unknown;
                 }
-                return AutomationState.ActivelyMonitoringReadyToRun;
+                return AutomationState.Monitoring;
             }
         }
 
@@ -1125,13 +1115,13 @@ namespace MITEVEX.Engine.Automations
                     await Task.WhenAll(tasks).WithAggregatedExceptions();
 
                     AutomationState state = GetState();
-                    if (state == AutomationState.InactiveCompleted || state == AutomationState.InactiveDisabled || state == AutomationState.InactiveForcedCompletion || state == AutomationState.InactiveExpired)
+                    if (state == AutomationState.Completed || state == AutomationState.Disabled || state == AutomationState.ForcedComplete || state == AutomationState.Expired)
                         await ShutDown();
 
 
                     // A forced run that marks the automation complete shuts the workers down even
                     // when its state would not require it.
-                    if (runType == AutomationActionRunType.AutomationCompleted) // user force ran the automation and marked it as complete
+                    if (runType == AutomationActionRunType.ManualToForceCompletion) // user force ran the automation and marked it as complete
                     {
                         await ShutDown();
                     }
@@ -1187,16 +1177,16 @@ namespace MITEVEX.Engine.Automations
             return state switch
             {
                 AutomationState.Unknown
-                or AutomationState.InactiveExpired
-                or AutomationState.InactiveForcedCompletion
-                or AutomationState.InactiveCompleted => true,
-                AutomationState.ActionsNotReadyToRun
-                or AutomationState.InactiveDisabled
-                or AutomationState.Created
-                or AutomationState.ConditionsNotReadyToRun
-                or AutomationState.InactiveTerminalCondition
-                or AutomationState.ActivelyMonitoringReadyToRun
-                or AutomationState.InflightTransitionalStateWaitingToBeActive
+                or AutomationState.Expired
+                or AutomationState.ForcedComplete
+                or AutomationState.Completed => true,
+                AutomationState.ActionsNotReady
+                or AutomationState.Disabled
+                or AutomationState.NoConditions
+                or AutomationState.ConditionsNotInitialized
+                or AutomationState.ConditionsInitializedButNotMonitoring
+                or AutomationState.Monitoring
+                or AutomationState.WaitingForRepetitionTimeToLapse
                      => false,
                 _ => throw new Exception($"Unknown state {state}"),
             };
@@ -1209,17 +1199,17 @@ namespace MITEVEX.Engine.Automations
             return state switch
             {
                 AutomationState.Unknown
-                or AutomationState.InactiveExpired
-                or AutomationState.InactiveForcedCompletion
-                or AutomationState.InactiveCompleted
-                or AutomationState.ActionsNotReadyToRun
-                or AutomationState.InactiveDisabled
-                or AutomationState.Created
-                or AutomationState.ConditionsNotReadyToRun
-                or AutomationState.InactiveTerminalCondition
+                or AutomationState.Expired
+                or AutomationState.ForcedComplete
+                or AutomationState.Completed
+                or AutomationState.ActionsNotReady
+                or AutomationState.Disabled
+                or AutomationState.NoConditions
+                or AutomationState.ConditionsNotInitialized
+                or AutomationState.ConditionsInitializedButNotMonitoring
                      => false,
-                AutomationState.ActivelyMonitoringReadyToRun
-                or AutomationState.InflightTransitionalStateWaitingToBeActive
+                AutomationState.Monitoring
+                or AutomationState.WaitingForRepetitionTimeToLapse
                      => true,
                 _ => throw new Exception($"Unknown state {state}"),
             };
@@ -1237,19 +1227,19 @@ namespace MITEVEX.Engine.Automations
             // Force runs skip the condition checks but still refuse terminal states.
             if (IsInTerminalState())
             {
-                await AddLogEntry($"Cannot force run actions when in a terminal state", AutomationLogLevel.Good);
+                await AddLogEntry($"Cannot force run actions when in a terminal state", AutomationLogLevel.Info);
                 return;
             }
-            await AddLogEntry($"About to start running actions by force run", AutomationLogLevel.Good);
+            await AddLogEntry($"About to start running actions by force run", AutomationLogLevel.Info);
             // markAsComplete selects the AutomationCompleted run type, which shuts the workers
             // down after the run; otherwise the run is recorded as Fraudulent.
             if (markAsComplete)
             {
-                await RunAutomationActionsAndNotifications(AutomationActionRunType.AutomationCompleted);
+                await RunAutomationActionsAndNotifications(AutomationActionRunType.ManualToForceCompletion);
             }
             else
             {
-                await RunAutomationActionsAndNotifications(AutomationActionRunType.Fraudulent);
+                await RunAutomationActionsAndNotifications(AutomationActionRunType.Manual);
 
             }
         }
@@ -1316,7 +1306,7 @@ namespace MITEVEX.Engine.Automations
 
         public bool SubscribeToFeedback(SWSubscribeType subscribe, Func<AutomationLogItemBase, Task> callback)
         {
-            if (subscribe == SWSubscribeType.Unsubscribe)
+            if (subscribe == SWSubscribeType.UnSubscribe)
                 return _feedbackSubscribers.TryRemove(callback);
             return _feedbackSubscribers.Add(callback);
         }
@@ -1521,7 +1511,7 @@ namespace MITEVEX.Engine.Automations
         }
 
 
-        public bool SubscribeToAutomationReadyStateChanged(SWSubscribeType subscribe, Func<AutomationNotReadyReasonsDTO, Task> callback) => subscribe == SWSubscribeType.Unsubscribe ? _automationUpdateReadyStateChangedSubscribers.TryRemove(callback) : _automationUpdateReadyStateChangedSubscribers.Add(callback);
+        public bool SubscribeToAutomationReadyStateChanged(SWSubscribeType subscribe, Func<AutomationNotReadyReasonsDTO, Task> callback) => subscribe == SWSubscribeType.UnSubscribe ? _automationUpdateReadyStateChangedSubscribers.TryRemove(callback) : _automationUpdateReadyStateChangedSubscribers.Add(callback);
 
         private async Task NotifyReadyStateChanged(EmptyBufferType a)
         {
@@ -1597,19 +1587,19 @@ namespace MITEVEX.Engine.Automations
                 // The sets are copied first, so subscribers added or removed while the
                 // subscriptions are being built do not change what is enumerated.
                 var subscribers = new ConcurrentHashSet<Func<AutomationLogItemBase, Task>>(_feedbackSubscribers);
-                subscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Automation_Feedback.ToString(), subscribers, invocationTargetClass));
+                subscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.AutomationFeedback.ToString(), subscribers, invocationTargetClass));
             }
 
             if (!_conditionUpdateSubscribers.IsEmpty)
             {
                 var subscribers = new ConcurrentHashSet<Func<ConditionUpdateDTO, Task>>(_conditionUpdateSubscribers);
-                subscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Automation_ConditionUpdate.ToString(), subscribers, invocationTargetClass));
+                subscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.AutomationConditionUpdate.ToString(), subscribers, invocationTargetClass));
             }
 
             if (!_automationUpdateSubscribers.IsEmpty)
             {
                 var subscribers = new ConcurrentHashSet<Func<AutomationUpdateDTO, Task>>(_automationUpdateSubscribers);
-                subscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Automation_Update.ToString(), subscribers, invocationTargetClass));
+                subscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.AutomationUpdate.ToString(), subscribers, invocationTargetClass));
             }
 
 

@@ -409,8 +409,8 @@ namespace MITEVEX.Engine.Billing
                 }
 
                 // Only Placed and FailedToPlace are recorded. Every other state is ignored.
-                if (newOrderPlacementBufferParameter.OrderFeedback.TradeState != TradeState.FailedToPlace &&
-                    newOrderPlacementBufferParameter.OrderFeedback.TradeState != TradeState.Placed)
+                if (newOrderPlacementBufferParameter.OrderFeedback.TradeState != TradeState.Failed &&
+                    newOrderPlacementBufferParameter.OrderFeedback.TradeState != TradeState.Successful)
                 {
                     return;
                 }

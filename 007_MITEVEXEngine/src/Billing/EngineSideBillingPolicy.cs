@@ -73,7 +73,7 @@ public class EngineSideBillingPolicy : IEngineSideBillingPolicy
     {
         // This check runs before resolving the rule, so sandbox orders pass even when no cashier
         // is set up.
-        if (exchangeSite == ExchangeSite.Sandbox)
+        if (exchangeSite == ExchangeSite.Test)
             return Task.FromResult(true);
 
         UpdateBillingPolicy();
@@ -90,7 +90,7 @@ public class EngineSideBillingPolicy : IEngineSideBillingPolicy
             var signedInUser = _credentialsManager.SignedInUser;
             // With no signed-in user, IsGuest() == true is false, so the user default 2 is used
             // rather than the guest default 3.
-            policyId = signedInUser?.IsGuest() == true ? _defaultGuestBillingPolicyId : _defaultUserBillingPolicyId;
+            policyId = signedInUser?.IsGuest == true ? _defaultGuestBillingPolicyId : _defaultUserBillingPolicyId;
         }
 
         _billingPolicy = GetPolicy(policyId.Value);
@@ -141,12 +141,6 @@ internal class EngineSideBillingPolicy2(ICredentials credentialsManager, IUserSe
 
     public async Task<bool> AllowUserToPlaceOrderFrom(ExchangeName exchangeName, ExchangeSite exchangeSite, OrderCreationSource orderCreationSource)
     {
-        // Arena orders skip the credit and acknowledgement checks. Only the blocked state of the
-        // billing account matters for them.
-        if (orderCreationSource.HasFlag(OrderCreationSource.Arena))
-        {
-            return !credentialsManager.IsBillingAccountBlocked;
-        }
         
         if ((cashier.CurrentCreditBalance ?? 0L) > 0)
         {

@@ -16,13 +16,6 @@ public record ApiKey : ApiKeyFullDTO
 
     private string GetUniqueId()
     {
-        if (ExchangeName == ExchangeName.Transfonic)
-        {
-            var ss = Id + "|" + ExchangeName.Transfonic.ToString() + "|" + Site.ToString() + "|" + ThirdEntry;
-            var hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(ss)));
-            return hash;
-        }
-
         var id = Id;
 
         if (string.IsNullOrEmpty(Id))

@@ -17,58 +17,43 @@ public class CredentialsManager
 	#region Permissions
 	public static readonly ConcurrentHashSet<ExchangeName> CateredForExchanges = new ConcurrentHashSet<ExchangeName>()
 	{
-		ExchangeName.Liquid,
-		ExchangeName.Coinbase1,
-		ExchangeName.Huobi,
-		ExchangeName.DyDx3,
-		ExchangeName.DyDxV4,
-		ExchangeName.Gateio,
-		ExchangeName.BitMex,
-		ExchangeName.NashClassic,
+		ExchangeName.Coinbase,
+		ExchangeName.HTX,
+		ExchangeName.dYdX,
+		ExchangeName.dYdX,
+		ExchangeName.GateIO,
+		ExchangeName.BitMEX,
 		ExchangeName.FTXUS,
-		ExchangeName.FTXTest,
-		ExchangeName.EDXMarkets,
-		ExchangeName.ByBit,
+		ExchangeName.Bybit,
 		ExchangeName.Bitfinex,
-		ExchangeName.AscendEx,
-		ExchangeName.FtxTest,
 		ExchangeName.Binance,
-		ExchangeName.OKCoin,
-		ExchangeName.Bitstamp,
-		ExchangeName.Kraken
+		ExchangeName.OKX,
+		ExchangeName.KrakenSpot
 	};
 
 	public static readonly ConcurrentHashSet<ExchangeName> FullTradeAllowedExchanges = new ConcurrentHashSet<ExchangeName>()
 	{
-		ExchangeName.Liquid,
-		ExchangeName.Coinbase1,
-		ExchangeName.Huobi,
-		ExchangeName.DyDx3,
-		ExchangeName.DyDxV4,
-		ExchangeName.Gateio,
-		ExchangeName.NashClassic,
-		ExchangeName.FTXTest,
-		ExchangeName.EDXMarkets,
-		ExchangeName.ByBit,
+		ExchangeName.Coinbase,
+		ExchangeName.HTX,
+		ExchangeName.dYdX,
+		ExchangeName.dYdX,
+		ExchangeName.GateIO,
+		ExchangeName.Bybit,
 		ExchangeName.Bitfinex,
-		ExchangeName.AscendEx,
-		ExchangeName.OKCoin,
-		ExchangeName.Bitstamp,
-		ExchangeName.Kraken
+		ExchangeName.OKX,
+		ExchangeName.KrakenSpot
 	};
 
 	private static readonly ConcurrentHashSet<ExchangeName> _advancedAlgoExchanges = new ConcurrentHashSet<ExchangeName>()
 	{
-		ExchangeName.Coinbase1,
-		ExchangeName.Huobi,
-		ExchangeName.DyDxV4,
-		ExchangeName.DyDx3,
-		ExchangeName.Gateio,
-		ExchangeName.AscendEx,
-		ExchangeName.NashClassic,
-		ExchangeName.OKCoin,
-		ExchangeName.ByBit,
-		ExchangeName.Kraken
+		ExchangeName.Coinbase,
+		ExchangeName.HTX,
+		ExchangeName.dYdX,
+		ExchangeName.dYdX,
+		ExchangeName.GateIO,
+		ExchangeName.OKX,
+		ExchangeName.Bybit,
+		ExchangeName.KrakenSpot
 	};
 	#endregion
 
@@ -112,7 +97,7 @@ public class CredentialsManager
 		if (BuildConfigStatics.IsDebug)
 		{
 			// The set is static, so this applies to every instance. Adding it again has no effect.
-			_advancedAlgoExchanges.Add(ExchangeName.FtxTest);
+			_advancedAlgoExchanges.Add(ExchangeName.SimExchange);
 		}
 	}
 
@@ -297,17 +282,18 @@ public class CredentialsManager
 		List<ExchangeName> permittedExchanges;
 		switch (algoName)
 		{
-			case ExecutionAlgoName.SuperLimit:
-			case ExecutionAlgoName.SmartOrderRouter:
-			case ExecutionAlgoName.TWAP:
-			case ExecutionAlgoName.VWAP:
-			case ExecutionAlgoName.StandardSuperLimit:
+			case ExecutionAlgoName.TheBusyBastard:
+			case ExecutionAlgoName.Iceberg:
+			case ExecutionAlgoName.LimitChase:
+			case ExecutionAlgoName.POV:
+			case ExecutionAlgoName.Scale:
+			case ExecutionAlgoName.Swarm:
+			case ExecutionAlgoName.TimeSlice:
+			case ExecutionAlgoName.WickCatcher:
 				permittedExchanges = GetPermissionedFullTradeExchanges();
 				break;
-			case ExecutionAlgoName.SmartVWAP:
-			case ExecutionAlgoName.AutoAggression:
-			case ExecutionAlgoName.NoTakerMarketMaking:
-			case ExecutionAlgoName.AntiFee:
+			case ExecutionAlgoName.SmartTWAP:
+			case ExecutionAlgoName.AdaptiveChase:
 				permittedExchanges = GetPermissionedAdvancedAlgoExchanges();
 				break;
 			default:
@@ -331,7 +317,7 @@ public class CredentialsManager
 			{
 				string configName = BuildConfigStatics.SelectedBuildConfiguration switch
 				{
-					BuildConfiguration.Release => "FullTradeAllowedExchanges",
+					BuildConfiguration.Stable => "FullTradeAllowedExchanges",
 					BuildConfiguration.RC => "FullTradeAllowedExchanges-rc",
 					BuildConfiguration.Debug => "FullTradeAllowedExchanges-debug",
 					_ => throw new Exception($"Unknown Build Configuration {BuildConfigStatics.SelectedBuildConfiguration}")
@@ -377,15 +363,10 @@ public class CredentialsManager
 			return false;
 		}
 
-		// FTX is always refused. A few exchanges need a specific permission, and any exchange not
-		// listed is allowed.
+		// FTX is always refused, and any other exchange is allowed.
 		return exchangeName switch
 		{
 			ExchangeName.FTX => false,
-			ExchangeName.Bitstamp => SignedInUser.Permissions.Contains(Permission.Adv_Australia),
-			ExchangeName.FTXTest => SignedInUser.Permissions.Contains(Permission.Adv_Japan),
-			ExchangeName.Liquid => SignedInUser.Permissions.Contains(Permission.Adv_Europe),
-			ExchangeName.FtxTest => SignedInUser.Permissions.Contains(Permission.Expert),
 			_ => true
 		};
 	}

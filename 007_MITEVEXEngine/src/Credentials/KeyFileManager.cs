@@ -96,7 +96,7 @@ namespace MITEVEX.Engine.Credentials
 						}
 						catch (Exception ex)
 						{
-							_swFunnel.AppFeedback(ex.Message, LoggerLevel.Error, ExchangeName.Unknown, null);
+							_swFunnel.AppFeedback(ex.Message, LoggerLevel.Error, ExchangeName.None, null);
 						}
 					}
 				}
@@ -577,7 +577,7 @@ namespace MITEVEX.Engine.Credentials
 
 			public async Task SaveCustomBalances(string id, string balancesJson)
 			{
-				var key = _keys.SingleOrDefault(x => x.Id == id && x.ExchangeName == ExchangeName.ChicagoExchange);
+				var key = _keys.SingleOrDefault(x => x.Id == id && x.ExchangeName == ExchangeName.CustomBalance);
 				if (key is not null)
 				{
 					key.CustomBalances = balancesJson;

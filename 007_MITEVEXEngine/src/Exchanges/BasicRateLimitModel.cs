@@ -249,7 +249,7 @@ namespace MITEVEX.Engine.Exchanges
         void NotifyRateLimitsRunningLow(RateLimitSnapshotDTO snapshot)
         {
             // Not awaited, so slow subscribers do not stretch the 100 ms poll.
-            _ = _syncContext.ModelRateLimitsRunningLow(snapshot);
+            _syncContext.ModelRateLimitsRunningLow(snapshot);
         }
 
         public virtual void Dispose()

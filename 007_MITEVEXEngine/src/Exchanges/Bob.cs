@@ -56,7 +56,7 @@ public abstract class Bob : IBob, IDisposable
     private SWBuffer<BobInfoDTO> _bobInfoUpdatedBuffer;
     public Bob(int id, MarketDataProviderBase marketDataProvider, ExchangeServicePackage exchangeServicePackage)
     {
-        _bobInfo = new BobInfo(id, marketDataProvider?.ExchangeName ?? ExchangeName.None, marketDataProvider?.ExchangeSite ?? ExchangeSite.None);
+        _bobInfo = new BobInfo(id, marketDataProvider?.ExchangeName ?? ExchangeName.None, marketDataProvider?.ExchangeSite ?? ExchangeSite.Live);
 
         MarketDataProvider = marketDataProvider;
 
@@ -1233,18 +1233,18 @@ public abstract class Bob : IBob, IDisposable
 
         if (_swCurrenciesUpdatedSubscribers.IsNullOrEmpty() == false)
         {
-            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWCurrencyNotification>(SWChannel.CurrencyDeltas.ToString(), _swCurrenciesUpdatedSubscribers));
+            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWCurrencyNotification>(SWChannel.Currencies.ToString(), _swCurrenciesUpdatedSubscribers));
         }
         if (_swInstrumentsUpdatedSubscribers.IsNullOrEmpty() == false)
         {
-            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWInstrumentsNotification>(SWChannel.InstrumentDeltas.ToString(), _swInstrumentsUpdatedSubscribers));
+            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWInstrumentsNotification>(SWChannel.Instruments.ToString(), _swInstrumentsUpdatedSubscribers));
         }
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptionsWithoutBuffers<CurrencyConverterPrice>(SWChannel.CCPrices.ToString(), _currencyConverterSubscribers));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptionsWithoutBuffers<CurrencyConverterPrice>(SWChannel.CurrencyConverterPrices.ToString(), _currencyConverterSubscribers));
         ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<BBODTO>(SWChannel.BBOs.ToString(), _bboSubscribers));
-        ret.AddRange(GetOrderbookSubscriptions(SWChannel.FullOrderBooks.ToString(), _fullOrderBookSubscribers));
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWPriceDTO>(SWChannel.SWInstrumentPrices.ToString(), _swPriceSubscribers));
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeMetadatumDTO>(SWChannel.SWTradeMetadata.ToString(), _swTradeMetadataSubscribers));
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeDTO>(SWChannel.SWTrade.ToString(), _swTradeSubscribers));
+        ret.AddRange(GetOrderbookSubscriptions(SWChannel.FullOrderbookSnapshots.ToString(), _fullOrderBookSubscribers));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWPriceDTO>(SWChannel.Prices.ToString(), _swPriceSubscribers));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeMetadatumDTO>(SWChannel.TradeMetadata.ToString(), _swTradeMetadataSubscribers));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeDTO>(SWChannel.Trades.ToString(), _swTradeSubscribers));
 
         return ret;
     }
@@ -1284,19 +1284,19 @@ public abstract class Bob : IBob, IDisposable
 
         if (_swCurrenciesUpdatedSubscribers.IsNullOrEmpty() == false)
         {
-            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWCurrencyNotification>(SWChannel.CurrencyDeltas.ToString(), _swCurrenciesUpdatedSubscribers, invocationTargetClass));
+            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWCurrencyNotification>(SWChannel.Currencies.ToString(), _swCurrenciesUpdatedSubscribers, invocationTargetClass));
         }
         if (_swInstrumentsUpdatedSubscribers.IsNullOrEmpty() == false)
         {
-            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWInstrumentsNotification>(SWChannel.InstrumentDeltas.ToString(), _swInstrumentsUpdatedSubscribers, invocationTargetClass));
+            ret.AddRange(ExchangeExtensions.GetBasicSWSubscriptions<SWInstrumentsNotification>(SWChannel.Instruments.ToString(), _swInstrumentsUpdatedSubscribers, invocationTargetClass));
         }
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptionsWithoutBuffers<CurrencyConverterPrice>(SWChannel.CCPrices.ToString(), _currencyConverterSubscribers, invocationTargetClass));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptionsWithoutBuffers<CurrencyConverterPrice>(SWChannel.CurrencyConverterPrices.ToString(), _currencyConverterSubscribers, invocationTargetClass));
         ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<BBODTO>(SWChannel.BBOs.ToString(), _bboSubscribers, invocationTargetClass));
-        ret.AddRange(GetOrderbookSubscriptions(SWChannel.FullOrderBooks.ToString(), _fullOrderBookSubscribers, invocationTargetClass));
-        ret.AddRange(GetOrderbookSubscriptions(SWChannel.FullOrderBooksDeltas.ToString(), _fullOrderBookDeltasSubscribers, invocationTargetClass));
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWPriceDTO>(SWChannel.SWInstrumentPrices.ToString(), _swPriceSubscribers, invocationTargetClass));
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeMetadatumDTO>(SWChannel.SWTradeMetadata.ToString(), _swTradeMetadataSubscribers, invocationTargetClass));
-        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeDTO>(SWChannel.SWTrade.ToString(), _swTradeSubscribers, invocationTargetClass));
+        ret.AddRange(GetOrderbookSubscriptions(SWChannel.FullOrderbookSnapshots.ToString(), _fullOrderBookSubscribers, invocationTargetClass));
+        ret.AddRange(GetOrderbookSubscriptions(SWChannel.FullOrderbookDeltas.ToString(), _fullOrderBookDeltasSubscribers, invocationTargetClass));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWPriceDTO>(SWChannel.Prices.ToString(), _swPriceSubscribers, invocationTargetClass));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeMetadatumDTO>(SWChannel.TradeMetadata.ToString(), _swTradeMetadataSubscribers, invocationTargetClass));
+        ret.AddRange(ExchangeExtensions.GetSimpleSWSubscriptions<SWTradeDTO>(SWChannel.Trades.ToString(), _swTradeSubscribers, invocationTargetClass));
 
         return ret;
     }
@@ -1583,7 +1583,7 @@ public abstract class Bob : IBob, IDisposable
                 obs = await ConvertOrderBookSnapshotFromContractsToToCurrency(obs, swInstrument, toCurrencyType);
 
                 // At this point we've done a Contracts to User conversion, which we can reuse. No more conversions needed so add and move on
-                if (toCurrencyType == CurrencyType.User)
+                if (toCurrencyType == CurrencyType.UserCurrency)
                 {
                     if (!mappings.ContainsKey(toCurrencyType))
                     {
@@ -1595,7 +1595,7 @@ public abstract class Bob : IBob, IDisposable
 
                 // From here on the converted snapshot counts as being in the target type, so the
                 // equality check below maps it directly.
-                if (fromCurrencyType != CurrencyType.Base && fromCurrencyType != CurrencyType.Quote)
+                if (fromCurrencyType != CurrencyType.BaseCurrency && fromCurrencyType != CurrencyType.QuoteCurrency)
                 {
                     fromCurrencyType = toCurrencyType;
                 }
@@ -1613,7 +1613,7 @@ public abstract class Bob : IBob, IDisposable
 
             // Quote to Base divides each size by its level price, and Base to Quote multiplies by
             // it. Example: 30000 at price 60000 becomes 0.5, and 0.5 at 60000 becomes 30000.
-            if (fromCurrencyType == CurrencyType.Quote && toCurrencyType == CurrencyType.Base)
+            if (fromCurrencyType == CurrencyType.QuoteCurrency && toCurrencyType == CurrencyType.BaseCurrency)
             {
                 if (!mappings.ContainsKey(toCurrencyType))
                 {
@@ -1623,7 +1623,7 @@ public abstract class Bob : IBob, IDisposable
                 continue;
             }
 
-            if (fromCurrencyType == CurrencyType.Base && toCurrencyType == CurrencyType.Quote)
+            if (fromCurrencyType == CurrencyType.BaseCurrency && toCurrencyType == CurrencyType.QuoteCurrency)
             {
                 if (!mappings.ContainsKey(toCurrencyType))
                 {
@@ -1634,25 +1634,25 @@ public abstract class Bob : IBob, IDisposable
             }
 
             // Only Base and Quote sources can be converted further; any other type is skipped.
-            if (fromCurrencyType != CurrencyType.Base && fromCurrencyType != CurrencyType.Quote)
+            if (fromCurrencyType != CurrencyType.BaseCurrency && fromCurrencyType != CurrencyType.QuoteCurrency)
             {
                 continue;
             }
 
             // User targets go through the currency converter. The rate is fetched once per
             // snapshot, for one unit.
-            if (toCurrencyType == CurrencyType.User)
+            if (toCurrencyType == CurrencyType.UserCurrency)
             {
                 // To User conversions
                 var userCurrency = _exchangeServicePackage.EngineSettingsService.GetUserBaseCurrency();
                 OrderBookSnapshot? convertedObs;
                 switch (fromCurrencyType)
                 {
-                    case CurrencyType.Base:
-                        convertedObs = await ConvertOrderBookSnapshotFromBaseUsingCC(obs, swInstrument.GetCurrencyString(CurrencyType.Quote), userCurrency, toCurrencyType);
+                    case CurrencyType.BaseCurrency:
+                        convertedObs = await ConvertOrderBookSnapshotFromBaseUsingCC(obs, swInstrument.GetCurrencyString(CurrencyType.QuoteCurrency), userCurrency, toCurrencyType);
                         break;
-                    case CurrencyType.Quote:
-                        convertedObs = await ConvertOrderBookSnapshotFromQuoteUsingCC(obs, swInstrument.GetCurrencyString(CurrencyType.Base), userCurrency, toCurrencyType);
+                    case CurrencyType.QuoteCurrency:
+                        convertedObs = await ConvertOrderBookSnapshotFromQuoteUsingCC(obs, swInstrument.GetCurrencyString(CurrencyType.BaseCurrency), userCurrency, toCurrencyType);
                         break;
                     default:
                         throw new Exception($"Cannot convert to User currency with fromCurrency {fromCurrencyType}. Code path should not get here please send to a dev.");
@@ -1698,7 +1698,7 @@ public abstract class Bob : IBob, IDisposable
 
         if (toCurrencyType != swInstrument.MultiplierCurrencyType)
         {
-            var convertedCurrency = toCurrencyType == CurrencyType.User ? _exchangeServicePackage.EngineSettingsService.GetUserBaseCurrency() : swInstrument.GetCurrencyString(toCurrencyType);
+            var convertedCurrency = toCurrencyType == CurrencyType.UserCurrency ? _exchangeServicePackage.EngineSettingsService.GetUserBaseCurrency() : swInstrument.GetCurrencyString(toCurrencyType);
             var multiplierResult = await currentConverter.ConvertCurrency(swInstrument.GetCurrencyString(swInstrument.MultiplierCurrencyType), convertedCurrency, multiplierValue, swInstrument.ExchangeName, swInstrument.ExchangeSite);
             if (multiplierResult.ReturnedValue != null)
             {
@@ -1739,7 +1739,7 @@ public abstract class Bob : IBob, IDisposable
         convertedObs.ExchangeInstrumentKind = obs.ExchangeInstrumentKind;
         convertedObs.SymbolSW = obs.SymbolSW;
         convertedObs.OrderBookSize = obs.OrderBookSize;
-        convertedObs.CurrencyType = CurrencyType.Base;
+        convertedObs.CurrencyType = CurrencyType.BaseCurrency;
         convertedObs.DateTimeUTC = obs.DateTimeUTC;
 
         convertedObs.Bids = new List<OrderBookEntry>();
@@ -1783,7 +1783,7 @@ public abstract class Bob : IBob, IDisposable
         convertedObs.ExchangeInstrumentKind = obs.ExchangeInstrumentKind;
         convertedObs.SymbolSW = obs.SymbolSW;
         convertedObs.OrderBookSize = obs.OrderBookSize;
-        convertedObs.CurrencyType = CurrencyType.Quote;
+        convertedObs.CurrencyType = CurrencyType.QuoteCurrency;
         convertedObs.DateTimeUTC = obs.DateTimeUTC;
 
         convertedObs.Bids = new List<OrderBookEntry>();
@@ -2033,9 +2033,9 @@ public abstract class Bob : IBob, IDisposable
     {
         switch (updateFrequency)
         {
-            case OrderbookUpdateFrequency.Hundred_MS:
+            case OrderbookUpdateFrequency.OneHundredMilliseconds:
                 return TimeSpan.FromMilliseconds(100);
-            case OrderbookUpdateFrequency.Second:
+            case OrderbookUpdateFrequency.OneSecond:
                 return TimeSpan.FromSeconds(1);
             default:
                 throw new NotImplementedException();
@@ -2162,7 +2162,7 @@ public abstract class Bob : IBob, IDisposable
             SymbolSW = obsOld.SymbolSW,
             Bids = deltasBids,
             Offers = deltasOffers,
-            OBUpdateType = OrderbookUpdateType.Delta,
+            OBUpdateType = OrderbookUpdateType.Update,
             Checksum = ExchangeExtensions.GetSWChecksum(obsNew)
         };
     }
@@ -2361,7 +2361,7 @@ public abstract class Bob : IBob, IDisposable
                     swi.SymbolSW = $"{swi.BaseCurrency}{swi.QuoteCurrency}-{swi.ExpiryDateTime:yyMMdd}({swi.SettlementCurrency})";
                 }
                 break;
-            case InstrumentKind.Perpetual:
+            case InstrumentKind.Perp:
                 ValidateSettlementCurrency(swi);
 
                 // Settlement is appended for quanto perpetuals, or whenever the EngineStatics flag
@@ -2383,7 +2383,7 @@ public abstract class Bob : IBob, IDisposable
                     swi.SymbolSW = $"{swi.BaseCurrency}{swi.QuoteCurrency}-{swi.ExpiryDateTime:yyMMdd}-{swi.StrikePrice}-{swi.OptionKind}";
                 }
                 break;
-            case InstrumentKind.Null:
+            case InstrumentKind.None:
             default:
                 throw new Exception("Could not set SymbolSW for an instrument on exchange " + swi.ExchangeName);
         }
@@ -2454,7 +2454,7 @@ public abstract class Bob : IBob, IDisposable
                 return new Binance.BinanceCurrencyConverter(this, _exchangeServicePackage);
             case ExchangeName.Bitget:
                 return new Bitget.BitgetCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.Bitmex:
+            case ExchangeName.BitMEX:
                 return new BitMEX.BitmexCurrencyConverter(this, _exchangeServicePackage);
             case ExchangeName.Bybit:
                 return new Bybit.BybitCurrencyConverter(this, _exchangeServicePackage);
@@ -2468,21 +2468,21 @@ public abstract class Bob : IBob, IDisposable
                 return new Deribit.DeribitCurrencyConverter(this, _exchangeServicePackage);
             case ExchangeName.FTX:
                 return null;
-            case ExchangeName.GateIo:
+            case ExchangeName.GateIO:
                 return new GateIO.GateIOCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.Huobi:
+            case ExchangeName.HTX:
                 return new HTX.HTXCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.Kraken:
+            case ExchangeName.KrakenSpot:
                 return new KrakenSpot.KrakenSpotCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.Okx:
+            case ExchangeName.OKX:
                 return new OKX.OKXCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.Sim:
+            case ExchangeName.SimExchange:
                 return new SimExchange.SimExchangeCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.Valr:
+            case ExchangeName.VALR:
                 return new VALR.VALRCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.Upbit:
+            case ExchangeName.UPbit:
                 return new UPbit.UPbitCurrencyConverter(this, _exchangeServicePackage);
-            case ExchangeName.HyperLiquid:
+            case ExchangeName.Hyperliquid:
                 return new HyperLiquid.HyperLiquidCurrencyConverter(this, _exchangeServicePackage);
             case ExchangeName.Lighter:
                 return new Lighter.LighterCurrencyConverter(this, _exchangeServicePackage);

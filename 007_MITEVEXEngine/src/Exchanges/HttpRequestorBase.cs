@@ -100,8 +100,9 @@ namespace MITEVEX.Engine.Exchanges
         /// Main verb of class. Handles rate-limit consumption, performs request with given request type and optional postJson and marshals it into its response 
         /// Output object.
         /// </summary>
-        public async Task<QueryResponseBase<T>> Query<T>(QueryParameters qp)
+        public async Task<QueryResponseBase<T>> Query<T>(QueryParameters qp, CancellationToken cancellationToken = default)
         {
+            cancellationToken.ThrowIfCancellationRequested();
             var feedback = await NewRestRequestFeedback(qp.ToString(), HttpRequestorId);
             feedback.Exchange = Key.ExchangeName;
             var qrb = new QueryResponseBase<T>();

@@ -85,7 +85,7 @@ namespace MITEVEX.Engine.Exchanges
 
         public void SubscribeToOnRateLimitsRunningLow(SWSubscribeType subscribeType, Func<RateLimitSnapshotDTO, Task> callback)
         {
-            if (subscribeType == SWSubscribeType.Add)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 // The set ignores a delegate that is already present, so adding twice still gives
                 // one delivery.
@@ -101,7 +101,7 @@ namespace MITEVEX.Engine.Exchanges
 
         public void SubscribeToOnRateLimitsExceeded(SWSubscribeType subscribeType, Func<List<RateLimitSnapshotDTO>, Task> callback)
         {
-            if (subscribeType == SWSubscribeType.Add)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 _onRateLimitsExceededSubscribers.Add(callback);
             }
@@ -113,7 +113,7 @@ namespace MITEVEX.Engine.Exchanges
 
         public void SubscribeToOnIPBanned(SWSubscribeType subscribeType, Func<IPBannedDTO, Task> callback)
         {
-            if (subscribeType == SWSubscribeType.Add)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 _onIPBannedSubscribers.Add(callback);
             }

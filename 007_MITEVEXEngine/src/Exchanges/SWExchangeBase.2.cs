@@ -255,7 +255,7 @@ namespace MITEVEX.Engine.Exchanges
                 }
                 return await CalculateDerivativeAvailableBalances(ab, instrument);
             }
-            else if (instrument.ExchangeInstrumentKind == ExchangeInstrumentKind.Options)
+            else if (instrument.ExchangeInstrumentKind == ExchangeInstrumentKind.Option)
             {
                 // Options report only the settlement-currency balance, with no buying or selling
                 // power.
@@ -270,9 +270,9 @@ namespace MITEVEX.Engine.Exchanges
 			switch (kind)
 			{
 				case ExchangeInstrumentKind.Spot:
-				case ExchangeInstrumentKind.EtfSpot:
-				case ExchangeInstrumentKind.FarmSpot:
 				case ExchangeInstrumentKind.Margin:
+				case ExchangeInstrumentKind.CrossMargin:
+				case ExchangeInstrumentKind.IsolatedMargin:
 					return true;
 			}
 
@@ -283,16 +283,21 @@ namespace MITEVEX.Engine.Exchanges
 		{
 			switch (kind)
 			{
-				case ExchangeInstrumentKind.UsdtFutures:
-				case ExchangeInstrumentKind.DeliveryFutures:
-				case ExchangeInstrumentKind.UsdcFutures:
-				case ExchangeInstrumentKind.Perpetual:
-				case ExchangeInstrumentKind.CoinFutures:
-				case ExchangeInstrumentKind.Bilateral:
-				case ExchangeInstrumentKind.UsdDeliveryFutures:
-				case ExchangeInstrumentKind.UsdFutures:
-				case ExchangeInstrumentKind.PerpetualIndex:
-				case ExchangeInstrumentKind.Futures:
+				case ExchangeInstrumentKind.Future:
+				case ExchangeInstrumentKind.Swap:
+				case ExchangeInstrumentKind.USDTMarginedFuture:
+				case ExchangeInstrumentKind.CoinMarginedFuture:
+				case ExchangeInstrumentKind.InversePerpetual:
+				case ExchangeInstrumentKind.USDTPerpetual:
+				case ExchangeInstrumentKind.InverseFuture:
+				case ExchangeInstrumentKind.USDCPerpetual:
+				case ExchangeInstrumentKind.USDCFuture:
+				case ExchangeInstrumentKind.Derivative:
+				case ExchangeInstrumentKind.InverseDerivative:
+				case ExchangeInstrumentKind.LinearDerivative:
+				case ExchangeInstrumentKind.Unified:
+				case ExchangeInstrumentKind.UnifiedDerivatives:
+				case ExchangeInstrumentKind.UnifiedTrading:
 					return true;
 			}
 

@@ -113,12 +113,12 @@ namespace MITEVEX.Engine.Exchanges
                         // same callback is needed to unsubscribe.
                         if (swPriceCallback != null)
                         {
-                            _ = await Bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, swPriceCallback);
+                            await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, swPriceCallback);
                         }
 
                         if (swTradeMetadataCallback != null)
                         {
-                            _ = await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, swTradeMetadataCallback);
+                            await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, swTradeMetadataCallback);
                         }
                     }
                 }

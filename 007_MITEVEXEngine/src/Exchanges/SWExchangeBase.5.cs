@@ -81,13 +81,13 @@ namespace MITEVEX.Engine.Exchanges
                     {
                         // Both unsubscribes sit in finally blocks so the callbacks are removed
                         // even when a wait or subscribe throws.
-                        await Bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, symbolSW, priceCallBack!);
+                        await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, symbolSW, priceCallBack!);
                     }
                 }
             }
             finally
             {
-                await Bob.SubscribeToSWBBO(SWSubscribeType.Unsubscribe, symbolSW,bboCallback);
+                await Bob.SubscribeToSWBBO(SWSubscribeType.UnSubscribe, symbolSW,bboCallback);
             }
 
             decimal maxSlippagePrice;
@@ -109,20 +109,20 @@ namespace MITEVEX.Engine.Exchanges
         {
             switch (side)
             {
-                case OrderSide.BUY:
-                case OrderSide.BUYBACK:
-                case OrderSide.BUYTOCOVER:
+                case OrderSide.Buy:
+                case OrderSide.OpenLong:
+                case OrderSide.CloseShort:
                     // slippagePercentage is a fraction. Buys cap above the offer and round down so
                     // the cap is not exceeded. Example: offer 100, slippage 0.01, step 0.5 gives
                     // 101.
-                    return instrument.RoundPriceStepSizeDown(best.Offer * (1 + maxSlippage));
-                case OrderSide.SELL:
-                case OrderSide.LIQUIDATION:
-                case OrderSide.SELLSHORT:
+                    return InstrumentHelper.RoundPriceStepSizeDown(instrument, best.Offer * (1 + maxSlippage));
+                case OrderSide.Sell:
+                case OrderSide.CloseLong:
+                case OrderSide.OpenShort:
                     // Sells floor below the bid and round up so the floor is not undercut.
                     // Example: bid 100, slippage 0.01 gives 99.
-                    return instrument.RoundPriceStepSizeUp(best.Bid * (1 - maxSlippage));
-                case OrderSide.Undefined:
+                    return InstrumentHelper.RoundPriceStepSizeUp(instrument, best.Bid * (1 - maxSlippage));
+                case OrderSide.None:
                 default:
                     // An undefined side yields 0 instead of throwing.
                     return 0;
@@ -133,15 +133,15 @@ namespace MITEVEX.Engine.Exchanges
         {
             switch (side)
             {
-                case OrderSide.BUY:
-                case OrderSide.BUYBACK:
-                case OrderSide.BUYTOCOVER:
-                    return instrument.RoundPriceStepSizeDown(lastPrice * (1 + maxSlippage));
-                case OrderSide.SELL:
-                case OrderSide.LIQUIDATION:
-                case OrderSide.SELLSHORT:
-                    return instrument.RoundPriceStepSizeUp(lastPrice * (1 - maxSlippage));
-                case OrderSide.Undefined:
+                case OrderSide.Buy:
+                case OrderSide.OpenLong:
+                case OrderSide.CloseShort:
+                    return InstrumentHelper.RoundPriceStepSizeDown(instrument, lastPrice * (1 + maxSlippage));
+                case OrderSide.Sell:
+                case OrderSide.CloseLong:
+                case OrderSide.OpenShort:
+                    return InstrumentHelper.RoundPriceStepSizeUp(instrument, lastPrice * (1 - maxSlippage));
+                case OrderSide.None:
                 default:
                     return 0;
             }
@@ -163,7 +163,7 @@ namespace MITEVEX.Engine.Exchanges
                     return tf;
                 }
 
-                tf.TradeState = TradeState.Pending;
+                tf.TradeState = TradeState.Sending;
 
                 // Feedback for the inner cancel is suppressed so the caller gets one combined
                 // amend feedback. The cancel result is attached to it instead.
@@ -175,7 +175,7 @@ namespace MITEVEX.Engine.Exchanges
                 if (cfToBeCast is SWCancelOrderFeedback cf)
                 {
                     tf.SetCancelOrderFeedback(cf);
-                    if (cfToBeCast.TradeState != TradeState.Succeeded)
+                    if (cfToBeCast.TradeState != TradeState.Successful)
                     {
                         tf.TradeState = TradeState.Failed;
                         await ProvideTradingFeedback(tf);
@@ -252,7 +252,7 @@ namespace MITEVEX.Engine.Exchanges
                 if (exchangeResponse is SWPlaceOrderFeedback pf)
                 {
                     tf.SetPlaceOrderFeedback(pf);
-                    if (pf.TradeState != TradeState.Succeeded)
+                    if (pf.TradeState != TradeState.Successful)
                     {
                         tf.TradeState = TradeState.Failed;
                         await ProvideTradingFeedback(tf);
@@ -275,7 +275,7 @@ namespace MITEVEX.Engine.Exchanges
                 return tf;
             }
 
-            tf.TradeState = TradeState.Succeeded;
+            tf.TradeState = TradeState.Successful;
             await ProvideTradingFeedback(tf);
             return tf;
         }
@@ -391,7 +391,7 @@ namespace MITEVEX.Engine.Exchanges
             // success that matches none of these keeps an empty string.
             if (marginAndLeverageFeedback.Success)
             {
-                if(marginAndLeverageFeedback.MarginMode != MarginMode.Undefined)
+                if(marginAndLeverageFeedback.MarginMode != MarginMode.None)
                 { 
                     marginAndLeverageFeedback.DisplayString = $"Successfully changed margin mode to {marginAndLeverageFeedback.MarginMode} margin on {marginAndLeverageFeedback.ExchangeName}.";
                 }
@@ -437,7 +437,7 @@ namespace MITEVEX.Engine.Exchanges
             {
                 // Only a defined position mode produces success text. A success with an undefined
                 // mode is sent with an empty display string.
-                if (positionModeFeedback.PositionMode != PositionMode.Undefined)
+                if (positionModeFeedback.PositionMode != PositionMode.None)
                 {
                     positionModeFeedback.DisplayString = $"Successfully changed margin mode to {positionModeFeedback.PositionMode} margin on {positionModeFeedback.ExchangeName}.";
                 }

@@ -53,28 +53,28 @@ namespace MITEVEX.Engine.Exchanges
                     order.FeesBaseCurrency = order.ExchangeFee;
                     // The quote and user amounts derive from the base amount just stored. The
                     // string names the cached entry in CurrencyConversions.
-                    order.FeesQuoteCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesQuoteCurrency", order.BaseCurrency, order.QuoteCurrency, order.FeesBaseCurrency, Key.ExchangeName, Key.Site);
-                    order.FeesUserCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesUserCurrency", order.BaseCurrency, order.UserCurrency, order.FeesBaseCurrency, Key.ExchangeName, Key.Site);
+                    order.FeesQuoteCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesQuoteCurrency", order.BaseCurrency, order.QuoteCurrency, order.FeesBaseCurrency, Key.ExchangeName, Key.Site);
+                    order.FeesUserCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesUserCurrency", order.BaseCurrency, order.UserCurrency, order.FeesBaseCurrency, Key.ExchangeName, Key.Site);
                 }
                 else if (order.ExchangeFeeCurrency == order.QuoteCurrency && order.ExchangeFee != order.FeesQuoteCurrency)
                 {
                     order.FeesQuoteCurrency = order.ExchangeFee;
-                    order.FeesBaseCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesBaseCurrency", order.QuoteCurrency, order.BaseCurrency, order.FeesQuoteCurrency, Key.ExchangeName, Key.Site);
-                    order.FeesUserCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesUserCurrency", order.QuoteCurrency, order.UserCurrency, order.FeesQuoteCurrency, Key.ExchangeName, Key.Site);
+                    order.FeesBaseCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesBaseCurrency", order.QuoteCurrency, order.BaseCurrency, order.FeesQuoteCurrency, Key.ExchangeName, Key.Site);
+                    order.FeesUserCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesUserCurrency", order.QuoteCurrency, order.UserCurrency, order.FeesQuoteCurrency, Key.ExchangeName, Key.Site);
                 }
                 else if (order.ExchangeFeeCurrency == order.UserCurrency && order.ExchangeFee != order.FeesUserCurrency)
                 {
                     order.FeesUserCurrency = order.ExchangeFee;
-                    order.FeesBaseCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesBaseCurrency", order.UserCurrency, order.BaseCurrency, order.FeesUserCurrency, Key.ExchangeName, Key.Site);
-                    order.FeesQuoteCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesQuoteCurrency", order.UserCurrency, order.QuoteCurrency, order.FeesUserCurrency, Key.ExchangeName, Key.Site);
+                    order.FeesBaseCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesBaseCurrency", order.UserCurrency, order.BaseCurrency, order.FeesUserCurrency, Key.ExchangeName, Key.Site);
+                    order.FeesQuoteCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesQuoteCurrency", order.UserCurrency, order.QuoteCurrency, order.FeesUserCurrency, Key.ExchangeName, Key.Site);
                 }
                 else
                 {
                     // The fee currency matches none of base, quote or user currency, so each
                     // target is converted straight from the fee currency.
-                    order.FeesBaseCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesBaseCurrency", order.ExchangeFeeCurrency, order.BaseCurrency, order.ExchangeFee, Key.ExchangeName, Key.Site);
-                    order.FeesQuoteCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesQuoteCurrency", order.ExchangeFeeCurrency, order.QuoteCurrency, order.ExchangeFee, Key.ExchangeName, Key.Site);
-                    order.FeesUserCurrency = await order.CacheConversionAndReturnValue(order.CurrencyConversions, CurrencyConverter, "FeesUserCurrency", order.ExchangeFeeCurrency, order.UserCurrency, order.ExchangeFee, Key.ExchangeName, Key.Site);
+                    order.FeesBaseCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesBaseCurrency", order.ExchangeFeeCurrency, order.BaseCurrency, order.ExchangeFee, Key.ExchangeName, Key.Site);
+                    order.FeesQuoteCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesQuoteCurrency", order.ExchangeFeeCurrency, order.QuoteCurrency, order.ExchangeFee, Key.ExchangeName, Key.Site);
+                    order.FeesUserCurrency = await order.CurrencyConversions.CacheConversionAndReturnValue(CurrencyConverter, "FeesUserCurrency", order.ExchangeFeeCurrency, order.UserCurrency, order.ExchangeFee, Key.ExchangeName, Key.Site);
                 }
                 // This is set only when a fee conversion ran; a zero fee leaves it untouched.
                 order.LastCurrencyConversionTime = DateTime.UtcNow;
@@ -98,7 +98,7 @@ namespace MITEVEX.Engine.Exchanges
                     // For MULTIPLIER instruments the rate is fetched for the multiplier currency
                     // and scaled by Multiplier. A null Multiplier counts as 1.
                     var fromCurrency = accountInstrument.DefaultQuantityCurrencyType ==
-                                       CurrencyType.MULTIPLIER
+                                       CurrencyType.MultiplierCurrency
                         ? accountInstrument.GetMultiplierCurrency()
                         : accountInstrument.GetDefaultQuantityCurrency();
 
@@ -120,7 +120,7 @@ namespace MITEVEX.Engine.Exchanges
                         // With Multiplier 100, a rate of 0.5 and FilledQuantity 3, each unit is
                         // worth 50 and FilledQuantityUserCurrency becomes 150.
                         var exchangeRateFromBase = accountInstrument.DefaultQuantityCurrencyType ==
-                                                   CurrencyType.MULTIPLIER
+                                                   CurrencyType.MultiplierCurrency
                             ? exchangeRateFromDefaultCurrency * multiplier
                             : exchangeRateFromDefaultCurrency;
 
@@ -247,7 +247,7 @@ namespace MITEVEX.Engine.Exchanges
                 else
                 {
                     var fromCurrency = accountInstrument.DefaultQuantityCurrencyType ==
-                                       CurrencyType.MULTIPLIER
+                                       CurrencyType.MultiplierCurrency
                         ? accountInstrument.GetMultiplierCurrency()
                         : accountInstrument.GetDefaultQuantityCurrency();
 
@@ -266,7 +266,7 @@ namespace MITEVEX.Engine.Exchanges
                         var multiplier = accountInstrument.Multiplier.GetValueOrDefault(1m);
 
                         var exchangeRateFromBase = accountInstrument.DefaultQuantityCurrencyType ==
-                                                   CurrencyType.MULTIPLIER
+                                                   CurrencyType.MultiplierCurrency
                             ? exchangeRateFromDefaultCurrency * multiplier
                             : exchangeRateFromDefaultCurrency;
 
@@ -413,37 +413,37 @@ namespace MITEVEX.Engine.Exchanges
                 // The callback keys are copied into a new set, so the result is built from a
                 // snapshot of subscribers taken at this point.
                 var copy = new ConcurrentHashSet<Func<SWBalanceNotification, Task>>(_balanceDeltaSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BALANCE_DELTAS.ToString(), copy));
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Balances.ToString(), copy));
             }
 
             if (!_positionDeltasSubscribers.IsEmpty)
             {
                 var copy = new ConcurrentHashSet<Func<SWPositionNotification, Task>>(_positionDeltasSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.POSITION_DELTAS.ToString(), copy));
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Positions.ToString(), copy));
             }
 
             if (!_orderDeltaSubscribers.IsEmpty)
             {
                 var copy = new ConcurrentHashSet<Func<SWOrderNotification, Task>>(_orderDeltaSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.ORDER_DELTAS.ToString(), copy));
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Orders.ToString(), copy));
             }
 
             if (!_fillDeltaSubscribers.IsEmpty)
             {
                 var copy = new ConcurrentHashSet<Func<SWFillNotification, Task>>(_fillDeltaSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.FILL_DELTAS.ToString(), copy));
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Fills.ToString(), copy));
             }
 
             if (!_reconFeedbackSubscribers.IsEmpty)
             {
                 // Recon feedback and account instrument subscribers are passed directly, without
                 // copying.
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.RECON_FEEDBACK.ToString(), _reconFeedbackSubscribers));
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.ReconFeedback.ToString(), _reconFeedbackSubscribers));
             }
 
             if (!_accountInstrumentsSubscribers.IsEmpty)
             {
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.ACCOUNT_INSTRUMENTS.ToString(),
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.AccountInstruments.ToString(),
                     _accountInstrumentsSubscribers));
             }
 
@@ -461,39 +461,39 @@ namespace MITEVEX.Engine.Exchanges
             if (!_balanceDeltaSubscribers.IsEmpty)
             {
                 var copy = new ConcurrentHashSet<Func<SWBalanceNotification, Task>>(_balanceDeltaSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BALANCE_DELTAS.ToString(), copy,
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Balances.ToString(), copy,
                     invocationTargetClass));
             }
 
             if (!_positionDeltasSubscribers.IsEmpty)
             {
                 var copy = new ConcurrentHashSet<Func<SWPositionNotification, Task>>(_positionDeltasSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.POSITION_DELTAS.ToString(), copy,
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Positions.ToString(), copy,
                     invocationTargetClass));
             }
 
             if (!_orderDeltaSubscribers.IsEmpty)
             {
                 var copy = new ConcurrentHashSet<Func<SWOrderNotification, Task>>(_orderDeltaSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.ORDER_DELTAS.ToString(), copy,
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Orders.ToString(), copy,
                     invocationTargetClass));
             }
 
             if (!_fillDeltaSubscribers.IsEmpty)
             {
                 var copy = new ConcurrentHashSet<Func<SWFillNotification, Task>>(_fillDeltaSubscribers.Keys);
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.FILL_DELTAS.ToString(), copy,
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.Fills.ToString(), copy,
                     invocationTargetClass));
             }
 
             if (!_reconFeedbackSubscribers.IsEmpty)
             {
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.RECON_FEEDBACK.ToString(), _reconFeedbackSubscribers, invocationTargetClass));
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.ReconFeedback.ToString(), _reconFeedbackSubscribers, invocationTargetClass));
             }
 
             if (!_accountInstrumentsSubscribers.IsEmpty)
             {
-                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.ACCOUNT_INSTRUMENTS.ToString(),
+                returnList.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.AccountInstruments.ToString(),
                     _accountInstrumentsSubscribers, invocationTargetClass));
             }
 

@@ -78,7 +78,7 @@ namespace MITEVEX.Engine.Exchanges
                 return Task.CompletedTask;
             };
 
-            var sub = new SWOrderBookSubscription(callBack, swInstrument, swInstrument.DefaultQuantityCurrencyType);
+            var sub = new SWOrderBookSubscription(callBack, swInstrument, (OrderbookQuantityCurrencyType)swInstrument.DefaultQuantityCurrencyType);
 
             try
             {
@@ -118,7 +118,7 @@ namespace MITEVEX.Engine.Exchanges
             {
                 // This runs even when the converter path throws, so the temporary order book
                 // subscription never outlives this call.
-                await Bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, swInstrument.SymbolSW, sub);
+                await Bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, swInstrument.SymbolSW, sub);
             }
         }
 
@@ -148,7 +148,7 @@ namespace MITEVEX.Engine.Exchanges
         protected List<SWPosition> GetPositionsForSymbolAndKind(string symbolSW, WebService.Models.ExchangeInstrumentKind exchangeInstrumentKind)
         {
             List<SWPosition> result = new List<SWPosition>();
-            foreach (PositionSide positionSide in new List<PositionSide> { PositionSide.Long, PositionSide.Short, PositionSide.Both })
+            foreach (PositionSide positionSide in new List<PositionSide> { PositionSide.Long, PositionSide.Short, PositionSide.Net })
             {
                 foreach (MarginMode marginMode in new List<MarginMode> { MarginMode.Isolated, MarginMode.Cross })
                 {
@@ -166,7 +166,7 @@ namespace MITEVEX.Engine.Exchanges
         protected List<SWPosition> GetPositionsForSymbolAndKind(AccountInstrument ai)
         {
             List<SWPosition> result = new List<SWPosition>();
-            foreach (PositionSide positionSide in new List<PositionSide> { PositionSide.Long, PositionSide.Short, PositionSide.Both })
+            foreach (PositionSide positionSide in new List<PositionSide> { PositionSide.Long, PositionSide.Short, PositionSide.Net })
             {
                 foreach (MarginMode marginMode in new List<MarginMode> { MarginMode.Isolated, MarginMode.Cross })
                 {
@@ -199,7 +199,7 @@ namespace MITEVEX.Engine.Exchanges
                     // several positions gets one unsubscribe call per position.
                     foreach (KeyValuePair<string, SWPosition> entry in _positions)
                     {
-                        await Bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, entry.Value.SymbolSW, callBack);
+                        await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, entry.Value.SymbolSW, callBack);
                     }
                 }
                 catch (Exception ex) { try { await Logger.Error(ex, nameof(UnsubscribeFromAllSWPricesInTheBackground)); } catch (Exception) { } }
@@ -216,7 +216,7 @@ namespace MITEVEX.Engine.Exchanges
                     {
                         if (entry.Value.ExchangeInstrumentKind == exchangeInstrumentKind && Bob != null)
                         {
-                            await Bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, entry.Value.SymbolSW, callBack);
+                            await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, entry.Value.SymbolSW, callBack);
                         }
                     }
                 }
@@ -344,7 +344,7 @@ namespace MITEVEX.Engine.Exchanges
             _slowChangingDataPushingTimer?.Dispose();
             _slowChangingDataPushingTimer = null;
             if (Bob != null)
-                _ = Bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.Unsubscribe, Bob_SWInstrumentsUpdated);
+                Bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.UnSubscribe, Bob_SWInstrumentsUpdated);
 
             _exchangeServicePackage.BufferManager.DisposeOfBuffer(_accountInstrumentsNotificationBuffer);
             _exchangeServicePackage.BufferManager.DisposeOfBuffer(_onRateLimitUpdatesBuffer);

@@ -89,7 +89,7 @@ namespace MITEVEX.Engine.Exchanges
         private System.Threading.Timer _balancesTimer;
         protected System.Threading.Timer _bpoReconTimer;
         protected ConcurrentHashSet<Func<ReconTriesExceeded, Task>> _reconFeedbackSubscribers = new ConcurrentHashSet<Func<ReconTriesExceeded, Task>>();
-        protected SWConcDictionary<string, (OrderCreationSource orderCreationSource, Guid reactID)> _orderCreationSource = new SWConcDictionary<string, (OrderCreationSource, Guid)>();
+        protected SWConcDictionary<string, (OrderCreationSource Source, Guid sourceGuid)> _orderCreationSource = new SWConcDictionary<string, (OrderCreationSource, Guid)>();
         private ConcurrentHashSet<Func<SWExchangeInfoDTO, Task>> _swExchangeInfoUpdatedSubscribers = new ConcurrentHashSet<Func<SWExchangeInfoDTO, Task>>();
         protected DateTime _lastSuccessfulReconTimerCompletionTimeSWUTC;
         private SWBuffer<SWExchangeInfoDTO> _swExchangeInfoUpdatedBuffer;
@@ -295,7 +295,7 @@ namespace MITEVEX.Engine.Exchanges
                     }
                 }
             }
-            else if (subscribeType == SWSubscribeType.Unsubscribe)
+            else if (subscribeType == SWSubscribeType.UnSubscribe)
             {
                 if (subscriberDictionary.TryRemove(callBack, out var buffer))
                 {

@@ -1,4 +1,5 @@
 using ConcurrentCollections;
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
@@ -32,19 +33,10 @@ namespace MITEVEX.Engine.Exchanges
         /// </summary>
         private readonly HashSet<ExchangeInstrumentKind> _perpsExchangeInstrumentKinds = new HashSet<ExchangeInstrumentKind>()
         {
-            ExchangeInstrumentKind.OKX_USDT_PERP_SWAP,
-            ExchangeInstrumentKind.BINANCE_USDT_PERP_SWAP,
-            ExchangeInstrumentKind.HTX_USD_COIN_M_SWAP,
-            ExchangeInstrumentKind.HTX_USDT_LINEAR_SWAP,
-            ExchangeInstrumentKind.WHITEBIT_USDT_PERP_SWAP,
-            ExchangeInstrumentKind.DEVELOPER_PERP_1,
-            ExchangeInstrumentKind.KRAKEN_USD_PERP_SWAP,
-            ExchangeInstrumentKind.BITMEX_USD_PERP_SWAP,
-            ExchangeInstrumentKind.BINANCE_USD_COIN_M_SWAP,
-            ExchangeInstrumentKind.OKX_USD_COIN_M_SWAP,
-            ExchangeInstrumentKind.BYBIT_USDT_PERP_SWAP,
-            ExchangeInstrumentKind.BYBIT_USD_INVERSE_SWAP,
-            ExchangeInstrumentKind.DEVELOPER_PERP_2,
+            ExchangeInstrumentKind.Swap,
+            ExchangeInstrumentKind.InversePerpetual,
+            ExchangeInstrumentKind.USDTPerpetual,
+            ExchangeInstrumentKind.USDCPerpetual,
         };
 
         #region Subscribers
@@ -520,7 +512,7 @@ namespace MITEVEX.Engine.Exchanges
                     block.AccountName = b.AccountName;
                     block.ApiKeyUniqueId = b.ApiKeyUniqueId;
                     block.ExchangeInstrumentKind = b.ExchangeInstrumentKind;
-                    block.DataType = SWDataType.Balance;
+                    block.DataType = SWDataType.Balances;
                     block.Coin = coin;
                     block.UserCurrency = b.UserCurrency;
                     block.Underlying = b.SWDisplayBaseCurrency;
@@ -578,7 +570,7 @@ namespace MITEVEX.Engine.Exchanges
                     positionExp.ApiKeyUniqueId = p.ApiKeyUniqueId;
                     positionExp.ExchangeInstrumentKind = p.ExchangeInstrumentKind;
                     positionExp.PositionSide = p.PositionSide;
-                    positionExp.DataType = SWDataType.Position;
+                    positionExp.DataType = SWDataType.Positions;
                     positionExp.SymbolSW = p.SymbolSW;
                     positionExp.SymbolExchange = p.SymbolExchange;
                     positionExp.Coin = p.BaseCurrency;
@@ -605,7 +597,7 @@ namespace MITEVEX.Engine.Exchanges
                     }
 
                     //Margin
-                    if (p.InstrumentKind == InstrumentKind.OPTION_DEFAULT)
+                    if (p.InstrumentKind == InstrumentKind.Option)
                     {
                         if(p.ExposureQuoteCurrency != null)
                         {
@@ -642,7 +634,7 @@ namespace MITEVEX.Engine.Exchanges
                         positionExp2.ApiKeyUniqueId = p.ApiKeyUniqueId;
                         positionExp2.ExchangeInstrumentKind = p.ExchangeInstrumentKind;
                         positionExp2.PositionSide = p.PositionSide;
-                        positionExp2.DataType = SWDataType.Position;
+                        positionExp2.DataType = SWDataType.Positions;
                         positionExp2.SymbolSW = p.SymbolSW;
                         positionExp2.SymbolExchange = p.SymbolExchange;
                         positionExp2.Coin = p.QuoteCurrency;
@@ -686,9 +678,9 @@ namespace MITEVEX.Engine.Exchanges
                             positionExp3.AccountName = p.AccountName;
                             positionExp3.ApiKeyUniqueId = p.ApiKeyUniqueId;
                             positionExp3.ExchangeInstrumentKind = p.ExchangeInstrumentKind;
-                            // The settlement entry always uses PositionSide.Both.
-                            positionExp3.PositionSide = PositionSide.Both;
-                            positionExp3.DataType = SWDataType.Position;
+                            // The settlement entry always uses PositionSide.Net.
+                            positionExp3.PositionSide = PositionSide.Net;
+                            positionExp3.DataType = SWDataType.Positions;
                             positionExp3.SymbolSW = p.SymbolSW;
                             positionExp3.SymbolExchange = p.SymbolExchange;
                             positionExp3.Coin = p.SettlementCurrency;
@@ -850,9 +842,9 @@ namespace MITEVEX.Engine.Exchanges
             };
             HashSet<CoinClassification> derivativeNotionalHashset = new HashSet<CoinClassification>()
             {
-                CoinClassification.Major,
-                CoinClassification.Crypto,
-                CoinClassification.AltCoin
+                CoinClassification.BTC,
+                CoinClassification.ETH,
+                CoinClassification.Alts
             };
 
             var exposureClassifications = exposures
@@ -880,7 +872,7 @@ namespace MITEVEX.Engine.Exchanges
 
             // Binance cross-margin figures come from the exchange's own positions and balances,
             // not from the exposure entries.
-            if (exchangeName == ExchangeName.BINANCE)
+            if (exchangeName == ExchangeName.Binance)
             {
                 if (_subWay.TryGetSWExchange(apiKeyUniqueId, out ISWExchange swExchange))
                 {
@@ -1128,7 +1120,7 @@ namespace MITEVEX.Engine.Exchanges
                 SWAppFeedback feedback = new SWAppFeedback(exchangeError.Exception != null ? 
                     "Exception: " + exchangeError.Exception.Message : 
                     "Code: " + exchangeError.ExchangeErrorCode + ", Message: " + exchangeError.ExchangeErrorMessage,
-                    LoggerLevel.Debug, exchangeError.ApiKey?.ExchangeName ?? ExchangeName.Unknown, null);
+                    LoggerLevel.Debug, exchangeError.ApiKey?.ExchangeName ?? ExchangeName.None, null);
                 await OnAppFeedback(feedback);
 
             }
@@ -1282,9 +1274,9 @@ namespace MITEVEX.Engine.Exchanges
             List<SWTradeFeedback> feedbackList = new List<SWTradeFeedback>();
             foreach (var cancelOrder in swCancelOrders)
             {
-                SWTradeFeedback swTradeFeedback = new SWCancelOrderFeedback(cancelOrder, ExchangeName.Unknown, ExchangeSite.Unknown)
+                SWTradeFeedback swTradeFeedback = new SWCancelOrderFeedback(cancelOrder, ExchangeName.None, ExchangeSite.Live)
                 {
-                    TradeState = TradeState.ErroredNotPossibleDueToLackOfPermissions,
+                    TradeState = TradeState.Failed,
                     ErrorMessage = "Account not loaded. Please load account and try again."
                 };
                 feedbackList.Add(swTradeFeedback);

@@ -18,11 +18,11 @@ namespace MITEVEX.Engine.Exchanges
         /// <summary>Verified and ready to accept requests.</summary>
         Connected,
 
-        /// <summary>Permanent verification failure — server rejected us.</summary>
-        Rejected,
+        /// <summary>Connection or health checks failed repeatedly.</summary>
+        Error,
 
-        /// <summary>Transient failure — may recover on retry.</summary>
-        Unreachable,
+        /// <summary>Health checks are failing — may recover on retry.</summary>
+        Degraded,
     }
 
     /// <summary>

@@ -156,7 +156,7 @@ public class ServerConnectionManager : IDisposable
 
         // 2. Create HTTP requestor
         var httpRequestor = new NewDelhiHttpRequestor(_privateRestLogger, certManager, _exchangeServicePackage, serverConfig);
-        await httpRequestor.Init(callLogon: false);
+        await httpRequestor.Init(writeFinalLogMessage: false);
 
         // 3. Create connection (WebSockets are lazy-initialized on first use)
         var connection = new ServerConnection

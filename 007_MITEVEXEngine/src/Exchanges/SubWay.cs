@@ -343,7 +343,7 @@ namespace MITEVEX.Engine.Exchanges
                     return new Binance.BinanceSyncContext(exchangeName, _logger, _rateLimitMonitor);
                 case ExchangeName.BitMEX:
                     return new BitMEX.BitmexSyncContext(exchangeName, _logger, _rateLimitMonitor);
-                case ExchangeName.BybitSpot:
+                case ExchangeName.Bybit:
                     return new Bybit.BybitSyncContext(exchangeName, _logger, _rateLimitMonitor);
                 case ExchangeName.Coinbase:
                     return new Coinbase.CoinbaseSyncContext(exchangeName, _logger, _rateLimitMonitor);
@@ -357,7 +357,7 @@ namespace MITEVEX.Engine.Exchanges
                     return new UPbit.UPbitSyncContext(exchangeName, _logger, _rateLimitMonitor);
                 case ExchangeName.Bitget:
                     return new Bitget.BitgetSyncContext(exchangeName, _logger, _rateLimitMonitor);
-                case ExchangeName.HyperLiquid:
+                case ExchangeName.Hyperliquid:
                     return new HyperLiquid.HyperLiquidSyncContext(exchangeName, _logger, _rateLimitMonitor);
                 case ExchangeName.GateIO:
                     return new GateIO.GateIOSyncContext(exchangeName, _logger, _rateLimitMonitor);
@@ -399,7 +399,7 @@ namespace MITEVEX.Engine.Exchanges
             {
                 case ExchangeName.Binance:
                     return new MITEVEX.Engine.Exchanges.Binance.BinanceSpotHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage, forPrivateExchange);
-                case ExchangeName.BybitSpot:
+                case ExchangeName.Bybit:
                     return new MITEVEX.Engine.Exchanges.Bybit.BybitHttpRequestor(key, syncContext, restLogger, forPrivateExchange, _exchangeServicePackage);
                 case ExchangeName.Deribit:
                     return new MITEVEX.Engine.Exchanges.Deribit.DeribitHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
@@ -432,7 +432,7 @@ namespace MITEVEX.Engine.Exchanges
                     return new MITEVEX.Engine.Exchanges.UPbit.UPbitHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
                 case ExchangeName.Bitget:
                     return new MITEVEX.Engine.Exchanges.Bitget.BitgetHttpRequestor(key, syncContext, restLogger, forPrivateExchange, _exchangeServicePackage);
-                case ExchangeName.HyperLiquid:
+                case ExchangeName.Hyperliquid:
                     return new MITEVEX.Engine.Exchanges.HyperLiquid.HyperLiquidHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
                 case ExchangeName.Lighter:
                     return new MITEVEX.Engine.Exchanges.Lighter.LighterExplorerHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
@@ -475,7 +475,7 @@ namespace MITEVEX.Engine.Exchanges
             {
                 case ExchangeName.Binance:
                     return new Binance.BinanceMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
-                case ExchangeName.BybitSpot:
+                case ExchangeName.Bybit:
                     return new Bybit.BybitMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
                 case ExchangeName.Deribit:
                     return new Deribit.DeribitMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
@@ -501,8 +501,8 @@ namespace MITEVEX.Engine.Exchanges
                         {
                             ExchangeName = exchangeName,
                             Site = site,
-                            Id = site == ExchangeSite.Default ? "BITMEX_MAINNET_KEY_ID_PLACEHOLDER" : "BITMEX_TESTNET_KEY_ID_PLACEHOLDER",
-                            Secret = site == ExchangeSite.Default ? "BITMEX_MAINNET_SECRET_PLACEHOLDER" : "BITMEX_TESTNET_SECRET_PLACEHOLDER",
+                            Id = site == ExchangeSite.Live ? "BITMEX_MAINNET_KEY_ID_PLACEHOLDER" : "BITMEX_TESTNET_KEY_ID_PLACEHOLDER",
+                            Secret = site == ExchangeSite.Live ? "BITMEX_MAINNET_SECRET_PLACEHOLDER" : "BITMEX_TESTNET_SECRET_PLACEHOLDER",
                         };
 
                         httpRequestor = GetHttpRequestor(false, key, syncContext);
@@ -523,7 +523,7 @@ namespace MITEVEX.Engine.Exchanges
                     return new Trezor.TrezorMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
                 case ExchangeName.UPbit:
                     return new UPbit.UPbitMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
-                case ExchangeName.HyperLiquid:
+                case ExchangeName.Hyperliquid:
                     return new HyperLiquid.HyperLiquidMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
                 case ExchangeName.Lighter:
                     return new Lighter.LighterMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
@@ -621,7 +621,7 @@ namespace MITEVEX.Engine.Exchanges
                             bob = new BitMEX.BitmexBob(bobId, mdp, _exchangeServicePackage);
                         }
                         break;
-                    case ExchangeName.BybitSpot:
+                    case ExchangeName.Bybit:
                         {
                             bob = new Bybit.BybitBob(bobId, mdp, _exchangeServicePackage);
                         }
@@ -696,7 +696,7 @@ namespace MITEVEX.Engine.Exchanges
                             bob = new Exchanges.UPbit.UPbitBob(bobId, mdp, _exchangeServicePackage);
                         }
                         break;
-                    case ExchangeName.HyperLiquid:
+                    case ExchangeName.Hyperliquid:
                         {
                             bob = new Exchanges.HyperLiquid.HyperLiquidBob(bobId, mdp, _exchangeServicePackage);
                         }
@@ -751,18 +751,18 @@ namespace MITEVEX.Engine.Exchanges
             foreach (var x in exchangeNames)
             {
                 BobDTO bobDTO = new BobDTO();
-                bobDTO.Id = GetBobId(x, ExchangeSite.Default);
+                bobDTO.Id = GetBobId(x, ExchangeSite.Live);
                 bobDTO.ExchangeName = x;
-                bobDTO.ExchangeSite = ExchangeSite.Default;
+                bobDTO.ExchangeSite = ExchangeSite.Live;
                 bobDTO.Initialised = _bobs.ContainsKey(bobDTO.Id);
                 bobDTOs.Add(bobDTO);
 
                 if (ExchangeUtils.ExchangesWithTestNets.Contains(x))                //Only these exchanges have a testnet and has a BOB on this testnet network.
                 {
                     var bobTestNetDTO = new BobDTO();
-                    bobTestNetDTO.Id = GetBobId(x, ExchangeSite.Testnet);
+                    bobTestNetDTO.Id = GetBobId(x, ExchangeSite.Test);
                     bobTestNetDTO.ExchangeName = x;
-                    bobTestNetDTO.ExchangeSite = ExchangeSite.Testnet;
+                    bobTestNetDTO.ExchangeSite = ExchangeSite.Test;
                     bobTestNetDTO.Initialised = _bobs.ContainsKey(bobTestNetDTO.Id);
                     bobDTOs.Add(bobTestNetDTO);
                 }
@@ -823,7 +823,7 @@ namespace MITEVEX.Engine.Exchanges
                     {
                         return new BitMEX.BitmexPrivateExchange(bob, httpRequestor, _exchangeServicePackage, this, _swFunnel);
                     }
-                case ExchangeName.BybitSpot:
+                case ExchangeName.Bybit:
                     {
                         return new Bybit.BybitPrivateExchange(bob, httpRequestor, _exchangeServicePackage, this, _swFunnel);
                     }
@@ -879,7 +879,7 @@ namespace MITEVEX.Engine.Exchanges
                     {
                         return new Exchanges.UPbit.UPbitPrivateExchange(bob, httpRequestor, _exchangeServicePackage, this, _swFunnel);
                     }
-                case ExchangeName.HyperLiquid:
+                case ExchangeName.Hyperliquid:
                     {
                         return new Exchanges.HyperLiquid.HyperLiquidPrivateExchange(bob, httpRequestor, _exchangeServicePackage, this, _swFunnel);
                     }
@@ -972,7 +972,7 @@ namespace MITEVEX.Engine.Exchanges
                         swExchange = new BitMEX.BitmexSWExchange(prvExchange, _exchangeServicePackage, this, _classificationHelper, _swFunnel);
                         break;
                     }
-                case ExchangeName.BybitSpot:
+                case ExchangeName.Bybit:
                     {
                         swExchange = new Bybit.BybitSWExchange(prvExchange, _exchangeServicePackage, this, _classificationHelper, _swFunnel);
                         break;
@@ -1037,7 +1037,7 @@ namespace MITEVEX.Engine.Exchanges
                         swExchange = new Exchanges.UPbit.UPbitSWExchange(prvExchange, _exchangeServicePackage, this, _classificationHelper, _swFunnel);
                         break;
                     }
-                case ExchangeName.HyperLiquid:
+                case ExchangeName.Hyperliquid:
                     {
                         swExchange = new Exchanges.HyperLiquid.HyperLiquidSWExchange(prvExchange, _exchangeServicePackage, this, _classificationHelper, _swFunnel);
                         break;
@@ -1072,7 +1072,7 @@ namespace MITEVEX.Engine.Exchanges
             // These four exchanges lock per exchange and site, so accounts on each of them are
             // created one at a time. Every other exchange locks per API key, and its accounts can
             // be created in parallel.
-            if (keyDTO.ExchangeName == ExchangeName.BitMEX || keyDTO.ExchangeName == ExchangeName.Binance || keyDTO.ExchangeName == ExchangeName.HyperLiquid || keyDTO.ExchangeName == ExchangeName.Bitget)
+            if (keyDTO.ExchangeName == ExchangeName.BitMEX || keyDTO.ExchangeName == ExchangeName.Binance || keyDTO.ExchangeName == ExchangeName.Hyperliquid || keyDTO.ExchangeName == ExchangeName.Bitget)
             {
                 semphoreKey = $"SWExchange-{keyDTO.ExchangeName}-{keyDTO.Site}";
             }
@@ -1136,7 +1136,7 @@ namespace MITEVEX.Engine.Exchanges
                 }
 
                 //Validate the key
-                bool signedInUserCanValidateKeys = _credentialsManager.SignedInUser?.Permissions.Contains(Permission.BuilderCodeTrading) ?? false;
+                bool signedInUserCanValidateKeys = _credentialsManager.SignedInUser?.Permissions.Contains(Permission.IsExemptFromSigningBuilderCodes) ?? false;
                 validationResult = await swExchange.ValidateApiKey(new MITEVEX.Models.EngineModels.ValidationParameters()
                 {
                     IsRequiredToSignBuilderCodes = (EngineStatics.Avalonia && !signedInUserCanValidateKeys)
@@ -1145,7 +1145,7 @@ namespace MITEVEX.Engine.Exchanges
                 //Cache the SWExchange
                 if (!_swExchanges.TryAdd(keyDTO.UniqueId, swExchange))
                 {
-                    swExchange?.UpdateLoadingStatus(SWExchangeLoadingStatus.FatalErrorNotLoaded);
+                    swExchange?.UpdateLoadingStatus(SWExchangeLoadingStatus.Error);
                     throw new Exception($"Unable to cache SWExchange for {keyDTO.ExchangeName} in SubWay. Please report an error from the app.");
                 }
 
@@ -1333,7 +1333,7 @@ namespace MITEVEX.Engine.Exchanges
                         RaiseSWExchangeLoadProgress(keyDTO, swExchange, false, true);
 
                         //Feedback
-                        await _swFunnel.AppFeedback("Sandwich Loading Account " + keyDTO.AccountName, LoggerLevel.Information, keyDTO.ExchangeName, keyDTO);
+                        await _swFunnel.AppFeedback("Sandwich Loading Account " + keyDTO.AccountName, LoggerLevel.Info, keyDTO.ExchangeName, keyDTO);
 
                         
                         var (success, swExchange_local, validationResult) = await GetSWExchangeInternal(keyDTO);
@@ -1344,7 +1344,7 @@ namespace MITEVEX.Engine.Exchanges
                         // with status FatalErrorNotLoaded.
                         if (KeyValid == false)
                         {
-                            swExchange?.UpdateLoadingStatus(SWExchangeLoadingStatus.FatalErrorNotLoaded);
+                            swExchange?.UpdateLoadingStatus(SWExchangeLoadingStatus.Error);
 
                             // Log with error details if available
                             if (!string.IsNullOrEmpty(validationResult?.Error))
@@ -1362,7 +1362,7 @@ namespace MITEVEX.Engine.Exchanges
                         }
                         else
                         {
-                            await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.ApiKeyValidated);
+                            await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.Initialising);
                             RaiseSWExchangeLoadProgress(keyDTO, swExchange, false, true);
                         }
 
@@ -1372,7 +1372,7 @@ namespace MITEVEX.Engine.Exchanges
                             await subscriber.Invoke(swExchange);
                         }
 
-                        await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.CompletedFullyLoad);
+                        await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.Done);
                         RaiseSWExchangeLoadProgress(keyDTO, swExchange, false, true);
 
                         if(updateLastLoaded)
@@ -1381,7 +1381,7 @@ namespace MITEVEX.Engine.Exchanges
                     catch (SWException swe)
                     {
                         // An SWException is shown to the user as a message and is never retried.
-                        if (swExchange != null) await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.FatalErrorNotLoaded);
+                        if (swExchange != null) await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.Error);
 
                         // Enhanced error feedback for user-friendly messages
                         if (!string.IsNullOrEmpty(swe.Message))
@@ -1402,13 +1402,13 @@ namespace MITEVEX.Engine.Exchanges
                         failedCount += 1;
                         if (failedCount < maxFailAttempts)
                         {
-                            await _swFunnel.AppFeedback($"Failed {failedCount} out of a maximum of {maxFailAttempts} times to load account - {keyDTO.AccountName}. Retrying...", LoggerLevel.Warning, keyDTO.ExchangeName);
+                            await _swFunnel.AppFeedback($"Failed {failedCount} out of a maximum of {maxFailAttempts} times to load account - {keyDTO.AccountName}. Retrying...", LoggerLevel.Warn, keyDTO.ExchangeName);
 
                             // The status must become FatalErrorNotLoaded before UnloadKey runs.
                             // UnloadKey refuses to remove an exchange still in OriginalState,
                             // ApiKeyValidated or BOBConnected. If it stayed cached, the next
                             // attempt would stop at the already-loaded check.
-                            if (swExchange != null) await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.FatalErrorNotLoaded);
+                            if (swExchange != null) await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.Error);
                             await UnloadKey(keyDTO);
                         }
                         else
@@ -1445,7 +1445,7 @@ namespace MITEVEX.Engine.Exchanges
                             }
                             if (partialLoadTriggered == false)
                             {
-                                if (swExchange != null) await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.FatalErrorNotLoaded);
+                                if (swExchange != null) await swExchange.UpdateLoadingStatus(SWExchangeLoadingStatus.Error);
 
                                 // For SWException, include its message in the feedback
                                 if (ex is SWException)
@@ -1558,7 +1558,7 @@ namespace MITEVEX.Engine.Exchanges
 
             try
             {
-                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.Unloading));
+                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.Started));
                 await _logger.Warn(afterSleep ? $"Reloading accounts after sleep." : $"Reloading accounts.");
 
                 //Unload all keys
@@ -1604,18 +1604,18 @@ namespace MITEVEX.Engine.Exchanges
                 await _logger.Info("Setting up Currency Converter.");
                 await _exchangeServicePackage.TheCurrencyConverter.Init();
 
-                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.LoadingAccounts));
+                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.CurrencyConverterLoaded));
                 await _logger.Info("Loading " + apiKeysToReload.Count.ToString() + " accounts.");
 
                 //Reload the keys
                 await LoadKeys(apiKeysToReload);
 
                 await _logger.Info("Finished reloading accounts.");
-                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.Finished));
+                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.Done));
             }
             catch (Exception)
             {
-                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.Error));
+                await _reloadProgressBuffer.Enqueue(new ReloadAllDTO(ReloadAllStatus.Failed));
                 throw;
             }
             finally
@@ -1630,9 +1630,9 @@ namespace MITEVEX.Engine.Exchanges
             // completed, can be unloaded.
             var isLoading = status switch
             {
-                SWExchangeLoadingStatus.OriginalState => true,
-                SWExchangeLoadingStatus.ApiKeyValidated => true,
-                SWExchangeLoadingStatus.BOBConnected => true,
+                SWExchangeLoadingStatus.None => true,
+                SWExchangeLoadingStatus.Initialising => true,
+                SWExchangeLoadingStatus.Loading => true,
                 _ => false
             };
             if (isLoading) await _logger.Warn($"Cannot unload key {accountName} as it is still in a loading state");

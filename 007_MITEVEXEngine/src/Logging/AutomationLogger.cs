@@ -83,25 +83,25 @@ namespace MITEVEX.Engine.Logging
 
             switch (type)
             {
-                case AutomationLogType.Worker:
+                case AutomationLogType.AutomationWorker:
                     // The message is what remains after removing the rebuilt prefix, so text
                     // containing " - " survives. This relies on each parsed field formatting back
                     // to the text that was written.
                     AutomationWorkerLogItem autoWorkItem = new AutomationWorkerLogItem(logLine.Replace($"{dateTimeUTC.ToString(dateFormat)} - [{type}] - [{loggedFrom}] - [{threadId}] - {logLevel} - ", ""), logLevel, loggedFrom);
-                    autoWorkItem.LogEntryUtc = dateTimeUTC;
+                    autoWorkItem = autoWorkItem with { LogEntryUtc = dateTimeUTC };
                     return autoWorkItem;
 
-                case AutomationLogType.Condition:
+                case AutomationLogType.ConditionWorker:
                     return CreateAutomationConditionLogItem(logLine, type, loggedFrom, dateTimeUTC, threadId, logLevel, parts);
 
-                case AutomationLogType.Action:
+                case AutomationLogType.ActionWorker:
                     AutomationActionLogItem autoActionItem = new AutomationActionLogItem(logLine.Replace($"{dateTimeUTC.ToString(dateFormat)} - [{type}] - [{loggedFrom}] - [{threadId}] - {logLevel} - ", ""), logLevel, loggedFrom);
-                    autoActionItem.LogEntryUtc = dateTimeUTC;
+                    autoActionItem = autoActionItem with { LogEntryUtc = dateTimeUTC };
                     return autoActionItem;
 
-                case AutomationLogType.Notification:
+                case AutomationLogType.NotificationWorker:
                     AutomationNotificationLogItem notifItem = new AutomationNotificationLogItem(logLine.Replace($"{dateTimeUTC.ToString(dateFormat)} - [{type}] - [{loggedFrom}] - [{threadId}] - {logLevel} - ", ""), logLevel, loggedFrom);
-                    notifItem.LogEntryUtc = dateTimeUTC;
+                    notifItem = notifItem with { LogEntryUtc = dateTimeUTC };
                     return notifItem;
 
                 default: throw new Exception("Unknown AutomationLogItem: " + type_as_string);
@@ -125,7 +125,7 @@ namespace MITEVEX.Engine.Logging
             string message = logLine.Replace($"{dateTimeUTC.ToString(dateFormat)} - [{type}] - [{loggedFrom}] - [{threadId}] - {logLevel} - [{lastConditionValue}] - [{conditionMet}] - ", "");
 
             AutomationConditionLogItem conditionLogItem = new AutomationConditionLogItem(conditionMet, lastConditionValue, message, logLevel, loggedFrom);
-            conditionLogItem.LogEntryUtc = dateTimeUTC;
+            conditionLogItem = conditionLogItem with { LogEntryUtc = dateTimeUTC };
             return conditionLogItem;
         }
 
@@ -161,7 +161,7 @@ namespace MITEVEX.Engine.Logging
             // landing in the wrong queue. Other log types are silently not kept.
             switch (logEventArgs.AutomationLogType)
             {
-                case AutomationLogType.Worker:
+                case AutomationLogType.AutomationWorker:
                     if (logEventArgs is not AutomationWorkerLogItem)
                     {
                         throw new ArgumentException($"Cannot enqueue type {logEventArgs.GetType()} in queue of AutomationWorkerLogItem");
@@ -169,7 +169,7 @@ namespace MITEVEX.Engine.Logging
                     EnqueuAndShorten<AutomationWorkerLogItem>(_recentAutomationWorkerLogs, (AutomationWorkerLogItem)logEventArgs);
                     break;
 
-                case AutomationLogType.Condition:
+                case AutomationLogType.ConditionWorker:
                     if (logEventArgs is not AutomationConditionLogItem)
                     {
                         throw new ArgumentException($"Cannot enqueue type {logEventArgs.GetType()} in queue of AutomationConditionLogItem");
@@ -177,7 +177,7 @@ namespace MITEVEX.Engine.Logging
                     EnqueuAndShorten<AutomationConditionLogItem>(_recentConditionWorkerLogs, (AutomationConditionLogItem)logEventArgs);
                     break;
 
-                case AutomationLogType.Action:
+                case AutomationLogType.ActionWorker:
                     if (logEventArgs is not AutomationActionLogItem)
                     {
                         throw new ArgumentException($"Cannot enqueue type {logEventArgs.GetType()} in queue of AutomationActionLogItem");
@@ -185,7 +185,7 @@ namespace MITEVEX.Engine.Logging
                     EnqueuAndShorten<AutomationActionLogItem>(_recentActionWorkerLogs, (AutomationActionLogItem)logEventArgs);
                     break;
 
-                case AutomationLogType.Notification:
+                case AutomationLogType.NotificationWorker:
                     if (logEventArgs is not AutomationNotificationLogItem)
                     {
                         throw new ArgumentException($"Cannot enqueue type {logEventArgs.GetType()} in queue of AutomationNotificationLogItem");

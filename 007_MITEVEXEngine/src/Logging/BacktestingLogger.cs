@@ -50,7 +50,7 @@ namespace MITEVEX.Engine.Logging
 
         public Task Warn(string message)
         {
-            _logs.Enqueue(new BacktestingLogEntry() { LoggerLevel = Models.Logging.LoggerLevel.Warning, Message = message });
+            _logs.Enqueue(new BacktestingLogEntry() { LoggerLevel = MITEVEX.Models.Logging.LoggerLevel.Warn, Message = message });
             return Task.CompletedTask;
         }
 
@@ -59,14 +59,14 @@ namespace MITEVEX.Engine.Logging
         /// </summary>
         public Task Error(string message, [CallerMemberName] string callingMemberName = "")
         {
-            _logs.Enqueue(new BacktestingLogEntry() { LoggerLevel = Models.Logging.LoggerLevel.Error, Message = "Error from CallingMemberName (" + callingMemberName + "), Message: " + message });
+            _logs.Enqueue(new BacktestingLogEntry() { LoggerLevel = MITEVEX.Models.Logging.LoggerLevel.Error, Message = "Error from CallingMemberName (" + callingMemberName + "), Message: " + message });
             return Task.CompletedTask;
         }
 
         public Task Error(Exception exception, [CallerMemberName] string callingMemberName = "")
         {
             // A null exception leaves an empty text after the prefix.
-            _logs.Enqueue(new BacktestingLogEntry() { LoggerLevel = Models.Logging.LoggerLevel.Error, Message = $"Error from CallingMemberName ({callingMemberName}), ex.ToString: {exception?.ToString()}" });
+            _logs.Enqueue(new BacktestingLogEntry() { LoggerLevel = MITEVEX.Models.Logging.LoggerLevel.Error, Message = $"Error from CallingMemberName ({callingMemberName}), ex.ToString: {exception?.ToString()}" });
             return Task.CompletedTask;
         }
 

@@ -234,17 +234,17 @@ namespace MITEVEX.Engine.Logging
         
         public async Task Debug(string message)
         {
-            await EnqueueIfLogBufferExists(new SWLogEvent(message, LoggerLevel.Debug)).ConfigureAwait(false);
+            await EnqueueIfLogBufferExists(new SWLogEvent(message, LoggerLevel.Debug, ExchangeName.None)).ConfigureAwait(false);
         }
         
         public async Task Info(string message)
         {
-            await EnqueueIfLogBufferExists(new SWLogEvent(message, LoggerLevel.Info)).ConfigureAwait(false);
+            await EnqueueIfLogBufferExists(new SWLogEvent(message, LoggerLevel.Info, ExchangeName.None)).ConfigureAwait(false);
         }
 
         public async Task Warn(string message)
         {
-            await EnqueueIfLogBufferExists(new SWLogEvent(message, LoggerLevel.Warn)).ConfigureAwait(false);
+            await EnqueueIfLogBufferExists(new SWLogEvent(message, LoggerLevel.Warn, ExchangeName.None)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -253,19 +253,19 @@ namespace MITEVEX.Engine.Logging
         /// </summary>
         public async Task Error(string message, [CallerMemberName] string callingMemberName = "")
         {
-            await EnqueueIfLogBufferExists(new SWLogEvent("Error from CallingMemberName (" + callingMemberName + "), Message: " + message, LoggerLevel.Error)).ConfigureAwait(false);
+            await EnqueueIfLogBufferExists(new SWLogEvent("Error from CallingMemberName (" + callingMemberName + "), Message: " + message, LoggerLevel.Error, ExchangeName.None)).ConfigureAwait(false);
 
         }
         
         public async Task Error(Exception exception, [CallerMemberName] string callingMemberName = "")
         {
-            await EnqueueIfLogBufferExists(new SWLogEvent("Error from CallingMemberName (" + callingMemberName + "), ex.ToString: " + exception.ToString(), LoggerLevel.Error)).ConfigureAwait(false);
+            await EnqueueIfLogBufferExists(new SWLogEvent("Error from CallingMemberName (" + callingMemberName + "), ex.ToString: " + exception.ToString(), LoggerLevel.Error, ExchangeName.None)).ConfigureAwait(false);
         }
         
         public async Task Error_UI(Exception exception, [CallerMemberName] string callingMemberName = "")
         {
             // The "UI" prefix makes LogMessageBehindBuffer skip the offline warning.
-            await EnqueueIfLogBufferExists(new SWLogEvent("UI Error from CallingMemberName (" + callingMemberName + $"), ex.ToString: {exception.ToString()}, Stack: {exception.StackTrace}", LoggerLevel.Error)).ConfigureAwait(false);
+            await EnqueueIfLogBufferExists(new SWLogEvent("UI Error from CallingMemberName (" + callingMemberName + $"), ex.ToString: {exception.ToString()}, Stack: {exception.StackTrace}", LoggerLevel.Error, ExchangeName.None)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace MITEVEX.Engine.Logging
                     {
                         _offlineAppFeedbackShown = SWDateTime.Now;
                         
-                        SWAppFeedback fargs = new SWAppFeedback("Sandwich has encountered an error and the PC does not seem to be online. Please see whether you can stabilise internet connectivity. Error messages around this time are often related to connectivity issues.", LoggerLevel.Error, ExchangeName.Unknown);
+                        SWAppFeedback fargs = new SWAppFeedback("Sandwich has encountered an error and the PC does not seem to be online. Please see whether you can stabilise internet connectivity. Error messages around this time are often related to connectivity issues.", LoggerLevel.Error, ExchangeName.None);
 
                         if (_sWFunnel != null)
                         {

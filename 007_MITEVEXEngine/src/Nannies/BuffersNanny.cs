@@ -26,7 +26,7 @@ namespace MITEVEX.Engine.Nannies
             // the finally block, so runs never overlap and each starts 5 seconds after the
             // previous one finishes.
             _refreshTimer.Change(0, -1);
-            Status = new NannyStatus(NannyStatusLevel.Green, SWDateTime.UTCNow);
+            Status = new NannyStatus(NannyStatusLevel.Good, SWDateTime.UTCNow);
             Snapshot = new BufferSnapshots(bufferManager.GetBufferStatuses());
         }
 
@@ -67,9 +67,9 @@ namespace MITEVEX.Engine.Nannies
                 var currentStatus = Status;
                 var level = criticalCount switch
                 {
-                    0 => NannyStatusLevel.Green,
-                    1 => NannyStatusLevel.Yellow,
-                    _ => NannyStatusLevel.Red
+                    0 => NannyStatusLevel.Good,
+                    1 => NannyStatusLevel.Warning,
+                    _ => NannyStatusLevel.Critical
                 };
                 // Only a change of level is stored and published.
                 if (level != currentStatus.StatusLevel)

@@ -63,9 +63,9 @@ namespace MITEVEX.Engine.Nannies
             _securityNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, OnSecurityStatusChanged);
             _stabilityNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, OnStabilityStatusChanged);
 
-            Status = new HelicopterMomStatus(NannyStatusLevel.Green, NannyStatusLevel.Green, NannyStatusLevel.Green,
-                NannyStatusLevel.Green, NannyStatusLevel.Green, NannyStatusLevel.Green,
-                NannyStatusLevel.Green, NannyStatusLevel.Green, SWDateTime.UTCNow);
+            Status = new HelicopterMomStatus(NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good,
+                NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good,
+                NannyStatusLevel.Good, NannyStatusLevel.Good, SWDateTime.UTCNow);
             // Seeds the history so it always starts with the all-green state.
             StatusHistory.Add(Status);
         }
@@ -90,13 +90,13 @@ namespace MITEVEX.Engine.Nannies
                 // overall status.
                 var currentOverallStatus = Status;
                 var statusLevels = new List<NannyStatusLevel>();
-                var rateLimitStatus = NannyStatusLevel.Green;
-                var buffersStatus = NannyStatusLevel.Green;
-                var internetStatus = NannyStatusLevel.Green;
-                var systemStatus = NannyStatusLevel.Green;
-                var timeSyncStatus = NannyStatusLevel.Green;
-                var securityStatus = NannyStatusLevel.Green;
-                var stabilityStatus = NannyStatusLevel.Green;
+                var rateLimitStatus = NannyStatusLevel.Good;
+                var buffersStatus = NannyStatusLevel.Good;
+                var internetStatus = NannyStatusLevel.Good;
+                var systemStatus = NannyStatusLevel.Good;
+                var timeSyncStatus = NannyStatusLevel.Good;
+                var securityStatus = NannyStatusLevel.Good;
+                var stabilityStatus = NannyStatusLevel.Good;
 
                 // A muted nanny is left out of the overall level and is recorded as Green in the
                 // per-nanny fields.

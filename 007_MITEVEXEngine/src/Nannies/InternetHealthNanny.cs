@@ -21,7 +21,7 @@ namespace MITEVEX.Engine.Nannies
         /// <summary>
         /// Starts as Unknown, so the first reported status other than Unknown counts as a change.
         /// </summary>
-        public override InternetStatus Status { get; protected set; } = new(OnlineStatus.Unknown, SWDateTime.UTCNow);
+        public override InternetStatus Status { get; protected set; } = new(OnlineStatus.Loading, SWDateTime.UTCNow);
         public override List<InternetStatus> StatusHistory { get; } = new();
         public override InternetHealthSnapshot Snapshot { get; protected set; } = new InternetHealthSnapshot();
         public override List<InternetHealthSnapshot> History => _history.ToList();

@@ -45,7 +45,7 @@ namespace MITEVEX.Engine.Nannies
         public override string Name { get; } = "Rate Limits";
         public override RateLimitSnapshot Snapshot { get; protected set; } = new RateLimitSnapshot();
         public override List<RateLimitSnapshot> History { get; } = new List<RateLimitSnapshot>();
-        public override RateLimitStatus Status { get; protected set; } = new RateLimitStatus(NannyStatusLevel.Sucess, null, SWDateTime.UTCNow);
+        public override RateLimitStatus Status { get; protected set; } = new RateLimitStatus(NannyStatusLevel.Good, null, SWDateTime.UTCNow);
         public override List<RateLimitStatus> StatusHistory { get; } = new List<RateLimitStatus>();
         /// <summary>
         /// The base constructor picks this up and builds a last-item data buffer with it, instead
@@ -97,14 +97,14 @@ namespace MITEVEX.Engine.Nannies
         {
             try
             {
-                if (Status.StatusLevel != NannyStatusLevel.Sucess)
+                if (Status.StatusLevel != NannyStatusLevel.Good)
                 {
                     // Only an expired non-Success status is replaced. Every new warning or error
                     // renews DateTimeUTC and so restarts the countdown.
                     if (Status.DateTimeUTC.AddSeconds(STATUS_LIFESPAN) < SWDateTime.UTCNow)
                     {
                         var oldStatus = Status;
-                        var newStatus = new RateLimitStatus(NannyStatusLevel.Sucess, null, SWDateTime.UTCNow);
+                        var newStatus = new RateLimitStatus(NannyStatusLevel.Good, null, SWDateTime.UTCNow);
 
                         Status = newStatus;
                         await EnqueueToStatusUpdatedBufferIfNotMuted(new StatusChangedDTO<RateLimitStatus>(oldStatus, newStatus));
@@ -184,7 +184,7 @@ namespace MITEVEX.Engine.Nannies
                 {
                     // Unsubscribing comes first so this account's updates stop writing into the
                     // dictionary while its entries are removed.
-                    await swExchange.SubscribeToRateLimitUpdates(SWSubscribeType.Unsubscribe, OnRateLimitsChanged);
+                    await swExchange.SubscribeToRateLimitUpdates(SWSubscribeType.UnSubscribe, OnRateLimitsChanged);
                     var snapshots = await swExchange.PrivateExchange.Requestor.SyncContext.GetRateLimitSnapshots(swExchange.SWExchangeInfo.KeyDTO.UniqueId);
 
                     List<string> deletedRateLimits = new List<string>();
@@ -285,7 +285,7 @@ namespace MITEVEX.Engine.Nannies
             {
                 // Exceeded always means Error, and its list replaces any snapshots carried by the
                 // previous status.
-                RateLimitStatus newStatus = new RateLimitStatus(NannyStatusLevel.Error, e, SWDateTime.UTCNow);
+                RateLimitStatus newStatus = new RateLimitStatus(NannyStatusLevel.Critical, e, SWDateTime.UTCNow);
                 StatusChangedDTO<RateLimitStatus> statusChanged = new StatusChangedDTO<RateLimitStatus>(Status, newStatus);
 
                 Status = newStatus;
@@ -304,7 +304,7 @@ namespace MITEVEX.Engine.Nannies
             try
             {
                 RateLimitStatus newStatus;
-                if (Status.StatusLevel == NannyStatusLevel.Sucess)
+                if (Status.StatusLevel == NannyStatusLevel.Good)
 
                     //If this is the first problem, set it to a warning, otherwise keep the current level
                     newStatus = new RateLimitStatus(NannyStatusLevel.Warning, (Status.Snapshots ?? new List<RateLimitSnapshotDTO>()), SWDateTime.UTCNow);
@@ -347,7 +347,7 @@ namespace MITEVEX.Engine.Nannies
 
                 // Status and StatusHistory are left unchanged, so this Error is only passed to
                 // subscribers. The refresh timer never sees it and sends no reset for it.
-                await EnqueueToStatusUpdatedBufferIfNotMuted(new StatusChangedDTO<RateLimitStatus>(Status, new RateLimitStatus(NannyStatusLevel.Error, null, SWDateTime.UTCNow)));
+                await EnqueueToStatusUpdatedBufferIfNotMuted(new StatusChangedDTO<RateLimitStatus>(Status, new RateLimitStatus(NannyStatusLevel.Critical, null, SWDateTime.UTCNow)));
             }
             catch (Exception ex)
             {

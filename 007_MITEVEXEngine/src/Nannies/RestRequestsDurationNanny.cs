@@ -29,7 +29,7 @@ public class RestRequestsDurationNanny : NannyBase<RestRequestDurationSnapshot, 
     public override string Name { get; } = "Rest Request Duration";
     public override RestRequestDurationSnapshot Snapshot { get; protected set; } = new RestRequestDurationSnapshot();
     public override List<RestRequestDurationSnapshot> History => _history.ToList();
-    public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Ok, SWDateTime.UTCNow);
+    public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Good, SWDateTime.UTCNow);
     public override List<NannyStatus> StatusHistory { get; } = new();
 
     public RestRequestsDurationNanny(ILogger logger, IBufferManager bufferManager, IEngineSettingsService engineSettingsService, SubWay subWay)

@@ -23,7 +23,7 @@ public class SecurityNanny : NannyBase<SecuritySnapshot, NannyStatus>
 
     public override string Name { get; } = "Security";
     public override SecuritySnapshot Snapshot { get; protected set; } = new SecuritySnapshot();
-    public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Ok, SWDateTime.UTCNow);
+    public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Good, SWDateTime.UTCNow);
     public override List<NannyStatus> StatusHistory { get; } = new();
     public override List<SecuritySnapshot> History => _history.ToList();
 
@@ -66,21 +66,21 @@ public class SecurityNanny : NannyBase<SecuritySnapshot, NannyStatus>
             Snapshot.SandwichUserName.Metric = _sandwichUser == null ? "Dev-" + Environment.UserName : _sandwichUser.Email;
             Snapshot.WindowsUserName.Metric = Environment.UserName;
             Snapshot.IsPasswordRequired.Metric = await Task.Run(SecurityChecker.PasswordRequired);
-            Snapshot.IsPasswordRequired.Status = Snapshot.IsPasswordRequired.Metric.Value == true ? NannyStatusLevel.Ok : NannyStatusLevel.Alert;
+            Snapshot.IsPasswordRequired.Status = Snapshot.IsPasswordRequired.Metric.Value == true ? NannyStatusLevel.Good : NannyStatusLevel.Warning;
             Snapshot.PasswordLastChanged.Metric = await Task.Run(SecurityChecker.GetLastOSPasswordChange);
 
             Snapshot.FailedLogins.Metric = await Task.Run(SecurityChecker.GetNumberOfFailedRemoteLogin);
             var failedLogins = Snapshot.FailedLogins.Metric;
             // An unknown count (null) counts as Ok; 4 or more failed remote logins raise an Alert.
-            Snapshot.FailedLogins.Status = failedLogins == null || failedLogins < 4 ? NannyStatusLevel.Ok : NannyStatusLevel.Alert;
+            Snapshot.FailedLogins.Status = failedLogins == null || failedLogins < 4 ? NannyStatusLevel.Good : NannyStatusLevel.Warning;
 
             // Get pending updates
             var updates = await Task.Run(_securityChecker.PendingOSUpdates);
             // A null update list counts as zero pending updates, so it reads as Ok.
             Snapshot.PendingUpdates.Metric = updates != null ? updates.Count() : 0;
-            Snapshot.PendingUpdates.Status = Snapshot.PendingUpdates.Metric == 0 ? NannyStatusLevel.Ok : NannyStatusLevel.Alert;
+            Snapshot.PendingUpdates.Status = Snapshot.PendingUpdates.Metric == 0 ? NannyStatusLevel.Good : NannyStatusLevel.Warning;
             Snapshot.IsFirewalleEnabled.Metric = await Task.Run(SecurityChecker.FirewallEnabled);
-            Snapshot.IsFirewalleEnabled.Status = Snapshot.IsFirewalleEnabled.Metric.Value == true ? NannyStatusLevel.Ok : NannyStatusLevel.Alert;
+            Snapshot.IsFirewalleEnabled.Status = Snapshot.IsFirewalleEnabled.Metric.Value == true ? NannyStatusLevel.Good : NannyStatusLevel.Warning;
 
 
 
@@ -118,7 +118,7 @@ public class SecurityNanny : NannyBase<SecuritySnapshot, NannyStatus>
     {
         var previousStatus = Status;
 
-        NannyStatusLevel worst = NannyStatusLevel.Ok;
+        NannyStatusLevel worst = NannyStatusLevel.Good;
         var props = typeof(SecuritySnapshot).GetProperties();
         foreach (var prop in props)
         {

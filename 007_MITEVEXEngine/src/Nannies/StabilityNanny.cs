@@ -29,7 +29,7 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
     {
         _sWFunnel = sWFunnel;
         // Subscribe to bob info updates
-        _sWFunnel.SubscribeToBobInfo(SWSubscribeType.IgnoreVersion, OnBobInfoReceived);
+        _sWFunnel.SubscribeToBobInfo(SWSubscribeType.Subscribe, OnBobInfoReceived);
         //Initialize refresh timer with 5s interval
         _refreshTimer = new Timer(OnRefreshTimer);
         // One-shot timer; the finally block in OnRefreshTimer re-arms it, so refreshes never
@@ -44,7 +44,7 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
     private readonly TimeSpan _historyDuration = TimeSpan.FromMinutes(90);
     private readonly ConcurrentQueue<StabilitySnapshots> _history = new();
     public override StabilitySnapshots Snapshot { get; protected set; } = new StabilitySnapshots(new Dictionary<ExchangeName, BobInfoDTO>());
-    public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Ok, SWDateTime.UTCNow);
+    public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Good, SWDateTime.UTCNow);
     private readonly ConcurrentQueue<NannyStatus> _statusHistory = new();
     public override List<StabilitySnapshots> History => _history.ToList();
     public override List<NannyStatus> StatusHistory => _statusHistory.ToList();
@@ -53,9 +53,6 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
     /// status.
     /// </summary>
     private List<ExchangeName> _exchangesWhoseBobStabilityToIgnore = new List<ExchangeName> {
-        ExchangeName.ProBit,
-        ExchangeName.Gemini,
-        ExchangeName.Bitstamp
     };
     #endregion
 
@@ -175,11 +172,11 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
             // 0 unstable exchanges gives Ok, 1 gives Alert, and 2 or more gives Critical.
             if (unstableCount == 0)
             {
-                Status = new NannyStatus(NannyStatusLevel.Ok, SWDateTime.UTCNow);
+                Status = new NannyStatus(NannyStatusLevel.Good, SWDateTime.UTCNow);
             }
             else if (unstableCount == 1)
             {
-                Status = new NannyStatus(NannyStatusLevel.Alert, SWDateTime.UTCNow);
+                Status = new NannyStatus(NannyStatusLevel.Warning, SWDateTime.UTCNow);
             }
             else // 2 or more
             {

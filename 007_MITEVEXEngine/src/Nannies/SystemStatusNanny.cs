@@ -55,7 +55,7 @@ namespace MITEVEX.Engine.Nannies
 
         public override SystemPerformanceSnapshot Snapshot { get; protected set; } = new SystemPerformanceSnapshot();
 
-        public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Stable, Time.SWDateTime.UTCNow);
+        public override NannyStatus Status { get; protected set; } = new NannyStatus(NannyStatusLevel.Good, Time.SWDateTime.UTCNow);
 
         public override List<NannyStatus> StatusHistory { get; } = new List<NannyStatus>();
 
@@ -65,7 +65,7 @@ namespace MITEVEX.Engine.Nannies
 
             _diagnosticTool = diagnosticTool;
 
-            _healthMonitor.SubscribeToPerformanceMetricsChanged(SWSubscribeType.AfterAwait, OnPerformanceMetricsUpdated);
+            _healthMonitor.SubscribeToPerformanceMetricsChanged(SWSubscribeType.Subscribe, OnPerformanceMetricsUpdated);
 
             // Each string is a lookup key into the health monitor and must match the case labels
             // in GetStatus and GetMetricThreshold exactly. A renamed label there silently falls
@@ -190,7 +190,7 @@ namespace MITEVEX.Engine.Nannies
         /// </summary>
         private async Task CheckForAlerts()
         {
-            NannyStatusLevel newStatus = NannyStatusLevel.Stable;
+            NannyStatusLevel newStatus = NannyStatusLevel.Good;
 
             foreach (var metric in Snapshot.Metrics)
             {
@@ -262,19 +262,19 @@ namespace MITEVEX.Engine.Nannies
 
                             if (ratio <= 0.5m)
                             {
-                                return NannyStatusLevel.Stable;
+                                return NannyStatusLevel.Good;
                             }
 
                             if (ratio <= 1.0m)
                             {
-                                return NannyStatusLevel.Unstable;
+                                return NannyStatusLevel.Warning;
                             }
 
-                            return NannyStatusLevel.CriticalError;
+                            return NannyStatusLevel.Critical;
                         }
                     }
                     // Metrics with no value, or with no registered threshold, count as Stable.
-                    return NannyStatusLevel.Stable;
+                    return NannyStatusLevel.Good;
             }
         }
 
@@ -286,14 +286,14 @@ namespace MITEVEX.Engine.Nannies
         {
             if(value > 2000)
             {
-                return NannyStatusLevel.CriticalError;
+                return NannyStatusLevel.Critical;
             }
             else if(value > _latencyThreshold)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         /// <summary>
@@ -301,27 +301,27 @@ namespace MITEVEX.Engine.Nannies
         /// </summary>
         private NannyStatusLevel GetThreadpoolPeriodicCompletedWorkItemCountStatus(decimal? value)
         {
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         private NannyStatusLevel GetThreadpoolPendingWorkItemCountStatus(decimal? value)
         {
             if(value > _pendingWorkItemCountThreshold)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         private NannyStatusLevel GetThreadpoolActiveIOThreadsStatus(decimal? value)
         {
             if(value > _activeIOThreadsThreshold)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         /// <summary>
@@ -329,47 +329,47 @@ namespace MITEVEX.Engine.Nannies
         /// </summary>
         private NannyStatusLevel GetThreadpoolActiveWorkerThreadsStatus(decimal? value)
         {
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         private NannyStatusLevel GetThreadpoolThreadCountStatus(decimal? value)
         {
             if (value > _threadCountThreshold)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         private NannyStatusLevel GetSWPagedMemUsageStatus(decimal? value)
         {
             if(value > 15000)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         private NannyStatusLevel GetSWPhysicalMemUsage2Status(decimal? value)
         {
             if (value > 15000)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         private NannyStatusLevel GetSWPhysicalMemUsageStatus(decimal? value)
         {
             if (value > 15000)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         /// <summary>
@@ -379,24 +379,24 @@ namespace MITEVEX.Engine.Nannies
         {
             if (value >= 85)
             {
-                return NannyStatusLevel.CriticalError;
+                return NannyStatusLevel.Critical;
             }
             else if(value > 65)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         private NannyStatusLevel GetSWTotalMemUsageStatus(decimal? value)
         {
             if (value > 15000)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         /// <summary>
@@ -407,10 +407,10 @@ namespace MITEVEX.Engine.Nannies
         {
             if(value == 0)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         /// <summary>
@@ -421,14 +421,14 @@ namespace MITEVEX.Engine.Nannies
         {
             if (value != null && value < 2)
             {
-                return NannyStatusLevel.CriticalError;
+                return NannyStatusLevel.Critical;
             }
             else if(value != null && value < 5)
             {
-                return NannyStatusLevel.Unstable;
+                return NannyStatusLevel.Warning;
             }
 
-            return NannyStatusLevel.Stable;
+            return NannyStatusLevel.Good;
         }
 
         /// <summary>

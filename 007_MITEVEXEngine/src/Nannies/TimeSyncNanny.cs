@@ -37,7 +37,7 @@ namespace MITEVEX.Engine.Nannies
         {
             _timeHelper = timeHelper;
 
-            heart.SubscribeToHeartbeatTick(SWSubscribeType.AfterAwait, Heart_OnHeartbeatTick);
+            heart.SubscribeToHeartbeatTick(SWSubscribeType.Subscribe, Heart_OnHeartbeatTick);
 
             // The field is assigned before Change starts the timer, so the callback's finally
             // block always has a timer to re-arm.
@@ -140,15 +140,15 @@ namespace MITEVEX.Engine.Nannies
             // Unstable and 1200 Stable.
             if (Math.Abs(SyncTimeDifference) > _timeHelper.AcceptibleTimeDifferenceMilliseconds)
             {
-                nannyStatusLevel = NannyStatusLevel.CriticalError; // Red alert
+                nannyStatusLevel = NannyStatusLevel.Critical; // Red alert
             }
             else if (Math.Abs(SyncTimeDifference) > _timeHelper.AcceptibleTimeDifferenceMilliseconds - 500L && Math.Abs(SyncTimeDifference) < _timeHelper.AcceptibleTimeDifferenceMilliseconds)
             {
-                nannyStatusLevel = NannyStatusLevel.Unstable; // Yellow alert;
+                nannyStatusLevel = NannyStatusLevel.Warning; // Yellow alert;
             }
             else
             {
-                nannyStatusLevel = NannyStatusLevel.Stable; // No alert
+                nannyStatusLevel = NannyStatusLevel.Good; // No alert
             }
 
             // If status has changed, update and enqueue

@@ -68,7 +68,7 @@ namespace MITEVEX.Engine.NewDelhi
                 socketMessageActivities.AddRange(sm.BBOs.GroupBy(x => new { x.BobId, x.SymbolSW }).Select(x => new PublicSocketMessageActivity
                 {
                     BobId = x.Key.BobId,
-                    Channel = SWChannel.BBO.ToString(),
+                    Channel = SWChannel.BBOs.ToString(),
                     SymbolSW = x.Key.SymbolSW,
                     NumberOfMessages = x.Count()
                 }));
@@ -79,7 +79,7 @@ namespace MITEVEX.Engine.NewDelhi
                 socketMessageActivities.AddRange(sm.Prices.GroupBy(x => new { x.BobId, x.SymbolSW }).Select(x => new PublicSocketMessageActivity
                 {
                     BobId = x.Key.BobId,
-                    Channel = SWChannel.Price.ToString(),
+                    Channel = SWChannel.Prices.ToString(),
                     SymbolSW = x.Key.SymbolSW,
                     NumberOfMessages = x.Count()
                 }));
@@ -90,7 +90,7 @@ namespace MITEVEX.Engine.NewDelhi
                 socketMessageActivities.AddRange(sm.Trades.GroupBy(x => new { x.BobId, x.SymbolSW }).Select(x => new PublicSocketMessageActivity
                 {
                     BobId = x.Key.BobId,
-                    Channel = SWChannel.Trade.ToString(),
+                    Channel = SWChannel.Trades.ToString(),
                     SymbolSW = x.Key.SymbolSW,
                     NumberOfMessages = x.Count()
                 }));

@@ -874,7 +874,7 @@ namespace MITEVEX.Engine.PC
                     case OnlineStatus.Online:
                         sb.AppendLine("Sandwich's online monitor indicates that the PC is online.");
                         break;
-		            case OnlineStatus.OnlineButPacketLoss:
+		            case OnlineStatus.Unstable:
                         sb.AppendLine("Sandwich's online monitor indicates that the PC's internet connection is unstable. This can have a severe impact on algo trading. Please stabilise your internet connection.");
                         break;
                     case OnlineStatus.Loading:
@@ -1022,7 +1022,7 @@ namespace MITEVEX.Engine.PC
                     $"Sandwich has {subWayExchanges.Count()} accounts loaded. When a large number of accounts are loaded, rate limit consumption will be high.");
 
                 // Accounts on sites other than TestNet and Live appear only in the total above.
-                var testnetExchanges = subWayExchanges.Count(x => x.SWExchangeInfo.KeyDTO.Site == ExchangeSite.TestNet);
+                var testnetExchanges = subWayExchanges.Count(x => x.SWExchangeInfo.KeyDTO.Site == ExchangeSite.Test);
                 sb.AppendLine($"{testnetExchanges} are testnet accounts.");
 
                 var algos = _executionAlgoManager.GetSessionAlgos();
@@ -1207,7 +1207,7 @@ namespace MITEVEX.Engine.PC
             try
             {
                 sb.AppendLine("BosSocket Subscriptions...");
-                _bosSocketTracker.AppendBosSocketSubscriptionInfo(sb, ExchangeName.Invalid);
+                _bosSocketTracker.AppendBosSocketSubscriptionInfo(sb, ExchangeName.None);
 
                 return true;
             }
@@ -1345,7 +1345,7 @@ namespace MITEVEX.Engine.PC
                                     // leave leading separators. With frames [none, A.B, C.D], Join
                                     // gives "-> A.B-> C.D", and TrimStart turns it into "A.B->
                                     // C.D". At most 100 frames are read per thread.
-                                    ti.StackTrace = string.Join("-> ", thread.EnumerateStackTrace(includeRuntime:true, maxFrames:100).Select(x
+                                    ti.StackTrace = string.Join("-> ", thread.EnumerateStackTrace(includeContext: false, maxFrames:100).Select(x
                                         => x.Method != null ? x.Method.Type?.Name + "." + x.Method.Name : ""))
                                         .TrimStart('-', '>', ' '); ;
                                 }
@@ -1387,7 +1387,7 @@ namespace MITEVEX.Engine.PC
             // those two names, separated by commas.
             var activeFlags = Enum.GetValues(typeof(ClrThreadState))
                 .Cast<ClrThreadState>()
-                .Where(flag => state.HasFlag(flag) && flag != ClrThreadState.None)
+                .Where(flag => state.HasFlag(flag) && flag != 0)
                 .Select(flag => flag.ToString());
            
             // Pads to a fixed width of 60 characters. A longer list of names is not cut.

@@ -205,7 +205,7 @@ public static class HardwareUtils
     {
       string link = "https://ipinfo.io/?token=" + ComSettings.Data.IpInfoToken;
       var json = await _sharedHttpClient.GetStringAsync(link);
-      var result = json.Deserialize<IpInfo>();
+      var result = SWSerializer.Deserialize<IpInfo>(json);
       result.Successful = true;
       return result;
     }

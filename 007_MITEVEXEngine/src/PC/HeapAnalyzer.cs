@@ -63,7 +63,7 @@ public class HeapAnalyzer
     private static async Task CaptureHeapDump()
     {
         var client = new DiagnosticsClient(Process.GetCurrentProcess().Id);
-        await client.WriteDumpAsync(DumpType.Full, FilePathService.GetDumpFilePath());
+        await client.WriteDumpAsync(DumpType.Full, FilePathService.GetDumpFilePath(), false, CancellationToken.None);
     }
 
     /// <summary>

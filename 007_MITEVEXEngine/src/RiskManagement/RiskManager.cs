@@ -28,7 +28,7 @@ public class RiskManager
         var pathOptions = new List<ConversionPathOption>();
         // The account's own bob is listed first, so each bridge leg comes from the first bob that
         // lists it.
-        var extraBob = await _subWay.GetBob(ExchangeName.CoinSpot, ExchangeSite.SW);
+        var extraBob = await _subWay.GetBob(ExchangeName.Binance, ExchangeSite.Live);
         List<IBob> bobs = new List<IBob>()
         {
             swExchange.IBob,
@@ -270,7 +270,7 @@ public class RiskManager
                 {
                     var candles = await bob.GetMarketCandleHistory(
                         pair,
-                        Models.EngineModels.Interval.Day,
+                        MITEVEX.Models.EngineModels.Interval.OneDay,
                         startDate,
                         endDate);
 
@@ -399,7 +399,7 @@ public class RiskManager
                         symbol = balance.BaseCurrency + spotQuoteCurrency;
                         candles = await swExchange.IBob.GetMarketCandleHistory(
                             symbol,
-                            Models.EngineModels.Interval.Day,
+                            MITEVEX.Models.EngineModels.Interval.OneDay,
                             startDate,
                             endDate);
                     }
@@ -440,7 +440,7 @@ public class RiskManager
                 {
                     var candles = await swExchange.IBob.GetMarketCandleHistory(
                         position.SymbolSW,
-                        Models.EngineModels.Interval.Day,
+                        MITEVEX.Models.EngineModels.Interval.OneDay,
                         startDate,
                         endDate);
 

@@ -70,6 +70,6 @@ public abstract class SystemServiceBase : ISystemService, IDisposable
 
     public void Dispose()
     {
-        _timeSyncNanny.SubscribeToStatusChanged(SWSubscribeType.Unsubscribe, OnTimeSyncChanged);
+        _timeSyncNanny.SubscribeToStatusChanged(SWSubscribeType.UnSubscribe, OnTimeSyncChanged);
     }
 }

@@ -96,7 +96,7 @@ namespace MITEVEX.Engine.Startup
 
             // Appending keeps earlier crash entries, and the using block flushes and closes the
             // file before the process ends.
-            using (StreamWriter sw = new StreamWriter(FilePathService.FilePathService.GetUnhandledGlobalExceptionFilePath(), append: true))
+            using (StreamWriter sw = new StreamWriter(MITEVEX.Utilities.FilePathService.FilePathService.GetUnhandledGlobalExceptionFilePath(), append: true))
             {
                 sw.WriteLine(entry);
             }

@@ -25,17 +25,17 @@ public static class TelegramDataProvider
    {
       return
       [
-         new TelegramFavourite() { SymbolSW = "BTCUSDT_Perp", SymbolExchange = "BTCUSDT_Perp", Exchange  = ExchangeName.EXCHANGE_BYBIT},
-      new TelegramFavourite() { SymbolSW = "ETHUSDT_Perp", SymbolExchange = "ETHUSDT_Perp", Exchange  = ExchangeName.EXCHANGE_BYBIT},
-      new TelegramFavourite() { SymbolSW = "SHIBUSDT_Perp", SymbolExchange = "SHIBUSDT_Perp", Exchange  = ExchangeName.EXCHANGE_BYBIT},
+         new TelegramFavourite() { SymbolSW = "BTCUSDT_Perp", SymbolExchange = "BTCUSDT_Perp", Exchange  = ExchangeName.Bybit},
+      new TelegramFavourite() { SymbolSW = "ETHUSDT_Perp", SymbolExchange = "ETHUSDT_Perp", Exchange  = ExchangeName.Bybit},
+      new TelegramFavourite() { SymbolSW = "SHIBUSDT_Perp", SymbolExchange = "SHIBUSDT_Perp", Exchange  = ExchangeName.Bybit},
 
-      new TelegramFavourite() { SymbolSW = "BTCUSDT_Perp", SymbolExchange = "BTCUSDT_Perp", Exchange  = ExchangeName.EXCHANGE_BINANCE},
-      new TelegramFavourite() { SymbolSW = "ETHUSDT_Perp", SymbolExchange = "ETHUSDT_Perp", Exchange  = ExchangeName.EXCHANGE_BINANCE},
+      new TelegramFavourite() { SymbolSW = "BTCUSDT_Perp", SymbolExchange = "BTCUSDT_Perp", Exchange  = ExchangeName.Binance},
+      new TelegramFavourite() { SymbolSW = "ETHUSDT_Perp", SymbolExchange = "ETHUSDT_Perp", Exchange  = ExchangeName.Binance},
 
-      new TelegramFavourite() { SymbolSW = "BTCUSD_Perp", SymbolExchange = "XBTUSD", Exchange  = ExchangeName.EXCHANGE_KRAKENFUTURES},
-      new TelegramFavourite() { SymbolSW = "ETHUSDT_Perp", SymbolExchange = "ETHUSD", Exchange  = ExchangeName.EXCHANGE_KRAKENFUTURES},
-      new TelegramFavourite() { SymbolSW = "AAVEUSDC_Coin", SymbolExchange = "AAVEUSDC", Exchange  = ExchangeName.EXCHANGE_KRAKENFUTURES},
-      new TelegramFavourite() { SymbolSW = "PEPE1000USD", SymbolExchange = "PEPE1000USD", Exchange  = ExchangeName.EXCHANGE_KRAKENFUTURES},
+      new TelegramFavourite() { SymbolSW = "BTCUSD_Perp", SymbolExchange = "XBTUSD", Exchange  = ExchangeName.KrakenFutures},
+      new TelegramFavourite() { SymbolSW = "ETHUSDT_Perp", SymbolExchange = "ETHUSD", Exchange  = ExchangeName.KrakenFutures},
+      new TelegramFavourite() { SymbolSW = "AAVEUSDC_Coin", SymbolExchange = "AAVEUSDC", Exchange  = ExchangeName.KrakenFutures},
+      new TelegramFavourite() { SymbolSW = "PEPE1000USD", SymbolExchange = "PEPE1000USD", Exchange  = ExchangeName.KrakenFutures},
       ];
    }
 
@@ -61,7 +61,7 @@ public static class TelegramDataProvider
 
    }
 
-   internal static List<TelegramBalance> GetBalances(SWFunnel sWFunnel)
+   internal static IEnumerable<TelegramBalance> GetBalances(SWFunnel sWFunnel)
    {
       // Each funnel result carries an AddedOrUpdated batch. These are flattened without removing
       // duplicates across batches.
@@ -84,22 +84,14 @@ public static class TelegramDataProvider
          bal.Network = balance.Network;
          bal.AppName = balance.AppName;
 
-         // Aster Perp balances show the network beside the currency, as "USDT (network)".
-         // Everything else prefers the CoinGecko symbol and falls back to BaseCurrency when it is
-         // null or empty.
-         bal.BaseCurrencyToDisplay = bal.ExchangeName == ExchangeName.EXCHANGE_ASTER && bal.ExchangeInstrumentKind == ExchangeInstrumentKind.Perp
-           ?
-             $"{bal.BaseCurrency} ({bal.Network})"
-           :
+         // The CoinGecko symbol is preferred, falling back to BaseCurrency when it is null or
+         // empty.
+         bal.BaseCurrencyToDisplay =
            !string.IsNullOrEmpty(bal.CoinGeckoSymbol)
            ? bal.CoinGeckoSymbol
            : bal.BaseCurrency;
 
-         // For Aster Perp, the app name is appended, giving "Perp: <AppName>".
-         bal.ExchangeInstrumentKindToDisplay = bal.ExchangeName == ExchangeName.EXCHANGE_ASTER && bal.ExchangeInstrumentKind == ExchangeInstrumentKind.Perp
-            ?
-            $"{bal.ExchangeInstrumentKind}: {bal.AppName}"
-            :
+         bal.ExchangeInstrumentKindToDisplay =
                   bal.ExchangeInstrumentKind.ToString();
          calculatedBalances.Add(bal);
 

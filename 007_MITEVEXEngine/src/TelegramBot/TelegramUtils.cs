@@ -1,6 +1,7 @@
 using MITEVEX.Engine.TelegramBot.Controllers;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Utilities;
+using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.TelegramBot;
 
@@ -11,7 +12,7 @@ public static class TelegramUtils
    /// current culture. Text that cannot be parsed, or the None format, returns the original object
    /// unchanged.
    /// </summary>
-   internal static object FormatValue(object? displayValue, TelegramFormatting selectedFormat)
+   internal static object FormatValue(this object? displayValue, TelegramFormatting selectedFormat)
    {
       if (displayValue == null) return null;
       decimal value;
@@ -41,4 +42,21 @@ public static class TelegramUtils
 
 
    }
+
+   /// <summary>
+   /// Cuts the text to length, or pads it with spaces to length, so columns line up.
+   /// </summary>
+   internal static string TruncateAndStuff(this string text, int length)
+   {
+      text ??= "";
+      return text.Length > length ? text.Substring(0, length) : text.PadRight(length);
+   }
+
+   internal static string Truncate(this string text, int maxLength)
+   {
+      if (string.IsNullOrEmpty(text) || text.Length <= maxLength) return text;
+      return text.Substring(0, maxLength);
+   }
+
+   internal static string GetShortExchangeName(this ExchangeName exchangeName) => exchangeName.ToString();
 }

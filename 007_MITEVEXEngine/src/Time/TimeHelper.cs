@@ -345,7 +345,7 @@ namespace MITEVEX.Engine.Time
         {
             var timeData = new TimeData()
             {
-                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.Binance, MITEVEX.WebService.Models.ExchangeInstrumentKind.UsdtMargined.ToString())
+                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.Binance, MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture.ToString())
             };
 
             try
@@ -380,7 +380,7 @@ namespace MITEVEX.Engine.Time
         {
             var timeData = new TimeData()
             {
-                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.Binance, MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMargined.ToString())
+                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.Binance, MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture.ToString())
             };
 
             try
@@ -609,7 +609,7 @@ namespace MITEVEX.Engine.Time
         {
             var timeData = new TimeData()
             {
-                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.BitGet, null)
+                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.Bitget, null)
             };
 
             try
@@ -685,7 +685,7 @@ namespace MITEVEX.Engine.Time
         {
             var timeData = new TimeData()
             {
-                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.HyperLiquid, null)
+                Source = GetKey(MITEVEX.WebService.Models.ExchangeName.Hyperliquid, null)
             };
 
             try

@@ -1,4 +1,3 @@
-using Sandwich.Editor;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Models.EngineModels;

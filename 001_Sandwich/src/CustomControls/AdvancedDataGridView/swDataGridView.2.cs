@@ -1,9 +1,6 @@
 #nullable disable
 
 using Sandwich.ServiceProviders;
-using MITEVEX.Core.Models;
-using MITEVEX.Core.Models.Display;
-using MITEVEX.Core.Utilities.Interface;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;

@@ -1,13 +1,4 @@
-using Sandwich.AdvancedControls.AdvancedFilter;
-using Sandwich.Client;
-using Sandwich.ControlHelpers;
-using Sandwich.CustomControls.AdvancedControls;
-using Sandwich.Data;
-using Sandwich.ExtentionLibrary;
 using Sandwich.Theming;
-using Sandwich.TypeHandling;
-using Sandwich.Utilities;
-using SandwichContainerEngine.Extentions.Collections;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,10 +9,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Image = System.Drawing.Image;
-using Sandwich.Decoders.UserSecurity;
-using Sandwich.CustomControls.Reports;
 using Sandwich.ServiceProviders;
-using Sandwich.CustomControls.AdvancedDataGridView.Sections;
 
 namespace Sandwich.CustomControls.AdvancedDataGridView
 {

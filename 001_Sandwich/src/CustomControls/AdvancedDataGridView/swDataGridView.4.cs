@@ -3,11 +3,8 @@ using HighCharts.Wrapper;
 using LiveChartsCore;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Sandwich.FinancialDB;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
-using Sandwich.URLs;
-using MITEVEX.Core.Extensions;
 using System.Data;
 
 namespace Sandwich.CustomControls.AdvancedDataGridView

@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Sandwich.Theming.ThemeGeneral;
 
 namespace Sandwich.CustomControls.AdvancedDataGridView
 {
@@ -177,7 +176,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                     placeHolderOffset = placeHolderOffset + affix.PlaceHolderSize;
                 }
 
-                if (!hidden && affix.Type != DisplayColumnAffixType.Undefined)
+                if (!hidden && affix.Type != DisplayColumnAffixType.None)
                 {
                     // A skipped group-row affix does not advance the offset, so the next affix
                     // takes its slot.
@@ -278,7 +277,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                     placeHolderOffset = placeHolderOffset + affix.PlaceHolderSize;
                 }
 
-                if (!hidden && affix.Type != DisplayColumnAffixType.Undefined)
+                if (!hidden && affix.Type != DisplayColumnAffixType.None)
                 {
                     if (dataRow.IsGroup && !affix.DisplayOnGroupedRows)
                     {
@@ -519,14 +518,14 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         {
             bool changed = false;
             tmiShowAffix.DropDownItems.Clear();
-            if (affixes.Where(x => x.AllowUserToChangeVisibility).Count() == 1 && affixes[0].Type != DisplayColumnAffixType.Undefined)
+            if (affixes.Where(x => x.AllowUserToChangeVisibility).Count() == 1 && affixes[0].Type != DisplayColumnAffixType.None)
             {
                 SetupAffixContextMenuItem(affixes[0], tmiShowAffix);
                 changed = true;
             }
             else if (affixes.Count > 1)
             {
-                foreach (Affix item in affixes.Where(x => x.Type != DisplayColumnAffixType.Undefined && x.AllowUserToChangeVisibility))
+                foreach (Affix item in affixes.Where(x => x.Type != DisplayColumnAffixType.None && x.AllowUserToChangeVisibility))
                 {
                     if (!changed)
                     {

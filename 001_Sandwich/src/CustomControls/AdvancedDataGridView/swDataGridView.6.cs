@@ -1,13 +1,8 @@
 using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Sandwich.CustomControls.AdvancedDataGridView.CustomFilters;
-using Sandwich.CustomControls.AdvancedDataGridView.DGVComponents;
-using Sandwich.CustomControls.Controls.CrossThreadComponents;
-using Sandwich.CustomControls.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using Sandwich.Utilities;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Data;

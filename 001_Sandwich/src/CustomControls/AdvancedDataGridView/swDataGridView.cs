@@ -1,4 +1,3 @@
-using MITEVEX.Engine.Utilities.Extensions;
 using MITEVEX.Engine.Utilities.Reflection;
 using System;
 using System.Collections.Concurrent;
@@ -11,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using Sandwich.Enums;
 using Sandwich.Forms;
 using Sandwich.Properties;
 using Sandwich.Theming;

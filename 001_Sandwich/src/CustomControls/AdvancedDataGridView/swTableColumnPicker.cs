@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static Sandwich.PortfolioManager.Forms.AdvancedGridViewTemplate;
 
 namespace Sandwich.CustomControls.AdvancedDataGridView
 {

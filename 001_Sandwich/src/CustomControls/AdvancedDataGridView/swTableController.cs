@@ -2,8 +2,6 @@ using Sandwich.Theming;
 using System.ComponentModel;
 using System.Windows.Forms.Design;
 using System.ComponentModel.Design;
-using static Sandwich.CustomControls.WinFormsTelerikGridView.WinFormsGridView;
-using Sandwich.Engine.Interfaces;
 using System.Drawing.Drawing2D;
 
 namespace Sandwich.CustomControls.AdvancedDataGridView

@@ -110,7 +110,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView {
         private System.Windows.Forms.Panel pnlGroup;
         private System.Windows.Forms.Panel pnlGroupingBorder;
         private Sandwich.CustomControls.AdvancedDataGridView.swTableGroupManager swTableGroupManager1;
-        private Sandwich.CustomControls.AdvancedDataGridView.ContentPanel pnlContent;
+        private Sandwich.CustomControls.ContentPanel pnlContent;
 
         /// <summary> 
         /// Required method for Designer support - do not modify 
@@ -120,7 +120,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView {
             this.pnlGroup = new System.Windows.Forms.Panel();
             this.pnlGroupingBorder = new System.Windows.Forms.Panel();
             this.swTableGroupManager1 = new Sandwich.CustomControls.AdvancedDataGridView.swTableGroupManager();
-            this.pnlContent = new Sandwich.CustomControls.AdvancedDataGridView.ContentPanel();
+            this.pnlContent = new Sandwich.CustomControls.ContentPanel();
             this.pnlGroup.SuspendLayout();
             this.pnlGroupingBorder.SuspendLayout();
             this.SuspendLayout();

@@ -50,7 +50,7 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
     {
         try
         {
-            WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.All, IncomingBalances);
+            WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.Subscribe, IncomingBalances);
         }
         catch (Exception e)
         {
@@ -137,7 +137,7 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
     {
         // This registers a second handler for updates only. _simInitialised is set after the 500
         // ms wait.
-        WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.Updates, IncomingBalances);
+        WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.Subscribe, IncomingBalances);
 
         await Task.Delay(500);
         _simInitialised = true;

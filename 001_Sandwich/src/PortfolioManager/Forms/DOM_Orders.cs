@@ -138,7 +138,7 @@ public class DOM_Orders : DisplayObjectManager<DisplayOrder>
     private async Task InitialiseSim()
     {
         WinFormsServiceProvider
-            .SWFunnel.SubscribeToOrders(SWSubscribeType.BackTesting, Instance_OnOrders);
+            .SWFunnel.SubscribeToOrders(SWSubscribeType.Subscribe, Instance_OnOrders);
 
         await Task.Delay(500);
         _simInitialised = true;
@@ -155,7 +155,7 @@ public class DOM_Orders : DisplayObjectManager<DisplayOrder>
 }
 
 [GenerateUpdateMethodAttribute(typeof(SWOrderDTO))]
-public record DisplayOrder : SWOrderDTO, IAggregator<DisplayOrder>
+public record DisplayOrder : SWOrderDTO, IAggregator<DisplayOrder>, IDisplayObject<SWOrderDTO>
 {
     public DisplayOrder() : base()
     {

@@ -13,8 +13,6 @@ using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using Sandwich.Forms;
 using Microsoft.IdentityModel.Tokens;
-using Sandwich.CustomControls.ChartingSystem;
-using MITEVEX.Models.Extentions;
 using System.Threading.Channels;
 
 namespace Sandwich.PortfolioManager.Forms
@@ -67,7 +65,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.LowPriority, OnPositions);
+                WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.Subscribe, OnPositions);
             }
             catch (Exception ex)
             {
@@ -174,7 +172,7 @@ namespace Sandwich.PortfolioManager.Forms
 
         private async Task InitialiseSim()
         {
-            WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.Always, OnPositions);
+            WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.Subscribe, OnPositions);
             await Task.Delay(500);
             _simInitialised = true;
         }

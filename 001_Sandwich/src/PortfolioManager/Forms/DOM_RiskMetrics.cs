@@ -47,7 +47,7 @@ namespace Sandwich.PortfolioManager.Forms
             try
             {
                 WinFormsServiceProvider.SWFunnel.SubscribeToNotionalRiskMetric(
-                    SWSubscribeType.DB_REQUEST_THEN_ENGINE, UpdateRiskMetrics); 
+                    SWSubscribeType.Subscribe, UpdateRiskMetrics); 
                 // The initial load goes through the same handler as pushed updates, so both follow
                 // the same add, update and drop rules.
                 List<NotionalRiskMetric> objects = WinFormsServiceProvider.SWFunnel.GetNotionalRiskMetrics();
@@ -119,7 +119,7 @@ namespace Sandwich.PortfolioManager.Forms
                     {
                         // A row that fails is never unmarked, so if it existed before, it is
                         // dropped below.
-                        await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, LoggerLevel.ERROR);
+                        await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, LoggerLevel.Error);
                     }
                 }
 
@@ -143,7 +143,7 @@ namespace Sandwich.PortfolioManager.Forms
             }
             catch (Exception ex)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, LoggerLevel.ERROR);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, LoggerLevel.Error);
             }
         }
 

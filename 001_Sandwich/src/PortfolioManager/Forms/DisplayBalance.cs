@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.Private.Support;
 using MITEVEX.Core.Utilities;
 using Sandwich.CustomControls.AdvancedDataGridView;
 

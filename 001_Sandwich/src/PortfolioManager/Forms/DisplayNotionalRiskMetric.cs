@@ -1,14 +1,13 @@
 using MITEVEX.Models.DTO.Private;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
-using MITEVEX.Models.NUMERICS;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection;
 
 namespace Sandwich.PortfolioManager.Forms
 {
 
-    public class DisplayNotionalRiskMetric : NotionalRiskMetric, IAggregator<DisplayNotionalRiskMetric>
+    public class DisplayNotionalRiskMetric : NotionalRiskMetric, IAggregator<DisplayNotionalRiskMetric>, IDisplayObject<NotionalRiskMetric>
     {
         public Guid ID { get; } = Guid.NewGuid();
         public List<string> LastUpdatedProperties { get; } = new List<string>();        

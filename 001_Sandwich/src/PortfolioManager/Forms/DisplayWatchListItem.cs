@@ -6,10 +6,8 @@ using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities.Buffers;
-using SWSubscriber.ServiceProviders;
 using System.Data.Common;
 using System.Reflection;
-using static WeifenLuo.WinFormsUI.Docking.Extensions;
 
 namespace Sandwich.PortfolioManager.Forms;
 
@@ -202,7 +200,7 @@ public class WatchListDOM : DisplayObjectManager<DisplayWatchListItem>
         UserSettings.Instance.OnSettingsChanged += Instance_OnSettingsChanged;
 
 
-        WinFormsServiceProvider.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.All, Instance_OnReloadAll);
+        WinFormsServiceProvider.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.Subscribe, Instance_OnReloadAll);
     }
 
     private string GetKeyFromPrice(SWPriceDTO price)
@@ -284,9 +282,9 @@ public class WatchListDOM : DisplayObjectManager<DisplayWatchListItem>
                             // The bob is stored per item so that removal can unsubscribe the same
                             // callbacks on the same bob.
                             _bobs.TryAdd(watchItem, bob);
-                            await bob.SubscribeToSWPrices(SWSubscribeType.All, favourite.SymbolSW, CallBack_Prices);
-                            await bob.SubscribeToSWTradeMetadata(SWSubscribeType.All, favourite.SymbolSW, CallBack_TradeMetaDatum);
-                            bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.All, CallBack_SWInstrumentsDeltas);
+                            await bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, favourite.SymbolSW, CallBack_Prices);
+                            await bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, favourite.SymbolSW, CallBack_TradeMetaDatum);
+                            bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.Subscribe, CallBack_SWInstrumentsDeltas);
                         }
                         catch (Exception ex)
                         {
@@ -308,9 +306,9 @@ public class WatchListDOM : DisplayObjectManager<DisplayWatchListItem>
                         {
                             // Unsubscribing passes the same callback instances that were used to
                             // subscribe.
-                            await deletedBob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, deletedItem.SymbolSW, CallBack_Prices);
-                            await deletedBob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe, deletedItem.SymbolSW, CallBack_TradeMetaDatum);
-                            deletedBob.SubscribeToSWInstrumentDeltas(SWSubscribeType.Unsubscribe, CallBack_SWInstrumentsDeltas);
+                            await deletedBob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, deletedItem.SymbolSW, CallBack_Prices);
+                            await deletedBob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, deletedItem.SymbolSW, CallBack_TradeMetaDatum);
+                            deletedBob.SubscribeToSWInstrumentDeltas(SWSubscribeType.UnSubscribe, CallBack_SWInstrumentsDeltas);
                         }
                         catch (Exception ex)
                         {

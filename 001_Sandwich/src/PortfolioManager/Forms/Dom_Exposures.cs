@@ -1,7 +1,6 @@
 using MITEVEX.Models.DTO.Private;
 using Microsoft.Extensions.DependencyInjection;
 using Sandwich.CustomControls.AdvancedDataGridView;
-using Sandwich.CustomControls.Utilities;
 using Sandwich.ServiceProviders;
 using MITEVEX.Models.EngineModels;
 using System;
@@ -20,7 +19,6 @@ using MITEVEX.Models.Logging;
 using MITEVEX.WebService.Models;
 using WeifenLuo.WinFormsUI.Docking;
 using Sandwich.CustomControls.AdvancedDataGridView;
-using Sandwich.CustomControls.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -62,7 +60,7 @@ namespace Sandwich.PortfolioManager.Forms
                 // Subscribing before taking the snapshot means no update is lost between the two
                 // calls. An entry that an early update already added is merged through Update
                 // rather than added twice.
-                WinFormsServiceProvider.SWFunnel.SubscribeToExposures(SWSubscribeType.InitialAndUpdates, UpdateExposures);
+                WinFormsServiceProvider.SWFunnel.SubscribeToExposures(SWSubscribeType.Subscribe, UpdateExposures);
 
                 var initialBalances = WinFormsServiceProvider.SWFunnel.GetExposures();
                 UpdateExposures(new SWExposureNotification { AddedOrUpdated = initialBalances });

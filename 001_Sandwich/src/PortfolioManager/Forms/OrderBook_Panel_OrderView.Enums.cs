@@ -1,5 +1,4 @@
 using System;
-using MITEVEX.Utilities.Events;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -80,7 +80,7 @@ namespace Sandwich.PortfolioManager.Forms
         public void Update(SWPositionDTO s)
         {
             UpdateDateTime = DateTime.Now;
-            this.Update((ISWPosition) s);
+            SWModelsDTOPrivateExtensions.Update(this, (ISWPosition) s);
             
             // update the currency conversion if there is a new value
             if (CurrencyConversions != s.CurrencyConversions)

@@ -3,6 +3,7 @@ using MITEVEX.WebService.Models;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
+using MITEVEX.Models.DTO.System;
 
 namespace Sandwich.PortfolioManager.Forms;
 

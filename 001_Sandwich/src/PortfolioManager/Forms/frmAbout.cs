@@ -1,6 +1,5 @@
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.Properties;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;

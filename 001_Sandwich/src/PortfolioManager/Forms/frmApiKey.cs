@@ -4,7 +4,6 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
 using Sandwich.CustomControls;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
 using System;
 using System.Collections.Generic;

@@ -1,17 +1,11 @@
 using Newtonsoft.Json;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Models;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using SW.Components;
-using MITEVEX.Core.Configuration;
 using MITEVEX.Core.Utilities;
-using SW.Forms;
 using MITEVEX.Models;
-using MITEVEX.Models.DTO.Private.Orders;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.WebService.Models.Public;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -21,11 +15,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Models;
-using Sandwich.PnLAndCharts.Classes;
 using System.Security.Cryptography;
-using Sandwich.PnLAndCharts.Forms;
 using LiveChartsCore.Themes;
-using Sandwich.CustomComponents;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -2,13 +2,9 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using System.ComponentModel;
-using Sandwich.PortfolioManager.Algos;
 using Sandwich.PortfolioManager.Models;
 using Sandwich.Theming;
 using System.Runtime.InteropServices;
-using Sandwich.SupportTools.ApiKeys.Forms;
-using Sandwich.SW;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.ServiceProviders;
 using MITEVEX.WebService.Models;
 using Sandwich.Forms;
@@ -1330,7 +1326,7 @@ namespace Sandwich.PortfolioManager.Forms
             // Dispose call, whatever the disposing flag. Left subscribed, these sources would keep
             // calling into a disposed form.
             DOM_DisplayExchange.Instance.UnSubscribeToAutomationReadyStateChanged(_domId);
-            WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(SWSubscribeType.Unsubscribe, Instance_OnKeyFileChanged);
+            WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(SWSubscribeType.UnSubscribe, Instance_OnKeyFileChanged);
 
             ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 

@@ -11,21 +11,18 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using MITEVEX.Engine.Trading;
 using Sandwich.ServiceProviders;
 using MITEVEX.Models;
 using Sandwich.CustomControls;
-using Sandwich.Base.SettingsForm.V2;
-using Sandwich.Base.SettingsForm;
 using MITEVEX.Models.Logging;
 using Sandwich.Theming;
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Engine.Exchange;
 using MITEVEX.WebService.Models;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
 using MITEVEX.Models.DTO.Private;
+using Sandwich.Forms;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -49,10 +46,10 @@ namespace Sandwich.PortfolioManager.Forms
             InitializeComponent();
             DoubleBuffered = true;
 
-            this.SubscribeToAppFeedback(SWSubscribeType.Async);
-            ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsExceeded(SWSubscribeType.Async, RateLimitMonitor_OnRateLimitsExceeded);
-            ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsRunningLow(SWSubscribeType.Async, RateLimitMonitor_OnRateLimitsRunningLow);
-            ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnIPBanned(SWSubscribeType.Async, Instance_OnIPBanned);
+            this.SubscribeToAppFeedback(SWSubscribeType.Subscribe);
+            ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsExceeded(SWSubscribeType.Subscribe, RateLimitMonitor_OnRateLimitsExceeded);
+            ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsRunningLow(SWSubscribeType.Subscribe, RateLimitMonitor_OnRateLimitsRunningLow);
+            ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnIPBanned(SWSubscribeType.Subscribe, Instance_OnIPBanned);
 
             GridViewLayoutManager.Instance.Add(dgvFeedback);
 
@@ -252,7 +249,7 @@ namespace Sandwich.PortfolioManager.Forms
                 // Warning level, so the row shows in orange.
                 var feedback = new SWAppFeedback("Rate Limits running low on Exchange " + e.ExchangeName.ToString() 
                                                 + ". Your requests are being queued and are released as fast as possible to avoiding getting rate limited. " +
-                                                "Please slow down calls to the exchange. The topic getting queued is " + e.Topic + ".", LoggerLevel.Warning, e.ExchangeName, null);
+                                                "Please slow down calls to the exchange. The topic getting queued is " + e.Topic + ".", LoggerLevel.Warn, e.ExchangeName, null);
                 await AddAppFeedback(feedback);
             }
             catch (Exception ex)
@@ -383,14 +380,14 @@ namespace Sandwich.PortfolioManager.Forms
                     e.CellStyle.SelectionForeColor = Color.Red;
                     e.CellStyle.ForeColor = Color.Red;
                 }
-                else if (cellData.LogLevel == LoggerLevel.Warning)
+                else if (cellData.LogLevel == LoggerLevel.Warn)
                 {
                     e.CellStyle.SelectionForeColor = Color.Orange;
                     e.CellStyle.ForeColor = Color.Orange;
                 }
 
                 //hide exchange name if "All Exchanges"
-                if (sColHeader == "Name" && cellData.ExchangeName == ExchangeName.AllExchanges)
+                if (sColHeader == "Name" && cellData.ExchangeName == ExchangeName.All)
                     e.Value = "";
             }
             catch (Exception ex)
@@ -443,7 +440,7 @@ namespace Sandwich.PortfolioManager.Forms
             try
             {
                 // Detaches the five funnel feeds attached through SubscribeToAppFeedback.
-                this.SubscribeToAppFeedback(SWSubscribeType.Unsubscribe);
+                this.SubscribeToAppFeedback(SWSubscribeType.UnSubscribe);
             }
             catch
             {

@@ -4,6 +4,7 @@ using MITEVEX.Engine.Logging;
 
 using Sandwich.PortfolioManager.Models;
 using Sandwich.Theming;
+using Sandwich.Forms;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -1,8 +1,6 @@
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Logs;
-using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.Theming;
 using MITEVEX.Models.SubscriptionModels;
 using Sandwich.ServiceProviders;

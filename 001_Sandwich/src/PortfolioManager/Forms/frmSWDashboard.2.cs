@@ -4,28 +4,17 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using HighCharts.Options;
-using SageSupportform.ViewModels;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
-using Sandwich.Enums;
-using Sandwich.Exchanges;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
-using Sandwich.Startup;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
-using Sandwich.Utils;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.DTO.Private;
-using Sandwich.Helpers;
 using WeifenLuo.WinFormsUI.Docking;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.DTO.Private.General;
-using MITEVEX.Models.Helpers;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
-using MITEVEX.Models.Utilities;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.WebService.Models;
 using LinkLabel = System.Windows.Forms.LinkLabel;
@@ -245,7 +234,7 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 timerRefresh?.Dispose();
 
-                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Unsubscribe, Instance_OnSwExchangeLoadChanged);
+                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
                 UserSettings.Instance.OnSettingsChanged -= Instance_OnSettingsChanged;
 
                 if (_balancesBufferId.HasValue)
@@ -264,7 +253,7 @@ namespace Sandwich.PortfolioManager.Forms
                 }
 
                 WinFormsServiceProvider.SWFunnel.SubscribeToNotionalRiskMetric(
-                    SWSubscribeType.Unsubscribe,
+                    SWSubscribeType.UnSubscribe,
                     NotionalRiskMetricsUpdated);
 
                 ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Sandwich.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
 
 namespace Sandwich.PortfolioManager.Forms

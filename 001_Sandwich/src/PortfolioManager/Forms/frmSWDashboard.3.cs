@@ -2,14 +2,9 @@ using HighCharts.UI.Controls;
 using HighCharts.UI.DataBinders;
 using HighCharts.Wrapper.Core.PlotOptions;
 using Newtonsoft.Json;
-using Sandwich.BasePanels;
 using Sandwich.Forms;
-using Sandwich.Models.ApplicationModels;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using Sandwich.Theming.ColorPalette;
-using Sandwich.Theming.ExceptionMessageBox;
-using Sandwich.UserActivity;
 using SquirrelLib;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.WebService.Models;
@@ -211,7 +206,7 @@ namespace Sandwich.PortfolioManager.Forms
                         }
                         else
                         {
-                            colour = ThemeColors.GetExchangeColor(ExchangeName.Unspecified);
+                            colour = ThemeColors.GetExchangeColor(ExchangeName.None);
                         }
                     }
                     else

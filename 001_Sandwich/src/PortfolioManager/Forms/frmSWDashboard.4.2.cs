@@ -1,9 +1,6 @@
-using SW.Portfolio.Models;
-using Sandwich.Controls;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.Properties;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
 using System;
 using System.Drawing;

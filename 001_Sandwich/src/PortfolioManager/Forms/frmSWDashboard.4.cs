@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
-using Sandwich.SupportTools.Utilities;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Sandwich.PortfolioManager.Forms;

@@ -1,17 +1,9 @@
 namespace Sandwich.PortfolioManager.Forms
 {
     using Newtonsoft.Json;
-    using Sandwich.Bitcoin;
-    using Sandwich.Controls;
     using Sandwich.Forms;
-    using Sandwich.PortfolioManager.Utilities;
-    using Sandwich.SupportTools.Services.External;
-    using Sandwich.SupportTools.Utilities;
     using Sandwich.Theming;
-    using SW.Common.Constants;
     using MITEVEX.Engine.Logging;
-    using MITEVEX.Models.Models.Exchange;
-    using MITEVEX.Models.Models.PortfolioManager.Dashboard;
     using System;
     using System.Net.Http;
     using System.Windows.Forms;

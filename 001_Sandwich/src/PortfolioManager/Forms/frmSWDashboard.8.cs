@@ -10,21 +10,17 @@ using WeifenLuo.WinFormsUI.Docking;
 using MITEVEX.Engine;
 using MITEVEX.Models;
 using Sandwich.Forms;
-using Sandwich.Globals;
-using Sandwich.SupportTools.Utilities;
-using Sandwich.SupportTools.Telemetry;
-using Sandwich.SupportTools.Controls;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.DataStructures;
 using MITEVEX.Engine.Logging;
 using Sandwich.CustomControls;
 using HighCharts.UI.Controls;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using HighCharts.Wrapper;
-using MITEVEX.Models.Constants;
 using Sandwich.Theming;
+using MITEVEX.Utilities.Buffers;
 using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.SupportTools.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -4,19 +4,15 @@ using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Globals;
-using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
-using Sandwich.SupportTools.Interfaces;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
-using MITEVEX.Models.BookingService;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.Engine.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities.Buffers;
 using System.ComponentModel;
 using WeifenLuo.WinFormsUI.Docking;
+using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.SupportTools.Utilities;
 namespace Sandwich.PortfolioManager.Forms
 {
     public partial class frmSWDashboard : DockContent, IFormLayout, IIconProvider
@@ -450,7 +446,7 @@ namespace Sandwich.PortfolioManager.Forms
                 // later therefore land on already populated widgets.
                 await RefreshAfterAccountsChangedOnCorrectThread();
 
-                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Unknown, Instance_OnSwExchangeLoadChanged);
+                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
 
                 // subscribe to user settings changed
                 UserSettings.Instance.OnSettingsChanged += Instance_OnSettingsChanged;
@@ -461,7 +457,7 @@ namespace Sandwich.PortfolioManager.Forms
                 _positionsBufferId = DOM_Positions.Instance.CreateBufferAndSubscribeToDisplayListUpdated(Instance_OnPositions, "DOM_Positions-frmSWDashboard");
                 _ordersBufferId = DOM_Orders.Instance.CreateBufferAndSubscribeToDisplayListUpdated(Instance_OnOrders, "DOM_Orders-frmSWDashboard");
 
-                WinFormsServiceProvider.SWFunnel.SubscribeToNotionalRiskMetric(SWSubscribeType.Unknown, NotionalRiskMetricsUpdated);
+                WinFormsServiceProvider.SWFunnel.SubscribeToNotionalRiskMetric(SWSubscribeType.Subscribe, NotionalRiskMetricsUpdated);
 
                 #region make menu
 

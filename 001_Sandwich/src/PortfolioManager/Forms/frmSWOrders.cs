@@ -1,4 +1,3 @@
-using UI_Prototypes.QuickFilters.Filters;
 using Newtonsoft.Json;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;

@@ -5,7 +5,6 @@ using MITEVEX.WebService.Models;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.Theming;
-using Sandwich.TradeExecution.Models.Request;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -9,21 +9,17 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.Forms.HelperForms;
-using global::PortfolioManager.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
 using Sandwich.Theming;
-using SW.Threading.Communication;
-using Sandwich.Announcements;
 using Sandwich.CustomControls;
 using System.Linq.Expressions;
 using Sandwich.Properties;
 using MITEVEX.WebService.Models;
-using SandwichAdmin;
-using PortfolioManager.Forms;
+using MITEVEX.Engine.Billing;
+using MITEVEX.Models.DTO.System;
 using Pipeline = SW.Threading.Communication.Pipeline;
 
 namespace Sandwich.PortfolioManager.Forms
@@ -33,81 +29,6 @@ namespace Sandwich.PortfolioManager.Forms
         private async void Instance_MinimumAmountDueUSDChanged(object sender, MinimumAmountDueUSDCheckEventArgs e)
         {
             await UpdateMinPaymentDueBanner();
-        }
-
-        async Task UpdateMinPaymentDueBanner()
-        {
-            // A zero balance clears any payment banner, and nothing else is shown.
-            if (Cashier.Instance.MinimumAmountDueUSD == 0)
-            {
-                Utils.RemovePopUpNotification(PopUpType.PaymentDue, pnlPopUp);
-                return;
-            }
-
-            Action openBilling = () =>
-            {
-                miBillingAccountToolStripMenuItem_Click(miBillingAccountToolStripMenuItem, EventArgs.Empty);
-            };
-
-            int dayOfMonthBillsAreDueBy = 15;
-
-            DateTime date = DateTime.UtcNow;
-
-            DateTime firstDayOfMonth = new DateTime(date.Year, date.Month, 1);
-            DateTime firstDayOfNextMonth = new DateTime(date.Year, date.Month, 1).AddMonths(1);
-
-            // Defaults to true, so if the standing check throws, the banner falls back to the
-            // date-based cases. The failure is only logged at debug level.
-            bool accInGoodStanding = true;
-            try
-            {
-                accInGoodStanding = await Cashier.Instance.IsAccountInGoodStanding();
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance.LoggerSync.Debug("Error checking if account is in good standing: " + ex.Message);
-            }
-
-            PopUpNotification notification;
-            if (!accInGoodStanding)
-            {
-                var daysRemaining = 0;
-
-                // One action is supplied per bracketed span, in order. The days-remaining span has
-                // no action, and the banner cannot be closed.
-                notification = new PopUpNotification($"Your balance due as at {firstDayOfMonth.ToString("MMM yyyy")} is [${Cashier.Instance.MinimumAmountDueUSD}]. Please settle it on your [Billing Account]. To avoid getting locked out of Sandwich, please settle by {firstDayOfMonth.ToString("dd-MMM")}. [({daysRemaining} days remaining)]", new Action[] { openBilling, openBilling, null });
-                notification.ShowCloseButton = false;
-                notification.BackColor = Color.FromArgb(253, 183, 87);
-                notification.Image = Resources.Warn;
-            }
-            else if (date.Day >= dayOfMonthBillsAreDueBy)
-            {
-                // The whole days left until the first of next month, UTC, with any remainder
-                // truncated. For example, 20 Mar 10:00 gives 11 days (11.58 days truncated).
-                var daysRemaining = (firstDayOfNextMonth - date).Days;
-                if (daysRemaining < 0)
-                {
-                    daysRemaining = 0;
-                }
-
-                notification = new PopUpNotification($"Your balance due as at {firstDayOfMonth.ToString("MMM yyyy")} is [${Cashier.Instance.MinimumAmountDueUSD}]. Please settle it on your [Billing Account]. To avoid getting locked out of Sandwich, please settle by {firstDayOfNextMonth.ToString("dd-MMM")}. [({daysRemaining} days remaining)]", new Action[] { openBilling, openBilling, null });
-                notification.ShowCloseButton = false;
-                notification.BackColor = Color.FromArgb(253, 183, 87);
-                notification.Image = Resources.Warn;
-            }
-            else
-            {
-                // Before the due day the banner is informational and can be closed.
-                notification = new PopUpNotification($"Thanks for choosing Sandwich! Your balance due as at {firstDayOfMonth.ToString("MMM yyyy")} is [${Cashier.Instance.MinimumAmountDueUSD}]. Please settle it on your [Billing Account]. ", new Action[] { openBilling, openBilling });
-                notification.BackColor = Color.FromArgb(253, 183, 87);
-                notification.Image = Resources.Info;
-            }
-
-            notification.PopUpType = PopUpType.PaymentDue;
-            notification.LinkColour = Color.FromArgb(0, 0, 171);
-            notification.TextForeColour = Color.Black;
-            notification.CloseAfterLinkClick = false;
-            Utils.CreatePopUpNotification(notification, pnlPopUp);
         }
 
         private void Instance_OnIPBanned(object sender, IPBannedInfo e)
@@ -130,43 +51,6 @@ namespace Sandwich.PortfolioManager.Forms
             catch (Exception ex)
             {
                 Loggers.Instance?.LoggerSync?.Error_UI(ex, "Instance_OnIPBanned");
-            }
-        }
-
-        private void RatesTimer_Tick(object sender, EventArgs e)
-        {
-            try
-            {
-                Action<PopUpType, Dictionary<ExchangeName, DateTime>> a = (popUpType, ratesDic) =>
-                {
-                    if (popUpType != PopUpType.RateLimitWarning && popUpType != PopUpType.RateLimitExceeded) { return; }
-                    if (ratesDic.Count == 0) { return; }
-
-                    // Stale keys are copied with ToList before removal, because removing from a
-                    // Dictionary while enumerating it throws. An exchange whose last event is more
-                    // than 20 seconds old is dropped. For example, an event at 10:00:00 is removed
-                    // by the first tick after 10:00:20.
-                    foreach (var exchange in ratesDic
-                        .Where(x => x.Value < DateTime.Now.AddSeconds(-20))
-                        .Select(x => x.Key).ToList())
-                    {
-                        ratesDic.Remove(exchange);
-                    }
-
-                    // The banner of this type goes away only once no exchange is left in its
-                    // dictionary. A single fresh exchange keeps it up.
-                    if (ratesDic.Count == 0)
-                    {
-                        Utils.RemovePopUpNotification(popUpType, pnlPopUp);
-                    }
-                };
-
-                a(PopUpType.RateLimitWarning, _ratesLow);
-                a(PopUpType.RateLimitExceeded, _ratesExceeded);
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, "RatesTimer_Tick");
             }
         }
 
@@ -227,140 +111,6 @@ namespace Sandwich.PortfolioManager.Forms
             }
         }
 
-        private void RateLimitLowExplanation()
-        {
-            // Lists the exchanges in _ratesLow. The exceeded banner opens this same dialog.
-            string message = "Rates are running very low on the below exchange(s).\n\n";
-            foreach (var kvp in _ratesLow)
-            {
-                message += $"    - {kvp.Key}\n";
-            }
-
-            message += "\nExcess rest calls are being queued to try and avoid rate limiting.\n\n";
-            message += "[What can I do to avoid being rate limited?]\n";
-            message += "[What are rate limits and why am I getting warnings about them?]";
-
-            Action<string> showFaq = new Action<string>((url) =>
-            {
-                try
-                {
-                    // UseShellExecute must be true on .NET 6 for a URL to open in the default
-                    // browser. Without it, Process.Start tries to run the URL as an executable.
-                    var ps = new ProcessStartInfo(url)
-                    {
-                        UseShellExecute = true,
-                    };
-                    Process.Start(ps);
-                }
-                catch (Exception ex)
-                {
-                    Loggers.Instance?.LoggerSync?.Error(ex, nameof(RateLimitLowExplanation));
-                }
-            });
-
-            Action[] links = new[]
-            {
-                new Action(()=>{showFaq(Statics.FaqRates_HowToAvoid); }),
-                new Action(()=>{showFaq(Statics.FaqRates_WhatAreThey); }),
-            };
-
-            swMessageBox.Show(message, links, "Rates running low", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-        }
-
-        private void EnableAlgos(bool enable)
-        {
-            miAlgoDetailGrid.Enabled = enable;
-            // The text is empty when enabled. The same text is kept in Tag.
-            string constructionMessage = enable ? "" : "(under construction)";
-            miAlgoDetailGrid.ShortcutKeyDisplayString = constructionMessage;
-            miAlgoDetailGrid.Tag = constructionMessage;
-        }
-
-        private void ThemeColors_ThemeChanged(object sender, EventArgs e)
-        {
-            try
-            {
-                ThemeCMS.ApplyToolstripTheme(menuStrip1, ThemeStyleOption.StyleOptionTwo);
-
-                this.Refresh();
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, "ThemeColors_ThemeChanged");
-            }
-        }
-
-        private void ResetIconAndTextInDebug()
-        {
-            this.Icon = Statics.DefaultFormIcon;
-        }
-
-        private void AddVersionNumber()
-        {
-            // Reads the file version of the executing assembly, not its assembly version.
-            var fvi = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
-            this.Text += " - v." + fvi.FileVersion;
-        }
-
-        private void InitForm()
-        {
-            Width = 1500;
-            Height = 950;
-            CenterToScreen();
-
-            // LoadFromXml uses this delegate to build each saved content.
-            _deserializeDockContent = new DeserializeDockContent(GetContentFromPersistString);
-        }
-
-        private async void frmSandwich_Load(object sender, EventArgs e)
-        {
-            Pipeline.Default.Subscribe<ResetTradingServersAndInstruments_Message, object>((topic, data) =>
-            {
-                DataManager.Instance.FetchTradingServersAndInstruments();
-                // The pipeline callback can be raised from any thread, so dock panel access is
-                // marshalled to the UI thread. If a trade window is already active it keeps focus;
-                // otherwise the last trade window in the panel is activated.
-                this.Invoke(new Action(() =>
-                {
-                    frmSWTradeDMA active = this.dockPanel1.ActiveContent as frmSWTradeDMA;
-                    if (active != null)
-                        return;
-
-                    IEnumerable<frmSWTradeDMA> frmSWTradeDMA = this.dockPanel1.Contents.Where<IDockContent>(x => x.GetType() == typeof(frmSWTradeDMA)).Cast<frmSWTradeDMA>();
-
-                    if (frmSWTradeDMA.Any())
-                    {
-                        frmSWTradeDMA.Last().DockHandler.Activate();
-                    }
-                }));
-            });
-            // Only the first running instance checks for interrupted algos. A second copy of the
-            // program with the same process name skips the check, so the prompt is not raised
-            // twice.
-            if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length <= 1)
-            {
-                await CheckForAlgosWithOpenOrders();
-            }
-        }
-
-        private async Task CheckForAlgosWithOpenOrders()
-        {
-            // Only algos that had unfilled orders, did not complete and were not acknowledged by
-            // the user count.
-            bool hasUnackedAlgos = (await ExecutionAlgoManager.Instance.GetLiteHistoricalAlgos()).Any(x => x.HadUnfilledOrders && !x.UserAcknowledged && !x.HadCompleted);
-            if (hasUnackedAlgos)
-            {
-                string message = "It appears as though Sandwich closed while there was an algo running that had unfilled orders." + Environment.NewLine;
-                message += "Would you like to go to the Algo Manager to view/close any unwanted orders?";
-
-                var two = swMessageBox.Show(message, "Algo with open orders", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-                if (two == DialogResult.Yes)
-                {
-                    await ShowAlgoManager(null);
-                }
-            }
-        }
-
         private void AttachFormEvents()
         {
             try
@@ -380,26 +130,6 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 Loggers.Instance?.LoggerSync?.Error(ex, nameof(AttachFormEvents));
             }
-        }
-
-        private void Dc_Shown(object? sender, EventArgs e)
-        {
-            DockContent? dc = sender as DockContent;
-
-            if (dc == null) { return; }
-
-            // Only floating windows are checked. A docked content has no float window and is left
-            // alone.
-            if (dc?.DockHandler?.FloatPane?.FloatWindow == null) { return; }
-
-            // A floating window with any corner off every screen is docked as a document, so it
-            // cannot be lost off-screen.
-            if (!IsFormFullyVisible(dc.DockHandler.FloatPane.FloatWindow))
-            {
-                dc.DockState = DockState.Document;
-            }
-
-            SetDockContentIconStatus(dc);
         }
 
         private bool LoadFormsFromConfig()
@@ -744,47 +474,6 @@ namespace Sandwich.PortfolioManager.Forms
         }
 
         #region Save layout for next time
-        /// <summary>
-        /// Cancel is set before any await. The form reads e.Cancel as soon as the handler returns,
-        /// so setting it after an await would have no effect. The layout save runs after the close
-        /// has already been allowed.
-        /// </summary>
-        private async void frmSandwich_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            try
-            {
-                if (Prompt_SandwichStockTrader_closing_while_algo_executing())
-                {
-                    e.Cancel = true;
-                    return;
-                }
-
-                string userId = Sessions.Instance.ServerSession.UserId;
-                // The layout is captured before WindowState is changed.
-                ApplicationLayout appLayout = GetApplicationLayout();
-
-                this.WindowState = FormWindowState.Normal;
-
-                var appLayoutManager = ApplicationLayoutManager.Instance;
-                appLayoutManager.WorkingApplicationLayout = appLayout;
-
-                // Saves under both the master session user and the server session user. The
-                // closing message is published only after the save completes.
-                await appLayoutManager.InsertOrUpdateApplicationLayout(Sessions.Instance.MasterSession.UserId, userId);
-
-                SW.Threading.Communication.Pipeline.Default.Publish(
-                    new SandwichStockTrader_Closing_Message
-                    {
-                        UserId = userId
-                    });
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
-            }
-
-            return;
-        }
 
         private string GetDockPanelLayout()
         {

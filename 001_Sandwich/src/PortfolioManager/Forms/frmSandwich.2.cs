@@ -1,21 +1,10 @@
 using Google.Authenticator;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using PortfolioManager.Forms;
-using Sandwich.PortfolioManager.Forms.Automation;
-using PortfolioManager.Forms.Testing;
-using Sandwich.PortfolioManager.Forms.Debugging.Bots;
-using Sandwich.PortfolioManager.Forms.TradeDMA;
-using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Helpers;
-using Sandwich.Helpers.Debugging;
-using Sandwich.PortfolioManager.Forms.Testing;
 using Sandwich.Theming;
 using MITEVEX.Engine;
-using MITEVEX.Engine.BotManagers;
-using MITEVEX.Engine.BotManagers.SpreaderBot.Events;
 using MITEVEX.Engine.Nannies;
 using MITEVEX.Engine.PC;
 using MITEVEX.Engine.Time;
@@ -30,8 +19,6 @@ using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;
 using MITEVEX.WebService;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Models.API;
-using MITEVEX.WebService.Models.API.UserAccount.Friends;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -43,10 +30,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using MITEVEX.Engine.BotManagers.FeeBurnBot.Models;
 using Sandwich.ServiceProviders;
-using Sandwich.Custom;
-using Sandwich.Websockets;
 using HtmlAgilityPack;
 
 namespace Sandwich.PortfolioManager.Forms
@@ -65,11 +49,9 @@ namespace Sandwich.PortfolioManager.Forms
         private readonly System.Windows.Forms.Timer _sunsetTimer = new System.Windows.Forms.Timer();
 
         private readonly TimeHelper _timeHelper = WinFormsServiceProvider.TimeHelper;
-        private readonly Utils _utils = new Utils();
         private OverallSandwichHealthHelper _overallHealth = new OverallSandwichHealthHelper();
         private readonly System.Windows.Forms.Timer _timeSyncTimer = new System.Windows.Forms.Timer();
         private readonly System.Windows.Forms.Timer _decimalFormatTimer = new System.Windows.Forms.Timer();
-        private List<DockingFormDefault> _dockingFormDefaults;
         private System.Windows.Forms.Timer _overallHealthTimer = new System.Windows.Forms.Timer();
 
         private readonly HelicopterMom _helicopterMom = WinFormsServiceProvider.HelicopterMom;
@@ -105,6 +87,15 @@ namespace Sandwich.PortfolioManager.Forms
         public frmSandwich()
         {
             InitializeComponent();
+            // The panel starts hidden and is shown from the online status menu item.
+            pnlPopUp.Visible = false;
+            // This must be set before a saved layout is loaded, because it rebuilds every docked
+            // window.
+            _deserializeDockContent = GetPersistForm;
+            _internetHealthForm = new frmInternetHealth(this);
+            _taskManagerForm = new frmTaskManager();
+            _unsableInternetMessageBox = new swMessageBoxForm();
+            _ucAfterParallelsSleep = new ucAfterParallelsSleep();
             // Registered before the UI latency measurements start, so the diagnostic and health
             // monitor hooks exist as soon as measurements begin.
             WinFormsServiceProvider.DiagnosticTool.RegisterDiagnosticMethod(RunDiagnosticOfOpenForms);
@@ -206,39 +197,39 @@ namespace Sandwich.PortfolioManager.Forms
 
             // The subscriptions below are made after every timer and the docking defaults exist,
             // so any handler that fires right away finds its state in place.
-            WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.All, Instance_OnlineStatusChanged);
+            WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.Subscribe, Instance_OnlineStatusChanged);
 
-            WinFormsServiceProvider.SWFunnel.SubscribeToFills(SWSubscribeType.All, OnFills);
-            WinFormsServiceProvider.Cashier.SubscribeToMinimumAmountDueUSDCheck(SWSubscribeType.All, Instance_MinimumAmountDueUSDChanged);
+            WinFormsServiceProvider.SWFunnel.SubscribeToFills(SWSubscribeType.Subscribe, OnFills);
+            WinFormsServiceProvider.Cashier.SubscribeToMinimumAmountDueUSDCheck(SWSubscribeType.Subscribe, Instance_MinimumAmountDueUSDChanged);
 
-            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoTradeFeedbackNotifications(SWSubscribeType.All, AlgoEventAction);
+            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoTradeFeedbackNotifications(SWSubscribeType.Subscribe, AlgoEventAction);
 
-            WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsRunningLow(SWSubscribeType.All, Instance_OnRateLimitsRunningLow);
-            WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsExceeded(SWSubscribeType.All, Instance_OnRateLimitsExceeded);
-            WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnIPBanned(SWSubscribeType.All, Instance_OnIPBanned);
+            WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsRunningLow(SWSubscribeType.Subscribe, Instance_OnRateLimitsRunningLow);
+            WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsExceeded(SWSubscribeType.Subscribe, Instance_OnRateLimitsExceeded);
+            WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnIPBanned(SWSubscribeType.Subscribe, Instance_OnIPBanned);
 
-            WinFormsServiceProvider.BuffersNanny.SubscribeToStatusChanged(SWSubscribeType.All, this.BuffersNanny_StatusChanged);
+            WinFormsServiceProvider.BuffersNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, this.BuffersNanny_StatusChanged);
             // Every nanny and HelicopterMom send mute changes to the same OnMuteSettingsAdjusted
             // handler.
-            WinFormsServiceProvider.BuffersNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.All, this.OnMuteSettingsAdjusted);
+            WinFormsServiceProvider.BuffersNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.Subscribe, this.OnMuteSettingsAdjusted);
 
-            WinFormsServiceProvider.RateLimitNanny.SubscribeToStatusChanged(SWSubscribeType.All, this.RateLimitNanny_StatusChanged);
-            WinFormsServiceProvider.RateLimitNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.All, this.OnMuteSettingsAdjusted);
+            WinFormsServiceProvider.RateLimitNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, this.RateLimitNanny_StatusChanged);
+            WinFormsServiceProvider.RateLimitNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.Subscribe, this.OnMuteSettingsAdjusted);
 
-            WinFormsServiceProvider.InternetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.All, this.InternetHealthNanny_StatusChanged);
-            WinFormsServiceProvider.InternetHealthNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.All, this.OnMuteSettingsAdjusted);
+            WinFormsServiceProvider.InternetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, this.InternetHealthNanny_StatusChanged);
+            WinFormsServiceProvider.InternetHealthNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.Subscribe, this.OnMuteSettingsAdjusted);
 
-            WinFormsServiceProvider.SystemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.All, this.SystemStatusNanny_StatusChanged);
-            WinFormsServiceProvider.SystemStatusNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.All, this.OnMuteSettingsAdjusted);
+            WinFormsServiceProvider.SystemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, this.SystemStatusNanny_StatusChanged);
+            WinFormsServiceProvider.SystemStatusNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.Subscribe, this.OnMuteSettingsAdjusted);
 
-            WinFormsServiceProvider.TimeSyncNanny.SubscribeToStatusChanged(SWSubscribeType.All, this.TimeSyncNanny_StatusChanged);
-            WinFormsServiceProvider.TimeSyncNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.All, this.OnMuteSettingsAdjusted);
+            WinFormsServiceProvider.TimeSyncNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, this.TimeSyncNanny_StatusChanged);
+            WinFormsServiceProvider.TimeSyncNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.Subscribe, this.OnMuteSettingsAdjusted);
 
-            WinFormsServiceProvider.SecurityNanny.SubscribeToStatusChanged(SWSubscribeType.All, this.SecurityNanny_StatusChanged);
-            WinFormsServiceProvider.SecurityNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.All, this.OnMuteSettingsAdjusted);
+            WinFormsServiceProvider.SecurityNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, this.SecurityNanny_StatusChanged);
+            WinFormsServiceProvider.SecurityNanny.SubscribeToMuteUntilUpdated(SWSubscribeType.Subscribe, this.OnMuteSettingsAdjusted);
             
-            _helicopterMom.SubscribeToStatusChanged(SWSubscribeType.All, HelicopterMom_StatusChanged);
-            _helicopterMom.SubscribeToMuteUntilUpdated(SWSubscribeType.All, this.OnMuteSettingsAdjusted);
+            _helicopterMom.SubscribeToStatusChanged(SWSubscribeType.Subscribe, HelicopterMom_StatusChanged);
+            _helicopterMom.SubscribeToMuteUntilUpdated(SWSubscribeType.Subscribe, this.OnMuteSettingsAdjusted);
 
             // HelicopterMom_StatusChanged is seeded with an all-green status, passed as both old
             // and new, so the lights start green before any real report arrives. The status takes

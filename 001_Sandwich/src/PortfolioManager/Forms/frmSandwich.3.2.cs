@@ -2,74 +2,25 @@ using Google.Authenticator;
 using HtmlAgilityPack;
 using HighCharts;
 using Microsoft.Web.WebView2.WinForms;
-using QRCoder;
-using Sandwich.Auth;
-using Sandwich.Charting;
 using Sandwich.CustomControls;
-using Sandwich.DB;
-using Sandwich.Logging;
-using Sandwich.Logging.Forms;
-using Sandwich.Models;
-using Sandwich.PortfolioManager.Forms.Algos;
-using Sandwich.PortfolioManager.Forms.Algos.AlgoInspector;
-using Sandwich.PortfolioManager.Forms.Algos.Charting;
-using Sandwich.PortfolioManager.Forms.Automations;
-using Sandwich.PortfolioManager.Forms.Charts;
-using Sandwich.PortfolioManager.Forms.Debugging;
-using Sandwich.Sandbox;
-using Sandwich.Models.Lookups;
-using Sandwich.Forms.SandwichAudit;
 using Sandwich.SupportTools.Authentication.Forms;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
-using Sandwich.Forms.Billing;
-using Sandwich.Forms.TradingHelpers;
-using Sandwich.Forms.Pipelines;
-using Sandwich.PortfolioManager.Forms.Instruments;
-using Sandwich.PortfolioManager.Macro;
-using Sandwich.PortfolioManager.Pages;
 using Sandwich.Properties;
-using Sandwich.Extensions;
-using Sandwich.SupportTools.Automation;
 using Microsoft.Win32;
-using MITEVEX.Engine.Crew;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Instrumentation;
-using MITEVEX.Engine.Database;
-using MITEVEX.Engine.Trading;
-using MITEVEX.Engine.Features;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Social;
-using MITEVEX.Engine.Trading.Management;
-using MITEVEX.Engine.Trading.Management.Investors;
-using MITEVEX.Engine.Telegram;
 using MITEVEX.Engine.TelegramBot;
-using MITEVEX.Engine.TradeCombs;
-using MITEVEX.Engine.Web;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Engine.NewDelhi;
-using MITEVEX.Models.Chat;
 using System.Collections.Concurrent;
 using System.ComponentModel.Design.Serialization;
 using System.Collections.Immutable;
-using Sandwich.Automations.Macro;
 using MITEVEX.Engine;
 using System.Net.Sockets;
-using MITEVEX.Engine.Alerts;
 using MITEVEX.Engine.Automations;
-using MITEVEX.Engine.Charting;
-using MITEVEX.Engine.Emails;
-using MITEVEX.Engine.Exceptions;
-using MITEVEX.Engine.Exchanges.Execution;
-using MITEVEX.Engine.Macro;
-using MITEVEX.Engine.Tablets;
-using MITEVEX.Engine.TelegramBot.LerfNarb.Alerts;
 using MITEVEX.WebService.Models;
 using Newtonsoft.Json;
-using Sandwich.Automations.Macro.Actions;
 using SpreadCurveStatsChart = Sandwich.PortfolioManager.Forms.Charts.SpreadCurveStatsChart;
-using Sandwich.SeriousStuff.Deriv;
-using MITEVEX.Engine.Instrumentation.CurveStats.Archive;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -138,7 +89,7 @@ namespace Sandwich.PortfolioManager.Forms
                 del.Invoke();
         }
 
-        public void ShowMessageAndExit(string message, string caption)
+        public async Task ShowMessageAndExit(string message, string caption)
         {
             Action del = () =>
             {
@@ -155,7 +106,34 @@ namespace Sandwich.PortfolioManager.Forms
             Application.Exit();
         }
 
-        public void ShowParallelsAfterSleepControl()
+        public async Task ShowMessage(string text, string caption, MITEVEX.Engine.UserInterface.EngineIcon icon)
+        {
+            var boxIcon = icon switch
+            {
+                MITEVEX.Engine.UserInterface.EngineIcon.Information => MessageBoxIcon.Information,
+                MITEVEX.Engine.UserInterface.EngineIcon.Warning => MessageBoxIcon.Warning,
+                MITEVEX.Engine.UserInterface.EngineIcon.Error => MessageBoxIcon.Error,
+                _ => MessageBoxIcon.None
+            };
+            Action del = () => swMessageBox.Show(this, text, caption, MessageBoxButtons.OK, boxIcon);
+
+            if (InvokeRequired)
+                Invoke(del);
+            else
+                del.Invoke();
+        }
+
+        public async Task ShowToast(string msg, MITEVEX.Engine.UserInterface.ToastType type)
+        {
+            Action del = () => Sandwich.Forms.ToastNotifications.ToastManager.Instance.ShowToast(msg, type);
+
+            if (InvokeRequired)
+                Invoke(del);
+            else
+                del.Invoke();
+        }
+
+        public async Task ShowParallelsAfterSleepControl()
         {
             if (InvokeRequired)
                 Invoke(() => ShowParallelsAfterSleepControlOnCorrectThread());
@@ -212,7 +190,7 @@ namespace Sandwich.PortfolioManager.Forms
             _ucAfterParallelsSleep.Show();
         }
 
-        public void AllowReloadOnParallelsAfterSleepControl()
+        public async Task AllowReloadOnParallelsAfterSleepControl()
         {
             if (InvokeRequired)
                 Invoke(() => this.AllowReloadOnParallelsAfterSleepControlOnCorrectThread());
@@ -451,91 +429,6 @@ namespace Sandwich.PortfolioManager.Forms
             catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miViewSubscriptionsDropdown_click)); }
         }
 
-        private void miAccountInstruments_DropDownOpening(object sender, EventArgs e)
-        {
-            try
-            {
-                this.miAccountInstruments.DropDownItems.Clear();
-                foreach (SandwichManager_Account item in SandwichManager.Instance.GetAccounts())
-                {
-                    ToolStripItem newItem = this.miAccountInstruments.DropDownItems.Add(item.ExchangeName.ToString() + " | " + item.Site.ToString() + " | " + item.AccountName);
-                    newItem.Click += new EventHandler(this.miAccountInstrumentDropdown_click);
-                    // Tag holds the account, but the click handler does not read it; it opens the
-                    // same window for every account.
-                    newItem.Tag = item;
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miAccountInstruments_DropDownOpening)); }
-
-        }
-
-        private async void miAccountInstrumentDropdown_click(object sender, EventArgs e)
-        {
-            try
-            {
-                using (var frm = new Sandwich.Forms.AccountInstruments.frmAccountInstruments())
-                {
-
-                    frm.ShowInTaskbar = false;
-                    frm.StartPosition = FormStartPosition.CenterParent;
-                    frm.ShowDialog();
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miAccountInstrumentDropdown_click)); }
-        }
-
-        private void miAlgoHistoryTemp_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmAlgoHistoryTemp frm = new();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miAlgoHistoryTemp_Click)); }
-        }
-
-        private void miThreadPerformance_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmThreadPerformanceMeasurer frm = new();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miThreadPerformance_Click)); }
-        }
-
-        private void miBuffers_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmBuffers frm = new ();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miBuffers_Click)); }
-        }
-
-        private void miOrderBookTester_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmOrderBookTester frm = new ();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miOrderBookTester_Click)); }
-        }
-
-        /// <summary>
-        /// Starts DontCallThis and returns at once. DontCallThis is async void, so after about 10
-        /// half-second ticks it throws with no task to catch the exception.
-        /// </summary>
-        private async void miDontClickHere1_Click(object sender, EventArgs e)
-        {
-            Task.Run(new Action(() =>
-            {
-                DontCallThis();
-            }));
-        }
-
         async void DontCallThis()
         {
             int i = 0;
@@ -550,12 +443,6 @@ namespace Sandwich.PortfolioManager.Forms
                 
             } while (true);
         }
-        private void miDontClickHere2_Click(object sender, EventArgs e)
-        {
-            _testTimer = new System.Threading.Timer(DontUseThisCallback);
-            // Due time of 10 ms with period -1 makes the callback fire once and never repeat.
-            _testTimer.Change(10, -1);
-        }
 
         void DontUseThisCallback(object state)
         {
@@ -565,75 +452,8 @@ namespace Sandwich.PortfolioManager.Forms
             throw new Exception("This method illustrates what happens when an exception is thrown inside a System.Threading.Timer eventHandler.");
         }
 
-        private void algoCacheInspectorToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                // Get a file path to the db.
-                string filePath = "";
-                using (var ofd = new OpenFileDialog())
-                {
-                    if (ofd.ShowDialog() == DialogResult.OK)
-                    {
-                        filePath = ofd.FileName;                        
-                    }
-                }
-
-                // Cancelling the dialog leaves the path empty, so no inspector is opened.
-                if (string.IsNullOrEmpty(filePath))
-                    return;
-
-                Sandwich.PortfolioManager.Forms.Algos.frmAlgoInspector frm = new Sandwich.PortfolioManager.Forms.Algos.frmAlgoInspector(filePath);
-                frm.Show();
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(algoCacheInspectorToolStripMenuItem_Click));
-            }
-        }
-
-        private void miBillingAccountToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            using (Sandwich.Forms.Billing.frmBillingAccount frm = new Sandwich.Forms.Billing.frmBillingAccount())
-            {
-                frm.ShowInTaskbar = false;
-                frm.StartPosition = FormStartPosition.CenterParent;
-                frm.ShowDialog();
-            }
-        }
-
-        private void miTWAP2_Click(object sender, EventArgs e)
-        {
-        }
-
-        private void testBinanceOrderFeedbackToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmExerciseBinanceOrders frm = new frmExerciseBinanceOrders();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(testBinanceOrderFeedbackToolStripMenuItem_Click)); }
-        }
-
         private void orderAuditToolStripMenuItem_Click(object sender, EventArgs e)
         {
-        }
-
-        private void algoManagerToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                var frmAlgoManager = new Algos.frmSWAlgoManager();
-                frmAlgoManager.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(algoManagerToolStripMenuItem_Click)); }
-        }
-
-        private void automationsToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            frmAutomations frm = new frmAutomations();
-            frm.Show();
         }
 
         protected async void automationsPopupToolStripMenuItem_Click(object sender, EventArgs e)
@@ -642,159 +462,6 @@ namespace Sandwich.PortfolioManager.Forms
             // exception from this async void handler is not caught.
             AutomationManager automationManager = await AutomationManager.GetInstance();
             automationManager.ShowPopupIfNecessary();
-        }
-
-        private void miDebugViewSwagger_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                APISpietkop.Instance.ViewSwagger();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex.Message, nameof(miDebugViewSwagger_Click)); }
-        }
-
-        private void miDebugStartAPI_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                APISpietkop.Instance.StartAPI();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex.Message, nameof(miDebugStartAPI_Click)); }
-        }
-
-        private void miDebugStopAPI_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                APISpietkop.Instance.StopAPI();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex.Message, nameof(miDebugStopAPI_Click)); }
-        }
-
-        private void miClientSideLoadKeys_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmClientSideLoadKeys frm = new();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex.Message, nameof(miClientSideLoadKeys_Click)); }
-        }
-
-        private void theBusyBastardToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmBusyBastard frm = new();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(theBusyBastardToolStripMenuItem_Click)); }
-        }
-
-        private void cashierToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                using (Form frm = new Form())
-                {
-                    frm.Width = 640;
-                    frm.Height = 430;
-
-                    PropertyGrid pg = new PropertyGrid();
-                    pg.Dock = DockStyle.Fill;
-
-                    Button btn = new Button();
-                    btn.Text = "Refresh";
-                    // Refresh fetches a new stats object each time instead of updating the one
-                    // already shown, so the grid always displays current values.
-                    btn.Click += (s, e) =>
-                    {
-                        pg.SelectedObject = Cashier.Instance.GetCashierStats();
-                    };
-                    btn.Dock = DockStyle.Bottom;
-
-                    frm.Controls.Add(pg);
-                    // Added after the grid so that docking lays out the bottom button before the
-                    // fill, which keeps the grid from covering it.
-                    frm.Controls.Add(btn);
-
-                    frm.StartPosition = FormStartPosition.CenterParent;
-                    pg.SelectedObject = Cashier.Instance.GetCashierStats();
-                    frm.ShowDialog();
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(cashierToolStripMenuItem_Click)); }
-        }
-
-        private void enableDisableAlgoChartsToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // These flags are only read when an algo chart is created, so charts that are already
-            // open keep their old setting.
-            _chartingEnabled = !_chartingEnabled;
-            GeneralAlgoChart.EnableCharting = _chartingEnabled;
-            TWAPAlgoChart.EnableCharting = _chartingEnabled;
-            MessageBox.Show($"Algo charting enabled is now set to {_chartingEnabled}.{Environment.NewLine}This will apply to new algo insights.");
-        }
-
-        private void enableDisableShowAlgoChartLoadTimeToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            _chartLoadingEnabled = !_chartLoadingEnabled;
-            GeneralAlgoChart.ShowChartLoadingTimes = _chartLoadingEnabled;
-            MessageBox.Show($"Show load times for algo charts is now set to {_chartLoadingEnabled}.{Environment.NewLine}This will apply to new algo insights.");
-        }
-
-        private async void spamTelegramToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            if (!SWTelegramBot.Instance.IsRunning)
-            {
-                MessageBox.Show("Cannot spam telegram if the bot is not running");
-                return;
-            }
-                
-            // The same menu item both starts and stops the spam. A second click while the loop
-            // runs flips the flag to false, and the awaiting first click then reports the totals.
-            _telegramIsSpamming = !_telegramIsSpamming;
-            this.spamTelegramToolStripMenuItem.Text = _telegramIsSpamming ? "Stop Spamming Telegram" : "Start Spamming Telegram";
-
-            if (_telegramIsSpamming)
-            {
-                // This will run until _telegramIsSpamming is set to false
-                int telegramSpamCount = 0;
-                var tStart = DateTime.UtcNow;
-                // Runs the send loop on a pool thread so the UI thread stays free to handle the
-                // next click, which is the only thing that sets _telegramIsSpamming to false and
-                // ends the loop. The loop never yields or delays, so it sends as fast as SendAlert
-                // returns; the count and elapsed time shown afterwards measure that rate.
-                await Task.Run(async () =>
-                {
-                    do
-                    {
-                        // Send a new message
-                        SWTelegramBot.Instance.SendAlert($"Spamming...{Environment.NewLine}{Guid.NewGuid()}");
-                        telegramSpamCount++;
-                    }
-                    while (_telegramIsSpamming);
-                });
-                var tEnd = DateTime.UtcNow;
-
-                MessageBox.Show($"Sent {telegramSpamCount} messages in {(tEnd-tStart).TotalMilliseconds} ms.");
-            }
-        }
-
-        private async void miCreateBobWeakReferences_Click(object sender, EventArgs e)
-        {
-            // Block the thread of the UI to illustrate how the GC Finalisers are not executed while a thread is busy.
-            Task.Run(async () =>
-            {
-                await MITEVEX.Engine.Database.EntityDatabase.Instance.CreateBobWeakReferencesAsync();
-            });
-
-            // Wait for a bit until the garbage collector has collected and finalised.
-            MessageBox.Show($"Please wait and allow the garbage collector to collect and finalise. Watch the console. Click OK when done.");
-
-            // Now try again. This time it should be completely populated with frozen stuff, who says labour doesnt pay?
-            await MITEVEX.Engine.Database.EntityDatabase.Instance.CreateBobWeakReferencesAsync();
-
         }
     }
 }

@@ -7,12 +7,7 @@ using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.WebService.Models;
-using Sandwich.Forms.Billing;
-using Sandwich.PortfolioManager.Forms.Algos;
-using Sandwich.PortfolioManager.Forms.Debugging;
-using Sandwich.PortfolioManager.Forms.Testing;
 using Sandwich.ServiceProviders;
-using Sandwich.SupportTools.Automation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -461,19 +456,6 @@ namespace Sandwich.PortfolioManager.Forms
          }
       }
 
-      private async void algoManagerToolStripMenuItem_Click(object sender, EventArgs e)
-      {
-         try
-         {
-            frmSWAlgoManager frm = new frmSWAlgoManager();
-            frm.Show();
-         }
-         catch (Exception ex)
-         {
-            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, GetMethodName()); } catch { }
-         }
-      }
-
       private void automationsToolStripMenuItem_Click(object sender, EventArgs e)
       {
          frmAutomations frm = new frmAutomations();
@@ -572,42 +554,6 @@ namespace Sandwich.PortfolioManager.Forms
          {
             frmBusyBastard frm = new frmBusyBastard();
             frm.Show();
-         }
-         catch (Exception ex)
-         {
-            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, GetMethodName()); } catch { }
-         }
-      }
-
-      private async void cashierToolStripMenuItem_Click(object sender, EventArgs e)
-      {
-         try
-         {
-            // Built in code with no designer. The using block disposes the form, its grid and its
-            // button once the modal dialog closes.
-            using (Form frm = new Form())
-            {
-               frm.Width = 640; frm.Height = 430;
-               PropertyGrid pg = new PropertyGrid();
-               pg.Dock = DockStyle.Fill;
-               Button btnRefresh = new Button();
-               btnRefresh.Text = "Refresh";
-               btnRefresh.Click += (s, e) =>
-               {
-                  pg.SelectedObject = ServiceProviders.WinFormsServiceProvider.Cashier.GetCashierStats();
-               };
-               btnRefresh.Dock = DockStyle.Bottom;
-               // Order matters: WinForms docks controls from the last added backwards. The
-               // bottom-docked button is therefore placed first and the fill grid takes the
-               // remaining space. Adding the grid last would let it cover the button.
-               frm.Controls.Add(pg);
-               frm.Controls.Add(btnRefresh);
-               frm.StartPosition = FormStartPosition.CenterParent;
-               // Set before ShowDialog so the grid has data when it opens. Refresh replaces the
-               // selected object with a fresh stats object each time.
-               pg.SelectedObject = ServiceProviders.WinFormsServiceProvider.Cashier.GetCashierStats();
-               frm.ShowDialog();
-            }
          }
          catch (Exception ex)
          {

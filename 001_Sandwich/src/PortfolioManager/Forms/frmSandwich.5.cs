@@ -1,70 +1,20 @@
 using LiveChartsCore.SkiaSharpView.Painting;
 using log4net;
-using Microsoft.VisualBasic.Logging;
 using Microsoft.Web.WebView2.WinForms;
-using Sandwich.Alerts;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Forms.Dashboards;
-using Sandwich.Forms.MainForms;
-using Sandwich.Forms.TaskManager;
-using Sandwich.Forms.TaskManager.Insights;
-using Sandwich.Forms.Themes;
-using Sandwich.Helpers.ChartHelpers;
-using Sandwich.Helpers.GridViews;
-using Sandwich.Helpers.WindowHelpers;
-using Sandwich.IPCComponents;
-using Sandwich.MetaAlgoWebPage;
-using Sandwich.PortfolioManager.Forms.Maintenance;
-using Sandwich.PortfolioManager.Forms.HelperForms;
-using Sandwich.PortfolioManager.Forms.Logs_EventViewer;
-using Sandwich.PortfolioManager.DataViews.Algos.MA;
-using Sandwich.PortfolioManager.DataViews.Algos.SIP;
-using Sandwich.PortfolioManager.DataViews.MACoreService;
-using Sandwich.Automation.UI;
-using Sandwich.PortfolioManager.DataViews.TWAP;
-using Sandwich.PortfolioManager.Forms.Automation;
-using Sandwich.PortfolioManager.Forms.Debugging;
-using Sandwich.PortfolioManager.Forms.SDSO;
-using Sandwich.PortfolioManager.Forms.Testing;
-using Sandwich.PortfolioManager.Forms.TradeDMA;
-using Sandwich.Sandbox;
 using Sandwich.ServiceProviders;
-using Sandwich.SplashScreens;
-using Sandwich.Tradecraft;
-using Sandwich.UserControls.EngineAlerts;
-using Sandwich.UserControls.SubAccounts;
-using Sandwich.Utils;
-using MITEVEX.Core.Networking;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine;
-using MITEVEX.Engine.Diagnostics;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Exchanges.API;
-using MITEVEX.Engine.GlobalObjects;
-using MITEVEX.Engine.MachineStatus;
-using MITEVEX.Engine.Managers;
 using MITEVEX.Engine.PC;
 using MITEVEX.Engine.UserInterface;
-using SW.EngineFrontend;
-using SW.EngineFrontend.Models;
-using SW.ExchangeSimulator.Models.Enums;
-using SW.Messaging_NamedPipes;
-using SW.Messaging_NamedPipes.DTO;
 using MITEVEX.Models;
-using MITEVEX.Models.DTO.H2M;
-using MITEVEX.Models.DTO.IPC;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.DTO.TheScene;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.Interfaces.Diagnostics;
-using SW.Network;
-using SW.SignalR;
 using MITEVEX.Utilities;
-using MITEVEX.Utilities.Caching;
-using MITEVEX.Utilities.Types;
 using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Concurrent;
@@ -86,22 +36,9 @@ using System.Windows.Forms;
 using Telegram.BotAPI;
 using WeifenLuo.WinFormsUI.Docking;
 using Microsoft.Extensions.DependencyInjection;
-using MITEVEX.Models.DTO.Trading.Orders;
-using SW.Crypto.Trading.Simulation.Models.Enums;
-using Sandwich.PortfolioManager.DataViews.Trading.Personal.Position.General;
-using Sandwich.PortfolioManager.DataViews.Trading.Personal.Position.DCA.Preferences;
-using Sandwich.Forms.Maintenance;
-using Sandwich.Forms.TaskManager.Insights.LiveView.GDAX;
-using Sandwich.Forms.TaskManager.Insights.LiveView.Upbit;
 using System.Runtime.CompilerServices;
-using Sandwich.PortfolioManager.DataViews.Algos.IA;
-using Sandwich.PortfolioManager.DataViews;
-using MITEVEX.Models.DTO.Trading.Algo.Preferences;
-using Sandwich.PortfolioManager.Forms.Testing.Benchmarks;
-using Sandwich.PortfolioManager.DataViews.Automation.Tickets.Config;
-using Sandwich.HelperForms;
-using Sandwich.Automation.UI.Onboarding;
-using Sandwich.PortfolioManager.DataViews.Interfaces;
+using Sandwich.Forms.TaskManager;
+using Sandwich.Forms.TaskManager.Insights;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -518,22 +455,6 @@ namespace Sandwich.PortfolioManager.Forms
         private async void miCoinPage_Click(object sender, EventArgs e)
         {
 
-        }
-
-        private void miFeeBurn_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                // Recreated only after disposal, so repeated clicks bring back the same instance.
-                // Show(this) makes it owned by this window.
-                if (_frmBinanceFeeBurn == null || _frmBinanceFeeBurn.IsDisposed || _frmBinanceFeeBurn.Disposing)
-                    _frmBinanceFeeBurn = new frmBinanceFeeBurn();
-                _frmBinanceFeeBurn.Show(this);
-            }
-            catch (Exception ex)
-            {
-
-            }
         }
 
         private async void ticketsToolStripMenuItem_Click(object sender, EventArgs e)

@@ -1,59 +1,26 @@
 using Google.Authenticator;
-using HighCharts.UI.Forms;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using QRCoder;
-using Sandwich.Announcements;
-using Sandwich.Common;
-using Sandwich.Forms.Controls.Popups;
-using Sandwich.Forms.Forms;
-using Sandwich.Helpers;
-using Sandwich.Launcher;
-using Sandwich.Models;
-using Sandwich.Models.DeepLinking;
-using Sandwich.Trading.DTOs;
 using MITEVEX.Engine.Algos.Execution;
-using MITEVEX.Engine.Algos.Spoof;
 using MITEVEX.Engine.Automations;
-using MITEVEX.Engine.Constants;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Extensions;
-using MITEVEX.Engine.Http.Api;
-using MITEVEX.Engine.Http.Api.Tasks.Preview;
-using MITEVEX.Engine.Http.DTOs.Payments;
-using MITEVEX.Engine.Logging.Excel;
-using MITEVEX.Engine.Monitoring;
-using MITEVEX.Engine.OnlineMonitors;
-using MITEVEX.Engine.PnL;
-using MITEVEX.Engine.Renderables;
 using Sandwich.Forms;
-using Sandwich.Forms.Controls;
-using Sandwich.Forms.Controls.Chart;
-using Sandwich.Forms.Controls.Radar;
-using Sandwich.Logging;
-using Sandwich.Logging.Excel;
 using Sandwich.Theming;
-using MITEVEX.Engine.Util;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Enums;
 using MITEVEX.Engine;
-using MITEVEX.Engine.Monitoring.Checks;
 using System.Net.NetworkInformation;
 using Microsoft.Web.WebView2.Core;
 using System.Collections.Concurrent;
 using WeifenLuo.WinFormsUI.Docking;
-using MITEVEX.Models.Monitoring;
-using MITEVEX.Engine.ExchangeClient;
-using Sandwich.Forms.Controls.Popups.RiskManagement;
 using System.Security.Cryptography;
-using MITEVEX.Engine.Risk;
 using System.Threading.Channels;
 using Newtonsoft.Json.Linq;
 using MITEVEX.Engine.TelegramBot;
 using Telegram.BotAPI;
-using MITEVEX.Models.AccountsDB;
-using MITEVEX.Models.AccountsDB.DTO;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Models.DTO.Private;
+using MITEVEX.Models.EngineModels;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -274,138 +241,6 @@ namespace Sandwich.PortfolioManager.Forms
             catch (Exception ex)
             {
                 Loggers.Instance?.LoggerSync?.Error(ex, nameof(_timeSyncTimer_Tick));
-            }
-        }
-
-        private async void frmSandwich_FormClosing(object? sender, FormClosingEventArgs e)
-        {
-            try
-            {
-                if (!await ContinueToCloseApplication())
-                {
-                    e.Cancel = true;
-                }
-
-                // Handlers are detached so that the singletons stop calling into this form once it
-                // closes.
-                SystemEvents.PowerModeChanged -= SystemEvents_PowerModeChanged;
-                OnlineMonitor.Instance.OnlineStatusChanged -= Instance_OnlineStatusChanged;
-
-                SandwichManager.Instance.OnFills -= SandwichManager_OnFills;
-
-                // The buffer id is set only if algo events were subscribed, so unsubscribe only
-                // then.
-                if (_algoManagerEventBufferId != null)
-                {
-                    ExecutionAlgoManager.Instance.UnSubscribeFromAlgoEvents(_algoManagerEventBufferId.Value);
-                }
-
-                if (ApplicationLayoutManager.Instance.SaveLayout)
-                {
-                    SaveFormLayout();
-                }
-
-                // Marks the exit as clean. On load, a false value means the previous run ended
-                // without reaching this point.
-                UserSettings.Instance.SafeShutDown = true;
-                UserSettings.Instance.Save();
-
-                var telegramBot = SWTelegramBot.Instance;
-                if (telegramBot != null)
-                {
-                    // Awaited last, so settings and layout are already saved even if sending the
-                    // message fails.
-                    await telegramBot.SendShutdownMessage();
-                }
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error(ex, nameof(frmSandwich_FormClosing));
-            }
-        }
-
-        private async void frmSandwich_Load(object? sender, EventArgs e)
-        {
-            try
-            {
-                pnlPopUp.Visible = false;
-                if (UserSettings.Instance.WindowMaximised)
-                {
-                    Location = UserSettings.Instance.WindowLocation;
-                    WindowState = FormWindowState.Maximized;
-                    Size = UserSettings.Instance.WindowSize;
-                }
-                else if (UserSettings.Instance.WindowMinimised)
-                {
-                    Location = UserSettings.Instance.WindowLocation;
-                    WindowState = FormWindowState.Maximized;
-                    Size = UserSettings.Instance.WindowSize;
-                }
-                else if (UserSettings.Instance.WindowSize != new System.Drawing.Size(0, 0))
-                {
-                    WindowState = FormWindowState.Normal;
-                    Location = UserSettings.Instance.WindowLocation;
-                    Size = UserSettings.Instance.WindowSize;
-
-                    // The saved position may lie on a monitor that is no longer attached.
-                    // Maximising keeps the window reachable.
-                    if (!IsFormFullyVisible(this))
-                    {
-                        WindowState = FormWindowState.Maximized;
-                    }
-                }
-                else
-                {
-                    WindowState = FormWindowState.Maximized;
-                }
-
-                // Falls back to the default form layout when no saved layout can be loaded.
-                if (!LoadFormsFromConfig())
-                {
-                    LoadFormsFromDefault();
-                }
-
-                // Pushes the current online state once, so the UI reflects it before any change
-                // event arrives.
-                Instance_OnlineStatusChanged(null, new OnlineMonitorEventArgs(OnlineMonitor.Instance.OnlineAtLastCheck, false));
-
-                AttachFormEvents();
-
-                // Announcements and update checks run in the background so that loading is not
-                // held up by network calls.
-                Task.Run(async () => await SandwichAnnouncementsClient.Instance.ShowMessages());
-                Task.Run(async () => { await CheckForUpdatesAndDisplay(); });
-
-                // Must be checked before the flag is reset below. Otherwise an unclean shutdown
-                // would never be reported.
-                if (!UserSettings.Instance.SafeShutDown)
-                {
-                    CreateAndDisplayUnsafeShutDownPopup();
-                }
-
-                CheckAndCreateDecimalPopUp();
-
-                // Cleared for this session and saved at once, so a crash before closing is
-                // detected on the next start.
-                UserSettings.Instance.SafeShutDown = false;
-                UserSettings.Instance.Save();
-
-#pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
-                ThemeIcons.SetColours();
-#pragma warning restore CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
-                EnableAlgos();
-
-                // Algos are enabled first, so that any with open orders can be found and handled.
-                await CheckForAlgosWithOpenOrders();
-
-                // Ready-state changes are delivered through a buffer that passes on every item, so
-                // none are dropped.
-                var automationReadyStateChangedBuffer = BufferManager.Instance.CreateAllItemsBuffer<AutomationWorkerReadyStateChangedEventArgs>(AutomationManager_AutomationReadyStateChangedBufferAction, "frmSandwich|AutomationReadyStateChanged");
-                (await AutomationManager.GetInstance()).SubscribeToAutomationReadyStateChanged(automationReadyStateChangedBuffer);
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error(ex, nameof(frmSandwich_Load));
             }
         }
 

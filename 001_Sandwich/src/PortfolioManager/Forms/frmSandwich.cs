@@ -1,59 +1,12 @@
 using Newtonsoft.Json;
 using NuGet.Versioning;
-using TelriRa.DataPipelines.Constants;
-using TelriRa.MessageSystem.Interfaces;
-using TelriRa.MessageSystem.Interfaces.MessageSchemas.MessageBuses;
-using TelriRa.MessageSystem.Interfaces.MessageSchemas.MessageBuses.Errors;
-using TelriRa.MessageSystem.Interfaces.MessageSchemas.Workers;
-using TelriRa.MessageSystem.Interfaces.Models.MessageBus.SupportedMessageBuses;
-using TelriRa.MessageSystem.Interfaces.Models.Workers;
-using TelriRa.PlatformAudit.Constants;
-using TelriRa.PlatformAudit.MessageSchemas;
-using TelriRa.SWExchange.Constants;
-using TelriRa.SWExchange.Constants.API;
-using TelriRa.SWExchange.Extensions;
-using TelriRa.SWExchange.MessageSchemas;
-using Sandwich.Connections.Workers;
 using Sandwich.CustomControls;
-using Sandwich.Debugging;
-using Sandwich.Engine;
-using Sandwich.Engine.WorkerNode;
-using Sandwich.Forms.TaskManager;
-using Sandwich.MessageBus;
-using Sandwich.Models;
-using Sandwich.Models.AppsAndBots;
-using Sandwich.Models.UtilitiesModels;
-using Sandwich.PortfolioManager.Forms.Accounts;
-using Sandwich.PortfolioManager.Forms.Algos;
-using Sandwich.PortfolioManager.Forms.Balances;
-using Sandwich.PortfolioManager.Forms.Build;
-using Sandwich.PortfolioManager.Forms.ClientSideLoadKeys;
-using Sandwich.PortfolioManager.Forms.Debugging;
-using Sandwich.PortfolioManager.Forms.HelperForms;
-using Sandwich.PortfolioManager.Forms.Orders;
-using Sandwich.PortfolioManager.Forms.Reporting;
-using Sandwich.PortfolioManager.Forms.Risk;
-using Sandwich.PortfolioManager.Forms.Telegram;
-using Sandwich.PortfolioManager.Forms.Testing;
-using Sandwich.PortfolioManager.Forms.Tickets;
-using Sandwich.PortfolioManager.Forms.TradeDMA;
-using Sandwich.PortfolioManager.Forms.Trading;
-using Sandwich.PortfolioManager.Testing;
-using Sandwich.PortfolioManager.UserControls.Risk;
-using Sandwich.PortfolioManager.UserControls.TradeDMA;
-using Sandwich.PortfolioManager.UserControls.Tradings;
-using Sandwich.Sandbox;
-using Sandwich.Service;
-using Sandwich.SharedResources.Enums;
-using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
-using MITEVEX.Core.Utilities.Extensions;
-using MITEVEX.Core.Utilities.Patterns;
-using MITEVEX.Engine.Tools;
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.UserInterface;
 using MITEVEX.Models;
+using MITEVEX.WebService.Models;
 using MITEVEX.Models.UtilitiesModels;
-using MITEVEX.Models.WSMessaging;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -63,9 +16,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
+using Sandwich.Forms.TaskManager;
+using Sandwich.PortfolioManager.Forms.Debugging;
+using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.PortfolioManager.Forms.Testing;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
+using Sandwich.Sandbox;
+using Sandwich.SupportTools.Utilities;
 using DeserializeDockContent = WeifenLuo.WinFormsUI.Docking.DeserializeDockContent;
 using Timer = System.Windows.Forms.Timer;
-using static Sandwich.Engine.swEngine;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -353,32 +312,6 @@ namespace Sandwich.PortfolioManager.Forms
 
         #endregion
 
-        /// <summary>
-        /// Base constructor, sets all the fields.
-        /// </summary>
-        public frmSandwich()
-        {
-            // InitializeComponent must run before any designer field, such as pnlPopUp, is used
-            // below.
-            InitializeComponent();
-
-            // This is overwritten by each new instance; only the latest one is referenced.
-            RunningInstance = this;
-
-            // The panel starts hidden and is shown from the online status menu item.
-            pnlPopUp.Visible = false;
-
-            // This must be set before a saved layout is loaded, because it rebuilds every docked
-            // window.
-            _deserializeDockContent = GetPersistForm;
-            _dockingFormDefaults = new List<DockingFormDefault>();
-
-            _internetHealthForm = new frmInternetHealth(this);
-            _taskManagerForm = new frmTaskManager();
-            _unsableInternetMessageBox = new swMessageBoxForm();
-            _ucAfterParallelsSleep = new ucAfterParallelsSleep();
-        }
-
         /// <inheritdoc cref="IEngineRequiredUserInterface.EngineReady"/>
         public void EngineReady()
         {
@@ -458,7 +391,7 @@ namespace Sandwich.PortfolioManager.Forms
         /// Update the OTP status (red/not red)
         /// </summary>
         /// <param name="id"></param>
-        private void UpdateOTPStatus(OTPTYPE id)
+        private void UpdateOTPStatus(OTPType id)
         {
             // Only a default branch exists, so every id turns the reset item red.
             switch (id)

@@ -1,26 +1,9 @@
 using Newtonsoft.Json;
-using QRCoder;
-using SandwichAPIHandler;
-using Sandwich.PortfolioManager.Classes;
-using Sandwich.PortfolioManager.Forms.Credentials;
-using Sandwich.PortfolioManager.Forms.ExchangeTrading;
-using Sandwich.PortfolioManager.Forms.HelpAbout;
-using Sandwich.PortfolioManager.Forms.HelpAbout.Logging;
-using Sandwich.PortfolioManager.Forms.Logging.Tab1;
-using Sandwich.PortfolioManager.Forms.Testing;
-using Sandwich.PortfolioManager.Forms.UserControls.Telegram.AdminCommandPrompt;
-using Sandwich.PortfolioManager.Forms.UserControls.Telegram.AdminCommandsAndLogging;
-using Sandwich.PortfolioManager.Forms.UserControls.Telegram.Messages;
 using MITEVEX.Engine;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.DockingHelper;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Extensions;
 
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Messaging;
-using MITEVEX.Engine.Preferences;
-using MITEVEX.Engine.Primitives;
 using MITEVEX.WebService.Models;
 
 
@@ -91,103 +74,6 @@ namespace Sandwich.PortfolioManager.Forms {
             }
 
 
-        }
-
-        private async void miCurrencyConverterPricesDropdown_click(object sender, EventArgs e) {
-            try {
-                // Menu items without a Tag are ignored without logging.
-                if (sender is ToolStripMenuItem toolStripMenuItem && toolStripMenuItem.Tag != null) {
-
-                    // The Tag must be a Tuple of ExchangeName and ExchangeSite. Any other type
-                    // throws InvalidCastException here, which the catch below logs.
-                    var exchangeNameAndExchangeType = (Tuple<ExchangeName, ExchangeSite>)toolStripMenuItem.Tag;
-                    var bob = await SubWay.Instance.GetBob(exchangeNameAndExchangeType.Item1, exchangeNameAndExchangeType.Item2);
-                  
-                    var converter = bob.ExchangeCurrencyConverter;
-
-                    // Some exchange kinds have no currency converter. This returns before building
-                    // the grid instead of passing null prices to it.
-                    if (converter is null) {
-                        Loggers.Instance?.LoggerSync?.Error("ExchangeCurrencyConverter is null! This happens on Trezor and EthereumAdress exchanges. Cannot show data grid.", "miCurrencyConverterPricesDropdown_click");
-                        return;
-                    }
-
-                    var prices = converter.GetCurrencyConverterPricesFromInternalDictionaryForDebuggingOnly();
-                    var frm = new frmWithDGV<CurrencyConverterPrice>("CurrencyConverter Prices", prices);
-                    frm.Show();
-
-                }
-            } catch (Exception ex) {
-                Loggers.Instance?.LoggerSync?.Error(ex, "miCurrencyConverterPricesDropdown_click");
-            }
-        }
-        private async void miSWCurrenciesDropdown_click(object sender, EventArgs e) {
-            try {
-                if (sender is ToolStripMenuItem toolStripMenuItem && toolStripMenuItem.Tag != null) {
-
-                    var exchangeNameAndExchangeType = (Tuple<ExchangeName, ExchangeSite>)toolStripMenuItem.Tag;
-                    var bob = await SubWay.Instance.GetBob(exchangeNameAndExchangeType.Item1, exchangeNameAndExchangeType.Item2);
-                    var swCurrencies = bob.GetSWCurrencies();
-                    var frm = new frmWithDGV<SWCurrency>("SW Currencies", swCurrencies);
-                    frm.Show();
-
-
-                }
-            } catch (Exception ex) {
-                Loggers.Instance?.LoggerSync?.Error(ex, "miSWCurrenciesDropdown_click");
-            }
-        }
-
-        private async void miSWInstrumentsDropdown_click(object sender, EventArgs e) {
-            try {
-                if (sender is ToolStripMenuItem toolStripMenuItem && toolStripMenuItem.Tag != null) {
-
-                    var exchangeNameAndExchangeType = (Tuple<ExchangeName, ExchangeSite>)toolStripMenuItem.Tag;
-                    var bob = await SubWay.Instance.GetBob(exchangeNameAndExchangeType.Item1, exchangeNameAndExchangeType.Item2);
-                    // The instruments are materialized into a list once, before the grid is built.
-                    var swInstruments = bob.GetSWInstruments().ToList();
-                    var frm = new frmWithDGV<SWInstrument>("SW Instruments", swInstruments);
-                    frm.Show();
-
-
-                }
-            } catch (Exception ex) {
-                Loggers.Instance?.LoggerSync?.Error(ex, "miSWInstrumentsDropdown_click");
-            }
-        }
-
-        private async void miUnloadAllSWExchanges_Click(object sender, EventArgs e) {
-            try {
-
-                // This only clears what the manager holds. The weak references and names gathered
-                // when loading are left in place.
-                await SandwichManager.Instance.RemoveAllKeys();
-                Loggers.Instance?.LoggerSync?.Info("SandiwchManager Unloaded all the SWExchanges.");
-
-            } catch (Exception ex) {
-
-                Loggers.Instance?.LoggerSync?.Error(ex, "miUnloadAllSWExchanges_Click");
-            }
-
-
-        }
-
-        private async void miViewSubscriptionsDropdown_click(object sender, EventArgs e) {
-            try {
-                if (sender is ToolStripMenuItem toolStripMenuItem && toolStripMenuItem.Tag != null) {
-
-                    var exchangeNameAndExchangeType = (Tuple<ExchangeName, ExchangeSite>)toolStripMenuItem.Tag;
-                    var bob = await SubWay.Instance.GetBob(exchangeNameAndExchangeType.Item1, exchangeNameAndExchangeType.Item2);
-                    var swSubscriptions = bob.GetSWSubscriptions();
-
-                    var frm = new frmWithDGV<SWSubscription>("Bob Subscriptions", swSubscriptions);
-                    frm.Show();
-
-
-                }
-            } catch (Exception ex) {
-                Loggers.Instance?.LoggerSync?.Error(ex, "miViewSubscriptionsDropdown_click");
-            }
         }
 
 

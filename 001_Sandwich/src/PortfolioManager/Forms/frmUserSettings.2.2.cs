@@ -1,32 +1,12 @@
-using SW.Cloud.Api;
-using MITEVEX.Engine.CDN;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.PC;
 using MITEVEX.Engine.TelegramBot;
-using SW.StartUp;
 using MITEVEX.WebService.Models;
-using Sandwich.BracketingTool.Forms;
-using Sandwich.Classic;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Forms.Portfolio.Forms;
-using Sandwich.Forms.ToastNotifications;
-using Sandwich.Forms.UIComponents.TickerSelector.Forms;
-using Sandwich.Forms.UserController;
-using Sandwich.Portfolio;
-using Sandwich.Portfolio.Forms;
-using Sandwich.Portfolio.Forms.PortfolioPanels;
-using Sandwich.PortfolioManager.Forms.Panels;
-using Sandwich.PortfolioManager.Forms.General.Reports;
-using Sandwich.PortfolioManager.Forms.Panels.TradingView;
-using Sandwich.PortfolioManager.Forms.Portfolio.Forms;
-using Sandwich.PortfolioManager.Forms.UserController;
 using Sandwich.Theming;
-using MITEVEX.Engine.Loggers;
 using WeifenLuo.WinFormsUI.Docking;
-using static Sandwich.Portfolio.Forms.frmTradingViewChart;
-using Sandwich.PortfolioManager.Forms.Panels.TradingPanel;
 
 namespace Sandwich.PortfolioManager.Forms
 {

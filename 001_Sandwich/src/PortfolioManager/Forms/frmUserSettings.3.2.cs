@@ -1,15 +1,9 @@
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Forms.ToastNotifications;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
-using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.Theming;
-using MITEVEX.Engine.Currencies;
-using MITEVEX.Engine.Identity;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.TelegramBot;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Models.Exchange.Variant;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,6 +1,5 @@
 using Sandwich.CustomControls;
 using Sandwich.Theming;
-using MITEVEX.Core.Utilities.Enums;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities;
 using WeifenLuo.WinFormsUI.Docking;

@@ -1,31 +1,15 @@
-using QRCoder;
-using Sandwich.Database.Models;
-using Sandwich.Engine;
 using Sandwich.Forms;
-using Sandwich.Forms.Login;
 using Sandwich.CustomControls;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl.PriceWidgetModels;
-using Sandwich.PortfolioManager.Forms.HelperForms.OriginalAskBid;
-using Sandwich.PortfolioManager.Forms.HelperForms.OriginalAskBid.Models;
-using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.ServiceProviders;
-using SW.CustomWebView2.ExtensionMethods;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models;
 using MITEVEX.Models.DTO.Settings;
 using MITEVEX.Models.Enums;
 using MITEVEX.Models.EngineModels;
-using SW.UI.Interfaces;
 using System.Net.Mail;
-using Sandwich.Plotting;
 using System.Windows.Forms;
-using SW.CustomWebView2.Models;
-using MITEVEX.Models.EngineModels.CandleSticks;
-using MITEVEX.Models.EngineModels.BookUpdates;
-using MITEVEX.WebService.Models.Models;
 using MITEVEX.WebService.Models.Enums;
-using SW.DataService.Models.SysFiagWidget;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Image = System.Drawing.Image;
 
 namespace Sandwich.PortfolioManager.Forms

@@ -7,29 +7,15 @@ using Google.Authenticator;
 
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.Classes;
 using Sandwich.Theming;
 
 using MITEVEX.Engine;
-using MITEVEX.Engine.Classes.Helpers;
-using MITEVEX.Engine.DataProviders;
-using MITEVEX.Engine.DataProviders.DNA;
-using MITEVEX.Engine.DataProviders.DNA.Requests;
-using MITEVEX.Engine.DataProviders.DNA.Schemas;
-using MITEVEX.Engine.DataProviders.Exchanges;
-using MITEVEX.Engine.DataStructs;
-using MITEVEX.Engine.DataStructs.Candles;
-using MITEVEX.Engine.IndicatorCalculator;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Messaging;
-using MITEVEX.Engine.OrderExecution.Base;
-using MITEVEX.Engine.Saving.File;
 using MITEVEX.Engine.TelegramBot;
 
-using MITEVEX.Models.AppEvents;
-using MITEVEX.Models.DTO_JSON;
 
 using WeifenLuo.WinFormsUI.Docking;
+using MITEVEX.Models.EngineModels;
 
 namespace Sandwich.PortfolioManager.Forms
 {

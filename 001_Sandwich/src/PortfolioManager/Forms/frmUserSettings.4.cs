@@ -1,20 +1,8 @@
 using Newtonsoft.Json.Linq;
 using Sandwich.Forms;
 using Sandwich.CustomControls;
-using Sandwich.PortfolioManager.Forms.ExchangeApis.BinanceSpot;
-using Sandwich.PortfolioManager.Forms.ExchangeApis.BinanceUsd;
-using Sandwich.PortfolioManager.Forms.ExchangeApis.Ftx;
-using Sandwich.PortfolioManager.Forms.ExchangeApis.Gemini;
-using Sandwich.PortfolioManager.Forms.ExchangeApis.Kraken;
-using Sandwich.PortfolioManager.Forms.HelperForms.AuthenticationSignup;
-using Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
-using Sandwich.PortfolioManager.Forms.HelperForms.WickCatcherSettingsForm;
-using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using MITEVEX.Models.Constants;
-using MITEVEX.Models.DTO.ExchangeApis;
 using MITEVEX.Models.DTO.Settings;
 using MITEVEX.Models.Enums;
 using MITEVEX.Models.EngineModels;
@@ -29,6 +17,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using MITEVEX.Engine;
 using MITEVEX.Engine.TelegramBot;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
+using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 
 namespace Sandwich.PortfolioManager.Forms
 {

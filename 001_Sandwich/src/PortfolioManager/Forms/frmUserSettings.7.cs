@@ -1,29 +1,12 @@
-using QRCoder;
 using MITEVEX.Engine;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Extensions;
-using SW.Exchange;
 using MITEVEX.WebService;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.App;
-using Sandwich.PortfolioManager.Forms.DBActions;
-using Sandwich.PortfolioManager.Forms.HelperForms.Microcharts.TradingView;
-using Sandwich.PortfolioManager.Controls;
-using MITEVEX.WebService.Dtos.WebService.UserSettings;
-using Sandwich.CloudFunctions.App;
-using MITEVEX.WebService.Dtos.WebService.StrategyMonitors;
-using MITEVEX.WebService.Dtos.WebService.NotificationHistory;
-using Sandwich.Ipc.Pipe;
 using MITEVEX.Models;
-using Sandwich.Ipc;
-using static Sandwich.Ipc.Tasks;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
-using Sandwich.Global;
 
 namespace Sandwich.PortfolioManager.Forms
 {
     using Sandwich.Theming;
-    using SW.Exchange.Crypto.Binance;
     using System.ComponentModel;
     using static Sandwich.Theming.ThemeColors;
 

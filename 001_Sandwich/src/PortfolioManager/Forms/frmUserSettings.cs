@@ -1,6 +1,3 @@
-using Sandwich.PortfolioManager.Forms.HelperForms;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
-using Sandwich.UserObjects;
 using Sandwich.CustomControls;
 using Sandwich.ServiceProviders;
 using System;
@@ -9,6 +6,7 @@ using System.Windows.Forms;
 using MITEVEX.WebService.Models;
 using System.Drawing;
 using Sandwich.Theming;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -16,7 +14,6 @@ namespace Sandwich.PortfolioManager.Forms
     {
         private SandwichUser _sandwichUser;
 
-        private System.ComponentModel.IContainer components;
         private Panel pnlRadioButtons;
         private RadioButton rbtnNotifications;
         private RadioButton rbtnInputBoxes;

@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
-using Sandwich.Forms.ToastNotifications;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Engine.UserInterface;

@@ -3,8 +3,6 @@ using Microsoft.IdentityModel.Tokens;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
-using Sandwich.Forms.ToastNotifications;
-using Sandwich.PortfolioManager.Forms.TradeDMA;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Engine.UserInterface;
@@ -86,7 +84,7 @@ namespace Sandwich.PortfolioManager.Forms
             }
             catch (Exception e)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, MITEVEX.Models.Logging.LoggerLevel.Exception);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, MITEVEX.Models.Logging.LoggerLevel.Error);
             }
         }
 
@@ -146,7 +144,7 @@ namespace Sandwich.PortfolioManager.Forms
 
                 // A balance row already names a tradeable symbol, so it is resolved directly on
                 // the account.
-                if (expacc.exposure.DataType == SWDataType.balance)
+                if (expacc.exposure.DataType == SWDataType.Balances)
                 {
                     if (!expacc.account.IBob.TryGetSWInstrument(expacc.exposure.SymbolSW, out var ticker))
                     {

@@ -3,8 +3,6 @@ using Newtonsoft.Json.Linq;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
-using Sandwich.Forms.ToastNotifications;
-using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.ServiceProviders;
 using MITEVEX.Engine.UserInterface;
 using MITEVEX.Engine.Utilities;
@@ -25,6 +23,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -1523,7 +1522,7 @@ namespace Sandwich.PortfolioManager.Forms
                     // The quote subscription starts only after the editor is shown.
                     // _editPriceNumericValueControl_VisibleChanged unsubscribes when the editor is
                     // hidden.
-                    await _editOrderBobInstance.SubscribeToSWBBO(SWSubscribeType.SubscribeToBBO, this._orderBeingEdited.SymbolSW, CallBack_BBO);
+                    await _editOrderBobInstance.SubscribeToSWBBO(SWSubscribeType.Subscribe, this._orderBeingEdited.SymbolSW, CallBack_BBO);
                 }
             }
             catch (Exception error)
@@ -1557,7 +1556,7 @@ namespace Sandwich.PortfolioManager.Forms
 
                         // This must run before _orderBeingEdited is cleared below, because
                         // unsubscribing needs the edited order's SymbolSW.
-                        _editOrderBobInstance?.SubscribeToSWBBO(SWSubscribeType.UnsubscribeFromBBO, _orderBeingEdited.SymbolSW, CallBack_BBO);
+                        _editOrderBobInstance?.SubscribeToSWBBO(SWSubscribeType.UnSubscribe, _orderBeingEdited.SymbolSW, CallBack_BBO);
                         _orderBeingEdited = null;
                         _editOrderBobInstance = null;
                         _editCellData.IsEditing = false;

@@ -1,29 +1,17 @@
 using System.ComponentModel;
-using Sandwich.PortfolioManager.Forms.Automation;
-using Sandwich.PortfolioManager.Forms.HelperForms;
 using MITEVEX.Engine.UserInterface;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.Exceptions;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Models.UIModels;
 using MITEVEX.Utilities.Buffers;
-using MITEVEX.Utilities.ErrorHandling;
-using MITEVEX.Utilities.Extensions;
-using MITEVEX.Utilities.Interfaces;
 using MITEVEX.Utilities.PositionUtilities;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Services;
 using Sandwich.CustomControls;
-using Sandwich.CustomControls.Avalonia;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
-using Sandwich.Forms.Orders;
-using Sandwich.Forms.ToastNotifications;
-using Sandwich.Signals;
 using Sandwich.Theming;
-using Sandwich.Utilities;
 namespace Sandwich.PortfolioManager.Forms
 {
     public partial class swPositionsTable : UserControl, IswTable

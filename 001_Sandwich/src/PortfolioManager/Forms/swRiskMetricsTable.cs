@@ -2,23 +2,15 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-using MITEVEX.Models.ExtensionMethods.EngineExtentionMethods;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities.Buffers;
 
 using Sandwich.CustomControls.AdvancedDataGridView;
-using Sandwich.CustomControls.ChartingSystem;
-using Sandwich.CustomControls.TableFilterForm;
 using Sandwich.ServiceProviders;
 using Sandwich.Forms;
 using Sandwich.Theming;
-using Sandwich.Theming.Objects;
-using MITEVEX.Models.DisplayModels.Private;
-using MITEVEX.Models.Extentions;
-using MITEVEX.Models.Settings;
 using System.Collections.Generic;
 using System.ComponentModel;
-using MITEVEX.Models.ExtensionMethods;
 using LiveChartsCore.SkiaSharpView.WinForms;
 using System;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.CustomControls.AdvancedDataGridView.Filters;
 using Sandwich.Forms;
 using Sandwich.Properties;
-using UI_Prototypes.QuickFilters;
 using UI_Prototypes.QuickFilters.Filters;
 
 namespace Sandwich.PortfolioManager.Forms

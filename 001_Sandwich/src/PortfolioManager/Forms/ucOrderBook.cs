@@ -1,14 +1,8 @@
 using Newtonsoft.Json;
 using Sandwich.Forms;
-using Sandwich.Models;
-using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using CalmeRel.Sandwich.Forms.Handlers;
-using MITEVEX.Core.Logger;
-using MITEVEX.Core.Models;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Configuration;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
@@ -20,13 +14,12 @@ using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using static Sandwich.PortfolioManager.Forms.TradeDMA;
 using MITEVEX.WebService.Models;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Utilities.Models;
 using HtmlAgilityPack;
-using HighCharts.Wrapper.JavaScript.Functions;
 using Microsoft.IdentityModel.Tokens;
+using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -2,10 +2,8 @@ using Newtonsoft.Json;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
 using Sandwich.Theming;
-using MITEVEX.Engine.Converters;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Trading;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -13,7 +11,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Sandwich.App;
 
 
 namespace Sandwich.PortfolioManager.Forms

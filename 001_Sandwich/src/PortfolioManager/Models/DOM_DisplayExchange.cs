@@ -5,7 +5,6 @@ using MITEVEX.Utilities.Buffers;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
-using MITEVEX.Utilities.Models.AppFeedback;
 using MITEVEX.Models.Logging;
 
 namespace Sandwich.PortfolioManager.Models

@@ -31,7 +31,7 @@ namespace Sandwich.PortfolioManager.Models
             {
                 if (_swExchange != null)
                 {
-                    _swExchange.SubscribeToRequestorHealthUpdate(SWSubscribeType.Unsubscribe, _swExchange_OnRequestorHealthUpdate);
+                    _swExchange.SubscribeToRequestorHealthUpdate(SWSubscribeType.UnSubscribe, _swExchange_OnRequestorHealthUpdate);
                 }
 
                 _swExchange = swExchange;

@@ -215,7 +215,7 @@ public abstract class Bot : IBot
     /// </summary>
     public bool IsInTerminalState()
     {
-        if (_botInfo.State is BotState.Stopped or BotState.Completed)
+        if (_botInfo.State is BotState.Stopped or BotState.FinishedRunning)
         {
             return true;
         }
@@ -318,7 +318,7 @@ public abstract class Bot : IBot
         if (!_botLogSubscribers.IsEmpty)
         {
             var copyAtThisPointInTime = new ConcurrentHashSet<Func<BotLogEntryDTO, Task>>(_botLogSubscribers);
-            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotLogEntry.ToString(), copyAtThisPointInTime));
+            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotLogs.ToString(), copyAtThisPointInTime));
         }
 
         if (!_botFeedbackSubscribers.IsEmpty)
@@ -330,7 +330,7 @@ public abstract class Bot : IBot
         if (!_botFeedbackSnapshotSubscribers.IsEmpty)
         {
             var copyAtThisPointInTime = new ConcurrentHashSet<Func<BotFeedbackDTO, Task>>(_botFeedbackSnapshotSubscribers);
-            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotFeedbackSnapshot.ToString(), copyAtThisPointInTime));
+            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotFeedbackSnapshots.ToString(), copyAtThisPointInTime));
         }
 
         if (!_botOrdersDeltaSubscribers.IsEmpty)
@@ -366,7 +366,7 @@ public abstract class Bot : IBot
         if (!_botLogSubscribers.IsEmpty)
         {
             var copyAtThisPointInTime = new ConcurrentHashSet<Func<BotLogEntryDTO, Task>>(_botLogSubscribers);
-            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotLogEntry.ToString(), copyAtThisPointInTime, invocationTargetClass));
+            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotLogs.ToString(), copyAtThisPointInTime, invocationTargetClass));
         }
 
         if (!_botFeedbackSubscribers.IsEmpty)
@@ -378,7 +378,7 @@ public abstract class Bot : IBot
         if (!_botFeedbackSnapshotSubscribers.IsEmpty)
         {
             var copyAtThisPointInTime = new ConcurrentHashSet<Func<BotFeedbackDTO, Task>>(_botFeedbackSnapshotSubscribers);
-            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotFeedbackSnapshot.ToString(), copyAtThisPointInTime, invocationTargetClass));
+            swSubscriptions.AddRange(ExchangeUtils.GetBasicSWSubscriptions(SWChannel.BotFeedbackSnapshots.ToString(), copyAtThisPointInTime, invocationTargetClass));
         }
 
         if (!_botOrdersDeltaSubscribers.IsEmpty)
@@ -402,7 +402,7 @@ public abstract class Bot : IBot
     {
         // The base method only checks the state. If the state is wrong it logs a warning and
         // returns false without changing anything.
-        BotState prerequisiteStateBeforeStart = BotState.Instantiated;
+        BotState prerequisiteStateBeforeStart = BotState.Ready;
         if (_botInfo.State != prerequisiteStateBeforeStart)
         {
             await AddWarningLogEntryAndNotify(_botInfo.BotName + " Bot was not in a '" + prerequisiteStateBeforeStart + "' state - can only start monitoring with a bot when its state is '" +
@@ -416,7 +416,7 @@ public abstract class Bot : IBot
     {
         // Running requires Initializing, not Instantiated, so the state must be moved to
         // Initializing before this is called.
-        BotState prerequisiteStateBeforeStart = BotState.Initializing;
+        BotState prerequisiteStateBeforeStart = BotState.Monitoring;
         if (_botInfo.State != prerequisiteStateBeforeStart)
         {
             await AddWarningLogEntryAndNotify(_botInfo.BotName + " Bot was not in a '" + prerequisiteStateBeforeStart + "' state - can only start running a bot when its state is '" +
@@ -431,7 +431,7 @@ public abstract class Bot : IBot
     {
         // The warning message reads elements 0 and 1 by index, so keep this array at exactly these
         // two states.
-        BotState[] botStatesInWhichItCanBeStopped = [BotState.Initializing, BotState.Running];
+        BotState[] botStatesInWhichItCanBeStopped = [BotState.Monitoring, BotState.Running];
         if (!botStatesInWhichItCanBeStopped.Contains(_botInfo.State))
         {
             await AddWarningLogEntryAndNotify(_botInfo.BotName + " Bot was not in an expected state. It can only stop when its state is either '" + botStatesInWhichItCanBeStopped[0] +
@@ -455,7 +455,7 @@ public abstract class Bot : IBot
     {
         var prerequisiteStateBeforeCancel = new HashSet<BotState>()
         {
-            BotState.Instantiated,
+            BotState.Ready,
             BotState.Monitoring,
             BotState.Running,
         };
@@ -516,7 +516,7 @@ public abstract class Bot : IBot
 
         // Only bots shown in the BotFather can be archived, so archiving twice fails the second
         // time.
-        if (_botInfo.DisplayState != BotDisplayState.ShownInBotFather)
+        if (_botInfo.DisplayState != BotDisplayState.Displayed)
         {
             await AddWarningLogEntryAndNotify("Bot can only be archived if it is displaying in the BotFather.");
             return false;
@@ -869,7 +869,7 @@ public abstract class Bot : IBot
         // Unsubscribing needs the same method group that was subscribed, so the delegates compare
         // equal.
         _botServicePackage.OnlineMonitor
-            .SubscribeToOnlineStatusChanged(SWSubscribeType.Unsubscribe, OnlineMonitor_OnlineStatusChanged);
+            .SubscribeToOnlineStatusChanged(SWSubscribeType.UnSubscribe, OnlineMonitor_OnlineStatusChanged);
     }
 
     protected async Task StopPublicSubscriptions()
@@ -951,12 +951,12 @@ public abstract class Bot : IBot
     /// </summary>
     protected async Task SetBotToFinishedRunning()
     {
-        if (_botInfo.State == BotState.Completed)
+        if (_botInfo.State == BotState.FinishedRunning)
         {
             return;
         }
 
-        _botInfo.State = BotState.Completed;
+        _botInfo.State = BotState.FinishedRunning;
         _botInfo.EndedUTC = _clock.UTCNow;
         await AddLogEntryAndNotify(_botInfo);
 
@@ -972,7 +972,7 @@ public abstract class Bot : IBot
     /// </summary>
     protected bool ShouldStopDataCaptureAndFeedbackTimer()
     {
-        if (_botInfo.State == BotState.Stopped || _botInfo.State == BotState.Instantiated ||
+        if (_botInfo.State == BotState.Stopped || _botInfo.State == BotState.Ready ||
             _botInfo.State == BotState.Monitoring || DetermineWhetherBotIsCompleted())
         {
             return true;
@@ -985,7 +985,7 @@ public abstract class Bot : IBot
     {
         // HasUnfilledOrders reads only the last BotLegInfoDTO stored per leg. A leg that has never
         // reported info counts as having no unfilled orders.
-        if (_botInfo.State == BotState.Completed && !HasUnfilledOrders())
+        if (_botInfo.State == BotState.FinishedRunning && !HasUnfilledOrders())
             return true;
 
         return false;
@@ -1109,7 +1109,7 @@ public abstract class Bot : IBot
         string contentJSON = SWSerializer.Serialize(dto);
         BotLogEntryDTO ble = new BotLogEntryDTO(_clock.UTCNow, bt, contentJSON, GetBotGuid().ToString());
 
-        await _botLogger.LogItem(ble, LoggerLevel.Trace);
+        await _botLogger.LogItem(ble, LoggerLevel.Debug);
         await NotifyItemLogged(ble);
     }
 
@@ -1140,13 +1140,13 @@ public abstract class Bot : IBot
         // Stop reasons not listed here produce no log text.
         switch (stopReason)
         {
-            case BotStopReason.Manual:
+            case BotStopReason.Manually:
                 str = "The bot was stopped Manually.";
                 break;
-            case BotStopReason.PcSleep:
+            case BotStopReason.PCWentToSleep:
                 str = "The bot was stopped because the PC went to sleep.";
                 break;
-            case BotStopReason.SandwichCouldnStartOrder:
+            case BotStopReason.ReconFailed:
                 str =
                     "The bot was stopped as a safety precaution because Sandwich was unable to reconcile an order this bot placed with the exchange. Sandwich tried to reconcile it multiple times. The bot risks overtrading when it cannot track & reconcile its orders. This problem most often arises due to poor internet connectivity.";
                 break;
@@ -1205,7 +1205,7 @@ public abstract class Bot : IBot
 
     protected async Task AddErrorLogEntryAndNotify(Exception e)
     {
-        BotLogEntryType bt = BotLogEntryType.Error;
+        BotLogEntryType bt = BotLogEntryType.Exception;
         // Exception.ToString includes the type, message, inner exceptions and stack trace.
         BotLogEntryDTO ble = new BotLogEntryDTO(_clock.UTCNow, bt, e.ToString(), GetBotGuid().ToString());
 
@@ -1293,7 +1293,7 @@ public abstract class Bot : IBot
                 await AddInfoLogEntryAndNotify(
                     "The Online Monitor indicates that your internet connection is online and stable again.");
             }
-            else if (e.Status == OnlineStatus.OnlineButInternetUnstable)
+            else if (e.Status == OnlineStatus.Unstable)
             {
                 string warningMessage =
                     "The Online Monitor indicates that your internet connection is UNSTABLE. This may have a significant impact on your algo. Please fix your internet.";

@@ -20,7 +20,6 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Utilities.Buffers;
 
 using ConcurrentCollections;
-using MITEVEX.Engine.Algos.Bots.ClientSide;
 using MITEVEX.Engine.Exchanges.ClientSide;
 using MITEVEX.Engine.Algos.Bots.Spreader;
 
@@ -57,7 +56,7 @@ namespace MITEVEX.Engine.Algos.Bots
         /// Only Spreader is handled. On a client-side engine an apiKeyUniqueId is required, and
         /// only the client-side bot is awaited through Init.
         /// </summary>
-        public async Task<(IBot Bot, BotParametersDTO parameters)> InstantiateBot(BotName botName, string apiKeyUniqueId = null)
+        public async Task<(IBot bot, BotParametersDTO prms)> InstantiateBot(BotName botName, string apiKeyUniqueId = null)
         {
             switch (botName)
             {
@@ -188,7 +187,7 @@ namespace MITEVEX.Engine.Algos.Bots
 
             foreach (Bot b in sessionBots)
             {
-                archiveCommands.Add(b.Stop(BotStopReason.Kill));
+                archiveCommands.Add(b.Stop(BotStopReason.Manually));
             }
 
             await Task.WhenAll(archiveCommands).WithAggregatedExceptions();
@@ -217,7 +216,7 @@ namespace MITEVEX.Engine.Algos.Bots
 
                 // Taken after Archive succeeds, so the overview reflects the archived state.
                 oldBotOverview = bot.GetBotOverviewExHash();
-                await bot.SubscribeToBotInfoNotifications(SWSubscribeType.Unsubscribe, BotOverviewChanged);
+                await bot.SubscribeToBotInfoNotifications(SWSubscribeType.UnSubscribe, BotOverviewChanged);
                 await _botPersistor.ArchiveBot(bot);
 
                 // Disposed only after unsubscribing and persisting are done.
@@ -326,7 +325,7 @@ namespace MITEVEX.Engine.Algos.Bots
             // Called without apiKeyUniqueId, so on a client-side engine the Spreader case throws.
             // For a name InstantiateBot does not handle, Bot is null and the cast below fails.
             var instantiateResult = await InstantiateBot(botOverview.BotInfo.BotName);
-            var bot = instantiateResult.Bot;
+            var bot = instantiateResult.bot;
             ((Bot)bot).ConstructBotFromSerialisedFileContents(serializedFileContents);
             return bot;
         }

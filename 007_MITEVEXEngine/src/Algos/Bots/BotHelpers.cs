@@ -10,7 +10,7 @@ namespace MITEVEX.Engine.Algos.Bots
         /// </summary>
         private static readonly List<OrderCreationSource> _botSources = new()
         {
-            OrderCreationSource.Bot,
+            OrderCreationSource.Spreader,
         };
         public bool OrderCreationSourceWasAnyOfTheBots(OrderCreationSource source) => source.HasAny(_botSources);
         internal static bool OrderCreationSourceWasAnyOfTheBotsInternal(OrderCreationSource source) => source.HasAny(_botSources);

@@ -1,10 +1,5 @@
-using MITEVEX.Core.Serialization;
 using MITEVEX.Core.Utilities;
-using MITEVEX.DataAccessLayer;
 using MITEVEX.Engine.Algos.Bots.Models.Legs;
-using MITEVEX.Engine.ExchangeAdapters.Interfaces;
-using MITEVEX.Engine.ExchangeAdapters.Models.Public.SWOrderBook;
-using MITEVEX.Engine.ExchangeHandler;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Models;
 using MITEVEX.Engine.Models.Private;
@@ -12,16 +7,13 @@ using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.External.Exchange.PseudoExchange.Models;
 using MITEVEX.Models.DTO.Algo.Bots;
-using MITEVEX.Models.DTO.Algo.Bots.Entries;
 using MITEVEX.Models.DTO.Algo.Bots.Legs;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Bots;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.Exceptions;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;
 using System;
@@ -163,8 +155,8 @@ public abstract class BotLeg
     internal virtual async Task StartPublicSubscriptions()
     {
         RaiseExceptionIfSWExchangeOrAccountInstrumentIsNull(out var swexchangeVar, out var ai);
-        SWOrderBookSubscription bookSubscription = new SWOrderBookSubscription(OnOrderbookSnapshot, AccountInstrument, OrderbookQuantityCurrencyType.BaseNotNormalized);
-        await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.CreateNewEvenIfSubExists, Params.SymbolSW, bookSubscription);
+        SWOrderBookSubscription bookSubscription = new SWOrderBookSubscription(OnOrderbookSnapshot, AccountInstrument, OrderbookQuantityCurrencyType.BaseCurrency);
+        await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.Subscribe, Params.SymbolSW, bookSubscription);
     }
 
     internal virtual Task StopPublicSubscriptions()
@@ -175,10 +167,10 @@ public abstract class BotLeg
 
     internal virtual async Task StopPublicSubscriptionsButDontCheckForExceptions()
     {
-        SWOrderBookSubscription bookSubscription = new SWOrderBookSubscription(OnOrderbookSnapshot, AccountInstrument, OrderbookQuantityCurrencyType.BaseNotNormalized);
+        SWOrderBookSubscription bookSubscription = new SWOrderBookSubscription(OnOrderbookSnapshot, AccountInstrument, OrderbookQuantityCurrencyType.BaseCurrency);
         if (_swExchange != null)
         {
-            await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, Params.SymbolSW, bookSubscription);
+            await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, Params.SymbolSW, bookSubscription);
         }
     }
 
@@ -188,10 +180,10 @@ public abstract class BotLeg
 
         _swExchange.GetBalances();
 
-        await _swExchange.SubscribeToBalanceDeltas(SWSubscribeType.CreateNewEvenIfSubExists, OnBalanceDeltas);
-        await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.CreateNewEvenIfSubExists, OnPositionsDeltas);
-        await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.CreateNewEvenIfSubExists, OnOrderDeltas);
-        await _swExchange.SubscribeToFillDeltas(SWSubscribeType.CreateNewEvenIfSubExists, OnFillDeltas);
+        await _swExchange.SubscribeToBalanceDeltas(SWSubscribeType.Subscribe, OnBalanceDeltas);
+        await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.Subscribe, OnPositionsDeltas);
+        await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.Subscribe, OnOrderDeltas);
+        await _swExchange.SubscribeToFillDeltas(SWSubscribeType.Subscribe, OnFillDeltas);
     }
 
     internal virtual Task StopPrivateSubscriptions()
@@ -208,10 +200,10 @@ public abstract class BotLeg
         {
             await Task.Delay(_privateUnsubscriptionMSDelay);
             // Unsubscribing happens in the reverse order of StartPrivateSubscriptions.
-            await _swExchange.SubscribeToFillDeltas(SWSubscribeType.Unsubscribe, OnFillDeltas);
-            await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.Unsubscribe, OnOrderDeltas);
-            await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.Unsubscribe, OnPositionsDeltas);
-            await _swExchange.SubscribeToBalanceDeltas(SWSubscribeType.Unsubscribe, OnBalanceDeltas);
+            await _swExchange.SubscribeToFillDeltas(SWSubscribeType.UnSubscribe, OnFillDeltas);
+            await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.UnSubscribe, OnOrderDeltas);
+            await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.UnSubscribe, OnPositionsDeltas);
+            await _swExchange.SubscribeToBalanceDeltas(SWSubscribeType.UnSubscribe, OnBalanceDeltas);
         }
     }
 
@@ -762,7 +754,7 @@ public abstract class BotLeg
 
     internal async Task ClosePositionAtMarket()
     {
-        string posKey = _swExchange.GetPositionKey(AccountInstrument, PositionSide.Both, AccountInstrument.MarginMode);
+        string posKey = _swExchange.GetPositionKey(AccountInstrument, PositionSide.Net, AccountInstrument.MarginMode);
         // With no open position there is nothing to close and no order is placed.
         if (!_swExchange.TryGetPosition(posKey, out var pos))
         {

@@ -193,9 +193,9 @@ namespace MITEVEX.Engine.Algos.Bots
                 }
 
                 // Archived bots - Cleanup
-                if (_botOverViewIndex.Values.Where(x => x.BotInfo.DisplayState == Models.EngineModels.Algos.Bots.BotDisplayState.Archived).Count() > _numberOfArchivedBotsToKeep)
+                if (_botOverViewIndex.Values.Where(x => x.BotInfo.DisplayState == MITEVEX.Models.EngineModels.Algos.Bots.BotDisplayState.Archived).Count() > _numberOfArchivedBotsToKeep)
                 {
-                    var overviewsToDelete = _botOverViewIndex.Values.Where(x => x.BotInfo.DisplayState == Models.EngineModels.Algos.Bots.BotDisplayState.Archived).OrderByDescending(x => x.BotInfo.CreatedUTC).Skip(_numberOfArchivedBotsToKeep).ToList();
+                    var overviewsToDelete = _botOverViewIndex.Values.Where(x => x.BotInfo.DisplayState == MITEVEX.Models.EngineModels.Algos.Bots.BotDisplayState.Archived).OrderByDescending(x => x.BotInfo.CreatedUTC).Skip(_numberOfArchivedBotsToKeep).ToList();
                     
                     foreach (var overview in overviewsToDelete)
                     {
@@ -286,11 +286,11 @@ namespace MITEVEX.Engine.Algos.Bots
 
                 if (overview is not null)
                 {
-                    overview.BotInfo.DisplayState = Models.EngineModels.Algos.Bots.BotDisplayState.Archived;
+                    overview.BotInfo.DisplayState = MITEVEX.Models.EngineModels.Algos.Bots.BotDisplayState.Archived;
                     // Completed and Error are kept; any other state becomes Completed.
-                    if (overview.BotInfo.State != Models.EngineModels.Algos.Bots.BotState.Completed && overview.BotInfo.State != Models.EngineModels.Algos.Bots.BotState.Error)
+                    if (overview.BotInfo.State != MITEVEX.Models.EngineModels.Algos.Bots.BotState.FinishedRunning && overview.BotInfo.State != MITEVEX.Models.EngineModels.Algos.Bots.BotState.Stopped)
                     {
-                        overview.BotInfo.State = Models.EngineModels.Algos.Bots.BotState.Completed;
+                        overview.BotInfo.State = MITEVEX.Models.EngineModels.Algos.Bots.BotState.FinishedRunning;
                     }
 
                     await WriteBotOverViewIndexToFile();
@@ -347,14 +347,14 @@ namespace MITEVEX.Engine.Algos.Bots
             }
         }
 
-        internal async Task<string> GetSerialisedBotFromFile(DateTime constructedUTC, Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
+        internal async Task<string> GetSerialisedBotFromFile(DateTime constructedUTC, MITEVEX.Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
         {
             // Throws if the bot file does not exist.
             var serializedBot = await File.ReadAllTextAsync(GetSerializedBotFileNameAndPath(constructedUTC, botName, guid));
             return serializedBot;
         }
 
-        private async Task WriteSerialisedBotToFile(DateTime constructedUTC, Models.EngineModels.Algos.Bots.BotName botName, Guid guid, string serializedBot)
+        private async Task WriteSerialisedBotToFile(DateTime constructedUTC, MITEVEX.Models.EngineModels.Algos.Bots.BotName botName, Guid guid, string serializedBot)
         {
             await File.WriteAllTextAsync(GetSerializedBotFileNameAndPath(constructedUTC, botName, guid), serializedBot);
         }
@@ -377,19 +377,19 @@ namespace MITEVEX.Engine.Algos.Bots
             return "BotOverViewIndex.json";
         }
 
-        private static string GetSerializedBotFileNameAndPath(DateTime constructedUTC, Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
+        private static string GetSerializedBotFileNameAndPath(DateTime constructedUTC, MITEVEX.Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
         {
             var fileName = $"{GetIndividualBaseFileNameAndPath(constructedUTC, botName, guid)}.json";
             return fileName;
         }
 
-        internal static string GetIndividualBotLogFileNameAndPath(DateTime constructedUTC, Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
+        internal static string GetIndividualBotLogFileNameAndPath(DateTime constructedUTC, MITEVEX.Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
         {
             var fileName = $"{GetIndividualBaseFileNameAndPath(constructedUTC, botName, guid)}.log";
             return fileName;
         }
 
-        private static string GetIndividualBaseFileNameAndPath(DateTime constructedUTC, Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
+        private static string GetIndividualBaseFileNameAndPath(DateTime constructedUTC, MITEVEX.Models.EngineModels.Algos.Bots.BotName botName, Guid guid)
         {
             // The .json and .log files share this base name, yyyyMMdd of ConstructedUTC, then bot
             // name, then guid. If any of these three changes for an indexed bot, its old files no

@@ -8,14 +8,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Execution.Models;
-using MITEVEX.Engine.MarketMakers;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.DTO.Algo.Execution;
-using MITEVEX.Models.DTO.Exchanges;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.DTO.SignalR;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos;
 using MITEVEX.Models.EngineModels.Algos.Execution;
@@ -23,16 +20,8 @@ using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Models;
 using MITEVEX.Utilities;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Engine.Persistence;
-using MITEVEX.Models.Trading.ErrorCodes.CreateOrderErrorCodes;
-using MITEVEX.Models.Trading.Errors;
-using MITEVEX.Models.Trading.ErrorCodes;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.WebService.Models.Trading.Errors;
-using MITEVEX.Models.DAL.MemoryMapping.Exchanges;
 using NuGet.Versioning;
-using MITEVEX.Models.DAL.MemoryMapping;
-using MITEVEX.Models.EventLogging;
 
 namespace MITEVEX.Engine.Algos.Execution
 {
@@ -85,7 +74,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 _algoInfoBase = new InternalAlgoInfo(_clock, algo.AlgoInfo.AlgoGuid, algo.AlgoInfo);
                 // A restored algo that was executing comes back paused, so it does not trade
                 // immediately after loading.
-                if (_algoInfoBase.State == AlgorithmState.Executing) _algoInfoBase.State = AlgorithmState.Paused;
+                if (_algoInfoBase.State == AlgorithmState.Running) _algoInfoBase.State = AlgorithmState.Stopped;
                 _algoParams = algo.AlgoParams;
                 _algoFeedbackBase = new AdaptiveChaseFeedback(_clock, algo.AlgoFeedback);
                 _cachedLogs = algo.RecentAlgoLogs;
@@ -119,14 +108,14 @@ namespace MITEVEX.Engine.Algos.Execution
 
             // =========================================================================================
 
-            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, orderCreationSource | OrderCreationSource.EXEC_ENGINE_ADAPTIVE_CHASE));
+            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, orderCreationSource | OrderCreationSource.AdaptiveChase));
 
             if (prms!.AccountInstrument.QuantityStepSize != null)
             {
                 var roundedVal = InstrumentHelper.RoundQuantityStepSizeUp(prms!.AccountInstrument, typedParams.MinOrderSize);
                 if (roundedVal != typedParams.MinOrderSize)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MinOrderSize), Message = "MinOrderSize will be rounded to " + roundedVal + ".", ValidationFeedbackType = ValidationFeedbackType.Info });
+                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MinOrderSize), Message = "MinOrderSize will be rounded to " + roundedVal + ".", ValidationFeedbackType = ValidationFeedbackType.Warning });
                     typedParams.MinOrderSize = roundedVal;
                 }
             }
@@ -135,12 +124,12 @@ namespace MITEVEX.Engine.Algos.Execution
                 // Info only: this does not block creation.
                 if (prms!.AccountInstrument.MinQuantity.Value > Math.Abs(typedParams.MinOrderSize))
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MinOrderSize), Message = "MinOrderSize is less than minimum order size that the exchange requires", ValidationFeedbackType = ValidationFeedbackType.Info });
+                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MinOrderSize), Message = "MinOrderSize is less than minimum order size that the exchange requires", ValidationFeedbackType = ValidationFeedbackType.Warning });
                 }
             }
             if (prms!.MinValueInDefaultQuantityCurrency > Math.Abs(typedParams.MinOrderSize))
             {
-                feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MinOrderSize), Message = "MinOrderSize size is less than minimum order value that the exchange requires", ValidationFeedbackType = ValidationFeedbackType.Info });
+                feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MinOrderSize), Message = "MinOrderSize size is less than minimum order value that the exchange requires", ValidationFeedbackType = ValidationFeedbackType.Warning });
             }
 
             if (prms!.AccountInstrument.QuantityStepSize != null)
@@ -148,7 +137,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 var roundedVal = InstrumentHelper.RoundQuantityStepSizeUp(prms!.AccountInstrument, typedParams.MaxOrderSize);
                 if (roundedVal != typedParams.MaxOrderSize)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MaxOrderSize), Message = "MaxOrderSize will be rounded to " + roundedVal + ".", ValidationFeedbackType = ValidationFeedbackType.Info });
+                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MaxOrderSize), Message = "MaxOrderSize will be rounded to " + roundedVal + ".", ValidationFeedbackType = ValidationFeedbackType.Warning });
                     typedParams.MaxOrderSize = roundedVal;
                 }
             }
@@ -187,7 +176,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
             if (typedParams.LimitPrice != null && typedParams.LimitPrice <= 0m)
             {
-                feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.LimitPrice), Message = "The algo noticed that you set a limit price that is less than or equal to zero.", ValidationFeedbackType = ValidationFeedbackType.Info });
+                feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.LimitPrice), Message = "The algo noticed that you set a limit price that is less than or equal to zero.", ValidationFeedbackType = ValidationFeedbackType.Warning });
             }
             if (typedParams.LimitPrice != null) // adjust the limit price so that it is in increments of the instrument's price step size
             {
@@ -198,7 +187,7 @@ namespace MITEVEX.Engine.Algos.Execution
                                             InstrumentHelper.RoundPriceStepSizeUp(prms!.AccountInstrument, typedParams.LimitPrice!.Value));
                 if (limitPriceAdjusted != typedParams.LimitPrice!.Value)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.LimitPrice), Message = "LimitPrice will be adjusted to match the exchange's price step interval.", ValidationFeedbackType = ValidationFeedbackType.Info });
+                    feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.LimitPrice), Message = "LimitPrice will be adjusted to match the exchange's price step interval.", ValidationFeedbackType = ValidationFeedbackType.Warning });
                     typedParams.LimitPrice = limitPriceAdjusted;
                 }
             }
@@ -226,7 +215,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 feedback.Add(new ValidationFeedback { PropertyName = nameof(prms.TotalOrderQuantity), Message = $"Please adjust TotalOrderQuantity to be at least {(multiplier * minOrderSize)}", ValidationFeedbackType = ValidationFeedbackType.Warning });
             }
 
-            var maxLimitOrderSize = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(prms!.AccountInstrument, OrderType.VanillaLimitOrder, TimeInForce.GoodTillCancel);
+            var maxLimitOrderSize = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(prms!.AccountInstrument, OrderType.Limit, TimeInForce.GTC);
             if (maxLimitOrderSize != null && Math.Abs(typedParams.MaxOrderSize) > maxLimitOrderSize)
             {
                 feedback.Add(new ValidationFeedback { PropertyName = nameof(typedParams.MaxOrderSize), Message = $"Please adjust the Max Clip Size to be less than or equal to the maximum limit order size of {maxLimitOrderSize:N2} {prms!.AccountInstrument.GetDefaultQuantityCurrency()} for this instrument.", ValidationFeedbackType = ValidationFeedbackType.Warning });
@@ -243,7 +232,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 SetupAlgoInfoOnCreation(prms, ExecutionAlgoName.AdaptiveChase, _clock.UTCNow, creationSource);
 
-                if (_algoInfoBase.State != AlgorithmState.NotStarted)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     var errorMessage = $"Cannot create {_algoInfoBase.AlgoName.ToString()} Algo more than once.";
                     await AddWarningLogEntryAndNotify(errorMessage);
@@ -251,7 +240,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 }
                 // Only Info items are tolerated; the first Warning blocks creation with its
                 // message.
-                var errors = (await Validate(prms, this._executionAlgoHelper!, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Info).ToList();
+                var errors = (await Validate(prms, this._executionAlgoHelper!, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Warning).ToList();
                 if (errors.Count > 0)
                 {
                     throw new Exception(errors.FirstOrDefault()?.Message ?? "null");
@@ -287,7 +276,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 await _executionAlgoManager.AddAlgo(this);
 
-                _algoInfoBase.State = AlgorithmState.Running; // Running and not executing because the next timer job will send pricing info
+                _algoInfoBase.State = AlgorithmState.Ready;
                 await AddLogEntryAndNotify(_algoInfoBase);
                 await AddLogEntryAndNotify(_adaptiveChaseFeedback);
 
@@ -302,7 +291,7 @@ namespace MITEVEX.Engine.Algos.Execution
             }
         }
 
-        public override AdaptiveChaseFeedbackDTO GetFeedback() { return _adaptiveChaseFeedback.GetDTO(); }
+        public override AdaptiveChaseFeedbackDTO GetFeedback() { return (AdaptiveChaseFeedbackDTO)_adaptiveChaseFeedback.GetDTO(); }
 
         protected override long GetNextTimerMillisecondInterval(bool firstRequest = false)
         {
@@ -380,7 +369,7 @@ namespace MITEVEX.Engine.Algos.Execution
                                 OrderSide = _algoParams.OrderSide,
                                 MarginMode = _algoParams.AccountInstrument.MarginMode,
                                 Price = _algoParams.WouldFillPrice!.Value,
-                                TimeInForce = TimeInForce.ImmediateOrCancel
+                                TimeInForce = TimeInForce.IOC
                             };
                             if (_algoParams.ReduceOnly)
                         {
@@ -447,7 +436,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         await CancelAllOpenOrdersInternal();
                         _adaptiveChaseFeedback.BestPrice = null;
                         _adaptiveChaseFeedback.ReferencePrice = null;
-                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                         await Task.Delay(500); // arbitrary wait time for cancellation events to be processed
                     }
                     else // no open orders, place the final trade manually
@@ -483,7 +472,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                         await PlaceRunOfTheMillLimitOrder(bestPrice.Value);
 
-                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                     }
                     else
                     {
@@ -499,7 +488,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                         await PlaceRunOfTheMillLimitOrder(bestPrice.Value);
 
-                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                     }
                 }
                 else // cancel and replace existing order
@@ -524,7 +513,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         _adaptiveChaseFeedback.BestPrice = null;
                         _adaptiveChaseFeedback.ReferencePrice = null;
 
-                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                        await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                         return;
                     }
 
@@ -548,7 +537,7 @@ namespace MITEVEX.Engine.Algos.Execution
                                     _adaptiveChaseFeedback.BestPrice = null;
                                     _adaptiveChaseFeedback.ReferencePrice = null;
 
-                                    await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                                    await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                                     return;
                                 }
                             }
@@ -560,7 +549,7 @@ namespace MITEVEX.Engine.Algos.Execution
                             // HasUnfilledOrders is false, at the best price of that moment.
                             await CancelOrders(openOrders); // will replace on next pass thru
 
-                            await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                            await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                         }
                     }
                     else
@@ -579,7 +568,7 @@ namespace MITEVEX.Engine.Algos.Execution
                                 {
                                     _adaptiveChaseFeedback.BestPrice = null;
                                     _adaptiveChaseFeedback.ReferencePrice = null;
-                                    await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                                    await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                                     return;
                                 }
                             }
@@ -589,7 +578,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                             await CancelOrders(openOrders); // will replace on next pass thru
 
-                            await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                            await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                         }
                     }
                 }
@@ -614,15 +603,15 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             try
             {
-                if (this._algoInfoBase.State == AlgorithmState.Stopped || this._algoInfoBase.State == AlgorithmState.Stopping)
+                if (this._algoInfoBase.State == AlgorithmState.Stopped || this._algoInfoBase.State == AlgorithmState.Stopped)
                 {
                     return;
                 }
                 // Any exception in a tick, this one included, skips the Change call at the end.
                 // The timer is then not re-armed and ticks stop.
-                if (this._algoInfoBase.State != AlgorithmState.Executing)
+                if (this._algoInfoBase.State != AlgorithmState.Running)
                 {
-                    throw new Exception($"{_algoInfoBase.AlgoName.ToString()} Algo's timer fired but its state is not '{AlgorithmState.Executing}'. Race condition enountered.");
+                    throw new Exception($"{_algoInfoBase.AlgoName.ToString()} Algo's timer fired but its state is not '{AlgorithmState.Running}'. Race condition enountered.");
                 }
 
                 // ============================================================================================
@@ -640,7 +629,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // --------------------------------
 
-                await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
 
                 // --------------------------------
 
@@ -671,7 +660,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // ------------------------------
 
-                var maxOrderCompletionTimeUtc = incoming.AddedOrUpdated.Where(o => o.OrderState == OrderState.Complete)
+                var maxOrderCompletionTimeUtc = incoming.AddedOrUpdated.Where(o => o.OrderState == OrderState.Filled)
                                                                 .Select(o => o.OrderCompletionTimeSWUTC).Max();
                 if (maxOrderCompletionTimeUtc != null)
                 {
@@ -768,7 +757,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 OrderSide = _algoParams.OrderSide,
                 MarginMode = _algoParams.AccountInstrument.MarginMode,
                 Price = ApplyPriceCap(price),
-                TimeInForce = TimeInForce.GoodTillCancel,
+                TimeInForce = TimeInForce.GTC,
                 PostOnly = _algoParams.PostOnly
             };
             if (_algoParams.ReduceOnly)
@@ -822,7 +811,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 await this.AddInfoLogEntryAndNotify($"There are algo orders in recon - this algo will not place the final trade whilst we wait for orders to be reconciled.");
                 // Stops the algo rather than waiting, so a final trade is never sent while earlier
                 // orders are unreconciled.
-                await this.Stop(AlgorithmStopReason.SoftAlgoFail); // ensure we don't place extra trade by stopping it
+                await this.Stop(AlgorithmStopReason.ReconFailed); // ensure we don't place extra trade by stopping it
                 return;
             }
             // A 3-second gap after the last placement before the final trade is allowed.
@@ -872,7 +861,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // The flag is set only when every feedback entry is Ok, so a failed placement lets
                 // a later pass retry. An empty feedback list counts as success, because All is
                 // true on an empty sequence.
-                _finalTradeHasBeenPlacedSuccessfully = feedback.All(f => f.TradeState == TradeState.Ok);
+                _finalTradeHasBeenPlacedSuccessfully = feedback.All(f => f.TradeState == TradeState.Successful);
             }
             else
             {
@@ -898,7 +887,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     OrderSide = _algoParams.OrderSide,
                     MarginMode = _algoParams.AccountInstrument.MarginMode,
                     Price = orderPrice,
-                    TimeInForce = TimeInForce.GoodTillCancel,
+                    TimeInForce = TimeInForce.GTC,
                     PostOnly = this._algoParams.PostOnly
                 };
                 if (_algoParams.ReduceOnly)
@@ -908,7 +897,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 feedback = await PlaceOrder(newOrder, newOrder.Price);
                 await ProcessOrderPlacementFeedback(feedback);
                 _lastTradeTime = _clock.UTCNow;
-                _finalTradeHasBeenPlacedSuccessfully = feedback.All(f => f.TradeState == TradeState.Ok);
+                _finalTradeHasBeenPlacedSuccessfully = feedback.All(f => f.TradeState == TradeState.Successful);
             }
         }
 
@@ -916,10 +905,10 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             // Three ways to finish. The first: on the first listed exchange's spot instruments,
             // reaching the unreserved total is enough and no final trade is needed.
-            var statementA = _algoParams!.ApiKeyDTO.ExchangeName == ExchangeName.KRAKEN && _algoParams.AccountInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.SPOT &&  Math.Abs(_adaptiveChaseFeedback.FilledVolume) >= Math.Abs(_adaptiveChaseFeedback.TotalVolumeLessReservedVolume);
+            var statementA = _algoParams!.ApiKeyDTO.ExchangeName == ExchangeName.KrakenSpot && _algoParams.AccountInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot &&  Math.Abs(_adaptiveChaseFeedback.FilledVolume) >= Math.Abs(_adaptiveChaseFeedback.TotalVolumeLessReservedVolume);
             // The second: on the second listed exchange's spot buys, a successful final trade ends
             // the algo even if reported fills are below the total.
-            var statementB = _algoParams.ApiKeyDTO.ExchangeName == ExchangeName.BITFINEX && _algoParams.AccountInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.SPOT && _algoParams.BuySell == BuySell.Buy && _finalTradeHasBeenPlacedSuccessfully;
+            var statementB = _algoParams.ApiKeyDTO.ExchangeName == ExchangeName.Bitfinex && _algoParams.AccountInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && _algoParams.BuySell == BuySell.Buy && _finalTradeHasBeenPlacedSuccessfully;
             // The third applies everywhere: fills have reached the full requested quantity.
             var statementC = Math.Abs(_adaptiveChaseFeedback.FilledVolume) >= Math.Abs(_algoParams.TotalOrderQuantity);
             return (statementA || statementB || statementC);
@@ -950,7 +939,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 _adaptiveChaseFeedback.BestPrice = null;
                 _adaptiveChaseFeedback.ReferencePrice = null;
-                await AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+                await AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
                 await this.CancelAllOpenOrdersInternal();
             }
         }
@@ -1010,7 +999,7 @@ namespace MITEVEX.Engine.Algos.Execution
             _adaptiveChaseFeedback.BestPrice = null;
             _adaptiveChaseFeedback.ReferencePrice = null;
 
-            return AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+            return AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
         }
 
         protected virtual Task AlgoSpecificStopWork(Exception? ex)
@@ -1018,20 +1007,20 @@ namespace MITEVEX.Engine.Algos.Execution
             _adaptiveChaseFeedback.BestPrice = null;
             _adaptiveChaseFeedback.ReferencePrice = null;
 
-            return AddLogEntryAndNotify(_adaptiveChaseFeedback, forceNotification: true);
+            return AddLogEntryAndNotify(_adaptiveChaseFeedback, true);
         }
 
         public override void Dispose()
         {
             // Disposing is refused while executing. The warning is sent in the background, so
             // Dispose returns at once.
-            if (this._algoInfoBase.State == AlgorithmState.Executing)
+            if (this._algoInfoBase.State == AlgorithmState.Running)
             {
                 _ = Task.Run(async () =>
                 {
                     try
                     {
-                        await AddWarningLogEntryAndNotify($"Cannot Dispose of {_algoInfoBase.AlgoName.ToString()} Algo when it is in a '{AlgorithmState.Executing.ToString()}' state. Please stop it or wait for completion, then try again.");
+                        await AddWarningLogEntryAndNotify($"Cannot Dispose of {_algoInfoBase.AlgoName.ToString()} Algo when it is in a '{AlgorithmState.Running.ToString()}' state. Please stop it or wait for completion, then try again.");
                     }
                     catch (Exception) { }
                     return;

@@ -417,7 +417,7 @@ namespace MITEVEX.Engine.Algos.Execution
             await InitializeIfNecessary();
             if (_algoCache.TryGetValue(algoGuid, out var liteAlgo) && liteAlgo.IsArchived == false)
             {
-                liteAlgo.Info.DisplayState = AlgorithmDisplayState.PositionsClosed;
+                liteAlgo.Info.DisplayState = AlgorithmDisplayState.Archived;
                 // Forced so the changed DisplayState is written even though no session algo's hash
                 // changed.
                 await this.UpdateCachedAlgos(true);

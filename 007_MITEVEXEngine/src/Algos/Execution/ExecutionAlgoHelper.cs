@@ -1,10 +1,6 @@
 using System.Text.Json;
-using MITEVEX.Engine.ExchangeModels;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Exchanges.BosSockets;
 using MITEVEX.Engine.Exchanges.ClientSide;
-using MITEVEX.Engine.Extensions;
-using MITEVEX.Engine.RateCalculators;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Engine.Time;
@@ -19,7 +15,6 @@ using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Utilities;
-using MITEVEX.WebService.ExecutionAlgos;
 using MITEVEX.WebService.Models;
 
 
@@ -47,20 +42,19 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
         AlgosServicePackage algosServicePackage)
     {
         // Creation sources counted as algo-made by OrderCreationSourceWasAnyOfTheAlgos. This list
-        // is kept separately from the name switches below, and MOM appears here although no
-        // ExecutionAlgoName case builds it.
+        // is kept separately from the name switches below.
         _algoSources = new List<OrderCreationSource>
         {
-            OrderCreationSource.MOM,
-            OrderCreationSource.AdaptiveChaseAlgo,
-            OrderCreationSource.IcebergAlgo,
-            OrderCreationSource.LimitChaseAlgo,
-            OrderCreationSource.POVAlgo,
-            OrderCreationSource.ScaleAlgo,
-            OrderCreationSource.SmartTWAPAlgo,
-            OrderCreationSource.SwarmAlgo,
-            OrderCreationSource.TimeSliceAlgo,
-            OrderCreationSource.WickCatcherAlgo,
+            OrderCreationSource.TheBusyBastard,
+            OrderCreationSource.AdaptiveChase,
+            OrderCreationSource.Iceberg,
+            OrderCreationSource.LimitChase,
+            OrderCreationSource.POV,
+            OrderCreationSource.Scale,
+            OrderCreationSource.SmartTWAP,
+            OrderCreationSource.Swarm,
+            OrderCreationSource.TimeSlice,
+            OrderCreationSource.WickCatcher,
         };
 
         _subWay = subWay;
@@ -111,7 +105,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
         // parameter type, so edits to the result go to a new object rather than the running algo's
         // instance. A null result or one that is not ExecutionAlgoParameters throws instead of
         // returning a partial clone.
-        ExecutionAlgoParameters newPrms = funcPrms.Serialize().Deserialize(algo.GetParamType()) as ExecutionAlgoParameters
+        ExecutionAlgoParameters newPrms = SWSerializer.Deserialize(SWSerializer.Serialize((object)funcPrms), algo.GetParamType()) as ExecutionAlgoParameters
                                           ?? throw new Exception("Could not clone algo parameters");
 
         // The key and instrument are overwritten with those of the currently loaded exchange, not
@@ -224,7 +218,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
                 ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSwarm(_logger, new SWClock(),
                     _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
 
-                ExecutionAlgoName.Default => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(), _algosServicePackage,
+                ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(), _algosServicePackage,
                     algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
 
                 ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideTimeSlice(_logger, new SWClock(), _algosServicePackage,
@@ -254,7 +248,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
 
             ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new Swarm(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
 
-            ExecutionAlgoName.Default => (true, (ISessionAlgo)new TheBusyBastard(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
+            ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new TheBusyBastard(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
 
             ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new TimeSlice(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TimeSliceParams()),
 
@@ -307,7 +301,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
                 ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSwarm(_logger, new SWClock(),
                     fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
 
-                ExecutionAlgoName.Default => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(),
+                ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(),
                     fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
 
                 ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideTimeSlice(_logger, new SWClock(),
@@ -337,7 +331,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
 
             ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new Swarm(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
 
-            ExecutionAlgoName.Default => (true, (ISessionAlgo)new TheBusyBastard(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
+            ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new TheBusyBastard(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
 
             ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new TimeSlice(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TimeSliceParams()),
 
@@ -355,7 +349,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
     {
         switch (algoName)
         {
-            case ExecutionAlgoName.Default:
+            case ExecutionAlgoName.TheBusyBastard:
             case ExecutionAlgoName.Iceberg:
             case ExecutionAlgoName.LimitChase:
             case ExecutionAlgoName.Scale:
@@ -372,7 +366,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
 
                 // These algos need reduce-only market orders and both the FOK and the Default time
                 // in force.
-                return swInstrument.ReduceOnlyMarketSupported && swInstrument.ReduceOnlyTIFSupported.Contains(TimeInForce.FOK) && swInstrument.ReduceOnlyTIFSupported.Contains(TimeInForce.Default);
+                return swInstrument.ReduceOnlyMarketSupported && swInstrument.ReduceOnlyTIFSupported.Contains(TimeInForce.FOK) && swInstrument.ReduceOnlyTIFSupported.Contains(TimeInForce.Unknown);
 
             case ExecutionAlgoName.Swarm:
 
@@ -390,7 +384,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
     }
 
     /// <summary>
-    /// Returns a blank parameter object for the name. ExecutionAlgoName.Default has no case here,
+    /// Returns a blank parameter object for the name. ExecutionAlgoName.TheBusyBastard has no case here,
     /// so it returns false with null parameters even though it can be instantiated above.
     /// </summary>
     public bool CreateAlgoParameters(ExecutionAlgoName algoName, out ExecutionAlgoParameters? algoParameters)
@@ -485,7 +479,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
     }
 
     /// <summary>
-    /// Descriptions use blank-line paragraph breaks for display. ExecutionAlgoName.Default and any
+    /// Descriptions use blank-line paragraph breaks for display. ExecutionAlgoName.TheBusyBastard and any
     /// name without a case return "Unknown".
     /// </summary>
     public string GetAlgoDescription(ExecutionAlgoName algoName)
@@ -688,7 +682,7 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
     {
         filePaths = [];
 
-        string cacheFolder = FilePathService.FilePathService.GetExecutionAlgoCacheFolder();
+        string cacheFolder = MITEVEX.Utilities.FilePathService.FilePathService.GetExecutionAlgoCacheFolder();
 
         if (!Directory.Exists(cacheFolder))
         {

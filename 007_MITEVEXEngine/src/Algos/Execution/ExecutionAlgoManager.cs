@@ -211,7 +211,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     new AlgosChanged()
                     {
                         AlgoOverview = algo.GetAlgoOverviewExHash(),
-                        EventType = AlgoChangedType.AlgoAdded
+                        EventType = AlgoChangedType.Added
                     }
                 );
             }
@@ -221,9 +221,9 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             // Unsubscribes even if the algo is no longer in the session, so an algo that was
             // already removed still drops these handlers.
-            await algo.SubscribeToInfoNotifications(SWSubscribeType.Unsubscribe, OnAlgoInfo);
-            await algo.SubscribeToFeedbackNotifications(SWSubscribeType.Unsubscribe, OnAlgoFeedback);
-            await algo.SubscribeToOrderPlacementFeedbackNotifications(SWSubscribeType.Unsubscribe, OnAlgoTradeFeedback);
+            await algo.SubscribeToInfoNotifications(SWSubscribeType.UnSubscribe, OnAlgoInfo);
+            await algo.SubscribeToFeedbackNotifications(SWSubscribeType.UnSubscribe, OnAlgoFeedback);
+            await algo.SubscribeToOrderPlacementFeedbackNotifications(SWSubscribeType.UnSubscribe, OnAlgoTradeFeedback);
 
             // AlgoRemoved is raised only for the call that actually removed the entry.
             if (_sessionAlgos.TryRemove(algo.GetAlgoInfo().AlgoGuid, out _))
@@ -232,7 +232,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     new AlgosChanged()
                     {
                         AlgoOverview = algo.GetAlgoOverviewExHash(),
-                        EventType = AlgoChangedType.AlgoRemoved
+                        EventType = AlgoChangedType.Removed
                     }
                 );
             }
@@ -297,7 +297,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
             try
             {
-                await Task.WhenAll(algos.Select(async a => await a.Stop(AlgorithmStopReason.ComputerWentToSleep))).WithAggregatedExceptions();
+                await Task.WhenAll(algos.Select(async a => await a.Stop(AlgorithmStopReason.PCWentToSleep))).WithAggregatedExceptions();
 
                 success = true;
             }
@@ -416,7 +416,7 @@ namespace MITEVEX.Engine.Algos.Execution
                    new AlgosChanged()
                    { 
                        AlgoOverview = new AlgoOverview(algo),
-                       EventType = AlgoChangedType.AlgoArchived
+                       EventType = AlgoChangedType.Archived
                    }
                 );
 
@@ -430,7 +430,7 @@ namespace MITEVEX.Engine.Algos.Execution
                    new AlgosChanged()
                    {
                        AlgoOverview = overview,
-                       EventType = AlgoChangedType.ArchivedAlgoRemoved
+                       EventType = AlgoChangedType.ArchivedAndRemoved
                    }
                 );
         }

@@ -1,7 +1,5 @@
-using MITEVEX.Core.Models;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Execution.Models;
-using MITEVEX.Engine.AlgoTelemetry;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.WebService.Models;
 
@@ -53,7 +51,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
         }
 
         // System is always OR-ed into the caller's creation source for the shared checks.
-        feedback.AddRange(await DefaultAlgoValidation((ExecutionAlgoParameters)prms, executionAlgoHelper, OrderCreationSource.System | orderCreationSource));
+        feedback.AddRange(await DefaultAlgoValidation((ExecutionAlgoParameters)prms, executionAlgoHelper, OrderCreationSource.Iceberg | orderCreationSource));
 
         feedback.AddRange(IndividualClipSizeAlgoValidation((ExecutionAlgoParameters)prms, typedParams.IndividualOrderQuantity));
 
@@ -81,7 +79,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
         {
             SetupAlgoInfoOnCreation(prms, ExecutionAlgoName.Iceberg, _clock.UTCNow, creationSource);
 
-            if (_algoInfoBase.State != AlgorithmState.Initialising)
+            if (_algoInfoBase.State != AlgorithmState.None)
             {
                 var errorMessage = "Cannot create " + _algoInfoBase.AlgoName.ToString() + " Algo more than once.";
                 await AddWarningLogEntryAndNotify(errorMessage);
@@ -89,7 +87,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
             }
 
             // throws an exception if invalid
-            var validationFeedbacks = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Success).ToList();
+            var validationFeedbacks = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Warning).ToList();
             if (validationFeedbacks.Count > 0)
             {
                 throw new Exception(validationFeedbacks.FirstOrDefault()?.Message ?? "null");
@@ -104,7 +102,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
             // are derived from it.
             if (_algoParams.AccountInstrument.QuantityStepSize.HasValue)
             {
-                _algoParams.TotalOrderQuantity = _algoParams.AccountInstrument.RoundQuantityStepSizeDown(_algoParams.TotalOrderQuantity);
+                _algoParams.TotalOrderQuantity = InstrumentHelper.RoundQuantityStepSizeDown(_algoParams.AccountInstrument, _algoParams.TotalOrderQuantity);
             }
 
             // Convert.ToInt32 rounds to the nearest whole number, with halves going to the even
@@ -114,8 +112,8 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
             // Buys round down and sells round up, so the working price never moves past the
             // requested limit against the order's side.
             _algoParams.LimitPrice = _algoParams.BuySell == BuySell.Buy
-                  ? _algoParams.AccountInstrument.RoundPriceStepSizeDown(_algoParams.LimitPrice)
-                  : _algoParams.AccountInstrument.RoundPriceStepSizeUp(_algoParams.LimitPrice);
+                  ? InstrumentHelper.RoundPriceStepSizeDown(_algoParams.AccountInstrument, _algoParams.LimitPrice)
+                  : InstrumentHelper.RoundPriceStepSizeUp(_algoParams.AccountInstrument, _algoParams.LimitPrice);
 
             SetupTradeQuantities();
 
@@ -130,7 +128,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
 
             await _executionAlgoManager.AddAlgo(this);
 
-            _algoInfoBase.State = AlgorithmState.Waiting;
+            _algoInfoBase.State = AlgorithmState.Ready;
             await AddLogEntryAndNotify(_algoInfoBase);
             await AddLogEntryAndNotify(_icebergFeedback);
 
@@ -160,9 +158,9 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
             _algoInfoBase = new InternalAlgoInfo(_clock, persistedAlgo.AlgoInfo.AlgoGuid, persistedAlgo.AlgoInfo);
 
             // Set Halted status when loading a stored algo that had executed at least one order
-            if (_algoInfoBase.State == AlgorithmState.Executing)
+            if (_algoInfoBase.State == AlgorithmState.Running)
             {
-                _algoInfoBase.State = AlgorithmState.Halted;
+                _algoInfoBase.State = AlgorithmState.Stopped;
             }
 
             _algoParams = persistedAlgo.AlgoParams;
@@ -181,7 +179,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
         }
     }
 
-    public override IcebergFeedbackDTO GetFeedback() => _icebergFeedback.GetDTO();
+    public override IcebergFeedbackDTO GetFeedback() => (IcebergFeedbackDTO)_icebergFeedback.GetDTO();
 
     protected override Task AlgoSpecificStopWork()
     {
@@ -242,7 +240,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
 
             // The main logic only runs in the Executing state. Any other non-completed state
             // raises and goes through the exception handling below.
-            RaiseExceptionIfAlgoIsNotInExpectedState(AlgorithmState.Executing);
+            RaiseExceptionIfAlgoIsNotInExpectedState(AlgorithmState.Running);
 
             RaiseExceptionIfAccountOrSWExchangeIsNull(out _);
 
@@ -328,7 +326,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
             Quantity = GetNextTradeSize(),
             OrderSide = _algoParams.OrderSide,
             MarginMode = _algoParams.AccountInstrument.MarginMode,
-            TimeInForce = TimeInForce.GoodTillCancelled,
+            TimeInForce = TimeInForce.GTC,
             Price = _algoParams.LimitPrice
         };
 
@@ -361,7 +359,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
     {
         // Repeated calls leave the end time and notifications untouched once the algo is
         // Completed.
-        if (_algoInfoBase.State == AlgorithmState.Completed)
+        if (_algoInfoBase.State == AlgorithmState.FinishedRunning)
         {
             return;
         }
@@ -371,7 +369,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
         _timer?.Change(Timeout.Infinite, Timeout.Infinite);
         await Task.Delay(500);
 
-        _algoInfoBase.State = AlgorithmState.Completed;
+        _algoInfoBase.State = AlgorithmState.FinishedRunning;
         _algoInfoBase.EndedUTC = _clock.UTCNow;
         _icebergFeedback.NextOrderPlacementSize = null;
         await AddLogEntryAndNotify(_algoInfoBase);
@@ -424,7 +422,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
 
     public override void Dispose()
     {
-        var disallowedState = AlgorithmState.Executing;
+        var disallowedState = AlgorithmState.Running;
         // An executing algo is not disposed. Dispose is synchronous, so the warning is sent on a
         // background task and any failure there is swallowed.
         if (_algoInfoBase.State == disallowedState)

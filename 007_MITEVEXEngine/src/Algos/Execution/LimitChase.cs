@@ -1,8 +1,6 @@
 #nullable enable
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Execution.Models;
-using MITEVEX.Engine.Contracts;
-using MITEVEX.Engine.DTO.Private;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.DTO.Algo.Execution;
@@ -11,9 +9,7 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Data;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.Exceptions;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
@@ -67,15 +63,15 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = nameof(prms),
                     Message = "Could not cast prms into the correct type. Are you passing the correct object?",
-                    ValidationFeedbackType = ValidationFeedbackType.Fail
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
 
                 return feedback;
             }
 
-            (feedback).AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.ExecutionAlgo | orderCreationSource));
+            (feedback).AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.LimitChase | orderCreationSource));
 
-            var maxOrderSize = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(typedParams.AccountInstrument, OrderType.Limit);
+            var maxOrderSize = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(typedParams.AccountInstrument, OrderType.Limit, TimeInForce.GTC);
 
             if (typedParams.MinOrderSize.HasValue && typedParams.MaxOrderSize.HasValue)
             {
@@ -89,7 +85,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         {
                             PropertyName = nameof(typedParams.MaxOrderSize),
                             Message = $"{nameof(typedParams.MaxOrderSize)} will be rounded to {maxOrderSizeRoundedUp}.",
-                            ValidationFeedbackType = ValidationFeedbackType.Info
+                            ValidationFeedbackType = ValidationFeedbackType.Warning
                         });
 
                         typedParams.MaxOrderSize = maxOrderSizeRoundedUp;
@@ -103,7 +99,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = $"Min and {nameof(typedParams.MaxOrderSize)}",
                         Message = $"{nameof(typedParams.MinOrderSize)} must be less than {nameof(typedParams.MaxOrderSize)}.",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
 
@@ -113,7 +109,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.MinOrderSize),
                         Message = $"{nameof(typedParams.MinOrderSize)} must be less than {nameof(typedParams.TotalOrderQuantity)}.",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
 
@@ -123,7 +119,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.MaxOrderSize),
                         Message = $"{nameof(typedParams.MaxOrderSize)} must be less than {nameof(typedParams.TotalOrderQuantity)}.",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
 
@@ -138,7 +134,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.TotalOrderQuantity),
                         Message = $"Please adjust {nameof(typedParams.TotalOrderQuantity)} to be at least {30m * safetyFactorMultiplicationTarget}",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
 
@@ -150,7 +146,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         {
                             PropertyName = nameof(typedParams.MaxOrderSize),
                             Message = $"Please adjust the Max Clip Size to be less than or equal to the maximum limit order size of {maxOrderSize:N2} {typedParams.AccountInstrument.GetDefaultQuantityCurrency()} for this instrument.",
-                            ValidationFeedbackType = ValidationFeedbackType.Fail
+                            ValidationFeedbackType = ValidationFeedbackType.Error
                         });
                     }
                 }
@@ -167,7 +163,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.TotalOrderQuantity),
                         Message = $"Please adjust the Total Order Quantity to be less than or equal to the maximum limit order size of {maxOrderSize:N2} {typedParams.AccountInstrument.GetDefaultQuantityCurrency()} for this instrument.",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
             }
@@ -180,7 +176,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.ChaseDistance),
                         Message = $"ChaseDistance cannot be negative.",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
 
@@ -191,7 +187,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.ChaseDistance),
                         Message = $"ChaseDistance must be less than 50%.",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
             }
@@ -204,7 +200,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.LimitPrice),
                         Message = "The algo noticed that you set a limit price that is less than or equal to zero.",
-                        ValidationFeedbackType = ValidationFeedbackType.Info
+                        ValidationFeedbackType = ValidationFeedbackType.Warning
                     });
                 }
 
@@ -220,7 +216,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.LimitPrice),
                         Message = "LimitPrice will be adjusted to match the exchange's price step interval.",
-                        ValidationFeedbackType = ValidationFeedbackType.Info
+                        ValidationFeedbackType = ValidationFeedbackType.Warning
                     });
 
                     typedParams.LimitPrice = roundedUpPrice;
@@ -235,7 +231,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = nameof(typedParams.MinChaseSize),
                         Message = "MinChaseSize must be greater than zero.",
-                        ValidationFeedbackType = ValidationFeedbackType.Fail
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
             }
@@ -249,7 +245,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = nameof(typedParams.TimeIntervalSeconds),
                     Message = $"Minimum time interval is {minimumTimeIntervalSeconds} second.",
-                    ValidationFeedbackType = ValidationFeedbackType.Fail
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -260,7 +256,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = nameof(typedParams.TimeIntervalSeconds),
                     Message = $"The algo noticed that you have selected a time interval greater than 1 hour.",
-                    ValidationFeedbackType = ValidationFeedbackType.Info
+                    ValidationFeedbackType = ValidationFeedbackType.Warning
                 });
             }
 
@@ -273,17 +269,17 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 SetupAlgoInfoOnCreation(prms, ExecutionAlgoName.LimitChase, _clock.UTCNow, creationSource);
 
-                if (_algoInfoBase.State != AlgorithmState.Created)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     string errorMessage = $"Cannot create {_algoInfoBase.AlgoName} Algo more than once.";
-                    await AddWarningLogEntryAndNotify(errorMessage, notify: false);
+                    await AddWarningLogEntryAndNotify(errorMessage, false);
 
                     return new AlgoCreationFeedback(new Exception(errorMessage));
                 }
 
                 // Validate runs again here, so its rounding is applied to prms before it is cast.
                 // Info items are not errors.
-                List<ValidationFeedback> errors = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Info).ToList();
+                List<ValidationFeedback> errors = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Warning).ToList();
 
                 if (errors.Count > 0)
                 {
@@ -349,7 +345,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // Ready only. The tick acts solely in InProgress, which is set elsewhere.
                 _algoInfoBase.State = AlgorithmState.Ready;
                 await AddLogEntryAndNotify(_algoInfoBase);
-                await AddLogEntryAndNotify(_limitChaseFeedback, saveLog: true, notify: false);
+                await AddLogEntryAndNotify(_limitChaseFeedback, true, false);
 
                 return new AlgoCreationFeedback(GetAlgoGuid().ToString());
             }
@@ -377,9 +373,9 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // A run saved mid-flight reloads as Resuming rather than InProgress, so ticks do
                 // nothing until it is moved back to InProgress.
-                if (_algoInfoBase.State == AlgorithmState.InProgress)
+                if (_algoInfoBase.State == AlgorithmState.Running)
                 {
-                    _algoInfoBase.State = AlgorithmState.Resuming;
+                    _algoInfoBase.State = AlgorithmState.Running;
                 }
 
                 _algoParams = persistedAlgo.AlgoParams;
@@ -399,7 +395,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public override LimitChaseFeedbackDTO GetFeedback()
         {
-            return _limitChaseFeedback.GetDTO();
+            return (LimitChaseFeedbackDTO)_limitChaseFeedback.GetDTO();
         }
 
         protected override long GetNextTimerMillisecondInterval(bool firstRequest = false)
@@ -424,7 +420,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     return;
                 }
 
-                RaiseExceptionIfAlgoIsNotInExpectedState(AlgorithmState.InProgress);
+                RaiseExceptionIfAlgoIsNotInExpectedState(AlgorithmState.Running);
                 RaiseExceptionIfAccountOrSWExchangeIsNull(out SWExchangeBase _);
 
                 if (_algoParams.ReduceOnly)
@@ -523,7 +519,7 @@ namespace MITEVEX.Engine.Algos.Execution
             if (AlgoShouldStopWhenReconFails && ThereAreAlgoOrdersInRecon)
             {
                 await AddInfoLogEntryAndNotify("There are algo orders in recon - this algo will not place the final trade whilst we wait for orders to be reconciled.");
-                await Stop(AlgorithmStopReason.OrdersInDodgyState);
+                await Stop(AlgorithmStopReason.ReconFailed);
                 return;
             }
 
@@ -671,7 +667,7 @@ namespace MITEVEX.Engine.Algos.Execution
             await NotifyIfLimitPriceExceeded(amendOrder);
             SWTradeFeedback amendTradeFeedback = await _swExchange.AmendOrder(amendOrder);
 
-            if (amendTradeFeedback.TradeState == TradeState.Success)
+            if (amendTradeFeedback.TradeState == TradeState.Successful)
             {
                 // A cancel-replace amend creates a new order with its own client order id. That
                 // replacement is what gets tracked from now on.
@@ -826,13 +822,13 @@ namespace MITEVEX.Engine.Algos.Execution
         private async Task KillLimitChase()
         {
             // Once terminated, further calls from OnOrders or the tick do nothing.
-            if (_algoInfoBase.State != AlgorithmState.TerminatedByUser)
+            if (_algoInfoBase.State != AlgorithmState.Stopped)
             {
                 _timer?.Change(Timeout.Infinite, Timeout.Infinite); //After a long Send, _timer could have been set to null if the algo was stopped
                 await CancelAllOpenOrdersInternal();
                 await Task.Delay(500); //Chance for orders to be pulled
 
-                _algoInfoBase.State = AlgorithmState.TerminatedByUser;
+                _algoInfoBase.State = AlgorithmState.Stopped;
                 _algoInfoBase.EndedUTC = _clock.UTCNow;
                 await AddLogEntryAndNotify(_algoInfoBase);
             }
@@ -946,7 +942,7 @@ namespace MITEVEX.Engine.Algos.Execution
         public override void Dispose()
         {
             //Lets not allow an algo to be disposed in using example if it is currently placing orders
-            AlgorithmState nonDisposableState = AlgorithmState.InProgress;
+            AlgorithmState nonDisposableState = AlgorithmState.Running;
 
             // While InProgress, disposal is refused: a warning is logged on a background task and
             // nothing is released.
@@ -956,7 +952,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 { 
                     try
                     {
-                        await AddWarningLogEntryAndNotify($"Cannot Dispose of {_algoInfoBase.AlgoName} Algo when it is in a '{nonDisposableState}' state. Please stop it or wait for completion, then try again.", notify: false);
+                        await AddWarningLogEntryAndNotify($"Cannot Dispose of {_algoInfoBase.AlgoName} Algo when it is in a '{nonDisposableState}' state. Please stop it or wait for completion, then try again.", false);
                     }
                     catch (Exception)
                     {

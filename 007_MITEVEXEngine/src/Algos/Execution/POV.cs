@@ -54,40 +54,40 @@ namespace MITEVEX.Engine.Algos.Execution
             catch (Exception)
             {
                 // Return at once, because every later check reads the typed parameters.
-                feedback.Add(new ValidationFeedback { PropertyName = "prms", Message = "Could not cast prms into the correct type. Are you passing the correct object?", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                feedback.Add(new ValidationFeedback { PropertyName = "prms", Message = "Could not cast prms into the correct type. Are you passing the correct object?", ValidationFeedbackType = ValidationFeedbackType.Error });
                 return feedback;
             }
 
             // The Internal source flag is always added to the caller's source.
-            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.Internal | orderCreationSource));
+            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.POV | orderCreationSource));
 
             //Confirm the instrumnet
             if (!typedParams.AccountInstrument.MarketOrdersSupported)
             {
-                feedback.Add(new ValidationFeedback { PropertyName = "AccountInstrument", Message = "This instrument does not support market orders. Please try another instrument.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                feedback.Add(new ValidationFeedback { PropertyName = "AccountInstrument", Message = "This instrument does not support market orders. Please try another instrument.", ValidationFeedbackType = ValidationFeedbackType.Error });
             }
 
             // The rate must lie in (0, 0.5]. This also keeps the 1 - p divisor in
             // GetNextTradeSizeInAbsoluteTerms at 0.5 or more, never zero.
             if (typedParams.ParticipationRate > 0.5M || typedParams.ParticipationRate <= 0M)
             {
-                feedback.Add(new ValidationFeedback { PropertyName = "ParticipationRate", Message = "Please enter a participation rate as a percentage between 0 and 0.5 (50%)", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                feedback.Add(new ValidationFeedback { PropertyName = "ParticipationRate", Message = "Please enter a participation rate as a percentage between 0 and 0.5 (50%)", ValidationFeedbackType = ValidationFeedbackType.Error });
             }
 
             if (typedParams.IntervalInSeconds <= 0)
             {
-                feedback.Add(new ValidationFeedback { PropertyName = "IntervalInSeconds", Message = "IntervalInSeconds must be a positive number.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                feedback.Add(new ValidationFeedback { PropertyName = "IntervalInSeconds", Message = "IntervalInSeconds must be a positive number.", ValidationFeedbackType = ValidationFeedbackType.Error });
             }
 
             if (typedParams.TimeVariability.HasValue)
             {
                 if(typedParams.TimeVariability.Value < 0)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = "TimeVariability", Message = "TimeVariability cannot be negative.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                    feedback.Add(new ValidationFeedback { PropertyName = "TimeVariability", Message = "TimeVariability cannot be negative.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
                 if (typedParams.TimeVariability.Value > 0.5M)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = "TimeVariability", Message = "TimeVariability must be less than 50%.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                    feedback.Add(new ValidationFeedback { PropertyName = "TimeVariability", Message = "TimeVariability must be less than 50%.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
             }
 
@@ -97,27 +97,27 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 if(typedParams.MaxSlippage.Value <= 0)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage cannot be zero or negative.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage cannot be zero or negative.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
 
                 if (typedParams.MaxSlippage.Value >= 1)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage must be less than 100%.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage must be less than 100%.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
 
                 // The buy cap of 1 + slippage must not exceed the instrument's upward price
                 // multiplier. Example: multiplier 1.05 and slippage 0.1 give 1.1, which is
                 // rejected.
-                if (typedParams.BuySell == BuySell.BUY && typedParams.AccountInstrument.BidPriceLimitMultiplierUp.HasValue && (1M + typedParams.MaxSlippage) > typedParams.AccountInstrument.BidPriceLimitMultiplierUp.Value)
+                if (typedParams.BuySell == BuySell.Buy && typedParams.AccountInstrument.BidPriceLimitMultiplierUp.HasValue && (1M + typedParams.MaxSlippage) > typedParams.AccountInstrument.BidPriceLimitMultiplierUp.Value)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage exceeds the limit on bids in this instrument. Please reduce the max slippage percentage you are willing to move the book by.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage exceeds the limit on bids in this instrument. Please reduce the max slippage percentage you are willing to move the book by.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
 
                 // For sells, 1 - slippage must not fall below the instrument's downward
                 // multiplier.
-                if (typedParams.BuySell == BuySell.SELL && typedParams.AccountInstrument.AskPriceLimitMultiplierDown.HasValue && (1M - typedParams.MaxSlippage) < typedParams.AccountInstrument.AskPriceLimitMultiplierDown.Value)
+                if (typedParams.BuySell == BuySell.Sell && typedParams.AccountInstrument.AskPriceLimitMultiplierDown.HasValue && (1M - typedParams.MaxSlippage) < typedParams.AccountInstrument.AskPriceLimitMultiplierDown.Value)
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage exceeds the limit on offers in this instrument. Please reduce the max slippage percentage you are willing to move the book by.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "MaxSlippage exceeds the limit on offers in this instrument. Please reduce the max slippage percentage you are willing to move the book by.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
 
                 if (typedParams.WouldFillPrice.HasValue && typedParams.WouldFillPrice.Value > 0M)
@@ -127,21 +127,21 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 if (!typedParams.AccountInstrument.SupportedTimeInForce.Contains(TimeInForce.IOC))
                 {
-                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "To have Max slippage enabled the selected instrument has to support Limit IOC order types which this does not.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                    feedback.Add(new ValidationFeedback { PropertyName = "MaxSlippage", Message = "To have Max slippage enabled the selected instrument has to support Limit IOC order types which this does not.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
 
             }
 
             if (typedParams.WouldFillPrice.HasValue && typedParams.WouldFillPrice <= 0M)
             {
-                feedback.Add(new ValidationFeedback { PropertyName = "WouldFillPrice", Message = "WouldFillPrice must be greater than zero.", ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                feedback.Add(new ValidationFeedback { PropertyName = "WouldFillPrice", Message = "WouldFillPrice must be greater than zero.", ValidationFeedbackType = ValidationFeedbackType.Error });
             }
 
             decimal minimumValue = Math.Max(typedParams.MinValueInDefaultQuantityCurrency, typedParams.AccountInstrument.MinQuantity.GetValueOrDefault());
             // Math.Abs is used because sell quantities are negative.
             if (Math.Abs(typedParams.TotalOrderQuantity) < 30 * minimumValue)
             {
-                feedback.Add(new ValidationFeedback { PropertyName = "TotalOrderQuantity", Message = "Please adjust TotalOrderQuantity to be at least " + (30 * minimumValue), ValidationFeedbackType = ValidationFeedbackType.HardStop });
+                feedback.Add(new ValidationFeedback { PropertyName = "TotalOrderQuantity", Message = "Please adjust TotalOrderQuantity to be at least " + (30 * minimumValue), ValidationFeedbackType = ValidationFeedbackType.Error });
             }
 
             return feedback;
@@ -154,7 +154,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 SetupAlgoInfoOnCreation(prms, ExecutionAlgoName.POV, _clock.UTCNow, creationSource);
 
                 // Only an algo still in the Created state may be set up.
-                if (_algoInfoBase.State != AlgorithmState.Created)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     string errorMessage = "Cannot create " + _algoInfoBase.AlgoName.ToString() + " Algo more than once.";
                     await AddWarningLogEntryAndNotify(errorMessage, false);
@@ -179,7 +179,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // least 30 times this value, so the reserve of twice the minimum is at most 1/15
                 // of the total.
                 decimal reservedValue = Math.Max(_algoParams.MinValueInDefaultQuantityCurrency, _algoParams.AccountInstrument.MinQuantity.GetValueOrDefault());
-                if (_algoParams.BuySell == BuySell.BUY)
+                if (_algoParams.BuySell == BuySell.Buy)
                 {
                     // Example: total 30, minimum 1 gives 28. Near the end,
                     // GetNextTradeSizeInAbsoluteTerms switches to the full remainder once the next
@@ -198,9 +198,9 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 await _executionAlgoManager.AddAlgo(this);
 
-                // After a successful creation the algo is registered but Stopped. Placement only
+                // After a successful creation the algo is registered but Ready. Placement only
                 // begins once it is started.
-                _algoInfoBase.State = AlgorithmState.Stopped;
+                _algoInfoBase.State = AlgorithmState.Ready;
 
                 await AddLogEntryAndNotify(_algoInfoBase);
                 await AddLogEntryAndNotify(_povFeedback, true);
@@ -232,9 +232,9 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // An Active state found on reload means the process stopped while running. It is
                 // marked as restored rather than resumed as Active.
-                if (_algoInfoBase.State == AlgorithmState.Active)
+                if (_algoInfoBase.State == AlgorithmState.Running)
                 {
-                    _algoInfoBase.State = AlgorithmState.RestoredFromClosedDown;
+                    _algoInfoBase.State = AlgorithmState.Stopped;
                 }
 
                 _algoParams = restoredData.AlgoParams;
@@ -256,7 +256,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public override POVFeedbackDTO GetFeedback()
         {
-            return _povFeedback.GetDTO();
+            return (POVFeedbackDTO)_povFeedback.GetDTO();
         }
 
         protected async override Task AlgoSpecificStartupWork()
@@ -319,12 +319,12 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // Ticks that arrive after completion or cancel exit quietly. Any other state
                 // besides Active is treated as an error.
-                if (_algoInfoBase.State == AlgorithmState.Completed || _algoInfoBase.State == AlgorithmState.Canceled)
+                if (_algoInfoBase.State == AlgorithmState.FinishedRunning || _algoInfoBase.State == AlgorithmState.Stopped)
                 {
                     return;
                 }
 
-                AlgorithmState expectedState = AlgorithmState.Active;
+                AlgorithmState expectedState = AlgorithmState.Running;
                 if (_algoInfoBase.State != expectedState)
                 {
                     throw new Exception(_algoInfoBase.AlgoName.ToString() + " Algo's timer fired but its state is not '" + expectedState.ToString() + "'. Race condition enountered.");
@@ -413,8 +413,8 @@ namespace MITEVEX.Engine.Algos.Execution
                     return;
                 }
 
-                if (_algoParams.BuySell == BuySell.BUY && priceToSweepRemainder <= _algoParams.WouldFillPrice.Value
-                    || _algoParams.BuySell == BuySell.SELL && priceToSweepRemainder >= _algoParams.WouldFillPrice.Value)
+                if (_algoParams.BuySell == BuySell.Buy && priceToSweepRemainder <= _algoParams.WouldFillPrice.Value
+                    || _algoParams.BuySell == BuySell.Sell && priceToSweepRemainder >= _algoParams.WouldFillPrice.Value)
                 {
                     await AddInfoLogEntryAndNotify($"{_algoInfoBase.AlgoName} price to sweep remainder of {remainingVolume} is {priceToSweepRemainder} - better than would fill price. Cancelling all open orders.");
                     await CancelAllOpenOrdersInternal();
@@ -432,13 +432,13 @@ namespace MITEVEX.Engine.Algos.Execution
                     // The remaining volume is recomputed from filled volume, because fills may
                     // arrive during the cancel wait. It is negative for sells.
                     remainingVolume = Math.Abs(_povFeedback.TotalVolumeToPlace) - Math.Abs(_povFeedback.FilledVolume);
-                    if (_algoParams.BuySell == BuySell.SELL)
+                    if (_algoParams.BuySell == BuySell.Sell)
                     {
                         remainingVolume *= -1M;
                     }
 
                     //POV finished during cancellation process
-                    bool povCompleted = (_algoParams.BuySell == BuySell.BUY && remainingVolume <= 0M) || (_algoParams.BuySell == BuySell.SELL && remainingVolume >= 0M);
+                    bool povCompleted = (_algoParams.BuySell == BuySell.Buy && remainingVolume <= 0M) || (_algoParams.BuySell == BuySell.Sell && remainingVolume >= 0M);
 
                     if (IsInTerminalState() || povCompleted)
                     {
@@ -510,7 +510,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 case POVOrderTypes.Limit:
                     order = GetLimitOrder(bbo, quantityToSubmit);
                     break;
-                case POVOrderTypes.Hidden:
+                case POVOrderTypes.Mix:
                     Random random = new Random();
                     int randomNum = random.Next(0, 100);
                     // Hidden mode picks evenly between a passive limit order and an aggressive
@@ -555,14 +555,14 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             // This can be reached from both the timer tick and the trade handler. The state check
             // makes a second call do nothing.
-            if (_algoInfoBase.State != AlgorithmState.Completed)
+            if (_algoInfoBase.State != AlgorithmState.FinishedRunning)
             {
                 // The timer is disarmed before the state becomes Completed. A tick that still
                 // fires sees Completed and returns without placing.
                 _timer?.Change(-1, -1);
                 await Task.Delay(100);
 
-                _algoInfoBase.State = AlgorithmState.Completed;
+                _algoInfoBase.State = AlgorithmState.FinishedRunning;
                 _algoInfoBase.EndedUTC = _clock.UTCNow;
                 await AddLogEntryAndNotify(_algoInfoBase);
 
@@ -592,12 +592,12 @@ namespace MITEVEX.Engine.Algos.Execution
 
             if (_algoParams.LimitPrice != null)
             {
-                if (_algoParams.BuySell == BuySell.BUY && bbo.Offer > _algoParams.LimitPrice.Value)
+                if (_algoParams.BuySell == BuySell.Buy && bbo.Offer > _algoParams.LimitPrice.Value)
                 {
                     await AddInfoLogEntryAndNotify("Best offer is higher than limit price. POV Algo will not place a buy order at this level.");
                     return decision;
                 }
-                if (_algoParams.BuySell == BuySell.SELL && bbo.Bid < _algoParams.LimitPrice.Value)
+                if (_algoParams.BuySell == BuySell.Sell && bbo.Bid < _algoParams.LimitPrice.Value)
                 {
                     await AddInfoLogEntryAndNotify("Best bid is lower than limit price. POV Algo will not place a sell order at this level.");
                     return decision;
@@ -631,7 +631,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 return decision;
             }
 
-            decision.QuantityToSubmit = _algoParams.BuySell == BuySell.BUY ? decision.QuantityToSubmit : -1 * decision.QuantityToSubmit;
+            decision.QuantityToSubmit = _algoParams.BuySell == BuySell.Buy ? decision.QuantityToSubmit : -1 * decision.QuantityToSubmit;
             decision.ShouldPlaceOrder = true;
             return decision;
         }
@@ -654,7 +654,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // Buy prices are rounded down and sell prices rounded up, so tick rounding never
                 // widens the slippage band. Example: offer 100 and slippage 0.02 give 102 before
                 // rounding.
-                if (order.BuySell == BuySell.BUY)
+                if (order.BuySell == BuySell.Buy)
                 {
                     order.Price = bbo.Offer * (1M + limitAdjustment);
                     order.Price = InstrumentHelper.RoundPriceStepSizeDown(_algoParams.AccountInstrument, order.Price);
@@ -692,7 +692,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // A passive order at the algo's own side of the book, GTC, so it rests until
                 // filled or cancelled.
-                if (order.BuySell == BuySell.BUY)
+                if (order.BuySell == BuySell.Buy)
                 {
                     order.Price = bbo.Bid;
                 }
@@ -732,7 +732,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public override void Dispose()
         {
-            AlgorithmState testState = AlgorithmState.Active;
+            AlgorithmState testState = AlgorithmState.Running;
             // An active algo is not disposed. Dispose is synchronous, so the warning is sent on a
             // background task and any failure is ignored.
             if (_algoInfoBase.State == testState)

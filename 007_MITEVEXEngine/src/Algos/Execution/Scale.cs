@@ -4,19 +4,14 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.ExchangeObjects;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Algos.Execution.Models;
-using MITEVEX.Engine.ExchangeInterfaces;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.Utils;
 using MITEVEX.Models.DTO.Algo.Execution;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.EngineExchangeObjects;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Models.Enums;
 using MITEVEX.Models.Interfaces;
@@ -66,7 +61,7 @@ namespace MITEVEX.Engine.Algos.Execution
 			const int lowerRangeBoundary = -1;
 
 			// Always combines WebService into the caller's creation source flags.
-			feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.WebService | orderCreationSource));
+			feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.Scale | orderCreationSource));
 			feedback.AddRange(IndividualClipSizeAlgoValidation(prms, typedParams.IndividualOrderQuantity));
 
 			if (typedParams.UpperPrice < typedParams.LowerPrice)
@@ -102,16 +97,16 @@ namespace MITEVEX.Engine.Algos.Execution
 
 				// This runs before validation, so a second Create is rejected without
 				// re-validating.
-				if (_algoInfoBase.State != AlgorithmState.Created)
+				if (_algoInfoBase.State != AlgorithmState.None)
 				{
 					string errorMessage = $"Cannot create {_algoInfoBase.AlgoName.ToString()} Algo more than once.";
-					await AddWarningLogEntryAndNotify(errorMessage, sendNotification: false);
+					await AddWarningLogEntryAndNotify(errorMessage, false);
 
 					return new AlgoCreationFeedback(new Exception(errorMessage));
 				}
 
 				// Information entries are ignored, so only warnings and errors abort creation.
-				var validationResults = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Information).ToList();
+				var validationResults = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Warning).ToList();
 				if (validationResults.Count > 0) throw new Exception(validationResults.FirstOrDefault()?.Message ?? "null");
 
 				_algoParams = (ScaleParams)prms;
@@ -123,7 +118,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
 				if (_algoParams.AccountInstrument.QuantityStepSize.HasValue)
 				{
-					_algoParams.TotalOrderQuantity = _algoParams.AccountInstrument.RoundQuantityStepSizeDown(_algoParams.TotalOrderQuantity);
+					_algoParams.TotalOrderQuantity = InstrumentHelper.RoundQuantityStepSizeDown(_algoParams.AccountInstrument, _algoParams.TotalOrderQuantity);
 				}
 
 				if (_algoParams.DistributionFactor.HasValue)
@@ -132,7 +127,7 @@ namespace MITEVEX.Engine.Algos.Execution
 					// factor also becomes 0 there.
 					if(_algoParams.DistributionFactor.Value == decimal.Zero)
 					{
-						_algoParams.DistributionType = ScaleDistributionType.Linear;
+						_algoParams.DistributionType = ScaleDistributionType.Uniform;
 					}
 				}
 
@@ -151,10 +146,10 @@ namespace MITEVEX.Engine.Algos.Execution
 				await SetUserCurrencyTotalOrderAmountAtCreation();
 
 				await _executionAlgoManager.AddAlgo(this);
-				_algoInfoBase.State = AlgorithmState.Loaded;
+				_algoInfoBase.State = AlgorithmState.Ready;
 
 				await AddLogEntryAndNotify(_algoInfoBase);
-				await AddLogEntryAndNotify(_scaleFeedback, sendNotification: true, updateCache: false);
+				await AddLogEntryAndNotify(_scaleFeedback, true, false);
 
 				return new AlgoCreationFeedback(GetAlgoGuid().ToString());
 			}
@@ -183,7 +178,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
 					// A restored algo cannot still be running, so Active becomes Unknown rather
 					// than being resumed as live.
-					if (_algoInfoBase.State == AlgorithmState.Active) _algoInfoBase.State = AlgorithmState.Unknown;
+					if (_algoInfoBase.State == AlgorithmState.Running) _algoInfoBase.State = AlgorithmState.Stopped;
 
 					_algoParams = persistedAlgo.AlgoParams;
 					_algoFeedbackBase = new ScaleFeedback(_clock, persistedAlgo.AlgoFeedback);
@@ -205,7 +200,7 @@ namespace MITEVEX.Engine.Algos.Execution
 		}
 		public override ScaleFeedbackDTO GetFeedback() 
 		{
-			return _scaleFeedback.GetDTO();
+			return (ScaleFeedbackDTO)_scaleFeedback.GetDTO();
 		}
 		protected override long GetNextTimerMillisecondInterval(bool firstRequest = false)
 		{
@@ -233,7 +228,7 @@ namespace MITEVEX.Engine.Algos.Execution
 				{
 					if (ScaleNormalConditionHasDoneTheWorkItIsSupposedToDo())
 					{
-						if (_algoInfoBase.State == AlgorithmState.Active)
+						if (_algoInfoBase.State == AlgorithmState.Running)
 						{
 							await TerminateScaleAlgo();
 							// Returning skips the re-arm below, so the timer stays stopped after
@@ -256,7 +251,7 @@ namespace MITEVEX.Engine.Algos.Execution
 					// book, not just for the count to be reached.
 					if (_scaleFeedback.TotalNumberOfOrdersPlaced >= _scaleFeedback.TotalNumberOfOrdersToPlace && activeOrders.Count() == 0)
 					{
-						if (_algoInfoBase.State == AlgorithmState.Active)
+						if (_algoInfoBase.State == AlgorithmState.Running)
 						{
 							await TerminateScaleAlgo();
 							return;
@@ -321,12 +316,12 @@ namespace MITEVEX.Engine.Algos.Execution
 				// Buy prices round down and sell prices round up, so no rung is priced past its
 				// computed level in the trading direction.
 				limitOrder.Price = _algoParams.BuySell == BuySell.Buy ?
-					_algoParams.AccountInstrument.RoundPriceStepSizeDown(_tradePrices[i])
-					: _algoParams.AccountInstrument.RoundPriceStepSizeUp(_tradePrices[i]);
+					InstrumentHelper.RoundPriceStepSizeDown(_algoParams.AccountInstrument, _tradePrices[i])
+					: InstrumentHelper.RoundPriceStepSizeUp(_algoParams.AccountInstrument, _tradePrices[i]);
 
 				limitOrder.OrderSide = _algoParams.OrderSide;
 				limitOrder.MarginMode = _algoParams.AccountInstrument.MarginMode;
-				limitOrder.TimeInForce = TimeInForce.GoodTillCrossing;
+				limitOrder.TimeInForce = TimeInForce.GTC;
 
 				if (_algoParams.ReduceOnly) limitOrder.ReduceOnly = true;
 
@@ -351,7 +346,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
 			limitOrder.OrderSide = _algoParams.OrderSide;
 			limitOrder.MarginMode = _algoParams.AccountInstrument.MarginMode;
-			limitOrder.TimeInForce = TimeInForce.GoodTillCrossing;
+			limitOrder.TimeInForce = TimeInForce.GTC;
 
 			if (_algoParams.ReduceOnly) limitOrder.ReduceOnly = true;
 
@@ -379,8 +374,8 @@ namespace MITEVEX.Engine.Algos.Execution
 			var nextTradePrice = _tradePrices[orderIndex];
 
 			return _algoParams.BuySell == BuySell.Buy ?
-				_algoParams.AccountInstrument.RoundPriceStepSizeDown(nextTradePrice)
-				: _algoParams.AccountInstrument.RoundPriceStepSizeUp(nextTradePrice);
+				InstrumentHelper.RoundPriceStepSizeDown(_algoParams.AccountInstrument, nextTradePrice)
+				: InstrumentHelper.RoundPriceStepSizeUp(_algoParams.AccountInstrument, nextTradePrice);
 		}
 		private async Task SubmitNextOffBookOrderIfNecessary()
 		{
@@ -441,14 +436,14 @@ namespace MITEVEX.Engine.Algos.Execution
 		}
 		private async Task TerminateScaleAlgo()
 		{
-			if (_algoInfoBase.State != AlgorithmState.Completed)
+			if (_algoInfoBase.State != AlgorithmState.FinishedRunning)
 			{
 				// The timer is halted and given half a second before the state flips to Completed
 				// and the end time is stamped.
 				_timer?.Change(Timeout.Infinite, Timeout.Infinite);
 				await Task.Delay(500);
 
-				_algoInfoBase.State = AlgorithmState.Completed;
+				_algoInfoBase.State = AlgorithmState.FinishedRunning;
 				_algoInfoBase.EndedUTC = _clock.UTCNow;
 				await AddLogEntryAndNotify(_algoInfoBase);
 			}
@@ -556,7 +551,7 @@ namespace MITEVEX.Engine.Algos.Execution
 			var tradeQtyRemainder = totalQtyRemainder / numberOfOrders;
 			for (int i = 0; totalQtyRemainder > 0 && i < numberOfOrders; i++)
 			{
-				var quantity = Math.Abs(instrument.RoundQuantityStepSizeDown(tradeQtyRemainder));
+				var quantity = Math.Abs(InstrumentHelper.RoundQuantityStepSizeDown(instrument, tradeQtyRemainder));
 				tradeQuantities[i] += quantity;
 				totalQtyRemainder -= quantity;
 			}
@@ -643,7 +638,7 @@ namespace MITEVEX.Engine.Algos.Execution
 		}
 		public override void Dispose()
 		{
-			var stateCondition = AlgorithmState.Active;
+			var stateCondition = AlgorithmState.Running;
 			// An active algo is never disposed. A warning is logged on a background task and the
 			// call returns at once.
 			if (_algoInfoBase.State == stateCondition)

@@ -84,7 +84,7 @@ namespace MITEVEX.Engine.Algos.Execution
             // freely.
             return new HashSet<AlgorithmState>()
             {
-                AlgorithmState.Active,
+                AlgorithmState.Running,
             };
         }
 
@@ -115,9 +115,9 @@ namespace MITEVEX.Engine.Algos.Execution
                 }
                 else
                 {
-                    if (_algoInfoBase.State != AlgorithmState.Active)
+                    if (_algoInfoBase.State != AlgorithmState.Running)
                     {
-                        await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{AlgorithmState.Active}' state - can only stop an algo when its state is '{AlgorithmState.Active}'.", false);
+                        await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{AlgorithmState.Running}' state - can only stop an algo when its state is '{AlgorithmState.Running}'.", false);
                         return;
                     }
                 }
@@ -128,7 +128,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 _dataCaptureAndFeedbackTimer?.Change(Timeout.Infinite, Timeout.Infinite);
                 // The state is set before any awaited work. If a later step throws, the algo stays
                 // Halted and the exception goes to both handlers in turn.
-                _algoInfoBase.State = AlgorithmState.Halted;
+                _algoInfoBase.State = AlgorithmState.Stopped;
                 _algoInfoBase.EndedUTC = _clock.UTCNow;
                 _algoInfoBase.AlgoStopReason = stopReason;
                 await AddLogEntryAndNotify(stopReason);
@@ -146,7 +146,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // When stopping normally, ignore exceptions when unsubscribing because the subscriptions
                 // may already have been removed.
-                var ignoreExceptionsWhenUnsubscribing = stopReason == AlgorithmStopReason.Normal;
+                var ignoreExceptionsWhenUnsubscribing = stopReason == AlgorithmStopReason.Manually;
                 StopPublicAndOnlineMonitorSubscriptions(ignoreExceptionsWhenUnsubscribing);
 
                 await AlgoSpecificStopWork();
@@ -286,7 +286,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
 
             // but if instrument currency is multiplier, change the fromCurrency to multiplier currency & multiply by multiplier
-            if (_algoParams.AccountInstrument.DefaultQuantityCurrencyType == CurrencyType.Multiplier)
+            if (_algoParams.AccountInstrument.DefaultQuantityCurrencyType == CurrencyType.MultiplierCurrency)
             {
                 fromCurrency = _algoParams.AccountInstrument.GetMultiplierCurrency();
                 var multiplier = _algoParams.AccountInstrument.Multiplier ?? 1.0m;
@@ -399,7 +399,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     // With no exchange, nothing is unsubscribed, but the success entry is still
                     // logged.
                     if (_swExchange is not null)
-                       await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.Unsubscribe, OnOrders, false);
+                       await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.UnSubscribe, OnOrders, false);
                    
                     await AddInfoLogEntryAndNotify("Unsubscribed from Orders.");
                 }
@@ -419,7 +419,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     if (delay > 0) await Task.Delay(delay);
                     if (_swExchange is not null)
-                        await _swExchange.SubscribeToFillDeltas(SWSubscribeType.Unsubscribe, OnFills, false);
+                        await _swExchange.SubscribeToFillDeltas(SWSubscribeType.UnSubscribe, OnFills, false);
 
                     await AddInfoLogEntryAndNotify("Unsubscribed from Fills.");
                 }
@@ -439,7 +439,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     if (delay > 0) await Task.Delay(delay);
                     if (_swExchange is not null)
-                       await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.Unsubscribe, OnPositions, false);
+                       await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.UnSubscribe, OnPositions, false);
 
                     await AddInfoLogEntryAndNotify("Unsubscribed from Positions.");
                 }
@@ -459,7 +459,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     if (delay > 0) await Task.Delay(delay);
                     if (_swExchange is not null)
-                        await _swExchange.SubscribeToReconFeedback(SWSubscribeType.Unsubscribe, OnReconFeedback);
+                        await _swExchange.SubscribeToReconFeedback(SWSubscribeType.UnSubscribe, OnReconFeedback);
                     
                     await AddInfoLogEntryAndNotify("Unsubscribed from Recon Feedback.");
                 }
@@ -490,7 +490,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 try
                 {
                     if (_swExchange?.Bob != null)
-                        await _swExchange.Bob.SubscribeToFullBook(SWSubscribeType.Unsubscribe, _swExchange.Bob.OrderBook.OnOrderBookUpdatedNotification, _algoParams.AccountInstrument.GetInstrumentKey());
+                        await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, _algoParams.AccountInstrument.SymbolSW, new SWOrderBookSubscription(OnOrderBook, _algoParams.AccountInstrument, (OrderbookQuantityCurrencyType)_algoParams.AccountInstrument.DefaultQuantityCurrencyType));
 
                     await AddInfoLogEntryAndNotify("Unsubscribed from Order Book (Full Book).");
                 }
@@ -511,7 +511,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     if (delay > 0) await Task.Delay(delay);
                     if (_swExchange?.Bob is not null)
-                        await _swExchange.Bob.SubscribeToSWTrades(SWSubscribeType.Unsubscribe, _algoParams.AccountInstrument.SymbolSW, OnTrades);
+                        await _swExchange.Bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe, _algoParams.AccountInstrument.SymbolSW, OnTrades);
 
                     await AddInfoLogEntryAndNotify("Unsubscribed from Trades.");
                 }
@@ -532,7 +532,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     if (delay > 0) await Task.Delay(delay);
                     if (_swExchange?.Bob is not null)
-                        await _swExchange.Bob.SubscribeToBobInfo(SWSubscribeType.Unsubscribe, OnBobInfo);
+                        await _swExchange.Bob.SubscribeToBobInfo(SWSubscribeType.UnSubscribe, OnBobInfo);
 
                     await AddInfoLogEntryAndNotify("Unsubscribed from BobInfo.");
                 }
@@ -553,7 +553,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
             // The online-status unsubscribe runs on the caller's thread. If it throws, the
             // exception reaches the caller, unlike the background unsubscribes.
-            _algosServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.Unsubscribe, OnlineMonitor_OnlineStatusChanged);
+            _algosServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.UnSubscribe, OnlineMonitor_OnlineStatusChanged);
 
             UnSubscribeFromBobInfoInTheBackground();
         }
@@ -575,7 +575,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 else
                 {
                     // inAdd is likely to have changed, so update the existing object
-                    existing.Update(inAdd);
+                    SWModelsDTOPrivateExtensions.Update(existing, inAdd);
                 }
 
                 // The record copy means the returned list never holds the same instance that was

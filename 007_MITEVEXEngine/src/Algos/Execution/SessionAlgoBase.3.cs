@@ -1,47 +1,28 @@
 using MessagePack;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.ExchangeAPIs.Apex;
-using MITEVEX.Engine.ExchangeAPIs.Apex.Interfaces;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.OrderUpdateValidator;
-using MITEVEX.Engine.OrderUpdateValidator.Interfaces;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Services;
-using MITEVEX.Engine.Services.Communication;
-using MITEVEX.Engine.Services.Communication.Public;
-using MITEVEX.Engine.Services.Data.PersistentStorage.Interfaces;
-using MITEVEX.Engine.Services.Shared;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Algo.Execution;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Orders;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.EngineModels.TradingProtocol.Engine;
-using MITEVEX.Models.EngineModels.TradingProtocol.Engine.Feedback;
-using MITEVEX.Models.EngineModels.TradingProtocol.Engine.Notification;
 using MITEVEX.Models.Enums;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Utilities.Extensions;
 using ExchangeUtils = MITEVEX.Utilities.ExchangeUtils;
 using PrivateModelsExtensions = MITEVEX.Models.DTO.Private.Extensions;
 using ModelsExtensions = MITEVEX.Models.DTO.Public.Extensions;
-using MITEVEX.Utilities.Algo.Convertors;
 using System.Security.Cryptography;
 using ConcurrentCollections;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.EngineModels.Converters;
 using MITEVEX.Utilities;
-using MITEVEX.Models.Interfaces.ExchangeAPIs.Apex.WebSockets.Private;
 using InstrumentHelper = MITEVEX.Utilities.InstrumentHelper;
 using PrivateModelsModelsExtensions = MITEVEX.Models.DTO.Private.Extensions;
-using Sub.Common.Intefaces;
-using MITEVEX.Engine.Services.Messages;
 using static System.Math;
 using static System.Decimal;
-using ModelsExtensions2 = MITEVEX.Models.DTO.Algo.Execution.ModelsExtensions;
 
 namespace MITEVEX.Engine.Algos.Execution
 {
@@ -93,7 +74,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     _algoFeedbackBase.FilledVolume = totalFilled;
                     // For multiplier instruments, the filled contracts are first turned into the
                     // multiplier currency and then converted to the user's currency.
-                    if (_algoParams.AccountInstrument.DefaultQuantityCurrencyType != CurrencyType.Multiplier)
+                    if (_algoParams.AccountInstrument.DefaultQuantityCurrencyType != CurrencyType.MultiplierCurrency)
                     {
                         var volumeFilled = await _algosServicePackage.TheCurrencyConverter.ConvertCurrency(_algoParams.AccountInstrument.GetDefaultQuantityCurrency(), _algoFeedbackBase.UserCurrencyAtTimeOfCreation, _algoFeedbackBase.FilledVolume, _algoParams.AccountInstrument.ExchangeName, _algoParams.AccountInstrument.ExchangeSite);
                         _algoFeedbackBase.FilledVolumeInUserCurrency = volumeFilled.ReturnedValue;
@@ -196,7 +177,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         }
                         else
                         {
-                            existingFill.Update(fill);
+                            SWModelsDTOPrivateExtensions.Update(existingFill, fill);
                         }
                     }
                 }
@@ -248,7 +229,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         await AddWarningLogEntryAndNotify($"Algo received notification that Sandwich gave up on trying to recon ExchangeOrderId {orderId}");
                     }
-                    await Stop(AlgorithmStopReason.SandwichGaveUpReconingMultipleTimes);
+                    await Stop(AlgorithmStopReason.ReconFailed);
                 }
             }
         }
@@ -490,10 +471,10 @@ namespace MITEVEX.Engine.Algos.Execution
             var orderType = ExchangeUtils.GetOrderTypeFromPlaceOrder(placeOrder);
             var timeInForce = ExchangeUtils.GetTimeInForceFromPlaceOrder(placeOrder);
             // With no value cap, only the quantity cap applies.
-            var maxValue = _algoParams.AccountInstrument.GetMaxValueWithSafetyMarginBasedOnOrderTypeInMaxValueCurrency(orderType, timeInForce);
+            var maxValue = InstrumentHelper.GetMaxValueWithSafetyMarginBasedOnOrderTypeInMaxValueCurrency(_algoParams.AccountInstrument, orderType, timeInForce);
             if(maxValue == null)
             {
-                var maxQuantityInDefaultQuantityCurrency = _algoParams.AccountInstrument.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(orderType, timeInForce);
+                var maxQuantityInDefaultQuantityCurrency = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(_algoParams.AccountInstrument, orderType, timeInForce);
                 return ExchangeUtils.SplitOrderIntoMultipleOrdersIfMaxQuantityIsExceeded(placeOrder, maxQuantityInDefaultQuantityCurrency);
             }
 
@@ -510,7 +491,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 if(priceQuoteCurrency.HasValue == false)
                 {
-                    var maxQuantityInDefaultQuantityCurrency = _algoParams.AccountInstrument.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(orderType, timeInForce);
+                    var maxQuantityInDefaultQuantityCurrency = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(_algoParams.AccountInstrument, orderType, timeInForce);
                     return ExchangeUtils.SplitOrderIntoMultipleOrdersIfMaxQuantityIsExceeded(placeOrder, maxQuantityInDefaultQuantityCurrency);
                 }
                 else
@@ -531,7 +512,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     // worth 500,000 is split on quantity only.
                     if (value < maxValueInQuoteCurrency.Value * 0.8M)
                     {
-                        var maxQuantityInDefaultQuantityCurrency = _algoParams.AccountInstrument.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(orderType, timeInForce);
+                        var maxQuantityInDefaultQuantityCurrency = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(_algoParams.AccountInstrument, orderType, timeInForce);
                         return ExchangeUtils.SplitOrderIntoMultipleOrdersIfMaxQuantityIsExceeded(placeOrder, maxQuantityInDefaultQuantityCurrency);
                     }
                 }
@@ -550,7 +531,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 }
             }
 
-            var maxQuantityInDefaultQuantityCurrency3 = _algoParams.AccountInstrument.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(orderType, timeInForce);
+            var maxQuantityInDefaultQuantityCurrency3 = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(_algoParams.AccountInstrument, orderType, timeInForce);
             await AddWarningLogEntryAndNotify("Sweep price could not be determined for maximum value splitting. The order will be split based on the maximum allowable quantity only.");
             return ExchangeUtils.SplitOrderIntoMultipleOrdersIfMaxQuantityIsExceeded(placeOrder, maxQuantityInDefaultQuantityCurrency3);
         }

@@ -21,7 +21,6 @@ using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Utilities;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.WebService.Models;
-using LoggerNames = MITEVEX.Engine.ServicePackages.LoggerNames;
 
 namespace MITEVEX.Engine.Algos.Execution
 {
@@ -87,7 +86,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // Only the logged figure is rounded down to the step size. The order below carries
                 // the unrounded remainder.
-                await AddInfoLogEntryAndNotify($"{_algoInfoBase.AlgoName} will attempt to sweep remaining quantity of {accountInstrument.RoundQuantityStepSizeDown(remainingVolume)} {accountInstrument.GetDefaultQuantityCurrency()} at market.");
+                await AddInfoLogEntryAndNotify($"{_algoInfoBase.AlgoName} will attempt to sweep remaining quantity of {InstrumentHelper.RoundQuantityStepSizeDown(accountInstrument, remainingVolume)} {accountInstrument.GetDefaultQuantityCurrency()} at market.");
 
                 var swPlaceOrder = new SWPlaceMarketOrder()
                 {
@@ -106,7 +105,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // The last price is passed only so downstream calculations have a price for a
                 // market order.
-                var feedback = await PlaceOrder(swPlaceOrder, limitPriceUsedForCalculationsOnly: _algoFeedbackBase.LastPrice);
+                var feedback = await PlaceOrder(swPlaceOrder, _algoFeedbackBase.LastPrice);
 
                 // Counts the outcome and marks the order for recon if its state could not be
                 // determined.
@@ -202,8 +201,8 @@ namespace MITEVEX.Engine.Algos.Execution
 
             _algoInfoBase.ApiKeyUniqueId = parms.ApiKeyDTO.UniqueId;
             _algoInfoBase.AccountName = parms.ApiKeyDTO.AccountName ?? "";
-            _algoInfoBase.ExchangeName = parms.ApiKeyDTO?.ExchangeName ?? ExchangeName.Undefined;
-            _algoInfoBase.Site = parms.ApiKeyDTO?.Site ?? ExchangeSite.Undefined;
+            _algoInfoBase.ExchangeName = parms.ApiKeyDTO?.ExchangeName ?? ExchangeName.None;
+            _algoInfoBase.Site = parms.ApiKeyDTO?.Site ?? ExchangeSite.Live;
             _algoInfoBase.SymbolSW = parms.AccountInstrument?.SymbolSW ?? "";
             _algoInfoBase.SymbolExchange = parms.AccountInstrument?.SymbolExchange ?? "";
         }
@@ -299,12 +298,12 @@ namespace MITEVEX.Engine.Algos.Execution
         /// </summary>
         private bool ShouldStopDataCaptureAndFeedbackTimer()
         {
-            if (_algoInfoBase.State == AlgorithmState.Cancelled || _algoInfoBase.State == AlgorithmState.Failed || _algoInfoBase.State == AlgorithmState.FatalError)
+            if (_algoInfoBase.State == AlgorithmState.Stopped || _algoInfoBase.State == AlgorithmState.Error || _algoInfoBase.State == AlgorithmState.Error)
             {
                 return true;
             }
 
-            if (_algoInfoBase.State == AlgorithmState.Halted)
+            if (_algoInfoBase.State == AlgorithmState.Stopped)
             {
                 return true;
             }
@@ -344,14 +343,14 @@ namespace MITEVEX.Engine.Algos.Execution
 
         protected bool IsInCompletedState()
         {
-            return _algoInfoBase.State == AlgorithmState.Cancelled || _algoInfoBase.State == AlgorithmState.Completed;
+            return _algoInfoBase.State == AlgorithmState.Stopped || _algoInfoBase.State == AlgorithmState.FinishedRunning;
         }
 
         protected bool DetermineWhetherAlgoIsCompleted()
         {
             // Completed alone is not enough. While the algo had unfilled orders it is not treated
             // as completed.
-            return _algoInfoBase.State == AlgorithmState.Completed && !_algoInfoBase.HadUnfilledOrders;
+            return _algoInfoBase.State == AlgorithmState.FinishedRunning && !_algoInfoBase.HadUnfilledOrders;
         }
 
         /// <summary>
@@ -445,7 +444,7 @@ namespace MITEVEX.Engine.Algos.Execution
         /// </summary>
         private int GetPrivateDataUnsubscribeWaitTimeMilliseconds()
         {
-            if (_algoInfoBase.AlgoStopReason != AlgorithmStopReason.Completed && _algoInfoBase.ExchangeName != ExchangeName.Hyperliquid)
+            if (_algoInfoBase.AlgoStopReason != AlgorithmStopReason.None && _algoInfoBase.ExchangeName != ExchangeName.Hyperliquid)
             {
                 return 5000;
             }
@@ -496,7 +495,7 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             switch (swPlaceOrderFeedback.TradeState)
             {
-                case TradeState.Success:
+                case TradeState.Successful:
                     _algoFeedbackBase.NumberOfSuccessfulOrders++;
                     break;
                 case TradeState.Failed:
@@ -551,7 +550,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "BillingPolicy",
                     Message = "Algo creation failed: user has not acknowledged billing policy.",
-                    ValidationFeedbackType = ValidationFeedbackType.ValidationError
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -565,7 +564,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "SleepSettings",
                     Message = computerIsSetToSleep.Item2,
-                    ValidationFeedbackType = ValidationFeedbackType.Info
+                    ValidationFeedbackType = ValidationFeedbackType.Warning
                 });
             }
 
@@ -575,7 +574,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "Account",
                     Message = "The account you are trying to use is null. Please ensure that the account is loaded before starting an algo.",
-                    ValidationFeedbackType = ValidationFeedbackType.ValidationError
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -586,7 +585,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "OrderSide",
                     Message = "Please select either Buy, Sell, OpenLong, CloseLong, OpenShort or CloseShort.",
-                    ValidationFeedbackType = ValidationFeedbackType.ValidationError
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -596,21 +595,21 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "TotalOrderVolume",
                     Message = "TotalOrderVolume cannot be zero",
-                    ValidationFeedbackType = ValidationFeedbackType.ValidationError
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
             // Rounding is only reported here; the quantity itself is not changed.
             if (prms.AccountInstrument.QuantityStepSize != null)
             {
-                var roundedTotalOrderQuantity = prms.AccountInstrument.RoundQuantityStepSizeDown(prms.TotalOrderQuantity);
+                var roundedTotalOrderQuantity = InstrumentHelper.RoundQuantityStepSizeDown(prms.AccountInstrument, prms.TotalOrderQuantity);
                 if (roundedTotalOrderQuantity != prms.TotalOrderQuantity)
                 {
                     feedback.Add(new ValidationFeedback
                     {
                         PropertyName = "TotalOrderVolume",
                         Message = $"TotalOrderVolume will be rounded to {roundedTotalOrderQuantity}.",
-                        ValidationFeedbackType = ValidationFeedbackType.Info
+                        ValidationFeedbackType = ValidationFeedbackType.Warning
                     });
                 }
             }
@@ -622,7 +621,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "TotalOrderVolume",
                     Message = $"Executed quantity may differ from submitted quantity due to exchange fees or order side requirements.",
-                    ValidationFeedbackType = ValidationFeedbackType.Info
+                    ValidationFeedbackType = ValidationFeedbackType.Warning
                 });
             }
 
@@ -632,7 +631,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "TotalOrderVolume",
                     Message = $"Executed quantity may differ from submitted quantity due to exchange fees or order side requirements.",
-                    ValidationFeedbackType = ValidationFeedbackType.Info
+                    ValidationFeedbackType = ValidationFeedbackType.Warning
                 });
             }
 
@@ -646,7 +645,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = "ReduceOnly",
                         Message = "ReduceOnly cannot be set when opening a position.",
-                        ValidationFeedbackType = ValidationFeedbackType.ValidationError
+                        ValidationFeedbackType = ValidationFeedbackType.Error
                     });
                 }
             }
@@ -669,7 +668,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "IndividualOrderVolume",
                     Message = "IndividualOrderVolume must be less than TotalOrderVolume.",
-                    ValidationFeedbackType = ValidationFeedbackType.ValidationError
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -679,7 +678,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "IndividualOrderVolume",
                     Message = "IndividualOrderVolume cannot be zero",
-                    ValidationFeedbackType = ValidationFeedbackType.ValidationError
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -691,7 +690,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     {
                         PropertyName = "IndividualOrderVolume",
                         Message = "Clip size is less than minimum order size",
-                        ValidationFeedbackType = ValidationFeedbackType.Info
+                        ValidationFeedbackType = ValidationFeedbackType.Warning
                     });
                 }
             }
@@ -703,7 +702,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "IndividualOrderVolume",
                     Message = "Clip size is less than minimum order value",
-                    ValidationFeedbackType = ValidationFeedbackType.Info
+                    ValidationFeedbackType = ValidationFeedbackType.Warning
                 });
             }
 

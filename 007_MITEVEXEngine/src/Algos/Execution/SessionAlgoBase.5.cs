@@ -2,14 +2,9 @@ using MessagePack;
 using System;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Execution.Models;
-using MITEVEX.Engine.APIClients.Clients;
-using MITEVEX.Engine.APIClients.Clients.Base;
-using MITEVEX.Engine.APIDummies;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Exchanges.Compounding;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Models.Private;
-using MITEVEX.Engine.Notifications;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
@@ -19,21 +14,14 @@ using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.DTO.System;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Exchange;
-using MITEVEX.Models.EngineModels.System;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Models.Enums;
-using MITEVEX.Models.FeatureMissing;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Models.Interfaces.Exchange.Clients;
-using MITEVEX.Models.Interfaces.Exchange.WebSocket;
 using MITEVEX.Models.Logging;
-using MITEVEX.Models.Utilities;
+using MITEVEX.Models.UtilitiesModels;
 using MITEVEX.Utilities;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.Utilities.FilePathService;
-using MITEVEX.Utilities.LocalNotifications;
-using MITEVEX.Utilities.SWFormatters;
 using MITEVEX.WebService.Models;
 using System.Threading.Tasks;
 using System.IO.Compression;
@@ -47,7 +35,7 @@ namespace MITEVEX.Engine.Algos.Execution
     {
         protected static HashSet<AlgorithmState> _terminalStates = new HashSet<AlgorithmState>()
         {
-            AlgorithmState.Stopped, AlgorithmState.Finished, AlgorithmState.Error, AlgorithmState.Failed
+            AlgorithmState.Stopped, AlgorithmState.FinishedRunning, AlgorithmState.Error, AlgorithmState.Error
         };
 
         protected static long _defaultDataCaptureAndFeedbackTimerInterval = 5 * 1000;
@@ -92,7 +80,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     var v = r.NextGaussian(x1: targetAverageIndividualQty, stdDev: targetAverageIndividualQty * sizeVariability ?? 0);
                     // Rounded down to the step size so each add stays a valid quantity. Abs turns
                     // a negative draw into a positive add.
-                    var updatedRandomQty = Math.Abs(_algoParams.AccountInstrument.RoundQuantityStepSizeDown(v));
+                    var updatedRandomQty = Math.Abs(InstrumentHelper.RoundQuantityStepSizeDown(_algoParams.AccountInstrument, v));
                     quantities[i] += updatedRandomQty;
                     remaining -= updatedRandomQty;
                 }
@@ -229,7 +217,7 @@ namespace MITEVEX.Engine.Algos.Execution
             await AddLogEntryAndNotify(_algoInfoBase);
 
             await _algosServicePackage.Funnel.AppFeedback(
-                $"Exception encountered with {_algoInfoBase.AlgoName.ToString()} Algo! Check its logs.", LoggerLevel.Error, _algoParams?.ApiKeyDTO?.ExchangeName.GetValueOrDefault() ?? default);
+                $"Exception encountered with {_algoInfoBase.AlgoName.ToString()} Algo! Check its logs.", LoggerLevel.Error, _algoParams?.ApiKeyDTO?.ExchangeName ?? default);
 
             //Notify the user what happened in the UI
             await AddLogEntryAndNotify(ex);
@@ -358,7 +346,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         protected async Task AddInfoLogEntryAndNotify(string infoMessage)
         {
-            var type = AlgoEventType.Information;
+            var type = AlgoEventType.Info;
             var ale = new AlgoLogEntryDTO(_clock.UTCNow, type, infoMessage, GetAlgoGuid().ToString());
 
             await LogItemIfLoggerIsCreated(ale);
@@ -389,7 +377,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         protected async Task AddLogEntryAndNotify(Exception ex)
         {
-            var type = AlgoEventType.Error;
+            var type = AlgoEventType.Exception;
             var message = BuildSanitizedExceptionMessage(ex);
             var ale = new AlgoLogEntryDTO(_clock.UTCNow, type, message, GetAlgoGuid().ToString());
 
@@ -429,15 +417,15 @@ namespace MITEVEX.Engine.Algos.Execution
                 return;
 
             string msg = "";
-            if (stopReason == AlgorithmStopReason.UserInitiated)
+            if (stopReason == AlgorithmStopReason.Manually)
                 msg = $"The algo was stopped Manually.";
-            else if (stopReason == AlgorithmStopReason.ComputerSleep)
+            else if (stopReason == AlgorithmStopReason.PCWentToSleep)
                 msg = $"The algo was stopped because the PC went to sleep.";
-            else if (stopReason == AlgorithmStopReason.Error_DuplicateClientOrderId)
+            else if (stopReason == AlgorithmStopReason.ReconFailed)
                 msg = $"The algo was stopped as a safety precaution because Sandwich was unable to reconcile an order this algo placed with the exchange. " +
                     $"Sandwich tried to reconcile it multiple times. The algo risks overtrading when it cannot track & reconcile its orders. " +
                     $"This problem most often arises due to poor internet connectivity.";
-            else if (stopReason == AlgorithmStopReason.Error_MultiplePositionsDetected_ReduceOnly)
+            else if (stopReason == AlgorithmStopReason.ReduceOnlyMultiplePositions)
                 msg = "The algo was stopped as a safety precaution because Sandwich detected multiple open positions in the selected instrument when running a reduce only algo. " +
                     "This is not an expected situation. Please send logs to the development team to determine what may have happened.";
             else
@@ -446,7 +434,7 @@ namespace MITEVEX.Engine.Algos.Execution
             // Reached only for the four reasons above. Any other reason has already returned with
             // IsDirty still set.
             var dto = _algoInfoBase.GetDTO();
-            var ale = new AlgoLogEntryDTO(_clock.UTCNow, AlgoEventType.Information, msg, GetAlgoGuid().ToString());
+            var ale = new AlgoLogEntryDTO(_clock.UTCNow, AlgoEventType.Info, msg, GetAlgoGuid().ToString());
 
             // Cleared after the DTO is taken and before the awaits below.
             _algoInfoBase.IsDirty = false;
@@ -462,7 +450,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 return;
 
             var dto = info.GetDTO();
-            var ale = new AlgoLogEntryDTO(_clock.UTCNow, AlgoEventType.Information, SWSerializer.Serialize(dto), GetAlgoGuid().ToString());
+            var ale = new AlgoLogEntryDTO(_clock.UTCNow, AlgoEventType.Info, SWSerializer.Serialize(dto), GetAlgoGuid().ToString());
 
             info.IsDirty = false;
 
@@ -501,7 +489,7 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             // Trade feedback has no dirty check. Every call is logged and also sent to the trades
             // tab.
-            var ale = new AlgoLogEntryDTO(_clock.UTCNow, AlgoEventType.Trades, tradeFeedback.DisplayString, GetAlgoGuid().ToString());
+            var ale = new AlgoLogEntryDTO(_clock.UTCNow, AlgoEventType.TradeFeedback, tradeFeedback.DisplayString, GetAlgoGuid().ToString());
 
             await LogItemIfLoggerIsCreated(ale);
 

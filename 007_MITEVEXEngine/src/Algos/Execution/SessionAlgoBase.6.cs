@@ -3,36 +3,20 @@ using MessagePack;
 using Nethereum.Signer;
 using NuGet.Versioning;
 using MITEVEX.Core;
-using MITEVEX.Core.Cryptography;
-using MITEVEX.Core.Utilities.ConcurrentCollections;
-using MITEVEX.Core.Utilities.Cryptography;
-using MITEVEX.Core.Utilities.Extensions;
 using MITEVEX.Engine.Algos.Execution.Models;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.Services;
-using MITEVEX.Engine.Services.SignalR.MessagePack.Resolvers;
-using MITEVEX.Engine.Services.SignalR.Monitor.Exceptions;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Algo.Execution;
-using MITEVEX.Models.DTO.Algo.Execution.Monitor.AlgoBuffers;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.PublicSW;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.Enums;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Utilities.Circular;
-using MITEVEX.Utilities.Converters;
-using MITEVEX.Utilities.Distributed;
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;
-using System.IdentityModel.Tokens.Jwt;
 using System.Numerics;
 using System.Security.Claims;
-using static MITEVEX.Engine.Algos.Execution.Validation.ValidationHelper;
-using static MITEVEX.Utilities.Circular.SWCircularMemoryHelper;
-using static MITEVEX.Utilities.Functions.SWExceptionFunctions;
 
 namespace MITEVEX.Engine.Algos.Execution;
 
@@ -46,7 +30,7 @@ public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations>
     /// block. Because the method is async void, any exception escaping it would be unobservable and
     /// can bring down the process, so everything is caught below.
     /// </summary>
-    private async void OnDataCaptureAndFeedbackTimer(object? state)
+    protected async void DataCaptureAndFeedback_Timer_Tick(object? state)
     {
         long nextInterval = _defaultDataCaptureAndFeedbackTimerInterval;
 
@@ -109,7 +93,7 @@ public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations>
 
             // Contract quantities are reported in the multiplier currency. For example, 5
             // contracts with a multiplier of 0.01 give 0.05. A null multiplier counts as 1.
-            if (_algoParams.AccountInstrument!.DefaultQuantityCurrencyType == CurrencyType.Contract)
+            if (_algoParams.AccountInstrument!.DefaultQuantityCurrencyType == CurrencyType.Contracts)
             {
                 quantityCurrency = _algoParams.AccountInstrument!.GetMultiplierCurrency();
                 var multiplier = _algoParams.AccountInstrument!.Multiplier.GetValueOrDefault(1m);
@@ -191,13 +175,13 @@ public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations>
         {
             var sub = new SWOrderBookSubscription(OnOrderBook,
                                                   _algoParams.AccountInstrument!,
-                                                  _algoParams.AccountInstrument!.DefaultQuantityCurrencyType);
+                                                  (OrderbookQuantityCurrencyType)_algoParams.AccountInstrument!.DefaultQuantityCurrencyType);
 
             // With no Bob the unsubscribe call is skipped, but the info entry below is still
             // logged.
             if (_swExchange?.Bob != null)
             {
-                await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe,
+                await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe,
                                                                  _algoParams.AccountInstrument!.SymbolSW,
                                                                  sub);
             }

@@ -1,14 +1,10 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Algos.Execution.Responses;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Exchanges.BookOfBob.Exceptions;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.DTO.Algo;
 using MITEVEX.Models.DTO.Algo.Execution;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.Exceptions.Exchanges.BookOfBob;
-using MITEVEX.Models.Exceptions.General;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Utilities;
 using System.ComponentModel;
@@ -18,21 +14,21 @@ namespace MITEVEX.Engine.Algos.Execution
 {
     public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations> : ISessionAlgo, IDisposable where TParams: ExecutionAlgoParameters where TFeedback : ExecutionAlgoFeedbackDTO where TExpectations : AlgoExpectations
     {
-        private async Task BaseStart()
+        public virtual async Task Start()
         {
             try
             {
                 // Only a NotStarted algo may start, so a second call just logs a warning and
                 // returns without subscribing to anything twice.
-                if (_algoInfoBase.State != AlgorithmState.NotStarted)
+                if (_algoInfoBase.State != AlgorithmState.Ready)
                 {
-                    await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{AlgorithmState.NotStarted}' state - can only start an algo when its state is '{AlgorithmState.NotStarted}'.", false);
+                    await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{AlgorithmState.Ready}' state - can only start an algo when its state is '{AlgorithmState.Ready}'.", false);
                     return;
                 }
 
                 // Subscribing before reading StatusAtLastCheck means a status change that lands
                 // between the two steps is still delivered to the handler.
-                _algosServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.OnlyNewItems, OnlineMonitor_OnlineStatusChanged);
+                _algosServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.Subscribe, OnlineMonitor_OnlineStatusChanged);
                 _algoFeedbackBase.OnlineStatus = _algosServicePackage.OnlineMonitor.StatusAtLastCheck;  //set for the first time here.
 
                 RaiseExceptionIfAccountOrSWExchangeIsNull(out _swExchange);
@@ -42,18 +38,18 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 //if this algo depends on streams from an Algos Account, well this algo's Account must already be running for them to be there, if this Algo and the Account use the same instrument.
                 //in the OnlyHistoric case, this subscription may not actually connect with the stream, instead it may return contents one-by-one from the logs dictionary until the populated flag for this subscription becomes false.
-                await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.OnlyNewItems, OnOrders);
-                await _swExchange.SubscribeToFillDeltas(SWSubscribeType.OnlyNewItems, OnFills);
-                await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.OnlyNewItems, OnPositions);
+                await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.Subscribe, OnOrders);
+                await _swExchange.SubscribeToFillDeltas(SWSubscribeType.Subscribe, OnFills);
+                await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.Subscribe, OnPositions);
 
                 // Order-book updates arrive through this subscription object, which reaches
                 // OnOrderBook with quantities in the instrument's default quantity currency type.
-                var tmpOrderBookSubscriptionPlaceholder = new SWOrderBookSubscription(OnOrderBook, _algoParams.AccountInstrument, _algoParams.AccountInstrument.DefaultQuantityCurrencyType);
+                var tmpOrderBookSubscriptionPlaceholder = new SWOrderBookSubscription(OnOrderBook, _algoParams.AccountInstrument, (OrderbookQuantityCurrencyType)_algoParams.AccountInstrument.DefaultQuantityCurrencyType);
 
-                await _swExchange.SubscribeToReconFeedback(SWSubscribeType.OnlyNewItems, OnReconFeedback);
-                await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.OnlyNewItems, _algoParams.AccountInstrument.SymbolSW, tmpOrderBookSubscriptionPlaceholder);
-                await _swExchange.Bob.SubscribeToSWTrades(SWSubscribeType.OnlyNewItems, _algoInfoBase.SymbolSW, OnTrades);
-                await _swExchange.Bob.SubscribeToBobInfo(SWSubscribeType.OnlyNewItems, OnBobInfo);
+                await _swExchange.SubscribeToReconFeedback(SWSubscribeType.Subscribe, OnReconFeedback);
+                await _swExchange.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.Subscribe, _algoParams.AccountInstrument.SymbolSW, tmpOrderBookSubscriptionPlaceholder);
+                await _swExchange.Bob.SubscribeToSWTrades(SWSubscribeType.Subscribe, _algoInfoBase.SymbolSW, OnTrades);
+                await _swExchange.Bob.SubscribeToBobInfo(SWSubscribeType.Subscribe, OnBobInfo);
 
                 // Every feed is subscribed before the algo-specific startup work runs and before
                 // the state becomes Started.
@@ -61,7 +57,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // State and start time are set before the timers are armed, so the first timer
                 // callback sees a Started algo.
-                _algoInfoBase.State = AlgorithmState.Started;
+                _algoInfoBase.State = AlgorithmState.Running;
                 _algoInfoBase.StartedUTC = _clock.UTCNow;
                 // Both timers are one-shot (period Timeout.Infinite). Each fires once unless its
                 // callback re-arms it with Change.
@@ -80,7 +76,7 @@ namespace MITEVEX.Engine.Algos.Execution
             }
         }
 
-        private async Task DetermineWhetherReduceOnlyAlgoIsCompleted()
+        protected async Task StopReduceOnlyAlgoIfNecessary()
         {
             // This guard skips non-reduce-only algos and keeps an already stopped algo from being
             // stopped again.
@@ -99,7 +95,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 // no position in the instrument - reduce-only algo has nothing to do.
                 await AddInfoLogEntryAndNotify($"Reduce-only algo is stopping as there is no position in the selected instrument.");
-                await Stop(AlgorithmStopReason.ReduceOnlyAlgoComplete);
+                await Stop(AlgorithmStopReason.NoPositionForReduceOnly);
             }
 
             // More than one match means positions on several sides in this instrument, which a
@@ -107,7 +103,7 @@ namespace MITEVEX.Engine.Algos.Execution
             if (relevantPositions.Count > 1)
             {
                 // various positionSides in the instrument.
-                await Stop(AlgorithmStopReason.ReduceOnlyVariousPositionSidesExistingInInstrument);
+                await Stop(AlgorithmStopReason.ReduceOnlyMultiplePositions);
             }
 
             var relevantPosition = relevantPositions.FirstOrDefault();
@@ -116,7 +112,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 //position is closed - reduce-only algo is done
                 await AddInfoLogEntryAndNotify($"Reduce-only algo is stopping as there is no longer a position in the selected instrument.");
-                await Stop(AlgorithmStopReason.ReduceOnlyAlgoComplete);
+                await Stop(AlgorithmStopReason.NoPositionForReduceOnly);
             }
         }
     }

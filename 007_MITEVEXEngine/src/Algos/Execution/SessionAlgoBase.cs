@@ -123,11 +123,11 @@ namespace MITEVEX.Engine.Algos.Execution
 
             // Log, order-delta and placement notices use all-items buffers. Info and feedback use
             // last-item buffers on a 250 ms interval.
-            _logNotificationBuffer = _algosServicePackage.BufferManager.CreateAllItemsBuffer<AlgoLogEntryDTO>(DispatchLogNotifications, bufferName: $"{prependName}LogNotification");
-            _infoNotificationBuffer = _algosServicePackage.BufferManager.CreateLastItemBuffer<AlgoInfoDTO>(DispatchInfoNotifications, intervalMilliseconds: 250, bufferName: $"{prependName}InfoNotification");
-            _orderDeltaNotificationBuffer = _algosServicePackage.BufferManager.CreateAllItemsBuffer<AlgoOrders>(DispatchOrderDeltas, bufferName: $"{prependName}OrdersDeltaNotification");
-            _feedbackNotificationBuffer = _algosServicePackage.BufferManager.CreateLastItemBuffer<ExecutionAlgoFeedbackDTO>(DispatchFeedbackNotifications, intervalMilliseconds: 250, bufferName: $"{prependName}FeedbackNotification");
-            _orderPlacementFeedbackNotificationBuffer = _algosServicePackage.BufferManager.CreateAllItemsBuffer<AlgoOrderPlacementFeedback>(DispatchOrderplacementFeedback, bufferName: $"{prependName}OrderPlacementFeedback");
+            _logNotificationBuffer = _algosServicePackage.BufferManager.CreateAllItemsBuffer<AlgoLogEntryDTO>(DispatchLogNotifications, $"{prependName}LogNotification");
+            _infoNotificationBuffer = _algosServicePackage.BufferManager.CreateLastItemBuffer<AlgoInfoDTO>(DispatchInfoNotifications, 250, $"{prependName}InfoNotification");
+            _orderDeltaNotificationBuffer = _algosServicePackage.BufferManager.CreateAllItemsBuffer<AlgoOrders>(DispatchOrderDeltas, $"{prependName}OrdersDeltaNotification");
+            _feedbackNotificationBuffer = _algosServicePackage.BufferManager.CreateLastItemBuffer<ExecutionAlgoFeedbackDTO>(DispatchFeedbackNotifications, 250, $"{prependName}FeedbackNotification");
+            _orderPlacementFeedbackNotificationBuffer = _algosServicePackage.BufferManager.CreateAllItemsBuffer<AlgoOrderPlacementFeedback>(DispatchOrderplacementFeedback, $"{prependName}OrderPlacementFeedback");
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace MITEVEX.Engine.Algos.Execution
             if(!_logSubscribers.IsEmpty)
             {
                 var clonedInfoSubscribersHashset = new ConcurrentHashSet<Func<AlgoLogEntryDTO, Task>>(_logSubscribers);
-                response.AddRange(ExchangeUtils.GetBasicSWSubscriptions<AlgoLogEntryDTO>(SWChannel.AlgoLogEntry.ToString(), clonedInfoSubscribersHashset));
+                response.AddRange(ExchangeUtils.GetBasicSWSubscriptions<AlgoLogEntryDTO>(SWChannel.AlgoLogs.ToString(), clonedInfoSubscribersHashset));
             }
  
             if(!_feedbackSubscribers.IsEmpty)
@@ -292,7 +292,7 @@ namespace MITEVEX.Engine.Algos.Execution
             if(!_logSubscribers.IsEmpty)
             {
                 var clonedInfoSubscribersHashset = new ConcurrentHashSet<Func<AlgoLogEntryDTO, Task>>(_logSubscribers);
-                response.AddRange(ExchangeUtils.GetBasicSWSubscriptions<AlgoLogEntryDTO>(SWChannel.AlgoLogEntry.ToString(), clonedInfoSubscribersHashset, invocationTargetClass));
+                response.AddRange(ExchangeUtils.GetBasicSWSubscriptions<AlgoLogEntryDTO>(SWChannel.AlgoLogs.ToString(), clonedInfoSubscribersHashset, invocationTargetClass));
             }
  
             if(!_feedbackSubscribers.IsEmpty)

@@ -105,7 +105,7 @@ namespace MITEVEX.Engine.Algos.Execution
             }
 
             //Generic
-            feedback.AddRange(await DefaultAlgoValidation(typedParams, executionAlgoHelper, OrderCreationSource.ValidationogicAlgoSpecific | orderCreationSource));
+            feedback.AddRange(await DefaultAlgoValidation(typedParams, executionAlgoHelper, OrderCreationSource.SmartTWAP | orderCreationSource));
 
             //Market Orders Supported?
             if (!typedParams.AccountInstrument.MarketOrdersSupported)
@@ -176,7 +176,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // Max slippage is enforced with Limit IOC orders at the would-fill step, so the
                 // instrument must support that time in force.
-                if (!typedParams.AccountInstrument.SupportedTimeInForce.Contains(TimeInForce.LimitIOC))
+                if (!typedParams.AccountInstrument.SupportedTimeInForce.Contains(TimeInForce.IOC))
                     feedback.Add(new ValidationFeedback() { PropertyName = nameof(typedParams.MaxSlippage), Message = "To have Max slippage enabled the selected instrument has to support Limit IOC order types which this does not.", ValidationFeedbackType = ValidationFeedbackType.Error });
             }
 
@@ -201,7 +201,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 SetupAlgoInfoOnCreation(prms, ExecutionAlgoName.SmartTWAP, _clock.UTCNow, creationSource);
                 // Creation is refused unless the state is New, so a second Create on the same
                 // instance fails.
-                if (_algoInfoBase.State != AlgorithmState.New)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     string warning = "Cannot create " + _algoInfoBase.AlgoName + " Algo more than once.";
                     await AddWarningLogEntryAndNotify(warning, false);
@@ -252,7 +252,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 _timer = new Timer(Timer_Tick);
                 await _executionAlgoManager.AddAlgo(this);
 
-                _algoInfoBase.State = AlgorithmState.Starting;
+                _algoInfoBase.State = AlgorithmState.Ready;
                 await AddLogEntryAndNotify(_algoInfoBase);
                 await AddLogEntryAndNotify(_smartTwapFeedback, true, false);
 
@@ -398,7 +398,7 @@ namespace MITEVEX.Engine.Algos.Execution
         #region Public Interface
         public override SmartTWAPFeedbackDTO GetFeedback()
         {
-            return _smartTwapFeedback.GetDTO();
+            return (SmartTWAPFeedbackDTO)_smartTwapFeedback.GetDTO();
         }
 
         #endregion
@@ -469,7 +469,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         po.OrderSide = _algoParams.OrderSide;
                         po.MarginMode = _algoParams.AccountInstrument.MarginMode;
                         po.Price = _algoParams.WouldFillPrice.Value;
-                        po.TimeInForce = TimeInForce.LimitIOC;
+                        po.TimeInForce = TimeInForce.IOC;
                         if (_algoParams.ReduceOnly)
                         {
                             po.ReduceOnly = true;
@@ -526,7 +526,7 @@ namespace MITEVEX.Engine.Algos.Execution
             try
             {
                 //If exhaust signal received, shutdown this algo.
-                if (_algoInfoBase.State == AlgorithmState.Stopping || _algoInfoBase.State == AlgorithmState.Stopped)
+                if (_algoInfoBase.State == AlgorithmState.Stopped || _algoInfoBase.State == AlgorithmState.Stopped)
                 {
                     return;
                 }
@@ -612,7 +612,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     _timer?.Change(Timeout.Infinite, Timeout.Infinite);
                     await Task.Delay(500); //give the orders an extra chance to complete; our estimate of volume complete has a degree of error.
 
-                    _algoInfoBase.State = AlgorithmState.Stopping;
+                    _algoInfoBase.State = AlgorithmState.Stopped;
                     _algoInfoBase.EndedUTC = _clock.UTCNow;
 
                     await AddLogEntryAndNotify(_algoInfoBase);
@@ -941,7 +941,7 @@ namespace MITEVEX.Engine.Algos.Execution
             po.OrderSide = _algoParams.OrderSide;
             po.MarginMode = _algoParams.AccountInstrument.MarginMode;
             po.Price = ApplyPriceCap(price);
-            po.TimeInForce = TimeInForce.LimitGTC;
+            po.TimeInForce = TimeInForce.GTC;
             if (_algoParams.ReduceOnly)
             {
                 po.ReduceOnly = true;
@@ -1022,7 +1022,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
 
             //Everything checks out, send it, cap it at the exchanges limit.
-            decimal? maxlimitOrderQuantity = await InstrumentHelper.GetMaximumQuantityWithSafetyMarginInDefaultQuantityCurrency(_algosServicePackage.TheCurrencyConverter, _algoParams.AccountInstrument, OrderType.Limit, TimeInForce.LimitGTC, price);
+            decimal? maxlimitOrderQuantity = await InstrumentHelper.GetMaximumQuantityWithSafetyMarginInDefaultQuantityCurrency(_algosServicePackage.TheCurrencyConverter, _algoParams.AccountInstrument, OrderType.Limit, TimeInForce.GTC, price);
             if (maxlimitOrderQuantity != null && Math.Abs(size) > maxlimitOrderQuantity)
             {
                 // The clipped size goes back through GetCorrectSide, so it keeps the algo's sign
@@ -1080,7 +1080,7 @@ namespace MITEVEX.Engine.Algos.Execution
             // user's cap is respected.
             if (_algoParams.MaxSlippage.HasValue || _algoParams.LimitPrice.HasValue) //If the user cares about slippage, we turn market orders into IOC limit orders.
             {
-                if (_algoParams.AccountInstrument.SupportedTimeInForce.Contains(TimeInForce.LimitIOC)) {
+                if (_algoParams.AccountInstrument.SupportedTimeInForce.Contains(TimeInForce.IOC)) {
                     //Place a limit immediate or cancel at our capped slippage percentage (i.e. we're willing to pay a premium to get the last bit filled within say 1% of volatility).
                     await PlaceIOCLimitOrder(size);
                 } else {
@@ -1116,7 +1116,7 @@ namespace MITEVEX.Engine.Algos.Execution
             po.OrderSide = _algoParams.OrderSide;
             po.MarginMode = _algoParams.AccountInstrument.MarginMode;
             po.Price = orderPrice;
-            po.TimeInForce = TimeInForce.LimitIOC;
+            po.TimeInForce = TimeInForce.IOC;
             if (_algoParams.ReduceOnly)
             {
                 po.ReduceOnly = true;
@@ -1147,7 +1147,7 @@ namespace MITEVEX.Engine.Algos.Execution
             po.OrderSide = _algoParams.OrderSide;
             po.MarginMode = _algoParams.AccountInstrument.MarginMode;
             po.Price = orderPrice;
-            po.TimeInForce = TimeInForce.LimitGTC;
+            po.TimeInForce = TimeInForce.GTC;
             if (_algoParams.ReduceOnly)
             {
                 po.ReduceOnly = true;

@@ -14,7 +14,6 @@ using MITEVEX.Models.Interfaces;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.EngineModels.Logging;
 using MITEVEX.Engine.Algos.Execution.Models;
 using MITEVEX.Engine.ServicePackages;
 
@@ -66,7 +65,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 return feedback;
             }
 
-            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.Algo_Internal_Call | orderCreationSource));
+            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.Swarm | orderCreationSource));
 
             feedback.AddRange(IndividualClipSizeAlgoValidation(prms, typedParams.IndividualOrderQuantity));
 
@@ -99,16 +98,16 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 SetupAlgoInfoOnCreation(prms, ExecutionAlgoName.Swarm, _clock.UTCNow, creationSource);
 
-                if (_algoInfoBase.State != AlgorithmState.Uninitialised)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     string errorMessage = $"Cannot create {_algoInfoBase.AlgoName.ToString()} Algo more than once.";
-                    await AddWarningLogEntryAndNotify(errorMessage, saveToPersistedActivityLogs: false);
+                    await AddWarningLogEntryAndNotify(errorMessage, false);
                     return new AlgoCreationFeedback(new Exception(errorMessage));
                 }
                 var validationFeed = await Validate(prms, _executionAlgoHelper, creationSource);
                 // Any result other than Successful counts as a failure, and only the first message
                 // is thrown.
-                var errorValidations = validationFeed.Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Successful).ToList();
+                var errorValidations = validationFeed.Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Warning).ToList();
                 if (errorValidations.Count > 0)
                 {
                     throw new Exception(errorValidations.FirstOrDefault()?.Message ?? "null");
@@ -138,7 +137,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 await SetUserCurrencyTotalOrderAmountAtCreation();
                 await _executionAlgoManager.AddAlgo(this);
 
-                _algoInfoBase.State = AlgorithmState.Working;
+                _algoInfoBase.State = AlgorithmState.Ready;
 
                 await AddLogEntryAndNotify(_algoInfoBase);
                 await AddLogEntryAndNotify(_swarmFeedback);
@@ -156,7 +155,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         protected override void ConstructAlgoFromSerialisedFileContents(string serialisedAlgo)
         {
-            var algoDTO = serialisedAlgo.Deserialize<PersistedSessionAlgo<SwarmParams, SwarmFeedbackDTO, AlgoExpectations>>();
+            var algoDTO = SWSerializer.Deserialize<PersistedSessionAlgo<SwarmParams, SwarmFeedbackDTO, AlgoExpectations>>(serialisedAlgo);
 
             if (algoDTO == null || algoDTO.AlgoInfo == null)
             {
@@ -169,9 +168,9 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // An algo loaded while Processing is stopped with an error state rather than
                 // resumed.
-                if (_algoInfoBase.State == AlgorithmState.Processing)
+                if (_algoInfoBase.State == AlgorithmState.Running)
                 {
-                    _algoInfoBase.State = AlgorithmState.ErrorSufficientToStop;
+                    _algoInfoBase.State = AlgorithmState.Error;
                 }
 
                 _algoParams = algoDTO.AlgoParams;
@@ -191,7 +190,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public override SwarmFeedbackDTO GetFeedback()
         {
-            return _swarmFeedback.GetDTO();
+            return (SwarmFeedbackDTO)_swarmFeedback.GetDTO();
         }
 
         /// <summary>
@@ -234,7 +233,7 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             try
             {
-                if (_algoInfoBase.State == AlgorithmState.Cancelled || _algoInfoBase.State == AlgorithmState.Completed)
+                if (_algoInfoBase.State == AlgorithmState.Stopped || _algoInfoBase.State == AlgorithmState.FinishedRunning)
                     return;
 
                 // Throws into the catch when the account or exchange is missing, so completion is
@@ -272,17 +271,17 @@ namespace MITEVEX.Engine.Algos.Execution
             if (Math.Abs(_swarmFeedback.VolumePlaced) >= Math.Abs(_swarmFeedback.TotalVolumeToPlace) || _swarmFeedback.TotalNumberOfOrdersPlaced >= _swarmFeedback.TotalNumberOfOrdersToPlace)
             {
                 // Only a Processing algo moves to Completed.
-                if (_algoInfoBase.State == AlgorithmState.Processing)
+                if (_algoInfoBase.State == AlgorithmState.Running)
                 {
                     await Task.Delay(500);
-                    _algoInfoBase.State = AlgorithmState.Completed;
+                    _algoInfoBase.State = AlgorithmState.FinishedRunning;
                     _algoInfoBase.EndedUTC = _clock.UTCNow;
                     await AddLogEntryAndNotify(_algoInfoBase);
                 }
             }
 
             // One-shot timer re-armed on every tick until the state is Completed.
-            _timer?.Change(_algoInfoBase.State == AlgorithmState.Completed ? Timeout.Infinite : GetNextTimerMillisecondInterval(), Timeout.Infinite);
+            _timer?.Change(_algoInfoBase.State == AlgorithmState.FinishedRunning ? Timeout.Infinite : GetNextTimerMillisecondInterval(), Timeout.Infinite);
         }
 
         private async Task SubmitOrders()
@@ -290,7 +289,7 @@ namespace MITEVEX.Engine.Algos.Execution
             for (var i = 0; i < _totalNumberOfOrdersToAttempt; i++)
             {
                 // Only Cancelled stops the loop. Placements already dispatched still run.
-                if (_algoInfoBase.State == AlgorithmState.Cancelled)
+                if (_algoInfoBase.State == AlgorithmState.Stopped)
                     return;
 
                 var placeOrder = new SWPlaceMarketOrder
@@ -316,7 +315,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         if (!_swarmFeedback.LastPrice.HasValue)
                         {
                             await AddWarningLogEntryAndNotify("The accurate calculation & breakdown of large orders requires a Last Price when this algo executes. If there is no last price, it usually means the MDP did not make a rest request for that data. Please ask a developer to fix this.",
-                                saveToPersistedActivityLogs: false);
+                                false);
                         }
 
                         // LastPrice may be null here, and the order is still sent.
@@ -351,7 +350,7 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             // Dispose is refused while Processing. The warning goes out on a background task
             // because Dispose is synchronous, and base.Dispose is skipped.
-            var uneditableState = AlgorithmState.Processing;
+            var uneditableState = AlgorithmState.Running;
             if (_algoInfoBase.State == uneditableState)
             {
                 _ = Task.Run(async () =>
@@ -359,7 +358,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     try
                     {
                         await AddWarningLogEntryAndNotify($"Cannot Dispose of {_algoInfoBase.AlgoName.ToString()} Algo when it is in a '{uneditableState.ToString()}' state. Please stop it or wait for completion, then try again.",
-                            saveToPersistedActivityLogs: false);
+                            false);
                     }
                     catch (Exception)
                     {

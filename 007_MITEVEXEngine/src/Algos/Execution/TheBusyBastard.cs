@@ -75,14 +75,14 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = nameof(prms),
                     Message = "Could not cast prms into the correct type. Are you passing the correct object?",
-                    ValidationFeedbackType = ValidationFeedbackType.ERROR
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
                 // Return early, because the remaining checks need the typed parameters.
                 return feedback;
             }
 
             feedback.AddRange(
-                await DefaultAlgoValidation(prms, executionAlgoHelper, orderCreationSource | OrderCreationSource.append_T_on_spot_symbols_when_T_is_not_in_string_exchangeclient_internalonly));
+                await DefaultAlgoValidation(prms, executionAlgoHelper, orderCreationSource | OrderCreationSource.TheBusyBastard));
             //Extend this list with specific Algo params as below:
 
             if (!typedParams.AccountInstrument.MarketOrdersSupported)
@@ -91,7 +91,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = nameof(typedParams.AccountInstrument),
                     Message = "This instrument does not support market orders. Please try another instrument.",
-                    ValidationFeedbackType = ValidationFeedbackType.ERROR
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -101,7 +101,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = nameof(typedParams.TotalTimeSpanInSeconds),
                     Message = "TotalTimeSpanInSeconds must be a positive number.",
-                    ValidationFeedbackType = ValidationFeedbackType.ERROR
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -113,7 +113,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = "FillVariability",
                     Message = "FillVariability must be between zero and one (inclusive).",
-                    ValidationFeedbackType = ValidationFeedbackType.ERROR
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
             
@@ -128,7 +128,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     PropertyName = nameof(typedParams.TotalOrderQuantity),
                     Message = "The Algo's minimum order size for this instrument is " + (30 * minAllowable).ToString(),
-                    ValidationFeedbackType = ValidationFeedbackType.ERROR
+                    ValidationFeedbackType = ValidationFeedbackType.Error
                 });
             }
 
@@ -143,14 +143,14 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // A second Create call on the same instance is refused with feedback rather than
                 // rebuilding the algo.
-                if (_algoInfoBase.State != AlgorithmState.Cold)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     var warning = $"Cannot create {_algoInfoBase.AlgoName} Algo more than once.";
                     await AddWarningLogEntryAndNotify(warning);
                     return new AlgoCreationFeedback(new Exception(warning));
                 }
 
-                var feedback = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.OK)
+                var feedback = (await Validate(prms, _executionAlgoHelper, creationSource)).Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Warning)
                     .ToList();
 
                 if (feedback.Count > 0)
@@ -211,7 +211,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 _timer = new System.Threading.Timer(Timer_Tick);
                 await _executionAlgoManager.AddAlgo(this);
-                _algoInfoBase.State = AlgorithmState.Warm;
+                _algoInfoBase.State = AlgorithmState.Ready;
                 await AddLogEntryAndNotify(_algoInfoBase);
                 await AddLogEntryAndNotify(_bbFeedback);
 
@@ -243,7 +243,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // ClosedByUnexpectedError, and no timers are created on this path.
                 if (_algoInfoBase.State == AlgorithmState.Running)
                 {
-                    _algoInfoBase.State = AlgorithmState.ClosedByUnexpectedError;
+                    _algoInfoBase.State = AlgorithmState.Error;
                 }
                 _algoParams = sessionAlgo.AlgoParams;
                 _algoFeedbackBase = new TheBusyBastardFeedback(_clock, sessionAlgo.AlgoFeedback);
@@ -262,7 +262,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public override TheBusyBastardFeedbackDTO GetFeedback()
         {
-            return _bbFeedback.GetDTO();
+            return (TheBusyBastardFeedbackDTO)_bbFeedback.GetDTO();
         }
 
         protected override Task AlgoSpecificExceptionHandling(Exception ex)
@@ -292,7 +292,7 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             try
             {
-                if (_algoInfoBase.State is AlgorithmState.Stopping or
+                if (_algoInfoBase.State is AlgorithmState.Stopped or
                     AlgorithmState.Stopped) return;
 
                 // Any state other than Running at this point is thrown and logged through the
@@ -344,7 +344,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         // For example, with a buy and a bid of 100, the price is 99 before
                         // rounding.
                         swOrder.Price = InstrumentHelper.RoundPriceStepSizeUp(_algoParams.AccountInstrument ,(_orderbookSnapshot.GetBBO()?.Bid ?? decimal.Zero) * multipler);
-                        swOrder.TimeInForce = TimeInForce.GoodTillCancel;
+                        swOrder.TimeInForce = TimeInForce.GTC;
                         newOrders.Add(swOrder);
                     }
 
@@ -360,7 +360,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         // The flipped side is priced from the offer, not the bid. For example,
                         // with a sell and an offer of 101, the price is 102.01 before rounding.
                         swOrder.Price = InstrumentHelper.RoundPriceStepSizeUp(_algoParams.AccountInstrument ,(_orderbookSnapshot.GetBBO()?.Offer ?? decimal.Zero) * multipler);
-                        swOrder.TimeInForce = TimeInForce.GoodTillCancel;
+                        swOrder.TimeInForce = TimeInForce.GTC;
                         newOrders.Add(swOrder);
                     }
 
@@ -434,13 +434,13 @@ namespace MITEVEX.Engine.Algos.Execution
                     return 0.99m;
                 case OrderSide.Sell:
                     return 1.01m;
-                case OrderSide.BuyToClose:
+                case OrderSide.CloseShort:
                     return 0.99m;
-                case OrderSide.SellToClose:
+                case OrderSide.CloseLong:
                     return 1.01m;
-                case OrderSide.SellShort:
+                case OrderSide.OpenShort:
                     return 1.01m;
-                case OrderSide.BuyBack:
+                case OrderSide.OpenLong:
                     return 0.99m;
             }
 
@@ -461,14 +461,14 @@ namespace MITEVEX.Engine.Algos.Execution
                     return OrderSide.Sell;
                 case OrderSide.Sell:
                     return OrderSide.Buy;
-                case OrderSide.BuyToClose:
-                    return OrderSide.SellShort;
-                case OrderSide.SellToClose:
-                    return OrderSide.BuyBack;
-                case OrderSide.SellShort:
-                    return OrderSide.BuyToClose;
-                case OrderSide.BuyBack:
-                    return OrderSide.SellToClose;
+                case OrderSide.CloseShort:
+                    return OrderSide.OpenShort;
+                case OrderSide.CloseLong:
+                    return OrderSide.OpenLong;
+                case OrderSide.OpenShort:
+                    return OrderSide.CloseShort;
+                case OrderSide.OpenLong:
+                    return OrderSide.CloseLong;
             }
 
             return OrderSide.None;

@@ -29,7 +29,7 @@ namespace MITEVEX.Engine.Algos.Execution
         /// </summary>
         public override string ToString()
         {
-            return this.Serialize();
+            return SWSerializer.Serialize(this);
         }
     }
 }

@@ -1,7 +1,6 @@
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Execution.Models;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Exchanges.Binance.USDMFutures;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
@@ -76,7 +75,7 @@ namespace MITEVEX.Engine.Algos.Execution
             }
 
             // The Algo flag is always added to the caller's source.
-            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.Algo | orderCreationSource));
+            feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.TimeSlice | orderCreationSource));
 
             // Runs before the clip-size check, so that check sees any IndividualOrderQuantity
             // amended here.
@@ -242,7 +241,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 // Slippage-capped clips are sent as Limit IOC, so the instrument must support that
                 // order type.
-                if (!typedParams.AccountInstrument.SupportedTimeInForce.Contains(TimeInForce.LimitIOC))
+                if (!typedParams.AccountInstrument.SupportedTimeInForce.Contains(TimeInForce.IOC))
                 {
                     feedback.Add(new ValidationFeedback()
                     {
@@ -276,10 +275,10 @@ namespace MITEVEX.Engine.Algos.Execution
                 SetupAlgoInfoOnCreation(prms, ExecutionAlgoName.TimeSlice, _clock.UTCNow, creationSource);
 
                 // Rejects a second Create on the same instance.
-                if (_algoInfoBase.State != AlgorithmState.NotStarted)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     var warning = $"Cannot create {_algoInfoBase.AlgoName} Algo more than once.";
-                    await AddWarningLogEntryAndNotify(warning, includeRestingOrderCancelWarning: false);
+                    await AddWarningLogEntryAndNotify(warning, false);
                     return new AlgoCreationFeedback(new Exception(warning));
                 }
 
@@ -321,10 +320,10 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 await _executionAlgoManager.AddAlgo(this);
 
-                _algoInfoBase.State = AlgorithmState.Created;
+                _algoInfoBase.State = AlgorithmState.Ready;
 
                 await AddLogEntryAndNotify(_algoInfoBase);
-                await AddLogEntryAndNotify(_timeSliceFeedback, includeInCachedAlgoLogs: true);
+                await AddLogEntryAndNotify(_timeSliceFeedback, true);
 
                 return new AlgoCreationFeedback(GetAlgoGuid().ToString());
             }
@@ -354,7 +353,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // A restored Running algo comes back paused rather than resuming on engine start.
                 if (_algoInfoBase.State == AlgorithmState.Running)
                 {
-                    _algoInfoBase.State = AlgorithmState.PausedDueToEngineStartUp;
+                    _algoInfoBase.State = AlgorithmState.Stopped;
                 }
 
                 _algoParams = persistedAlgo.AlgoParams;
@@ -373,7 +372,7 @@ namespace MITEVEX.Engine.Algos.Execution
             }
         }
 
-        public override TimeSliceFeedbackDTO GetFeedback() => _timeSliceFeedback.GetDTO();
+        public override TimeSliceFeedbackDTO GetFeedback() => (TimeSliceFeedbackDTO)_timeSliceFeedback.GetDTO();
 
         protected override Task AlgoSpecificStartupWork()
         {
@@ -388,7 +387,7 @@ namespace MITEVEX.Engine.Algos.Execution
             // 5200 and 5000 give start + 15000 ms.
             _timeSliceFeedback.FinalOrderPlacementTimeUTC = _algoInfoBase.StartedUTC.Value.AddMilliseconds(GetMillisecondsRemaining(_numberOfTimesTheTimerCompleted));
             _timeSliceFeedback.NextOrderPlacementSize = GetTradeSize(_numberOfTimesTheTimerCompleted);
-            return AddLogEntryAndNotify(_timeSliceFeedback, includeInCachedAlgoLogs: true);
+            return AddLogEntryAndNotify(_timeSliceFeedback, true);
         }
 
         protected override async Task AlgoSpecificWouldFillWork(decimal priceToSweepRemainder, decimal remainingVolume)
@@ -452,7 +451,7 @@ namespace MITEVEX.Engine.Algos.Execution
                             OrderSide = _algoParams.OrderSide,
                             MarginMode = _algoParams.AccountInstrument.MarginMode,
                             Price = _algoParams.WouldFillPrice.Value,
-                            TimeInForce = TimeInForce.LimitIOC,
+                            TimeInForce = TimeInForce.IOC,
                         };
 
                         if (_algoParams.ReduceOnly)
@@ -484,7 +483,7 @@ namespace MITEVEX.Engine.Algos.Execution
             _timeSliceFeedback.NextOrderPlacementTimeUTC = null;
             _timeSliceFeedback.FinalOrderPlacementTimeUTC = null;
             _timeSliceFeedback.NextOrderPlacementSize = null;
-            return AddLogEntryAndNotify(_timeSliceFeedback, includeInCachedAlgoLogs: true);
+            return AddLogEntryAndNotify(_timeSliceFeedback, true);
         }
 
         protected override Task AlgoSpecificExceptionHandling(Exception ex)
@@ -492,7 +491,7 @@ namespace MITEVEX.Engine.Algos.Execution
             _timeSliceFeedback.NextOrderPlacementTimeUTC = null;
             _timeSliceFeedback.FinalOrderPlacementTimeUTC = null;
             _timeSliceFeedback.NextOrderPlacementSize = null;
-            return AddLogEntryAndNotify(_timeSliceFeedback, includeInCachedAlgoLogs: true);
+            return AddLogEntryAndNotify(_timeSliceFeedback, true);
         }
 
         protected override long GetNextTimerMillisecondInterval(bool firstRequest = false)
@@ -530,7 +529,7 @@ namespace MITEVEX.Engine.Algos.Execution
             try
             {
                 await _mainLogicSemaphore.WaitAsync();
-                if (_algoInfoBase.State != AlgorithmState.Paused && _algoInfoBase.State != AlgorithmState.Finished)
+                if (_algoInfoBase.State != AlgorithmState.Stopped && _algoInfoBase.State != AlgorithmState.FinishedRunning)
                 {
                     const AlgorithmState expectedState = AlgorithmState.Running;
                     if (_algoInfoBase.State != expectedState)
@@ -648,7 +647,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                     placeOrder = GetLimitOrder(bbo);
                     break;
-                case TimeSliceOrderTypes.Random:
+                case TimeSliceOrderTypes.Mix:
 
                     var random = new Random();
                     // Even odds per tick of a passive limit clip or a market-style clip.
@@ -718,7 +717,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 _timeSliceFeedback.FinalOrderPlacementTimeUTC = now.AddMilliseconds(GetMillisecondsRemaining(_numberOfTimesTheTimerCompleted + 1));
             }
 
-            await AddLogEntryAndNotify(_timeSliceFeedback, includeInCachedAlgoLogs: true);
+            await AddLogEntryAndNotify(_timeSliceFeedback, true);
         }
 
         private bool AlgoIsFinished()
@@ -744,7 +743,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
                 await Task.Delay(500); // wait for all current order book processing to complete to ensure _timeSliceFeedback is up to date.
 
-                _algoInfoBase.State = AlgorithmState.Finished;
+                _algoInfoBase.State = AlgorithmState.FinishedRunning;
                 _algoInfoBase.EndedUTC = _clock.UTCNow;
                 await AlgoSpecificStopWork();
                 await AddLogEntryAndNotify(_algoInfoBase);
@@ -759,12 +758,12 @@ namespace MITEVEX.Engine.Algos.Execution
             string msg;
 
             // Per-exchange caps. The testnet allows one order every 2 seconds.
-            if (typedParams.ApiKeyDTO.ExchangeName == ExchangeName.BinanceUsdMarginedPerpetualTestnet)
+            if (typedParams.ApiKeyDTO.ExchangeName == ExchangeName.Binance && typedParams.ApiKeyDTO.Site == ExchangeSite.Test)
             {
                 maxOrdersPerSecond = 0.5m;
                 msg = "TimeSlice algo cannot exceed 1 order every 2 seconds.";
             }
-            else if (typedParams.ApiKeyDTO.ExchangeName == ExchangeName.BinanceUsdMarginedPerpetual)
+            else if (typedParams.ApiKeyDTO.ExchangeName == ExchangeName.Binance)
             {
                 maxOrdersPerSecond = 1m;
                 msg = "TimeSlice algo cannot exceed 1 order per second.";
@@ -786,7 +785,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // IndividualOrderQuantity because _algoParams is that same object. Example: on
                 // BinanceUsdMarginedPerpetual, 100 units over 10 s in 50 clips is 5 orders/s,
                 // which is above 1. The clip becomes 100 / 10 / 1 = 10, so the count becomes 10.
-                typedParams.IndividualOrderQuantity = (typedParams.TotalOrderQuantity / typedParams.TotalTimeSpanInSeconds!.Value) / maxOrdersPerSecond;
+                typedParams.IndividualOrderQuantity = (typedParams.TotalOrderQuantity / typedParams.TotalTimeSpanInSeconds) / maxOrdersPerSecond;
                 var numberOfClips = Convert.ToInt32(typedParams.TotalOrderQuantity / typedParams.IndividualOrderQuantity);
 
                 feedback.Add(new ValidationFeedback()
@@ -852,7 +851,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 SourceGuid = GetAlgoGuid(),
                 Quantity = GetTradeSize(_numberOfTimesTheTimerCompleted),
-                TimeInForce = TimeInForce.LimitIOC // fill and kill
+                TimeInForce = TimeInForce.IOC // fill and kill
             };
 
             decimal maxSlippage = _algoParams.MaxSlippage ?? 0;
@@ -895,7 +894,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 SourceGuid = GetAlgoGuid(),
                 Quantity = GetTradeSize(_numberOfTimesTheTimerCompleted),
-                TimeInForce = TimeInForce.GoodTillCancel
+                TimeInForce = TimeInForce.GTC
             };
 
             if (limitOrder.BuySell == BuySell.Buy)
@@ -974,7 +973,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     try
                     {
-                        await AddWarningLogEntryAndNotify($"Cannot Dispose of {_algoInfoBase.AlgoName} Algo when it is in a '{notDisposableState}' state. Please stop it or wait for completion, then try again.", includeRestingOrderCancelWarning: false);
+                        await AddWarningLogEntryAndNotify($"Cannot Dispose of {_algoInfoBase.AlgoName} Algo when it is in a '{notDisposableState}' state. Please stop it or wait for completion, then try again.", false);
                     }
                     catch (Exception) { }
                 });

@@ -1,17 +1,14 @@
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Execution.Models;
-using MITEVEX.Engine.Exchanges.Exceptions;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.DTO.Algo.Execution;
-using MITEVEX.Models.DTO.Grid;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.Grid;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
 
@@ -73,12 +70,12 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
             return feedback;
         }
         
-        feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, AlgoBase.OrderCreationSourceExcludedFromDarkCooldownAndOpenPositionDropsRestriction | orderCreationSource));
+        feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.WickCatcher | orderCreationSource));
         
         decimal? maxLimitOrderSize = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(
             typedParams.AccountInstrument, 
             OrderType.Limit, 
-            TimeInForce.GoodTillCancel);
+            TimeInForce.GTC);
         
         // Clip checks apply only when both bounds are given. With neither bound, the whole total
         // is one limit order and must fit the exchange's maximum.
@@ -97,7 +94,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
                     {
                         PropertyName = nameof(typedParams.MaxOrderSize),
                         Message = $"{nameof(typedParams.MaxOrderSize)} will be rounded to {maxOrderSizeRoundedUp}.",
-                        ValidationFeedbackType = ValidationFeedbackType.Info
+                        ValidationFeedbackType = ValidationFeedbackType.Warning
                     });
                     
                     typedParams.MaxOrderSize = maxOrderSizeRoundedUp;
@@ -272,7 +269,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
             {
                 PropertyName = nameof(typedParams.TimeIntervalSeconds),
                 Message = $"The algo noticed that you have selected a time interval greater than 1 hour.",
-                ValidationFeedbackType = ValidationFeedbackType.Info
+                ValidationFeedbackType = ValidationFeedbackType.Warning
             });
         }
         
@@ -289,7 +286,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
 
             // SetupAlgoInfoOnCreation runs first; any state other than Incubation means Create
             // already ran on this instance.
-            if (_algoInfoBase.State != AlgorithmState.Incubation)
+            if (_algoInfoBase.State != AlgorithmState.None)
             {
                 string errorMessage = $"Cannot create {_algoInfoBase.AlgoName.ToString()} Algo more than once.";
                 await AddWarningLogEntryAndNotify(errorMessage, false);
@@ -300,7 +297,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
             // raised.
             var validation =
                 (await Validate(prms, _executionAlgoHelper, creationSource))
-                .Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Info).ToList();
+                .Where(f => f.ValidationFeedbackType != ValidationFeedbackType.Warning).ToList();
 
             if (validation.Count > 0)
             {
@@ -363,7 +360,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
 
             await _executionAlgoManager.AddAlgo(this);
 
-            _algoInfoBase.State = AlgorithmState.Starting;
+            _algoInfoBase.State = AlgorithmState.Ready;
             
             await AddLogEntryAndNotify(_algoInfoBase);
             await AddLogEntryAndNotify(_wickCatcherFeedback, true);
@@ -397,7 +394,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
             // again.
             if (_algoInfoBase.State == AlgorithmState.Running)
             {
-                _algoInfoBase.State = AlgorithmState.PendingStartup;
+                _algoInfoBase.State = AlgorithmState.Ready;
             }
 
             _algoParams = persisted.AlgoParams;
@@ -417,7 +414,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
     
     public override WickCatcherFeedbackDTO GetFeedback()
     {
-        return _wickCatcherFeedback.GetDTO();
+        return (WickCatcherFeedbackDTO)_wickCatcherFeedback.GetDTO();
     }
 
     protected override long GetNextTimerMillisecondInterval(bool firstRequest = false)
@@ -601,7 +598,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
         if (AlgoShouldStopWhenReconFails && ThereAreAlgoOrdersInRecon)
         {
             await AddInfoLogEntryAndNotify($"There are algo orders in recon - this algo will not place the final trade whilst we wait for orders to be reconciled.");
-            await Stop(AlgorithmStopReason.AlgoWasStoppedDueToFailedAlgoOrderRecon);
+            await Stop(AlgorithmStopReason.ReconFailed);
             return;
         }
         
@@ -631,7 +628,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
             Price = referencePrice,
             OrderSide = _algoParams.OrderSide,
             MarginMode = _algoParams.AccountInstrument.MarginMode,
-            TimeInForce = TimeInForce.GoodTillCancel
+            TimeInForce = TimeInForce.GTC
         };
 
         if (_algoParams.ReduceOnly)
@@ -701,7 +698,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
             Price = referencePrice,
             OrderSide = _algoParams.OrderSide,
             MarginMode = _algoParams.AccountInstrument.MarginMode,
-            TimeInForce = TimeInForce.GoodTillCancel
+            TimeInForce = TimeInForce.GTC
         };
 
         if (_algoParams.ReduceOnly)
@@ -744,7 +741,7 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
 
         // A cancel-replace amend creates a new order, so its placement's client id becomes the one
         // tracked. Otherwise the amend feedback's id is tracked.
-        if (feedback.TradeState == TradeState.Complete && feedback is SWAmendOrderCancelReplaceFeedback amendOrderCancelReplaceFeedback)
+        if (feedback.TradeState == TradeState.Successful && feedback is SWAmendOrderCancelReplaceFeedback amendOrderCancelReplaceFeedback)
         {
             _clientOrderIdOfMostRecentOrder = amendOrderCancelReplaceFeedback.PlaceOrderFeedback.ClientOrderId;
         }

@@ -7,18 +7,14 @@ using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Services;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Engine.Utilities.ExtensionMethods;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations;
+using MITEVEX.Models.EngineModels.Automations.Notifications.Events;
 using MITEVEX.Models.EngineModels.Automations.Actions;
-using MITEVEX.Models.EngineModels.Execution;
 using MITEVEX.Models.Enums;
-using MITEVEX.Models.Enums.Calgos;
-using MITEVEX.Models.Enums.Markets;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
-using MITEVEX.SubWayClient.Execution;
 using MITEVEX.Utilities;
 using MITEVEX.Utilities.Buffers;
 
@@ -126,7 +122,7 @@ public abstract class BaseActionWorker : IActionWorker
     /// </summary>
     public Task ShutdownWorker()
     {
-        AddLogEntry($"Shutting down {ActionModel.ActionType}ActionWorker", feedbackLevel: AutomationLogLevel.Information);
+        AddLogEntry($"Shutting down {ActionModel.ActionType}ActionWorker", feedbackLevel: AutomationLogLevel.Info);
 
         ReadyStateChanged = null;
         LogItemAdded = null;
@@ -156,23 +152,22 @@ public abstract class BaseActionWorker : IActionWorker
             if (exchange.Count == 0)
             {
                 readyIssues.Add(new KeyValuePair<AutomationNotReadyReason, object>(
-                    AutomationNotReadyReason.UnableToFindExchange, necessaryAccount));
+                    AutomationNotReadyReason.NeededAccountNotLoaded, necessaryAccount));
                 continue;
             }
 
             var readyExchange = exchange.First();
-            if (readyExchange.SWExchangeInfo.LoadingStatus is SWExchangeLoadingStatus.ReloadFailed
-                or SWExchangeLoadingStatus.LoadFailed)
+            if (readyExchange.SWExchangeInfo.LoadingStatus is SWExchangeLoadingStatus.Error)
             {
                 readyIssues.Add(new KeyValuePair<AutomationNotReadyReason, object>(
-                    AutomationNotReadyReason.ExchangeFailed, necessaryAccount));
+                    AutomationNotReadyReason.NeededAccountLoadError, necessaryAccount));
                 continue;
             }
 
-            if (readyExchange.SWExchangeInfo.LoadingStatus != SWExchangeLoadingStatus.Available)
+            if (readyExchange.SWExchangeInfo.LoadingStatus != SWExchangeLoadingStatus.Done)
             {
                 readyIssues.Add(new KeyValuePair<AutomationNotReadyReason, object>(
-                    AutomationNotReadyReason.ExchangeLoading, necessaryAccount));
+                    AutomationNotReadyReason.NeededAccountLoading, necessaryAccount));
                 continue;
             } 
         }

@@ -8,7 +8,6 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Actions;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.Interfaces.Accounts;
 
 namespace MITEVEX.Engine.Automations.Actions
 {
@@ -28,13 +27,13 @@ namespace MITEVEX.Engine.Automations.Actions
             PlaceOrderActionModel = model;
             // Initialize unsubscribes and then subscribes again, so this registration does not
             // stack with the one Initialize makes.
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.New, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
         }
 
         /// <summary>
         /// This runs as a subscription callback. Errors are logged and not rethrown.
         /// </summary>
-        private async Task Instance_OnSwExchangeLoadChanged(Models.DTO.Private.SWExchangeLoadProgressDTO e)
+        private async Task Instance_OnSwExchangeLoadChanged(MITEVEX.Models.DTO.Private.SWExchangeLoadProgressDTO e)
         {
             try
             {
@@ -47,7 +46,7 @@ namespace MITEVEX.Engine.Automations.Actions
             }
         }
 
-        protected override async Task<bool> RunAction_Internal(Models.EngineModels.Automations.AutomationModel model)
+        protected override async Task<bool> RunAction_Internal(MITEVEX.Models.EngineModels.Automations.AutomationModel model)
         {
             try
             {
@@ -66,7 +65,7 @@ namespace MITEVEX.Engine.Automations.Actions
                 // The configured creation source is combined with
                 // SystemGenerated_PlaceOrderAction, so the billing check treats the order as
                 // coming from this action.
-                if (!await AutomationServicePackage.EngineSideBillingPolicy.AllowUserToPlaceOrderFrom(_swExchange.PrivateExchange.ExchangeName, _swExchange.PrivateExchange.ExchangeSite, this.PlaceOrderActionModel.Parameters.CreationSource | WebService.Models.OrderCreationSource.SystemGenerated_PlaceOrderAction))
+                if (!await AutomationServicePackage.EngineSideBillingPolicy.AllowUserToPlaceOrderFrom(_swExchange.PrivateExchange.ExchangeName, _swExchange.PrivateExchange.ExchangeSite, this.PlaceOrderActionModel.Parameters.CreationSource | WebService.Models.OrderCreationSource.Automations))
                 {
                     AddLogEntry("Automation failed: user has not acknowledged billing policy.", AutomationLogLevel.Error);
 
@@ -78,7 +77,7 @@ namespace MITEVEX.Engine.Automations.Actions
 
                 // The order itself gets the same system-generated flag that was used for the
                 // billing check.
-                PlaceOrderActionModel.Parameters.PlaceOrder.AddOrderCreationSource(WebService.Models.OrderCreationSource.SystemGenerated_PlaceOrderAction);
+                PlaceOrderActionModel.Parameters.PlaceOrder.AddOrderCreationSource(WebService.Models.OrderCreationSource.Automations);
 
                 // The same PlaceOrder object from the model is sent on every run. Any client order
                 // id or source guid left on it is cleared before sending.
@@ -86,13 +85,13 @@ namespace MITEVEX.Engine.Automations.Actions
                 PlaceOrderActionModel.Parameters.PlaceOrder.SourceGuid = Guid.Empty;
 
 
-                AddLogEntry($"Placing order: {PlaceOrderActionModel.Parameters.PlaceOrder.DisplayString()}", AutomationLogLevel.Information);
+                AddLogEntry($"Placing order: {PlaceOrderActionModel.Parameters.PlaceOrder.DisplayString()}", AutomationLogLevel.Info);
 
                 var result = await _swExchange.PlaceOrder(PlaceOrderActionModel.Parameters.PlaceOrder);
 
-                // Only TradeState.New counts as success. Error is logged as an error, and any
+                // Only TradeState.Sending counts as success. Error is logged as an error, and any
                 // other state is logged as a warning and recorded as a failure.
-                if (result.TradeState == TradeState.Error)
+                if (result.TradeState == TradeState.Failed)
                 {
                     AddLogEntry($"Failed to place order. Error: {result.ErrorMessage}. Order: {result.PlaceOrder.DisplayString()}", AutomationLogLevel.Error);
 
@@ -100,9 +99,9 @@ namespace MITEVEX.Engine.Automations.Actions
 
                     return false;
                 }
-                else if (result.TradeState == TradeState.New)
+                else if (result.TradeState == TradeState.Sending)
                 {
-                    AddLogEntry($"Succesfully placed order: {result.PlaceOrder.DisplayString()}", AutomationLogLevel.Information);
+                    AddLogEntry($"Succesfully placed order: {result.PlaceOrder.DisplayString()}", AutomationLogLevel.Info);
 
                     await AddToPlaceOrderActionResults(new RunActionResult<SWPlaceOrderFeedback, TradeState>(result, result.TradeState, true));
 
@@ -110,7 +109,7 @@ namespace MITEVEX.Engine.Automations.Actions
                 }
                 else
                 {
-                    AddLogEntry($"Unknown order state {result.TradeState} for order {result.PlaceOrder.DisplayString()}", AutomationLogLevel.Warning);
+                    AddLogEntry($"Unknown order state {result.TradeState} for order {result.PlaceOrder.DisplayString()}", AutomationLogLevel.Warn);
 
                     await AddToPlaceOrderActionResults(new RunActionResult<SWPlaceOrderFeedback, TradeState>(result, result.TradeState, false));
 
@@ -130,7 +129,7 @@ namespace MITEVEX.Engine.Automations.Actions
         /// <summary>
         /// Appends the result and then enqueues the full result set.
         /// </summary>
-        private async Task AddToPlaceOrderActionResults(RunActionResult<Models.EngineModels.TradingFeedback.SWPlaceOrderFeedback, TradeState> actionResult)
+        private async Task AddToPlaceOrderActionResults(RunActionResult<MITEVEX.Models.EngineModels.TradingFeedback.SWPlaceOrderFeedback, TradeState> actionResult)
         {
             this.PlaceOrderActionModel.PlaceOrderActionResults.Add(actionResult);
             await EnqueuAllRunActionResult();
@@ -162,8 +161,8 @@ namespace MITEVEX.Engine.Automations.Actions
         {
             AddLogEntry("Initializing action", AutomationLogLevel.Verbose);
 
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.Unsubscribe, Instance_OnSwExchangeLoadChanged);
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.New, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
 
             AddLogEntry($"Getting instrument {PlaceOrderActionModel.Parameters.PlaceOrder.SymbolSW}", AutomationLogLevel.Verbose);
 
@@ -200,7 +199,7 @@ namespace MITEVEX.Engine.Automations.Actions
         public override Task ShutdownWorkerInternal()
         {
             this.IsReadyToRunAction = false;
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.Unsubscribe, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
 
             return Task.CompletedTask;
         }

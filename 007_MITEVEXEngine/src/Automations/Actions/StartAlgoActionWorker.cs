@@ -5,8 +5,6 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Actions;
-using MITEVEX.Models.Interfaces.Accounts;
-using MITEVEX.Models.Interfaces.Accounts.Trading;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.WebService.Models;
 using System;
@@ -41,10 +39,10 @@ namespace MITEVEX.Engine.Automations.Actions
         {
             StartAlgoActionModel = model;
 
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.New, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
         }
 
-        private async Task Instance_OnSwExchangeLoadChanged(Models.DTO.Private.SWExchangeLoadProgressDTO e)
+        private async Task Instance_OnSwExchangeLoadChanged(MITEVEX.Models.DTO.Private.SWExchangeLoadProgressDTO e)
         {
             try
             {
@@ -60,7 +58,7 @@ namespace MITEVEX.Engine.Automations.Actions
             }
         }
 
-        protected override async Task<bool> RunAction_Internal(Models.EngineModels.Automations.AutomationModel model)
+        protected override async Task<bool> RunAction_Internal(MITEVEX.Models.EngineModels.Automations.AutomationModel model)
         {
             try
             {
@@ -68,14 +66,14 @@ namespace MITEVEX.Engine.Automations.Actions
                 if (_preventDuplicateRunningAlgos)
                 {
                     // A run is refused if any recorded algo's last known state is still Running.
-                    if (StartAlgoActionModel.StartAlgoActionResults.Any(x => x.Value.LastKnownState == Models.EngineModels.Algos.Execution.AlgorithmState.Running))
+                    if (StartAlgoActionModel.StartAlgoActionResults.Any(x => x.Value.LastKnownState == MITEVEX.Models.EngineModels.Algos.Execution.AlgorithmState.Running))
                     {
                         AddLogEntry("Cannot run algo action if preventDuplicateRunningAlgos is true and algo is still running", AutomationLogLevel.Error);
 
                         // A failure can only be recorded when a session algo exists, because
                         // results are keyed by its guid.
                         if (_lastInitializedSessionAlgo != null)
-                            await AddToSessionAlgoActionResult(_lastInitializedSessionAlgo.GetAlgoInfo().AlgoGuid, new RunActionResult<AlgoCreationFeedback, AlgorithmState>(null, AlgorithmState.Unknown, false));
+                            await AddToSessionAlgoActionResult(_lastInitializedSessionAlgo.GetAlgoInfo().AlgoGuid, new RunActionResult<AlgoCreationFeedback, AlgorithmState>(null, AlgorithmState.Stopped, false));
 
                         return false;
                     }
@@ -90,7 +88,7 @@ namespace MITEVEX.Engine.Automations.Actions
 
                     if (_lastInitializedSessionAlgo != null)
                     {
-                        await AddToSessionAlgoActionResult(_lastInitializedSessionAlgo.GetAlgoInfo().AlgoGuid, new RunActionResult<AlgoCreationFeedback, AlgorithmState>(null, AlgorithmState.Unknown, false));
+                        await AddToSessionAlgoActionResult(_lastInitializedSessionAlgo.GetAlgoInfo().AlgoGuid, new RunActionResult<AlgoCreationFeedback, AlgorithmState>(null, AlgorithmState.Stopped, false));
                         await EnqueuAllRunActionResult();
                     }
 
@@ -100,12 +98,12 @@ namespace MITEVEX.Engine.Automations.Actions
 
                 // Billing is checked against the configured account's exchange and site, using the
                 // same system-generated flag that is later passed to Create.
-                if (!await AutomationServicePackage.EngineSideBillingPolicy.AllowUserToPlaceOrderFrom(StartAlgoActionModel.Parameters.Account.ExchangeName, StartAlgoActionModel.Parameters.Account.Site, StartAlgoActionModel.Parameters.CreationSource | OrderCreationSource.SystemGenerated_PlaceOrderAction))
+                if (!await AutomationServicePackage.EngineSideBillingPolicy.AllowUserToPlaceOrderFrom(StartAlgoActionModel.Parameters.Account.ExchangeName, StartAlgoActionModel.Parameters.Account.Site, StartAlgoActionModel.Parameters.CreationSource | OrderCreationSource.Automations))
                 {
                     AddLogEntry("Automation failed: user has not acknowledged billing policy.", AutomationLogLevel.Error);
 
                     if (_lastInitializedSessionAlgo != null)
-                        await AddToSessionAlgoActionResult(_lastInitializedSessionAlgo.GetAlgoInfo().AlgoGuid, new RunActionResult<AlgoCreationFeedback, AlgorithmState>(null, AlgorithmState.Unknown, false));
+                        await AddToSessionAlgoActionResult(_lastInitializedSessionAlgo.GetAlgoInfo().AlgoGuid, new RunActionResult<AlgoCreationFeedback, AlgorithmState>(null, AlgorithmState.Stopped, false));
 
                     return false;
                 }
@@ -118,7 +116,7 @@ namespace MITEVEX.Engine.Automations.Actions
 
                 AddLogEntry($"Creating algo: {algoDescription}", AutomationLogLevel.Verbose);
 
-                var result = await _lastInitializedSessionAlgo.Create(_algoParameters, this.StartAlgoActionModel.Parameters.CreationSource | OrderCreationSource.SystemGenerated_PlaceOrderAction);
+                var result = await _lastInitializedSessionAlgo.Create(_algoParameters, this.StartAlgoActionModel.Parameters.CreationSource | OrderCreationSource.Automations);
 
                 if (result.Success)
                 {
@@ -133,7 +131,7 @@ namespace MITEVEX.Engine.Automations.Actions
 
                     this._hasStartedAlgoSinceInitialization = true;
 
-                    AddLogEntry($"Starting algo: {algoDescription}", AutomationLogLevel.Information);
+                    AddLogEntry($"Starting algo: {algoDescription}", AutomationLogLevel.Info);
                     await _lastInitializedSessionAlgo.Start();
 
                     actionState.UpdateLastKnownState(_lastInitializedSessionAlgo.GetAlgoInfo().State);
@@ -142,7 +140,7 @@ namespace MITEVEX.Engine.Automations.Actions
 
                     // The subscription is made only after Start. Later state changes arrive
                     // through OnAlgoInfo.
-                    await _lastInitializedSessionAlgo.SubscribeToInfoNotifications(Models.EngineModels.SWSubscribeType.New, OnAlgoInfo);
+                    await _lastInitializedSessionAlgo.SubscribeToInfoNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnAlgoInfo);
 
                     return true;
                 }
@@ -150,7 +148,7 @@ namespace MITEVEX.Engine.Automations.Actions
                 {
                     AddLogEntry("Unable to create algo", AutomationLogLevel.Error);
 
-                    var actionState = new RunActionResult<AlgoCreationFeedback, AlgorithmState>(result, AlgorithmState.Unknown, false);
+                    var actionState = new RunActionResult<AlgoCreationFeedback, AlgorithmState>(result, AlgorithmState.Stopped, false);
 
                     await AddToSessionAlgoActionResult(_lastInitializedSessionAlgo.GetAlgoInfo().AlgoGuid, actionState);
 
@@ -186,7 +184,7 @@ namespace MITEVEX.Engine.Automations.Actions
 
                 if (AutomationServicePackage.ExecutionAlgoManager.TryGetSessionAlgo(e.AlgoGuid, out ISessionAlgo? sessionAlgo) && sessionAlgo.Completed())
                 {
-                   await sessionAlgo.SubscribeToInfoNotifications(Models.EngineModels.SWSubscribeType.Unsubscribe, OnAlgoInfo);
+                   await sessionAlgo.SubscribeToInfoNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnAlgoInfo);
                 }
             }
         }
@@ -210,18 +208,18 @@ namespace MITEVEX.Engine.Automations.Actions
             AddLogEntry("Initializing action", AutomationLogLevel.Verbose);
 
             var result = await AutomationServicePackage.ExecutionAlgoManager.ExecutionAlgoHelper.InstantiateSessionAlgo(this.StartAlgoActionModel.Parameters.ExecutionAlgoName, this.StartAlgoActionModel.Parameters.AlgoParameters.ApiKeyDTO.UniqueId);
-            if (!result.Instantiated)
+            if (!result.Item1)
             {
                 AddLogEntry($"Unable to Instantiate algo from {this.StartAlgoActionModel.Parameters.ExecutionAlgoName}", AutomationLogLevel.Error);
                 return;
             }
 
-            _lastInitializedSessionAlgo = result.sessionAlgo;
+            _lastInitializedSessionAlgo = result.Item2;
 
             // Unsubscribing first means the constructor's registration and repeated Initialize
             // calls leave a single handler.
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.Unsubscribe, Instance_OnSwExchangeLoadChanged);
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.New, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
 
 
             AddLogEntry($"Cloning parameters", AutomationLogLevel.Verbose);
@@ -282,7 +280,7 @@ namespace MITEVEX.Engine.Automations.Actions
         public override Task ShutdownWorkerInternal()
         {
             this.IsReadyToRunAction = false;
-            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(Models.EngineModels.SWSubscribeType.Unsubscribe, Instance_OnSwExchangeLoadChanged);
+            AutomationServicePackage.SubWay.SubscribeToSWExchangeLoadProgress(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
 
             return Task.CompletedTask;
         }

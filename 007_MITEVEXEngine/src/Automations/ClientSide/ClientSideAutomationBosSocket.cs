@@ -69,7 +69,7 @@ namespace MITEVEX.Engine.Automations.ClientSide
                 {
                     if (this._clientSidePipeLines.TryGetValue(message.AutomationId.Value, out ClientSideAutomationWorker automationWorker))
                         await automationWorker.NotifyFeedback(message.AutomationLogItem);
-                    topics.Add($"{MITEVEX.Models.EngineModels.SWChannel.Automation_Feedback}|{message.AutomationId}");
+                    topics.Add($"{MITEVEX.Models.EngineModels.SWChannel.AutomationFeedback}|{message.AutomationId}");
                 }
             }
 

@@ -51,7 +51,7 @@ public class ClientSideAutomationWorker : IAutomationWorker
     public bool SubscribeToFeedback(SWSubscribeType subscribe, Func<AutomationLogItemBase, Task> callback)
         => subscribe switch
         {
-            SWSubscribeType.Unsubscribe => _feedbackSubscribers.TryRemove(callback),
+            SWSubscribeType.UnSubscribe => _feedbackSubscribers.TryRemove(callback),
             _ => _feedbackSubscribers.Add(callback)
         };
 

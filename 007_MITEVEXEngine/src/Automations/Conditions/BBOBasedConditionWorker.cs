@@ -3,7 +3,6 @@ using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.UserInterface;
-using MITEVEX.Engine.UserInterface.Management.Heat;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -39,7 +38,7 @@ namespace MITEVEX.Engine.Automations.Conditions
         protected override async Task Initialize()
         {
             if (ConditionModelBase is not BBOBasedConditionModel v_bboConditionModel) { return; }
-            _bboBuffer = AutomationServicePackage.BufferManager.CreateAllItemsBuffer(BBOBufferMethod, "Automations|BBO");
+            _bboBuffer = AutomationServicePackage.BufferManager.CreateAllItemsBuffer<BBODTO>(BBOBufferMethod, "Automations|BBO");
 
             AddLogEntry("Subscribing to BBO feed for " + v_bboConditionModel.Instrument.SymbolSW, AutomationLogLevel.Info);
             if (Bob != null)
@@ -56,17 +55,17 @@ namespace MITEVEX.Engine.Automations.Conditions
             return _bboBuffer?.Enqueue(bbo) ?? Task.CompletedTask;
         }
         /// <summary>
-        /// Any BBOSide other than ask or bid throws inside the buffer method.
+        /// Any BBOSide other than BestOffer or BestBid throws inside the buffer method.
         /// </summary>
         private Task BBOBufferMethod(BBODTO bbo)
         {
             switch (BBOBasedConditionModel.BBOPriceParameters.BBOSide)
             {
-                case BBOSide.ask:
-                    return NumberChangeCallBack(bbo.Bid);
-
-                case BBOSide.bid:
+                case BBOSide.BestOffer:
                     return NumberChangeCallBack(bbo.Offer);
+
+                case BBOSide.BestBid:
+                    return NumberChangeCallBack(bbo.Bid);
                 default:
                     throw new Exception($"Unknown BBOSide {BBOBasedConditionModel.BBOPriceParameters.BBOSide}");
             }

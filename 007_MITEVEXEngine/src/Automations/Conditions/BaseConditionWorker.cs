@@ -3,12 +3,12 @@ using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.UserInterface;
-using MITEVEX.Engine.UserInterface.Management.Heat;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations;
+using MITEVEX.Models.EngineModels.Automations.Notifications.Events;
 using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.Logging;
 using MITEVEX.Utilities.Buffers;
@@ -175,7 +175,7 @@ namespace MITEVEX.Engine.Automations.Conditions
 
 
             await ShutdownCondition_Internal();
-            if (_snapshotTimer != null) { await _snapshotTimer.DisposeAsync(); }
+            if (_snapshotTimer != null) { _snapshotTimer.Dispose(); }
             _snapshotTimer = null;
 
             // This runs before the handlers are cleared, so ConditionIsMetStateChanged listeners
@@ -232,7 +232,7 @@ namespace MITEVEX.Engine.Automations.Conditions
 
 
 
-        protected void AddLogEntry(string message, AutomationLogLevel feedbackLevel)
+        protected void AddLogEntry(string message, AutomationLogLevel feedbackLevel = AutomationLogLevel.Info)
         {
             // A null met state is logged as false.
             var automationLogItem = new AutomationConditionLogItem(ConditionIsMet.GetValueOrDefault(), LastValue, message, feedbackLevel, ConditionModelBase.Id);

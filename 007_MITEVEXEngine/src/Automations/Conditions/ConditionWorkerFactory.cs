@@ -1,3 +1,4 @@
+using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Conditions;
@@ -27,14 +28,14 @@ namespace MITEVEX.Engine.Automations.Conditions
             {
                 // PriceOverTime is served by PriceBasedConditionWorker from a
                 // LastPriceBasedConditionModel.
-                case Models.EngineModels.Automations.ConditionType.PriceOverTime:
+                case MITEVEX.Models.EngineModels.Automations.ConditionType.LastPrice:
                     if (conditionModelBase is LastPriceBasedConditionModel priceBasedConditionModel)
                     {
                         var v_bob = await automationServicePackage.SubWay.GetBob(priceBasedConditionModel.Instrument.ExchangeName, priceBasedConditionModel.Parameters.Site, true);
                         conditionWorker = new PriceBasedConditionWorker(logger, v_bob, priceBasedConditionModel, automationServicePackage);
                     }
                     break;
-                case Models.EngineModels.Automations.ConditionType.BestBidOffer:
+                case MITEVEX.Models.EngineModels.Automations.ConditionType.BBO:
                     if (conditionModelBase is BBOBasedConditionModel bboBasedConditionModel)
                     {
                         var v_bob = await automationServicePackage.SubWay.GetBob(bboBasedConditionModel.Instrument.ExchangeName, bboBasedConditionModel.Parameters.Site, true);
@@ -42,13 +43,13 @@ namespace MITEVEX.Engine.Automations.Conditions
                     }
                     break;
                 // Time conditions take no market feed, so no Bob is fetched.
-                case Models.EngineModels.Automations.ConditionType.Time:
+                case MITEVEX.Models.EngineModels.Automations.ConditionType.TimeBased:
                     if (conditionModelBase is TimeBasedConditionModel timeBasedConditionModel)
                     {
                         conditionWorker = new TimeBasedConditionWorker(logger, timeBasedConditionModel, automationServicePackage);
                     }
                     break;
-                case Models.EngineModels.Automations.ConditionType.SweepPrice:
+                case MITEVEX.Models.EngineModels.Automations.ConditionType.SweepPrice:
                     if (conditionModelBase is SweepPriceConditionModel sweepPriceConditionModel)
                     {
                         var v_bob = await automationServicePackage.SubWay.GetBob(sweepPriceConditionModel.Instrument.ExchangeName, sweepPriceConditionModel.Parameters.Site, true);

@@ -87,7 +87,7 @@ namespace MITEVEX.Engine.Automations.Conditions
             AddLogEntry($"Unsubscribing to Trade feed for {this.PricedBasedConditionModel.Parameters.SymbolSW}");
 
             if (this.Bob != null)
-                await this.Bob.SubscribeToSWTrades(SWSubscribeType.Unsubscribe, this.PricedBasedConditionModel.Parameters.SymbolSW, CallBack_Trades);
+                await this.Bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe, this.PricedBasedConditionModel.Parameters.SymbolSW, CallBack_Trades);
 
             ClearTimer();
 

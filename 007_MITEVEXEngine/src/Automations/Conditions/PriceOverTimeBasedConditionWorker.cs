@@ -58,7 +58,7 @@ namespace MITEVEX.Engine.Automations.Conditions
                     return;
                 }
 
-                if (this.AutomationManager.VerboseLoggingEnabled)
+                if (AutomationManager.VerboseLoggingEnabled)
                 {
                     AddLogEntry($"NumberChangeCallBack entered with price of {number} Condition is {ConditionIsMet}", AutomationLogLevel.Verbose );
                 }
@@ -93,9 +93,9 @@ namespace MITEVEX.Engine.Automations.Conditions
             if ((this.LastValue is not decimal currentPrice))
                 return null;
 
-            if (_priceOverTimeBasedConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.PriceIsAbove)
+            if (_priceOverTimeBasedConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.GreaterThanOrEqualToTargetPrice)
                 return currentPrice >= _priceOverTimeBasedConditionModel.Parameters.TargetPrice;
-            else if (_priceOverTimeBasedConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.PriceIsBelow)
+            else if (_priceOverTimeBasedConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.LessThanOrEqualToTargetPrice)
                 return currentPrice <= _priceOverTimeBasedConditionModel.Parameters.TargetPrice;
 
             return false;

@@ -28,7 +28,7 @@ namespace MITEVEX.Engine.Automations.Conditions
             this._sweepPriceConditionModel = sweepPriceConditionModel;
             // Built once, so the same subscription instance is passed to both subscribe and
             // unsubscribe.
-            this._orderbookSubscription = new SWOrderBookSubscription(OrderBookSnapshotCallback, _sweepPriceConditionModel.Instrument, _sweepPriceConditionModel.Instrument.DefaultQuantityCurrencyType);
+            this._orderbookSubscription = new SWOrderBookSubscription(OrderBookSnapshotCallback, _sweepPriceConditionModel.Instrument, (OrderbookQuantityCurrencyType)_sweepPriceConditionModel.Instrument.DefaultQuantityCurrencyType);
 
         }
         #endregion Constructors
@@ -58,8 +58,8 @@ namespace MITEVEX.Engine.Automations.Conditions
 
             bool eval = this._sweepPriceConditionModel.Parameters.PriceBasedConditionOperator switch
             {
-                PriceBasedConditionOperators.PriceIsBelow => value <= this._sweepPriceConditionModel.Parameters.TargetPrice,
-                PriceBasedConditionOperators.PriceIsAbove => value >= this._sweepPriceConditionModel.Parameters.TargetPrice,
+                PriceBasedConditionOperators.LessThanOrEqualToTargetPrice => value <= this._sweepPriceConditionModel.Parameters.TargetPrice,
+                PriceBasedConditionOperators.GreaterThanOrEqualToTargetPrice => value >= this._sweepPriceConditionModel.Parameters.TargetPrice,
                 _ => false
             };
 
@@ -91,13 +91,13 @@ namespace MITEVEX.Engine.Automations.Conditions
                 // Fires only when the estimate fills the whole signed quantity. These comparisons
                 // are strict, unlike EvaluateConditionIsMet. Every qualifying snapshot raises the
                 // event again.
-                if (this._sweepPriceConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.PriceIsBelow && estimate.AveragePrice < this._sweepPriceConditionModel.Parameters.TargetPrice && estimate.FilledSize == side)
+                if (this._sweepPriceConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.LessThanOrEqualToTargetPrice && estimate.AveragePrice < this._sweepPriceConditionModel.Parameters.TargetPrice && estimate.FilledSize == side)
                 {
                     await RaiseConditionFired();
                     return;
                 }
 
-                if (this._sweepPriceConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.PriceIsAbove && estimate.AveragePrice > this._sweepPriceConditionModel.Parameters.TargetPrice && estimate.FilledSize == side)
+                if (this._sweepPriceConditionModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.GreaterThanOrEqualToTargetPrice && estimate.AveragePrice > this._sweepPriceConditionModel.Parameters.TargetPrice && estimate.FilledSize == side)
                 {
                     await RaiseConditionFired();
                     return;
@@ -131,7 +131,7 @@ namespace MITEVEX.Engine.Automations.Conditions
             AddLogEntry($"Unsubscribing to Order Book feed for {this._sweepPriceConditionModel.Instrument.SymbolSW}");
 
             if (this.Bob != null)
-                await this.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, this._sweepPriceConditionModel.Instrument.SymbolSW, this._orderbookSubscription);
+                await this.Bob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, this._sweepPriceConditionModel.Instrument.SymbolSW, this._orderbookSubscription);
 
             ClearTimer();
 

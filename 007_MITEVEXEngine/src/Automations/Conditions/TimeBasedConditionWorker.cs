@@ -97,7 +97,7 @@ namespace MITEVEX.Engine.Automations.Conditions
                 }
                 else
                 {
-                    if (this.AutomationManager.VerboseLoggingEnabled)
+                    if (AutomationManager.VerboseLoggingEnabled)
                     {
                         AddLogEntry($"Condition time of {_timeBasedConditionModel.Parameters.ConditionTimeUtc} ({_timeBasedConditionModel.Parameters.ConditionTimeUtc.ToLocalTime()} local time) not met. Will check again in 1 second.", AutomationLogLevel.Verbose);
                     }

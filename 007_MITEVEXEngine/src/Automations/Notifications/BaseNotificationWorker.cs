@@ -4,10 +4,10 @@ using MITEVEX.Engine.Settings;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.TelegramBot;
 using MITEVEX.Engine.UserInterface;
-using MITEVEX.Engine.UserInterface.Management.Heat;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels.Automations;
+using MITEVEX.Models.EngineModels.Automations.Notifications.Events;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.Logging;
 using MITEVEX.WebService.Models;
@@ -57,7 +57,7 @@ namespace MITEVEX.Engine.Automations.Notifications
                         notificationBase = new WebhookNotificationWorker(logger, webhookModel, automationServiceProvider);
                     }
                     break;
-                case NotificationType.ToastMessage:
+                case NotificationType.Toast:
                     if (notificationModel is ToastNotificationModel toastModel)
                     {
                         notificationBase = new ToastNotificationWorker(logger, toastModel, automationServiceProvider);

@@ -3,7 +3,6 @@ using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.TelegramBot;
-using MITEVEX.Engine.TelegramBot.Extensions;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.Logging;
@@ -17,6 +16,13 @@ namespace MITEVEX.Engine.Automations.Notifications
 
         private TelegramNotificationModel _telegramNotificationModel;
         private SWTelegramBot _telegramBot;
+
+        public TelegramNotificationWorker(IFilePerProcessLogger<AutomationLogItemBase> logger, TelegramNotificationModel telegramNotificationModel, SWTelegramBot telegramBot, AutomationServicePackage automationServicePackage)
+            : base(logger, telegramNotificationModel, automationServicePackage)
+        {
+            _telegramNotificationModel = telegramNotificationModel;
+            _telegramBot = telegramBot;
+        }
        
 
         /// <summary>

@@ -3,8 +3,6 @@ using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.UserInterface;
-using MITEVEX.Engine.UserInterface.Management.Heat;
-using MITEVEX.Engine.UserInterface.Management.Toast.Heat;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels.Automations;
@@ -19,6 +17,12 @@ namespace MITEVEX.Engine.Automations.Notifications
     public partial class ToastNotificationWorker : BaseNotificationWorker
     {
         private ToastNotificationModel _notification;
+
+        public ToastNotificationWorker(IFilePerProcessLogger<AutomationLogItemBase> logger, ToastNotificationModel notification, AutomationServicePackage automationServicePackage)
+            : base(logger, notification, automationServicePackage)
+        {
+            _notification = notification;
+        }
 
         /// <summary>
         /// Under Avalonia the message goes through the feedback funnel with an exchange hint.

@@ -17,6 +17,12 @@ namespace MITEVEX.Engine.Automations.Notifications
 
         private WebhookNotificationModel _notification;
 
+        public WebhookNotificationWorker(IFilePerProcessLogger<AutomationLogItemBase> logger, WebhookNotificationModel notification, AutomationServicePackage automationServicePackage)
+            : base(logger, notification, automationServicePackage)
+        {
+            _notification = notification;
+        }
+
         public override async Task Notify(AutomationModel model)
         {
             // Placeholders are filled in the URL as well as the body, so the URL is only checked

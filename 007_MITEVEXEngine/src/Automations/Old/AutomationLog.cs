@@ -1,5 +1,4 @@
 using MessagePack;
-using MITEVEX.Engine.SIO;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.EngineModels;
 using System.Collections.Concurrent;

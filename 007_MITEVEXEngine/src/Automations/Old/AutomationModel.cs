@@ -102,7 +102,7 @@ public class AutomationModel : IdentifiableAutomationModel
     /// True once any recorded run is a ForcedCompletion, and it stays true while that entry
     /// remains.
     /// </summary>
-    public bool ForcedCompletion => ActionsExecutionTimes_Utc.Values.Contains(AutomationActionRunType.ForcedCompletion);
+    public bool ForcedCompletion => ActionsExecutionTimes_Utc.Values.Contains(AutomationActionRunType.ManualToForceCompletion);
     public DateTime LastFileWrite_UTC { get; set; }
     /// <summary>
     /// These members read through to CurrentRevision and are ignored so the same lists are not

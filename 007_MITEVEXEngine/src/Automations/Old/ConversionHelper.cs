@@ -11,13 +11,7 @@ using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
 using MITEVEX.Models.EngineModels.Automations.Notifications.CreationParameters;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
-using MITEVEX.Models.EngineModels.Execution;
 using MITEVEX.WebService.Models;
-using MITEVEX.Models.Enums.Markets;
-using MITEVEX.Models.EngineModels.Orders;
-using MITEVEX.Models.Enums.Orders;
-using MITEVEX.Models.Enums.Calgos;
-using MITEVEX.Models.EngineModels.Calgos;
 using MITEVEX.Models.EngineModels;
 
 namespace MITEVEX.Engine.Automations.Old
@@ -75,7 +69,7 @@ namespace MITEVEX.Engine.Automations.Old
             var parameters = new AutomationParameters
             {
                 Name = oldModel.Name,
-                CreationSource = OrderCreationSource.AutomationAPI_Windows,
+                CreationSource = OrderCreationSource.Automations,
                 ExpiryDateUtc = currentRevision.ExpireyDateUtc,
                 Repetition = currentRevision.Repetition,
                 Description = currentRevision.Description
@@ -216,7 +210,7 @@ namespace MITEVEX.Engine.Automations.Old
                         AlgoParameters = startAlgoActionModel.AlgoParameters,
                         ExecutionAlgoName = startAlgoActionModel.ExecutionAlgoName,
                         Account = startAlgoActionModel.Account,
-                        CreationSource = OrderCreationSource.AutomationAPI_Windows
+                        CreationSource = OrderCreationSource.Automations
                     };
 
                     // SymbolSW is looked up in order: the algo parameters' own value, then the

@@ -1,6 +1,5 @@
 using MessagePack;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Engine.SIO.Attributes;
 using MITEVEX.Utilities;
 using System.ComponentModel;
 using System.Reflection.Emit;

@@ -52,7 +52,7 @@ namespace MITEVEX.Engine.Components.Orderbooks
             snapshot.SymbolExchange = BuildSpreadSymbolExchange(obs1.ExchangeName.ToString(), obs1.SymbolExchange, obs2.ExchangeName.ToString(), obs2.SymbolExchange);
             snapshot.SymbolSW = $"{obs1.ExchangeName}{obs1.SymbolSW}{obs2.ExchangeName}{obs2.SymbolSW}";
             // Always Crypto, whatever the two input books are.
-            snapshot.CurrencyType = CurrencyType.Crypto;
+            snapshot.CurrencyType = CurrencyType.BaseCurrency;
 
         }
 

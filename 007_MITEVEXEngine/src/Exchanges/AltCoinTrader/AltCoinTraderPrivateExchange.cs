@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using MITEVEX.Engine.PageObjects;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;

@@ -43,7 +43,7 @@ namespace MITEVEX.Engine.Exchanges.ApiKeyHelpers
             {
                 case ExchangeName.Lighter:
                     return HasApprovedLighterIntegrator(site, walletAddressOrAccountNumber);
-                case ExchangeName.HyperLiquid:
+                case ExchangeName.Hyperliquid:
                     return HasSignedHyperLiquidBuilderCode(site, walletAddressOrAccountNumber);
             }
 
@@ -56,7 +56,7 @@ namespace MITEVEX.Engine.Exchanges.ApiKeyHelpers
         /// </summary>
         private static async Task<bool?> HasApprovedLighterIntegrator(ExchangeSite site, string walletAddressOrAccountNumber)
         {
-            if (site == ExchangeSite.testnet)
+            if (site == ExchangeSite.Test)
                 return null;
 
             LighterSigner signer = new LighterSigner();
@@ -102,7 +102,7 @@ namespace MITEVEX.Engine.Exchanges.ApiKeyHelpers
         /// </summary>
         private static async Task<bool?> HasSignedHyperLiquidBuilderCode(ExchangeSite site, string walletAddressOrAccountNumber)
         {
-            if (site == ExchangeSite.testnet)
+            if (site == ExchangeSite.Test)
                 return null;
 
             using var httpClient = new HttpClient();
@@ -111,7 +111,7 @@ namespace MITEVEX.Engine.Exchanges.ApiKeyHelpers
 
 
             // Testnet has already returned, so any site other than live takes the test URL.
-            if (site == ExchangeSite.live)
+            if (site == ExchangeSite.Live)
             {
                 baseUrl = HyperLiquidHttpRequestor.HyperLiquidLiveUrl;
             }
@@ -136,7 +136,7 @@ namespace MITEVEX.Engine.Exchanges.ApiKeyHelpers
             request.RequestUri = new Uri(url);
             request.Method = HttpMethod.Post;
             // The same parameters go both into the query string and into the JSON body.
-            request.Content = new StringContent(SWSerializer.Serialize(parameters.ToDictionary()), Encoding.UTF8, "application/json");
+            request.Content = new StringContent(SWSerializer.Serialize(parameters.ToStringStringDictionary()), Encoding.UTF8, "application/json");
 
             var response = await httpClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
             var strVal = await response.Content.ReadAsStringAsync();
@@ -164,7 +164,7 @@ namespace MITEVEX.Engine.Exchanges.ApiKeyHelpers
                     // A null thirdEntry becomes empty, fails the account-index parse and yields
                     // null.
                     return GenerateLighterSignBuilderCodeUrl(exchangeName, key, secret, thirdEntry ?? string.Empty);
-                case ExchangeName.HyperLiquid:
+                case ExchangeName.Hyperliquid:
                     return GenerateHyperLiquidSignBuilderCodeUrl(key);
             }
 

@@ -50,7 +50,7 @@ public class BacktestingSWExchange : SWExchangeBase
 
 	public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
 	{
-		return [ExchangeInstrumentKind.BacktestingPerpetual];
+		return [ExchangeInstrumentKind.Swap];
 	}
 
 	public void SetupAccountInstruments(List<AccountInstrument> accountInstruments)
@@ -152,7 +152,7 @@ public class BacktestingSWExchange : SWExchangeBase
 
 		var tf = BuildSWPlaceOrderFeedback(order);
 		// Every early return below reports this failure state.
-		tf.TradeState = TradeState.PlaceOrder_FailedOnExchange; // Failing unless we succeed below
+		tf.TradeState = TradeState.Failed; // Failing unless we succeed below
 
 		// Check instrument
 		if (!TryGetAccountInstrumentInternal(order.SymbolSW, out var ai))
@@ -175,7 +175,7 @@ public class BacktestingSWExchange : SWExchangeBase
 			return tf;
 		}
 
-		if (ai.InstrumentKind != InstrumentKind.Perpetual)
+		if (ai.InstrumentKind != InstrumentKind.Perp)
 		{
 			tf.ErrorMessage = "Catering only for perps - can expand later";
 			return tf;
@@ -408,7 +408,7 @@ public class BacktestingSWExchange : SWExchangeBase
 		}
 
 		// Reached only after a position was opened or fully closed.
-		tf.TradeState = TradeState.PlaceOrder_Completed;
+		tf.TradeState = TradeState.Successful;
 
 		return tf;
 	}

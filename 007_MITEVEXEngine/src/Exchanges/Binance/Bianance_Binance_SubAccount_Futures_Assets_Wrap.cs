@@ -1,5 +1,4 @@
 using System.Text.Json.Serialization;
-using static System.Formats.Asn1.AsnWriter;
 
 namespace MITEVEX.Engine.Exchanges.Binance
 {

@@ -1,5 +1,4 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Components.BinanceClone;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.EngineModels.Public;
 using MITEVEX.Engine.Models.Public;
@@ -255,7 +254,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                     SetSymbolSW(newSWInstrument);
 
-                    newSWInstrument.DefaultQuantityCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+                    newSWInstrument.DefaultQuantityCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
 
                     var filter = symbol.Filters.Where(f => f.FilterType == "LOT_SIZE").FirstOrDefault();
                     if (filter != null)
@@ -320,9 +319,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // below read them from the symbol's TimeInForce list instead.
                     if (symbol.OrderTypes?.Contains("LIMIT") ?? false)
                     {
-                        newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.GoodTillCancelled);
-                        newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.ImmediateOrCancel);
-                        newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.FillOrKill);
+                        newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.GTC);
+                        newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.IOC);
+                        newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.FOK);
                     }
 
                     if (symbol.OrderTypes?.Contains("LIMIT_MAKER") ?? false)
@@ -377,12 +376,12 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         QuoteCurrency = symbol.QuoteAsset,
                         SettlementCurrency = symbol.QuoteAsset,
                         MarginAdjustmentIncrementSize = 0.01m,
-                        ExchangeInstrumentKind = ExchangeInstrumentKind.UsdtM
+                        ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture
                     };
 
                     if (symbol.ContractType == "PERPETUAL")
                     {
-                        newSWInstrument.InstrumentKind = InstrumentKind.Perpetual;
+                        newSWInstrument.InstrumentKind = InstrumentKind.Perp;
                         SetSymbolSW(newSWInstrument);
                         // The funding interval falls back to 8 hours, 8 × 60 = 480 minutes. A
                         // contract reporting 4 hours gets 240.
@@ -390,13 +389,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     }
                     else
                     {
-                        newSWInstrument.InstrumentKind = InstrumentKind.Futures;
+                        newSWInstrument.InstrumentKind = InstrumentKind.Future;
                         newSWInstrument.ExpiryDateTime = TimeUtils.DateTimeFromMilliseconds(symbol.DeliveryDate);
                         SetSymbolSW(newSWInstrument);
                     }
 
-                    newSWInstrument.DefaultQuantityCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
-                    newSWInstrument.ExposureCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+                    newSWInstrument.DefaultQuantityCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
+                    newSWInstrument.ExposureCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
 
                     var filter = symbol.Filters.Where(f => f.FilterType == "LOT_SIZE").FirstOrDefault();
                     if (filter != null)
@@ -451,17 +450,17 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     {
                         if (symbol.TimeInForce?.Contains("GTC") ?? false)
                         {
-                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.GoodTillCancelled);
+                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.GTC);
                         }
 
                         if (symbol.TimeInForce?.Contains("IOC") ?? false)
                         {
-                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.ImmediateOrCancel);
+                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.IOC);
                         }
 
                         if (symbol.TimeInForce?.Contains("FOK") ?? false)
                         {
-                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.FillOrKill);
+                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.FOK);
                         }
 
                         // GTX support is mapped to post-only.
@@ -474,16 +473,16 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // Reduce-only market orders and the three reduce-only time-in-force values are
                     // set for every derivative, whatever the symbol lists.
                     newSWInstrument.ReduceOnlyMarketSupported = true;
-                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.GoodTillCancelled);
-                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.ImmediateOrCancel);
-                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.FillOrKill);
+                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.GTC);
+                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.IOC);
+                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.FOK);
 
                     if (symbol.OrderTypes?.Contains("MARKET") ?? false)
                     {
                         newSWInstrument.MarketOrdersSupported = true;
                     }
 
-                    if (newSWInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.UsdtM)
+                    if (newSWInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                     {
                         // A non-tradeable base + quote spot instrument is added only if no spot
                         // instrument for this base exists yet. That instrument itself counts as
@@ -538,12 +537,12 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         QuoteCurrency = symbol.QuoteAsset,
                         SettlementCurrency = symbol.BaseAsset,
                         MarginAdjustmentIncrementSize = 0.0001m,
-                        ExchangeInstrumentKind = ExchangeInstrumentKind.CoinM
+                        ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture
                     };
 
                     if (symbol.ContractType == "PERPETUAL")
                     {
-                        newSWInstrument.InstrumentKind = InstrumentKind.Perpetual;
+                        newSWInstrument.InstrumentKind = InstrumentKind.Perp;
                         // Coin-M perpetuals use base + "PERP" as the TradingView name. USDT-M
                         // appends "PERP" to the full exchange symbol.
                         newSWInstrument.SymbolTradingView = newSWInstrument.BaseCurrency + "PERP";
@@ -552,7 +551,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     }
                     else
                     {
-                        newSWInstrument.InstrumentKind = InstrumentKind.Futures;
+                        newSWInstrument.InstrumentKind = InstrumentKind.Future;
                         newSWInstrument.ExpiryDateTime = TimeUtils.DateTimeFromMilliseconds(symbol.DeliveryDate);
                         // The TradingView name of a dated contract is base + delivery-month symbol
                         // + four-digit year.
@@ -564,9 +563,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // example, a contract size of 10 means 3 contracts are worth 30 units of quote
                     // currency.
                     newSWInstrument.Multiplier = symbol.ContractSize;
-                    newSWInstrument.MultiplierCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Quote;
-                    newSWInstrument.ExposureCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Quote;
-                    newSWInstrument.DefaultQuantityCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Contract;
+                    newSWInstrument.MultiplierCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.QuoteCurrency;
+                    newSWInstrument.ExposureCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.QuoteCurrency;
+                    newSWInstrument.DefaultQuantityCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Contracts;
 
                     var filter = symbol.Filters.Where(f => f.FilterType == "LOT_SIZE").FirstOrDefault();
                     if (filter != null)
@@ -614,17 +613,17 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     {
                         if (symbol.TimeInForce?.Contains("GTC") ?? false)
                         {
-                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.GoodTillCancelled);
+                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.GTC);
                         }
 
                         if (symbol.TimeInForce?.Contains("IOC") ?? false)
                         {
-                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.ImmediateOrCancel);
+                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.IOC);
                         }
 
                         if (symbol.TimeInForce?.Contains("FOK") ?? false)
                         {
-                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.FillOrKill);
+                            newSWInstrument.SupportedTimeInForce.Add(MITEVEX.Models.EngineModels.TimeInForce.FOK);
                         }
 
                         if (symbol.TimeInForce?.Contains("GTX") ?? false)
@@ -634,9 +633,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     }
 
                     newSWInstrument.ReduceOnlyMarketSupported = true;
-                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.GoodTillCancelled);
-                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.ImmediateOrCancel);
-                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.FillOrKill);
+                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.GTC);
+                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.IOC);
+                    newSWInstrument.ReduceOnlyTIFSupported.Add(MITEVEX.Models.EngineModels.TimeInForce.FOK);
 
                     if (symbol.OrderTypes?.Contains("MARKET") ?? false)
                     {
@@ -665,7 +664,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // NotifyCurrencyConverterPrices.
             if (symbolSW == BinanceStatics.DummyCurrencyConverterSymbolSW)
             {
-                if (subscribeType == SWSubscribeType.Add)
+                if (subscribeType == SWSubscribeType.Subscribe)
                 {
                     if (!_currencyConverterSubscribers.TryGetValue(BinanceStatics.DummyCurrencyConverterSymbolSW, out var callBacks))
                     {
@@ -781,11 +780,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // the ticker close with mark and index prices from a second stream.
                     await BinanceMarketDataProvider.SubscribeToSpot24HrTickerStream(subscribeType, swInstrument.SymbolExchange, OnSpot24HrTickerForSWPrices);
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BinanceMarketDataProvider.SubscribeToUSDTMargined24HrTickerStream(subscribeType, swInstrument.SymbolExchange, OnUSDTMargined24HrTickerForSWPrices);
                     await BinanceMarketDataProvider.SubscribeToUSDTMarginedMarkPriceStream(subscribeType, swInstrument.SymbolExchange, OnUSDTMarkPriceForSWPrices);
                     break;
-                case ExchangeInstrumentKind.CoinM:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BinanceMarketDataProvider.SubscribeToCoinMargined24HrTickerStream(subscribeType, swInstrument.SymbolExchange, OnCoinMargined24HrTickerForSWPrices);
                     await BinanceMarketDataProvider.SubscribeToCoinMarginedMarkPriceStream(subscribeType, swInstrument.SymbolExchange, OnCoinMarginedMarkPriceForSWPrices);
                     break;
@@ -801,10 +800,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case ExchangeInstrumentKind.Spot:
                     await BinanceMarketDataProvider.SubscribeToSpotTrades(subscribeType, swInstrument.SymbolExchange, HandleSpotTrades);
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BinanceMarketDataProvider.SubscribeToUsdtMarginedTrades(subscribeType, swInstrument.SymbolExchange, OnUSDTMarginedTrade);
                     break;
-                case ExchangeInstrumentKind.CoinM:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BinanceMarketDataProvider.SubscribeToCoinMarginedTrades(subscribeType, swInstrument.SymbolExchange, OnCoinMarginedTrade);
                     break;
                 default:
@@ -821,10 +820,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // stream.
                     await BinanceMarketDataProvider.SubscribeToSpot24HrTickerStream(subscribeType, swInstrument.SymbolExchange, OnSpot24HrTickerForSWBBOs);
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BinanceMarketDataProvider.SubscribeToUSDTMarginedBookTicker(subscribeType, swInstrument.SymbolExchange, OnUSDTMarginedBookTicker);
                     break;
-                case ExchangeInstrumentKind.CoinM:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BinanceMarketDataProvider.SubscribeToCoinMarginedBookTicker(subscribeType, swInstrument.SymbolExchange, OnCoinMarginedBookTicker);
                     break;
                 default:
@@ -839,10 +838,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case ExchangeInstrumentKind.Spot:
                     await BinanceMarketDataProvider.SubscribeToSpot24HrTickerStream(subscribeType, swInstrument.SymbolExchange, OnSpot24HrTickerForSWTradeMeta);
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     // Open interest has no stream here. On Add it is fetched once by REST right
                     // away, and the timer refreshes it every 60 s for all subscribed symbols.
-                    if (subscribeType == SWSubscribeType.Add)
+                    if (subscribeType == SWSubscribeType.Subscribe)
                     {
                         var oi = await BinanceMarketDataProvider.GetUSDTMarginedOpenInterest(swInstrument.SymbolExchange);
                         await OnUSDTMarginedOpenInterest(oi);
@@ -851,8 +850,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     await BinanceMarketDataProvider.SubscribeToUSDTMargined24HrTickerStream(subscribeType, swInstrument.SymbolExchange, OnUSDTMargined24HrTickerForSWTradeMeta);
                     await BinanceMarketDataProvider.SubscribeToUSDTMarginedMarkPriceStream(subscribeType, swInstrument.SymbolExchange, OnUSDTMarginedMarkPriceForSWTradeMeta);
                     break;
-                case ExchangeInstrumentKind.CoinM:
-                    if (subscribeType == SWSubscribeType.Add)
+                case ExchangeInstrumentKind.CoinMarginedFuture:
+                    if (subscribeType == SWSubscribeType.Subscribe)
                     {
                         var oi = await BinanceMarketDataProvider.GetCoinMarginedOpenInterest(swInstrument.SymbolExchange);
                         await OnCoinMarginedOpenInterest(oi);
@@ -873,10 +872,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case ExchangeInstrumentKind.Spot:
                     await SubscribeToFullSpotOrderBook(subscribeType, swInstrument);
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await SubscribeToFullUSDTMarginedOrderBook(subscribeType, swInstrument);
                     break;
-                case ExchangeInstrumentKind.CoinM:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await SubscribeToFullCoinMarginedOrderBook(subscribeType, swInstrument);
                     break;
                 default:
@@ -886,7 +885,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         private async Task SubscribeToFullSpotOrderBook(SWSubscribeType subscribeType, Models.Public.SWInstrument swInstrument)
         {
-            if (subscribeType == SWSubscribeType.Add)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 // The book must be registered before the stream subscription. The message handler
                 // drops diffs for any symbol that has no book.
@@ -940,7 +939,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         private async Task SubscribeToFullUSDTMarginedOrderBook(SWSubscribeType subscribeType, Models.Public.SWInstrument swInstrument)
         {
-            if (subscribeType == SWSubscribeType.Add)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out OrderBookBase orderBook))
                 {
@@ -986,7 +985,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         private async Task SubscribeToFullCoinMarginedOrderBook(SWSubscribeType subscribeType, Models.Public.SWInstrument swInstrument)
         {
-            if (subscribeType == SWSubscribeType.Add)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out OrderBookBase orderBook))
                 {
@@ -1034,8 +1033,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
             return swInstrument.ExchangeInstrumentKind switch
             {
                 ExchangeInstrumentKind.Spot => BinanceMarketDataProvider.SubscribeToSpotKline(subscribeType, exchangeCandleSubcription, OnSpotKline),
-                ExchangeInstrumentKind.UsdtM => BinanceMarketDataProvider.SubscribeToUsdtMarginedKline(subscribeType, exchangeCandleSubcription, OnUSDTMarginedKline),
-                ExchangeInstrumentKind.CoinM => BinanceMarketDataProvider.SubscribeToCoinMarginedKline(subscribeType, exchangeCandleSubcription, OnCoinMarginedKline),
+                ExchangeInstrumentKind.USDTMarginedFuture => BinanceMarketDataProvider.SubscribeToUsdtMarginedKline(subscribeType, exchangeCandleSubcription, OnUSDTMarginedKline),
+                ExchangeInstrumentKind.CoinMarginedFuture => BinanceMarketDataProvider.SubscribeToCoinMarginedKline(subscribeType, exchangeCandleSubcription, OnCoinMarginedKline),
                 _ => throw new NotImplementedException("Unhandled " + nameof(ExchangeInstrumentKind) + " in " + nameof(BinanceBob) + " when trying to subscribe to SWMarketCandles."),
             };
         }
@@ -1091,7 +1090,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+                bbo.SizeCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
 
                 // The BBO is cached only if all four values are present the first time it is seen.
                 // Until then a new object is built and sent on each message, carrying only the
@@ -1216,7 +1215,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             swTrade.DateTimeUTC = TimeUtils.DateTimeFromMilliseconds(trade.TradeTime);
             // BuyerMarketMaker true means the buyer's order was resting, so the aggressor sold.
             // The trade is recorded as a sell market order.
-            swTrade.BuySell = trade.BuyerMarketMaker ? BuySell.SellMarketOrder : BuySell.BuyMarketOrder;
+            swTrade.BuySell = trade.BuyerMarketMaker ? BuySell.Sell : BuySell.Buy;
             swTrade.TradeID = (trade.TradeId).ToString();
 
             if (trade.Price != null)
@@ -1631,48 +1630,48 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         private async Task OnUSDTMargined24HrTickerForSWPrices(Binance_Futures_24Hr_Ticker twenty4HourTicker)
         {
-            await On24HrFuturesTickerForSWPrices(twenty4HourTicker, ExchangeInstrumentKind.UsdtM);
+            await On24HrFuturesTickerForSWPrices(twenty4HourTicker, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         private async Task OnUSDTMargined24HrTickerForSWTradeMeta(Binance_Futures_24Hr_Ticker twenty4HourTicker)
         {
-            await On24HrFuturesTickerForSWTradeMeta(twenty4HourTicker, ExchangeInstrumentKind.UsdtM);
+            await On24HrFuturesTickerForSWTradeMeta(twenty4HourTicker, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         private async Task OnUSDTMarkPriceForSWPrices(Binance_Futures_MarkPriceStream binanceMarkPrice)
         {
-            await OnFuturesMarkPriceForSWPrices(binanceMarkPrice, ExchangeInstrumentKind.UsdtM);
+            await OnFuturesMarkPriceForSWPrices(binanceMarkPrice, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         private async Task OnUSDTMarginedMarkPriceForSWTradeMeta(Binance_Futures_MarkPriceStream binanceMarkPrice)
         {
-            await OnFuturesMarkPriceForSWTradeMeta(binanceMarkPrice, ExchangeInstrumentKind.UsdtM);
+            await OnFuturesMarkPriceForSWTradeMeta(binanceMarkPrice, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         private async Task OnUSDTMarginedBookTicker(Binance_Book_Ticker bookTicker)
         {
-            await OnFuturesBookTickerForSWBBOs(bookTicker, ExchangeInstrumentKind.UsdtM);
+            await OnFuturesBookTickerForSWBBOs(bookTicker, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         private async Task OnUSDTMarginedOpenInterest(Binance_Futures_Open_Interest oi)
         {
-            await OnFuturesOpenInterest(oi, ExchangeInstrumentKind.UsdtM);
+            await OnFuturesOpenInterest(oi, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         private async Task OnUSDTMarginedTrade(Binance_Futures_AggregateTrade t)
         {
-            await HandleSharedDerivativesTrades(t, ExchangeInstrumentKind.UsdtM);
+            await HandleSharedDerivativesTrades(t, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         private async Task OnUSDTMarginedKline(Binance_Kline kline)
         {
-            await HandleSharedKline(kline, ExchangeInstrumentKind.UsdtM);
+            await HandleSharedKline(kline, ExchangeInstrumentKind.USDTMarginedFuture);
         }
 
         public async Task HandleUSDTMarginedDiffDepthOrderBookMessage(Binance_Diff_Depth_OrderBook ou)
         {
             // find corresponding swInstrument we cached before
-            var ues = new UniqueExchangeSymbol(ou.Symbol, ExchangeInstrumentKind.UsdtM);
+            var ues = new UniqueExchangeSymbol(ou.Symbol, ExchangeInstrumentKind.USDTMarginedFuture);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
                 throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString());
@@ -1737,7 +1736,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // TotalTradedBaseAssetVolume.
             if (swInstrument.IsInverse())
             {
-                if (swInstrument.InstrumentKind == InstrumentKind.Perpetual || swInstrument.InstrumentKind == InstrumentKind.Futures)
+                if (swInstrument.InstrumentKind == InstrumentKind.Perp || swInstrument.InstrumentKind == InstrumentKind.Future)
                 {
                     swTradeMetadatum.Volume24HrInDefaultCurrency = twenty4HourTicker.TotalTradedQuoteAssetVolume;
                 }
@@ -1901,7 +1900,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+                bbo.SizeCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
 
                 // Same caching rule as spot: the BBO is stored only when bid, ask and both sizes
                 // are present on first sight.
@@ -1983,7 +1982,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             swTrade.DateTimeUTC = TimeUtils.DateTimeFromMilliseconds(trade.TradeTime);
             // Same aggressor rule as for spot. Derivative trades come from the aggregate stream
             // and use the aggregate trade id.
-            swTrade.BuySell = trade.BuyerMarketMaker ? BuySell.SellMarketOrder : BuySell.BuyMarketOrder;
+            swTrade.BuySell = trade.BuyerMarketMaker ? BuySell.Sell : BuySell.Buy;
             swTrade.TradeID = trade.AggregateTradeId.ToString();
 
             if (trade.Price != null)
@@ -2105,12 +2104,12 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     try
                     {
-                        if (exchangeInstrumentKind == ExchangeInstrumentKind.UsdtM)
+                        if (exchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                         {
                             var snapshot = await BinanceMarketDataProvider.GetUSDTMarginedOrderBook(symbolExchange, _fullDerivativeOrderBookSize);
                             await ProcessFullDerivativeOrderBookSnapshot(snapshot, exchangeInstrumentKind);
                         }
-                        else if (exchangeInstrumentKind == ExchangeInstrumentKind.CoinM)
+                        else if (exchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                         {
                             var snapshot = await BinanceMarketDataProvider.GetCoinMarginedOrderBook(symbolExchange, _fullDerivativeOrderBookSize);
                             await ProcessFullDerivativeOrderBookSnapshot(snapshot, exchangeInstrumentKind);
@@ -2411,48 +2410,48 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         private async Task OnCoinMargined24HrTickerForSWPrices(Binance_Futures_24Hr_Ticker twenty4HourTicker)
         {
-            await On24HrFuturesTickerForSWPrices(twenty4HourTicker, ExchangeInstrumentKind.CoinM);
+            await On24HrFuturesTickerForSWPrices(twenty4HourTicker, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         private async Task OnCoinMargined24HrTickerForSWTradeMeta(Binance_Futures_24Hr_Ticker twenty4HourTicker)
         {
-            await On24HrFuturesTickerForSWTradeMeta(twenty4HourTicker, ExchangeInstrumentKind.CoinM);
+            await On24HrFuturesTickerForSWTradeMeta(twenty4HourTicker, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         private async Task OnCoinMarginedMarkPriceForSWPrices(Binance_Futures_MarkPriceStream binanceMarkPrice)
         {
-            await OnFuturesMarkPriceForSWPrices(binanceMarkPrice, ExchangeInstrumentKind.CoinM);
+            await OnFuturesMarkPriceForSWPrices(binanceMarkPrice, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         private async Task OnCoinMarginedMarkPriceForSWTradeMeta(Binance_Futures_MarkPriceStream binanceMarkPrice)
         {
-            await OnFuturesMarkPriceForSWTradeMeta(binanceMarkPrice, ExchangeInstrumentKind.CoinM);
+            await OnFuturesMarkPriceForSWTradeMeta(binanceMarkPrice, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         private async Task OnCoinMarginedBookTicker(Binance_Book_Ticker bookTicker)
         {
-            await OnFuturesBookTickerForSWBBOs(bookTicker, ExchangeInstrumentKind.CoinM);
+            await OnFuturesBookTickerForSWBBOs(bookTicker, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         private async Task OnCoinMarginedOpenInterest(Binance_Futures_Open_Interest oi)
         {
-            await OnFuturesOpenInterest(oi, ExchangeInstrumentKind.CoinM);
+            await OnFuturesOpenInterest(oi, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         private async Task OnCoinMarginedTrade(Binance_Futures_AggregateTrade t)
         {
-            await HandleSharedDerivativesTrades(t, ExchangeInstrumentKind.CoinM);
+            await HandleSharedDerivativesTrades(t, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         private async Task OnCoinMarginedKline(Binance_Kline kline)
         {
-            await HandleSharedKline(kline, ExchangeInstrumentKind.CoinM);
+            await HandleSharedKline(kline, ExchangeInstrumentKind.CoinMarginedFuture);
         }
 
         public async Task HandleCoinMarginedDiffDepthOrderBookMessage(Binance_Diff_Depth_OrderBook ou)
         {
             // find corresponding swInstrument we cached before
-            var ues = new UniqueExchangeSymbol(ou.Symbol, ExchangeInstrumentKind.CoinM);
+            var ues = new UniqueExchangeSymbol(ou.Symbol, ExchangeInstrumentKind.CoinMarginedFuture);
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
@@ -2485,11 +2484,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     var spot = await BinanceMarketDataProvider.GetSpot24HrTicker(swInstrument.SymbolExchange);
                     await OnSpot24HrTickerForSWBBOs(spot);
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     var usdtM = await BinanceMarketDataProvider.GetUSDTMarginedBookTicker(swInstrument.SymbolExchange);
                     await OnUSDTMarginedBookTicker(usdtM);
                     break;
-                case ExchangeInstrumentKind.CoinM:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     var coinM = await BinanceMarketDataProvider.GetCoinMarginedBookTicker(swInstrument.SymbolExchange);
                     await OnCoinMarginedBookTicker(coinM);
                     break;
@@ -2515,11 +2514,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                     switch (foundSWInstrument.ExchangeInstrumentKind)
                     {
-                        case ExchangeInstrumentKind.UsdtM:
+                        case ExchangeInstrumentKind.USDTMarginedFuture:
                             var usdtM = await BinanceMarketDataProvider.GetUSDTMarginedOpenInterest(foundSWInstrument.SymbolExchange);
                             tasks.Add(OnUSDTMarginedOpenInterest(usdtM));
                             break;
-                        case ExchangeInstrumentKind.CoinM:
+                        case ExchangeInstrumentKind.CoinMarginedFuture:
                             var coinM = await BinanceMarketDataProvider.GetCoinMarginedOpenInterest(foundSWInstrument.SymbolExchange);
                             tasks.Add(OnCoinMarginedOpenInterest(coinM));
                             break;
@@ -2711,10 +2710,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case ExchangeInstrumentKind.Spot:
                     candles = await BinanceMarketDataProvider.GetSpotKlineHistory(swInstrument.SymbolExchange, exchangeInterval, startDateTime, endDateTime);
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     candles = await BinanceMarketDataProvider.GetUSDTMarginedKlineHistory(swInstrument.SymbolExchange, exchangeInterval, startDateTime, endDateTime);
                     break;
-                case ExchangeInstrumentKind.CoinM:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     candles = await BinanceMarketDataProvider.GetCoinMarginedKlineHistory(swInstrument.SymbolExchange, exchangeInterval, startDateTime, endDateTime);
                     break;
                 default:
@@ -2750,15 +2749,15 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
 
             // Only perpetuals have funding history; dated futures throw.
-            if (swInstrument.InstrumentKind != InstrumentKind.Perpetual)
+            if (swInstrument.InstrumentKind != InstrumentKind.Perp)
             {
                 throw new Exception($"Cannot request funding history for a symbol of type {swInstrument.InstrumentKind}.");
             }
 
             return swInstrument.ExchangeInstrumentKind switch
             {
-                ExchangeInstrumentKind.UsdtM => GetUSDTMarginedHistoricalFundingRates(swInstrument, startDateTimeUtc, endDateTimeUtc),
-                ExchangeInstrumentKind.CoinM => GetCoinMarginedHistoricalFundingRates(swInstrument, startDateTimeUtc, endDateTimeUtc),
+                ExchangeInstrumentKind.USDTMarginedFuture => GetUSDTMarginedHistoricalFundingRates(swInstrument, startDateTimeUtc, endDateTimeUtc),
+                ExchangeInstrumentKind.CoinMarginedFuture => GetCoinMarginedHistoricalFundingRates(swInstrument, startDateTimeUtc, endDateTimeUtc),
                 _ => throw new NotImplementedException($"Cannot get historical funding rates for {swInstrument.ExchangeInstrumentKind} instruments. Instrument {swInstrument.SymbolSW} on {swInstrument.ExchangeName}"),
             };
         }
@@ -2872,7 +2871,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         }
                     });
                     break;
-                case ExchangeInstrumentKind.UsdtM:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     var usdtM = await BinanceMarketDataProvider.GetUSDTMarginedOrderBook(ues.SymbolExchange, _fullDerivativeOrderBookSize);
                     _ = Task.Run(async () =>
                     {
@@ -2892,7 +2891,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         }
                     });
                     break;
-                case ExchangeInstrumentKind.CoinM:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     var coinM = await BinanceMarketDataProvider.GetCoinMarginedOrderBook(ues.SymbolExchange, _fullDerivativeOrderBookSize);
                     _ = Task.Run(async () =>
                     {
@@ -2928,10 +2927,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // and each Interval may appear only once, because the reverse map below is built with
             // Add.
             _exchangeIntervalToSWIntervalMapping.Add("1m", Interval.OneMinute);
-            _exchangeIntervalToSWIntervalMapping.Add("3m", Interval.ThreeMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinutes);
+            _exchangeIntervalToSWIntervalMapping.Add("3m", Interval.ThreeMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinute);
             _exchangeIntervalToSWIntervalMapping.Add("1h", Interval.OneHour);
             _exchangeIntervalToSWIntervalMapping.Add("2h", Interval.TwoHours);
             _exchangeIntervalToSWIntervalMapping.Add("4h", Interval.FourHours);
@@ -2940,7 +2939,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             _exchangeIntervalToSWIntervalMapping.Add("1d", Interval.OneDay);
             _exchangeIntervalToSWIntervalMapping.Add("3d", Interval.ThreeDays);
             _exchangeIntervalToSWIntervalMapping.Add("1w", Interval.OneWeek);
-            _exchangeIntervalToSWIntervalMapping.Add("1M", Interval.OneMonthAproximation);
+            _exchangeIntervalToSWIntervalMapping.Add("1M", Interval.OneMonth);
 
             foreach (var getKVP in _exchangeIntervalToSWIntervalMapping)
             {

@@ -2,10 +2,8 @@ using MITEVEX.Engine.Exchanges.CurrencyConverters;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Engine.Utilities.Extensions;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Exchanges.Interfaces;
 using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Exchanges.Binance;
@@ -37,7 +35,7 @@ public class BinanceCurrencyConverter : ExchangeCurrencyConverter
         {
             var key = GetKey(inst.BaseCurrency, inst.QuoteCurrency);
             // Nodes are keyed by base/quote, so a duplicate pair keeps the first instrument added.
-            nodes.TryAdd(key, new ExchangeRateNode(inst.BaseCurrency, inst.QuoteCurrency));
+            nodes.TryAdd(key, new ExchangeRateNode(inst.BaseCurrency, inst.QuoteCurrency, false));
         }
         _exchangeRateNodes.UpdateToOnly(nodes);
         //Since Binance uses a RestLogger only the exchange rates only get created and then rest points for instantaneous rates are called by the execution algos.
@@ -57,7 +55,7 @@ public class BinanceCurrencyConverter : ExchangeCurrencyConverter
             }
         }
         //set the dummy instrument which will ensure getting cached data is used and will let us keep track of RestQuery Frequency (Synthetic Bid/Ask updates)
-        await Bob.SubscribeToCurrencyConverterPrice(SWSubscribeType.SetAbsolute, BinanceStatics.DummyCurrencyConverterSymbolSW, OnCurrencyConverterPrice);
+        await Bob.SubscribeToCurrencyConverterPrice(SWSubscribeType.Subscribe, BinanceStatics.DummyCurrencyConverterSymbolSW, OnCurrencyConverterPrice);
         CurrencyConverterState = CurrencyConverterState.Initialised;
     }
 }

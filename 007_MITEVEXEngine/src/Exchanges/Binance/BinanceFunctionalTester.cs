@@ -2,6 +2,7 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges.CurrencyConverters;
 using MITEVEX.Engine.Exchanges.TradeTesting;
 using MITEVEX.Models.DTO.Private;
+using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.WebService.Models;
@@ -23,9 +24,9 @@ public class BinanceFunctionalTester : FunctionalTesterBase
         // Options and portfolio-margined kinds are left out of the public data tests.
         List<ExchangeInstrumentKind> instrumentKindsToTest = new ()
         {
-            ExchangeInstrumentKind.ExchangeSpot,
-            ExchangeInstrumentKind.ExchangeSwapPerpetualInverse,
-            ExchangeInstrumentKind.ExchangeSwapPerpetual
+            ExchangeInstrumentKind.Spot,
+            ExchangeInstrumentKind.CoinMarginedFuture,
+            ExchangeInstrumentKind.USDTMarginedFuture
         };
         await TestPublicDataByExchangeInstrumentKind(instrumentKindsToTest);
     }
@@ -43,7 +44,7 @@ public class BinanceFunctionalTester : FunctionalTesterBase
         {
             //It becomes apparent when running tests that Switching mode almost always after the first time will return a -4059, 
             //even though position mode has clearly switched. For this reason we dont worry about failure - that is how Binance works
-            var sw = await _swExchange.ChangePositionMode(symbolSW, PositionMode.OneWay);
+            var sw = await _swExchange.ChangePositionMode(symbolSW, PositionMode.Oneway, true);
             if (!sw.Success)
             {
                 await _logger.Error($"Failed to switch positionMode to One-way mode for symbol {symbolSW}. Error message: {sw.ErrorMessage}", nameof(SwitchPositionModeToOneWay));
@@ -61,11 +62,11 @@ public class BinanceFunctionalTester : FunctionalTesterBase
         }
         // The switch is only attempted from OneWay. A failure is logged, not thrown, so the test
         // carries on.
-        if (accountInstrument.PositionMode == PositionMode.OneWay)
+        if (accountInstrument.PositionMode == PositionMode.Oneway)
         {
             //It becomes apparent when running tests that Switching mode almost always after the first time will return a -4059, 
             //even though position mode has clearly switched. For this reason we dont worry about failure - that is how Binance works
-            var sw = await _swExchange.ChangePositionMode(symbolSW, PositionMode.Hedge);
+            var sw = await _swExchange.ChangePositionMode(symbolSW, PositionMode.Hedge, true);
             if (!sw.Success)
             {
                 await _logger.Error($"Failed to switch positionMode to Hedge mode for symbol {symbolSW}. Error message: {sw.ErrorMessage}", nameof(SwitchPositionModeToHedgeMode));

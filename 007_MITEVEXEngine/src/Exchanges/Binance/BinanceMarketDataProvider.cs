@@ -144,9 +144,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
             _publicDataUpdateTimer2 = new System.Threading.Timer(_publicDataUpdateTimer_Tick!);
             _publicDataUpdateTimer2.Change(MasterUtilities.MillisecondsInMinute * 2, -1);
 
-            // The spot socket is opened eagerly only for ExchangeSite.Binance. Otherwise it is
+            // The spot socket is opened eagerly only for ExchangeSite.Live. Otherwise it is
             // created on the first spot subscription.
-            if (Requestor.Key.Site == ExchangeSite.Binance)
+            if (Requestor.Key.Site == ExchangeSite.Live)
             {
                 await EnsureSpotBosSocketIsCreatedAndInitialised();
             }

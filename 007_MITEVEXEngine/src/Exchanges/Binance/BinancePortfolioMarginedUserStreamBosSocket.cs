@@ -1,6 +1,5 @@
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.State;
 using MITEVEX.Models.Interfaces;
 using System;
 using System.Threading.Tasks;

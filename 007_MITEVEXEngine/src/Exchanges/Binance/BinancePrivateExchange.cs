@@ -2,13 +2,10 @@ using System.Diagnostics;
 using System.Net;
 using System.Web;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Core;
-using MITEVEX.Engine.Exchanges.Bots;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Engine.Websockets;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -135,10 +132,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             _spotHttpRequestor = (BinanceSpotHttpRequestor)requestor;
 
-            _usdtMarginedHttpRequestor = new BinanceUSDTMarginedHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage);
-            _coinMarginedHttpRequestor = new BinanceCoinMarginedHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage);
-            _portfolioMarginedHttpRequestor = new BinancePortfolioMarginedHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage);
-            _optionsHttpRequestor = new BinanceOptionsHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage);
+            _usdtMarginedHttpRequestor = new BinanceUSDTMarginedHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage, true);
+            _coinMarginedHttpRequestor = new BinanceCoinMarginedHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage, true);
+            _portfolioMarginedHttpRequestor = new BinancePortfolioMarginedHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage, true);
+            _optionsHttpRequestor = new BinanceOptionsHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage, true);
 
             // These handlers are detached again in Dispose.
             _usdtMarginedHttpRequestor.OnRestRequestFeedback += Requestor_OnRestRequestFeedback;
@@ -2789,14 +2786,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // plus 200 USDT tickers, gives total = 450 + 450 + 200 = 1100.
                     total = total + spotSymbols.Count;
                 }
-                else if (historicalTradeParam == ExchangeInstrumentKind.USDTMarginedFutures)
+                else if (historicalTradeParam == ExchangeInstrumentKind.USDTMarginedFuture)
                 {
                     // The cast requires the provider to return a List of this exact element type.
                     // Anything else throws InvalidCastException.
                     usdtSymbols = (List<Binance_USDT_PriceTicker>)(await BinanceMarketDataProvider.GetAllUSDTSymbolPriceTickers());
                     total = total + usdtSymbols.Count;
                 }
-                else if (historicalTradeParam == ExchangeInstrumentKind.CoinMarginedFutures)
+                else if (historicalTradeParam == ExchangeInstrumentKind.CoinMarginedFuture)
                 {
                     coinSymbols = (List<Binance_Coin_Margined_PriceTicker>)(await BinanceMarketDataProvider.GetAllCoinMarginedSymbolPriceTickers());
                     total = total + coinSymbols.Count;
@@ -2830,13 +2827,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     result.Add(historicalTradeParam.ToString(), isloMargin);
                 }
 
-                if (historicalTradeParam == ExchangeInstrumentKind.USDTMarginedFutures)
+                if (historicalTradeParam == ExchangeInstrumentKind.USDTMarginedFuture)
                 {
                     var usdtMarginedFuture = await GetAllBinanceSymbolTrades(historicalTradesParams, usdtSymbols.Cast<Binance_Ticker_Base>().ToList(), total, GetBinanceHistoricalUSDTMarginTrades);
                     result.Add(historicalTradeParam.ToString(), usdtMarginedFuture);
                 }
 
-                if (historicalTradeParam == ExchangeInstrumentKind.CoinMarginedFutures)
+                if (historicalTradeParam == ExchangeInstrumentKind.CoinMarginedFuture)
                 {
                     var coinMarginedFuture = await GetAllBinanceSymbolTrades(historicalTradesParams, coinSymbols.Cast<Binance_Ticker_Base>().ToList(), total, GetBinanceHistoricalCoinMarginTrades);
                     result.Add(historicalTradeParam.ToString(), coinMarginedFuture);

@@ -1,13 +1,11 @@
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.Binance.Messages;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
-using MITEVEX.Models.Exchanges.Binance.Messages;
 using MITEVEX.Models.Logging;
 using MITEVEX.WebService.Models;
 using System.Diagnostics.CodeAnalysis;
@@ -40,7 +38,7 @@ public class BinanceSpotHttpRequestor : HttpRequestorBase
         // In milliseconds: how long after the signed timestamp the exchange still accepts the
         // request.
         _recvWindow = 10000;
-        HttpRequestorId = ExchangeInstrumentKind.ExchangeSpot.ToString();
+        HttpRequestorId = ExchangeInstrumentKind.Spot.ToString();
         _isPrivate = isPrivate;
         // Sends an "Expect: 100-continue" header on every request from this client.
         _httpClient.DefaultRequestHeaders.ExpectContinue = true;
@@ -240,7 +238,7 @@ public class BinanceUSDTMarginedHttpRequestor : BinanceSpotHttpRequestor
     {
         URL_TEST = "https://testnet.binancefuture.com";
         URL_LIVE = "https://fapi.binance.com";
-        HttpRequestorId = ExchangeInstrumentKind.ExchangeSwapPerpetual.ToString();
+        HttpRequestorId = ExchangeInstrumentKind.USDTMarginedFuture.ToString();
     }
 }
 
@@ -251,7 +249,7 @@ public class BinanceCoinMarginedHttpRequestor : BinanceSpotHttpRequestor
     {
         URL_TEST = "https://testnet.binancefuture.com"; //Binance API developer tools
         URL_LIVE = "https://dapi.binance.com"; //Binance Api Developer Tools
-        HttpRequestorId = ExchangeInstrumentKind.ExchangeSwapPerpetualInverse.ToString();
+        HttpRequestorId = ExchangeInstrumentKind.CoinMarginedFuture.ToString();
     }
 }
 

@@ -6,11 +6,7 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using System.Net.Sockets;
-using CommonTypes.Models;
-using CommonTypes.Models.Exchanges.Binance.REST.Spot;
-using CommonTypes.Models.Exchanges.Binance.REST.DeliverablesFutures;
-using CommonTypes.Models.Exchanges.Binance.REST.UsdtFutures;
-using CommonTypes.Models.Exchanges.Binance.WebSocket;
+using ConcurrentCollections;
 namespace MITEVEX.Engine.Exchanges.Binance
 {
     /// <summary>
@@ -18,27 +14,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
     /// sub-accounts, and maps the options user data stream onto balances, positions, orders and
     /// fills.
     /// </summary>
-    public class BinanceSWExchange : SWExchangeBase
+    public partial class BinanceSWExchange : SWExchangeBase
     {
-        /// <summary>
-        /// Set once an options subscription fails with one of the authentication codes below. After
-        /// that, subscribe calls return without contacting the exchange.
-        /// </summary>
-        protected bool _optionsAuthenticationFailed = false;
-        /// <summary>
-        /// Exchange error codes treated as a key or permission problem. Any other ExchangeException
-        /// is rethrown.
-        /// </summary>
-        protected List<string> _authenticationErrors = new List<string>()
-        {
-            "-2014",
-            "-4081",
-            "-4082"
-        };
-        protected BinancePrivateExchange BinancePrivateExchange => (BinancePrivateExchange)PrivateExchange;
-        protected BinanceMarketDataProvider BinanceMarketDataProvider => 
-            (BinanceMarketDataProvider)BinancePrivateExchange.BinanceMarketDataProvider;
-
         /// <summary>
         /// On main account keys this returns two routes per sub-account, one each way. On sub
         /// account keys it returns a sub-to-main route and a main-to-sub route with no coins. It
@@ -229,6 +206,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
             
         }
 
+        // Balances, positions and orders of options all arrive on the one options user data stream.
+        Task SubscribeToOptionsBalances(SWSubscribeType subscribeType) => SubscribeToOptionsUserDataUpdates(subscribeType);
+        Task SubscribeToOptionsPositions(SWSubscribeType subscribeType) => SubscribeToOptionsUserDataUpdates(subscribeType);
+        Task SubscribeToOptionsOrders(SWSubscribeType subscribeType) => SubscribeToOptionsUserDataUpdates(subscribeType);
+
 
         /// <summary>
         /// Applies a batch of options user data updates in order. Within each update, balances come
@@ -248,7 +230,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // carries, so several entries in one update write to the same balance and the
                     // last one wins.
                     var assetName = "USDT";
-                    var exchangeInstrumentKind = ExchangeInstrumentKind.Options;
+                    var exchangeInstrumentKind = ExchangeInstrumentKind.Option;
                     // Entries without a Balance are skipped whole, so their margin and PnL fields
                     // are ignored too.
                     if (uBal.Balance is not null) //don't know why this happens
@@ -294,28 +276,28 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 foreach (var uPos in userDataUpdate.Positions)
                 {
                     var symbolExchange = uPos.Symbol;
-                    var exchangeInstrumentKind = ExchangeInstrumentKind.Options;
+                    var exchangeInstrumentKind = ExchangeInstrumentKind.Option;
                     var uniqueKey = new UniqueExchangeSymbol(symbolExchange, exchangeInstrumentKind);
 
                     // Any failed lookup skips the position with a single warning.
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueKey, out var swInstrument))
                     {
                         await Logger.LogWarningMessageOnce(
-                            $"Unable to look up SWInstrument from symbolExchange {uniqueKey.SymbolExchange} for exchangeInstrumentKind {ExchangeInstrumentKind.Options} on {Key.ExchangeName}. This position will not be shown.",
+                            $"Unable to look up SWInstrument from symbolExchange {uniqueKey.SymbolExchange} for exchangeInstrumentKind {ExchangeInstrumentKind.Option} on {Key.ExchangeName}. This position will not be shown.",
                             uPos);
                         continue;
                     }
                     if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueKey, out var accountInstrument))
                     {
                         await Logger.LogWarningMessageOnce(
-                            $"Unable to look up AccountInstrument from symbolExchange {uniqueKey.SymbolExchange} for exchangeInstrumentKind {ExchangeInstrumentKind.Options} on {Key.ExchangeName}. This position will not be shown.",
+                            $"Unable to look up AccountInstrument from symbolExchange {uniqueKey.SymbolExchange} for exchangeInstrumentKind {ExchangeInstrumentKind.Option} on {Key.ExchangeName}. This position will not be shown.",
                             uPos);
                         continue;
                     }
 
-                    // The key uses PositionSide.BOTH, so all quantity in one option shares a
+                    // The key uses PositionSide.Net, so all quantity in one option shares a
                     // single entry.
-                    var key = GetPositionKey(swInstrument.SymbolSW, ExchangeInstrumentKind.Options, PositionSide.BOTH, accountInstrument.MarginMode);
+                    var key = GetPositionKey(swInstrument.SymbolSW, ExchangeInstrumentKind.Option, PositionSide.Net, accountInstrument.MarginMode);
 
                     // A fresh position object is built for every update and stored only at the
                     // end. If any check below fails, the entry already stored under this key stays
@@ -337,7 +319,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     swPosition.BaseCurrency = optionInfo.Underlying.Replace(optionInfo.QuoteAsset, "");
                     swPosition.QuoteCurrency = optionInfo.QuoteAsset;
                     swPosition.SettlementCurrency = swPosition.QuoteCurrency;
-                    swPosition.PositionSide = PositionSide.BOTH;
+                    swPosition.PositionSide = PositionSide.Net;
                     if(!uPos.NumberOfCurrentPositions.HasValue)
                     {
                         await Logger.LogWarningMessageOnce($"Unable to obtain the Exchange Quantity from {uPos.Symbol} for a position on Exchange {Key.ExchangeName}. This position will not be shown.", uPos);
@@ -404,7 +386,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     foreach (var ou in userDataUpdate.OrderUpdates)
                     {
-                        var exchangeInstrumentKind = ExchangeInstrumentKind.Options;
+                        var exchangeInstrumentKind = ExchangeInstrumentKind.Option;
                         var orderId = ou.Id; 
 
                         // The fixed order fields are set only when the order is first seen. Later
@@ -414,7 +396,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             swOrder = GetNewSWOrder(orderId);
                             swOrder.ClientOrderId = ou.ClientOrderId?.ToString();
                             swOrder.SymbolExchange = ou.Symbol;
-                            swOrder.PositionSide = PositionSide.BOTH;
+                            swOrder.PositionSide = PositionSide.Net;
                             swOrder.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(ou.TradeTime);
                             swOrder.TimeReceivedAsReportedByExchange = TimeUtils.DateTimeFromMilliseconds(ou.TradeTime);
                             swOrder.InstrumentKind = InstrumentKind.Option;

@@ -5,14 +5,11 @@ using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTOA.Private;
-using MITEVEX.Models.DTOA.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.WebService.Models;
 using System.Collections.Concurrent;
-using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -32,7 +29,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (_optionsAuthenticationFailed)
                     return;
 
-                if (subscribeType == SWSubscribeType.Unsubscribe)
+                if (subscribeType == SWSubscribeType.UnSubscribe)
                     return;
 
                 var optionsAccountInformation = await BinancePrivateExchange.GetOptionsAccountAssetInformation();
@@ -43,7 +40,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // for them.
                     if (bBal.Balance.HasValue)
                     {
-                        string key = GetBalanceKey(ExchangeInstrumentKind.Options, bBal.Currency);
+                        string key = GetBalanceKey(ExchangeInstrumentKind.Option, bBal.Currency);
                         SWBalance? swBalance;
 
                         // A new balance is registered before the update-time check, so even a
@@ -53,7 +50,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             swBalance = GetNewSWBalance(key);
                             SetBaseCurrencyOnSWBalance(swBalance, bBal.Currency);
                             await SetSWBalanceDisplayBaseCurrency(swBalance);
-                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Options;
+                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Option;
                             _balances.TryAdd(key, swBalance);
                         }
 
@@ -101,7 +98,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (_optionsAuthenticationFailed)
                     return;
 
-                if (subscribeType == SWSubscribeType.Unsubscribe)
+                if (subscribeType == SWSubscribeType.UnSubscribe)
                     return;
 
                 var optionsPositions = await BinancePrivateExchange.GetOptionsPositions();
@@ -116,21 +113,21 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                 foreach (var bPos in optionsPositions)
                 {
-                    var uniqueExchangeSymbol = new UniqueExchangeSymbol(bPos.Symbol, ExchangeInstrumentKind.Options);
+                    var uniqueExchangeSymbol = new UniqueExchangeSymbol(bPos.Symbol, ExchangeInstrumentKind.Option);
 
                     if (Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument? swInstrument) == false)
                     {
-                        await Logger.LogWarningMessageOnce("Unable to look up SWInstrument from symbolExchange " + uniqueExchangeSymbol.SymbolExchange + " for exchangeInstrumentKind " + ExchangeInstrumentKind.Options.ToString() + " on " + Key.ExchangeName.ToString() + ". This position will not be shown.", bPos);
+                        await Logger.LogWarningMessageOnce("Unable to look up SWInstrument from symbolExchange " + uniqueExchangeSymbol.SymbolExchange + " for exchangeInstrumentKind " + ExchangeInstrumentKind.Option.ToString() + " on " + Key.ExchangeName.ToString() + ". This position will not be shown.", bPos);
                         continue;
                     }
 
                     if (GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out AccountInstrument? accInstrument) == false)
                     {
-                        await Logger.LogWarningMessageOnce("Unable to look up AccountInstrument from symbolExchange " + uniqueExchangeSymbol.SymbolExchange + " for exchangeInstrumentKind " + ExchangeInstrumentKind.Options.ToString() + " on " + Key.ExchangeName.ToString() + ". This position will not be shown.", bPos);
+                        await Logger.LogWarningMessageOnce("Unable to look up AccountInstrument from symbolExchange " + uniqueExchangeSymbol.SymbolExchange + " for exchangeInstrumentKind " + ExchangeInstrumentKind.Option.ToString() + " on " + Key.ExchangeName.ToString() + ". This position will not be shown.", bPos);
                         continue;
                     }
 
-                    string posKey = GetPositionKey(swInstrument.SymbolSW, ExchangeInstrumentKind.Options, PositionSide.NetMode, accInstrument.MarginMode);
+                    string posKey = GetPositionKey(swInstrument.SymbolSW, ExchangeInstrumentKind.Option, PositionSide.Net, accInstrument.MarginMode);
 
                     // A fresh object replaces the stored one at the end of the loop. A position
                     // skipped by any check below leaves whatever entry its key already held.
@@ -146,16 +143,16 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                     swPos.Id = binOptInfo.Id.ToString();
                     swPos.InstrumentHashCode = swInstrument.HashCode;
-                    swPos.ExchangeInstrumentKind = ExchangeInstrumentKind.Options;
+                    swPos.ExchangeInstrumentKind = ExchangeInstrumentKind.Option;
                     swPos.SymbolExchange = bPos.Symbol;
-                    swPos.InstrumentKind = InstrumentKind.Options;
+                    swPos.InstrumentKind = InstrumentKind.Option;
 
                     // Base currency is the underlying with every occurrence of the quote asset
                     // removed, e.g. underlying "BTCUSDT" with quote "USDT" gives "BTC".
                     swPos.BaseCurrency = binOptInfo.Underlying.Replace(binOptInfo.QuoteAsset, "");
                     swPos.QuoteCurrency = binOptInfo.QuoteAsset;
                     swPos.SettlementCurrency = swPos.QuoteCurrency;
-                    swPos.PositionSide = PositionSide.NetMode;
+                    swPos.PositionSide = PositionSide.Net;
                     swPos.QuantityExchange = bPos.Quantity;
                     swPos.QuantityExchangeUnit = "cont";
 
@@ -225,14 +222,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (_optionsAuthenticationFailed)
                     return;
 
-                if (subscribeType == SWSubscribeType.Unsubscribe)
+                if (subscribeType == SWSubscribeType.UnSubscribe)
                     return;
 
                 var optionsOrders = await BinancePrivateExchange.GetOptionsOrders();
 
                 foreach (var bPercOrder in optionsOrders)
                 {
-                    var kind = ExchangeInstrumentKind.Options;
+                    var kind = ExchangeInstrumentKind.Option;
                     var orderKey = bPercOrder.Id;
 
                     // Fields that don't change over an order's life are set only when it is first
@@ -243,8 +240,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         swOrder = GetNewSWOrder(orderKey);
                         swOrder.ClientOrderId = bPercOrder.ClientOrderId?.ToString();
                         swOrder.SymbolExchange = bPercOrder.Symbol;
-                        swOrder.PositionSide = PositionSide.NetMode;
-                        swOrder.InstrumentKind = InstrumentKind.Options;
+                        swOrder.PositionSide = PositionSide.Net;
+                        swOrder.InstrumentKind = InstrumentKind.Option;
                         swOrder.ExchangeInstrumentKind = kind;
                         swOrder.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(bPercOrder.CreateDate);
                         if (BinancePrivateExchange.BinanceMarketDataProvider.OptionInstrumentInformation.TryGetValue(bPercOrder.Symbol, out Binance_Option_Information? binOptInfo) == false)
@@ -342,7 +339,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             switch (accInst.ExchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.UsdmSwaps:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     {
                         availableBalanceDTO.AvailableBalance1Currency = "USD";
 
@@ -368,7 +365,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             availableBalanceDTO.SpotAndNetModeBuyingPowerInUserCurrency = commonBuyAndSellLimitInUserCurrency;
                             availableBalanceDTO.SpotAndNetModeSellingPowerInUserCurrency = commonBuyAndSellLimitInUserCurrency;
 
-                            var positionKey = GetPositionKey(accInst.SymbolSW, accInst.ExchangeInstrumentKind, PositionSide.NetMode, accInst.MarginMode);
+                            var positionKey = GetPositionKey(accInst.SymbolSW, accInst.ExchangeInstrumentKind, PositionSide.Net, accInst.MarginMode);
 
                             // With no stored position, or a flat one, both sides keep the common
                             // limit.
@@ -400,7 +397,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                         break;
                     }
-                case ExchangeInstrumentKind.CoinmMSwaps:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     {
                         var ab = GetBalancesInternal().Where(b => b.BaseCurrency == "USD").FirstOrDefault();
                         var availableBalanceInUSD = ab!.BaseCurrency_Available.GetValueOrDefault();
@@ -434,7 +431,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                                 availableBalanceDTO.SpotAndNetModeBuyingPowerInUserCurrency = commonBuyAndSellLimitInUserCurrency;
                                 availableBalanceDTO.SpotAndNetModeSellingPowerInUserCurrency = commonBuyAndSellLimitInUserCurrency;
 
-                                var positionKey = GetPositionKey(accInst.SymbolSW, accInst.ExchangeInstrumentKind, PositionSide.NetMode, accInst.MarginMode);
+                                var positionKey = GetPositionKey(accInst.SymbolSW, accInst.ExchangeInstrumentKind, PositionSide.Net, accInst.MarginMode);
 
                                 if (_positions.TryGetValue(positionKey, out SWPosition? swPos))
                                 {
@@ -546,7 +543,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             return
                 GetOrdersInternal()
                 .Where(o => o.ExchangeInstrumentKind == kind)
-                .Where(o => o.OrderState == OrderState.Pending)
+                .Where(o => o.OrderState == OrderState.Received)
                 .Select(o => o.SymbolExchange)
                 .Distinct()
                 .ToList();

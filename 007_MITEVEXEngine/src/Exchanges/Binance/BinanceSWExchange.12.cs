@@ -5,16 +5,11 @@ using ConcurrentCollections;
 
 using Microsoft.Extensions.DependencyInjection;
 
-using MITEVEX.Core.Enums;
-using MITEVEX.Core.Helpers;
-using MITEVEX.Engine.Helpers;
-using MITEVEX.Engine.Messages;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities.Buffers;
-using MITEVEX.Utilities.Functions;
 using MITEVEX.WebService.Models;
 
 #endregion
@@ -28,42 +23,42 @@ namespace MITEVEX.Engine.Exchanges.Binance
         /// StopMarket, STOP and STOP_LOSS_LIMIT both become StopLimit, and TAKE_PROFIT becomes
         /// TakeProfitLimit. Matching is case-sensitive, so a lower-case code falls to Unknown.
         /// </summary>
-        protected async Task<Models.EngineModels.OrderType> GetOrderType(
+        protected async Task<MITEVEX.Models.EngineModels.OrderType> GetOrderType(
             string orderType
         )
         {
             switch (orderType)
             {
                 case "LIMIT":
-                    return Models.EngineModels.OrderType.Limit;
+                    return MITEVEX.Models.EngineModels.OrderType.Limit;
                 case "MARKET":
-                    return Models.EngineModels.OrderType.Market;
+                    return MITEVEX.Models.EngineModels.OrderType.Market;
                 case "STOP_LOSS":
-                    return Models.EngineModels.OrderType.StopMarket;
+                    return MITEVEX.Models.EngineModels.OrderType.StopLossMarket;
                 case "STOP_LOSS_LIMIT":
-                    return Models.EngineModels.OrderType.StopLimit;
+                    return MITEVEX.Models.EngineModels.OrderType.StopLimit;
                 case "STOP_MARKET":
-                    return Models.EngineModels.OrderType.StopMarket;
+                    return MITEVEX.Models.EngineModels.OrderType.StopLossMarket;
                 case "STOP":
-                    return Models.EngineModels.OrderType.StopLimit;
+                    return MITEVEX.Models.EngineModels.OrderType.StopLimit;
                 case "TAKE_PROFIT":
-                    return Models.EngineModels.OrderType.TakeProfitLimit;
+                    return MITEVEX.Models.EngineModels.OrderType.TakeProfitLimit;
                 case "TAKE_PROFIT_MARKET":
-                    return Models.EngineModels.OrderType.TakeProfitMarket;
+                    return MITEVEX.Models.EngineModels.OrderType.TakeProfitMarket;
                 case "TAKE_PROFIT_LIMIT":
-                    return Models.EngineModels.OrderType.TakeProfitLimit;
+                    return MITEVEX.Models.EngineModels.OrderType.TakeProfitLimit;
                 case "TRAILING_STOP_MARKET":
-                    return Models.EngineModels.OrderType.TrailingStopMarket;
+                    return MITEVEX.Models.EngineModels.OrderType.TrailingStop;
                 // LIMIT_MAKER becomes a plain Limit, so the maker-only flag is not kept in the
                 // result.
                 case "LIMIT_MAKER":
-                    return Models.EngineModels.OrderType.Limit;
+                    return MITEVEX.Models.EngineModels.OrderType.Limit;
                 // Any code not listed, null included, logs one warning and returns Unknown rather
                 // than throwing, so callers must handle Unknown.
                 default:
                     await Logger.LogWarningMessageOnce(
                         $"Could not determine OrderType for an order on {Key.ExchangeName} from the string {orderType}");
-                    return Models.EngineModels.OrderType.Unknown;
+                    return MITEVEX.Models.EngineModels.OrderType.Unknown;
             }
         }
 
@@ -72,15 +67,15 @@ namespace MITEVEX.Engine.Exchanges.Binance
         ) {
             switch (referenceType) {
                 case "MARK_PRICE":
-                    return TriggerReferencePrice.Mark;
+                    return TriggerReferencePrice.MarkPrice;
                 case "LAST_PRICE":
-                    return TriggerReferencePrice.Last;
+                    return TriggerReferencePrice.LastPrice;
                 // CONTRACT_PRICE is treated the same as LAST_PRICE.
                 case "CONTRACT_PRICE":
-                    return TriggerReferencePrice.Last;
+                    return TriggerReferencePrice.LastPrice;
                 default:
                     await Logger.LogWarningMessageOnce($"Could not determine TriggerReferenceType for an order on {Key.ExchangeName} from the string {referenceType}");
-                    return TriggerReferencePrice.Unknown;
+                    return TriggerReferencePrice.None;
             }
         }
 
@@ -102,75 +97,75 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case "SHORT":
                     return PositionSide.Short;
                 default:
-                    return PositionSide.Both;
+                    return PositionSide.Net;
             }
         }
 
-        protected async Task<Models.EngineModels.OrderState> GetOrderState(
+        protected async Task<MITEVEX.Models.EngineModels.OrderState> GetOrderState(
             string orderState
         )
         {
             switch (orderState)
             {
                 case "NEW":
-                    return Models.EngineModels.OrderState.Open;
+                    return MITEVEX.Models.EngineModels.OrderState.Open;
                 case "PARTIALLY_FILLED":
-                    return Models.EngineModels.OrderState.PartiallyFilled;
+                    return MITEVEX.Models.EngineModels.OrderState.PartFilled;
                 case "FILLED":
-                    return Models.EngineModels.OrderState.Filled;
+                    return MITEVEX.Models.EngineModels.OrderState.Filled;
                 case "CANCELED":
-                    return Models.EngineModels.OrderState.Cancelled;
+                    return MITEVEX.Models.EngineModels.OrderState.Cancelled;
                 case "PENDING_CANCEL":
-                    return Models.EngineModels.OrderState.PendingCancel;
+                    return MITEVEX.Models.EngineModels.OrderState.Cancelling;
                 case "REJECTED":
-                    return Models.EngineModels.OrderState.Rejected;
+                    return MITEVEX.Models.EngineModels.OrderState.Rejected;
                 case "EXPIRED":
-                    return Models.EngineModels.OrderState.Cancelled;
+                    return MITEVEX.Models.EngineModels.OrderState.Cancelled;
                 // EXECUTING is treated as still open, and ALL_DONE as fully filled.
                 case "EXECUTING":
-                    return Models.EngineModels.OrderState.Open;
+                    return MITEVEX.Models.EngineModels.OrderState.Open;
                 case "ALL_DONE":
-                    return Models.EngineModels.OrderState.Filled;
+                    return MITEVEX.Models.EngineModels.OrderState.Filled;
                 case "REJECT":
-                    return Models.EngineModels.OrderState.Rejected;
+                    return MITEVEX.Models.EngineModels.OrderState.Rejected;
                 case "EXPIRED_IN_MATCH":
-                    return Models.EngineModels.OrderState.Rejected;
+                    return MITEVEX.Models.EngineModels.OrderState.Rejected;
                 default:
                     await Logger.LogWarningMessageOnce(
                         $"Could not determine OrderState for an order on {Key.ExchangeName} from the string {orderState}");
-                    return Models.EngineModels.OrderState.Unknown;
+                    return MITEVEX.Models.EngineModels.OrderState.Unknown;
             }
         }
 
         /*
          * A general function that gets time in force for most orders
          */
-        protected async Task<Models.EngineModels.TimeInForce> GetTimeInForce(
+        protected async Task<MITEVEX.Models.EngineModels.TimeInForce> GetTimeInForce(
             string timeInForce)
         {
             switch (timeInForce)
             {
                 case "GTC":
-                    return Models.EngineModels.TimeInForce.GoodTillCancelled;
+                    return MITEVEX.Models.EngineModels.TimeInForce.GTC;
                 // GTX becomes GoodTillCancelled, so it cannot be told apart from GTC after
                 // mapping.
                 case "GTX":
-                    return Models.EngineModels.TimeInForce.GoodTillCancelled;
+                    return MITEVEX.Models.EngineModels.TimeInForce.GTC;
                 case "IOC":
-                    return Models.EngineModels.TimeInForce.ImmediateOrCancel;
+                    return MITEVEX.Models.EngineModels.TimeInForce.IOC;
                 case "FOK":
-                    return Models.EngineModels.TimeInForce.FillOrKill;
+                    return MITEVEX.Models.EngineModels.TimeInForce.FOK;
                 default:
                     await Logger.LogWarningMessageOnce(
                         $"Could not determine TimeInForce for an order on {Key.ExchangeName} from the string {timeInForce}");
-                    return Models.EngineModels.TimeInForce.Unknown;
+                    return MITEVEX.Models.EngineModels.TimeInForce.Unknown;
             }
         }
 
         /**
          * Constructs an Order State from a Binance integer order state
          */
-        protected async Task<Models.EngineModels.OrderState> GetOrderStateForWebsocketOptions(
+        protected async Task<MITEVEX.Models.EngineModels.OrderState> GetOrderStateForWebsocketOptions(
            int orderState)
         {
                 switch (orderState)
@@ -178,25 +173,25 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // Both 0 and 1 map to Pending. Any value outside 0 to 7 logs a warning and
                     // returns Unknown.
                     case 0:
-                        return Models.EngineModels.OrderState.Pending;
+                        return MITEVEX.Models.EngineModels.OrderState.Received;
                     case 1:
-                        return Models.EngineModels.OrderState.Pending;
+                        return MITEVEX.Models.EngineModels.OrderState.Received;
                     case 2:
-                        return Models.EngineModels.OrderState.Open;
+                        return MITEVEX.Models.EngineModels.OrderState.Open;
                     case 3:
-                        return Models.EngineModels.OrderState.Rejected;
+                        return MITEVEX.Models.EngineModels.OrderState.Rejected;
                     case 4:
-                        return Models.EngineModels.OrderState.PartiallyFilled;
+                        return MITEVEX.Models.EngineModels.OrderState.PartFilled;
                     case 5:
-                        return Models.EngineModels.OrderState.Filled;
+                        return MITEVEX.Models.EngineModels.OrderState.Filled;
                     case 6:
-                        return Models.EngineModels.OrderState.PendingCancel;
+                        return MITEVEX.Models.EngineModels.OrderState.Cancelling;
                     case 7:
-                        return Models.EngineModels.OrderState.Cancelled;
+                        return MITEVEX.Models.EngineModels.OrderState.Cancelled;
                     default:
                         await Logger.LogWarningMessageOnce(
                             $"Could not determine OrderState for an order on {Key.ExchangeName} from the integer {orderState}");
-                        return Models.EngineModels.OrderState.Unknown;
+                        return MITEVEX.Models.EngineModels.OrderState.Unknown;
                 }
                
         }
@@ -217,14 +212,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
             if (!_usdtMarginedFuturesAuthenticationFailed)
             {
                 UnsubscribeFromAllSWPricesInTheBackground(
-                    ExchangeInstrumentKind.BinanceUSDTMarginedFutures,
+                    ExchangeInstrumentKind.USDTMarginedFuture,
                     OnUSDTMarginedSWPrice);
             }
 
             if (!_coinMarginedFuturesAuthenticationFailed)
             {
                 UnsubscribeFromAllSWPricesInTheBackground(
-                    ExchangeInstrumentKind.BinanceCoinMarginedFutures,
+                    ExchangeInstrumentKind.CoinMarginedFuture,
                     OnCoinMarginedSWPrice);
             }
 

@@ -1,6 +1,5 @@
 using ConcurrentCollections;
 using MITEVEX.Core;
-using MITEVEX.Core.Database;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Models.Private;
@@ -36,16 +35,16 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // kind with itself. That gives 3 x 3 = 9 ordered pairs.
                 foreach (ExchangeInstrumentKind firstEIK in Enum.GetValues(typeof(ExchangeInstrumentKind)))
                 {
-                    if (firstEIK != ExchangeInstrumentKind.BinanceSpot &&
-                        firstEIK != ExchangeInstrumentKind.BinanceCoin &&
-                        firstEIK != ExchangeInstrumentKind.BinanceUSD)
+                    if (firstEIK != ExchangeInstrumentKind.Spot &&
+                        firstEIK != ExchangeInstrumentKind.CoinMarginedFuture &&
+                        firstEIK != ExchangeInstrumentKind.USDTMarginedFuture)
                         continue;
 
                     foreach (ExchangeInstrumentKind secondEIK in Enum.GetValues(typeof(ExchangeInstrumentKind)))
                     {
-                        if (secondEIK != ExchangeInstrumentKind.BinanceSpot &&
-                            secondEIK != ExchangeInstrumentKind.BinanceCoin &&
-                            secondEIK != ExchangeInstrumentKind.BinanceUSD)
+                        if (secondEIK != ExchangeInstrumentKind.Spot &&
+                            secondEIK != ExchangeInstrumentKind.CoinMarginedFuture &&
+                            secondEIK != ExchangeInstrumentKind.USDTMarginedFuture)
                             continue;
 
                         allPossibleEIKCombinations.Add(Tuple.Create(firstEIK, secondEIK));
@@ -55,11 +54,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // Only these 5 routes get coin lists. The order here sets the order in which their
                 // entries are added.
                 var permissableCombinations = new List<Tuple<ExchangeInstrumentKind, ExchangeInstrumentKind>>();
-                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.BinanceSpot, ExchangeInstrumentKind.BinanceSpot));
-                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.BinanceSpot, ExchangeInstrumentKind.BinanceCoin));
-                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.BinanceSpot, ExchangeInstrumentKind.BinanceUSD));
-                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.BinanceCoin, ExchangeInstrumentKind.BinanceSpot));
-                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.BinanceUSD, ExchangeInstrumentKind.BinanceSpot));
+                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.Spot));
+                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.CoinMarginedFuture));
+                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.USDTMarginedFuture));
+                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.CoinMarginedFuture, ExchangeInstrumentKind.Spot));
+                permissableCombinations.Add(Tuple.Create(ExchangeInstrumentKind.USDTMarginedFuture, ExchangeInstrumentKind.Spot));
 
                 // Tuple equality compares the items, so Contains matches pairs by value. Of the 9
                 // ordered pairs, the 4 left over are Coin to Coin, Coin to USD, USD to Coin and
@@ -121,7 +120,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             if (string.IsNullOrEmpty(binanceSpotBalance.Asset))
                                 continue;
                             
-                            var spotBalanceKey = this.GetBalanceKey(ExchangeInstrumentKind.BinanceSpot, binanceSpotBalance.Asset, "");
+                            var spotBalanceKey = this.GetBalanceKey(ExchangeInstrumentKind.Spot, binanceSpotBalance.Asset, "");
                             
                             if (!swSubAccount.Balances.TryGetValue(spotBalanceKey, out SWBalance balance))
                             {
@@ -131,7 +130,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                             // Tag holds the raw exchange record that the balance was filled from.
                             balance.Tag = binanceSpotBalance;
-                            balance.ExchangeInstrumentKind = ExchangeInstrumentKind.BinanceSpot;
+                            balance.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
 
                             this.SetBaseCurrencyOnSWBalance(balance, binanceSpotBalance.Asset);
                             await this.SetSWBalanceDisplayBaseCurrency(balance, false);
@@ -155,7 +154,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             if (string.IsNullOrEmpty(binanceCoinMFuturesBalance.Asset))
                                 continue;
                             
-                            var futuresBalanceKey = this.GetBalanceKey(ExchangeInstrumentKind.BinanceCoin, binanceCoinMFuturesBalance.Asset, "");
+                            var futuresBalanceKey = this.GetBalanceKey(ExchangeInstrumentKind.CoinMarginedFuture, binanceCoinMFuturesBalance.Asset, "");
                             
                             if (!swSubAccount.Balances.TryGetValue(futuresBalanceKey, out SWBalance balance))
                             {
@@ -164,7 +163,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             }
                             
                             balance.Tag = binanceCoinMFuturesBalance;
-                            balance.ExchangeInstrumentKind = ExchangeInstrumentKind.BinanceCoin;
+                            balance.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                            
                             this.SetBaseCurrencyOnSWBalance(balance, binanceCoinMFuturesBalance.Asset);
                             await this.SetSWBalanceDisplayBaseCurrency(balance, false);
@@ -189,7 +188,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             if (string.IsNullOrEmpty(binanceUSDMFuturesBalance.Asset))
                                 continue;
                             
-                            var futuresBalanceKey = this.GetBalanceKey(ExchangeInstrumentKind.BinanceUSD, binanceUSDMFuturesBalance.Asset, "");
+                            var futuresBalanceKey = this.GetBalanceKey(ExchangeInstrumentKind.USDTMarginedFuture, binanceUSDMFuturesBalance.Asset, "");
                             
                             if (!swSubAccount.Balances.TryGetValue(futuresBalanceKey, out SWBalance balance))
                             {
@@ -198,7 +197,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             }
 
                             balance.Tag = binanceUSDMFuturesBalance;
-                            balance.ExchangeInstrumentKind = ExchangeInstrumentKind.BinanceUSD;
+                            balance.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                             
                             this.SetBaseCurrencyOnSWBalance(balance, binanceUSDMFuturesBalance.Asset);
                             await this.SetSWBalanceDisplayBaseCurrency(balance, false);
@@ -330,7 +329,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 //because it knows nothing about main assets. The restrictions tell us the rest
 
                 List<string> subAccountBalanceCodes = this._balances.Values.Where(x =>
-                    x.ExchangeInstrumentKind == ExchangeInstrumentKind.BinanceSpot &&
+                    x.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot &&
                     x.BaseCurrency_Available.HasValue &&
                     x.BaseCurrency_Available.Value > 0m).Select(b => b.BaseCurrency).ToList();
 
@@ -348,8 +347,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     FromAccountName = subAccountEmail,
                     ToAccountName = "Main Account",
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.BinanceSpot,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.BinanceSpot,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                     UserWarningMessage = "Binance only allows spot transfers from sub to main account using sub account keys",
                     TransferableCoins = subAccountBalanceCodes,
                     HasApiKeyPermissions = restrictions.EnableSpotAndMarginTrading
@@ -361,8 +360,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     FromAccountName = "Main Account",
                     ToAccountName = subAccountEmail,
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.BinanceSpot,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.BinanceSpot,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                     UserWarningMessage = "Binance does not allow transfers from main to sub account using sub account keys. Please load main account keys to perform this transfer.",
                     TransferableCoins = new List<string>(),
                     HasApiKeyPermissions = true

@@ -3,13 +3,10 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Binance;
-using MITEVEX.Engine.HedgePairs;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Utilities;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Models.Futures;
 using System.Threading.Channels;
 
 namespace MITEVEX.Engine.Exchanges.Binance
@@ -97,11 +94,6 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                 await UpdateAccountInstruments(instrumentsNotification);
             }
-        }
-
-        public async Task SubscribeToOptionsUserDataUpdates(SWSubscribeType subscribeType)
-        {
-            await SubscribeToOptionsMMPStream(subscribeType);
         }
 
         public async Task SubscribeToOptionsUserData(SWSubscribeType subscribeType)

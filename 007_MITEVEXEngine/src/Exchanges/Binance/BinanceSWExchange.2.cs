@@ -29,7 +29,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             var apiKeyRestrictions = await BinancePrivateExchange.GetApiKeyRestrictions();
             var coinMarginedFuturesCoins = Bob.GetSWInstruments()
                 .ToList()
-                .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+                .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                 .Select(c => c.BaseCurrency)
                 .ToList();
 
@@ -52,20 +52,20 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 result.Add(new SupportedInternalTransfer()
                 {
                     FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFutures,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
                     TransferableCoins = transferAssets,
                     HasApiKeyPermissions = apiKeyRestrictions.PermitsUniversalTransfer
                 }
                 );
 
                 var transferFromAssets = _balances.Values
-                    .Where(b => spotAndFundingToUsdtMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures && b.BaseCurrency_Available > 0)
+                    .Where(b => spotAndFundingToUsdtMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > 0)
                     .Select(b => b.BaseCurrency)
                     .ToList();
                 // Add Internal Transfer from USDT Margined Futures To Spot
                 result.Add(new SupportedInternalTransfer()
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFutures,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
                     ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                     TransferableCoins = transferFromAssets,
                     HasApiKeyPermissions = apiKeyRestrictions.PermitsUniversalTransfer
@@ -84,7 +84,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 result.Add(new SupportedInternalTransfer()
                 {
                     FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFutures,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
                     TransferableCoins = transferAssets,
                     HasApiKeyPermissions = apiKeyRestrictions.PermitsUniversalTransfer
                 }
@@ -93,13 +93,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // Same query as the one above, so both routes out of USDT-margined futures always
                 // carry the same coin list.
                 var transferFromAssets = _balances.Values
-                    .Where(b => spotAndFundingToUsdtMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures && b.BaseCurrency_Available > 0)
+                    .Where(b => spotAndFundingToUsdtMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > 0)
                     .Select(b => b.BaseCurrency)
                     .ToList();
                 // Add Internal Transfer from USDT Margined Futures To Funding
                 result.Add(new SupportedInternalTransfer()
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFutures,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
                     ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                     TransferableCoins = transferFromAssets,
                     HasApiKeyPermissions = apiKeyRestrictions.PermitsUniversalTransfer
@@ -188,20 +188,20 @@ namespace MITEVEX.Engine.Exchanges.Binance
             var updateTasks = new List<Task>();
 
             if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Spot
-                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.MAIN_CMFUTURE;
                 updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
                 updateTasks.Add(ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
             }
-            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures
+            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
             {
                 parameters.TransferType = Binance_Transfer_Types.CMFUTURE_MAIN;
                 updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
                 updateTasks.Add(ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
             }
-            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures
+            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
             {
                 parameters.TransferType = Binance_Transfer_Types.UMFUTURE_MAIN;
@@ -209,7 +209,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Spot
-                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures)
+                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.MAIN_UMFUTURE;
                 updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
@@ -222,14 +222,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
                 updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
-            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures
+            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Funding)
             {
                 parameters.TransferType = Binance_Transfer_Types.UMFUTURE_FUNDING;
                 updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
                 updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
-            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures
+            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Funding)
             {
                 parameters.TransferType = Binance_Transfer_Types.CMFUTURE_FUNDING;
@@ -244,14 +244,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding
-                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures)
+                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.FUNDING_UMFUTURE;
                 updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
                 updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding
-                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+                && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.FUNDING_CMFUTURE;
                 updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
@@ -394,9 +394,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 case ExchangeInstrumentKind.Spot:
                     return ImportSpotAccountInformationAndParseIntoSWBalances();
-                case ExchangeInstrumentKind.USDTMarginedFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     return ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions();
-                case ExchangeInstrumentKind.CoinMarginedFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     return ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts();
                 default:
                     await Logger.LogWarningMessageOnce("Binance encountered unknown ExchangeInstrumentKind in GetUpdateTask. Please send these logs to the development team.");
@@ -411,7 +411,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         /// </summary>
         public override decimal? GetAvailableBalanceForTransfers(ExchangeInstrumentKind? kind, string currency)
         {
-            if (BinancePrivateExchange.IsBinanceFuturesCreditTradingMode && kind == ExchangeInstrumentKind.USDTMarginedFutures)
+            if (BinancePrivateExchange.IsBinanceFuturesCreditTradingMode && kind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 return GetBalancesInternal().Where(b => b.ExchangeInstrumentKind == kind && b.BaseCurrency == currency).Sum(b => b.BaseCurrency_WalletBalance);
             }
@@ -429,9 +429,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
             switch (kind)
             {
                 case ExchangeInstrumentKind.Spot: return Binance_Account_Type.SPOT;
-                case ExchangeInstrumentKind.CoinMarginedFutures: return Binance_Account_Type.COIN_FUTURE;
-                case ExchangeInstrumentKind.USDTMarginedFutures: return Binance_Account_Type.USDT_FUTURE;
-                case ExchangeInstrumentKind.Margin: return Binance_Account_Type.MARGIN;
+                case ExchangeInstrumentKind.CoinMarginedFuture: return Binance_Account_Type.COIN_FUTURE;
+                case ExchangeInstrumentKind.USDTMarginedFuture: return Binance_Account_Type.USDT_FUTURE;
+                case ExchangeInstrumentKind.CrossMargin: return Binance_Account_Type.MARGIN;
                 default: return Binance_Account_Type.SPOT;
             }
         }
@@ -451,40 +451,40 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // cross leverage can be set per account instrument.
             if (BinancePrivateExchange.IsPortfolioMargin)
             {
-                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                 {
                     result.CanAdjustHedgeMode = true;
-                    result.PositionMode = CoinMarginedInHedgeMode ? PositionMode.Hedged : PositionMode.Netted;
-                    result.MarginModeAdjustmentLevel = AdjustmentLevel.NotAdjustable;
-                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
-                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.NotAdjustable;
+                    result.PositionMode = CoinMarginedInHedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
+                    result.MarginModeAdjustmentLevel = AdjustmentLevel.None;
+                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.None;
                 }
-                else if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures)
+                else if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                 {
                     result.CanAdjustHedgeMode = true;
-                    result.PositionMode = USDTMarginedInHedgeMode ? PositionMode.Hedged : PositionMode.Netted;
-                    result.MarginModeAdjustmentLevel = AdjustmentLevel.NotAdjustable;
-                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
-                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.NotAdjustable;
+                    result.PositionMode = USDTMarginedInHedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
+                    result.MarginModeAdjustmentLevel = AdjustmentLevel.None;
+                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.None;
                 }
             }
             else
             {
-                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                 {
                     result.CanAdjustHedgeMode = true;
-                    result.PositionMode = CoinMarginedInHedgeMode ? PositionMode.Hedged : PositionMode.Netted;
-                    result.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
-                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
-                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
+                    result.PositionMode = CoinMarginedInHedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
+                    result.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
                 }
-                else if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures)
+                else if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                 {
                     result.CanAdjustHedgeMode = true;
-                    result.PositionMode = USDTMarginedInHedgeMode ? PositionMode.Hedged : PositionMode.Netted;
-                    result.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
-                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
-                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrumentRespective;
+                    result.PositionMode = USDTMarginedInHedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
+                    result.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                    result.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                    result.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
                 }
             }
             return result;
@@ -498,20 +498,20 @@ namespace MITEVEX.Engine.Exchanges.Binance
         protected internal override Task<bool> PerformAdditionalChangesToAccountInstrument(AccountInstrument ai)
         {
             bool hasChanged = false;
-            if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+            if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 if (ai.HedgeMode != CoinMarginedInHedgeMode)
                 {
                     hasChanged = true;
-                    ai.PositionMode = CoinMarginedInHedgeMode ? PositionMode.Hedged : PositionMode.Netted;
+                    ai.PositionMode = CoinMarginedInHedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
                 }
             }
-            else if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures)
+            else if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 if (ai.HedgeMode != USDTMarginedInHedgeMode)
                 {
                     hasChanged = true;
-                    ai.PositionMode = USDTMarginedInHedgeMode ? PositionMode.Hedged : PositionMode.Netted;
+                    ai.PositionMode = USDTMarginedInHedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
                 }
             }
 
@@ -520,13 +520,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // already set.
             if(BinancePrivateExchange.IsBinanceFuturesCreditTradingMode)
             {
-                if(ai.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+                if(ai.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                 {
                     ai.AccountInstrumentTradeable = false;
                     hasChanged = true;
                 }
 
-                if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures)
+                if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                 {
                     ai.SettlementCurrency = "BNFCR";
                     hasChanged = true;

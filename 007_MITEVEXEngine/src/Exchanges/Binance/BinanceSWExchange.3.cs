@@ -5,8 +5,6 @@ using log4net;
 using log4net.Config;
 using Microsoft.IdentityModel.Tokens;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Binance.Converters;
-using MITEVEX.Engine.Exchanges.Binance.Models;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
@@ -17,8 +15,6 @@ namespace MITEVEX.Engine.Exchanges.Binance;
 
 public partial class BinanceSWExchange : SWExchangeBase
 {
-    protected BinancePrivateExchange BinancePrivateExchange { get; } = null!;
-
     private async Task SubscribeToIsolatedMarginOrders(SWSubscribeType subscribeType)
     {
         await SubscribeToIsolatedMarginUserDataUpdates(subscribeType);
@@ -28,7 +24,7 @@ public partial class BinanceSWExchange : SWExchangeBase
     {
         // Open orders are imported only for SWRequested subscriptions, and before the user-data
         // subscription starts.
-        if (subscribeType == SWSubscribeType.SWRequested)
+        if (subscribeType == SWSubscribeType.Subscribe)
             await ImportUSDTMarginedOpenOrdersAndParseIntoSWOrders();
 
         await SubscribeToUSDTMarginedUserDataUpdates(subscribeType);
@@ -36,7 +32,7 @@ public partial class BinanceSWExchange : SWExchangeBase
 
     private async Task SubscribeToCoinMarginedOrders(SWSubscribeType subscribeType)
     {
-        if (subscribeType == SWSubscribeType.SWRequested)
+        if (subscribeType == SWSubscribeType.Subscribe)
             await ImportCoinMarginedOpenOrdersAndParseIntoSWOrders();
 
         await SubscribeToCoinMarginedUserDataUpdates(subscribeType);
@@ -116,7 +112,7 @@ public partial class BinanceSWExchange : SWExchangeBase
         // Orders unknown locally are rejected without contacting the exchange.
         if (!_orders.TryGetValue(order.OrderId, out var swOrder))
         {
-            tf.TradeState = TradeState.FailedSandwichValidations;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Order not available in Sandwich on Exchange {(Key.ExchangeName)}.";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -126,16 +122,16 @@ public partial class BinanceSWExchange : SWExchangeBase
 
         try
         {
-            tf.TradeState = TradeState.ProcessExchangeRequest;
+            tf.TradeState = TradeState.Sending;
             if (tf.SWOrder!.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
                 await BinancePrivateExchange.CancelOrder_Spot(order.OrderId, swOrder.SymbolExchange);
-            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.Margin)
+            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.CrossMargin)
                 await BinancePrivateExchange.CancelOrder_Margin(order.OrderId, swOrder.SymbolExchange, false);
             else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.IsolatedMargin)
                 await BinancePrivateExchange.CancelOrder_Margin(order.OrderId, swOrder.SymbolExchange, true);
-            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFutures)
+            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                 await BinancePrivateExchange.CancelOrder_USDTMarginedFuture(order.OrderId, swOrder.SymbolExchange);
-            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFutures)
+            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                 await BinancePrivateExchange.CancelOrder_CoinMarginedFuture(order.OrderId, swOrder.SymbolExchange);
             else
                 throw new NotImplementedException($"Binance order cancellation for ExchangeInstrumentKind {tf.SWOrder!.ExchangeInstrumentKind} not implemented.");
@@ -149,7 +145,7 @@ public partial class BinanceSWExchange : SWExchangeBase
         }
 
         //Exchange acknowledged order cancellation
-        tf.TradeState = TradeState.AckCancel;
+        tf.TradeState = TradeState.Successful;
         var eoai = new SWEnsureOrderAddedInfo
         {
             ExchangeOrderId = tf.ExchangeOrderId,
@@ -175,11 +171,11 @@ public partial class BinanceSWExchange : SWExchangeBase
                     return await EnsureThisOrderIsCancelled(eoai,
                         BinancePrivateExchange.QuerySpotOrder,
                         UpdateSpotOrders);
-                case ExchangeInstrumentKind.USDTMarginedFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     return await EnsureThisOrderIsCancelled(eoai,
                         BinancePrivateExchange.QueryUSDTMarginedOrder,
                         UpdateUSDTMarginedOrders);
-                case ExchangeInstrumentKind.CoinMarginedFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     return await EnsureThisOrderIsCancelled(eoai,
                         BinancePrivateExchange.QueryCoinMarginedOrder,
                         UpdateCoinMarginedOrders);
@@ -219,7 +215,7 @@ public partial class BinanceSWExchange : SWExchangeBase
 
             if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.FailedSandwichValidations;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = $"Order not available in Sandwich on Exchange {(Key.ExchangeName)}.";
                 await ProvideTradingFeedback(tf);
             }
@@ -243,7 +239,7 @@ public partial class BinanceSWExchange : SWExchangeBase
         // the end with the shared error message.
         foreach (var by in swTradeFeedback.Values)
         {
-            by.TradeState = TradeState.ProcessExchangeRequest;
+            by.TradeState = TradeState.Sending;
         }
 
         var cancelOrderTasks = new List<Task<List<Binance_Cancellation_Response>>>();
@@ -257,20 +253,16 @@ public partial class BinanceSWExchange : SWExchangeBase
                 switch (orderGroup.ExchangeInstrumentKind)
                 {
                     case ExchangeInstrumentKind.Spot:
-                        // Spot orders are cancelled with one request per order, not in chunks. A
-                        // null Solicited_OrderId is replaced so the call always gets a value.
-                        orderGroup.Orders.ForEach(order => cancelOrderTasks.Add(BinancePrivateExchange.CancelBatchOrders_Spot(order.OrderId, 
-                            (Binance_INullable_KeyValue<string>?)order.Solicited_OrderId ?? 
-                                new Binance_INullable_KeyValue<string> { Integer = null, StringOrList = new Binance_StringOrList{ StringOrList_Discriminator = 1 } },
-                            order.SymbolExchange)));
+                        // Spot orders are cancelled with one request per order, not in chunks.
+                        orderGroup.Orders.ForEach(order => cancelOrderTasks.Add(BinancePrivateExchange.CancelOrder_Spot(order.Id, order.SymbolExchange)));
                         break;
-                    case ExchangeInstrumentKind.USDTMarginedFutures:
+                    case ExchangeInstrumentKind.USDTMarginedFuture:
                         // Futures orders go in requests of at most 10. For example, 23 orders on
                         // one symbol make three requests of 10, 10 and 3.
-                        orderGroup.Orders.Chunk(10).ToList().ForEach(orderList => cancelOrderTasks.Add(BinancePrivateExchange.CancelMultipleOrders_USDTMarginedFuture(orderList)));
+                        orderGroup.Orders.Chunk(10).ToList().ForEach(orderList => cancelOrderTasks.Add(BinancePrivateExchange.CancelOrders_USDTMarginedFuture(orderList.Select(o => o.Id).ToList(), orderGroup.SymbolExchange)));
                         break;
-                    case ExchangeInstrumentKind.CoinMarginedFutures:
-                        orderGroup.Orders.Chunk(10).ToList().ForEach(orderList => cancelOrderTasks.Add(BinancePrivateExchange.CancelMultipleOrders_CoinMarginedFuture(orderList)));
+                    case ExchangeInstrumentKind.CoinMarginedFuture:
+                        orderGroup.Orders.Chunk(10).ToList().ForEach(orderList => cancelOrderTasks.Add(BinancePrivateExchange.CancelOrders_CoinMarginedFuture(orderList.Select(o => o.Id).ToList(), orderGroup.SymbolExchange)));
                         break;
                     default:
                         // Margin kinds land here. The throw stops the remaining groups, but
@@ -293,7 +285,7 @@ public partial class BinanceSWExchange : SWExchangeBase
             await LoopThroughBatchOrderCancelTasksAndProvideFeedback(swTradeFeedback, cancelOrderTasks, errorMessage);
         }
 
-        return swTradeFeedback.Values.ToList();
+        return swTradeFeedback.Values.ToList<SWTradeFeedback>();
     }
 
     public override async Task<List<SWTradeFeedback>> CancelAllOrders()
@@ -308,8 +300,8 @@ public partial class BinanceSWExchange : SWExchangeBase
 
         // Cancel-all calls go out only for the symbols returned here, per kind.
         var spotCoins = GetSymbolsWithOpenOrdersForExchangeInstrumentKind(ExchangeInstrumentKind.Spot);
-        var usdtMarginedCoins = GetSymbolsWithOpenOrdersForExchangeInstrumentKind(ExchangeInstrumentKind.USDTMarginedFutures);
-        var coinMarginedCoins = GetSymbolsWithOpenOrdersForExchangeInstrumentKind(ExchangeInstrumentKind.CoinMarginedFutures);
+        var usdtMarginedCoins = GetSymbolsWithOpenOrdersForExchangeInstrumentKind(ExchangeInstrumentKind.USDTMarginedFuture);
+        var coinMarginedCoins = GetSymbolsWithOpenOrdersForExchangeInstrumentKind(ExchangeInstrumentKind.CoinMarginedFuture);
 
         try
         {
@@ -358,7 +350,7 @@ public partial class BinanceSWExchange : SWExchangeBase
 
                 if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
                 {
-                    tf.TradeState = TradeState.FailedSandwichValidations;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order not available in Sandwich on Exchange {(Key.ExchangeName)}.";
                     await ProvideTradingFeedback(tf);
                 }
@@ -372,12 +364,12 @@ public partial class BinanceSWExchange : SWExchangeBase
                 swTradeFeedback.TryAdd(cancelOrder.OrderId, tf);
 
                 //Exchange acknowledged order cancellation
-                tf.TradeState = TradeState.AckCancel;
+                tf.TradeState = TradeState.Successful;
                 await ProvideTradingFeedback(tf);
             }
         }
 
-        return swTradeFeedback.Values.ToList();
+        return swTradeFeedback.Values.ToList<SWTradeFeedback>();
     }
 
     private async Task LoopThroughBatchOrderCancelTasksAndProvideFeedback(Dictionary<string, SWCancelOrderFeedback> swTradeFeedback,
@@ -399,14 +391,14 @@ public partial class BinanceSWExchange : SWExchangeBase
                     // cancellation.
                     if (!string.IsNullOrEmpty(cof.Msg))
                     {
-                        tf.TradeState = TradeState.FailedSandwichValidations;
+                        tf.TradeState = TradeState.Failed;
                         tf.ExchangeFeedback = cof.Msg;
                         tf.ErrorMessage = cof.Msg;
                         await ProvideTradingFeedback(tf);
                         continue;
                     }
 
-                    tf.TradeState = TradeState.AckCancel;
+                    tf.TradeState = TradeState.Successful;
 
                     var eoai = new SWEnsureOrderAddedInfo
                     {
@@ -429,9 +421,9 @@ public partial class BinanceSWExchange : SWExchangeBase
         // Entries still in ProcessExchangeRequest got no usable response: their task faulted,
         // never ran or returned no matching order ID. errorMessage is empty when no exception was
         // caught.
-        foreach (var v in swTradeFeedback.Values.Where(v => v.TradeState == TradeState.ProcessExchangeRequest))
+        foreach (var v in swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending))
         {
-            v.TradeState = TradeState.FailedSandwichValidations;
+            v.TradeState = TradeState.Failed;
             v.ErrorMessage = errorMessage;
             await ProvideTradingFeedback(v);
         }

@@ -1,16 +1,10 @@
 using MessagePack;
 using Microsoft.Extensions.DependencyInjection;
-using MITEVEX.Core.Cache;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Core.Utilities.CustomServiceAttributes;
-using MITEVEX.Engine.Extensions;
-using MITEVEX.Engine.Interfaces;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
-using SW.Exchanges.Binance;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.WebService.Extensions;
 using MITEVEX.WebService.Models;
 
 
@@ -56,7 +50,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case ExchangeInstrumentKind.USDTMarginedFuture:
                     await PlaceOrder_USDTMarginedFutures(order, swInstrument, tf);
                     break;
-                case ExchangeInstrumentKind.InverseCoinMarginedFuture:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await PlaceOrder_CoinMarginedFutures(order, swInstrument, tf);
                     break;
                 default:
@@ -67,7 +61,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             // Only placed orders are checked into the local order book and recorded with the
             // cashier. Every other outcome just gets feedback.
-            if (tf.TradeState == TradeState.Placed)
+            if (tf.TradeState == TradeState.Successful)
             {
                 // The order is checked into the order book before feedback goes out, so consumers
                 // of the feedback can find it there.
@@ -98,7 +92,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         return await EnsureThisOrderIsAddedToSWOrders(eoai, BinancePrivateExchange.QuerySpotOrder, UpdateSpotOrders);
                     case ExchangeInstrumentKind.USDTMarginedFuture:
                         return await EnsureThisOrderIsAddedToSWOrders(eoai, BinancePrivateExchange.QueryUSDTMarginedOrder, UpdateUSDTMarginedOrders);
-                    case ExchangeInstrumentKind.InverseCoinMarginedFuture:
+                    case ExchangeInstrumentKind.CoinMarginedFuture:
                         return await EnsureThisOrderIsAddedToSWOrders(eoai, BinancePrivateExchange.QueryCoinMarginedOrder, UpdateCoinMarginedOrders);
                     default:
                         await Logger.Warn($"{PrivateExchange.ExchangeName} EnsureThisOrderIsAddedToOrders received a request for ExchangeInstrumentKind {eoai.ExchangeInstrumentKind} that is doesn't handle. Please send logs for a developer to fix this.");
@@ -165,7 +159,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // Placing marks an order as sent but not yet answered.
                 // CheckForFailedBatchPlacements turns any order still in this state into Failed,
                 // so every order ends with a final state.
-                tf.TradeState = TradeState.Placing;
+                tf.TradeState = TradeState.Sending;
             }
 
             List<Task<List<SWPlaceOrderFeedback>>> spotBatchOrderTasks = new List<Task<List<SWPlaceOrderFeedback>>>();
@@ -199,7 +193,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                                 usdtMBatchOrderTasks.Add(BinancePrivateExchange.PlaceBatchOrder_USDTMarginedFuture(orderBatch.ToList()));
                             });
                             break;
-                        case ExchangeInstrumentKind.InverseCoinMarginedFuture:
+                        case ExchangeInstrumentKind.CoinMarginedFuture:
                             kvp.Value.ForEach(order =>
                             {
                                 coinMBinanceFuturesOrders.Add(CreateOrder_CoinMarginedFutures(order.Item1, order.Item2));
@@ -316,7 +310,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         }
                         else
                         {
-                            swFeedback.TradeState = TradeState.Placed;
+                            swFeedback.TradeState = TradeState.Successful;
                             swFeedback.ClientOrderId = orderPlacementFeedback.ClientOrderId;
                             swFeedback.ExchangeOrderId = orderPlacementFeedback.OrderId.ToString();
                             swFeedback.ExchangeFeedback = orderPlacementFeedback;
@@ -355,7 +349,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         private async Task CheckForFailedBatchPlacements(Dictionary<string, SWPlaceOrderFeedback> swTradeFeedback, string errorMessage)
         {
-            var failedPlacements = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Placing).ToList();
+            var failedPlacements = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending).ToList();
             foreach (var value in failedPlacements)
             {
                 value.TradeState = TradeState.Failed;

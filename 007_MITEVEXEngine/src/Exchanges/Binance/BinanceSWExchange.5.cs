@@ -1,4 +1,3 @@
-using MITEVEX.Engine.Exchanges.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.EngineModels.TradingFeedback;
@@ -7,7 +6,6 @@ using MITEVEX.WebService.Models;
 using MITEVEX.Core.Utilities;
 using System.Net.WebSockets;
 using System.Runtime.CompilerServices;
-using MITEVEX.Core.Utilities.HttpClientUtils;
 using MITEVEX.Models.DTO.Public;
 using Permission = MITEVEX.WebService.Models.Permission;
 using System.Data;
@@ -30,7 +28,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // reports feedback before returning.
             if (!_orders.TryGetValue(amendOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.Error;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -39,7 +37,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             if (!Bob.TryGetSWInstrumentInternal(swOrder.SymbolSW, out var swInstrument))
             {
-                tf.TradeState = TradeState.Error;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = Bob.ExchangeName + " could not look up SWInstrument from SymbolSW: " + swOrder.SymbolSW;
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -53,16 +51,16 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // spot does not have an amend order API, so just send a cancel and a new order
                     return await base.AmendOrder(amendOrder);
                 // The futures amend fills in tf, and the feedback is sent afterwards.
-                case ExchangeInstrumentKind.FuturesUSDTMargined:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await AmendOrder_USDTMarginedFutures(amendOrder, swInstrument, tf);
                     await ProvideTradingFeedback(tf);
                     break;
-                case ExchangeInstrumentKind.FuturesCoinMargined:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await AmendOrder_CoinMarginedFutures(amendOrder, swInstrument, tf);
                     await ProvideTradingFeedback(tf);
                     break;
                 default:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = "Unhandled ExchangeInstrumentKind in BinanceSWExchange when trying to amend an order.";
                     await ProvideTradingFeedback(tf);
                     break;
@@ -121,13 +119,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // reconciliation below.
                 if(bal.TotalAmount != 0)
                 {
-                    var key = GetBalanceKey(ExchangeInstrumentKind.SimpleEarn, bal.Asset, "");
+                    var key = GetBalanceKey(ExchangeInstrumentKind.Earn, bal.Asset, "");
                     if (!_balances.TryGetValue(key, out var swBalance))
                     {
                         swBalance = GetNewSWBalance(key);
                         SetBaseCurrencyOnSWBalance(swBalance, bal.Asset);
                         await SetSWBalanceDisplayBaseCurrency(swBalance, false);
-                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.SimpleEarn;
+                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Earn;
                         _balances.TryAdd(key, swBalance);
                     }
                     // Records which keys a flexible position set this pass, so the locked loop
@@ -148,14 +146,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 if (bal.Amount != 0)
                 {
-                    var key = GetBalanceKey(ExchangeInstrumentKind.SimpleEarn, bal.Asset, "");
+                    var key = GetBalanceKey(ExchangeInstrumentKind.Earn, bal.Asset, "");
 
                     if (!_balances.TryGetValue(key, out var swBalance))
                     {
                         swBalance = GetNewSWBalance(key);
                         SetBaseCurrencyOnSWBalance(swBalance, bal.Asset);
                         await SetSWBalanceDisplayBaseCurrency(swBalance, false);
-                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.SimpleEarn;
+                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Earn;
                         _balances.TryAdd(key, swBalance);
                     }
 
@@ -190,7 +188,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 // The reconciled asset set includes records with a zero amount, because it is
                 // built from every record returned and not only the ones written above.
-                await ReconcileBalancesAndRemoveIfNecessary(allSimpleEarnBalances.Select(b => b.Asset).ToHashSet(), ExchangeInstrumentKind.SimpleEarn);
+                await ReconcileBalancesAndRemoveIfNecessary(allSimpleEarnBalances.Select(b => b.Asset).ToHashSet(), ExchangeInstrumentKind.Earn);
             }
             await NotifyBalancesChanged();
         }
@@ -275,10 +273,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     no = GetNewSWOrder(orderKey);
                     no.ClientOrderId = bo.ClientOrderId?.ToString();
                     no.SymbolExchange = bo.Symbol;
-                    no.PositionSide = PositionSide.Both;
-                    no.InstrumentKind = InstrumentKind.Default;
+                    no.PositionSide = PositionSide.Net;
+                    no.InstrumentKind = InstrumentKind.None;
                     no.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-                    no.TriggerReferencePrice = TriggerReferencePrice.Default;
+                    no.TriggerReferencePrice = TriggerReferencePrice.None;
                     no.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.OrderCreationTime);
                     no.TimeReceivedAsReportedByExchange = TimeUtils.DateTimeFromMilliseconds(bo.OrderCreationTime);
                     var exchangeSymbol = new MITEVEX.Models.EngineModels.UniqueExchangeSymbol(bo.Symbol, exchangeinstrumentKind);
@@ -322,7 +320,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     }
                     // For stop-limit kinds the stop price is stored as Price. For all other kinds
                     // the limit price is Price and the stop price goes to TriggerPrice.
-                    if (no.OrderType == OrderType.StopLimit || no.OrderType == OrderType.TrailingStopLimit)
+                    if (no.OrderType == OrderType.StopLimit || no.OrderType == OrderType.TrailingStop)
                     {
                         no.Price = bo.StopPrice;
                     }

@@ -4,12 +4,9 @@ using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.AlgoOrders;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.Iface;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;
-using MITEVEX.Website.Models.Public.DTO;
 using MITEVEX.WebService.Models;
 using System.Collections.Concurrent;
 using System.Linq.Expressions;
@@ -41,10 +38,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         o = GetNewSWOrder(orderKey);
                         o.ClientOrderId = bo.ClientOrderId?.ToString();
                         o.SymbolExchange = bo.Symbol;
-                        o.PositionSide = PositionSide.BOTH;
+                        o.PositionSide = PositionSide.Net;
                         o.InstrumentKind = InstrumentKind.Spot;
                         o.ExchangeInstrumentKind = siKind;
-                        o.TriggerReferencePrice = TriggerReferencePrice.LastTradePrice;
+                        o.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
                         o.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.Time);
                         o.TimeReceivedAsReportedByExchange = TimeUtils.DateTimeFromMilliseconds(bo.Time);
                         var uesInstrument = new UniqueExchangeSymbol(bo.Symbol, siKind);
@@ -63,7 +60,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         _orders.TryAdd(orderKey, o);
                     }
 
-                    if (!await ShouldUpdateSWOrderBasedOnExchangeUpdateTime(updateTime: bo.UpdateTime, swOrder: o, ignoreForcedUpdateFlag: false))
+                    if (!await ShouldUpdateSWOrderBasedOnExchangeUpdateTime(bo.UpdateTime, o, false))
                     {
                         // One stale order turns off reconciliation for the whole batch, not just
                         // for this order.
@@ -92,7 +89,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     o.TimeInForce = await GetTimeInForce(bo.TimeInForce);
                     o.PostOnly = bo.Type == "LIMIT_MAKER" ? true : false;
 
-                    if (o.OrderType == OrderType.StopMarket || o.OrderType == OrderType.StopLimit)
+                    if (o.OrderType == OrderType.StopLossMarket || o.OrderType == OrderType.StopLimit)
                     {
                         o.Price = bo.StopPrice;
                     }
@@ -123,10 +120,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // This method is passed back as the update callback, so orders fetched one by
                     // one go through the same mapping as the batch.
                     await ReconcileOrdersAndUpdateIfNecessary(
-                        burmsaExchangeIds: orders.Select(p => p.OrderId.ToString()).ToHashSet(),
+                        orderIdsInRestResponse: orders.Select(p => p.OrderId.ToString()).ToHashSet(),
                         exchangeInstrumentKinds: new List<ExchangeInstrumentKind>() { siKind },
-                        exchangeQueryOrderById: BinancePrivateExchange.QuerySpotOrder,
-                        updateOrdersFunction: UpdateSpotOrders);
+                        getOrderDetailMethod: BinancePrivateExchange.QuerySpotOrder,
+                        updateOrdersMethod: UpdateSpotOrders);
                 }
 
                 await NotifyOrdersChanged();
@@ -148,7 +145,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         protected async Task PlaceOrder_Spot(SWPlaceOrder order, SWInstrument swInstrument, SWPlaceOrderFeedback tf)
         {
             // Spot has no position sides, so hedge-mode sides fail before any request is sent.
-            if (order.OrderSide == OrderSide.Long || order.OrderSide == OrderSide.Short || order.OrderSide == OrderSide.Open || order.OrderSide == OrderSide.Close)
+            if (order.OrderSide == OrderSide.OpenLong || order.OrderSide == OrderSide.OpenShort || order.OrderSide == OrderSide.CloseLong || order.OrderSide == OrderSide.CloseShort)
             {
                 tf.TradeState = TradeState.Failed;
                 tf.ExchangeFeedback = "";
@@ -200,7 +197,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             Binance_Spot_PlaceOrder_Response res;
             try
             {
-                tf.TradeState = TradeState.Trying;
+                tf.TradeState = TradeState.Sending;
                 res = await BinancePrivateExchange.PlaceOrder_Spot(cmd);
             }
             catch (ExchangeException ex)
@@ -211,7 +208,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 return;
             }
 
-            tf.TradeState = TradeState.Succeeded;
+            tf.TradeState = TradeState.Successful;
             // The response id is used because it holds the exchange-assigned id when none was
             // sent.
             tf.ClientOrderId = res.ClientOrderId;
@@ -265,10 +262,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         {
                             swOrder = GetNewSWOrder(bf.OrderId);
                             swOrder.SymbolExchange = bf.Symbol;
-                            swOrder.PositionSide = PositionSide.BOTH;
+                            swOrder.PositionSide = PositionSide.Net;
                             swOrder.InstrumentKind = InstrumentKind.Spot;
                             swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-                            swOrder.TriggerReferencePrice = TriggerReferencePrice.LastTradePrice;
+                            swOrder.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
                             swOrder.ExchangeOrPOCOCreationTimeUTC = bf.Time;
 
                             var uesInstrument = new UniqueExchangeSymbol(bf.Symbol, ExchangeInstrumentKind.Spot);
@@ -372,7 +369,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     if (bal.Free != null)
                     {
-                        var key = GetBalanceKey(ExchangeInstrumentKind.CrossMargin, coin: bal.Asset);
+                        var key = GetBalanceKey(ExchangeInstrumentKind.CrossMargin, bal.Asset);
                         if (!_balances.TryGetValue(key, out var swBalance))
                         {
                             swBalance = GetNewSWBalance(key);
@@ -422,10 +419,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     o = GetNewSWOrder(orderKey);
                     o.ClientOrderId = bo.ClientOrderId?.ToString();
                     o.SymbolExchange = bo.Symbol;
-                    o.PositionSide = PositionSide.BOTH;
-                    o.InstrumentKind = InstrumentKind.Quarterly;
+                    o.PositionSide = PositionSide.Net;
+                    o.InstrumentKind = InstrumentKind.Future;
                     o.ExchangeInstrumentKind = ExchangeInstrumentKind.CrossMargin;
-                    o.TriggerReferencePrice = TriggerReferencePrice.LastTradePrice;
+                    o.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
                     o.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.OrderCreationTime);
                     o.TimeReceivedAsReportedByExchange = TimeUtils.DateTimeFromMilliseconds(bo.OrderCreationTime);
                     // The cross-margin order is resolved against the spot instrument of the same
@@ -444,7 +441,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 }
 
                 // Staleness is judged by the update's transaction time.
-                if (!await ShouldUpdateSWOrderBasedOnExchangeUpdateTime(updateTime: bo.TransactionTime, swOrder: o, ignoreForcedUpdateFlag: false))
+                if (!await ShouldUpdateSWOrderBasedOnExchangeUpdateTime(bo.TransactionTime, o, false))
                 {
                     continue;
                 }
@@ -468,11 +465,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     o.PostOnly = true;
                 }
 
-                if (o.OrderType == OrderType.StopMarket || o.OrderType == OrderType.StopLimit)
+                if (o.OrderType == OrderType.StopLossMarket || o.OrderType == OrderType.StopLimit)
                 {
                     o.Price = bo.StopPrice;
                 }
-                else if (o.OrderType == OrderType.TrailingStopMarket)
+                else if (o.OrderType == OrderType.TrailingStop)
                 {
                     o.Price = bo.ActivationPrice;
                     o.TriggerOffsetPercentage = bo.CallbackRate;

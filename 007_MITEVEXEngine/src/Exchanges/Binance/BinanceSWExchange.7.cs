@@ -13,10 +13,8 @@ using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Exchanges.Binance
 {
-    public class BinanceSWExchange : SWExchangeBase
+    public partial class BinanceSWExchange : SWExchangeBase
     {
-
-        protected SWBuffer<EmptyBufferType> _bufferMarginAdjustments;
 
 
         /// <summary>
@@ -43,14 +41,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             continue;
                         }
 
-                        var key = GetBalanceKey(ExchangeInstrumentKind.Futures, uBal.Asset, "");
+                        var key = GetBalanceKey(ExchangeInstrumentKind.USDTMarginedFuture, uBal.Asset, "");
                         SWBalance swBalance;
                         if (!_balances.TryGetValue(key, out swBalance))
                         {
                             swBalance = GetNewSWBalance(key);
                             SetBaseCurrencyOnSWBalance(swBalance, uBal.Asset);
                             await SetSWBalanceDisplayBaseCurrency(swBalance, false);
-                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Futures;
+                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                             _balances.TryAdd(key, swBalance);
                         }
                         // Older exchange updates are ignored, so a late message cannot overwrite
@@ -70,7 +68,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     foreach (var p in userDataUpdate.BalanceAndPositionUpdate.Positions)
                     {
                         var positionSide = GetPositionSide(p.PositionSide);
-                        var exchangeInstrumentKind = ExchangeInstrumentKind.Futures;
+                        var exchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                         var uniqueExchangeSymbol = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
 
                         if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var accountInstrument))
@@ -145,13 +143,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             // same handler methods as start.
                             if (prevQty == decimal.Zero && swPosition.QuantityExchange != decimal.Zero)
                             {
-                                await this.Bob.SubscribeToSWPrices(SWSubscribeType.StartStreaming, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
-                                await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.StartStreaming, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
+                                await this.Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
+                                await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
                             }
                             else if (prevQty != decimal.Zero && swPosition.QuantityExchange == decimal.Zero)
                             {
-                                await this.Bob.SubscribeToSWPrices(SWSubscribeType.StopStreaming, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
-                                await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.StopStreaming, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
+                                await this.Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
+                                await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
                             }
 
                             swPosition.MarginMode = marginMode;
@@ -183,11 +181,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                             if (swPosition.MarginMode == MarginMode.Cross)
                             {
-                                swPosition.CanEditLeverage = accountInstrument.CrossMarginLeverageAdjustmentLevel != LeverageAdjustmentLevel.NotAdjustable;
+                                swPosition.CanEditLeverage = accountInstrument.CrossMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
                             }
                             else if (swPosition.MarginMode == MarginMode.Isolated)
                             {
-                                swPosition.CanEditLeverage = accountInstrument.IsolatedMarginLeverageAdjustmentLevel != LeverageAdjustmentLevel.NotAdjustable;
+                                swPosition.CanEditLeverage = accountInstrument.IsolatedMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
                             }
                         }
                     }
@@ -200,7 +198,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (userDataUpdate.OrderUpdate != null)
                 {
                     var bfo = userDataUpdate.OrderUpdate;
-                    var exchangeinstrumentkind = ExchangeInstrumentKind.Futures;
+                    var exchangeinstrumentkind = ExchangeInstrumentKind.USDTMarginedFuture;
                     // Orders are keyed by the exchange order id as a string. Client order ids are
                     // not used as keys.
                     var key = bfo.OrderId.ToString();
@@ -260,7 +258,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         // Market and limit orders always use the last price as the trigger
                         // reference. Other types read it from the stop price working type.
                         swOrder.TriggerReferencePrice = swOrder.OrderType != OrderType.Market && swOrder.OrderType != OrderType.Limit ?
-                                                         await GetTriggerReference(bfo.StopPriceWorkingType) : TriggerReferencePrice.Last;
+                                                         await GetTriggerReference(bfo.StopPriceWorkingType) : TriggerReferencePrice.LastPrice;
                         // GTX is the exchange's post-only time in force.
                         swOrder.PostOnly = bfo.TimeInForce == "GTX";
                         swOrder.ReduceOnly = bfo.ReduceOnly;
@@ -268,11 +266,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         // For these trigger types the stop price is shown as the order price.
                         // Trailing stops use the activation price and callback rate and have no
                         // fixed trigger.
-                        if (swOrder.OrderType == OrderType.TakeProfit || swOrder.OrderType == OrderType.StopMarket)
+                        if (swOrder.OrderType == OrderType.TakeProfitLimit || swOrder.OrderType == OrderType.StopLossMarket)
                         {
                             swOrder.Price = bfo.StopPrice;
                         }
-                        else if (swOrder.OrderType == OrderType.TrailingStopMarket)
+                        else if (swOrder.OrderType == OrderType.TrailingStop)
                         {
                             swOrder.Price = bfo.ActivationPrice;
                             swOrder.TriggerOffsetPercentage = bfo.CallbackRate;
@@ -382,7 +380,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
 
             var isDirty = false;
-            foreach (var swPosition in GetPositionsForSymbolAndKind(instrument.SymbolSW, ExchangeInstrumentKind.Futures))
+            foreach (var swPosition in GetPositionsForSymbolAndKind(instrument.SymbolSW, ExchangeInstrumentKind.USDTMarginedFuture))
             {
                 // A tick without a mark price leaves the mark and PnL untouched.
                 if(swPrice.MarkPrice != null)
@@ -425,7 +423,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
 
             var isDirty = false;
-            foreach (var swPosition in GetPositionsForSymbolAndKind(instrument.SymbolSW, ExchangeInstrumentKind.Futures))
+            foreach (var swPosition in GetPositionsForSymbolAndKind(instrument.SymbolSW, ExchangeInstrumentKind.USDTMarginedFuture))
             {
                 if (tradeMetadatum.OpenInterestInDefaultCurrency != null)
                 {

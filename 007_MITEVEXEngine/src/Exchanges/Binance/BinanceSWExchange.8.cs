@@ -5,7 +5,6 @@ using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Extensions;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.WebService.Models;
@@ -24,7 +23,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // Kept at 1, so the mark term below is simply 1/mark, mirroring the 1/entry term.
             decimal contractValuation = 1m;
             var positionChanges = false;
-            foreach (var swPosition in GetPositionsForSymbolAndKind(swPrice.SymbolSW, ExchangeInstrumentKind.CoinMarginedFutures))
+            foreach (var swPosition in GetPositionsForSymbolAndKind(swPrice.SymbolSW, ExchangeInstrumentKind.CoinMarginedFuture))
             {
                 // Only a changed mark price counts, so repeated identical prices trigger no
                 // notification.
@@ -68,7 +67,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         private async Task OnCoinMarginedSWTradeMetadata(SWTradeMetadatumDTO tradeMetadatum)
         {
             var positionChanges = false;
-            foreach (var swPosition in GetPositionsForSymbolAndKind(tradeMetadatum.SymbolSW, ExchangeInstrumentKind.CoinMarginedFutures))
+            foreach (var swPosition in GetPositionsForSymbolAndKind(tradeMetadatum.SymbolSW, ExchangeInstrumentKind.CoinMarginedFuture))
             {
                 if (tradeMetadatum.OpenInterestInDefaultCurrency != null && swPosition.InstrumentOpenInterest != tradeMetadatum.OpenInterestInDefaultCurrency)
                 {
@@ -111,11 +110,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // Assets with a null wallet balance are left untouched.
                     if (bBal.WalletBalance != null)
                     {
-                        var key = GetBalanceKey(ExchangeInstrumentKind.CoinMarginedFutures, bBal.Asset);
+                        var key = GetBalanceKey(ExchangeInstrumentKind.CoinMarginedFuture, bBal.Asset);
                         if (!_balances.TryGetValue(key, out var swBalance))
                         {
                             swBalance = GetNewSWBalance(key);
-                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFutures;
+                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                             SetBaseCurrencyOnSWBalance(swBalance, bBal.Asset);
                             await SetSWBalanceDisplayBaseCurrency(swBalance);
                             _balances.TryAdd(key, swBalance);
@@ -147,7 +146,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     // The set holds every asset in the response, including those skipped for a
                     // null wallet balance, so those are not removed.
-                    await ReconcileBalancesAndRemoveIfNecessary(response.Assets.Select(b => b.Asset).ToHashSet(), ExchangeInstrumentKind.CoinMarginedFutures);
+                    await ReconcileBalancesAndRemoveIfNecessary(response.Assets.Select(b => b.Asset).ToHashSet(), ExchangeInstrumentKind.CoinMarginedFuture);
                 }
 
                 // Notified even when no balance changed.
@@ -157,7 +156,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 foreach (var swPos in response.Positions)
                 {
                     var positionSide = GetPositionSide(swPos.PositionSide);
-                    var exchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFutures;
+                    var exchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                     var uniqueInstrumentSymbol = new UniqueExchangeSymbol(swPos.Symbol, exchangeInstrumentKind);
                     if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueInstrumentSymbol, out var accountInstrument))
                     {
@@ -241,7 +240,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 foreach (var swPos in response)
                 {
                     var positionSide = GetPositionSide(swPos.PositionSide);
-                    var exchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFutures;
+                    var exchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                     var uniqueInstrumentSymbol = new UniqueExchangeSymbol(swPos.Symbol, exchangeInstrumentKind);
                     if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueInstrumentSymbol, out var accountInstrument))
                     {
@@ -256,7 +255,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                     // Any margin type other than "cross", ignoring case and surrounding spaces, is
                     // treated as isolated.
-                    var marginMode = swPos.MarginType.ToLower().Trim() == "cross" ? MarginMode.CrossMargin : MarginMode.IsolatedMargin;
+                    var marginMode = swPos.MarginType.ToLower().Trim() == "cross" ? MarginMode.Cross : MarginMode.Isolated;
 
                     var positionKey = GetPositionKey(accountInstrument, positionSide, marginMode);
                     // The key is recorded before the staleness and null checks. A position skipped
@@ -333,20 +332,20 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // stays open is not subscribed again on every poll.
                     if (previousQuantityExchange == 0 && swPosition.QuantityExchange != 0)
                     {
-                        await this.Bob.SubscribeToSWPrices(SWSubscribeType.Open, swPosition.SymbolSW, OnCoinMarginedSWPrice, 0);
-                        await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Open, swPosition.SymbolSW, OnCoinMarginedSWTradeMetadata, 0);
+                        await this.Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnCoinMarginedSWPrice, 0);
+                        await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnCoinMarginedSWTradeMetadata, 0);
                     }
                     else if (previousQuantityExchange != 0 && swPosition.QuantityExchange == 0)
                     {
-                        await this.Bob.SubscribeToSWPrices(SWSubscribeType.Close, swPosition.SymbolSW, OnCoinMarginedSWPrice, 0);
-                        await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Close, swPosition.SymbolSW, OnCoinMarginedSWTradeMetadata, 0);
+                        await this.Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnCoinMarginedSWPrice, 0);
+                        await this.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnCoinMarginedSWTradeMetadata, 0);
                     }
                     
                     // Fixed at 1 for these futures.
                     swPosition.Delta = 1m;
                     swPosition.ExpiryDateTime = accountInstrument.ExpiryDateTime;
                     // Same mapping the key was built with, so mode and key agree.
-                    swPosition.MarginMode = swPos.MarginType.ToLower().Trim() == "cross" ? MarginMode.CrossMargin : MarginMode.IsolatedMargin;
+                    swPosition.MarginMode = swPos.MarginType.ToLower().Trim() == "cross" ? MarginMode.Cross : MarginMode.Isolated;
                     swPosition.Leverage = swPos.Leverage;
 
                     if (accountInstrument.MarginMode != swPosition.MarginMode)
@@ -382,7 +381,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     swPosition.RealisedPnLSettlementCurrency = null;
                     swPosition.TotalPnLSettlementCurrency = swPosition.UnrealisedPnLSettlementCurrency + swPosition.RealisedPnLSettlementCurrency;
 
-                    if (swPosition.MarginMode == MarginMode.IsolatedMargin)
+                    if (swPosition.MarginMode == MarginMode.Isolated)
                     {
                         if (swPos.IsolatedWallet != null)
                         {
@@ -400,7 +399,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (enforceRecon)
                 {
                     // The price and metadata callbacks are the same ones used when subscribing.
-                    await ReconcilePositionsAndSetToZeroIfNecessary(positionKeysInMessage, ExchangeInstrumentKind.CoinMarginedFutures, OnCoinMarginedSWPrice, OnCoinMarginedSWTradeMetadata);
+                    await ReconcilePositionsAndSetToZeroIfNecessary(positionKeysInMessage, ExchangeInstrumentKind.CoinMarginedFuture, OnCoinMarginedSWPrice, OnCoinMarginedSWTradeMetadata);
                 }
 
                 // Notified unconditionally, after reconciliation, so zeroed positions are
@@ -463,7 +462,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             foreach (var order in orders)
             {
-                var exchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFutures;
+                var exchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
 
                 var orderId = order.OrderId.ToString();
                 if (!_orders.TryGetValue(orderId, out var swOrder))
@@ -482,7 +481,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             swOrder.PositionSide = PositionSide.Short;
                             break;
                         default:
-                            swOrder.PositionSide = PositionSide.Both;
+                            swOrder.PositionSide = PositionSide.Net;
                             break;
                     }
 
@@ -546,11 +545,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 swOrder.ReduceOnly = order.ReduceOnly;
                 // What Price holds depends on the type: the stop price for stop orders, the
                 // activation price for trailing stops, and the limit price otherwise.
-                if (swOrder.OrderType == OrderType.StopMarket || swOrder.OrderType == OrderType.StopLimit)
+                if (swOrder.OrderType == OrderType.StopLossMarket || swOrder.OrderType == OrderType.StopLimit)
                 {
                     swOrder.Price = order.StopPrice;
                 }
-                else if (swOrder.OrderType == OrderType.TrailingStopMarket)
+                else if (swOrder.OrderType == OrderType.TrailingStop)
                 {
                     swOrder.Price = order.ActivatePrice;
                     swOrder.TriggerOffsetPercentage = order.PriceRate;
@@ -573,7 +572,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             if (enforceRecon)
             {
                 // The id set includes orders skipped above for a missing instrument or quantity.
-                await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.OrderId.ToString()).ToHashSet(), [ExchangeInstrumentKind.CoinMarginedFutures], this.BinancePrivateExchange.QueryCoinMarginedOrder, UpdateCoinMarginedOrders);
+                await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.OrderId.ToString()).ToHashSet(), [ExchangeInstrumentKind.CoinMarginedFuture], this.BinancePrivateExchange.QueryCoinMarginedOrder, UpdateCoinMarginedOrders);
             }
 
             await NotifyOrdersChanged();
@@ -595,11 +594,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 request.PositionSide = nameof(Constants.CoinMarginedFutures.BotOrderSide.BOTH);
             }
-            else if (order.OrderSide == OrderSide.BuyLong || order.OrderSide == OrderSide.SellLong)
+            else if (order.OrderSide == OrderSide.OpenLong || order.OrderSide == OrderSide.CloseLong)
             {
                 request.PositionSide = nameof(Constants.CoinMarginedFutures.BotOrderSide.LONG);
             }
-            else if (order.OrderSide == OrderSide.BuyShort || order.OrderSide == OrderSide.SellShort)
+            else if (order.OrderSide == OrderSide.CloseShort || order.OrderSide == OrderSide.OpenShort)
             {
                 request.PositionSide = nameof(Constants.CoinMarginedFutures.BotOrderSide.SHORT);
             }

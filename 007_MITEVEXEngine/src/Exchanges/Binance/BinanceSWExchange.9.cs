@@ -3,11 +3,9 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.Entities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Models.Enums;
-using MITEVEX.Models.Exchanges.BinanceEntities;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Models;
 
@@ -104,7 +102,7 @@ public partial class BinanceSWExchange : SWExchangeBase
                 continue;
             }
 
-            if (exchangeInstrumentKind == ExchangeInstrumentKind.BinanceInverse)
+            if (exchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 if (!accountInstrument.Multiplier.HasValue)
                 {
@@ -147,8 +145,8 @@ public partial class BinanceSWExchange : SWExchangeBase
             }
             else if (oldQuantityExchange != 0 && np.QuantityExchange == 0)
             {
-                await HandlePortfolioMarginedPriceSubscription(SWSubscribeType.Unsubscribe, np.SymbolSW, exchangeInstrumentKind);
-                await HandlePortfolioMarginedTradeMetadataSubscription(SWSubscribeType.Unsubscribe, np.SymbolSW, exchangeInstrumentKind);
+                await HandlePortfolioMarginedPriceSubscription(SWSubscribeType.UnSubscribe, np.SymbolSW, exchangeInstrumentKind);
+                await HandlePortfolioMarginedTradeMetadataSubscription(SWSubscribeType.UnSubscribe, np.SymbolSW, exchangeInstrumentKind);
             }
 
             np.MarginMode = MarginMode.Cross;
@@ -234,8 +232,8 @@ public partial class BinanceSWExchange : SWExchangeBase
             // kind passes the coin-margined ones.
             await ReconcilePositionsAndSetToZeroIfNecessary(
                 positionKeysInMessage,
-                exchangeInstrumentKind, exchangeInstrumentKind == ExchangeInstrumentKind.BinanceLinear ? OnUSDTMarginedSWPrice : OnCoinMarginedSWPrice,
-                exchangeInstrumentKind == ExchangeInstrumentKind.BinanceLinear ? OnUSDTMarginedSWTradeMetadata : OnCoinMarginedSWTradeMetadata);
+                exchangeInstrumentKind, exchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture ? OnUSDTMarginedSWPrice : OnCoinMarginedSWPrice,
+                exchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture ? OnUSDTMarginedSWTradeMetadata : OnCoinMarginedSWTradeMetadata);
         }
         
         // Raised on every call, even when no position changed.
@@ -287,7 +285,7 @@ public partial class BinanceSWExchange : SWExchangeBase
     /// </summary>
     private async Task UpdateUMOrders(List<Binance_PM_Order> orders, bool enforceRecon)
     {
-        enforceRecon = await UpdatePMOrdersFromRest(orders, enforceRecon, ExchangeInstrumentKind.BinanceLinear);
+        enforceRecon = await UpdatePMOrdersFromRest(orders, enforceRecon, ExchangeInstrumentKind.USDTMarginedFuture);
 
         if (enforceRecon)
         {
@@ -295,7 +293,7 @@ public partial class BinanceSWExchange : SWExchangeBase
             // instrument or a missing quantity.
             await ReconcileOrdersAndUpdateIfNecessary(
                 orders.Select(p => p.OrderId.ToString()).ToHashSet(),
-                new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.BinanceLinear },
+                new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.USDTMarginedFuture },
                 BinancePrivateExchange.QueryUMOrder,
                 UpdateUMOrders);
         }
@@ -305,13 +303,13 @@ public partial class BinanceSWExchange : SWExchangeBase
 
     private async Task UpdateCMOrders(List<Binance_PM_Order> orders, bool enforceRecon)
     {
-        enforceRecon = await UpdatePMOrdersFromRest(orders, enforceRecon, ExchangeInstrumentKind.BinanceInverse);
+        enforceRecon = await UpdatePMOrdersFromRest(orders, enforceRecon, ExchangeInstrumentKind.CoinMarginedFuture);
 
         if (enforceRecon)
         {
             await ReconcileOrdersAndUpdateIfNecessary(
                 orders.Select(p => p.OrderId.ToString()).ToHashSet(),
-                new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.BinanceInverse },
+                new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.CoinMarginedFuture },
                 BinancePrivateExchange.QueryCMOrder,
                 UpdateCMOrders);
         }
@@ -426,13 +424,13 @@ public partial class BinanceSWExchange : SWExchangeBase
             // "activatePrice":"31800.00000000", = Trailing_Stop_Market
             // "stopPrice":"31800",
 
-            if (npo.OrderType is OrderType.TakeProfitMarket or OrderType.StopMarket)
+            if (npo.OrderType is OrderType.TakeProfitMarket or OrderType.StopLossMarket)
             {
                 // For these types the stop price is the execution price. TriggerPrice is not
                 // assigned here, so it keeps any earlier value.
                 npo.Price = order.StopPrice;
             }
-            else if (npo.OrderType is OrderType.TrailingStopMarket)
+            else if (npo.OrderType is OrderType.TrailingStop)
             {
                 // Trailing stops use the activation price as Price and the callback rate as a
                 // percentage offset, with no fixed trigger.
@@ -471,7 +469,7 @@ public partial class BinanceSWExchange : SWExchangeBase
         // An order unknown locally fails immediately without contacting the exchange.
         if (!_orders.TryGetValue(order.OrderId, out var swOrder))
         {
-            tf.TradeState = TradeState.FailedIsKnownError;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Order not available in Sandwich on Exchange {Key.ExchangeName}.";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -483,25 +481,25 @@ public partial class BinanceSWExchange : SWExchangeBase
 
         try
         {
-            tf.TradeState = TradeState.SendingRequestToExchange;
+            tf.TradeState = TradeState.Sending;
 
             if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
             {
                 await BinancePrivateExchange.CancelOrder_Spot(order.OrderId, swOrder.SymbolExchange);
             }
-            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.BinanceLinear)
+            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 await BinancePrivateExchange.CancelUMOrder(order.OrderId, swOrder.SymbolExchange);
             }
-            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.BinanceInverse)
+            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 await BinancePrivateExchange.CancelCMOrder(order.OrderId, swOrder.SymbolExchange);
             }
-            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.Margin)
+            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.CrossMargin)
             {
                 await BinancePrivateExchange.CancelOrder_Margin(order.OrderId, swOrder.SymbolExchange, true);
             }
-            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.MarginCross)
+            else if (tf.SWOrder.ExchangeInstrumentKind == ExchangeInstrumentKind.CrossMargin)
             {
                 await BinancePrivateExchange.CancelPMMarginOrder(order.OrderId, swOrder.SymbolExchange);
             }
@@ -520,7 +518,7 @@ public partial class BinanceSWExchange : SWExchangeBase
         
         // The request was accepted, but the cancellation is only confirmed by the check that
         // follows.
-        tf.TradeState = TradeState.SentToExchangeNotConfirmed;
+        tf.TradeState = TradeState.Sending;
 
         var eoai = new SWEnsureOrderAddedInfo
         {
@@ -548,12 +546,12 @@ public partial class BinanceSWExchange : SWExchangeBase
                 return await EnsureThisOrderIsCancelled(eoai);
             }
 
-            if (eoai.ExchangeInstrumentKind == ExchangeInstrumentKind.BinanceLinear)
+            if (eoai.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 return await EnsureThisOrderIsCancelled(eoai, BinancePrivateExchange.QueryUMOrder, UpdateUMOrders);
             }
 
-            if (eoai.ExchangeInstrumentKind == ExchangeInstrumentKind.BinanceInverse)
+            if (eoai.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 return await EnsureThisOrderIsCancelled(eoai, BinancePrivateExchange.QueryCMOrder, UpdateCMOrders);
             }

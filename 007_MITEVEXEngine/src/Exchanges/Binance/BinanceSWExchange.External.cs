@@ -6,11 +6,8 @@ using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.Dtos.Public.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.MessagePackModels;
-using MITEVEX.Models.ReceivedDataModels;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
 using System.Linq;
@@ -32,7 +29,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         if (_crossMarginAuthenticationFailed)
           return;
 
-        if (subscribeType == SWSubscribeType.WebSocketSubscription)
+        if (subscribeType == SWSubscribeType.Subscribe)
           return;//No Websocket API available for cross margin trading orders implemented by SW2 yet.
 
         List<Binance_Spot_Order> orders = await this.BinancePrivateExchange.GetCrossMarginOpenOrders();
@@ -45,16 +42,16 @@ namespace MITEVEX.Engine.Exchanges.Binance
             swOrder = GetNewSWOrder(orderKey);
             swOrder.ClientOrderId = o.ClientOrderId?.ToString();
             swOrder.SymbolExchange = o.Symbol;
-            swOrder.PositionSide = PositionSide.Both;
+            swOrder.PositionSide = PositionSide.Net;
             swOrder.InstrumentKind = InstrumentKind.Spot;
-            swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.BinanceCrossMarginUSDT;
+            swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.CrossMargin;
             swOrder.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
             swOrder.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(o.Time);
             swOrder.TimeReceivedAsReportedByExchange = TimeUtils.DateTimeFromMilliseconds(o.Time);
 
             // The lookup uses the spot instrument kind even though the order is cross margin, so
             // margin symbols resolve through the spot instrument records.
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(o.Symbol,ExchangeInstrumentKind.BinanceSpotMarketUSDT);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(o.Symbol,ExchangeInstrumentKind.Spot);
             if (!this.Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
               await Logger.LogWarningMessageOnce("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues?.ToString() + " on Exchange " + ExchangeName.Binance.ToString(), null);
@@ -83,7 +80,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             if (swOrder.ExecutionAlgoOrder == null)
             {
               var algoAndBotOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder.ClientOrderId);
-              swOrder.ExecutionAlgoOrder = algoAndBotOrder.IsExecutionAlgoOrder;
+              swOrder.ExecutionAlgoOrder = algoAndBotOrder.IsAlgoOrder;
               swOrder.BotOrder = algoAndBotOrder.IsBotOrder;
             }
 
@@ -105,7 +102,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // Stop orders keep the stop price as their price. Trailing stops keep the activation
             // price and the percentage offset. All other types take the limit price, with any stop
             // price as the trigger.
-            if(swOrder.OrderType == OrderType.StopLimit || swOrder.OrderType == OrderType.StopMarket)
+            if(swOrder.OrderType == OrderType.StopLimit || swOrder.OrderType == OrderType.StopLossMarket)
             {
               swOrder.Price = o.StopPrice;
             }
@@ -172,7 +169,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         if (_crossMarginAuthenticationFailed)
           return;
 
-        if (subscribeType == SWSubscribeType.WebSocketSubscription)
+        if (subscribeType == SWSubscribeType.Subscribe)
           return;//No Websocket API available for cross margin trading orders implemented by SW2 yet.
 
         var accountInformation = await this.BinancePrivateExchange.GetCrossMarginAccountInformation();
@@ -182,13 +179,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
           // Assets with a null NetAsset are skipped and create no balance.
           if (bal.NetAsset != null)//If NetAsset balance is not null (null does not exist on cross margined version but does on isolated version)
           {
-            string key = GetBalanceKey(ExchangeInstrumentKind.BinanceCrossMarginUSDT, bal.Asset, "");
+            string key = GetBalanceKey(ExchangeInstrumentKind.CrossMargin, bal.Asset, "");
             if (!_balances.TryGetValue(key, out SWBalance swBalance))
             {
               swBalance = GetNewSWBalance(key);
               SetBaseCurrencyOnSWBalance(swBalance, bal.Asset);
               await SetSWBalanceDisplayBaseCurrency(swBalance, false);
-              swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.BinanceCrossMarginUSDT;
+              swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CrossMargin;
               _balances.TryAdd(key, swBalance);
             }
 
@@ -291,13 +288,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
       {
         if (bal.NetAsset != null)//If NetAsset balance is not null (null does not exist on cross margined version but does on isolated version)
         {
-          string key = GetBalanceKey(ExchangeInstrumentKind.BinanceIsolatedMargin, bal.Asset, "");
+          string key = GetBalanceKey(ExchangeInstrumentKind.IsolatedMargin, bal.Asset, "");
           if (!_balances.TryGetValue(key, out SWBalance swBalance))
           {
             swBalance = GetNewSWBalance(key);
             SetBaseCurrencyOnSWBalance(swBalance, bal.Asset);
             await SetSWBalanceDisplayBaseCurrency(swBalance, false);
-            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.BinanceIsolatedMargin;
+            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.IsolatedMargin;
             _balances.TryAdd(key, swBalance);
           }
 
@@ -336,15 +333,15 @@ namespace MITEVEX.Engine.Exchanges.Binance
           swOrder = GetNewSWOrder(orderKey);
           swOrder.ClientOrderId = o.ClientOrderId?.ToString();
           swOrder.SymbolExchange = o.Symbol;
-          swOrder.PositionSide = PositionSide.Both;
+          swOrder.PositionSide = PositionSide.Net;
           swOrder.InstrumentKind = InstrumentKind.Spot;
-          swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.BinanceIsolatedMargin;
+          swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.IsolatedMargin;
           swOrder.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
           swOrder.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(o.Time);
           swOrder.TimeReceivedAsReportedByExchange = TimeUtils.DateTimeFromMilliseconds(o.Time);
 
           // Isolated margin symbols are also resolved through the spot instrument kind.
-          UniqueExchangeSymbol ues = new UniqueExchangeSymbol(o.Symbol, ExchangeInstrumentKind.BinanceSpotMarketUSDT);
+          UniqueExchangeSymbol ues = new UniqueExchangeSymbol(o.Symbol, ExchangeInstrumentKind.Spot);
           if (!this.Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
           {
             await Logger.LogWarningMessageOnce("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues?.ToString() + " on Exchange " + ExchangeName.Binance.ToString(), null);
@@ -365,7 +362,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
           if (swOrder.ExecutionAlgoOrder == null)
           {
             var algoAndBotOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder.ClientOrderId);
-            swOrder.ExecutionAlgoOrder = algoAndBotOrder.IsExecutionAlgoOrder;
+            swOrder.ExecutionAlgoOrder = algoAndBotOrder.IsAlgoOrder;
             swOrder.BotOrder = algoAndBotOrder.IsBotOrder;
           }
           

@@ -5,20 +5,10 @@ using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.GlobalTypes;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.SubscriptionModels;
-using MITEVEX.Models.SWExchanges;
-using MITEVEX.Models.SWExchanges.Binance;
 using MITEVEX.Utilities.Buffers;
-using MITEVEX.WebService.ApiClient.Protocol.WebsocketContracts;
-using MITEVEX.WebService.Clients.Binance;
-using MITEVEX.WebService.Clients.Models.Responses;
-using MITEVEX.WebService.Interfaces;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Websockets;
-using MITEVEX.WebService.Websockets.WSJsonFormatters;
-using MITEVEX.WebService.Websockets.WSJsonFormatters.Binance;
 
 namespace MITEVEX.Engine.Exchanges.Binance
 {
@@ -47,7 +37,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // after the last recon, are queried. Trades on other symbols are not imported by
                 // this method.
                 List<string> symbols = GetOrdersInternal()
-                                        .Where(o => o.ExchangeInstrumentKind == ExchangeInstrumentKind.UsdtMarginedFutures
+                                        .Where(o => o.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture
                                                     && (o.IsActive()
                                                         || (o.OrderCompletionTimeSWUTC >= _lastSuccessfulReconTimerCompletionTimeSWUTC)))
                                         .Select(o => o.SymbolExchange)
@@ -86,14 +76,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                             swOrder.SymbolExchange = bfut.Symbol;
                             // The side is recorded as Both whatever the trade was.
-                            swOrder.PositionSide = PositionSide.Both;
-                            swOrder.InstrumentKind = InstrumentKind.LinearPerpetual;
-                            swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.UsdtMarginedFutures;
-                            swOrder.TriggerReferencePrice = TriggerReferencePrice.Last;
+                            swOrder.PositionSide = PositionSide.Net;
+                            swOrder.InstrumentKind = InstrumentKind.Perp;
+                            swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
+                            swOrder.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
 
                             swOrder.ExchangeOrPOCOCreationTimeUTC = bfut.Time;
 
-                            UniqueExchangeSymbol us = new UniqueExchangeSymbol(bfut.Symbol, ExchangeInstrumentKind.UsdtMarginedFutures);
+                            UniqueExchangeSymbol us = new UniqueExchangeSymbol(bfut.Symbol, ExchangeInstrumentKind.USDTMarginedFuture);
 
                             // If the instrument cannot be resolved, the trade is skipped before
                             // the order is stored. The trade will be seen again on a later run
@@ -122,7 +112,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         swFill.SourceGuid = swOrder.SourceGuid;
 
                         swFill.ExchangeName = PrivateExchange.ExchangeName;
-                        swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.UsdtMarginedFutures;
+                        swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                         swFill.OrderId = bfut.OrderId;
                         swFill.ClientOrderId = swFill.SymbolExchange = bfut.Symbol;
                         swFill.SymbolSW = swOrder.SymbolSW;
@@ -272,7 +262,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     {
                         if (uBal.WalletBalance != null)
                         {
-                            string key = GetBalanceKey(ExchangeInstrumentKind.CoinMarginedFutures, uBal.Asset);
+                            string key = GetBalanceKey(ExchangeInstrumentKind.CoinMarginedFuture, uBal.Asset);
 
                             // A balance is created the first time its asset is seen, keyed by
                             // instrument kind and asset.
@@ -281,7 +271,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                                 swBalance = GetNewSWBalance(key);
                                 SetBaseCurrencyOnSWBalance(swBalance, uBal.Asset);
                                 await SetSWBalanceDisplayBaseCurrency(swBalance, false);
-                                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFutures;
+                                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                                 _balances.TryAdd(key, swBalance);
                             }
 
@@ -303,7 +293,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                     foreach (Binance_Futures_User_Data_Position uPos in userDataUpdate.BalanceAndPositionUpdate.Positions)
                     {
-                        ExchangeInstrumentKind instrumentKind = ExchangeInstrumentKind.CoinMarginedFutures;
+                        ExchangeInstrumentKind instrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
 
                         PositionSide positionSide = GetPositionSide(uPos.PositionSide);
 
@@ -379,8 +369,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                                 else if ((prevQuantityExchange != 0) && (swPosition.QuantityExchange == 0))
                                 {
                                     //Unsubscribe
-                                    await Bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, OnCoinMarginedSWPrice);
-                                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, OnCoinMarginedSWTradeMetadata);
+                                    await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnCoinMarginedSWPrice);
+                                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnCoinMarginedSWTradeMetadata);
                                 }
 
                                 if (uPos.AccumulatedRealized != null)
@@ -428,11 +418,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                                 {
                                     // Leverage can be edited unless the adjustment level for the
                                     // current margin mode is OnceOnly.
-                                    swPosition.CanEditLeverage = accountInstrument.CrossMarginLeverageAdjustmentLevel != CrossMarginLeverageAdjustmentLevel.OnceOnly;
+                                    swPosition.CanEditLeverage = accountInstrument.CrossMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
                                 }
                                 else if (swPosition.MarginMode == MarginMode.Isolated)
                                 {
-                                    swPosition.CanEditLeverage = accountInstrument.IsolatedMarginLeverageAdjustmentLevel != IsolatedMarginLeverageAdjustmentLevel.OnceOnly;
+                                    swPosition.CanEditLeverage = accountInstrument.IsolatedMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
                                 }
                             }
                         }
@@ -451,7 +441,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (userDataUpdate.OrderUpdate != null)
                 {
                     Binance_Futures_Order_Update bfo = userDataUpdate.OrderUpdate;
-                    ExchangeInstrumentKind exchangeinstrumentKind = ExchangeInstrumentKind.CoinMarginedFutures;
+                    ExchangeInstrumentKind exchangeinstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
 
                     string key = bfo.OrderId.ToString();
 
@@ -474,7 +464,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                                 break;
 
                             default:
-                                swOrder.PositionSide = PositionSide.Both;
+                                swOrder.PositionSide = PositionSide.Net;
                                 break;
                         }
 
@@ -534,18 +524,18 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         swOrder.TimeInForce = await GetTimeInForce(bfo.TimeInForce);
                         // Market and limit orders always use the last price as the trigger
                         // reference. Every other type reads it from the stop price working type.
-                        swOrder.TriggerReferencePrice = swOrder.OrderType == OrderType.Market || swOrder.OrderType == OrderType.Limit ? TriggerReferencePrice.Last : await GetTriggerReference(bfo.StopPriceWorkingType);
+                        swOrder.TriggerReferencePrice = swOrder.OrderType == OrderType.Market || swOrder.OrderType == OrderType.Limit ? TriggerReferencePrice.LastPrice : await GetTriggerReference(bfo.StopPriceWorkingType);
                         // A GTX time-in-force marks the order as post-only.
                         swOrder.PostOnly = bfo.TimeInForce == "GTX";
                         swOrder.ReduceOnly = bfo.ReduceOnly;
 
                         // Price holds the stop price for stop orders and the activation price for
                         // trailing stops. Only other types keep the original price set above.
-                        if (swOrder.OrderType == OrderType.StopLimit || swOrder.OrderType == OrderType.StopLoss)
+                        if (swOrder.OrderType == OrderType.StopLimit || swOrder.OrderType == OrderType.StopLossLimit)
                         {
                             swOrder.Price = bfo.StopPrice;
                         }
-                        else if (swOrder.OrderType == OrderType.TrailingStopMarket)
+                        else if (swOrder.OrderType == OrderType.TrailingStop)
                         {
                             swOrder.Price = bfo.ActivationPrice;
                             swOrder.TriggerOffsetPercentage = bfo.CallbackRate;
@@ -563,7 +553,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         swOrder.UpdateFilledQuantity(isSellOrder, bfo.OrderFilledAccumulatedQuantity);
 
 
-                        await swOrder.UpdateFilledQuantityQuoteAndAveragePrice(Bob, isSellOrder, exchangeRate: null, bfo.AveragePrice, CurrencyConverter);
+                        await swOrder.UpdateFilledQuantityQuoteAndAveragePrice(Bob, isSellOrder, null, bfo.AveragePrice, CurrencyConverter);
 
                         if (!string.IsNullOrEmpty(bfo.CommissionAsset))
                         {

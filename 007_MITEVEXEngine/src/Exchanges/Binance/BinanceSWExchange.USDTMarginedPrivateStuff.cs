@@ -3,7 +3,6 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities.Buffers;
-using MITEVEX.Utilities.Decimals;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -43,11 +42,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // created for them.
                     if (bBal.WalletBalance != null)
                     {
-                        var key = GetBalanceKey(ExchangeInstrumentKind.USDT_Margined_Futures, bBal.Asset);
+                        var key = GetBalanceKey(ExchangeInstrumentKind.USDTMarginedFuture, bBal.Asset);
                         if (!_balances.TryGetValue(key, out var swBalance))
                         {
                             swBalance = GetNewSWBalance(key);
-                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.USDT_Margined_Futures;
+                            swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                             SetBaseCurrencyOnSWBalance(swBalance, bBal.Asset);
                             await SetSWBalanceDisplayBaseCurrency(swBalance);
                             // Added only after it is initialised, so readers never see a partly
@@ -81,7 +80,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // WalletBalance, so such balances are kept rather than removed.
                     await ReconcileBalancesAndRemoveIfNecessary(
                         usdtMarginedAccountInformation.Assets.Select(b => b.Asset).ToHashSet(),
-                        ExchangeInstrumentKind.USDT_Margined_Futures);
+                        ExchangeInstrumentKind.USDTMarginedFuture);
                 }
 
                 await NotifyBalancesChanged();
@@ -96,7 +95,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     var positionSide = GetPositionSide(p.PositionSide);
 
-                    var exchangeInstrumentKind = ExchangeInstrumentKind.USDT_Margined_Futures;
+                    var exchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                     var uniqueExchangeSymbol = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
                     if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var accountInstrument))
                     {
@@ -182,13 +181,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // zero. An unchanged non-zero quantity keeps its existing subscription.
                     if (oldQuantity == 0 && swPosition.QuantityExchange != 0)
                     {
-                        await Bob.SubscribeToSWPrices(SWSubscribeType.StartSubscription, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
-                        await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.StartSubscription, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
+                        await Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
+                        await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
                     }
                     else if (oldQuantity != 0 && swPosition.QuantityExchange == 0)
                     {
-                        await Bob.SubscribeToSWPrices(SWSubscribeType.CancelSubscription, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
-                        await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.CancelSubscription, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
+                        await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnUSDTMarginedSWPrice);
+                        await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnUSDTMarginedSWTradeMetadata);
                     }
 
                     swPosition.MarginMode = p.Isolated ? MarginMode.Isolated : MarginMode.Cross;
@@ -227,7 +226,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                 // Positions missing from this message are zeroed here. The handlers are passed so
                 // their subscriptions can be cancelled too.
-                await ReconcilePositionsAndSetToZeroIfNecessary(positionKeysInMessage, ExchangeInstrumentKind.USDT_Margined_Futures, OnUSDTMarginedSWPrice, OnUSDTMarginedSWTradeMetadata);
+                await ReconcilePositionsAndSetToZeroIfNecessary(positionKeysInMessage, ExchangeInstrumentKind.USDTMarginedFuture, OnUSDTMarginedSWPrice, OnUSDTMarginedSWTradeMetadata);
 
                 await NotifyPositionsChanged();
 
@@ -295,7 +294,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             foreach (var o in orders)
             {
-                var exchangeInstrumentKind = ExchangeInstrumentKind.USDT_Margined_Futures;
+                var exchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                 // The exchange order id is the key in _orders.
                 var positionId = o.OrderId.ToString();
                 if (!_orders.TryGetValue(positionId, out var swOrder))
@@ -371,7 +370,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 swOrder.TriggerReferencePrice =
                     (swOrder.OrderType != OrderType.Limit && swOrder.OrderType != OrderType.Market)
                         ? await GetTriggerReference(o.WorkingType)
-                        : TriggerReferencePrice.InstrumentPrice;
+                        : TriggerReferencePrice.LastPrice;
 
                 // GTX is the time-in-force that marks post-only. CreateOrder maps PostOnly to GTX
                 // when sending, so both directions agree.
@@ -380,11 +379,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                 // For stop orders the exchange stop price is stored as Price. For trailing stops
                 // the activation price and callback rate are stored instead.
-                if (swOrder.OrderType == OrderType.StopMarket || swOrder.OrderType == OrderType.StopLimit)
+                if (swOrder.OrderType == OrderType.StopLossMarket || swOrder.OrderType == OrderType.StopLimit)
                 {
                     swOrder.Price = o.StopPrice;
                 }
-                else if (swOrder.OrderType == OrderType.TrailingStopMarket)
+                else if (swOrder.OrderType == OrderType.TrailingStop)
                 {
                     swOrder.Price = o.ActivatePrice;
                     swOrder.TriggerOffsetPercentage = o.PriceRate;
@@ -408,7 +407,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 await ReconcileOrdersAndUpdateIfNecessary(
                     orders.Select(p => p.OrderId.ToString()).ToHashSet(),
-                    new List<ExchangeInstrumentKind>() {ExchangeInstrumentKind.USDT_Margined_Futures},
+                    new List<ExchangeInstrumentKind>() {ExchangeInstrumentKind.USDTMarginedFuture},
                     BinancePrivateExchange.QueryUSDTMarginedOrder,
                     UpdateUSDTMarginedOrders);
             }
@@ -435,7 +434,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             foreach (var p in positions)
             {
                 var positionSide = GetPositionSide(p.PositionSide);
-                var exchangeInstrumentKind = ExchangeInstrumentKind.USDT_Margined_Futures;
+                var exchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                 var uniqueExchangeSymbol = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
                 if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var accountInstrument))
                 {
@@ -522,17 +521,17 @@ namespace MITEVEX.Engine.Exchanges.Binance
             wo.SyncHelper = order.SyncHelper;
             wo.Symbol = swInstrument.SymbolExchange;
             wo.Side = order.BuySell.ToString().ToUpper();
-            if (order.OrderSide == OrderSide.Linear_Futures_Buy || order.OrderSide == OrderSide.Linear_Futures_Sell)
+            if (order.OrderSide == OrderSide.Buy || order.OrderSide == OrderSide.Sell)
             {
                 // BOTH is used for plain buy or sell orders, and only in that case is ReduceOnly
                 // sent (see below).
                 wo.PositionSide = "BOTH";
             }
-            else if (order.OrderSide == OrderSide.Linear_Futures_Buy_Open || order.OrderSide == OrderSide.Linear_Futures_Sell_Open)
+            else if (order.OrderSide == OrderSide.OpenLong || order.OrderSide == OrderSide.OpenShort)
             {
                 wo.PositionSide = "LONG";
             }
-            else if (order.OrderSide == OrderSide.Linear_Futures_Buy_Close || order.OrderSide == OrderSide.Linear_Futures_Sell_Close)
+            else if (order.OrderSide == OrderSide.CloseShort || order.OrderSide == OrderSide.CloseLong)
             {
                 wo.PositionSide = "SHORT";
             }
@@ -564,7 +563,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             return wo;
         }
 
-        private async Task PlaceOrder_USDTMarginedFutures(SWPlaceOrder order, SWInstrument swInstrument, TradingFeedback.SWPlaceOrderFeedback tf)
+        private async Task PlaceOrder_USDTMarginedFutures(SWPlaceOrder order, SWInstrument swInstrument, MITEVEX.Models.EngineModels.TradingFeedback.SWPlaceOrderFeedback tf)
         {
             var wo = CreateOrder_USDTMarginedFutures(order, swInstrument);
             Binance_Futures_PlaceOrder_Response r;
@@ -572,7 +571,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 // Pending is set before the call. On an exchange error the request's client order
                 // id is recorded, because there is no response to read it from.
-                tf.TradeState = TradeState.Pending;
+                tf.TradeState = TradeState.Sending;
                 r = await BinancePrivateExchange.PlaceOrder_USDTMarginedFuture(wo);
             }
             catch (ExchangeException e)
@@ -582,14 +581,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 return;
             }
 
-            tf.TradeState = TradeState.Open;
+            tf.TradeState = TradeState.Sending;
             // Taken from the response, so it reflects the id the exchange recorded.
             tf.ClientOrderId = r.ClientOrderId;
             tf.ExchangeOrderId =  r.OrderId.ToString();
             tf.ExchangeFeedback = r;
         }
 
-        private async Task AmendOrder_USDTMarginedFutures(SWAmendOrder amendOrder, SWInstrument swInstrument, TradingFeedback.SWNativeAmendOrderFeedback tf)
+        private async Task AmendOrder_USDTMarginedFutures(SWAmendOrder amendOrder, SWInstrument swInstrument, MITEVEX.Models.EngineModels.TradingFeedback.SWNativeAmendOrderFeedback tf)
         {
             var wo = new Binance_Futures_AmendOrder();
             // A non-numeric order id throws instead of filling in failed feedback.
@@ -600,7 +599,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             wo.OrderId = orderId;
             wo.OrigClientOrderId = tf.OriginalOrder.ClientOrderId; 
             wo.Symbol = tf.OriginalOrder.SymbolExchange;
-            wo.Side = tf.OriginalOrder.BuySell == BuySell.B ? "BUY" : "SELL";
+            wo.Side = tf.OriginalOrder.BuySell == BuySell.Buy ? "BUY" : "SELL";
             
             // Omitted values fall back to the original order, so the amend always sends both
             // quantity and price.
@@ -632,7 +631,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             Binance_Futures_AmendOrder_Response r;
             try
             {
-                tf.TradeState = TradeState.Pending;
+                tf.TradeState = TradeState.Sending;
                 r = await BinancePrivateExchange.AmendOrder_USDTMarginedFuture(wo);
             }
             catch (ExchangeException e)
@@ -642,7 +641,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
 
             tf.ExchangeFeedback = r;
-            tf.TradeState = TradeState.Open;
+            tf.TradeState = TradeState.Sending;
         }
     }
 }

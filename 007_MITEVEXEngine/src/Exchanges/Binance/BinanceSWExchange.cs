@@ -1,16 +1,9 @@
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Models.Common;
-using MITEVEX.Models.DTO.Http.Request;
-using MITEVEX.Models.DTO.Http.Response;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.DTO.Websocket;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Exceptions;
-using MITEVEX.Models.Order;
 using MITEVEX.Models.SubscriptionModels;
-using SW.SerializationFramework;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.WebService.Models;
 
@@ -98,7 +91,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             // A new list is built on each call, so callers may change it without affecting later
             // calls.
-            return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.CrossMargin, ExchangeInstrumentKind.IsolatedMargin, ExchangeInstrumentKind.LinearPerpetual, ExchangeInstrumentKind.InversePerpetual, ExchangeInstrumentKind.VanillaOption, ExchangeInstrumentKind.EUSDOption };
+            return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.CrossMargin, ExchangeInstrumentKind.IsolatedMargin, ExchangeInstrumentKind.USDTMarginedFuture, ExchangeInstrumentKind.CoinMarginedFuture, ExchangeInstrumentKind.Option };
         }
 
         public override bool SupportsInternalTransfers()
@@ -125,7 +118,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                 // These base currencies are read once and shared by the spot and funding
                 // coin-margined blocks below.
-                var spotToCoinMarginedAssets = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == MITEVEX.WebService.Models.ExchangeInstrumentKind.InversePerpetual).Select(c => c.BaseCurrency).ToList();
+                var spotToCoinMarginedAssets = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture).Select(c => c.BaseCurrency).ToList();
 
                 #region Spot <---> CoinMargined
 
@@ -139,10 +132,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     var spotCoinMarginTransferableCoins = _balances.Values.Where(b => spotToCoinMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
                     // Every pair takes its permission from PermitsUniversalTransfer, so one key
                     // restriction covers all wallet combinations.
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot, ToExchangeInstrumentKind = ExchangeInstrumentKind.InversePerpetual, TransferableCoins = spotCoinMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot, ToExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture, TransferableCoins = spotCoinMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
 
-                    var coinMarginSpotTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.InversePerpetual && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.InversePerpetual, ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot, TransferableCoins = coinMarginSpotTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer }); // only can transfer available balance
+                    var coinMarginSpotTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture, ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot, TransferableCoins = coinMarginSpotTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer }); // only can transfer available balance
                 }
 
                 #endregion Spot <---> CoinMargined
@@ -157,12 +150,12 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     var spotToUsdtMarginedAssets = usdtMarginFuturesAssetIndexes.Select(a => a.Symbol.Substring(0, a.Symbol.Length - 3)).ToList(); // asset index symbols are in the form of btcusd, so here we remove usd, to get btc
 
                     var spotUsdtMarginTransferableCoins = _balances.Values.Where(b => spotToUsdtMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot, ToExchangeInstrumentKind = ExchangeInstrumentKind.LinearPerpetual, TransferableCoins = spotUsdtMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot, ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, TransferableCoins = spotUsdtMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
 
                     // The linear side needs both available and wallet balance above zero, while
                     // the inverse side only checks available balance.
-                    var usdtMarginSpotTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.LinearPerpetual && b.BaseCurrency_Available > decimal.Zero && b.BaseCurrency_WalletBalance > decimal.Zero).Select(b => b.BaseCurrency).ToList();
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.LinearPerpetual, ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot, TransferableCoins = usdtMarginSpotTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
+                    var usdtMarginSpotTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > decimal.Zero && b.BaseCurrency_WalletBalance > decimal.Zero).Select(b => b.BaseCurrency).ToList();
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot, TransferableCoins = usdtMarginSpotTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
                 }
 
                 #endregion Spot <---> UsdtMargined
@@ -172,10 +165,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (_coinMarginedFuturesAuthenticationFailed == false)
                 {
                     var fundingCoinMarginTransferableCoins = _balances.Values.Where(b => spotToCoinMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding, ToExchangeInstrumentKind = ExchangeInstrumentKind.InversePerpetual, TransferableCoins = fundingCoinMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding, ToExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture, TransferableCoins = fundingCoinMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
 
-                    var coinMarginFundingTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.InversePerpetual && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.InversePerpetual, ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding, TransferableCoins = coinMarginFundingTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
+                    var coinMarginFundingTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture, ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding, TransferableCoins = coinMarginFundingTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
                 }
 
                 #endregion Funding <---> CoinMargined
@@ -191,10 +184,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     var spotToUsdtMarginedAssets = usdtMarginFuturesAssetIndexes.Select(a => a.Symbol.Substring(0, a.Symbol.Length - 3)).ToList();
 
                     var fundingUsdtMarginTransferableCoins = _balances.Values.Where(b => spotToUsdtMarginedAssets.Contains(b.BaseCurrency) && b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > decimal.Zero).Select(b => b.BaseCurrency).ToList();
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding, ToExchangeInstrumentKind = ExchangeInstrumentKind.LinearPerpetual, TransferableCoins = fundingUsdtMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding, ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, TransferableCoins = fundingUsdtMarginTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
 
-                    var usdtMarginFundingTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.LinearPerpetual && b.BaseCurrency_Available > decimal.Zero && b.BaseCurrency_WalletBalance > decimal.Zero).Select(b => b.BaseCurrency).ToList();
-                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.LinearPerpetual, ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding, TransferableCoins = usdtMarginFundingTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
+                    var usdtMarginFundingTransferableCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > decimal.Zero && b.BaseCurrency_WalletBalance > decimal.Zero).Select(b => b.BaseCurrency).ToList();
+                    supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding, TransferableCoins = usdtMarginFundingTransferableCoins, HasApiKeyPermissions = keyInfo.PermitsUniversalTransfer });
                 }
 
                 #endregion Funding <---> UsdtMargined

@@ -1,10 +1,8 @@
 using System.Collections.Concurrent;
 using System.Net.WebSockets;
 using System.Text.Json;
-using MITEVEX.Constants;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
-using MITEVEX.Exchanges.Binance;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -77,7 +75,7 @@ public partial class BinanceSWExchange : SWExchangeBase
         {
             // With no new price and no price on the original order, nothing is sent. The feedback
             // goes straight to Error and never passes through Sending.
-            tf.TradeState = TradeState.Error;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Could not get price for {swInstrument.SymbolSW} on Binance";
             return;
         }
@@ -109,7 +107,7 @@ public partial class BinanceSWExchange : SWExchangeBase
             // Only coin-margined symbols with an order that is still active, or that completed
             // since the last recon, are queried. Distinct keeps it to one request per symbol.
             var swInstrumentsFromWhichToQueryExchangeList = GetOrdersInternal()
-                .Where(o => o.ExchangeInstrumentKind == ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual &&
+                .Where(o => o.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture &&
                             (o.IsActive() || o.OrderCompletionTimeSWUTC >= _lastSuccessfulReconTimerCompletionTimeSWUTC))
                 .Select(o => o.SymbolExchange)
                 .Distinct().ToList();
@@ -122,7 +120,7 @@ public partial class BinanceSWExchange : SWExchangeBase
                 // overlaps the previous import. With a 30 s interval it starts 30 s before that
                 // completion. Fills seen twice are dropped by the id check below.
                 allRequests.Add(BinancePrivateExchange.GetBinanceHistoricalCoinMarginTrades(
-                    lastSuccessfulReconTimeSWUTC: _lastSuccessfulReconTimerCompletionTimeSWUTC.AddSeconds(-_reconTimerIntervalSeconds),
+                    startDate: _lastSuccessfulReconTimerCompletionTimeSWUTC.AddSeconds(-_reconTimerIntervalSeconds),
                     symbol: s));
             });
             
@@ -144,12 +142,12 @@ public partial class BinanceSWExchange : SWExchangeBase
                 {
                     importedOrder = GetNewSWOrder(bh.OrderId);
                     importedOrder.SymbolExchange = bh.Symbol;
-                    importedOrder.PositionSide = PositionSide.NetPosition;
-                    importedOrder.InstrumentKind = InstrumentKind.Perpetual;
-                    importedOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual;
-                    importedOrder.TriggerReferencePrice = TriggerReferencePrice.NotTrigger;
+                    importedOrder.PositionSide = PositionSide.Net;
+                    importedOrder.InstrumentKind = InstrumentKind.Perp;
+                    importedOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
+                    importedOrder.TriggerReferencePrice = TriggerReferencePrice.None;
                     importedOrder.ExchangeOrPOCOCreationTimeUTC = bh.Time;
-                    var usesu = new UniqueExchangeSymbol(bh.Symbol, ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual);
+                    var usesu = new UniqueExchangeSymbol(bh.Symbol, ExchangeInstrumentKind.CoinMarginedFuture);
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(usesu, out var swInstrument))
                     {
                         await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {usesu} on Exchange {ExchangeName.Binance}");
@@ -170,7 +168,7 @@ public partial class BinanceSWExchange : SWExchangeBase
                 swFill = GetNewSWFill(bh.Id);
                 swFill.SourceGuid = importedOrder.SourceGuid;
                 swFill.ExchangeName = PrivateExchange.ExchangeName;
-                swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual;
+                swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                 swFill.OrderId = bh.OrderId;
                 swFill.ClientOrderId = swFill.SymbolExchange = bh.Symbol;
                 swFill.SymbolSW = importedOrder.SymbolSW;
@@ -244,6 +242,31 @@ public partial class BinanceSWExchange : SWExchangeBase
             await UpdateAccountInstruments(x);
         }
     }
+
+    private async Task UpdateHedgeMode()
+    {
+        var changed = false;
+
+        var usdtMHedge = await BinancePrivateExchange.GetCurrentUSDTMarginedPositionMode();
+        if (USDTMarginedInHedgeMode != usdtMHedge.DualSidePosition)
+        {
+            changed = true;
+            USDTMarginedInHedgeMode = usdtMHedge.DualSidePosition;
+        }
+
+        var coinMHedge = await BinancePrivateExchange.GetCurrentCoinMarginedPositionMode();
+        if (CoinMarginedInHedgeMode != coinMHedge.DualSidePosition)
+        {
+            changed = true;
+            CoinMarginedInHedgeMode = coinMHedge.DualSidePosition;
+        }
+
+        if (changed)
+        {
+            var x = new SWInstrumentsNotification { AddedOrUpdated = Bob.GetSWInstruments() };
+            await UpdateAccountInstruments(x);
+        }
+    }
     
     #endregion
     
@@ -287,9 +310,9 @@ public partial class BinanceSWExchange : SWExchangeBase
     
     private async Task HandlePortfolioMarginedPriceSubscription(SWSubscribeType subscribeType, string symbolSW, ExchangeInstrumentKind exchangeInstrumentKind)
     {
-        if (exchangeInstrumentKind == ExchangeInstrumentKind.UnifiedCrypto_USDT_Margined_Futures)
+        if (exchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             await Bob.SubscribeToSWPrices(subscribeType, symbolSW, OnUSDTMarginedSWPrice);
-        else if(exchangeInstrumentKind == ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual)
+        else if(exchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             await Bob.SubscribeToSWPrices(subscribeType, symbolSW, OnCoinMarginedSWPrice);
         else
             await Logger.LogWarningMessageOnce($"Binance Portfolio-Margined SWExchange encountered an exchange instrument kind it did not expect: {exchangeInstrumentKind}. Please log this with the development team to investigate.");
@@ -297,9 +320,9 @@ public partial class BinanceSWExchange : SWExchangeBase
     
     private async Task HandlePortfolioMarginedTradeMetadataSubscription(SWSubscribeType subscribeType, string symbolSW, ExchangeInstrumentKind exchangeInstrumentKind)
     {
-        if (exchangeInstrumentKind == ExchangeInstrumentKind.UnifiedCrypto_USDT_Margined_Futures)
+        if (exchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             await Bob.SubscribeToSWTradeMetadata(subscribeType, symbolSW, OnUSDTMarginedSWTradeMetadata);
-        else if(exchangeInstrumentKind == ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual)
+        else if(exchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             await Bob.SubscribeToSWTradeMetadata(subscribeType, symbolSW, OnCoinMarginedSWTradeMetadata);
         else
             await Logger.LogWarningMessageOnce($"Binance Portfolio-Margined SWExchange encountered an exchange instrument kind it did not expect: {exchangeInstrumentKind}. Please log this with the development team to investigate.");
@@ -314,8 +337,8 @@ public partial class BinanceSWExchange : SWExchangeBase
                 // Only "UM", in any case, maps to USDT-margined. Any other non-null business unit
                 // is treated as coin-margined.
                 ExchangeInstrumentKind exchangeInstrumentKind = userDataUpdate.EventBusinessUnit.ToUpper() == "UM" ? 
-                    ExchangeInstrumentKind.UnifiedCrypto_USDT_Margined_Futures : 
-                    ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual;
+                    ExchangeInstrumentKind.USDTMarginedFuture : 
+                    ExchangeInstrumentKind.CoinMarginedFuture;
                 
                 if (userDataUpdate.BalanceAndPositionUpdate != null)
                 {   
@@ -397,7 +420,7 @@ public partial class BinanceSWExchange : SWExchangeBase
 
             // The key includes the position side and portfolio margin, so hedge-mode long and
             // short legs are kept apart.
-            var posKey = GetPositionKey(accountInstrument, positionSide, MarginMode.PortfolioMargin);
+            var posKey = GetPositionKey(accountInstrument, positionSide, MarginMode.Cross);
             if (!_positions.TryGetValue(posKey, out var position))
             {
                 position = GetNewSWPosition(posKey);
@@ -447,7 +470,7 @@ public partial class BinanceSWExchange : SWExchangeBase
                     return;
                 }
 
-                if (exchangeInstrumentKind == ExchangeInstrumentKind.UnifiedCrypto_Coin_Margined_Perpetual)
+                if (exchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                 {
                     if (accountInstrument.Multiplier == null)
                     {
@@ -489,11 +512,11 @@ public partial class BinanceSWExchange : SWExchangeBase
                
                 else if (!isPositionClosedOut && position.QuantityExchange == 0)
                 {
-                    await HandlePortfolioMarginedPriceSubscription(SWSubscribeType.Unsubscribe, position.SymbolSW, exchangeInstrumentKind);
-                    await HandlePortfolioMarginedTradeMetadataSubscription(SWSubscribeType.Unsubscribe, position.SymbolSW, exchangeInstrumentKind);
+                    await HandlePortfolioMarginedPriceSubscription(SWSubscribeType.UnSubscribe, position.SymbolSW, exchangeInstrumentKind);
+                    await HandlePortfolioMarginedTradeMetadataSubscription(SWSubscribeType.UnSubscribe, position.SymbolSW, exchangeInstrumentKind);
                 }
 
-                position.MarginMode = MarginMode.PortfolioMargin;
+                position.MarginMode = MarginMode.Cross;
 
                 if (accountInstrument.MarginMode != position.MarginMode)
                 {

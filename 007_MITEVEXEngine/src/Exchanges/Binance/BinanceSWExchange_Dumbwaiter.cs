@@ -5,9 +5,6 @@ namespace MITEVEX.Engine.Exchanges.Binance
     using System.Text.Json.Nodes;
     using System.Threading;
     using System.Threading.Tasks;
-    using MITEVEX.Core.DateTime;
-    using MITEVEX.Core.Net;
-    using MITEVEX.Core.Net.High.Models.Exchanges.Binance;
     using MITEVEX.Core.Utilities;
     using MITEVEX.Engine.Models.Private;
     using MITEVEX.Engine.Time;
@@ -57,11 +54,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // InversePerpetual goes to the USDT-margined endpoint and LinearPerpetual to
                     // the coin-margined one, as in the summary. Any other kind fails without a
                     // request.
-                    case WebService.Models.ExchangeInstrumentKind.InversePerpetual:
+                    case WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture:
                         await this.BinancePrivateExchange.ChangeUSDTMarginedMarginType( marginChange);
                         marginFeedback.Success = true;
                         break;
-                    case WebService.Models.ExchangeInstrumentKind.LinearPerpetual:
+                    case WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture:
                         await this.BinancePrivateExchange.ChangeCoinMarginedMarginType(marginChange);
                         marginFeedback.Success = true;
                         break;
@@ -132,12 +129,12 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 switch (ai.ExchangeInstrumentKind)
                 {
-                    case WebService.Models.ExchangeInstrumentKind.InversePerpetual:
+                    case WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture:
                         var exLeverage = await this.BinancePrivateExchange.ChangeUSDTMarginedInitialLeverage(leverageChange);
                         leverageFeedback.Leverage = exLeverage.Leverage;
                         leverageFeedback.Success = true;
                         break;
-                    case WebService.Models.ExchangeInstrumentKind.LinearPerpetual:
+                    case WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture:
                         var exLeverageC = await this.BinancePrivateExchange.ChangeCoinMarginedInitialLeverage(leverageChange);
                         leverageFeedback.Leverage = exLeverageC.Leverage;
                         leverageFeedback.Success = true;
@@ -201,7 +198,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             marginChange.Type = Math.Sign(amount) == 1 ? Binance_Margin_ChangeType.Add : Binance_Margin_ChangeType.Remove;
             marginChange.Amount = Math.Abs(amount);
             // Any side that is neither Both nor Long is sent as SHORT.
-            if (position.PositionSide == PositionSide.Both)
+            if (position.PositionSide == PositionSide.Net)
             {
                 marginChange.PositionSide = "BOTH";
             }
@@ -218,7 +215,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 switch (position.ExchangeInstrumentKind)
                 {
-                    case WebService.Models.ExchangeInstrumentKind.InversePerpetual:
+                    case WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture:
                         await this.BinancePrivateExchange.ModifyUSDTMarginedIsolatedPositionMargin(marginChange);
                         marginFeedback.Success = true;
                         // Account information and position information are re-imported together
@@ -229,7 +226,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             ImportUSDTMarginedPositionInformationAndParseIntoSWPositions()
                         ]).WithAggregatedExceptions();
                         break;
-                    case WebService.Models.ExchangeInstrumentKind.LinearPerpetual:
+                    case WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture:
                         await this.BinancePrivateExchange.ModifyCoinMarginedIsolatedPositionMargin(marginChange);
                         marginFeedback.Success = true;
                         await Task.WhenAll([
@@ -295,11 +292,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     switch(ai.ExchangeInstrumentKind)
                     {
-                        case WebService.Models.ExchangeInstrumentKind.InversePerpetual:
+                        case WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture:
                         case WebService.Models.ExchangeInstrumentKind.Spot:
                             changePositionModeFunc = BinancePrivateExchange.ChangePositionModePMStableM;
                             break;
-                        case WebService.Models.ExchangeInstrumentKind.LinearPerpetual:
+                        case WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture:
                             changePositionModeFunc = BinancePrivateExchange.ChangePositionModePMCoinM;
                             StableCoinMargined = false;
                             break;
@@ -313,11 +310,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     switch (ai.ExchangeInstrumentKind)
                     {
-                        case WebService.Models.ExchangeInstrumentKind.InversePerpetual:
+                        case WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture:
                         case WebService.Models.ExchangeInstrumentKind.Spot:
                             changePositionModeFunc = BinancePrivateExchange.ChangePositionModeStableM;
                             break;
-                        case WebService.Models.ExchangeInstrumentKind.LinearPerpetual:
+                        case WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture:
                             changePositionModeFunc = BinancePrivateExchange.ChangePositionModeCoinM;
                             StableCoinMargined = false;
                             break;
@@ -614,7 +611,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (_swExchangeInfo.BalancesLoaded == false)
                 {
 
-                    await SubscribeToAllBalancesForInitialization(SWSubscribeType.Get);
+                    await SubscribeToAllBalancesForInitialization(SWSubscribeType.Subscribe);
 
                     // Throws only when all five sources failed authentication. Any partial success
                     // still marks balances as loaded.
@@ -679,7 +676,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             // Only a Get imports a snapshot; the snapshot is taken before subscribing to the
             // stream. Other subscribe types only change the stream subscription.
-            if (subscribeType == SWSubscribeType.Get)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 await ImportSpotAccountInformationAndParseIntoSWBalances();
             }
@@ -705,7 +702,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         async Task SubscribeToUSDTMarginedBalances(SWSubscribeType subscribeType)
         {
-            if (subscribeType == SWSubscribeType.Get)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 // The same account import also feeds positions, so the positions path below reuses
                 // it.
@@ -717,7 +714,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         async Task SubscribeToCoinMarginedBalances(SWSubscribeType subscribeType)
         {
-            if (subscribeType == SWSubscribeType.Get)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 await ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts();
             }
@@ -735,7 +732,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (_swExchangeInfo.PositionsLoaded == false)
                 {
 
-                    await SubscribeToAllPositionsForInitialization(SWSubscribeType.Get);
+                    await SubscribeToAllPositionsForInitialization(SWSubscribeType.Subscribe);
 
                     _swExchangeInfo.PositionsLoaded = true;
                     await NotifySWExchangeInfoChanged();
@@ -768,7 +765,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         async Task SubscribeToUSDTMarginedPositions(SWSubscribeType subscribeType)
         {
-            if (subscribeType == SWSubscribeType.Get)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 await ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions();
             }
@@ -778,7 +775,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         async Task SubscribeToCoinMarginedPositions(SWSubscribeType subscribeType)
         {
-            if (subscribeType == SWSubscribeType.Get)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 // Coin-margined positions need two imports in order: account information for
                 // margin amounts, then position information.
@@ -799,7 +796,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (_swExchangeInfo.OrdersLoaded == false)
                 {
 
-                    await SubscribeToAllOrdersForInitialization(SWSubscribeType.Get);
+                    await SubscribeToAllOrdersForInitialization(SWSubscribeType.Subscribe);
 
                     _swExchangeInfo.OrdersLoaded = true;
                     // Fills are flagged as loaded together with orders. The order initialisation
@@ -841,7 +838,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         protected async Task SubscribeToSpotOrders(SWSubscribeType subscribeType)
         {
-            if (subscribeType == SWSubscribeType.Get)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 await ImportSpotOpenOrdersAndParseIntoSWOrders();
             }

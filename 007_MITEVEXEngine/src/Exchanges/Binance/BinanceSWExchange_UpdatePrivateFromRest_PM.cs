@@ -13,11 +13,6 @@ namespace MITEVEX.Engine.Exchanges.Binance
 {
     public partial class BinanceSWExchange : SWExchangeBase
     {
-        /// <summary>
-        /// The cast throws InvalidCastException if PrivateExchange is not a BinancePrivateExchange.
-        /// </summary>
-        protected BinancePrivateExchange BinancePrivateExchange => (BinancePrivateExchange)base.PrivateExchange;
-
         private async Task UpdatePMOrdersFromSocket(long timestamp, Binance_Futures_Order_Update bfo, ExchangeInstrumentKind exchangeInstrumentKind)
         {
             List<SWFill> swFills = new();
@@ -81,17 +76,17 @@ namespace MITEVEX.Engine.Exchanges.Binance
             newSWOrder.TimeInForce = await GetTimeInForce(bfo.TimeInForce);
             // Market and Limit orders always get the Limit reference. Other types map the
             // exchange's working type.
-            newSWOrder.TriggerReferencePrice = newSWOrder.OrderType is OrderType.Market or OrderType.Limit ? TriggerReferencePrice.Limit : await GetTriggerReference(bfo.StopPriceWorkingType);
+            newSWOrder.TriggerReferencePrice = newSWOrder.OrderType is OrderType.Market or OrderType.Limit ? TriggerReferencePrice.None : await GetTriggerReference(bfo.StopPriceWorkingType);
             newSWOrder.PostOnly = bfo.TimeInForce == "GTX";
             newSWOrder.ReduceOnly = bfo.ReduceOnly;
 
             // For these types the stop price becomes Price, and TriggerPrice keeps whatever value
             // it had before.
-            if (newSWOrder.OrderType is OrderType.Stop or OrderType.TakeProfitLimit)
+            if (newSWOrder.OrderType is OrderType.StopLossMarket or OrderType.TakeProfitLimit)
             {
                 newSWOrder.Price = bfo.StopPrice;
             }
-            else if (newSWOrder.OrderType is OrderType.TrailingStopMarket)
+            else if (newSWOrder.OrderType is OrderType.TrailingStop)
             {
                 // For trailing stops, Price holds the activation price and the callback rate is
                 // the offset, so no fixed trigger price applies.
@@ -178,13 +173,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // The account-wide available balance goes under the Margin/"USD" key. The wallet loop
             // writes the same key if it reports an asset named "USD", and both requests run
             // concurrently.
-            string coinBalanceKey = GetBalanceKey(ExchangeInstrumentKind.Margin, "USD");
+            string coinBalanceKey = GetBalanceKey(ExchangeInstrumentKind.CrossMargin, "USD");
             if (!_balances.TryGetValue(coinBalanceKey, out SWBalance? mSWBalance))
             {
                 mSWBalance = GetNewSWBalance(coinBalanceKey);
                 SetBaseCurrencyOnSWBalance(mSWBalance, "USD");
                 await SetSWBalanceDisplayBaseCurrency(mSWBalance, false);
-                mSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Margin;
+                mSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CrossMargin;
                 _balances.TryAdd(coinBalanceKey, mSWBalance);
             }
 
@@ -210,11 +205,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                 // Each asset keeps three balance records, one per kind (Margin, Usdt, Coin), each
                 // keyed by kind and asset.
-                string crossMarginBalanceKey = GetBalanceKey(ExchangeInstrumentKind.Margin, bBal.Asset);
+                string crossMarginBalanceKey = GetBalanceKey(ExchangeInstrumentKind.CrossMargin, bBal.Asset);
                 if (!_balances.TryGetValue(crossMarginBalanceKey, out SWBalance? crossMarginSWBalance))
                 {
                     crossMarginSWBalance = GetNewSWBalance(crossMarginBalanceKey);
-                    crossMarginSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Margin;
+                    crossMarginSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CrossMargin;
                     SetBaseCurrencyOnSWBalance(crossMarginSWBalance, bBal.Asset);
                     await SetSWBalanceDisplayBaseCurrency(crossMarginSWBalance, false);
                     _balances.TryAdd(crossMarginBalanceKey, crossMarginSWBalance);
@@ -242,11 +237,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 }
 
 
-                string usdtMarginBalanceKey = GetBalanceKey(ExchangeInstrumentKind.Usdt, bBal.Asset);
+                string usdtMarginBalanceKey = GetBalanceKey(ExchangeInstrumentKind.USDTMarginedFuture, bBal.Asset);
                 if (!_balances.TryGetValue(usdtMarginBalanceKey, out SWBalance? usdtMarginedSWBalance))
                 {
                     usdtMarginedSWBalance = GetNewSWBalance(usdtMarginBalanceKey);
-                    usdtMarginedSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Usdt;
+                    usdtMarginedSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                     SetBaseCurrencyOnSWBalance(usdtMarginedSWBalance, bBal.Asset);
                     await SetSWBalanceDisplayBaseCurrency(usdtMarginedSWBalance, false);
                     _balances.TryAdd(usdtMarginBalanceKey, usdtMarginedSWBalance);
@@ -272,11 +267,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 }
 
 
-                string coinMarginBalanceKey = GetBalanceKey(ExchangeInstrumentKind.Coin, bBal.Asset);
+                string coinMarginBalanceKey = GetBalanceKey(ExchangeInstrumentKind.CoinMarginedFuture, bBal.Asset);
                 if (!_balances.TryGetValue(coinMarginBalanceKey, out SWBalance? coinMarginedSWBalance))
                 {
                     coinMarginedSWBalance = GetNewSWBalance(coinMarginBalanceKey);
-                    coinMarginedSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Coin;
+                    coinMarginedSWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                     SetBaseCurrencyOnSWBalance(coinMarginedSWBalance, bBal.Asset);
                     await SetSWBalanceDisplayBaseCurrency(coinMarginedSWBalance, false);
                     _balances.TryAdd(coinMarginBalanceKey, coinMarginedSWBalance);
@@ -322,14 +317,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             Binance_PM_AccountDetail positionAccount = await BinancePrivateExchange.GetUMAccountDetail();
             await UpdatePMPositionsFromRest(positionAccount.Positions,
-                ExchangeInstrumentKind.Usdt, false);
+                ExchangeInstrumentKind.USDTMarginedFuture, false);
         }
 
         private async Task GetAllCMPositionsAndUpdate()
         {
             Binance_PM_AccountDetail positionAccount = await BinancePrivateExchange.GetCMAccountDetail();
             await UpdatePMPositionsFromRest(positionAccount.Positions,
-                ExchangeInstrumentKind.Coin, false);
+                ExchangeInstrumentKind.CoinMarginedFuture, false);
         }
 
 
@@ -348,13 +343,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             List<Binance_PM_PositionInfo> positionAccount = await BinancePrivateExchange.GetUMPositions();
             await UpdatePMPositionsFromRest(positionAccount,
-                ExchangeInstrumentKind.Usdt, true);
+                ExchangeInstrumentKind.USDTMarginedFuture, true);
         }
         private async Task GetCMPositionsAndUpdate()
         {
             List<Binance_PM_PositionInfo> positionAccount = await BinancePrivateExchange.GetCMPositions();
             await UpdatePMPositionsFromRest(positionAccount,
-                ExchangeInstrumentKind.Coin, true);
+                ExchangeInstrumentKind.CoinMarginedFuture, true);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
     {
         public const string USDTFundingRateLimitTopic = "USDTFundingRateLimitTopic";
 
-        public BinanceSyncContext(ExchangeName exchangeName, Models.Interfaces.ILogger logger, RateLimitMonitor rateLimitMonitor) : base(exchangeName, logger, rateLimitMonitor)
+        public BinanceSyncContext(ExchangeName exchangeName, MITEVEX.Models.Interfaces.ILogger logger, RateLimitMonitor rateLimitMonitor) : base(exchangeName, logger, rateLimitMonitor)
         {
             // Requests consume weight from the shared per-minute topic, named after the response
             // header that reports used weight.

@@ -3,11 +3,9 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.State;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.Collections;
 using System;
 using System.Threading.Tasks;
 

@@ -1,16 +1,13 @@
 using Newtonsoft.Json.Linq;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.Models.Public.Order;
+using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.State;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Models.DTO.Public.Order.PrivateLabeled;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities.Buffers;
-using MITEVEX.Utilities.Collections;
 using System;
 using System.Linq;
 using System.Threading;
@@ -22,7 +19,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 	/// Base for listen-key user streams. Every 10 s it lists the active subscriptions and
 	/// resubscribes whenever the current listen key is missing.
 	/// </summary>
-	public class BinanceUserStreamBosSocketBase : BosSocketBase
+	public abstract class BinanceUserStreamBosSocketBase : BosSocketBase
 	{
 		protected Func<string, Task> _messageProcessor;
 		protected string _listenKey;
@@ -52,6 +49,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
 			// One-shot timer (period -1), rearmed in the finally block. Checks therefore never
 			// overlap, and a failed send still schedules the next one.
 			_listSubscriptionsTimer = new Timer(ListSubscriptionsTimer, null, _listSubscriptionsTimerDelayMS, -1);
+		}
+
+		protected override Task<BosSocketRequestBase> GetAuthenticationRequest()
+		{
+			throw new NotImplementedException("No authentication needed: the listen key is part of the stream's address");
 		}
 
 		private async void ListSubscriptionsTimer(object? state)

@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using MITEVEX.Core.Utilities;
+using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Models.EngineModels;
 
 namespace MITEVEX.Engine.Exchanges.Binance
@@ -645,8 +646,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
         public string? ListenToken { get; set; }
     }
 
-    public class BinanceSpotUserDataWebSocketRequest
+    public class BinanceSpotUserDataWebSocketRequest : BosSocketRequestBase
     {
+        public BinanceSpotUserDataWebSocketRequest(BosSocketRequestType requestType) : base(requestType)
+        {
+        }
+
+        [JsonIgnore]
+        public override string Json => SWSerializer.Serialize(this);
         [JsonPropertyName("id")]
         public string? Id { get; set; }
         [JsonPropertyName("method")]
@@ -655,8 +662,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
         public Binance_Socket_UserData_Subscription_ApiKeyParams? Params { get; set; }
     }
 
-    public class BinanceCrossMarginUserDataWebSocketRequest
+    public class BinanceCrossMarginUserDataWebSocketRequest : BosSocketRequestBase
     {
+        public BinanceCrossMarginUserDataWebSocketRequest(BosSocketRequestType requestType) : base(requestType)
+        {
+        }
+
+        [JsonIgnore]
+        public override string Json => SWSerializer.Serialize(this);
         [JsonPropertyName("id")]
         public string? Id { get; set; }
         [JsonPropertyName("method")]
@@ -1181,7 +1194,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         [JsonPropertyName("assets")]
         public List<Binance_USDT_Margined_Asset>? Assets { get; set; }
         [JsonPropertyName("positions")]
-        public List<Binance_Coin_Margined_Position>? Positions { get; set; }
+        public List<Binance_USDT_Margined_Position>? Positions { get; set; }
         [JsonPropertyName("canTrade")]
         public bool CanTrade { get; set; }
         [JsonPropertyName("updateTime")]
@@ -1235,17 +1248,19 @@ namespace MITEVEX.Engine.Exchanges.Binance
         [JsonPropertyName("side")]
         public string? Side { get; set; }
         [JsonPropertyName("quantity")]
-        public decimal? Quantity { get; set; }
+        public decimal Quantity { get; set; }
         [JsonPropertyName("reducibleQty")]
         public decimal? ReducibleQty { get; set; }
         [JsonPropertyName("entryPrice")]
-        public decimal? EntryPrice { get; set; }
+        public decimal EntryPrice { get; set; }
         [JsonPropertyName("markPrice")]
         public decimal? MarkPrice { get; set; }
         [JsonPropertyName("markValue")]
         public decimal? MarkValue { get; set; }
         [JsonPropertyName("unrealizedPNL")]
         public decimal? UnrealizedPNL { get; set; }
+        [JsonPropertyName("leverage")]
+        public decimal? Leverage { get; set; }
         [JsonPropertyName("strikePrice")]
         public decimal? StrikePrice { get; set; }
         [JsonPropertyName("optionSide")]
@@ -1261,7 +1276,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
     public class Binance_Options_Order
     {
         [JsonPropertyName("orderId")]
-        public long OrderId { get; set; }
+        public string? Id { get; set; }
         [JsonPropertyName("symbol")]
         public string? Symbol { get; set; }
         [JsonPropertyName("price")]
@@ -1269,9 +1284,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
         [JsonPropertyName("quantity")]
         public decimal? Quantity { get; set; }
         [JsonPropertyName("executedQty")]
-        public decimal? ExecutedQty { get; set; }
+        public decimal? ExecutedQuantity { get; set; }
         [JsonPropertyName("fee")]
-        public decimal? Fee { get; set; }
+        public decimal Fee { get; set; }
         [JsonPropertyName("side")]
         public string? Side { get; set; }
         [JsonPropertyName("type")]
@@ -1283,7 +1298,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         [JsonPropertyName("postOnly")]
         public bool PostOnly { get; set; }
         [JsonPropertyName("createTime")]
-        public long CreateTime { get; set; }
+        public long CreateDate { get; set; }
         [JsonPropertyName("updateTime")]
         public long UpdateTime { get; set; }
         [JsonPropertyName("status")]
@@ -1508,17 +1523,5 @@ namespace MITEVEX.Engine.Exchanges.Binance
         public string? Status { get; set; }
         [JsonPropertyName("createTimeStamp")]
         public long CreateTimeStamp { get; set; }
-    }
-
-    public class Binance_StringOrList
-    {
-        [JsonIgnore]
-        public int StringOrList_Discriminator { get; set; }
-    }
-
-    public class Binance_INullable_KeyValue<T>
-    {
-        public long? Integer { get; set; }
-        public Binance_StringOrList? StringOrList { get; set; }
     }
 }

@@ -1,9 +1,7 @@
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Binance;
 using MITEVEX.Models;
-using MITEVEX.Models.Exchanges;
 using System.Text.Json.Serialization;
-using static System.Formats.Asn1.AsnWriter;
 
 namespace MITEVEX.Engine.Exchanges.Binance
 {

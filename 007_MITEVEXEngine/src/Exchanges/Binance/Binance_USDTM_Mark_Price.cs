@@ -2,9 +2,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 {
     using MITEVEX.Engine;
     using MITEVEX.Engine.Exchanges.Binance;
-    using MITEVEX.Models.Exchanges;
     using MITEVEX.Utilities;
-    using MITEVEX.Utilities.Trading;
     using System.Text.Json.Serialization;
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace MITEVEX.Engine.Exchanges.Binance
 {
     using MITEVEX.Engine;
     using MITEVEX.Engine.Exchanges.Binance;
-    using MITEVEX.Models.Exchanges;
     using MITEVEX.Utilities;
     using System.Text.Json.Serialization;
 

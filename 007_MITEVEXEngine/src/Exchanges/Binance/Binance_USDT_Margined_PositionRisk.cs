@@ -1,6 +1,5 @@
 using MITEVEX.Engine;
 using MITEVEX.Engine.Exchanges.Binance;
-using MITEVEX.Models.Exchanges;
 using MITEVEX.Utilities;
 using System.Text.Json.Serialization;
 

@@ -21,15 +21,15 @@ namespace MITEVEX.Engine.Exchanges.Binance
             get
             {
                 if (string.IsNullOrEmpty(Symbol))
-                    return InstrumentKind.Unknown;
+                    return InstrumentKind.None;
 
                 // This is an ordinal, case-sensitive match. "ETHUSD_PERP" counts as perpetual, and
                 // any other non-empty symbol, including one with lowercase "perp", falls through
                 // to expiring.
                 if (Symbol.Contains("PERP"))
-                    return InstrumentKind.FuturesPerpetual;
+                    return InstrumentKind.Perp;
 
-                return InstrumentKind.FuturesExpiry;
+                return InstrumentKind.Future;
             }
         }
 

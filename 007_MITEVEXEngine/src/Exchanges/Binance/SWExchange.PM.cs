@@ -4,7 +4,6 @@ using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.Management;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
@@ -25,7 +24,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             SWPlaceOrderFeedback tf = BuildSWPlaceOrderFeedback(order);
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out SWInstrument swInstrument))
             {
-                tf.TradeState = TradeState.Reject;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Could not retrieve SWInstrument from symbolSW " + order.SymbolSW + " on Exchange " + PrivateExchange.ExchangeName;
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -45,21 +44,21 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case ExchangeInstrumentKind.Spot:
                     await PlaceOrder_Spot(order, swInstrument, tf);
                     break;
-                case ExchangeInstrumentKind.Binance_Futures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await PlaceUMOrder(order, swInstrument, tf);
                     break;
-                case ExchangeInstrumentKind.Binance_Delivery:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await PlaceCMOrder(order, swInstrument, tf);
                     break;
                 default:
-                    tf.TradeState = TradeState.Reject;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = "Unhandled ExchangeInstrumentKind in BinanceSWExchange when trying to place an order.";
                     break;
             }
 
             // Any state other than New means the order was rejected or failed. It is reported and
             // returned without being added to the order book or passed to the Cashier.
-            if (tf.TradeState != TradeState.New)
+            if (tf.TradeState != TradeState.Sending)
             {
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -99,9 +98,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     case ExchangeInstrumentKind.Spot:
                         return await EnsureThisOrderIsAddedToOrders(eoai);
-                    case ExchangeInstrumentKind.Binance_Futures:
+                    case ExchangeInstrumentKind.USDTMarginedFuture:
                         return await EnsureThisOrderIsAddedToSWOrders(eoai, BinancePrivateExchange.QueryUMOrder, UpdateUMOrders);
-                    case ExchangeInstrumentKind.Binance_Delivery:
+                    case ExchangeInstrumentKind.CoinMarginedFuture:
                         return await EnsureThisOrderIsAddedToSWOrders(eoai, BinancePrivateExchange.QueryCMOrder, UpdateCMOrders);
                     default:
                         await Logger.Warn(PrivateExchange.ExchangeName + " EnsureThisOrderIsAddedToOrders received a request for ExchangeInstrumentKind " + eoai.ExchangeInstrumentKind + " that is doesn't handle. Please send logs for a developer to fix this.");
@@ -132,7 +131,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 // Requested is set before the call. Only a successful response moves the state to
                 // New, and New is the state PlacePMOrder checks.
-                tf.TradeState = TradeState.Requested;
+                tf.TradeState = TradeState.Sending;
                 bor = await BinancePrivateExchange.PlaceUMOrder(bo);
             }
             catch (ExchangeException ex)
@@ -144,7 +143,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 return;
             }
 
-            tf.TradeState = TradeState.New;
+            tf.TradeState = TradeState.Sending;
             // CreatePMOrder sends NewClientOrderId only when it is set, so the id echoed in the
             // response is the one kept.
             tf.ClientOrderId = bor.ClientOrderId;
@@ -159,7 +158,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             Binance_PM_Order bor;
             try
             {
-                tf.TradeState = TradeState.Requested;
+                tf.TradeState = TradeState.Sending;
                 bor = await BinancePrivateExchange.PlaceCMOrder(bo);
             }
             catch (ExchangeException ex)
@@ -169,7 +168,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 return;
             }
 
-            tf.TradeState = TradeState.New;
+            tf.TradeState = TradeState.Sending;
             tf.ClientOrderId = bor.ClientOrderId;
             tf.ExchangeOrderId = bor.OrderId.ToString();
             tf.ExchangeFeedback = bor;
@@ -184,15 +183,15 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             // Open and Close map to BOTH, which is one-way mode. The Long and Short variants map
             // to hedge-mode sides. Any other OrderSide leaves PositionSide unset.
-            if (order.OrderSide == OrderSide.Open || order.OrderSide == OrderSide.Close)
+            if (order.OrderSide == OrderSide.Buy || order.OrderSide == OrderSide.Sell)
             {
                 bo.PositionSide = "BOTH";
             }
-            else if (order.OrderSide == OrderSide.Open_Long || order.OrderSide == OrderSide.Close_Long)
+            else if (order.OrderSide == OrderSide.OpenLong || order.OrderSide == OrderSide.CloseLong)
             {
                 bo.PositionSide = "LONG";
             }
-            else if (order.OrderSide == OrderSide.Open_Short || order.OrderSide == OrderSide.Close_Short)
+            else if (order.OrderSide == OrderSide.OpenShort || order.OrderSide == OrderSide.CloseShort)
             {
                 bo.PositionSide = "SHORT";
             }
@@ -238,7 +237,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // The amend target must already be in _orders, keyed by the exchange order id.
             if (!_orders.TryGetValue(amendOrder.OrderId, out SWOrder origOrder))
             {
-                tf.TradeState = TradeState.Reject;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -248,7 +247,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             if (!Bob.TryGetSWInstrumentInternal(origOrder.SymbolSW, out SWInstrument swInstrument))
             {
-                tf.TradeState = TradeState.Reject;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = Bob.ExchangeName + " could not look up SWInstrument from SymbolSW: " + origOrder.SymbolSW;
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -261,18 +260,18 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // not reported.
                 case ExchangeInstrumentKind.Spot:
                     return await base.AmendOrder(amendOrder);
-                case ExchangeInstrumentKind.Binance_Futures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await AmendUMOrder(amendOrder, swInstrument, tf);
                     // AmendUMOrder and AmendCMOrder only fill tf. All futures feedback is sent
                     // here, including their early rejects.
                     await ProvideTradingFeedback(tf);
                     break;
-                case ExchangeInstrumentKind.Binance_Delivery:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await AmendCMOrder(amendOrder, swInstrument, tf);
                     await ProvideTradingFeedback(tf);
                     break;
                 default:
-                    tf.TradeState = TradeState.Reject;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = "Unhandled ExchangeInstrumentKind in BinanceSWExchange when trying to amend an order.";
                     await ProvideTradingFeedback(tf);
                     break;
@@ -319,7 +318,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 // The original order has no price and none was supplied, such as for a market
                 // order. The amend is rejected before anything is sent.
-                tf.TradeState = TradeState.Reject;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Could not get price for " + swInstrument.SymbolSW + " on Binance";
                 return;
             }
@@ -328,7 +327,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             try
             {
-                tf.TradeState = TradeState.Requested;
+                tf.TradeState = TradeState.Sending;
                 boor = await BinancePrivateExchange.ModifyUMOrder(boo);
             }
             catch (ExchangeException ex)
@@ -339,7 +338,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             tf.ExchangeFeedback = boor;
             // New here means the exchange accepted the modification.
-            tf.TradeState = TradeState.New;
+            tf.TradeState = TradeState.Sending;
         }
 
         private async Task AmendCMOrder(SWAmendOrder amendOrder, SWInstrument swInstrument, SWNativeAmendOrderFeedback tf)
@@ -374,7 +373,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
             else
             {
-                tf.TradeState = TradeState.Reject;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Could not get price for " + swInstrument.SymbolSW + " on Binance";
                 return;
             }
@@ -383,7 +382,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             try
             {
-                tf.TradeState = TradeState.Requested;
+                tf.TradeState = TradeState.Sending;
                 boor = await BinancePrivateExchange.ModifyCMOrder(boo);
             }
             catch (ExchangeException ex)
@@ -393,7 +392,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
 
             tf.ExchangeFeedback = boor;
-            tf.TradeState = TradeState.New;
+            tf.TradeState = TradeState.Sending;
         }
 
         #endregion AmendOrder
@@ -427,7 +426,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 switch (ai.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.Binance_Futures:
+                    case ExchangeInstrumentKind.USDTMarginedFuture:
                         {
                             var lr = await BinancePrivateExchange.ChangeUMInitialLeverage(bil);
                             // The leverage reported back is the value from the exchange response,
@@ -436,7 +435,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             leverageFeedback.Success = true;
                         }
                         break;
-                    case ExchangeInstrumentKind.Binance_Delivery:
+                    case ExchangeInstrumentKind.CoinMarginedFuture:
                         {
                             var lr = await BinancePrivateExchange.ChangeCMInitialLeverage(bil);
                             leverageFeedback.Leverage = lr.Leverage;
@@ -478,13 +477,13 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     // Only the book matching the changed instrument's kind is refreshed; other
                     // kinds do nothing.
-                    if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.Binance_Futures)
+                    if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                     {
                         await GetAllUMPositionsAndUpdate();
                         return;
                     }
 
-                    if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.Binance_Delivery)
+                    if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
                     {
                         await GetAllCMPositionsAndUpdate();
                         return;
@@ -522,10 +521,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 var spotWalletCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && b.BaseCurrency_WalletBalance != 0 && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
                 // Both directions use the same API key check, because both are universal
                 // transfers.
-                supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot, ToExchangeInstrumentKind = ExchangeInstrumentKind.Binance_PortfolioMargin, TransferableCoins = spotWalletCoins, HasApiKeyPermissions = bakr.PermitsUniversalTransfer });
+                supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot, ToExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedTrading, TransferableCoins = spotWalletCoins, HasApiKeyPermissions = bakr.PermitsUniversalTransfer });
 
-                var pmWalletCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Binance_PortfolioMargin && b.BaseCurrency_WalletBalance != 0 && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
-                supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.Binance_PortfolioMargin, ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot, TransferableCoins = pmWalletCoins, HasApiKeyPermissions = bakr.PermitsUniversalTransfer });
+                var pmWalletCoins = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.UnifiedTrading && b.BaseCurrency_WalletBalance != 0 && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+                supportedInternalTransfers.Add(new SupportedInternalTransfer() { FromExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedTrading, ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot, TransferableCoins = pmWalletCoins, HasApiKeyPermissions = bakr.PermitsUniversalTransfer });
 
                 return supportedInternalTransfers;
             }
@@ -565,11 +564,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             // Only Spot to portfolio margin and the reverse are mapped. Every other pair of kinds
             // is rejected before any request is made.
-            if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Spot && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Binance_PortfolioMargin)
+            if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Spot && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.UnifiedTrading)
             {
                 bt.TransferType = Binance_Transfer_Types.MAIN_PORTFOLIO_MARGIN;
             }
-            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Binance_PortfolioMargin && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
+            else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.UnifiedTrading && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
             {
                 bt.TransferType = Binance_Transfer_Types.PORTFOLIO_MARGIN_MAIN;
             }

@@ -8,6 +8,8 @@ using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
+using MITEVEX.Utilities.Buffers;
+using ConcurrentCollections;
 
 namespace MITEVEX.Engine.Exchanges.BitMEX;
 
@@ -198,7 +200,7 @@ public class BitmexBob : Bob
     {
         //All of the items in the array share the symbol
         string symbol = orderbookMessage.Data.FirstOrDefault().Symbol;
-        var symbolToMonitor = new UniqueExchangeSymbol(symbol, ExchangeInstrumentKind.Crypto);
+        var symbolToMonitor = new UniqueExchangeSymbol(symbol, ExchangeInstrumentKind.Future);
         SWInstrument swInstrument = null;
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(symbolToMonitor, out swInstrument))
             throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + symbolToMonitor + " on Exchange " + ExchangeName.ToString());
@@ -332,7 +334,7 @@ public class BitmexBob : Bob
 
     public async Task HandleInstrumentMessageForSWPrices(BitmexInstrumentUpdate instrumentUpdate)
     {
-        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Crypto);
+        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Future);
         SWInstrument swInstrument = null;
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(symbolToMonitor, out swInstrument))
             throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + symbolToMonitor + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString());
@@ -378,7 +380,7 @@ public class BitmexBob : Bob
 
     public async Task HandleInstrumentMessageForSWBBOs(BitmexInstrumentUpdate instrumentUpdate)
     {
-        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Crypto);
+        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Future);
         SWInstrument swInstrument = null;
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(symbolToMonitor, out swInstrument))
             throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + symbolToMonitor + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString());
@@ -389,7 +391,7 @@ public class BitmexBob : Bob
             bbo.SymbolExchange = swInstrument.SymbolExchange;
             bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
             bbo.SymbolSW = swInstrument.SymbolSW;
-            bbo.SizeCurrencyType = CurrencyType.Base;
+            bbo.SizeCurrencyType = CurrencyType.BaseCurrency;
             _bbos.TryAdd(bbo.SymbolSW, bbo);
         }
 
@@ -419,7 +421,7 @@ public class BitmexBob : Bob
     {
         int marketSingleKind = 1;
 
-        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Crypto);
+        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Future);
         SWInstrument swInstrument = null;
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(symbolToMonitor, out swInstrument))
             throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + symbolToMonitor + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString());
@@ -513,7 +515,7 @@ public class BitmexBob : Bob
     {
         int marketSingleKind = 1;
 
-        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Crypto);
+        var symbolToMonitor = new UniqueExchangeSymbol(instrumentUpdate.Symbol, ExchangeInstrumentKind.Future);
         SWInstrument swInstrument = null;
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(symbolToMonitor, out swInstrument))
             throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + symbolToMonitor + " on Exchange " + ExchangeName.ToString());
@@ -595,7 +597,7 @@ public class BitmexBob : Bob
             bbo.SymbolExchange = swInstrument.SymbolExchange;
             bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
             bbo.SymbolSW = swInstrument.SymbolSW;
-            bbo.SizeCurrencyType = CurrencyType.Base;
+            bbo.SizeCurrencyType = CurrencyType.BaseCurrency;
             _bbos.TryAdd(bbo.SymbolSW, bbo);
         }
 
@@ -693,7 +695,7 @@ public class BitmexBob : Bob
 
     public async Task HandleTradeMessage(BitmexTrade bt)
     {
-        var symbolToMonitor = new UniqueExchangeSymbol(bt.Symbol, ExchangeInstrumentKind.Crypto);
+        var symbolToMonitor = new UniqueExchangeSymbol(bt.Symbol, ExchangeInstrumentKind.Future);
         SWInstrument swInstrument = null;
         // Unlike the instrument handlers, which throw, an unknown trade symbol is logged once and
         // the trade is dropped.
@@ -804,7 +806,7 @@ public class BitmexBob : Bob
     private async Task<CurrencyConverterPrice> TryParseCurrencyConverterPrice(BitmexInstrumentUpdate bmi)
     {
         CurrencyConverterPrice ccp = null;
-        var symbolToMonitor = new UniqueExchangeSymbol(bmi.Symbol, ExchangeInstrumentKind.Crypto);
+        var symbolToMonitor = new UniqueExchangeSymbol(bmi.Symbol, ExchangeInstrumentKind.Future);
         SWInstrument swInstrument = null;
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(symbolToMonitor, out swInstrument))
         {
@@ -858,7 +860,7 @@ public class BitmexBob : Bob
         }
         // Funding history is only served for perpetuals, which get their interval from
         // GetSWInstrument.
-        if (swInstrument.InstrumentKind != InstrumentKind.Perpetual)
+        if (swInstrument.InstrumentKind != InstrumentKind.Perp)
             throw new Exception($"Cannot request funding history for a symbol of type {swInstrument.InstrumentKind}.");
         
         if (!swInstrument.FundingIntervalInMinutes.HasValue || swInstrument.FundingIntervalInMinutes.Value == 0)
@@ -899,9 +901,9 @@ public class BitmexBob : Bob
         switch (type.ToUpper())
         {
             case "FFWCSX":
-                return InstrumentKind.Perpetual;
+                return InstrumentKind.Perp;
             case "FFWCSF":
-                return InstrumentKind.Perpetual;
+                return InstrumentKind.Perp;
             case "IFXXXP":
                 return InstrumentKind.Spot;
             case "MRCXXX":
@@ -909,16 +911,16 @@ public class BitmexBob : Bob
             case "MRFXXX":
                 return InstrumentKind.Spot;
             case "FFCCSX":
-                return InstrumentKind.Quarterly;
+                return InstrumentKind.Future;
             case "MRBXXX":
-                return InstrumentKind.Base;
+                return InstrumentKind.Spot;
             case "MRRXXX":
-                return InstrumentKind.Base;
+                return InstrumentKind.Spot;
             case "MRIXXX":
-                return InstrumentKind.Base;
+                return InstrumentKind.Spot;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine InstrumentKind for an instrument on " + ExchangeName.ToString() + " from the string " + type);
-                return InstrumentKind.Base;
+                return InstrumentKind.Spot;
         }
     }
 
@@ -929,7 +931,7 @@ public class BitmexBob : Bob
         int marketMinuteKind = 480;
         SWInstrument swi = new SWInstrument() { BobId = Id, 
                                                 InstrumentKind = await GetInstrumentKind(bmi.Typ), 
-                                                ExchangeInstrumentKind = ExchangeInstrumentKind.Crypto, 
+                                                ExchangeInstrumentKind = ExchangeInstrumentKind.Future, 
                                                 ExchangeName = WebService.Models.ExchangeName.BitMEX, 
                                                 ExchangeTradingView = "BITMEX", 
                                                 ExchangeSite = BitmexMarketDataProvider.ExchangeSite,
@@ -958,7 +960,7 @@ public class BitmexBob : Bob
         swi.ExpiryDateTime = bmi.Expiry;
         // Perpetuals get a ".P" suffix on the chart symbol, and other kinds use the exchange
         // symbol as it is.
-        swi.SymbolTradingView = bmi.Symbol.ToUpper() + (swi.InstrumentKind == InstrumentKind.Perpetual ? ".P" : "");
+        swi.SymbolTradingView = bmi.Symbol.ToUpper() + (swi.InstrumentKind == InstrumentKind.Perp ? ".P" : "");
         // Only the "unlisted" state makes an instrument untradeable. An unlisted spot instrument
         // is still kept for currency conversion.
         swi.SWInstrumentTradeable = bmi.State.ToLower() != "unlisted";
@@ -990,10 +992,10 @@ public class BitmexBob : Bob
             case InstrumentKind.Spot:
                 {
                     //Exposure, this is always the more valued instrument
-                    swi.ExposureCurrencyType = CurrencyType.Coin;
+                    swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
 
                     //Probably should start storing underlying currency and quote currency so we can write away from string manipulation
-                    swi.DefaultQuantityCurrencyType = CurrencyType.Coin;
+                    swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                     //MinQuantity 
                     //MinQuantity must equal the increment size for the symbol on the exchange
@@ -1002,7 +1004,7 @@ public class BitmexBob : Bob
                     SetDisplayCurrenciesAndMultiplier(swi, swi.BaseCurrency, swi.QuoteCurrency);
                     break;
                 }
-            case InstrumentKind.Perpetual:
+            case InstrumentKind.Perp:
                 {
                     //Not going to give meangingful value here on Bitmex
                     swi.FundingIntervalInMinutes = marketMinuteKind;
@@ -1010,10 +1012,10 @@ public class BitmexBob : Bob
                     //If it's a quanto
                     if (bmi.IsQuanto)
                     {
-                        swi.InstrumentKind = InstrumentKind.Perpetual;
-                        swi.ExposureCurrencyType = CurrencyType.Coin;
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Contract;
-                        swi.MultiplierCurrencyType = CurrencyType.Quote;
+                        swi.InstrumentKind = InstrumentKind.Perp;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.Contracts;
+                        swi.MultiplierCurrencyType = CurrencyType.QuoteCurrency;
 
                         if (bmi.FairPrice.HasValue)
                         {
@@ -1031,8 +1033,8 @@ public class BitmexBob : Bob
                     }
                     else if (bmi.IsInverse)
                     {
-                        swi.ExposureCurrencyType = CurrencyType.Base;
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Base;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                         if (bmi.Multiplier.HasValue && bmi.UnderlyingToSettleMultiplier.HasValue &&
                             bmi.LotSize.HasValue &&
@@ -1050,9 +1052,9 @@ public class BitmexBob : Bob
                     }
                     else
                     {
-                        swi.ExposureCurrencyType = CurrencyType.Coin;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
 
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Coin;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                         if (bmi.Multiplier.HasValue && bmi.QuoteToSettleMultiplier.HasValue && bmi.LotSize.HasValue &&
                             bmi.QuoteToSettleMultiplier.Value != 0)
@@ -1065,17 +1067,17 @@ public class BitmexBob : Bob
                     }
                     break;
                 }
-            case InstrumentKind.Quarterly:
+            case InstrumentKind.Future:
                 {
                     //If it's a quanto
                     if (bmi.IsQuanto)
                     {
-                        swi.InstrumentKind = InstrumentKind.Quarterly;
+                        swi.InstrumentKind = InstrumentKind.Future;
                         //Exposure, this is always the more valued instrument
-                        swi.ExposureCurrencyType = CurrencyType.Coin;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
 
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Contract;
-                        swi.MultiplierCurrencyType = CurrencyType.Quote;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.Contracts;
+                        swi.MultiplierCurrencyType = CurrencyType.QuoteCurrency;
 
                         if (bmi.FairPrice.HasValue)
                         {
@@ -1101,8 +1103,8 @@ public class BitmexBob : Bob
                     }
                     else if (bmi.IsInverse)
                     {
-                        swi.ExposureCurrencyType = CurrencyType.Base;
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Base;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                         if (bmi.Multiplier.HasValue && bmi.UnderlyingToSettleMultiplier.HasValue &&
                             bmi.LotSize.HasValue &&
@@ -1123,9 +1125,9 @@ public class BitmexBob : Bob
                     }
                     else
                     {
-                        swi.ExposureCurrencyType = CurrencyType.Coin;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
 
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Coin;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                         if (bmi.Multiplier.HasValue && bmi.QuoteToSettleMultiplier.HasValue && bmi.LotSize.HasValue &&
                             bmi.QuoteToSettleMultiplier.Value != 0)
@@ -1176,16 +1178,16 @@ public class BitmexBob : Bob
 
         swi.PriceStepSize = bmi.TickSize;
 
-        swi.SupportedTimeInForce.Add(TimeInForce.GoodTillCancelled);
-        swi.SupportedTimeInForce.Add(TimeInForce.FillOrKill);
-        swi.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancelled);
+        swi.SupportedTimeInForce.Add(TimeInForce.GTC);
+        swi.SupportedTimeInForce.Add(TimeInForce.FOK);
+        swi.SupportedTimeInForce.Add(TimeInForce.IOC);
         swi.PostOnlySupported = true;
 
         swi.MarketOrdersSupported = true;
         swi.ReduceOnlyMarketSupported = true;
-        swi.ReduceOnlyTIFSupported.Add(TimeInForce.GoodTillCancelled);
-        swi.ReduceOnlyTIFSupported.Add(TimeInForce.FillOrKill);
-        swi.ReduceOnlyTIFSupported.Add(TimeInForce.ImmediateOrCancelled);
+        swi.ReduceOnlyTIFSupported.Add(TimeInForce.GTC);
+        swi.ReduceOnlyTIFSupported.Add(TimeInForce.FOK);
+        swi.ReduceOnlyTIFSupported.Add(TimeInForce.IOC);
 
         return swi;
     }
@@ -1246,7 +1248,7 @@ public class BitmexBob : Bob
             return true;
         if (swi.IsLinear()) 
         {
-            if (swi.InstrumentKind == InstrumentKind.Perpetual || swi.InstrumentKind == InstrumentKind.Quarterly)
+            if (swi.InstrumentKind == InstrumentKind.Perp || swi.InstrumentKind == InstrumentKind.Future)
                 return true;
         }
         return false;

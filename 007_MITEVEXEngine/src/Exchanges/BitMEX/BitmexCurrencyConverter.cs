@@ -30,7 +30,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
             // Only perpetual contracts become exchange-rate nodes. Two perpetuals on the same
             // base/quote pair share one key, and TryAdd keeps the first.
-            List<SWInstrument> instruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perpetual).ToList();
+            List<SWInstrument> instruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perp).ToList();
             SWConcDictionary<string, ExchangeRateNode> newExchangeRateNodes = new SWConcDictionary<string, ExchangeRateNode>();
             foreach (SWInstrument instrument in instruments)
             {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges.TradeTesting;
-using MITEVEX.Models.DTO.Private.Trading;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Models.Shared;
-using MITEVEX.Utilities.Extensions;
 
 namespace MITEVEX.Engine.Exchanges.BitMEX
 {

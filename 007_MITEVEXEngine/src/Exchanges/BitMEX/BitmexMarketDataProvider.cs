@@ -553,14 +553,14 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         {
             // Unsubscribing and then subscribing again restarts this symbol's socket topic. The
             // subscriber callbacks held here are left untouched.
-            await _bitmexBosSocket.SubscribeToOrderBookL2_25(SWSubscribeType.Unsubscribe, symbolExchange);
+            await _bitmexBosSocket.SubscribeToOrderBookL2_25(SWSubscribeType.UnSubscribe, symbolExchange);
             await Logger.Warn("Refreshing BitMEX OrderBook for symbolExchange " + symbolExchange);
             await _bitmexBosSocket.SubscribeToOrderBookL2_25(SWSubscribeType.Subscribe, symbolExchange);
         }
 
         public async Task RefreshFullOrderBook(string symbolExchange)
         {
-            await _bitmexBosSocket.SubscribeToOrderBookL2(SWSubscribeType.Unsubscribe, symbolExchange);
+            await _bitmexBosSocket.SubscribeToOrderBookL2(SWSubscribeType.UnSubscribe, symbolExchange);
             await Logger.Warn("Refreshing BitMEX FullOrderBook for symbolExchange " + symbolExchange);
             await _bitmexBosSocket.SubscribeToOrderBookL2(SWSubscribeType.Subscribe, symbolExchange);
         }

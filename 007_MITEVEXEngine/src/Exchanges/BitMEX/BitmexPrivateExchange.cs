@@ -1,11 +1,8 @@
 using BitMexNet.Types;
-using MITEVEX.Engine.Exchanges.Interfaces;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Utilities.Logging;
-using MITEVEX.Utilities.Objects;
 using System.Text.Json;
 
 namespace MITEVEX.Engine.Exchanges.BitMEX

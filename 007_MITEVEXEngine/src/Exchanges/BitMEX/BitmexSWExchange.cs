@@ -1,7 +1,8 @@
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Exchanges.Bitfinex;
 using MITEVEX.Engine.Logging;
+using MITEVEX.Engine.Models.Private;
+using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
@@ -35,7 +36,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         /// Every position key and every order uses this side. It is never reassigned here, so there
         /// is one net position per symbol and margin mode.
         /// </summary>
-        private PositionSide _bitMexPositionSide = PositionSide.Both;
+        private PositionSide _bitMexPositionSide = PositionSide.Net;
 
         /// <summary>
         /// Native exchange objects are kept per key so that partial deltas can be merged into a
@@ -125,9 +126,9 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             if (swi.InstrumentKind == InstrumentKind.Spot)
                 return accountInstrument;
 
-            accountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.ReadAndWrite;
+            accountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrument;
             accountInstrument.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.None;
-            accountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.ReadAndWrite;
+            accountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
             accountInstrument.MarginMode = MarginMode.Cross;
 
             // The lookup uses the Cross key, so only a position stored under that key supplies
@@ -332,7 +333,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
                 if (!_swExchangeInfo.BalancesLoaded)
                 {
-                    await BitmexPrivateExchange.SubscribeToBalances(SWSubscribeType.Add, OnBalances);
+                    await BitmexPrivateExchange.SubscribeToBalances(SWSubscribeType.Subscribe, OnBalances);
                     _swExchangeInfo.BalancesLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -352,7 +353,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
                 if (!_swExchangeInfo.PositionsLoaded)
                 {
-                    await BitmexPrivateExchange.SubscribeToPositions(SWSubscribeType.Add, OnPositions);
+                    await BitmexPrivateExchange.SubscribeToPositions(SWSubscribeType.Subscribe, OnPositions);
                     _swExchangeInfo.PositionsLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -372,7 +373,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
                 if (!_swExchangeInfo.OrdersLoaded)
                 {
-                    await BitmexPrivateExchange.SubscribeToOrders(SWSubscribeType.Add, OnOrderUpdates);
+                    await BitmexPrivateExchange.SubscribeToOrders(SWSubscribeType.Subscribe, OnOrderUpdates);
                     _swExchangeInfo.OrdersLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -395,7 +396,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 {
                     // Executions share the order shape, so they go through UpdateOrders, which
                     // creates fills from entries whose ExecType is "trade".
-                    await BitmexPrivateExchange.SubscribeToExecutions(SWSubscribeType.Add, OnOrderUpdates);
+                    await BitmexPrivateExchange.SubscribeToExecutions(SWSubscribeType.Subscribe, OnOrderUpdates);
                     _swExchangeInfo.FillsLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -632,7 +633,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 if (pos.CurrentQty != null && pos.ForeignNotional != null)
                     swPos.EntryQuantityQuoteCurrency = Math.Sign(pos.CurrentQty.Value) * Math.Abs(pos.ForeignNotional.Value);
 
-                if (accountInstrument.ExposureCurrencyType == CurrencyType.Counter)
+                if (accountInstrument.ExposureCurrencyType == CurrencyType.QuoteCurrency)
                 {
                     swPos.ExposureCurrency = accountInstrument.QuoteCurrency;
                     swPos.QuantityExchange = swPos.EntryQuantityQuoteCurrency;
@@ -640,7 +641,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                     // quote units is -1000 of quote-currency exposure.
                     swPos.ExposureQuoteCurrency = -1.0m * swPos.EntryQuantityQuoteCurrency;
                 }
-                else if (accountInstrument.ExposureCurrencyType == CurrencyType.Base)
+                else if (accountInstrument.ExposureCurrencyType == CurrencyType.BaseCurrency)
                 {
                     swPos.ExposureCurrency = accountInstrument.BaseCurrency;
                     swPos.ExposureBaseCurrency = swPos.EntryQuantityBaseCurrency;
@@ -662,11 +663,11 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 // never subscribes twice.
                 if (quantityExchangeBefore == 0 && swPos.QuantityExchange != 0)
                 {
-                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Add, swPos.SymbolSW, OnSWTradeMetadata);
+                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, swPos.SymbolSW, OnSWTradeMetadata);
                 }
                 else if ((quantityExchangeBefore != 0 && swPos.QuantityExchange == 0))
                 {
-                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Remove, swPos.SymbolSW, OnSWTradeMetadata);
+                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPos.SymbolSW, OnSWTradeMetadata);
                 }
 
                 // Delta is fixed at 1 for these futures positions.
@@ -880,25 +881,25 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                     {
                         if (order.PegOffsetValue != null && order.PegPriceType != null)
                         {
-                            swOrder.OrderType = OrderType.StopOrderWithTriggerOffset;
+                            swOrder.OrderType = OrderType.TrailingStop;
                         }
                     }
                 }
 
-                if (swOrder.OrderType == OrderType.StopLimit || swOrder.OrderType == OrderType.LimitIfTouched)
+                if (swOrder.OrderType == OrderType.StopLimit || swOrder.OrderType == OrderType.TakeProfitLimit)
                 {
                     if (order.Price != null)
                         swOrder.Price = order.Price; // Only set this if it's not null because the field stops getting sent once it's no longer an open order.
                     if (order.StopPx != null)
                         swOrder.TriggerPrice = order.StopPx;  // Only set this if it's not null because the field stops getting sent once it's no longer an open order.
                 }
-                else if (swOrder.OrderType == OrderType.Stop || swOrder.OrderType == OrderType.MarketIfTouched)
+                else if (swOrder.OrderType == OrderType.StopLossMarket || swOrder.OrderType == OrderType.TakeProfitMarket)
                 {
                     // For Stop and MarketIfTouched, the trigger price StopPx is stored as Price.
                     if (order.StopPx != null)
                         swOrder.Price = order.StopPx;
                 }
-                else if (swOrder.OrderType == OrderType.StopOrderWithTriggerOffset)
+                else if (swOrder.OrderType == OrderType.TrailingStop)
                 {
                     if (order.StopPx != null)
                         swOrder.Price = order.StopPx;
@@ -1052,7 +1053,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             SWInstrument swInstrument;
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out swInstrument))
             {
-                sWPlaceOrderFeedback.TradeState = TradeState.Failure;
+                sWPlaceOrderFeedback.TradeState = TradeState.Failed;
                 sWPlaceOrderFeedback.ErrorMessage = Bob.ExchangeName.ToString() + " could not look up SWInstrument from SymbolSW: " + order.SymbolSW;
                 await ProvideTradingFeedback(sWPlaceOrderFeedback);
                 return sWPlaceOrderFeedback;
@@ -1079,7 +1080,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
                 // The exchange accepts several instructions as one comma-separated string.
                 if (orderLimit.PostOnly && orderLimit.ReduceOnly)
-                    execInst = String.Join(',', new string[] { "ParticipateDoNotInitiate", "ReduceOnly" });
+                    execInst = String.Join(",", new string[] { "ParticipateDoNotInitiate", "ReduceOnly" });
                 else if (orderLimit.ReduceOnly)
                     execInst = "ReduceOnly";
                 else if (orderLimit.PostOnly)
@@ -1114,7 +1115,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             {
                 // The state is set before the call, so a failure feedback built from the exception
                 // follows Requested.
-                sWPlaceOrderFeedback.TradeState = TradeState.Requested;
+                sWPlaceOrderFeedback.TradeState = TradeState.Sending;
                 bitmexFeedback = await BitmexPrivateExchange.PlaceOrder(bitmexPlaceOrder);
             }
             catch (ExchangeException ex)
@@ -1124,7 +1125,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 return sWPlaceOrderFeedback;
             }
 
-            sWPlaceOrderFeedback.TradeState = TradeState.Success;
+            sWPlaceOrderFeedback.TradeState = TradeState.Successful;
             sWPlaceOrderFeedback.ClientOrderId = bitmexFeedback.ClOrdID;
             sWPlaceOrderFeedback.ExchangeOrderId = bitmexFeedback.OrderID;
             sWPlaceOrderFeedback.ExchangeFeedback = bitmexFeedback;
@@ -1158,7 +1159,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             Models.Private.SWOrder swOrder;
             if (!_orders.TryGetValue(cancelOrder.OrderId, out swOrder))
             {
-                sWCancelOrderFeedback.TradeState = TradeState.Failure;
+                sWCancelOrderFeedback.TradeState = TradeState.Failed;
                 sWCancelOrderFeedback.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                 await ProvideTradingFeedback(sWCancelOrderFeedback);
                 return sWCancelOrderFeedback;
@@ -1168,7 +1169,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
             try
             {
-                sWCancelOrderFeedback.TradeState = TradeState.Requested;
+                sWCancelOrderFeedback.TradeState = TradeState.Sending;
                 var bitmexCancelledOrder = await BitmexPrivateExchange.CancelOrder(cancelOrder.OrderId);
             }
             catch (ExchangeException ex)
@@ -1178,7 +1179,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 return sWCancelOrderFeedback;
             }
 
-            sWCancelOrderFeedback.TradeState = TradeState.Success;
+            sWCancelOrderFeedback.TradeState = TradeState.Successful;
             sWCancelOrderFeedback.ExchangeOrderId = cancelOrder.OrderId;
             var info = new SWEnsureOrderAddedInfo
             {
@@ -1205,7 +1206,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 Models.Private.SWOrder swOrder;
                 if (!_orders.TryGetValue(cancelOrder.OrderId, out swOrder))
                 {
-                    sWCancelOrderFeedback.TradeState = TradeState.Failure;
+                    sWCancelOrderFeedback.TradeState = TradeState.Failed;
                     sWCancelOrderFeedback.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                     await ProvideTradingFeedback(sWCancelOrderFeedback);
                 }
@@ -1220,7 +1221,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
             foreach (var sWCancelOrderFeedback in swTradeFeedback.Values)
             {
-                sWCancelOrderFeedback.TradeState = TradeState.Requested;
+                sWCancelOrderFeedback.TradeState = TradeState.Sending;
             }
 
             try
@@ -1238,14 +1239,14 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
                     if (!string.IsNullOrEmpty(cancelledOrder.Error))
                     {
-                        sWCancelOrderFeedback.TradeState = TradeState.Failure;
+                        sWCancelOrderFeedback.TradeState = TradeState.Failed;
                         sWCancelOrderFeedback.ExchangeFeedback = cancelledOrder.Error;
                         sWCancelOrderFeedback.ErrorMessage = cancelledOrder.Error;
                         await ProvideTradingFeedback(sWCancelOrderFeedback);
                     }
                     else
                     {
-                        sWCancelOrderFeedback.TradeState = TradeState.Success;
+                        sWCancelOrderFeedback.TradeState = TradeState.Successful;
                         var info = new SWEnsureOrderAddedInfo
                         {
                             ExchangeOrderId = sWCancelOrderFeedback.ExchangeOrderId,
@@ -1263,7 +1264,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 // reported.
                 foreach (var sWCancelOrderFeedback in swTradeFeedback.Values)
                 {
-                    sWCancelOrderFeedback.TradeState = TradeState.Failure;
+                    sWCancelOrderFeedback.TradeState = TradeState.Failed;
                     sWCancelOrderFeedback.ExchangeFeedback = ex.Message;
                     sWCancelOrderFeedback.ErrorMessage = ex.Message;
                     await ProvideTradingFeedback(sWCancelOrderFeedback);
@@ -1294,7 +1295,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                     Models.Private.SWOrder swOrder;
                     if (!_orders.TryGetValue(cancelOrder.OrderId, out swOrder))
                     {
-                        sWCancelOrderFeedback.TradeState = TradeState.Failure;
+                        sWCancelOrderFeedback.TradeState = TradeState.Failed;
                         sWCancelOrderFeedback.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                         await ProvideTradingFeedback(sWCancelOrderFeedback);
                     }
@@ -1308,14 +1309,14 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
                     if (!string.IsNullOrEmpty(bitmexOrder.Error))
                     {
-                        sWCancelOrderFeedback.TradeState = TradeState.Failure;
+                        sWCancelOrderFeedback.TradeState = TradeState.Failed;
                         sWCancelOrderFeedback.ExchangeFeedback = bitmexOrder.Error; ;
                         sWCancelOrderFeedback.ErrorMessage = bitmexOrder.Error;
                         await ProvideTradingFeedback(sWCancelOrderFeedback);
                     }
                     else
                     {
-                        sWCancelOrderFeedback.TradeState = TradeState.Success;
+                        sWCancelOrderFeedback.TradeState = TradeState.Successful;
                         var info = new SWEnsureOrderAddedInfo
                         {
                             ExchangeOrderId = sWCancelOrderFeedback.ExchangeOrderId,
@@ -1344,7 +1345,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             Models.Private.SWOrder swOrder;
             if (!_orders.TryGetValue(amendOrder.OrderId, out swOrder))
             {
-                swNativeAmendOrderFeedback.TradeState = TradeState.Failure;
+                swNativeAmendOrderFeedback.TradeState = TradeState.Failed;
                 swNativeAmendOrderFeedback.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                 await ProvideTradingFeedback(swNativeAmendOrderFeedback);
                 return swNativeAmendOrderFeedback;
@@ -1354,7 +1355,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             SWInstrument swInstrument;
             if (!Bob.TryGetSWInstrumentInternal(swOrder.SymbolSW, out swInstrument))
             {
-                swNativeAmendOrderFeedback.TradeState = TradeState.Failure;
+                swNativeAmendOrderFeedback.TradeState = TradeState.Failed;
                 swNativeAmendOrderFeedback.ErrorMessage = Bob.ExchangeName.ToString() + " could not look up SWInstrument from SymbolSW: " + swOrder.SymbolSW;
                 await ProvideTradingFeedback(swNativeAmendOrderFeedback);
                 return swNativeAmendOrderFeedback;
@@ -1377,7 +1378,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
             try
             {
-                swNativeAmendOrderFeedback.TradeState = TradeState.Requested;
+                swNativeAmendOrderFeedback.TradeState = TradeState.Sending;
                 var bitmexResponse = await BitmexPrivateExchange.AmendOrder(order);
             }
             catch (ExchangeException ex)
@@ -1387,7 +1388,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 return swNativeAmendOrderFeedback;
             }
 
-            swNativeAmendOrderFeedback.TradeState = TradeState.Success;
+            swNativeAmendOrderFeedback.TradeState = TradeState.Successful;
 
             await ProvideTradingFeedback(swNativeAmendOrderFeedback);
             return swNativeAmendOrderFeedback;
@@ -1396,14 +1397,14 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         private async Task<TimeInForce> GetTimeInForce(string timeInForce)
         {
             if (string.IsNullOrEmpty(timeInForce))
-                return TimeInForce.None;
+                return TimeInForce.Unknown;
 
             switch (timeInForce.ToLower())
             {
-                case "goodtillcancel": return TimeInForce.GoodUntilCancelled;
-                case "immediateorcancel": return TimeInForce.ImmediateOrCancel;
-                case "fillorkill": return TimeInForce.FillOrKill;
-                default: await Logger.Error("Bitmex: Can't determine TimeInForce from string '" + timeInForce + "'"); return TimeInForce.None;
+                case "goodtillcancel": return TimeInForce.GTC;
+                case "immediateorcancel": return TimeInForce.IOC;
+                case "fillorkill": return TimeInForce.FOK;
+                default: await Logger.Error("Bitmex: Can't determine TimeInForce from string '" + timeInForce + "'"); return TimeInForce.Unknown;
             }
         }
 
@@ -1411,33 +1412,33 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         {
             // An empty status maps to New, while the exchange's "new" maps to Open.
             if (string.IsNullOrEmpty(ordStatus))
-                return OrderState.New;
+                return OrderState.Open;
 
             switch (ordStatus.ToLower())
             {
                 case "new": return OrderState.Open;
                 case "canceled": return OrderState.Cancelled;
                 case "filled": return OrderState.Filled;
-                case "partiallyfilled": return OrderState.PartiallyFilled;
+                case "partiallyfilled": return OrderState.PartFilled;
                 case "rejected": return OrderState.Rejected;
-                default: await Logger.Error("Bitmex: Can't determine OrderState from string '" + ordStatus + "'"); return OrderState.New;
+                default: await Logger.Error("Bitmex: Can't determine OrderState from string '" + ordStatus + "'"); return OrderState.Open;
             }
         }
 
         private async Task<OrderType> GetOrderType(string ordType)
         {
             if (string.IsNullOrEmpty(ordType))
-                return OrderType.None;
+                return OrderType.Unknown;
 
             switch (ordType.ToLower())
             {
                 case "limit": return OrderType.Limit;
                 case "market": return OrderType.Market;
-                case "stop": return OrderType.Stop;
-                case "marketiftouched": return OrderType.MarketIfTouched;
+                case "stop": return OrderType.StopLossMarket;
+                case "marketiftouched": return OrderType.TakeProfitMarket;
                 case "stoplimit": return OrderType.StopLimit;
-                case "limitiftouched": return OrderType.LimitIfTouched;
-                default: await Logger.Error("Bitmex: Can't determine OrderType from string '" + ordType + "'"); return OrderType.None;
+                case "limitiftouched": return OrderType.TakeProfitLimit;
+                default: await Logger.Error("Bitmex: Can't determine OrderType from string '" + ordType + "'"); return OrderType.Unknown;
             }
         }
 
@@ -1447,11 +1448,11 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             // other combination logs an error and maps to None.
             switch (trigType.ToLower())
             {
-                case "lastprice": return TriggerReferencePrice.Last;
-                case "close,lastprice": return TriggerReferencePrice.Last;
-                case "indexprice": return TriggerReferencePrice.Index;
-                case "close,indexprice": return TriggerReferencePrice.Index;
-                case "close": return TriggerReferencePrice.Mark;
+                case "lastprice": return TriggerReferencePrice.LastPrice;
+                case "close,lastprice": return TriggerReferencePrice.LastPrice;
+                case "indexprice": return TriggerReferencePrice.IndexPrice;
+                case "close,indexprice": return TriggerReferencePrice.IndexPrice;
+                case "close": return TriggerReferencePrice.MarkPrice;
                 default: await Logger.Error("Bitmex: Can't determine TriggerReferencePrice from string '" + trigType + "'"); return TriggerReferencePrice.None;
             }
         }

@@ -1,5 +1,4 @@
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.ExchangeDownTimeService;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;

@@ -1,5 +1,5 @@
-using MITEVEX.Engine.ExchangeDownTimeService;
 using MITEVEX.Engine.Exchanges.Sockets;
+using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;

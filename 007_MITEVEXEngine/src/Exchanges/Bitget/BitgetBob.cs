@@ -1,10 +1,8 @@
 using ConcurrentCollections;
 using Microsoft.IdentityModel.Tokens;
-using MITEVEX.Core.Ace;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.EngineModels.Public;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
@@ -235,7 +233,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     si.SymbolExchange = i.Symbol;
                     si.SymbolTradingView = i.Symbol;
                     si.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-                    si.InstrumentKind = InstrumentKind.Crypto;
+                    si.InstrumentKind = InstrumentKind.Spot;
                     // Non-alphanumeric characters are stripped for TradingView, so "BTC_USDT"
                     // would become "BTCUSDT".
                     si.SymbolTradingView = System.Text.RegularExpressions.Regex.Replace(si.SymbolTradingView, "[^a-zA-Z0-9]", "");
@@ -244,7 +242,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     this.SetSymbolSW(si);
 
                     si.SWInstrumentTradeable = i.Status?.ToLower() == "online";
-                    si.DefaultQuantityCurrencyType = CurrencyType.Base;
+                    si.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                     if (i.MinTradeAmount == 0.0m)
                     {
@@ -280,9 +278,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     si.MinValue = i.MinTradeUSDT;
                     si.MinValueCurrency = "USDT";
                     si.PostOnlySupported = true;
-                    si.SupportedTimeInForce.Add(TimeInForce.FillOrKill);
-                    si.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
-                    si.SupportedTimeInForce.Add(TimeInForce.GoodTillCancel);
+                    si.SupportedTimeInForce.Add(TimeInForce.FOK);
+                    si.SupportedTimeInForce.Add(TimeInForce.IOC);
+                    si.SupportedTimeInForce.Add(TimeInForce.GTC);
 
                     //Set display currencies and multiplier
                     this.SetDisplayCurrenciesAndMultiplier(si, si.BaseCurrency, si.QuoteCurrency);
@@ -314,7 +312,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     swi.ExchangeSite = this.BitgetMarketDataProvider.ExchangeSite;
                     swi.SymbolExchange = i.Symbol;
                     swi.BaseCurrency = i.BaseCoin;
-                    swi.InstrumentKind = InstrumentKind.Derivative;
+                    swi.InstrumentKind = InstrumentKind.Perp;
                     swi.MarginAdjustmentIncrementSize = 0.01m;
 
                     // An empty SupportMarginCoins list gives null here and falls through to the
@@ -323,7 +321,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     if (i.SupportMarginCoins.FirstOrDefault() == "USDT")
                     {
                         //New USDT derivative has been added by Bitget (another USDT-Futures instrument with BTCTUSDT)
-                        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTFutures;
+                        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
 
                         swi.QuoteCurrency = i.QuoteCoin;
                         swi.SettlementCurrency = i.QuoteCoin;
@@ -335,7 +333,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     }
                     else if (i.SupportMarginCoins.FirstOrDefault() == "USDC")
                     {
-                        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.USDCFutures;
+                        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.USDCFuture;
 
                         swi.QuoteCurrency = "USDC";
                         swi.SettlementCurrency = "USDC";
@@ -344,7 +342,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     }
                     else
                     {
-                        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinFutures;
+                        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                         swi.QuoteCurrency = "USD";
                         swi.SettlementCurrency = i.BaseCoin;
                         // Coin-margined perpetuals settle in the base coin and are quoted in USD,
@@ -366,14 +364,14 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                         }
                     }
                     swi.ReduceOnlyMarketSupported = true;
-                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.GoodTillCancel);
-                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.ImmediateOrCancel);
-                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.FillOrKill);
+                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.GTC);
+                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.IOC);
+                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.FOK);
                     swi.SWInstrumentTradeable = i.SymbolStatus?.ToLower() == "normal";
 
                     // Derivatives have two different currency types, amount of contract and underlying exposure
-                    swi.ExposureCurrencyType = CurrencyType.Base;
-                    swi.DefaultQuantityCurrencyType = CurrencyType.Base;
+                    swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                    swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
                     swi.QuantityStepSize = i.SizeMultiplier; // SizeMultiplier is only available for derivatives
 
                     // The tick is 10^-PricePlace times PriceEndStep. For example, PricePlace 2 and
@@ -387,9 +385,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     swi.MaxQuantityMarket = i.MaxMarketOrderQty;
                     swi.BidPriceLimitMultiplierUp = 1.0m + (i.BuyLimitPriceRatio * EngineStatics.CustomAdjustmentForUnknownPremiumOrReferencePrice);
                     swi.AskPriceLimitMultiplierDown = 1.0m - (i.SellLimitPriceRatio * EngineStatics.CustomAdjustmentForUnknownPremiumOrReferencePrice);
-                    swi.SupportedTimeInForce.Add(TimeInForce.FillOrKill);
-                    swi.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
-                    swi.SupportedTimeInForce.Add(TimeInForce.GoodTillCancel);
+                    swi.SupportedTimeInForce.Add(TimeInForce.FOK);
+                    swi.SupportedTimeInForce.Add(TimeInForce.IOC);
+                    swi.SupportedTimeInForce.Add(TimeInForce.GTC);
                     swi.PostOnlySupported = true;
                     swi.CanDoNativeAmendOrder = false;
                     swi.MarginModeRequired = true;
@@ -401,7 +399,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     await this.SetDerivativeDisplayBaseCurrency(newSWInstruments, swi);
 
                     //Special instrument for currency conversion [TokenA][QuoteCurrency] spot instrument for derivative (where the [TokenA][QuoteCurrency] spot instrument doesn't exist)
-                    if (!newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.Crypto && x.BaseCurrency == swi.BaseCurrency && x.QuoteCurrency == swi.QuoteCurrency))
+                    if (!newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.Spot && x.BaseCurrency == swi.BaseCurrency && x.QuoteCurrency == swi.QuoteCurrency))
                     {
                         SWInstrument specialForTokenAQuoteCurrencySpot = CreateSpecialinstrumentForDerivativeWithoutUnderlyingSpotCurrency(swi);
 
@@ -441,7 +439,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     Bitget_Ticker spotTicker = await BitgetMarketDataProvider.GetSpotTicker(swInstrument.SymbolExchange);
                     await OnSpotTickerForSWBBOs(spotTicker);
                     break;
-                case ExchangeInstrumentKind.CoinFutures or ExchangeInstrumentKind.USDTFutures or ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture or ExchangeInstrumentKind.USDTMarginedFuture or ExchangeInstrumentKind.USDCFuture:
                     Bitget_Ticker derivativeTicker = await BitgetMarketDataProvider.GetDerivativeTicker(swInstrument.SymbolExchange, GetProductType(swInstrument.ExchangeInstrumentKind));
                     await OnDerivativeTickerForSWBBOs(derivativeTicker);
                     break;
@@ -458,13 +456,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     await BitgetMarketDataProvider.SubscribeToSpotTickerStream(subscribeType, swInstrument.SymbolExchange, OnSpotTickerForSWPrices);
                     break;
-                case ExchangeInstrumentKind.USDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDTFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWPrices);
                     break;
-                case ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDCFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWPrices);
                     break;
-                case ExchangeInstrumentKind.CoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToCoinFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWPrices);
                     break;
                 default:
@@ -479,13 +477,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     await BitgetMarketDataProvider.SubscribeToSpotTrades(subscribeType, swInstrument.SymbolExchange, OnSpotTrades);
                     break;
-                case ExchangeInstrumentKind.USDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDTFuturesTrades(subscribeType, swInstrument.SymbolExchange, OnDerivativeTrades);
                     break;
-                case ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDCFuturesTrades(subscribeType, swInstrument.SymbolExchange, OnDerivativeTrades);
                     break;
-                case ExchangeInstrumentKind.CoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToCoinFuturesTrades(subscribeType, swInstrument.SymbolExchange, OnDerivativeTrades);
                     break;
                 default:
@@ -499,13 +497,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     await BitgetMarketDataProvider.SubscribeToSpotTickerStream(subscribeType, swInstrument.SymbolExchange, OnSpotTickerForSWTradeMeta);
                     break;
-                case ExchangeInstrumentKind.USDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDTFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWTradeMeta);
                     break;
-                case ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDCFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWTradeMeta);
                     break;
-                case ExchangeInstrumentKind.CoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToCoinFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWTradeMeta);
                     break;
                 default:
@@ -519,13 +517,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     await BitgetMarketDataProvider.SubscribeToSpotTickerStream(subscribeType, swInstrument.SymbolExchange, OnSpotTickerForSWBBOs);
                     break;
-                case ExchangeInstrumentKind.USDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDTFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWBBOs);
                     break;
-                case ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDCFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWBBOs);
                     break;
-                case ExchangeInstrumentKind.CoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToCoinFuturesTickerStream(subscribeType, swInstrument.SymbolExchange, OnDerivativeTickerForSWBBOs);
                     break;
                 default:
@@ -558,13 +556,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     await SubscribeToOrderBook(BitgetMarketDataProvider.SubscribeToSpotOrderBook, subscribeType, swInstrument, OnSpotOrderBook);
                     break;
-                case ExchangeInstrumentKind.USDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await SubscribeToOrderBook(BitgetMarketDataProvider.SubscribeToUSDTFuturesOrderBook, subscribeType, swInstrument, OnFuturesOrderBook);
                     break;
-                case ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     await SubscribeToOrderBook(BitgetMarketDataProvider.SubscribeToUSDCFuturesOrderBook, subscribeType, swInstrument, OnFuturesOrderBook);
                     break;
-                case ExchangeInstrumentKind.CoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await SubscribeToOrderBook(BitgetMarketDataProvider.SubscribeToCoinFuturesOrderBook, subscribeType, swInstrument, OnFuturesOrderBook);
                     break;
                 default:
@@ -578,13 +576,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     await BitgetMarketDataProvider.SubscribeToSpotCandles(subscribeType, exchangeCandleSubcription, OnSpotKline);
                     break;
-                case ExchangeInstrumentKind.USDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDTFuturesCandles(subscribeType, exchangeCandleSubcription, OnUSDTFuturesKline);
                     break;
-                case ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     await BitgetMarketDataProvider.SubscribeToUSDCFuturesCandles(subscribeType, exchangeCandleSubcription, OnUSDCFuturesKline);
                     break;
-                case ExchangeInstrumentKind.CoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await BitgetMarketDataProvider.SubscribeToCoinFuturesCandles(subscribeType, exchangeCandleSubcription, OnCoinFuturesKline);
                     break;
                 default:
@@ -599,7 +597,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         /// </summary>
         public async Task SubscribeToOrderBook(Func<SWSubscribeType, string, Func<Bitget_OrderBook_Message, Task>, Task> mdpSubscriptionMethod, SWSubscribeType subscribeType, SWInstrument swInstrument, Func<Bitget_OrderBook_Message, Task> handlerMethod)
         {
-            if (subscribeType == SWSubscribeType.NewSubscriptionRequest)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 // The book must exist before the exchange subscription is made. Otherwise the
                 // first snapshot would reach HandleGeneralOrderBookMessage, find no book and be
@@ -797,15 +795,15 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         }
         private async Task OnUSDTFuturesKline(Bitget_WebSocket_Response_With_Data<List<List<string>>> klines)
         {
-            await OnKline(klines, ExchangeInstrumentKind.USDTFutures);
+            await OnKline(klines, ExchangeInstrumentKind.USDTMarginedFuture);
         }
         private async Task OnUSDCFuturesKline(Bitget_WebSocket_Response_With_Data<List<List<string>>> klines)
         {
-            await OnKline(klines, ExchangeInstrumentKind.USDCFutures);
+            await OnKline(klines, ExchangeInstrumentKind.USDCFuture);
         }
         private async Task OnCoinFuturesKline(Bitget_WebSocket_Response_With_Data<List<List<string>>> klines)
         {
-            await OnKline(klines, ExchangeInstrumentKind.CoinFutures);
+            await OnKline(klines, ExchangeInstrumentKind.CoinMarginedFuture);
         }
         private async Task OnKline(Bitget_WebSocket_Response_With_Data<List<List<string>>> kLine, ExchangeInstrumentKind exchangeInstrumentKind)
         {
@@ -836,7 +834,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             // REST names such as "1min".
             _otherExchangeIntervalToSWIntervalMapping.TryGetValue(kLine.Argument.Channel.Substring("candle".Length), out Interval interval);
 
-            if (interval == Interval.NotSet)
+            if (interval == Interval.Unknown)
             {
                 throw new Exception(
                     "Could not resolve interval for channel " + kLine.Argument.Channel +
@@ -1021,7 +1019,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     candles = await BitgetMarketDataProvider.GetSpotHistoricalCandles(swInstrument.SymbolExchange, exchangeSpecificInterval, startDateTime, endDateTime);
                     break;
-                case ExchangeInstrumentKind.CoinFutures or ExchangeInstrumentKind.USDTFutures or ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture or ExchangeInstrumentKind.USDTMarginedFuture or ExchangeInstrumentKind.USDCFuture:
                     candles = await BitgetMarketDataProvider.GetDerivativeHistoricalCandles(swInstrument.SymbolExchange, GetProductType(swInstrument.ExchangeInstrumentKind), exchangeSpecificInterval, startDateTime, endDateTime);
                     break;
                 default:
@@ -1057,7 +1055,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             // Only perpetuals qualify. Dated futures, whose InstrumentKind is Future, are rejected
             // as well as spot instruments.
-            if (swInstrument.InstrumentKind != InstrumentKind.Derivative)
+            if (swInstrument.InstrumentKind != InstrumentKind.Perp)
             {
                 throw new Exception($"Cannot request funding history for a symbol of type {swInstrument.InstrumentKind}.");
             }
@@ -1164,7 +1162,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = CurrencyType.Quote;
+                bbo.SizeCurrencyType = CurrencyType.QuoteCurrency;
                 this._bbos.TryAdd(bbo.SymbolSW, bbo);
             }
 
@@ -1293,13 +1291,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case ExchangeInstrumentKind.Spot:
                     await this.BitgetMarketDataProvider.RefreshSpotFullOrderBook(ues.SymbolExchange);
                     break;
-                case ExchangeInstrumentKind.USDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     await this.BitgetMarketDataProvider.RefreshFuturesFullOrderBook(ues.SymbolExchange, "USDT-FUTURES");
                     break;
-                case ExchangeInstrumentKind.USDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     await this.BitgetMarketDataProvider.RefreshFuturesFullOrderBook(ues.SymbolExchange, "USDC-FUTURES");
                     break;
-                case ExchangeInstrumentKind.CoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     await this.BitgetMarketDataProvider.RefreshFuturesFullOrderBook(ues.SymbolExchange, "COIN-FUTURES");
                     break;
                 default:
@@ -1324,7 +1322,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             si.ExchangeSite = this.ExchangeSite;
             si.SymbolExchange = ei.BaseCurrency + ei.QuoteCurrency;
             si.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-            si.InstrumentKind = InstrumentKind.Crypto;
+            si.InstrumentKind = InstrumentKind.Spot;
 
             // The currencies are upper-cased here but not in the derivative they come from. The
             // pair match at the call site compares them case-sensitively.
@@ -1344,11 +1342,11 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         private string GetProductType(ExchangeInstrumentKind exchangeInstrumentKind) =>
             exchangeInstrumentKind switch
             {
-                ExchangeInstrumentKind.USDTFutures => "USDT-FUTURES",
-                ExchangeInstrumentKind.USDCFutures => "USDC-FUTURES",
-                ExchangeInstrumentKind.CoinFutures => "COIN-FUTURES",
+                ExchangeInstrumentKind.USDTMarginedFuture => "USDT-FUTURES",
+                ExchangeInstrumentKind.USDCFuture => "USDC-FUTURES",
+                ExchangeInstrumentKind.CoinMarginedFuture => "COIN-FUTURES",
                 ExchangeInstrumentKind.Spot => "SPOT",
-                ExchangeInstrumentKind.P2P => "P2P",
+                ExchangeInstrumentKind.Wallet => "P2P",
                 _ => throw new NotImplementedException($"Non spot instrument {exchangeInstrumentKind} not yet catered for")
             };
 
@@ -1392,17 +1390,17 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             #region Spot REST Candles
 
-            _spotRestExchangeIntervalToSWIntervalMapping["1min"] = Interval.OneMin;
-            _spotRestExchangeIntervalToSWIntervalMapping["3min"] = Interval.ThreeMin;
-            _spotRestExchangeIntervalToSWIntervalMapping["5min"] = Interval.FiveMin;
-            _spotRestExchangeIntervalToSWIntervalMapping["15min"] = Interval.FifteenMin;
-            _spotRestExchangeIntervalToSWIntervalMapping["30min"] = Interval.ThirtyMin;
+            _spotRestExchangeIntervalToSWIntervalMapping["1min"] = Interval.OneMinute;
+            _spotRestExchangeIntervalToSWIntervalMapping["3min"] = Interval.ThreeMinute;
+            _spotRestExchangeIntervalToSWIntervalMapping["5min"] = Interval.FiveMinute;
+            _spotRestExchangeIntervalToSWIntervalMapping["15min"] = Interval.FifteenMinute;
+            _spotRestExchangeIntervalToSWIntervalMapping["30min"] = Interval.ThirtyMinute;
             _spotRestExchangeIntervalToSWIntervalMapping["1h"] = Interval.OneHour;
-            _spotRestExchangeIntervalToSWIntervalMapping["4h"] = Interval.FourHour;
-            _spotRestExchangeIntervalToSWIntervalMapping["6h"] = Interval.SixHour;
-            _spotRestExchangeIntervalToSWIntervalMapping["12h"] = Interval.TwelveHour;
+            _spotRestExchangeIntervalToSWIntervalMapping["4h"] = Interval.FourHours;
+            _spotRestExchangeIntervalToSWIntervalMapping["6h"] = Interval.SixHours;
+            _spotRestExchangeIntervalToSWIntervalMapping["12h"] = Interval.TwelveHours;
             _spotRestExchangeIntervalToSWIntervalMapping["1day"] = Interval.OneDay;
-            _spotRestExchangeIntervalToSWIntervalMapping["3day"] = Interval.ThreeDay;
+            _spotRestExchangeIntervalToSWIntervalMapping["3day"] = Interval.ThreeDays;
             _spotRestExchangeIntervalToSWIntervalMapping["1week"] = Interval.OneWeek;
             _spotRestExchangeIntervalToSWIntervalMapping["1M"] = Interval.OneMonth;
 
@@ -1416,17 +1414,17 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             #region Others REST Candles (Using Websocket Channels)
             // Map the interval names as they are in THIS EXCHANGE to the ones in SW (exchange intervals as keys)
-            _otherExchangeIntervalToSWIntervalMapping["1m"] = Interval.OneMin;
-            _otherExchangeIntervalToSWIntervalMapping["3m"] = Interval.ThreeMin;
-            _otherExchangeIntervalToSWIntervalMapping["5m"] = Interval.FiveMin;
-            _otherExchangeIntervalToSWIntervalMapping["15m"] = Interval.FifteenMin;
-            _otherExchangeIntervalToSWIntervalMapping["30m"] = Interval.ThirtyMin;
+            _otherExchangeIntervalToSWIntervalMapping["1m"] = Interval.OneMinute;
+            _otherExchangeIntervalToSWIntervalMapping["3m"] = Interval.ThreeMinute;
+            _otherExchangeIntervalToSWIntervalMapping["5m"] = Interval.FiveMinute;
+            _otherExchangeIntervalToSWIntervalMapping["15m"] = Interval.FifteenMinute;
+            _otherExchangeIntervalToSWIntervalMapping["30m"] = Interval.ThirtyMinute;
             _otherExchangeIntervalToSWIntervalMapping["1H"] = Interval.OneHour;
-            _otherExchangeIntervalToSWIntervalMapping["4H"] = Interval.FourHour;
-            _otherExchangeIntervalToSWIntervalMapping["6H"] = Interval.SixHour;
-            _otherExchangeIntervalToSWIntervalMapping["12H"] = Interval.TwelveHour;
+            _otherExchangeIntervalToSWIntervalMapping["4H"] = Interval.FourHours;
+            _otherExchangeIntervalToSWIntervalMapping["6H"] = Interval.SixHours;
+            _otherExchangeIntervalToSWIntervalMapping["12H"] = Interval.TwelveHours;
             _otherExchangeIntervalToSWIntervalMapping["1D"] = Interval.OneDay;
-            _otherExchangeIntervalToSWIntervalMapping["3D"] = Interval.ThreeDay;
+            _otherExchangeIntervalToSWIntervalMapping["3D"] = Interval.ThreeDays;
             _otherExchangeIntervalToSWIntervalMapping["1W"] = Interval.OneWeek;
             _otherExchangeIntervalToSWIntervalMapping["1M"] = Interval.OneMonth;
 

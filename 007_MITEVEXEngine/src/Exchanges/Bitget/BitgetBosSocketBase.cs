@@ -206,11 +206,11 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             switch (sub.Channel)
             {
                 case "account":
-                    SWBPODone?.Invoke(this, SWDataType.Balance);
+                    SWBPODone?.Invoke(this, SWDataType.Balances);
                     break;
 
                 case "positions":
-                    SWBPODone?.Invoke(this, SWDataType.Position);
+                    SWBPODone?.Invoke(this, SWDataType.Positions);
                     break;
             }
 

@@ -30,7 +30,7 @@ public class BitgetCurrencyConverter : ExchangeCurrencyConverter
 
         // Put options and untradeable instruments never become conversion edges.
         List<Models.Public.SWInstrument> instruments = Bob.GetSWInstrumentsInternal()
-            .Where(i => i.ExchangeInstrumentKind != WebService.Models.ExchangeInstrumentKind.OptionsPut && i.SWInstrumentTradeable)
+            .Where(i => i.ExchangeInstrumentKind != WebService.Models.ExchangeInstrumentKind.Option && i.SWInstrumentTradeable)
             .ToList();
         SWConcDictionary<string, ExchangeRateNode> nodes = new();
 

@@ -38,15 +38,15 @@ public class BitgetFunctionalTester : FunctionalTesterBase
 
         // A missing instrument throws and aborts the remaining symbols. A failed switch only logs
         // an error and moves on to the next symbol.
-        if (!_swExchange.TryGetAccountInstrument(symbolSW, out Models.DTO.Private.AccountInstrumentDTO accountInstrument))
+        if (!_swExchange.TryGetAccountInstrument(symbolSW, out MITEVEX.Models.DTO.Private.AccountInstrumentDTO accountInstrument))
         {
             throw new Exception($"Could not find AccountInstrument {symbolSW} on Exchange {_swExchange.IBob.ExchangeName}");
         }
-        else if (accountInstrument.PositionMode == Models.EngineModels.PositionMode.Hedge)
+        else if (accountInstrument.PositionMode == MITEVEX.Models.EngineModels.PositionMode.Hedge)
         {
-            Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
+            MITEVEX.Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
                 symbolSW,
-                Models.EngineModels.PositionMode.Net,
+                MITEVEX.Models.EngineModels.PositionMode.Oneway,
                 true
             );
 
@@ -65,11 +65,11 @@ public class BitgetFunctionalTester : FunctionalTesterBase
         {
             throw new Exception($"Could not find AccountInstrument {symbolSW} on Exchange {_swExchange.IBob.ExchangeName}");
         }
-        else if (accountInstrument.PositionMode == Models.EngineModels.PositionMode.Hedge)
+        else if (accountInstrument.PositionMode == MITEVEX.Models.EngineModels.PositionMode.Hedge)
         {
-            Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
+            MITEVEX.Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
                 symbolSW,
-                Models.EngineModels.PositionMode.Net,
+                MITEVEX.Models.EngineModels.PositionMode.Oneway,
                 true
             );
 
@@ -88,11 +88,11 @@ public class BitgetFunctionalTester : FunctionalTesterBase
         {
             throw new Exception($"Could not find AccountInstrument {symbolSW} on Exchange {_swExchange.IBob.ExchangeName}");
         }
-        else if (accountInstrument.PositionMode == Models.EngineModels.PositionMode.Hedge)
+        else if (accountInstrument.PositionMode == MITEVEX.Models.EngineModels.PositionMode.Hedge)
         {
-            Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
+            MITEVEX.Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
                 symbolSW,
-                Models.EngineModels.PositionMode.Net,
+                MITEVEX.Models.EngineModels.PositionMode.Oneway,
                 true
             );
 
@@ -118,15 +118,15 @@ public class BitgetFunctionalTester : FunctionalTesterBase
     {
         string symbolSW = "BTCUSDT-Perp(USDT)";
 
-        if (!_swExchange.TryGetAccountInstrument(symbolSW, out Models.DTO.Private.AccountInstrumentDTO accountInstrument))
+        if (!_swExchange.TryGetAccountInstrument(symbolSW, out MITEVEX.Models.DTO.Private.AccountInstrumentDTO accountInstrument))
         {
             throw new Exception($"Could not find AccountInstrument {symbolSW} on Exchange {_swExchange.IBob.ExchangeName}");
         }
-        else if (accountInstrument.PositionMode == Models.EngineModels.PositionMode.Net)
+        else if (accountInstrument.PositionMode == MITEVEX.Models.EngineModels.PositionMode.Oneway)
         {
-            Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
+            MITEVEX.Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
                 symbolSW,
-                Models.EngineModels.PositionMode.Hedge,
+                MITEVEX.Models.EngineModels.PositionMode.Hedge,
                 true
             );
 
@@ -145,11 +145,11 @@ public class BitgetFunctionalTester : FunctionalTesterBase
         {
             throw new Exception($"Could not find AccountInstrument {symbolSW} on Exchange {_swExchange.IBob.ExchangeName}");
         }
-        else if (accountInstrument.PositionMode == Models.EngineModels.PositionMode.Net)
+        else if (accountInstrument.PositionMode == MITEVEX.Models.EngineModels.PositionMode.Oneway)
         {
-            Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
+            MITEVEX.Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
                 symbolSW,
-                Models.EngineModels.PositionMode.Hedge,
+                MITEVEX.Models.EngineModels.PositionMode.Hedge,
                 true
             );
 
@@ -168,11 +168,11 @@ public class BitgetFunctionalTester : FunctionalTesterBase
         {
             throw new Exception($"Could not find AccountInstrument {symbolSW} on Exchange {_swExchange.IBob.ExchangeName}");
         }
-        else if (accountInstrument.PositionMode == Models.EngineModels.PositionMode.Net)
+        else if (accountInstrument.PositionMode == MITEVEX.Models.EngineModels.PositionMode.Oneway)
         {
-            Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
+            MITEVEX.Models.EngineModels.GeneralFeedback.SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(
                 symbolSW,
-                Models.EngineModels.PositionMode.Hedge,
+                MITEVEX.Models.EngineModels.PositionMode.Hedge,
                 true
             );
 

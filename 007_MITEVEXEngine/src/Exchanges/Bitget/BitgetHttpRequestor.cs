@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Models.Exchanges.Errors;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.DTO.Private;

@@ -1,15 +1,12 @@
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.ExtensionMethods;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.Exchanges.Sockets.MarketData;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Models.RequestResponse.Exchange;
 
 namespace MITEVEX.Engine.Exchanges.Bitget
 {
@@ -590,7 +587,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         /// </summary>
         public async Task RefreshSpotFullOrderBook(string symbolExchange)
         {
-            await _bitgetSpotBosSocket.SubscribeToOrderBook(SWSubscribeType.Unsubscribe, symbolExchange);
+            await _bitgetSpotBosSocket.SubscribeToOrderBook(SWSubscribeType.UnSubscribe, symbolExchange);
             await Logger.Warn($"Refreshing Bitget SpotFullOrderBook for symbolExchange {symbolExchange}");
             await _bitgetSpotBosSocket.SubscribeToOrderBook(SWSubscribeType.Subscribe, symbolExchange);
         }
@@ -600,7 +597,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         /// </summary>
         public async Task RefreshFuturesFullOrderBook(string symbolExchange, string instrumentType)
         {
-            await _bitgetDerivativeBosSocket.SubscribeToOrderBook(SWSubscribeType.Unsubscribe, symbolExchange , instrumentType);
+            await _bitgetDerivativeBosSocket.SubscribeToOrderBook(SWSubscribeType.UnSubscribe, symbolExchange , instrumentType);
             await Logger.Warn($"Refreshing Bitget USDTFuturesFullOrderBook for symbolExchange {symbolExchange}");
             await _bitgetDerivativeBosSocket.SubscribeToOrderBook(SWSubscribeType.Subscribe, symbolExchange, instrumentType);
         }
@@ -898,11 +895,11 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             switch (instType)
             {
                 case "USDT-FUTURES":
-                    return ExchangeInstrumentKind.Swap_Linear_Futures;
+                    return ExchangeInstrumentKind.USDTMarginedFuture;
                 case "USDC-FUTURES":
-                    return ExchangeInstrumentKind.Swap_Inverse_Futures;
+                    return ExchangeInstrumentKind.CoinMarginedFuture;
                 case "COIN-FUTURES":
-                    return ExchangeInstrumentKind.Swap_Inverse;
+                    return ExchangeInstrumentKind.CoinMarginedFuture;
                 case "SPOT":
                     return ExchangeInstrumentKind.Spot;
                 default:

@@ -8,10 +8,8 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Engine.Service;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
-using SW.Exchanges.Bitget;
 using MITEVEX.WebService.Models;
 using System.Collections.Generic;
 using System.Linq;
@@ -230,7 +228,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
     public async Task SubscribeToSpotAccountChannel(SWSubscribeType subscribeType, Func<List<Bitget_Spot_Balance>, Task> callBack)
     {
         // only subscribe once.
-        if (subscribeType == SWSubscribeType.SUBSCRIBE_TO)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             // TryAdd fails for a callback that is already registered, so a repeat subscription
             // neither resubscribes the socket nor adds a second delivery.
@@ -265,7 +263,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
     public async Task SubscribeToSpotFillChannel(SWSubscribeType subscribeType, Func<List<Bitget_Fill>, Task> callBack)
     {
         // only subscribe once.
-        if (subscribeType == SWSubscribeType.SUBSCRIBE_TO)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_fillsSpotChannelSubscribers.TryAdd(callBack, false))
             {
@@ -295,7 +293,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
     public async Task SubscribeToSpotOrdersChannel(SWSubscribeType subscribeType, Func<List<Bitget_Order_Base>, Task> callBack)
     {
         // only subscribe once.
-        if (subscribeType == SWSubscribeType.SUBSCRIBE_TO)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_ordersSpotChannelSubscribers.TryAdd(callBack, false))
             {
@@ -333,7 +331,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
     public async Task SubscribeToFuturesAccountChannel(SWSubscribeType subscribeType, Func<List<Bitget_Futures_Balance>, Task> callBack)
     {
         // only subscribe once.
-        if (subscribeType == SWSubscribeType.SUBSCRIBE_TO)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_accountDerivativeChannelSubscribers.TryAdd(callBack, false))
             {
@@ -362,7 +360,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
     public async Task SubscribeToFuturesFillChannel(SWSubscribeType subscribeType, Func<List<Bitget_Fill>, Task> callBack)
     {
         // only subscribe once.
-        if (subscribeType == SWSubscribeType.SUBSCRIBE_TO)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_fillsDerivativeChannelSubscribers.TryAdd(callBack, false))
             {
@@ -388,7 +386,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
     public async Task SubscribeToFuturesOrdersChannel(SWSubscribeType subscribeType, Func<List<Bitget_Futures_Order>, Task> callBack)
     {
         // only subscribe once.
-        if (subscribeType == SWSubscribeType.SUBSCRIBE_TO)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_ordersDerivativeChannelSubscribers.TryAdd(callBack, false))
             {
@@ -422,7 +420,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
     public async Task SubscribeToFuturesPositionsChannel(SWSubscribeType subscribeType, Func<List<Bitget_Futures_Position>, Task> callBack)
     {
         // only subscribe once.
-        if (subscribeType == SWSubscribeType.SUBSCRIBE_TO)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_positionsDerivativeChannelSubscribers.TryAdd(callBack, false))
             {
@@ -788,7 +786,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         // product kind and the response's RequestTime keeps the merged balances distinguishable.
         t.Result.Data.ForEach(x =>
         {
-            x.InstrumentType = ExchangeInstrumentKind.USDT_FUTURE;
+            x.InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture;
             x.RequestTime = t.Result.RequestTime;
         });
         return t.Result.Data;
@@ -806,7 +804,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Futures_Balance>>>(qp);
         t.Result.Data.ForEach(x =>
         {
-             x.InstrumentType = ExchangeInstrumentKind.USDC_FUTURE;
+             x.InstrumentType = ExchangeInstrumentKind.USDCFuture;
              x.RequestTime = t.Result.RequestTime;
         });
         return t.Result.Data;
@@ -824,7 +822,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Futures_Balance>>>(qp);
         t.Result.Data.ForEach(x =>
         {
-            x.InstrumentType = ExchangeInstrumentKind.COIN_FUTURE;
+            x.InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture;
             x.RequestTime = t.Result.RequestTime;
         });
         return t.Result.Data;
@@ -874,7 +872,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         {
             balance.AssetsList.ForEach(x =>
             {
-                x.InstrumentType = ExchangeInstrumentKind.USDT_FUTURE;
+                x.InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture;
             });
         }
         return t.Result.Data;
@@ -894,7 +892,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         {
             balance.AssetsList.ForEach(x =>
             {
-                x.InstrumentType = ExchangeInstrumentKind.USDC_FUTURE;
+                x.InstrumentType = ExchangeInstrumentKind.USDCFuture;
             });
         }
         return t.Result.Data;
@@ -914,7 +912,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         {
             balance.AssetsList.ForEach(x =>
             {
-                x.InstrumentType = ExchangeInstrumentKind.COIN_FUTURE;
+                x.InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture;
             });
         }
         return t.Result.Data;
@@ -934,7 +932,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Futures_Position>>>(qp);
         var postions = t.Result.Data;
         
-        postions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.USDT_FUTURE);
+        postions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture);
         // Never returns null. A missing Data yields a list with one default position, and that
         // position has no instrument kind set because the ForEach above ran on null. An empty Data
         // list is returned empty.
@@ -955,7 +953,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Futures_Position>>>(qp);
         var postions = t.Result.Data;
       
-        postions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.USDC_FUTURE);
+        postions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.USDCFuture);
         return postions ?? new List<Bitget_Futures_Position> { new Bitget_Futures_Position() };
     }
 
@@ -972,7 +970,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Futures_Position>>>(qp);
         var postions = t.Result.Data;
 
-        postions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.COIN_FUTURE);
+        postions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture);
         return postions ?? new List<Bitget_Futures_Position> { new Bitget_Futures_Position() };
     }
 
@@ -1572,7 +1570,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         // data.
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDT_FUTURE, OrderId = orderId, PlanType = "normal_plan" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture, OrderId = orderId, PlanType = "normal_plan" };
         }
         order.InstrumentType = GetInstrumentType("USDT-FUTURES");
         order.IsTrigger = true;
@@ -1595,7 +1593,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDT_FUTURE, OrderId = orderId, PlanType = "profit_loss" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture, OrderId = orderId, PlanType = "profit_loss" };
         }
         order.InstrumentType = GetInstrumentType("USDT-FUTURES");
         order.IsTrigger = true;
@@ -1618,7 +1616,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDT_FUTURE, OrderId = orderId, PlanType = "track_plan" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture, OrderId = orderId, PlanType = "track_plan" };
         }
         order.InstrumentType = GetInstrumentType("USDT-FUTURES");
         order.IsTrigger = true;
@@ -1641,7 +1639,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDC_FUTURE, OrderId = orderId, PlanType = "normal_plan" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDCFuture, OrderId = orderId, PlanType = "normal_plan" };
         }
         order.InstrumentType = GetInstrumentType("USDC-FUTURES");
         order.IsTrigger = true;
@@ -1664,7 +1662,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDC_FUTURE, OrderId = orderId, PlanType = "profit_loss" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDCFuture, OrderId = orderId, PlanType = "profit_loss" };
         }
         order.InstrumentType = GetInstrumentType("USDC-FUTURES");
         order.IsTrigger = true;
@@ -1687,7 +1685,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDC_FUTURE, OrderId = orderId, PlanType = "track_plan" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDCFuture, OrderId = orderId, PlanType = "track_plan" };
         }
         order.InstrumentType = GetInstrumentType("USDC-FUTURES");
         order.IsTrigger = true;
@@ -1710,7 +1708,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.COIN_FUTURE, OrderId = orderId, PlanType = "normal_plan" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture, OrderId = orderId, PlanType = "normal_plan" };
         }
         order.InstrumentType = GetInstrumentType("COIN-FUTURES");
         order.IsTrigger = true;
@@ -1733,7 +1731,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.COIN_FUTURE, OrderId = orderId, PlanType = "profit_loss" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture, OrderId = orderId, PlanType = "profit_loss" };
         }
         order.InstrumentType = GetInstrumentType("COIN-FUTURES");
         order.IsTrigger = true;
@@ -1756,7 +1754,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         var order = t.Result.Data;
         if (order.PlanType == null)
         {
-            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.COIN_FUTURE, OrderId = orderId, PlanType = "track_plan" };
+            return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture, OrderId = orderId, PlanType = "track_plan" };
         }
         order.InstrumentType = GetInstrumentType("COIN-FUTURES");
         order.IsTrigger = true;
@@ -2031,11 +2029,11 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         switch (productType)
         {
             case "USDT-FUTURES":
-                return ExchangeInstrumentKind.USDT_FUTURE;
+                return ExchangeInstrumentKind.USDTMarginedFuture;
             case "USDC-FUTURES":
-                return ExchangeInstrumentKind.USDC_FUTURE;
+                return ExchangeInstrumentKind.USDCFuture;
             case "COIN-FUTURES":
-                return ExchangeInstrumentKind.COIN_FUTURE;
+                return ExchangeInstrumentKind.CoinMarginedFuture;
             default:
                 throw new NotImplementedException($"Instrument type {productType} not implemented yet.");
         }

@@ -1,4 +1,3 @@
-using MITEVEX.Models.Exchanges.Bitget;
 using System.Collections.Concurrent;
 
 namespace MITEVEX.Engine.Exchanges.Bitget

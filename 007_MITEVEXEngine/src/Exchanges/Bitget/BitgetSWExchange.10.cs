@@ -1,8 +1,5 @@
 using NuGet.Versioning;
 using Org.BouncyCastle.Bcpg.OpenPgp;
-using MITEVEX.Engine.Constants.SPError;
-using MITEVEX.Engine.Exchanges.Bitget.BitgetWebSockets;
-using MITEVEX.Engine.Exchanges.Extensions;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -13,9 +10,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using LeverageConfigChgInfo = MITEVEX.Engine.Exchanges.Bitget.BitgetWebSockets.LeverageConfigChgInfo;
 using OrderType = MITEVEX.Models.EngineModels.OrderType;
-using PortalOrderType = MITEVEX.WebService.Models.OrderType;
 
 namespace MITEVEX.Engine.Exchanges.Bitget
 {
@@ -30,7 +25,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             switch (exchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.BitgetUSDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     switch (planType)
                     {
                         case "normal_plan":
@@ -45,7 +40,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                             throw new NotImplementedException($"Could not find query order method exchange Bitget for planType kind {planType}");
                     }
 
-                case ExchangeInstrumentKind.BitgetUSDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     switch (planType)
                     {
                         case "normal_plan":
@@ -60,7 +55,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                             throw new NotImplementedException($"Could not find query order method exchange Bitget for planType kind {planType}");
                     }
 
-                case ExchangeInstrumentKind.BitgetCoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     switch (planType)
                     {
                         case "normal_plan":
@@ -87,13 +82,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             switch (positionSide.ToLower().Trim())
             {
                 case "sell":
-                    return MITEVEX.Models.EngineModels.PositionSide.Sell;
+                    return MITEVEX.Models.EngineModels.PositionSide.Short;
                 case "buy":
-                    return MITEVEX.Models.EngineModels.PositionSide.Buy;
+                    return MITEVEX.Models.EngineModels.PositionSide.Long;
                 case "short":
-                    return MITEVEX.Models.EngineModels.PositionSide.Sell;
+                    return MITEVEX.Models.EngineModels.PositionSide.Short;
                 case "long":
-                    return MITEVEX.Models.EngineModels.PositionSide.Buy;
+                    return MITEVEX.Models.EngineModels.PositionSide.Long;
                 case "net":
                     return MITEVEX.Models.EngineModels.PositionSide.Net;
                 default:
@@ -110,17 +105,17 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             switch (orderState)
             {
                 case "live":
-                    return OrderState.Placed;
+                    return OrderState.Open;
                 case "partially_filled":
-                    return OrderState.PartiallyFilled;
+                    return OrderState.PartFilled;
                 case "filled":
                     return OrderState.Filled;
                 case "canceled":
-                    return OrderState.Canceled;
+                    return OrderState.Cancelled;
                 case "cancelled":
-                    return OrderState.Canceled;
+                    return OrderState.Cancelled;
                 case null:
-                    return OrderState.Canceled;
+                    return OrderState.Cancelled;
             }
 
             await Logger.LogWarningMessageOnce($"Could not determine OrderState for an order on {Key.ExchangeName.ToString()} from the string {orderState}", null);
@@ -133,15 +128,15 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             switch (exchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.BitgetUSDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     return "USDT-FUTURES";
-                case ExchangeInstrumentKind.BitgetUSDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     return "USDC-FUTURES";
-                case ExchangeInstrumentKind.BitgetCoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     return "COIN-FUTURES";
-                case ExchangeInstrumentKind.BitgetSpot:
+                case ExchangeInstrumentKind.Spot:
                     return "SPOT";
-                case ExchangeInstrumentKind.BitgetP2P:
+                case ExchangeInstrumentKind.Wallet:
                     return "P2P";
                 default:
                     throw new NotImplementedException($"Non spot instrument {exchangeInstrumentKind} not yet catered for");
@@ -155,15 +150,15 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             switch (exchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.BitgetUSDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     return "usdt_futures";
-                case ExchangeInstrumentKind.BitgetUSDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     return "usdc_futures";
-                case ExchangeInstrumentKind.BitgetCoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     return "coin_futures";
-                case ExchangeInstrumentKind.BitgetSpot:
+                case ExchangeInstrumentKind.Spot:
                     return "spot";
-                case ExchangeInstrumentKind.BitgetP2P:
+                case ExchangeInstrumentKind.Wallet:
                     return "p2p";
                 default:
                     throw new NotImplementedException($"Non spot instrument {exchangeInstrumentKind} not yet catered for");
@@ -177,11 +172,11 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             switch (exchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.BitgetUSDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     return "USDT";
-                case ExchangeInstrumentKind.BitgetUSDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     return "USDC";
-                case ExchangeInstrumentKind.BitgetCoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     return instrument.BaseCurrency;
                 default:
                     throw new NotImplementedException($"Non spot instrument {exchangeInstrumentKind} not yet catered for get margin coin");
@@ -207,19 +202,19 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     // order source decides.
                     return GetSLTPOrderType(bo);
                 case "track_plan":
-                    return OrderType.Trailing;
+                    return OrderType.TrailingStop;
                 case "pos_profit":
                     return OrderType.TakeProfitMarket;
                 case "pos_loss":
                     return OrderType.StopLossMarket;
                 case "profit_plan":
-                    return OrderType.TakeProfit;
+                    return OrderType.TakeProfitLimit;
                 case "loss_plan":
-                    return OrderType.StopLoss;
+                    return OrderType.StopLossLimit;
                 case "moving_plan":
-                    return OrderType.Trailing;
+                    return OrderType.TrailingStop;
                 case "mtpsl":
-                    return OrderType.Trailing;
+                    return OrderType.TrailingStop;
                 case "psl":
                     return OrderType.StopLossMarket;
                 case "ptp":
@@ -259,21 +254,21 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             if (string.IsNullOrEmpty(force))
             {
                 // Defaulting to GoodTillCancel if TimeInForce is not present on trigger orders
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             }
 
             switch (force.ToLower())
             {
                 case "gtc":
-                    return TimeInForce.GoodTillCancel;
+                    return TimeInForce.GTC;
                 case "ioc":
-                    return TimeInForce.ImmediateOrCancel;
+                    return TimeInForce.IOC;
                 case "fok":
-                    return TimeInForce.FillOrKill;
+                    return TimeInForce.FOK;
                 // Post-only has no engine counterpart and is read as GoodTillCancel, so the
                 // post-only flag is dropped. Unlisted values return Unknown rather than throwing.
                 case "post_only":
-                    return TimeInForce.GoodTillCancel;
+                    return TimeInForce.GTC;
                 default:
                     return TimeInForce.Unknown;
             }
@@ -290,17 +285,17 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     return null;
                 case OrderType.Trigger:
                     return "normal_plan";
-                case OrderType.Trailing:
+                case OrderType.TrailingStop:
                     return "moving_plan";
                 case OrderType.StopLossMarket:
                     return "pos_loss";
                 case OrderType.TakeProfitMarket:
                     return "pos_profit";
-                case OrderType.TakeProfit:
+                case OrderType.TakeProfitLimit:
                     return "profit_plan";
-                case OrderType.StopLoss:
+                case OrderType.StopLossLimit:
                     return "loss_plan";
-                case OrderType.Normal:
+                case OrderType.Limit:
                     return "normal";
                 default:
                     throw new NotImplementedException($"Unknown order type {orderType} for exchange Bitget");
@@ -313,11 +308,11 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case "profit_market":
                     return OrderType.TakeProfitMarket;
                 case "profit_limit":
-                    return OrderType.TakeProfit;
+                    return OrderType.TakeProfitLimit;
                 case "loss_market":
                     return OrderType.StopLossMarket;
                 case "loss_limit":
-                    return OrderType.StopLoss;
+                    return OrderType.StopLossLimit;
                 default:
                     throw new NotImplementedException("Unknown order source " + bo.OrderSource + " for order in exchange Bitget");
             }
@@ -326,19 +321,19 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             switch (exchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.BitgetSpot:
+                case ExchangeInstrumentKind.Spot:
                     return "spot";
-                case ExchangeInstrumentKind.BitgetCoinFutures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     return "coin_futures";
-                case ExchangeInstrumentKind.BitgetUSDTFutures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     return "usdt_futures";
-                case ExchangeInstrumentKind.BitgetUSDCFutures:
+                case ExchangeInstrumentKind.USDCFuture:
                     return "usdc_futures";
-                case ExchangeInstrumentKind.BitgetP2P:
+                case ExchangeInstrumentKind.Wallet:
                     return "p2p";
-                case ExchangeInstrumentKind.BitgetCrossMargin:
+                case ExchangeInstrumentKind.CrossMargin:
                     return "crossed_margin";
-                case ExchangeInstrumentKind.BitgetIsolatedMargin:
+                case ExchangeInstrumentKind.IsolatedMargin:
                     return "isolated_margin";
                 default:
                     throw new NotImplementedException($"Exchange instrument kind {exchangeInstrumentKind}");

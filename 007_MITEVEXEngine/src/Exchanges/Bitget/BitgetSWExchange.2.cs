@@ -1,7 +1,5 @@
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Converters;
-using MITEVEX.Engine.Interfaces;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
@@ -35,18 +33,18 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         // The main account's coin lists come from _balances once, before the loop, and are reused
         // for every sub-account. Only coins with an available amount above zero are listed.
-        List<string> mainAccountTransferableFromFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetFunding && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+        List<string> mainAccountTransferableFromFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
 
-        List<string> mainAccountTransferableFromSpot = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetSpot && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+        List<string> mainAccountTransferableFromSpot = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
-        List<string> mainAccountTransferableFromUSDTFutures = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
-
-
-        List<string> mainAccountTransferableFromUSDCFutures = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+        List<string> mainAccountTransferableFromUSDTFutures = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
 
-        List<string> mainAccountTransferableFromCoinFutures = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+        List<string> mainAccountTransferableFromUSDCFutures = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDCFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+
+
+        List<string> mainAccountTransferableFromCoinFutures = _balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
 
         ConcurrentHashSet<SupportedAccountTransfer> supportedAccountTransfers = new ConcurrentHashSet<SupportedAccountTransfer>();
@@ -115,15 +113,15 @@ public partial class BitgetSWExchange : SWExchangeBase
 
             // These lists are built after this sub-account's balances were reloaded above, so they
             // reflect this run's data.
-            List<string> subAccountTransferableFromFunding = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetFunding && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> subAccountTransferableFromFunding = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
-            List<string> subAccountTransferableFromSpot = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetSpot && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> subAccountTransferableFromSpot = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
-            List<string> subAccountTransferableFromUSDTFutures = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> subAccountTransferableFromUSDTFutures = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
-            List<string> subAccountTransferableFromUSDCFutures = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> subAccountTransferableFromUSDCFutures = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDCFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
-            List<string> subAccountTransferableFromCoinFutures = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> subAccountTransferableFromCoinFutures = _subAccounts[account.SubAccountName].Balances.Values.Where(b => b.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
 
             var subToMainAccountTransfers = CreateSupportedAccountTransfers(
                 subAccount.AccountName,
@@ -169,8 +167,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
                 TransferableCoins = spot,
                 HasApiKeyPermissions = true
             },
@@ -179,8 +177,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture,
                 TransferableCoins = usdtFutures,
                 HasApiKeyPermissions = true
             },
@@ -188,8 +186,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDCFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDCFuture,
                 TransferableCoins = usdcFutures,
                 HasApiKeyPermissions = true
             },
@@ -197,8 +195,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture,
                 TransferableCoins = coinFutures,
                 HasApiKeyPermissions = true
             },
@@ -206,8 +204,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
                 TransferableCoins = coinFutures,
                 HasApiKeyPermissions = true
             },
@@ -215,8 +213,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture,
                 TransferableCoins = spot.Where(x => CoinMarginedAllowedList.Contains(x)).ToList(),
                 HasApiKeyPermissions = true
             },
@@ -224,8 +222,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
                 TransferableCoins = new List<string>() { "USDT" },
                 HasApiKeyPermissions = true
             },
@@ -233,8 +231,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture,
                 TransferableCoins = new List<string>() { "USDT" },
                 HasApiKeyPermissions = true
             },
@@ -242,8 +240,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDCFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
                 TransferableCoins = new List<string>() { "USDC" },
                 HasApiKeyPermissions = true
             },
@@ -251,8 +249,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
                 TransferableCoins = spot.Where(x => _transferableToFunding.Contains(x)).ToList(),
                 HasApiKeyPermissions = true
             },
@@ -261,8 +259,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
                 TransferableCoins = new List<string>() { "USDT" },
                 HasApiKeyPermissions = true
             },
@@ -270,8 +268,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDCFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
                 TransferableCoins = new List<string>() { "USDC" },
                 HasApiKeyPermissions = true
             },
@@ -279,8 +277,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
                 TransferableCoins = coinFutures.Where(x => _transferableToFunding.Contains(x)).ToList(),
                 HasApiKeyPermissions = true
             },
@@ -290,8 +288,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetSpot,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot,
                 TransferableCoins = funding,
                 HasApiKeyPermissions = true
             },
@@ -299,8 +297,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture,
                 TransferableCoins = usdtFutures,
                 HasApiKeyPermissions = true
             },
@@ -308,8 +306,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDCFuture,
                 TransferableCoins = usdcFutures,
                 HasApiKeyPermissions = true
             },
@@ -317,8 +315,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 FromAccountName = fromAccountName,
                 ToAccountName = toAccountName,
-                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetFunding,
-                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures,
+                FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture,
                 TransferableCoins = funding.Where(x => CoinMarginedAllowedList.Contains(x)).ToList(),
                 HasApiKeyPermissions = true
             }
@@ -484,9 +482,9 @@ public partial class BitgetSWExchange : SWExchangeBase
             }
 
             var instruments = GetAccountInstrumentsInternal().Where(
-                x => x.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures ||
-                     x.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures ||
-                     x.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetMarginedFutures).ToList();
+                x => x.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture ||
+                     x.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDCFuture ||
+                     x.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture).ToList();
 
             await FetchMarginModeAndLeverageAndUpdate(instruments, _firstLeverageAndMarginLoad);
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Contracts;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
@@ -15,19 +14,12 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.WebService.Models;
 using static MITEVEX.Engine.Models.Private.AccountInstrument;
-using static MITEVEX.WebService.Models.TradeConstants;
-using MITEVEX.Core.Exceptions;
 using MITEVEX.Engine.Models;
 
 namespace MITEVEX.Engine.Exchanges.Bitget
 {
-    public class BitgetSWExchange : SWExchangeBase
+    public partial class BitgetSWExchange : SWExchangeBase
     {
-        private bool _spotPermissionFailed;
-        private bool _futuresPermissionFailed;
-
-        private BitgetPrivateExchange _bitgetPrivateExchange { get; }
-
         /// <summary>
         /// Loads margin mode, position mode and leverage for every instrument in rate-limited
         /// batches of about one second each. It returns early if the exchange info is disposed
@@ -108,13 +100,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 throw new Exception("Unable to find RateLimitModel for topic " + topic);
 
             var denominatorInSeconds = accountsConfig.IntervalMilliseconds / 1000.0;
-            var rateLimitModelUniqueId = MITEVEX.Models.EngineModels.RateLimitHelper.GetRateLimitModelUniqueId(Key.UniqueId, PrivateExchange.Requestor.HttpRequestorId, topic);
+            var rateLimitModelUniqueId = RateLimitHelper.GetRateLimitModelUniqueId(Key.UniqueId, PrivateExchange.Requestor.HttpRequestorId, topic);
             var rateLimitSnapShot = await PrivateExchange.Requestor.SyncContext.GetRateLimitSnapshot(rateLimitModelUniqueId);
             // Takes 70% of the per-second share of the remaining quota and rounds toward zero. For
             // example, 20 available over a 2000 ms interval gives 10 per second, so 7 requests.
             // When the result is zero the batch is empty, and the loop only waits before asking
             // again.
-            var numberOfRequestsAvailableForNextSecond = (int)Math.Round((rateLimitSnapShot.Available / denominatorInSeconds) * 0.7, MidpointRounding.ToZero);
+            var numberOfRequestsAvailableForNextSecond = (int)Math.Truncate((rateLimitSnapShot.Available / denominatorInSeconds) * 0.7);
             return numberOfRequestsAvailableForNextSecond;
         }
 
@@ -135,7 +127,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             // "hedge_mode" maps to OneWay.
             var marginMode = response.MarginMode == "crossed" ? MarginMode.Cross : MarginMode.Isolated;
             instrument.MarginMode = marginMode;
-            instrument.PositionMode = response.PosMode == "hedge_mode" ? PositionMode.Hedge : PositionMode.OneWay;
+            instrument.PositionMode = response.PosMode == "hedge_mode" ? PositionMode.Hedge : PositionMode.Oneway;
             // Isolated leverage is read from the long side only. A null from the exchange stays
             // null.
             instrument.IsolatedMarginLeverage = response.IsolatedLongLever == null ? null : (decimal)response.IsolatedLongLever;
@@ -149,16 +141,16 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             // Hedge mode can be changed, and margin mode and both leverages are adjusted per
             // instrument, not per account.
             accountInstrument.CanAdjustHedgeMode = true;
-            accountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.Instrument;
-            accountInstrument.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.Instrument;
-            accountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.Instrument;
+            accountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+            accountInstrument.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+            accountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
 
             return accountInstrument;
         }
 
         protected override async Task AssignClientIdToOrder(SWPlaceOrder order, ExchangeInstrumentKind exchangeInstrumentKind, SWPlaceOrderFeedback sWPlaceOrderFeedback)
         {
-            order.ClientOrderId = await GetBaseClientOrderId(false, 40, orderSource: order.OrderCreationSource);
+            order.ClientOrderId = await GetBaseClientOrderId(false, 40, orderCreationSource: order.OrderCreationSource);
             sWPlaceOrderFeedback.ClientOrderId = order.ClientOrderId;
 
             // Only non-empty IDs are recorded, so later order updates can be traced back to their
@@ -184,7 +176,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 if (!_swExchangeInfo.BalancesLoaded)
                 {
                     //Implement wait for subscribe symbols
-                    await WaitForSWInstruments();
+                    await WaitForSWInstruments(10);
 
                     // The balance snapshot is loaded before subscribing. Channels whose permission
                     // flag is set are then skipped.
@@ -194,12 +186,12 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
                     if (!_spotPermissionFailed)
                     {
-                        tasks.Add(_bitgetPrivateExchange.SubscribeToSpotAccountChannel(SWSubscribeType.SnapshotAndUpdate, OnAccountInformation));
+                        tasks.Add(_bitgetPrivateExchange.SubscribeToSpotAccountChannel(SWSubscribeType.Subscribe, OnAccountInformation));
                     }
 
                     if (!_futuresPermissionFailed)
                     {
-                        tasks.Add(_bitgetPrivateExchange.SubscribeToFuturesAccountChannel(SWSubscribeType.SnapshotAndUpdate, OnFuturesAccountInformation));
+                        tasks.Add(_bitgetPrivateExchange.SubscribeToFuturesAccountChannel(SWSubscribeType.Subscribe, OnFuturesAccountInformation));
                     }
 
                     try
@@ -234,7 +226,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 if (!_swExchangeInfo.FillsLoaded)
                 {
                     //Implement wait for subscribe symbols
-                    await WaitForSWInstruments();
+                    await WaitForSWInstruments(10);
 
                     // There is no permission check here. Any failure propagates and leaves
                     // FillsLoaded false, so a later call tries again. Spot always uses
@@ -242,7 +234,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     await Task.WhenAll
                     (
                         //Spot Subscribe
-                        _bitgetPrivateExchange.SubscribeToSpotFillChannel(SWSubscribeType.SnapshotAndUpdate, OnSpotFills),
+                        _bitgetPrivateExchange.SubscribeToSpotFillChannel(SWSubscribeType.Subscribe, OnSpotFills),
 
                         //Futures Subscribe
                          _bitgetPrivateExchange.SubscribeToFuturesFillChannel(subscribeType, OnFuturesFills)
@@ -271,18 +263,18 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     try
                     {
                         //Implement wait for subscribe symbols
-                        await WaitForSWInstruments();
+                        await WaitForSWInstruments(10);
 
                         var tasks = new List<Task>();
 
                         if (!_spotPermissionFailed)
                         {
-                            tasks.Add(_bitgetPrivateExchange.SubscribeToSpotOrdersChannel(SWSubscribeType.SnapshotAndUpdate, OnSpotOrders));
+                            tasks.Add(_bitgetPrivateExchange.SubscribeToSpotOrdersChannel(SWSubscribeType.Subscribe, OnSpotOrders));
                         }
 
                         if (!_futuresPermissionFailed)
                         {
-                            tasks.Add(_bitgetPrivateExchange.SubscribeToFuturesOrdersChannel(SWSubscribeType.SnapshotAndUpdate, OnFuturesOrders));
+                            tasks.Add(_bitgetPrivateExchange.SubscribeToFuturesOrdersChannel(SWSubscribeType.Subscribe, OnFuturesOrders));
                         }
 
                         await Task.WhenAll(tasks).WithAggregatedExceptions();
@@ -316,7 +308,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     if (!_futuresPermissionFailed)
                     {
                         //Futures Subscribe
-                        await _bitgetPrivateExchange.SubscribeToFuturesPositionsChannel(SWSubscribeType.SnapshotAndUpdate, OnPositions);
+                        await _bitgetPrivateExchange.SubscribeToFuturesPositionsChannel(SWSubscribeType.Subscribe, OnPositions);
                     }
 
                     _swExchangeInfo.PositionsLoaded = true;
@@ -340,7 +332,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             // gives Undefined.
             var firstOrDefaultBitgetFuturesBalance = accountInformation.FirstOrDefault(new Bitget_Futures_Balance
             {
-                InstrumentType = ExchangeInstrumentKind.Undefined
+                InstrumentType = ExchangeInstrumentKind.None
             });
 
             await UpdateFuturesBalances(accountInformation, false, firstOrDefaultBitgetFuturesBalance.InstrumentType);
@@ -350,7 +342,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             var firstOrDefaultBitgetFuturesPosition = positions.FirstOrDefault(new Bitget_Futures_Position
             {
-                ExchangeInstrumentKind = ExchangeInstrumentKind.Undefined
+                ExchangeInstrumentKind = ExchangeInstrumentKind.None
             });
 
             await UpdateFuturesPositions(positions, false, firstOrDefaultBitgetFuturesPosition.ExchangeInstrumentKind);
@@ -400,7 +392,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     // converted. For example, a quantity of 2 at mark 105 and entry 100 gives 10
                     // in quote currency. Other kinds write the same product directly as settlement
                     // PnL.
-                    if (position.ExchangeInstrumentKind == ExchangeInstrumentKind.Futures_Linear)
+                    if (position.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
                     {
                         position.UnrealisedPnLQuoteCurrency = position.QuantityExchange * (position.MarkPriceQuoteCurrency - position.EntryPriceQuoteCurrency);
                         position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.QuoteCurrency, position.SettlementCurrency, position.UnrealisedPnLQuoteCurrency, ExchangeName.Bitget, Key.Site, 0)).ReturnedValue;
@@ -527,12 +519,12 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 // conversion.
                 if (bitgetBalance.UnrealizedPL.Value != 0)
                 {
-                    if (bitgetBalance.InstrumentType == ExchangeInstrumentKind.Futures_Linear || bitgetBalance.InstrumentType == ExchangeInstrumentKind.Futures_Inverse)
+                    if (bitgetBalance.InstrumentType == ExchangeInstrumentKind.USDTMarginedFuture || bitgetBalance.InstrumentType == ExchangeInstrumentKind.CoinMarginedFuture)
                     {
                         // Linear PnL is converted from USD and inverse PnL from USDC into the
                         // balance currency. If the conversion fails, this throws and aborts the
                         // rest of the message.
-                        var unrealizedPnl = (await CurrencyConverter.ConvertCurrency(bitgetBalance.InstrumentType == ExchangeInstrumentKind.Futures_Linear ? "USD" : "USDC", swBalance.BaseCurrency, bitgetBalance.UnrealizedPL, ExchangeName.Bitget, ExchangeSite.Undefined));
+                        var unrealizedPnl = (await CurrencyConverter.ConvertCurrency(bitgetBalance.InstrumentType == ExchangeInstrumentKind.USDTMarginedFuture ? "USD" : "USDC", swBalance.BaseCurrency, bitgetBalance.UnrealizedPL, ExchangeName.Bitget, ExchangeSite.Live));
                         if (unrealizedPnl.ReturnedValue != null)
                         {
                             swBalance.BaseCurrency_UPnl = Math.Abs(unrealizedPnl.ReturnedValue.Value);
@@ -590,13 +582,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 if (bitgetBalance.Symbol == null)
                     continue;
 
-                var rootKey = GetBalanceKey(ExchangeInstrumentKind.XBankAccount, bitgetBalance.Symbol);
+                var rootKey = GetBalanceKey(ExchangeInstrumentKind.Funding, bitgetBalance.Symbol);
                 coinsInMessage.Add(bitgetBalance.Symbol);
 
                 if (!_balances.TryGetValue(rootKey, out var swBalance))
                 {
                     swBalance = GetNewSWBalance(rootKey);
-                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.XBankAccount;
+                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Funding;
                     SetBaseCurrencyOnSWBalance(swBalance, bitgetBalance.Symbol);
                     await SetSWBalanceDisplayBaseCurrency(swBalance);
                     _balances.TryAdd(rootKey, swBalance);
@@ -615,7 +607,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 swBalance.BaseCurrency_Available = bitgetBalance.Available;
             }
             if (enforceRecon)
-                await ReconcileBalancesAndRemoveIfNecessary(coinsInMessage, ExchangeInstrumentKind.XBankAccount);
+                await ReconcileBalancesAndRemoveIfNecessary(coinsInMessage, ExchangeInstrumentKind.Funding);
 
             await NotifyBalancesChanged();
         }

@@ -1,40 +1,22 @@
 using log4net;
-using MySqlX.XDevAPI.Relational;
 using Nethereum.ABI.Decoders;
 using Nethereum.Model;
 using Newtonsoft.Json.Linq;
 using NuGet.Versioning;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Constants;
-using MITEVEX.Engine.Exceptions;
 using MITEVEX.Engine.Exchanges.Bitget;
 using MITEVEX.Engine.Exchanges.Bybit;
-using MITEVEX.Engine.Exchanges.Gate;
-using MITEVEX.Engine.Exchanges.Hyperliquid;
-using MITEVEX.Engine.Messaging;
 using MITEVEX.Engine.Models;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.Engine;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.File;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.SWException;
-using MITEVEX.Models.SWMessaging.MessageClasses;
-using MITEVEX.Models.WebService;
-using MITEVEX.Models.WebService.Exchanges;
-using MITEVEX.Models.WebService.Exchanges.Gate;
-using MITEVEX.Models.WebService.Exchanges.MEXC;
 using MITEVEX.Utilities;
-using MITEVEX.Utilities.MongoDB;
 using MITEVEX.WebService.Models;
 using MITEVEX.Engine.Exchanges.Binance;
-using MITEVEX.Engine.Exchanges.MEXC;
-using MITEVEX.Core.Utilities.Extensions;
-using MITEVEX.Models.DTO.Private.MessageProcessing;
 using log4net.Repository.Hierarchy;
 using System.Net.WebSockets;
 using log4net.Repository;
@@ -82,7 +64,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     // separates long and short, so each gets its own key.
                     if (position.PosMode == "one_way_mode")
                     {
-                        positionSide = PositionSide.BothSides;
+                        positionSide = PositionSide.Net;
                     }
                     else
                     {
@@ -192,13 +174,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                             // updates of an open position add no subscriptions.
                             if (oldQuantity == 0 && swPosition.QuantityExchange != 0)
                             {
-                                await Bob.SubscribeToSWPrices(SWSubscribeType.Open, swPosition.SymbolSW, OnMarginedSWPrice);
-                                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Open, swPosition.SymbolSW, OnMarginedSWTradeMetadata);
+                                await Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnMarginedSWPrice);
+                                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnMarginedSWTradeMetadata);
                             }
                             else if (oldQuantity != 0 && swPosition.QuantityExchange == 0)
                             {
-                                await Bob.SubscribeToSWPrices(SWSubscribeType.Close, swPosition.SymbolSW, OnMarginedSWPrice);
-                                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Close, swPosition.SymbolSW, OnMarginedSWTradeMetadata);
+                                await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnMarginedSWPrice);
+                                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnMarginedSWTradeMetadata);
                             }
 
 

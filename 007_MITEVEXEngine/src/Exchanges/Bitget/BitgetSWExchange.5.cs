@@ -1,12 +1,7 @@
 using MessagePack;
 using Microsoft.IdentityModel.Tokens;
 using Org.BouncyCastle.Utilities;
-using MITEVEX.Core.Extensions;
-using MITEVEX.Core.Networking.EngineModels;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Bots.Bot_PartialOrderController;
-using MITEVEX.Engine.Exchanges.Deribit.Models;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;
@@ -15,11 +10,8 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.Networking;
 using MITEVEX.WebService.Models;
 using static MITEVEX.Engine.Exchanges.Bitget.BitgetSWExchange;
-using static MITEVEX.Engine.SWExchangeConstants;
-using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace MITEVEX.Engine.Exchanges.Bitget
 {
@@ -27,15 +19,8 @@ namespace MITEVEX.Engine.Exchanges.Bitget
     /// Maps the exchange's spot and futures orders to internal orders and fills, and reconciles
     /// balances, positions and orders on a self-rescheduling timer.
     /// </summary>
-    public class BitgetSWExchange : SWExchangeBase
+    public partial class BitgetSWExchange : SWExchangeBase
     {
-        private int _reconCounter;
-        /// <summary>
-        /// Once set, the matching account type is left out of balance queries.
-        /// </summary>
-        private bool _spotPermissionFailed;
-        private bool _futuresPermissionFailed;
-        private BitgetPrivateExchange _bitgetPrivateExchange => (BitgetPrivateExchange)PrivateExchange;
 
         private async Task UpdateSpotOrders(List<Bitget_Order_Base> orders, bool enforceRecon)
         {
@@ -106,15 +91,15 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 if (swOrder2.ExecutionAlgoOrder == null)
                 {
                     var algoAndBotOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder2.ClientOrderId);
-                    swOrder2.ExecutionAlgoOrder = algoAndBotOrder.ExecutionAlgoOrder;
-                    swOrder2.BotOrder = algoAndBotOrder.BotOrder;
+                    swOrder2.ExecutionAlgoOrder = algoAndBotOrder.IsAlgoOrder;
+                    swOrder2.BotOrder = algoAndBotOrder.IsBotOrder;
                 }
 
                 swOrder2.Tag = bo;
                 swOrder2.OrderState = await GetOrderState(bo.Status);
                 swOrder2.TimeInForceString = bo.Force;
                 swOrder2.TimeInForce = GetTimeInForce(bo.Force);
-                swOrder2.PositionSide = PositionSide.Both;
+                swOrder2.PositionSide = PositionSide.Net;
 
                 swOrder2.Price = bo.Price.HasValue ? bo.Price.Value : bo.PriceAvg;
                 if (!bo.Force.IsNullOrEmpty())
@@ -143,7 +128,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                         // Only a "normal" TP/SL whose client id contains "strategy" counts as OCO.
                         if (bo.ClientOid.Contains("strategy"))
                         {
-                            swOrder2.OrderType = OrderType.OCO;
+                            swOrder2.OrderType = OrderType.OneCancelsOther;
                         }
                         else
                         {
@@ -154,11 +139,11 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     {
                         if (bo.OrderType.ToLower() == "market")
                         {
-                            swOrder2.OrderType = OrderType.TPSLMarket;
+                            swOrder2.OrderType = OrderType.TakeProfitMarket;
                         }
                         else
                         {
-                            swOrder2.OrderType = OrderType.TPSLLimit;
+                            swOrder2.OrderType = OrderType.TakeProfitLimit;
                         }
                     }
                     swOrder2.TriggerPrice = bo.TriggerPrice;
@@ -314,7 +299,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     // from Side.
                     if (bo.PosMode.ToLower() == "one_way_mode")
                     {
-                        swOrder2.PositionSide = PositionSide.Both;
+                        swOrder2.PositionSide = PositionSide.Net;
                     }
                     else
                     {
@@ -349,8 +334,8 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
                 if (swOrder2.ExecutionAlgoOrder == null)
                 {
-                    swOrder2.ExecutionAlgoOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder2.ClientOrderId).ExecutionAlgoOrder;
-                    swOrder2.BotOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder2.ClientOrderId).BotOrder;
+                    swOrder2.ExecutionAlgoOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder2.ClientOrderId).IsAlgoOrder;
+                    swOrder2.BotOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder2.ClientOrderId).IsBotOrder;
                 }
                 swOrder2.Tag = bo;
                 // Any plan status reports the order as Working, whatever Status says.
@@ -360,7 +345,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 }
                 else
                 {
-                    swOrder2.OrderState = OrderState.Working;
+                    swOrder2.OrderState = OrderState.Open;
                 }
                 swOrder2.TimeInForceString = bo.Force;
                 swOrder2.TimeInForce = GetTimeInForce(bo.Force);
@@ -621,17 +606,17 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (usdtFuturesBalancesTask != null && usdtFuturesBalancesTask.IsCompletedSuccessfully)
             {
-                updateTasks.Add(UpdateFuturesBalances(usdtFuturesBalancesTask.Result, true, ExchangeInstrumentKind.USDTFutures));
+                updateTasks.Add(UpdateFuturesBalances(usdtFuturesBalancesTask.Result, true, ExchangeInstrumentKind.USDTMarginedFuture));
             }
 
             if (usdcFuturesBalancesTask != null && usdcFuturesBalancesTask.IsCompletedSuccessfully)
             {
-                updateTasks.Add(UpdateFuturesBalances(usdcFuturesBalancesTask.Result, true, ExchangeInstrumentKind.USDCFutures));
+                updateTasks.Add(UpdateFuturesBalances(usdcFuturesBalancesTask.Result, true, ExchangeInstrumentKind.USDCFuture));
             }
 
             if (coinFuturesBalancesTask != null && coinFuturesBalancesTask.IsCompletedSuccessfully)
             {
-                updateTasks.Add(UpdateFuturesBalances(coinFuturesBalancesTask.Result, true, ExchangeInstrumentKind.COINFutures));
+                updateTasks.Add(UpdateFuturesBalances(coinFuturesBalancesTask.Result, true, ExchangeInstrumentKind.CoinMarginedFuture));
             }
 
             // The balance updates run concurrently, and their failures are gathered into one

@@ -27,9 +27,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             // waiting.
             await Task.WhenAll(new[] { usdtFuturesPositionsTask, usdcFuturesPositionsTask, coinFuturesPositionsTask });
 
-            var updateUsdtPositionsTask = UpdateFuturesPositions(await usdtFuturesPositionsTask, true, WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures);
-            var updateUsdcPositionsTask = UpdateFuturesPositions(await usdcFuturesPositionsTask, true, WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures);
-            var updateCoinPositionsTask = UpdateFuturesPositions(await coinFuturesPositionsTask, true, WebService.Models.ExchangeInstrumentKind.BitgetCoinFutures);
+            var updateUsdtPositionsTask = UpdateFuturesPositions(await usdtFuturesPositionsTask, true, WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture);
+            var updateUsdcPositionsTask = UpdateFuturesPositions(await usdcFuturesPositionsTask, true, WebService.Models.ExchangeInstrumentKind.USDCFuture);
+            var updateCoinPositionsTask = UpdateFuturesPositions(await coinFuturesPositionsTask, true, WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture);
 
             await Task.WhenAll(new[] { updateUsdtPositionsTask, updateUsdcPositionsTask, updateCoinPositionsTask });
         }
@@ -195,7 +195,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (enforceRecon)
             {
-                var queryOrderMethod = GetQueryOrderMethod(WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures);
+                var queryOrderMethod = GetQueryOrderMethod(WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture);
 
                 // Ids are compared as strings, and duplicates in the fetched list collapse into
                 // one entry.
@@ -207,7 +207,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 // reconciliation go through the same update path.
                 await ReconcileOrdersAndUpdateIfNecessary(
                     found,
-                    [WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures],
+                    [WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture],
                     queryOrderMethod,
                     UpdateUSDTFuturesOrders);
             }
@@ -219,7 +219,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (enforceRecon)
             {
-                var queryOrderMethod = GetQueryOrderMethod(WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures);
+                var queryOrderMethod = GetQueryOrderMethod(WebService.Models.ExchangeInstrumentKind.USDCFuture);
 
                 var found = futuresOrders
                     .Select(o => o.OrderId.ToString())
@@ -227,7 +227,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
                 await ReconcileOrdersAndUpdateIfNecessary(
                     found,
-                    [WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures],
+                    [WebService.Models.ExchangeInstrumentKind.USDCFuture],
                     queryOrderMethod,
                     UpdateUSDCFuturesOrders);
             }
@@ -239,7 +239,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (enforceRecon)
             {
-                var queryOrderMethod = GetQueryOrderMethod(WebService.Models.ExchangeInstrumentKind.BitgetCoinFutures);
+                var queryOrderMethod = GetQueryOrderMethod(WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture);
 
                 var found = futuresOrders
                     .Select(o => o.OrderId.ToString())
@@ -247,7 +247,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
                 await ReconcileOrdersAndUpdateIfNecessary(
                     found,
-                    [WebService.Models.ExchangeInstrumentKind.BitgetCoinFutures],
+                    [WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture],
                     queryOrderMethod,
                     UpdateCoinFuturesOrders);
             }
@@ -338,9 +338,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 {
                     BitgetPlaceOrder.Force = swPlaceLimitOrder.TimeInForce switch
                     {
-                        TimeInForce.FillOrKill => "fok",
-                        TimeInForce.ImmediateOrCancel => "ioc",
-                        TimeInForce.GoodTillCanceled => "gtc",
+                        TimeInForce.FOK => "fok",
+                        TimeInForce.IOC => "ioc",
+                        TimeInForce.GTC => "gtc",
                         _ => "gtc",
                     };
                 }
@@ -354,7 +354,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 else
                 {
                     // Only in spot
-                    if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetSpot)
+                    if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.Spot)
                     {
                         // A market buy on spot is sized in the quote currency rather than the base
                         // quantity. When no quote size comes back, Size is left unset.
@@ -375,16 +375,16 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             BitgetPlaceOrder.ProductType = GetProductType(ai.ExchangeInstrumentKind);
 
-            if (ai.ExchangeInstrumentKind != WebService.Models.ExchangeInstrumentKind.BitgetSpot)
+            if (ai.ExchangeInstrumentKind != WebService.Models.ExchangeInstrumentKind.Spot)
             {
-                if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDTFutures)
+                if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture)
                     BitgetPlaceOrder.MarginCoin = "USDT";
 
-                if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetUSDCFutures)
+                if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDCFuture)
                     BitgetPlaceOrder.MarginCoin = "USDC";
 
                 // Coin-margined futures use the instrument's base currency as the margin coin.
-                if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.BitgetCoinFutures)
+                if (ai.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.CoinMarginedFuture)
                     BitgetPlaceOrder.MarginCoin = ai.BaseCurrency;
 
                 // For futures this replaces the "Yes" set in the limit branch. Futures therefore
@@ -422,7 +422,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                         default:
                             // An unknown side reports an error through the feedback and returns an
                             // empty order with no symbol, side or size set.
-                            tf.TradeState = TradeState.Error;
+                            tf.TradeState = TradeState.Failed;
                             tf.ErrorMessage = "Unknown orderside for an instrument in Hedge Mode. This likely means you have switched position mode since creating the algo/automation placing this order";
                             await ProvideTradingFeedback(tf);
                             return new Bitget_Place_Order();

@@ -22,7 +22,7 @@ public partial class BitgetSWExchange : SWExchangeBase
         // this account.
         if (!TryGetAccountInstrumentInternal(order.SymbolSW, out var ai))
         {
-            tf.TradeState = TradeState.FailedToOpen;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Could not retrieve AccountInstrument from symbolSW {order.SymbolSW} on Exchange {PrivateExchange.ExchangeName.ToString()}";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -31,7 +31,7 @@ public partial class BitgetSWExchange : SWExchangeBase
         // Early termination if the order kind requires Futures permissions and the API key failed Futures permission check
         if (ai.ExchangeInstrumentKind != ExchangeInstrumentKind.Spot && _futuresPermissionFailed)
         {
-            tf.TradeState = TradeState.FailedToOpen;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = "No futures trading permission for this API key. Please update the API key permissions and reconnect the account to trade.";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -53,7 +53,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             return tf;
         }
 
-        tf.TradeState = TradeState.AwaitingPlacementConfirmation;
+        tf.TradeState = TradeState.Sending;
         Bitget_Order_Amendment_Feedback? bitgetFeedback;
 
         try
@@ -63,23 +63,20 @@ public partial class BitgetSWExchange : SWExchangeBase
                 case ExchangeInstrumentKind.Spot:
                     bitgetFeedback = await _bitgetPrivateExchange.PlaceSpotOrder(exchangeOrderRequest);
                     break;
-                case ExchangeInstrumentKind.USDT_M_Futures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     bitgetFeedback = await _bitgetPrivateExchange.PlaceFuturesOrder(exchangeOrderRequest);
                     break;
-                case ExchangeInstrumentKind.USDC_M_Futures:
+                case ExchangeInstrumentKind.USDCFuture:
                     bitgetFeedback = await _bitgetPrivateExchange.PlaceFuturesOrder(exchangeOrderRequest);
                     break;
-                case ExchangeInstrumentKind.Coin_M_Futures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     bitgetFeedback = await _bitgetPrivateExchange.PlaceFuturesOrder(exchangeOrderRequest);
                     break;
-                case ExchangeInstrumentKind.UNKNOWN:
-                case ExchangeInstrumentKind.Options:
-                case ExchangeInstrumentKind.USDT_M_Futures_OrHedged:
-                case ExchangeInstrumentKind.USDC_M_Futures_OrHedged:
-                case ExchangeInstrumentKind.Coin_M_Futures_OrHedged:
+                case ExchangeInstrumentKind.None:
+                case ExchangeInstrumentKind.Option:
                 default:
                     bitgetFeedback = null;
-                    tf.TradeState = TradeState.FailedToOpen;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Unhandled ExchangeInstrumentKind in BithgetSWExchange when trying to place an order with exchange instrument kind {ai.ExchangeInstrumentKind}.";
                     break;
             }
@@ -107,7 +104,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         if (bitgetFeedback.Message != "success")
         {
-            tf.TradeState = TradeState.FailedToOpen;
+            tf.TradeState = TradeState.Failed;
             if (bitgetFeedback is not null)
             {
                 tf.ExchangeFeedback = bitgetFeedback.StatusCode;
@@ -118,7 +115,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             return tf;
         }
 
-        tf.TradeState = TradeState.AwaitingSWOrderUpdate;
+        tf.TradeState = TradeState.Sending;
         tf.ClientOrderId = bitgetFeedback.ClientOid!;
         tf.ExchangeOrderId = bitgetFeedback.OrderId!;
         tf.ExchangeFeedback = bitgetFeedback;
@@ -178,7 +175,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             // confirm the SWSymbol is valid AND it is tradeable (Spot, Futures_USDT, Futures_Coin etc)
             if (!TryGetAccountInstrumentInternal(order.SymbolSW, out var ai))
             {
-                tf.TradeState = TradeState.FailedToOpen;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = $"Could not retrieve AccountInstrument from symbolSW {order.SymbolSW} on Exchange {PrivateExchange.ExchangeName.ToString()}";
                 await ProvideTradingFeedback(tf);
                 continue;
@@ -199,7 +196,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                 bitgetOrders.Add(exchangeOrderRequest);
             }
 
-            tf.TradeState = TradeState.AwaitingPlacementConfirmation;
+            tf.TradeState = TradeState.Sending;
         }
 
         // ensures that orders are grouped by product type and symbol
@@ -298,7 +295,7 @@ public partial class BitgetSWExchange : SWExchangeBase
         // type choose the endpoint.
         if (!_orders.TryGetValue(cancelOrder.OrderId, out var order))
         {
-            tf.TradeState = TradeState.FailedToOpen;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage =
                 $"Order not available in Sandwich on Exchange {Key.ExchangeName.ToString()}.";
             await ProvideTradingFeedback(tf);
@@ -308,7 +305,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         try
         {
-            tf.TradeState = TradeState.AwaitingPlacementConfirmation;
+            tf.TradeState = TradeState.Sending;
 
             var eoai = new SWEnsureOrderAddedInfo()
             {
@@ -318,7 +315,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             };
 
             // Only this branch sets OrderStateIsCancelledInSWExchange.
-            if (order.OrderType is OrderType.Limit or OrderType.Market or OrderType.OCO)
+            if (order.OrderType is OrderType.Limit or OrderType.Market or OrderType.OneCancelsOther)
             {
                 switch (order.ExchangeInstrumentKind)
                 {
@@ -330,7 +327,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                             Symbol = order.SymbolExchange,
                         });
                         break;
-                    case ExchangeInstrumentKind.USDT_M_Futures:
+                    case ExchangeInstrumentKind.USDTMarginedFuture:
                         await _bitgetPrivateExchange.CancelFuturesOrder(new Bitget_Cancel_Order()
                         {
                             OrderId = cancelOrder.OrderId,
@@ -338,7 +335,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                             ProductType = "USDT-FUTURES",
                         });
                         break;
-                    case ExchangeInstrumentKind.USDC_M_Futures:
+                    case ExchangeInstrumentKind.USDCFuture:
                         await _bitgetPrivateExchange.CancelFuturesOrder(new Bitget_Cancel_Order()
                         {
                             OrderId = cancelOrder.OrderId,
@@ -346,7 +343,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                             ProductType = "USDC-FUTURES",
                         });
                         break;
-                    case ExchangeInstrumentKind.Coin_M_Futures:
+                    case ExchangeInstrumentKind.CoinMarginedFuture:
                         await _bitgetPrivateExchange.CancelFuturesOrder(new Bitget_Cancel_Order()
                         {
                             OrderId = cancelOrder.OrderId,
@@ -354,11 +351,8 @@ public partial class BitgetSWExchange : SWExchangeBase
                             ProductType = "COIN-FUTURES",
                         });
                         break;
-                    case ExchangeInstrumentKind.UNKNOWN:
-                    case ExchangeInstrumentKind.Options:
-                    case ExchangeInstrumentKind.USDT_M_Futures_OrHedged:
-                    case ExchangeInstrumentKind.USDC_M_Futures_OrHedged:
-                    case ExchangeInstrumentKind.Coin_M_Futures_OrHedged:
+                    case ExchangeInstrumentKind.None:
+                    case ExchangeInstrumentKind.Option:
                     default:
                         // This NotImplementedException is not an ExchangeException, so it
                         // propagates out of CancelOrder instead of becoming feedback.
@@ -387,7 +381,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                     case ExchangeInstrumentKind.Spot:
                         // Spot trigger orders have their own cancel endpoint, and other
                         // non-regular spot types use the regular spot cancel with a TpslType.
-                        if (order.OrderType == OrderType.TriggerOrder)
+                        if (order.OrderType == OrderType.Trigger)
                         {
                             await _bitgetPrivateExchange.CancelSpotTriggerOrder(new Bitget_Cancel_Order()
                             {
@@ -401,11 +395,11 @@ public partial class BitgetSWExchange : SWExchangeBase
                             {
                                 OrderId = cancelOrder.OrderId,
                                 Symbol = order.SymbolExchange,
-                                TpslType = order.OrderType == OrderType.TPSL ? "normal" : "tpsl",
+                                TpslType = order.OrderType == OrderType.Trigger ? "normal" : "tpsl",
                             });
                         }
                         break;
-                    case ExchangeInstrumentKind.USDT_M_Futures:
+                    case ExchangeInstrumentKind.USDTMarginedFuture:
                         await _bitgetPrivateExchange.CancelFuturesTriggerOrder(new Bitget_Batch_Orders<Bitget_Cancel_Order>()
                         {
                             OrderIdList = cancelOrders,
@@ -413,7 +407,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                             PlanType = planType,
                         });
                         break;
-                    case ExchangeInstrumentKind.USDC_M_Futures:
+                    case ExchangeInstrumentKind.USDCFuture:
                         await _bitgetPrivateExchange.CancelFuturesTriggerOrder(new Bitget_Batch_Orders<Bitget_Cancel_Order>()
                         {
                             OrderIdList = cancelOrders,
@@ -421,7 +415,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                             PlanType = planType,
                         });
                         break;
-                    case ExchangeInstrumentKind.Coin_M_Futures:
+                    case ExchangeInstrumentKind.CoinMarginedFuture:
                         await _bitgetPrivateExchange.CancelFuturesTriggerOrder(new Bitget_Batch_Orders<Bitget_Cancel_Order>()
                         {
                             OrderIdList = cancelOrders,
@@ -429,11 +423,8 @@ public partial class BitgetSWExchange : SWExchangeBase
                             PlanType = planType,
                         });
                         break;
-                    case ExchangeInstrumentKind.UNKNOWN:
-                    case ExchangeInstrumentKind.Options:
-                    case ExchangeInstrumentKind.USDT_M_Futures_OrHedged:
-                    case ExchangeInstrumentKind.USDC_M_Futures_OrHedged:
-                    case ExchangeInstrumentKind.Coin_M_Futures_OrHedged:
+                    case ExchangeInstrumentKind.None:
+                    case ExchangeInstrumentKind.Option:
                     default:
                         throw new NotImplementedException(
                             $"Cannot cancel order with unsupported instrument type {order.ExchangeInstrumentKind}");
@@ -447,7 +438,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             return tf;
         }
 
-        tf.TradeState = TradeState.AwaitingSWOrderUpdate;
+        tf.TradeState = TradeState.Sending;
         tf.ExchangeOrderId = cancelOrder.OrderId;
 
         await ProvideTradingFeedback(tf);
@@ -470,26 +461,23 @@ public partial class BitgetSWExchange : SWExchangeBase
                         eoai,
                         _bitgetPrivateExchange.QuerySpotOrder,
                         UpdateSpotOrders);
-                case ExchangeInstrumentKind.USDT_M_Futures:
+                case ExchangeInstrumentKind.USDTMarginedFuture:
                     return await this.EnsureThisOrderIsCancelled<Bitget_Futures_Order>(
                         eoai,
                         _bitgetPrivateExchange.QueryUSDTFuturesOrder,
                         UpdateUSDTFuturesOrders);
-                case ExchangeInstrumentKind.USDC_M_Futures:
+                case ExchangeInstrumentKind.USDCFuture:
                     return await this.EnsureThisOrderIsCancelled<Bitget_Futures_Order>(
                         eoai,
                         _bitgetPrivateExchange.QueryUSDCFuturesOrder,
                         UpdateUSDCFuturesOrders);
-                case ExchangeInstrumentKind.Coin_M_Futures:
+                case ExchangeInstrumentKind.CoinMarginedFuture:
                     return await this.EnsureThisOrderIsCancelled<Bitget_Futures_Order>(
                         eoai,
                         _bitgetPrivateExchange.QueryCoinFuturesOrder,
                         UpdateCoinFuturesOrders);
-                case ExchangeInstrumentKind.UNKNOWN:
-                case ExchangeInstrumentKind.Options:
-                case ExchangeInstrumentKind.USDT_M_Futures_OrHedged:
-                case ExchangeInstrumentKind.USDC_M_Futures_OrHedged:
-                case ExchangeInstrumentKind.Coin_M_Futures_OrHedged:
+                case ExchangeInstrumentKind.None:
+                case ExchangeInstrumentKind.Option:
                 default:
                     Logger?.Warn(PrivateExchange.ExchangeName.ToString() + " EnsureThisOrderIsCancelled received a request for ExchangeInstrumentKind " + eoai.ExchangeInstrumentKind.ToString() + " that is doesn't handle. Please send logs for a developer to fix this.");
                     // Unhandled kinds report true, so the caller does not treat them as an

@@ -3,11 +3,8 @@ using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.Feedback;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Models.Exceptions;
-using MITEVEX.Models.Public;
 using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Exchanges.Bitget;
@@ -49,7 +46,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         foreach (SWCancelOrderFeedback feedback in swTradeFeedback.Values)
         {
-            feedback.TradeState = TradeState.CanceledPending;
+            feedback.TradeState = TradeState.Sending;
         }
         
         // cancel orders with exchange
@@ -75,7 +72,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 // separate out trigger orders and group by planType
                 Dictionary<string, List<SWOrderDTO>> groupedByPlanType = swTradeFeedback.Values
-                    .Where(o => o.SWOrder != null && o.SWOrder.OrderType is not (OrderType.Limit or OrderType.Market or OrderType.PostOnly))
+                    .Where(o => o.SWOrder != null && o.SWOrder.OrderType is not (OrderType.Limit or OrderType.Market or OrderType.Limit))
                     .Select(o => o.SWOrder)
                     .ToList()
                     .GroupBy(x => GetPlanType(x.OrderType))
@@ -83,7 +80,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
                 // separate out regular orders and group by symbol
                 var groupedByRegularOrderType = instrumentKindGroup.Value
-                    .Where(o => o.OrderType is OrderType.Limit or OrderType.Market or OrderType.PostOnly)
+                    .Where(o => o.OrderType is OrderType.Limit or OrderType.Market or OrderType.Limit)
                     .Select(o => o)
                     .GroupBy(x => x.SymbolExchange).ToDictionary(g => g.Key, g => g.ToList());
 
@@ -121,19 +118,19 @@ public partial class BitgetSWExchange : SWExchangeBase
                         }
 
                         break;
-                    case ExchangeInstrumentKind.UsdtFutures:
+                    case ExchangeInstrumentKind.USDTMarginedFuture:
                         cancelOrderTasks.AddRange(LoopThroughBatchesAndCancel(
                             groupedByRegularOrderType,
                             groupedByPlanType,
                             "USDT-FUTURES"));
                         break;
-                    case ExchangeInstrumentKind.UsdcFutures:
+                    case ExchangeInstrumentKind.USDCFuture:
                         cancelOrderTasks.AddRange(LoopThroughBatchesAndCancel(
                             groupedByRegularOrderType,
                             groupedByPlanType,
                             "USDC-FUTURES"));
                         break;
-                    case ExchangeInstrumentKind.CoinFutures:
+                    case ExchangeInstrumentKind.CoinMarginedFuture:
                         cancelOrderTasks.AddRange(LoopThroughBatchesAndCancel(
                             groupedByRegularOrderType,
                             groupedByPlanType,
@@ -265,11 +262,11 @@ public partial class BitgetSWExchange : SWExchangeBase
         {
             case ExchangeInstrumentKind.Spot:
                 return await base.AmendOrder(amendOrder);
-            case ExchangeInstrumentKind.UsdtFutures:
+            case ExchangeInstrumentKind.USDTMarginedFuture:
                 return await base.AmendOrder(amendOrder);
-            case ExchangeInstrumentKind.UsdcFutures:
+            case ExchangeInstrumentKind.USDCFuture:
                 return await base.AmendOrder(amendOrder);
-            case ExchangeInstrumentKind.CoinFutures:
+            case ExchangeInstrumentKind.CoinMarginedFuture:
                 return await base.AmendOrder(amendOrder);
             default:
                 tf.TradeState = TradeState.Failed;

@@ -3,15 +3,11 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Bitget.Models;
-using MITEVEX.Engine.Interfaces;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Utilities.DictionaryCollections;
-using MITEVEX.Utilities.WebRequestRateGovernor;
 using Private = MITEVEX.Engine.Models.Private;
 using PublicEngine = MITEVEX.Engine.Models.Public;
 
@@ -101,7 +97,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             potf.ClientOrderId = futuresAmendOrder.NewClientOid;
 
             response = await _bitgetPrivateExchange.AmendFuturesOrder(futuresAmendOrder);
-            tf.TradeState = MITEVEX.Models.EngineModels.TradeState.Submitted;
+            tf.TradeState = MITEVEX.Models.EngineModels.TradeState.Sending;
             tf.ExchangeOrderId = response.OrderId;
             potf.ExchangeOrderId = response.OrderId;
 
@@ -119,8 +115,8 @@ public partial class BitgetSWExchange : SWExchangeBase
                 GetQueryOrderMethod(swInstrument.ExchangeInstrumentKind),
                 UpdateFuturesOrders);
 
-            potf.TradeState = MITEVEX.Models.EngineModels.TradeState.Success;
-            cotf.TradeState = MITEVEX.Models.EngineModels.TradeState.Success;
+            potf.TradeState = MITEVEX.Models.EngineModels.TradeState.Successful;
+            cotf.TradeState = MITEVEX.Models.EngineModels.TradeState.Successful;
             // The cancel side reports the old client id and order id; the place side reports the
             // new client id and the id the exchange returns.
             cotf.ClientOrderId = futuresAmendOrder.ClientOid;
@@ -145,7 +141,7 @@ public partial class BitgetSWExchange : SWExchangeBase
         // Reached only when the amend call and the order-book check both succeeded.
         tf.ExchangeFeedback = response;
 
-        tf.TradeState = MITEVEX.Models.EngineModels.TradeState.Success;
+        tf.TradeState = MITEVEX.Models.EngineModels.TradeState.Successful;
     }
     private async Task LoopThroughBatchOrderPlacementTasksAndProvideFeedback(
         Dictionary<string, SWPlaceOrderFeedback> swTradeFeedback,
@@ -165,7 +161,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                 // without a log, unlike failures below.
                 if (swTradeFeedback.TryGetValue(success.ClientOid, out SWPlaceOrderFeedback swFeedback) == true)
                 {
-                    swFeedback.TradeState = MITEVEX.Models.EngineModels.TradeState.Success;
+                    swFeedback.TradeState = MITEVEX.Models.EngineModels.TradeState.Successful;
                     swFeedback.ClientOrderId = success.ClientOid;
                     swFeedback.ExchangeOrderId = success.OrderId;
                     swFeedback.ExchangeFeedback = success;
@@ -217,7 +213,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         // Any order still Submitted got no answer from any batch, so it is failed with the
         // caller's errorMessage. This relies on every dictionary entry being Submitted on entry.
-        var timedOutOrWaitingForFirstResponse = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Submitted).ToList();
+        var timedOutOrWaitingForFirstResponse = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending).ToList();
         foreach (var tf in timedOutOrWaitingForFirstResponse)
         {
             tf.TradeState = TradeState.Failed;
@@ -240,7 +236,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                 // so the dictionary must be keyed the same way.
                 if (swTradeFeedback.TryGetValue(success.OrderId ?? success.ClientOid, out SWCancelOrderFeedback tf) == true)
                 {
-                    tf.TradeState = TradeState.Success;
+                    tf.TradeState = TradeState.Successful;
 
                     var ensureOrderAddedInfo = new SWEnsureOrderAddedInfo
                     {
@@ -269,7 +265,7 @@ public partial class BitgetSWExchange : SWExchangeBase
             }
         }
 
-        var timedOutOrWaitingForFirstResponse = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Submitted).ToList();
+        var timedOutOrWaitingForFirstResponse = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending).ToList();
         foreach (var tf in timedOutOrWaitingForFirstResponse)
         {
             tf.TradeState = TradeState.Failed;

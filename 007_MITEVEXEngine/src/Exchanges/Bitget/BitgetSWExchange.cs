@@ -1,12 +1,9 @@
 using ConcurrentCollections;
 using MITEVEX.Engine.ServicePackages;
-using SW.Logger;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.ExchangeFeedback;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
 using MITEVEX.WebService.Models;
-using static MITEVEX.Engine.SWExchangeHelper;
 
 namespace MITEVEX.Engine.Exchanges.Bitget;
 
@@ -88,7 +85,7 @@ public partial class BitgetSWExchange : SWExchangeBase
     public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
     {
         // TradFi is not listed here, yet the transfer routes below use it as the funding wallet.
-        return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.SpotCash, ExchangeInstrumentKind.BFutUM, ExchangeInstrumentKind.UFutUM, ExchangeInstrumentKind.BFutCM };
+        return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.USDTMarginedFuture, ExchangeInstrumentKind.USDCFuture, ExchangeInstrumentKind.CoinMarginedFuture };
     }
 
     public override bool SupportsInternalTransfers() => true;
@@ -113,57 +110,57 @@ public partial class BitgetSWExchange : SWExchangeBase
 
             // Each route lists only coins with a positive available balance in the source wallet.
             // A route with an empty list is still added.
-            List<string> usdtBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.SpotCash && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDT").Select(b => b.BaseCurrency).ToList();
+            List<string> usdtBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDT").Select(b => b.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.BFutUM,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
                 TransferableCoins = usdtBalances,
                 HasApiKeyPermissions = true
             });
 
-            List<string> usdcBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.SpotCash && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDC").Select(b => b.BaseCurrency).ToList();
+            List<string> usdcBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDC").Select(b => b.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.UFutUM,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.USDCFuture,
                 TransferableCoins = usdcBalances,
                 HasApiKeyPermissions = true,
             });
 
-            List<string> coinAllowedBalancesAnother = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.SpotCash && b.BaseCurrency_Available > 0 && CoinMarginedAllowedList.Contains(b.BaseCurrency)).Select(b => b.BaseCurrency).ToList();
+            List<string> coinAllowedBalancesAnother = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > 0 && CoinMarginedAllowedList.Contains(b.BaseCurrency)).Select(b => b.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.BFutCM,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture,
                 TransferableCoins = coinAllowedBalancesAnother,
                 HasApiKeyPermissions = true,
             });
 
 
 
-            List<string> bfutumBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.BFutUM && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> bfutumBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.BFutUM,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                 TransferableCoins = bfutumBalances,
                 HasApiKeyPermissions = true
             });
-            List<string> ufutumBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.UFutUM && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> ufutumBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDCFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.UFutUM,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.USDCFuture,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                 TransferableCoins = ufutumBalances,
                 HasApiKeyPermissions = true
             });
 
-            List<string> bfutcmBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.BFutCM && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+            List<string> bfutcmBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.BFutCM,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                 TransferableCoins = bfutcmBalances,
                 HasApiKeyPermissions = true
             });
@@ -174,39 +171,39 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 // Funding to spot allows any coin with a positive balance. Funding to the futures
                 // wallets is filtered like spot to futures.
-                List<string> fundingBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.TradFi && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+                List<string> fundingBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                     TransferableCoins = fundingBalances,
                     HasApiKeyPermissions = true
                 });
 
-                List<string> fundingBalancesUSDT = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.TradFi && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDT").Select(b => b.BaseCurrency).ToList();
+                List<string> fundingBalancesUSDT = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDT").Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.BFutUM,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
                     TransferableCoins = fundingBalancesUSDT,
                     HasApiKeyPermissions = true
                 });
 
-                List<string> fundingBalancesUSDC = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.TradFi && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDC").Select(b => b.BaseCurrency).ToList();
+                List<string> fundingBalancesUSDC = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0 && b.BaseCurrency == "USDC").Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.UFutUM,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.USDCFuture,
                     TransferableCoins = fundingBalancesUSDC,
                     HasApiKeyPermissions = true
                 });
 
 
-                List<string> fundingBalancesAllowed = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.TradFi && b.BaseCurrency_Available > 0 && CoinMarginedAllowedList.Contains(b.BaseCurrency)).Select(b => b.BaseCurrency).ToList();
+                List<string> fundingBalancesAllowed = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0 && CoinMarginedAllowedList.Contains(b.BaseCurrency)).Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.BFutCM,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture,
                     TransferableCoins = fundingBalancesAllowed,
                     HasApiKeyPermissions = true
                 });
@@ -214,40 +211,40 @@ public partial class BitgetSWExchange : SWExchangeBase
 
                 // Spot to funding is limited to the coins in _transferableToFunding, even when
                 // other spot balances are positive.
-                List<string> fundingBalancesTransferableToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.SpotCash && b.BaseCurrency_Available > 0 && _transferableToFunding.Contains(b.BaseCurrency)).Select(b => b.BaseCurrency).ToList();
+                List<string> fundingBalancesTransferableToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot && b.BaseCurrency_Available > 0 && _transferableToFunding.Contains(b.BaseCurrency)).Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.SpotCash,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                     TransferableCoins = fundingBalancesTransferableToFunding,
                     HasApiKeyPermissions = true
                 });
 
                 // Futures to funding has no coin filter; any positive balance in the source wallet
                 // qualifies.
-                List<string> bfutumBalancesToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.BFutUM && b.BaseCurrency_Available > 0 ).Select(b => b.BaseCurrency).ToList();
+                List<string> bfutumBalancesToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture && b.BaseCurrency_Available > 0 ).Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.BFutUM,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                     TransferableCoins = bfutumBalancesToFunding,
                     HasApiKeyPermissions = true
                 });
 
-                List<string> ufutumBalancesToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.UFutUM && b.BaseCurrency_Available > 0 ).Select(b => b.BaseCurrency).ToList();
+                List<string> ufutumBalancesToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.USDCFuture && b.BaseCurrency_Available > 0 ).Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.UFutUM,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.USDCFuture,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                     TransferableCoins = ufutumBalancesToFunding,
                     HasApiKeyPermissions = true
                 });
 
-                List<string> bfutcmBalancesToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.BFutCM && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
+                List<string> bfutcmBalancesToFunding = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture && b.BaseCurrency_Available > 0).Select(b => b.BaseCurrency).ToList();
                 supportedInternalTransfers.Add(new SupportedInternalTransfer
                 {
-                    FromExchangeInstrumentKind = ExchangeInstrumentKind.BFutCM,
-                    ToExchangeInstrumentKind = ExchangeInstrumentKind.TradFi,
+                    FromExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture,
+                    ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                     TransferableCoins = bfutcmBalancesToFunding,
                     HasApiKeyPermissions = true
                 });

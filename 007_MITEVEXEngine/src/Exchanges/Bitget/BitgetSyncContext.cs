@@ -3,7 +3,6 @@ using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using OrderType = MITEVEX.WebService.Models.OrderType;
 
 namespace MITEVEX.Engine.Exchanges.Bitget
 {

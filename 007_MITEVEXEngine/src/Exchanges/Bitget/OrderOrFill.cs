@@ -1,4 +1,3 @@
-using MITEVEX.Core.Extensions;
 using MITEVEX.WebService.Models;
 using System.Text.Json.Serialization;
 

@@ -1,5 +1,4 @@
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.Bitget.RestRequests;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.EngineModels;
@@ -21,6 +20,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         }
 
         public override string WsUrlLive { get; } = "wss://ws.bitget.com/v2/ws/private";
+        public override string WsUrlTest { get; } = "wss://wspap.bitget.com/v2/ws/private";
 
         public PrivateDerivativesBitgetBosSocket(Func<string, string, string, Task> messageHandler,
                                                 ApiKey key,

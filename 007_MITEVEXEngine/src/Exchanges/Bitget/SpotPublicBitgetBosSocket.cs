@@ -19,6 +19,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         }
 
         public override string WsUrlLive { get; } = "wss://ws.bitget.com/v2/ws/public";
+        public override string WsUrlTest { get; } = "wss://wspap.bitget.com/v2/ws/public";
 
         public SpotPublicBitgetBosSocket(Func<string, string, string, Task> messageHandler,
                                                 ApiKey key,

@@ -2,11 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.EngineModels.Public;
-using MITEVEX.Engine.Exchanges.ReferenceData;
-using MITEVEX.Engine.Exchanges.Shared;
-using MITEVEX.Engine.Exchanges.Shared.Errors;
 using MITEVEX.Engine.Models.Public;
-using MITEVEX.Engine.PrivateData;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Engine.Time;
@@ -127,8 +123,8 @@ public class BybitBob : Bob
                 swi.ExchangeSite = BybitMarketDataProvider.ExchangeSite;
                 swi.SymbolExchange = ei.Symbol;
                 swi.SymbolTradingView = ei.Symbol;
-                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.BybitSpot;
-                swi.InstrumentKind = InstrumentKind.CryptoSpot;
+                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
+                swi.InstrumentKind = InstrumentKind.Spot;
                 swi.BaseCurrency = ei.BaseCoin;
                 swi.QuoteCurrency = ei.QuoteCoin;
 
@@ -139,7 +135,7 @@ public class BybitBob : Bob
 
                 SetSymbolSW(swi);
 
-                swi.DefaultQuantityCurrencyType = CurrencyType.NonDerivative;
+                swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                 swi.MinQuantity = ei.LotSizeFilter?.MinOrderQty;
                 // The exchange maxima are rounded down to the base precision, so an order at the
@@ -155,7 +151,7 @@ public class BybitBob : Bob
                 {
                     // On the production site an instrument whose maxima cannot be rounded is
                     // dropped entirely. On other sites the raw values are used instead.
-                    if (ExchangeSite == ExchangeSite.Prod)
+                    if (ExchangeSite == ExchangeSite.Live)
                     {
                         await Logger.LogWarningMessageOnce(
                             $"Could not create SWInstrument for exchange symbol {ei.Symbol} on exchange {ExchangeName} due to exception in NumberUtils.RoundValueDownToStepSize");
@@ -190,9 +186,9 @@ public class BybitBob : Bob
                 swi.MaxValueCurrency = swi.QuoteCurrency;
                 swi.MaxValueMarket = ei.LotSizeFilter?.MaxOrderAmt;
 
-                swi.SupportedTimeInForce.Add(TimeInForce.GoodTilCancel);
-                swi.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
-                swi.SupportedTimeInForce.Add(TimeInForce.FillOrKill);
+                swi.SupportedTimeInForce.Add(TimeInForce.GTC);
+                swi.SupportedTimeInForce.Add(TimeInForce.IOC);
+                swi.SupportedTimeInForce.Add(TimeInForce.FOK);
 
                 swi.MarketOrdersSupported = true;
                 swi.CanDoNativeAmendOrder = false;
@@ -241,9 +237,9 @@ public class BybitBob : Bob
                     continue;
                 }
 
-                swi.SupportedTimeInForce.Add(TimeInForce.GoodTilCancel);
-                swi.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
-                swi.SupportedTimeInForce.Add(TimeInForce.FillOrKill);
+                swi.SupportedTimeInForce.Add(TimeInForce.GTC);
+                swi.SupportedTimeInForce.Add(TimeInForce.IOC);
+                swi.SupportedTimeInForce.Add(TimeInForce.FOK);
 
                 swi.PostOnlySupported = true;
                 swi.CanDoNativeAmendOrder = true;
@@ -251,16 +247,16 @@ public class BybitBob : Bob
                 swi.CanCancelAdvancedOrder = false;
 
                 swi.ReduceOnlyMarketSupported = true;
-                swi.ReduceOnlyTIFSupported.Add(TimeInForce.GoodTilCancel);
-                swi.ReduceOnlyTIFSupported.Add(TimeInForce.ImmediateOrCancel);
-                swi.ReduceOnlyTIFSupported.Add(TimeInForce.FillOrKill);
+                swi.ReduceOnlyTIFSupported.Add(TimeInForce.GTC);
+                swi.ReduceOnlyTIFSupported.Add(TimeInForce.IOC);
+                swi.ReduceOnlyTIFSupported.Add(TimeInForce.FOK);
 
                 swi.FundingIntervalInMinutes = ei.FundingInterval;
 
                 swi.MarginAdjustmentIncrementSize = 0.0001M;
 
-                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.BybitLinearDerivative &&
-                    !newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.CryptoSpot &&
+                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.LinearDerivative &&
+                    !newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.Spot &&
                                                       x.BaseCurrency == swi.BaseCurrency &&
                                                       x.QuoteCurrency == swi.QuoteCurrency))
                 {
@@ -276,8 +272,8 @@ public class BybitBob : Bob
                 }
 
                 // Same rule for inverse derivatives.
-                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.BybitInverseDerivative &&
-                    !newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.CryptoSpot &&
+                if (swi.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseDerivative &&
+                    !newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.Spot &&
                                                       x.BaseCurrency == swi.BaseCurrency &&
                                                       x.QuoteCurrency == swi.QuoteCurrency))
                 {
@@ -324,7 +320,7 @@ public class BybitBob : Bob
     protected override async Task SubscribeToCurrencyConverterPriceInternal(SWSubscribeType subscribeType,
         SWInstrument swInstrument)
     {
-        if (swInstrument.InstrumentKind != InstrumentKind.CryptoSpot)
+        if (swInstrument.InstrumentKind != InstrumentKind.Spot)
         {
             return;
         }
@@ -344,7 +340,7 @@ public class BybitBob : Bob
             SWInstrument? linearPerp;
 
             if (GetSWInstrumentFromUniqueExchangeSymbolInternal(
-                    new UniqueExchangeSymbol(swInstrument.SymbolExchange, ExchangeInstrumentKind.BybitLinearDerivative),
+                    new UniqueExchangeSymbol(swInstrument.SymbolExchange, ExchangeInstrumentKind.LinearDerivative),
                     out linearPerp))
             {
                 await BybitMarketDataProvider.SubscribeToLinearTicker(subscribeType, swInstrument.SymbolExchange,
@@ -356,7 +352,7 @@ public class BybitBob : Bob
 
                 if (GetSWInstrumentFromUniqueExchangeSymbolInternal(
                         new UniqueExchangeSymbol(swInstrument.SymbolExchange,
-                            ExchangeInstrumentKind.BybitInverseDerivative), out inversePerp))
+                            ExchangeInstrumentKind.InverseDerivative), out inversePerp))
                 {
                     await BybitMarketDataProvider.SubscribeToInverseTicker(subscribeType, swInstrument.SymbolExchange,
                         OnInverseTickerForCurrencyConversion);
@@ -374,17 +370,17 @@ public class BybitBob : Bob
     {
         switch (swInstrument.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await BybitMarketDataProvider.SubscribeToSpotTicker(subscribeType, swInstrument.SymbolExchange,
                     OnSpotTickerForSWPrices);
 
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await BybitMarketDataProvider.SubscribeToLinearTicker(subscribeType, swInstrument.SymbolExchange,
                     OnLinearTickerForSWPrices);
 
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await BybitMarketDataProvider.SubscribeToInverseTicker(subscribeType, swInstrument.SymbolExchange,
                     OnInverseTickerForSWPrices);
 
@@ -402,17 +398,17 @@ public class BybitBob : Bob
     {
         switch (swInstrument.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await BybitMarketDataProvider.SubscribeToSpotTicker(subscribeType, swInstrument.SymbolExchange,
                     OnSpotTickerForSWBBOs);
 
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await BybitMarketDataProvider.SubscribeToLinearTicker(subscribeType, swInstrument.SymbolExchange,
                     OnLinearTickerForSWBBOs);
 
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await BybitMarketDataProvider.SubscribeToInverseTicker(subscribeType, swInstrument.SymbolExchange,
                     OnInverseTickerForSWBBOs);
 
@@ -431,17 +427,17 @@ public class BybitBob : Bob
     {
         switch (swInstrument.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await BybitMarketDataProvider.SubscribeToSpotTicker(subscribeType, swInstrument.SymbolExchange,
                     OnSpotTickerForSWTradeMeta);
 
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await BybitMarketDataProvider.SubscribeToLinearTicker(subscribeType, swInstrument.SymbolExchange,
                     OnLinearTickerForSWTradeMeta);
 
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await BybitMarketDataProvider.SubscribeToInverseTicker(subscribeType, swInstrument.SymbolExchange,
                     OnInverseTickerForSWTradeMeta);
 
@@ -459,17 +455,17 @@ public class BybitBob : Bob
     {
         switch (swInstrument.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await BybitMarketDataProvider.SubscribeToSpotTrades(subscribeType, swInstrument.SymbolExchange,
                     OnSpotTrades);
 
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await BybitMarketDataProvider.SubscribeToLinearTrades(subscribeType, swInstrument.SymbolExchange,
                     OnLinearTrades);
 
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await BybitMarketDataProvider.SubscribeToInverseTrades(subscribeType, swInstrument.SymbolExchange,
                     OnInverseTrades);
 
@@ -492,17 +488,17 @@ public class BybitBob : Bob
     {
         switch (swInstrument.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await BybitMarketDataProvider.SubscribeToSpotKline(subscribeType, exchangeCandleSubcription,
                     OnSpotKline);
 
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await BybitMarketDataProvider.SubscribeToLinearKline(subscribeType, exchangeCandleSubcription,
                     OnLinearKline);
 
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await BybitMarketDataProvider.SubscribeToInverseKline(subscribeType, exchangeCandleSubcription,
                     OnInverseKline);
 
@@ -518,15 +514,15 @@ public class BybitBob : Bob
     {
         switch (swInstrument.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await SubscribeToFullOrderBook(BybitMarketDataProvider.SubscribeToSpotFullOrderBook, subscribeType,
                     swInstrument, OnSpotFullOrderBook);
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await SubscribeToFullOrderBook(BybitMarketDataProvider.SubscribeToLinearFullOrderBook, subscribeType,
                     swInstrument, OnLinearFullOrderBook);
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await SubscribeToFullOrderBook(BybitMarketDataProvider.SubscribeToInverseFullOrderBook, subscribeType,
                     swInstrument, OnInverseFullOrderBook);
                 break;
@@ -574,7 +570,7 @@ public class BybitBob : Bob
     public async Task OnSpotTickerForSWPrices(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -587,7 +583,7 @@ public class BybitBob : Bob
     public async Task OnLinearTickerForSWPrices(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitLinearDerivative);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.LinearDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -600,7 +596,7 @@ public class BybitBob : Bob
     public async Task OnInverseTickerForSWPrices(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitInverseDerivative);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.InverseDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -656,7 +652,7 @@ public class BybitBob : Bob
     public async Task OnSpotTickerForSWBBOs(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -669,7 +665,7 @@ public class BybitBob : Bob
     public async Task OnLinearTickerForSWBBOs(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitLinearDerivative);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.LinearDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -682,7 +678,7 @@ public class BybitBob : Bob
     public async Task OnInverseTickerForSWBBOs(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitInverseDerivative);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.InverseDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -704,7 +700,7 @@ public class BybitBob : Bob
             bbo.SymbolExchange = swInstrument.SymbolExchange;
             bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
             bbo.SymbolSW = swInstrument.SymbolSW;
-            bbo.SizeCurrencyType = CurrencyType.Currency2;
+            bbo.SizeCurrencyType = CurrencyType.QuoteCurrency;
             _bbos.TryAdd(bbo.SymbolSW, bbo);
         }
 
@@ -740,7 +736,7 @@ public class BybitBob : Bob
     public async Task OnSpotTickerForSWTradeMeta(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -753,7 +749,7 @@ public class BybitBob : Bob
     public async Task OnLinearTickerForSWTradeMeta(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitLinearDerivative);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.LinearDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -766,7 +762,7 @@ public class BybitBob : Bob
     public async Task OnInverseTickerForSWTradeMeta(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitInverseDerivative);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.InverseDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -845,7 +841,7 @@ public class BybitBob : Bob
     public async Task OnSpotTickerForCurrencyConversion(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -885,7 +881,7 @@ public class BybitBob : Bob
     private async Task OnLinearTickerForCurrencyConversion(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -925,7 +921,7 @@ public class BybitBob : Bob
     private async Task OnInverseTickerForCurrencyConversion(Bybit_Ticker ticker)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -969,7 +965,7 @@ public class BybitBob : Bob
     public async Task OnSpotTrades(List<Bybit_Trade> trades)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol = new UniqueExchangeSymbol(trades.FirstOrDefault()?.Symbol,
-            ExchangeInstrumentKind.BybitSpot);
+            ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol,
                 out SWInstrument? swInstrument))
         {
@@ -987,7 +983,7 @@ public class BybitBob : Bob
     public async Task OnLinearTrades(List<Bybit_Trade> trades)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol = new UniqueExchangeSymbol(trades.FirstOrDefault()?.Symbol,
-            ExchangeInstrumentKind.BybitLinearDerivative);
+            ExchangeInstrumentKind.LinearDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol,
                 out SWInstrument? swInstrument))
         {
@@ -1005,7 +1001,7 @@ public class BybitBob : Bob
     public async Task OnInverseTrades(List<Bybit_Trade> trades)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol = new UniqueExchangeSymbol(trades.FirstOrDefault()?.Symbol,
-            ExchangeInstrumentKind.BybitInverseDerivative);
+            ExchangeInstrumentKind.InverseDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol,
                 out SWInstrument? swInstrument))
         {
@@ -1058,17 +1054,17 @@ public class BybitBob : Bob
 
     public async Task OnSpotKline(Bybit_Kline kline)
     {
-        await HandleSharedKline(kline, ExchangeInstrumentKind.BybitSpot);
+        await HandleSharedKline(kline, ExchangeInstrumentKind.Spot);
     }
 
     public async Task OnLinearKline(Bybit_Kline kline)
     {
-        await HandleSharedKline(kline, ExchangeInstrumentKind.BybitLinearDerivative);
+        await HandleSharedKline(kline, ExchangeInstrumentKind.LinearDerivative);
     }
 
     public async Task OnInverseKline(Bybit_Kline kline)
     {
-        await HandleSharedKline(kline, ExchangeInstrumentKind.BybitInverseDerivative);
+        await HandleSharedKline(kline, ExchangeInstrumentKind.InverseDerivative);
     }
 
     /// <summary>
@@ -1130,7 +1126,7 @@ public class BybitBob : Bob
     public async Task OnSpotFullOrderBook(Bybit_OrderBook_Message book)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(book.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(book.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -1143,7 +1139,7 @@ public class BybitBob : Bob
     public async Task OnLinearFullOrderBook(Bybit_OrderBook_Message book)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(book.Symbol, ExchangeInstrumentKind.BybitLinearDerivative);
+            new UniqueExchangeSymbol(book.Symbol, ExchangeInstrumentKind.LinearDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -1156,7 +1152,7 @@ public class BybitBob : Bob
     public async Task OnInverseFullOrderBook(Bybit_OrderBook_Message book)
     {
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(book.Symbol, ExchangeInstrumentKind.BybitInverseDerivative);
+            new UniqueExchangeSymbol(book.Symbol, ExchangeInstrumentKind.InverseDerivative);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
         {
             throw new Exception(
@@ -1324,7 +1320,7 @@ public class BybitBob : Bob
                 $"Could not retrieve SWInstrument from symbolSW {symbolSW} on Exchange {ExchangeName}");
         }
 
-        if (swInstrument.InstrumentKind != InstrumentKind.CryptoPerpetual)
+        if (swInstrument.InstrumentKind != InstrumentKind.Perp)
         {
             throw new Exception(
                 $"Cannot request funding history for a symbol of type {swInstrument.InstrumentKind}.");
@@ -1362,16 +1358,16 @@ public class BybitBob : Bob
     {
         switch (swInstrument.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 Bybit_Ticker spotTicker = await BybitMarketDataProvider.GetSpotTickerInfo(swInstrument.SymbolExchange);
                 await OnSpotTickerForSWBBOs(spotTicker);
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 Bybit_Ticker linearTicker =
                     await BybitMarketDataProvider.GetLinearTickerInfo(swInstrument.SymbolExchange);
                 await OnLinearTickerForSWBBOs(linearTicker);
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 Bybit_Ticker inverseTicker =
                     await BybitMarketDataProvider.GetInverseTickerInfo(swInstrument.SymbolExchange);
                 await OnInverseTickerForSWBBOs(inverseTicker);
@@ -1417,7 +1413,7 @@ public class BybitBob : Bob
 
         CurrencyConverterPriceDTO? ccp = null;
 
-        if (swInstrument.InstrumentKind != InstrumentKind.CryptoSpot)
+        if (swInstrument.InstrumentKind != InstrumentKind.Spot)
         {
             return ccp;
         }
@@ -1441,7 +1437,7 @@ public class BybitBob : Bob
 
             // Linear is tried before inverse, as in the subscription path.
             if (GetSWInstrumentFromUniqueExchangeSymbolInternal(
-                    new UniqueExchangeSymbol(swInstrument.SymbolExchange, ExchangeInstrumentKind.BybitLinearDerivative),
+                    new UniqueExchangeSymbol(swInstrument.SymbolExchange, ExchangeInstrumentKind.LinearDerivative),
                     out var linearPerp))
             {
                 Bybit_Ticker linearTicker =
@@ -1453,7 +1449,7 @@ public class BybitBob : Bob
             }
             else if (GetSWInstrumentFromUniqueExchangeSymbolInternal(
                          new UniqueExchangeSymbol(swInstrument.SymbolExchange,
-                             ExchangeInstrumentKind.BybitInverseDerivative), out var inversePerp))
+                             ExchangeInstrumentKind.InverseDerivative), out var inversePerp))
             {
                 Bybit_Ticker inverseTicker =
                     await BybitMarketDataProvider.GetInverseTickerInfo(swInstrument.SymbolExchange);
@@ -1477,7 +1473,7 @@ public class BybitBob : Bob
     {
         ccp = null;
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument? swInstrument))
         {
             return false;
@@ -1512,7 +1508,7 @@ public class BybitBob : Bob
     {
         ccpOut = null;
         UniqueExchangeSymbol uniqueExchangeSymbol =
-            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.BybitSpot);
+            new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument? swInstrument))
         {
             return false;
@@ -1560,19 +1556,19 @@ public class BybitBob : Bob
     /// </summary>
     protected override void PopulateCandleIntervalMappings()
     {
-        _exchangeIntervalToSWIntervalMapping["1"] = Interval.FixedTime1Minute;
-        _exchangeIntervalToSWIntervalMapping["3"] = Interval.FixedTime3Minute;
-        _exchangeIntervalToSWIntervalMapping["5"] = Interval.FixedTime5Minute;
-        _exchangeIntervalToSWIntervalMapping["15"] = Interval.FixedTime15Minute;
-        _exchangeIntervalToSWIntervalMapping["30"] = Interval.FixedTime30Minute;
-        _exchangeIntervalToSWIntervalMapping["60"] = Interval.FixedTime1Hour;
-        _exchangeIntervalToSWIntervalMapping["120"] = Interval.FixedTime2Hour;
-        _exchangeIntervalToSWIntervalMapping["240"] = Interval.FixedTime4Hour;
-        _exchangeIntervalToSWIntervalMapping["360"] = Interval.FixedTime6Hour;
-        _exchangeIntervalToSWIntervalMapping["720"] = Interval.FixedTime12Hour;
-        _exchangeIntervalToSWIntervalMapping["D"] = Interval.FixedTime1Day;
-        _exchangeIntervalToSWIntervalMapping["W"] = Interval.FixedTime1Week;
-        _exchangeIntervalToSWIntervalMapping["M"] = Interval.FixedTime1Month;
+        _exchangeIntervalToSWIntervalMapping["1"] = Interval.OneMinute;
+        _exchangeIntervalToSWIntervalMapping["3"] = Interval.ThreeMinute;
+        _exchangeIntervalToSWIntervalMapping["5"] = Interval.FiveMinute;
+        _exchangeIntervalToSWIntervalMapping["15"] = Interval.FifteenMinute;
+        _exchangeIntervalToSWIntervalMapping["30"] = Interval.ThirtyMinute;
+        _exchangeIntervalToSWIntervalMapping["60"] = Interval.OneHour;
+        _exchangeIntervalToSWIntervalMapping["120"] = Interval.TwoHours;
+        _exchangeIntervalToSWIntervalMapping["240"] = Interval.FourHours;
+        _exchangeIntervalToSWIntervalMapping["360"] = Interval.SixHours;
+        _exchangeIntervalToSWIntervalMapping["720"] = Interval.TwelveHours;
+        _exchangeIntervalToSWIntervalMapping["D"] = Interval.OneDay;
+        _exchangeIntervalToSWIntervalMapping["W"] = Interval.OneWeek;
+        _exchangeIntervalToSWIntervalMapping["M"] = Interval.OneMonth;
 
         foreach (var mappingItem in _exchangeIntervalToSWIntervalMapping)
         {
@@ -1609,27 +1605,27 @@ public class BybitBob : Bob
         switch (ei.ContractType?.ToLower())
         {
             case "linearperpetual":
-                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.BybitLinearDerivative;
+                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.LinearDerivative;
                 // The USD quote is rewritten before SetSymbolSW and the TradingView symbol are
                 // built, so both use USDC.
                 swi.QuoteCurrency =
                     (swi.QuoteCurrency == "USD"
                         ? "USDC"
                         : ei.QuoteCoin); // Special rule: We treat the USD Perp as USDC perp; even though the data coming from Bybit has QuoteCoin = USD. This is done since there is no additional info on Bybit about how USD Perp deviates from USDC Perp.
-                swi.InstrumentKind = InstrumentKind.CryptoPerpetual;
-                swi.DefaultQuantityCurrencyType = CurrencyType.NonDerivative;
-                swi.ExposureCurrencyType = CurrencyType.NonDerivative;
+                swi.InstrumentKind = InstrumentKind.Perp;
+                swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
+                swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
                 SetSymbolSW(swi);
                 break;
             case "linearfutures":
-                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.BybitLinearDerivative;
+                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.LinearDerivative;
                 swi.QuoteCurrency =
                     (swi.QuoteCurrency == "USD"
                         ? "USDC"
                         : ei.QuoteCoin); // Special rule: We treat the USD Futures as USDC Futures; even though the data coming from Bybit has QuoteCoin = USD. This is done since there is no additional info on Bybit about how USD Perp deviates from USDC Perp, and also for MITEVEX internal record keeping.
-                swi.InstrumentKind = InstrumentKind.CryptoFuture;
-                swi.DefaultQuantityCurrencyType = CurrencyType.NonDerivative;
-                swi.ExposureCurrencyType = CurrencyType.NonDerivative;
+                swi.InstrumentKind = InstrumentKind.Future;
+                swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
+                swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
                 // Futures need the expiry for their symbol and are rejected without one.
                 if (swi.ExpiryDateTime.HasValue)
                 {
@@ -1644,17 +1640,17 @@ public class BybitBob : Bob
 
                 break;
             case "inverseperpetual":
-                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.BybitInverseDerivative;
-                swi.InstrumentKind = InstrumentKind.CryptoPerpetual;
-                swi.DefaultQuantityCurrencyType = CurrencyType.Currency2;
-                swi.ExposureCurrencyType = CurrencyType.Currency2;
+                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.InverseDerivative;
+                swi.InstrumentKind = InstrumentKind.Perp;
+                swi.DefaultQuantityCurrencyType = CurrencyType.QuoteCurrency;
+                swi.ExposureCurrencyType = CurrencyType.QuoteCurrency;
                 SetSymbolSW(swi);
                 break;
             case "inversefutures":
-                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.BybitInverseDerivative;
-                swi.InstrumentKind = InstrumentKind.CryptoFuture;
-                swi.DefaultQuantityCurrencyType = CurrencyType.Currency2;
-                swi.ExposureCurrencyType = CurrencyType.Currency2;
+                swi.ExchangeInstrumentKind = ExchangeInstrumentKind.InverseDerivative;
+                swi.InstrumentKind = InstrumentKind.Future;
+                swi.DefaultQuantityCurrencyType = CurrencyType.QuoteCurrency;
+                swi.ExposureCurrencyType = CurrencyType.QuoteCurrency;
                 if (swi.ExpiryDateTime.HasValue)
                 {
                     SetSymbolSW(swi);
@@ -1728,14 +1724,14 @@ public class BybitBob : Bob
         // By this point a linear USD quote has already been rewritten to USDC, which is why USDC
         // is the value checked here.
         string quoteAssumedForSymbol =
-            ei.ExchangeInstrumentKind == ExchangeInstrumentKind.BybitLinearDerivative &&
+            ei.ExchangeInstrumentKind == ExchangeInstrumentKind.LinearDerivative &&
             ei.QuoteCurrency == "USDC"
                 ? "PERP"
                 : ei.QuoteCurrency; // Special rule: If we have a Linear perp on Bybit, .QuoteCurrency will show USD. This would mean that the symbol that was created will collide with a BTC/USD inverse perp symbol, so we add an information in the exchange symbol that gives more information about the nature of the instrument
         swi.SymbolExchange = ei.BaseCurrency +
                              quoteAssumedForSymbol; // Granted, this won't resolve on the exchange site, but has no use either way since it is just a fake instrument for price conversion. 
-        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.BybitSpot;
-        swi.InstrumentKind = InstrumentKind.CryptoSpot;
+        swi.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
+        swi.InstrumentKind = InstrumentKind.Spot;
         swi.BaseCurrency = ei.BaseCurrency.ToUpper();
         swi.QuoteCurrency = ei.QuoteCurrency.ToUpper();
         // Being non-tradeable is what routes conversion for this instrument to the derivative
@@ -1751,13 +1747,13 @@ public class BybitBob : Bob
     {
         switch (ues.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await BybitMarketDataProvider.RefreshSpotOrderBook(ues.SymbolExchange);
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await BybitMarketDataProvider.RefreshLinearDerivativeOrderBook(ues.SymbolExchange);
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await BybitMarketDataProvider.RefreshInverseDerivativeOrderBook(ues.SymbolExchange);
                 break;
             default:
@@ -1774,13 +1770,13 @@ public class BybitBob : Bob
     {
         switch (ues.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.BybitSpot:
+            case ExchangeInstrumentKind.Spot:
                 await BybitMarketDataProvider.RefreshSpotFullOrderBook(ues.SymbolExchange);
                 break;
-            case ExchangeInstrumentKind.BybitLinearDerivative:
+            case ExchangeInstrumentKind.LinearDerivative:
                 await BybitMarketDataProvider.RefreshLinearDerivativeFullOrderBook(ues.SymbolExchange);
                 break;
-            case ExchangeInstrumentKind.BybitInverseDerivative:
+            case ExchangeInstrumentKind.InverseDerivative:
                 await BybitMarketDataProvider.RefreshInverseDerivativeFullOrderBook(ues.SymbolExchange);
                 break;
             default:
@@ -1797,9 +1793,9 @@ public class BybitBob : Bob
     {
         string exchangeInstrumentCategory = instrument.ExchangeInstrumentKind switch
         {
-            ExchangeInstrumentKind.BybitSpot => "spot",
-            ExchangeInstrumentKind.BybitLinearDerivative => "linear",
-            ExchangeInstrumentKind.BybitInverseDerivative => "inverse",
+            ExchangeInstrumentKind.Spot => "spot",
+            ExchangeInstrumentKind.LinearDerivative => "linear",
+            ExchangeInstrumentKind.InverseDerivative => "inverse",
             _ => throw new NotImplementedException(
                 $"Unrecognized exchange instrument kind in Bybit Bob {instrument.ExchangeInstrumentKind}. Symbol: {instrument.SymbolSW}")
         };

@@ -33,7 +33,7 @@ public class BybitFunctionalTester : FunctionalTesterBase
         // An account already in One-way mode is left untouched.
         if (accountInstrument.PositionMode == PositionMode.Hedge)
         {
-            var feedback = await _swExchange.ChangePositionMode(symbolSW, PositionMode.OneWay, true);
+            var feedback = await _swExchange.ChangePositionMode(symbolSW, PositionMode.Oneway, true);
             if (!feedback.Success)
             {
                 await _logger.Error($"Failed to switch positionMode to One-way mode for symbol {symbolSW}. Error message: {feedback.ErrorMessage}", nameof(SwitchPositionModeToOneWay));
@@ -53,7 +53,7 @@ public class BybitFunctionalTester : FunctionalTesterBase
         }
 
         // An account already in Hedge mode is left untouched.
-        if (accountInstrument.PositionMode == PositionMode.OneWay)
+        if (accountInstrument.PositionMode == PositionMode.Oneway)
         {
             var feedback = await _swExchange.ChangePositionMode(symbolSW, PositionMode.Hedge, true);
             if (!feedback.Success)

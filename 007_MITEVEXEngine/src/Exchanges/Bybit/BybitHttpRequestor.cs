@@ -1,5 +1,4 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exceptions;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
@@ -140,7 +139,7 @@ public class BybitHttpRequestor : HttpRequestorBase
     {
         // Public requests share one bucket of 600 requests per 5 seconds, counted to the end of
         // each period.
-        _bybitSync.CreateEndOfPeriodTokenBucketRateLimitModel("", HttpRequestorId, _bybitSync.SharedRateLimitTopic, isPrivate: true, limit: 600, timeSpan: new TimeSpan(0, 0, 5), percentageQueueLengthToNotify: _bybitSync.DefaultPercentageQueueLengthToNotify);
+        _bybitSync.CreateEndOfPeriodTokenBucketRateLimitModel("", HttpRequestorId, _bybitSync.SharedRateLimitTopic, isPublic: false, limit: 600, timeSpan: new TimeSpan(0, 0, 5), percQueueLengthToNotify: _bybitSync.DefaultPercentageQueueLengthToNotify);
     }
 
     private async Task SetupInitialRateLimitTopics()
@@ -261,7 +260,7 @@ public class BybitHttpRequestor : HttpRequestorBase
         }
     }
     
-    protected override void BuildExchangeErrorIfThereIsInformationInResultDespite2xxStatusCode<T>(MITEVEX.WebService.Models.QueryResponseBase<T> qr, QueryParameters qp)
+    protected override void BuildExchangeErrorIfThereIsInformationInResultDespite2xxStatusCode<T>(QueryResponseBase<T> qr, QueryParameters qp)
     {
         var parsedJson = DeserializeObject<Bybit_RestResponseJson<object>>(qr.ResultJson, qp, nameof(BuildExchangeErrorIfThereIsInformationInResultDespite2xxStatusCode));
         // A 2xx response with a non-zero retCode is treated as an exchange error. A null retCode
@@ -270,7 +269,7 @@ public class BybitHttpRequestor : HttpRequestorBase
         {
             PopulateExchangeErrorFromQueryParameters(qp, qr, nameof(BuildExchangeErrorIfThereIsInformationInResultDespite2xxStatusCode));
             qr.ExchangeError.ExchangeErrorJson = qr.ResultJson;
-            qr.ExchangeError.SetExchangeErrorMessageAndCode(ExchangeName.BybitSpot, parsedJson.RetMsg, parsedJson.RetCode.Value.ToString(), _exchangeServicePackage.ExchangeErrorHelper);
+            qr.ExchangeError.SetExchangeErrorMessageAndCode(ExchangeName.Bybit, parsedJson.RetMsg, parsedJson.RetCode.Value.ToString(), _exchangeServicePackage.ExchangeErrorHelper);
             // This case-insensitive message match raises a per-user rate-limit event, unlike the
             // status-code path, which bans the whole SyncContext.
             if (qr.ExchangeError.ExchangeErrorMessage.ToLower().Contains("too many visits"))

@@ -503,7 +503,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     {
         var queryParameters = new QueryParameters()
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/system/status"
         };
 
@@ -587,7 +587,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     {
         QueryParameters parms = new QueryParameters()
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/market/instruments-info",
         };
 
@@ -626,7 +626,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     {
         QueryParameters parms = new QueryParameters()
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/market/instruments-info",
         };
 
@@ -660,7 +660,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     {
         QueryParameters parms = new QueryParameters()
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/market/tickers",
         };
 
@@ -692,7 +692,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
 
         QueryParameters parms = new QueryParameters()
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/market/tickers",
         };
 
@@ -734,7 +734,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     {
         QueryParameters parms = new QueryParameters()
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/market/recent-trade",
         };
 
@@ -770,7 +770,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
 
         var parms = new QueryParameters
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/market/kline",
         };
         parms.Parameters.Add("category", category);
@@ -836,7 +836,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
 
         var parms = new QueryParameters
         {
-            Method = Models.EngineModels.HttpMethod.GET,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.GET,
             EndPoint = "/v5/market/funding/history",
         };
         parms.Parameters.Add("category", category);
@@ -889,9 +889,9 @@ public class BybitMarketDataProvider : MarketDataProviderBase
         // Unsubscribe must come before subscribe so that a fresh snapshot arrives on resubscribe.
         // The normal and full variants use the same topic, so refreshing either one resends data
         // to both subscriber sets.
-        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Unsubscribe, symbolExchange);
+        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.UnSubscribe, symbolExchange);
         await Logger.Warn("Refreshing Bybit SpotOrderBook for symbolExchange " + symbolExchange);
-        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.SubscribeToTopic, symbolExchange);
+        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Subscribe, symbolExchange);
     }
 
     /// <summary>
@@ -901,9 +901,9 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     /// <returns></returns>
     public async Task RefreshLinearDerivativeOrderBook(string symbolExchange)
     {
-        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Unsubscribe, symbolExchange);
+        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.UnSubscribe, symbolExchange);
         await Logger.Warn("Refreshing Bybit LinearDerivativeOrderBook for symbolExchange " + symbolExchange);
-        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.SubscribeToTopic, symbolExchange);
+        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Subscribe, symbolExchange);
     }
 
     /// <summary>
@@ -913,9 +913,9 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     /// <returns></returns>
     public async Task RefreshInverseDerivativeOrderBook(string symbolExchange)
     {
-        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Unsubscribe, symbolExchange);
+        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.UnSubscribe, symbolExchange);
         await Logger.Warn("Refreshing Bybit InverseDerivativeOrderBook for symbolExchange " + symbolExchange);
-        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.SubscribeToTopic, symbolExchange);
+        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Subscribe, symbolExchange);
     }
 
 
@@ -928,9 +928,9 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     {
         // Same topic as RefreshSpotOrderBook, so this also refreshes normal order book
         // subscribers.
-        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Unsubscribe, symbolExchange);
+        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.UnSubscribe, symbolExchange);
         await Logger.Warn("Refreshing Bybit SpotFullOrderBook for symbolExchange " + symbolExchange);
-        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.SubscribeToTopic, symbolExchange);
+        await _spotSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Subscribe, symbolExchange);
     }
 
     /// <summary>
@@ -940,9 +940,9 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     /// <returns></returns>
     public async Task RefreshLinearDerivativeFullOrderBook(string symbolExchange)
     {
-        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Unsubscribe, symbolExchange);
+        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.UnSubscribe, symbolExchange);
         await Logger.Warn("Refreshing Bybit LinearDerivativeFullOrderBook for symbolExchange " + symbolExchange);
-        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.SubscribeToTopic, symbolExchange);
+        await _linearSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Subscribe, symbolExchange);
     }
 
     /// <summary>
@@ -952,9 +952,9 @@ public class BybitMarketDataProvider : MarketDataProviderBase
     /// <returns></returns>
     public async Task RefreshInverseDerivativeFullOrderBook(string symbolExchange)
     {
-        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Unsubscribe, symbolExchange);
+        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.UnSubscribe, symbolExchange);
         await Logger.Warn("Refreshing Bybit InverseDerivativeFullOrderBook for symbolExchange " + symbolExchange);
-        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.SubscribeToTopic, symbolExchange);
+        await _inverseSocket.SubscribeToOrderBook_L1000(SWSubscribeType.Subscribe, symbolExchange);
     }
 
     #endregion RefreshOrderBooks

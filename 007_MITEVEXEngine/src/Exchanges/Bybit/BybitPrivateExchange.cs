@@ -1,13 +1,7 @@
-using MITEVEX.Core.Base;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Core.Utilities.PropertyKeyHelper;
-using MITEVEX.Engine.Exchanges.NetCore;
-using MITEVEX.Engine.Exchanges.NetCore.Cache;
-using MITEVEX.Engine.Exchanges.NetCore.Cache.Model;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.SQL;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
 using System.Text;
@@ -84,7 +78,7 @@ public class BybitPrivateExchange : PrivateExchangeBase
 
         Task task1 = _privateSocket.Connect();
 
-        Task task2 = Requestor.Init(disableArchiveCheck: false);
+        Task task2 = Requestor.Init();
 
         // Socket connect and requestor init run concurrently. A failure in either faults Init.
         await Task.WhenAll(task1, task2);
@@ -970,12 +964,12 @@ public class BybitPrivateExchange : PrivateExchangeBase
             tasks.Add(GetHistoricalTradesByCategory(historicalTradesParams, "spot"));
         }
 
-        if (historicalTradesParams.InstrumentKinds.Contains(ExchangeInstrumentKind.LinearPerpetual))
+        if (historicalTradesParams.InstrumentKinds.Contains(ExchangeInstrumentKind.LinearDerivative))
         {
             tasks.Add(GetHistoricalTradesByCategory(historicalTradesParams, "linear"));
         }
 
-        if (historicalTradesParams.InstrumentKinds.Contains(ExchangeInstrumentKind.InversePerpetual))
+        if (historicalTradesParams.InstrumentKinds.Contains(ExchangeInstrumentKind.InverseDerivative))
         {
             tasks.Add(GetHistoricalTradesByCategory(historicalTradesParams, "inverse"));
         }
@@ -1070,7 +1064,7 @@ public class BybitPrivateExchange : PrivateExchangeBase
             keyInfo.Valid = true;
             keyInfo.Created = apiKey.CreatedAt;
             // A missing expiry, or one equal to the Unix epoch, is reported as DateTime.MaxValue.
-            keyInfo.Expiry = apiKey.ExpiredAt.HasValue && apiKey.ExpiredAt.Value != DateTime.UnixEpoch ? apiKey.ExpiredAt.Value : DateTime.MaxValue;
+            keyInfo.Expiry = apiKey.ExpiredAt.HasValue && apiKey.ExpiredAt.Value != new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc) ? apiKey.ExpiredAt.Value : DateTime.MaxValue;
             keyInfo.Name = apiKey.Note;
             keyInfo.UserID = apiKey.UserId;
 

@@ -2,7 +2,6 @@ using MITEVEX.Engine.Time;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Messages;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Credentials;

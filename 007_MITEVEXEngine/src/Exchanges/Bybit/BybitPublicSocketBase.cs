@@ -1,6 +1,5 @@
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Engine.Exchanges.Messages;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Credentials;

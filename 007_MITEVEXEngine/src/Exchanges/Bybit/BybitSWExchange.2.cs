@@ -1,6 +1,5 @@
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
-using MITEVEX.Engine.Models.Public.SocketRequests;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -14,15 +13,8 @@ namespace MITEVEX.Engine.Exchanges.Bybit
     /// Bybit adapter. Every request maps the instrument kind to a Bybit category: AggregateFutures
     /// to "inverse", Spot to "spot" and PerpetualFuture to "linear". Other kinds are rejected.
     /// </summary>
-    public class BybitSWExchange : SWExchangeBase
+    public partial class BybitSWExchange : SWExchangeBase
     {
-        /// <summary>
-        /// Dereferenced with ! in CancelOrder and PlaceOrder_Internal, so it must be set before any
-        /// order request, or those calls throw NullReferenceException.
-        /// </summary>
-        private BybitAccountConfig? _accountConfig;
-
-        BybitPrivateExchange _bybitPrivateExchange { get; }
 
         /// <summary>
         /// Sends failed feedback without calling the exchange when the order is unknown locally, is
@@ -53,7 +45,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
             // A repeated cancel is reported as a low-severity failure and never reaches the
             // exchange.
-            if (swOrder.OrderState == Models.EngineModels.OrderState.Cancelled)
+            if (swOrder.OrderState == MITEVEX.Models.EngineModels.OrderState.Cancelled)
             {
                 tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order has already been cancelled.";
@@ -64,18 +56,18 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
             try
             {
-                tf.TradeState = TradeState.Placing;
+                tf.TradeState = TradeState.Sending;
 
                 // Relies on SetSWOrder above having populated tf.SWOrder.
                 switch (tf.SWOrder!.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.AggregateFutures:
+                    case ExchangeInstrumentKind.InverseDerivative:
                         await _bybitPrivateExchange.CancelOrder(cancelOrder.OrderId, swOrder.SymbolExchange, "inverse");
                         break;
                     case ExchangeInstrumentKind.Spot:
                         await _bybitPrivateExchange.CancelOrder(cancelOrder.OrderId, swOrder.SymbolExchange, "spot");
                         break;
-                    case ExchangeInstrumentKind.PerpetualFuture:
+                    case ExchangeInstrumentKind.LinearDerivative:
                         await _bybitPrivateExchange.CancelOrder(cancelOrder.OrderId, swOrder.SymbolExchange, "linear");
                         break;
                     default:
@@ -84,7 +76,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 // Placed only means Bybit accepted the cancel request. Whether the local order
                 // reached Cancelled is reported separately in OrderStateIsCancelledInSWExchange.
-                tf.TradeState = TradeState.Placed;
+                tf.TradeState = TradeState.Successful;
                 tf.ExchangeOrderId = cancelOrder.OrderId;
 
                 SWEnsureOrderAddedInfo eoai = new()
@@ -117,11 +109,11 @@ namespace MITEVEX.Engine.Exchanges.Bybit
             {
                 switch (eoai.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.AggregateFutures:
+                    case ExchangeInstrumentKind.InverseDerivative:
                         return await EnsureThisOrderIsCancelled<Bybit_Order>(eoai, _bybitPrivateExchange.QueryInverseOrderRealtime, UpdateInverseOrders);
                     case ExchangeInstrumentKind.Spot:
                         return await EnsureThisOrderIsCancelled<Bybit_Order>(eoai, _bybitPrivateExchange.QuerySpotOrderRealtime, UpdateSpotOrders);
-                    case ExchangeInstrumentKind.PerpetualFuture:
+                    case ExchangeInstrumentKind.LinearDerivative:
                         return await EnsureThisOrderIsCancelled<Bybit_Order>(eoai, _bybitPrivateExchange.QueryLinearOrderRealtime, UpdateLinearOrders);
                     default:
                         Logger?.Warn($"{PrivateExchange.ExchangeName} EnsureThisOrderIsCancelled received a request for ExchangeInstrumentKind {eoai.ExchangeInstrumentKind} that is doesn't handle. Please send logs for a developer to fix this.");
@@ -160,8 +152,8 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         {
             var swTradeFeedback = new Dictionary<string, SWCancelOrderFeedback>();
             var cancelOrderTasks = new List<Task<List<Bybit_PlaceOrCancelOrder_Response>>>();
-            var linearCoins = GetSettlementCurrenciesForExchangeInstrumentKind(ExchangeInstrumentKind.PerpetualFuture);
-            var inverseCoins = GetSettlementCurrenciesForExchangeInstrumentKind(ExchangeInstrumentKind.AggregateFutures);
+            var linearCoins = GetSettlementCurrenciesForExchangeInstrumentKind(ExchangeInstrumentKind.LinearDerivative);
+            var inverseCoins = GetSettlementCurrenciesForExchangeInstrumentKind(ExchangeInstrumentKind.InverseDerivative);
 
             try
             {
@@ -234,7 +226,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 // If Bybit reports the same order id twice, only the first feedback is kept in the
                 // returned list, although feedback is sent each time.
                 swTradeFeedback.TryAdd(cancelOrder.OrderId, tf);
-                tf.TradeState = TradeState.Placed;
+                tf.TradeState = TradeState.Successful;
                 await ProvideTradingFeedback(tf);
             }
 
@@ -275,26 +267,26 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
             try
             {
-                tf.TradeState = TradeState.Placing;
+                tf.TradeState = TradeState.Sending;
 
                 Bybit_PlaceOrCancelOrder_Response? placeOrderResponse;
 
                 switch (swInstrument.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.AggregateFutures:
+                    case ExchangeInstrumentKind.InverseDerivative:
                         placeOrderResponse = await CreateAndPlaceOrder("inverse", order, swInstrument);
                         break;
                     case ExchangeInstrumentKind.Spot:
                         placeOrderResponse = await CreateAndPlaceOrder("spot", order, swInstrument);
                         break;
-                    case ExchangeInstrumentKind.PerpetualFuture:
+                    case ExchangeInstrumentKind.LinearDerivative:
                         placeOrderResponse = await CreateAndPlaceOrder("linear", order, swInstrument);
                         break;
                     default:
                         throw new NotImplementedException($"Bybit order placement for ExchangeInstrumentKind {swInstrument.ExchangeInstrumentKind} not implemented.");
                 }
 
-                tf.TradeState = TradeState.Placed;
+                tf.TradeState = TradeState.Successful;
                 // The ids come from Bybit's response and replace whatever the feedback held.
                 tf.ClientOrderId = placeOrderResponse.OrderLinkId;
                 tf.ExchangeOrderId = placeOrderResponse.OrderId;
@@ -353,7 +345,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 // Unmatched link ids are logged at debug level and otherwise ignored.
                 if (swTradeFeedback.TryGetValue(order.OrderLinkId, out var swFeedback))
                 {
-                    swFeedback.TradeState = TradeState.Placed;
+                    swFeedback.TradeState = TradeState.Successful;
                     swFeedback.ClientOrderId = order.OrderLinkId;
                     swFeedback.ExchangeOrderId = order.OrderId;
                     swFeedback.ExchangeFeedback = order;
@@ -388,7 +380,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
             }
 
             //Provide the failures
-            var timedOutResponses = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Placing).ToList();
+            var timedOutResponses = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending).ToList();
             foreach (var timedOutResponse in timedOutResponses)
             {
                 timedOutResponse.TradeState = TradeState.Failed;
@@ -465,10 +457,10 @@ namespace MITEVEX.Engine.Exchanges.Bybit
             {
                 switch (swInstrument.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.AggregateFutures:
+                    case ExchangeInstrumentKind.InverseDerivative:
                         order.Category = "inverse";
                         break;
-                    case ExchangeInstrumentKind.PerpetualFuture:
+                    case ExchangeInstrumentKind.LinearDerivative:
                         order.Category = "linear";
                         break;
                     default:
@@ -481,7 +473,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                         });
                 }
 
-                tf.TradeState = TradeState.Placing;
+                tf.TradeState = TradeState.Sending;
                 await _bybitPrivateExchange.AmendOrder(order);
             }
             catch (ExchangeException ex)
@@ -503,7 +495,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 return tf;
             }
 
-            tf.TradeState = TradeState.Placed;
+            tf.TradeState = TradeState.Successful;
 
             await ProvideTradingFeedback(tf);
 

@@ -4,9 +4,6 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.ExchangeClients;
-using MITEVEX.ExchangeClients.Bybit;
-using MITEVEX.ExchangeClients.Bybit.WebSockets;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using System;
@@ -15,10 +12,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using get = MITEVEX.Utilities.SWConstants;
-using SWC = MITEVEX.Utilities.SWConstants.SWExchangeConstants;
-using SWECU = MITEVEX.Engine.Utilities.SWEngineConstantsUtilities;
-using SWU = MITEVEX.Core.Utilities.Utilities;
+using get = MITEVEX.Engine.Exchanges.Bybit;
+using SWC = MITEVEX.Engine.Exchanges.Bybit;
 
 namespace MITEVEX.Engine.Exchanges.Bybit
 {
@@ -35,17 +30,17 @@ namespace MITEVEX.Engine.Exchanges.Bybit
             order.Side = swOrder.Quantity >= 0 ? SWC.Bybit_Side.Buy : SWC.Bybit_Side.Sell;
             order.OrderLinkId = swOrder.ClientOrderId;
 
-            if(_accountConfig.IsUnifiedAccount2 && swInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.Inverse)
+            if(_accountConfig.IsUnifiedAccount2 && swInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseDerivative)
             {
                 // The UTA2 inverse check comes first, so it overrides any OrderSide and always
                 // sends "0".
                 order.PositionIndex = "0";
             }
-            else if (swOrder.OrderSide == OrderSide.Long || swOrder.OrderSide == OrderSide.CloseShort)
+            else if (swOrder.OrderSide == OrderSide.OpenLong || swOrder.OrderSide == OrderSide.CloseShort)
             {
                 order.PositionIndex = "1";
             }
-            else if (swOrder.OrderSide == OrderSide.Short || swOrder.OrderSide == OrderSide.CloseLong)
+            else if (swOrder.OrderSide == OrderSide.OpenShort || swOrder.OrderSide == OrderSide.CloseLong)
             {
                 order.PositionIndex = "2";
             }
@@ -66,15 +61,15 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 order.OrderType = Bybit_Order_Type.Limit;
                 // Only these three TimeInForce values set a value. Any other value leaves
                 // TimeInForce unset. PostOnly is only honoured under GoodTillCancel.
-                if (placeLimitOrder.TimeInForce == TimeInForce.FillOrKill)
+                if (placeLimitOrder.TimeInForce == TimeInForce.FOK)
                 {
                     order.TimeInForce = Bybit_Time_In_Force.FOK.ToString();
                 }
-                else if (placeLimitOrder.TimeInForce == TimeInForce.ImmediateOrCancel)
+                else if (placeLimitOrder.TimeInForce == TimeInForce.IOC)
                 {
                     order.TimeInForce = Bybit_Time_In_Force.IOC.ToString();
                 }
-                else if (placeLimitOrder.TimeInForce == TimeInForce.GoodTillCancel)
+                else if (placeLimitOrder.TimeInForce == TimeInForce.GTC)
                 {
                     if (placeLimitOrder.PostOnly)
                     {
@@ -126,13 +121,13 @@ namespace MITEVEX.Engine.Exchanges.Bybit
             {
                 switch (eoai.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.Inverse:
+                    case ExchangeInstrumentKind.InverseDerivative:
                         return await this.EnsureThisOrderIsAddedToSWOrders(eoai, _bybitPrivateExchange.QueryInverseOrderRealtime, UpdateInverseOrders);
 
                     case ExchangeInstrumentKind.Spot:
                         return await this.EnsureThisOrderIsAddedToSWOrders(eoai, _bybitPrivateExchange.QuerySpotOrderRealtime, UpdateSpotOrders);
 
-                    case ExchangeInstrumentKind.Linear:    // Linear Perpetual and Futures
+                    case ExchangeInstrumentKind.LinearDerivative:    // Linear Perpetual and Futures
                         return await this.EnsureThisOrderIsAddedToSWOrders(eoai, _bybitPrivateExchange.QueryLinearOrderRealtime, UpdateLinearOrders);
 
                     // Unhandled kinds count as added (true) after a warning, so no recon is

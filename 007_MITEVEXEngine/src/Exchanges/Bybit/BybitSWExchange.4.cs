@@ -8,7 +8,6 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
-using MITEVEX.Models.Miscellaneous.RateLimiting;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.WebService.Models;
@@ -31,22 +30,22 @@ public partial class BybitSWExchange : SWExchangeBase
         {
             // Inverse settlement coins are included here as well, so the linear set always
             // contains the whole inverse set below.
-            case ExchangeInstrumentKind.Perpetual_Linear_Cross_Margin:
+            case ExchangeInstrumentKind.LinearDerivative:
                 // When sending to Linear (USDT perp), only these coins are transferable:
                 // - Settlement currencies of linear instruments
                 // - Settlement currencies of inverse instruments
                 return swInstruments
-                    .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.Perpetual_Linear_Cross_Or_Isolated_Margin ||
-                                i.ExchangeInstrumentKind == ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin)
+                    .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.LinearDerivative ||
+                                i.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseDerivative)
                     .Select(s => s.SettlementCurrency)
                     .ToHashSet();
 
-            case ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin:
+            case ExchangeInstrumentKind.InverseDerivative:
                 // When sending to Inverse (coin margined perp), only these coins are transferable:
                 // - Coins in inverse instruments (e.g., BTC for BTC/USD)
                 // Note: USDT is NOT transferable to inverse accounts
                 return swInstruments
-                    .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin)
+                    .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseDerivative)
                     .Select(s => s.SettlementCurrency)
                     .ToHashSet();
 
@@ -56,7 +55,7 @@ public partial class BybitSWExchange : SWExchangeBase
                 // For other destinations
                 // Show base currencies from cash instruments
                 return swInstruments
-                    .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.CashInstrument)
+                    .Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
                     .Select(s => s.BaseCurrency)
                     .ToHashSet();
         }
@@ -229,8 +228,8 @@ public partial class BybitSWExchange : SWExchangeBase
 
         // Both kinds must be chosen because each side of the universal transfer needs an account
         // type.
-        if (transfer.FromExchangeInstrumentKind != ExchangeInstrumentKind.Undefined &&
-            transfer.ToExchangeInstrumentKind != ExchangeInstrumentKind.Undefined)
+        if (transfer.FromExchangeInstrumentKind != ExchangeInstrumentKind.None &&
+            transfer.ToExchangeInstrumentKind != ExchangeInstrumentKind.None)
         {
             var bybitUniversalTransfer = new Bybit_Universal_Transfer();
 
@@ -402,11 +401,11 @@ public partial class BybitSWExchange : SWExchangeBase
         {
             switch (ai.ExchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin:
+                case ExchangeInstrumentKind.InverseDerivative:
                     bybitMarginModeChangeRequest.Category = "inverse";
                     marginFeedback.Success = await _bybitPrivateExchange.SwitchCrossIsolatedMargin(bybitMarginModeChangeRequest);
                     break;
-                case ExchangeInstrumentKind.Perpetual_Linear_Cross_Or_Isolated_Margin:
+                case ExchangeInstrumentKind.LinearDerivative:
                     bybitMarginModeChangeRequest.Category = "linear";
                     marginFeedback.Success = await _bybitPrivateExchange.SwitchCrossIsolatedMargin(bybitMarginModeChangeRequest);
                     break;
@@ -462,7 +461,7 @@ public partial class BybitSWExchange : SWExchangeBase
         {
             switch (ai.ExchangeInstrumentKind)
             {
-                case ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin:
+                case ExchangeInstrumentKind.InverseDerivative:
                     bybitLeverageChangeRequest.Category = "inverse";
                     leverageFeedback.Success = await _bybitPrivateExchange.SetLeverage(bybitLeverageChangeRequest);
 
@@ -470,7 +469,7 @@ public partial class BybitSWExchange : SWExchangeBase
                     // returned false, so read Success before relying on it.
                     leverageFeedback.Leverage = leverage;
                     break;
-                case ExchangeInstrumentKind.Perpetual_Linear_Cross_Or_Isolated_Margin:
+                case ExchangeInstrumentKind.LinearDerivative:
                     bybitLeverageChangeRequest.Category = "linear";
                     leverageFeedback.Success = await _bybitPrivateExchange.SetLeverage(bybitLeverageChangeRequest);
 
@@ -525,10 +524,10 @@ public partial class BybitSWExchange : SWExchangeBase
         var bybitMarginRequest = new Bybit_Margin_Transfer();
         switch (position.ExchangeInstrumentKind)
         {
-            case ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin:
+            case ExchangeInstrumentKind.InverseDerivative:
                 bybitMarginRequest.Category = "inverse";
                 break;
-            case ExchangeInstrumentKind.Perpetual_Linear_Cross_Or_Isolated_Margin:
+            case ExchangeInstrumentKind.LinearDerivative:
                 bybitMarginRequest.Category = "linear";
                 break;
             default:
@@ -543,7 +542,7 @@ public partial class BybitSWExchange : SWExchangeBase
 
         // PositionIdx is set only for sides other than Both. Positions on Both leave it at the
         // request's default.
-        if (position.PositionSide != PositionSide.Both)
+        if (position.PositionSide != PositionSide.Net)
         {
             bybitMarginRequest.PositionIdx = GetPositionIdx(position.PositionSide);
         }
@@ -622,7 +621,7 @@ public partial class BybitSWExchange : SWExchangeBase
             {
                 switch (accountInstrument.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin:
+                    case ExchangeInstrumentKind.InverseDerivative:
                         changePosition.Category = "inverse";
                         // Kind-wide inverse changes go out as two calls, one for BTC and then one
                         // for ETH, and both must return true for success. If the BTC call throws,
@@ -631,7 +630,7 @@ public partial class BybitSWExchange : SWExchangeBase
                         extraResult = await _bybitPrivateExchange.SetInstrumentPositionMode(changePosition);
                         changePosition.Coin = "ETH";
                         break;
-                    case ExchangeInstrumentKind.Perpetual_Linear_Cross_Or_Isolated_Margin:
+                    case ExchangeInstrumentKind.LinearDerivative:
                         changePosition.Category = "linear";
                         // Kind-wide linear changes name the instrument's quote currency instead of
                         // its symbol.
@@ -650,11 +649,11 @@ public partial class BybitSWExchange : SWExchangeBase
             {
                 switch (accountInstrument.ExchangeInstrumentKind)
                 {
-                    case ExchangeInstrumentKind.Perpetual_Inverse_Cross_Margin:
+                    case ExchangeInstrumentKind.InverseDerivative:
                         changePosition.Category = "inverse";
                         changePosition.Symbol = accountInstrument.SymbolExchange;
                         break;
-                    case ExchangeInstrumentKind.Perpetual_Linear_Cross_Or_Isolated_Margin:
+                    case ExchangeInstrumentKind.LinearDerivative:
                         changePosition.Category = "linear";
                         changePosition.Symbol = accountInstrument.SymbolExchange;
                         break;
@@ -730,7 +729,7 @@ public partial class BybitSWExchange : SWExchangeBase
 
             var walletBalance = await _bybitPrivateExchange.GetWalletBalance("SPOT");
 
-            await UpdateBalances(ExchangeInstrumentKind.CashInstrument, walletBalance, true);
+            await UpdateBalances(ExchangeInstrumentKind.Spot, walletBalance, true);
         }
         catch (ExchangeException hse)
         {

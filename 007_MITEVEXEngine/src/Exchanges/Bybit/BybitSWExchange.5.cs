@@ -2,54 +2,27 @@ using log4net;
 using MessagePack.Resolvers;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.Tokens;
-using MITEVEX.Engine.Collections;
-using MITEVEX.Engine.CommandProcessing;
-using MITEVEX.Engine.FileTransfer;
-using MITEVEX.Engine.Html;
-using MITEVEX.Engine.Http;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Messaging;
 using MITEVEX.Engine.Models;
 using MITEVEX.Engine.Models.Private;
-using MITEVEX.Engine.Processing;
-using MITEVEX.Engine.Security;
 using MITEVEX.Engine.Services;
-using MITEVEX.Engine.Strings;
 using MITEVEX.Engine.Time;
-using MITEVEX.Models.DTO.Nexus;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.Enums.Trading;
-using MITEVEX.Models.Enums.Trading.AMT;
-using MITEVEX.Models.Exchanges;
-using MITEVEX.Models.Exchanges.Bybit;
-using MITEVEX.Models.Nexus.Models;
-using MITEVEX.Models.Nexus.Models.Nexus;
-using MITEVEX.Models.Nexus.Models.Nexus.Models;
-using MITEVEX.Models.Nexus.Models.Private;
-using MITEVEX.Models.Nexus.Models.Public;
-using MITEVEX.Models.Nexus.Models.WebService;
-using MITEVEX.Engine.BackgroundWorkers;
-using MITEVEX.Engine.Authentication;
 using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using static MessagePack.MessagePackSerializer;
 using System.Linq;
-using MITEVEX.Engine.Models.Settings;
 using MITEVEX.WebService.Models;
 using ConcurrentCollections;
 using System.Text.Json;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
-using System.IdentityModel.Tokens.Jwt;
-using MITEVEX.Engine.Models.Http;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.NetFramework;
 using System.Linq.Expressions;
 using System.Reflection.Emit;
-using MITEVEX.Utilities.Utilities;
 using System.Threading.Channels;
 using System.ComponentModel.DataAnnotations;
 
@@ -237,14 +210,14 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 foreach (var balance in balances)
                 {
-                    var key = GetBalanceKey(ExchangeInstrumentKind.FundingWallet, balance.Coin);
+                    var key = GetBalanceKey(ExchangeInstrumentKind.Funding, balance.Coin);
 
                     if (!_balances.TryGetValue(key, out var swBalance))
                     {
                         swBalance = GetNewSWBalance(key);
                         SetBaseCurrencyOnSWBalance(swBalance, balance.Coin);
                         await SetSWBalanceDisplayBaseCurrency(swBalance, false);
-                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.FundingWallet;
+                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Funding;
                         _balances.TryAdd(key, swBalance);
                     }
 
@@ -267,7 +240,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 if (enforceRecon)
                 {
                     var coinsFromRest = balances.Select(b => b.Coin).ToHashSet();
-                    await ReconcileBalancesAndRemoveIfNecessary(coinsFromRest, ExchangeInstrumentKind.FundingWallet);
+                    await ReconcileBalancesAndRemoveIfNecessary(coinsFromRest, ExchangeInstrumentKind.Funding);
                 }
 
                 await NotifyBalancesChanged();
@@ -317,7 +290,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         /// </summary>
         private HashSet<string> GetEligibleLinearDerivativeSymbols()
         {
-            var instruments = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.LinearFuture);
+            var instruments = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.LinearDerivative);
 
             if (_accountConfig.IsClassicAccount)
                 instruments = instruments.Where(i => i.SettlementCurrency != "USDC");
@@ -415,9 +388,9 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 HashSet<string> symbols;
                 // Classic accounts leave out USDC-settled inverse instruments.
                 if (!_accountConfig.IsClassicAccount)
-                    symbols = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseFuture).Select(s => s.SymbolExchange).ToHashSet();
+                    symbols = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseDerivative).Select(s => s.SymbolExchange).ToHashSet();
                 else
-                    symbols = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseFuture && i.SettlementCurrency != "USDC").Select(s => s.SymbolExchange).ToHashSet();
+                    symbols = Bob.GetSWInstruments().Where(i => i.ExchangeInstrumentKind == ExchangeInstrumentKind.InverseDerivative && i.SettlementCurrency != "USDC").Select(s => s.SymbolExchange).ToHashSet();
 
                 // Example: 23 symbols with a chunk size of 10 give requests of 10, 10 and 3,
                 // spaced 100 ms apart. With a size of 1, each symbol is its own request. No

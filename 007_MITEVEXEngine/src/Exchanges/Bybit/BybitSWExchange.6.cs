@@ -21,13 +21,10 @@ using Nethereum.Signer.Crypto;
 using Newtonsoft.Json.Linq;
 using NuGet.Versioning;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Constants;
 using MITEVEX.Engine.Exchanges;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models;
-using CurrencyEnum = MITEVEX.WebService.Models.CurrencyEnum;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -36,8 +33,6 @@ using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities;
 using Telegram.BotAPI.AvailableTypes;
 using Telegram.BotAPI.Stickers;
-using Bybit_Position = Bybit.Net.Objects.Models.V5.Bybit_Position;
-using MITEVEX.Engine.SWEngine;
 
 namespace MITEVEX.Engine.Exchanges.Bybit
 {
@@ -49,7 +44,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         /// Applies a REST position snapshot to the cached positions. Reconciliation runs only if
         /// enforceRecon is set and no entry was skipped as stale.
         /// </summary>
-        private async Task ResetPositionsFromRESTAsync(List<Bybit_Position> positions, bool enforceRecon)
+        private async Task UpdateInversePositions(List<Bybit_Position> positions, bool enforceRecon)
         {
             if (_swExchangeInfo.IsDisposed)
                 return;
@@ -61,7 +56,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                     continue;
 
                 var positionSide = GetPositionSide(position.PositionIndex);
-                var exchangeInstrumentKind = ExchangeInstrumentKind.USDTContract;
+                var exchangeInstrumentKind = ExchangeInstrumentKind.InverseDerivative;
                 var usdx = new UniqueExchangeSymbol(position.Symbol, exchangeInstrumentKind);
                 if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(usdx, out var accountInstrument))
                 {
@@ -69,7 +64,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                     continue;
                 }
                 // A TradeMode of 0 maps to cross margin. Any other value maps to isolated margin.
-                var marginMode = position.TradeMode == 0 ? MarginMode.CrossMargin : MarginMode.IsolatedMargin;
+                var marginMode = position.TradeMode == 0 ? MarginMode.Cross : MarginMode.Isolated;
                 var positionKey = GetPositionKey(accountInstrument, positionSide, marginMode);
                 // The first time a key appears, a position with its static fields is created and
                 // cached.
@@ -105,13 +100,13 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 // stays open or stays flat does not subscribe again.
                 if (quantityCurrentlyCachedOnThisEngine == 0 && swPosition.QuantityExchange != 0)
                 {
-                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.NewOpenedPositionData, swPosition.SymbolSW, OnSWTradeMetadata);
-                    await Bob.SubscribeToSWPrices(SWSubscribeType.NewOpenedPositionData, swPosition.SymbolSW, OnSWPrice);
+                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnSWTradeMetadata);
+                    await Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnSWPrice);
                 }
                 else if (quantityCurrentlyCachedOnThisEngine != 0 && swPosition.QuantityExchange == 0)
                 {
-                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.NewClosedPositionData, swPosition.SymbolSW, OnSWTradeMetadata);
-                    await Bob.SubscribeToSWPrices(SWSubscribeType.NewClosedPositionData, swPosition.SymbolSW, OnSWPrice);
+                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnSWTradeMetadata);
+                    await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnSWPrice);
                 }
                 swPosition.EntryQuantityQuoteCurrency = swPosition.QuantityExchange;
                 if (position.AvgPrice != null)
@@ -160,13 +155,13 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                     accountInstrument.IsolatedMarginLeverage = position.Leverage;
                 }
 
-                if (swPosition.MarginMode == MarginMode.CrossMargin)
+                if (swPosition.MarginMode == MarginMode.Cross)
                 {
-                    swPosition.CanEditLeverage = accountInstrument.CrossMarginLeverageAdjustmentLevel != ExchangeLeverageAdjustmentLevel.CannotBeChanged;
+                    swPosition.CanEditLeverage = accountInstrument.CrossMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
                 }
-                else if (swPosition.MarginMode == MarginMode.IsolatedMargin)
+                else if (swPosition.MarginMode == MarginMode.Isolated)
                 {
-                    swPosition.CanEditLeverage = accountInstrument.IsolatedMarginLeverageAdjustmentLevel != ExchangeLeverageAdjustmentLevel.CannotBeChanged;
+                    swPosition.CanEditLeverage = accountInstrument.IsolatedMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
                 }
 
                 if (position.RiskLimitValue != null)
@@ -203,7 +198,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
             if (enforceRecon)
             {
                 await ReconcilePositionsAndSetToZeroIfNecessary(positionKeysWithQuantityNotZero,
-                    exchangeInstrumentKind: ExchangeInstrumentKind.USDTContract,
+                    exchangeInstrumentKind: ExchangeInstrumentKind.InverseDerivative,
                     OnSWPrice,
                     OnSWTradeMetadata
                 );

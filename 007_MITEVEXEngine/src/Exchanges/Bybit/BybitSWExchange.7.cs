@@ -1,6 +1,4 @@
-using MITEVEX.Engine.Configuration;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.Instruments;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.DTO.Private;
@@ -20,7 +18,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit;
 
 public partial class BybitSWExchange : SWExchangeBase
 {
-    private async Task ReconcileAndProcessPositionsFromApi(List<Bybit_Position> positions, bool enforceRecon)
+    private async Task UpdateLinearPositions(List<Bybit_Position> positions, bool enforceRecon)
     {
         // A disposed exchange gets no further position updates, notifications or margin buffer
         // signals.
@@ -35,7 +33,7 @@ public partial class BybitSWExchange : SWExchangeBase
             // Each row becomes its own position keyed by instrument, side and margin mode, so the
             // two sides of a hedge-mode pair never merge.
             var swPosiitionSide = GetPositionSide(p.PositionIndex);
-            var exchangeInstrumentKind = ExchangeInstrumentKind.LinearPerpetualContract;
+            var exchangeInstrumentKind = ExchangeInstrumentKind.LinearDerivative;
             var usesc = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
             if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(usesc, out var accInstr))
             {
@@ -63,7 +61,7 @@ public partial class BybitSWExchange : SWExchangeBase
                 _ = _positions.TryAdd(positionKeyNew, pos);
             }
 
-            var newUpdateTime = await ShouldUpdateSWPositionBasedOnExchangeUpdateTime(p.UpdatedTime, pos, isClassic: false);
+            var newUpdateTime = await ShouldUpdateSWPositionBasedOnExchangeUpdateTime(p.UpdatedTime, pos);
             if (!newUpdateTime)
             {
                 // A stale row is skipped and its key never reaches activeExchangeKeys. Reconciling
@@ -85,13 +83,13 @@ public partial class BybitSWExchange : SWExchangeBase
             // change on an already open position leaves the feeds unchanged.
             if (qtyExchangeNow == decimal.Zero && pos.QuantityExchange != decimal.Zero)
             {
-                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Account, pos.SymbolSW, OnSWTradeMetadata);
-                await Bob.SubscribeToSWPrices(SWSubscribeType.Account, pos.SymbolSW, OnSWPrice);
+                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, pos.SymbolSW, OnSWTradeMetadata);
+                await Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, pos.SymbolSW, OnSWPrice);
             }
             else if (qtyExchangeNow != decimal.Zero && pos.QuantityExchange == decimal.Zero)
             {
-                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Position, pos.SymbolSW, OnSWTradeMetadata);
-                await Bob.SubscribeToSWPrices(SWSubscribeType.Position, pos.SymbolSW, OnSWPrice);
+                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, pos.SymbolSW, OnSWTradeMetadata);
+                await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, pos.SymbolSW, OnSWPrice);
             }
 
             pos.EntryQuantityBaseCurrency = pos.QuantityExchange;
@@ -174,7 +172,7 @@ public partial class BybitSWExchange : SWExchangeBase
         }
 
         if (enforceRecon)
-            await ReconcilePositionsAndSetToZeroIfNecessary(activeExchangeKeys, ExchangeInstrumentKind.LinearPerpetualContract, OnSWPrice, OnSWTradeMetadata);
+            await ReconcilePositionsAndSetToZeroIfNecessary(activeExchangeKeys, ExchangeInstrumentKind.LinearDerivative, OnSWPrice, OnSWTradeMetadata);
 
         await NotifyPositionsChanged();
 

@@ -45,7 +45,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                     swOrder.InstrumentHashCode = instrument.HashCode;
                     swOrder.SymbolExchange = order.Symbol;
                     swOrder.SymbolSW = instrument.SymbolSW;
-                    swOrder.PositionSide = PositionSide.Neutral;
+                    swOrder.PositionSide = PositionSide.Net;
                     swOrder.BaseCurrency = instrument.BaseCurrency;
                     swOrder.QuoteCurrency = instrument.QuoteCurrency;
                     swOrder.InstrumentKind = instrument.InstrumentKind;
@@ -201,7 +201,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                     #region Orders - Handle New
 
                     // Linear symbols are looked up only as LinearPerpetualSwap.
-                    var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Symbol, ExchangeInstrumentKind.LinearPerpetualSwap);
+                    var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Symbol, ExchangeInstrumentKind.LinearDerivative);
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var instrument))
                     {
                         await Logger.LogWarningMessageOnce(
@@ -277,7 +277,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
             // Reconciles only LinearPerpetualSwap orders, using linear order history and this
             // method as the handler.
-            if (enforceRecon) await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.OrderId).ToHashSet(), new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.LinearPerpetualSwap }, _bybitPrivateExchange.QueryLinearOrderHistory, UpdateLinearOrders);
+            if (enforceRecon) await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.OrderId).ToHashSet(), new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.LinearDerivative }, _bybitPrivateExchange.QueryLinearOrderHistory, UpdateLinearOrders);
 
             #endregion
 
@@ -329,7 +329,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 {
                     #region Orders - Handle New
 
-                    var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Symbol, ExchangeInstrumentKind.InversePerpetualSwap);
+                    var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Symbol, ExchangeInstrumentKind.InverseDerivative);
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var instrument))
                     {
                         await Logger.LogWarningMessageOnce(
@@ -401,7 +401,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
             // Reconciles only InversePerpetualSwap orders, using inverse order history and this
             // method as the handler.
-            if (enforceRecon) await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.OrderId).ToHashSet(), new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.InversePerpetualSwap }, _bybitPrivateExchange.QueryInverseOrderHistory, UpdateInverseOrders);
+            if (enforceRecon) await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.OrderId).ToHashSet(), new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.InverseDerivative }, _bybitPrivateExchange.QueryInverseOrderHistory, UpdateInverseOrders);
 
             #endregion
 

@@ -1,5 +1,4 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Models.Constants;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.SubscriptionModels;
@@ -7,8 +6,8 @@ using MITEVEX.Utilities.Buffers;
 using MITEVEX.WebService.Models;
 using System.Collections.Concurrent;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.EngineModels.Trading;
-using MITEVEX.Utilities.Extensions;
+using MITEVEX.Engine.Models.Private;
+using MITEVEX.Engine.Models.Public;
 
 namespace MITEVEX.Engine.Exchanges.Bybit
 {
@@ -16,7 +15,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
     /// Bybit account adapter: REST and socket loading, timed reconciliation, hedge/margin rules per
     /// instrument, and client order IDs.
     /// </summary>
-    public class BybitSWExchange : SWExchangeBase
+    public partial class BybitSWExchange : SWExchangeBase
     {
         private SWBuffer<EmptyBufferType> _bufferMarginAdjustments;
         private BybitAccountConfig _accountConfig;
@@ -68,9 +67,9 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         {
             return new List<ExchangeInstrumentKind>()
             {
-                ExchangeInstrumentKind.SPOT,
-                ExchangeInstrumentKind.DERIVATIVES,
-                ExchangeInstrumentKind.INVERSE,
+                ExchangeInstrumentKind.Spot,
+                ExchangeInstrumentKind.LinearDerivative,
+                ExchangeInstrumentKind.InverseDerivative,
             };
         }
 
@@ -221,16 +220,16 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         {
             Models.Private.AccountInstrument ai = new Models.Private.AccountInstrument(PrivateExchange.Requestor.Key.UniqueId);
 
-            if (swi.ExchangeInstrumentKind is ExchangeInstrumentKind.INVERSE)
+            if (swi.ExchangeInstrumentKind is ExchangeInstrumentKind.InverseDerivative)
             {
                 // For inverse instruments on a type 2 unified account, hedge mode cannot be
                 // changed and margin mode is account wide.
                 ai.CanAdjustHedgeMode = !_accountConfig.IsUnifiedAccount2;
-                ai.MarginModeAdjustmentLevel = _accountConfig.IsUnifiedAccount2 ? AdjustmentLevel.EXCHANGE_WIDE : AdjustmentLevel.INSTRUMENT;
-                ai.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.INSTRUMENT;
-                ai.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.INSTRUMENT;
+                ai.MarginModeAdjustmentLevel = _accountConfig.IsUnifiedAccount2 ? AdjustmentLevel.SubAccount : AdjustmentLevel.AccountInstrument;
+                ai.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                ai.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
             }
-            else if (swi.ExchangeInstrumentKind is ExchangeInstrumentKind.DERIVATIVES)
+            else if (swi.ExchangeInstrumentKind is ExchangeInstrumentKind.LinearDerivative)
             {
                 ai.CanAdjustHedgeMode = true;
                 if (_accountConfig.IsUnifiedAccount1 || _accountConfig.IsUnifiedAccount2)
@@ -238,14 +237,14 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                     // In a unified account, margin mode is account wide. Isolated leverage is per
                     // instrument only while the account is in isolated mode.
                     // PerformAdditionalChangesToAccountInstrument must apply the same rule.
-                    ai.MarginModeAdjustmentLevel = AdjustmentLevel.EXCHANGE_WIDE;                    ai.IsolatedMarginLeverageAdjustmentLevel = _bybitPrivateExchange.IsIsolatedMarginMode ? AdjustmentLevel.INSTRUMENT : AdjustmentLevel.EXCHANGE_WIDE;
+                    ai.MarginModeAdjustmentLevel = AdjustmentLevel.SubAccount;                    ai.IsolatedMarginLeverageAdjustmentLevel = _bybitPrivateExchange.IsIsolatedMarginMode ? AdjustmentLevel.AccountInstrument : AdjustmentLevel.SubAccount;
                 }
                 else
                 {
-                    ai.MarginModeAdjustmentLevel = AdjustmentLevel.INSTRUMENT;
-                    ai.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.INSTRUMENT;
+                    ai.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrument;
+                    ai.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
                 }
-                ai.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.INSTRUMENT;
+                ai.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
             }
 
             return ai;
@@ -262,9 +261,9 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
             if (_accountConfig.IsUnifiedAccount1 || _accountConfig.IsUnifiedAccount2)
             {
-                if (ai.ExchangeInstrumentKind is ExchangeInstrumentKind.DERIVATIVES)
+                if (ai.ExchangeInstrumentKind is ExchangeInstrumentKind.LinearDerivative)
                 {
-                    AdjustmentLevel marginModeAdjustmentLevel = _bybitPrivateExchange.IsIsolatedMarginMode ? AdjustmentLevel.INSTRUMENT : AdjustmentLevel.EXCHANGE_WIDE;
+                    AdjustmentLevel marginModeAdjustmentLevel = _bybitPrivateExchange.IsIsolatedMarginMode ? AdjustmentLevel.AccountInstrument : AdjustmentLevel.SubAccount;
                     if (ai.IsolatedMarginLeverageAdjustmentLevel != marginModeAdjustmentLevel)
                     {
                         ai.IsolatedMarginLeverageAdjustmentLevel = marginModeAdjustmentLevel;
@@ -283,13 +282,13 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         {
             bool modified = false;
 
-            if (!(accountInstrument.ExchangeInstrumentKind is ExchangeInstrumentKind.SPOT or ExchangeInstrumentKind.MARGIN_TRADING))
+            if (!(accountInstrument.ExchangeInstrumentKind is ExchangeInstrumentKind.Spot or ExchangeInstrumentKind.Margin))
             {
-                bool isHedgeMode = positionSide is PositionSide.LONG or PositionSide.SHORT;
+                bool isHedgeMode = positionSide is PositionSide.Long or PositionSide.Short;
                 if (!accountInstrument.HedgeMode.Equals(isHedgeMode))
                 {
                     modified = true;
-                    accountInstrument.PositionMode = isHedgeMode ? PositionMode.HEDGE : PositionMode.ONE_WAY;
+                    accountInstrument.PositionMode = isHedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
                 }
             }
 
@@ -308,14 +307,14 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 {
                     switch (accountInstrument.ExchangeInstrumentKind)
                     {
-                        case ExchangeInstrumentKind.INVERSE:
+                        case ExchangeInstrumentKind.InverseDerivative:
                             var inversePosition = await _bybitPrivateExchange.GetPositionInfoBySymbol("inverse", accountInstrument.SymbolExchange);
                             await UpdateInversePositions(new List<Bybit_Position>() { inversePosition }, false);
                             break;
-                        case ExchangeInstrumentKind.SPOT:
+                        case ExchangeInstrumentKind.Spot:
                             //No action
                             break;
-                        case ExchangeInstrumentKind.DERIVATIVES:
+                        case ExchangeInstrumentKind.LinearDerivative:
                             var linearPosition = await _bybitPrivateExchange.GetPositionInfoBySymbol("linear", accountInstrument.SymbolExchange);
                             await UpdateLinearPositions(new List<Bybit_Position>() { linearPosition }, false);
                             break;
@@ -351,7 +350,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 if (!_swExchangeInfo.BalancesLoaded)
                 {
-                    await SubscribeToAllBalancesForInitialization(SWSubscribeType.REST);
+                    await SubscribeToAllBalancesForInitialization(SWSubscribeType.Subscribe);
 
                     _swExchangeInfo.BalancesLoaded = true;
                     await NotifySWExchangeInfoChanged();
@@ -371,7 +370,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         {
             var queryTasks = new List<Task>();
 
-            if (subscribeType == SWSubscribeType.REST)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 queryTasks.Add(GetSpotWalletBalancesAndUpdate());
                 queryTasks.Add(GetFundingWalletBalancesAndUpdate());
@@ -396,7 +395,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 if (!_swExchangeInfo.PositionsLoaded)
                 {
-                    await SubscribeToAllPositionsForInitialization(SWSubscribeType.REST);
+                    await SubscribeToAllPositionsForInitialization(SWSubscribeType.Subscribe);
 
                     _swExchangeInfo.PositionsLoaded = true;
                     await NotifySWExchangeInfoChanged();
@@ -410,7 +409,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
         private async Task SubscribeToAllPositionsForInitialization(SWSubscribeType subscribeType)
         {
-            if (subscribeType == SWSubscribeType.REST)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 await Logger.Info("Querying Bybit position hedge modes takes some time unfortunately. Sandwich is calling the exchange endpoints as fast as rate limits allow. The account will only be considered loaded once this is complete.");
 
@@ -442,7 +441,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 if (!_swExchangeInfo.OrdersLoaded)
                 {
-                    await SubscribeToAllOrdersForInitialization(SWSubscribeType.REST);
+                    await SubscribeToAllOrdersForInitialization(SWSubscribeType.Subscribe);
 
                     _swExchangeInfo.OrdersLoaded = true;
                     await NotifySWExchangeInfoChanged();
@@ -458,7 +457,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         {
             var queryTasks = new List<Task>();
 
-            if (subscribeType == SWSubscribeType.REST)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 queryTasks.Add(GetSpotOrdersAndUpdate());
                 queryTasks.Add(GetLinearOrdersAndUpdate());
@@ -483,7 +482,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 if (!_swExchangeInfo.FillsLoaded)
                 {
-                    await _bybitPrivateExchange.SubscribeToExecutions(SWSubscribeType.REST, OnExecutions);
+                    await _bybitPrivateExchange.SubscribeToExecutions(SWSubscribeType.Subscribe, OnExecutions);
 
                     _swExchangeInfo.FillsLoaded = true;
                     await NotifySWExchangeInfoChanged();
@@ -509,7 +508,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                 switch (walletBalance.AccountType?.ToLower())
                 {
                     case "unified":
-                        await UpdateBalances(ExchangeInstrumentKind.GLOBAL, walletBalance, false);
+                        await UpdateBalances(ExchangeInstrumentKind.Unified, walletBalance, false);
                         break;
                     case "contract":
                         // The kind for contract balances depends on the account config, not a
@@ -517,7 +516,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                         await UpdateBalances(_accountConfig.ContractWalletKind, walletBalance, false);
                         break;
                     case "spot":
-                        await UpdateBalances(ExchangeInstrumentKind.SPOT, walletBalance, false);
+                        await UpdateBalances(ExchangeInstrumentKind.Spot, walletBalance, false);
                         break;
                     default:
                         await Logger.LogWarningMessageOnce($"Unhandled AccountType: {walletBalance.AccountType} inside BybitSWExchange when parsing balances. Please log a feature request.");
@@ -621,10 +620,10 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                         order.ClientOrderId = execution.OrderLinkId;
                     }
 
-                    if (swInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.SPOT)
+                    if (swInstrument.ExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
                     {
                         // Spot has no hedge mode, so the stub always uses BOTH.
-                        order.PositionSide = PositionSide.BOTH;
+                        order.PositionSide = PositionSide.Net;
                     }
 
                     order.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
@@ -637,7 +636,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
                     order.ExchangeFeeCurrency = order.QuoteCurrency;
                     order.InstrumentKind = swInstrument.InstrumentKind;
                     order.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
-                    order.TriggerReferencePrice = TriggerReferencePrice.LAST_PRICE;
+                    order.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
                     order.QuantityExchangeUnit = swInstrument.GetDefaultQuantityCurrency();
                     // The real creation time is unknown for a stub, so the execution time stands
                     // in as the exchange time and local now as the creation time.
@@ -708,7 +707,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
         #endregion
 
-        protected override async Task AssignClientIdToOrder(SWPlaceOrder order, ExchangeInstrumentKind exchangeInstrumentKind, Models.EngineModels.TradingFeedback.SWPlaceOrderFeedback sWPlaceOrderFeedback)
+        protected override async Task AssignClientIdToOrder(SWPlaceOrder order, ExchangeInstrumentKind exchangeInstrumentKind, MITEVEX.Models.EngineModels.TradingFeedback.SWPlaceOrderFeedback sWPlaceOrderFeedback)
         {
             order.ClientOrderId = await GetBaseClientOrderId(false, 36, false, order.OrderCreationSource);
             // The feedback receives the ID even when it is empty.

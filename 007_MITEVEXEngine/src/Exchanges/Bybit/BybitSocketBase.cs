@@ -1,5 +1,4 @@
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.Messages;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;

@@ -1,5 +1,4 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Instruments;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 

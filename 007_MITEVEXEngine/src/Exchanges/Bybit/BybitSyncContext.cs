@@ -1,5 +1,4 @@
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.Instruments;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.Interfaces;

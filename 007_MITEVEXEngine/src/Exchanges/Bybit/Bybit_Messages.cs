@@ -250,7 +250,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
     public class Bybit_SubMember
     {
-        [JsonPropertyName("uid")] public long Uid { get; set; }
+        [JsonPropertyName("uid")] public string? Uid { get; set; }
         [JsonPropertyName("username")] public string? Username { get; set; }
         [JsonPropertyName("memberType")] public int MemberType { get; set; }
         [JsonPropertyName("status")] public int Status { get; set; }

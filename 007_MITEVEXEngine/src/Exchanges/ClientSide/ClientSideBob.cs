@@ -31,7 +31,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
         /// After Dispose clears _apiBob, this reports None.
         /// </summary>
         public override ExchangeName ExchangeName => _apiBob?.ExchangeName ?? ExchangeName.None;
-        public override ExchangeSite ExchangeSite => _apiBob?.ExchangeSite ?? ExchangeSite.None;
+        public override ExchangeSite ExchangeSite => _apiBob?.ExchangeSite ?? ExchangeSite.Live;
 
         /// <summary>
         /// The pipeline is registered only after base initialisation, so the provider cannot push

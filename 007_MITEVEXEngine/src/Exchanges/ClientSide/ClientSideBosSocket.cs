@@ -23,7 +23,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
     {
         protected static readonly ApiKey _key = new ApiKey
         {
-            ExchangeName = ExchangeName.Unknown,
+            ExchangeName = ExchangeName.None,
             AccountName = "ClientSide",
             Id = "VeryUniqueId",
             Secret = "WellKeptSecret",
@@ -474,7 +474,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     return (ExchangeName)bobId.Value;
                 }
             }
-            return ExchangeName.Unknown;
+            return ExchangeName.None;
         }
 
 

@@ -92,7 +92,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleBotLogs(message.BotLogs);
                 }
 
-                topics.Add($"{SWChannel.Logs}|{message.BotLogs.BotGuid}");
+                topics.Add($"{SWChannel.BotLogs}|{message.BotLogs.BotGuid}");
             }
 
             if (message.BotInfo != null && message.BotInfo.BotGuid != Guid.Empty)
@@ -102,7 +102,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleBotInfo(message.BotInfo);
                 }
 
-                topics.Add($"{SWChannel.Info}|{message.BotInfo.BotGuid}");
+                topics.Add($"{SWChannel.BotInfo}|{message.BotInfo.BotGuid}");
             }
 
             if (message.BotFeedback != null && message.BotFeedback.BotGuid != Guid.Empty)
@@ -112,7 +112,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleBotFeedback(message.BotFeedback);
                 }
 
-                topics.Add($"{SWChannel.Feedback}|{message.BotFeedback.BotGuid}");
+                topics.Add($"{SWChannel.BotFeedback}|{message.BotFeedback.BotGuid}");
             }
 
             if (message.BotOrderPlacementFeedback != null && message.BotOrderPlacementFeedback.BotGuid != Guid.Empty)
@@ -122,7 +122,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleBotOrderPlacementFeedback(message.BotOrderPlacementFeedback);
                 }
 
-                topics.Add($"{SWChannel.OrderPlacementFeedback}|{message.BotOrderPlacementFeedback.BotGuid}");
+                topics.Add($"{SWChannel.BotOrderPlacementFeedback}|{message.BotOrderPlacementFeedback.BotGuid}");
             }
 
             if (message.BotOrders != null && message.BotOrders.BotGuid != Guid.Empty)
@@ -142,7 +142,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleBotFeedbackSnapshots(message.BotFeedbackSnapshots);
                 }
 
-                topics.Add($"{SWChannel.FeedbackSnapshots}|{message.BotFeedbackSnapshots.BotGuid}");
+                topics.Add($"{SWChannel.BotFeedbackSnapshots}|{message.BotFeedbackSnapshots.BotGuid}");
             }
 
             if (message.SpreadOrderbookSnapshots != null && message.SpreadOrderbookSnapshots.BotGuid != Guid.Empty)
@@ -152,7 +152,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleSpreadOrderbookSnapshots(message.SpreadOrderbookSnapshots);
                 }
 
-                topics.Add($"{SWChannel.OrderbookSnapshots}|{message.SpreadOrderbookSnapshots.BotGuid}");
+                topics.Add($"{SWChannel.FullOrderbookSnapshots}|{message.SpreadOrderbookSnapshots.BotGuid}");
             }
 
 
@@ -164,7 +164,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleSpreaderBotCandles(message.SpreadCandle);
                 }
 
-                topics.Add($"{SWChannel.Candles}|{message.SpreadCandle.BotGuid}");
+                topics.Add($"{SWChannel.MarketCandles}|{message.SpreadCandle.BotGuid}");
             }
 
             // Notification comes only after every handler has been awaited; an exception in one

@@ -78,47 +78,47 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
         public virtual Task SubscribeToCurrencyConverterPrice(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.CurrencyConverterPrice, 0);
+                (subscribeType, symbolSW, _bobId, SWChannel.CurrencyConverterPrices, 0);
         }
         public Task SubscribeToSWBBO(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.SWBBO, 100);
+                (subscribeType, symbolSW, _bobId, SWChannel.BBOs, 100);
         }
         public Task SubscribeToSWPrices(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                    (subscribeType, symbolSW, _bobId, SWChannel.SWPrice, 100);
+                    (subscribeType, symbolSW, _bobId, SWChannel.Prices, 100);
         }
         public Task SubscribeToSWTrades(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.SWTrade, 0);
+                (subscribeType, symbolSW, _bobId, SWChannel.Trades, 0);
         }
         public Task SubscribeToSWTradeMetadata(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.SWTMDT, 100);
+                (subscribeType, symbolSW, _bobId, SWChannel.TradeMetadata, 100);
         }
         public virtual Task SubscribeToSWOrderBookSnapshots(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.SWOrderBookSnapshot, 0);
+                (subscribeType, symbolSW, _bobId, SWChannel.FullOrderbookSnapshots, 0);
         }
         public virtual Task SubscribeToSWFullOrderBookSnapshots(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.FullOrderBookSnapshots, 0);
+                (subscribeType, symbolSW, _bobId, SWChannel.FullOrderbookSnapshots, 0);
         }
         public virtual Task SubscribeToSWFullOrderBookDeltas(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.FullOrderBookDeltas, 0);
+                (subscribeType, symbolSW, _bobId, SWChannel.FullOrderbookDeltas, 0);
         }
         public virtual Task SubscribeToMarketCandles(SWSubscribeType subscribeType, string symbolSW)
         {
             return _clientSidePublicSocket.SubscribeToGenericChannel
-                (subscribeType, symbolSW, _bobId, SWChannel.SWMarketCandle, 0);
+                (subscribeType, symbolSW, _bobId, SWChannel.MarketCandles, 0);
         }
         public async Task<List<SWCurrencyDTO>> GetSWCurrencies(int bobId)
         {

@@ -170,7 +170,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
             if (message.ReconFeedback != null && _clientSidePipeLines.TryGetValue(message.ReconFeedback.ApiKeyUniqueId, out var reconPipeline))
             {
                 await reconPipeline.HandleReconFeedback(message.ReconFeedback);
-                topics.Add($"{SWChannel.ReconFeedbacks}|{message.ReconFeedback.ApiKeyUniqueId}");
+                topics.Add($"{SWChannel.ReconFeedback}|{message.ReconFeedback.ApiKeyUniqueId}");
             }
 
             if (message.RateLimits != null)

@@ -70,12 +70,12 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
         public async Task SubscribeToSWCurrencies(SWSubscribeType subscribeType, int bobId)
         {
             // Currencies and instruments are per exchange, so there is no symbol and no interval.
-            await SubscribeToGenericChannel(subscribeType, null, bobId, SWChannel.SWCurrencies, 0);
+            await SubscribeToGenericChannel(subscribeType, null, bobId, SWChannel.Currencies, 0);
         }
 
         public async Task SubscribeToSWInstruments(SWSubscribeType subscribeType, int bobId)
         {
-            await SubscribeToGenericChannel(subscribeType, null, bobId, SWChannel.SWInstruments, 0);
+            await SubscribeToGenericChannel(subscribeType, null, bobId, SWChannel.Instruments, 0);
         }
 
         internal async Task SubscribeToGenericChannel(SWSubscribeType subscribeType, string? symbolSW, int bobId, SWChannel channel, int timeIntervalMilliseconds = 0)
@@ -115,7 +115,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     }
                     // The empty symbol segment matches the id produced when the subscription had a
                     // null symbol.
-                    topics.Add($"{ParseExchangeNameFromBobId(currenciesMessages.Key)}|{SWChannel.SWCurrencies}|");
+                    topics.Add($"{ParseExchangeNameFromBobId(currenciesMessages.Key)}|{SWChannel.Currencies}|");
                 }
             }
 
@@ -127,7 +127,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     {
                         clientSideMarketDataProvider.HandleInstruments(instrumentsMessages.ToList());
                     }
-                    topics.Add($"{ParseExchangeNameFromBobId(instrumentsMessages.Key)}|{SWChannel.SWInstruments}|");
+                    topics.Add($"{ParseExchangeNameFromBobId(instrumentsMessages.Key)}|{SWChannel.Instruments}|");
                 }
             }
 
@@ -153,7 +153,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     {
                         await clientSidePipeLine.HandleSWPrice(price);
                     }
-                    topics.Add($"{ParseExchangeNameFromBobId(price.BobId)}|{SWChannel.SWPrices}|{price.SymbolSW}");
+                    topics.Add($"{ParseExchangeNameFromBobId(price.BobId)}|{SWChannel.Prices}|{price.SymbolSW}");
 
                     
                 }
@@ -168,7 +168,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     {
                         await clientSidePipeLine.HandleSWTrade(tradePrint);
                     }
-                    topics.Add($"{ParseExchangeNameFromBobId(tradePrint.BobId)}|{SWChannel.SWTrades}|{tradePrint.SymbolSW}");
+                    topics.Add($"{ParseExchangeNameFromBobId(tradePrint.BobId)}|{SWChannel.Trades}|{tradePrint.SymbolSW}");
                 }
             }
 
@@ -181,7 +181,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     {
                         await clientSidePipeLine.HandleSWTradeMetadatum(tradeMetadatum);
                     }
-                    topics.Add($"{ParseExchangeNameFromBobId(tradeMetadatum.BobId)}|{SWChannel.OrderBookUpdates}|{tradeMetadatum.SymbolSW}");
+                    topics.Add($"{ParseExchangeNameFromBobId(tradeMetadatum.BobId)}|{SWChannel.TradeMetadata}|{tradeMetadatum.SymbolSW}");
                 }
             }
 
@@ -194,7 +194,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     {
                         await clientSidePipeLine.HandleOrderBook(orderBookSnapshot);
                     }
-                    topics.Add($"{ParseExchangeNameFromBobId(orderBookSnapshot.BobId)}|{SWChannel.OrderBooks}|{orderBookSnapshot.SymbolSW}");
+                    topics.Add($"{ParseExchangeNameFromBobId(orderBookSnapshot.BobId)}|{SWChannel.Orderbooks}|{orderBookSnapshot.SymbolSW}");
                 }
             }
 
@@ -206,7 +206,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     {
                         await clientSidePipeLine.HandleFullOrderbookSnapshots(orderBookSnapshot);
                     }
-                    topics.Add($"{ParseExchangeNameFromBobId(orderBookSnapshot.BobId)}|{SWChannel.FullOrderBookSnapshots}|{orderBookSnapshot.SymbolSW}");
+                    topics.Add($"{ParseExchangeNameFromBobId(orderBookSnapshot.BobId)}|{SWChannel.FullOrderbookSnapshots}|{orderBookSnapshot.SymbolSW}");
                 }
             }
 
@@ -219,7 +219,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                 {
                     await clientSidePipeLine.HandleFullOrderbookDeltas(orderBookUpdate);
                 }
-                topics.Add($"{ParseExchangeNameFromBobId(orderBookUpdate.BobId)}|{SWChannel.FullOrderBookDeltas}|{orderBookUpdate.SymbolSW}");
+                topics.Add($"{ParseExchangeNameFromBobId(orderBookUpdate.BobId)}|{SWChannel.FullOrderbookDeltas}|{orderBookUpdate.SymbolSW}");
             }
 
             ////CurrencyConverterPrice

@@ -153,11 +153,11 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
 				// right after subscription reach it. On unsubscribe it is removed only after the
 				// channel is closed.
 				_onRateLimitUpdateSubscribers.Add(callback);
-				await ClientSidePrivateExchange.SubscribeToChannel(SWSubscribeType.Subscribe, SWChannel.RateLimitUpdates);
+				await ClientSidePrivateExchange.SubscribeToChannel(SWSubscribeType.Subscribe, SWChannel.RateLimits);
 			}
 			else
 			{
-				await ClientSidePrivateExchange.SubscribeToChannel(SWSubscribeType.Unsubscribe, SWChannel.RateLimitUpdates);
+				await ClientSidePrivateExchange.SubscribeToChannel(SWSubscribeType.UnSubscribe, SWChannel.RateLimits);
 				_onRateLimitUpdateSubscribers.TryRemove(callback);
 			}
 		}

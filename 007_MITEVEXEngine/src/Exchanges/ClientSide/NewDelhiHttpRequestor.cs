@@ -27,7 +27,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
     {
         private readonly ClientCertificateManager _clientCertificateManager;
 
-        public NewDelhiHttpRequestor(PrivateRestLogger privateRestLogger, ClientCertificateManager clientCertificateManager, ExchangeServicePackage exchangeServicePackage, IServerConfig serverConfig) : base(new ApiKey(), new EmptySyncContext(MITEVEX.WebService.Models.ExchangeName.NotSet), privateRestLogger, exchangeServicePackage)
+        public NewDelhiHttpRequestor(PrivateRestLogger privateRestLogger, ClientCertificateManager clientCertificateManager, ExchangeServicePackage exchangeServicePackage, IServerConfig serverConfig) : base(new ApiKey(), new EmptySyncContext(MITEVEX.WebService.Models.ExchangeName.None), privateRestLogger, exchangeServicePackage)
         {
             _clientCertificateManager = clientCertificateManager;
             // Test and live both resolve from the same server config, so the environment choice

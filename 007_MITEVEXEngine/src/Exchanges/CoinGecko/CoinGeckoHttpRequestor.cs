@@ -5,10 +5,8 @@ using System.Net.Http;
 using MITEVEX.Models.EngineModels;
 using System.Text.Json;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Utilities.Http;
 using HttpMethod = System.Net.Http.HttpMethod;
 using System.Runtime.CompilerServices;
-using MITEVEX.Engine.Services.TimeServices;
 
 namespace MITEVEX.Engine.Exchanges.CoinGecko
 {

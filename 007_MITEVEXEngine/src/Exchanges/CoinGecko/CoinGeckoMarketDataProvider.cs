@@ -3,7 +3,6 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using System.Net.WebSockets;
-using MITEVEX.Models.Client;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models;
 using static System.Collections.Specialized.BitVector32;

@@ -1154,7 +1154,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 tf.TradeState = TradeState.SubmittedLocallyNotYetAcceptedOnExchange;
 
                 var cancelOrders = new List<SWCancelOrder> { cancelOrder };
-                CoinbaseCancelOrdersResult cancelOrderResult = await _coinbasePrivateExchange.CancelCoinbaseOrders(
+                CoinbaseCancelOrderResults cancelOrderResult = await _coinbasePrivateExchange.CancelCoinbaseOrders(
                                             cancelOrders);
                 // Any unsuccessful result fails the cancel and lists the id and reason of each
                 // failure.
@@ -1654,7 +1654,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
 
         protected override async Task AssignClientIdToOrder(SWPlaceOrder? order, ExchangeInstrumentKind exchangeInstrumentKind, SWPlaceOrderFeedback sWPlaceOrderFeedback)
         {
-            string baseGuid = await GetBaseClientOrderId(useUnderscores: false, baseLength: 32, includeOrderType: false, order.OrderCreationSource);
+            string baseGuid = await GetBaseClientOrderId(false, 32, false, order.OrderCreationSource);
 
             // The prefix is added after the base id is made. With the 32 characters requested, a
             // full id is 35 long.

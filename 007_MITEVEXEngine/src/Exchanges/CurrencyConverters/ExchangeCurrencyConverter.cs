@@ -651,7 +651,7 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
                 {
                     try
                     {
-                        await Bob.SubscribeToCurrencyConverterPrice(SWSubscribeType.Unsubscribe, kvp.Key, OnCurrencyConverterPrice);
+                        await Bob.SubscribeToCurrencyConverterPrice(SWSubscribeType.UnSubscribe, kvp.Key, OnCurrencyConverterPrice);
 
                         foreach (var keyToRemove in kvp.Value.keysToRemoveIfUnsubRequired)
                         {

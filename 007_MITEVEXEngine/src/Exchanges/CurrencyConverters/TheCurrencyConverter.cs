@@ -1,4 +1,7 @@
 using System.Threading;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Time;
+using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Models;
@@ -16,8 +19,7 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
 
         //Exchanges that do not have their own currency converters; the second level one is used for them
         private List<ExchangeName> _exchangesThatDontHaveTheirOwnCurrencyConverters = new List<ExchangeName>()
-            { ExchangeName.IndependentReserve,
-              ExchangeName.Bitstamp,
+            {
             };
 
         private Utilities.SWConcDictionary<ExchangeName, DateTime> _failedLiveExchangeCurrencyConverters = new();
@@ -27,8 +29,6 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
         {
             ExchangeName.Binance,
             ExchangeName.Bybit,
-            ExchangeName.Kucoin,
-            ExchangeName.DeFinance
         };
 
         private readonly SemaphoreSlim _creationSemaphore = new SemaphoreSlim(1, 1);
@@ -68,9 +68,9 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
 
             try
             {
-                // LastDefaultNotDefined is not in the preference list, so no entry is skipped.
+                // None is not in the preference list, so no entry is skipped.
                 // This starts the first second-level converter that can be created.
-                var ec = await GetSecondLevelExchangeCurrencyConverter(ExchangeName.LastDefaultNotDefined);
+                var ec = await GetSecondLevelExchangeCurrencyConverter(ExchangeName.None);
                 if (ec == null)
                 {
                     await _logger.Warn("Sandwich could not start a Second Level CurrencyConverter from its list of converters. Please send in logs.");

@@ -67,7 +67,7 @@ public class CustomBalanceSWExchange : SWExchangeBase, ICustomBalanceSWExchange
 
             if(_swExchangeInfo.BalancesLoaded == false)
             {
-                await _customBalancePrivateExchange.SubscribeToBalances(SWSubscribeType.First, OnBalanceUpdate);
+                await _customBalancePrivateExchange.SubscribeToBalances(SWSubscribeType.Subscribe, OnBalanceUpdate);
 
                 // All four loaded flags are set together, though only balances are fetched here.
                 _swExchangeInfo.BalancesLoaded = true;

@@ -631,8 +631,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 if (swOrder.ExecutionAlgoOrder == null)
                 {
                     var algoAndBotOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder.ClientOrderId);
-                    swOrder.ExecutionAlgoOrder = algoAndBotOrder.ExecutionAlgoOrder;
-                    swOrder.BotOrder = algoAndBotOrder.BotOrder;
+                    swOrder.ExecutionAlgoOrder = algoAndBotOrder.Item1;
+                    swOrder.BotOrder = algoAndBotOrder.Item2;
                 }
 
                 swOrder.OrderStateString = order.Order_State;
@@ -1635,7 +1635,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             // _subAccountName must be set before this runs, because the match is by that name. A
             // main-account instance qualifies only if its own _subAccounts already lists this sub
             // account, which needs at least one earlier call to its GetSupportedAccountTransfers.
-            deribitAccounts = deribitAccounts.Where(x => x is DeribitSWExchange && x.SWExchangeInfo.IsMainAccount && x.GetSubAccountsInternal().Select(a => a.AccountName).Contains(_subAccountName));
+            deribitAccounts = deribitAccounts.Where(x => x is DeribitSWExchange && x.SWExchangeInfo.IsMainAccount && x.GetSubAccountsInternal().Select(a => a.AccountName).Contains(_subAccountName)).ToList();
             var mainDeribitAccount = deribitAccounts.FirstOrDefault();
 
             if (mainDeribitAccount == null)

@@ -157,7 +157,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 				if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out OrderBookBase fullOrderBook))
 				{
 					fullOrderBook = new FixedSizedDoublyLinkedListDictionaryOrderBook(Id, ExchangeName, ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, 150, swInstrument.DefaultQuantityCurrencyType,
-						true, refreshSnapshotFunc: RefreshOrderBook, Logger);
+						true, methodToRefreshOrderbook: RefreshOrderBook, Logger);
 
 					_fullOrderBooks.TryAdd(swInstrument.SymbolSW, fullOrderBook);
 				}

@@ -4,6 +4,7 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
+using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
@@ -906,7 +907,7 @@ public partial class HTXSWExchange : SWExchangeBase
         await LoopThroughBatchAlgoOrderCancelTasksAndProvideFeedback(swTradeFeedback, cancelAlgoOrderTasks);
         await CheckForFailedBatchCancellations(swTradeFeedback, errorMessage);
 
-        return swTradeFeedback.Values.ToList();
+        return swTradeFeedback.Values.ToList<SWTradeFeedback>();
     }
 
     private async Task LoopThroughSpotBatchOrderPlacementTasksAndProvideFeedback(Dictionary<string, SWPlaceOrderFeedback> swTradeFeedback, List<Task<List<HTX_Spot_BatchOrder_Response>>> batchOrderTasks, string errorMessage)

@@ -35,6 +35,9 @@ namespace MITEVEX.Engine.Exchanges.HTX
         [JsonPropertyName("cid")]
         public string ClientId { get; set; }
 
+        [JsonPropertyName("topic")]
+        public string Topic { get; set; }
+
         /// <summary>
         /// Not nullable, so it reads as 0 when the frame carries no err-code.
         /// </summary>
@@ -181,6 +184,19 @@ namespace MITEVEX.Engine.Exchanges.HTX
                 Timestamp = timeStamp,
                 Signature = signatuure
             });
+        }
+
+        /// <summary>
+        /// Subscribes to, or unsubscribes from, the asset notifications of every contract ("accounts.*").
+        /// </summary>
+        public async Task SubscribeToFuturesAccountEquity(SWSubscribeType subscribeType)
+        {
+            bool subscribe = subscribeType == SWSubscribeType.Subscribe;
+            await Send(new HTX_CoinMFutures_Socket_Base_Message(subscribe ? BosSocketRequestType.Subscribe : BosSocketRequestType.Unsubscribe)
+            {
+                Operation = subscribe ? "sub" : "unsub",
+                Topic = "accounts.*"
+            }, nameof(SubscribeToFuturesAccountEquity));
         }
 
         protected override async Task ProcessData(byte[] data)

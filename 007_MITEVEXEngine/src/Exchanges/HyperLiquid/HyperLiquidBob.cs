@@ -442,7 +442,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out OrderBookBase orderBookBase))
             {
-                orderBookBase = new DoublyLinkedListDictionaryOrderBook(this.Id, ExchangeName, ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, swInstrument.DefaultQuantityCurrencyType, isQuoteOrderBook: false, null, Logger);
+                orderBookBase = new DoublyLinkedListDictionaryOrderBook(this.Id, ExchangeName, ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, swInstrument.DefaultQuantityCurrencyType, allowDeleteThatIsNotInOrderBook: false, null, Logger);
                 _fullOrderBooks.TryAdd(swInstrument.SymbolSW, orderBookBase);// this will be a new OB.
             }
 
@@ -530,7 +530,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
 
             if (!obAllLevels.TryGetValue(ou.SignificantFigures, out OrderBookBase? orderBookForThisLevel))
             {
-                orderBookForThisLevel = new FixedSizedDoublyLinkedListDictionaryOrderBook(orderBook.BobId, orderBook.ExchangeName, orderBook.ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, 20, swInstrument.DefaultQuantityCurrencyType, isQuoteOrderBook: false, null, Logger, logInterestMessages: false);
+                orderBookForThisLevel = new FixedSizedDoublyLinkedListDictionaryOrderBook(orderBook.BobId, orderBook.ExchangeName, orderBook.ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, 20, swInstrument.DefaultQuantityCurrencyType, allowDeleteThatIsNotInOrderBook: false, null, Logger);
                 orderBookForThisLevel = obAllLevels.GetOrAdd(ou.SignificantFigures, orderBookForThisLevel);
             }
 

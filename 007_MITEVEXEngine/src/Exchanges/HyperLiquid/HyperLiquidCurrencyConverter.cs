@@ -52,7 +52,7 @@ public class HyperLiquidCurrencyConverter : ExchangeCurrencyConverter
             var key = GetKey(instrument.BaseCurrency, instrument.QuoteCurrency);
             // TryAdd keeps the first node per base/quote key, so several instruments sharing a
             // pair produce one node.
-            exchangeRateNodes.TryAdd(key, new ExchangeRateNode(instrument.BaseCurrency, instrument.QuoteCurrency));
+            exchangeRateNodes.TryAdd(key, new ExchangeRateNode(instrument.BaseCurrency, instrument.QuoteCurrency, false));
         }
         
         _exchangeRateNodes.UpdateToOnly(exchangeRateNodes);

@@ -29,20 +29,20 @@ public class HyperLiquidHttpRequestor : HttpRequestorBase
             syncContext,
             restLogger,
             exchangeServicePackage,
-            applicationJsonRequestContentType: true)
+            true)
     {
         URL_LIVE = HyperLiquidLiveUrl;
         URL_TEST = HyperLiquidTestUrl;
         // Each request costs 20 of 1200 tokens per minute, so 1200 / 20 = 60 requests per minute.
         // Tokens regenerate every 1000 ms.
-        SyncContext.CreateTokenBucketRateLimitModel(symbolSW: "",
-            httpRequestorId: HttpRequestorId,
-            sharedRateLimitTopic: SyncContext.SharedRateLimitTopic,
-            demoted: true,
-            rateLimitCost: 20,
-            capacityPerMinute: 1200,
-            regenerationPeriodMilliseconds: 1000,
-            percentageQueueLengthToNotify: SyncContext
+        SyncContext.CreateTokenBucketRateLimitModel("",
+            HttpRequestorId,
+            SyncContext.SharedRateLimitTopic,
+            true,
+            20,
+            1200,
+            1000,
+            SyncContext
                 .DefaultPercentageQueueLengthToNotify);
     }
 

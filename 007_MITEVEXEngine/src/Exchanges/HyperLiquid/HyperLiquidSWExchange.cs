@@ -25,6 +25,7 @@ using Telegram.BotAPI.Polling;
 using System.Net.NetworkInformation;
 using System.Text.Json;
 using System.Threading.Channels;
+using TradingFeedback = MITEVEX.Models.EngineModels.TradingFeedback;
 
 namespace MITEVEX.Engine.Exchanges.HyperLiquid
 {
@@ -1858,7 +1859,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                         // filled at 100 plus 1 at 106 gives (200 + 106) / 3 = 102. For −2 and −1
                         // it is (−200 − 106) / −3 = 102.
                         decimal newPrice = (currentFilledValue + newFillValue) / totalFilledQty;
-                        await swOrder.UpdateFilledQuantityQuoteAndAveragePrice(Bob, orderSide, newPrice: newPrice, convertCurrency: CurrencyConverter);
+                        await swOrder.UpdateFilledQuantityQuoteAndAveragePrice(Bob, orderSide, null, newPrice, CurrencyConverter);
                     }
                 }
 

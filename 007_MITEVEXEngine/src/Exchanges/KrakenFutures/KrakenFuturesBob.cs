@@ -25,6 +25,12 @@ public class KrakenFuturesBob : Bob
                                           " does not implement the method TryGetAllCurrencyConverterPricesForVolumeMapping yet. Please log a feature request.");
     }
 
+    protected override Task UpdateSWInstruments()
+    {
+        throw new NotImplementedException(this.GetType().Name +
+                                          " does not implement the method UpdateSWInstruments yet. Please log a feature request.");
+    }
+
     //no ws
     protected override async Task ForceBBOUpdateViaRest_Internal(SWInstrument swInstrument)
     {

@@ -401,7 +401,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 foreach (var offer in offers)
                 {
                     if (offer.Size == 0)
-                        await orderBook.DeleteOffer(offer, dateTime: orderBookLastUpdateTimestamp);
+                        await orderBook.DeleteOffer(offer, orderBookLastUpdateTimestamp);
                     else
                         await orderBook.InsertOrUpdateOffer(offer, orderBookLastUpdateTimestamp);
                 }
@@ -409,7 +409,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 foreach (var bid in bids)
                 {
                     if (bid.Size == 0)
-                        await orderBook.DeleteBid(bid, dateTime: orderBookLastUpdateTimestamp);
+                        await orderBook.DeleteBid(bid, orderBookLastUpdateTimestamp);
                     else
                         await orderBook.InsertOrUpdateBid(bid, orderBookLastUpdateTimestamp);
                 }

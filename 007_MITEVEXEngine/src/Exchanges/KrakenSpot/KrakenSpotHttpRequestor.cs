@@ -198,7 +198,7 @@ public class KrakenSpotHttpRequestor : HttpRequestorBase
 			await Logger.LogWarningMessageOnce(
 				message:
 				"KrakenSpot API Error: Invalid nonce. For more information visit: https://support.kraken.com/hc/en-us/articles/360001148063.",
-				exception: null);
+				o: null);
 		}
 		else if (qrb.ExchangeError.ExchangeErrorMessage != null &&
 		         qrb.ExchangeError.ExchangeErrorMessage.ToLower().Contains("service unavailable"))
@@ -206,7 +206,7 @@ public class KrakenSpotHttpRequestor : HttpRequestorBase
 			await Logger.LogWarningMessageOnce(
 				message:
 				$"The KrakenSpot matching engine or API is currently offline.",
-				exception: null);
+				o: null);
 		}
 		else if (qrb.ExchangeError.ExchangeErrorMessage != null)
 		{
@@ -260,14 +260,14 @@ public class KrakenSpotHttpRequestor : HttpRequestorBase
 					Logger.LogWarningMessageOnce(
 						message:
 						$"The KrakenSpot matching engine or API is currently offline.",
-						exception: null);
+						o: null);
 				}
 				else
 				{
 					Logger.LogWarningMessageOnce(
 						message:
 						$"KrakenSpot encountered a WebException with JSON - Please send logs so that the development team can handle this.",
-						exception: qrb.ExchangeError.ExchangeErrorJson);
+						o: qrb.ExchangeError.ExchangeErrorJson);
 				}
 			}
 		}

@@ -1,7 +1,6 @@
 using System.Net.Http;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Exchanges.Base.HttpRequest;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;

@@ -2,11 +2,8 @@ using ConcurrentCollections;
 using log4net.Plugin;
 using MessagePack;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Monitors;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
-using MITEVEX.Models.DTO.Shared;
-using MITEVEX.Models.ExchangeMetadata.Lighter;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +14,6 @@ using System.Text.Json.Nodes;
 using System.Web;
 using System.Numerics;
 using MITEVEX.Engine.Exchanges.Sockets;
-using MITEVEX.Engine.EngineExtensions;
 
 namespace MITEVEX.Engine.Exchanges.Lighter;
 

@@ -2,7 +2,6 @@ using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges.ApiKeyHelpers;
 using MITEVEX.Engine.Exchanges.Lighter.LighterSigning;
-using MITEVEX.Engine.Exchanges.Lighter.LighterSigning.Messages;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
@@ -14,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static MITEVEX.Engine.Core.BotModules.SWLogger;
 using ApiKeyDTO = MITEVEX.Models.DTO.Private.ApiKeyDTO;
 
 namespace MITEVEX.Engine.Exchanges.Lighter
@@ -1434,7 +1432,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// <summary>
         /// (null, null) means no account_tx event for this hash has arrived yet.
         /// </summary>
-        internal (string?, LighterOrderPlacementFeedback) TryGetPlaceOrderFeedback(string txHash)
+        internal (string? orderId, LighterOrderPlacementFeedback placeOrderFeedback) TryGetPlaceOrderFeedback(string txHash)
         {
             if (this._accountOrderHashToOrderId.TryGetValue(txHash, out (string, LighterOrderPlacementFeedback) orderFeedback))
             {

@@ -1,11 +1,7 @@
 using MessagePack;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Lighter.Flatbuffers.Sign;
-using MITEVEX.Engine.Exchanges.Lighter.Signer;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
-using MITEVEX.Engine.Telemetry;
-using MITEVEX.Engine.Telemetry.Models;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO;
@@ -13,11 +9,6 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.Exchanges;
-using MITEVEX.Models.Exchanges.Lighter;
-using MITEVEX.Models.Exchanges.Lighter.Responses;
-using MITEVEX.Models.Exchanges.Lighter.Subscriptions;
-using MITEVEX.Utilities.Numerics;
 using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Concurrent;
@@ -37,7 +28,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// Each position is gated by the batch timestamp. If any position is stale, reconciliation
         /// is turned off for the whole batch, including entries already processed.
         /// </summary>
-        private async Task UpdatePositions(List<LighterPosition> positionsUpdate, long timestamp, bool enforceRecon)
+        private async Task UpdatePositions(List<LighterPosition> positionsUpdate, long timestamp, bool enforceRecon = false)
         {
             // InitialMarginFraction arrives as a percent. A value of 10 gives margin 10 *
             // PositionValue / 100 and leverage 100 / 10 = 10.
@@ -208,7 +199,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// <summary>
         /// Order timestamps are in seconds. Any stale order turns off reconciliation for the batch.
         /// </summary>
-        private async Task UpdateOrders(List<LighterUserOrder> orderUpdates, bool enforceRecon)
+        private async Task UpdateOrders(List<LighterUserOrder> orderUpdates, bool enforceRecon = false)
         {
             List<ExchangeInstrumentKind> exchangeInstrumentKinds = new List<ExchangeInstrumentKind>()
             {

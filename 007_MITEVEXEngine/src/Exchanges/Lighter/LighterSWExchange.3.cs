@@ -3,13 +3,10 @@ using System.Text.Json;
 using Nethereum.Util;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges.HyperLiquid;
-using MITEVEX.Engine.Interfaces;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
-using MITEVEX.Engine.Models.Public.PerpDex;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.PerpDex.Lighter;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 
 namespace MITEVEX.Engine.Exchanges.Lighter

@@ -1,9 +1,7 @@
 using MessagePack;
-using MITEVEX.Engine.Interfaces;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
-using SW.Extensions;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;

@@ -1,7 +1,5 @@
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Lighter.Public.Structs.Account;
-using MITEVEX.Engine.Exchanges.Lighter.Public.Structs.Account.WrappedTransactions;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;

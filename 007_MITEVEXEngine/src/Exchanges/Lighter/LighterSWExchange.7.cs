@@ -2,31 +2,14 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using Nethereum.ABI.EIP712;
 using Nethereum.Util;
-using MITEVEX.Core.Models.EngineModels.MarketData;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Contracts.EngineContracts.Cashier;
-using MITEVEX.Engine.Contracts.EngineContracts.ExchangeServicePackage;
-using MITEVEX.Engine.Contracts.EngineContracts.Logging;
-using MITEVEX.Engine.Contracts.ExchangeModelContracts.MarketData;
-using MITEVEX.Engine.Contracts.ExchangeModelContracts.Trading;
-using MITEVEX.Engine.Contracts.ExchangeServiceContracts;
-using MITEVEX.Engine.Contracts.ExchangeServiceContracts.Trading;
-using MITEVEX.Engine.Exchanges.Private.Lighter;
-using MITEVEX.Engine.Exchanges.Public.Lighter;
-using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.Contracts;
-using MITEVEX.Models.EngineModels.Enums;
-using MITEVEX.Models.EngineModels.Exceptions;
-using MITEVEX.Models.EngineModels.PlaceOrderArgsInternal;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Models.Public;
-using MITEVEX.WebService.Utilities;
 using Telegram.BotAPI.AvailableTypes;
 using ExchangeName = MITEVEX.WebService.Models.ExchangeName;
 
@@ -43,7 +26,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// published as Failed immediately and are never sent. The rest are sent in groups of
         /// _maxBatchTxsPerMessage and then resolved by tx hash.
         /// </summary>
-        public override async Task<List<SWPlaceOrderFeedback>> PlaceBatchOrdersAsync(List<SWPlaceOrder> orders)
+        protected override async Task<List<SWPlaceOrderFeedback>> PlaceBatchOrder_Internal(List<SWPlaceOrder> orders)
         {
             var feedbacks = new List<SWPlaceOrderFeedback>();
             var requests = new List<BatchOrderSendOrderInfo>();
@@ -249,7 +232,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// Single-order version of the batch flow. Every early failure publishes its feedback
         /// before returning.
         /// </summary>
-        public override async Task<SWPlaceOrderFeedback> PlaceOrderAsync(SWPlaceOrder order)
+        protected override async Task<SWPlaceOrderFeedback> PlaceOrder_Internal(SWPlaceOrder order)
         {
 
 

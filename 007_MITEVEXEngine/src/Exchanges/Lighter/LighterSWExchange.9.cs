@@ -1,6 +1,5 @@
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
-using MITEVEX.Engine.Util;
 using MITEVEX.Models;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Models;

@@ -1,8 +1,6 @@
 using Microsoft.IdentityModel.Tokens;
-using MITEVEX.Core.Locks;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges.BitMEX;
-using MITEVEX.Engine.Helpers;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;
@@ -98,11 +96,11 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 // response, which assumes the server read the state halfway through the round
                 // trip. For example, a request sent at 10:00:00.000 and answered at 10:00:00.400
                 // gives a stamp of 10:00:00.200.
-                var accountsInfoTimeStamp = TimeUtils.MillisecondsFromDateTimeUTC(reqTime + (resTime - reqTime)/ 2.0);
+                var accountsInfoTimeStamp = TimeUtils.MillisecondsFromDateTimeUTC(reqTime + TimeSpan.FromTicks((resTime - reqTime).Ticks / 2));
 
                 // true bypasses the stale-timestamp check, so the snapshot overwrites any newer
                 // stream values.
-                await UpdateBalances(lighterAccount.Assets, accountsInfoTimeStamp, true);
+                await UpdateBalancesBasedOnLiquidationNotificationOrAccountAssetsList(lighterAccount.Assets, accountsInfoTimeStamp, true);
                 await UpdatePositions(lighterAccount.Positions, accountsInfoTimeStamp, true);
 
                 var orders = await _lighterPrivateExchange.GetOpenOrders();
@@ -279,7 +277,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         {
             foreach (var balancesUpdate in balancesUpdates)
             {
-                await UpdateBalances(balancesUpdate.Assets.Values.ToList(), balancesUpdate.TimeStamp, false);
+                await UpdateBalancesBasedOnLiquidationNotificationOrAccountAssetsList(balancesUpdate.Assets.Values.ToList(), balancesUpdate.TimeStamp, false);
             }
         }
 
@@ -380,129 +378,6 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         private async Task OnOrders(List<LighterUserOrder> orderUpdates)
         {
             await UpdateOrders(orderUpdates);
-        }
-
-        private async Task UpdateBalances(List<LighterAccountAsset> updatedBalances, long timestamp, bool enforceRecon)
-        {
-            if (!_swExchangeInfo.BalancesLoaded)
-            {
-                return;
-            }
-
-            List<SWBalance> newBalances = new List<SWBalance>();
-            {
-                // The loop reads through a local reference, so a reassignment of _balances during
-                // the re-sort below does not change the dictionary being searched mid-loop.
-                Dictionary<string, SWBalance> readOnlyBalances = _balances;
-                foreach (var updatedBalance in updatedBalances)
-                {
-                    if (readOnlyBalances.TryGetValue(updatedBalance.Symbol, out var balance))
-                    {
-                        // Stream updates older than the stored exchange timestamp are dropped so
-                        // that out-of-order messages cannot roll a balance back. A recon pass
-                        // bypasses this check and always applies.
-                        if (!enforceRecon && (timestamp < balance.ExchangeTimeStampInMs))
-                        {
-                            continue;
-                        }
-
-                        // Always queue update of LastUpdateTimeUTC, so that holdings in http clients always get auto updated to the exchange websocket stream when active in a browser tab. Otherwise the websocket stream can appear to have stopped when it is simply that the last update timestamp isn't changing because none of the values have changed
-                        balance.LastUpdateTimeUTC = SWDateTime.UTCNow;
-
-                        // Values and the exchange timestamp change only when total or locked
-                        // differs. An unchanged update therefore does not advance
-                        // ExchangeTimeStampInMs.
-                        if (
-                            updatedBalance.Balance != balance.TotalBalanceOfAssetExchange ||
-                            updatedBalance.LockedBalance != balance.LockedBalanceOfAssetExchange
-                           )
-                        {
-                            balance.TotalBalanceOfAssetExchange = updatedBalance.Balance;
-                            // A null locked balance counts as zero here. Balance must be non-null,
-                            // because .Value throws otherwise.
-                            balance.AvailableBalanceOfAssetExchange = updatedBalance.Balance.Value - (updatedBalance.LockedBalance ?? 0);
-                            balance.ExchangeTimeStamp = TimeUtils.DateTimeFromMilliseconds(timestamp);
-                            balance.ExchangeTimeStampInMs = timestamp;
-                            balance.LockedBalanceOfAssetExchange = updatedBalance.LockedBalance;
-                        }
-                    }
-                    else
-                    {
-                        balance = GetNewSWBalance();
-                        SWInstrument lighterSwInstrument;
-
-                        // USDC is recorded as a spot balance with no instrument symbols. Any other
-                        // asset must resolve to a spot instrument, or the whole update throws.
-                        if (updatedBalance.Symbol.ToUpperInvariant() == "USDC")
-                        {
-                            balance.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-                            balance.SymbolSW = null;
-                            balance.SymbolExchange = null;
-                        }
-                        else if (Bob.TryGetSWInstrumentInternal(updatedBalance.Symbol, out lighterSwInstrument))
-                        {
-                            if (lighterSwInstrument.InstrumentKind == MITEVEX.Models.EngineModels.InstrumentKind.Spot)
-                            {
-                                balance.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-                            }
-                            else
-                            {
-                                throw new NotImplementedException($"Unrecognised instrument kind for balance update {lighterSwInstrument.InstrumentKind}");
-                            }
-
-                            balance.SymbolSW = lighterSwInstrument.SymbolSW;
-                            balance.SymbolExchange = lighterSwInstrument.SymbolExchange;
-                        }
-                        else
-                        {
-                            throw new NotImplementedException($"Couldnt find base symbol for balance notification from update symbol {updatedBalance.Symbol} for exchange {Key.ExchangeName}");
-                        }
-
-                        balance.ExchangeName = Key.ExchangeName;
-
-                        balance.LockedBalanceOfAssetExchange = updatedBalance.LockedBalance;
-
-                        balance.TotalBalanceOfAssetExchange = updatedBalance.Balance;
-                        // This uses lifted subtraction: if either side is null, the available
-                        // balance is null.
-                        balance.AvailableBalanceOfAssetExchange = updatedBalance.Balance - balance.LockedBalanceOfAssetExchange;
-
-                        balance.ExchangeTimeStamp = TimeUtils.DateTimeFromMilliseconds(timestamp);
-                        balance.ExchangeTimeStampInMs = timestamp;
-
-                        balance.ExchangeSite = Key.Site;
-
-                        newBalances.Add(balance);
-
-                        _balances.TryAdd(balance.AssetNameExchange, balance);
-                    }
-                }
-            }
-
-            try
-            {
-                await _balanceDictionaryRefreshRateSemaphore.WaitAsync();
-
-                BalancesNotification balancesNotification = new BalancesNotification();
-
-                if (newBalances.Count > 0)
-                {
-                    // Rebuilding happens only when a new asset was added. The result is ordered by
-                    // available balance, then total balance, then key, and is swapped in as a new
-                    // dictionary under the refresh semaphore.
-                    _balances = _balances
-                         .OrderBy(order => order.Value.AvailableBalanceOfAssetExchange)
-                         .ThenBy(order => order.Value.TotalBalanceOfAssetExchange)
-                         .ThenBy(order => order.Key)
-                         .ToDictionary();
-                }
-
-                await NotifyBalancesChanged(newBalances);
-            }
-            finally
-            {
-                _balanceDictionaryRefreshRateSemaphore.Release();
-            }
         }
 
         private async Task OnSWPrice(SWPriceDTO swPrice)

@@ -1,4 +1,3 @@
-using MITEVEX.Engine.Util;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.WebService.Models;
 

@@ -35,6 +35,24 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
         UpdateMargin = 29,
 
-        L1BurnShares = 30
+        L1BurnShares = 30,
+
+        L1Deposit,
+
+        L1ChangePubKey,
+
+        L1CreateOrder,
+
+        L1Transfer,
+
+        L1Withdraw,
+
+        L1CreateSubAccount,
+
+        DeleverageTrade,
+
+        InternalDeleverage,
+
+        CreateOrderTxReq
     }
 }

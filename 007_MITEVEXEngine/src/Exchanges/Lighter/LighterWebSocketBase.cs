@@ -2,7 +2,6 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.Util;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 

@@ -4,8 +4,6 @@ using MITEVEX.Models.EngineModels;
 using System;
 using Interval = MITEVEX.Models.EngineModels.Interval;
 using MITEVEX.Engine.Time;
-using MITEVEX.Core.Models;
-using MITEVEX.Engine.Components.HTTP;
 using System.Diagnostics.CodeAnalysis;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.ServicePackages;
@@ -42,11 +40,11 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         public OKXBob(int id, MarketDataProviderBase marketDataProvider, ExchangeServicePackage exchangeServicePackage) : base(id, marketDataProvider, exchangeServicePackage)
         {
-            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.SPOT, InstrumentKind = InstrumentKind.SPOT });
-            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.MARGIN, InstrumentKind = InstrumentKind.MARGIN });
-            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.FUTURES, InstrumentKind = InstrumentKind.FUTURES });
-            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.SWAP, InstrumentKind = InstrumentKind.SWAP });
-            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.OPTION, InstrumentKind = InstrumentKind.OPTION });
+            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.SPOT, InstrumentKind = InstrumentKind.Spot });
+            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.MARGIN, InstrumentKind = InstrumentKind.Margin });
+            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.FUTURES, InstrumentKind = InstrumentKind.Future });
+            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.SWAP, InstrumentKind = InstrumentKind.Perp });
+            _okxInstrumentTypes.Add(new OKX_InstrumentType_Mapping() { OKXInstrumentType = OKXInstrumentType.OPTION, InstrumentKind = InstrumentKind.Option });
         }
 
         protected override async Task UpdateSWCurrencies()
@@ -56,7 +54,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             // Reads the instrument list, so currencies reflect whatever UpdateSWInstruments last
             // published. Only spot instruments contribute; margin and derivative currencies enter
             // only through their spot or synthetic spot instrument.
-            var spotInstruments = GetSWInstrumentsInternal().Where(x => x.InstrumentKind == InstrumentKind.SPOT && x.SWInstrumentTradeable);
+            var spotInstruments = GetSWInstrumentsInternal().Where(x => x.InstrumentKind == InstrumentKind.Spot && x.SWInstrumentTradeable);
 
             foreach (var spotInstrument in spotInstruments)
             {
@@ -76,7 +74,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             }
 
             //if the instrument is not tradeable, but its the derivative underlying for a conversion price, we add it here.
-            var derivativesWithSpotUnderlyingAvailable = GetSWInstrumentsInternal().Where(x => x.InstrumentKind == InstrumentKind.SPOT && 
+            var derivativesWithSpotUnderlyingAvailable = GetSWInstrumentsInternal().Where(x => x.InstrumentKind == InstrumentKind.Spot && 
                                                                                           x.SWInstrumentTradeable == false && 
                                                                                           x.DerivativeUnderlyingForCurrencyConversion == true);
             // This loop covers the non-tradeable synthetic spot instruments, so the two loops
@@ -130,7 +128,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
                     swi.ExchangeTradingView = swi.ExchangeName.ToString().ToUpper();
                     swi.ExchangeSite = _okxMarketDataProvider.ExchangeSite;
                     swi.SymbolExchange = oki.InstrumentId;
-                    swi.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.UNIQUE;
+                    swi.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.UnifiedTrading;
 
                     // Enum.TryParse is case-sensitive here and also accepts numeric strings. A
                     // number outside the mapping list becomes UNKNOWN and is dropped by the
@@ -149,9 +147,9 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
                     switch (swi.InstrumentKind)
                     {
-                        case InstrumentKind.SPOT:
-                            swi.ExposureCurrencyType = CurrencyType.BASE;
-                            swi.DefaultQuantityCurrencyType = CurrencyType.BASE;
+                        case InstrumentKind.Spot:
+                            swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                            swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                             SetDisplayCurrenciesAndMultiplier(swi, swi.BaseCurrency, swi.QuoteCurrency);
                             // The price limit multipliers are a symmetric pair around 1, ±0.49%:
@@ -160,14 +158,14 @@ namespace MITEVEX.Engine.Exchanges.OKX
                             swi.AskPriceLimitMultiplierDown = 0.9951M;
 
                             break;
-                        case InstrumentKind.MARGIN:
-                            swi.ExposureCurrencyType = CurrencyType.BASE;
-                            swi.DefaultQuantityCurrencyType = CurrencyType.BASE;
+                        case InstrumentKind.Margin:
+                            swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                            swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                             SetDisplayCurrenciesAndMultiplier(swi, swi.BaseCurrency, swi.QuoteCurrency);
 
                             break;
-                        case InstrumentKind.FUTURES:
+                        case InstrumentKind.Future:
                             if (swi.IsQuanto())
                             {
                                 // A zero multiplier means a contract multiplier or contract value
@@ -177,9 +175,9 @@ namespace MITEVEX.Engine.Exchanges.OKX
                                 if (multi == 0M) { continue; }
                                 else { swi.Multiplier = multi; }
 
-                                swi.DefaultQuantityCurrencyType = CurrencyType.CONTRACTS;
-                                swi.ExposureCurrencyType = CurrencyType.QUOTE;
-                                swi.MultiplierCurrencyType = CurrencyType.QUOTE;
+                                swi.DefaultQuantityCurrencyType = CurrencyType.Contracts;
+                                swi.ExposureCurrencyType = CurrencyType.QuoteCurrency;
+                                swi.MultiplierCurrencyType = CurrencyType.QuoteCurrency;
                                 swi.MarginModeRequired = true;
                                 swi.BidPriceLimitMultiplierUp = 1.0049M;
                                 swi.AskPriceLimitMultiplierDown = 0.9951M;
@@ -190,30 +188,30 @@ namespace MITEVEX.Engine.Exchanges.OKX
                                 if (multi == 0M) { continue; }
                                 else { swi.Multiplier = multi; }
 
-                                swi.DefaultQuantityCurrencyType = CurrencyType.CONTRACTS;
-                                swi.ExposureCurrencyType = CurrencyType.QUOTE;
+                                swi.DefaultQuantityCurrencyType = CurrencyType.Contracts;
+                                swi.ExposureCurrencyType = CurrencyType.QuoteCurrency;
                                 // If the contract settles in the quote currency, the multiplier is
                                 // counted in base units; otherwise it is counted in quote units.
                                 swi.MultiplierCurrencyType = 
-                                    swi.SettlementCurrency == swi.GetCurrencyString(CurrencyType.QUOTE) ? 
-                                        CurrencyType.BASE : 
-                                        CurrencyType.QUOTE;
+                                    swi.SettlementCurrency == swi.GetCurrencyString(CurrencyType.QuoteCurrency) ? 
+                                        CurrencyType.BaseCurrency : 
+                                        CurrencyType.QuoteCurrency;
                                 swi.MarginModeRequired = true;
                                 swi.BidPriceLimitMultiplierUp = 1.0049M;
                                 swi.AskPriceLimitMultiplierDown = 0.9951M;
                             }
 
                             break;
-                        case InstrumentKind.SWAP:
+                        case InstrumentKind.Perp:
                             if (swi.IsQuanto())
                             {
                                 var multi = await GetMultiplier(oki);
                                 if (multi == 0M) { continue; }
                                 else { swi.Multiplier = multi; }
 
-                                swi.DefaultQuantityCurrencyType = CurrencyType.CONTRACTS;
-                                swi.ExposureCurrencyType = CurrencyType.QUOTE;
-                                swi.MultiplierCurrencyType = CurrencyType.QUOTE;
+                                swi.DefaultQuantityCurrencyType = CurrencyType.Contracts;
+                                swi.ExposureCurrencyType = CurrencyType.QuoteCurrency;
+                                swi.MultiplierCurrencyType = CurrencyType.QuoteCurrency;
                                 swi.MarginModeRequired = true;
                                 swi.BidPriceLimitMultiplierUp = 1.0049M;
                                 swi.AskPriceLimitMultiplierDown = 0.9951M;
@@ -224,19 +222,19 @@ namespace MITEVEX.Engine.Exchanges.OKX
                                 if (multi == 0M) { continue; }
                                 else { swi.Multiplier = multi; }
 
-                                swi.DefaultQuantityCurrencyType = CurrencyType.CONTRACTS;
-                                swi.ExposureCurrencyType = CurrencyType.QUOTE;
+                                swi.DefaultQuantityCurrencyType = CurrencyType.Contracts;
+                                swi.ExposureCurrencyType = CurrencyType.QuoteCurrency;
                                 // Unlike the futures branch, swaps decide this from the quote
                                 // currency: "USD"-quoted swaps count the multiplier in quote
                                 // units, all others in base units.
-                                swi.MultiplierCurrencyType = swi.QuoteCurrency == "USD" ? CurrencyType.QUOTE : CurrencyType.BASE;
+                                swi.MultiplierCurrencyType = swi.QuoteCurrency == "USD" ? CurrencyType.QuoteCurrency : CurrencyType.BaseCurrency;
                                 swi.MarginModeRequired = true;
                                 swi.BidPriceLimitMultiplierUp = 1.0049M;
                                 swi.AskPriceLimitMultiplierDown = 0.9951M;
                             }
 
                             break;
-                        case InstrumentKind.OPTION:
+                        case InstrumentKind.Option:
                             var multi2 = await GetMultiplier(oki);
                             if (multi2 == 0M) { continue; }
                             else { swi.Multiplier = multi2; }
@@ -245,7 +243,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
                             // Any OptionType containing "C" counts as a call; every other value
                             // becomes a put.
-                            swi.OptionKind = oki.OptionType.ToUpper().Contains("C") ? OptionKind.CALL : OptionKind.PUT;
+                            swi.OptionKind = oki.OptionType.ToUpper().Contains("C") ? OptionKind.Call : OptionKind.Put;
                             break;
                         default:
                             await Logger.LogWarningMessageOnce("Unknown InstrumentKind for symbol " + swi.SymbolExchange + " on " + ExchangeName.ToString() + ". This SWInstrument will not be available.", oki);
@@ -253,7 +251,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
                     }
 
                     // Only "live" instruments are tradeable, and options never are.
-                    if (oki.InstrumentStatus.ToLower() == "live" && swi.InstrumentKind != InstrumentKind.OPTION)
+                    if (oki.InstrumentStatus.ToLower() == "live" && swi.InstrumentKind != InstrumentKind.Option)
                     {
                         swi.SWInstrumentTradeable = true;
                     }
@@ -261,7 +259,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
                     swi.MinQuantity = oki.MinimumOrderSize;
                     swi.MaxQuantityLimit = oki.MaxLimitOrderSize.RoundValueDownToStepSize(oki.LotSize);
                     // Spot and margin instruments get no MaxQuantityMarket.
-                    if (swi.InstrumentKind != InstrumentKind.SPOT && swi.InstrumentKind != InstrumentKind.MARGIN)
+                    if (swi.InstrumentKind != InstrumentKind.Spot && swi.InstrumentKind != InstrumentKind.Margin)
                     {
                         swi.MaxQuantityMarket = oki.MaxMarketOrderSize.RoundValueDownToStepSize(oki.LotSize);
                     }
@@ -275,14 +273,14 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
                     swi.SupportedTimeInForce.Add(TimeInForce.IOC);
                     swi.SupportedTimeInForce.Add(TimeInForce.FOK);
-                    swi.SupportedTimeInForce.Add(TimeInForce.NORMAL);
+                    swi.SupportedTimeInForce.Add(TimeInForce.GTC);
                     swi.PostOnlySupported = true;
                     swi.MarketOrdersSupported = true;
-                    if (swi.InstrumentKind != InstrumentKind.SPOT)
+                    if (swi.InstrumentKind != InstrumentKind.Spot)
                     {
                         swi.ReduceOnlyTIFSupported.Add(TimeInForce.IOC);
                         swi.ReduceOnlyTIFSupported.Add(TimeInForce.FOK);
-                        swi.ReduceOnlyTIFSupported.Add(TimeInForce.NORMAL);
+                        swi.ReduceOnlyTIFSupported.Add(TimeInForce.GTC);
                         swi.ReduceOnlyMarketSupported = true;
                     }
 
@@ -298,7 +296,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
                     // Options are fully built, but they are always dropped here and never reach
                     // the instrument dictionary.
-                    if (swi.InstrumentKind == InstrumentKind.OPTION)
+                    if (swi.InstrumentKind == InstrumentKind.Option)
                     {
                         await Logger.LogWarningMessageOnce("Sandwich does not yet support options trading. Please contact support if you would like to see this feature added.");
                         continue;
@@ -325,10 +323,10 @@ namespace MITEVEX.Engine.Exchanges.OKX
                 // For each SWAP whose base currency has no SPOT instrument, a non-tradeable SPOT
                 // instrument is added for conversion prices. The check compares base currency
                 // only, so an existing spot market in any quote currency suppresses it.
-                if (ei.InstrumentKind != InstrumentKind.SWAP) { continue; }
+                if (ei.InstrumentKind != InstrumentKind.Perp) { continue; }
 
                 //if there even exists an underlying currency as a spot... if not, create a conversion currency class
-                if (newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.SPOT && x.BaseCurrency == ei.BaseCurrency)) { continue; }
+                if (newSWInstruments.Values.Any(x => x.InstrumentKind == InstrumentKind.Spot && x.BaseCurrency == ei.BaseCurrency)) { continue; }
 
                 var swInstrumentToAddToConversions = CreateSpecialinstrumentForDerivativeWithoutUnderlyingSpotCurrency(ei);
 
@@ -339,7 +337,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             }
 
             //Display Base Currency and Display Quote Currency
-            HashSet<InstrumentKind> kinds = new HashSet<InstrumentKind>() { InstrumentKind.SPOT, InstrumentKind.MARGIN };
+            HashSet<InstrumentKind> kinds = new HashSet<InstrumentKind>() { InstrumentKind.Spot, InstrumentKind.Margin };
             // This runs after the synthetic spot instruments are added, so they are part of the
             // dictionary passed in.
             foreach (var derivativeEI in newSWInstruments.Values.Where(i => !kinds.Contains(i.InstrumentKind)))
@@ -365,12 +363,12 @@ namespace MITEVEX.Engine.Exchanges.OKX
         {
             // Open interest is only requested for swaps and futures, and funding only for swaps.
             // The ticker feeds 24h stats for every kind.
-            if (swInstrument.InstrumentKind is InstrumentKind.SWAP or InstrumentKind.FUTURES)
+            if (swInstrument.InstrumentKind is InstrumentKind.Perp or InstrumentKind.Future)
             {
                 await _okxMarketDataProvider.SubscribeToOpenInterest(subscribeType, swInstrument.SymbolExchange, OnOpenInterest);
             }
 
-            if (swInstrument.InstrumentKind is InstrumentKind.SWAP)
+            if (swInstrument.InstrumentKind is InstrumentKind.Perp)
             {
                 await _okxMarketDataProvider.SubscribeToFundingRates(subscribeType, swInstrument.SymbolExchange, OnFundingRates);
             }
@@ -388,13 +386,13 @@ namespace MITEVEX.Engine.Exchanges.OKX
                 if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out OrderBookBase ob))
                 {
                     ob = new DoublyLinkedListDictionaryOrderBook(
-                    id: Id,
+                    bobId: Id,
                     exchangeName: ExchangeName,
                     exchangeSite: ExchangeSite,
-                    exchangeSymbol: swInstrument.SymbolExchange,
-                    instrumentKind: swInstrument.ExchangeInstrumentKind,
-                    swSymbol: swInstrument.SymbolSW,
-                    swQuantityMeasurement: swInstrument.DefaultQuantityCurrencyType,
+                    symbolExchange: swInstrument.SymbolExchange,
+                    exchangeInstrumentKind: swInstrument.ExchangeInstrumentKind,
+                    symbolSW: swInstrument.SymbolSW,
+                    currencyType: swInstrument.DefaultQuantityCurrencyType,
                     true,
                     RefreshFullOrderBook,
                     Logger);
@@ -434,7 +432,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         private async Task OnTickerForSWPrices(OKX_Ticker okt)
         {
-            var ues = new UniqueExchangeSymbol(okt.InstId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(okt.InstId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument)) { throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString()); }
 
             // Without price subscribers, the ticker is ignored and no price is cached.
@@ -460,7 +458,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
         }
         private async Task OnTickerForSWBBOs(OKX_Ticker okt)
         {
-            var ues = new UniqueExchangeSymbol(okt.InstId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(okt.InstId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument)) { throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString()); }
 
             if (!_bbos.TryGetValue(swInstrument.SymbolSW, out Models.Public.BBO bbo))
@@ -472,7 +470,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
                 // BBO sizes are labelled as quote currency, and a null bid or ask keeps the
                 // previous value. Subscribers are notified on every ticker, even when nothing
                 // changed.
-                bbo.SizeCurrencyType = CurrencyType.QUOTE;
+                bbo.SizeCurrencyType = CurrencyType.QuoteCurrency;
 
                 _bbos.TryAdd(bbo.SymbolSW, bbo);
             }
@@ -489,7 +487,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         private async Task OnTickerForSWTradeMeta(OKX_Ticker okt)
         {
-            var ues = new UniqueExchangeSymbol(okt.InstId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(okt.InstId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument)) { throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString()); }
 
             if (!_swTradeMetadata.TryGetValue(swInstrument.SymbolSW, out SWTradeMetadatum tradeMetaData))
@@ -552,7 +550,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         private async Task OnTrades(OKX_Trade okt)
         {
-            var ues = new UniqueExchangeSymbol(okt.InstrumentId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(okt.InstrumentId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             // Unlike the other handlers, an unknown instrument here is logged and skipped instead
             // of throwing.
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument))
@@ -568,7 +566,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             swTrade.SymbolExchange = okt.InstrumentId;
             swTrade.DateTimeUTC = TimeUtils.DateTimeFromMilliseconds(okt.Timestamp);
             // Any side other than "buy" is recorded as a sell.
-            swTrade.BuySell = okt.Side.ToLower() == "buy" ? BuySell.BUY : BuySell.SELL;
+            swTrade.BuySell = okt.Side.ToLower() == "buy" ? BuySell.Buy : BuySell.Sell;
             swTrade.TradeID = okt.TradeId.ToString();
             if (okt.Price != null) { swTrade.Price = (decimal)okt.Price; }
             if (okt.Size != null) { swTrade.Volume = (decimal)okt.Size; }
@@ -590,7 +588,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         private async Task OnOpenInterest(OKX_OpenInterest oki)
         {
-            var ues = new UniqueExchangeSymbol(oki.InstrumentId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(oki.InstrumentId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument)) { throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString()); }
 
             if (!_swTradeMetadata.TryGetValue(swInstrument.SymbolSW, out SWTradeMetadatum tradeMetaData))
@@ -603,7 +601,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
             // Open interest follows the instrument's default quantity unit: contracts for
             // contract-sized instruments, currency otherwise.
-            if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.CONTRACTS)
+            if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts)
             {
                 tradeMetaData.OpenInterestInDefaultCurrency = oki.OpenInterestContracts;
             }
@@ -619,7 +617,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
         }
         private async Task OnFundingRates(OKX_FundingRate okf)
         {
-            var ues = new UniqueExchangeSymbol(okf.InstrumentId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(okf.InstrumentId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument)) { throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString()); }
 
             if (!_swTradeMetadata.TryGetValue(swInstrument.SymbolSW, out SWTradeMetadatum tradeMetaData))
@@ -656,7 +654,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         private async Task OnMarketCandle(OKX_Candlestick_Message okxCandlestickMessage)
         {
-            var ues = new UniqueExchangeSymbol(okxCandlestickMessage.InstrumentId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(okxCandlestickMessage.InstrumentId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument))
             {
                 throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {ExchangeName}");
@@ -700,7 +698,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         public async Task HandleGeneralOrderBookMessage(OKX_OrderBook_Message orderbookMessage, SWConcDictionary<string, OrderBookBase> orderBookDictionary, SWConcDictionary<string, SWConcDictionary<SWOrderBookSubscription, SWBuffer<OrderBookSnapshot>>> subscriberDictionary)
         {
-            var ues = new UniqueExchangeSymbol(orderbookMessage.InstrumentId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(orderbookMessage.InstrumentId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out Models.Public.SWInstrument swInstrument)) { throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString()); }
 
             // Messages for a symbol whose book is not in the dictionary are dropped without
@@ -966,7 +964,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
                 throw new Exception("Could not retrieve SWInstrument from symbolSW " + symbolSW + " on Exchange " + ExchangeName.ToString());
             }
 
-            if (swInstrument.InstrumentKind != InstrumentKind.SWAP)
+            if (swInstrument.InstrumentKind != InstrumentKind.Perp)
             {
                 throw new Exception($"Cannot request funding history for a symbol of type {swInstrument.InstrumentKind}.");
             }
@@ -1002,7 +1000,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             // CreateSpecialinstrumentForDerivativeWithoutUnderlyingSpotCurrency.
             string instrumentId = IsDerivativeUnderlying ? okt.InstId.Replace("-SWAP", "") : okt.InstId;
 
-            var ues = new UniqueExchangeSymbol(instrumentId, WebService.Models.ExchangeInstrumentKind.UNIQUE);
+            var ues = new UniqueExchangeSymbol(instrumentId, WebService.Models.ExchangeInstrumentKind.UnifiedTrading);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
                 await Logger.LogWarningMessageOnce("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString() + ". CurrencyConverterPrices might not be available for this instrument.");
@@ -1062,10 +1060,10 @@ namespace MITEVEX.Engine.Exchanges.OKX
             // Keys are case-sensitive: "1m" is one minute while "1M" is one month, and "1H"/"1D"
             // use capitals.
             _exchangeIntervalToSWIntervalMapping.Add("1m", Interval.OneMinute);
-            _exchangeIntervalToSWIntervalMapping.Add("3m", Interval.ThreeMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinutes);
+            _exchangeIntervalToSWIntervalMapping.Add("3m", Interval.ThreeMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinute);
             _exchangeIntervalToSWIntervalMapping.Add("1H", Interval.OneHour);
             _exchangeIntervalToSWIntervalMapping.Add("2H", Interval.TwoHours);
             _exchangeIntervalToSWIntervalMapping.Add("4H", Interval.FourHours);
@@ -1128,8 +1126,8 @@ namespace MITEVEX.Engine.Exchanges.OKX
             // SymbolExchange is base-quote as taken from the swap's Underlying, and appending
             // "-SWAP" to it gives the ticker subscribed for conversion prices.
             instrument.SymbolExchange = ei.BaseCurrency + "-" + ei.QuoteCurrency;
-            instrument.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.UNIQUE;
-            instrument.InstrumentKind = InstrumentKind.SPOT;
+            instrument.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.UnifiedTrading;
+            instrument.InstrumentKind = InstrumentKind.Spot;
             instrument.BaseCurrency = ei.BaseCurrency.ToUpper();
             instrument.QuoteCurrency = ei.QuoteCurrency.ToUpper();
             SetSymbolSW(instrument);
@@ -1217,13 +1215,13 @@ namespace MITEVEX.Engine.Exchanges.OKX
         {
             switch (instrument.InstrumentKind)
             {
-                case InstrumentKind.SWAP:
+                case InstrumentKind.Perp:
                     // A swap's symbol is base + quote + ".P"; for example, BTC and USDT give
                     // "BTCUSDT.P".
                     return instrument.BaseCurrency + instrument.QuoteCurrency + ".P";
-                case InstrumentKind.FUTURES:
+                case InstrumentKind.Future:
                     return GetFuturesSymbolTradingView(instrument);
-                case InstrumentKind.SPOT:
+                case InstrumentKind.Spot:
                     return instrument.SymbolSW;
                 default:
                     // Options, margin and unknown kinds get an empty symbol.
@@ -1253,7 +1251,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         private InstrumentKind GetInstrumentKind(OKXInstrumentType okxInstrumentType, Models.Public.SWInstrument swi)
         {
-            var instrumentKind = InstrumentKind.UNKNOWN;
+            var instrumentKind = InstrumentKind.None;
 
             var mapping = _okxInstrumentTypes.Where(x => x.OKXInstrumentType == okxInstrumentType).FirstOrDefault();
 

@@ -5,7 +5,6 @@ using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Logging;
-using MITEVEX.Models.TableModels;
 using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Concurrent;

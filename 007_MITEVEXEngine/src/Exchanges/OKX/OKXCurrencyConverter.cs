@@ -20,8 +20,8 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
             // Only perpetuals are used: tradeable ones, plus non-tradeable ones flagged as
             // underlyings for currency conversion.
-            var initialisationInstruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perpetual && i.SWInstrumentTradeable).ToList(); //We currently don't support Futures instrument because the kind of OKX futures are completely different, with things like alias
-            var derivativeUnderlyingInstruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perpetual && !i.SWInstrumentTradeable && i.DerivativeUnderlyingForCurrencyConversion).ToList();
+            var initialisationInstruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perp && i.SWInstrumentTradeable).ToList(); //We currently don't support Futures instrument because the kind of OKX futures are completely different, with things like alias
+            var derivativeUnderlyingInstruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perp && !i.SWInstrumentTradeable && i.DerivativeUnderlyingForCurrencyConversion).ToList();
             initialisationInstruments.AddRange(derivativeUnderlyingInstruments);
             SWConcDictionary<string, ExchangeRateNode> newExchangeRateNodes = new SWConcDictionary<string, ExchangeRateNode>();
 

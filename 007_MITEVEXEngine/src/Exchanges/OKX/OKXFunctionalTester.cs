@@ -38,7 +38,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             // the closing message is logged.
             if (accountInstr.PositionMode == PositionMode.Hedge)
             {
-                SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(symbolSW, PositionMode.OneWay, true);
+                SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(symbolSW, PositionMode.Oneway, true);
 
                 if (!positionModeFeedback.Success)
                 {
@@ -61,7 +61,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             }
 
             // The switch is requested only from OneWay, mirroring SwitchPositionModeToOneWay.
-            if (accountInstr.PositionMode == PositionMode.OneWay)
+            if (accountInstr.PositionMode == PositionMode.Oneway)
             {
                 SWPositionModeFeedback positionModeFeedback = await _swExchange.ChangePositionMode(symbolSW, PositionMode.Hedge, true);
 

@@ -4,11 +4,8 @@ using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Engine.Web;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.WebService.Exchanges.Binance.Signed;
-using MITEVEX.WebService.Exchanges.Binance.Signed.Common;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
@@ -21,7 +18,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
         public bool IsPrivate { get; private set; }
 
-        public OKXHttpRequestor(ApiKey key, SyncContext syncContext, RestLogger restLogger, bool isPrivate, ExchangeServicePackage exchangeServicePackage) : base(key, syncContext, restLogger, exchangeServicePackage, urlEncode: true)
+        public OKXHttpRequestor(ApiKey key, SyncContext syncContext, RestLogger restLogger, bool isPrivate, ExchangeServicePackage exchangeServicePackage) : base(key, syncContext, restLogger, exchangeServicePackage)
         {
             // Test and live use the same host. Demo requests are told apart only by the
             // x-simulated-trading header below.
@@ -39,7 +36,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
         {
             using HttpRequestMessage request = CreateStandardRequestMessage(qp, false);
 
-            if (Key.Site == WebService.Models.ExchangeSite.Demo)
+            if (Key.Site == WebService.Models.ExchangeSite.Test)
             {
                 request.Headers.Add("x-simulated-trading", "1");
             }

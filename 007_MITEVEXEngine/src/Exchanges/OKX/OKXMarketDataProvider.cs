@@ -449,7 +449,7 @@ public class OKXMarketDataProvider : MarketDataProviderBase
         qp.Parameters.Add("instType", instrumentType);
         qp.Parameters.Add("tdMode", marginMode);
         // Several instrument families are sent in one request as a comma-separated list.
-        qp.Parameters.Add("instFamily", string.Join(',', symbols));
+        qp.Parameters.Add("instFamily", string.Join(",", symbols));
         qp.Parameters.Add("tier", tier);
 
 
@@ -646,7 +646,7 @@ public class OKXMarketDataProvider : MarketDataProviderBase
 
         // Unsubscribe must come before subscribe. These call the socket directly, so callbacks in
         // _fullOrderbookSubscribers stay registered across the refresh.
-        await _okxPublicBosSocket.SubscribeToOrderbook(SWSubscribeType.Unsubscribe, symbolExchange);
+        await _okxPublicBosSocket.SubscribeToOrderbook(SWSubscribeType.UnSubscribe, symbolExchange);
         await Logger.Warn("Refreshing OKX FullOrderBook for symbolExchange " + symbolExchange);
         await _okxPublicBosSocket.SubscribeToOrderbook(SWSubscribeType.Subscribe, symbolExchange);
 

@@ -2,8 +2,6 @@ using System;
 using System.Threading.Tasks;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Models.EngineModels;
-using Excharts = MITEVEX.Models.Exchanges.OKX;
-using MITEVEX.Models.Exchanges.OKX;
 using MITEVEX.Models.Interfaces;
 
 namespace MITEVEX.Engine.Exchanges.OKX

@@ -4,10 +4,7 @@ using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO;
-using MITEVEX.Models.DTO.Exchanges;
-using MITEVEX.Models.DTO.Instruments;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.DTO.User;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
@@ -22,9 +19,6 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
-using static MITEVEX.Engine.Utilities.Enums.OKX.APIEnums;
-using static MITEVEX.Engine.Utilities.Enums.OKX.BosEnums;
-using static MITEVEX.WebService.Enums.OKXEnums;
 using Extensions = MITEVEX.Core.Utilities.Extensions;
 using HttpMethod = MITEVEX.Models.EngineModels.HttpMethod;
 
@@ -166,7 +160,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
                 var newIsolatedRiskLimits = new SWConcDictionary<string, decimal?>();
 
                 List<SWInstrument> derivatives = Bob.GetSWInstrumentsInternal()
-                                                    .Where(x => x.InstrumentKind == InstrumentKind.Futures || x.InstrumentKind == InstrumentKind.Swap)
+                                                    .Where(x => x.InstrumentKind == InstrumentKind.Future || x.InstrumentKind == InstrumentKind.Perp)
                                                     .ToList();
 
                 // Leverage is requested for 20 instrument ids per call, with 200 ms between calls.
@@ -343,7 +337,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             qp.EndPoint = "/api/v5/account/max-avail-size";
             qp.PerformAuthentication = true;
             // Several instrument ids are sent comma-joined in one request.
-            qp.Parameters.Add("instId", string.Join(',', intsIds));
+            qp.Parameters.Add("instId", string.Join(",", intsIds));
             qp.Parameters.Add("tdMode", tdMode);
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight { Topic = qp.EndPoint, Shared = false, Weight = 1 });
 
@@ -734,7 +728,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             QueryParameters qp = new();
             qp.EndPoint = "/api/v5/account/leverage-info";
             qp.PerformAuthentication = true;
-            qp.Parameters.Add("instId", string.Join(',', symbolsExchange));
+            qp.Parameters.Add("instId", string.Join(",", symbolsExchange));
             qp.Parameters.Add("mgnMode", marginMode);
 
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight { Topic = qp.EndPoint, Shared = false, Weight = 1 });
@@ -1198,7 +1192,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
                 case ExchangeInstrumentKind.Swap:
                     instType = "SWAP";
                     break;
-                case ExchangeInstrumentKind.Futures:
+                case ExchangeInstrumentKind.Future:
                     instType = "FUTURES";
                     break;
                 case ExchangeInstrumentKind.Margin:

@@ -11,7 +11,6 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.WebService.Models;
-using OKX_Public;
 using MITEVEX.Core.Utilities;
 
 namespace MITEVEX.Engine.Exchanges.OKX;
@@ -72,19 +71,19 @@ public class OKXSWExchange : SWExchangeBase
     {
         return new List<ExchangeInstrumentKind>
         {
-            ExchangeInstrumentKind.FuturesContract
+            ExchangeInstrumentKind.Unified
         };
     }
 
     private void OKXPrivateExchange_SWBPODone(object? sender, SWDataType e)
     {
-        if (e == SWDataType.Balance)
+        if (e == SWDataType.Balances)
         {
             // These flags only record that the exchange finished loading balances or positions.
             // Data arrives through the subscriptions.
             _swExchangeInfo.BalancesLoaded = true;
         }
-        else if (e == SWDataType.Position)
+        else if (e == SWDataType.Positions)
         {
             _swExchangeInfo.PositionsLoaded = true;
         }
@@ -173,13 +172,13 @@ public class OKXSWExchange : SWExchangeBase
         bool enforceRecon = true;
         foreach (var balance in fundingBalances)
         {
-            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.OKX_Funding, balance.Currency, "");
+            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Funding, balance.Currency, "");
             if (!_balances.TryGetValue(balanceKey, out var swBalance))
             {
                 swBalance = GetNewSWBalance(balanceKey);
                 SetBaseCurrencyOnSWBalance(swBalance, balance.Currency);
                 await SetSWBalanceDisplayBaseCurrency(swBalance);
-                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding;
+                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Funding;
                 _balances.TryAdd(balanceKey, swBalance);
             }
 
@@ -207,7 +206,7 @@ public class OKXSWExchange : SWExchangeBase
         // Funding balances missing from the response are removed only when every returned balance
         // was fresh.
         if (enforceRecon)
-            await ReconcileBalancesAndRemoveIfNecessary(fundingBalances.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.OKX_Funding);
+            await ReconcileBalancesAndRemoveIfNecessary(fundingBalances.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.Funding);
 
         await NotifyBalancesChanged();
     }
@@ -219,13 +218,13 @@ public class OKXSWExchange : SWExchangeBase
         bool enforceRecon = true;
         foreach (var balance in stakingBalances)
         {
-            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.OKX_ETH_Staking, balance.Currency, "");
+            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Staking, balance.Currency, "");
             if (!_balances.TryGetValue(balanceKey, out var swBalance))
             {
                 swBalance = GetNewSWBalance(balanceKey);
                 SetBaseCurrencyOnSWBalance(swBalance, balance.Currency);
                 await SetSWBalanceDisplayBaseCurrency(swBalance);
-                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.OKX_ETH_Staking;
+                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Staking;
                 _balances.TryAdd(balanceKey, swBalance);
             }
 
@@ -251,7 +250,7 @@ public class OKXSWExchange : SWExchangeBase
         }
 
         if (enforceRecon)
-            await ReconcileBalancesAndRemoveIfNecessary(stakingBalances.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.OKX_ETH_Staking);
+            await ReconcileBalancesAndRemoveIfNecessary(stakingBalances.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.Staking);
 
         await NotifyBalancesChanged();
     }
@@ -263,13 +262,13 @@ public class OKXSWExchange : SWExchangeBase
         bool enforceRecon = true;
         foreach (var balance in stakingBalances)
         {
-            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.OKX_Simple_Earn, balance.Currency, "");
+            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Earn, balance.Currency, "");
             if (!_balances.TryGetValue(balanceKey, out var swBalance))
             {
                 swBalance = GetNewSWBalance(balanceKey);
                 SetBaseCurrencyOnSWBalance(swBalance, balance.Currency);
                 await SetSWBalanceDisplayBaseCurrency(swBalance);
-                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Simple_Earn;
+                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Earn;
                 _balances.TryAdd(balanceKey, swBalance);
             }
 
@@ -293,7 +292,7 @@ public class OKXSWExchange : SWExchangeBase
         }
 
         if (enforceRecon)
-            await ReconcileBalancesAndRemoveIfNecessary(stakingBalances.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.OKX_Simple_Earn);
+            await ReconcileBalancesAndRemoveIfNecessary(stakingBalances.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.Earn);
 
         await NotifyBalancesChanged();
     }
@@ -310,21 +309,21 @@ public class OKXSWExchange : SWExchangeBase
             await GetFundingBalancesAndUpdate();
 
             //Funding > Unified
-            var fundingBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding && b.BaseCurrency_Available > 0).Select(x => x.BaseCurrency).ToList();
+            var fundingBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0).Select(x => x.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer()
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = fundingBalances,
                 HasApiKeyPermissions = true
             });
 
             //Unified > Funding
-            var unifiedBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.FuturesContract && b.BaseCurrency_Available > 0).Select(x => x.BaseCurrency).ToList();
+            var unifiedBalances = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Unified && b.BaseCurrency_Available > 0).Select(x => x.BaseCurrency).ToList();
             supportedInternalTransfers.Add(new SupportedInternalTransfer()
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = unifiedBalances,
                 HasApiKeyPermissions = true
             });
@@ -359,8 +358,8 @@ public class OKXSWExchange : SWExchangeBase
         {
             Currency = currencySW.CurrencyExchange,
             Amount = transfer.Amount.ToString(),
-            FromAccount = transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding ? "6" : "18",
-            ToAccount = transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding ? "6" : "18",
+            FromAccount = transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding ? "6" : "18",
+            ToAccount = transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Funding ? "6" : "18",
             Type = "0",
         };
 
@@ -448,12 +447,12 @@ public class OKXSWExchange : SWExchangeBase
             {
                 foreach (var balance in unifiedBalances)
                 {
-                    var balanceKey = GetBalanceKey(ExchangeInstrumentKind.FuturesContract, balance.Currency, "");
+                    var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Unified, balance.Currency, "");
                     if (!swSubAccount.Balances.TryGetValue(balanceKey, out var swBalance))
                     {
                         swBalance = GetNewSWBalance(balanceKey);
                         swBalance.Tag = balance;
-                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract;
+                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Unified;
                         SetBaseCurrencyOnSWBalance(swBalance, balance.Currency);
                         await SetSWBalanceDisplayBaseCurrency(swBalance);
                         swSubAccount.Balances.TryAdd(balanceKey, swBalance);
@@ -493,7 +492,7 @@ public class OKXSWExchange : SWExchangeBase
                 {
                     if (!coins.Contains(swBalance.BaseCurrency))
                     {
-                        swSubAccount.Balances.TryRemove(swBalance.BaseCurrency + "|" + ExchangeInstrumentKind.FuturesContract, out _);
+                        swSubAccount.Balances.TryRemove(swBalance.BaseCurrency + "|" + ExchangeInstrumentKind.Unified, out _);
                     }
                 }
             }
@@ -505,13 +504,13 @@ public class OKXSWExchange : SWExchangeBase
             var fundingBalances = await _okxPrivateExchange.GetSubAccountFundingBalances(account.SubAcct);
             foreach (var balance in fundingBalances)
             {
-                var balanceKey = GetBalanceKey(ExchangeInstrumentKind.OKX_Funding, balance.Currency, "");
+                var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Funding, balance.Currency, "");
                 if (!swSubAccount.Balances.TryGetValue(balanceKey, out var swBalance))
                 {
                     swBalance = GetNewSWBalance(balanceKey);
                     SetBaseCurrencyOnSWBalance(swBalance, balance.Currency);
                     await SetSWBalanceDisplayBaseCurrency(swBalance);
-                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding;
+                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Funding;
                     swSubAccount.Balances.TryAdd(balanceKey, swBalance);
                 }
                 swBalance.Tag = balance;
@@ -534,7 +533,7 @@ public class OKXSWExchange : SWExchangeBase
             {
                 if (!fCoins.Contains(swBalance.BaseCurrency))
                 {
-                    swSubAccount.Balances.TryRemove(swBalance.BaseCurrency + "|" + ExchangeInstrumentKind.OKX_Funding, out _);
+                    swSubAccount.Balances.TryRemove(swBalance.BaseCurrency + "|" + ExchangeInstrumentKind.Funding, out _);
                 }
             }
         }
@@ -552,24 +551,24 @@ public class OKXSWExchange : SWExchangeBase
 
         foreach (var sa in _subAccounts.Values.ToList())
         {
-            var mainFundingAvailable = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.FuturesContract && b.BaseCurrency_Available > 0)
+            var mainFundingAvailable = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Unified && b.BaseCurrency_Available > 0)
                                                 .Select(x => x.BaseCurrency).ToList();
 
-            var mainUnifiedAvailable = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding && b.BaseCurrency_Available > 0)
+            var mainUnifiedAvailable = _balances.Values.Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0)
                                                 .Select(x => x.BaseCurrency).ToList();
 
-            var subAccountFundingAvailable = sa.Balances.Values.ToList().Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.FuturesContract && b.BaseCurrency_Available > 0)
+            var subAccountFundingAvailable = sa.Balances.Values.ToList().Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Unified && b.BaseCurrency_Available > 0)
                                   .Select(x => x.BaseCurrency).ToList();
 
-            var subAccountUnifiedAvailable = sa.Balances.Values.ToList().Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding && b.BaseCurrency_Available > 0)
+            var subAccountUnifiedAvailable = sa.Balances.Values.ToList().Where(b => b.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && b.BaseCurrency_Available > 0)
                                   .Select(x => x.BaseCurrency).ToList();
 
             supportedInternalTransfers.Add(new SupportedAccountTransfer()
             {
                 FromAccountName = "Main Account",
                 ToAccountName = sa.AccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = mainFundingAvailable,
                 HasApiKeyPermissions = true
             });
@@ -578,8 +577,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = sa.AccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = subAccountFundingAvailable,
                 HasApiKeyPermissions = true
             });
@@ -588,8 +587,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = "Main Account",
                 ToAccountName = sa.AccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = mainUnifiedAvailable,
                 HasApiKeyPermissions = true
             });
@@ -598,8 +597,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = sa.AccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = subAccountUnifiedAvailable,
                 HasApiKeyPermissions = true
             });
@@ -608,8 +607,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = "Main Account",
                 ToAccountName = sa.AccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = mainUnifiedAvailable,
                 HasApiKeyPermissions = true
             });
@@ -618,8 +617,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = sa.AccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = subAccountUnifiedAvailable,
                 HasApiKeyPermissions = true
             });
@@ -628,8 +627,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = "Main Account",
                 ToAccountName = sa.AccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = mainFundingAvailable,
                 HasApiKeyPermissions = true
             });
@@ -638,8 +637,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = sa.AccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = subAccountFundingAvailable,
                 HasApiKeyPermissions = true
             });
@@ -660,10 +659,10 @@ public class OKXSWExchange : SWExchangeBase
         subAccount.Balances = this._balances;
         _subAccounts.TryAdd(subAccountName, subAccount);
 
-        var mainFundingAvailable = _balances.Where(x => x.Value.ExchangeInstrumentKind == ExchangeInstrumentKind.FuturesContract && x.Value.BaseCurrency_Available > 0)
+        var mainFundingAvailable = _balances.Where(x => x.Value.ExchangeInstrumentKind == ExchangeInstrumentKind.Unified && x.Value.BaseCurrency_Available > 0)
                                 .Select(x => x.Value.BaseCurrency).ToHashSet().ToList();
 
-        var mainUnifiedAvailable = _balances.Where(x => x.Value.ExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding && x.Value.BaseCurrency_Available > 0)
+        var mainUnifiedAvailable = _balances.Where(x => x.Value.ExchangeInstrumentKind == ExchangeInstrumentKind.Funding && x.Value.BaseCurrency_Available > 0)
                                 .Select(x => x.Value.BaseCurrency).ToHashSet().ToList();
 
         // The main-to-sub entries carry an empty coin list plus the warning, so they appear in the
@@ -674,8 +673,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = subAccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = mainFundingAvailable,
                 UserWarningMessage = null,
                 HasApiKeyPermissions = true
@@ -684,8 +683,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = "Main Account",
                 ToAccountName = subAccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = new List<string>(),
                 UserWarningMessage = "OKX only allows transfers from sub to main account using sub account keys. Please load main account keys if you would like to transfer from main to sub account.",
                 HasApiKeyPermissions = true
@@ -694,8 +693,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = subAccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = mainUnifiedAvailable,
                 UserWarningMessage = null,
                 HasApiKeyPermissions = true
@@ -704,8 +703,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = "Main Account",
                 ToAccountName = subAccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = new List<string>(),
                 UserWarningMessage = "OKX only allows transfers from sub to main account using sub account keys. Please load main account keys if you would like to transfer from main to sub account.",
                 HasApiKeyPermissions = true
@@ -714,8 +713,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = subAccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = mainUnifiedAvailable,
                 UserWarningMessage = null,
                 HasApiKeyPermissions = true
@@ -724,8 +723,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = "Main Account",
                 ToAccountName = subAccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
                 TransferableCoins = new List<string>(),
                 UserWarningMessage = "OKX only allows transfers from sub to main account using sub account keys. Please load main account keys if you would like to transfer from main to sub account.",
                 HasApiKeyPermissions = true
@@ -734,8 +733,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = subAccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = mainFundingAvailable,
                 UserWarningMessage = null,
                 HasApiKeyPermissions = true
@@ -744,8 +743,8 @@ public class OKXSWExchange : SWExchangeBase
             {
                 FromAccountName = "Main Account",
                 ToAccountName = subAccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.OKX_Funding,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Unified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Funding,
                 TransferableCoins = new List<string>(),
                 UserWarningMessage = "OKX only allows transfers from sub to main account using sub account keys. Please load main account keys if you would like to transfer from main to sub account.",
                 HasApiKeyPermissions = true
@@ -775,8 +774,8 @@ public class OKXSWExchange : SWExchangeBase
         {
             Currency = currencySW.CurrencyExchange,
             Amount = transfer.Amount.ToString(),
-            FromAccount = transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding ? "6" : "18",
-            ToAccount = transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.OKX_Funding ? "6" : "18"
+            FromAccount = transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding ? "6" : "18",
+            ToAccount = transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Funding ? "6" : "18"
         };
 
         if (_swExchangeInfo.IsMainAccount)
@@ -825,15 +824,15 @@ public class OKXSWExchange : SWExchangeBase
         if (swi.InstrumentKind != InstrumentKind.Spot && swi.InstrumentKind != InstrumentKind.Margin && swi.InstrumentKind != InstrumentKind.Option)
         {
             accountInstrument.CanAdjustHedgeMode = true;
-            accountInstrument.PositionMode = _okxPrivateExchange.HedgeMode ? PositionMode.Hedge : PositionMode.Net;
+            accountInstrument.PositionMode = _okxPrivateExchange.HedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
             accountInstrument.MarginMode = MarginMode.Cross;
-            accountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.SWExchangeLevel;
-            accountInstrument.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.SWExchangeLevel;
-            accountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.SWExchangeLevel;
+            accountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.SubAccount;
+            accountInstrument.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.SubAccount;
+            accountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.SubAccount;
         }
         else
         {
-            accountInstrument.PositionMode = PositionMode.Unassigned;
+            accountInstrument.PositionMode = PositionMode.None;
         }
         return accountInstrument;
     }
@@ -848,7 +847,7 @@ public class OKXSWExchange : SWExchangeBase
             // callers notify only when something actually differs.
             if (ai.HedgeMode != _okxPrivateExchange.HedgeMode)
             {
-                ai.PositionMode = _okxPrivateExchange.HedgeMode ? PositionMode.Hedge : PositionMode.Net;
+                ai.PositionMode = _okxPrivateExchange.HedgeMode ? PositionMode.Hedge : PositionMode.Oneway;
                 dirty = true;
             }
 
@@ -1300,11 +1299,11 @@ public class OKXSWExchange : SWExchangeBase
         foreach (var okexBalance in balances)
         {
             coinsInMessage.Add(okexBalance.Currency);
-            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.FuturesContract, okexBalance.Currency, "");
+            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Unified, okexBalance.Currency, "");
             if (!_balances.TryGetValue(balanceKey, out var swBalance))
             {
                 swBalance = GetNewSWBalance(balanceKey);
-                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract;
+                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Unified;
                 SetBaseCurrencyOnSWBalance(swBalance, okexBalance.Currency);
                 await SetSWBalanceDisplayBaseCurrency(swBalance);
                 if (!okexBalance.CashBalance.HasValue)
@@ -1355,7 +1354,7 @@ public class OKXSWExchange : SWExchangeBase
         // Only the recon path passes true. Websocket updates never remove balances, because a
         // message may cover only some coins.
         if (enforceRecon)
-            await ReconcileBalancesAndRemoveIfNecessary(coinsInMessage, ExchangeInstrumentKind.FuturesContract);
+            await ReconcileBalancesAndRemoveIfNecessary(coinsInMessage, ExchangeInstrumentKind.Unified);
 
         await NotifyBalancesChanged();
     }
@@ -1373,7 +1372,7 @@ public class OKXSWExchange : SWExchangeBase
 
         foreach (OKX_Position p in positions)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(p.InstrumentId, ExchangeInstrumentKind.FuturesContract);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(p.InstrumentId, ExchangeInstrumentKind.Unified);
             if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(ues, out AccountInstrument swInstrument))
             {
                 await Logger.LogWarningMessageOnce($"Unable to retrieve AccountInstrument from UniqueExchangeSymbol {ues} for an order on {PrivateExchange.ExchangeName}. This order will not be shown.");
@@ -1422,7 +1421,7 @@ public class OKXSWExchange : SWExchangeBase
                             continue;
                         break;
                     }
-                case InstrumentKind.FuturesContract:
+                case InstrumentKind.Future:
                     {
                         np.InstrumentKind = instrumentKind;
                         if (!await PopulateSWGeneralPosition(np, p, swInstrument))
@@ -1431,7 +1430,7 @@ public class OKXSWExchange : SWExchangeBase
                             continue;
                         break;
                     }
-                case InstrumentKind.Swap:
+                case InstrumentKind.Perp:
                     {
                         np.InstrumentKind = instrumentKind;
                         if (!await PopulateSWGeneralPosition(np, p, swInstrument))
@@ -1462,7 +1461,7 @@ public class OKXSWExchange : SWExchangeBase
             }
             else if (quantityBefore != 0 && np.QuantityExchange == 0)
             {
-                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe, np.SymbolSW, OnSWTradeMetadata);
+                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, np.SymbolSW, OnSWTradeMetadata);
             }
 
             // A position only gets here after it populated successfully. One that fails is never
@@ -1472,7 +1471,7 @@ public class OKXSWExchange : SWExchangeBase
 
         // Positions missing from a recon snapshot are set to zero rather than removed.
         if (enforceRecon)
-            await ReconcilePositionsAndSetToZeroIfNecessary(positionKeysInMessage, ExchangeInstrumentKind.FuturesContract,
+            await ReconcilePositionsAndSetToZeroIfNecessary(positionKeysInMessage, ExchangeInstrumentKind.Unified,
                                                             null, OnSWTradeMetadata);
 
         await NotifyPositionsChanged();
@@ -1509,7 +1508,7 @@ public class OKXSWExchange : SWExchangeBase
     {
         int feeConversionQuantity = 1;
         np.Tag = p;
-        np.ExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract;
+        np.ExchangeInstrumentKind = ExchangeInstrumentKind.Unified;
         np.SymbolExchange = p.InstrumentId;
         np.SymbolSW = swInstrument.SymbolSW;
         np.BaseCurrency = swInstrument.BaseCurrency;
@@ -1537,7 +1536,7 @@ public class OKXSWExchange : SWExchangeBase
             // An empty margin mode is accepted as Unassigned. Any other unknown value drops the
             // position from this update.
             case "":
-                np.MarginMode = MarginMode.Unassigned;
+                np.MarginMode = MarginMode.None;
                 break;
             default:
                 await Logger.LogWarningMessageOnce("Unable to determine MarginMode the " + p.InstrumentType + " position in " + p.InstrumentId + " on Exchange " + Key.ExchangeName + ". This position will not be shown.", p);
@@ -1619,11 +1618,11 @@ public class OKXSWExchange : SWExchangeBase
         {
             if (np.MarginMode == MarginMode.Cross)
             {
-                np.CanEditLeverage = ai.CrossMarginLeverageAdjustmentLevel != AdjustmentLevel.Unassigned;
+                np.CanEditLeverage = ai.CrossMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
             }
             else if (np.MarginMode == MarginMode.Isolated)
             {
-                np.CanEditLeverage = ai.IsolatedMarginLeverageAdjustmentLevel != AdjustmentLevel.Unassigned;
+                np.CanEditLeverage = ai.IsolatedMarginLeverageAdjustmentLevel != AdjustmentLevel.None;
             }
         }
 
@@ -1790,7 +1789,7 @@ public class OKXSWExchange : SWExchangeBase
         HashSet<string> exchangeOrderIds = new HashSet<string>();
         foreach (OKX_Order oo in orders)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(oo.InstrumentId, ExchangeInstrumentKind.FuturesContract);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(oo.InstrumentId, ExchangeInstrumentKind.Unified);
             if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
                 await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {ues} for an order on {PrivateExchange.ExchangeName}. This order will not be shown.");
@@ -1861,13 +1860,13 @@ public class OKXSWExchange : SWExchangeBase
             no.OrderStateString = oo.State; //We still need these properties for quantity updates. DTO List filters them out if the client wants the DTO.
             no.TimeInForceString = oo.OrdType;
             no.OrderType = await GetOrderType(oo);
-            if (no.OrderType == OrderType.StopLimit || no.OrderType == OrderType.StopMarket)
+            if (no.OrderType == OrderType.StopLimit || no.OrderType == OrderType.StopLossMarket)
             {
                 no.TriggerReferencePrice = await GetTriggerReferenceType(oo.SlTriggerPxType);
                 no.Price = oo.SlOrdPx;
                 no.TriggerPrice = oo.SlTriggerPx;
             }
-            else if (no.OrderType == OrderType.TPSLLimit || no.OrderType == OrderType.TPSLMarket)
+            else if (no.OrderType == OrderType.TakeProfitLimit || no.OrderType == OrderType.TakeProfitMarket)
             {
                 no.TriggerReferencePrice = await GetTriggerReferenceType(oo.TpTriggerPxType);
                 no.Price = oo.TpOrdPx;
@@ -1875,11 +1874,11 @@ public class OKXSWExchange : SWExchangeBase
             }
             else if (no.OrderType == OrderType.TrailingStop)
             {
-                no.TriggerReferencePrice = TriggerReferencePrice.Last;
+                no.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
                 no.Price = oo.MoveTriggerPx;
                 no.TriggerOffsetPercentage = oo.CallbackRatio;
             }
-            else if (no.OrderType == OrderType.Stop)
+            else if (no.OrderType == OrderType.StopLossMarket)
             {
                 no.TriggerReferencePrice = await GetTriggerReferenceType(oo.TriggerPxType);
                 no.Price = oo.OrdPx;
@@ -1887,7 +1886,7 @@ public class OKXSWExchange : SWExchangeBase
             }
             else
             {
-                no.TriggerReferencePrice = TriggerReferencePrice.Unassigned;
+                no.TriggerReferencePrice = TriggerReferencePrice.None;
                 no.Price = oo.Price;
             }
             no.OrderState = await GetOrderState(oo.State);
@@ -1922,7 +1921,7 @@ public class OKXSWExchange : SWExchangeBase
                     nf = GetNewSWFill(oo.LastTradeId);
                     nf.SourceGuid = no.SourceGuid;
                     nf.ExchangeName = PrivateExchange.ExchangeName;
-                    nf.ExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract;
+                    nf.ExchangeInstrumentKind = ExchangeInstrumentKind.Unified;
                     nf.OrderId = no.Id;
                     nf.ClientOrderId = no.ClientOrderId;
                     nf.SymbolExchange = no.SymbolExchange;
@@ -1969,7 +1968,7 @@ public class OKXSWExchange : SWExchangeBase
         // The recon resolves unknown orders with QueryOrder and feeds the answers back through
         // this same method.
         if (enforceRecon)
-            await ReconcileOrdersAndUpdateIfNecessary(exchangeOrderIds, new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.FuturesContract }, _okxPrivateExchange.QueryOrder,
+            await ReconcileOrdersAndUpdateIfNecessary(exchangeOrderIds, new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Unified }, _okxPrivateExchange.QueryOrder,
                                                       UpdateOrders);
 
         await NotifyOrdersChanged();
@@ -1989,7 +1988,7 @@ public class OKXSWExchange : SWExchangeBase
                 {
                     no = GetNewSWOrder(okfill.OrderId);
                     no.ClientOrderId = okfill.ClientOrderId;
-                    UniqueExchangeSymbol ues = new UniqueExchangeSymbol(okfill.InstrumentId, ExchangeInstrumentKind.FuturesContract);
+                    UniqueExchangeSymbol ues = new UniqueExchangeSymbol(okfill.InstrumentId, ExchangeInstrumentKind.Unified);
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
                     {
                         await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {ues} for an order on {PrivateExchange.ExchangeName}. This order will not be shown.");
@@ -2024,7 +2023,7 @@ public class OKXSWExchange : SWExchangeBase
                 nf = GetNewSWFill(okfill.TradeId);
                 nf.SourceGuid = no.SourceGuid;
                 nf.ExchangeName = PrivateExchange.ExchangeName;
-                nf.ExchangeInstrumentKind = ExchangeInstrumentKind.FuturesContract;
+                nf.ExchangeInstrumentKind = ExchangeInstrumentKind.Unified;
                 nf.OrderId = no.Id;
                 nf.ClientOrderId = no.ClientOrderId;
                 nf.SymbolExchange = no.SymbolExchange;
@@ -2167,7 +2166,7 @@ public class OKXSWExchange : SWExchangeBase
         {
             // In hedge mode, only futures and swaps need a position side. Other kinds fall through
             // to the quantity sign.
-            if (swInstrument.InstrumentKind == InstrumentKind.FuturesContract || swInstrument.InstrumentKind == InstrumentKind.Swap)
+            if (swInstrument.InstrumentKind == InstrumentKind.Future || swInstrument.InstrumentKind == InstrumentKind.Perp)
             {
                 switch (order.OrderSide)
                 {
@@ -2188,7 +2187,7 @@ public class OKXSWExchange : SWExchangeBase
                         o.PosSide = "short";
                         break;
                     default:
-                        tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                        tf.TradeState = TradeState.Failed;
                         tf.ErrorMessage = "Unknown orderside for an instrument in Hedge Mode.";
                         await ProvideTradingFeedback(tf);
                         return null;
@@ -2207,17 +2206,17 @@ public class OKXSWExchange : SWExchangeBase
         o.Size = Math.Abs(order.Quantity).ToString();
         if (swInstrument.InstrumentKind == InstrumentKind.Spot)
         {
-            if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.Base)
+            if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
             {
                 o.TgtCcy = "base_ccy";
             }
-            else if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.Quote)
+            else if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.QuoteCurrency)
             {
                 o.TgtCcy = "quote_ccy";
             }
             else
             {
-                tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Spot currency needs to be specified in base or quote currency. Please send logs for this error to be fixed.";
                 await ProvideTradingFeedback(tf);
                 return null;
@@ -2273,7 +2272,7 @@ public class OKXSWExchange : SWExchangeBase
 
         if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out SWInstrument swInstrument))
         {
-            tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Could not retrieve SWInstrument from symbolSW {order.SymbolSW} on Exchange {PrivateExchange.ExchangeName}";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -2289,7 +2288,7 @@ public class OKXSWExchange : SWExchangeBase
         OKX_PlaceOrder? o = await CreateOrder(order, swInstrument, tf);
         if (o == null) { return tf; }
 
-        tf.TradeState = TradeState.AttemptingToSendToExchange;
+        tf.TradeState = TradeState.Sending;
         OKX_Order_Amendment_Feedback? okxFeedback;
         try
         {
@@ -2312,7 +2311,7 @@ public class OKXSWExchange : SWExchangeBase
             // rejection with the exchange message.
             if (okxFeedback.StatusCode != "0")
             {
-                tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                tf.TradeState = TradeState.Failed;
                 tf.ExchangeFeedback = okxFeedback.StatusMessage;
                 tf.ErrorMessage = okxFeedback.StatusMessage;
                 await ProvideTradingFeedback(tf);
@@ -2320,7 +2319,7 @@ public class OKXSWExchange : SWExchangeBase
             }
             else
             {
-                tf.TradeState = TradeState.AcceptedByExchangeAndInProgress;
+                tf.TradeState = TradeState.Sending;
                 tf.ClientOrderId = okxFeedback.ClientOrderId;
                 tf.ExchangeOrderId = okxFeedback.OrderId;
                 tf.ExchangeFeedback = okxFeedback;
@@ -2361,7 +2360,7 @@ public class OKXSWExchange : SWExchangeBase
 
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out SWInstrument swInstrument))
             {
-                tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = $"Could not retrieve SWInstrument from symbolSW {order.SymbolSW} on Exchange {PrivateExchange.ExchangeName}";
                 await ProvideTradingFeedback(tf);
                 continue;
@@ -2380,7 +2379,7 @@ public class OKXSWExchange : SWExchangeBase
             if (o == null) { continue; }
             okxOrders.Add(o);
 
-            tf.TradeState = TradeState.AttemptingToSendToExchange;
+            tf.TradeState = TradeState.Sending;
         }
 
         // Each batch request carries at most 20 orders. The batches are sent concurrently.
@@ -2427,14 +2426,14 @@ public class OKXSWExchange : SWExchangeBase
                 // order alone.
                 if (o.StatusCode != "0")
                 {
-                    swFeedback.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                    swFeedback.TradeState = TradeState.Failed;
                     swFeedback.ExchangeFeedback = o.StatusMessage;
                     swFeedback.ErrorMessage = o.StatusMessage;
                     await ProvideTradingFeedback(swFeedback);
                     continue;
                 }
 
-                swFeedback.TradeState = TradeState.AcceptedByExchangeAndInProgress;
+                swFeedback.TradeState = TradeState.Sending;
                 swFeedback.ClientOrderId = o.ClientOrderId;
                 swFeedback.ExchangeOrderId = o.OrderId.ToString();
                 swFeedback.ExchangeFeedback = o;
@@ -2464,10 +2463,10 @@ public class OKXSWExchange : SWExchangeBase
         }
 
         //Provide feedback for orders that did not receive any response
-        var stillInProgressFeedback = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.AttemptingToSendToExchange).ToList();
+        var stillInProgressFeedback = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending).ToList();
         foreach (var sp in stillInProgressFeedback)
         {
-            sp.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+            sp.TradeState = TradeState.Failed;
             sp.ErrorMessage = errorMessage;
             await ProvideTradingFeedback(sp);
         }
@@ -2491,7 +2490,7 @@ public class OKXSWExchange : SWExchangeBase
 
         if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
         {
-            tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Order not available in Sandwich on Exchange {Key.ExchangeName}.";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -2501,7 +2500,7 @@ public class OKXSWExchange : SWExchangeBase
 
         try
         {
-            tf.TradeState = TradeState.AttemptingToSendToExchange;
+            tf.TradeState = TradeState.Sending;
             if (swOrder.OrderType == OrderType.Market || swOrder.OrderType == OrderType.Limit)
             {
                 // Market and Limit orders are confirmed by querying until they show as cancelled.
@@ -2532,7 +2531,7 @@ public class OKXSWExchange : SWExchangeBase
             return tf;
         }
 
-        tf.TradeState = TradeState.AcceptedByExchangeAndInProgress;
+        tf.TradeState = TradeState.Sending;
         tf.ExchangeOrderId = cancelOrder.OrderId;
         await ProvideTradingFeedback(tf);
         return tf;
@@ -2555,7 +2554,7 @@ public class OKXSWExchange : SWExchangeBase
             SWCancelOrderFeedback tf = BuildSWCancelOrderFeedback(cancelOrder);
             if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = $"Order not available in Sandwich on Exchange {Key.ExchangeName}.";
                 await ProvideTradingFeedback(tf);
             }
@@ -2576,7 +2575,7 @@ public class OKXSWExchange : SWExchangeBase
 
         foreach (var feedback in swTradeFeedback.Values.Where(f => f.SWOrder != null))
         {
-            feedback.TradeState = TradeState.AttemptingToSendToExchange;
+            feedback.TradeState = TradeState.Sending;
         }
 
         var cancelOrderTasks = new List<Task<List<OKX_Order_Amendment_Feedback>>>();
@@ -2641,14 +2640,14 @@ public class OKXSWExchange : SWExchangeBase
                 // status code instead.
                 if (!string.IsNullOrEmpty(o.StatusMessage))
                 {
-                    tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                    tf.TradeState = TradeState.Failed;
                     tf.ExchangeFeedback = o.StatusMessage;
                     tf.ErrorMessage = o.StatusMessage;
                     await ProvideTradingFeedback(tf);
                     continue;
                 }
 
-                tf.TradeState = TradeState.AcceptedByExchangeAndInProgress;
+                tf.TradeState = TradeState.Sending;
                 tf.OrderStateIsCancelledInSWExchange = await EnsureThisOrderIsCancelled(new SWEnsureOrderAddedInfo
                 {
                     ExchangeOrderId = tf.ExchangeOrderId,
@@ -2663,10 +2662,10 @@ public class OKXSWExchange : SWExchangeBase
         }
 
         //Provide feedback for orders that did not receive any response
-        var stillInProgressFeedback = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.AttemptingToSendToExchange).ToList();
+        var stillInProgressFeedback = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending).ToList();
         foreach (var sp in stillInProgressFeedback)
         {
-            sp.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+            sp.TradeState = TradeState.Failed;
             sp.ErrorMessage = errorMessage;
             await ProvideTradingFeedback(sp);
         }
@@ -2680,7 +2679,7 @@ public class OKXSWExchange : SWExchangeBase
 
         if (!_orders.TryGetValue(amendOrder.OrderId, out var originalOrder))
         {
-            tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Order not available in Sandwich on Exchange {Key.ExchangeName}.";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -2741,7 +2740,7 @@ public class OKXSWExchange : SWExchangeBase
             }
         }
 
-        tf.TradeState = TradeState.AttemptingToSendToExchange;
+        tf.TradeState = TradeState.Sending;
         OKX_Order_Amendment_Feedback? okxFeedback;
         try
         {
@@ -2758,7 +2757,7 @@ public class OKXSWExchange : SWExchangeBase
         {
             if (okxFeedback.StatusCode != "0")
             {
-                tf.TradeState = TradeState.FailedToSendToOrAcceptedByExchange;
+                tf.TradeState = TradeState.Failed;
                 tf.ExchangeFeedback = okxFeedback.StatusMessage;
                 tf.ErrorMessage = okxFeedback.StatusMessage;
                 await ProvideTradingFeedback(tf);
@@ -2766,7 +2765,7 @@ public class OKXSWExchange : SWExchangeBase
             }
         }
 
-        tf.TradeState = TradeState.AcceptedByExchangeAndInProgress;
+        tf.TradeState = TradeState.Sending;
         await ProvideTradingFeedback(tf);
         return tf;
     }
@@ -2888,7 +2887,7 @@ public class OKXSWExchange : SWExchangeBase
     {
         // The id is capped at 32 characters and may contain non-alphanumerics. No type
         // abbreviation is added.
-        order.ClientOrderId = await GetBaseClientOrderId(isAlphaNumericOnly: false, maximumLengthOrderTag: 32, includeTypeAbbreviation: false, orderCreationSource: order.OrderCreationSource);
+        order.ClientOrderId = await GetBaseClientOrderId(false, 32, false, order.OrderCreationSource);
         sWPlaceOrderFeedback.ClientOrderId = order.ClientOrderId;
 
         if (order.ClientOrderId.IsNullOrEmpty())
@@ -2918,7 +2917,7 @@ public class OKXSWExchange : SWExchangeBase
             case "net":
                 return PositionSide.Net;
             default:
-                return PositionSide.Unassigned;
+                return PositionSide.None;
         }
     }
 
@@ -3086,9 +3085,9 @@ public class OKXSWExchange : SWExchangeBase
             case "move_order_stop":
                 return OrderType.TrailingStop;
             case "trigger":
-                return OrderType.Stop;
+                return OrderType.StopLossMarket;
             case "oco":
-                return OrderType.OCO;
+                return OrderType.OneCancelsOther;
             // Post-only, FOK and IOC are limit orders that differ only in TimeInForce.
             case "post_only":
                 return OrderType.Limit;
@@ -3100,7 +3099,7 @@ public class OKXSWExchange : SWExchangeBase
                 return OrderType.Market;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + Key.ExchangeName + " from the string " + orderType, null);
-                return OrderType.Unassigned;
+                return OrderType.Unknown;
         }
     }
 
@@ -3112,14 +3111,14 @@ public class OKXSWExchange : SWExchangeBase
         {
             if (orderType.TpTriggerPx.HasValue)
             {
-                return OrderType.TPSLLimit;
+                return OrderType.TakeProfitLimit;
             }
         }
         if (!orderType.TpOrdPx.HasValue)
         {
             if (orderType.TpTriggerPx.HasValue)
             {
-                return OrderType.TPSLMarket;
+                return OrderType.TakeProfitMarket;
             }
         }
         if (orderType.SlOrdPx.HasValue)
@@ -3133,12 +3132,12 @@ public class OKXSWExchange : SWExchangeBase
         {
             if (orderType.SlTriggerPx.HasValue)
             {
-                return OrderType.StopMarket;
+                return OrderType.StopLossMarket;
             }
         }
 
         await Logger.LogWarningMessageOnce("Could not determine ConditionalOrderType for an order on " + Key.ExchangeName + " from the string " + orderType, null);
-        return OrderType.Unassigned;
+        return OrderType.Unknown;
     }
 
     private async Task<TriggerReferencePrice> GetTriggerReferenceType(string orderType)
@@ -3146,14 +3145,14 @@ public class OKXSWExchange : SWExchangeBase
         switch (orderType)
         {
             case "last":
-                return TriggerReferencePrice.Last;
+                return TriggerReferencePrice.LastPrice;
             case "mark":
-                return TriggerReferencePrice.Mark;
+                return TriggerReferencePrice.MarkPrice;
             case "index":
-                return TriggerReferencePrice.Index;
+                return TriggerReferencePrice.IndexPrice;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + Key.ExchangeName + " from the string " + orderType, null);
-                return TriggerReferencePrice.Unassigned;
+                return TriggerReferencePrice.None;
         }
     }
 
@@ -3167,14 +3166,14 @@ public class OKXSWExchange : SWExchangeBase
             case "effective":
                 return OrderState.Open;
             case "partially_filled":
-                return OrderState.PartiallyExecuted;
+                return OrderState.PartFilled;
             case "canceled":
                 return OrderState.Cancelled;
             case "filled":
-                return OrderState.Executed;
+                return OrderState.Filled;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine OrderState for an order on " + Key.ExchangeName + " from the string " + orderState, null);
-                return OrderState.Unassigned;
+                return OrderState.Unknown;
         }
     }
 
@@ -3184,7 +3183,7 @@ public class OKXSWExchange : SWExchangeBase
         {
             // Market orders have no time in force. Every resting or trigger type is GTC.
             case "market":
-                return TimeInForce.Unassigned;
+                return TimeInForce.Unknown;
             case "limit":
                 return TimeInForce.GTC;
             case "conditional":
@@ -3205,7 +3204,7 @@ public class OKXSWExchange : SWExchangeBase
                 return TimeInForce.IOC;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine TimeInForce for an order on " + Key.ExchangeName + " from the string " + orderType, null);
-                return TimeInForce.Unassigned;
+                return TimeInForce.Unknown;
         }
     }
 
@@ -3223,7 +3222,7 @@ public class OKXSWExchange : SWExchangeBase
 
         if (Bob != null)
         {
-            Bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.Unsubscribe, CheckAccountModeAndUpdateReduceOnlyPermissionsIfNecessary);
+            Bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.UnSubscribe, CheckAccountModeAndUpdateReduceOnlyPermissionsIfNecessary);
         }
 
         base.Dispose();

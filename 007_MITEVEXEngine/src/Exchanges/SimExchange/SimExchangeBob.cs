@@ -921,10 +921,10 @@ public class SimExchangeBob : Bob
     protected override void PopulateCandleIntervalMappings()
     {
         AddCandleIntervalMapping(Interval.OneMinute);
-        AddCandleIntervalMapping(Interval.ThreeMinutes);
-        AddCandleIntervalMapping(Interval.FiveMinutes);
-        AddCandleIntervalMapping(Interval.FifteenMinutes);
-        AddCandleIntervalMapping(Interval.ThirtyMinutes);
+        AddCandleIntervalMapping(Interval.ThreeMinute);
+        AddCandleIntervalMapping(Interval.FiveMinute);
+        AddCandleIntervalMapping(Interval.FifteenMinute);
+        AddCandleIntervalMapping(Interval.ThirtyMinute);
         AddCandleIntervalMapping(Interval.FortyFiveMinutes);
         AddCandleIntervalMapping(Interval.OneHour);
         AddCandleIntervalMapping(Interval.TwoHours);
@@ -940,7 +940,7 @@ public class SimExchangeBob : Bob
 
     private void AddCandleIntervalMapping(Interval interval)
     {
-        // The exchange interval is the enum name, so Interval.FiveMinutes maps to "FiveMinutes".
+        // The exchange interval is the enum name, so Interval.FiveMinute maps to "FiveMinute".
         string exchangeInterval = interval.ToString();
         _exchangeIntervalToSWIntervalMapping[exchangeInterval] = interval;
         _swIntervalToExchangeIntervalMapping[interval] = exchangeInterval;

@@ -1,4 +1,3 @@
-using MITEVEX.Core.Networking.Exchanges.Sockets;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.Logging;

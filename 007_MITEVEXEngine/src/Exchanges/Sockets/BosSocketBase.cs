@@ -130,7 +130,7 @@ namespace MITEVEX.Engine.Exchanges.Sockets
             _bosSocketSubscriptionsChangedTimer = new Timer(CheckAndSendBosSocketSubscriptionsChanged, default, 50, Timeout.Infinite); // Magic Number alert! Hate timers.
             _runningTimer = new Timer(_runningTimerCallBack, default, 0, Timeout.Infinite);   // Magic Number alert! Hate timers.
 
-            _exchangeServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(Models.EngineModels.SWSubscribeType.Subscribe, OnlineMonitor_OnlineStatusChanged);
+            _exchangeServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnlineMonitor_OnlineStatusChanged);
             _exchangeServicePackage.BosSocketTracker.BosSocketConstructed(Id, this);
         }
 
@@ -1045,7 +1045,7 @@ namespace MITEVEX.Engine.Exchanges.Sockets
 
             base.Dispose();
 
-            _exchangeServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(Models.EngineModels.SWSubscribeType.UnSubscribe, OnlineMonitor_OnlineStatusChanged);
+            _exchangeServicePackage.OnlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnlineMonitor_OnlineStatusChanged);
             _exchangeServicePackage.BosSocketTracker.BosSocketDestructed(Id);
         }
         #endregion

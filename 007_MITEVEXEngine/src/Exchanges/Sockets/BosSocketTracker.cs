@@ -78,12 +78,12 @@ public class BosSocketTracker: IBosSocketTracker
         if (exchangeName == ExchangeName.None) return; 
         var exchanges = new List<ExchangeName> { exchangeName };
         // AllValid expands to every enum value except None and AllValid itself.
-        if ((int)exchangeName == (int)ExchangeName.AllValid) 
+        if ((int)exchangeName == (int)ExchangeName.All) 
         {
             exchanges = new List<ExchangeName>();
             foreach (var exchange in Enum.GetValues(typeof(ExchangeName)))
             {
-                if(exchange is ExchangeName.None or ExchangeName.AllValid) continue;
+                if(exchange is ExchangeName.None or ExchangeName.All) continue;
                 exchanges.Add((ExchangeName)exchange);
             }
         }

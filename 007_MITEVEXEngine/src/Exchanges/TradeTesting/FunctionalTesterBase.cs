@@ -56,7 +56,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
         {
             // Sorted ascending by the raw MinValue number and then by symbol. Values in different
             // MinValueCurrency units sort together, and the currency is printed beside each one.
-            List<(string, decimal?, string)> smallestMinValuePerp = _swExchange.IBob.GetSWInstruments().Where(x => x.SWInstrumentTradeable && x.InstrumentKind == InstrumentKind.Perpetual && x.MinValue.HasValue).OrderBy(y => y.MinValue).ThenBy(a => a.SymbolSW).Select(z => (z.SymbolSW, z.MinValue, z.MinValueCurrency)).ToList();
+            List<(string, decimal?, string)> smallestMinValuePerp = _swExchange.IBob.GetSWInstruments().Where(x => x.SWInstrumentTradeable && x.InstrumentKind == InstrumentKind.Perp && x.MinValue.HasValue).OrderBy(y => y.MinValue).ThenBy(a => a.SymbolSW).Select(z => (z.SymbolSW, z.MinValue, z.MinValueCurrency)).ToList();
             string SymbolsWithMinValue = "";
             foreach (var kvp in smallestMinValuePerp)
             {
@@ -193,7 +193,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                         signallingSemaphore.Release();
                     }
                 });
-                SWOrderBookSubscription subscription = new SWOrderBookSubscription(callback, instrumentDTO, instrumentDTO.DefaultQuantityCurrencyType);
+                SWOrderBookSubscription subscription = new SWOrderBookSubscription(callback, instrumentDTO, (OrderbookQuantityCurrencyType)instrumentDTO.DefaultQuantityCurrencyType);
                 // Same ordering as in GetDTOWithSubscriptionSignature1: the signalling count is
                 // taken before subscribing, so a push that arrives during the subscribe call is
                 // not lost.
@@ -226,7 +226,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                 }
                 finally
                 {
-                    await _swExchange.IBob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, symbolSW, subscription);
+                    await _swExchange.IBob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, symbolSW, subscription);
                 }
             }
             finally
@@ -320,7 +320,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                     // This runs on success, timeout and exception alike, so no subscription stays
                     // open after the call. The same callback instance is passed so it matches the
                     // one that was subscribed.
-                    await methodToMakeSubscription(SWSubscribeType.Unsubscribe, symbolSW, callback, 0);
+                    await methodToMakeSubscription(SWSubscribeType.UnSubscribe, symbolSW, callback, 0);
                 }
             }
             finally
@@ -398,7 +398,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                 }
                 finally
                 {
-                    await methodToMakeSubscription(SWSubscribeType.Unsubscribe, symbolSW, callback);
+                    await methodToMakeSubscription(SWSubscribeType.UnSubscribe, symbolSW, callback);
                 }
             }
             finally
@@ -470,7 +470,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                 }
                 finally
                 {
-                    await methodToMakeSubscription(SWSubscribeType.Unsubscribe, symbolSW, callback);
+                    await methodToMakeSubscription(SWSubscribeType.UnSubscribe, symbolSW, callback);
                 }
             }
             finally
@@ -540,12 +540,12 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
             }
             else
             {
-                longOrder.OrderSide = longOrder.BuySell.GetOrderSide(PositionSide.Combined);
+                longOrder.OrderSide = longOrder.BuySell.GetOrderSide(PositionSide.Net);
             }
             // Both the PostOnly flag and the PostOnly time in force are set. The order is priced
             // away from the market and is meant to rest rather than fill.
             longOrder.PostOnly = true;
-            longOrder.TimeInForce = TimeInForce.PostOnly;
+            longOrder.TimeInForce = TimeInForce.GTC;
             longOrder.AddOrderCreationSource(OrderCreationSource.Tester);
             await _swExchange.PlaceOrder(longOrder);
         }
@@ -570,10 +570,10 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
             }
             else
             {
-                shortOrder.OrderSide = shortOrder.BuySell.GetOrderSide(PositionSide.Combined);
+                shortOrder.OrderSide = shortOrder.BuySell.GetOrderSide(PositionSide.Net);
             }
             shortOrder.PostOnly = true;
-            shortOrder.TimeInForce = TimeInForce.PostOnly;
+            shortOrder.TimeInForce = TimeInForce.GTC;
             shortOrder.AddOrderCreationSource(OrderCreationSource.Tester);
             await _swExchange.PlaceOrder(shortOrder);
         }
@@ -649,7 +649,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                     Quantity = quantity,
                     OrderSide = BuySell.Buy.GetOrderSide(accountInstrument.HedgeMode),
                     Price = InstrumentHelper.GetHighestIntoTheBookBuyPrice(accountInstrument, lastPrice),
-                    TimeInForce = TimeInForce.ImmediateOrCancel,
+                    TimeInForce = TimeInForce.IOC,
                     PostOnly = false
                 };
                 longOrder.AddOrderCreationSource(OrderCreationSource.Tester);
@@ -663,7 +663,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                     Quantity = quantity,
                     OrderSide = BuySell.Buy.GetOrderSide(accountInstrument.HedgeMode),
                     Price = InstrumentHelper.GetHighestIntoTheBookBuyPrice(accountInstrument, lastPrice),
-                    TimeInForce = TimeInForce.ImmediateOrCancel,
+                    TimeInForce = TimeInForce.IOC,
                     PostOnly = false
                 };
                 longOrder.AddOrderCreationSource(OrderCreationSource.Tester);
@@ -675,7 +675,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                     Quantity = -quantity,
                     OrderSide = BuySell.Sell.GetOrderSide(accountInstrument.HedgeMode),
                     Price = InstrumentHelper.GetLowestIntoTheBookSellPrice(accountInstrument, lastPrice),
-                    TimeInForce = TimeInForce.ImmediateOrCancel,
+                    TimeInForce = TimeInForce.IOC,
                     PostOnly = false
                 };
                 shortOrder.AddOrderCreationSource(OrderCreationSource.Tester);
@@ -747,9 +747,9 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
             // The cast requires the injected helper to be the concrete ExecutionAlgoHelper. Any
             // other implementation throws InvalidCastException.
             var result = await MITEVEX.Engine.Algos.Execution.SmartTWAP.Validate(prms, (Engine.Algos.Execution.ExecutionAlgoHelper)_executionAlgoHelper, ocs);
-            // The first non-successful validation item stops the run with its message. The algo is
-            // created and started only when every item is successful.
-            var retVal = result.Where(x => x.ValidationFeedbackType != WebService.Models.ValidationFeedbackType.Successful).Select(x => x).FirstOrDefault();
+            // The first validation item that is more than a warning stops the run with its
+            // message. The algo is created and started only when there is none.
+            var retVal = result.Where(x => x.ValidationFeedbackType != MITEVEX.Models.EngineModels.Algos.Execution.ValidationFeedbackType.Warning).Select(x => x).FirstOrDefault();
 
             if (retVal != null)
             {

@@ -115,7 +115,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                             currencyConverter
                         );
                         break;
-                    case ExchangeName.HyperLiquid:
+                    case ExchangeName.Hyperliquid:
                         tester = new HyperLiquidFunctionalTester(
                             swExchange,
                             logger,

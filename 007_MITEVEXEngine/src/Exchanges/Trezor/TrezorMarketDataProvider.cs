@@ -5,7 +5,7 @@ namespace MITEVEX.Engine.Exchanges.Trezor
 {
 	internal class TrezorMarketDataProvider : MarketDataProviderBase
 	{
-		public TrezorMarketDataProvider(HttpRequestorBase requestor, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, SubWay subWay, MITEVEX.Utilities.SWFunnel sWFunnel) : base(requestor, exchangeServicePackage, subWay, sWFunnel)
+		public TrezorMarketDataProvider(HttpRequestorBase requestor, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, SubWay subWay, SWFunnel sWFunnel) : base(requestor, exchangeServicePackage, subWay, sWFunnel)
 		{
 		}
 

@@ -1,4 +1,3 @@
-global using Trezor_Balance = MITEVEX.Models.EngineModels.SWTrezorBalance;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +6,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.EngineTypes;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Utilities;
 

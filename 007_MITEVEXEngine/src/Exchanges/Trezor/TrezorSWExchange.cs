@@ -1,5 +1,4 @@
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.EngineTypes;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Utilities;

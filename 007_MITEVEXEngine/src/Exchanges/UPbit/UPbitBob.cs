@@ -1,10 +1,7 @@
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
-using MITEVEX.Engine.Exchanges.Kraken.GlobalVariables;
-using MITEVEX.Engine.Interactors.Public;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Engine.StaticFunctions;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO;
@@ -17,7 +14,6 @@ using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using Telegram.BotAPI.InlineMode;
 using Telegram.BotAPI.UpdatingMessages;
-using static System.Formats.Asn1.AsnWriter;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace MITEVEX.Engine.Exchanges.UPbit

@@ -47,7 +47,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
         /// </summary>
         private SemaphoreSlim _subscriptionSemaphore = new SemaphoreSlim(1);
 
-        public UPbitBosSocketBase(MITEVEX.Engine.Credentials.ApiKey key, ILogger logger, Func<UPbitBaseSocketMessage, Task> messageProcessor, string name, string description, bool isPrivate, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, MITEVEX.Utilities.SWFunnel sWFunnel)
+        public UPbitBosSocketBase(MITEVEX.Engine.Credentials.ApiKey key, ILogger logger, Func<UPbitBaseSocketMessage, Task> messageProcessor, string name, string description, bool isPrivate, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, SWFunnel sWFunnel)
             : base(key, logger, name, description, exchangeServicePackage, sWFunnel)
         {
             _isPrivate = isPrivate;

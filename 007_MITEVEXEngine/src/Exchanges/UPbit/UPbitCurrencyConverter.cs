@@ -1,6 +1,5 @@
 namespace MITEVEX.Engine.Exchanges.UPbit;
 
-using MITEVEX.Engine.Exchanges.Bases;
 using MITEVEX.Engine.Exchanges.CurrencyConverters;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.DTO.Private;

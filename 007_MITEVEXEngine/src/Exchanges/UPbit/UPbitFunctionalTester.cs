@@ -3,7 +3,6 @@ namespace MITEVEX.Engine.Exchanges.UPbit;
 using Exchanges.TradeTesting;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Engine.Models.TradeExecutionModel;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.WebService.Models;
 using System;

@@ -1,15 +1,11 @@
 namespace MITEVEX.Engine.Exchanges.UPbit;
 
-using Exchanges.Bases;
 using MITEVEX.Engine.Credentials;
-using Exchanges.Interfaces;
-using Exchanges.RateLimiting;
 using Logging;
 using Microsoft.IdentityModel.Tokens;
 using ServicePackages;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
-using MITEVEX.WebService.DTO.Request;
 using MITEVEX.WebService.Models;
 using System;
 using System.Buffers;

@@ -29,7 +29,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
         private System.Threading.Timer _pingTimer;
 
-        public UPbitPrivateBosSocket(MITEVEX.Engine.Credentials.ApiKey key, ILogger logger, Func<UPbitBaseSocketMessage, Task> messageProcessor, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, MITEVEX.Utilities.SWFunnel sWFunnel) : base(key, logger, messageProcessor, "UPbit Private WebSocket", "UPbit Private WebSocket", true, exchangeServicePackage, sWFunnel)
+        public UPbitPrivateBosSocket(MITEVEX.Engine.Credentials.ApiKey key, ILogger logger, Func<UPbitBaseSocketMessage, Task> messageProcessor, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, SWFunnel sWFunnel) : base(key, logger, messageProcessor, "UPbit Private WebSocket", "UPbit Private WebSocket", true, exchangeServicePackage, sWFunnel)
 		{
 			UseSubscriptionsNew_ACTIVE_mechanism = true;
 			// Each call of this delegate signs a new token with a fresh nonce.

@@ -1,11 +1,8 @@
 using Microsoft.Extensions.Logging;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.UPbit.EngineModels;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.EngineModels.Logger.Events;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.RestSharp.Requestors;
 using MITEVEX.Utilities;
 using System.Buffers;
 using System.Net.WebSockets;

@@ -13,7 +13,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
         private UPbitMarketDataProvider _uPbitMarketDataProvider;
 
-        public UPbitPublicBosSocket(MITEVEX.Engine.Credentials.ApiKey key, ILogger logger, Func<UPbitBaseSocketMessage, Task> messageProcessor, UPbitMarketDataProvider uPbitMarketDataProvider, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, MITEVEX.Utilities.SWFunnel sWFunnel) : base(key, logger, messageProcessor, "UPbit Public WebSocket", "UPbit Public WebSocket", false, exchangeServicePackage, sWFunnel)
+        public UPbitPublicBosSocket(MITEVEX.Engine.Credentials.ApiKey key, ILogger logger, Func<UPbitBaseSocketMessage, Task> messageProcessor, UPbitMarketDataProvider uPbitMarketDataProvider, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage, SWFunnel sWFunnel) : base(key, logger, messageProcessor, "UPbit Public WebSocket", "UPbit Public WebSocket", false, exchangeServicePackage, sWFunnel)
 		{
 			_uPbitMarketDataProvider = uPbitMarketDataProvider;
 		}

@@ -247,7 +247,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
         protected internal override async Task<bool> PerformAdditionalChangesToAccountInstrument(AccountInstrument ai)
         {
             bool torc = false;
-            var aoi = await UPbitPrivateExchange.GetAvailableOrderInformation(ai.SymbolExchange);
+            var aoi = await UPbitPrivateExchange.GetOrderInformation(ai.SymbolExchange);
             var timeInForce = new List<TimeInForce>();
             // A time in force counts only when both the ask and bid sides list it.
             if (aoi.Market.AskTypes.Contains("limit_fok") && aoi.Market.BidTypes.Contains("limit_fok"))

@@ -3,19 +3,13 @@ using MITEVEX.Engine.EngineModels.Public;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Engine.Components.Orderbooks;
-using MITEVEX.Utilities.Helpers;
 using MITEVEX.WebService.Models;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Utilities.Buffers;
 using System.Diagnostics.CodeAnalysis;
 using MITEVEX.Engine.ServicePackages;
-using MITEVEX.Utilities.Enums;
-using MITEVEX.Utilities.Functions;
-using MITEVEX.WebService.MarketDataProviders;
 using MITEVEX.Models.SubscriptionModels;
 using ConcurrentCollections;
-using MITEVEX.Utilities.Functions.Extensions;
-using MITEVEX.Models.Constants;
 
 namespace MITEVEX.Engine.Exchanges.VALR
 {

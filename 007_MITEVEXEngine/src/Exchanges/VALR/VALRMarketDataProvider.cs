@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using MITEVEX.Core;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Credentials.OTC.ODX;
-using MITEVEX.Engine.Exchanges.Bos.Valr;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
@@ -16,7 +14,6 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;
 using ConcurrentCollections;
-using MITEVEX.Models.InstrumentModels;
 
 namespace MITEVEX.Engine.Exchanges.VALR
 {

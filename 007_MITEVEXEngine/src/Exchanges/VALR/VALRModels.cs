@@ -1,11 +1,5 @@
-using MITEVEX.Engine.Exchanges.Bos.Binance.Models;
-using MITEVEX.Engine.Exchanges.Bos.KrakenFutures.Models;
-using MITEVEX.Engine.Exchanges.BOS.Models;
-using MITEVEX.Engine.Exchanges.Bos.Models;
-using MITEVEX.Engine.Exchanges.SockJS;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.InstrumentModels;
 using System;
 using System.Collections.Generic;
 using System.Reflection.Emit;

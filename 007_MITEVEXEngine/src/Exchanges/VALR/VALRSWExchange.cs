@@ -1,7 +1,5 @@
 using Microsoft.IdentityModel.Tokens;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Abstract;
-using MITEVEX.Engine.ExtensionMethods;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
@@ -10,7 +8,6 @@ using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.Extensions;
 using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Concurrent;

@@ -84,7 +84,7 @@ public class SWExchangeInfo : ISWExchangeInfo, IGetDTO<SWExchangeInfoDTO>, IIsDi
     /// Worked out on each read, not stored. A disposed account is never ready, even if its status
     /// is FullyLoaded.
     /// </summary>
-    public bool IsFullyLoadedAndReady => LoadingStatus == SWExchangeLoadingStatus.FullyLoaded && !IsDisposed;
+    public bool IsFullyLoadedAndReady => LoadingStatus == SWExchangeLoadingStatus.Done && !IsDisposed;
     public bool BalancesLoaded
     {
         get

@@ -24,7 +24,7 @@ namespace MITEVEX.Engine.Models.Private
         {
             OrderState.Cancelled,
             OrderState.Filled,
-            OrderState.Error,
+            OrderState.Rejected,
         };
 		
 		#region SW Balance Funcs
@@ -71,9 +71,7 @@ namespace MITEVEX.Engine.Models.Private
 
 				switch (swp.ExchangeName)
                 {
-                    case ExchangeName.Bitmex:
-                    case ExchangeName.Coinfalcon:
-                    case ExchangeName.LBank:
+                    case ExchangeName.BitMEX:
                         //https://www.bitmex.com/api/explorer/#!/Position/Position_get
                         //The exchange's unrealisedPnlPcnt does not match its own figures, so the ratio is calculated as unrealised PnL / initial margin instead.
 
@@ -83,7 +81,7 @@ namespace MITEVEX.Engine.Models.Private
                                 : swp.UnrealisedPnLSettlementCurrency / swp.MarginInitialSettlementCurrency;
 
 
-                    case ExchangeName.DYDX:
+                    case ExchangeName.dYdX:
                     case ExchangeName.Bitfinex: 
                         return
                             (swp.MarginTotalSettlementCurrency == 0)
@@ -286,7 +284,7 @@ namespace MITEVEX.Engine.Models.Private
             {
                 // Unknown on either side short-circuits. In the switches below, any value that is
                 // not Buy is treated as the selling side.
-                if (swOrder.PositionSide == PositionSide.Unknown || swOrder.BuySell == BuySell.Unknown) { return OrderSide.Unknown; }
+                if (swOrder.PositionSide == PositionSide.None || swOrder.BuySell == BuySell.None) { return OrderSide.None; }
 
                 switch (swOrder.PositionSide)
                 {
@@ -294,31 +292,31 @@ namespace MITEVEX.Engine.Models.Private
                         switch (swOrder.BuySell)
                         {
                             case BuySell.Buy:
-                                return OrderSide.LongOpen;
+                                return OrderSide.OpenLong;
                             default:
-                                return OrderSide.LongClose;
+                                return OrderSide.CloseLong;
                         }
 
                     case PositionSide.Short:
                         switch (swOrder.BuySell)
                         {
                             case BuySell.Buy:
-                                return OrderSide.ShortClose;
+                                return OrderSide.CloseShort;
                             default:
-                                return OrderSide.ShortOpen;
+                                return OrderSide.OpenShort;
                         }
 
-                    case PositionSide.Both:
+                    case PositionSide.Net:
                         switch (swOrder.BuySell)
                         {
                             case BuySell.Buy:
-                                return OrderSide.BuyNet;
+                                return OrderSide.Buy;
                             default:
-                                return OrderSide.SellNet;
+                                return OrderSide.Sell;
                         }
 
                     default:
-                        return OrderSide.Unknown;
+                        return OrderSide.None;
                 }
             }
 
@@ -437,9 +435,9 @@ namespace MITEVEX.Engine.Models.Private
                 // Only Hedge returns true. Unknown and any unlisted mode are treated as one-way.
                 switch (ai.PositionMode)
                 {
-                    case PositionMode.Unknown:
+                    case PositionMode.None:
                         return false;
-                    case PositionMode.OneWay:
+                    case PositionMode.Oneway:
                         return false;
                     case PositionMode.Hedge:
                         return true;

@@ -121,7 +121,7 @@ public static class ExtensionMethods
     {
         // The hash is built from exchange, site and SymbolSW. Call this again after changing any
         // of them.
-        var newHashCode = Extensions.GetSWInstrumentHash(swi.ExchangeName, swi.ExchangeSite, swi.SymbolSW);
+        var newHashCode = MITEVEX.Models.EngineModels.Extensions.GetSWInstrumentHash(swi.ExchangeName, swi.ExchangeSite, swi.SymbolSW);
 
         swi.HashCode = newHashCode;
     }

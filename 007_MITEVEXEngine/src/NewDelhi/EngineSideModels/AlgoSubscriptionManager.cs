@@ -46,7 +46,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
             else
             {
                 // Subscribe and unsubscribe share one path; only this flag tells them apart.
-                var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.Unsubscribe;
+                var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.UnSubscribe;
                 switch (channel)
                 {
                     case SWChannel.AlgoLogs:
@@ -264,19 +264,19 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
                         case SWChannel.AlgoLogs:
                             // new() leaves SubscriptionRequest null and MessageId 0, so no success
                             // response is sent for this unsubscribe.
-                            await HandleAlgoLogsSubscription(new(), SWSubscribeType.Unsubscribe);
+                            await HandleAlgoLogsSubscription(new(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.AlgoInfo:
-                            await HandleAlgoInfoSubscription(new(), SWSubscribeType.Unsubscribe);
+                            await HandleAlgoInfoSubscription(new(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.AlgoOrders:
-                            await HandleAlgoOrdersSubscription(new(), SWSubscribeType.Unsubscribe);
+                            await HandleAlgoOrdersSubscription(new(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.AlgoOrderPlacementFeedback:
-                            await HandleAlgoOrderPlacementFeedbackSubscription(new(), SWSubscribeType.Unsubscribe);
+                            await HandleAlgoOrderPlacementFeedbackSubscription(new(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.AlgoFeedback:
-                            await HandleAlgoFeedbackSubscription(new(), SWSubscribeType.Unsubscribe);
+                            await HandleAlgoFeedbackSubscription(new(), SWSubscribeType.UnSubscribe);
                             break;
                         default:
                             break;

@@ -39,7 +39,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
                 await SendErrorMessage($"Unknown Channel " + sm.SubscriptionRequest.Channel, sm);
             else
             {
-                var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.Unsubscribe;
+                var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.UnSubscribe;
                 switch (channel)
                 {
                     case SWChannel.AutomationAddUpdateRemove:
@@ -118,7 +118,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
                     switch (channel)
                     {
                         case SWChannel.AutomationAddUpdateRemove:
-                            await HandleAutomationAddUpdateRemoveSubscription(new(), SWSubscribeType.Unsubscribe);
+                            await HandleAutomationAddUpdateRemoveSubscription(new(), SWSubscribeType.UnSubscribe);
                             break;
                         default:
                             break;

@@ -48,20 +48,20 @@ internal class AutomationSubscriptionManager : IDisposable
             return;
         }
 
-        var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.Unsubscribe;
+        var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.UnSubscribe;
 
         switch (channel)
         {
-            case SWChannel.Automation_Feedback:
+            case SWChannel.AutomationFeedback:
                 await HandleAutomationFeedbackSubscription(sm, subscriptionType);
                 break;
-            case SWChannel.Automation_Condition_Update:
+            case SWChannel.AutomationConditionUpdate:
                 await HandleAutomationConditionUpdateSubscription(sm, subscriptionType);
                 break;
-            case SWChannel.Automation_Update:
+            case SWChannel.AutomationUpdate:
                 await HandleAutomationUpdateSubscription(sm, subscriptionType);
                 break;
-            case SWChannel.Automation_Ready_State_Changed:
+            case SWChannel.AutomationReadyStateChanged:
                 await HandleAutomationReadyStateChangedSubscription(sm, subscriptionType);
                 break;
             default:
@@ -270,23 +270,23 @@ internal class AutomationSubscriptionManager : IDisposable
             {
                 switch (channel)
                 {
-                    case SWChannel.Automation_Feedback:
+                    case SWChannel.AutomationFeedback:
                         // A blank message stands in for the client request, because unsubscribing
                         // is not driven by any request here.
                         await HandleAutomationFeedbackSubscription(new SWAutomationSocketMessage(), 
-                            SWSubscribeType.Unsubscribe);
+                            SWSubscribeType.UnSubscribe);
                         break;
-                    case SWChannel.Automation_Condition_Update:
+                    case SWChannel.AutomationConditionUpdate:
                         await HandleAutomationConditionUpdateSubscription(new SWAutomationSocketMessage(), 
-                            SWSubscribeType.Unsubscribe);
+                            SWSubscribeType.UnSubscribe);
                         break;
-                    case SWChannel.Automation_Update:
+                    case SWChannel.AutomationUpdate:
                         await HandleAutomationUpdateSubscription(new SWAutomationSocketMessage(), 
-                            SWSubscribeType.Unsubscribe);
+                            SWSubscribeType.UnSubscribe);
                         break;
-                    case SWChannel.Automation_Ready_State_Changed:
+                    case SWChannel.AutomationReadyStateChanged:
                         await HandleAutomationReadyStateChangedSubscription(new SWAutomationSocketMessage(), 
-                            SWSubscribeType.Unsubscribe);
+                            SWSubscribeType.UnSubscribe);
                         break;
                     default:
                         break;

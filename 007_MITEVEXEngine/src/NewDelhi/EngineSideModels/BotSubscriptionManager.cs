@@ -52,7 +52,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
             }
 
             // Subscribe false means unsubscribe; there is no third state.
-            SWSubscribeType subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.Unsubscribe;
+            SWSubscribeType subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.UnSubscribe;
 
             switch (channel)
             {
@@ -74,7 +74,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
                 case SWChannel.BotFeedbackSnapshots:
                     await HandleBotFeedbackSnapshotsSubscription(sm, subscriptionType);
                     break;
-                case SWChannel.SpreadOrderBookSnapshots:
+                case SWChannel.SpreadOrderbookSnapshots:
                     await HandleSpreadOrderbookSnapshotsSubscription(sm, subscriptionType);
                     break;
                 case SWChannel.SpreaderBotCandles:
@@ -353,28 +353,28 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
                             // The per-channel handlers are called directly, skipping
                             // HandleSubscriptionRequest, whose _disposed guard would otherwise
                             // drop every unsubscribe during disposal.
-                            await HandleBotLogsSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                            await HandleBotLogsSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.BotInfo:
-                            await HandleBotInfoSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                            await HandleBotInfoSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.BotFeedback:
-                            await HandleBotFeedbackSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                            await HandleBotFeedbackSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.BotOrders:
-                            await HandleBotOrdersSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                            await HandleBotOrdersSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.BotOrderPlacementFeedback:
-                            await HandleBotOrderPlacementFeedbackSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                            await HandleBotOrderPlacementFeedbackSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.BotFeedbackSnapshots:
-                            await HandleBotFeedbackSnapshotsSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                            await HandleBotFeedbackSnapshotsSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
-                        case SWChannel.SpreadOrderBookSnapshots:
-                            await HandleSpreadOrderbookSnapshotsSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                        case SWChannel.SpreadOrderbookSnapshots:
+                            await HandleSpreadOrderbookSnapshotsSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
                         case SWChannel.SpreaderBotCandles:
-                            await HandleSpreaderBotCandleSubscription(new SWBotSocketMessage(), SWSubscribeType.Unsubscribe);
+                            await HandleSpreaderBotCandleSubscription(new SWBotSocketMessage(), SWSubscribeType.UnSubscribe);
                             break;
                     }
                 }

@@ -1,3 +1,4 @@
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Settings;
@@ -61,9 +62,9 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
             _webSocket = webSocket;
             _subWay = subWay;
 
-            _incomingMessageBuffer = _bufferManager.CreateAllItemsBuffer(OnSocketMessage,
+            _incomingMessageBuffer = _bufferManager.CreateAllItemsBuffer<string>(OnSocketMessage,
                                                            "NewDelhi Public Socket Incoming Buffer " + ++_socketNumber);
-            _outgoingMessageBuffer = _bufferManager.CreateAllItemsBuffer(SendInternal,
+            _outgoingMessageBuffer = _bufferManager.CreateAllItemsBuffer<SWSocketMessageBase>(SendInternal,
                                                            "NewDelhi Public Socket Outgoing Buffer " + ++_socketNumber);
 
             // This is a one-shot timer (period -1). The callback re-arms it in its finally block,
@@ -321,7 +322,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
         }
 
         public async Task CreateErrorMessageAndSendItBack(uint originalMessageId, string message,
-                                                        int? bobId, string apiKeyUniqueId = "")
+                                                        int? bobId = null, string apiKeyUniqueId = "")
         {
             var errorResponse = new ErrorResponse();
             if (bobId.HasValue)

@@ -52,7 +52,7 @@ internal class PrivateSubscriptionManager : IDisposable
 			// current instance for this key is used.
 			await EnsureSWExchangeIsSet();
 			// A request with Subscribe set to false is treated as an unsubscribe.
-			SWSubscribeType subscriptionType = ((!sm.SubscriptionRequest.Subscribe) ? SWSubscribeType.Unsubscribe : SWSubscribeType.Subscribe);
+			SWSubscribeType subscriptionType = ((!sm.SubscriptionRequest.Subscribe) ? SWSubscribeType.UnSubscribe : SWSubscribeType.Subscribe);
 			switch (channel)
 			{
 			case SWChannel.Balances:
@@ -67,13 +67,13 @@ internal class PrivateSubscriptionManager : IDisposable
 			case SWChannel.Fills:
 				await HandleFillsSubscription(sm, subscriptionType);
 				break;
-			case SWChannel.Recon_Feedback:
+			case SWChannel.ReconFeedback:
 				await HandleReconFeedbackSubscription(sm, subscriptionType);
 				break;
-			case SWChannel.Account_Instruments:
+			case SWChannel.AccountInstruments:
 				await HandleAccountInstrumentsSubscription(sm, subscriptionType);
 				break;
-			case SWChannel.Rate_Limits:
+			case SWChannel.RateLimits:
 				await HandleRateLimitSubscription(sm, subscriptionType);
 				break;
 			// Reached for a channel that is in the map but has no handler here.
@@ -280,22 +280,22 @@ internal class PrivateSubscriptionManager : IDisposable
 			case SWChannel.Balances:
 				// The same method is passed as at subscribe time. Delegates made from one instance
 				// method on the same target compare equal, so this matches the registered handler.
-				await _swExchange.SubscribeToBalanceDeltas(SWSubscribeType.Unsubscribe, HandleBalances, false);
+				await _swExchange.SubscribeToBalanceDeltas(SWSubscribeType.UnSubscribe, HandleBalances, false);
 				break;
 			case SWChannel.Positions:
-				await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.Unsubscribe, HandlePositions, false);
+				await _swExchange.SubscribeToPositionsDeltas(SWSubscribeType.UnSubscribe, HandlePositions, false);
 				break;
 			case SWChannel.Orders:
-				await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.Unsubscribe, HandleOrders, false);
+				await _swExchange.SubscribeToOrderDeltas(SWSubscribeType.UnSubscribe, HandleOrders, false);
 				break;
 			case SWChannel.Fills:
-				await _swExchange.SubscribeToFillDeltas(SWSubscribeType.Unsubscribe, HandleFills, false);
+				await _swExchange.SubscribeToFillDeltas(SWSubscribeType.UnSubscribe, HandleFills, false);
 				break;
-			case SWChannel.Recon_Feedback:
-				await _swExchange.SubscribeToReconFeedback(SWSubscribeType.Unsubscribe, HandleReconFeedback);
+			case SWChannel.ReconFeedback:
+				await _swExchange.SubscribeToReconFeedback(SWSubscribeType.UnSubscribe, HandleReconFeedback);
 				break;
-			case SWChannel.Rate_Limits:
-				await _swExchange.SubscribeToRateLimitUpdates(SWSubscribeType.Unsubscribe, OnRateLimitsChanged);
+			case SWChannel.RateLimits:
+				await _swExchange.SubscribeToRateLimitUpdates(SWSubscribeType.UnSubscribe, OnRateLimitsChanged);
 				break;
 			}
 		}

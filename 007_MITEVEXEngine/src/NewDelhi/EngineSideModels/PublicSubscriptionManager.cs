@@ -53,47 +53,47 @@ class PublicSubscriptionManager : IDisposable
 		// Resolved lazily on the first valid request and reused for every later one.
 		await EnsureBobIsSet();
 
-		var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.Unsubscribe;
+		var subscriptionType = sm.SubscriptionRequest.Subscribe ? SWSubscribeType.Subscribe : SWSubscribeType.UnSubscribe;
 
 		switch (chnl)
 		{
-			case SWChannel.SWCurrencies:
+			case SWChannel.Currencies:
 				await HandleSWCurrenciesSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.SWInstruments:
+			case SWChannel.Instruments:
 				await HandleSWInstrumentsSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.BBO:
+			case SWChannel.BBOs:
 				await HandleBBOSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.Price:
+			case SWChannel.Prices:
 				await HandleSWPriceSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.Trade:
+			case SWChannel.Trades:
 				await HandleSWTradeSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.TradeMetadatum:
+			case SWChannel.TradeMetadata:
 				await HandleSWTradeMetadatumSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.FullOrderBookSnapshot:
+			case SWChannel.FullOrderbookSnapshots:
 				await HandleFullOrderbookSnapshotSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.FullOrderBookDelta:
+			case SWChannel.FullOrderbookDeltas:
 				await HandleFullOrderbookDeltaSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.CurrencyConverter:
+			case SWChannel.CurrencyConverterPrices:
 				await HandleCurrencyConverterPriceSubscription(sm, subscriptionType);
 				break;
 
-			case SWChannel.ServerHealthEvents:
+			case SWChannel.ServerHealth:
 				await HandleServerHealthSubscription(sm, subscriptionType);
 				break;
 
@@ -176,7 +176,7 @@ class PublicSubscriptionManager : IDisposable
 			var orderbookSubscription = new SWOrderBookSubscription(
 				OnFullOrderbookSnapshot,
 				inst,
-				inst.DefaultQuantityCurrencyType);
+				(OrderbookQuantityCurrencyType)inst.DefaultQuantityCurrencyType);
 
 			await _bob.SubscribeToSWFullOrderBook(subscriptionType, sm.SubscriptionRequest.SymbolSW, orderbookSubscription);
 			await CreateSuccessfulSubscriptionResponseAndSendItBack(sm, subscriptionType);
@@ -192,8 +192,8 @@ class PublicSubscriptionManager : IDisposable
 			var orderbookSubscription = new SWOrderBookDeltasSubscription(
 				OnFullOrderbookDeltaUpdate,
 				inst,
-				inst.DefaultQuantityCurrencyType,
-				OrderbookUpdateFrequency.Milliseconds_100);
+				(OrderbookQuantityCurrencyType)inst.DefaultQuantityCurrencyType,
+				OrderbookUpdateFrequency.OneHundredMilliseconds);
 
 			await _bob.SubscribeToSWFullOrderBookDeltas(subscriptionType, sm.SubscriptionRequest.SymbolSW, orderbookSubscription);
 			await CreateSuccessfulSubscriptionResponseAndSendItBack(sm, subscriptionType);
@@ -347,7 +347,7 @@ class PublicSubscriptionManager : IDisposable
 	/// </summary>
 	private async Task UnsubscribeFromAllFeeds()
 	{
-		_serverHealthAggregator?.Subscribe(SWSubscribeType.Unsubscribe, OnServerHealthUpdate);
+		_serverHealthAggregator?.Subscribe(SWSubscribeType.UnSubscribe, OnServerHealthUpdate);
 		if (_bob is not null)
 		{
 			// The message id 0 is only a placeholder here; the list is used just to learn which
@@ -366,34 +366,34 @@ class PublicSubscriptionManager : IDisposable
 				}
 				switch (chnl)
 				{
-					case SWChannel.SWCurrencies:
-						_bob.SubscribeToSWCurrenciesDeltas(SWSubscribeType.Unsubscribe, OnSWCurrenciesUpdated);
+					case SWChannel.Currencies:
+						_bob.SubscribeToSWCurrenciesDeltas(SWSubscribeType.UnSubscribe, OnSWCurrenciesUpdated);
 						break;
-					case SWChannel.SWInstruments:
-						_bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.Unsubscribe, OnSWInstrumentsUpdated);
+					case SWChannel.Instruments:
+						_bob.SubscribeToSWInstrumentDeltas(SWSubscribeType.UnSubscribe, OnSWInstrumentsUpdated);
 						break;
-					case SWChannel.BBO:
+					case SWChannel.BBOs:
 						await _bob.SubscribeToSWBBO(
-							SWSubscribeType.Unsubscribe,
+							SWSubscribeType.UnSubscribe,
 							sr.SymbolSW,
 							OnBBO);
 						break;
-					case SWChannel.Price:
+					case SWChannel.Prices:
 						await _bob.SubscribeToSWPrices(
-							SWSubscribeType.Unsubscribe,
+							SWSubscribeType.UnSubscribe,
 							sr.SymbolSW,
 							OnSWPrice);
 						break;
-					case SWChannel.Trade:
-						await _bob.SubscribeToSWTrades(SWSubscribeType.Unsubscribe,
+					case SWChannel.Trades:
+						await _bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe,
 							sr.SymbolSW, OnSWTrade);
 						break;
-					case SWChannel.TradeMetadatum:
-						await _bob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe,
+					case SWChannel.TradeMetadata:
+						await _bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe,
 							sr.SymbolSW,
 							OnSWTradeMetadatum);
 						break;
-					case SWChannel.FullOrderBookSnapshot:
+					case SWChannel.FullOrderbookSnapshots:
 						// The order book subscription is rebuilt with the same arguments used when
 						// subscribing. If the instrument can no longer be found, this feed is
 						// skipped silently, while the subscribe path throws.
@@ -402,30 +402,30 @@ class PublicSubscriptionManager : IDisposable
 							var orderbookSubscription = new SWOrderBookSubscription(
 								OnFullOrderbookSnapshot,
 								inst,
-								inst.DefaultQuantityCurrencyType);
+								(OrderbookQuantityCurrencyType)inst.DefaultQuantityCurrencyType);
 							await _bob.SubscribeToSWFullOrderBook(
-								SWSubscribeType.Unsubscribe,
+								SWSubscribeType.UnSubscribe,
 								sr.SymbolSW,
 								orderbookSubscription);
 						}
 						break;
-					case SWChannel.FullOrderBookDelta:
+					case SWChannel.FullOrderbookDeltas:
 						if (_bob.TryGetSWInstrumentInternal(sr.SymbolSW, out var instDelta))
 						{
 							var orderbookSubscription = new SWOrderBookDeltasSubscription(
 								OnFullOrderbookDeltaUpdate,
 								instDelta,
-								instDelta.DefaultQuantityCurrencyType,
-								OrderbookUpdateFrequency.Milliseconds_100);
+								(OrderbookQuantityCurrencyType)instDelta.DefaultQuantityCurrencyType,
+								OrderbookUpdateFrequency.OneHundredMilliseconds);
 							await _bob.SubscribeToSWFullOrderBookDeltas(
-								SWSubscribeType.Unsubscribe,
+								SWSubscribeType.UnSubscribe,
 								sr.SymbolSW,
 								orderbookSubscription);
 						}
 						break;
 
-					case SWChannel.CurrencyConverter:
-						await _bob.SubscribeToCurrencyConverterPrice(SWSubscribeType.Unsubscribe, sr.SymbolSW, OnCurrencyConverterPrice);
+					case SWChannel.CurrencyConverterPrices:
+						await _bob.SubscribeToCurrencyConverterPrice(SWSubscribeType.UnSubscribe, sr.SymbolSW, OnCurrencyConverterPrice);
 						break;
 
 					default:

@@ -128,8 +128,8 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
         {
             // Passes the same method groups as the constructor, so the nannies receive equal
             // delegates to match and drop.
-            _stabilityNanny.SubscribeToDataUpdated(SWSubscribeType.Unsubscribe, OnStabilityUpdated);
-            _timeSyncNanny.SubscribeToDataUpdated(SWSubscribeType.Unsubscribe, OnTimeSyncUpdated);
+            _stabilityNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, OnStabilityUpdated);
+            _timeSyncNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, OnTimeSyncUpdated);
         }
     }
 

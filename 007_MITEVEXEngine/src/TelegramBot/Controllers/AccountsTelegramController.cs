@@ -59,17 +59,16 @@ public class AccountsTelegramController : BaseTelegramController
                var status = "⚪";
                switch (exchange.SWExchangeInfo.LoadingStatus)
                {
-                  case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.Unknown:
+                  case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.None:
                      status = "⚪";
                      break;
                   case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.Loading:
-                  case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.LoadingFromReconnect:
                      status = "🔵";
                      break;
-                  case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.Loaded:
+                  case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.Done:
                      status = "🟢";
                      break;
-                  case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.LoadingFailed:
+                  case MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.Error:
                      status = "🔴";
                      break;
               }

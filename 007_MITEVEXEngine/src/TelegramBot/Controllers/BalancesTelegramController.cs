@@ -204,7 +204,7 @@ public class BalancesTelegramController : BaseTelegramController
         // alignment in a monospace font.
         var strResponse = $"{GetHeaderText("💰 Balances Summary", "", true)}\r\n`\r\n" +
             $"Total:        {userCurrency}{totalNAV.FormatValue(TelegramFormatting.Magnitude)}\r\n" +
-            $"Top Exchange: {topExchange.ExchangeName.GetShortExchangeName().TruncateAndStuff(maxLength)}{(topExchange.ExchangeSite == WebService.Models.ExchangeSite.TestNet ? "_TestNet" : "")} ({userCurrency}{topExchange.UserCurrency_NAV.FormatValue(TelegramFormatting.Magnitude)})\r\n" +
+            $"Top Exchange: {topExchange.ExchangeName.GetShortExchangeName().TruncateAndStuff(maxLength)}{(topExchange.ExchangeSite == WebService.Models.ExchangeSite.Test ? "_TestNet" : "")} ({userCurrency}{topExchange.UserCurrency_NAV.FormatValue(TelegramFormatting.Magnitude)})\r\n" +
             $"Top Coin:     {topCoin.BaseCurrency.TruncateAndStuff(maxLength)} ({userCurrency}{topCoin.UserCurrency_NAV.FormatValue(TelegramFormatting.Magnitude)})`\r\n" +
             $"\r\nBalances can be viewed as a summary or aggregated by one of the below categories:";
 

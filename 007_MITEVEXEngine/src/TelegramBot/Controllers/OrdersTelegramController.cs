@@ -32,7 +32,7 @@ namespace MITEVEX.Engine.TelegramBot.Controllers
 				return;
 			}
 
-			await EnsureExpectedMessageIdMatchesCallbackMessageId(_chatIdToMessageId, update, gar);
+			await EnsureExpectedMessageIdMatchesCallbackMessageId(_chatIdToMessageId, update, path);
 
 			// Every button press on this screen redraws the whole order list.
 			await RunInitCommand(update.Message.Chat.Id);
@@ -70,7 +70,7 @@ namespace MITEVEX.Engine.TelegramBot.Controllers
 			if (settings.TelegramSettings.ExcludeTestnets)
 			{
 				// Only Spot orders survive when test networks are excluded.
-				telOrders = telOrders.Where(x => x.ExchangeSite == ExchangeSite.Spot);
+				telOrders = telOrders.Where(x => x.ExchangeSite == ExchangeSite.Live);
 			}
 
 			if (telOrders.Count() == 0)

@@ -1,6 +1,5 @@
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.ServiceProviders;
-using SW.Utility;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -3,19 +3,13 @@ using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.Forms.Authentication;
 using Sandwich.PortfolioManager.Forms.HelperForms;
-using Sandwich.PortfolioManager.UCs.PCCostAlter;
-using Sandwich.PortfolioManager.UCs.Utils;
-using Sandwich.Shared;
-using Sandwich.Shared.Forms.HelperForms;
 using Sandwich.SupportTools.CheckForUpdates;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
-using Sandwich.Utility;
 using Squirrel;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Emails;
-using MITEVEX.Engine.EngineUtil;
 using MITEVEX.Engine.PC;
 using MITEVEX.Engine.Services;
 using MITEVEX.Engine.Time;
@@ -778,7 +772,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
                     return;
                 }
 
-                LogInResponse user = null;
+                LoginResponse user = null;
                 // Keeps SetFormUIState, which the timer triggers every 5 s, from closing the busy
                 // overlay mid-login. The outer finally resets the flag and closes the overlay on
                 // every return path.
@@ -960,7 +954,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
 
         }
 
-        private async Task<int> IsPCAuthorizedAsync(LogInResponse user)
+        private async Task<int> IsPCAuthorizedAsync(LoginResponse user)
         {
             // Reset on each attempt so that an earlier cancel does not silence a later failure.
             _deviceAuthorizationCancelled = false;

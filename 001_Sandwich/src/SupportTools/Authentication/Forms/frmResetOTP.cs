@@ -1,4 +1,3 @@
-using Sandwich.Repository;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;

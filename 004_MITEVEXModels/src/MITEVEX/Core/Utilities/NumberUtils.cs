@@ -25,4 +25,70 @@ public static class NumberUtils
         value.ToString("N" + value.GetDecimals(), CultureInfo.CurrentCulture);
 
     public static string ToNiceNumber(this decimal? value) => value.HasValue ? value.Value.ToNiceNumber() : "";
+
+    /// <summary>
+    /// A minimum or step size as text: "" for null, else ToNiceNumber.
+    /// </summary>
+    public static string FormatQuantity(decimal? value) => value.ToNiceNumber();
+
+    /// <summary>
+    /// The value without trailing zeros; decimals is the count left: 0.123400 gives 0.1234 and 4.
+    /// </summary>
+    public static decimal TrimDecimal(decimal value, out int decimals)
+    {
+        decimals = value.GetDecimals();
+        return Math.Round(value, decimals);
+    }
+
+    /// <summary>
+    /// The nearest multiple of stepSize (halves to even): 0.123456 with step 0.001 gives 0.123. A
+    /// zero step returns the value.
+    /// </summary>
+    public static decimal RoundToNearestValue(decimal value, decimal stepSize)
+    {
+        if (stepSize == 0)
+            return value;
+        return TrimDecimal(Math.Round(value / stepSize) * stepSize, out _);
+    }
+
+    /// <summary>
+    /// The largest multiple of stepSize not above the value: 1.2399 with step 0.01 gives 1.23.
+    /// Null when the value or step is missing, or the step is zero.
+    /// </summary>
+    public static decimal? RoundValueDownToStepSize(decimal? value, decimal? stepSize)
+    {
+        if (value is null || stepSize is null || stepSize.Value == 0)
+            return null;
+        return TrimDecimal(Math.Floor(value.Value / stepSize.Value) * stepSize.Value, out _);
+    }
+
+    /// <summary>
+    /// Rounds by magnitude: four significant digits, but never into the whole part. 2500.37 gives
+    /// 2500, 12.3456 gives 12.35, 0.00123456 gives 0.001235.
+    /// </summary>
+    public static decimal RoundDecimalForDisplay(this decimal value)
+    {
+        var abs = Math.Abs(value);
+        if (abs >= 1000 || abs == 0)
+            return Math.Round(value, 0);
+        var decimals = 3;
+        for (var x = abs; x >= 10; x /= 10) decimals--;
+        for (var x = abs; x < 1; x *= 10) decimals++;
+        return TrimDecimal(Math.Round(value, Math.Min(decimals, 28)), out _);
+    }
+
+    /// <summary>
+    /// Short form with a K, M, B or T suffix: 1234567 gives "1.2M", 950 gives "950".
+    /// </summary>
+    public static string AbbreviateNumber(decimal value, int maxDecimalPlaces = 1)
+    {
+        var abs = Math.Abs(value);
+        var (divisor, suffix) = abs >= 1_000_000_000_000m ? (1_000_000_000_000m, "T")
+            : abs >= 1_000_000_000m ? (1_000_000_000m, "B")
+            : abs >= 1_000_000m ? (1_000_000m, "M")
+            : abs >= 1_000m ? (1_000m, "K")
+            : (1m, "");
+        var format = maxDecimalPlaces > 0 ? "0." + new string('#', maxDecimalPlaces) : "0";
+        return Math.Round(value / divisor, maxDecimalPlaces).ToString(format, CultureInfo.CurrentCulture) + suffix;
+    }
 }

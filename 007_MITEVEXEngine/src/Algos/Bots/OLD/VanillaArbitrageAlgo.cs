@@ -1,23 +1,18 @@
 using ConcurrentCollections;
 using log4net;
-using MITEVEX.Models.DTO.Capital;
-using MITEVEX.Models.DTO.Live;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
-using MITEVEX.Models.DTO.Shared;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities.Buffers;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using MITEVEX.Engine.Exchanges.AltCoinTrader;
-using MITEVEX.Models.DTO.UI;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Engine.ServicePackages;
 
 using System.Linq;
 using MITEVEX.Engine.Time;
-using MITEVEX.Engine.Exchanges.Independent;
 using MITEVEX.WebService.Models;
 using MessagePack;
 using Microsoft.IdentityModel.Tokens;
@@ -118,11 +113,11 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
             }
 
             string quantityUnit1;
-            if (_swInstrument1.DefaultQuantityCurrencyType == CurrencyType.Base)
+            if (_swInstrument1.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
             {
                 quantityUnit1 = _swInstrument1.BaseCurrency;
             }
-            else if (_swInstrument1.DefaultQuantityCurrencyType == CurrencyType.Quote)
+            else if (_swInstrument1.DefaultQuantityCurrencyType == CurrencyType.QuoteCurrency)
             {
                 quantityUnit1 = _swInstrument1.QuoteCurrency;
             }
@@ -132,11 +127,11 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
             }
 
             string quantityUnit2;
-            if (_swInstrument2.DefaultQuantityCurrencyType == CurrencyType.Base)
+            if (_swInstrument2.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
             {
                 quantityUnit2 = _swInstrument2.BaseCurrency;
             }
-            else if (_swInstrument2.DefaultQuantityCurrencyType == CurrencyType.Quote)
+            else if (_swInstrument2.DefaultQuantityCurrencyType == CurrencyType.QuoteCurrency)
             {
                 quantityUnit2 = _swInstrument2.QuoteCurrency;
             }
@@ -300,7 +295,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
             AltCoinTraderBob bobCESE = null;
             // If account1 is CESE its Bob must be an AltCoinTraderBob or the cast throws.
             // Otherwise account2 is tried with as, giving null when it is not one.
-            if (_account1.IBob.ExchangeName == ExchangeName.CESE)
+            if (_account1.IBob.ExchangeName == ExchangeName.AltCoinTrader)
             {
                 bobCESE = (AltCoinTraderBob)_account1.IBob;
             }
@@ -874,7 +869,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
             fillOrOffer.Quantity = bestOrderBookEntry.MaxPnL.LimitBidSize;
             // Fill-or-kill keeps a leg from filling partially. Both legs always carry the same
             // size.
-            fillOrOffer.TimeInForce = TimeInForce.FillOrKill;
+            fillOrOffer.TimeInForce = TimeInForce.FOK;
             fillOrOffer.TimestampUtc = SWDateTime.UTCNow;
             orders.Add(fillOrOffer);
             
@@ -894,7 +889,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
 
             fillOrOfferOpposite.Price = bestOrderBookEntry.MaxPnL.LimitOfferPrice;
             fillOrOfferOpposite.Quantity = decimal.MinusOne*bestOrderBookEntry.MaxPnL.LimitOfferSize;
-            fillOrOfferOpposite.TimeInForce = TimeInForce.FillOrKill;
+            fillOrOfferOpposite.TimeInForce = TimeInForce.FOK;
             fillOrOfferOpposite.TimestampUtc = SWDateTime.UTCNow;
             orders.Add(fillOrOfferOpposite);
             
@@ -1054,7 +1049,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
 
             fillOrOffer.Price = bestOrderBookEntry.MaxPnL.LimitBidPrice;
             fillOrOffer.Quantity = bestOrderBookEntry.MaxPnL.LimitBidSize;
-            fillOrOffer.TimeInForce = TimeInForce.FillOrKill;
+            fillOrOffer.TimeInForce = TimeInForce.FOK;
             fillOrOffer.TimestampUtc = SWDateTime.UTCNow;
             orders.Add(fillOrOffer);
             
@@ -1072,7 +1067,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
 
             fillOrOfferOpposite.Price = bestOrderBookEntry.MaxPnL.LimitOfferPrice;
             fillOrOfferOpposite.Quantity = decimal.MinusOne*bestOrderBookEntry.MaxPnL.LimitOfferSize;
-            fillOrOfferOpposite.TimeInForce = TimeInForce.FillOrKill;
+            fillOrOfferOpposite.TimeInForce = TimeInForce.FOK;
             fillOrOfferOpposite.TimestampUtc = SWDateTime.UTCNow;
             orders.Add(fillOrOfferOpposite);
             
@@ -1125,7 +1120,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
                 {
                     if (_account1!=null)
                     {
-                        await _account1.IBob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, _swInstrumentCode1,
+                        await _account1.IBob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, _swInstrumentCode1,
                             new SWOrderBookSubscription(HandleOrderBook, _swInstrument1, _swInstrument1.DefaultQuantityCurrencyType));
                     }
                 }
@@ -1137,7 +1132,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
                 {
                     if (_account2!=null)
                     {
-                        await _account2.IBob.SubscribeToSWFullOrderBook(SWSubscribeType.Unsubscribe, _swInstrumentCode2,
+                        await _account2.IBob.SubscribeToSWFullOrderBook(SWSubscribeType.UnSubscribe, _swInstrumentCode2,
                             new SWOrderBookSubscription(HandleOrderBook, _swInstrument2, _swInstrument2.DefaultQuantityCurrencyType));
                     }
                 }

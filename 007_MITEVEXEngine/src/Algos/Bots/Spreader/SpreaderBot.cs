@@ -2,8 +2,6 @@ using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Algos.Bots.Models;
 using MITEVEX.Engine.Algos.Bots.Spreader.Models;
-using MITEVEX.Engine.Authorisation;
-using MITEVEX.Engine.Components.Exchanges.Requests;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.CurrencyConverters;
@@ -16,16 +14,12 @@ using MITEVEX.Models.DTO.Algo.Bots.Legs;
 using MITEVEX.Models.DTO.Algo.Bots.Spreader;
 using MITEVEX.Models.DTO.Algo.Bots.Spreader.Legs;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.Private.RecallTradingFeedBacks;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos;
 using MITEVEX.Models.EngineModels.Algos.Bots;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.EngineModels.TradingFeedback;
-using MITEVEX.Models.Exchanges.SWExchanges;
-using MITEVEX.Models.Exchanges.SWExchanges.SWOrders;
-using MITEVEX.Models.Exchanges.SWExchanges.SWWebsocketResponses.PrivateForClient;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos.Bots;
 using MITEVEX.Models.SubscriptionModels;
@@ -120,7 +114,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
             _nonCriticalCalcsAndNotificationsBuffer = _botServicePackage.BufferManager.CreateAllItemsBuffer<SpreadOrderbookSnapshot>(PerformNonCriticalCalcsAndNotifications, typename + instanceID + base3);
             _spreadCandleNotificationBuffer = _botServicePackage.BufferManager.CreateAllItemsBuffer<SpreadCandleDTOExtended>(DispatchSpreadCandles, typename + instanceID + base2);
 
-            _derivativeInstrumentKindsToCheckForNetMode = new HashSet<InstrumentKind>() { InstrumentKind.CFD, InstrumentKind.Futures };
+            _derivativeInstrumentKindsToCheckForNetMode = new HashSet<InstrumentKind>() { InstrumentKind.Perp, InstrumentKind.Future };
         }
 
         public override Type GetParamType()
@@ -234,7 +228,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
                         break;
 
-                    case BotLogEntryType.SpreaderBotFeedback:
+                    case BotLogEntryType.BotFeedback:
                         SpreaderBotFeedbackDTO sbfd = SWSerializer.Deserialize<SpreaderBotFeedbackDTO>(entry.Entry);
 
                         foreach (PropertyInfo sbfpi in sbfpis)
@@ -276,13 +270,8 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
                         break;
 
-                    case BotLogEntryType.AutoBalanceLogEntry:
-                    case BotLogEntryType.BotDirectoryChange:
                     case BotLogEntryType.BotInfo:
-                    case BotLogEntryType.BotLegInfo:
-                    case BotLogEntryType.BotParameters:
-                    case BotLogEntryType.BotSessionInfo:
-                    case BotLogEntryType.BotTradeFeedback:
+                    case BotLogEntryType.TradeFeedback:
                         // We are intentionally not handling these here at this point. We may have a need to do some
                         // of it in the future in which case the item should be deleted from this list.
                     default:
@@ -328,7 +317,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
             string content = csvContent.ToString();
 
-            string folderPath = Path.Combine(FilePathService.FilePathService.GetBotPersistenceFolder(), "CSV");
+            string folderPath = Path.Combine(MITEVEX.Utilities.FilePathService.FilePathService.GetBotPersistenceFolder(), "CSV");
             if (!Directory.Exists(folderPath))
             {
                 Directory.CreateDirectory(folderPath);
@@ -590,7 +579,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
                 // A bot can be created only once; any state other than NotStarted is rejected
                 // before validation.
-                if (_botInfo.State != BotState.NotStarted)
+                if (_botInfo.State != BotState.None)
                 {
                     string errorMessage = "Cannot create " + _botInfo.BotName.ToString() + " Bot more than once.";
                     await AddWarningLogEntryAndNotify(errorMessage);
@@ -661,8 +650,8 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 _contraLeg = new ContraLeg(_clock, _botServicePackage, this, contraLegParameter, maxTotalContraQuantityBuyUserCurrency, maxTotalContraQuantityNegativeSellUserCurrency, _userCurrencyAtCreation);
                 _botLegs[_contraLeg.Params.BotLegGuid] = _contraLeg;
 
-                _botInfo.State = BotState.Initial;
-                _botInfo.DisplayState = BotDisplayState.Initial;
+                _botInfo.State = BotState.Ready;
+                _botInfo.DisplayState = BotDisplayState.None;
                 _botInfo.CreatedUTC = _clock.UTCNow;
 
                 if (addToSession)
@@ -796,7 +785,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
                 // Fires the first tick immediately; each tick then reschedules itself.
                 _dataCaptureAndFeedbackTimer.Change(0, -1);
-                _botInfo.State = BotState.MonitoringOnly;
+                _botInfo.State = BotState.Monitoring;
                 await AddLogEntryAndNotify(_botInfo);
 
                 return true;
@@ -918,13 +907,13 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 // The subscriber set is copied, so later subscribe or unsubscribe calls do not
                 // change the returned subscriptions.
                 ConcurrentHashSet<Func<SpreadOrderbookSnapshot, Task>> sobsSubscribersCopy = new ConcurrentHashSet<Func<SpreadOrderbookSnapshot, Task>>(_spreadOrderbookSnapshotSubscribers);
-                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadOrderbookSnapshot>(SWChannel.SpreadOrderbookSnapshot.ToString(), sobsSubscribersCopy));
+                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadOrderbookSnapshot>(SWChannel.SpreadOrderbookSnapshots.ToString(), sobsSubscribersCopy));
             }
 
             if (!_spreadCandlesSubscribers.IsEmpty)
             {
                 ConcurrentHashSet<Func<SpreadCandleDTOExtended, Task>> candlesSubscribersCopy = new ConcurrentHashSet<Func<SpreadCandleDTOExtended, Task>>(_spreadCandlesSubscribers);
-                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadCandleDTOExtended>(SWChannel.SpreaderBotCandlesPublic.ToString(), candlesSubscribersCopy));
+                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadCandleDTOExtended>(SWChannel.SpreaderBotCandles.ToString(), candlesSubscribersCopy));
             }
 
             return subs;
@@ -937,13 +926,13 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
             if (!_spreadOrderbookSnapshotSubscribers.IsEmpty)
             {
                 ConcurrentHashSet<Func<SpreadOrderbookSnapshot, Task>> sobsSubscribersCopy = new ConcurrentHashSet<Func<SpreadOrderbookSnapshot, Task>>(_spreadOrderbookSnapshotSubscribers);
-                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadOrderbookSnapshot>(SWChannel.SpreadOrderbookSnapshot.ToString(), sobsSubscribersCopy, invocationTargetClass));
+                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadOrderbookSnapshot>(SWChannel.SpreadOrderbookSnapshots.ToString(), sobsSubscribersCopy, invocationTargetClass));
             }
 
             if (!_spreadCandlesSubscribers.IsEmpty)
             {
                 ConcurrentHashSet<Func<SpreadCandleDTOExtended, Task>> candlesSubscribersCopy = new ConcurrentHashSet<Func<SpreadCandleDTOExtended, Task>>(_spreadCandlesSubscribers);
-                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadCandleDTOExtended>(SWChannel.SpreaderBotCandlesPublic.ToString(), candlesSubscribersCopy, invocationTargetClass));
+                subs.AddRange(ExchangeUtils.GetBasicSWSubscriptions<SpreadCandleDTOExtended>(SWChannel.SpreaderBotCandles.ToString(), candlesSubscribersCopy, invocationTargetClass));
             }
 
             return subs;
@@ -1062,7 +1051,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     {
                         if (Math.Abs((anchorLegFeedback.FundingDateTimeUTC.Value - now).TotalSeconds) <= _lockoutSecondsAroundFundingTime)
                         {
-                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.", isVisibleOnClient: true);
+                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.");
                             return;
                         }
                     }
@@ -1071,7 +1060,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     {
                         if (Math.Abs((anchorLegFeedback.PreviousFundingDateTimeUTC.Value - now).TotalSeconds) <= _lockoutSecondsAroundFundingTime)
                         {
-                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.", isVisibleOnClient: true);
+                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.");
                             return;
                         }
                     }
@@ -1080,7 +1069,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     {
                         if (Math.Abs((contraLegFeedback.FundingDateTimeUTC.Value - now).TotalSeconds) <= _lockoutSecondsAroundFundingTime)
                         {
-                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.", isVisibleOnClient: true);
+                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.");
                             return;
                         }
                     }
@@ -1089,7 +1078,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     {
                         if (Math.Abs((contraLegFeedback.PreviousFundingDateTimeUTC.Value - now).TotalSeconds) <= _lockoutSecondsAroundFundingTime)
                         {
-                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.", isVisibleOnClient: true);
+                            await AddInfoLogEntryAndNotify(_botInfo.BotName.ToString() + " is set up not to trade within " + _lockoutSecondsAroundFundingTime.ToString() + " seconds of the perp's funding time.");
                             return;
                         }
                     }
@@ -1504,13 +1493,13 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
             var tf = await leg.PlaceOrder(placeOrder);
 
-            if (tf.TradeState != TradeState.Success)
+            if (tf.TradeState != TradeState.Successful)
             {
                 await AddWarningLogEntryAndNotify($"Unsuccessful market order. Instruction to trade market order for {signedQuantityUserCurrency:F2} {_userCurrencyAtCreation} on {leg.Params.LegName} leg. Lockout period will now apply before another order is placed. Lockout period is {SpreaderBotParameters.UnsuccesfulOrderLockoutSeconds} seconds. Please carefully check the state of the bot. ErrorMessage: {tf.ErrorMessage}");
                 _lastUnsuccesfulOrderUTC = _clock.UTCNow;
             }
 
-            if (tf.TradeState == TradeState.Success)
+            if (tf.TradeState == TradeState.Successful)
             {
                 if (!oq.SignedOutputQuantityInUserCurrency.HasValue)
                 {
@@ -1651,7 +1640,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 // to the imbalance while exchange fills catch up.
                 if (needToWaitForReconciliation)
                 {
-                    await AddInfoLogEntryAndNotify(GetBotName().ToString() + " has an imbalance exceeding Max Clip Quantity. Trading will now lock out for a maximum of " + SpreaderBotParameters.ImbalanceRectificationSeconds + " seconds from the last trade whilst the imbalance exists. This allows a bit of time so that exchanges can provide feedback and reconciliations can happen. The last orders were placed at " + _lastTimePlacedOrders.ToString("yyyy-MM-dd HH:mm:ss") + ".", isVisibleOnClient: true);
+                    await AddInfoLogEntryAndNotify(GetBotName().ToString() + " has an imbalance exceeding Max Clip Quantity. Trading will now lock out for a maximum of " + SpreaderBotParameters.ImbalanceRectificationSeconds + " seconds from the last trade whilst the imbalance exists. This allows a bit of time so that exchanges can provide feedback and reconciliations can happen. The last orders were placed at " + _lastTimePlacedOrders.ToString("yyyy-MM-dd HH:mm:ss") + ".");
                     traded = true;
                     return traded;
                 }
@@ -1754,8 +1743,8 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
             ProcessCandle(snapshot, bestSpreadOffer, _oneSecondOfferCandles, ref _lastOneSecondOfferCandle, Interval.OneSecond);
             ProcessCandle(snapshot, bestSpreadBid, _oneMinuteBidCandles, ref _lastOneMinuteBidCandle, Interval.OneMinute);
             ProcessCandle(snapshot, bestSpreadOffer, _oneMinuteOfferCandles, ref _lastOneMinuteOfferCandle, Interval.OneMinute);
-            ProcessCandle(snapshot, bestSpreadBid, _tenMinuteBidCandles, ref _lastTenMinuteBidCandle, Interval.TenMinutes);
-            ProcessCandle(snapshot, bestSpreadOffer, _tenMinuteOfferCandles, ref _lastTenMinuteOfferCandle, Interval.TenMinutes);
+            ProcessCandle(snapshot, bestSpreadBid, _tenMinuteBidCandles, ref _lastTenMinuteBidCandle, Interval.TenMinute);
+            ProcessCandle(snapshot, bestSpreadOffer, _tenMinuteOfferCandles, ref _lastTenMinuteOfferCandle, Interval.TenMinute);
 
             // Trim queues
             TrimCandleQueue(_oneSecondBidCandles);
@@ -1794,13 +1783,13 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
             if (_lastTenMinuteBidCandle?.IsDirty == true)
             {
-                await _spreadCandleNotificationBuffer.Enqueue(new SpreadCandleDTOExtended(_lastTenMinuteBidCandle.GetDTO(), SpreadSide.Bid, Interval.TenMinutes, GetBotGuid()));
+                await _spreadCandleNotificationBuffer.Enqueue(new SpreadCandleDTOExtended(_lastTenMinuteBidCandle.GetDTO(), SpreadSide.Bid, Interval.TenMinute, GetBotGuid()));
                 _lastTenMinuteBidCandle.IsDirty = false;
             }
 
             if (_lastTenMinuteOfferCandle?.IsDirty == true)
             {
-                await _spreadCandleNotificationBuffer.Enqueue(new SpreadCandleDTOExtended(_lastTenMinuteOfferCandle.GetDTO(), SpreadSide.Offer, Interval.TenMinutes, GetBotGuid()));
+                await _spreadCandleNotificationBuffer.Enqueue(new SpreadCandleDTOExtended(_lastTenMinuteOfferCandle.GetDTO(), SpreadSide.Offer, Interval.TenMinute, GetBotGuid()));
                 _lastTenMinuteOfferCandle.IsDirty = false;
             }
 
@@ -1874,7 +1863,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
             {
                 Interval.OneSecond => TimeSpan.FromSeconds(1).Ticks,
                 Interval.OneMinute => TimeSpan.FromMinutes(1).Ticks,
-                Interval.TenMinutes => TimeSpan.FromMinutes(10).Ticks,
+                Interval.TenMinute => TimeSpan.FromMinutes(10).Ticks,
                 _ => throw new ArgumentOutOfRangeException(nameof(interval), $"Unsupported interval: {interval}")
             };
         }
@@ -1923,7 +1912,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     spreadCandleDTOs.Add(_oneMinuteBidCandles.Select(x => x.GetDTO()).ToList());
                     return spreadCandleDTOs;
 
-                case Interval.TenMinutes:
+                case Interval.TenMinute:
                     spreadCandleDTOs.Add(_tenMinuteOfferCandles.Select(x => x.GetDTO()).ToList());
                     spreadCandleDTOs.Add(_tenMinuteBidCandles.Select(x => x.GetDTO()).ToList());
                     return spreadCandleDTOs;
@@ -2410,7 +2399,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
         {
             var maxQuantityOrValueInUser = 0.0M;
 
-            var maxQuantityInDefaultQuantityCurrency = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(ai, OrderType.Limit, TimeInForce.GoodTillCancelled);
+            var maxQuantityInDefaultQuantityCurrency = InstrumentHelper.GetMaxQuantityWithSafetyMarginBasedOnOrderTypeInDefaultQuantityCurrency(ai, OrderType.Limit, TimeInForce.GTC);
 
             if (maxQuantityInDefaultQuantityCurrency != null)
             {
@@ -2441,7 +2430,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 }
             }
 
-            var maxValueInMaxValueCurrency = InstrumentHelper.GetMaxValueWithSafetyMarginBasedOnOrderTypeInMaxValueCurrency(ai, OrderType.Limit, TimeInForce.GoodTillCancelled);
+            var maxValueInMaxValueCurrency = InstrumentHelper.GetMaxValueWithSafetyMarginBasedOnOrderTypeInMaxValueCurrency(ai, OrderType.Limit, TimeInForce.GTC);
             if (maxValueInMaxValueCurrency != null)
             {
                 var convertedMaxValue = (await theCurrencyConverter.ConvertCurrency(ai.MaxValueCurrency,

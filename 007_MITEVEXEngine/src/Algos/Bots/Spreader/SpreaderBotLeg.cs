@@ -3,23 +3,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using MITEVEX.Engine.Algos.Bots.Models.Legs;
 using MITEVEX.Engine.Algos.Bots.Spreader.Models.Legs;
-using MITEVEX.Engine.Algos.Engines.Risk.ServicePackages;
-using MITEVEX.Engine.Algos.Symbology;
-using MITEVEX.Engine.MarketRoute.RequestResponse;
-using MITEVEX.Engine.MarketRoute.Streaming.Market;
-using MITEVEX.Engine.MarketRoute.Streaming.Private.SW;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.DTO.Algo.Bots.Legs;
-using MITEVEX.Models.DTO.Algo.Bots.Parameter;
-using MITEVEX.Models.DTO.Consumer;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.Private.SW.Controls;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.StaticModels;
 using MITEVEX.Models.UtilitiesModels;
-using MITEVEX.Utilities.Output;
 
 namespace MITEVEX.Engine.Algos.Bots.Spreader
 {
@@ -61,8 +51,8 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
         {
             await base.StartPublicSubscriptions();
 
-            await _swExchange.Bob.SubscribeToSWPrices(SWSubscribeType.WhileSpecificObjectExists, AccountInstrument.SymbolSW, OnSWPrice);
-            await _swExchange.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.WhileSpecificObjectExists, AccountInstrument.SymbolSW, OnSWTradeMetadatum);
+            await _swExchange.Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, AccountInstrument.SymbolSW, OnSWPrice);
+            await _swExchange.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, AccountInstrument.SymbolSW, OnSWTradeMetadatum);
         }
 
         internal override async Task StopPublicSubscriptions()
@@ -71,8 +61,8 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
             // Unsubscribing passes the same handlers as subscribing, so they must stay the same
             // methods in both places.
-            await _swExchange.Bob.SubscribeToSWPrices(SWSubscribeType.UnsubscribeFromSpecificObject, AccountInstrument.SymbolSW, OnSWPrice);
-            await _swExchange.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnsubscribeFromSpecificObject, AccountInstrument.SymbolSW, OnSWTradeMetadatum);
+            await _swExchange.Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, AccountInstrument.SymbolSW, OnSWPrice);
+            await _swExchange.Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, AccountInstrument.SymbolSW, OnSWTradeMetadatum);
         }
 
         protected override async Task OnPositionsDeltas(SWPositionNotification notification)
@@ -245,7 +235,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 decimal multiplier = 1m;
 
                 // The multiplier applies only to contract-quantity instruments and is 1 otherwise.
-                if (AccountInstrument.DefaultQuantityCurrencyType == CurrencyType.Contract)
+                if (AccountInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts)
                 {
                     if (AccountInstrument.Multiplier != null)
                     {

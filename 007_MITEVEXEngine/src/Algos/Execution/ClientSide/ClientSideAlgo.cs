@@ -4,11 +4,9 @@ using MITEVEX.Engine.Exchanges.ClientSide;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Algo.Execution;
-using MITEVEX.Models.DTO.Order;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.SendTelegram;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
@@ -70,10 +68,10 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 SetupAlgoInfoOnCreation(prms, _algoInfoBase.AlgoName, _clock.UTCNow, creationSource);
                 // Only an algo still in Configuring can be created. A repeat call returns failure
                 // feedback rather than throwing.
-                if (_algoInfoBase.State != AlgorithmState.Configuring)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     var warning = $"Cannot create {_algoInfoBase.AlgoName} Algo more than once.";
-                    await AddWarningLogEntryAndNotify(warning, pushTelegram: false);
+                    await AddWarningLogEntryAndNotify(warning, false);
                     return new AlgoCreationFeedback(new Exception(warning));
                 }
                 _algoParams = (TParams)prms;
@@ -97,7 +95,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 await SetUserCurrencyTotalOrderAmountAtCreation();
                 // State becomes Created before the server call. If CreateAlgo or the Guid parse
                 // throws, the catch returns failure feedback and this state is left as set.
-                _algoInfoBase.State = AlgorithmState.Created;
+                _algoInfoBase.State = AlgorithmState.Ready;
                 var creationFeedback = await _newDelhiHttpRequestor.CreateAlgo(prms, _algoInfoBase.AlgoName);
                 // new Guid throws on a null or malformed string, which lands in the catch below.
                 var algoGuid = new Guid(creationFeedback.Guid);
@@ -109,7 +107,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 await _executionAlgoManager.AddAlgo(this);
                 _clientSidePrivateSocket.RegisterClientSidePipeLine(algoGuid.ToString(), this);
                 await AddLogEntryAndNotify(_algoInfoBase);
-                await AddLogEntryAndNotify(_algoFeedbackBase, clearCache: true, pushTelegram: false);
+                await AddLogEntryAndNotify(_algoFeedbackBase, true, false);
 
                 return creationFeedback;
             }
@@ -127,10 +125,10 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
             {
                 // Only an algo in Created can be started. Any other state logs a warning and
                 // changes nothing.
-                var requiredState = AlgorithmState.Created;
+                var requiredState = AlgorithmState.Ready;
                 if (_algoInfoBase.State != requiredState)
                 {
-                    await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{requiredState}' state - can only start an algo when its state is '{requiredState}'.", pushTelegram: false);
+                    await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{requiredState}' state - can only start an algo when its state is '{requiredState}'.", false);
                     return;
                 }
                 // Online-status tracking starts here, and the feedback is seeded with the last
@@ -151,8 +149,8 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 {
                     // A refused start marks the algo Faulted. Channels are still subscribed below,
                     // so server-side info and logs keep arriving.
-                    _algoInfoBase.State = AlgorithmState.Faulted;
-                    await AddWarningLogEntryAndNotify($"Could not start algo on server side", pushTelegram: false);
+                    _algoInfoBase.State = AlgorithmState.Error;
+                    await AddWarningLogEntryAndNotify($"Could not start algo on server side", false);
                 }
 
                 await SubscribeToAPIChannels(SWSubscribeType.Subscribe);
@@ -173,7 +171,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 var requiredState = AlgorithmState.Running;
                 if (_algoInfoBase.State != requiredState)
                 {
-                    await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{requiredState}' state - can only stop an algo when its state is '{requiredState}'.", pushTelegram: false);
+                    await AddWarningLogEntryAndNotify($"{_algoInfoBase.AlgoName} Algo was not in a '{requiredState}' state - can only stop an algo when its state is '{requiredState}'.", false);
                     return;
                 }
 
@@ -188,7 +186,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 }
                 else
                 {
-                    await AddWarningLogEntryAndNotify($"Could not stop algo on server side", pushTelegram: false);
+                    await AddWarningLogEntryAndNotify($"Could not stop algo on server side", false);
                 }
 
                 await AddLogEntryAndNotify(_algoInfoBase);
@@ -221,14 +219,14 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
         {
             // On unsubscribe, the 5 s wait gives messages the server sends after the terminal info
             // time to reach the pipeline before the channels close.
-            if (subscribe == SWSubscribeType.Unsubscribe)
+            if (subscribe == SWSubscribeType.UnSubscribe)
                 await Task.Delay(5000);
             var guid = GetAlgoGuid().ToString();
             await _clientSidePrivateSocket.SubscribeToChannel(subscribe, guid, SWChannel.AlgoOrderPlacementFeedback);
             await _clientSidePrivateSocket.SubscribeToChannel(subscribe, guid, SWChannel.AlgoOrders);
-            await _clientSidePrivateSocket.SubscribeToChannel(subscribe, guid, SWChannel.AlgoOrderAndTrades);
+            await _clientSidePrivateSocket.SubscribeToChannel(subscribe, guid, SWChannel.AlgoOrders);
             await _clientSidePrivateSocket.SubscribeToChannel(subscribe, guid, SWChannel.AlgoInfo);
-            await _clientSidePrivateSocket.SubscribeToChannel(subscribe, guid, SWChannel.AlgoFeedbackSnapshot);
+            await _clientSidePrivateSocket.SubscribeToChannel(subscribe, guid, SWChannel.AlgoFeedback);
             // Reflects the last operation that completed, so it is only cleared once the delayed
             // unsubscribe has finished.
             _subscribed = subscribe == SWSubscribeType.Subscribe;
@@ -252,7 +250,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
             // Once the server reports a terminal state, the channels are released. The _subscribed
             // check stops this from running again after it has completed.
             if (IsInTerminalState() && _subscribed)
-                await SubscribeToAPIChannels(SWSubscribeType.Unsubscribe);
+                await SubscribeToAPIChannels(SWSubscribeType.UnSubscribe);
         }
 
         async Task IClientSideAlgoPipeline<ExecutionAlgoFeedbackDTO>.HandleAlgoLogs(AlgoLogEntryDTO logs)
@@ -281,6 +279,8 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
         }
 
         public override ExecutionAlgoFeedbackDTO GetFeedbackBase() => _feedbackDTO ?? base.GetFeedbackBase();
+
+        public override TFeedback GetFeedback() => (TFeedback)GetFeedbackBase();
 
         public override AlgoInfoDTO GetAlgoInfo() => _infoDTO ?? base.GetAlgoInfo();
 

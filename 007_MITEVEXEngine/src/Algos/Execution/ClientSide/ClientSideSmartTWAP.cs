@@ -66,7 +66,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
 
                 // Only an algo still in state Zero may go on. State becomes Created further down,
                 // so a second call returns failure feedback here.
-                if (_algoInfoBase.State != AlgorithmState.Zero)
+                if (_algoInfoBase.State != AlgorithmState.None)
                 {
                     string warning = "Cannot create " + _algoInfoBase.AlgoName.ToString() + " Algo more than once.";
                     await AddWarningLogEntryAndNotify(warning, false);
@@ -108,7 +108,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
 
                 // Set before the server request, so the state stays Created even if the server
                 // rejects the algo.
-                _algoInfoBase.State = AlgorithmState.Created;
+                _algoInfoBase.State = AlgorithmState.Ready;
 
                 //we ask the brains to create the algo.
                 AlgoCreationFeedback creationFeedback = await _newDelhiHttpRequestor.CreateAlgo(prms, _algoInfoBase.AlgoName);

@@ -56,7 +56,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// Computed values are written into the copy so a saved snapshot holds them as of this
         /// call.
         /// </summary>
-        public override AdaptiveChaseFeedbackDTO GetDTO()
+        public override ExecutionAlgoFeedbackDTO GetDTO()
         {
             AdaptiveChaseFeedbackDTO dto = _adto with { };
             dto.TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced;

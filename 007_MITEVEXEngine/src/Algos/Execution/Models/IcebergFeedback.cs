@@ -49,7 +49,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// <summary>
         /// The copy carries the computed values as of this call.
         /// </summary>
-        public override IcebergFeedbackDTO GetDTO()
+        public override ExecutionAlgoFeedbackDTO GetDTO()
         {
             IcebergFeedbackDTO dto = _idto with { };
             dto.TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced;

@@ -55,7 +55,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// Returns a shallow copy; the six shared fill statistics are overwritten with this
         /// object's base values, leaving the wrapped record untouched.
         /// </summary>
-        public override LimitChaseFeedbackDTO GetDTO() => _ldto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _ldto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

@@ -71,7 +71,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// <summary>
         /// The copy carries the base statistics, not the record's own values for those six fields.
         /// </summary>
-        public override POVFeedbackDTO GetDTO() => _pdto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _pdto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

@@ -43,7 +43,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// <summary>
         /// Changes made on the returned copy don't reach this report.
         /// </summary>
-        public override ScaleFeedbackDTO GetDTO() => _sdto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _sdto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

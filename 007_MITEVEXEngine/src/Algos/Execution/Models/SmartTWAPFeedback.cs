@@ -85,7 +85,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// with copies every record field, then the initializer replaces the six shared statistics
         /// with this object's current base values.
         /// </summary>
-        public override SmartTWAPFeedbackDTO GetDTO() => _sdto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _sdto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

@@ -43,7 +43,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// <summary>
         /// The returned copy can be changed freely without touching this report.
         /// </summary>
-        public override SwarmFeedbackDTO GetDTO() => _sdto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _sdto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

@@ -87,7 +87,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// <summary>
         /// The six shared statistics in the copy reflect base values at call time.
         /// </summary>
-        public override TheBusyBastardFeedbackDTO GetDTO() => _bbdto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _bbdto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

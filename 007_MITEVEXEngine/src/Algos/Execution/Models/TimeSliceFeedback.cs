@@ -84,7 +84,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// <summary>
         /// Nullable fields are copied as they are; only the six shared statistics are replaced.
         /// </summary>
-        public override TimeSliceFeedbackDTO GetDTO() => _tdto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _tdto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

@@ -71,7 +71,7 @@ namespace MITEVEX.Engine.Algos.Execution.Models
         /// Copy takes the six shared statistics from the base; the wrapped record keeps its own
         /// values.
         /// </summary>
-        public override WickCatcherFeedbackDTO GetDTO() => _adto with 
+        public override ExecutionAlgoFeedbackDTO GetDTO() => _adto with 
         {
             TotalNumberOfOrdersPlaced = TotalNumberOfOrdersPlaced,
             PercentageofVolumeFilled = PercentageofVolumeFilled,

@@ -11,9 +11,9 @@ internal sealed class ManagedApiKeyResponse
 	/// GenerateAPIKey returns this object without throwing, so callers must check Err themselves;
 	/// the key fields may be null when Err is set.
 	/// </summary>
-	public string? PrivateKey { get; init; }
-	public string? PublicKey { get; init; }
-	public string? Err { get; init; }
+	public string? PrivateKey { get; set; }
+	public string? PublicKey { get; set; }
+	public string? Err { get; set; }
 }
 
 /// <summary>
@@ -339,6 +339,117 @@ internal class LighterSignerMacIntel
 	/// <summary>
 	/// The native entry points take flags as bytes, so true is sent as 1 and false as 0.
 	/// </summary>
+	private static byte BoolToByte(bool value) => value ? (byte)1 : (byte)0;
+}
+
+#endregion
+
+#region Windows
+
+/// <summary>
+/// Wraps the Windows build of the native signing library, with the same copy, free and error rules
+/// as the other platform signers.
+/// </summary>
+internal class LighterSignerWindows
+{
+	private static string? MarshalString(nint ptr) =>
+		ptr != nint.Zero ? Marshal.PtrToStringUTF8(ptr) : null;
+
+	private static LighterSignedTx MarshalAndFreeSignedTxResponse(LighterNativeWindows.NativeSignedTxResponse native)
+	{
+		var txInfo = MarshalString(native.TxInfo);
+		var txHash = MarshalString(native.TxHash);
+		var msgToSign = MarshalString(native.MessageToSign);
+		string? err = MarshalString(native.Err);
+
+		if (native.TxInfo != nint.Zero) LighterNativeWindows.Free(native.TxInfo);
+		if (native.TxHash != nint.Zero) LighterNativeWindows.Free(native.TxHash);
+		if (native.MessageToSign != nint.Zero) LighterNativeWindows.Free(native.MessageToSign);
+		if (native.Err != nint.Zero) LighterNativeWindows.Free(native.Err);
+
+		if (!string.IsNullOrEmpty(err)) throw new Exception(err);
+
+		return new LighterSignedTx(native.TxType, txInfo, txHash, msgToSign);
+	}
+
+	public static string? CreateClient(string url, string privateKey, int chainId, int apiKeyIndex, long accountIndex)
+	{
+		var ptr = LighterNativeWindows.CreateClient(url, privateKey, chainId, apiKeyIndex, accountIndex);
+		if (ptr == nint.Zero) return null;
+		var result = Marshal.PtrToStringUTF8(ptr);
+		LighterNativeWindows.Free(ptr);
+		return result;
+	}
+
+	public static string CreateAuthToken(long deadline, int apiKeyIndex, long accountIndex)
+	{
+		var nativeResult = LighterNativeWindows.CreateAuthToken(deadline, apiKeyIndex, accountIndex);
+		var managed = new ManagedStrOrErr
+		{
+			Str = MarshalString(nativeResult.Str),
+			Err = MarshalString(nativeResult.Err)
+		};
+		if (nativeResult.Str != nint.Zero) LighterNativeWindows.Free(nativeResult.Str);
+		if (nativeResult.Err != nint.Zero) LighterNativeWindows.Free(nativeResult.Err);
+		if (!string.IsNullOrEmpty(managed.Err)) throw new Exception(managed.Err);
+		return managed.Str!;
+	}
+
+	public static LighterSignedTx SignCreateOrder(int marketIndex, long clientOrderIndex, long baseAmount, int price,
+		bool isAsk, int orderType, int timeInForce, bool reduceOnly,
+		int triggerPrice, long orderExpiry,
+		long integratorAccountIndex, int integratorTakerFee, int integratorMakerFee,
+		bool skipNonce, long nonce, int apiKeyIndex, long accountIndex)
+	{
+		return MarshalAndFreeSignedTxResponse(LighterNativeWindows.SignCreateOrder(
+			marketIndex, clientOrderIndex, baseAmount, price, BoolToByte(isAsk), orderType, timeInForce,
+			BoolToByte(reduceOnly), triggerPrice, orderExpiry, integratorAccountIndex, integratorTakerFee,
+			integratorMakerFee, BoolToByte(skipNonce), nonce, apiKeyIndex, accountIndex));
+	}
+
+	public static LighterSignedTx SignCancelOrder(int marketIndex, long orderIndex,
+		bool skipNonce, long nonce, int apiKeyIndex, long accountIndex)
+	{
+		return MarshalAndFreeSignedTxResponse(LighterNativeWindows.SignCancelOrder(marketIndex, orderIndex,
+			BoolToByte(skipNonce), nonce, apiKeyIndex, accountIndex));
+	}
+
+	public static LighterSignedTx SignModifyOrder(int marketIndex, long index,
+		long baseAmount, long price, long triggerPrice,
+		long integratorAccountIndex, int integratorTakerFee, int integratorMakerFee,
+		bool skipNonce, long nonce, int apiKeyIndex, long accountIndex)
+	{
+		return MarshalAndFreeSignedTxResponse(LighterNativeWindows.SignModifyOrder(marketIndex, index,
+			baseAmount, price, triggerPrice, integratorAccountIndex, integratorTakerFee, integratorMakerFee,
+			BoolToByte(skipNonce), nonce, apiKeyIndex, accountIndex));
+	}
+
+	public static LighterSignedTx SignTransfer(long toAccountIndex, short assetIndex,
+		byte fromRouteType, byte toRouteType, long amount, long usdcFee, string memo,
+		bool skipNonce, long nonce, int apiKeyIndex, long accountIndex)
+	{
+		return MarshalAndFreeSignedTxResponse(LighterNativeWindows.SignTransfer(toAccountIndex, assetIndex,
+			fromRouteType, toRouteType, amount, usdcFee, memo,
+			BoolToByte(skipNonce), nonce, apiKeyIndex, accountIndex));
+	}
+
+	public static LighterSignedTx SignUpdateLeverage(int marketIndex,
+		int initialMarginFraction, int marginMode, bool skipNonce, long nonce,
+		int apiKeyIndex, long accountIndex)
+	{
+		return MarshalAndFreeSignedTxResponse(LighterNativeWindows.SignUpdateLeverage(marketIndex,
+			initialMarginFraction, marginMode, BoolToByte(skipNonce), nonce, apiKeyIndex, accountIndex));
+	}
+
+	public static LighterSignedTx SignApproveIntegrator(long integratorIndex, uint maxPerpsTakerFee,
+		uint maxPerpsMakerFee, uint maxSpotTakerFee, uint maxSpotMakerFee, long approvalExpiry,
+		bool skipNonce, long nonce, int apiKeyIndex, long accountIndex)
+	{
+		return MarshalAndFreeSignedTxResponse(LighterNativeWindows.SignApproveIntegrator(
+			integratorIndex, maxPerpsTakerFee, maxPerpsMakerFee, maxSpotTakerFee, maxSpotMakerFee, approvalExpiry,
+			BoolToByte(skipNonce), nonce, apiKeyIndex, accountIndex));
+	}
+
 	private static byte BoolToByte(bool value) => value ? (byte)1 : (byte)0;
 }
 

@@ -142,7 +142,7 @@ public class SimulationEngine : ISimulationEngine
         {
             // These intervals have no duration and cannot be built from minute candles, so they
             // are never kept live.
-            if (interval == EngineModels.Interval.None || interval == EngineModels.Interval.OneSecond)
+            if (interval == EngineModels.Interval.Unknown || interval == EngineModels.Interval.OneSecond)
             {
                 continue;
             }
@@ -763,11 +763,11 @@ public class SimulationEngine : ISimulationEngine
         return interval switch
         {
             EngineModels.Interval.OneMinute => TimeSpan.FromMinutes(1),
-            EngineModels.Interval.ThreeMinutes => TimeSpan.FromMinutes(3),
-            EngineModels.Interval.FiveMinutes => TimeSpan.FromMinutes(5),
-            EngineModels.Interval.TenMinutes => TimeSpan.FromMinutes(10),
-            EngineModels.Interval.FifteenMinutes => TimeSpan.FromMinutes(15),
-            EngineModels.Interval.ThirtyMinutes => TimeSpan.FromMinutes(30),
+            EngineModels.Interval.ThreeMinute => TimeSpan.FromMinutes(3),
+            EngineModels.Interval.FiveMinute => TimeSpan.FromMinutes(5),
+            EngineModels.Interval.TenMinute => TimeSpan.FromMinutes(10),
+            EngineModels.Interval.FifteenMinute => TimeSpan.FromMinutes(15),
+            EngineModels.Interval.ThirtyMinute => TimeSpan.FromMinutes(30),
             EngineModels.Interval.OneHour => TimeSpan.FromHours(1),
             EngineModels.Interval.TwoHours => TimeSpan.FromHours(2),
             EngineModels.Interval.FourHours => TimeSpan.FromHours(4),

@@ -22,26 +22,21 @@ public abstract class BillingPolicy2Base : IBaseBillingPolicy
 		+ "Only Adaptive Chase, Smart TWAP, Iceberg, WickCatcher and Automations orders are charged at the rate of 1 basis point.";
 
 	/// <summary>
-	/// A short order is always charged. Any other order is zero rated unless HasAny finds one of
-	/// BillableSources in its source.
+	/// An order is zero rated unless HasAny finds one of BillableSources in its source.
 	/// </summary>
 	public bool ShouldZeroRateOrder(OrderCreationSource orderCreationSource)
 	{
-		// Short orders are never zero rated.
-		if (orderCreationSource.HasFlag(OrderCreationSource.IsShortOrder))
-			return false;
-
 		return !orderCreationSource.HasAny(BillableSources);
 	}
 
 	protected BillingPolicy2Base()
 	{
 		BillableSources = [
-			OrderCreationSource.AdaptiveChaseOrderType,
-			OrderCreationSource.WickCatcherOrderType	,
-			OrderCreationSource.MultiTWAPOrderType		,
-			OrderCreationSource.IcebergOrderType		,
-			OrderCreationSource.AutomationsHandler
+			OrderCreationSource.AdaptiveChase,
+			OrderCreationSource.WickCatcher	,
+			OrderCreationSource.SmartTWAP		,
+			OrderCreationSource.Iceberg		,
+			OrderCreationSource.Automations
 		];
 	}
 }

@@ -30,11 +30,11 @@ public abstract class BillingPolicy3Base : IBaseBillingPolicy
 	protected BillingPolicy3Base()
 	{
 		BillableSources = [
-			OrderCreationSource.AdaptiveChaseOrderType,
-			OrderCreationSource.WickCatcherOrderType	,
-			OrderCreationSource.MultiTWAPOrderType		,
-			OrderCreationSource.IcebergOrderType		,
-			OrderCreationSource.AutomationsHandler
+			OrderCreationSource.AdaptiveChase,
+			OrderCreationSource.WickCatcher	,
+			OrderCreationSource.SmartTWAP		,
+			OrderCreationSource.Iceberg		,
+			OrderCreationSource.Automations
 		];
 	}
 }

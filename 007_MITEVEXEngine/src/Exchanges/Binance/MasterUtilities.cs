@@ -1,0 +1,7 @@
+namespace MITEVEX.Engine
+{
+    public static class MasterUtilities
+    {
+        public const int MillisecondsInMinute = 60 * 1000;
+    }
+}
