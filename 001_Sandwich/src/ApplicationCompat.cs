@@ -1,17 +1,43 @@
+using System;
 using System.Drawing;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace Sandwich
 {
     /// <summary>
-    /// Application.SetDefaultFont of the newer Windows Forms, which net48 lacks: the font becomes
-    /// the default font of every control created after the call.
+    /// Members of the newer Windows Forms that net48 lacks: Application.SetDefaultFont and
+    /// Control.InvokeAsync.
     /// </summary>
     internal static class ApplicationCompat
     {
+        /// <summary>
+        /// Runs the callback on the control's UI thread; the task ends when it has run.
+        /// </summary>
+        public static Task InvokeAsync(this Control control, Action callback)
+        {
+            var done = new TaskCompletionSource<bool>();
+            control.BeginInvoke(new Action(() =>
+            {
+                try
+                {
+                    callback();
+                    done.SetResult(true);
+                }
+                catch (Exception ex)
+                {
+                    done.SetException(ex);
+                }
+            }));
+            return done.Task;
+        }
+
         extension(Application)
         {
+            /// <summary>
+            /// The font becomes the default font of every control created after the call.
+            /// </summary>
             public static void SetDefaultFont(Font font)
             {
                 const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance;

@@ -98,7 +98,7 @@ namespace Sandwich.CustomControls
                 _isOpen = true;
                 Refresh();
             }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, "OnDropDown"); }
+            catch (Exception ex) { Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, "OnDropDown"); }
         }
 
         protected override void OnCloseUp(EventArgs eventargs)
@@ -109,7 +109,7 @@ namespace Sandwich.CustomControls
                 _isOpen = false;
                 Refresh();
             }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, "OnCloseUp"); }
+            catch (Exception ex) { Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, "OnCloseUp"); }
         }
 
         protected override void OnKeyPress(KeyPressEventArgs e)
@@ -120,7 +120,7 @@ namespace Sandwich.CustomControls
                 // Marking every key press handled keeps typed characters from changing the date.
                 e.Handled = true;
             }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, "OnKeyPress"); }
+            catch (Exception ex) { Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, "OnKeyPress"); }
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -168,7 +168,7 @@ namespace Sandwich.CustomControls
                     g.FillRectangle(new SolidBrush(Color.FromArgb(50, ForeColor)), arrow);
                 }
             }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, "OnPaint"); }
+            catch (Exception ex) { Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, "OnPaint"); }
         }
     }
 }

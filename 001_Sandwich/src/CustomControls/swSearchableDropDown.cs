@@ -83,7 +83,7 @@ namespace Sandwich.CustomControls
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(_cms_Opened));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(_cms_Opened));
             }
         }
 
@@ -95,7 +95,7 @@ namespace Sandwich.CustomControls
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(_cms_VisibleChanged));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(_cms_VisibleChanged));
             }
         }
         private void _searchableControl_SelectionChanged(object sender, ObjectEventArgs e)
@@ -110,7 +110,7 @@ namespace Sandwich.CustomControls
             }
             catch(Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(_searchableControl_SelectionChanged));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(_searchableControl_SelectionChanged));
             }
         }
 
@@ -126,7 +126,7 @@ namespace Sandwich.CustomControls
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(cms_Closed));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(cms_Closed));
             }
         }
 
@@ -160,7 +160,7 @@ namespace Sandwich.CustomControls
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(OnClick));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(OnClick));
             }
         }
 
@@ -183,7 +183,7 @@ namespace Sandwich.CustomControls
             }
             catch(Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(OnPaint));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(OnPaint));
             }
         }
 
@@ -203,7 +203,7 @@ namespace Sandwich.CustomControls
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(OnResize));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(OnResize));
             }
         }
 

@@ -103,7 +103,7 @@ namespace Sandwich.Forms
                     }
                     catch (Exception e)
                     {
-                        MITEVEX.Engine.Logging.Loggers.Instance?.LoggerSync?.Error(e, "SetData for GridView in UserSettings");
+                        Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error(e, "SetData for GridView in UserSettings");
                     }
                 }
                 

@@ -85,7 +85,7 @@ namespace Sandwich.Forms
             }
 
             // Null-conditional calls mean nothing is logged when the logger is not yet set up.
-            Loggers.Instance?.LoggerAsync?.Debug(log);
+            Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Debug(log);
         }
     }
 }

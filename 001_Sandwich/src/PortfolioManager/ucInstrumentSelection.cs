@@ -95,14 +95,14 @@ namespace Sandwich.PortfolioManager
 
             _rbtnHelpers.Add(rbtnActiveInterest, new RadioButtonHelper(rbtnActiveInterest) { MainText = "Active Interest", SubText = "Symbols with positions or orders" });
             _rbtnHelpers.Add(rbtnFavourites, new RadioButtonHelper(rbtnFavourites) { MainText = "Favourites", SubText = "Favourited Instruments" });
-            _rbtnHelpers.Add(rbtnInversePerps, new RadioButtonHelper(rbtnInversePerps) { MainText = InstrumentKindSW.Inverse_Perpetual.ToDisplayString(), SubText = "Base Currency Margined Perpetuals", InstrumentKind = InstrumentKindSW.Inverse_Perpetual });
-            _rbtnHelpers.Add(rbtnInverseFutures, new RadioButtonHelper(rbtnInverseFutures) { MainText = InstrumentKindSW.Inverse_Futures.ToDisplayString(), SubText = "Base Currency Margined Futures", InstrumentKind = InstrumentKindSW.Inverse_Futures });
-            _rbtnHelpers.Add(rbtnLinearPerps, new RadioButtonHelper(rbtnLinearPerps) { MainText = InstrumentKindSW.Linear_Perpetual.ToDisplayString(), SubText = "Quote Currency Margined Perpetuals", InstrumentKind = InstrumentKindSW.Linear_Perpetual });
-            _rbtnHelpers.Add(rbtnLinearFutures, new RadioButtonHelper(rbtnLinearFutures) { MainText = InstrumentKindSW.Linear_Futures.ToDisplayString(), SubText = "Quote Currency Margined Futures", InstrumentKind = InstrumentKindSW.Linear_Futures });
-            _rbtnHelpers.Add(rbtnQuantoPerps, new RadioButtonHelper(rbtnQuantoPerps) { MainText = InstrumentKindSW.Quanto_Perpetual.ToDisplayString(), SubText = "Cross Currency Margined Perps", InstrumentKind = InstrumentKindSW.Quanto_Perpetual });
-            _rbtnHelpers.Add(rbtnQuantoFutures, new RadioButtonHelper(rbtnQuantoFutures) { MainText = InstrumentKindSW.Quanto_Futures.ToDisplayString(), SubText = "Cross Currency Margined Futures", InstrumentKind = InstrumentKindSW.Quanto_Futures });
+            _rbtnHelpers.Add(rbtnInversePerps, new RadioButtonHelper(rbtnInversePerps) { MainText = InstrumentKindSW.Inverse_Perp.ToDisplayString(), SubText = "Base Currency Margined Perpetuals", InstrumentKind = InstrumentKindSW.Inverse_Perp });
+            _rbtnHelpers.Add(rbtnInverseFutures, new RadioButtonHelper(rbtnInverseFutures) { MainText = InstrumentKindSW.Inverse_Future.ToDisplayString(), SubText = "Base Currency Margined Futures", InstrumentKind = InstrumentKindSW.Inverse_Future });
+            _rbtnHelpers.Add(rbtnLinearPerps, new RadioButtonHelper(rbtnLinearPerps) { MainText = InstrumentKindSW.Linear_Perp.ToDisplayString(), SubText = "Quote Currency Margined Perpetuals", InstrumentKind = InstrumentKindSW.Linear_Perp });
+            _rbtnHelpers.Add(rbtnLinearFutures, new RadioButtonHelper(rbtnLinearFutures) { MainText = InstrumentKindSW.Linear_Future.ToDisplayString(), SubText = "Quote Currency Margined Futures", InstrumentKind = InstrumentKindSW.Linear_Future });
+            _rbtnHelpers.Add(rbtnQuantoPerps, new RadioButtonHelper(rbtnQuantoPerps) { MainText = InstrumentKindSW.Quanto_Perp.ToDisplayString(), SubText = "Cross Currency Margined Perps", InstrumentKind = InstrumentKindSW.Quanto_Perp });
+            _rbtnHelpers.Add(rbtnQuantoFutures, new RadioButtonHelper(rbtnQuantoFutures) { MainText = InstrumentKindSW.Quanto_Future.ToDisplayString(), SubText = "Cross Currency Margined Futures", InstrumentKind = InstrumentKindSW.Quanto_Future });
             _rbtnHelpers.Add(rbtnSpot, new RadioButtonHelper(rbtnSpot) { MainText = InstrumentKindSW.Spot.ToDisplayString(), SubText = "Trade the Underlying", InstrumentKind = InstrumentKindSW.Spot });
-            _rbtnHelpers.Add(rbtnOther, new RadioButtonHelper(rbtnOther) { MainText = "Other", SubText = "", InstrumentKind = InstrumentKindSW.Unknown });
+            _rbtnHelpers.Add(rbtnOther, new RadioButtonHelper(rbtnOther) { MainText = "Other", SubText = "", InstrumentKind = InstrumentKindSW.None });
 
             // Only the designer-defined columns are shown.
             dgvInstruments.AutoGenerateColumns = false;
@@ -263,30 +263,30 @@ namespace Sandwich.PortfolioManager
                     {
                         switch (SelectedInstrument.GetInstrumentKindSW())
                         {
-                            case InstrumentKindSW.Unknown:
+                            case InstrumentKindSW.None:
                             // Unknown and Undefined kinds leave whichever category was already
                             // checked.
-                            case InstrumentKindSW.Undefined:
+                            case InstrumentKindSW.None:
                                 break;
                             case InstrumentKindSW.Spot:
                                 rbtnSpot.Checked = true;
                                 break;
-                            case InstrumentKindSW.Inverse_Perpetual:
+                            case InstrumentKindSW.Inverse_Perp:
                                 rbtnInversePerps.Checked = true;
                                 break;
-                            case InstrumentKindSW.Inverse_Futures:
+                            case InstrumentKindSW.Inverse_Future:
                                 rbtnInverseFutures.Checked = true;
                                 break;
-                            case InstrumentKindSW.Linear_Perpetual:
+                            case InstrumentKindSW.Linear_Perp:
                                 rbtnLinearPerps.Checked = true;
                                 break;
-                            case InstrumentKindSW.Linear_Futures:
+                            case InstrumentKindSW.Linear_Future:
                                 rbtnLinearFutures.Checked = true;
                                 break;
-                            case InstrumentKindSW.Quanto_Perpetual:
+                            case InstrumentKindSW.Quanto_Perp:
                                 rbtnQuantoPerps.Checked = true;
                                 break;
-                            case InstrumentKindSW.Quanto_Futures:
+                            case InstrumentKindSW.Quanto_Future:
                                 rbtnQuantoFutures.Checked = true;
                                 break;
                             default:
@@ -374,9 +374,7 @@ namespace Sandwich.PortfolioManager
                 {
                     OrderState.Filled,
                     OrderState.Cancelled,
-                    OrderState.Rejected,
-                    OrderState.Failed,
-                    OrderState.None,
+                    OrderState.Unknown,
                     OrderState.Cancelled
                 };
                 foreach (var account in SelectedAccounts)

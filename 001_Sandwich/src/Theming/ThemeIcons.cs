@@ -97,7 +97,7 @@ namespace Sandwich.Theming
             }
             catch (Exception exc)
             {
-                Loggers.Instance.LoggerAsync.Error(exc, ".cctor");
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error(exc, ".cctor");
             }
         }
 
@@ -228,7 +228,7 @@ namespace Sandwich.Theming
                 if (unloadedOptions != string.Empty)
                 {
                     unloadedOptions = unloadedOptions.TrimEnd(' ', ',');
-                    Loggers.Instance?.LoggerSync?.Warn($"The following properties are not set to default and the new icon theme you have loaded does not have values for them{Environment.NewLine}{unloadedOptions}{Environment.NewLine}{Environment.NewLine}If you want them to be set to their default values please reset defaults, restart the app and then load the icon theme back in.");
+                    Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Warn($"The following properties are not set to default and the new icon theme you have loaded does not have values for them{Environment.NewLine}{unloadedOptions}{Environment.NewLine}{Environment.NewLine}If you want them to be set to their default values please reset defaults, restart the app and then load the icon theme back in.");
                 }
             }
         }

@@ -37,7 +37,7 @@ public class BufferManager : IBufferManager
         _diagnosticTool = diagnosticTool;
     }
 
-    public SWSingleActionBuffer<T> CreateAllItemsBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue)
+    public SWSingleActionBuffer<T> CreateAllItemsBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue = null)
     {
         // Every created buffer is added to the set so it gets housekeeping and appears in status
         // reports. Names are not checked for uniqueness.
@@ -46,21 +46,21 @@ public class BufferManager : IBufferManager
         return buffer;
     }
 
-    public SWSingleActionBuffer<T> CreateLastItemBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, string name, Func<T, bool> filterOutBeforeEnqueue)
+    public SWSingleActionBuffer<T> CreateLastItemBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, string name, Func<T, bool> filterOutBeforeEnqueue = null)
     {
         var buffer = SWLastItemBuffer<T>.OnlyTheBufferManagerShouldUseThisMethodToCreateBuffers(_logger!, this, asyncActionToRunOnLastItem, millisecondDelayAfterEachRunAction, name, filterOutBeforeEnqueue);
         _buffers.Add(buffer);
         return buffer;
     }
 
-    public SWSingleActionBuffer<T> CreateStraightThroughBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue)
+    public SWSingleActionBuffer<T> CreateStraightThroughBuffer<T>(Func<T, Task> asyncActionToRunOnAllItems, string name, Func<T, bool> filterOutBeforeEnqueue = null)
     {
         var buffer = SWStraightThroughBuffer<T>.OnlyTheBufferManagerShouldUseThisMethodToCreateBuffers(_logger!, this, asyncActionToRunOnAllItems, name, filterOutBeforeEnqueue);
         _buffers.Add(buffer);
         return buffer;
     }
 
-    public SWBuffer<T> CreateChannelPerKeyBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, Func<T, string> getKey, string name, Func<T, bool> filterOutBeforeEnqueue)
+    public SWBuffer<T> CreateChannelPerKeyBuffer<T>(Func<T, Task> asyncActionToRunOnLastItem, int millisecondDelayAfterEachRunAction, Func<T, string> getKey, string name, Func<T, bool> filterOutBeforeEnqueue = null)
     {
         var buffer = SWChannelPerKeyBuffer<T>.OnlyTheBufferManagerShouldUseThisMethodToCreateBuffers(_logger!, this, asyncActionToRunOnLastItem, millisecondDelayAfterEachRunAction, getKey, name, filterOutBeforeEnqueue);
         _buffers.Add(buffer);

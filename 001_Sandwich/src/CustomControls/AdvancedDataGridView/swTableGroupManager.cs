@@ -84,7 +84,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
                 catch (Exception ex)
                 {
-                    Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
+                    Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
                 }
             }
 
@@ -279,7 +279,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 }
                 catch (Exception ex)
                 {
-                    Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
+                    Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
                 }
             }
 
@@ -870,7 +870,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
             }
         }
 
@@ -1566,7 +1566,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(UpdateGroupedColumns));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(UpdateGroupedColumns));
             }
         }
     }

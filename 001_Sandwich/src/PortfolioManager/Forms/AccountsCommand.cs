@@ -1,4 +1,3 @@
-using Sandwich.PortfolioManager.Cli;
 using System.Threading.Tasks;
 
 namespace Sandwich.PortfolioManager.Forms

@@ -1,5 +1,4 @@
 using log4net;
-using Sandwich.PortfolioManager.Cli;
 using MITEVEX.Engine.Exchanges;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Sandwich.PortfolioManager.Cli;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using Sandwich.PortfolioManager;
-using SW.APIClient.Events;
 
 namespace Sandwich.PortfolioManager.Forms
 {

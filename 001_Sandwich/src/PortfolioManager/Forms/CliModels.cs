@@ -3,9 +3,7 @@ using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.Constant;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Models.DTO.AuthApi;
 
 
 namespace Sandwich.PortfolioManager.Forms;

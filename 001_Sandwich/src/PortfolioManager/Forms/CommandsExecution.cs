@@ -1,15 +1,12 @@
 using System.Threading;
 using System.Threading.Tasks;
 using MITEVEX.Models;
-using MITEVEX.Models.PMModels;
 using Task = System.Threading.Tasks.Task;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.EngineModels;
 using Sandwich.Forms;
 using System.Timers;
-using MITEVEX.Utilities.Logging;
 using Timer = System.Timers.Timer;
-using MITEVEX.Utilities.Events;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -1,8 +1,6 @@
 #nullable enable
 
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.QfxParsing;
-using Sandwich.Utility;
 using System.Collections;
 
 namespace Sandwich.PortfolioManager.Forms

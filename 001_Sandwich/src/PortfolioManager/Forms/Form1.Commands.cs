@@ -1,7 +1,4 @@
-using Sandwich.Core.Utilities.Tools;
 using Sandwich.Forms;
-using Sandwich.Forms.UserControls;
-using MITEVEX.Engine.Managers;
 using System.Collections;
 
 namespace Sandwich.PortfolioManager.Forms;

@@ -86,7 +86,7 @@ namespace Sandwich.PortfolioManager.Forms
 
             if (settings != null)
             {
-                await settings.SetData(dgv);
+                settings.SetData(dgv);
             }
         }
 

@@ -1,5 +1,4 @@
 using Sandwich.PortfolioManager;
-using SW.APIClient.Events;
 using MITEVEX.Models.EngineModels;
 
 namespace Sandwich.PortfolioManager.Forms

@@ -1,7 +1,6 @@
 #nullable enable
 
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.Data;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -8,6 +8,7 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Forms;
+using Sandwich.PortfolioManager.Forms.HelperForms;
 
 namespace Sandwich.PortfolioManager.Forms
 {

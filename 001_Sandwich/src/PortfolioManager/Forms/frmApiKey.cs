@@ -21,6 +21,7 @@ using Sandwich.ServiceProviders;
 using Sandwich.Forms;
 using static System.Net.Mime.MediaTypeNames;
 using MITEVEX.Models.DTO;
+using Sandwich.SupportTools.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -194,7 +195,7 @@ namespace Sandwich.PortfolioManager.Forms
             _keyWorkingCopy.Id = ucKeyID.Text;
             _keyWorkingCopy.Secret = ucKeySecret.Text;
             _keyWorkingCopy.Description = ucDescription.Text;
-            _keyWorkingCopy.Site = rbtnLive.Checked ? ExchangeSite.Live : ExchangeSite.Testnet;
+            _keyWorkingCopy.Site = rbtnLive.Checked ? ExchangeSite.Live : ExchangeSite.Test;
             // SelectedItem holds an ExchangeName when the custom balance constructor set it, and
             // an ExchangeDetail otherwise, so both forms are accepted.
             _keyWorkingCopy.ExchangeName = ucSelectedExchange.SelectedItem is ExchangeName exchangeNameType ? exchangeNameType : ((ExchangeDetail)ucSelectedExchange.SelectedItem).Name;
@@ -407,7 +408,7 @@ namespace Sandwich.PortfolioManager.Forms
                         // A code is asked for only when Kraken reports a 2FA error on the first
                         // attempt. The retry passes attempt 2, so a second 2FA error goes to the
                         // error branch instead of prompting again.
-                        if (_keyWorkingCopy.ExchangeName == ExchangeName.kraken && _validationError.Contains("2FA") && attemptNumber <= 1)
+                        if (_keyWorkingCopy.ExchangeName == ExchangeName.KrakenSpot && _validationError.Contains("2FA") && attemptNumber <= 1)
                         {
                             swMessageBox.Show(_validationError, "Validation Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             using (var form = new frmTextFeedback("Please enter 2FA Code", "2FA Code:"))
@@ -695,7 +696,7 @@ namespace Sandwich.PortfolioManager.Forms
 
             // These exchanges take no secret. For custom balance the ID is also generated, not
             // typed.
-            var enableKeyInput = selectedExchange.Name != ExchangeName.coincheck && selectedExchange.Name != ExchangeName.luno && selectedExchange.Name != ExchangeName.Zapper && selectedExchange.Name != ExchangeName.CustomBalance;
+            var enableKeyInput = selectedExchange.Name != ExchangeName.Luno && selectedExchange.Name != ExchangeName.Zapper && selectedExchange.Name != ExchangeName.CustomBalance;
 
             ucKeyID.Enabled = true;
             if (selectedExchange.Name == ExchangeName.CustomBalance)

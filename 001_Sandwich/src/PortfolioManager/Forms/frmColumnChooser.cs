@@ -177,7 +177,7 @@ namespace Sandwich.PortfolioManager.Forms
                     setting.DisplayIndex = i;
                 }
 
-                await _gridSettings.SetData(_dgv);
+                _gridSettings.SetData(_dgv);
 
                 // The dialog result is only set once SetData has succeeded. After an error the
                 // dialog stays open.

@@ -27,14 +27,14 @@ namespace Sandwich.PortfolioManager.Forms
         public frmLeverageMarginMode()
         {
             InitializeComponent();
-            _helpers.Add(rbtnBinance, new LeverageMarginHelper_Ext(rbtnBinance, ExchangeName.BIN));
-            _helpers.Add(rbtnBitMEX, new LeverageMarginHelper_Ext(rbtnBitMEX, ExchangeName.BItMex));
-            _helpers.Add(rbtnBybit, new LeverageMarginHelper_Ext(rbtnBybit, ExchangeName.BYB));
-            _helpers.Add(rbtnDeribit, new LeverageMarginHelper_Ext(rbtnDeribit, ExchangeName.DER));
-            _helpers.Add(rbtnOKX, new LeverageMarginHelper_Ext(rbtnOKX, ExchangeName.OKU));
-            _helpers.Add(rbtndYdX, new LeverageMarginHelper_Ext(rbtndYdX, ExchangeName.YdX));
-            _helpers.Add(rbtnOverview, new LeverageMarginHelper_Ext(rbtnOverview, ExchangeName.Overview));
-            _helpers.Add(rbtnOther, new LeverageMarginHelper_Ext(rbtnOther, ExchangeName.Unknown));
+            _helpers.Add(rbtnBinance, new LeverageMarginHelper_Ext(rbtnBinance, ExchangeName.Binance));
+            _helpers.Add(rbtnBitMEX, new LeverageMarginHelper_Ext(rbtnBitMEX, ExchangeName.BitMEX));
+            _helpers.Add(rbtnBybit, new LeverageMarginHelper_Ext(rbtnBybit, ExchangeName.Bybit));
+            _helpers.Add(rbtnDeribit, new LeverageMarginHelper_Ext(rbtnDeribit, ExchangeName.Deribit));
+            _helpers.Add(rbtnOKX, new LeverageMarginHelper_Ext(rbtnOKX, ExchangeName.OKX));
+            _helpers.Add(rbtndYdX, new LeverageMarginHelper_Ext(rbtndYdX, ExchangeName.dYdX));
+            _helpers.Add(rbtnOverview, new LeverageMarginHelper_Ext(rbtnOverview, ExchangeName.All));
+            _helpers.Add(rbtnOther, new LeverageMarginHelper_Ext(rbtnOther, ExchangeName.None));
             SetThemeColors();
 
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
@@ -147,7 +147,7 @@ namespace Sandwich.PortfolioManager.Forms
             ucInstrumentSelection1.SelectedAccounts = exchanges;
             if (exchanges.Count == 0)
                 return;
-            var iSettings = await subway.GetBob(helper.Exchange, ExchangeSite.MAIN, true);
+            var iSettings = await subway.GetBob(helper.Exchange, ExchangeSite.Live, true);
             // The JSON round trip builds new SWInstrument_Display objects from the exchange's
             // instruments, so setting IsFavourite below changes only these copies.
             List<SWInstrument_Display> instruments = JsonConvert.DeserializeObject<List<SWInstrument_Display>>(JsonConvert.SerializeObject(iSettings.GetSWInstruments().ToList()));
@@ -165,7 +165,7 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 // Overview is checked in the designer, so this call builds the view directly
                 // instead of going through CheckedChanged.
-                await SetExchangeView(ExchangeName.Overview);
+                await SetExchangeView(ExchangeName.All);
             }
             catch (Exception ex)
             {
@@ -271,7 +271,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                await SetExchangeView(ExchangeName.BItMex);
+                await SetExchangeView(ExchangeName.BitMEX);
             }
             catch (Exception ex)
             {

@@ -10,6 +10,8 @@ using MITEVEX.WebService.Models;
 using Sandwich.Forms;
 using Sandwich.CustomControls;
 using WeifenLuo.WinFormsUI.Docking;
+using Sandwich.SupportTools.ApiKeys.Forms;
+using Sandwich.SupportTools.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -500,7 +502,7 @@ namespace Sandwich.PortfolioManager.Forms
                     {
                         int sitePaintSize = 3; //px by px
 
-                        Color siteColour = account.ApiKeyDTO.Site == ExchangeSite.Demo ? Color.Firebrick : Color.Green;
+                        Color siteColour = account.ApiKeyDTO.Site == ExchangeSite.Test ? Color.Firebrick : Color.Green;
                         e.Graphics.FillRectangle(new SolidBrush(siteColour), paintPoint.X + 16 - sitePaintSize, paintPoint.Y + 16 - sitePaintSize, sitePaintSize, sitePaintSize);
                     }
 
@@ -542,22 +544,22 @@ namespace Sandwich.PortfolioManager.Forms
 
                         switch (account.Status)
                         {
-                            case SWExchangeLoadingStatus.Unloaded:
+                            case SWExchangeLoadingStatus.None:
                                 c = ThemeColors.White;
                                 break;
-                            case SWExchangeLoadingStatus.Waiting:
+                            case SWExchangeLoadingStatus.Queued:
                                 c = ThemeColors.Silver;
                                 break;
                             case SWExchangeLoadingStatus.Loading:
                                 c = ThemeColors.LoadingBlue;
                                 break;
-                            case SWExchangeLoadingStatus.Online:
+                            case SWExchangeLoadingStatus.Done:
                                 c = ThemeColors.OnlineGreen;
                                 break;
-                            case SWExchangeLoadingStatus.Offline:
+                            case SWExchangeLoadingStatus.Error:
                                 c = ThemeColors.OfflineRed;
                                 break;
-                            case SWExchangeLoadingStatus.ReloadRequired:
+                            case SWExchangeLoadingStatus.PartiallyLoaded:
                                 c = Color.DarkBlue;
                                 break;
                             // Statuses not listed above are drawn black.
@@ -648,7 +650,7 @@ namespace Sandwich.PortfolioManager.Forms
                 // colSite's header, but renaming it in the designer would stop the colouring.
                 if (name == "Site")
                 {
-                    var siteColour = account.ApiKeyDTO.Site == ExchangeSite.Demo ? Color.Firebrick : Color.Green;
+                    var siteColour = account.ApiKeyDTO.Site == ExchangeSite.Test ? Color.Firebrick : Color.Green;
                     e.CellStyle.SelectionForeColor = siteColour;
                     e.CellStyle.ForeColor = siteColour;
                 }
@@ -1111,13 +1113,13 @@ namespace Sandwich.PortfolioManager.Forms
                 {
                     var dtagram = (DisplaySWExchange)row.DataBoundItem;
 
-                    if (dtagram.Status == SWExchangeLoadingStatus.Offline)
+                    if (dtagram.Status == SWExchangeLoadingStatus.Error)
                     {
                         // The Initialization Errors item appears when any selected account is
                         // Offline.
                         existsErrors = true;
                     }
-                    if (dtagram.Status != SWExchangeLoadingStatus.Online)
+                    if (dtagram.Status != SWExchangeLoadingStatus.Done)
                     {
                         tradeDMA = false;
                     }

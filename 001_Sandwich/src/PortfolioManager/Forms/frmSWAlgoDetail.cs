@@ -5,6 +5,7 @@ using MITEVEX.Engine.Logging;
 using Sandwich.PortfolioManager.Models;
 using Sandwich.Theming;
 using Sandwich.Forms;
+using MITEVEX.Models.Interfaces.Algos.Execution;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -5,6 +5,7 @@ using Sandwich.Theming;
 using MITEVEX.Models.SubscriptionModels;
 using Sandwich.ServiceProviders;
 using WeifenLuo.WinFormsUI.Docking;
+using Sandwich.PortfolioManager.Forms.Algos;
 
 namespace Sandwich.PortfolioManager.Forms;
 public partial class frmSWAlgoDetailGrid : DockContent, IIconProvider, IFormLayout

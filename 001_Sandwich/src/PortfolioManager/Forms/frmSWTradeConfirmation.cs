@@ -147,20 +147,20 @@ namespace Sandwich.PortfolioManager.Forms
             // Kinds without a case keep the designer defaults.
             switch (feedbackKind)
             {
-                case TradeConfirmationKind.CancelOrder:
+                case TradeConfirmationKind.Cancel:
                     SetUpCancelView();
                     break;
-                case TradeConfirmationKind.ConfirmationDMA:
-                case TradeConfirmationKind.ConfirmationQuickTrade:
+                case TradeConfirmationKind.Place:
+                case TradeConfirmationKind.QuickTrade:
                     SetUpPlaceView();
                     break;
-                case TradeConfirmationKind.AmendOrder:
+                case TradeConfirmationKind.Amend:
                     SetUpAmendView();
                     break;
-                case TradeConfirmationKind.CloseInstrument:
+                case TradeConfirmationKind.MarketClose:
                     SetUpCloseAtMarketView();
                     break;
-                case TradeConfirmationKind.CloseWithAlgo:
+                case TradeConfirmationKind.AlgoClose:
                     SetUpCloseWithAlgoView();
                     break;
             }
@@ -342,13 +342,13 @@ namespace Sandwich.PortfolioManager.Forms
 
             switch (_feedbackKind)
             {
-                case TradeConfirmationKind.ConfirmationDMA:
+                case TradeConfirmationKind.Place:
                     name = "order placement";
                     break;
-                case TradeConfirmationKind.ConfirmationQuickTrade:
+                case TradeConfirmationKind.QuickTrade:
                     name = "quick trade";
                     break;
-                case TradeConfirmationKind.CloseInstrument:
+                case TradeConfirmationKind.MarketClose:
                     name = "close at market";
                     break;
             }
@@ -623,16 +623,16 @@ namespace Sandwich.PortfolioManager.Forms
             // Sides not listed fall back to the enum name.
             switch (orderSide)
             {
-                case OrderSide.PositionOpenLong:
+                case OrderSide.OpenLong:
                     niceOrderSide = "Open Long";
                     break;
-                case OrderSide.PositionCloseLong:
+                case OrderSide.CloseLong:
                     niceOrderSide = "Close Long";
                     break;
-                case OrderSide.PositionOpenShort:
+                case OrderSide.OpenShort:
                     niceOrderSide = "Open Short";
                     break;
-                case OrderSide.PositionCloseShort:
+                case OrderSide.CloseShort:
                     niceOrderSide = "Close Short";
                     break;
             }
@@ -698,7 +698,7 @@ namespace Sandwich.PortfolioManager.Forms
 
                 switch (_feedbackKind)
                 {
-                    case TradeConfirmationKind.CancelOrder:
+                    case TradeConfirmationKind.Cancel:
                         // The stored flag means "show" and the checkbox means "don't show", so
                         // equal values mean the user changed it. For example, Show true with the
                         // box ticked becomes false and is saved. CloseWithAlgo has no case, so its
@@ -709,28 +709,28 @@ namespace Sandwich.PortfolioManager.Forms
                             UserSettings.Instance.ShowConfirmationCancelOrder = !cbDontShowAgain.Checked;
                         }
                         break;
-                    case TradeConfirmationKind.ConfirmationDMA:
+                    case TradeConfirmationKind.Place:
                         if (UserSettings.Instance.ShowConfirmationDMA == cbDontShowAgain.Checked)
                         {
                             settingChanged = true;
                             UserSettings.Instance.ShowConfirmationDMA = !cbDontShowAgain.Checked;
                         }
                         break;
-                    case TradeConfirmationKind.CloseInstrument:
+                    case TradeConfirmationKind.MarketClose:
                         if (UserSettings.Instance.ShowConfirmationCloseAtMarket == cbDontShowAgain.Checked)
                         {
                             settingChanged = true;
                             UserSettings.Instance.ShowConfirmationCloseAtMarket = !cbDontShowAgain.Checked;
                         }
                         break;
-                    case TradeConfirmationKind.AmendOrder:
+                    case TradeConfirmationKind.Amend:
                         if (UserSettings.Instance.ShowConfirmationAmendOrder == cbDontShowAgain.Checked)
                         {
                             settingChanged = true;
                             UserSettings.Instance.ShowConfirmationAmendOrder = !cbDontShowAgain.Checked;
                         }
                         break;
-                    case TradeConfirmationKind.ConfirmationQuickTrade:
+                    case TradeConfirmationKind.QuickTrade:
                         if (UserSettings.Instance.ShowConfirmationQuickTrade == cbDontShowAgain.Checked)
                         {
                             settingChanged = true;

@@ -116,7 +116,7 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 // LoadInstruments logs its own errors. The inner try stops a failing logger from
                 // escaping this async void handler, which would otherwise crash the app.
-                await LoadInstruments(ExchangeName.Binance, ExchangeSite.None);
+                await LoadInstruments(ExchangeName.Binance, ExchangeSite.Live);
             }
             catch (Exception ex)
             {
@@ -134,7 +134,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                await LoadInstruments(ExchangeName.FTX, ExchangeSite.None);
+                await LoadInstruments(ExchangeName.FTX, ExchangeSite.Live);
             }
             catch (Exception ex)
             {
@@ -319,10 +319,10 @@ namespace Sandwich.PortfolioManager.Forms
         {
             _labels.Clear();
             _labels.Add(new InstrumentLabelHelper() { Label = this.lblFavourites, Text = "Favourites", IsFavourites = true});
-            _labels.Add(new InstrumentLabelHelper() { Label = this.lblCoinSwap, Text = "Coin-Perps", Kind = InstrumentKindSW.SwapCoin });
-            _labels.Add(new InstrumentLabelHelper() { Label = this.lblCoinFutures, Text = "Coin-Futures", Kind = InstrumentKindSW.FuturesCoin });
-            _labels.Add(new InstrumentLabelHelper() { Label = this.lblUSDTSwaps, Text = "USDⓈ-Perps", Kind = InstrumentKindSW.SwapUsdt });
-            _labels.Add(new InstrumentLabelHelper() { Label = this.lblUSDTFutures, Text = "USDⓈ-Futures", Kind = InstrumentKindSW.FuturesUsdt });
+            _labels.Add(new InstrumentLabelHelper() { Label = this.lblCoinSwap, Text = "Coin-Perps", Kind = InstrumentKindSW.Inverse_Perp });
+            _labels.Add(new InstrumentLabelHelper() { Label = this.lblCoinFutures, Text = "Coin-Futures", Kind = InstrumentKindSW.Inverse_Future });
+            _labels.Add(new InstrumentLabelHelper() { Label = this.lblUSDTSwaps, Text = "USDⓈ-Perps", Kind = InstrumentKindSW.Linear_Perp });
+            _labels.Add(new InstrumentLabelHelper() { Label = this.lblUSDTFutures, Text = "USDⓈ-Futures", Kind = InstrumentKindSW.Linear_Future });
             _labels.Add(new InstrumentLabelHelper() { Label = this.lblSpot, Text = "Spot", Kind = InstrumentKindSW.Spot });
             _labels.Add(new InstrumentLabelHelper() { Label = this.lblNone, Text = "None", Kind = InstrumentKindSW.None });
 

@@ -20,6 +20,8 @@ using Sandwich.Properties;
 using MITEVEX.WebService.Models;
 using MITEVEX.Engine.Billing;
 using MITEVEX.Models.DTO.System;
+using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
 using Pipeline = SW.Threading.Communication.Pipeline;
 
 namespace Sandwich.PortfolioManager.Forms

@@ -32,6 +32,14 @@ using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Sandwich.ServiceProviders;
 using HtmlAgilityPack;
+using PortfolioManager.Forms.Testing;
+using Sandwich.Forms.TaskManager;
+using Sandwich.PortfolioManager.Forms.Algos;
+using Sandwich.PortfolioManager.Forms.Automation;
+using Sandwich.PortfolioManager.Forms.Debugging.Bots;
+using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
+using Sandwich.SupportTools.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -20,6 +20,10 @@ using System.Net.Sockets;
 using MITEVEX.Engine.Automations;
 using MITEVEX.WebService.Models;
 using Newtonsoft.Json;
+using MITEVEX.Engine.Emails;
+using MITEVEX.Engine.Models.Private;
+using Sandwich.PortfolioManager.Forms.Debugging;
+using Sandwich.SupportTools.Utilities;
 using SpreadCurveStatsChart = Sandwich.PortfolioManager.Forms.Charts.SpreadCurveStatsChart;
 
 namespace Sandwich.PortfolioManager.Forms

@@ -33,6 +33,7 @@ using System.Security.Policy;
 using System.Text.Json;
 using System.Web;
 using WeifenLuo.WinFormsUI.Docking;
+using Sandwich.PortfolioManager.Forms.HelperForms;
 using static Sandwich.CustomControls.swStatusLightToolStripMenuItem;
 using static Sandwich.Theming.ThemeCMS;
 using static Sandwich.ServiceProviders.WinFormsServiceProvider;

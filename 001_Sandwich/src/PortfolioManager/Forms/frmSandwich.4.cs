@@ -12,6 +12,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Sandwich.Forms.Billing;
+using Sandwich.PortfolioManager.Forms.Algos;
+using Sandwich.PortfolioManager.Forms.Debugging;
+using Sandwich.PortfolioManager.Forms.Testing;
+using Sandwich.SupportTools.Automation;
 
 namespace Sandwich.PortfolioManager.Forms
 {

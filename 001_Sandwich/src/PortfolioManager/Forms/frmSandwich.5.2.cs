@@ -20,6 +20,8 @@ using MITEVEX.WebService;
 using MITEVEX.WebService.Models;
 using WeifenLuo.WinFormsUI.Docking;
 using MITEVEX.Engine.Automations.Old;
+using MITEVEX.Models.DTO.Private;
+using MITEVEX.Models.EngineModels.Automations;
 using Application = System.Windows.Forms.Application;
 using Form = System.Windows.Forms.Form;
 using Image = MITEVEX.Engine.Communications.Image;

@@ -39,6 +39,11 @@ using Microsoft.Extensions.DependencyInjection;
 using System.Runtime.CompilerServices;
 using Sandwich.Forms.TaskManager;
 using Sandwich.Forms.TaskManager.Insights;
+using Sandwich.PortfolioManager.Forms.Automation;
+using Sandwich.PortfolioManager.Forms.Debugging;
+using Sandwich.PortfolioManager.Forms.Testing;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
+using Sandwich.Sandbox;
 
 namespace Sandwich.PortfolioManager.Forms
 {
@@ -173,7 +178,7 @@ namespace Sandwich.PortfolioManager.Forms
 
                 foreach (var exchangeName in _bobNames)
                 {
-                    var bobTask = WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Main, true);
+                    var bobTask = WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Live, true);
                     bobTasks.Add(bobTask);
                 }
                 await Task.WhenAll(bobTasks).WithAggregatedExceptions();
@@ -216,7 +221,7 @@ namespace Sandwich.PortfolioManager.Forms
                     WinFormsServiceProvider.TheCurrencyConverter.Dispose();
                 foreach (var exchangeName in _bobNames)
                 {
-                    WinFormsServiceProvider.SubWay.UnloadBob(exchangeName, ExchangeSite.Main);
+                    WinFormsServiceProvider.SubWay.UnloadBob(exchangeName, ExchangeSite.Live);
                 }
 
                 await WinFormsServiceProvider.Logger.Info("SubWay Unloaded all the Bobs.");

@@ -21,6 +21,7 @@ using Telegram.BotAPI;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
 
 namespace Sandwich.PortfolioManager.Forms
 {

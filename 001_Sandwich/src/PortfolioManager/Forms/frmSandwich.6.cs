@@ -17,6 +17,7 @@ using Sandwich.PortfolioManager;
 using Google.Authenticator;
 using SquirrelLib.Objects;
 using Squirrel.Json;
+using Sandwich.PortfolioManager.Forms.Debugging;
 
 namespace Sandwich.PortfolioManager.Forms;
 

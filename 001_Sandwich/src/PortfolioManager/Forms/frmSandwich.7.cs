@@ -29,6 +29,8 @@ using Timer = System.Windows.Forms.Timer;
 using Microsoft.Web.WebView2.WinForms;
 using System.Collections.Concurrent;
 using WeifenLuo.WinFormsUI.Docking;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
+using Sandwich.SupportTools.ApiKeys.Forms;
 
 namespace Sandwich.PortfolioManager.Forms;
 

@@ -23,6 +23,7 @@ using Sandwich.PortfolioManager.Forms.Testing;
 using Sandwich.PortfolioManager.Forms.TradeDMA;
 using Sandwich.Sandbox;
 using Sandwich.SupportTools.Utilities;
+using Sandwich.SupportTools.Authentication.Forms;
 using DeserializeDockContent = WeifenLuo.WinFormsUI.Docking.DeserializeDockContent;
 using Timer = System.Windows.Forms.Timer;
 

@@ -17,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Sandwich.SupportTools.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -5,7 +5,7 @@ namespace Sandwich.PortfolioManager.Forms
 private void InitializeComponentPart3()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmUserSettings));
-            this.nudIncrement5.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nudIncrement5.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nudIncrement5.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.nudIncrement2.AllowNegativeValues = false;
             this.nudIncrement2.AllowZeroValue = false;
@@ -57,7 +57,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nudIncrement2.ValueSelectionWidgetEnabled = false;
-            this.nudIncrement2.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nudIncrement2.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nudIncrement2.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.nudIncrement4.AllowNegativeValues = false;
             this.nudIncrement4.AllowZeroValue = false;
@@ -109,7 +109,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nudIncrement4.ValueSelectionWidgetEnabled = false;
-            this.nudIncrement4.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nudIncrement4.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nudIncrement4.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.nudIncrement3.AllowNegativeValues = false;
             this.nudIncrement3.AllowZeroValue = false;
@@ -161,7 +161,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nudIncrement3.ValueSelectionWidgetEnabled = false;
-            this.nudIncrement3.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nudIncrement3.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nudIncrement3.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.lblPriceWidgetIncrements.Dock = System.Windows.Forms.DockStyle.Top;
             this.lblPriceWidgetIncrements.FontWeighting = Sandwich.CustomControls.swLabel.FontWeight.Semibold;
@@ -270,7 +270,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nvcQuantity1.ValueSelectionWidgetEnabled = false;
-            this.nvcQuantity1.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nvcQuantity1.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nvcQuantity1.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.nvcQuantity2.AllowNegativeValues = false;
             this.nvcQuantity2.AllowZeroValue = false;
@@ -323,7 +323,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nvcQuantity2.ValueSelectionWidgetEnabled = false;
-            this.nvcQuantity2.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nvcQuantity2.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nvcQuantity2.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.nvcQuantity4.AllowNegativeValues = false;
             this.nvcQuantity4.AllowZeroValue = false;
@@ -376,7 +376,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nvcQuantity4.ValueSelectionWidgetEnabled = false;
-            this.nvcQuantity4.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nvcQuantity4.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nvcQuantity4.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.nvcQuantity3.AllowNegativeValues = false;
             this.nvcQuantity3.AllowZeroValue = false;
@@ -429,7 +429,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nvcQuantity3.ValueSelectionWidgetEnabled = false;
-            this.nvcQuantity3.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nvcQuantity3.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nvcQuantity3.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.lblQuickFillIncrements.Dock = System.Windows.Forms.DockStyle.Top;
             this.lblQuickFillIncrements.FontWeighting = Sandwich.CustomControls.swLabel.FontWeight.Semibold;
@@ -720,7 +720,7 @@ private void InitializeComponentPart3()
             0,
             0});
             this.nvcMaxSlippage.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxSlippage.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Generic;
+            this.nvcMaxSlippage.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
             this.nvcMaxSlippage.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             this.pnlFatFinger.Controls.Add(this.lblFatFingerProtectionDescription);
             this.pnlFatFinger.Controls.Add(this.lblFatFingerProtection);

@@ -30,6 +30,8 @@ using Google.Authenticator;
 
 #if SANDWICH_TELEGRAM_BOT
 using Telegram.BotAPI.GettingUpdates;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
+using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 #endif
 #if SANDWICH_ACMEBLOCK || SANDWICH_STROWGER
 using Swap = MITEVEX.Models.Swap;
@@ -234,7 +236,7 @@ public partial class frmUserSettings : Form
 
         switch (Sandwich.Forms.UserSettings.Instance.QuantityInputView)
         {
-            case QuantityInputOption.AnyCurrency:
+            case QuantityInputOption.Any:
                 rbtnAnyCurrency.Checked = true;
                 break;
             case QuantityInputOption.ExchangeCurrency:
@@ -422,13 +424,13 @@ public partial class frmUserSettings : Form
             case PingMetric.None:
                 rbtnTelegramPingDataNone.Checked = true;
                 break;
-            case PingMetric.NoneUPNL:
+            case PingMetric.UPnL:
                 rbtnTelegramPingDataNoneUPnL.Checked = true;
                 break;
-            case PingMetric.NoneNAV:
+            case PingMetric.NAV:
                 rbtnTelegramPingDataNoneNav.Checked = true;
                 break;
-            case PingMetric.NoneClosestToLiq:
+            case PingMetric.ClosestToLiq:
                 rbtnTelegramPingDataNoneClosestToLiq.Checked = true;
                 break;
         }

@@ -17,7 +17,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.numFillCount.ValidateOnValueChange = true;
             this.numFillCount.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.numFillCount.ValueSelectionWidgetEnabled = false;
-            this.numFillCount.CurrencyType = CurrencyType.BASE;
+            this.numFillCount.CurrencyType = CurrencyType.BaseCurrency;
             this.numFillCount.TextBoxTextChanged += new System.EventHandler(control_ValueChanged);
             //
             // btnResetSetting

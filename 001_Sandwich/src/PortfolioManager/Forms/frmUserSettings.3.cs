@@ -23,7 +23,7 @@ namespace Sandwich.PortfolioManager.Forms
         private void ResetNVCCurrency(NumericValueControl nvc, string currency, bool isUserCurrency = true)
         {
             nvc.ClearCurrencyAndTypeDictionary();
-            nvc.AddCurrencyAndTypeToDictionary(currency, isUserCurrency ? CurrencyType.User : CurrencyType.Market);
+            nvc.AddCurrencyAndTypeToDictionary(currency, isUserCurrency ? CurrencyType.UserCurrency : CurrencyType.QuoteCurrency);
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace Sandwich.PortfolioManager.Forms
             var selectedOption = QuantityInputOption.Any;
             if (rbtnExchangeCurrency.Checked)
             {
-                selectedOption = QuantityInputOption.ContractQuantity;
+                selectedOption = QuantityInputOption.ExchangeCurrency;
             }
             else if (rbtnUserCurrency.Checked)
             {
@@ -292,8 +292,8 @@ namespace Sandwich.PortfolioManager.Forms
             // Convert rounds half to even, so 2.5 becomes 2. An empty box gives 0.
             UserSettings.Instance.FillNotifationMaxCount = Convert.ToInt32(numFillCount.CurrentTextBoxValue);
             // Any selection that is not a ToastPosition falls back to Middle_Bottom.
-            UserSettings.Instance.ToastPosition = (dropToastPosition.SelectedItem is ToastPosition toastPosition ? toastPosition : ToastPosition.Middle_Bottom);
-            UserSettings.Instance.ToastScreen = (dropToastScreen.SelectedItem is ToastScreen toastScreen ? toastScreen : ToastScreen.Primary);
+            UserSettings.Instance.ToastPosition = (dropToastPosition.SelectedItem is ToastPosition toastPosition ? toastPosition : ToastPosition.BottomRight);
+            UserSettings.Instance.ToastScreen = (dropToastScreen.SelectedItem is ToastScreen toastScreen ? toastScreen : ToastScreen.PrimaryMonitor);
             UserSettings.Instance.ToastNotificationDoNotDisturb = tglDoNotDisturb.Checked;
             UserSettings.Instance.ShowFillNotifications = tglShowForFills.Checked;
 
@@ -324,22 +324,22 @@ namespace Sandwich.PortfolioManager.Forms
             UserSettings.Instance.TelegramSecrets.AuthorizedUsers = authUsers;
 
             // Stays NoAdditionalData when no ping option is checked.
-            var pingDataToShow = PingMetric.NoAdditionalData;
+            var pingDataToShow = PingMetric.None;
             if (rbtnTelegramPingDataNone.Checked)
             {
-                pingDataToShow = PingMetric.NoAdditionalData;
+                pingDataToShow = PingMetric.None;
             }
             else if (rbtnTelegramPingDataNoneUPnL.Checked)
             {
-                pingDataToShow = PingMetric.NoAdditionalData_ShowUnrealisedPnL;
+                pingDataToShow = PingMetric.UPnL;
             }
             else if (rbtnTelegramPingDataNoneNav.Checked)
             {
-                pingDataToShow = PingMetric.NoAdditionalData_ShowPortfolioNav;
+                pingDataToShow = PingMetric.NAV;
             }
             else if (rbtnTelegramPingDataNoneClosestToLiq.Checked)
             {
-                pingDataToShow = PingMetric.NoAdditionalData_ShowClosestToLiquidation;
+                pingDataToShow = PingMetric.ClosestToLiq;
             }
 
             // Replaces the whole TelegramSettings object rather than updating fields.
@@ -457,8 +457,8 @@ namespace Sandwich.PortfolioManager.Forms
                 tglOrderAmendConfirmation.Checked = true;
                 tglOrderCancelConfirmation.Checked = true;
                 numFillCount.Value = 3;
-                dropToastPosition.SelectedItem = ToastPosition.Middle_Bottom;
-                dropToastScreen.SelectedItem = ToastScreen.Primary;
+                dropToastPosition.SelectedItem = ToastPosition.BottomRight;
+                dropToastScreen.SelectedItem = ToastScreen.PrimaryMonitor;
                 tglDoNotDisturb.Checked = false;
                 tglShowForFills.Checked = true;
                 tglTelgramBotEnabled.Checked = false;

@@ -216,7 +216,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxSlippageOption4.ValidateOnValueChange = true;
             this.nvcMaxSlippageOption4.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcMaxSlippageOption4.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxSlippageOption4.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Crypto;
+            this.nvcMaxSlippageOption4.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxSlippageOption4.TextBoxTextChanged += this.control_ValueChanged;
             //
             // nvcMaxSlippageOption3
@@ -255,7 +255,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxSlippageOption3.ValidateOnValueChange = true;
             this.nvcMaxSlippageOption3.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcMaxSlippageOption3.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxSlippageOption3.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Crypto;
+            this.nvcMaxSlippageOption3.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxSlippageOption3.TextBoxTextChanged += this.control_ValueChanged;
             //
             // nvcMaxSlippageOption2
@@ -294,7 +294,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxSlippageOption2.ValidateOnValueChange = true;
             this.nvcMaxSlippageOption2.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcMaxSlippageOption2.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxSlippageOption2.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Crypto;
+            this.nvcMaxSlippageOption2.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxSlippageOption2.TextBoxTextChanged += this.control_ValueChanged;
             //
             // nvcMaxSlippageOption1
@@ -333,7 +333,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxSlippageOption1.ValidateOnValueChange = true;
             this.nvcMaxSlippageOption1.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcMaxSlippageOption1.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxSlippageOption1.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Crypto;
+            this.nvcMaxSlippageOption1.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxSlippageOption1.TextBoxTextChanged += this.control_ValueChanged;
             //
             // btnResetMaxSlippageOptions
@@ -746,7 +746,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxClipSizeWickCatcher.ValidateOnValueChange = true;
             this.nvcMaxClipSizeWickCatcher.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcMaxClipSizeWickCatcher.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxClipSizeWickCatcher.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Crypto;
+            this.nvcMaxClipSizeWickCatcher.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxClipSizeWickCatcher.TextBoxTextChanged += this.control_ValueChanged;
             //
             // nvcMinClipSizeWickCatcher

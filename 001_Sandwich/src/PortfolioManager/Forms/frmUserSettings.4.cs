@@ -19,6 +19,7 @@ using MITEVEX.Engine;
 using MITEVEX.Engine.TelegramBot;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
+using Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -12,7 +12,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMinClipSizeWickCatcher.ValidateOnValueChange = true;
             this.nvcMinClipSizeWickCatcher.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMinClipSizeWickCatcher.ValueSelectionWidgetEnabled = false;
-            this.nvcMinClipSizeWickCatcher.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMinClipSizeWickCatcher.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMinClipSizeWickCatcher.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMaxClipSizeLimitChase
@@ -51,7 +51,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxClipSizeLimitChase.ValidateOnValueChange = true;
             this.nvcMaxClipSizeLimitChase.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMaxClipSizeLimitChase.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxClipSizeLimitChase.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMaxClipSizeLimitChase.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxClipSizeLimitChase.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMinClipSizeLimitChase
@@ -90,7 +90,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMinClipSizeLimitChase.ValidateOnValueChange = true;
             this.nvcMinClipSizeLimitChase.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMinClipSizeLimitChase.ValueSelectionWidgetEnabled = false;
-            this.nvcMinClipSizeLimitChase.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMinClipSizeLimitChase.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMinClipSizeLimitChase.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // lblWickCatcher
@@ -301,7 +301,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxClipSizeCustom.ValidateOnValueChange = true;
             this.nvcMaxClipSizeCustom.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMaxClipSizeCustom.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxClipSizeCustom.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMaxClipSizeCustom.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxClipSizeCustom.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMaxClipSizeAggressive
@@ -340,7 +340,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxClipSizeAggressive.ValidateOnValueChange = true;
             this.nvcMaxClipSizeAggressive.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMaxClipSizeAggressive.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxClipSizeAggressive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMaxClipSizeAggressive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxClipSizeAggressive.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMaxClipSizeNeutral
@@ -379,7 +379,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxClipSizeNeutral.ValidateOnValueChange = true;
             this.nvcMaxClipSizeNeutral.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMaxClipSizeNeutral.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxClipSizeNeutral.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMaxClipSizeNeutral.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxClipSizeNeutral.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMaxClipSizePassive
@@ -418,7 +418,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMaxClipSizePassive.ValidateOnValueChange = true;
             this.nvcMaxClipSizePassive.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMaxClipSizePassive.ValueSelectionWidgetEnabled = false;
-            this.nvcMaxClipSizePassive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMaxClipSizePassive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMaxClipSizePassive.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMinClipSizeCustom
@@ -457,7 +457,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMinClipSizeCustom.ValidateOnValueChange = true;
             this.nvcMinClipSizeCustom.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMinClipSizeCustom.ValueSelectionWidgetEnabled = false;
-            this.nvcMinClipSizeCustom.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMinClipSizeCustom.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMinClipSizeCustom.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMinClipSizeAggressive
@@ -496,7 +496,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMinClipSizeAggressive.ValidateOnValueChange = true;
             this.nvcMinClipSizeAggressive.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMinClipSizeAggressive.ValueSelectionWidgetEnabled = false;
-            this.nvcMinClipSizeAggressive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMinClipSizeAggressive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMinClipSizeAggressive.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMinClipSizeNeutral
@@ -535,7 +535,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMinClipSizeNeutral.ValidateOnValueChange = true;
             this.nvcMinClipSizeNeutral.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMinClipSizeNeutral.ValueSelectionWidgetEnabled = false;
-            this.nvcMinClipSizeNeutral.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMinClipSizeNeutral.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMinClipSizeNeutral.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcMinClipSizePassive
@@ -574,7 +574,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcMinClipSizePassive.ValidateOnValueChange = true;
             this.nvcMinClipSizePassive.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcMinClipSizePassive.ValueSelectionWidgetEnabled = false;
-            this.nvcMinClipSizePassive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcMinClipSizePassive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcMinClipSizePassive.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcOrderbookLevelCustom
@@ -613,7 +613,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcOrderbookLevelCustom.ValidateOnValueChange = true;
             this.nvcOrderbookLevelCustom.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcOrderbookLevelCustom.ValueSelectionWidgetEnabled = false;
-            this.nvcOrderbookLevelCustom.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcOrderbookLevelCustom.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcOrderbookLevelCustom.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcOrderbookLevelAggressive
@@ -652,7 +652,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcOrderbookLevelAggressive.ValidateOnValueChange = true;
             this.nvcOrderbookLevelAggressive.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcOrderbookLevelAggressive.ValueSelectionWidgetEnabled = false;
-            this.nvcOrderbookLevelAggressive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcOrderbookLevelAggressive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcOrderbookLevelAggressive.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcOrderbookLevelNeutral
@@ -691,7 +691,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcOrderbookLevelNeutral.ValidateOnValueChange = true;
             this.nvcOrderbookLevelNeutral.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcOrderbookLevelNeutral.ValueSelectionWidgetEnabled = false;
-            this.nvcOrderbookLevelNeutral.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcOrderbookLevelNeutral.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcOrderbookLevelNeutral.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // nvcOrderbookLevelPassive
@@ -730,7 +730,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.nvcOrderbookLevelPassive.ValidateOnValueChange = true;
             this.nvcOrderbookLevelPassive.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.nvcOrderbookLevelPassive.ValueSelectionWidgetEnabled = false;
-            this.nvcOrderbookLevelPassive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Base;
+            this.nvcOrderbookLevelPassive.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             this.nvcOrderbookLevelPassive.TextBoxTextChanged += new System.EventHandler(this.control_ValueChanged);
             // 
             // lblMaxClipSize

@@ -765,7 +765,7 @@ namespace Sandwich.PortfolioManager.Forms
             0,
             0});
             nudIncrement1.ValueSelectionWidgetEnabled = false;
-            nudIncrement1.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.AUD;
+            nudIncrement1.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.UserCurrency;
             nudIncrement1.TextBoxTextChanged += new System.EventHandler(control_ValueChanged);
             // 
             // nudIncrement5

@@ -8,6 +8,7 @@ using MITEVEX.Utilities;
 using System.Media;
 using System.Net.Http.Json;
 using System.Text.Json;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 
 namespace Sandwich.PortfolioManager.Forms;
 
@@ -27,7 +28,7 @@ public partial class frmUserSettings : Form
         nvcFatFingerLimit.ValidateOnValueChange = true;
         nvcFatFingerLimit.Value = 0.0M;
         nvcFatFingerLimit.ValueSelectionWidgetEnabled = false;
-        nvcFatFingerLimit.CurrencyType = CurrencyType.DepositCurrency;
+        nvcFatFingerLimit.CurrencyType = CurrencyType.UserCurrency;
         nvcFatFingerLimit.TextBoxTextChanged += new EventHandler(this.control_ValueChanged);
         //
         //tglFatFingerLimit

@@ -551,7 +551,7 @@ public class swBalancesTable : UserControl, IswTable
             AllowGroupBy = true,
             ColumnIndex = 3,
             ColumnWidth = 119,
-            DisplayEnumValuesAsBlank = { ExchangeInstrumentKind.NotPopulated }
+            DisplayEnumValuesAsBlank = { ExchangeInstrumentKind.None }
         });
 
         DisplayColumn coinColumn = new DisplayColumn()

@@ -10,6 +10,7 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities.Buffers;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -171,7 +171,7 @@ namespace Sandwich.PortfolioManager.Forms
             }
             catch (Exception error)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(error.Message, LoggerLevel.ErrorAndReport);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(error.Message, LoggerLevel.Error);
             }
         }
 
@@ -213,7 +213,7 @@ namespace Sandwich.PortfolioManager.Forms
             _editQuantityNumericValueControl.Visible = false;
             _editQuantityNumericValueControl.MinimumSize = new Size(this.Width = 105, 0);
             _editQuantityNumericValueControl.IsApproxomateValue = false;
-            _editQuantityNumericValueControl.CurrencyType = CurrencyType.Exchange;
+            _editQuantityNumericValueControl.CurrencyType = CurrencyType.BaseCurrency;
 
             _editQuantityNumericValueControl.VisibleChanged += _editQuantityNumericValueControl_VisibleChanged;
             _editQuantityNumericValueControl.NewValueAccepted += _editQuantityNumericValueControl_NewValueAccepted;
@@ -691,8 +691,8 @@ namespace Sandwich.PortfolioManager.Forms
                 ColumnWidth = 85,
                 ColumnAlignment = DataGridViewContentAlignment.MiddleLeft
             };
-            // InstrumentKind.NullOrEmpty shows as a blank cell rather than its enum name.
-            instrumentKindDisplayColumn.DisplayEnumValuesAsBlank.Add(InstrumentKind.NullOrEmpty);
+            // InstrumentKind.None shows as a blank cell rather than its enum name.
+            instrumentKindDisplayColumn.DisplayEnumValuesAsBlank.Add(InstrumentKind.None);
             displayColumns.Add(instrumentKindDisplayColumn);
             //Trade Details
             displayColumns.Add(new DisplayColumn()
@@ -729,8 +729,8 @@ namespace Sandwich.PortfolioManager.Forms
                 AllowGroupBy = true,
                 ColumnAlignment = DataGridViewContentAlignment.MiddleLeft
             };
-            // PositionSide.NullOrEmpty shows as a blank cell.
-            positionSideDisplayColumn.DisplayEnumValuesAsBlank.Add(PositionSide.NullOrEmpty);
+            // PositionSide.None shows as a blank cell.
+            positionSideDisplayColumn.DisplayEnumValuesAsBlank.Add(PositionSide.None);
             displayColumns.Add(positionSideDisplayColumn);
             // Zero quantities show blank, and LongShortGreenRed colours this value by its sign.
             DisplayColumn quantityExchangeDisplayColumn = new DisplayColumn()
@@ -827,7 +827,7 @@ namespace Sandwich.PortfolioManager.Forms
                 ColumnWidth = 103,
                 ColumnAlignment = DataGridViewContentAlignment.MiddleLeft
             };
-            exchangeInstrumentKindDisplayColumn.DisplayEnumValuesAsBlank.Add(InstrumentKind.NullOrEmpty);
+            exchangeInstrumentKindDisplayColumn.DisplayEnumValuesAsBlank.Add(InstrumentKind.None);
             displayColumns.Add(exchangeInstrumentKindDisplayColumn);
             displayColumns.Add(new DisplayColumn()
             {
@@ -1735,7 +1735,7 @@ namespace Sandwich.PortfolioManager.Forms
                 ToastType toastType = ToastType.Error;
                 // Any state other than Success is shown as an error toast carrying
                 // tradeFeedback.ErrorMessage.
-                if (tradeFeedback.TradeState == TradeState.Success)
+                if (tradeFeedback.TradeState == TradeState.Successful)
                 {
                     displayMessage = "Order edited successfully";
                     toastType = ToastType.Success;
@@ -1939,10 +1939,10 @@ namespace Sandwich.PortfolioManager.Forms
                         return;
                 }
 
-                ExchangeName exchangeName = ExchangeName.Undefined;
+                ExchangeName exchangeName = ExchangeName.None;
                 string accountName = "";
                 // Exchange and account are named only for a single order. For two or more, the
-                // dialog gets ExchangeName.Undefined and an empty account, since the orders may
+                // dialog gets ExchangeName.None and an empty account, since the orders may
                 // span accounts.
                 if (orders.Count == 1)
                 {

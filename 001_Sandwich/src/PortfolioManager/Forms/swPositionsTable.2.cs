@@ -104,7 +104,7 @@ public partial class swPositionsTable : UserControl, IswTable
         var algo = instantiation.SessionAlgo;
         // Create and Start run on the thread pool, and each await resumes on the UI context so the
         // toasts are raised from the UI thread.
-        var creation = await Task.Run(async () => await algo.Create(parameters!, OrderCreationSource.MenuButton));
+        var creation = await Task.Run(async () => await algo.Create(parameters!, OrderCreationSource.Positions));
         
         if (creation.Success == false)
         {
@@ -187,7 +187,7 @@ public partial class swPositionsTable : UserControl, IswTable
             var success = true;
             foreach (var order in orderFeedback)
             {
-                if (order.TradeState == TradeState.Error)
+                if (order.TradeState == TradeState.Failed)
                 {
                     success = false;
                     if (string.IsNullOrEmpty(order.ErrorMessage) == false)

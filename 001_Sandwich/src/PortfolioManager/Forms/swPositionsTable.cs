@@ -12,6 +12,9 @@ using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
 using Sandwich.Theming;
+using Sandwich.PortfolioManager.Forms.Automation;
+using Sandwich.PortfolioManager.Forms.HelperForms;
+using MITEVEX.Models.EngineModels;
 namespace Sandwich.PortfolioManager.Forms
 {
     public partial class swPositionsTable : UserControl, IswTable
@@ -470,7 +473,7 @@ namespace Sandwich.PortfolioManager.Forms
 
                 // The ticket is always prefilled as a full close (1m), regardless of the selected
                 // percentage.
-                var action = await PositionUtils.CreateCloseAtMarketAction(position, swExchange.SWExchangeInfo.KeyDTO, accountInstrument, 1m, OrderCreationSource.ClosePosition, ServiceProviders.WinFormsServiceProvider.TheCurrencyConverter, swExchange.IBob);
+                var action = await PositionUtils.CreateCloseAtMarketAction(position, swExchange.SWExchangeInfo.KeyDTO, accountInstrument, 1m, OrderCreationSource.Positions, ServiceProviders.WinFormsServiceProvider.TheCurrencyConverter, swExchange.IBob);
 
                 using (frmAddAction frm = new frmAddAction(accountInstrument, frmAddAction.AddActionType.ClosePosition, position.Id))
                 {
@@ -650,7 +653,7 @@ namespace Sandwich.PortfolioManager.Forms
 
                 // && binds tighter than ||. Any exchange other than Binance, Bybit or BybitUSDC is
                 // rejected, and Cross margin positions are rejected on every exchange.
-                if (swExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Binance && swExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Bybit && swExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.BybitUSDC || position.MarginMode == MarginMode.Cross)
+                if (swExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Binance && swExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Bybit && swExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Bybit || position.MarginMode == MarginMode.Cross)
                 {
                     swMessageBox.Show("Margin transfers on positions are currently only available for positions in Isolated Margin mode on Binance and Bybit.\r\n\r\nIf support for other exchanges is required please get in touch with us at: support@helpdesk.example", "Adjust Margin", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -687,7 +690,7 @@ namespace Sandwich.PortfolioManager.Forms
                     //Spot accounts
                     accounts.AddRange(ServiceProviders.WinFormsServiceProvider.SubWay.GetExchangesKeysDTO.Where(x => ExchangeDetails.TotalSupportedMarginPairingsOn(x.ExchangeName) < ExchangeDetails.TotalSupportedMarginPairingsOn(ExchangeName.Binance)));
                 }
-                else if (swExchange.SWExchangeInfo.KeyDTO.ExchangeName == ExchangeName.Kraken)
+                else if (swExchange.SWExchangeInfo.KeyDTO.ExchangeName == ExchangeName.KrakenSpot)
                 {
                     //Add spot account if it exists.
                     if (ServiceProviders.WinFormsServiceProvider.SubWay.TryGetSWExchange(swExchange.SWExchangeInfo.KeyDTO.ExternalID, out var spotSwExchange))

@@ -2056,9 +2056,9 @@ namespace Sandwich.PortfolioManager.Forms
                         // the default type and appears only once.
                         Dictionary<string, OrderbookQuantityCurrencyType> currencyMap = new Dictionary<string, OrderbookQuantityCurrencyType>();
                         currencyMap.TryAdd(_selectedInstrument.GetDefaultQuantityCurrency(), _selectedInstrument.DefaultQuantityCurrencyType);
-                        currencyMap.TryAdd(_selectedInstrument.BaseCurrency, OrderbookQuantityCurrencyType.Base);
-                        currencyMap.TryAdd(_selectedInstrument.QuoteCurrency, OrderbookQuantityCurrencyType.Quote);
-                        currencyMap.TryAdd(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency, OrderbookQuantityCurrencyType.Other);
+                        currencyMap.TryAdd(_selectedInstrument.BaseCurrency, OrderbookQuantityCurrencyType.BaseCurrency);
+                        currencyMap.TryAdd(_selectedInstrument.QuoteCurrency, OrderbookQuantityCurrencyType.QuoteCurrency);
+                        currencyMap.TryAdd(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency, OrderbookQuantityCurrencyType.UserCurrency);
                         int itemHeight = 22;
 
                         Action<string, OrderbookQuantityCurrencyType> addMenuItem = delegate (string currency, OrderbookQuantityCurrencyType currencyType)

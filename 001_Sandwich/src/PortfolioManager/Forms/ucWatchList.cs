@@ -11,6 +11,8 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Utilities;
 
 
 namespace Sandwich.PortfolioManager.Forms

@@ -101,12 +101,12 @@ namespace Sandwich.PortfolioManager.Models
                 }
                 else
                 {
-                    displayExchange.Status = SWExchangeLoadingStatus.Unloaded;
+                    displayExchange.Status = SWExchangeLoadingStatus.None;
                 }
 
                 // && binds before ||: remove after loading ends as Unloaded, or whenever the
                 // exchange reports being disposed.
-                if (!update.IsLoading && displayExchange.Status == SWExchangeLoadingStatus.Unloaded || (update?.ChangedExchange?.SWExchangeInfo.IsDisposed ?? false))
+                if (!update.IsLoading && displayExchange.Status == SWExchangeLoadingStatus.None || (update?.ChangedExchange?.SWExchangeInfo.IsDisposed ?? false))
                 {
                     if (!String.IsNullOrEmpty(update.ChangedApiKey.UniqueId))
                     {

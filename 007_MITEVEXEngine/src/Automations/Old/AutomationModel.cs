@@ -15,6 +15,7 @@ using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Actions;
+using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.WebService.Models;
 

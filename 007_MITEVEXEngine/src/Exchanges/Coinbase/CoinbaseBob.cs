@@ -70,13 +70,13 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                     SWInstrument swi = new SWInstrument();
                     swi.BaseCurrency = ci.BaseCurrencyId;
                     swi.BobId = Id;
-                    swi.DefaultQuantityCurrencyType = CurrencyType.Static;
+                    swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
                     swi.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.Spot;
                     swi.ExchangeName = WebService.Models.ExchangeName.Coinbase;
                     swi.ExchangeSite = CoinbaseMarketDataProvider.ExchangeSite;
                     swi.ExchangeTradingView = swi.ExchangeName.ToString().ToUpper();
-                    swi.ExposureCurrencyType = CurrencyType.Static;
-                    swi.InstrumentKind = InstrumentKind.CashUnit;
+                    swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                    swi.InstrumentKind = InstrumentKind.Spot;
                     swi.MaxValueMarket = ci.QuoteMaxSize;
                     swi.MaxValueLimit = ci.QuoteMaxSize;
                     swi.MaxValueCurrency = ci.QuoteCurrencyId;
@@ -165,7 +165,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
         /// </summary>
         protected override async Task SubscribeToPricesInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
         {
-            if (subscribeType == SWSubscribeType.Snapshot)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 // First updates from ticker contain 0's in the instrument id so we have to get trades
                 if (!_swPrices.TryGetValue(swInstrument.SymbolSW, out SWPrice? price))
@@ -229,7 +229,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
         /// </summary>
         protected override async Task SubscribeToBBOInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
         {
-            if (subscribeType == SWSubscribeType.Snapshot)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 if (!_bbos.TryGetValue(swInstrument.SymbolSW, out BBO? bbo))
                 {
@@ -256,7 +256,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
         {
             String subbedSymbolExchange = GetInstrumentSocketSubscriptionSymbol(swInstrument.SymbolExchange);
 
-            if (subscribeType == SWSubscribeType.Snapshot)
+            if (subscribeType == SWSubscribeType.Subscribe)
             {
                 if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out OrderBookBase? orderBook))
                 {
@@ -433,7 +433,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = CurrencyType.Static;
+                bbo.SizeCurrencyType = CurrencyType.BaseCurrency;
                 _bbos.TryAdd(bbo.SymbolSW, bbo);
             }
             // Without an event time the local UTC clock is used. Missing bid or ask fields keep
@@ -473,7 +473,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = CurrencyType.Static;
+                bbo.SizeCurrencyType = CurrencyType.BaseCurrency;
                 _bbos.TryAdd(bbo.SymbolSW, bbo);
             }
 

@@ -93,7 +93,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
         /// </summary>
         public async Task RefreshSpotFullOrderBook(string symbolExchange)
         {
-            await _publicSocket.SubscribeToFullOrderBook(SWSubscribeType.Unsubscribe, symbolExchange);
+            await _publicSocket.SubscribeToFullOrderBook(SWSubscribeType.UnSubscribe, symbolExchange);
             await _publicSocket.SubscribeToFullOrderBook(SWSubscribeType.Subscribe, symbolExchange);
         }
 

@@ -447,7 +447,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
 
                     // Spot orders are always recorded as Long.
                     swOrder.PositionSide = PositionSide.Long;
-                    swOrder.TriggerReferencePrice = TriggerReferencePrice.Unknown;
+                    swOrder.TriggerReferencePrice = TriggerReferencePrice.None;
                     swOrder.SymbolExchange = cbOrder.ProductId;
                     swOrder.SymbolSW = swInstrument.SymbolSW;
                     swOrder.InstrumentHashCode = swInstrument.HashCode;
@@ -641,7 +641,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                         swOrder.ClientOrderId = cbOrder.ClientOrderId;
 
                     swOrder.PositionSide = PositionSide.Long;
-                    swOrder.TriggerReferencePrice = TriggerReferencePrice.Unknown;
+                    swOrder.TriggerReferencePrice = TriggerReferencePrice.None;
                     swOrder.SymbolExchange = cbOrder.ProductId;
                     swOrder.SymbolSW = swInstrument.SymbolSW;
                     swOrder.InstrumentHashCode = swInstrument.HashCode;
@@ -735,7 +735,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
 
                 switch (limitOrder.TimeInForce)
                 {
-                    case TimeInForce.GoodUntilCancelled:
+                    case TimeInForce.GTC:
                         CoinbaseLimitLimitGtcPlace limitGtcOrder = new CoinbaseLimitLimitGtcPlace();
                         postDTO.OrderConfiguration.LimitLimitGtc = limitGtcOrder;
                         limitGtcOrder.BaseSize = Math.Abs(swOrder.Quantity).ToString();
@@ -743,14 +743,14 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                         limitGtcOrder.PostOnly = limitOrder.PostOnly;
 
                         break;
-                    case TimeInForce.FillOrKill:
+                    case TimeInForce.FOK:
                         CoinbaseLimitLimitFokPlace limitFokOrder = new CoinbaseLimitLimitFokPlace();
                         postDTO.OrderConfiguration.LimitLimitFok = limitFokOrder;
                         limitFokOrder.BaseSize = Math.Abs(swOrder.Quantity).ToString();
                         limitFokOrder.LimitPrice = limitOrder.Price.ToString();
                         break;
 
-                    case TimeInForce.ImmediateOrCancel:
+                    case TimeInForce.IOC:
                         CoinbaseSorLimitIocPlace sorOrder = new CoinbaseSorLimitIocPlace();
                         postDTO.OrderConfiguration.SorLimitIoc = sorOrder;
                         sorOrder.BaseSize = Math.Abs(swOrder.Quantity).ToString();
@@ -784,7 +784,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                     break;
 
                 // Unknown margin mode leaves MarginType unset instead of failing.
-                case MarginMode.Unknown:
+                case MarginMode.None:
                     break;
 
                 default:
@@ -823,7 +823,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             if (coinbaseOrder == null || tf.TradeState == TradeState.Failed)
                 return tf;
 
-            tf.TradeState = TradeState.SubmittedLocallyNotYetAcceptedOnExchange;
+            tf.TradeState = TradeState.Sending;
 
             CoinbasePlaceOrderFeedback coinbaseFeedback = new CoinbasePlaceOrderFeedback();
 
@@ -857,7 +857,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 return tf;
             }
 
-            tf.TradeState = TradeState.SubmittedLocallyAndAcceptedOnExchange;
+            tf.TradeState = TradeState.Successful;
             tf.ClientOrderId = coinbaseFeedback.SuccessResponse.ClientOrderId;
             tf.ExchangeOrderId = coinbaseFeedback.SuccessResponse.OrderId;
             tf.ExchangeFeedback = coinbaseFeedback;
@@ -922,7 +922,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             {
                 // Amending is allowed only for limit orders that are GTC or have an unknown time
                 // in force.
-                if (orderToModify.TimeInForce == TimeInForce.GoodUntilCancelled || orderToModify.TimeInForce == TimeInForce.Unknown)
+                if (orderToModify.TimeInForce == TimeInForce.GTC || orderToModify.TimeInForce == TimeInForce.Unknown)
                 {
                     try
                     {
@@ -955,7 +955,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                             postDTO.Size = Math.Abs(orderToModify.QuantityExchange).ToString();
                         }
 
-                        tf.TradeState = TradeState.SubmittedLocallyNotYetAcceptedOnExchange;
+                        tf.TradeState = TradeState.Sending;
                         CoinbaseAmendOrderFeedback coinbaseAmendOrderFeedback = await _coinbasePrivateExchange.AmendOrder(postDTO);
 
                         if (!coinbaseAmendOrderFeedback.Success)
@@ -982,7 +982,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                         return tf;
                     }
 
-                    tf.TradeState = TradeState.SubmittedLocallyAndAcceptedOnExchange;
+                    tf.TradeState = TradeState.Successful;
                     await ProvideTradingFeedback(tf);
                     return tf;
                 }
@@ -1053,7 +1053,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
 
             foreach (SWCancelOrderFeedback cancelOrder in cancelOrderFeedbackList)
             {
-                cancelOrder.TradeState = TradeState.SubmittedLocallyNotYetAcceptedOnExchange;
+                cancelOrder.TradeState = TradeState.Sending;
             }
 
             try
@@ -1079,7 +1079,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 {
                     SWCancelOrderFeedback tf = cancelOrderFeedback;
 
-                    tf.TradeState = TradeState.SubmittedLocallyAndAcceptedOnExchange;
+                    tf.TradeState = TradeState.Successful;
 
                     var info = new SWEnsureOrderAddedInfo
                     {
@@ -1151,7 +1151,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
 
             try
             {
-                tf.TradeState = TradeState.SubmittedLocallyNotYetAcceptedOnExchange;
+                tf.TradeState = TradeState.Sending;
 
                 var cancelOrders = new List<SWCancelOrder> { cancelOrder };
                 CoinbaseCancelOrderResults cancelOrderResult = await _coinbasePrivateExchange.CancelCoinbaseOrders(
@@ -1182,7 +1182,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 return tf;
             }
 
-            tf.TradeState = TradeState.SubmittedLocallyAndAcceptedOnExchange;
+            tf.TradeState = TradeState.Successful;
 
             var info = new SWEnsureOrderAddedInfo
             {
@@ -1381,7 +1381,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             {
                 if (cbOrder.StopPrice.HasValue)
                 {
-                    return OrderType.StopLimitLossOrTakeProfit;
+                    return OrderType.StopLimit;
                 }
                 else if (cbOrder.LimitPrice.HasValue)
                 {
@@ -1393,7 +1393,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             {
                 case "LIMIT": return OrderType.Limit;
                 case "MARKET": return OrderType.Market;
-                case "STOP LIMIT": return OrderType.StopLimitLossOrTakeProfit;
+                case "STOP LIMIT": return OrderType.StopLimit;
                 default:
                     await Logger.LogWarningMessageOnce(
                         $"Could not determine OrderType for an order on " +
@@ -1417,7 +1417,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 // Only the GTC and GTD configurations carry PostOnly.
                 if (cbOrder.LimitLimitGtc != null)
                 {
-                    swOrder.TimeInForce = TimeInForce.GoodUntilCancelled;
+                    swOrder.TimeInForce = TimeInForce.GTC;
                     swOrder.OrderType = OrderType.Limit;
                     swOrder.PostOnly = cbOrder.LimitLimitGtc.PostOnly;
                     swOrder.Price = cbOrder.LimitLimitGtc.LimitPrice;
@@ -1425,7 +1425,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 }
                 else if (cbOrder.LimitLimitGtd != null)
                 {
-                    swOrder.TimeInForce = TimeInForce.GoodUntilDateTime;
+                    swOrder.TimeInForce = TimeInForce.GTD;
                     swOrder.OrderType = OrderType.Limit;
                     swOrder.PostOnly = cbOrder.LimitLimitGtd.PostOnly;
                     swOrder.Price = cbOrder.LimitLimitGtd.LimitPrice;
@@ -1433,14 +1433,14 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 }
                 else if (cbOrder.SorLimitIoc != null)
                 {
-                    swOrder.TimeInForce = TimeInForce.ImmediateOrCancel;
+                    swOrder.TimeInForce = TimeInForce.IOC;
                     swOrder.OrderType = OrderType.Limit;
                     swOrder.Price = cbOrder.SorLimitIoc.LimitPrice;
                     swOrder.UpdateQuantity(isSell, cbOrder.SorLimitIoc.BaseSize);
                 }
                 else if (cbOrder.StopLimitStopLimitGtc != null)
                 {
-                    swOrder.TimeInForce = TimeInForce.GoodUntilCancelled;
+                    swOrder.TimeInForce = TimeInForce.GTC;
                     swOrder.OrderType = OrderType.StopLimit;
                     swOrder.Price = cbOrder.StopLimitStopLimitGtc.LimitPrice;
                     swOrder.TriggerPrice = cbOrder.StopLimitStopLimitGtc.StopPrice;
@@ -1448,7 +1448,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 }
                 else if (cbOrder.StopLimitStopLimitGtd != null)
                 {
-                    swOrder.TimeInForce = TimeInForce.GoodUntilDateTime;
+                    swOrder.TimeInForce = TimeInForce.GTD;
                     swOrder.OrderType = OrderType.StopLimit;
                     swOrder.Price = cbOrder.StopLimitStopLimitGtd.LimitPrice;
                     swOrder.TriggerPrice = cbOrder.StopLimitStopLimitGtd.StopPrice;
@@ -1456,7 +1456,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 }
                 else if (cbOrder.MarketMarketIoc != null)
                 {
-                    swOrder.TimeInForce = TimeInForce.ImmediateOrCancel;
+                    swOrder.TimeInForce = TimeInForce.IOC;
                     swOrder.OrderType = OrderType.Market;
                     swOrder.Price = averageFilledSize;
                     // A market sell is sized in base currency, while a market buy is sized in
@@ -1487,7 +1487,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             // StopMet, and every other value keeps the standard state.
             return order.TriggerStatus switch
             {
-                "STOP_PENDING" => OrderState.StopMet,
+                "STOP_PENDING" => OrderState.Open,
                 "STOP_TRIGGERED" => standardOrderState,
                 "INVALID_ORDER_TYPE" => standardOrderState,
                 "UNKNOWN_TRIGGER_STATUS" => standardOrderState,
@@ -1502,12 +1502,12 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             switch (orderState)
             {
                 case "PENDING":
-                case "QUEUED": return OrderState.OpenPending;
+                case "QUEUED": return OrderState.Received;
                 case "OPEN": return OrderState.Open;
                 case "FILLED": return OrderState.Filled;
-                case "CANCELLED": return OrderState.CancelledNotFilled;
-                case "EXPIRED": return OrderState.CancelledNotFilled;
-                case "CANCEL_QUEUED": return OrderState.CancelRequested;
+                case "CANCELLED": return OrderState.Cancelled;
+                case "EXPIRED": return OrderState.Cancelled;
+                case "CANCEL_QUEUED": return OrderState.Open;
                 case "FAILED": return OrderState.Rejected;
                 default:
                     await Logger.LogWarningMessageOnce(
@@ -1622,20 +1622,20 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             switch (cbOrder.TimeInForce)
             {
                 case "GOOD_UNTIL_CANCELLED":
-                    swOrder.TimeInForce = TimeInForce.GoodUntilCancelled;
+                    swOrder.TimeInForce = TimeInForce.GTC;
                     if (cbOrder.PostOnly.HasValue)
                     {
                         swOrder.PostOnly = cbOrder.PostOnly.Value;
                     }
                     break;
                 case "IMMEDIATE_OR_CANCEL":
-                    swOrder.TimeInForce = TimeInForce.ImmediateOrCancel;
+                    swOrder.TimeInForce = TimeInForce.IOC;
                     break;
                 case "FILL_OR_KILL":
-                    swOrder.TimeInForce = TimeInForce.FillOrKill;
+                    swOrder.TimeInForce = TimeInForce.FOK;
                     break;
                 case "GOOD_UNTIL_DATE_TIME":
-                    swOrder.TimeInForce = TimeInForce.GoodUntilDateTime;
+                    swOrder.TimeInForce = TimeInForce.GTD;
                     break;
                 case "UNKNOWN_TIME_IN_FORCE":
                 default:

@@ -99,7 +99,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     swi.SymbolTradingView = swi.SymbolExchange;
                     // The same margin adjustment increment applies to every instrument kind.
                     swi.MarginAdjustmentIncrementSize = 0.01m;
-                    swi.ExchangeInstrumentKind = ExchangeInstrumentKind.Native;
+                    swi.ExchangeInstrumentKind = ExchangeInstrumentKind.Future;
                     // Kind is compared case-insensitively. Settlement_Period and Future_Type below
                     // are compared exactly.
                     if (di.Kind.ToLower() == "option")
@@ -127,8 +127,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         }
                         swi.StrikePrice = di.Strike;
 
-                        swi.ExposureCurrencyType = CurrencyType.Base;
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Base;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                         swi.SWInstrumentTradeable = false; //We cannot handle LIMIT That Post Only for Options yet (although the exchange obviously can)
                         this.SetSymbolSW(swi);
@@ -143,7 +143,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         // interval that funding history requires.
                         if (di.Settlement_Period == "perpetual")
                         {
-                            swi.InstrumentKind = InstrumentKind.Perpetual;
+                            swi.InstrumentKind = InstrumentKind.Perp;
                             // USD-quoted perpetuals get BASE + "PERP". Others include the quote,
                             // e.g. base ETH and quote USDC give "ETHUSDCPERP".
                             if (swi.QuoteCurrency == "USD")
@@ -159,7 +159,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         }
                         else
                         {
-                            swi.InstrumentKind = InstrumentKind.Futures;
+                            swi.InstrumentKind = InstrumentKind.Future;
                             swi.ExpiryDateTime = TimeUtils.DateTimeFromMilliseconds(di.Expiration_Timestamp);
                             if (di.Settlement_Period == "week")
                             {
@@ -189,18 +189,18 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         // futures in the quote currency. Any other type drops the instrument.
                         if (di.Future_Type == "linear")
                         {
-                            swi.ExposureCurrencyType = CurrencyType.Base;
-                            swi.DefaultQuantityCurrencyType = CurrencyType.Base;
+                            swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                            swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
                         }
                         else if (di.Future_Type == "reversed")
                         {
-                            swi.ExposureCurrencyType = CurrencyType.Quote;
-                            swi.DefaultQuantityCurrencyType = CurrencyType.Quote;
+                            swi.ExposureCurrencyType = CurrencyType.QuoteCurrency;
+                            swi.DefaultQuantityCurrencyType = CurrencyType.QuoteCurrency;
                         }
                         else
                         {
                             await Logger.LogWarningMessageOnce("Unable to obtain the Future Type from " + swi.SymbolExchange + " on Exchange " + this.ExchangeName.ToString() + ". This SWInstrument will not be available.");
-                            swi.InstrumentKind = InstrumentKind.Invalid;
+                            swi.InstrumentKind = InstrumentKind.None;
                             continue;
                         }
 
@@ -219,8 +219,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         swi.QuoteCurrency = di.Quote_Currency;
                         this.SetSymbolSW(swi);
                         this.SetDisplayCurrenciesAndMultiplier(swi, swi.BaseCurrency, swi.QuoteCurrency);
-                        swi.ExposureCurrencyType = CurrencyType.Base;
-                        swi.DefaultQuantityCurrencyType = CurrencyType.Base;
+                        swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
+                        swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
                         swi.SWInstrumentTradeable = di.Is_Active;
                         swi.SymbolTradingView = swi.BaseCurrency+ swi.QuoteCurrency;
                         swi.AskPriceLimitMultiplierUp = 1.09m;
@@ -228,7 +228,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     else
                     {
                         await Logger.LogWarningMessageOnce("Unable to obtain the InstrumentKind from " + di.Kind.ToLower() + " for instrument "+ swi.SymbolExchange+" on Exchange " + this.ExchangeName.ToString() + ". This SWInstrument will not be available.");
-                        swi.InstrumentKind = InstrumentKind.Invalid;
+                        swi.InstrumentKind = InstrumentKind.None;
                         continue;
                     }
 
@@ -239,17 +239,17 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     swi.PriceStepSize = di.Tick_Size;
                     // Every loaded instrument gets the same time-in-force, post-only and
                     // market-order support; only quantity and price steps come from the exchange.
-                    swi.SupportedTimeInForce.Add(TimeInForce.GoodTillCancelled);
-                    swi.SupportedTimeInForce.Add(TimeInForce.FillOrKill);
-                    swi.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
+                    swi.SupportedTimeInForce.Add(TimeInForce.GTC);
+                    swi.SupportedTimeInForce.Add(TimeInForce.FOK);
+                    swi.SupportedTimeInForce.Add(TimeInForce.IOC);
                     swi.PostOnlySupported = true;
                     swi.MarketOrdersSupported = true;
 
                     //https://docs.deribit.com/#private-buy
                     swi.ReduceOnlyMarketSupported = true;
-                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.GoodTillCancelled);
-                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.ImmediateOrCancel);
-                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.FillOrKill);
+                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.GTC);
+                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.IOC);
+                    swi.ReduceOnlyTIFSupported.Add(TimeInForce.FOK);
 
                     // On a duplicate SymbolSW, the first instrument is kept and later ones are
                     // only logged.
@@ -286,7 +286,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     swi.ExchangeName = ExchangeName.Deribit;
                     swi.ExchangeSite = DeribitMarketDataProvider.ExchangeSite;
                     swi.SymbolExchange = i;
-                    swi.ExchangeInstrumentKind = ExchangeInstrumentKind.Native;
+                    swi.ExchangeInstrumentKind = ExchangeInstrumentKind.Future;
                     swi.InstrumentKind = InstrumentKind.Spot;
                     swi.BaseCurrency = ii[0].ToUpper();
                     swi.QuoteCurrency = ii[1].ToUpper();
@@ -372,7 +372,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         public async Task HandleTickerMessageForSWPrices(Deribit_Ticker_Interval intervalTicker)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(intervalTicker.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(intervalTicker.InstrumentName, ExchangeInstrumentKind.Future);
             
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
@@ -403,7 +403,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         public async Task HandleTickerMessageForSWBBOs(Deribit_Ticker_Interval intervalTicker)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(intervalTicker.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(intervalTicker.InstrumentName, ExchangeInstrumentKind.Future);
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
@@ -456,7 +456,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         public async Task HandleTickerMessageForSWTradeMeta(Deribit_Ticker_Interval intervalTicker)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(intervalTicker.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(intervalTicker.InstrumentName, ExchangeInstrumentKind.Future);
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
@@ -477,11 +477,11 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 // Perpetuals and futures get open interest and funding fields, and futures also
                 // get the implied funding cost. Spot gets only 24-hour stats. Other kinds, such as
                 // options, notify with whatever the metadatum already holds.
-                if (swInstrument.InstrumentKind == InstrumentKind.Perpetual)
+                if (swInstrument.InstrumentKind == InstrumentKind.Perp)
                 {
                     await PopulateOpenInterestAndFundingRates(swTradeMetadatum, swInstrument, intervalTicker);
                 }
-                else if (swInstrument.InstrumentKind == InstrumentKind.Futures)
+                else if (swInstrument.InstrumentKind == InstrumentKind.Future)
                 {
                     await PopulateOpenInterestAndFundingRates(swTradeMetadatum, swInstrument, intervalTicker);
                     this.PopulateImpliedFundingCost(swTradeMetadatum, swInstrument, intervalTicker);
@@ -504,7 +504,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         public async Task HandleTradesMessage(Deribit_Trade trade)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.Future);
             
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
@@ -550,7 +550,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 {
                     // Instruments sized in the quote currency report 24-hour volume in USD; the
                     // others report it in the base currency.
-                    if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.Quote)
+                    if (swInstrument.DefaultQuantityCurrencyType == CurrencyType.QuoteCurrency)
                     {
                         swTradeMetadatum.Volume24HrInDefaultCurrency = intervalTicker.Stats.VolumeUsd;
                     }
@@ -627,7 +627,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         public async Task HandleOrderBookUpdate(Deribit_OrderBook_Snapshot os)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(os.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(os.InstrumentName, ExchangeInstrumentKind.Future);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
                 // Unlike the ticker and trade handlers, an unknown instrument here throws instead
@@ -674,7 +674,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         public async Task HandleFullOrderBookUpdate(Deribit_OrderBook_Snapshot_or_Delta osod)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(osod.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(osod.InstrumentName, ExchangeInstrumentKind.Future);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
                 throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString());
@@ -793,7 +793,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         public async Task HandleSharedDeribitChartTrade(Deribit_Chart_Trade dct)
         {
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(dct.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(dct.InstrumentName, ExchangeInstrumentKind.Future);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
                 throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString());
@@ -893,7 +893,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
         {
             CurrencyConverterPrice ccp = null;
 
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(ticker.InstrumentName, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(ticker.InstrumentName, ExchangeInstrumentKind.Future);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
                 await Logger.LogWarningMessageOnce("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString() + ". CurrencyConverterPrices might not be available for this instrument.");
@@ -925,7 +925,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
         {
             CurrencyConverterPrice ccp = null;
 
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(dip.Index_Name, ExchangeInstrumentKind.Native);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(dip.Index_Name, ExchangeInstrumentKind.Future);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
                 await Logger.LogWarningMessageOnce("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ExchangeName.ToString() + ". CurrencyConverterPrices might not be available for this instrument.");
@@ -984,7 +984,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             }
 
             // Only perpetuals have funding history. Their interval, set at load, must be non-zero.
-            if (swInstrument.InstrumentKind != InstrumentKind.Perpetual)
+            if (swInstrument.InstrumentKind != InstrumentKind.Perp)
             {
                 throw new Exception($"Cannot request funding history for a symbol of type {swInstrument.InstrumentKind}.");
             }
@@ -1016,14 +1016,14 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             //The content of the string array it accepts in Period enumeration https://docs.deribit.com/#public-get_tradingview_chart_data
             //The supported resolutions include: 1, 3, 5, 10, 15, 30, 60, 120, 180, 360, 720, D (1440 minutes)
             _exchangeIntervalToSWIntervalMapping.Add("1", Interval.OneMinute);
-            _exchangeIntervalToSWIntervalMapping.Add("3", Interval.ThreeMin);
-            _exchangeIntervalToSWIntervalMapping.Add("5", Interval.FiveMin);
-            _exchangeIntervalToSWIntervalMapping.Add("10", Interval.TenMin);
-            _exchangeIntervalToSWIntervalMapping.Add("15", Interval.FifteenMin);
-            _exchangeIntervalToSWIntervalMapping.Add("30", Interval.ThirtyMin);
+            _exchangeIntervalToSWIntervalMapping.Add("3", Interval.ThreeMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("5", Interval.FiveMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("10", Interval.TenMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("15", Interval.FifteenMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("30", Interval.ThirtyMinute);
             _exchangeIntervalToSWIntervalMapping.Add("60", Interval.OneHour);
             _exchangeIntervalToSWIntervalMapping.Add("120", Interval.TwoHours);
-            _exchangeIntervalToSWIntervalMapping.Add("720", Interval.TwelveHour);
+            _exchangeIntervalToSWIntervalMapping.Add("720", Interval.TwelveHours);
             _exchangeIntervalToSWIntervalMapping.Add("D", Interval.OneDay);
 
             // The reverse map is built from the forward one. Each Interval may appear only once,

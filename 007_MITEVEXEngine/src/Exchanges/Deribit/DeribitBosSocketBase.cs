@@ -34,7 +34,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
         Func<string, Task> _messageProcessor;
 
-        public event EventHandler<EngineModels.SWDataType> SWBPODone;
+        public event EventHandler<SWDataType> SWBPODone;
 
         public DeribitBosSocketBase(Credentials.ApiKey key, ILogger logger,
             Func<string, Task> messageProcessor, string name, string description,
@@ -105,7 +105,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                                         // listeners know account summary data is flowing.
                                         if (subscribedTopicInSub.Contains("user.portfolio."))
                                         {
-                                            SWBPODone?.Invoke(this, SWDataType.AccountSummary);
+                                            SWBPODone?.Invoke(this, SWDataType.Balances);
                                         }
                                     }
                                 }
@@ -198,7 +198,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
         /// Subscribe registers the subscription before sending, so the confirmation reply can find
         /// its request Id.
         /// </summary>
-        protected async Task PerformActualSubscription(EngineModels.SWSubscribeType subscribeType, BosSocketSubscriptionBase bosSocketSubscriptionPOCO)
+        protected async Task PerformActualSubscription(SWSubscribeType subscribeType, BosSocketSubscriptionBase bosSocketSubscriptionPOCO)
         {
             if (subscribeType == SWSubscribeType.Subscribe)
             {

@@ -35,7 +35,7 @@ public class DeribitCurrencyConverter : ExchangeCurrencyConverter
 
         await CheckSWInstruments();
 
-        var relevantInstruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == Models.EngineModels.InstrumentKind.CurrencyPair).ToList();
+        var relevantInstruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == MITEVEX.Models.EngineModels.InstrumentKind.Spot).ToList();
 
         SWConcDictionary<string, ExchangeRateNode> exchangeRateNodes = new();
 

@@ -366,17 +366,17 @@ public class DeribitMarketDataProvider(HttpRequestorBase requestor, ExchangeServ
 	//Used when, for example, an order has timed out--we want to do a hard refresh of the order book.
 	public async Task RefreshOrderBook(string symbolExchange) {
 		//We simulate a resubscription to refresh the order book
-		await _deribitBosSocket.SubscribeToOrderbookFeed(SWSubscribeType.UnSubToTopic, symbolExchange);
+		await _deribitBosSocket.SubscribeToOrderbookFeed(SWSubscribeType.UnSubscribe, symbolExchange);
 		await Logger.Debug("Refreshing Deribit OrderBook for symbolExchange " + symbolExchange);
 		// Must follow the unsubscribe; reversing the two calls would leave the feed off.
-		await _deribitBosSocket.SubscribeToOrderbookFeed(SWSubscribeType.SubToTopic, symbolExchange);
+		await _deribitBosSocket.SubscribeToOrderbookFeed(SWSubscribeType.Subscribe, symbolExchange);
 	}
 
 	public async Task RefreshFullOrderBook(string symbolExchange) {
 		//We simulate a resubscription to refresh the order book
-		await _deribitBosSocket.SubscribeToFullOrderbookFeed(SWSubscribeType.UnSubToTopic, symbolExchange);
+		await _deribitBosSocket.SubscribeToFullOrderbookFeed(SWSubscribeType.UnSubscribe, symbolExchange);
 		await Logger.Debug("Refreshing Deribit Full OrderBook for symbolExchange " + symbolExchange);
-		await _deribitBosSocket.SubscribeToFullOrderbookFeed(SWSubscribeType.SubToTopic, symbolExchange);
+		await _deribitBosSocket.SubscribeToFullOrderbookFeed(SWSubscribeType.Subscribe, symbolExchange);
 	}
 
 	public override void Dispose() {

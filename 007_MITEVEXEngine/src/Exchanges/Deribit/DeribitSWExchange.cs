@@ -60,7 +60,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
         {
             // Every Deribit instrument, options included, is handled under the FUTURES kind. All
             // symbol lookups in this class use that kind.
-            return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.FUTURES };
+            return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Future };
         }
 
         // Add Deribit Specific Field Defaults
@@ -68,15 +68,15 @@ namespace MITEVEX.Engine.Exchanges.Deribit
         {
             var accountInstrument = new MITEVEX.Engine.Models.Private.AccountInstrument(((ApiKeyDTO)PrivateExchange.Requestor.Key).UniqueId);
 
-            if (swi.InstrumentKind == InstrumentKind.FUTURES_INVERSE ||
-                swi.InstrumentKind == InstrumentKind.FUTURES_PERPETUAL)
+            if (swi.InstrumentKind == InstrumentKind.Future ||
+                swi.InstrumentKind == InstrumentKind.Perp)
             {
                 // Futures and perpetuals default to cross margin at 50x leverage. Options get
                 // cross margin with no leverage set. Other kinds get neither.
                 accountInstrument.MarginMode = MarginMode.Cross;
                 accountInstrument.CrossMarginLeverage = 50.0m;
             }
-            else if (swi.InstrumentKind == InstrumentKind.OPTION)
+            else if (swi.InstrumentKind == InstrumentKind.Option)
             {
                 accountInstrument.MarginMode = MarginMode.Cross;
             }
@@ -205,7 +205,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 // exchange feed. Later subscribers only register with the base class.
                 if (!_swExchangeInfo.BalancesLoaded)
                 {
-                    await DeribitPrivateExchange.SubscribeToAccountSummary(SWSubscribeType.SubOnly, OnBalances);
+                    await DeribitPrivateExchange.SubscribeToAccountSummary(SWSubscribeType.Subscribe, OnBalances);
 
                     _swExchangeInfo.BalancesLoaded = true;
 
@@ -230,7 +230,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 {
                     // Positions and orders both arrive on the user-changes feed, which
                     // OnUserChanges splits.
-                    await DeribitPrivateExchange.SubscribeToUserChanges(SWSubscribeType.SubOnly, OnUserChanges);
+                    await DeribitPrivateExchange.SubscribeToUserChanges(SWSubscribeType.Subscribe, OnUserChanges);
 
                     _swExchangeInfo.PositionsLoaded = true;
 
@@ -254,7 +254,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                 if (!_swExchangeInfo.OrdersLoaded)
                 {
-                    await DeribitPrivateExchange.SubscribeToUserChanges(SWSubscribeType.SubOnly, OnUserChanges);
+                    await DeribitPrivateExchange.SubscribeToUserChanges(SWSubscribeType.Subscribe, OnUserChanges);
 
                     _swExchangeInfo.OrdersLoaded = true;
 
@@ -279,7 +279,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 if (!_swExchangeInfo.FillsLoaded)
                 {
                     // Fills arrive on the separate user-trades feed.
-                    await DeribitPrivateExchange.SubscribeToUserTrades(SWSubscribeType.SubOnly, OnUserTrades);
+                    await DeribitPrivateExchange.SubscribeToUserTrades(SWSubscribeType.Subscribe, OnUserTrades);
 
                     _swExchangeInfo.FillsLoaded = true;
 
@@ -306,11 +306,11 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             {
                 // The third key part is empty. Sub-account portfolios build their keys the same
                 // way.
-                var key = GetBalanceKey(ExchangeInstrumentKind.FUTURES, dba.Currency, "");
+                var key = GetBalanceKey(ExchangeInstrumentKind.Future, dba.Currency, "");
                 if (!_balances.TryGetValue(key, out var swBalance))
                 {
                     swBalance = GetNewSWBalance(key);
-                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES;
+                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Future;
                     SetBaseCurrencyOnSWBalance(swBalance, dba.Currency);
                     await SetSWBalanceDisplayBaseCurrency(swBalance, false);
 
@@ -343,7 +343,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             // no balance in the batch was stale.
             if (enforceRecon)
             {
-                await ReconcileBalancesAndRemoveIfNecessary(coinsInMessage, ExchangeInstrumentKind.FUTURES);
+                await ReconcileBalancesAndRemoveIfNecessary(coinsInMessage, ExchangeInstrumentKind.Future);
             }
 
             // Presentation Layer Business Logic
@@ -377,8 +377,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             // Ensure we retain a full set of coins at the end. Remove any that do not comply.
             var positionKeysInMessage = new HashSet<string>();
 
-            var exchangeInstrumentKind = ExchangeInstrumentKind.FUTURES;
-            var positionSide = PositionSide.BOTH;
+            var exchangeInstrumentKind = ExchangeInstrumentKind.Future;
+            var positionSide = PositionSide.Net;
             foreach (var dp in positions)
             {
                 var uniqueExchangeSymbol = new UniqueExchangeSymbol(dp.Instrument_Name, exchangeInstrumentKind);
@@ -402,7 +402,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 {
                     position = GetNewSWPosition(positionKey);
 
-                    if (swInstrument.InstrumentKind == InstrumentKind.OPTION)
+                    if (swInstrument.InstrumentKind == InstrumentKind.Option)
                     {
                         position.StrikePrice = swInstrument.StrikePrice;
                         position.OptionKind = swInstrument.OptionKind;
@@ -439,8 +439,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 var quantityBefore = position.QuantityExchange;
 
                 if (swInstrument.IsInverse() &&
-                    (swInstrument.InstrumentKind == InstrumentKind.FUTURES_INVERSE ||
-                    swInstrument.InstrumentKind == InstrumentKind.FUTURES_PERPETUAL))
+                    (swInstrument.InstrumentKind == InstrumentKind.Future ||
+                    swInstrument.InstrumentKind == InstrumentKind.Perp))
                 {
                     // Set Delta to 1, as it's not provided by Deribit
                     position.Delta = 1m;
@@ -461,8 +461,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     position.MarginTotalSettlementCurrency = position.MarginInitialSettlementCurrency + position.MarginMaintenanceSettlementCurrency;
                 }
                 else if (swInstrument.IsLinear() &&
-                    (swInstrument.InstrumentKind == InstrumentKind.FUTURES_INVERSE ||
-                    swInstrument.InstrumentKind == InstrumentKind.FUTURES_PERPETUAL))
+                    (swInstrument.InstrumentKind == InstrumentKind.Future ||
+                    swInstrument.InstrumentKind == InstrumentKind.Perp))
                 {
                     // Set Delta to 1, as it's not provided by Deribit
                     position.Delta = 1m;
@@ -476,7 +476,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     position.MarginMaintenanceSettlementCurrency = dp.Maintenance_Margin;
                     position.MarginTotalSettlementCurrency = position.MarginInitialSettlementCurrency + position.MarginMaintenanceSettlementCurrency;
                 }
-                else if (swInstrument.InstrumentKind == InstrumentKind.OPTION)
+                else if (swInstrument.InstrumentKind == InstrumentKind.Option)
                 {
                     position.QuantityExchange = dp.Size;
                     position.EntryQuantityBaseCurrency = position.QuantityExchange;
@@ -524,17 +524,17 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 // back to zero unsubscribes. A move between two non-zero sizes changes nothing.
                 if (quantityBefore == 0 && position.QuantityExchange != 0)
                 {
-                    await Bob.SubscribeToSWPrices(SWSubscribeType.SubOnly, position.SymbolSW, OnSWPrice);
-                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.SubOnly, position.SymbolSW, OnSWTradeMetadata);
+                    await Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, position.SymbolSW, OnSWPrice);
+                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Subscribe, position.SymbolSW, OnSWTradeMetadata);
                 }
                 else if (quantityBefore != 0 && position.QuantityExchange == 0)
                 {
-                    await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubOnly, position.SymbolSW, OnSWPrice);
-                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubOnly, position.SymbolSW, OnSWTradeMetadata);
+                    await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, position.SymbolSW, OnSWPrice);
+                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, position.SymbolSW, OnSWTradeMetadata);
                 }
 
                 // Set Expiry only on Futures contract positions, but allow update on each recon if it's not set.
-                if (position.InstrumentKind != InstrumentKind.FUTURES_PERPETUAL)
+                if (position.InstrumentKind != InstrumentKind.Perp)
                 {
                     position.ExpiryDateTime = swInstrument.ExpiryDateTime;
                 }
@@ -579,17 +579,17 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                     // We can't create the order without some elements from SWInstrument
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal
-                        (new UniqueExchangeSymbol(order.Instrument_Name, ExchangeInstrumentKind.FUTURES),
+                        (new UniqueExchangeSymbol(order.Instrument_Name, ExchangeInstrumentKind.Future),
                         out var swInstrument))
                     {
-                        await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " + new UniqueExchangeSymbol(order.Instrument_Name, ExchangeInstrumentKind.FUTURES) + " for an order on " + PrivateExchange.ExchangeName.ToString() + ". This order will not be shown.");
+                        await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " + new UniqueExchangeSymbol(order.Instrument_Name, ExchangeInstrumentKind.Future) + " for an order on " + PrivateExchange.ExchangeName.ToString() + ". This order will not be shown.");
                         continue;
                     }
 
                     swOrder = GetNewSWOrder(order.Order_Id);
 
                     swOrder.SymbolExchange = order.Instrument_Name; //NB: Deribit use SymbolExchange (SymbolSW - in this case, formerly Product ID) to identify Orders. 
-                    swOrder.PositionSide = PositionSide.BOTH;
+                    swOrder.PositionSide = PositionSide.Net;
                     swOrder.ClientOrderId = order.Label;
                     swOrder.InstrumentKind = swInstrument.InstrumentKind;
                     swOrder.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
@@ -645,9 +645,9 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 swOrder.ReduceOnly = order.Reduce_Only;
                 // Limit and market orders have no trigger, so the trigger string is not parsed for
                 // them and no unknown-trigger warning is logged.
-                swOrder.TriggerReferencePrice = swOrder.OrderType == OrderType.LimitOrder || swOrder.OrderType == OrderType.MarketOrder ? TriggerReferencePrice.None : await GetTriggerType(order.Trigger);
+                swOrder.TriggerReferencePrice = swOrder.OrderType == OrderType.Limit || swOrder.OrderType == OrderType.Market ? TriggerReferencePrice.None : await GetTriggerType(order.Trigger);
 
-                if (swOrder.OrderType == OrderType.TakeProfitMarketOrder || swOrder.OrderType == OrderType.StopMarketOrder || swOrder.OrderType == OrderType.TrailingStopOrder)
+                if (swOrder.OrderType == OrderType.TakeProfitMarket || swOrder.OrderType == OrderType.StopLossMarket || swOrder.OrderType == OrderType.TrailingStop)
                 {
                     // For trigger-market and trailing orders, Price holds the trigger price and
                     // TriggerPrice is not set. A value that fails to parse becomes 0.
@@ -659,7 +659,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     swOrder.TriggerPrice = Decimal.TryParse(order.Trigger_Price, out var parsedTriggerPrice) ? parsedTriggerPrice : 0;
                 }
 
-                if(swOrder.OrderType == OrderType.TrailingStopOrder)
+                if(swOrder.OrderType == OrderType.TrailingStop)
                 {
                     swOrder.TriggerOffsetPrice = order.Trigger_Offset;
                 }
@@ -676,7 +676,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             if (enforceRecon)
             {
                 // Ensure Recon order events are applied to orders
-                await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.Order_Id).ToHashSet(), new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.FUTURES }, DeribitPrivateExchange.QueryOrder, UpdateOrders);
+                await ReconcileOrdersAndUpdateIfNecessary(orders.Select(p => p.Order_Id).ToHashSet(), new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Future }, DeribitPrivateExchange.QueryOrder, UpdateOrders);
             }
 
             // Presentation Layer Business Logic
@@ -710,17 +710,17 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 if (!_orders.TryGetValue(trade.OrderId, out var swOrder))
                 {
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal
-                        (new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.FUTURES),
+                        (new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.Future),
                         out var swInstrument))
                     {
-                        await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " + new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.FUTURES) + " for an order on " + PrivateExchange.ExchangeName.ToString() + ". This order will not be shown.");
+                        await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " + new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.Future) + " for an order on " + PrivateExchange.ExchangeName.ToString() + ". This order will not be shown.");
                         continue;
                     }
 
                     swOrder = GetNewSWOrder(trade.OrderId);
                     swOrder.ClientOrderId = trade.Label;
                     swOrder.SymbolExchange = trade.InstrumentName; //NB: Deribit use SymbolExchange (SymbolSW - in this case, formerly Product ID) to identify Orders. 
-                    swOrder.PositionSide = PositionSide.BOTH;
+                    swOrder.PositionSide = PositionSide.Net;
                     swOrder.InstrumentHashCode = swInstrument.HashCode;
                     swOrder.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
                     swOrder.InstrumentKind = swInstrument.InstrumentKind;
@@ -742,7 +742,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                     swFill.SourceGuid = swOrder.SourceGuid;
                     swFill.ExchangeName = PrivateExchange.ExchangeName;
-                    swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES;
+                    swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.Future;
                     swFill.OrderId = trade.OrderId;
                     swFill.ClientOrderId = swOrder.ClientOrderId;
                     swFill.SymbolExchange = trade.InstrumentName;
@@ -798,16 +798,16 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     if (!_orders.TryGetValue(trade.OrderId, out var swOrder))
                     {
                         if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal
-                            (new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.FUTURES),
+                            (new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.Future),
                             out var swInstrument))
                         {
-                            await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " + new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.FUTURES) + " for an order on " + PrivateExchange.ExchangeName.ToString() + ". This order will not be shown.");
+                            await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " + new UniqueExchangeSymbol(trade.InstrumentName, ExchangeInstrumentKind.Future) + " for an order on " + PrivateExchange.ExchangeName.ToString() + ". This order will not be shown.");
                             continue;
                         }
 
                         swOrder = GetNewSWOrder(trade.OrderId);
                         swOrder.SymbolExchange = trade.InstrumentName; //NB: Deribit use SymbolExchange (SymbolSW - in this case, formerly Product ID) to identify Orders. 
-                        swOrder.PositionSide = PositionSide.BOTH;
+                        swOrder.PositionSide = PositionSide.Net;
                         swOrder.InstrumentHashCode = swInstrument.HashCode;
                         swOrder.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
                         swOrder.InstrumentKind = swInstrument.InstrumentKind;
@@ -833,7 +833,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                         swFill.SourceGuid = swOrder.SourceGuid;
                         swFill.ExchangeName = PrivateExchange.ExchangeName;
-                        swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES;
+                        swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.Future;
                         swFill.OrderId = trade.OrderId;
                         swFill.ClientOrderId = swOrder.ClientOrderId;
                         swFill.SymbolExchange = trade.InstrumentName;
@@ -895,8 +895,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 return;
             }
 
-            var exchangeInstrumentKind = ExchangeInstrumentKind.FUTURES;
-            var positionSide = PositionSide.BOTH;
+            var exchangeInstrumentKind = ExchangeInstrumentKind.Future;
+            var positionSide = PositionSide.Net;
             var positionKey = GetPositionKey(instrument.SymbolSW, exchangeInstrumentKind, positionSide, MarginMode.Cross);
 
             if (!_positions.TryGetValue(positionKey, out var position))
@@ -919,8 +919,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             }
 
             if (instrument.IsInverse() &&
-                (instrument.InstrumentKind == InstrumentKind.FUTURES_INVERSE ||
-                instrument.InstrumentKind == InstrumentKind.FUTURES_PERPETUAL))
+                (instrument.InstrumentKind == InstrumentKind.Future ||
+                instrument.InstrumentKind == InstrumentKind.Perp))
             {
 
                 if (position.EntryPriceQuoteCurrency != 0)
@@ -935,14 +935,14 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                 position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.QuoteCurrency, position.SettlementCurrency, position.UnrealisedPnLQuoteCurrency, ExchangeName.Deribit, ((ApiKeyDTO)Key).Site)).ReturnedValue;
             }
-            else if (instrument.InstrumentKind == InstrumentKind.OPTION)
+            else if (instrument.InstrumentKind == InstrumentKind.Option)
             {
                 // Option P&L is the size times the price move, in base currency. With size 2, mark
                 // 0.05 and entry 0.04 it is 0.02, which is then converted to settlement.
                 position.UnrealisedPnLBaseCurrency = position.QuantityExchange * (position.MarkPriceQuoteCurrency - position.EntryPriceQuoteCurrency);
                 position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.BaseCurrency, position.SettlementCurrency, position.UnrealisedPnLBaseCurrency, ExchangeName.Deribit, ((ApiKeyDTO)Key).Site)).ReturnedValue;
             }
-            else if (instrument.InstrumentKind == InstrumentKind.FUTURES_PERPETUAL && instrument.IsLinear())
+            else if (instrument.InstrumentKind == InstrumentKind.Perp && instrument.IsLinear())
             {
                 position.UnrealisedPnLQuoteCurrency = position.QuantityExchange * (position.MarkPriceQuoteCurrency - position.EntryPriceQuoteCurrency);
                 position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.QuoteCurrency, position.SettlementCurrency, position.UnrealisedPnLQuoteCurrency, ExchangeName.Deribit, ((ApiKeyDTO)Key).Site)).ReturnedValue;
@@ -963,8 +963,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 return;
             }
 
-            var exchangeInstrumentKind = ExchangeInstrumentKind.FUTURES;
-            var positionSide = PositionSide.BOTH;
+            var exchangeInstrumentKind = ExchangeInstrumentKind.Future;
+            var positionSide = PositionSide.Net;
             var positionKey = GetPositionKey(instrument.SymbolSW, exchangeInstrumentKind, positionSide, MarginMode.Cross);
 
             if (!_positions.TryGetValue(positionKey, out var position))
@@ -1077,7 +1077,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
             if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -1088,7 +1088,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             // do it
             try
             {
-                tf.TradeState = TradeState.Started;
+                tf.TradeState = TradeState.Sending;
 
                 await DeribitPrivateExchange.CancelOrder(cancelOrder.OrderId);
             }
@@ -1101,7 +1101,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 return tf;
             }
 
-            tf.TradeState = TradeState.Completed;
+            tf.TradeState = TradeState.Successful;
 
             tf.ExchangeOrderId = cancelOrder.OrderId;
 
@@ -1157,7 +1157,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                         if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
                         {
-                            tf.TradeState = TradeState.Rejected;
+                            tf.TradeState = TradeState.Failed;
                             tf.ErrorMessage = "Order not available in Sandwich on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ".";
                             await ProvideTradingFeedback(tf);
                         }
@@ -1171,7 +1171,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         // one report is counted once.
                         swTradeFeedback.TryAdd(cancelOrder.OrderId, tf);
 
-                        tf.TradeState = TradeState.Completed;
+                        tf.TradeState = TradeState.Successful;
 
                         var orderTargetInfo = new SWEnsureOrderAddedInfo()
                         {
@@ -1205,7 +1205,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out var swInstrument))
             {
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = Bob.ExchangeName.ToString() + " could not look up SWInstrument from SymbolSW: " + order.SymbolSW;
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -1274,7 +1274,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
             try
             {
-                tf.TradeState = TradeState.Started;
+                tf.TradeState = TradeState.Sending;
                 deribitFeedback = await DeribitPrivateExchange.PlaceOrder(dbPlaceOrder);
             }
             catch (ExchangeException ex)
@@ -1297,7 +1297,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             }
 
             tf.ExchangeFeedback = deribitFeedback;
-            tf.TradeState = TradeState.Completed;
+            tf.TradeState = TradeState.Successful;
             // The label echoed by the exchange replaces the client order id in the feedback.
             tf.ClientOrderId = deribitFeedback.Order.Label;
             tf.ExchangeOrderId = deribitFeedback.Order.Order_Id;
@@ -1331,7 +1331,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
             if (!_orders.TryGetValue(amendOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -1358,12 +1358,12 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
             try
             {
-                tf.TradeState = TradeState.Started;
+                tf.TradeState = TradeState.Sending;
                 deribitFeedback = await DeribitPrivateExchange.EditOrder(derErder);
             }
             catch (ExchangeException ex)
             {
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 tf.ExchangeFeedback = ex.ExchangeError.ToString();
                 if (!string.IsNullOrEmpty(ex.ExchangeError?.ExchangeErrorMessage))
                 {
@@ -1379,7 +1379,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             }
 
             tf.ExchangeFeedback = deribitFeedback;
-            tf.TradeState = TradeState.Completed;
+            tf.TradeState = TradeState.Successful;
 
             await ProvideTradingFeedback(tf);
 
@@ -1449,13 +1449,13 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         foreach (var deribit_balance in account.Portfolio)
                         {
                             var currencyShortName = deribit_balance.Key.ToUpper();
-                            var key = GetBalanceKey(ExchangeInstrumentKind.FUTURES, currencyShortName, "");
+                            var key = GetBalanceKey(ExchangeInstrumentKind.Future, currencyShortName, "");
 
                             if (!swSubAccount.Balances.TryGetValue(key, out var swBalance))
                             {
                                 swBalance = GetNewSWBalance(key);
                                 swBalance.Tag = deribit_balance;
-                                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES;
+                                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Future;
                                 SetBaseCurrencyOnSWBalance(swBalance, currencyShortName);
                                 await SetSWBalanceDisplayBaseCurrency(swBalance, false);
 
@@ -1481,8 +1481,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         {
                             FromAccountName = "Main Account",
                             ToAccountName = account.SystemName,
-                            FromExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
-                            ToExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
+                            FromExchangeInstrumentKind = ExchangeInstrumentKind.Future,
+                            ToExchangeInstrumentKind = ExchangeInstrumentKind.Future,
                             TransferableCoins = balancesAvailableForWithdraw,
                             HasApiKeyPermissions = hasTransferPermissions
                         });
@@ -1493,8 +1493,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         {
                             FromAccountName = account.SystemName,
                             ToAccountName = "Main Account",
-                            FromExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
-                            ToExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
+                            FromExchangeInstrumentKind = ExchangeInstrumentKind.Future,
+                            ToExchangeInstrumentKind = ExchangeInstrumentKind.Future,
                             UserWarningMessage = "Note: Deribit requires that you load and select sub account keys in order to transfer from sub account to main account.",
                             TransferableCoins = subAccountBalancesAvailableForWithdraw,
                             HasApiKeyPermissions = hasTransferPermissions
@@ -1542,8 +1542,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             {
                 FromAccountName = _subAccountName,
                 ToAccountName = "Main Account",
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Future,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Future,
                 UserWarningMessage = string.IsNullOrEmpty(_mainAccountName) ? "Note: Deribit requires that you have main account keys loaded in order to transfer from sub account to main account." : "",
                 TransferableCoins = balancesAvailableForWithdraw,
                 HasApiKeyPermissions = hasTransferPermissions
@@ -1553,8 +1553,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             {
                 FromAccountName = "Main Account",
                 ToAccountName = _subAccountName,
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.FUTURES,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.Future,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.Future,
                 UserWarningMessage = "Deribit requires that you load and select main account keys to transfer from main account to sub account.",
                 HasApiKeyPermissions = hasTransferPermissions
 
@@ -1656,26 +1656,26 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             switch (orderType)
             {
                 case "limit":
-                    return OrderType.LimitOrder;
+                    return OrderType.Limit;
                 case "market":
-                    return OrderType.MarketOrder;
+                    return OrderType.Market;
                 case "stop_limit":
-                    return OrderType.StopLimitOrder;
+                    return OrderType.StopLimit;
                 case "stop_market":
-                    return OrderType.StopMarketOrder;
+                    return OrderType.StopLossMarket;
                 case "take_limit":
-                    return OrderType.TakeProfitLimitOrder;
+                    return OrderType.TakeProfitLimit;
                 case "take_market":
-                    return OrderType.TakeProfitMarketOrder;
+                    return OrderType.TakeProfitMarket;
                 case "trailing_stop":
-                    return OrderType.TrailingStopOrder;
+                    return OrderType.TrailingStop;
                 // Unknown strings return None and log a warning only once.
                 default:
                     await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + ((ApiKeyDTO)Key).ExchangeName.ToString() + " from the string " + orderType);
                     break;
             }
 
-            return OrderType.None;
+            return OrderType.Unknown;
         }
 
         private async Task<TriggerReferencePrice> GetTriggerType(string triggerType)
@@ -1683,11 +1683,11 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             switch (triggerType)
             {
                 case "index_price":
-                    return TriggerReferencePrice.Index;
+                    return TriggerReferencePrice.IndexPrice;
                 case "mark_price":
-                    return TriggerReferencePrice.Mark;
+                    return TriggerReferencePrice.MarkPrice;
                 case "last_price":
-                    return TriggerReferencePrice.Last;
+                    return TriggerReferencePrice.LastPrice;
                 default:
                     await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + ((ApiKeyDTO)Key).ExchangeName.ToString() + " from the string " + triggerType);
                     break;
@@ -1701,26 +1701,26 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             switch (orderState)
             {
                 case "open":
-                    return OrderState.Acknowledged;
+                    return OrderState.Open;
                 case "filled":
                     return OrderState.Filled;
                 case "rejected":
                     return OrderState.Rejected;
                 case "cancelled":
                     // Every cancellation reported by the exchange maps to CancelledNotBySW.
-                    return OrderState.CancelledNotBySW;
+                    return OrderState.Cancelled;
                 case "untriggered":
-                    return OrderState.PendingNew;
+                    return OrderState.Received;
                 // Triggered conditional orders and plain open orders both map to Acknowledged.
                 // Untriggered ones map to PendingNew.
                 case "triggered":
-                    return OrderState.Acknowledged;
+                    return OrderState.Open;
                 default:
                     await Logger.LogWarningMessageOnce("Could not determine OrderState for an order on " + ((ApiKeyDTO)Key).ExchangeName.ToString() + " from the string " + orderState);
                     break;
             }
 
-            return OrderState.None;
+            return OrderState.Unknown;
         }
 
         private async Task<TimeInForce> GetTimeInForce(string timeInForce)
@@ -1740,7 +1740,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     break;
             }
 
-            return TimeInForce.None;
+            return TimeInForce.Unknown;
         }
 
         private async void DeribitPrivateExchange_SWBPODone(object sender, SWDataType e)

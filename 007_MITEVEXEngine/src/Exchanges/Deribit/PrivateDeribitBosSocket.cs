@@ -58,7 +58,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
         /// Subscribes one channel per currency the provider knows at call time. Currencies added
         /// later are not covered, and an empty set subscribes nothing.
         /// </summary>
-        public async Task SubscribeToAccountSummaries(EngineModels.SWSubscribeType subscribeType)
+        public async Task SubscribeToAccountSummaries(SWSubscribeType subscribeType)
         {
             //user.portfolio.{currency}
 
@@ -74,14 +74,14 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             }
         }
 
-        public async Task SubscribeToUserChanges(EngineModels.SWSubscribeType subscribeType)
+        public async Task SubscribeToUserChanges(SWSubscribeType subscribeType)
         {
             var bosSocketSubscriptionPOCO = GetSubscriptionPOCO("user.changes.any.any.raw");
 
             await PerformActualSubscription(subscribeType, bosSocketSubscriptionPOCO);
         }
 
-        public async Task SubscribeToUserTrades(EngineModels.SWSubscribeType subscribeType)
+        public async Task SubscribeToUserTrades(SWSubscribeType subscribeType)
         {
             var bosSocketSubscriptionPOCO = GetSubscriptionPOCO("user.trades.any.any.raw");
 

@@ -52,7 +52,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             return bosSocketSubscriptionPOCO;
         }
 
-        public async Task SubscribeToTickerIntervalFeed(EngineModels.SWSubscribeType subscribeType, string ticker)
+        public async Task SubscribeToTickerIntervalFeed(SWSubscribeType subscribeType, string ticker)
         {
             // For example, ticker "BTC-PERPETUAL" gives "ticker.BTC-PERPETUAL.100ms".
             var bosSocketSubscriptionPOCO = GetSubscriptionPOCO("ticker." + ticker + ".100ms");
@@ -60,14 +60,14 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             await PerformActualSubscription(subscribeType, bosSocketSubscriptionPOCO);
         }
 
-        public async Task SubscribeToTradeFeed(EngineModels.SWSubscribeType subscribeType, string ticker)
+        public async Task SubscribeToTradeFeed(SWSubscribeType subscribeType, string ticker)
         {
             var bosSocketSubscriptionPOCO = GetSubscriptionPOCO("trades." + ticker + ".100ms");
 
             await PerformActualSubscription(subscribeType, bosSocketSubscriptionPOCO);
         }
 
-        public async Task SubscribeToOrderbookFeed(EngineModels.SWSubscribeType subscribeType,
+        public async Task SubscribeToOrderbookFeed(SWSubscribeType subscribeType,
             string symbolExchange)
         {
             // For example, "ETH-PERPETUAL" gives "book.ETH-PERPETUAL.none.20.100ms".
@@ -76,7 +76,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             await PerformActualSubscription(subscribeType, bosSocketSubscriptionPOCO);
         }
 
-        public async Task SubscribeToFullOrderbookFeed(EngineModels.SWSubscribeType subscribeType,
+        public async Task SubscribeToFullOrderbookFeed(SWSubscribeType subscribeType,
             string symbolExchange)
         {
             var bosSocketSubscriptionPOCO = GetSubscriptionPOCO($"book.{symbolExchange}.100ms");
@@ -84,7 +84,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             await PerformActualSubscription(subscribeType, bosSocketSubscriptionPOCO);
         }
 
-        public async Task SubscribeToChartTradesFeed(EngineModels.SWSubscribeType subscribeType,
+        public async Task SubscribeToChartTradesFeed(SWSubscribeType subscribeType,
             string symbolExchange, string resolution)
         {
             var bosSocketSubscriptionPOCO = GetSubscriptionPOCO($"chart.trades.{symbolExchange}.{resolution}");
@@ -92,7 +92,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             await PerformActualSubscription(subscribeType, bosSocketSubscriptionPOCO);
         }
 
-        public async Task SubscribeToIndexPriceFeed(EngineModels.SWSubscribeType subscribeType, string index_name)
+        public async Task SubscribeToIndexPriceFeed(SWSubscribeType subscribeType, string index_name)
         {
             // Lower-casing makes "BTC_USD" and "btc_usd" produce the same channel and subscription
             // key.

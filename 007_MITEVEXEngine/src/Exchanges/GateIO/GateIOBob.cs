@@ -441,8 +441,8 @@ namespace MITEVEX.Engine.Exchanges.GateIO
                 swInstrument.SymbolExchange = gateIOCurrencyPair.Id;
                 swInstrument.SymbolTradingView = gateIOCurrencyPair.Id;
                 swInstrument.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-                swInstrument.InstrumentKind = InstrumentKind.Crypto;
-                swInstrument.DefaultQuantityCurrencyType = CurrencyType.Base;
+                swInstrument.InstrumentKind = InstrumentKind.Spot;
+                swInstrument.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                 swInstrument.BaseCurrency = gateIOCurrencyPair.Base.ToUpper();
                 swInstrument.QuoteCurrency = gateIOCurrencyPair.Quote.ToUpper();

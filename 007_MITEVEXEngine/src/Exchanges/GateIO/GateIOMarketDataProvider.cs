@@ -37,27 +37,27 @@ namespace MITEVEX.Engine.Exchanges.GateIO
         /// <summary>
         /// Keys are engine interval names. Each value holds the interval string sent to the
         /// exchange, the engine Interval, and whether it is supported. Example: "1w" sends "7d" and
-        /// maps to Interval.Week. Rows with Supported set to false are still stored in the table.
+        /// maps to Interval.OneWeek. Rows with Supported set to false are still stored in the table.
         /// </summary>
         public GateIOMarketDataProvider(HttpRequestorBase requestor, ExchangeServicePackage exchangeServicePackage, SubWay subWay, SWFunnel sWFunnel) : base(requestor, exchangeServicePackage, subWay, sWFunnel)
         {
-            Candlesticks_Mapping.Add("1s", new GateIO_Candlesticks_Map("10s", Interval.Second, false));
+            Candlesticks_Mapping.Add("1s", new GateIO_Candlesticks_Map("10s", Interval.OneSecond, false));
 
-            Candlesticks_Mapping.Add("1m", new GateIO_Candlesticks_Map("1m", Interval.Minute, true));
+            Candlesticks_Mapping.Add("1m", new GateIO_Candlesticks_Map("1m", Interval.OneMinute, true));
 
-            Candlesticks_Mapping.Add("5m", new GateIO_Candlesticks_Map("5m", Interval.Second, false));
-            Candlesticks_Mapping.Add("15m", new GateIO_Candlesticks_Map("15m", Interval.Second, false));
-            Candlesticks_Mapping.Add("30m", new GateIO_Candlesticks_Map("30m", Interval.Second, false));
+            Candlesticks_Mapping.Add("5m", new GateIO_Candlesticks_Map("5m", Interval.OneSecond, false));
+            Candlesticks_Mapping.Add("15m", new GateIO_Candlesticks_Map("15m", Interval.OneSecond, false));
+            Candlesticks_Mapping.Add("30m", new GateIO_Candlesticks_Map("30m", Interval.OneSecond, false));
 
-            Candlesticks_Mapping.Add("1h", new GateIO_Candlesticks_Map("1h", Interval.Hour, true));
+            Candlesticks_Mapping.Add("1h", new GateIO_Candlesticks_Map("1h", Interval.OneHour, true));
             Candlesticks_Mapping.Add("4h", new GateIO_Candlesticks_Map("4h", Interval.FourHours, true));
-            Candlesticks_Mapping.Add("8h", new GateIO_Candlesticks_Map("8h", Interval.Second, false));
+            Candlesticks_Mapping.Add("8h", new GateIO_Candlesticks_Map("8h", Interval.OneSecond, false));
 
-            Candlesticks_Mapping.Add("1d", new GateIO_Candlesticks_Map("1d", Interval.Day, true));
+            Candlesticks_Mapping.Add("1d", new GateIO_Candlesticks_Map("1d", Interval.OneDay, true));
 
-            Candlesticks_Mapping.Add("1w", new GateIO_Candlesticks_Map("7d", Interval.Week, true));
+            Candlesticks_Mapping.Add("1w", new GateIO_Candlesticks_Map("7d", Interval.OneWeek, true));
 
-            Candlesticks_Mapping.Add("1M", new GateIO_Candlesticks_Map("1M", Interval.Month, true));
+            Candlesticks_Mapping.Add("1M", new GateIO_Candlesticks_Map("1M", Interval.OneMonth, true));
         }
 
 

@@ -79,7 +79,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 					si.ExchangeTradingView = si.ExchangeName.ToString().ToUpper();
 					si.ExchangeSite = HTXMarketDataProvider.ExchangeSite;
 					si.SymbolExchange = instrument.Symbol;
-					si.ExchangeInstrumentKind = ExchangeInstrumentKind.SPOT;
+					si.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
 					si.InstrumentKind = InstrumentKind.Spot;
 					si.BaseCurrency = instrument.BaseCurrency.ToUpper();
 					si.QuoteCurrency = instrument.QuoteCurrency.ToUpper();
@@ -88,7 +88,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 					// Tradeable only when state is "online" and API trading is "enabled", compared
 					// case-insensitively. A null in either field gives false.
 					si.SWInstrumentTradeable = instrument.State?.ToLower() == "online" && instrument.ApiTrading?.ToLower() == "enabled";
-					si.DefaultQuantityCurrencyType = CurrencyType.Asset;
+					si.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
 					// A precision of 4 gives 10^-4, a step size of 0.0001.
 					si.ValueStepSize = Convert.ToDecimal(Math.Pow(10, -1 * instrument.ValuePrecision));
@@ -185,7 +185,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
 		public async Task HandleBBOMessage(HTX_Spot_BBO message)
 		{
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(message.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(message.Symbol, ExchangeInstrumentKind.Spot);
 
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
@@ -200,7 +200,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 				bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
 				bbo.SymbolSW = swInstrument.SymbolSW;
 				// BBO sizes from this feed are tagged as quote-currency amounts.
-				bbo.SizeCurrencyType = CurrencyType.Quote;
+				bbo.SizeCurrencyType = CurrencyType.QuoteCurrency;
 				_bbos.TryAdd(bbo.SymbolSW, bbo);
 			}
 
@@ -218,7 +218,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
 		public async Task HandleSymbolTickerMessageForBBO(HTX_Spot_Ticker ticker)
 		{
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
 
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
@@ -232,7 +232,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 				bbo.SymbolExchange = swInstrument.SymbolExchange;
 				bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
 				bbo.SymbolSW = swInstrument.SymbolSW;
-				bbo.SizeCurrencyType = CurrencyType.Quote;
+				bbo.SizeCurrencyType = CurrencyType.QuoteCurrency;
 				_bbos.TryAdd(bbo.SymbolSW, bbo);
 			}
 
@@ -250,7 +250,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
 		public async Task HandleSymbolTickerMessageForCurrencyConversion(HTX_Spot_Ticker ticker)
 		{
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
 
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
@@ -283,7 +283,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
 		public async Task HandleSymbolTickerMessageForSWPrices(HTX_Spot_Ticker ticker)
 		{
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
 
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
@@ -313,7 +313,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
 		public async Task HandleSymbolTickerMessageForSWTradeMeta(HTX_Spot_Ticker ticker)
 		{
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
 
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
@@ -348,7 +348,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
 		public async Task HandleTradeMessage(HTX_Spot_Trade_Wrapper trades)
 		{
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(trades.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(trades.Symbol, ExchangeInstrumentKind.Spot);
 
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
@@ -383,7 +383,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
 		public async Task HandleFullSpotOrderBookMessage(HTX_Spot_Market_By_Price ou)
 		{
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ou.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ou.Symbol, ExchangeInstrumentKind.Spot);
 
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
@@ -592,7 +592,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 		{
 			CurrencyConverterPrice ccp = null;
 
-			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.SPOT);
+			var uniqueExchangeSymbol = new UniqueExchangeSymbol(ticker.Symbol, ExchangeInstrumentKind.Spot);
 			if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out SWInstrument swInstrument))
 			{
 				var message = "Could not retrieve swInstrument from UniqueExchangeSymbol " + uniqueExchangeSymbol + " on Exchange " + ExchangeName + ". CurrencyConverterPrices might not be available for this instrument.";

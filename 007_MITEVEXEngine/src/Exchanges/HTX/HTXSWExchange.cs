@@ -27,7 +27,7 @@ public partial class HTXSWExchange : SWExchangeBase
     /// account type never reach _balances.
     /// </summary>
     private Dictionary<string, ExchangeInstrumentKind> HTXAccountMappings = new Dictionary<string, ExchangeInstrumentKind>
-        { { "spot", ExchangeInstrumentKind.HTXSpot }, { "super-margin", ExchangeInstrumentKind.HTXMargin } };
+        { { "spot", ExchangeInstrumentKind.Spot }, { "super-margin", ExchangeInstrumentKind.Margin } };
 
     /// <summary>
     /// Filled in by GetAccountBalanceAndUpdateIds and read by UpdateBalances to map an update's
@@ -129,7 +129,7 @@ public partial class HTXSWExchange : SWExchangeBase
             // register their callback with the base.
             if (!_swExchangeInfo.BalancesLoaded)
             {
-                await HTXPrivateExchange.SubscribeToSpotAccountUpdates(SWSubscribeType.Initial, OnSpotAccountUpdates);
+                await HTXPrivateExchange.SubscribeToSpotAccountUpdates(SWSubscribeType.Subscribe, OnSpotAccountUpdates);
                 _swExchangeInfo.BalancesLoaded = true;
                 await NotifySWExchangeInfoChanged();
             }
@@ -164,7 +164,7 @@ public partial class HTXSWExchange : SWExchangeBase
             await _ordersSubscriptionSemaphore.WaitAsync();
             if (!_swExchangeInfo.OrdersLoaded)
             {
-                await HTXPrivateExchange.SubscribeToSpotOrders(SWSubscribeType.Initial,
+                await HTXPrivateExchange.SubscribeToSpotOrders(SWSubscribeType.Subscribe,
                     OnSpotOrders);
                 _swExchangeInfo.OrdersLoaded = true;
                 await NotifySWExchangeInfoChanged();
@@ -186,7 +186,7 @@ public partial class HTXSWExchange : SWExchangeBase
             await _fillSubscriptionSemaphore.WaitAsync();
             if (!_swExchangeInfo.FillsLoaded)
             {
-                await HTXPrivateExchange.SubscribeToSpotTrades(SWSubscribeType.Initial,
+                await HTXPrivateExchange.SubscribeToSpotTrades(SWSubscribeType.Subscribe,
                     OnSpotUserTrades);
                 _swExchangeInfo.FillsLoaded = true;
                 await NotifySWExchangeInfoChanged();
@@ -294,7 +294,7 @@ public partial class HTXSWExchange : SWExchangeBase
         foreach (var spotOrder in orders)
         {
             UniqueExchangeSymbol uniqueExchangeSymbol =
-                new UniqueExchangeSymbol(spotOrder.Symbol, ExchangeInstrumentKind.HTXSpot);
+                new UniqueExchangeSymbol(spotOrder.Symbol, ExchangeInstrumentKind.Spot);
             if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var instrument))
             {
                 await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " +
@@ -314,7 +314,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 order.ClientOrderId = spotOrder.ClientOrderId ?? spotOrder.ClOrderId;
                 order.SymbolExchange = instrument.SymbolExchange;
                 order.SymbolSW = instrument.SymbolSW;
-                order.PositionSide = PositionSide.Both;
+                order.PositionSide = PositionSide.Net;
                 order.InstrumentHashCode = instrument.HashCode;
                 order.SWDisplayBaseCurrency = instrument.SWDisplayBaseCurrency;
                 order.InstrumentKind = instrument.InstrumentKind;
@@ -465,7 +465,7 @@ public partial class HTXSWExchange : SWExchangeBase
         // method with enforceRecon false, so the recursion stops after one level.
         if (enforceRecon)
             await this.ReconcileOrdersAndUpdateIfNecessary<HTX_Spot_Order>(orders.Select(p => p.OrderId).ToHashSet(),
-                [ExchangeInstrumentKind.HTXSpot],
+                [ExchangeInstrumentKind.Spot],
                 HTXPrivateExchange.GetSpotOrderDetail,
                 UpdateOrders);
 
@@ -483,7 +483,7 @@ public partial class HTXSWExchange : SWExchangeBase
         foreach (var spotTrade in spotTrades)
         {
             UniqueExchangeSymbol uniqueExchangeSymbol =
-                new UniqueExchangeSymbol(spotTrade.Symbol, ExchangeInstrumentKind.HTXSpot);
+                new UniqueExchangeSymbol(spotTrade.Symbol, ExchangeInstrumentKind.Spot);
             if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var instrument))
             {
                 await Logger.LogWarningMessageOnce("Unable to retrieve SWInstrument from UniqueExchangeSymbol " +
@@ -500,7 +500,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 order.ClientOrderId = spotTrade.ClientOrderId;
                 order.SymbolExchange = instrument.SymbolExchange;
                 order.SymbolSW = instrument.SymbolSW;
-                order.PositionSide = PositionSide.Both;
+                order.PositionSide = PositionSide.Net;
                 order.InstrumentHashCode = instrument.HashCode;
                 order.SWDisplayBaseCurrency = instrument.SWDisplayBaseCurrency;
                 order.InstrumentKind = instrument.InstrumentKind;
@@ -520,7 +520,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 fill = GetNewSWFill(tradeId);
                 fill.SourceGuid = order.SourceGuid;
                 fill.ExchangeName = PrivateExchange.ExchangeName;
-                fill.ExchangeInstrumentKind = ExchangeInstrumentKind.HTXSpot;
+                fill.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
                 fill.OrderId = spotTrade.OrderId.ToString();
                 fill.ClientOrderId = spotTrade.ClientOrderId;
                 fill.SymbolExchange = spotTrade.Symbol;
@@ -638,7 +638,7 @@ public partial class HTXSWExchange : SWExchangeBase
 
         if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out var swInstrument))
         {
-            tf.TradeState = TradeState.FailedToSend;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = "Could not retrieve SWInstrument from symbolSW " + order.SymbolSW + " on Exchange " +
                               PrivateExchange.ExchangeName;
             await ProvideTradingFeedback(tf);
@@ -667,7 +667,7 @@ public partial class HTXSWExchange : SWExchangeBase
             return tf;
         }
 
-        tf.TradeState = TradeState.OpenSuccess;
+        tf.TradeState = TradeState.Successful;
 
         tf.ClientOrderId = HTXPlaceOrder.ClientOrderId;
         tf.ExchangeOrderId = orderId.ToString();
@@ -725,7 +725,7 @@ public partial class HTXSWExchange : SWExchangeBase
             SWPlaceOrderFeedback tf = BuildSWPlaceOrderFeedback(order);
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out var swInstrument))
             {
-                tf.TradeState = TradeState.FailedToSend;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Could not retrieve SWInstrument from symbolSW " + order.SymbolSW + " on Exchange " +
                                   PrivateExchange.ExchangeName;
                 await ProvideTradingFeedback(tf);
@@ -778,7 +778,7 @@ public partial class HTXSWExchange : SWExchangeBase
         if (!_orders.TryGetValue(cancelOrder.OrderId,
                 out SWOrder? swOrder))
         {
-            tf.TradeState = TradeState.CancelFailed;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName + ".";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -788,7 +788,7 @@ public partial class HTXSWExchange : SWExchangeBase
 
         try
         {
-            tf.TradeState = TradeState.Cancelling;
+            tf.TradeState = TradeState.Sending;
             // Plain orders are cancelled by exchange order id and then confirmed through
             // UpdateOrders. Other types go through the algo cancel, which takes the client order
             // id.
@@ -819,7 +819,7 @@ public partial class HTXSWExchange : SWExchangeBase
             return tf;
         }
 
-        tf.TradeState = TradeState.CancelSuccess;
+        tf.TradeState = TradeState.Successful;
         tf.ExchangeOrderId = cancelOrder.OrderId;
         await ProvideTradingFeedback(tf);
         return tf;
@@ -841,7 +841,7 @@ public partial class HTXSWExchange : SWExchangeBase
             if (!_orders.TryGetValue(cancelOrder.OrderId,
                     out SWOrder? swOrder))
             {
-                tf.TradeState = TradeState.CancelFailed;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName + ".";
                 await ProvideTradingFeedback(tf);
                 continue;
@@ -857,7 +857,7 @@ public partial class HTXSWExchange : SWExchangeBase
         // processed is marked failed.
         foreach (SWCancelOrderFeedback feedback in swTradeFeedback.Values)
         {
-            feedback.TradeState = TradeState.Cancelling;
+            feedback.TradeState = TradeState.Sending;
         }
 
         Dictionary<OrderType, List<SWOrderDTO>> ordersByOrderType = swTradeFeedback.Values.Where(o => o.SWOrder != null)
@@ -927,14 +927,14 @@ public partial class HTXSWExchange : SWExchangeBase
             {
                 if (!string.IsNullOrEmpty(orderResponse.ErrorMessage))
                 {
-                    swFeedback.TradeState = TradeState.OpenFailed;
+                    swFeedback.TradeState = TradeState.Failed;
                     swFeedback.ExchangeFeedback = orderResponse.ErrorMessage;
                     swFeedback.ErrorMessage = orderResponse.ErrorMessage;
                     await ProvideTradingFeedback(swFeedback);
                 }
                 else
                 {
-                    swFeedback.TradeState = TradeState.OpenSuccess;
+                    swFeedback.TradeState = TradeState.Successful;
                     swFeedback.ClientOrderId = orderResponse.ClientOrderId;
                     swFeedback.ExchangeOrderId = orderResponse.OrderId.ToString();
                     swFeedback.ExchangeFeedback = orderResponse;
@@ -956,7 +956,7 @@ public partial class HTXSWExchange : SWExchangeBase
 
         foreach (SWPlaceOrderFeedback remainingTradeState in remainingTradeStates)
         {
-            remainingTradeState.TradeState = TradeState.FailedToSend;
+            remainingTradeState.TradeState = TradeState.Failed;
             remainingTradeState.ErrorMessage=errorMessage;
             await ProvideTradingFeedback(remainingTradeState);
         }
@@ -981,7 +981,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 returnedClientOrderIds.Add(success);
                 if (swTradeFeedback.TryGetValue(success, out var tf))
                 {
-                    tf.TradeState = TradeState.CancelSuccess;
+                    tf.TradeState = TradeState.Successful;
                     SWEnsureOrderAddedInfo ensureOrderAddedInfo = new SWEnsureOrderAddedInfo
                     {
                         ExchangeOrderId = tf.ExchangeOrderId,
@@ -1002,7 +1002,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 returnedClientOrderIds.Add(fail.ClientOrderId);
                 if (swTradeFeedback.TryGetValue(fail.ClientOrderId, out var tf))
                 {
-                    tf.TradeState = TradeState.CancelFailed;
+                    tf.TradeState = TradeState.Failed;
                     tf.ExchangeFeedback = fail.ErrorMessage;
                     tf.ErrorMessage = fail.ErrorMessage;
                     await ProvideTradingFeedback(tf);
@@ -1031,7 +1031,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 returnedClientOrderIds.Add(success);
                 if (swTradeFeedback.TryGetValue(success, out var tf))
                 {
-                    tf.TradeState = TradeState.CancelSuccess;
+                    tf.TradeState = TradeState.Successful;
                     await ProvideTradingFeedback(tf);
                 }
             }
@@ -1041,7 +1041,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 returnedClientOrderIds.Add(fail);
                 if (swTradeFeedback.TryGetValue(fail, out var tf))
                 {
-                    tf.TradeState = TradeState.CancelFailed;
+                    tf.TradeState = TradeState.Failed;
                     await ProvideTradingFeedback(tf);
                 }
             }
@@ -1055,12 +1055,12 @@ public partial class HTXSWExchange : SWExchangeBase
     private async Task CheckForFailedBatchCancellations(Dictionary<string, SWCancelOrderFeedback> swTradeFeedback, string errorMessage)
     {
         var failedFeedbacks = swTradeFeedback.Values
-            .Where(v => v.TradeState == TradeState.Cancelling)
+            .Where(v => v.TradeState == TradeState.Sending)
             .ToList();
 
         foreach (SWCancelOrderFeedback failedFeedback in failedFeedbacks)
         {
-            failedFeedback.TradeState = TradeState.CancelFailed;
+            failedFeedback.TradeState = TradeState.Failed;
             failedFeedback.ErrorMessage = errorMessage;
             await ProvideTradingFeedback(failedFeedback);
         }
@@ -1125,7 +1125,7 @@ public partial class HTXSWExchange : SWExchangeBase
 
     public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
     {
-        return new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.HTXSpot };
+        return new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Spot };
     }
 
     /// <summary>
@@ -1181,35 +1181,35 @@ public partial class HTXSWExchange : SWExchangeBase
         switch (orderType)
         {
             case "buy-market":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "sell-market":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "limit":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "buy-limit":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "sell-limit":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "buy-limit-maker":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "sell-limit-maker":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "buy-ioc":
-                return TimeInForce.ImmediateOrCancel;
+                return TimeInForce.IOC;
             case "sell-ioc":
-                return TimeInForce.ImmediateOrCancel;
+                return TimeInForce.IOC;
             case "buy-limit-fok":
-                return TimeInForce.FillOrKill;
+                return TimeInForce.FOK;
             case "sell-limit-fok":
-                return TimeInForce.FillOrKill;
+                return TimeInForce.FOK;
             case "buy-stop-limit":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "sell-stop-limit":
-                return TimeInForce.GoodTillCancel;
+                return TimeInForce.GTC;
             case "buy-stop-limit-fok":
-                return TimeInForce.FillOrKill;
+                return TimeInForce.FOK;
             case "sell-stop-limit-fok":
-                return TimeInForce.FillOrKill;
+                return TimeInForce.FOK;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " +
                                                    Key.ExchangeName + " from the string " + orderType, null);
@@ -1226,11 +1226,11 @@ public partial class HTXSWExchange : SWExchangeBase
         switch (orderState)
         {
             case "created":
-                return OrderState.New;
+                return OrderState.Received;
             case "submitted":
-                return OrderState.Filling;
+                return OrderState.PartFilled;
             case "partial-filled":
-                return OrderState.PartlyFilled;
+                return OrderState.PartFilled;
             case "filled":
                 return OrderState.Filled;
             case "cancelled":
@@ -1238,9 +1238,9 @@ public partial class HTXSWExchange : SWExchangeBase
             case "canceled":
                 return OrderState.Cancelled;
             case "partially-cancelled":
-                return OrderState.Filling;
+                return OrderState.PartFilled;
             case "cancelling":
-                return OrderState.PendingCancel;
+                return OrderState.Open;
         }
 
         await Logger.LogWarningMessageOnce("Could not determine OrderState for an order on " + Key.ExchangeName +
@@ -1258,11 +1258,11 @@ public partial class HTXSWExchange : SWExchangeBase
         switch (orderEvent)
         {
             case "trigger":
-                return OrderState.Filling;
+                return OrderState.PartFilled;
             case "deletion":
-                return OrderState.Expired;
+                return OrderState.Cancelled;
             case "creation":
-                return OrderState.Filling;
+                return OrderState.PartFilled;
             case "trade":
                 return OrderState.Filled;
             case "cancellation":

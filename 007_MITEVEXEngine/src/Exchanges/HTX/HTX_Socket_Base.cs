@@ -92,7 +92,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
     {
         private Timer _inactiveSubscriptionsCheckTimer;
 
-        protected HTXSocketBase(ApiKey key, Models.Interfaces.ILogger logger,
+        protected HTXSocketBase(ApiKey key, MITEVEX.Models.Interfaces.ILogger logger,
             string name,
             string description,
             ExchangeServicePackage exchangeServicePackage,
@@ -201,7 +201,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
         public HTXPublicSpotBosSocket(
            Func<HTX_Public_Spot_Socket_Base_Message, Task> messageProcessor,
-           ApiKey key, Models.Interfaces.ILogger logger,
+           ApiKey key, MITEVEX.Models.Interfaces.ILogger logger,
            ExchangeServicePackage exchangeServicePackage,
            SWFunnel sWFunnel) : base(key, logger, "HTX Public Spot Socket", "HTX Public Spot Socket", exchangeServicePackage, sWFunnel)
         {

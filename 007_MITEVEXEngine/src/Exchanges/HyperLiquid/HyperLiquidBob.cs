@@ -96,7 +96,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 {
                     SWInstrument swi = new SWInstrument();
                     swi.BobId = this.Id;
-                    swi.ExchangeName = ExchangeName.HyperLiquid;
+                    swi.ExchangeName = MITEVEX.WebService.Models.ExchangeName.Hyperliquid;
                     swi.ExchangeTradingView = swi.ExchangeName.ToString().ToUpper();
                     swi.ExchangeSite = this.HyperLiquidMarketDataProvider.ExchangeSite;
                     swi.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.Spot;
@@ -134,8 +134,8 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     swi.MarketOrdersSupported = true;
                     swi.MinValue = MIN_SPOT_TRADE_SIZE_USD;
                     swi.MinValueCurrency = swi.QuoteCurrency;
-                    swi.SupportedTimeInForce.Add(TimeInForce.GoodTillCancel);
-                    swi.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
+                    swi.SupportedTimeInForce.Add(TimeInForce.GTC);
+                    swi.SupportedTimeInForce.Add(TimeInForce.IOC);
                     swi.PostOnlySupported = true;
                     SetDisplayCurrenciesAndMultiplier(swi, swi.BaseCurrency, swi.QuoteCurrency);
 
@@ -166,7 +166,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 {
                     SWInstrument swi = new SWInstrument();
                     swi.BobId = this.Id;
-                    swi.ExchangeName = ExchangeName.HyperLiquid;
+                    swi.ExchangeName = MITEVEX.WebService.Models.ExchangeName.Hyperliquid;
                     swi.ExchangeTradingView = swi.ExchangeName.ToString().ToUpper();
                     swi.ExchangeSite = this.HyperLiquidMarketDataProvider.ExchangeSite;
                     // The base currency is upper-cased. Names that change are kept in
@@ -175,8 +175,8 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     swi.BaseCurrency = ei.Name.ToUpper();
                     if (swi.BaseCurrency != ei.Name)
                         _upperCaseToLowerCaseMapping[swi.BaseCurrency] = ei.Name;
-                    swi.InstrumentKind = InstrumentKind.Derivative;
-                    swi.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.DerivativeGLinear;
+                    swi.InstrumentKind = InstrumentKind.Perp;
+                    swi.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.USDCPerpetual;
                     // Single throws unless exactly one token matches the collateral index, and the
                     // perp is then skipped.
                     HyperLiquidToken? tokenDetail = this.HyperLiquidMarketDataProvider.SpotInstruments.Tokens.Where(x => x.Index == ei.CollateralToken).Single();
@@ -228,8 +228,8 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     swi.MinValue = MIN_PERP_TRADE_SIZE_USD;
                     swi.MinValueCurrency = swi.QuoteCurrency;
                     swi.MarketOrdersSupported = true;
-                    swi.SupportedTimeInForce.Add(TimeInForce.GoodTillCancel);
-                    swi.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
+                    swi.SupportedTimeInForce.Add(TimeInForce.GTC);
+                    swi.SupportedTimeInForce.Add(TimeInForce.IOC);
                     swi.ReduceOnlyTIFSupported = swi.SupportedTimeInForce; // HIP3 perps have to support RO TIFs, for exchange to correctly determine post only against reduce only.
                     swi.MaxValueMarket = GetMaxAllowedMarketSize(ei.MaxLeverage);
                     swi.MaxValueCurrency = swi.QuoteCurrency;
@@ -771,7 +771,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             string coin = trades.Last().Coin;
             UniqueExchangeSymbol ues = GetUESFromCoin(coin);
-            if (ues.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.DerivativeGLinear)
+            if (ues.ExchangeInstrumentKind == WebService.Models.ExchangeInstrumentKind.USDCPerpetual)
             {
                 // Perp trades are redirected to the conversion-only spot, which has the same
                 // coin-quote symbol but kind Spot. The coin is present in CoinToQuote because that
@@ -841,7 +841,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             {
                 // Comma-separated spot base names to drop. The perp of the same coin then stands
                 // in through a conversion-only spot instrument.
-                string[]? spotSymbolsToExcludeWithThisDerivativeAsReplacement = (await _exchangeServicePackage.SW_WebService.GetConfigValue(Models.Constants.SWConstants.PersistedThirdPartyConfigKeys.HyperLiquidDropSpotSymbolUseDerivativeUnderlying))?.Split(",");
+                string[]? spotSymbolsToExcludeWithThisDerivativeAsReplacement = (await _exchangeServicePackage.SW_WebService.GetConfigValue(MITEVEX.Models.Constants.SWConstants.PersistedThirdPartyConfigKeys.HyperLiquidDropSpotSymbolUseDerivativeUnderlying))?.Split(",");
                 if (spotSymbolsToExcludeWithThisDerivativeAsReplacement is null)
                 {
                     spotSymbolsToExcludeWithThisDerivativeAsReplacement = [];
@@ -1137,7 +1137,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
                 // Only prices are set, so no size currency applies.
-                bbo.SizeCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.NotApplicable;
+                bbo.SizeCurrencyType = MITEVEX.Models.EngineModels.CurrencyType.None;
                 _bbos.TryAdd(bbo.SymbolSW, bbo);
             }
 
@@ -1208,7 +1208,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             {
                 throw new Exception("Could not retrieve SWInstrument from symbolSW " + symbolSW + " on Exchange " + ExchangeName);
             }
-            if (swInstrument.InstrumentKind != InstrumentKind.Derivative)
+            if (swInstrument.InstrumentKind != InstrumentKind.Perp)
             {
                 throw new Exception($"Cannot request funding history for a symbol of type {swInstrument.InstrumentKind}.");
             }
@@ -1291,7 +1291,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             // Otherwise we are dealing with a perp.
             else if (this.CoinToSymbolExchange.TryGetValue(coin, out string? symbolExchange))
             {
-                return new UniqueExchangeSymbol(symbolExchange, WebService.Models.ExchangeInstrumentKind.DerivativeGLinear);
+                return new UniqueExchangeSymbol(symbolExchange, WebService.Models.ExchangeInstrumentKind.USDCPerpetual);
             }
 
             throw new Exception("Missing mapping in CoinToSymbolExchange for coin: " + coin);
@@ -1313,7 +1313,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             }
             else
             {
-                return WebService.Models.ExchangeInstrumentKind.DerivativeGLinear;
+                return WebService.Models.ExchangeInstrumentKind.USDCPerpetual;
             }
         }
 
@@ -1376,7 +1376,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 }
             }
 
-            int maxDecimals = eik == WebService.Models.ExchangeInstrumentKind.DerivativeGLinear ? MAX_DECIMALS_PERPS : MAX_DECIMALS_SPOT; // quote currency usd always is 6
+            int maxDecimals = eik == WebService.Models.ExchangeInstrumentKind.USDCPerpetual ? MAX_DECIMALS_PERPS : MAX_DECIMALS_SPOT; // quote currency usd always is 6
             int decimals = Math.Max(0, maxDecimals - szDecimals); // hyperliquid back end logic
 
             decimal step = (decimal)Math.Pow(10, -decimals); // exchange observation.
@@ -1528,10 +1528,10 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             // Keys are case-sensitive: "1m" is one minute and "1M" one month.
             _exchangeIntervalToSWIntervalMapping.Add("1m", Interval.OneMinute);
-            _exchangeIntervalToSWIntervalMapping.Add("3m", Interval.ThreeMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinutes);
-            _exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinutes);
+            _exchangeIntervalToSWIntervalMapping.Add("3m", Interval.ThreeMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinute);
+            _exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinute);
             _exchangeIntervalToSWIntervalMapping.Add("1h", Interval.OneHour);
             _exchangeIntervalToSWIntervalMapping.Add("2h", Interval.TwoHours);
             _exchangeIntervalToSWIntervalMapping.Add("4h", Interval.FourHours);

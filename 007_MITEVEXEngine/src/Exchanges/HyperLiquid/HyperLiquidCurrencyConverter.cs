@@ -36,12 +36,12 @@ public class HyperLiquidCurrencyConverter : ExchangeCurrencyConverter
         await CheckSWInstruments();
 
         var swInstrumentsTradeable = Bob.GetSWInstrumentsInternal().Where(i =>
-            i.InstrumentKind == InstrumentKind.Perpetual && i.SWInstrumentTradeable).ToList();
+            i.InstrumentKind == InstrumentKind.Perp && i.SWInstrumentTradeable).ToList();
 
         // Non-tradeable perpetuals flagged for currency conversion are added so their base/quote
         // pairs still get rate nodes.
         var swInstrumentsAddedForCurrencyConversion = Bob.GetSWInstrumentsInternal().Where(i =>
-            i.InstrumentKind == InstrumentKind.Perpetual && i.SWInstrumentTradeable == false && i.DerivativeUnderlyingForCurrencyConversion == true)
+            i.InstrumentKind == InstrumentKind.Perp && i.SWInstrumentTradeable == false && i.DerivativeUnderlyingForCurrencyConversion == true)
             .ToList();
 
         swInstrumentsTradeable.AddRange(swInstrumentsAddedForCurrencyConversion);

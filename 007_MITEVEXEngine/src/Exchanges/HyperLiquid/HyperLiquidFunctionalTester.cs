@@ -86,7 +86,7 @@ public class HyperLiquidFunctionalTester : FunctionalTesterBase
         var currentPrice = await GetLastPrice(symbolSW);
 
         var placeOrder = new SWPlaceLimitOrder();
-        placeOrder.AddOrderCreationSource(OrderCreationSource.FunctionalTester);
+        placeOrder.AddOrderCreationSource(OrderCreationSource.Tester);
         placeOrder.SymbolSW = symbolSW;
         placeOrder.Price = InstrumentHelper.GetHighestOutTheMoneySellPrice(instrument, currentPrice);
         // A negative quantity of the instrument's minimum size marks this as a sell. It is
@@ -94,10 +94,10 @@ public class HyperLiquidFunctionalTester : FunctionalTesterBase
         placeOrder.Quantity = (-1)*await GetMinQuantity(instrument, currentPrice);
         // Hedge-mode accounts need the Short position side; one-way accounts use
         // BothForOneWayMode.
-        placeOrder.OrderSide = instrument.HedgeMode ? ExchangeUtils.GetOrderSide(placeOrder.BuySell, PositionSide.Short) : ExchangeUtils.GetOrderSide(placeOrder.BuySell, PositionSide.BothForOneWayMode);
+        placeOrder.OrderSide = instrument.HedgeMode ? ExchangeUtils.GetOrderSide(placeOrder.BuySell, PositionSide.Short) : ExchangeUtils.GetOrderSide(placeOrder.BuySell, PositionSide.Net);
         // Post-only is set both as a flag and as the time in force.
         placeOrder.PostOnly = true;
-        placeOrder.TimeInForce = TimeInForce.PostOnly;
+        placeOrder.TimeInForce = TimeInForce.GTC;
 
         await _swExchange.PlaceOrder(placeOrder);
     }

@@ -635,7 +635,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         public async Task<List<HyperliquidCandleData>> Get24HMinuteCandles(string symbolExchange)
         {
             var now = SWDateTime.UTCNow;
-            var result = await GetCandles(symbolExchange, now.AddDays(-1), now, "1m", MITEVEX.Models.EngineModels.Interval.M1);
+            var result = await GetCandles(symbolExchange, now.AddDays(-1), now, "1m", MITEVEX.Models.EngineModels.Interval.OneMinute);
             return result;
         }
 

@@ -31,6 +31,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         [JsonPropertyName("dexAbstraction")]
         DexAbstraction,
         [JsonPropertyName("disabled")]
-        Disabled
+        Disabled,
+        Unknown
     }
 }

@@ -161,7 +161,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             foreach (var inst in notification.AddedOrUpdated)
             {
-                if (inst.ExchangeInstrumentKind == ExchangeInstrumentKind.DerivativePerp)
+                if (inst.ExchangeInstrumentKind == ExchangeInstrumentKind.USDCPerpetual)
                 {
                     await _hyperLiquidPrivateExchange.SubscribeToActiveAssetDataChannel
                     (
@@ -178,7 +178,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             return new List<WebService.Models.ExchangeInstrumentKind>()
             {
                 ExchangeInstrumentKind.Spot,
-                ExchangeInstrumentKind.DerivativePerp
+                ExchangeInstrumentKind.USDCPerpetual
             };
         }
 
@@ -209,10 +209,10 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             var ai = new AccountInstrument(PrivateExchange.Requestor.Key.UniqueId)
             {
                 CanAdjustHedgeMode = false,
-                MarginModeAdjustmentLevel = AdjustmentLevel.PerInstrument,
-                CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.PerInstrument,
-                IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.PerInstrument,
-                PositionMode = PositionMode.Net
+                MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrument,
+                CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument,
+                IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument,
+                PositionMode = PositionMode.Oneway
             };
             return ai;
         }
@@ -221,7 +221,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             foreach (var ai in GetAccountInstrumentsInternal())
             {
-                if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.DerivativePerp)
+                if (ai.ExchangeInstrumentKind == ExchangeInstrumentKind.USDCPerpetual)
                 {
                     await _hyperLiquidPrivateExchange.SubscribeToActiveAssetDataChannel
                     (
@@ -382,7 +382,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             await _hyperLiquidPrivateExchange.SubscribeToActiveAssetDataChannel
             (
-                SWSubscribeType.Unsubscribe,
+                SWSubscribeType.UnSubscribe,
                 coin,
                 OnAssetDataForLeverage
             );
@@ -508,11 +508,11 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 }
                 // The mode must be known because the leverage action also sets cross or isolated.
                 // It is fetched once, and the call fails if it is still Unknown.
-                if (aiInternal.MarginMode == MarginMode.Unknown)
+                if (aiInternal.MarginMode == MarginMode.None)
                 {
                     await UpdateAssetDataForInstrument(aiInternal);
                 }
-                if (aiInternal.MarginMode == MarginMode.Unknown)
+                if (aiInternal.MarginMode == MarginMode.None)
                 {
                     leverageFeedback.Success = false;
                     leverageFeedback.ErrorMessage = "Margin data not yet available for " + symbolSW + ". Please retry later.";
@@ -759,7 +759,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             var tf = BuildSWPlaceOrderFeedback(order);
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out var swInstrument))
             {
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = $"{Bob.ExchangeName} could not look up SWInstrument from SymbolSW: {order.SymbolSW}";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -793,7 +793,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                         }
                     };
                 }
-                else if (plo.TimeInForce == TimeInForce.ImmediateOrCancel)
+                else if (plo.TimeInForce == TimeInForce.IOC)
                 {
                     orderType = new HyperLiquidOrderType()
                     {
@@ -861,11 +861,11 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     GetSecret(),
                     action,
                     GetVaultAddress(),
-                    PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Main
+                    PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Live
                 );
                 try
                 {
-                    tf.TradeState = TradeState.Sent;
+                    tf.TradeState = TradeState.Sending;
                     response = await _hyperLiquidPrivateExchange.PlaceOrder
                     (
                        signedAction
@@ -888,11 +888,11 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     GetSecret(),
                     action,
                     GetVaultAddress(),
-                    PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Main
+                    PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Live
                 );
                 try
                 {
-                    tf.TradeState = TradeState.Sent;
+                    tf.TradeState = TradeState.Sending;
                     response = await _hyperLiquidPrivateExchange.PlaceOrder
                     (
                         signedAction
@@ -917,26 +917,26 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             var status = response.Response?.Data?.Statuses?.FirstOrDefault();
             if (status == null)
             {
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 await Logger.Error($"{PrivateExchange.ExchangeName} Place order error: {status?.Error}");
                 await ProvideTradingFeedback(tf);
                 return tf;
             }
             if (!string.IsNullOrEmpty(status.Error))
             {
-                if (placeLimitOrder != null && placeLimitOrder.TimeInForce != TimeInForce.ImmediateOrCancel)
+                if (placeLimitOrder != null && placeLimitOrder.TimeInForce != TimeInForce.IOC)
                 {
                     _clientOrderIdToOrderTypes.TryRemove(tf.ClientOrderId, out var _);
                 }
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 tf.ExchangeFeedback = status.Error;
                 tf.ErrorMessage = status.Error;
-                tf.SetExchangeErrorMessageAndCode(ExchangeName.HyperLiquid, status.Error, "", _exchangeServicePackage.ExchangeErrorHelper);
+                tf.SetExchangeErrorMessageAndCode(ExchangeName.Hyperliquid, status.Error, "", _exchangeServicePackage.ExchangeErrorHelper);
                 await ProvideTradingFeedback(tf);
                 return tf;
             }
 
-            tf.TradeState = TradeState.Sent;
+            tf.TradeState = TradeState.Sending;
             tf.ExchangeFeedback = response.Status;
             if (order is SWPlaceLimitOrder)
             {
@@ -996,7 +996,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             var tf = BuildSWCancelOrderFeedback(cancelOrder);
             if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.Rejected;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -1018,20 +1018,20 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 GetSecret(),
                 cancelAction,
                 GetVaultAddress(),
-                PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Main
+                PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Live
             );
 
             try
             {
-                tf.TradeState = TradeState.Sent;
+                tf.TradeState = TradeState.Sending;
                 var result = await _hyperLiquidPrivateExchange.CancelOrder
                 (
                     signedAction
                 );
                 var cs = result.Response?.Data?.Statuses?.FirstOrDefault()?.Value ?? "";
-                // TradeState.Filled here means the cancel request itself succeeded; any other
+                // TradeState.Successful here means the cancel request itself succeeded; any other
                 // status is Rejected.
-                tf.TradeState = cs.ToLower() == "success" ? TradeState.Filled : TradeState.Rejected;
+                tf.TradeState = cs.ToLower() == "success" ? TradeState.Successful : TradeState.Failed;
                 tf.ExchangeOrderId = cancelOrder.OrderId;
                 var ensureOrderAddedInfo = new SWEnsureOrderAddedInfo()
                 {
@@ -1067,7 +1067,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 SWCancelOrderFeedback tf = BuildSWCancelOrderFeedback(cancelOrder); ;
                 if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
                 {
-                    tf.TradeState = TradeState.Rejected;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                     await ProvideTradingFeedback(tf);
                     swTradeFeedback.Add(tf);
@@ -1086,7 +1086,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     Asset = assetId,
                     OrderID = Convert.ToInt64(cancelOrder.OrderId)
                 });
-                tf.TradeState = TradeState.Sent;
+                tf.TradeState = TradeState.Sending;
             }
 
             // When no order was known, nothing is sent and only the per-order rejections are
@@ -1102,7 +1102,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 GetSecret(),
                 cancelAction,
                 GetVaultAddress(),
-                PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Main
+                PrivateExchange.Requestor.Key.GetApiKeyDTO().Site == ExchangeSite.Live
             );
 
             HyperLiquidOrderCancellationResponse response = new HyperLiquidOrderCancellationResponse();
@@ -1119,7 +1119,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 // status loop below is skipped.
                 foreach (var tf in sentFeedback)
                 {
-                    tf.TradeState = TradeState.Rejected;
+                    tf.TradeState = TradeState.Failed;
                     tf.ExchangeFeedback = ex.Message;
                     tf.ErrorMessage = ex.Message;
                     await ProvideTradingFeedback(tf);
@@ -1137,13 +1137,13 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     SWCancelOrderFeedback tf = sentFeedback[i++];
                     if (!status.Value.IsNullOrEmpty())
                     {
-                        tf.TradeState = status.Value.ToLower() == "success" ? TradeState.Filled : TradeState.Rejected;
+                        tf.TradeState = status.Value.ToLower() == "success" ? TradeState.Successful : TradeState.Failed;
                     }
                     else
                     {
-                        tf.TradeState = TradeState.Rejected;
+                        tf.TradeState = TradeState.Failed;
                         tf.ErrorMessage = status.Error;
-                        tf.SetExchangeErrorMessageAndCode(ExchangeName.HyperLiquid, status.Error, "", _exchangeServicePackage.ExchangeErrorHelper);
+                        tf.SetExchangeErrorMessageAndCode(ExchangeName.Hyperliquid, status.Error, "", _exchangeServicePackage.ExchangeErrorHelper);
                     }
                     tf.ExchangeOrderId = tf.SWOrder.Id;
                     var ensureOrderAddedInfo = new SWEnsureOrderAddedInfo()
@@ -1171,7 +1171,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             // the lookup is redirected there. The with-expression builds a copy and leaves the
             // caller's instrument unchanged.
             var kind = _abstractionState is AbstractionState.UnifiedAccount or AbstractionState.PortfolioMargin 
-                ? ExchangeInstrumentKind.Perps
+                ? ExchangeInstrumentKind.USDCPerpetual
                 : ExchangeInstrumentKind.Spot;
             var newInstrument = instrument with { ExchangeInstrumentKind = kind };
             return base.CalculateSpotAvailableBalances(ab, newInstrument);
@@ -1187,7 +1187,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             // In these modes one Perps balance per currency covers every dex.
             if (_abstractionState is AbstractionState.UnifiedAccount or AbstractionState.PortfolioMargin)
             {
-                balance = GetBalanceForCurrency(instrument.SettlementCurrency, ExchangeInstrumentKind.Perps);
+                balance = GetBalanceForCurrency(instrument.SettlementCurrency, ExchangeInstrumentKind.USDCPerpetual);
             }
             else
             {
@@ -1199,7 +1199,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 if (_abstractionState == AbstractionState.DexAbstraction)
                 {
                     kind = instrument.SettlementCurrency == "USDC" 
-                        ? ExchangeInstrumentKind.DerivativePerp 
+                        ? ExchangeInstrumentKind.USDCPerpetual 
                         : ExchangeInstrumentKind.Spot;
                     dex = string.Empty;
                 }
@@ -1269,7 +1269,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             {
                 // Positions use the Long key in both margin modes, so both keys are checked. Only
                 // a changed price triggers notification and a margin limit recalculation.
-                var positionKey = GetPositionKey(instrument.SymbolSW, ExchangeInstrumentKind.DerivativePerp, PositionSide.Long, marginMode);
+                var positionKey = GetPositionKey(instrument.SymbolSW, ExchangeInstrumentKind.USDCPerpetual, PositionSide.Long, marginMode);
                 if (_positions.TryGetValue(positionKey, out var position))
                 {
                     if (swPrice.MarkPrice != null)
@@ -1308,7 +1308,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             bool shouldNotify = false;
             foreach (var marginMode in new MarginMode[] { MarginMode.Cross, MarginMode.Isolated })
             {
-                var positionKey = GetPositionKey(instrument.SymbolSW, ExchangeInstrumentKind.DerivativePerp, PositionSide.Long, marginMode);
+                var positionKey = GetPositionKey(instrument.SymbolSW, ExchangeInstrumentKind.USDCPerpetual, PositionSide.Long, marginMode);
                 if (_positions.TryGetValue(positionKey, out var position))
                 {
                     if (sWTradeMetadatum.OpenInterestInDefaultCurrency != null)
@@ -1337,7 +1337,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             // The key depends on the abstraction state. A state change therefore moves holdings to
             // new keys, and RefreshAbstractionStateIfChanged drops the old ones.
             var kind = _abstractionState is AbstractionState.UnifiedAccount or AbstractionState.PortfolioMargin 
-                ? ExchangeInstrumentKind.Perps 
+                ? ExchangeInstrumentKind.USDCPerpetual 
                 : ExchangeInstrumentKind.Spot;
             foreach (var bal in balances.Balances)
             {
@@ -1402,13 +1402,13 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                         continue;
                     }
 
-                    var key = GetBalanceKey(ExchangeInstrumentKind.DerivativePerp, currency, wrapper.Dex);
+                    var key = GetBalanceKey(ExchangeInstrumentKind.USDCPerpetual, currency, wrapper.Dex);
                     if (!_balances.TryGetValue(key, out var swBalance))
                     {
                         swBalance = GetNewSWBalance(key);
                         SetBaseCurrencyOnSWBalance(swBalance, currency);
                         await SetSWBalanceDisplayBaseCurrency(swBalance);
-                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.DerivativePerp;
+                        swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.USDCPerpetual;
                         if (!string.IsNullOrEmpty(wrapper.Dex))
                         {
                             swBalance.DexName = wrapper.Dex;
@@ -1457,7 +1457,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     {
                         var position = wrapper.Position;
                         var positionSide = PositionSide.Long;
-                        var kind = ExchangeInstrumentKind.DerivativePerp;
+                        var kind = ExchangeInstrumentKind.USDCPerpetual;
                         UniqueExchangeSymbol ues = _hyperLiquidBob.GetUESFromCoin(position.Coin);
 
                         if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(ues, out var ai))
@@ -1546,8 +1546,8 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                             }
                             else if (oldQtyEx != 0 && swPosition.QuantityExchange == 0)
                             {
-                                await Bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, OnSWPrice);
-                                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, OnSWTradeMetadata);
+                                await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnSWPrice);
+                                await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnSWTradeMetadata);
                             }
                         }
                     }
@@ -1615,7 +1615,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                         var symbolExchange = _hyperLiquidBob.GetUESFromCoin(order.Coin);
                         if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(symbolExchange, out var instrument))
                         {
-                            await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {symbolExchange} on Exchange {ExchangeName.HyperLiquid.ToString()}");
+                            await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {symbolExchange} on Exchange {ExchangeName.Hyperliquid.ToString()}");
                             // Orders for unresolvable coins are skipped before being stored.
                             continue;
                         }
@@ -1722,7 +1722,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                             // as is.
                             if (order.Size != order.OriginalSize && swOrder.OrderType != OrderType.Market)
                             {
-                                swOrder.OrderState = order.Size == 0 ? OrderState.Filled : OrderState.PartiallyFilled;
+                                swOrder.OrderState = order.Size == 0 ? OrderState.Filled : OrderState.PartFilled;
                             }
                             else
                             {
@@ -1762,7 +1762,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 await ReconcileOrdersAndUpdateIfNecessary
                 (
                     orders.Select(p => p.Order.OrderId).ToHashSet(),
-                    new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.DerivativePerp },
+                    new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.USDCPerpetual },
                     _hyperLiquidPrivateExchange.QueryOrder,
                     UpdateOrdersAndNotify
                 );
@@ -1954,7 +1954,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     // In unified or portfolio-margin mode, every balance whose kind is not Perps
                     // is removed, including vault equity and staking; the next recon recreates
                     // those two. In the other modes, Perps balances are removed.
-                    if ((showUnified ? kvp.Value.ExchangeInstrumentKind != ExchangeInstrumentKind.Perps : kvp.Value.ExchangeInstrumentKind == ExchangeInstrumentKind.Perps) 
+                    if ((showUnified ? kvp.Value.ExchangeInstrumentKind != ExchangeInstrumentKind.USDCPerpetual : kvp.Value.ExchangeInstrumentKind == ExchangeInstrumentKind.USDCPerpetual) 
                         && _balances.TryRemove(kvp.Key, out var removed))
                     {
                         removedBalances.Add(removed);
@@ -1972,7 +1972,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         private async Task UpdateReconTimerDelay()
         {
             var swExchanges = await _subWay.GetSWExchangeDTOs();
-            var apies = swExchanges.Where(x => x.ExchangeName == ExchangeName.HyperLiquid).Count();
+            var apies = swExchanges.Where(x => x.ExchangeName == ExchangeName.Hyperliquid).Count();
             if (apies < 2)
             {
                 _reconTimerDelay = 15000;
@@ -2001,13 +2001,13 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             // stamped with the current time.
             var qty = non_null_equities.Sum(x => x.Equity!.Value);
 
-            var key = GetBalanceKey(ExchangeInstrumentKind.HlpVaultEquity, "USDC");
+            var key = GetBalanceKey(ExchangeInstrumentKind.Vault, "USDC");
             if (!_balances.TryGetValue(key, out var swBalance))
             {
                 swBalance = GetNewSWBalance(key);
                 SetBaseCurrencyOnSWBalance(swBalance, "USDC");
                 await SetSWBalanceDisplayBaseCurrency(swBalance);
-                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.HlpVaultEquity;
+                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Vault;
                 _balances.TryAdd(key, swBalance);
             }
 
@@ -2036,13 +2036,13 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             var info = await _hyperLiquidPrivateExchange.GetStakingInfo();
 
-            var key = GetBalanceKey(ExchangeInstrumentKind.SpotStaking, "HYPE");
+            var key = GetBalanceKey(ExchangeInstrumentKind.Staking, "HYPE");
             if (!_balances.TryGetValue(key, out var swBalance))
             {
                 swBalance = GetNewSWBalance(key);
                 SetBaseCurrencyOnSWBalance(swBalance, "HYPE");
                 await SetSWBalanceDisplayBaseCurrency(swBalance);
-                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.SpotStaking;
+                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Staking;
                 _balances.TryAdd(key, swBalance);
             }
 
@@ -2090,7 +2090,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         {
             _swExchangeInfo.IsDisposed = true;
             _exchangeServicePackage.BufferManager.DisposeOfBuffer(_bufferMarginAdjustments);
-            Bob?.SubscribeToSWInstrumentDeltas(SWSubscribeType.Unsubscribe, SubscribeToActiveAssetDataForLeverageForNewlyListedInstruments);
+            Bob?.SubscribeToSWInstrumentDeltas(SWSubscribeType.UnSubscribe, SubscribeToActiveAssetDataForLeverageForNewlyListedInstruments);
             UnsubscribeFromAllSWPricesInTheBackground(OnSWPrice);
 
             _fetchLeverageAndUpdateTimer?.Dispose();
@@ -2256,11 +2256,11 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             switch (timeInForce.ToUpper())
             {
                 case "GTC":
-                    return TimeInForce.GoodTillCancel;
+                    return TimeInForce.GTC;
                 case "IOC":
-                    return TimeInForce.ImmediateOrCancel;
+                    return TimeInForce.IOC;
                 default:
-                    return TimeInForce.GoodTillCancel;
+                    return TimeInForce.GTC;
             }
         }
 
@@ -2276,7 +2276,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 case "Market":
                     return OrderType.Market;
                 case "Stop Market":
-                    return OrderType.StopMarket;
+                    return OrderType.StopLossMarket;
                 case "Take Profit Market":
                     return OrderType.TakeProfitMarket;
                 case "Stop Limit":

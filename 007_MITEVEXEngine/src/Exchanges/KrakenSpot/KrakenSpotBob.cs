@@ -152,7 +152,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
         public async Task HandleTickerMessageForSWPrices(KrakenSpotTickerMessageSocket kti)
         {
             MITEVEX.Models.EngineModels.UniqueExchangeSymbol usymbol =
-                new MITEVEX.Models.EngineModels.UniqueExchangeSymbol(kti.Pair, ExchangeInstrumentKind.MarginPerpetualFutures);
+                new MITEVEX.Models.EngineModels.UniqueExchangeSymbol(kti.Pair, ExchangeInstrumentKind.Margin);
             MITEVEX.Engine.Models.Public.SWInstrument marginInstrument;
             if (GetSWInstrumentFromUniqueExchangeSymbolInternal(usymbol, out marginInstrument))
             {
@@ -271,7 +271,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
                 // BBO sizes are expressed in the base currency.
-                bbo.SizeCurrencyType = CurrencyType.Base;
+                bbo.SizeCurrencyType = CurrencyType.BaseCurrency;
                 _bbos.TryAdd(bbo.SymbolSW, bbo);
             }
 
@@ -578,7 +578,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                     return OrderType.Limit;
                 default:
                     await Logger.LogWarningMessageOnce($"Could not determine OrderType for an order on {ExchangeName.ToString()} from the string {type}");
-                    return OrderType.None;
+                    return OrderType.Unknown;
             }
         }
 
@@ -623,16 +623,16 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             }
 
             swInstrument.QuoteCurrency = currencyDto.CurrencySW;
-            swInstrument.DefaultQuantityCurrencyType = CurrencyType.Base;
-            swInstrument.ExposureCurrencyType = CurrencyType.Base;
+            swInstrument.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
+            swInstrument.ExposureCurrencyType = CurrencyType.BaseCurrency;
             swInstrument.SWInstrumentTradeable = true;
             swInstrument.MinQuantity = ksi.OrderMin;
             // Step sizes come from decimal counts: a LotDecimals of 8 gives 0.00000001 and a
             // PairDecimals of 1 gives 0.1.
             swInstrument.QuantityStepSize = (decimal)Math.Pow(10, -ksi.LotDecimals);
             swInstrument.PriceStepSize = (decimal)Math.Pow(10, -ksi.PairDecimals);
-            swInstrument.SupportedTimeInForce.Add(TimeInForce.GoodTillCancel);
-            swInstrument.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
+            swInstrument.SupportedTimeInForce.Add(TimeInForce.GTC);
+            swInstrument.SupportedTimeInForce.Add(TimeInForce.IOC);
             swInstrument.PostOnlySupported = true;
             swInstrument.MarketOrdersSupported = true;
             SetSymbolSW(swInstrument);
@@ -648,8 +648,8 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             // The margin variant shares the exchange symbol with spot and differs only in
             // ExchangeInstrumentKind, which is how the ticker handler tells them apart. It is
             // marked not tradeable, settles in the quote currency and also accepts GoodTillDate.
-            swInstrument.InstrumentKind = InstrumentKind.InstantSettlement;
-            swInstrument.ExchangeInstrumentKind = ExchangeInstrumentKind.MarginPerpetualFutures;
+            swInstrument.InstrumentKind = InstrumentKind.Spot;
+            swInstrument.ExchangeInstrumentKind = ExchangeInstrumentKind.Margin;
             swInstrument.ExchangeName = ExchangeName.KrakenSpot;
             swInstrument.ExchangeTradingView = "KRAKEN";
             swInstrument.ExchangeSite = KrakenSpotMarketDataProvider.ExchangeSite;
@@ -667,16 +667,16 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
             swInstrument.QuoteCurrency = currencyDto.CurrencySW;
             swInstrument.SettlementCurrency = swInstrument.QuoteCurrency;
-            swInstrument.DefaultQuantityCurrencyType = CurrencyType.Base;
-            swInstrument.ExposureCurrencyType = CurrencyType.Base;
+            swInstrument.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
+            swInstrument.ExposureCurrencyType = CurrencyType.BaseCurrency;
             swInstrument.SymbolTradingView = swInstrument.SymbolSW;
             swInstrument.SWInstrumentTradeable = false;
             swInstrument.MinQuantity = ksi.OrderMin;
             swInstrument.QuantityStepSize = (decimal)Math.Pow(10, -ksi.LotDecimals);
             swInstrument.PriceStepSize = (decimal)Math.Pow(10, -ksi.PairDecimals);
-            swInstrument.SupportedTimeInForce.Add(TimeInForce.GoodTillCancel);
-            swInstrument.SupportedTimeInForce.Add(TimeInForce.GoodTillDate);
-            swInstrument.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
+            swInstrument.SupportedTimeInForce.Add(TimeInForce.GTC);
+            swInstrument.SupportedTimeInForce.Add(TimeInForce.GTD);
+            swInstrument.SupportedTimeInForce.Add(TimeInForce.IOC);
             swInstrument.PostOnlySupported = true;
             swInstrument.MarketOrdersSupported = true;
             SetSymbolSW(swInstrument);

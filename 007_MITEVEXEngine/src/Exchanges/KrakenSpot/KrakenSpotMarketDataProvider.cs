@@ -577,7 +577,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
         {
             // Only the socket subscription is cycled. Entries in _orderbookSubscribers are kept,
             // so existing callbacks resume receiving once the feed restarts.
-            await _krakenSpotBosSocket.SubscribeToOrderBookFeed25(SWSubscribeType.Unsubscribe, symbolExchange);
+            await _krakenSpotBosSocket.SubscribeToOrderBookFeed25(SWSubscribeType.UnSubscribe, symbolExchange);
             await Logger.Warn($"Refreshing KrakenSpot OrderBook for symbolExchange {symbolExchange}");
             await _krakenSpotBosSocket.SubscribeToOrderBookFeed25(SWSubscribeType.Subscribe, symbolExchange);
         }
@@ -590,7 +590,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
         public async Task RefreshFullOrderBook(string symbolExchange)
         {
             // Same as RefreshOrderBook but for the 1000-level feed and _fullOrderbookSubscribers.
-            await _krakenSpotBosSocket.SubscribeToOrderBookFeed1000(SWSubscribeType.Unsubscribe, symbolExchange);
+            await _krakenSpotBosSocket.SubscribeToOrderBookFeed1000(SWSubscribeType.UnSubscribe, symbolExchange);
             await Logger.Warn($"Refreshing KrakenSpot FullOrderBook for symbolExchange {symbolExchange}");
             await _krakenSpotBosSocket.SubscribeToOrderBookFeed1000(SWSubscribeType.Subscribe, symbolExchange);
         }

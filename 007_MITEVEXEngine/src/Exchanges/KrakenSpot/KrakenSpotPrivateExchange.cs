@@ -57,7 +57,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
     }
     public async Task SubscribeToBalances(SWSubscribeType subscribeType, Func<List<KrakenSpotBalance>, Task> callBack)
     {
-        if (subscribeType == SWSubscribeType.SUBSCRIBE)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             // The shared ownTrades channel is opened only for the first subscriber across
             // balances, positions and own trades. A duplicate callback fails TryAdd and does not
@@ -83,7 +83,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
     }
     public async Task SubscribeToPositions(SWSubscribeType subscribeType, Func<List<KrakenSpotPositionInfo>, Task> callBack)
     {
-        if (subscribeType == SWSubscribeType.SUBSCRIBE)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_positionsSubscribers.TryAdd(callBack, false) && _positionsSubscribers.Count == 1 &&
                         _balancesSubscribers.Count == 0 && _ownTradesSubscribers.Count == 0)
@@ -103,7 +103,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
     }
     public async Task SubscribeToOpenOrders(SWSubscribeType subscribeType, Func<List<KrakenSpotOrder>, Task> callBack)
     {
-        if (subscribeType == SWSubscribeType.SUBSCRIBE)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             // Open orders have their own socket channel. It opens on the first subscriber and
             // closes when the last one leaves.
@@ -123,7 +123,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
 
     public async Task SubscribeToOwnTrades(SWSubscribeType subscribeType, Func<List<KrakenSpotOwnTrade>, Task> callBack)
     {
-        if (subscribeType == SWSubscribeType.SUBSCRIBE)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_ownTradesSubscribers.TryAdd(callBack, false) && _ownTradesSubscribers.Count == 1 &&
                       _balancesSubscribers.Count == 0 && _positionsSubscribers.Count == 0)
@@ -236,7 +236,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/BalanceEx",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         var rs = await Requestor.Query<KrakenSpotResponse<Dictionary<string, KrakenSpotExtendedBalance>>>(queryParameters);
@@ -272,7 +272,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/OpenPositions",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         queryParameters.Parameters.Add("docalcs", true);
@@ -298,7 +298,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/OpenOrders",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         var rs = await Requestor.Query<KrakenSpotResponse<KrakenSpotOpenOrdersResult>>(queryParameters);
@@ -327,7 +327,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/QueryOrders",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         queryParameters.Parameters.Add("txid", orderId);
@@ -361,7 +361,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
             QueryParameters queryParameters = new QueryParameters()
             {
                 EndPoint = "/0/private/GetWebSocketsToken",
-                Method = Models.EngineModels.HttpMethod.POST,
+                Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
                 PerformAuthentication = true
             };
             // This throws if the response carries no result, and the cached token stays unchanged.
@@ -384,7 +384,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         {
             EndPoint = "/0/private/TradesHistory",
             PerformAuthentication = true,
-            Method = Models.EngineModels.HttpMethod.POST
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST
         };
         // Start and end are sent as Unix seconds.
         queryParameters.Parameters.Add("start", TimeUtils.SecondsFromDateTimeUTC(startDate).ToString());
@@ -416,7 +416,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/AddOrder",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         queryParameters.Parameters.AddOrOverrideNonNullPocoProperties(placeOrder);
@@ -428,7 +428,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/AddOrderBatch",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         // The whole batch is sent under the pair of the first order, so every order must share
@@ -444,7 +444,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/EditOrder",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         // Every non-null property becomes a parameter named by its lowercased property name, for
@@ -464,7 +464,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/CancelOrder",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         queryParameters.Parameters.Add("txid", orderId);
@@ -475,7 +475,7 @@ public class KrakenSpotPrivateExchange : PrivateExchangeBase
         QueryParameters queryParameters = new QueryParameters()
         {
             EndPoint = "/0/private/CancelOrderBatch",
-            Method = Models.EngineModels.HttpMethod.POST,
+            Method = MITEVEX.Models.EngineModels.HttpMethod.POST,
             PerformAuthentication = true
         };
         var postObject = new KrakenSpotBatchOrderCancel() { OrderIds = orderIds };

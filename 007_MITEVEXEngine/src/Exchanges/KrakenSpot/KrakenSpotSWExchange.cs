@@ -134,7 +134,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 await _balancesSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.BalancesLoaded)
                 {
-                    await KrakenSpotPrivateExchange.SubscribeToBalances(SWSubscribeType.Persisted, OnBalances);
+                    await KrakenSpotPrivateExchange.SubscribeToBalances(SWSubscribeType.Subscribe, OnBalances);
                     _swExchangeInfo.BalancesLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -154,7 +154,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 await _positionsSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.PositionsLoaded)
                 {
-                    await KrakenSpotPrivateExchange.SubscribeToPositions(SWSubscribeType.Persisted, OnPositions);
+                    await KrakenSpotPrivateExchange.SubscribeToPositions(SWSubscribeType.Subscribe, OnPositions);
                     _swExchangeInfo.PositionsLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -175,7 +175,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
                 if (!_swExchangeInfo.OrdersLoaded)
                 {
-                    await KrakenSpotPrivateExchange.SubscribeToOpenOrders(SWSubscribeType.Persisted, OnOrderUpdates);
+                    await KrakenSpotPrivateExchange.SubscribeToOpenOrders(SWSubscribeType.Subscribe, OnOrderUpdates);
                     _swExchangeInfo.OrdersLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -197,7 +197,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
                 if (!_swExchangeInfo.FillsLoaded)
                 {
-                    await KrakenSpotPrivateExchange.SubscribeToOwnTrades(SWSubscribeType.Persisted, OnOwnTrades);
+                    await KrakenSpotPrivateExchange.SubscribeToOwnTrades(SWSubscribeType.Subscribe, OnOwnTrades);
                     _swExchangeInfo.FillsLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -343,7 +343,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                     swOrder.ClientOrderId = order.UserRef.ToString();
                     swOrder.SymbolExchange = swInstrument.SymbolExchange;
                     swOrder.SymbolSW = swInstrument.SymbolSW;
-                    swOrder.PositionSide = PositionSide.Both;
+                    swOrder.PositionSide = PositionSide.Net;
                     swOrder.InstrumentHashCode = swInstrument.HashCode;
                     swOrder.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
                     swOrder.InstrumentKind = swInstrument.InstrumentKind;
@@ -392,7 +392,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 // A "partial" marker in the miscellaneous field overrides the status-derived
                 // state. For example, status "open" with misc "partial" becomes PartiallyFilled.
                 if (order.Miscellaneous != null && order.Miscellaneous.Contains("partial"))
-                    swOrder.OrderState = OrderState.PartiallyFilled;
+                    swOrder.OrderState = OrderState.PartFilled;
 
                 if (order.TimeInForce != null)
                 {
@@ -407,7 +407,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
                 // Only Limit and Market orders have no trigger reference. Every other type,
                 // including Unknown, is set to Mark.
-                swOrder.TriggerReferencePrice = (swOrder.OrderType == OrderType.Limit || swOrder.OrderType == OrderType.Market) ? TriggerReferencePrice.Unspecified : TriggerReferencePrice.Mark;
+                swOrder.TriggerReferencePrice = (swOrder.OrderType == OrderType.Limit || swOrder.OrderType == OrderType.Market) ? TriggerReferencePrice.None : TriggerReferencePrice.MarkPrice;
 
                 if (order.Description != null && order.Description.Price != null)
                 {
@@ -494,7 +494,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                     swOrder.ClientOrderId = trade.UserRef;
                     swOrder.SymbolExchange = swInstrument.SymbolExchange;
                     swOrder.SymbolSW = swInstrument.SymbolSW;
-                    swOrder.PositionSide = PositionSide.Both;
+                    swOrder.PositionSide = PositionSide.Net;
                     swOrder.InstrumentHashCode = swInstrument.HashCode;
                     swOrder.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
                     swOrder.InstrumentKind = swInstrument.InstrumentKind;
@@ -560,7 +560,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             // values set by the previous one, and the Id is set only when the key is first
             // created.
             var bpoKind = ExchangeInstrumentKind.Margin;
-            var bpoSide = PositionSide.Both;
+            var bpoSide = PositionSide.Net;
 
             foreach (KrakenSpotPositionInfo kraken_position in kraken_positions)
             {
@@ -584,7 +584,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 if (string.IsNullOrEmpty(kraken_position.TradeID))
                     continue;
 
-                string positionKey = GetPositionKey(swInstrument.SymbolSW, bpoKind, bpoSide, Models.EngineModels.MarginMode.Cross);
+                string positionKey = GetPositionKey(swInstrument.SymbolSW, bpoKind, bpoSide, MITEVEX.Models.EngineModels.MarginMode.Cross);
 
                 if (!_positions.TryGetValue(positionKey, out var swPosition))
                 {
@@ -593,7 +593,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                     swPosition.PositionSide = bpoSide;
                     swPosition.QuantityExchangeUnit = swInstrument.GetDefaultQuantityCurrency();
                     
-                    swPosition.MarginMode = Models.EngineModels.MarginMode.Cross;
+                    swPosition.MarginMode = MITEVEX.Models.EngineModels.MarginMode.Cross;
                     _positions.TryAdd(positionKey, swPosition); 
                 }
 
@@ -614,7 +614,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 {
                     // Prices are subscribed to when the quantity goes from 0 to non-zero, so
                     // OnSWPrice can keep mark and last prices current.
-                    await Bob.SubscribeToSWPrices(SWSubscribeType.Persisted, swPosition.SymbolSW, OnSWPrice, 0);
+                    await Bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, swPosition.SymbolSW, OnSWPrice, 0);
                 }
 
                 // All five values must be non-zero. Otherwise the entry price, leverage and margin
@@ -657,7 +657,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                     {
                         if(!kraken_positions.Any(x => KrakenSpotMarketDataProvider.ExchangeInstruments[x.Pair].WebSocketPairName == position.Value.SymbolExchange))
                         {
-                            await Bob.SubscribeToSWPrices(SWSubscribeType.WillBeUnsubscribed, position.Value.SymbolSW, OnSWPrice, 0);
+                            await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, position.Value.SymbolSW, OnSWPrice, 0);
                         }
                         _positions.TryRemove(position.Key, out var ignored);
                     }
@@ -675,11 +675,11 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
         private async Task OnSWPrice(SWPriceDTO swPrice)
         {
             ExchangeInstrumentKind exchangeInstrumentKind = ExchangeInstrumentKind.Margin;
-            PositionSide positionSide = PositionSide.Both;
+            PositionSide positionSide = PositionSide.Net;
 
             // The key is built the same way as in UpdatePositions, so prices for symbols without a
             // stored position are ignored.
-            string positionKey = GetPositionKey(swPrice.SymbolSW, exchangeInstrumentKind, positionSide, Models.EngineModels.MarginMode.Cross);
+            string positionKey = GetPositionKey(swPrice.SymbolSW, exchangeInstrumentKind, positionSide, MITEVEX.Models.EngineModels.MarginMode.Cross);
 
             if (!_positions.TryGetValue(positionKey, out var swPosition))
                 return;
@@ -705,7 +705,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out swInstrument))
             {
-                tf.TradeState = TradeState.Failure;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = Bob.ExchangeName + " could not look up SWInstrument from SymbolSW: " + order.SymbolSW;
                 await ProvideTradingFeedback(tf);
                 return null;
@@ -727,7 +727,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
             if (krakenPlaceOrder.Pair == null)
             {
-                tf.TradeState = TradeState.Failure;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = Bob.ExchangeName + " could not look up ExchangeInstrument from SymbolExchange: " + swInstrument.SymbolExchange;
                 await ProvideTradingFeedback(tf);
                 return null;
@@ -740,7 +740,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 if (limitOrder.PostOnly == true)
                     krakenPlaceOrder.OFlags = "post";
                 // FillOrKill and Unknown leave TimeInForce unset in the request.
-                if (limitOrder.TimeInForce != TimeInForce.FillOrKill && limitOrder.TimeInForce != TimeInForce.Unknown)
+                if (limitOrder.TimeInForce != TimeInForce.FOK && limitOrder.TimeInForce != TimeInForce.Unknown)
                     krakenPlaceOrder.TimeInForce = limitOrder.TimeInForce.ToString();
             }
             else if (order is SWPlaceMarketOrder marketOrder)
@@ -773,7 +773,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
             try
             {
-                tf.TradeState = TradeState.Pending;
+                tf.TradeState = TradeState.Sending;
                 krakenFeedback = await KrakenSpotPrivateExchange.PlaceOrder(krakenPlaceOrder);
             }
             catch (ExchangeException ex)
@@ -787,7 +787,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             // together.
             if (krakenFeedback.Errors.Count > 0)
             {
-                tf.TradeState = TradeState.Failure;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = string.Join(", ", krakenFeedback.Errors);
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -801,19 +801,19 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             {
                 // A missing result means it is unknown whether the order was created, so it is
                 // reported as assumed failed.
-                tf.TradeState = TradeState.TimeOutAssumeFailure;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "No feedback.";
             }
             else if (krakenPlacementFeedback.TradeID.Length > 0)
             {
-                tf.TradeState = TradeState.Success;
+                tf.TradeState = TradeState.Successful;
                 tf.ClientOrderId = order.ClientOrderId;
                 // The first txid returned is used as the exchange order ID.
                 tf.ExchangeOrderId = krakenPlacementFeedback.TradeID.First().ToString();
             }
             else if (!string.IsNullOrEmpty(krakenPlacementFeedback.Error))
             {
-                tf.TradeState = TradeState.Failure;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = krakenPlacementFeedback.Error;
             }
 
@@ -888,7 +888,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
                 if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out var swInstrument))
                 {
-                    tf.TradeState = TradeState.Failure;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Could not retrieve SWInstrument from symbolSW {order.SymbolSW} on Exchange {PrivateExchange.ExchangeName}";
                     await ProvideTradingFeedback(tf);
                     continue;
@@ -903,7 +903,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                     krakenOrders.Add(krakenPlaceOrder);
 
 
-                tf.TradeState = TradeState.Pending;
+                tf.TradeState = TradeState.Sending;
             }
             // This splits the orders into batches of at most 15, e.g. 20 orders become batches of
             // 15 and 5, and all batches are sent concurrently below.
@@ -958,7 +958,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
                 if (!string.IsNullOrEmpty(krakenTaskResult.Error))
                 {
-                    tfb.TradeState = TradeState.Failure;
+                    tfb.TradeState = TradeState.Failed;
                     tfb.ClientOrderId = order.ClientOrderId;
                     tfb.ExchangeFeedback = krakenTaskResult.Error;
                     tfb.ErrorMessage = krakenTaskResult.Error;
@@ -968,7 +968,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 }
                 else
                 {
-                    tfb.TradeState = TradeState.Success;
+                    tfb.TradeState = TradeState.Successful;
                     tfb.ClientOrderId = order.ClientOrderId;
                     tfb.ExchangeOrderId = krakenTaskResult.TradeID.ToString();
                     tfb.ExchangeFeedback = krakenTaskResult;
@@ -988,7 +988,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 {
                     SWPlaceOrder order = orders[i];
                     SWPlaceOrderFeedback tfb = BuildSWPlaceOrderFeedback(order);
-                    tfb.TradeState = TradeState.Failure;
+                    tfb.TradeState = TradeState.Failed;
                     tfb.ClientOrderId = order.ClientOrderId;
                     tfb.ExchangeFeedback = errorMessage;
                     tfb.ErrorMessage = errorMessage;
@@ -1009,7 +1009,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             // order.
             if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.Failure;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -1019,7 +1019,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
             try
             {
-                tf.TradeState = TradeState.Pending;
+                tf.TradeState = TradeState.Sending;
                 await KrakenSpotPrivateExchange.CancelOrder(cancelOrder.OrderId);
             }
             catch (ExchangeException ex)
@@ -1029,7 +1029,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 return tf;
             }
 
-            tf.TradeState = TradeState.Success;
+            tf.TradeState = TradeState.Successful;
 
             SWEnsureOrderAddedInfo searchInfo = new SWEnsureOrderAddedInfo()
             {
@@ -1075,7 +1075,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
                 if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
                 {
-                    tf.TradeState = TradeState.Failure;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName + ".";
                     await ProvideTradingFeedback(tf);
                 }
@@ -1088,7 +1088,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
             foreach (var tf in swTradeFeedback)
             {
-                tf.TradeState = TradeState.Pending;
+                tf.TradeState = TradeState.Sending;
             }
             try
             {
@@ -1103,7 +1103,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
 
                 foreach (var tf in swTradeFeedback)
                 {
-                    tf.TradeState = TradeState.Success;
+                    tf.TradeState = TradeState.Successful;
 
                     SWEnsureOrderAddedInfo searchInfo = new SWEnsureOrderAddedInfo()
                     {
@@ -1128,7 +1128,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 string errorMessage = ex.InnerException?.Message ?? ex.Message;
                 foreach (var tf in swTradeFeedback)
                 {
-                    tf.TradeState = TradeState.Failure;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = errorMessage;
                     await ProvideTradingFeedback(tf);
                 }
@@ -1229,11 +1229,11 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 case "limit":
                     return OrderType.Limit;
                 case "stop-loss":
-                    return OrderType.StopLoss;
+                    return OrderType.StopLossMarket;
                 case "stop-loss-limit":
                     return OrderType.StopLossLimit;
                 case "take-profit":
-                    return OrderType.TakeProfit;
+                    return OrderType.TakeProfitMarket;
                 case "take-profit-limit":
                     return OrderType.TakeProfitLimit;
                 default:
@@ -1247,12 +1247,12 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             switch (orderState)
             {
                 case "open":
-                    return OrderState.Placed;
+                    return OrderState.Open;
                 case "pending":
-                    return OrderState.PendingNew;
+                    return OrderState.Received;
                 // The exchange spells this status "canceled" with a single l.
                 case "canceled":
-                    return OrderState.Canceled;
+                    return OrderState.Cancelled;
                 case "closed":
                     // A "closed" status is treated as fully filled.
                     return OrderState.Filled;
@@ -1267,11 +1267,11 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             switch (timeInForce)
             {
                 case "GTC":
-                    return TimeInForce.GoodTillCancel;
+                    return TimeInForce.GTC;
                 case "IOC":
-                    return TimeInForce.ImmediateOrCancel;
+                    return TimeInForce.IOC;
                 case "GTD":
-                    return TimeInForce.GoodTillDate;
+                    return TimeInForce.GTD;
                 default:
                     await Logger.LogWarningMessageOnce("Could not determine TimeInForce for an order on " + Key.ExchangeName + " from the string " + timeInForce, null);
                     return TimeInForce.Unknown;

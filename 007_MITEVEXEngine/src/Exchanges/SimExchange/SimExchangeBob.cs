@@ -443,16 +443,16 @@ public class SimExchangeBob : Bob
         var instrument = new SWInstrument
         {
             ExchangeName = WebService.Models.ExchangeName.SimExchange,
-            ExchangeSite = ExchangeSite.Global,
+            ExchangeSite = ExchangeSite.Live,
             SymbolExchange = symbolExchange,
-            ExchangeInstrumentKind = ExchangeInstrumentKind.Perpetual,
-            InstrumentKind = InstrumentKind.Derivative,
+            ExchangeInstrumentKind = ExchangeInstrumentKind.Swap,
+            InstrumentKind = InstrumentKind.Perp,
             BaseCurrency = instrumentConfig.BaseCurrency,
             QuoteCurrency = instrumentConfig.QuoteCurrency,
             SettlementCurrency = instrumentConfig.SettlementCurrency,
-            ExposureCurrencyType = CurrencyType.Base,
+            ExposureCurrencyType = CurrencyType.BaseCurrency,
             SWInstrumentTradeable = true,
-            DefaultQuantityCurrencyType = CurrencyType.Base,
+            DefaultQuantityCurrencyType = CurrencyType.BaseCurrency,
             MinQuantity = instrumentConfig.MinQuantity,
             MaxQuantityLimit = instrumentConfig.MaxQuantityLimit,
             MaxQuantityMarket = instrumentConfig.MaxQuantityMarket,
@@ -599,7 +599,7 @@ public class SimExchangeBob : Bob
     {
         // Every callback looks up the Perpetual kind, because the sim only lists perps. Spot
         // shadows are never matched here.
-        var uSymbol = new UniqueExchangeSymbol(price.Symbol, ExchangeInstrumentKind.Perpetual);
+        var uSymbol = new UniqueExchangeSymbol(price.Symbol, ExchangeInstrumentKind.Swap);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uSymbol, out var tradedInstrument))
         {
             await Logger.LogWarningMessageOnce(
@@ -623,7 +623,7 @@ public class SimExchangeBob : Bob
 
     public async Task OnLastPriceForCurrencyConversion(SimExchangeMarketPrice price)
     {
-        var uSymbol = new UniqueExchangeSymbol(price.Symbol, ExchangeInstrumentKind.Perpetual);
+        var uSymbol = new UniqueExchangeSymbol(price.Symbol, ExchangeInstrumentKind.Swap);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uSymbol, out var tradedInstrument))
         {
             // Unlike the other callbacks, an unknown symbol throws here instead of logging a
@@ -674,7 +674,7 @@ public class SimExchangeBob : Bob
 
     public async Task OnBBO(SimExchangeBBO bbo)
     {
-        var uSymbol = new UniqueExchangeSymbol(bbo.Symbol, ExchangeInstrumentKind.Perpetual);
+        var uSymbol = new UniqueExchangeSymbol(bbo.Symbol, ExchangeInstrumentKind.Swap);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uSymbol, out var tradedInstrument))
         {
             await Logger.LogWarningMessageOnce(
@@ -688,7 +688,7 @@ public class SimExchangeBob : Bob
             snapshot.SymbolExchange = tradedInstrument.SymbolExchange;
             snapshot.ExchangeInstrumentKind = tradedInstrument.ExchangeInstrumentKind;
             snapshot.SymbolSW = tradedInstrument.SymbolSW;
-            snapshot.SizeCurrencyType = CurrencyType.Base;
+            snapshot.SizeCurrencyType = CurrencyType.BaseCurrency;
             _bbos.TryAdd(snapshot.SymbolSW, snapshot);
         }
 
@@ -707,7 +707,7 @@ public class SimExchangeBob : Bob
 
     public async Task OnTrade(SimExchangeMarketTrade trade)
     {
-        var uSymbol = new UniqueExchangeSymbol(trade.Symbol, ExchangeInstrumentKind.Perpetual);
+        var uSymbol = new UniqueExchangeSymbol(trade.Symbol, ExchangeInstrumentKind.Swap);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uSymbol, out var tradedInstrument))
         {
             await Logger.LogWarningMessageOnce(
@@ -791,7 +791,7 @@ public class SimExchangeBob : Bob
 
     public async Task OnMarketCandle(SimExchangeMarketCandle simCandle)
     {
-        var uSymbol = new UniqueExchangeSymbol(simCandle.Symbol, ExchangeInstrumentKind.Perpetual);
+        var uSymbol = new UniqueExchangeSymbol(simCandle.Symbol, ExchangeInstrumentKind.Swap);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uSymbol, out var tradedInstrument))
         {
             await Logger.LogWarningMessageOnce(
@@ -824,7 +824,7 @@ public class SimExchangeBob : Bob
 
     public async Task HandleFullOrderBookSnapshot(SimExchangeOrderBookSnapshot snapshot)
     {
-        var uSymbol = new UniqueExchangeSymbol(snapshot.Symbol, ExchangeInstrumentKind.Perpetual);
+        var uSymbol = new UniqueExchangeSymbol(snapshot.Symbol, ExchangeInstrumentKind.Swap);
         if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uSymbol, out var tradedInstrument))
         {
             throw new Exception(

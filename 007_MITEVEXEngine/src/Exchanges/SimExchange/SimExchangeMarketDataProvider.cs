@@ -259,7 +259,7 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
 
         // The engine handler is detached only when no topic for this symbol still has a
         // subscriber.
-        if (subscribeType == SWSubscribeType.Unsubscribe &&
+        if (subscribeType == SWSubscribeType.UnSubscribe &&
             _simulationEngines.TryGetValue(symbolExchange, out engine) &&
             !HasAnyPublicSubscriber(symbolExchange))
         {

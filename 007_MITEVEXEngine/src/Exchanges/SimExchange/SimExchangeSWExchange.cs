@@ -110,7 +110,7 @@ public class SimExchangeSWExchange(
         }
 
         string balanceKey = GetBalanceKey(
-            ExchangeInstrumentKind.SQUARE,
+            ExchangeInstrumentKind.Swap,
             coin,
             "");
         if (!_balances.TryGetValue(
@@ -125,7 +125,7 @@ public class SimExchangeSWExchange(
                 balance,
                 false);
             balance.ExchangeInstrumentKind =
-                ExchangeInstrumentKind.SQUARE;
+                ExchangeInstrumentKind.Swap;
             _balances.TryAdd(
                 balance.BaseCurrency,
                 balance);
@@ -145,13 +145,13 @@ public class SimExchangeSWExchange(
         // position. Spot instruments get no margin settings.
         int leverage = 1;
         AccountInstrument accountInstrument = new(this.PrivateExchange.Requestor.Key.UniqueId);
-        if (swi.InstrumentKind == InstrumentKind.SPOT)
+        if (swi.InstrumentKind == InstrumentKind.Spot)
             return accountInstrument;
         else
         {
-            accountInstrument.MarginMode = MarginMode.ISOLATED;
+            accountInstrument.MarginMode = MarginMode.Isolated;
             accountInstrument.IsolatedMarginLeverage = leverage;
-            accountInstrument.PositionMode = PositionMode.MergedSingle;
+            accountInstrument.PositionMode = PositionMode.Oneway;
         }
 
         return accountInstrument;
@@ -247,7 +247,7 @@ public class SimExchangeSWExchange(
         if (!_orders.TryGetValue(order.OrderId.ToString(), out SWOrder? swo))
         {            UniqueExchangeSymbol uniqueSymbol =
                 new UniqueExchangeSymbol(order.Symbol,
-                    ExchangeInstrumentKind.SQUARE);
+                    ExchangeInstrumentKind.Swap);
             if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(
                     uniqueSymbol,
                     out SWInstrument? swInstrument))
@@ -264,7 +264,7 @@ public class SimExchangeSWExchange(
             swo.ClientOrderId = order.ClientOrderId;
             swo.SymbolExchange = order.Symbol;
             swo.SymbolSW = swInstrument.SymbolSW;
-            swo.PositionSide = PositionSide.Both;
+            swo.PositionSide = PositionSide.Net;
             swo.InstrumentHashCode = swInstrument.HashCode;
             swo.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
             swo.BaseCurrency = swInstrument.BaseCurrency;
@@ -320,7 +320,7 @@ public class SimExchangeSWExchange(
         swo.TimeInForce =
             await GetTimeInForce(order.TimeInForce.ToString());
         // PostOnly is derived from the raw string, case-insensitively. GetTimeInForce has no
-        // PostOnly case, so such an order gets TimeInForce UNSPECIFIED and a one-time warning
+        // PostOnly case, so such an order gets TimeInForce Unknown and a one-time warning
         // while PostOnly is true.
         swo.PostOnly = swo.TimeInForceString.ToLower() == "postonly";
         await NotifyOrdersChanged();
@@ -332,7 +332,7 @@ public class SimExchangeSWExchange(
 
         UniqueExchangeSymbol uniqueSymbol = new UniqueExchangeSymbol(
             fill.Symbol,
-            ExchangeInstrumentKind.SQUARE);
+            ExchangeInstrumentKind.Swap);
         if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(
                 uniqueSymbol,
                 out SWInstrument? swInstrument))
@@ -354,7 +354,7 @@ public class SimExchangeSWExchange(
             order.ClientOrderId = fill.ClientOrderId;
             order.SymbolExchange = fill.Symbol;
             order.SymbolSW = swInstrument.SymbolSW;
-            order.PositionSide = PositionSide.Both;
+            order.PositionSide = PositionSide.Net;
             order.InstrumentHashCode = swInstrument.HashCode;
             order.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
             order.BaseCurrency = swInstrument.BaseCurrency;
@@ -379,7 +379,7 @@ public class SimExchangeSWExchange(
             // first.
             sWfill.SourceGuid = order.SourceGuid;
             sWfill.ExchangeName = PrivateExchange.ExchangeName;
-            sWfill.ExchangeInstrumentKind = ExchangeInstrumentKind.SQUARE;
+            sWfill.ExchangeInstrumentKind = ExchangeInstrumentKind.Swap;
             sWfill.OrderId = fill.OrderId.ToString();
             sWfill.ClientOrderId = fill.ClientOrderId;
             sWfill.SymbolExchange = fill.Symbol;
@@ -412,18 +412,18 @@ public class SimExchangeSWExchange(
 
         // Spot fills end here. Only non-spot instruments keep positions and margin.
         if (swInstrument.InstrumentKind ==
-            InstrumentKind.SPOT)
+            InstrumentKind.Spot)
         {
             return;
         }
 
         PositionSide positionSide =
-            PositionSide.Both;
+            PositionSide.Net;
         ExchangeInstrumentKind exchangeInstrumentKind =
-            ExchangeInstrumentKind.SQUARE;
+            ExchangeInstrumentKind.Swap;
 
         // A missing account instrument only logs a warning. The position key then uses
-        // MarginMode.UNSPECIFIED, and margin stays 0 because the lookup below fails too.
+        // MarginMode.None, and margin stays 0 because the lookup below fails too.
         if (!TryGetAccountInstrumentInternal(
                 swInstrument.SymbolSW,
                 out AccountInstrument? accountInstrument))
@@ -440,7 +440,7 @@ public class SimExchangeSWExchange(
             swInstrument.SymbolSW,
             exchangeInstrumentKind,
             positionSide,
-            accountInstrument?.MarginMode ?? MarginMode.UNSPECIFIED);
+            accountInstrument?.MarginMode ?? MarginMode.None);
         // Positions are created lazily on the first fill. _positionId gives sequential ids
         // starting at 1.
         if (!_positions.TryGetValue(key,
@@ -457,7 +457,7 @@ public class SimExchangeSWExchange(
             swPosition.SymbolExchange =
                 swInstrument.SymbolExchange;
             swPosition.SymbolSW = swInstrument.SymbolSW;
-            swPosition.PositionSide = PositionSide.Both;
+            swPosition.PositionSide = PositionSide.Net;
             swPosition.QuantityExchangeUnit =
                 swInstrument.GetDefaultQuantityCurrency();
             swPosition.BaseCurrency = swInstrument.BaseCurrency;
@@ -468,7 +468,7 @@ public class SimExchangeSWExchange(
                 swInstrument.SettlementCurrency;
             swPosition.ExposureCurrency =
                 swInstrument.GetExposureCurrency();
-            swPosition.MarginMode = MarginMode.ISOLATED;
+            swPosition.MarginMode = MarginMode.Isolated;
             _positions.TryAdd(key, swPosition);
         }
 
@@ -543,7 +543,7 @@ public class SimExchangeSWExchange(
                     && p.QuantityExchange != 0);
                 if (oldPositions == 1)
                 {
-                    await Bob.SubscribeToSWPrices(SWSubscribeType.UNSUBSCRIBE,
+                    await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe,
                         swInstrument.SymbolSW,
                         this.OnSWPrices,
                         includeSnapshot: false);
@@ -613,7 +613,7 @@ public class SimExchangeSWExchange(
             }
 
             string key = GetBalanceKey(
-                ExchangeInstrumentKind.SQUARE,
+                ExchangeInstrumentKind.Swap,
                 swCurrency.CurrencySW,
                 "");
             if (!_balances.TryGetValue(
@@ -628,7 +628,7 @@ public class SimExchangeSWExchange(
                     swBalance,
                     false);
                 swBalance.ExchangeInstrumentKind =
-                    ExchangeInstrumentKind.SQUARE;
+                    ExchangeInstrumentKind.Swap;
                 _balances.TryAdd(
                     key,
                     swBalance);
@@ -653,7 +653,7 @@ public class SimExchangeSWExchange(
 
     private async Task UpdateBalancesOnFill(SWFill order, SWInstrument sWInstrument)
     {
-        if (sWInstrument.InstrumentKind == InstrumentKind.SPOT)
+        if (sWInstrument.InstrumentKind == InstrumentKind.Spot)
         {
             if (!Bob.TryGetSWCurrencyFromExchangeCurrency(
                     sWInstrument.QuoteCurrency,
@@ -669,7 +669,7 @@ public class SimExchangeSWExchange(
             }
 
             string keyQuote = GetBalanceKey(
-                ExchangeInstrumentKind.SQUARE,
+                ExchangeInstrumentKind.Swap,
                 swCurrency.CurrencySW,
                 "");
             if (!_balances.TryGetValue(
@@ -684,7 +684,7 @@ public class SimExchangeSWExchange(
                     swBalance,
                     false);
                 swBalance.ExchangeInstrumentKind =
-                    ExchangeInstrumentKind.SQUARE;
+                    ExchangeInstrumentKind.Swap;
                 _balances.TryAdd(
                     keyQuote,
                     swBalance);
@@ -713,7 +713,7 @@ public class SimExchangeSWExchange(
             }
 
             string keyBase = GetBalanceKey(
-                ExchangeInstrumentKind.SQUARE,
+                ExchangeInstrumentKind.Swap,
                 swCurrency.CurrencySW,
                 "");
             if (!_balances.TryGetValue(
@@ -728,7 +728,7 @@ public class SimExchangeSWExchange(
                     swBalance,
                     false);
                 swBalance.ExchangeInstrumentKind =
-                    ExchangeInstrumentKind.SQUARE;
+                    ExchangeInstrumentKind.Swap;
                 _balances.TryAdd(
                     keyBase,
                     swBalance);
@@ -755,15 +755,15 @@ public class SimExchangeSWExchange(
         bool changed = false;
 
         List<SWPosition> positionsToUpdate = new();
-        PositionSide side = PositionSide.Both;
+        PositionSide side = PositionSide.Net;
         ExchangeInstrumentKind exchangeInstrumentKind =
-            ExchangeInstrumentKind.SQUARE;
+            ExchangeInstrumentKind.Swap;
 
         string key = GetPositionKey(
             swInstrument.SymbolSW,
             exchangeInstrumentKind,
             side,
-            MarginMode.CROSS);
+            MarginMode.Cross);
         if (_positions.TryGetValue(key, out SWPosition? position)
             && position.QuantityExchange != 0)
         {
@@ -774,7 +774,7 @@ public class SimExchangeSWExchange(
             swInstrument.SymbolSW,
             exchangeInstrumentKind,
             side,
-            MarginMode.ISOLATED);
+            MarginMode.Isolated);
         if (_positions.TryGetValue(key, out position)
             && position.QuantityExchange != 0)
         {
@@ -826,7 +826,7 @@ public class SimExchangeSWExchange(
         }
 
         string key = GetBalanceKey(
-            ExchangeInstrumentKind.SQUARE,
+            ExchangeInstrumentKind.Swap,
             swCurrency.CurrencySW,
             "");
         if (!_balances.TryGetValue(
@@ -841,7 +841,7 @@ public class SimExchangeSWExchange(
                 swBalance,
                 false);
             swBalance.ExchangeInstrumentKind =
-                ExchangeInstrumentKind.SQUARE;
+                ExchangeInstrumentKind.Swap;
             _balances.TryAdd(
                 key,
                 swBalance);
@@ -927,7 +927,7 @@ public class SimExchangeSWExchange(
         if (!_orders.TryGetValue(cancelOrder.OrderId,
                 out SWOrder? swo))
         {
-            tfc.TradeState = TradeState.FAILED_ACK;            
+            tfc.TradeState = TradeState.Failed;            
             tfc.ErrorMessage = "Order not available in Sandwich on Exchange " + this.Key.ExchangeName.ToString() + ".";
             await ProvideTradingFeedback(tfc);
             return tfc;
@@ -939,7 +939,7 @@ public class SimExchangeSWExchange(
 
         try
         {
-            tfc.TradeState = TradeState.SUBMITTING;
+            tfc.TradeState = TradeState.Sending;
             cancelStatus = await _simExchangePrivateExchange.CancelOrder(swo.SymbolExchange, cancelOrder.OrderId);
         }       
         catch (ExchangeException e)
@@ -953,7 +953,7 @@ public class SimExchangeSWExchange(
 
         if (cancelStatus == SimExchangeOrderMatchingResultStatus.CancelAccepted)
         {
-            tfc.TradeState = TradeState.ACK;
+            tfc.TradeState = TradeState.Successful;
         }
         else
         {
@@ -964,7 +964,7 @@ public class SimExchangeSWExchange(
                 _orders.TryRemove(cancelOrder.OrderId, out _);
                 await NotifyOrdersChanged();
             }
-            tfc.TradeState = TradeState.FAILED_ACK;
+            tfc.TradeState = TradeState.Failed;
             tfc.ExchangeFeedback = cancelStatus.ToString();
             tfc.ErrorMessage = cancelStatus.ToString();
         }
@@ -1002,7 +1002,7 @@ public class SimExchangeSWExchange(
                 order.SymbolSW,
                 out SWInstrument? swInstrument))
         {
-            tf.TradeState = TradeState.FAILED_ACK;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = Bob.ExchangeName.ToString() + " could not look up SWInstrument from SymbolSW: " + order.SymbolSW;
             await ProvideTradingFeedback(tf);
             return tf;
@@ -1028,13 +1028,13 @@ public class SimExchangeSWExchange(
 
         try
         {
-            tf.TradeState = TradeState.SUBMITTING;
+            tf.TradeState = TradeState.Sending;
             SimExchangeOrder simExchangeOrder = CreateOrder(order, swInstrument);
             placeOrderResponse = await _simExchangePrivateExchange.PlaceOrder(simExchangeOrder);
         }       
         catch (ExchangeException e)
         {
-            tf.TradeState = TradeState.FAILED_ACK;        
+            tf.TradeState = TradeState.Failed;        
             tf.ExchangeFeedback = e.ExchangeError.ToString();
             // Without an exchange error message, only ExchangeFeedback is filled.
             if (e.ExchangeError.ExchangeErrorMessage != null)
@@ -1052,14 +1052,14 @@ public class SimExchangeSWExchange(
         // thrown.
         if (placeOrderResponse.OrderMatchingStatus != SimExchangeOrderMatchingResultStatus.OK)
         {
-            tf.TradeState = TradeState.FAILED_ACK;
+            tf.TradeState = TradeState.Failed;
             tf.ExchangeFeedback = placeOrderResponse.OrderMatchingStatus.ToString();
             tf.ErrorMessage = placeOrderResponse.OrderMatchingStatus.ToString();
             await ProvideTradingFeedback(tf);
             return tf;
         }
         else
-            tf.TradeState = TradeState.ACK;
+            tf.TradeState = TradeState.Successful;
 
         tf.ClientOrderId = placeOrderResponse.ClientOrderId;
         tf.ExchangeOrderId = placeOrderResponse.OrderId.ToString();
@@ -1096,13 +1096,13 @@ public class SimExchangeSWExchange(
         SWPlaceOrder order)
     {
         // FLAT orders skip the check entirely.
-        if (order.BuySell == BuySell.FLAT)
+        if (order.BuySell == BuySell.None)
             return true;
 
-        if (swInstrument.InstrumentKind != InstrumentKind.SPOT)
+        if (swInstrument.InstrumentKind != InstrumentKind.Spot)
         {
-            PositionSide side   = PositionSide.Both;
-            ExchangeInstrumentKind category = ExchangeInstrumentKind.SQUARE;
+            PositionSide side   = PositionSide.Net;
+            ExchangeInstrumentKind category = ExchangeInstrumentKind.Swap;
 
             string posKey = GetPositionKey(
                 swInstrument.SymbolSW,
@@ -1122,14 +1122,14 @@ public class SimExchangeSWExchange(
                 swp.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 swp.SymbolExchange = swInstrument.SymbolExchange;
                 swp.SymbolSW = swInstrument.SymbolSW;
-                swp.PositionSide = PositionSide.Both;
+                swp.PositionSide = PositionSide.Net;
                 swp.QuantityExchangeUnit = swInstrument.GetDefaultQuantityCurrency();
                 swp.BaseCurrency = swInstrument.BaseCurrency;
                 swp.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
                 swp.QuoteCurrency = swInstrument.QuoteCurrency;
                 swp.SettlementCurrency = swInstrument.SettlementCurrency;
                 swp.ExposureCurrency = swInstrument.GetExposureCurrency();
-                swp.MarginMode = MarginMode.ISOLATED;
+                swp.MarginMode = MarginMode.Isolated;
             }
 
             decimal entryPrice = 0;
@@ -1202,7 +1202,7 @@ public class SimExchangeSWExchange(
                     out SWBalance? balance)
                 || balance.BaseCurrency_Available <= imr)
             {
-                tf.TradeState = TradeState.FAILED_ACK;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage =
                     "Insufficient available margin";
                 await ProvideTradingFeedback(tf);
@@ -1221,7 +1221,7 @@ public class SimExchangeSWExchange(
         {
             // For spot, a buy draws on the quote coin and a sell on the base coin. The wallet must
             // be strictly greater than the order quantity.
-            string coin = order.BuySell == BuySell.BUY
+            string coin = order.BuySell == BuySell.Buy
                 ? swInstrument.QuoteCurrency
                 : swInstrument.BaseCurrency;
             if (!_balances.TryGetValue(
@@ -1230,7 +1230,7 @@ public class SimExchangeSWExchange(
                 || balance.BaseCurrency_WalletBalance <=
                 order.Quantity)
             {
-                tf.TradeState = TradeState.FAILED_ACK;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage =
                     "Insufficient available margin";
                 await ProvideTradingFeedback(tf);
@@ -1245,7 +1245,7 @@ public class SimExchangeSWExchange(
     {
         SimExchangeOrder placeOrderRequest = new SimExchangeOrder();
         placeOrderRequest.Symbol = swInstrument.SymbolExchange;
-        placeOrderRequest.IsBuy = swOrder.BuySell == BuySell.BUY;
+        placeOrderRequest.IsBuy = swOrder.BuySell == BuySell.Buy;
         placeOrderRequest.ClientOrderId = swOrder.ClientOrderId;
         // Every order is placed under engine user 1.
         placeOrderRequest.UserId = 1;
@@ -1254,15 +1254,15 @@ public class SimExchangeSWExchange(
         {
             SWPlaceLimitOrder limitOrder = swOrder as SWPlaceLimitOrder;
             placeOrderRequest.OrderType = SimExchangeOrderType.Limit;
-            if (limitOrder.TimeInForce == TimeInForce.FILL_OR_KILL)
+            if (limitOrder.TimeInForce == TimeInForce.FOK)
             {
                 placeOrderRequest.TimeInForce = SimExchangeTimeInForce.FillOrKill;
             }
-            else if (limitOrder.TimeInForce == TimeInForce.IMMEDIATE_OR_CANCEL)
+            else if (limitOrder.TimeInForce == TimeInForce.IOC)
             {
                 placeOrderRequest.TimeInForce = SimExchangeTimeInForce.ImmediateOrCancel;
             }
-            else if (limitOrder.TimeInForce == TimeInForce.GOOD_TILL_CANCEL)
+            else if (limitOrder.TimeInForce == TimeInForce.GTC)
             {
                 // PostOnly is honoured only together with good-till-cancel. Other time-in-force
                 // values leave the engine's default in place.
@@ -1290,7 +1290,7 @@ public class SimExchangeSWExchange(
     }
     
     /// <summary>
-    /// Matching is case-insensitive. Unknown strings map to UNSPECIFIED with a one-time warning.
+    /// Matching is case-insensitive. Unknown strings map to Unknown with a one-time warning.
     /// </summary>
     protected async Task<OrderType> GetOrderType(string orderType)
     {
@@ -1299,12 +1299,12 @@ public class SimExchangeSWExchange(
         switch (temp)
         {
             case "market":
-                return OrderType.MARKET;
+                return OrderType.Market;
             case "limit":
-                return OrderType.LIMIT;
+                return OrderType.Limit;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + Key.ExchangeName.ToString() + " from the string " + orderType, null);
-                return OrderType.UNSPECIFIED;
+                return OrderType.Unknown;
         }
     }
 
@@ -1314,24 +1314,24 @@ public class SimExchangeSWExchange(
         switch (temp)
         {
             case "open":
-                return OrderState.OPEN;
+                return OrderState.Open;
             case "rejected":
-                return OrderState.REJECTED;
+                return OrderState.Rejected;
             case "partfilled":
-                return OrderState.PARTIALLY_FILLED;
+                return OrderState.PartFilled;
             case "filled":
-                return OrderState.FULLY_FILLED;
-            // A cancelled order maps to NOT_ACTIVE. An untriggered order counts as SUBMITTED and a
-            // triggered one as OPEN.
+                return OrderState.Filled;
+            // A cancelled order maps to Cancelled. An untriggered order counts as Untriggered and a
+            // triggered one as Open.
             case "cancelled":
-                return OrderState.NOT_ACTIVE;
+                return OrderState.Cancelled;
             case "untriggered":
-                return OrderState.SUBMITTED;
+                return OrderState.Untriggered;
             case "triggered":
-                return OrderState.OPEN;
+                return OrderState.Open;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine OrderState for an order on " + Key.ExchangeName.ToString() + " from the string " + orderState, null);
-                return OrderState.UNSPECIFIED;
+                return OrderState.Unknown;
         }
     }
 
@@ -1345,26 +1345,26 @@ public class SimExchangeSWExchange(
         switch (temp)
         {
             case "GoodTillCancel":
-                return TimeInForce.GOOD_TILL_CANCEL;
+                return TimeInForce.GTC;
             case "ImmediateOrCancel":
-                return TimeInForce.IMMEDIATE_OR_CANCEL;
+                return TimeInForce.IOC;
             case "FillOrKill":
-                return TimeInForce.FILL_OR_KILL;
+                return TimeInForce.FOK;
             default:
                 await Logger.LogWarningMessageOnce("Could not determine TimeInForce for an order on " + Key.ExchangeName.ToString() + " from the string " + timeInForce, null);
-                return TimeInForce.UNSPECIFIED;
+                return TimeInForce.Unknown;
         }
     }
     
     /// <summary>
-    /// Only SQUARE is supported, matching the kind used in every balance, order and position key in
+    /// Only Swap is supported, matching the kind used in every balance, order and position key in
     /// this class.
     /// </summary>
     public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
     {
         return new ()
         {
-            ExchangeInstrumentKind.SQUARE
+            ExchangeInstrumentKind.Swap
         };
     }
 }

@@ -126,7 +126,7 @@ public class UPbitMarketDataProvider : MarketDataProviderBase
     /// Routes a public socket message by its type to the subscribers of its market code. An order
     /// book message goes to the smallest-level subscribers only when it carries that level.
     /// </summary>
-    internal async Task OnSocketMessage(UPbitBaseSocketMessage message)
+    public async Task OnSocketMessage(UPbitBaseSocketMessage message)
     {
         switch (message.Type)
         {

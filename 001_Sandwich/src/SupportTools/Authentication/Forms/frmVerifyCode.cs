@@ -66,7 +66,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error(ex, nameof(btnVerify_Click));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, nameof(btnVerify_Click));
             }
         }
 
@@ -78,7 +78,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error(ex, nameof(btnCancel_Click));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, nameof(btnCancel_Click));
             }
         }
 
@@ -107,7 +107,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
             catch (Exception ex)
             {
                 // Send failures are only logged, and Resend re-enables when the countdown ends.
-                Loggers.Instance?.LoggerSync?.Error(ex, nameof(linkLabel1_LinkClicked));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, nameof(linkLabel1_LinkClicked));
             }
         }
 
@@ -138,7 +138,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error(ex, nameof(timer1_Tick));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, nameof(timer1_Tick));
             }
         }
     }

@@ -41,7 +41,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
             }
             catch (System.Exception ex)
             {
-                MITEVEX.Engine.Logging.Loggers.Instance?.LoggerSync?.Error(ex, nameof(llblRegionalSettings_LinkClicked));
+                Sandwich.ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, nameof(llblRegionalSettings_LinkClicked));
             }
         }
     }

@@ -91,4 +91,14 @@ public static class NumberUtils
         var format = maxDecimalPlaces > 0 ? "0." + new string('#', maxDecimalPlaces) : "0";
         return Math.Round(value / divisor, maxDecimalPlaces).ToString(format, CultureInfo.CurrentCulture) + suffix;
     }
+
+    /// <summary>
+    /// Simple annual rate of a rate paid every period: 0.0001 per 8 hours over 1095 periods gives 0.1095.
+    /// </summary>
+    public static decimal GetSimpleRateGivenPeriodRate(decimal periodRate, decimal periodsPerYear) => periodRate * periodsPerYear;
+
+    /// <summary>
+    /// Effective annual rate of a continuously compounded one: e^r - 1, so 0.1 gives about 0.10517.
+    /// </summary>
+    public static decimal GetSimpleRateGivenContinuouslyCompoundedRate(decimal continuouslyCompoundedRate) => (decimal)(Math.Exp((double)continuouslyCompoundedRate) - 1);
 }
