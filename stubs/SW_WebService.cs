@@ -65,6 +65,7 @@ namespace MITEVEX.Engine.Services
         private readonly ConcurrentDictionary<string, BillingNewOrder> _loggedOrders = new();
         private readonly ConcurrentDictionary<string, CompletedOrder> _completedOrders = new();
         private readonly ConcurrentDictionary<string, string> _affiliateCodes = new();
+        private readonly ConcurrentDictionary<string, string> _usedInviteCodes = new(StringComparer.OrdinalIgnoreCase);
         private readonly List<AcknowledgedBillingPolicy> _acknowledgedBillingPolicies = new();
         private Dictionary<string, string> _config;
         private SandwichUser _signedInUser;
@@ -112,6 +113,23 @@ namespace MITEVEX.Engine.Services
             var user = AddUser(email, $"{name} {surname}".Trim());
             user.AffiliateCode = affiliateCode;
             return Task.FromResult(user);
+        }
+
+        /// <summary>
+        /// A code is valid until a user registers with it.
+        /// </summary>
+        public Task<InviteCodeStatus> GetInviteCodeStatus(string inviteCode)
+        {
+            if (string.IsNullOrWhiteSpace(inviteCode))
+                return Task.FromResult(InviteCodeStatus.Invalid);
+            return Task.FromResult(_usedInviteCodes.ContainsKey(inviteCode) ? InviteCodeStatus.Used : InviteCodeStatus.Valid);
+        }
+
+        public Task<int> CreateUserWithInviteCode(string email, string name, string surname, string inviteCode)
+        {
+            AddUser(email, $"{name} {surname}".Trim());
+            _usedInviteCodes[inviteCode] = email;
+            return Task.FromResult(_users.Count);
         }
 
         public Task RegisterUser(int tosVersionId, string email, string name, string surname, string affiliateCode, OTPType otpType, string optKey, Device device)

@@ -226,7 +226,7 @@ namespace MITEVEX.Utilities
         /// <summary>
         /// Rounds up, normally used for sell orders
         /// </summary>
-        public static decimal RoundPriceStepSizeUp(ISWInstrument instrument, decimal price)
+        public static decimal RoundPriceStepSizeUp(this ISWInstrument instrument, decimal price)
         {
             // Ceiling moves toward positive infinity, so a negative price moves toward zero.
             if (instrument.PriceStepSize is not null)
@@ -242,7 +242,7 @@ namespace MITEVEX.Utilities
         /// Rounds down, normally used for buy order
         /// </summary>
         
-        public static decimal RoundPriceStepSizeDown(ISWInstrument instrument, decimal price)
+        public static decimal RoundPriceStepSizeDown(this ISWInstrument instrument, decimal price)
         {
             if (instrument.PriceStepSize is not null)
             {
@@ -314,7 +314,7 @@ namespace MITEVEX.Utilities
             return quantity;
         }
 
-        public static decimal RoundToQuantityStepSize(ISWInstrument instrument, decimal quantity)
+        public static decimal RoundToQuantityStepSize(this ISWInstrument instrument, decimal quantity)
         {
             // When NumberUtils returns null, the input quantity is returned unchanged.
             return NumberUtils.RoundValueDownToStepSize(quantity,
@@ -326,7 +326,7 @@ namespace MITEVEX.Utilities
         /// Math.Round without a mode rounds halves to even. With step 10, 25 becomes 20 and 35
         /// becomes 40.
         /// </summary>
-        public static decimal RoundToValueStepSize(ISWInstrument instrument, decimal quantity)
+        public static decimal RoundToValueStepSize(this ISWInstrument instrument, decimal quantity)
         {
             if (instrument.ValueStepSize is not null)
             {

@@ -34,6 +34,12 @@ public static class Extensions
         return continuationTask.Unwrap();
     }
 
+    public static async Task<T> WithAggregatedExceptions<T>(this Task<T> myTask)
+    {
+        await ((Task)myTask).WithAggregatedExceptions();
+        return myTask.Result;
+    }
+
 
     /// <summary>
     ///  Use only with timestamps

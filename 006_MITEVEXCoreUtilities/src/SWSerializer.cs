@@ -119,7 +119,7 @@ public static class SWSerializer
     /// <summary>
     /// Serializes the TValue to its json string representation. Ignore if TValue is null.
     /// </summary>
-    public static string SerializeIgnoreNull<TValue>(TValue value, JsonSerializerOptions? options = null)
+    public static string SerializeIgnoreNull<TValue>(this TValue value, JsonSerializerOptions? options = null)
     {
         if (options is null)
         {

@@ -15,7 +15,7 @@ public static class TimeUtils
 		return new DateTime( 1970, 1, 1 ).AddMilliseconds( milliseconds );
 	}
 
-	public static DateTime DateTimeFromSeconds( long seconds )
+	public static DateTime DateTimeFromSeconds( this long seconds )
 	{
 		return new DateTime( 1970, 1, 1 ).AddSeconds( seconds );
 	}
@@ -83,7 +83,7 @@ public static class TimeUtils
 	/// Kind is ignored in the subtraction, so a local time is treated as UTC. Convert.ToInt64
 	/// rounds to the nearest millisecond.
 	/// </summary>
-	public static long MillisecondsFromDateTimeUTC( DateTime dateTimeUTC )
+	public static long MillisecondsFromDateTimeUTC( this DateTime dateTimeUTC )
 	{
 		DateTime epoch = new DateTime( 1970, 1, 1 );
 		return Convert.ToInt64( ( dateTimeUTC - epoch ).TotalMilliseconds );

@@ -107,7 +107,7 @@ namespace Sandwich.PortfolioManager
             // Only the designer-defined columns are shown.
             dgvInstruments.AutoGenerateColumns = false;
             dgvInstruments.DataSource = Instruments;
-            Forms.Utils.SetDataGridDoubleBuffered(dgvInstruments);
+            Sandwich.Forms.Utils.SetDataGridDoubleBuffered(dgvInstruments);
         }
 
         /// <summary>
@@ -263,8 +263,7 @@ namespace Sandwich.PortfolioManager
                     {
                         switch (SelectedInstrument.GetInstrumentKindSW())
                         {
-                            case InstrumentKindSW.None:
-                            // Unknown and Undefined kinds leave whichever category was already
+                            // A kind of None leaves whichever category was already
                             // checked.
                             case InstrumentKindSW.None:
                                 break;

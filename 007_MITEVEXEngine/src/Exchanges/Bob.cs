@@ -1396,6 +1396,8 @@ public abstract class Bob : IBob, IDisposable
         }
     }
 
+    protected Task NotifyChanged<TDTO>(IDictionary<Func<TDTO, Task>, SWBuffer<TDTO>> callBacksAndBuffers, IGetDTO<TDTO> item) => NotifyChanged<TDTO, IGetDTO<TDTO>>(callBacksAndBuffers, item);
+
     protected async Task NotifyChanged<T>(IDictionary<Func<T, Task>, SWBuffer<T>> callBacksAndBuffers, T item)
     {
         if (_disposed)

@@ -59,7 +59,7 @@ public abstract class MarketDataProviderBase : NativeWebBase
         SWSubscribeType subscribeType,
         string symbolExchange,
         Func<T, Task> callBack,
-        Func<SWSubscribeType, string, Task>? websocketSubscriptionMethod,
+        Func<SWSubscribeType, string, Task>? websocketSubscriptionMethod = null,
         Func<string, Task<T>>? restSnapshotMethod = null,
         SWConcDictionary<string, T>? dataDictionary = null)
     {
@@ -161,7 +161,7 @@ public abstract class MarketDataProviderBase : NativeWebBase
         SWSubscribeType subscribeType,
         string symbolExchange,
         Func<List<T>, Task> callBack,
-        Func<SWSubscribeType, string, Task>? websocketSubscriptionMethod,
+        Func<SWSubscribeType, string, Task>? websocketSubscriptionMethod = null,
         Func<string, Task<T>>? restSnapshotMethod = null,
         SWConcDictionary<string, T>? dataDictionary = null)
     {
@@ -250,7 +250,7 @@ public abstract class MarketDataProviderBase : NativeWebBase
         SWSubscribeType subscribeType,
         ExchangeCandleSubscription exchangeCandleSubscription,
         Func<T, Task> callBack,
-        Func<SWSubscribeType, string, string, Task>? websocketSubscriptionMethod,
+        Func<SWSubscribeType, string, string, Task>? websocketSubscriptionMethod = null,
         Func<string, string, Task<T>>? restSnapshotMethod = null)
     {
         if (subscribeType == SWSubscribeType.Subscribe)

@@ -6,7 +6,7 @@ namespace MITEVEX.Engine.Utilities
 		/// DBNull becomes default(T). Null input reaches ChangeType, and ChangeType throws if the
 		/// input cannot be converted.
 		/// </summary>
-		public static T ParseInto<T>(object o)
+		public static T ParseInto<T>(this object o)
 		{
 			T r;
 			if (o is T)

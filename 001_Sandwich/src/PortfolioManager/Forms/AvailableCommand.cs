@@ -73,7 +73,9 @@ namespace Sandwich.PortfolioManager.Forms
 
             // The exchange is resolved from the selected account's key, so the figures always
             // belong to that account.
-            var availableToTrade = await (await SubWay.Instance.GetSWExchange(this._outputWindow.SelectedAccount.Key)).GetAvailableBalanceForTrading(inst.SymbolSW);
+            if (!Sandwich.ServiceProviders.WinFormsServiceProvider.SubWay.TryGetSWExchange(this._outputWindow.SelectedAccount.Id, out MITEVEX.Models.Interfaces.ISWExchange swExchange))
+                throw new Exception("Unable to find SWExchange. Please reload account and try again.");
+            var availableToTrade = await swExchange.GetAvailableBalanceForTrading(inst.SymbolSW);
             var availStr = $"Available balance on {inst.SymbolSW}:{Environment.NewLine}{availableToTrade.AvailableBalance1} {availableToTrade.AvailableBalance1Currency}" ;
             // A second line is added only when the exchange reports a second currency. Instruments
             // with a single balance print one line.

@@ -91,7 +91,7 @@ namespace Sandwich.PortfolioManager.Forms
             // thread and awaits that call, so panel changes only happen there.
             if (this.InvokeRequired)
             {
-                await this.Invoke(async () =>
+                await (Task)this.Invoke(async () =>
                 {
                     await Instance_OnKeyFileChanged(e);
                 });
@@ -1151,7 +1151,7 @@ namespace Sandwich.PortfolioManager.Forms
                 {
                     var account = (DisplaySWExchange)row.DataBoundItem;
 
-                    await frmSandwich.RunningInstance.TradeDMA(account.ApiKeyDTO, "", InstrumentKind.Spot, returnOrderSuccess: false);
+                    await frmSandwich.RunningInstance.ShowTradeDMA(account.ApiKeyDTO, "", InstrumentKind.Spot);
                 }
                 
             }

@@ -146,7 +146,7 @@ namespace Sandwich.PortfolioManager.Forms
                 {
                     return;
                 }
-                await donutChart.Invoke(() => ShowDataOnCorrectThread(donutChart, data));
+                await (Task)donutChart.Invoke(() => ShowDataOnCorrectThread(donutChart, data));
             }
             else
             {
@@ -172,7 +172,7 @@ namespace Sandwich.PortfolioManager.Forms
                 {
                     return;
                 }
-                await donutChart.Invoke(() => UpdateDataOnCorrectThread(donutChart, data));
+                await (Task)donutChart.Invoke(() => UpdateDataOnCorrectThread(donutChart, data));
             }
             else
             {

@@ -1287,6 +1287,7 @@ namespace Sandwich.PortfolioManager.Forms
         private Button button1;
         private Panel panel1;
         private DataGridView dgvSymbolDetails;
+        private DataGridView dgvSelectedSymbolDetails;
         private SupportTools.Utilities.ucWidgetBox ucWidgetBox2;
         private DataGridViewCheckBoxColumn Column1;
         private DataGridViewTextBoxColumn colExchange;

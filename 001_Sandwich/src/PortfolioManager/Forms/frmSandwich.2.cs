@@ -242,18 +242,18 @@ namespace Sandwich.PortfolioManager.Forms
             // HelicopterMom_StatusChanged is seeded with an all-green status, passed as both old
             // and new, so the lights start green before any real report arrives. The status takes
             // eight levels followed by a timestamp.
-            var defaultTMStatus = new HelicopterMomStatus(NannyStatusLevel.GreenRunning, NannyStatusLevel.GreenRunning, NannyStatusLevel.GreenRunning, NannyStatusLevel.GreenRunning, NannyStatusLevel.GreenRunning, NannyStatusLevel.GreenRunning, NannyStatusLevel.GreenRunning, NannyStatusLevel.GreenRunning, MITEVEX.Engine.Time.SWDateTime.UTCNow);
+            var defaultTMStatus = new HelicopterMomStatus(NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good, NannyStatusLevel.Good, MITEVEX.Engine.Time.SWDateTime.UTCNow);
             var defaultDTO = new StatusChangedDTO<HelicopterMomStatus>(defaultTMStatus, defaultTMStatus);
             HelicopterMom_StatusChanged(defaultDTO);
 
             // Each menu status light also starts green directly, and stays green until its own
             // nanny raises StatusChanged.
-            this.miTMBuffers.Status = NannyStatusLevel.GreenRunning;
-            this.miTMRateLimits.Status = NannyStatusLevel.GreenRunning;
-            this.miTMInternet.Status = NannyStatusLevel.GreenRunning;
-            this.miTMSystem.Status = NannyStatusLevel.GreenRunning;
-            this.miTMTimeSync.Status = NannyStatusLevel.GreenRunning;
-            this.miTMSecurity.Status = NannyStatusLevel.GreenRunning;
+            this.miTMBuffers.Status = NannyStatusLevel.Good;
+            this.miTMRateLimits.Status = NannyStatusLevel.Good;
+            this.miTMInternet.Status = NannyStatusLevel.Good;
+            this.miTMSystem.Status = NannyStatusLevel.Good;
+            this.miTMTimeSync.Status = NannyStatusLevel.Good;
+            this.miTMSecurity.Status = NannyStatusLevel.Good;
 
             // This timer is local and one-shot. Its tick stops it, so the amount-owed calculation
             // runs once, about one second after construction.
@@ -435,6 +435,55 @@ namespace Sandwich.PortfolioManager.Forms
         /// This is async void because it is an event handler. Any exception leaving it would be
         /// raised on the UI context, so everything it does is wrapped in try/catch.
         /// </summary>
+        /// <summary>
+        /// Shows the window a menu item stands for (see _dockingFormDefaults). An open one is
+        /// brought to the front; otherwise a new one is docked in its default state.
+        /// </summary>
+        private async void miComponent_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                ShowDockingForm(sender, false);
+            }
+            catch (Exception ex)
+            {
+                try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(miComponent_Click)); } catch (Exception) { }
+            }
+        }
+
+        /// <summary>
+        /// The item's right-hand text opens another window of that kind when the kind allows
+        /// several; otherwise it acts like a click on the item.
+        /// </summary>
+        private async void miComponent_RightTextClick(object sender, EventArgs e)
+        {
+            try
+            {
+                ShowDockingForm(sender, true);
+            }
+            catch (Exception ex)
+            {
+                try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(miComponent_RightTextClick)); } catch (Exception) { }
+            }
+        }
+
+        private void ShowDockingForm(object menuItem, bool newInstance)
+        {
+            var componentDefault = _dockingFormDefaults.FirstOrDefault(x => x.MenuItem == menuItem);
+            if (componentDefault == null)
+                return;
+
+            var open = dockPanel1.Contents.OfType<DockContent>().FirstOrDefault(x => x.GetType() == componentDefault.FormType && !x.IsDisposed);
+            if (open != null && !(newInstance && componentDefault.SupportsMultipleInstances))
+            {
+                open.Show();
+                open.Activate();
+                return;
+            }
+
+            CreateDockingForm(componentDefault.FormType).Show(dockPanel1, componentDefault.DockingState);
+        }
+
         private async void _overallHealthTimer_Tick(object sender, System.EventArgs e)
         {
             try

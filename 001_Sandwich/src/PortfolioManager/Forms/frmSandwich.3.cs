@@ -85,9 +85,9 @@ namespace Sandwich.PortfolioManager.Forms
             // out of the summary.
             _overallHealth.DisplayIndex = 0;
             _overallHealth.StatusTextItems.Clear();
-            if (!items.Any(status => status.Status > NannyStatusLevel.Uninitialized))
+            if (!items.Any(status => status.Status > NannyStatusLevel.Unknown))
             {
-                _overallHealth.Status = NannyStatusLevel.Uninitialized;
+                _overallHealth.Status = NannyStatusLevel.Unknown;
                 _overallHealth.DisplayIndex = 0;
             }
             else
@@ -97,7 +97,7 @@ namespace Sandwich.PortfolioManager.Forms
                 List<swStatusLightToolStripMenuItem> errorItems = items.FindAll(item => item.Status > NannyStatusLevel.Warning);
                 if (errorItems.IsNullOrEmpty())
                 {
-                    foreach (swStatusLightToolStripMenuItem status in items.FindAll(item => item.Status > NannyStatusLevel.Uninitialized))
+                    foreach (swStatusLightToolStripMenuItem status in items.FindAll(item => item.Status > NannyStatusLevel.Unknown))
                     {
                         if (!_overallHealth.StatusTextItems.Contains(status.Text))
                         {

@@ -2260,7 +2260,7 @@ namespace Sandwich.PortfolioManager.Forms
             miTMRateLimits.RightText = null;
             miTMRateLimits.RightTextSelected = null;
             miTMRateLimits.Size = new System.Drawing.Size(153, 30);
-            miTMRateLimits.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Success;
+            miTMRateLimits.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Good;
             miTMRateLimits.Tag = Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights.TaskManagerInsightView.RateLimits;
             miTMRateLimits.Text = "Rate Limits";
             miTMRateLimits.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -2276,7 +2276,7 @@ namespace Sandwich.PortfolioManager.Forms
             miTMInternet.RightText = null;
             miTMInternet.RightTextSelected = null;
             miTMInternet.Size = new System.Drawing.Size(153, 30);
-            miTMInternet.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Success;
+            miTMInternet.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Good;
             miTMInternet.Tag = Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights.TaskManagerInsightView.InternetHealth;
             miTMInternet.Text = "Internet Health";
             miTMInternet.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -2292,7 +2292,7 @@ namespace Sandwich.PortfolioManager.Forms
             miTMBuffers.RightText = null;
             miTMBuffers.RightTextSelected = null;
             miTMBuffers.Size = new System.Drawing.Size(153, 30);
-            miTMBuffers.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Success;
+            miTMBuffers.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Good;
             miTMBuffers.Tag = Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights.TaskManagerInsightView.Buffers;
             miTMBuffers.Text = "Buffers";
             miTMBuffers.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -2308,7 +2308,7 @@ namespace Sandwich.PortfolioManager.Forms
             miTMTimeSync.RightText = null;
             miTMTimeSync.RightTextSelected = null;
             miTMTimeSync.Size = new System.Drawing.Size(153, 30);
-            miTMTimeSync.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Success;
+            miTMTimeSync.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Good;
             miTMTimeSync.Tag = Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights.TaskManagerInsightView.TimeSync;
             miTMTimeSync.Text = "Time Sync";
             miTMTimeSync.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -2324,7 +2324,7 @@ namespace Sandwich.PortfolioManager.Forms
             miTMSystem.RightText = null;
             miTMSystem.RightTextSelected = null;
             miTMSystem.Size = new System.Drawing.Size(153, 30);
-            miTMSystem.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Success;
+            miTMSystem.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Good;
             miTMSystem.Tag = Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights.TaskManagerInsightView.System;
             miTMSystem.Text = "System";
             miTMSystem.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -2340,7 +2340,7 @@ namespace Sandwich.PortfolioManager.Forms
             miTMSecurity.RightText = null;
             miTMSecurity.RightTextSelected = null;
             miTMSecurity.Size = new System.Drawing.Size(153, 30);
-            miTMSecurity.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Success;
+            miTMSecurity.Status = MITEVEX.Models.DTO.System.NannyStatusLevel.Good;
             miTMSecurity.Text = "Security";
             miTMSecurity.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             miTMSecurity.Click += miTMSecurity_Click;

@@ -35,6 +35,7 @@ using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 #endif
 #if SANDWICH_ACMEBLOCK || SANDWICH_STROWGER
 using Swap = MITEVEX.Models.Swap;
+using static Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl.PriceWidgetModels;
 #endif
 
 
@@ -213,7 +214,7 @@ public partial class frmUserSettings : Form
             lblCurrentIP.Text = $"{ipinfo.Ip}\r\n({ipinfo.City}, {ipinfo.Country})";
         }
 
-        var swCurrency = await WinFormsServiceProvider.SubWay.GetBob(Exchange.BinanceFutures);
+        var swCurrency = await WinFormsServiceProvider.SubWay.GetBob(Exchange.Binance);
         List<string> tickers = swCurrency.GetSWCurrencies().Select(x => x.CurrencySW).ToList();
         swUserCurrency.Items = tickers.ConvertAll(x => (object)x).OrderBy(c => c).ToList();
         string ticker = tickers.Contains(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency.ToUpper()) ? Sandwich.Forms.UserSettings.Instance.UserBaseCurrency.ToUpper() : "USD";

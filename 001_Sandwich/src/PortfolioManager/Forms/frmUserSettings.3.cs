@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using MITEVEX.WebService.Models.Enums;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Image = System.Drawing.Image;
+using static Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl.PriceWidgetModels;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -291,7 +291,7 @@ public class swBalancesTable : UserControl, IswTable
                 // The SW symbol is mapped to the exchange's own symbol and instrument kind, which
                 // is what TradeDMA receives.
                 if (balance.Item3.IBob.TryGetSWInstrument(selectedInstrument.SymbolSW, out var swinst))
-                    await frmSandwich.RunningInstance.TradeDMA(balance.Item3.SWExchangeInfo.KeyDTO,
+                    await frmSandwich.RunningInstance.ShowTradeDMA(balance.Item3.SWExchangeInfo.KeyDTO,
                         swinst.SymbolExchange,
                         swinst.InstrumentKind);
                 else

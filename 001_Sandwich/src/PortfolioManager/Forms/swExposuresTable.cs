@@ -153,7 +153,7 @@ namespace Sandwich.PortfolioManager.Forms
                         return;
                     }
 
-                    await frmSandwich.RunningInstance.TradeDMA(expacc.account.SWExchangeInfo.KeyDTO, expacc.exposure.SymbolExchange, ticker.InstrumentKind, true);
+                    await frmSandwich.RunningInstance.ShowTradeDMA(expacc.account.SWExchangeInfo.KeyDTO, expacc.exposure.SymbolExchange, ticker.InstrumentKind, true);
                     return;
                 }
 
@@ -197,7 +197,7 @@ namespace Sandwich.PortfolioManager.Forms
                 }
                 else
                 {
-                    await frmSandwich.RunningInstance.TradeDMA(expacc.account.SWExchangeInfo.KeyDTO, swInstrument.SymbolExchange, swInstrument.InstrumentKind, true);
+                    await frmSandwich.RunningInstance.ShowTradeDMA(expacc.account.SWExchangeInfo.KeyDTO, swInstrument.SymbolExchange, swInstrument.InstrumentKind, true);
                     return;
                 }
             }

@@ -397,7 +397,7 @@ namespace Sandwich.PortfolioManager.Forms
                 }
 
                 // Returns TradeDMA's task directly, so callers await the navigation itself.
-                return frmSandwich.RunningInstance.TradeDMA(exchange.SWExchangeInfo.KeyDTO, order.SymbolExchange, order.InstrumentKind, true);
+                return frmSandwich.RunningInstance.ShowTradeDMA(exchange.SWExchangeInfo.KeyDTO, order.SymbolExchange, order.InstrumentKind, true);
             }
             return Task.CompletedTask;
         }

@@ -16,6 +16,10 @@ using MITEVEX.Models.UIModels;
 using MITEVEX.Models.UtilitiesModels;
 using MITEVEX.WebService.Models;
 using Sandwich.Theming;
+using MITEVEX.Models.UIModels.PositionHelperModels;
+using MITEVEX.Utilities.PositionUtilities;
+using Sandwich.Forms;
+using Sandwich.PortfolioManager.Forms.Automation;
 
 namespace Sandwich.PortfolioManager.Forms;
 public partial class swPositionsTable : UserControl, IswTable
@@ -82,6 +86,91 @@ public partial class swPositionsTable : UserControl, IswTable
             catch (Exception _) { }
         }
     }
+
+    /// <summary>
+    /// Closes the selected positions, or all, the long (Buys) or short (Sells) positions in the
+    /// table, by the chosen percentage. A market close asks for confirmation when the user setting
+    /// says so, then sends the sized market orders account by account; an algo close opens the
+    /// action ticket for each position.
+    /// </summary>
+    internal async Task ClosePositions(CloseType closeType, ClosePositionAction closePositionAction)
+    {
+        if (closePositionAction.CloseActionType != ClosePositionActionType.Market)
+        {
+            await ClosePositionsWithAutomations(closeType, closePositionAction);
+            return;
+        }
+
+        var positions = GetPositionsToClose(closeType);
+        if (positions.Count == 0)
+            return;
+
+        if (UserSettings.Instance.ShowConfirmationCloseAtMarket)
+        {
+            var exchanges = positions.Select(x => x.ExchangeName).Distinct().ToList();
+            var accounts = positions.Select(x => x.AccountName).Distinct().ToList();
+            using var frm = new frmSWTradeConfirmation(TradeConfirmationKind.MarketClose, exchanges.Count == 1 ? exchanges[0] : ExchangeName.All,
+                accounts.Count == 1 ? accounts[0] : "Multiple accounts", positions, percentToClose: closePositionAction.ClosePercentage);
+            if (frm.ShowDialog() != DialogResult.OK)
+                return;
+        }
+
+        foreach (var accountPositions in positions.GroupBy(x => x.ApiKeyUniqueId))
+        {
+            if (!TryGetAccountFromPosition(accountPositions.First(), out var swExchange, out var message))
+            {
+                ToastManager.Instance.ShowToast(message, ToastType.Error);
+                continue;
+            }
+
+            var actions = await PositionUtils.CreateCloseAtMarketActions(closePositionAction.ClosePercentage, accountPositions.Cast<SWPositionDTO>().ToList(),
+                swExchange, OrderCreationSource.Positions, WinFormsServiceProvider.TheCurrencyConverter, swExchange.IBob);
+            if (actions.Count > 0)
+                await PlaceOrders(actions);
+        }
+    }
+
+    /// <summary>
+    /// Opens the action ticket for each position to close, prefilled with a market close of the
+    /// chosen percentage; what the user confirms there is placed or started as an algo.
+    /// </summary>
+    internal async Task ClosePositionsWithAutomations(CloseType closeType, ClosePositionAction closePositionAction)
+    {
+        foreach (var position in GetPositionsToClose(closeType))
+        {
+            if (!TryGetAccountFromPosition(position, out var swExchange, out var message))
+            {
+                ToastManager.Instance.ShowToast(message, ToastType.Error);
+                continue;
+            }
+            if (!swExchange.TryGetAccountInstrument(position.SymbolSW, out var accountInstrument))
+            {
+                await WinFormsServiceProvider.Logger.Error($"Could not get AccountInstrument from SWExchange for {position.SymbolSW}! Reload exchange and try again.", nameof(ClosePositionsWithAutomations));
+                continue;
+            }
+
+            var action = await PositionUtils.CreateCloseAtMarketAction(position, swExchange.SWExchangeInfo.KeyDTO, accountInstrument, closePositionAction.ClosePercentage,
+                OrderCreationSource.Positions, WinFormsServiceProvider.TheCurrencyConverter, swExchange.IBob);
+
+            using var frm = new frmAddAction(accountInstrument, frmAddAction.AddActionType.ClosePosition, position.Id);
+            await frm.SetAction(action);
+            if (frm.ShowDialog() != DialogResult.OK)
+                continue;
+
+            if (frm.Action is PlaceOrderTradeActionWithCorrectlySizedOrders splOrdersAction)
+                await PlaceOrders(new List<ClosePositionPlaceOrderTradeAction>() { new ClosePositionPlaceOrderTradeAction(splOrdersAction, splOrdersAction.CorrectlySizedOrders, position) });
+            if (frm.Action is not PlaceOrderTradeAction && frm.Action is AlgoTradeAction algoAction)
+                await CreateAndStartAlgo(algoAction);
+        }
+    }
+
+    private List<DisplayPosition> GetPositionsToClose(CloseType closeType) => closeType switch
+    {
+        CloseType.Selected => SelectedPositions,
+        CloseType.Buys => _dgv.FilteredDataList.Where(x => x.BuySell == BuySell.Buy).ToList(),
+        CloseType.Sells => _dgv.FilteredDataList.Where(x => x.BuySell == BuySell.Sell).ToList(),
+        _ => _dgv.FilteredDataList.ToList(),
+    };
 
     private async Task RunAction(TradeAction action, DisplayPosition position)
     {
@@ -246,12 +335,12 @@ public partial class swPositionsTable : UserControl, IswTable
         try
         {
             var res = await TryGetPositionAndAccountForTrading();
-            if (res.Success == false) return;
+            if (res.populated == false) return;
 
-            var exchange = res.Account;
-            var position = res.Position;
+            var exchange = res.swExchange;
+            var position = res.DisplayPosition;
             
-            await frmSandwich.RunningInstance.TradeDMA(
+            await frmSandwich.RunningInstance.ShowTradeDMA(
                 exchange.SWExchangeInfo.KeyDTO, 
                 position.SymbolExchange, 
                 position.InstrumentKind, 

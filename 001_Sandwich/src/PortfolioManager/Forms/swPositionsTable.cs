@@ -263,7 +263,7 @@ namespace Sandwich.PortfolioManager.Forms
                     return;
                 }
 
-                await frmSandwich.RunningInstance.TradeDMA(validTradeResult.swExchange.SWExchangeInfo.KeyDTO, validTradeResult.DisplayPosition.SymbolExchange, validTradeResult.DisplayPosition.InstrumentKind, true);
+                await frmSandwich.RunningInstance.ShowTradeDMA(validTradeResult.swExchange.SWExchangeInfo.KeyDTO, validTradeResult.DisplayPosition.SymbolExchange, validTradeResult.DisplayPosition.InstrumentKind, true);
             }
             catch (Exception ex)
             {

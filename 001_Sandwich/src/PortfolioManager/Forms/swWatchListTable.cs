@@ -221,7 +221,7 @@ namespace Sandwich.PortfolioManager.Forms
 
 			// HideForBlankValues is false, so the icon slot stays in place even when the exchange
 			// name is blank.
-			Affix.AddImageAffix(AffixType.Prefix, exchangeName, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.ExchangeName)), true, ImageUtils.GetExchangeImage, nameof(DisplayWatchListItem.Icon)).HideForBlankValues = false;
+			Affix.AddImageAffix(AffixType.Prefix, exchangeName, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.ExchangeName)), true, ImageUtils.GetExchangeImage, "Icon").HideForBlankValues = false;
 
 			displayColumns.Add(exchangeName);
 
@@ -296,7 +296,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnWidth = 82,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft
 			};
-			Affix.AddImageAffix(AffixType.Prefix, symbolSW, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.BaseCurrency)), true, ImageUtils.GetCoinImage, nameof(DisplayWatchListItem.Icon)).HideForBlankValues = false;
+			Affix.AddImageAffix(AffixType.Prefix, symbolSW, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.BaseCurrency)), true, ImageUtils.GetCoinImage, "Icon").HideForBlankValues = false;
 			// The "Trade" suffix is bound by name to TradeSymbol, and PlaceHolderSize reserves its
 			// width. Users cannot hide it on its own.
 			Affix tf = Affix.AddTextAffix(AffixType.Suffix, symbolSW, DisplayColumnAffixType.Text, null, "Trade", false, null, suffixDgvDataBoundProperty: nameof(DisplayWatchListItem.TradeSymbol));
@@ -314,7 +314,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnWidth = 119,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft
 			};
-			Affix.AddImageAffix(AffixType.Prefix, symbolExchange, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.BaseCurrency)), true, ImageUtils.GetCoinImage, nameof(DisplayWatchListItem.Icon)).HideForBlankValues = false;
+			Affix.AddImageAffix(AffixType.Prefix, symbolExchange, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.BaseCurrency)), true, ImageUtils.GetCoinImage, "Icon").HideForBlankValues = false;
 			displayColumns.Add(symbolExchange);
 
 			DisplayColumn underlying = new()
@@ -327,7 +327,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnWidth = 119,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft
 			};
-			Affix.AddImageAffix(AffixType.Prefix, underlying, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.Underlying)), true, ImageUtils.GetCoinImage, nameof(DisplayWatchListItem.Icon)).HideForBlankValues = false;
+			Affix.AddImageAffix(AffixType.Prefix, underlying, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.Underlying)), true, ImageUtils.GetCoinImage, "Icon").HideForBlankValues = false;
 
 			displayColumns.Add(underlying);
 
@@ -337,7 +337,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "Last Price",
 				DefaultFormat = "N8",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				ConditionalCellStyle = FormatLastPrice,
 				DisplayZeroValuesAsBlank = true,
@@ -353,7 +353,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "Mark Price",
 				DefaultFormat = "N8",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 9,
@@ -368,7 +368,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "Index Price",
 				DefaultFormat = "N8",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 10,
@@ -384,7 +384,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "24Hour Change",
 				DefaultFormat = "P2",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.None,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.None,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				ConditionalCellStyle = PositiveNegativeChange,
 				DisplayZeroValuesAsBlank = true,
@@ -399,7 +399,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "24Hour Volume",
 				DefaultFormat = "N8",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 12,
@@ -414,7 +414,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "24Hour Volume (User)",
 				DefaultFormat = "N8",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 13,
@@ -429,7 +429,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "High 24Hour",
 				DefaultFormat = "N8",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 14,
@@ -444,7 +444,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "Low 24Hour",
 				DefaultFormat = "N8",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 15,
@@ -461,7 +461,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "Open Interest",
 				DefaultFormat = "N0",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.Magnitude,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 16,
@@ -477,7 +477,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "Funding",
 				DefaultFormat = "P2",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.None,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.None,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 17,
@@ -513,7 +513,7 @@ namespace Sandwich.PortfolioManager.Forms
 				ColumnHeader = "Funding APR",
 				DefaultFormat = "P2",
 				ColumnFormatting_AllowUserToSetFormat = true,
-				ColumnFormatting_SelectedFormat = Forms.ColumnFormatting.None,
+				ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.None,
 				ColumnAlignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleRight,
 				DisplayZeroValuesAsBlank = true,
 				ColumnIndex = 20,
@@ -548,7 +548,7 @@ namespace Sandwich.PortfolioManager.Forms
 				IsVisible = false,
 				AllowUserToChangeVisibility = false
 			};
-			Affix.AddImageAffix(AffixType.Prefix, instrumentBaseCurrency, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.BaseCurrency)), true, ImageUtils.GetCoinImage, nameof(DisplayWatchListItem.Icon)).HideForBlankValues = false;
+			Affix.AddImageAffix(AffixType.Prefix, instrumentBaseCurrency, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.BaseCurrency)), true, ImageUtils.GetCoinImage, "Icon").HideForBlankValues = false;
 			displayColumns.Add(instrumentBaseCurrency);
 
 			_dgv.SetDisplayColumns(displayColumns);
@@ -722,8 +722,8 @@ namespace Sandwich.PortfolioManager.Forms
 			// path does the same work on the UI thread.
 			await Task.Run(() =>
 			{
-				Forms.UserSettings.Instance.TradeSettings.RemoveFavourite(favourite.Row.SymbolSW, favourite.Row.ExchangeName);
-				Forms.UserSettings.Instance.Save();
+				Sandwich.Forms.UserSettings.Instance.TradeSettings.RemoveFavourite(favourite.Row.SymbolSW, favourite.Row.ExchangeName);
+				Sandwich.Forms.UserSettings.Instance.Save();
 			});
 		}
 
@@ -807,8 +807,8 @@ namespace Sandwich.PortfolioManager.Forms
 				throw new Exception("Could not find alert! Reload exchange and try again.");
 			}
 
-			Forms.UserSettings.Instance.TradeSettings.RemoveFavourite(favourite.SymbolSW, favourite.ExchangeName);
-			Forms.UserSettings.Instance.Save();
+			Sandwich.Forms.UserSettings.Instance.TradeSettings.RemoveFavourite(favourite.SymbolSW, favourite.ExchangeName);
+			Sandwich.Forms.UserSettings.Instance.Save();
 		}
 
 		private async void miTradeDMA_Click(object? sender, EventArgs e)

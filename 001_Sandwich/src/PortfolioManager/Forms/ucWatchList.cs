@@ -164,7 +164,7 @@ namespace Sandwich.PortfolioManager.Forms
                     column.Suffixes.Clear();
                     column.AllowUserToChangeVisibility = false;
                 }
-                else if (column.DataBoundProperty == typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.Volume24HrUser)))
+                else if (column.DataBoundProperty == typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.Volume24HrUserCurrency)))
                 {
                     column.IsVisible = true;
                     column.ColumnHeader = "Vol.";
@@ -214,7 +214,7 @@ namespace Sandwich.PortfolioManager.Forms
             }
 
             // AbbreviateNumber turns the raw volume into a short form for the 60-pixel column.
-            return MITEVEX.Engine.Utilities.NumberUtils.AbbreviateNumber(volume);
+            return MITEVEX.Core.Utilities.NumberUtils.AbbreviateNumber(volume);
         }
 
         public object? FormatLastPriceText(
@@ -248,7 +248,7 @@ namespace Sandwich.PortfolioManager.Forms
 
 
             // The price is rounded to the instrument's step size, moving away from zero.
-            return InstrumentHelper.RoundPriceStepSizeAwayFromZero((SWInstrument)theInstrument.DisplayInstrumnet, lastPx);
+            return InstrumentHelper.RoundPriceStepSizeAwayFromZero(theInstrument.DisplayInstrumnet, lastPx);
         }
 
         /// <summary>

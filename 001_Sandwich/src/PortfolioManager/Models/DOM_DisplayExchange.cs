@@ -84,7 +84,7 @@ namespace Sandwich.PortfolioManager.Models
                 }
                 else if (update.IsFatalError)
                 {
-                    displayExchange.Status = SWExchangeLoadingStatus.Invalid;
+                    displayExchange.Status = SWExchangeLoadingStatus.Error;
                     var existingKeys = WinFormsServiceProvider.SubWay.GetLoadedSWExchanges();
                     // The entry is dropped and the warning shown only if no loaded exchange still
                     // uses this key.
@@ -121,7 +121,7 @@ namespace Sandwich.PortfolioManager.Models
             }
             catch (Exception e)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.Critical, ExchangeName.SW);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.Error, ExchangeName.None);
             }
         }
 

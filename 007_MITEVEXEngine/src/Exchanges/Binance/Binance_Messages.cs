@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Models.EngineModels;
 
 namespace MITEVEX.Engine.Exchanges.Binance
@@ -644,38 +643,6 @@ namespace MITEVEX.Engine.Exchanges.Binance
     {
         [JsonPropertyName("listenToken")]
         public string? ListenToken { get; set; }
-    }
-
-    public class BinanceSpotUserDataWebSocketRequest : BosSocketRequestBase
-    {
-        public BinanceSpotUserDataWebSocketRequest(BosSocketRequestType requestType) : base(requestType)
-        {
-        }
-
-        [JsonIgnore]
-        public override string Json => SWSerializer.Serialize(this);
-        [JsonPropertyName("id")]
-        public string? Id { get; set; }
-        [JsonPropertyName("method")]
-        public string? Method { get; set; }
-        [JsonPropertyName("params")]
-        public Binance_Socket_UserData_Subscription_ApiKeyParams? Params { get; set; }
-    }
-
-    public class BinanceCrossMarginUserDataWebSocketRequest : BosSocketRequestBase
-    {
-        public BinanceCrossMarginUserDataWebSocketRequest(BosSocketRequestType requestType) : base(requestType)
-        {
-        }
-
-        [JsonIgnore]
-        public override string Json => SWSerializer.Serialize(this);
-        [JsonPropertyName("id")]
-        public string? Id { get; set; }
-        [JsonPropertyName("method")]
-        public string? Method { get; set; }
-        [JsonPropertyName("params")]
-        public Binance_Socket_UserData_Subscription_ListenTokenParams? Params { get; set; }
     }
 
     /// <summary>
@@ -1523,5 +1490,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
         public string? Status { get; set; }
         [JsonPropertyName("createTimeStamp")]
         public long CreateTimeStamp { get; set; }
+    }
+
+    /// <summary>
+    /// Reply of GET /api/v3/time (and the futures /time endpoints): {"serverTime": ms}.
+    /// </summary>
+    public class Binance_Timestamp
+    {
+        [JsonPropertyName("serverTime")]
+        public long ServerTime { get; set; }
     }
 }

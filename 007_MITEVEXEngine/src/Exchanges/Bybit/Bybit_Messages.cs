@@ -19,6 +19,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         [JsonPropertyName("category")] public string? Category { get; set; }
         [JsonPropertyName("list")] public List<T>? List { get; set; }
         [JsonPropertyName("nextPageCursor")] public string? NextPageCursor { get; set; }
+        [JsonPropertyName("timeSecond")] public long? TimeSecond { get; set; }
     }
 
     public enum Bybit_AccountType

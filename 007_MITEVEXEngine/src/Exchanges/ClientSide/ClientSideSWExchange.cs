@@ -192,7 +192,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
 				// Check if we already have this position, if so update
 				if (_positions.TryGetValue(api.UniqueId.ToString(), out var existingPos))
 				{
-					existingPos.Update(api);
+					SWModelsDTOPrivateExtensions.Update(existingPos, api);
 					continue;
 				}
 
@@ -201,7 +201,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
 				// Instrument fields are copied only when the position is created. Later updates go
 				// through Update alone. If the symbol is unknown, these fields keep whatever
 				// Update set.
-				newSWPos.Update(api);
+				SWModelsDTOPrivateExtensions.Update(newSWPos, api);
 				// Set some other properties from instrument
 				if (Bob.TryGetSWInstrument(api.SymbolSW, out var instrumentDTO))
 				{
@@ -235,13 +235,13 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
 				// Check if we already have this order, if so update and continue
 				if (_orders.TryGetValue(order.UniqueId.ToString(), out var existingOrder))
 				{
-					existingOrder.Update(order);
+					SWModelsDTOPrivateExtensions.Update(existingOrder, order);
 					continue;
 				}
 
 				// If not, create a new one and add it
 				var newOrder = new SWOrderDTO();
-				newOrder.Update(order);
+				SWModelsDTOPrivateExtensions.Update(newOrder, order);
 				// Set some other properties from instrument
 				if (Bob.TryGetSWInstrument(order.SymbolSW, out var instrumentDTO))
 				{
@@ -271,14 +271,14 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
 				// Check if we already have this fill, if so update
 				if (_fills.TryGetValue(fill.HashCode.ToString(), out var existingFill))
 				{
-					existingFill.Update(fill);
+					SWModelsDTOPrivateExtensions.Update(existingFill, fill);
 					newFills.Add(existingFill);
 					continue;
 				}
 
 				// If not, create a new one and add it
 				var newFill = new SWFillDTO();
-				newFill.Update(fill);
+				SWModelsDTOPrivateExtensions.Update(newFill, fill);
 				// Set some other properties from instrument
 				if (Bob.TryGetSWInstrument(fill.SymbolSW, out var instrumentDTO))
 				{

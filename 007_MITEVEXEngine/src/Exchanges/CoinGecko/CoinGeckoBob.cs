@@ -1,3 +1,12 @@
+using MITEVEX.Engine.EngineModels.Public;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.ServicePackages;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.DTO.Public;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.Interfaces;
+using MITEVEX.WebService.Models;
+
 namespace MITEVEX.Engine.Exchanges.CoinGecko
 {
     public class CoinGeckoBob : Bob, ICoinGeckoBob

@@ -1,3 +1,9 @@
+using MITEVEX.Engine.Exchanges.CurrencyConverters;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.ServicePackages;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.WebService.Models;
+
 namespace MITEVEX.Engine.Exchanges.CoinGecko
 {
     public class CoinGeckoCurrencyConverter : ExchangeCurrencyConverter

@@ -3,6 +3,7 @@ using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
+using HttpMethod = MITEVEX.Models.EngineModels.HttpMethod;
 
 namespace MITEVEX.Engine.Exchanges.Coinbase
 {

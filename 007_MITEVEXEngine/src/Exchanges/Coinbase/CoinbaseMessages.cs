@@ -812,4 +812,13 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
         [JsonPropertyName("target_portfolio_uuid")]
         public string? TargetPortfolioId { get; set; }
     }
+
+    /// <summary>
+    /// Reply of GET /api/v3/brokerage/time: {"iso", "epochSeconds", "epochMillis"}.
+    /// </summary>
+    public class CoinbaseServerTime
+    {
+        [JsonPropertyName("epochMillis")]
+        public long? epochMilliseconds { get; set; }
+    }
 }

@@ -6,6 +6,7 @@ using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Engine.Time;
 using MITEVEX.Models.EngineModels;
+using HttpMethod = MITEVEX.Models.EngineModels.HttpMethod;
 
 namespace MITEVEX.Engine.Exchanges.HTX
 {
@@ -24,31 +25,31 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
         protected override Task<HttpResponseMessage> Request(QueryParameters qp)
         {
-            if (qp.PerformAuthentication)
-            {
-                // Post parameters travel in the body, so only the signature fields go in the query.
-                var signed = qp.Method == HttpMethod.Post ? new StringObjectPairCollection() : qp.Parameters;
-                signed.AddOrOverride("AccessKeyId", Key.Id);
-                signed.AddOrOverride("SignatureMethod", "HmacSHA256");
-                signed.AddOrOverride("SignatureVersion", "2");
-                signed.AddOrOverride("Timestamp", SWDateTime.UTCNow.ToString("s"));
+            if (!qp.PerformAuthentication)
+                return base.Request(qp);
 
-                string queryString = string.Join("&", signed.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value?.ToString() ?? ""))
-                    .OrderBy(p => p, StringComparer.Ordinal));
-                string host = new Uri(BASE_URL).Host;
-                string payload = qp.Method.ToString().ToUpper() + "\n" + host + "\n" + qp.EndPoint + "\n" + queryString;
-                using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(Key.Secret)))
-                    signed.AddOrOverride("Signature", Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(payload))));
+            // Post parameters travel in the body, so only the signature fields go in its query.
+            var signed = new StringObjectPairCollection();
+            if (qp.Method != HttpMethod.Post)
+                signed.AddRange(qp.Parameters);
+            signed.Add("AccessKeyId", Key.Id);
+            signed.Add("SignatureMethod", "HmacSHA256");
+            signed.Add("SignatureVersion", "2");
+            signed.Add("Timestamp", SWDateTime.UTCNow.ToString("s"));
 
-                var request = CreateStandardRequestMessage(qp, true);
-                if (qp.Method == HttpMethod.Post)
-                    request.RequestUri = new Uri(CreateURL(BASE_URL, qp.EndPoint, signed));
-                AddHeadersToRequestIfPresent(request, qp);
-                AddJsonToPostIfNecessary(request, qp);
-                WaitForSynchronizedSendOperationsIfNecessary(qp);
-                return _httpClient.SendAsync(request);
-            }
-            return base.Request(qp);
+            string queryString = string.Join("&", signed.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value?.ToString() ?? ""))
+                .OrderBy(p => p, StringComparer.Ordinal));
+            string payload = qp.Method.ToString().ToUpper() + "\n" + new Uri(BASE_URL).Host + "\n" + qp.EndPoint + "\n" + queryString;
+            string signature;
+            using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(Key.Secret)))
+                signature = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(payload)));
+
+            var request = CreateStandardRequestMessage(qp, true);
+            request.RequestUri = new Uri(BASE_URL + qp.EndPoint + "?" + queryString + "&Signature=" + Uri.EscapeDataString(signature));
+            AddHeadersToRequestIfPresent(request, qp);
+            AddJsonToPostIfNecessary(request, qp);
+            WaitForSynchronizedSendOperationsIfNecessary(qp);
+            return _httpClient.SendAsync(request);
         }
     }
 }

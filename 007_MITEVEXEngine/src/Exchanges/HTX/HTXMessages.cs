@@ -571,4 +571,16 @@ namespace MITEVEX.Engine.Exchanges.HTX
         [JsonPropertyName("affectedSymbols")]
         public string AffectedSymbols { get; set; }
     }
+
+    /// <summary>
+    /// Reply of GET /v1/common/timestamp: {"status": "ok", "data": ms}.
+    /// </summary>
+    public class HTX_Time_Request
+    {
+        [JsonPropertyName("status")]
+        public string Status { get; set; }
+
+        [JsonPropertyName("data")]
+        public long Data { get; set; }
+    }
 }

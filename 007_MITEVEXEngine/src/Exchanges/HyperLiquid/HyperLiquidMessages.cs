@@ -523,6 +523,9 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
     {
         [JsonPropertyName("statuses")]
         public List<object> Statuses { get; set; }
+
+        [JsonPropertyName("time")]
+        public long Time { get; set; }
     }
 
     #endregion

@@ -17,6 +17,15 @@ public class KrakenSpotResponse<T>
     public T Result { get; set; }
 }
 
+/// <summary>
+/// Result of GET /0/public/Time: {"unixtime": s, "rfc1123"}.
+/// </summary>
+public class KrakenSpotServerTime
+{
+    [JsonPropertyName("unixtime")]
+    public long Unixtime { get; set; }
+}
+
 public class KrakenSpotSystemStatus
 {
     [JsonPropertyName("status")]

@@ -214,7 +214,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             {
                 if (swInstrument.PriceStepSize == 0)
                     throw new Exception($"Invalid price step size {swInstrument.PriceStepSize} on Exchange {PrivateExchange.ExchangeName} for SWPlaceLimitOrder.");
-                ret.OrderType = BobPlaceOrderTypes.Limit;
+                ret.OrderType = (int)LighterOrderType.Limit;
                 ret.TimeInForce = limitOrder.TimeInForce switch
                 {
                     TimeInForce.IOC => 0,
@@ -224,7 +224,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 };
                 // Post-only replaces the time in force chosen above.
                 if (limitOrder.PostOnly)
-                    ret.TimeInForce = BobPlaceOrderTimeInForcesEnum.PostOnly;
+                    ret.TimeInForce = (int)LighterTIF.ForcePostOnly;
                 // The expiry follows the final time in force: 0 only when it is 0 (IOC), otherwise
                 // -1.
                 if (ret.TimeInForce == 0)
@@ -237,7 +237,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             }
             else if (order is SWPlaceMarketOrder marketOrder)
             {
-                ret.OrderType = BobPlaceOrderTypes.Market;
+                ret.OrderType = (int)LighterOrderType.Market;
                 ret.TimeInForce = 0;
                 ret.OrderExpiry = 0;
                 // Market orders carry the extreme tick bounds (int.MaxValue for buys, 1 for

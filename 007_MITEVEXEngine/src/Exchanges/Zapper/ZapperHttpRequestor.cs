@@ -1,3 +1,4 @@
+using System.Net.Http;
 using MITEVEX.Engine.Logging;
 
 namespace MITEVEX.Engine.Exchanges.Zapper;

@@ -1,3 +1,10 @@
+using MITEVEX.Engine.Models.Private;
+using MITEVEX.Engine.ServicePackages;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.TradingFeedback;
+using MITEVEX.WebService.Models;
+
 namespace MITEVEX.Engine.Exchanges.Zapper;
 public class ZapperSWExchange : SWExchangeBase
 {

@@ -226,7 +226,7 @@ internal class AutomationSubscriptionManager : IDisposable
     private async Task<AutomationWorker?> TryGetAutomationAndSendErrorMessageIfNotFound(uint messageId)
     {
         // If the worker is gone, the error is sent here, so callers only need to test for null.
-        if (_automationManager.TryGetAutomationWorker(_automationId, out var automationWorker))
+        if (_automationManager.TryGetAutomationWorker(_automationId, out AutomationWorker? automationWorker))
         {
             return automationWorker;
         }

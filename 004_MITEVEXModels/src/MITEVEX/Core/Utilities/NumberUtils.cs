@@ -55,7 +55,9 @@ public static class NumberUtils
     /// The largest multiple of stepSize not above the value: 1.2399 with step 0.01 gives 1.23.
     /// Null when the value or step is missing, or the step is zero.
     /// </summary>
-    public static decimal? RoundValueDownToStepSize(decimal? value, decimal? stepSize)
+    public static decimal? RoundValueDownToStepSize(this decimal value, decimal? stepSize) => RoundValueDownToStepSize((decimal?)value, stepSize);
+
+    public static decimal? RoundValueDownToStepSize(this decimal? value, decimal? stepSize)
     {
         if (value is null || stepSize is null || stepSize.Value == 0)
             return null;

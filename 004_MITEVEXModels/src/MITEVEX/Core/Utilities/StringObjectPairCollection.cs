@@ -28,6 +28,33 @@ public class StringObjectPairCollection : List<StringObjectPair>
             Add(key, value);
     }
 
+    public void RemovePairWithKey(string key)
+    {
+        RemoveAll(x => x.Key == key);
+    }
+
+    /// <summary>
+    /// Adds or overrides one pair per non-null public property of the poco, keyed by its JsonPropertyName
+    /// (or its name); JsonIgnore'd properties are skipped. Booleans are written lower case when asked.
+    /// </summary>
+    public void AddOrOverrideNonNullPocoProperties<T>(T poco, bool lowerCaseBooleans = true)
+    {
+        foreach (var property in typeof(T).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+        {
+            if (property.GetIndexParameters().Length > 0 || System.Reflection.CustomAttributeExtensions.GetCustomAttribute<System.Text.Json.Serialization.JsonIgnoreAttribute>(property) != null)
+                continue;
+            var value = property.GetValue(poco);
+            if (value == null)
+                continue;
+            var key = System.Reflection.CustomAttributeExtensions.GetCustomAttribute<System.Text.Json.Serialization.JsonPropertyNameAttribute>(property)?.Name ?? property.Name;
+            if (value is bool b && lowerCaseBooleans)
+                value = b ? "true" : "false";
+            else if (value is IFormattable f)
+                value = f.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
+            AddOrOverride(key, value);
+        }
+    }
+
     /// <summary>
     /// The first value of a repeated key wins; a null value becomes null.
     /// </summary>
