@@ -7,8 +7,9 @@ using System.Windows.Forms;
 namespace Sandwich
 {
     /// <summary>
-    /// Members of the newer Windows Forms that net48 lacks: Application.SetDefaultFont and
-    /// Control.InvokeAsync.
+    /// Members of the newer .NET that net48 lacks: Application.SetDefaultFont, Control.InvokeAsync,
+    /// the CancelTryContinue buttons and their results, and the TimeSpan multiply and divide
+    /// operators.
     /// </summary>
     internal static class ApplicationCompat
     {
@@ -33,6 +34,25 @@ namespace Sandwich
             return done.Task;
         }
 
+        extension(MessageBoxButtons)
+        {
+            public static MessageBoxButtons CancelTryContinue => (MessageBoxButtons)6;
+        }
+
+        extension(DialogResult)
+        {
+            public static DialogResult TryAgain => (DialogResult)10;
+
+            public static DialogResult Continue => (DialogResult)11;
+        }
+
+        extension(TimeSpan)
+        {
+            public static TimeSpan operator *(TimeSpan timeSpan, double factor) => TimeSpan.FromTicks((long)Math.Round(timeSpan.Ticks * factor));
+
+            public static double operator /(TimeSpan timeSpan, TimeSpan divisor) => (double)timeSpan.Ticks / divisor.Ticks;
+        }
+
         extension(Application)
         {
             /// <summary>
@@ -54,5 +74,40 @@ namespace Sandwich
                 winForms.GetType("System.Windows.Forms.Theme")?.GetField("default_font", flags)?.SetValue(theme, font);
             }
         }
+    }
+}
+
+namespace System.Threading
+{
+    /// <summary>
+    /// The PeriodicTimer of the newer .NET: each WaitForNextTickAsync ends at the next multiple of
+    /// the period; a tick missed while the caller was busy ends the next wait at once.
+    /// </summary>
+    internal sealed class PeriodicTimer : IDisposable
+    {
+        private readonly TimeSpan _period;
+        private DateTime _next;
+        private bool _disposed;
+
+        public PeriodicTimer(TimeSpan period)
+        {
+            _period = period;
+            _next = DateTime.UtcNow + period;
+        }
+
+        public async Task<bool> WaitForNextTickAsync(CancellationToken cancellationToken = default)
+        {
+            if (_disposed) { return false; }
+            var delay = _next - DateTime.UtcNow;
+            if (delay > TimeSpan.Zero)
+            {
+                await Task.Delay(delay, cancellationToken);
+            }
+
+            _next = _next + _period > DateTime.UtcNow ? _next + _period : DateTime.UtcNow + _period;
+            return !_disposed;
+        }
+
+        public void Dispose() => _disposed = true;
     }
 }

@@ -239,19 +239,19 @@ namespace Sandwich
         {
             //Populate the WinFormsServiceProvider
             WinFormsServiceProvider.InitializePart2(serviceProvider);
-            var SWFunnel = serviceProvider.GetRequiredService<SWFunnel>();
+            var swFunnel = serviceProvider.GetRequiredService<SWFunnel>();
             var subWay = serviceProvider.GetRequiredService<SubWay>();
             var exchangeServicePackage = serviceProvider.GetRequiredService<ExchangeServicePackage>();
             var keyFileManager = serviceProvider.GetRequiredService<KeyFileManager>();
             var classificationHelper = serviceProvider.GetRequiredService<ClassificationHelper>();
             // SubWay is populated before SWFunnel receives its classification helper.
-            subWay.PopulateServices(exchangeServicePackage, keyFileManager, SWFunnel, classificationHelper);
+            subWay.PopulateServices(exchangeServicePackage, keyFileManager, swFunnel, classificationHelper);
             var classification = serviceProvider.GetRequiredService<IClassificationHelper>();
-            SWFunnel.PopulateServices(classification);
+            swFunnel.PopulateServices(classification);
             var bufferManager=serviceProvider.GetRequiredService<IBufferManager>();
             var onlineMonitor = serviceProvider.GetRequiredService<OnlineMonitor>();
 
-            ((Logger)logger).InjectCircularDependencies(bufferManager, onlineMonitor, SWFunnel);
+            ((Logger)logger).InjectCircularDependencies(bufferManager, onlineMonitor, swFunnel);
 
             var diagnosticTool = serviceProvider.GetRequiredService<DiagnosticTool>();
             bufferManager.InjectDiagnosticTool(diagnosticTool);       

@@ -10,6 +10,10 @@ public static class TimeUtils
 	public static string DateFormatUTC => "yyyy-MM-dd HH:mm:ss:fffZ";
 	public static string DateFormatDefault => "yyyy-MM-dd HH:mm:ss";
 
+	public const int MS_IN_SECOND = 1000;
+	public const int MS_IN_MINUTE = 60 * MS_IN_SECOND;
+	public const int MS_IN_HOUR = 60 * MS_IN_MINUTE;
+
 	public static DateTime DateTimeFromMilliseconds( this long milliseconds )
 	{
 		return new DateTime( 1970, 1, 1 ).AddMilliseconds( milliseconds );
@@ -89,7 +93,7 @@ public static class TimeUtils
 		return Convert.ToInt64( ( dateTimeUTC - epoch ).TotalMilliseconds );
 	}
 
-	public static long SecondsFromDateTimeUTC( DateTime dateTimeUTC )
+	public static long SecondsFromDateTimeUTC( this DateTime dateTimeUTC )
 	{
 		DateTime epoch = new DateTime( 1970, 1, 1 );
 		return Convert.ToInt64( ( dateTimeUTC - epoch ).TotalSeconds );

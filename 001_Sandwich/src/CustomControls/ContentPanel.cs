@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using Microsoft.DotNet.DesignTools.Designers;
 using System.Collections;
 
+using Sandwich.CustomControls.AdvancedDataGridView;
+
 namespace Sandwich.CustomControls
 {
     [Designer(typeof(ContentPanelDesigner))]

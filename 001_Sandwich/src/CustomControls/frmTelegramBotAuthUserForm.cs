@@ -166,7 +166,7 @@ namespace Sandwich.CustomControls
         protected override void Dispose(bool disposing)
         {
             // Unsubscribes before disposing, so the bot stops calling into this form.
-            WinFormsServiceProvider.SWTelegramBot.SubscribeToHelloMessageRecived(SWSubscribeType.Unsubscribe, Instance_HelloMessageReceived);
+            WinFormsServiceProvider.SWTelegramBot.SubscribeToHelloMessageRecived(SWSubscribeType.UnSubscribe, Instance_HelloMessageReceived);
 
             if (disposing && (components != null))
             {

@@ -508,7 +508,7 @@ namespace Sandwich.CustomControls
             {
                 // Only ALERT entries starting inside the window add downtime. An alert that began
                 // before startTime adds nothing, even if it runs into the window.
-                if (internetStatusHistory[i].OnlineStatus == OnlineStatus.ALERT && internetStatusHistory[i].DateTimeUTC > startTime)
+                if (internetStatusHistory[i].OnlineStatus == OnlineStatus.Offline && internetStatusHistory[i].DateTimeUTC > startTime)
                 {
                     if (i < internetStatusHistory.Count - 1)
                     {
@@ -600,7 +600,7 @@ namespace Sandwich.CustomControls
                 // Same overlap test as UpdateBars, so the listed events match the block's colour.
                 if (IsTimeWithin(block.TimeRelativeToIndex, TimeInterval, startTime, endTime))
                 {
-                    if (status.OnlineStatus == OnlineStatus.ALERT)
+                    if (status.OnlineStatus == OnlineStatus.Offline)
                     {
                         if (endTime == null)
                         {
@@ -612,7 +612,7 @@ namespace Sandwich.CustomControls
                         }
                     }
 
-                    if (status.OnlineStatus == OnlineStatus.WARNING)
+                    if (status.OnlineStatus == OnlineStatus.Unstable)
                     {
                         if (endTime == null)
                         {

@@ -295,10 +295,10 @@ public class swDropDownMenu : Button
       }
       else
       {
-        exchangeName = ExchangeName.NONE;
+        exchangeName = ExchangeName.None;
       }
 
-      if (exchangeName != ExchangeName.NONE)
+      if (exchangeName != ExchangeName.None)
       {
         menuItem.Image = exchangeName.GetExchangeImage();
         menuItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
@@ -518,7 +518,7 @@ public class swDropDownMenu : Button
 
     Text = text;
 
-    ExchangeName exchangeName = ExchangeName.NONE;
+    ExchangeName exchangeName = ExchangeName.None;
 
     if (SelectedItem is ExchangeName exchangeNameValue)
     {
@@ -530,7 +530,7 @@ public class swDropDownMenu : Button
     }
 
     // For exchange items the exchange name is shown, not the DisplayMember text.
-    if (exchangeName != ExchangeName.NONE)
+    if (exchangeName != ExchangeName.None)
     {
       Image = exchangeName.GetExchangeImage();
       Text = "  " + exchangeName.ToString();

@@ -338,7 +338,7 @@ namespace Sandwich.CustomControls
                     this.CancelButton = this.btnRight;
                     break;
 
-                case MessageBoxButtons.CancelTryContinue:
+                case var cancelTryContinue when cancelTryContinue == MessageBoxButtons.CancelTryContinue:
                     this.btnLeft.Text = "Cancel";
                     this.btnLeft.Visible = true;
                     this.btnLeft.Style = Theming.ThemeStyleOption.StyleOptionTwo;

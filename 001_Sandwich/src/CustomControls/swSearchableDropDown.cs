@@ -91,7 +91,7 @@ namespace Sandwich.CustomControls
         {
             try
             {
-                Style = _cms.Visible ? ThemeStyleOption.StyleOptionTwo : ThemeStyleOption.StyleOptionDefault;
+                Style = _cms.Visible ? ThemeStyleOption.StyleOptionTwo : ThemeStyleOption.StyleOptionOne;
             }
             catch (Exception ex)
             {

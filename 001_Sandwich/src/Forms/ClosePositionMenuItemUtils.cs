@@ -54,7 +54,7 @@ public static class ClosePositionMenuItemUtils
         // Clearing first lets the menu be rebuilt repeatedly without duplicating entries.
         mi.DropDownItems.Clear();
         mi.DropDownItems.Add(
-            CreateCloseWithStrategyStrip("Market", ClosePositionActionType.CloseWithMarket, miCloseAt_Click)
+            CreateCloseWithStrategyStrip("Market", ClosePositionActionType.Market, miCloseAt_Click)
         );
 
         // One entry per saved algo, in the dictionary's enumeration order. Each one carries the
@@ -64,7 +64,7 @@ public static class ClosePositionMenuItemUtils
             mi.DropDownItems.Add(
                 CreateCloseWithStrategyStrip(
                     algo.DisplayName,
-                    ClosePositionActionType.CloseWithAlgo,
+                    ClosePositionActionType.Algo,
                     miCloseAt_Click,
                     algoGuid: algo.Guid
                 )

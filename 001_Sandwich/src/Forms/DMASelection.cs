@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using MITEVEX.Engine.Exchanges;
+using MITEVEX.Models.Interfaces;
 
 namespace Sandwich.Forms
 {
@@ -8,13 +8,13 @@ namespace Sandwich.Forms
     /// </summary>
     public class DMASelection : FormLayoutConfig
     {
-        public SWInstrument SelectedInstrument { get; set; }
+        public SWInstrument_Display SelectedInstrument { get; set; }
         /// <summary>
         /// The account is not saved and must be set again after loading; only the instrument is
         /// kept.
         /// </summary>
         [JsonIgnore]
-        public SandwichManager_Account SelectedAccount { get; set; }
+        public ISWExchange SelectedAccount { get; set; }
         public override FormLayoutConfigType LayoutConfigType => FormLayoutConfigType.DMASelection;
     }
 }

@@ -39,6 +39,8 @@ namespace Sandwich.Forms
                     return new DataGridViewSettings();
                 case FormLayoutConfigType.OrderBookSettings:
                     return new OrderbookSettings();
+                case FormLayoutConfigType.DOMTraderSettings:
+                    return new PortfolioManager.Forms.DOMTrader.DOMTraderSettings();
                 default:
                     // Any config type without a case here fails to load, so each new
                     // FormLayoutConfig subclass needs a case added.

@@ -7,6 +7,7 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.PortfolioManager.Forms.DOMTrader;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Models.DTO.Settings;
@@ -110,7 +111,7 @@ namespace Sandwich.Forms {
                                 // either path above. This means the handler is attached once per
                                 // process.
                                 WinFormsServiceProvider.EngineSettingsService.SubscribeToSettingsChanged(
-                                    SWSubscribeType.ONUI,
+                                    SWSubscribeType.Subscribe,
                                     EngineSettings_OnSettingsChanged);
                             }
                         }
@@ -195,7 +196,7 @@ namespace Sandwich.Forms {
         public bool ShowFillNotifications { get; set; } = true;
         public int FillNotifationMaxCount { get; set; } = 3;
         public ToastPosition ToastPosition { get; set; } = ToastPosition.BottomRight;
-        public ToastScreen ToastScreen { get; set; } = ToastScreen.Primary;
+        public ToastScreen ToastScreen { get; set; } = ToastScreen.PrimaryMonitor;
 
         #endregion Properties - Fill Notifications
 
@@ -260,7 +261,7 @@ namespace Sandwich.Forms {
             {
                 // 0.05 and 300 correspond to the 5% deviation and 5 minutes in the template name.
                 var smartTWAP = new ClosePositionWithTWAPConfiguration(
-                    MITEVEX.Models.EngineModels.Algos.Execution.ExecutionAlgoName.TWAP,
+                    MITEVEX.Models.EngineModels.Algos.Execution.ExecutionAlgoName.SmartTWAP,
                     "SmartTWAP - 5 Minute 5% Deviation ",
                     Guid.NewGuid(), //Important that we generate a unique guid for the template
                     0.05M,
@@ -558,7 +559,7 @@ namespace Sandwich.Forms {
                     BBOPriceParameters = null,
                     Instrument = null!
                 },
-                ConditionType.Time => new TimeBasedConditionModel() { Parameters = null },
+                ConditionType.TimeBased => new TimeBasedConditionModel() { Parameters = null },
                 ConditionType.SweepPrice => new SweepPriceConditionModel()
                 {
                     SweepPriceParameters = null,

@@ -1,18 +1,90 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Microsoft.Win32;
 
 namespace Sandwich.Forms
 {
     /// <summary>
-    /// Finds the Microsoft Edge WebView2 runtime that the dashboard and DMA windows need, and
-    /// installs it through Microsoft's bootstrapper when it is missing.
+    /// Painting helpers of the custom controls, grid value formatting, and the Microsoft Edge
+    /// WebView2 runtime that the dashboard and DMA windows need (found, or installed through
+    /// Microsoft's bootstrapper when it is missing).
     /// </summary>
     public static class Utils
     {
+        /// <summary>
+        /// Fills the control's padding (at least one pixel) with the colour, shading to a lighter
+        /// tone from top to bottom.
+        /// </summary>
+        public static void PaintGradientBorder(this object sender, PaintEventArgs e, Color color)
+        {
+            if (sender is not Control control || control.Width <= 0 || control.Height <= 0)
+                return;
+            Rectangle bounds = new Rectangle(Point.Empty, control.Size);
+            Padding padding = control.Padding;
+            Rectangle inner = Rectangle.FromLTRB(Math.Max(1, padding.Left), Math.Max(1, padding.Top),
+                bounds.Width - Math.Max(1, padding.Right), bounds.Height - Math.Max(1, padding.Bottom));
+            using (var border = new Region(bounds))
+            using (var brush = new LinearGradientBrush(bounds, color, ControlPaint.Light(color), LinearGradientMode.Vertical))
+            {
+                border.Exclude(inner);
+                e.Graphics.FillRegion(brush, border);
+            }
+        }
+
+        public static void PaintRoundedRectangle(Rectangle rectangle, int radius, Color color, PaintEventArgs e)
+        {
+            int diameter = Math.Max(1, Math.Min(radius * 2, Math.Min(rectangle.Width, rectangle.Height)));
+            using (var path = new GraphicsPath())
+            using (var brush = new SolidBrush(color))
+            {
+                path.AddArc(rectangle.X, rectangle.Y, diameter, diameter, 180, 90);
+                path.AddArc(rectangle.Right - diameter, rectangle.Y, diameter, diameter, 270, 90);
+                path.AddArc(rectangle.Right - diameter, rectangle.Bottom - diameter, diameter, diameter, 0, 90);
+                path.AddArc(rectangle.X, rectangle.Bottom - diameter, diameter, diameter, 90, 90);
+                path.CloseFigure();
+                SmoothingMode smoothing = e.Graphics.SmoothingMode;
+                e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
+                e.Graphics.FillPath(brush, path);
+                e.Graphics.SmoothingMode = smoothing;
+            }
+        }
+
+        public static TextFormatFlags GetFormatFlagsFromContentAlignment(ContentAlignment alignment)
+        {
+            TextFormatFlags flags = alignment switch
+            {
+                ContentAlignment.TopLeft or ContentAlignment.TopCenter or ContentAlignment.TopRight => TextFormatFlags.Top,
+                ContentAlignment.BottomLeft or ContentAlignment.BottomCenter or ContentAlignment.BottomRight => TextFormatFlags.Bottom,
+                _ => TextFormatFlags.VerticalCenter,
+            };
+            return flags | alignment switch
+            {
+                ContentAlignment.TopCenter or ContentAlignment.MiddleCenter or ContentAlignment.BottomCenter => TextFormatFlags.HorizontalCenter,
+                ContentAlignment.TopRight or ContentAlignment.MiddleRight or ContentAlignment.BottomRight => TextFormatFlags.Right,
+                _ => TextFormatFlags.Left,
+            };
+        }
+
+        public static Icon IconFromImage(this Image image)
+        {
+            using (var bitmap = new Bitmap(image))
+            {
+                return Icon.FromHandle(bitmap.GetHicon());
+            }
+        }
+
+        /// <summary>
+        /// A decimal cell value in the column's chosen format; other values are left as they are.
+        /// </summary>
+        public static object FormatValue(object value, ColumnFormatting formatting) =>
+            value is decimal number ? ExtensionMethods.FormatValue(number, formatting) : value;
+
         const string _webview2ClientKey = @"Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
         const string _webview2BootstrapperUrl = "https://go.microsoft.com/fwlink/p/?LinkId=2124703";
 

@@ -163,7 +163,7 @@ namespace Sandwich.Forms
             try
             {
                 // Stops the logger calling into this form once it is closing.
-                WinFormsServiceProvider.Logger.SubscribeToLogEvents(MITEVEX.Models.EngineModels.SWSubscribeType.Unsubscribe, Logger_OnLog);
+                WinFormsServiceProvider.Logger.SubscribeToLogEvents(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Logger_OnLog);
             }
             catch (Exception ex)
             {

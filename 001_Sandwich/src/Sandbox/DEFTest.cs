@@ -2,11 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using MITEVEX.Core;
-using MITEVEX.Engine.Init;
-using MITEVEX.Engine.Strategy;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Engine.Utilities.DataLink;
-using MITEVEX.Models.TimeFrameModels;
 using MITEVEX.Utilities;
 
 namespace Sandwich.Sandbox

@@ -1,6 +1,5 @@
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.CustomControls.AdvancedDataGridView;
-using MITEVEX.Engine.Utilities.Attributes;
 using MITEVEX.Engine.Utilities.Reflection;
 using MITEVEX.Models;
 using MITEVEX.Models.Interfaces;

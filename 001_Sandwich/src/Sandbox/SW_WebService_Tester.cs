@@ -1,3 +1,4 @@
+using MITEVEX.Engine.Billing;
 using MITEVEX.Engine.Services;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;

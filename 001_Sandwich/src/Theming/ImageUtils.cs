@@ -12,7 +12,7 @@ namespace Sandwich.Theming
     /// Supplies 16x16 exchange icons and coin icons at any requested size, cached for the life of
     /// the process. A coin with no icon resource gets a lettered round badge instead.
     /// </summary>
-    public class ImageUtils
+    public static class ImageUtils
     {
 
         /// <summary>
@@ -41,9 +41,8 @@ namespace Sandwich.Theming
             Bitmap bmp = new Bitmap(16, 16);
             switch (exchangeName)
             {
-                case ExchangeName.Unknown:
+                case ExchangeName.None:
                 case ExchangeName.Binance:
-                case ExchangeName.GoogleChrome:
                     break;
                 case ExchangeName.BitMEX:
                     return Properties.Resources.BitMEX;
@@ -51,36 +50,25 @@ namespace Sandwich.Theming
                     return Properties.Resources.Deribit;
                 case ExchangeName.Luno:
                     return Properties.Resources.Luno;
-                case ExchangeName.Okex:
-                    if (UserSettings.Instance.SelectedTheme != ThemeName.BlueSea)
+                case ExchangeName.OKX:
+                    if (UserSettings.Instance.SelectedTheme != Theme.Light)
                         return ThemeIcons.ChangeColor(Properties.Resources.Okex, Color.WhiteSmoke);
                     return Properties.Resources.Okex;
                 case ExchangeName.VALR:
                     return Properties.Resources.VALR;
-                case ExchangeName.BybitTest:
-                    return Properties.Resources.BybitTest;
-                case ExchangeName.BinanceTest:
-                    return Properties.Resources.BinanceTest;
                 case ExchangeName.Trezor:
-                    if (UserSettings.Instance.SelectedTheme != ThemeName.BlueSea)
+                    if (UserSettings.Instance.SelectedTheme != Theme.Light)
                         return ThemeIcons.ChangeColor(Properties.Resources.Trezor, Color.WhiteSmoke);
                     return Properties.Resources.Trezor;
                 case ExchangeName.Etherscan:
                     return Properties.Resources.Etherscan;
                 case ExchangeName.FTX:
                     return Properties.Resources.FTX;
-                case ExchangeName.ETHWallet:
-                    return Properties.Resources.key_icon;
                 case ExchangeName.Bitfinex:
                     return Properties.Resources.Bitfinex;
-                case ExchangeName.Bitvavo:
-                case ExchangeName.SWR:
-                    break;
                 case ExchangeName.HTX:
                     return Properties.Resources.HTX;
                 case ExchangeName.Bitget:
-                // BTSE shares the Bitget icon.
-                case ExchangeName.BTSE:
                     return Properties.Resources.Bitget;
                 case ExchangeName.Zapper:
                     return Properties.Resources.Zapper;
@@ -88,20 +76,14 @@ namespace Sandwich.Theming
                     return Properties.Resources.dydx;
                 case ExchangeName.AltCoinTrader:
                     return Properties.Resources.AltCoinTrader;
-                case ExchangeName.Kraken:
+                case ExchangeName.KrakenSpot:
                     return Properties.Resources.Kraken16x16;
-                case ExchangeName.Bithumb:
-                    break;
                 case ExchangeName.FTXUS:
                     return Properties.Resources.FTXUS;
-                case ExchangeName.Uniswap:
-                    break;
                 case ExchangeName.GateIO:
                     return Properties.Resources.GateIO;
                 case ExchangeName.Coinbase:
                     return Properties.Resources.Coinbase_16x16;
-                case ExchangeName.SandwichCommon:
-                    return ThemeIcons.ChangeColor(Properties.Resources.Robot_Green, ThemeColors.PlainTextGray);
                 case ExchangeName.UPbit:
                     return Properties.Resources.UPbit16x16;
                 case ExchangeName.Delta:
@@ -119,7 +101,7 @@ namespace Sandwich.Theming
         /// <summary>
         /// Every caller gets the same cached Image instance, so callers must not dispose it.
         /// </summary>
-        public static Image GetExchangeImage(ExchangeName exchangeName)
+        public static Image GetExchangeImage(this ExchangeName exchangeName)
         {
 
             // If the cache field is set to null, icons are rebuilt on every call.
@@ -270,7 +252,7 @@ namespace Sandwich.Theming
                 case "UNI":
                     return Properties.Resources.UNI;
                 case "USD":
-                    if (UserSettings.Instance.SelectedTheme != ThemeName.BlueSea)
+                    if (UserSettings.Instance.SelectedTheme != Theme.Light)
                         return ThemeIcons.ChangeColor(Properties.Resources.USD, Color.WhiteSmoke);
                     return Properties.Resources.USD;
                 case "USDC":

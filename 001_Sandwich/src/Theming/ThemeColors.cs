@@ -1095,25 +1095,19 @@ namespace Sandwich.Theming
         /// </summary>
         static Dictionary<ExchangeName, Color> _exchangeColors = new Dictionary<ExchangeName, Color>()
         {
-            { ExchangeName.BINANCE, Color.FromArgb(236,103,106) },  // Pale Red
-            { ExchangeName.GEMINI, Color.FromArgb(41,177,155) },    // Pale Green
-            { ExchangeName.KUCOIN, Color.FromArgb(252, 212, 52) },   // Pale Yellow
-            { ExchangeName.SIM, ((Theme)UserSettings.Instance.SelectedTheme == Theme.Dark) ? Color.FromArgb(30, 30, 30) : Color.FromArgb(230, 230, 230) },      // Grey
-            { ExchangeName.OKEX, Color.FromArgb(232, 138, 16) },     // Orange
+            { ExchangeName.Binance, Color.FromArgb(236,103,106) },  // Pale Red
+            { ExchangeName.Gemini, Color.FromArgb(41,177,155) },    // Pale Green
+            { ExchangeName.SimExchange, ((Theme)UserSettings.Instance.SelectedTheme == Theme.Dark) ? Color.FromArgb(30, 30, 30) : Color.FromArgb(230, 230, 230) },      // Grey
+            { ExchangeName.OKX, Color.FromArgb(232, 138, 16) },     // Orange
             { ExchangeName.FTX, Color.FromArgb(127,127,127) },        // Grey
-            { ExchangeName.IBKR, Color.FromArgb(33, 133, 255) },
-            { ExchangeName.EDGEX, Color.FromArgb(94, 203, 224) },
-            { ExchangeName.GATEIO, Color.Pink },
-            { ExchangeName.COINBASEPRO, Color.RoyalBlue },
-            { ExchangeName.BITSTAMP, Color.Black },
-            { ExchangeName.HUOBI, Color.FromArgb(64, 64, 64)},
-            { ExchangeName.BITFINEX, Color.FromArgb(88, 65, 216)},
-            { ExchangeName.UPBIT, Color.FromArgb(105,102,255)},
-            { ExchangeName.DERIBIT, Color.FromArgb(0,240,255)},
-            { ExchangeName.LMAX, Color.FromArgb(151, 252, 228)},
-            { ExchangeName.ANNEX, Color.FromArgb(9, 54, 135)},
-            { ExchangeName.IGEX, Color.FromArgb(0, 69, 255) },
-            { ExchangeName.FALCONX, Color.FromArgb(135, 171, 174) },
+            { ExchangeName.GateIO, Color.Pink },
+            { ExchangeName.Coinbase, Color.RoyalBlue },
+            { ExchangeName.Bitstamp, Color.Black },
+            { ExchangeName.HTX, Color.FromArgb(64, 64, 64)},
+            { ExchangeName.Bitfinex, Color.FromArgb(88, 65, 216)},
+            { ExchangeName.UPbit, Color.FromArgb(105,102,255)},
+            { ExchangeName.Deribit, Color.FromArgb(0,240,255)},
+            { ExchangeName.Ig, Color.FromArgb(0, 69, 255) },
         };
 
         /// <summary>

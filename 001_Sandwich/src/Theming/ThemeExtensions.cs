@@ -23,10 +23,10 @@ namespace Sandwich.Theming
             // Any unlisted status falls back to the loading colour.
             return status switch
             {
-                NannyStatusLevel.Online => ThemeColors.OM_Online,
-                NannyStatusLevel.Unstable => ThemeColors.OM_Unstable,
-                NannyStatusLevel.Offline => ThemeColors.OM_Offline,
-                NannyStatusLevel.Loading => ThemeColors.OM_Loading,
+                NannyStatusLevel.Good => ThemeColors.OM_Online,
+                NannyStatusLevel.Warning => ThemeColors.OM_Unstable,
+                NannyStatusLevel.Critical => ThemeColors.OM_Offline,
+                NannyStatusLevel.Unknown => ThemeColors.OM_Loading,
                 _ => ThemeColors.OM_Loading
             };
         }

@@ -392,7 +392,7 @@ namespace Sandwich.Theming
         /// pixel (A=128, R=0, G=0, B=0) with newColor (R=255, G=200, B=0) becomes (128, 255, 200,
         /// 0).
         /// </summary>
-        public static Bitmap ChangeColor(Bitmap scrBitmap, Color newColor)
+        public static Bitmap ChangeColor(this Bitmap scrBitmap, Color newColor)
         {
             // Color.Empty means "no theme colour", so the same bitmap object comes back rather
             // than a copy.

@@ -31,7 +31,7 @@ namespace ToastMessages
         private int _destructTime = 2000;
 
         private System.ComponentModel.IContainer components;
-        private Timer timer1;
+        private System.Windows.Forms.Timer timer1;
 
         public ToastType Type { get; private set; }
 

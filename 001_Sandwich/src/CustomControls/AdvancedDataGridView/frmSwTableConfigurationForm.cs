@@ -39,8 +39,8 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         {
             try
             {
-                // Settings are copied with persist: false, so edits in this dialog are not stored.
-                await _workingTable.SetDataGridViewSettings(_originalTable.GetDataGridViewSettings(), persist: false);
+                // The working copy takes every setting, display settings included.
+                await _workingTable.SetDataGridViewSettings(_originalTable.GetDataGridViewSettings(), skipDisplaySettings: false);
             }
             catch (Exception ex)
             {
@@ -62,7 +62,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             {
                 // The header text is applied only after the settings copy succeeds. If the copy
                 // throws, DialogResult is not set to OK.
-                await this._originalTable.SetDataGridViewSettings(_workingTable.GetDataGridViewSettings(), persist: false);
+                await this._originalTable.SetDataGridViewSettings(_workingTable.GetDataGridViewSettings(), skipDisplaySettings: false);
                 _widgetBox.HeaderText = swTxtWidgetHeader.Text;
 
                 this.DialogResult = DialogResult.OK;

@@ -386,7 +386,7 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
         {
             // Layout spacing and hidden affixes take no room. Visible affixes of 12 and 8 plus a
             // hidden one of 5 give 20. An empty list gives 0.
-            if (prefix.Type != AffixType.LayoutSpacing && prefix.IsVisible)
+            if (prefix.Type != DisplayColumnAffixType.None && prefix.IsVisible)
             {
                 sum += prefix.PlaceHolderSize;
             }
@@ -515,10 +515,10 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
 
                 if (InvokeRequired)
                 {
-                    await Invoke(async () =>
+                    await (Task)Invoke(new Func<Task>(async () =>
                     {
                         await RefreshGrid(allowAutoScroll);
-                    });
+                    }));
                     return;
                 }
 

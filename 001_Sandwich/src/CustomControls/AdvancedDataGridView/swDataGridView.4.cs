@@ -315,11 +315,11 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 			{
 				if (item.OverrideIsVisible != null)
 				{
-					show = item.Type != DisplayColumnAffixType.Unset && item.OverrideIsVisible(rowBoundDataObject, this.Rows[e.RowIndex].Cells[e.ColumnIndex]);
+					show = item.Type != DisplayColumnAffixType.None && item.OverrideIsVisible(rowBoundDataObject, this.Rows[e.RowIndex].Cells[e.ColumnIndex]);
 				}
 				else
 				{
-					show = item.Type != DisplayColumnAffixType.Unset && item.IsVisible;
+					show = item.Type != DisplayColumnAffixType.None && item.IsVisible;
 				}
 
 				if (show)
@@ -354,11 +354,11 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 			{
 				if (item.OverrideIsVisible != null)
 				{
-					show = item.Type != DisplayColumnAffixType.Unset && item.OverrideIsVisible(rowBoundDataObject, this.Rows[e.RowIndex].Cells[e.ColumnIndex]);
+					show = item.Type != DisplayColumnAffixType.None && item.OverrideIsVisible(rowBoundDataObject, this.Rows[e.RowIndex].Cells[e.ColumnIndex]);
 				}
 				else
 				{
-					show = item.Type != DisplayColumnAffixType.Unset && item.IsVisible;
+					show = item.Type != DisplayColumnAffixType.None && item.IsVisible;
 				}
 
 				if (show)
@@ -654,7 +654,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 					e.CellStyle = displayColumn.ConditionalCellStyle(displayRow.Row, e.Value, e.CellStyle);
 				}
 
-				if (displayColumn.ColumnFormatting_SelectedFormat != ColumnFormat.None)
+				if (displayColumn.ColumnFormatting_SelectedFormat != ColumnFormatting.None)
 				{
 					// Runs after the style callbacks, so they see the value before this formatting
 					// is applied.

@@ -16,82 +16,127 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         /// </summary>
         public async Task UpdateDisplayColumnsFrom(List<DisplayColumn> displayColumnsWorkingList)
         {
-            if (_isBusy == true)
+            try
             {
-                if (displayColumnsWorkingList != null)
+                // List-changed events and display-index syncing stay suppressed while columns are
+                // edited one by one. Bindings are reset once afterwards, and the finally block
+                // turns events back on even when an exception escapes.
+                DisplayColumns.RaiseListChangedEvents = false;
+                _updatingDisplayIndexFromDisplayColumns = true;
+                try
                 {
-                    foreach (var newColumn in displayColumnsWorkingList)
+
+                    const bool syncGroupBy = true;
+                    var dgvUpdateInformation = new DgvUpdateInformation();
+                    foreach (var item in displayColumnsWorkingList.OrderBy(x => x.ColumnIndex))
                     {
-                        var existingColumn = DisplayColumns.Where(x => x.DataBoundProperty == newColumn.DataBoundProperty).FirstOrDefault();
-                        if (existingColumn != null)
+                        var displayColumn = DisplayColumns.SingleOrDefault(x => x.ColumnHeader == item.ColumnHeader);
+                        // A case-insensitive match is tried only after the exact header fails.
+                        // SingleOrDefault throws when two columns share a header, which sends the
+                        // whole layout to the default-template fallback.
+                        if (displayColumn == null) displayColumn = DisplayColumns.SingleOrDefault(x => x.ColumnHeader.ToLower() == item.ColumnHeader.ToLower());
+                    
+                        if (displayColumn != null) 
                         {
-                            existingColumn.Visible = newColumn.Visible;
-                            existingColumn.Width = newColumn.Width;
-                            existingColumn.AllowUserToChangeVisibility = newColumn.AllowUserToChangeVisibility;
-                            existingColumn.ShowOrder = newColumn.ShowOrder;
-                            existingColumn.NotAvailable = newColumn.NotAvailable;
-                            existingColumn.SortByIndex = newColumn.SortByIndex;
-                            existingColumn.SortByAscending = newColumn.SortByAscending;
-                            existingColumn.ColumnFormatting_AllowUserToSetFormat = newColumn.ColumnFormatting_AllowUserToSetFormat;
-                            existingColumn.ColumnFormatting_SelectedFormat = newColumn.ColumnFormatting_SelectedFormat;
+                            displayColumn.IsVisible = item.IsVisible;
+                            displayColumn.HideOnGroupedRows = item.HideOnGroupedRows;
+                            displayColumn.ColumnIndex = item.ColumnIndex;
+                            displayColumn.ColumnWidth = item.ColumnWidth;
+
+                            if (syncGroupBy)
+                            {
+                                displayColumn.GroupByIndex = item.GroupByIndex;
+                            }
+
+                        
+                            displayColumn.SortByIndex = item.SortByIndex;
+                            displayColumn.SortOrder = item.SortOrder;
+                            displayColumn.ColumnFormatting_SelectedFormat = item.ColumnFormatting_SelectedFormat;
+                            
+                            UpdateAffixDetails(displayColumn.Prefixes, item.Prefixes);
+                            UpdateAffixDetails(displayColumn.Suffixes, item.Suffixes);
+                        }
+                        else
+                        {
+                            // An unmatched saved column is logged and skipped, so the rest of the
+                            // layout still applies.
+                            ServiceProviders.WinFormsServiceProvider.Logger.Error($"Could not find display column {item.ColumnHeader} on grid {Name}", nameof(UpdateDisplayColumnsFrom));
+                            continue;
+                        }
+
+
+                        dgvUpdateInformation = new DgvUpdateInformation
+                        {
+                            UpdateDisplayTree = false, UpdateDisplayColumns = true, UpdateMemoryTable = true,
+                            AllowAutoScroll = false, UseExistingData = true
+                        };
+
+                        if (Columns.Contains(item.ColumnHeader))
+                        {
+                            var gridViewColumn = Columns[displayColumn.ColumnHeader];
+                            gridViewColumn.Visible = item.IsVisible;
+                            // Group-by columns sit to the left of the data columns, so each saved
+                            // index is shifted by the number of current group-by columns. Example:
+                            // ColumnIndex 2 with two group-by columns gives DisplayIndex 4.
+                            gridViewColumn.DisplayIndex = item.ColumnIndex + _groupByColumns.Count;
+                            gridViewColumn.Width = item.ColumnWidth;
                         }
                     }
-                }
-                return;
-            }
+                    
+                    // Events are re-enabled before ResetBindings so that the reset reaches
+                    // listeners.
+                    DisplayColumns.RaiseListChangedEvents = true;
+                    _updatingDisplayIndexFromDisplayColumns = false;
+                    DisplayColumns.ResetBindings();
 
-            var columnsToAdd = new List<DisplayColumn>();
-            var columnsToRemove = new List<DisplayColumn>();
-
-            var displayColumnsFilterdBySettings = displayColumnsWorkingList.Where(x => x.IsColumnSupported(this.UseOnCurrencyGrid)).ToList();
-
-            columnsToAdd = displayColumnsFilterdBySettings.Where(x => DisplayColumns.Contains(x) == false).ToList();
-            columnsToRemove = DisplayColumns.Where(x => displayColumnsFilterdBySettings.Contains(x) == false).ToList();
-
-            if (columnsToRemove != null)
-            {
-                foreach (var existingColumn in DisplayColumns)
-                {
-                    var updatedColumn = displayColumnsWorkingList.Where(x => x == existingColumn).FirstOrDefault();
-                    if (updatedColumn != null)
+                    ColumnTemplateChanged?.Invoke(this, EventArgs.Empty);
+                    
+                    dgvUpdateInformation = new DgvUpdateInformation
                     {
-                        existingColumn.Visible = updatedColumn.Visible;
-                        existingColumn.Width = updatedColumn.Width;
-                        existingColumn.AllowUserToChangeVisibility = updatedColumn.AllowUserToChangeVisibility;
-                        existingColumn.ShowOrder = updatedColumn.ShowOrder;
-                        existingColumn.NotAvailable = updatedColumn.NotAvailable;
-                        existingColumn.SortByIndex = updatedColumn.SortByIndex;
-                        existingColumn.SortByAscending = updatedColumn.SortByAscending;
-                        existingColumn.TextAlignOverride = updatedColumn.TextAlignOverride;
-                        existingColumn.FormatCellValueSelectedOption = updatedColumn.FormatCellValueSelectedOption;
-                        existingColumn.ColumnFormatting_Selected = updatedColumn.ColumnFormatting_Selected;
-                        existingColumn.ColumnFormatting_AllowUserToSetFormat = updatedColumn.ColumnFormatting_AllowUserToSetFormat;
-                        existingColumn.ColumnFormatting_SelectedFormat = updatedColumn.ColumnFormatting_SelectedFormat;
-                        UpdateAffixDetails(existingColumn.Prefixes, updatedColumn.Prefixes);
-                        UpdateAffixDetails(existingColumn.Suffixes, updatedColumn.Suffixes);
+                        UpdateDisplayTree = true, UpdateDisplayColumns = true, UpdateMemoryTable = true,
+                        AllowAutoScroll = false, UseExistingData = true
+                    };
+                    // The tree is rebuilt from the data already held, because new group-by indexes
+                    // can change the grouping.
+                    await ProcessUpdate(dgvUpdateInformation);
+                }
+                catch (Exception e)
+                {
+                    try
+                    {
+                        // A failure while already applying the built-in default rethrows to the
+                        // outer handler below, so a broken default layout is logged once instead
+                        // of recursing forever.
+                        if (_isSettingDefaultColumns) throw;
+
+                        _isSettingDefaultColumns = true;
+                        ServiceProviders.WinFormsServiceProvider.Logger.Debug($"Failed to load template for {this.Name}. Attempting to load defaults.");
+                        var gridViewTemplates = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PortfolioManager.Forms.AdvancedGridViewTemplate>>(PortfolioManager.Forms.AdvancedGridViewTemplate.Json);
+
+                        // The built-in default is applied only when exactly one template named
+                        // "Default" matches this grid's Name; zero or several matches leave the
+                        // current columns as they are.
+                        if (gridViewTemplates != null && gridViewTemplates.Count(x => x.DataGridName == this.Name && x.TemplateName == "Default") == 1)
+                        {
+                            var template = gridViewTemplates.Single(x => x.DataGridName == this.Name && x.TemplateName == "Default");
+
+                            // This recursive call runs with _isSettingDefaultColumns set, so any
+                            // exception it raises is caught here and logged through Error_UI.
+                            await this.UpdateDisplayColumnsFrom(template.DisplayColumns);
+                        }
+
+                        _isSettingDefaultColumns = false;
+                    }
+                    catch (Exception exception)
+                    {
+                        ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(exception, nameof(UpdateDisplayColumnsFrom));
                     }
                 }
-                foreach (var column in columnsToRemove)
-                {
-                    column.Visible = false;
-                }
             }
-            if (columnsToAdd != null)
+            finally
             {
-                foreach (var displayColumn in columnsToAdd)
-                {
-                    if (displayColumn.FormatCellValueDefinedValue != null)
-                    {
-                        displayColumn.FormatCellValueSelectedOption = displayColumn.FormatCellValueOptions.Where(x => x.Description == displayColumn.FormatCellValueDefinedValue).FirstOrDefault();
-                    }
-                    DisplayColumns.Add(displayColumn);
-                }
+                DisplayColumns.RaiseListChangedEvents = true;
             }
-            RefreshDisplayColumnsWidth();
-            TestColumns();
-            AutoSizeAllColumns();
-            await Forms.TabDock.UpdateCurrentFormState(GetForm());
-            Forms.TabDock.SaveUITemplate();
         }
 
         private void UpdateAffixDetails(List<Affix> affixsToUpdate, List<Affix> affixsDetailsToUse)
@@ -152,7 +197,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         {
             using (var picker = new swTableColumnPicker(this))
             {
-                picker.ShowDialog(ActiveForm);
+                picker.ShowDialog(System.Windows.Forms.Form.ActiveForm);
             }
             return;
         }

@@ -337,6 +337,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         private List<T>                   _filteredDataList   = new();
         private Dictionary<string, DisplayRow<T>> _displayTree = new();
         private List<DisplayRow<T>>               _displayMemoryTable = new();
+        private readonly object                   _displayMemoryTableLockObject = new();
         /// <summary>
         /// Maps each external menu item to the predicate that decides whether it is shown for a
         /// clicked cell and row.

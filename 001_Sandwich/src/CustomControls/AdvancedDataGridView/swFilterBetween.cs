@@ -76,7 +76,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 ddmMin.SelectedItem = ddmMin.FirstOrDefault();
                 ddmMax.SelectedItem = ddmMax.LastOrDefault();
                 _filter.FilterOperator = FilterOperator.NoFilter;
-                FilterChanged?.Invoke(this, new FilterWidgetValueChangedEventArgs(new List<FilterBy>() { _filter }));
+                FilterChanged?.Invoke(this, new FilterWidgetValueChangedEventArgs(new List<FilterBy>() { _filter }, 0));
             }
             catch (Exception ex)
             {

@@ -44,8 +44,8 @@ public partial class ucFilterWidget_Between : UserControl, IQuickFilterWidget
         // while the dropdown is open.
         if (!container.Bounds.Contains(Control.MousePosition))
         {
-            Forms.MouseHook.MouseAction -= MouseHook_MouseAction;
-            Forms.MouseHook.Stop(_filterWidgetId);
+            PortfolioManager.Forms.MouseHook.MouseAction -= MouseHook_MouseAction;
+            PortfolioManager.Forms.MouseHook.Stop(_filterWidgetId);
             container.Hide();
         }
 
@@ -99,8 +99,8 @@ public partial class ucFilterWidget_Between : UserControl, IQuickFilterWidget
            );
         }
 
-        Forms.MouseHook.MouseAction += MouseHook_MouseAction;
-        Forms.MouseHook.Start(_filterWidgetId);
+        PortfolioManager.Forms.MouseHook.MouseAction += MouseHook_MouseAction;
+        PortfolioManager.Forms.MouseHook.Start(_filterWidgetId);
         container.Show();
     }
 

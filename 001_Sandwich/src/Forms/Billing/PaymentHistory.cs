@@ -13,7 +13,6 @@ using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using Sandwich.SupportTools.Utilities;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Models.WebService;
 using MITEVEX.WebService.Models;
 
 namespace Sandwich.Forms.Billing

@@ -1,6 +1,4 @@
-using MITEVEX.Models.AppModels;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.PaymentModels;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.WebService.Models;
 using System;

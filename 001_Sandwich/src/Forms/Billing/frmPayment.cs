@@ -1,10 +1,8 @@
 using Google.Authenticator;
 using HtmlAgilityPack;
-using QRCoder;
 using SkiaSharp;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models;
-using MITEVEX.Models.Convert;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using System.Diagnostics;

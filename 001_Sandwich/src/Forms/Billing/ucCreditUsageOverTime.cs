@@ -5,7 +5,6 @@ using HighCharts.Wrapper.Core.Data.Chart;
 using HighCharts.Wrapper.Core.PlotOptions;
 using HtmlAgilityPack;
 using Newtonsoft.Json;
-using Sandwich.Extensions;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;

@@ -1,7 +1,6 @@
 using Sandwich.CustomControls;
 using Sandwich.Properties;
 using Sandwich.Theming;
-using Sandwich.Utilities;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;

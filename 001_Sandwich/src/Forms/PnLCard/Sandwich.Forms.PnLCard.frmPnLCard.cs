@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Sandwich.Properties;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using Sandwich.Utilities;
 using MITEVEX.Models.DTO.Private;
 using System;
 using System.Collections.Generic;

@@ -1,13 +1,9 @@
 using Newtonsoft.Json;
-using Sandwich.Core.Common.Data_Helpers;
-using Sandwich.Database.Models;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Sandwich.Forms.Screenshots;
-using QRCoder;
 using Sandwich.Theming;
 using Sandwich.ServiceProviders;
 

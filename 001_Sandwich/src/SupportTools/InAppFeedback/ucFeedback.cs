@@ -8,7 +8,6 @@ using Sandwich.ServiceProviders;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Logging;
-using MITEVEX.Utilities.Helpers;
 using MITEVEX.WebService.Models;
 
 namespace Sandwich.SupportTools.InAppFeedback

@@ -80,7 +80,7 @@ public class AltCoinTraderBob : Bob
             SetSymbolSW(localInst);
 
             localInst.SWInstrumentTradeable = true;
-            localInst.DefaultQuantityCurrencyType = CurrencyType.Base;
+            localInst.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
             // Both step sizes are 1e-8, so quantities and prices carry at most eight decimals.
             localInst.QuantityStepSize = 0.00000001M;
             localInst.PriceStepSize = 0.00000001M;
@@ -112,7 +112,7 @@ public class AltCoinTraderBob : Bob
     /// </summary>
     protected override Task SubscribeToCurrencyConverterPriceInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
     {
-        if (subscribeType == SWSubscribeType.Unsubscribe)
+        if (subscribeType == SWSubscribeType.UnSubscribe)
             throw new NotImplementedException();
 
         // This uses the same trade feed as last prices, with a handler that fills converter prices
@@ -134,7 +134,7 @@ public class AltCoinTraderBob : Bob
                 // The book holds 20 levels with quantities in base currency. It is created before
                 // the feed starts because HandleOrderbookUpdates drops updates for symbols without
                 // a book.
-                orderBook = new ArrayOrderBook(Id, ExchangeName, ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, 20, CurrencyType.Base, false, RefreshOrderBook, Logger);
+                orderBook = new ArrayOrderBook(Id, ExchangeName, ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, 20, CurrencyType.BaseCurrency, false, RefreshOrderBook, Logger);
                 _fullOrderBooks.TryAdd(swInstrument.SymbolSW, orderBook);
             }
 
@@ -163,7 +163,7 @@ public class AltCoinTraderBob : Bob
         {
             if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out var orderBook))
             {
-                orderBook = new ArrayOrderBook(Id, ExchangeName, ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, 20, CurrencyType.Base, false, RefreshOrderBook, Logger);
+                orderBook = new ArrayOrderBook(Id, ExchangeName, ExchangeSite, swInstrument.SymbolExchange, swInstrument.ExchangeInstrumentKind, swInstrument.SymbolSW, 20, CurrencyType.BaseCurrency, false, RefreshOrderBook, Logger);
                 _fullOrderBooks.TryAdd(swInstrument.SymbolSW, orderBook);
             }
 

@@ -115,7 +115,7 @@ public class AltCoinTraderMarketDataProvider : MarketDataProviderBase
                 ExchangeSite = ExchangeSite,
                 SymbolExchange = symbolExchange,
                 ExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
-                CurrencyType = CurrencyType.Base,
+                CurrencyType = CurrencyType.BaseCurrency,
                 DateTimeUTC = now,
                 Bids = ReadPriceAndAmountRows(tables[0]).Select(x => new OrderBookEntry { Price = x.Price, Size = x.Amount }).ToList(),
                 Offers = ReadPriceAndAmountRows(tables[1]).Select(x => new OrderBookEntry { Price = x.Price, Size = x.Amount }).ToList()

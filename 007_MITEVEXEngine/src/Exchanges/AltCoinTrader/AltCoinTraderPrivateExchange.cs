@@ -176,7 +176,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
                 var placeResult = await coinPage.PlaceOrder(baseCurrency, order.Quantity, order.Price);
                 if (placeResult)
                 {
-                    tf.TradeState = TradeState.Placed;
+                    tf.TradeState = TradeState.Successful;
                 }
                 else
                 {

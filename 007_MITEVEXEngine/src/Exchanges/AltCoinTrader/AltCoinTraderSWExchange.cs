@@ -1,3 +1,5 @@
+using Microsoft.IdentityModel.Tokens;
+using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.WebService.Models;
@@ -31,7 +33,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
 
         public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
         {
-            return [ExchangeInstrumentKind.SPOT];
+            return [ExchangeInstrumentKind.Spot];
         }
         public override async Task SubscribeToBalanceDeltas(SWSubscribeType subscribeType, Func<SWBalanceNotification, Task> callBack, bool includeSnapshot = false)
         {
@@ -47,7 +49,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
                 {
                     // This subscribes only on the first call, whatever subscribeType is. Later
                     // calls only register their callback through the base.
-                    await AltCoinTraderPrivateExchange.SubscribeToBalances(SWSubscribeType.StartSending, OnBalances);
+                    await AltCoinTraderPrivateExchange.SubscribeToBalances(SWSubscribeType.Subscribe, OnBalances);
                     _swExchangeInfo.BalancesLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -77,7 +79,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
                 await _ordersSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.OrdersLoaded)
                 {
-                    await AltCoinTraderPrivateExchange.SubscribeToOrders(SWSubscribeType.StartSending, OnOrders);
+                    await AltCoinTraderPrivateExchange.SubscribeToOrders(SWSubscribeType.Subscribe, OnOrders);
                     _swExchangeInfo.OrdersLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -110,12 +112,12 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
             bool thereWereChanges = false;
             foreach (AltCoinTraderBalance actBalance in balances)
             {
-                string balanceKey = GetBalanceKey(ExchangeInstrumentKind.SPOT, actBalance.BaseCurrency, "");
+                string balanceKey = GetBalanceKey(ExchangeInstrumentKind.Spot, actBalance.BaseCurrency, "");
                 Engine.Models.Private.SWBalance swBalance;
                 if (!_balances.TryGetValue(balanceKey, out swBalance))
                 {
                     swBalance = GetNewSWBalance(balanceKey);
-                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.SPOT;
+                    swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
                     SetBaseCurrencyOnSWBalance(swBalance, actBalance.BaseCurrency);
                     await SetSWBalanceDisplayBaseCurrency(swBalance, false);
                     _balances.TryAdd(balanceKey, swBalance);
@@ -161,7 +163,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
                 if (!_orders.TryGetValue(actOrder.Id, out swOrder))
                 {
                     swOrder = GetNewSWOrder(actOrder.Id);
-                    UniqueExchangeSymbol ues = new(actOrder.Symbol, ExchangeInstrumentKind.SPOT);
+                    UniqueExchangeSymbol ues = new(actOrder.Symbol, ExchangeInstrumentKind.Spot);
                     // An order whose symbol maps to no instrument is not added. It is looked up
                     // again on the next snapshot.
                     if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
@@ -173,9 +175,9 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
                     swOrder.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
                     swOrder.SymbolExchange = actOrder.Symbol;
                     swOrder.SymbolSW = actOrder.Symbol;
-                    swOrder.PositionSide = PositionSide.Undefined;
-                    swOrder.InstrumentKind = InstrumentKind.Linear;
-                    swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.SPOT;
+                    swOrder.PositionSide = PositionSide.None;
+                    swOrder.InstrumentKind = InstrumentKind.Spot;
+                    swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
                     swOrder.BaseCurrency = actOrder.BaseCurrency;
                     swOrder.QuoteCurrency = actOrder.QuoteCurrency;
                     swOrder.UpdateQuantity(actOrder.Quantity < 0.0M, actOrder.Quantity);
@@ -196,9 +198,9 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
             // the map.
             foreach (string swOrderId in _orders.Keys.ToHashSet().Except(newOrderKeys).ToList())
             {
-                if(_orders.TryGetValue(swOrderId, out var swOrder) && swOrder.OrderState != OrderState.Inactive)
+                if(_orders.TryGetValue(swOrderId, out var swOrder) && swOrder.OrderState != OrderState.Closed)
                 {
-                    swOrder.OrderState = OrderState.Inactive;
+                    swOrder.OrderState = OrderState.Closed;
                     thereWereChanges = true;
                 }
             }
@@ -231,7 +233,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
             // error feedback is sent and the exchange is never called.
             if (!_orders.TryGetValue(order.OrderId, out var sworder))
             {
-                tf.TradeState = TradeState.Error;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                 await base.ProvideTradingFeedback(tf);
                 return tf;
@@ -247,7 +249,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
             catch (ExchangeException eex) { tf.PopulateFailedTradeFeedbackFromExchangeException(eex); await base.ProvideTradingFeedback(tf); return tf; }
             // Sent only means the request did not throw. The order turns Inactive when a later
             // snapshot no longer contains it.
-            tf.TradeState = TradeState.Sent;
+            tf.TradeState = TradeState.Sending;
             tf.ExchangeOrderId = order.OrderId;
             await base.ProvideTradingFeedback(tf);
             return tf;
@@ -268,7 +270,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
                 else
                 {
                     // Non-limit orders are rejected here and still reported through the feedback.
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = "AltcoinTrader only supports Limit orders.";
                 }
                 await base.ProvideTradingFeedback(tf);

@@ -592,14 +592,14 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         }
         /// <summary>
-        /// Sites on Binance_US have no cross-margin stream, so subscribe and unsubscribe both
+        /// The test site has no cross-margin stream, so subscribe and unsubscribe both
         /// return without doing anything.
         /// </summary>
         public async Task SubscribeToCrossMarginUserDataUpdates(SWSubscribeType subscribeType,
             Func<List<Binance_Spot_Account_Update>, Task> crossMarginAccountUpdateCallBack,
             Func<List<Binance_Spot_Order_Update>, Task> crossMarginOrderUpdateCallBack)
         {
-            if (Requestor.Key.Site == ExchangeSite.Binance_US)
+            if (Requestor.Key.Site == ExchangeSite.Test)
             {
                 return;
             }
@@ -663,9 +663,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         public async Task<Binance_Cross_Margin_Account_Information> GetCrossMarginAccountInformation()
         {
-            // On Binance_US an empty object is returned instead of an error, so callers see no
+            // On the test site an empty object is returned instead of an error, so callers see no
             // margin balances.
-            if (Requestor.Key.Site == ExchangeSite.Binance_US)
+            if (Requestor.Key.Site == ExchangeSite.Test)
             {
                 return new Binance_Cross_Margin_Account_Information(); // Not supported; return empty object
             }
@@ -694,7 +694,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
         public async Task<List<Binance_Spot_Order>> GetCrossMarginOpenOrders()
         {
-            if (Requestor.Key.Site == ExchangeSite.Binance_US)
+            if (Requestor.Key.Site == ExchangeSite.Test)
             {
                 return new List<Binance_Spot_Order>(); // Not supported; return empty object
             }
@@ -842,7 +842,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             Func<List<Binance_Isolated_Margin_Account_Information>, Task> isolatedMarginAccountInfoCallBack,
             Func<List<Binance_Spot_Order>, Task> isolatedMarginOpenOrderCallBack)
         {
-            if (Requestor.Key.Site == ExchangeSite.Binance_US)
+            if (Requestor.Key.Site == ExchangeSite.Test)
             {
                 return;
             }
@@ -938,7 +938,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         }
         public async Task<Binance_Isolated_Margin_Account_Information> GetIsolatedMarginAccountInformation()
         {
-            if (Requestor.Key.Site == ExchangeSite.Binance_US)
+            if (Requestor.Key.Site == ExchangeSite.Test)
             {
                 return new Binance_Isolated_Margin_Account_Information(); // Not supported; return empty object
             }
@@ -974,7 +974,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         }
         public async Task<List<Binance_Spot_Order>> GetIsolateMarginOpenOrder(string? symbol)
         {
-            if (Requestor.Key.Site == ExchangeSite.Binance_US)
+            if (Requestor.Key.Site == ExchangeSite.Test)
             {
                 return new List<Binance_Spot_Order>(); // Not supported; return empty object
             }
@@ -3797,9 +3797,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             var keyInfo = new SWApiKeyValidationResultInfo();
 
-            // For keys on the Binance_US site, the key counts as valid if any one of the three
+            // For keys on the test site, the key counts as valid if any one of the three
             // calls succeeds. Failures are swallowed and leave Error empty.
-            if (Requestor.Key.Site == ExchangeSite.Binance_US)
+            if (Requestor.Key.Site == ExchangeSite.Test)
             {
                 try
                 {

@@ -10,6 +10,7 @@ using MITEVEX.Models.Logging;
 using MITEVEX.WebService.Models;
 using System.Diagnostics.CodeAnalysis;
 using System.Net;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Text;
 

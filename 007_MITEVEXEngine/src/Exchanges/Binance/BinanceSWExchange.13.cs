@@ -11,7 +11,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
     public partial class BinanceSWExchange : SWExchangeBase
     {
         #region support-account-transfers
-        public override async Task<ConcurrentHashSet<SupportedAccountTransfer>> LoadSupportedAccountTransfersInternal()
+        public override async Task<ConcurrentHashSet<SupportedAccountTransfer>> GetSupportedAccountTransfers()
         {
             // Portfolio-margin accounts take a separate path and return before the API key
             // restrictions are read.

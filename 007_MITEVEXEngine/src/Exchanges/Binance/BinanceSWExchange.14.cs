@@ -17,7 +17,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         /// Re-reads both futures position modes and caches them. If either differs from the cached
         /// flag, instruments are re-pushed so they reflect the new mode.
         /// </summary>
-        public async override Task UpdateAccountDetailsInExchange(bool caller_IsStarting)
+        private async Task UpdateHedgeMode()
         {
             bool positionModeChanged = false;
 

@@ -243,31 +243,6 @@ public partial class BinanceSWExchange : SWExchangeBase
         }
     }
 
-    private async Task UpdateHedgeMode()
-    {
-        var changed = false;
-
-        var usdtMHedge = await BinancePrivateExchange.GetCurrentUSDTMarginedPositionMode();
-        if (USDTMarginedInHedgeMode != usdtMHedge.DualSidePosition)
-        {
-            changed = true;
-            USDTMarginedInHedgeMode = usdtMHedge.DualSidePosition;
-        }
-
-        var coinMHedge = await BinancePrivateExchange.GetCurrentCoinMarginedPositionMode();
-        if (CoinMarginedInHedgeMode != coinMHedge.DualSidePosition)
-        {
-            changed = true;
-            CoinMarginedInHedgeMode = coinMHedge.DualSidePosition;
-        }
-
-        if (changed)
-        {
-            var x = new SWInstrumentsNotification { AddedOrUpdated = Bob.GetSWInstruments() };
-            await UpdateAccountInstruments(x);
-        }
-    }
-    
     #endregion
     
     #region Portfolio-Margined Exchange

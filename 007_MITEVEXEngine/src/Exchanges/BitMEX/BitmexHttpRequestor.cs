@@ -83,7 +83,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         {
             // The signature stays valid for one hour. For example, a current value of 1000000
             // seconds gives 1003600.
-            return SWDateTime.UTCNow.SecondsFromDateTimeUTC() + 3600;
+            return TimeUtils.SecondsFromDateTimeUTC(SWDateTime.UTCNow) + 3600;
         }
 
         private string ClearPostDataParamsAndReturnQueryString(QueryParameters qp)

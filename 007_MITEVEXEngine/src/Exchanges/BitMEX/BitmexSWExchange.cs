@@ -1170,7 +1170,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             try
             {
                 sWCancelOrderFeedback.TradeState = TradeState.Sending;
-                var bitmexCancelledOrder = await BitmexPrivateExchange.CancelOrder(cancelOrder.OrderId);
+                await BitmexPrivateExchange.CancelOrder(cancelOrder.OrderId);
             }
             catch (ExchangeException ex)
             {

@@ -170,9 +170,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         [JsonIgnore]
         public string Message { get; set; }
         [JsonPropertyName("successList")]
-        public List<Bitget_Order_Amendment_Feedback> SuccessList { get; set; }
+        public List<Bitget_Order_Amendment_Feedback> Successes { get; set; }
         [JsonPropertyName("failureList")]
-        public List<Bitget_Order_Amendment_Feedback> FailureList { get; set; }
+        public List<Bitget_Order_Amendment_Feedback> Failures { get; set; }
     }
 
     /// <summary>

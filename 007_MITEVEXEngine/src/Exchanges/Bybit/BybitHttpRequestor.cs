@@ -6,6 +6,7 @@ using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
+using System.Net.Http;
 using System.Text;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Time;

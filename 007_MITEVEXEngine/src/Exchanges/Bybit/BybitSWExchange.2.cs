@@ -1,3 +1,4 @@
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.DTO.Private;

@@ -91,7 +91,7 @@ namespace MITEVEX.Engine.Exchanges.CoinGecko
         protected override async Task SubscribeToCurrencyConverterPriceInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
         {
             // Unsubscribing does nothing. Subscriptions stay open.
-            if (subscribeType == SWSubscribeType.Unsubscribe) { return; }
+            if (subscribeType == SWSubscribeType.UnSubscribe) { return; }
 
             var baseCurrency = "";
             // Only BTC maps to an aggregator coin id. Any other base logs a warning and does not

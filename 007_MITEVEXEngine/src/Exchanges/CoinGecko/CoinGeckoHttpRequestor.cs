@@ -35,7 +35,7 @@ namespace MITEVEX.Engine.Exchanges.CoinGecko
 
             using var request = new HttpRequestMessage
             {
-                Method = qp.Method.ConvertToHttpMethod(),
+                Method = WebRequestHelpers.ConvertToHttpMethod(qp.Method),
                 RequestUri = formedUri
             };
 

@@ -7,7 +7,6 @@ using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models;
 using static System.Collections.Specialized.BitVector32;
 using MITEVEX.Models.EngineModels;
-using static System.Formats.Asn1.AsnWriter;
 using System.Net;
 using HttpMethod = MITEVEX.Models.EngineModels.HttpMethod;
 
@@ -38,8 +37,8 @@ namespace MITEVEX.Engine.Exchanges.CoinGecko
         public CoinGeckoMarketDataProvider(HttpRequestorBase requestor, ExchangeServicePackage exchangeServicePackage, SubWay subWay, SWFunnel sWFunnel) : base(requestor, exchangeServicePackage, subWay, sWFunnel)
         {
             CandleMapping.Add("5m", new CoinGecko_Candle_Map("5m", Interval.OneMinute, false));
-            CandleMapping.Add("hourly", new CoinGecko_Candle_Map("hourly", Interval.Hour, true));
-            CandleMapping.Add("daily", new CoinGecko_Candle_Map("daily", Interval.Day, true));
+            CandleMapping.Add("hourly", new CoinGecko_Candle_Map("hourly", Interval.OneHour, true));
+            CandleMapping.Add("daily", new CoinGecko_Candle_Map("daily", Interval.OneDay, true));
         }
 
 

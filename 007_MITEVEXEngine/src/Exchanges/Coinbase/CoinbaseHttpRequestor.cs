@@ -1,3 +1,4 @@
+using System.Net.Http;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.ServicePackages;

@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Net;
 using System.Text;
 using MITEVEX.Core.Utilities;
@@ -57,7 +58,7 @@ public class HyperLiquidHttpRequestor : HttpRequestorBase
             // With no explicit JSON, the parameters are serialized as the JSON body.
             if (string.IsNullOrEmpty(qp.JsonToPost))
             {
-                qp.JsonToPost = SWSerializer.Serialize((Dictionary<string, object>)qp.Parameters.ToDictionary());
+                qp.JsonToPost = SWSerializer.Serialize(qp.Parameters.ToDictionary(p => p.Key, p => p.Value));
             }
             // Checked again because serialization may still give an empty string, and then no body
             // is attached.

@@ -127,7 +127,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 dex.Index = i;
             }
             //Optimize for frontent
-            this.Dexes = Requestor.Key.Site == ExchangeSite.SubWay ? queryResponse.Result.ToList() : queryResponse.Result.Take(10).ToList();
+            this.Dexes = !MITEVEX.Engine.Settings.EngineStatics.ClientSide ? queryResponse.Result.ToList() : queryResponse.Result.Take(10).ToList();
         }
         private async Task SetupSockets()
         {

@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Buffers;
 using System.Net;
 using System.Net.Http.Headers;

@@ -40,8 +40,8 @@ public class LighterBob : Bob
 		await base.Init();
 		// These persistent all-market streams feed currency-converter prices and volumes. That is
 		// why SubscribeToCurrencyConverterPriceInternal does nothing.
-		await _lighterMarketDataProvider.SubscribeToAllLighterPerpMarketStats(SWSubscribeType.Persistant, HandleAllLighterPerpMarketStatsForCurrencyConverter);
-		await _lighterMarketDataProvider.SubscribeToAllLighterSpotMarketStats(SWSubscribeType.Persistant, HandleAllLighterSpotMarketStatsForCurrencyConverter);
+		await _lighterMarketDataProvider.SubscribeToAllLighterPerpMarketStats(SWSubscribeType.Subscribe, HandleAllLighterPerpMarketStatsForCurrencyConverter);
+		await _lighterMarketDataProvider.SubscribeToAllLighterSpotMarketStats(SWSubscribeType.Subscribe, HandleAllLighterSpotMarketStatsForCurrencyConverter);
 	}
 
 	protected override async Task UpdateSWCurrencies()
@@ -158,7 +158,7 @@ public class LighterBob : Bob
 				newSWInstrument.SymbolExchange = lm.Symbol;
 				newSWInstrument.ExchangeTradingView = null;
 				newSWInstrument.SymbolTradingView = null;
-				newSWInstrument.ExchangeInstrumentKind = ExchangeInstrumentKind.Unknown;
+				newSWInstrument.ExchangeInstrumentKind = ExchangeInstrumentKind.None;
 
 				var currencies = lm.GetBaseAndQuoteCurrencies();
 				if (currencies == null)
@@ -177,17 +177,17 @@ public class LighterBob : Bob
 				if (lm.IsSpotMarket())
 				{
 					newSWInstrument.InstrumentKind = InstrumentKind.Spot;
-					newSWInstrument.SupportedTimeInForce = new List<TimeInForce> { TimeInForce.ImmediateOrCancel, TimeInForce.GoodTillCancel };
+					newSWInstrument.SupportedTimeInForce = new List<TimeInForce> { TimeInForce.IOC, TimeInForce.GTC };
 				}
 				else
 				{
-					newSWInstrument.InstrumentKind = InstrumentKind.Perpetual;
+					newSWInstrument.InstrumentKind = InstrumentKind.Perp;
 					newSWInstrument.SettlementCurrency = "USDC";
 					newSWInstrument.FundingIntervalInMinutes = fundingIntervalInMinutes;
-					newSWInstrument.ExposureCurrencyType = CurrencyType.Quote;
-					newSWInstrument.SupportedTimeInForce = new List<TimeInForce> { TimeInForce.ImmediateOrCancel, TimeInForce.GoodTillCancel };
-					newSWInstrument.ReduceOnlyTIFSupported.Add(TimeInForce.ImmediateOrCancel);
-					newSWInstrument.ReduceOnlyTIFSupported.Add(TimeInForce.GoodTillCancel);
+					newSWInstrument.ExposureCurrencyType = CurrencyType.QuoteCurrency;
+					newSWInstrument.SupportedTimeInForce = new List<TimeInForce> { TimeInForce.IOC, TimeInForce.GTC };
+					newSWInstrument.ReduceOnlyTIFSupported.Add(TimeInForce.IOC);
+					newSWInstrument.ReduceOnlyTIFSupported.Add(TimeInForce.GTC);
 					newSWInstrument.ReduceOnlyMarketSupported = true;
 					newSWInstrument.Multiplier = perpMultiplier;
 				}
@@ -210,7 +210,7 @@ public class LighterBob : Bob
 				}
 
 				newSWInstrument.SWInstrumentTradeable = true;
-				newSWInstrument.DefaultQuantityCurrencyType = CurrencyType.Base;
+				newSWInstrument.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 				newSWInstrument.PriceStepSize = DecimalsToStepSize(orderBookDetail.PriceDecimals);
 				newSWInstrument.QuantityStepSize = DecimalsToStepSize(orderBookDetail.SizeDecimals);
 				newSWInstrument.MaxValueLimit = orderBookDetail.OrderQuoteLimit;
@@ -236,7 +236,7 @@ public class LighterBob : Bob
 		var derivativeUnderlyingSpotInstruments = new List<SWInstrument>();
 		foreach (var newSWInstrument in newSWInstruments.Values)
 		{
-			if (newSWInstrument.InstrumentKind == InstrumentKind.Perpetual)
+			if (newSWInstrument.InstrumentKind == InstrumentKind.Perp)
 			{
 				// Each perpetual gets a non-tradeable spot twin whose exchange symbol is the perp
 				// symbol plus this suffix. GetCurrencyConverterPrice strips the same suffix to
@@ -251,13 +251,13 @@ public class LighterBob : Bob
 					derivativeUnderlyingSpotInstrument.SymbolExchange = underlyingSpotSymbolExchange;
 					derivativeUnderlyingSpotInstrument.ExchangeTradingView = null;
 					derivativeUnderlyingSpotInstrument.SymbolTradingView = null;
-					derivativeUnderlyingSpotInstrument.ExchangeInstrumentKind = ExchangeInstrumentKind.Unknown;
+					derivativeUnderlyingSpotInstrument.ExchangeInstrumentKind = ExchangeInstrumentKind.None;
 					derivativeUnderlyingSpotInstrument.BaseCurrency = newSWInstrument.BaseCurrency;
 					derivativeUnderlyingSpotInstrument.QuoteCurrency = newSWInstrument.QuoteCurrency;
 					derivativeUnderlyingSpotInstrument.InstrumentKind = InstrumentKind.Spot;
 					derivativeUnderlyingSpotInstrument.SWInstrumentTradeable = false;
 					derivativeUnderlyingSpotInstrument.DerivativeUnderlyingForCurrencyConversion = true;
-					derivativeUnderlyingSpotInstrument.DefaultQuantityCurrencyType = CurrencyType.Base;
+					derivativeUnderlyingSpotInstrument.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 					SetSymbolSW(derivativeUnderlyingSpotInstrument);
 
 					derivativeUnderlyingSpotInstruments.Add(derivativeUnderlyingSpotInstrument);
@@ -278,7 +278,7 @@ public class LighterBob : Bob
 
 	protected override async Task SubscribeToPricesInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
 	{
-		if (swInstrument.InstrumentKind == InstrumentKind.Perpetual)
+		if (swInstrument.InstrumentKind == InstrumentKind.Perp)
 		{
 			await _lighterMarketDataProvider.SubscribeToLighterPerpMarketStats(subscribeType, swInstrument.SymbolExchange, OnMarketStatUpdateForSWPrices);
 		}
@@ -304,7 +304,7 @@ public class LighterBob : Bob
 
 	protected override async Task SubscribeToTradeMetadataInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
 	{
-		if (swInstrument.InstrumentKind == InstrumentKind.Perpetual)
+		if (swInstrument.InstrumentKind == InstrumentKind.Perp)
 		{
 			await _lighterMarketDataProvider.SubscribeToLighterPerpMarketStats(subscribeType, swInstrument.SymbolExchange, OnMarketStatUpdateForTradeMetaData);
 		}
@@ -320,7 +320,7 @@ public class LighterBob : Bob
 
 	protected override async Task SubscribeToFullOrderBookInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
 	{
-		if (subscribeType == SWSubscribeType.Persistant)
+		if (subscribeType == SWSubscribeType.Subscribe)
 		{
 			// The book is created before subscribing so that the first snapshot message finds it.
 			if (!_fullOrderBooks.TryGetValue(swInstrument.SymbolSW, out var orderBook))
@@ -369,9 +369,9 @@ public class LighterBob : Bob
 			return;
 		}
 
-		// Instruments are built with ExchangeInstrumentKind.Unknown, so lookups must use Unknown
+		// Instruments are built with ExchangeInstrumentKind.None, so lookups must use None
 		// too.
-		var ues = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.Unknown);
+		var ues = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.None);
 		if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
 		{
 			await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {ExchangeName} when parsing candles.");
@@ -405,7 +405,7 @@ public class LighterBob : Bob
 
 	private async Task OnMarketStatUpdateForSWPrices(LighterMarketStatBase marketStat)
 	{
-		var ues = new UniqueExchangeSymbol(marketStat.Symbol, ExchangeInstrumentKind.Unknown);
+		var ues = new UniqueExchangeSymbol(marketStat.Symbol, ExchangeInstrumentKind.None);
 		if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
 		{
 			await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {ExchangeName}. A lot of market data won't be available.");
@@ -475,7 +475,7 @@ public class LighterBob : Bob
 					continue;
 				}
 
-				var ues = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.Unknown);
+				var ues = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.None);
 				if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out swInstrument))
 				{
 					await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {ExchangeName} when parsing trade information.");
@@ -529,7 +529,7 @@ public class LighterBob : Bob
 
 	private async Task OnBBO(LighterBBO lighterBBO)
 	{
-		var ues = new UniqueExchangeSymbol(lighterBBO.Ticker.Symbol, ExchangeInstrumentKind.Unknown);
+		var ues = new UniqueExchangeSymbol(lighterBBO.Ticker.Symbol, ExchangeInstrumentKind.None);
 		if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
 		{
 			await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {ExchangeName} when parsing BBO information.");
@@ -551,7 +551,7 @@ public class LighterBob : Bob
 
 	private async Task OnMarketStatUpdateForTradeMetaData(LighterMarketStatBase marketStat)
 	{
-		var ues = new UniqueExchangeSymbol(marketStat.Symbol, ExchangeInstrumentKind.Unknown);
+		var ues = new UniqueExchangeSymbol(marketStat.Symbol, ExchangeInstrumentKind.None);
 		if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
 		{
 			await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {ExchangeName} when parsing MarketStat information.");
@@ -598,7 +598,7 @@ public class LighterBob : Bob
 			{
 				switch (swInstrument.DefaultQuantityCurrencyType)
 				{
-					case CurrencyType.Base:
+					case CurrencyType.BaseCurrency:
 						// The lookup key is the base currency followed directly by "USD". Open
 						// interest is available only when a converter price is stored under that
 						// exact key and that price is non-zero.
@@ -649,7 +649,7 @@ public class LighterBob : Bob
 			return;
 		}
 
-		var ues = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.Unknown);
+		var ues = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.None);
 		if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
 		{
 			await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {ExchangeName} when parsing orderbook information.");
@@ -749,7 +749,7 @@ public class LighterBob : Bob
 	{
 		foreach (var stat in stats)
 		{
-			var ues = new UniqueExchangeSymbol(stat.Symbol, ExchangeInstrumentKind.Unknown);
+			var ues = new UniqueExchangeSymbol(stat.Symbol, ExchangeInstrumentKind.None);
 			if (GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
 			{
 				var baseSwInstrumentSymbolSW = CreateSpotSymbolSW(swInstrument.BaseCurrency, swInstrument.QuoteCurrency);
@@ -803,7 +803,7 @@ public class LighterBob : Bob
 	{
 		foreach (var stat in stats)
 		{
-			var ues = new UniqueExchangeSymbol(stat.Symbol, ExchangeInstrumentKind.Unknown);
+			var ues = new UniqueExchangeSymbol(stat.Symbol, ExchangeInstrumentKind.None);
 			if (GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
 			{
 				if (!_currencyConverterPrices.TryGetValue(swInstrument.SymbolSW, out var currencyConversionPrice))
@@ -1028,8 +1028,8 @@ public class LighterBob : Bob
 	public override async Task<List<SWHistoricalFundingRateDTO>> GetHistoricalFundingRates(string symbolSW, DateTime startDateTimeUtc, DateTime endDateTimeUtc)
 	{
 		// Funding timestamps are in seconds.
-		var startTimeStamp = startDateTimeUtc.SecondsFromDateTimeUTC();
-		var endTimeStamp = endDateTimeUtc.SecondsFromDateTimeUTC();
+		var startTimeStamp = TimeUtils.SecondsFromDateTimeUTC(startDateTimeUtc);
+		var endTimeStamp = TimeUtils.SecondsFromDateTimeUTC(endDateTimeUtc);
 
 		if (!TryGetSWInstrumentInternal(symbolSW, out var swInstrument))
 		{
@@ -1114,9 +1114,9 @@ public class LighterBob : Bob
 	protected override void PopulateCandleIntervalMappings()
 	{
 		_exchangeIntervalToSWIntervalMapping.Add("1m", Interval.OneMinute);
-		_exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinutes);
-		_exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinutes);
-		_exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinutes);
+		_exchangeIntervalToSWIntervalMapping.Add("5m", Interval.FiveMinute);
+		_exchangeIntervalToSWIntervalMapping.Add("15m", Interval.FifteenMinute);
+		_exchangeIntervalToSWIntervalMapping.Add("30m", Interval.ThirtyMinute);
 		_exchangeIntervalToSWIntervalMapping.Add("1h", Interval.OneHour);
 		_exchangeIntervalToSWIntervalMapping.Add("4h", Interval.FourHours);
 		_exchangeIntervalToSWIntervalMapping.Add("12h", Interval.TwelveHours);
@@ -1135,9 +1135,9 @@ public class LighterBob : Bob
 	{
 		// Unsubscribing, waiting half a second and resubscribing makes the exchange send a new
 		// "subscribed" snapshot for a clean bootstrap.
-		await _lighterMarketDataProvider.SubscribeToOrderBook(SWSubscribeType.Ephemeral, ues.SymbolExchange, OnOrderbookMessage);
+		await _lighterMarketDataProvider.SubscribeToOrderBook(SWSubscribeType.UnSubscribe, ues.SymbolExchange, OnOrderbookMessage);
 		await Task.Delay(500);
-		await _lighterMarketDataProvider.SubscribeToOrderBook(SWSubscribeType.Persistant, ues.SymbolExchange, OnOrderbookMessage);
+		await _lighterMarketDataProvider.SubscribeToOrderBook(SWSubscribeType.Subscribe, ues.SymbolExchange, OnOrderbookMessage);
 	}
 
 	private BBO CreateOrUpdateBBO(SWInstrument swInstrument, decimal? bidPrice, decimal? bidSize, decimal? askPrice, decimal? askSize)

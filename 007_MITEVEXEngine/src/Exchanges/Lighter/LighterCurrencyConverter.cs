@@ -21,7 +21,7 @@ public class LighterCurrencyConverter : ExchangeCurrencyConverter
 
         // Only perpetual instruments become conversion nodes, so spot markets never enter the
         // graph.
-        var instruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perpetual).ToList();
+        var instruments = Bob.GetSWInstrumentsInternal().Where(i => i.InstrumentKind == InstrumentKind.Perp).ToList();
 
         var dict = new SWConcDictionary<string, ExchangeRateNode>();
         foreach (var swi in instruments)

@@ -1,7 +1,17 @@
+using MITEVEX.WebService.Models;
+
 namespace MITEVEX.Engine.Exchanges.Lighter;
 
 internal static class LighterExtensions
 {
+    /// <summary>
+    /// A source read back from a client order id is valid when it is one of the named sources.
+    /// </summary>
+    internal static bool IsValidOrderCreationSource(this OrderCreationSource orderCreationSource)
+    {
+        return orderCreationSource != OrderCreationSource.None && Enum.IsDefined(typeof(OrderCreationSource), orderCreationSource);
+    }
+
     internal static bool IsSpotMarket(this LighterMarket lighterMarket)
     {
         // Any symbol ending in "/USDC" counts as spot; every other symbol is treated as a

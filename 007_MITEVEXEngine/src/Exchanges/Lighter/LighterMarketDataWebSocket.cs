@@ -37,13 +37,13 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             // The wire value is the lower-cased enum name, "subscribe" or "unsubscribe".
             LighterWebSocketSubscriptionRequest subscribeRequest = new(BosSocketRequestType.Subscribe)
             {
-                SubscribeType = SWSubscribeType.subscribe.ToString().ToLower(),
+                SubscribeType = SWSubscribeType.Subscribe.ToString().ToLower(),
                 Channel = channel
             };
 
             LighterWebSocketSubscriptionRequest unsubscribeRequest = new(BosSocketRequestType.Unsubscribe)
             {
-                SubscribeType = SWSubscribeType.unsubscribe.ToString().ToLower(),
+                SubscribeType = SWSubscribeType.UnSubscribe.ToString().ToLower(),
                 Channel = channel
             };
 
@@ -70,8 +70,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// </summary>
         internal async Task SubscribeToAllMarketStatsForCurrencyConverterPrices()
         {
-            await Subscribe(SWSubscribeType.subscribe, $"market_stats/all");
-            await Subscribe(SWSubscribeType.subscribe, $"spot_market_stats/all");
+            await Subscribe(SWSubscribeType.Subscribe, $"market_stats/all");
+            await Subscribe(SWSubscribeType.Subscribe, $"spot_market_stats/all");
         }
 
         internal async Task SubscribeToTrades(SWSubscribeType subscribeType, string marketIndex)

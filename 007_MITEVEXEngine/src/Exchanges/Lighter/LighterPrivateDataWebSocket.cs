@@ -44,7 +44,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
             LighterPrivateWebSocketSubscriptionRequest subscribeRequest = new(BosSocketRequestType.Subscribe)
             {
-                SubscribeType = SWSubscribeType.subscribe.ToString().ToLower(),
+                SubscribeType = SWSubscribeType.Subscribe.ToString().ToLower(),
                 Channel = channel,
                 Auth = authToken.ToString()
             };
@@ -52,7 +52,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             // The unsubscribe request reuses the token fetched for the subscribe request above.
             LighterPrivateWebSocketSubscriptionRequest unsubscribeRequest = new(BosSocketRequestType.Unsubscribe)
             {
-                SubscribeType = SWSubscribeType.unsubscribe.ToString().ToLower(),
+                SubscribeType = SWSubscribeType.UnSubscribe.ToString().ToLower(),
                 Channel = channel,
                 Auth = authToken.ToString()
             };

@@ -34,7 +34,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             // PositionValue / 100 and leverage 100 / 10 = 10.
             int percentToFractionDivisor = 100;
 
-            ExchangeInstrumentKind exchangeInstrumentKind = ExchangeInstrumentKind.PerpFuture;
+            ExchangeInstrumentKind exchangeInstrumentKind = ExchangeInstrumentKind.PerpetualSwap;
 
             HashSet<string> positionKeysInUpdate = new HashSet<string>();
 
@@ -68,7 +68,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     continue;
                 }
 
-                PositionSide positionSide = PositionSide.OneWay;
+                PositionSide positionSide = PositionSide.Net;
                 MarginMode marginMode = GetMarginMode(position.MarginMode);
 
                 decimal? leverage = null;
@@ -177,8 +177,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 }
                 else if (quantityBefore != 0 && swPosition.QuantityExchange == 0)
                 {
-                    await Bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, OnSWPrice);
-                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.Unsubscribe, swPosition.SymbolSW, OnSWTradeMetadata);
+                    await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnSWPrice);
+                    await Bob.SubscribeToSWTradeMetadata(SWSubscribeType.UnSubscribe, swPosition.SymbolSW, OnSWTradeMetadata);
                 }
             }
 
@@ -203,7 +203,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         {
             List<ExchangeInstrumentKind> exchangeInstrumentKinds = new List<ExchangeInstrumentKind>()
             {
-                ExchangeInstrumentKind.PerpFuture,
+                ExchangeInstrumentKind.PerpetualSwap,
             };
 
             // UpdatedAt is in seconds, but the staleness check compares milliseconds.
@@ -223,7 +223,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     SWInstrument swInstrument = null;
                     if (_lighterBob.TryGetSymbolExchangeFromMarketIndex(order.MarketIndex, out var symbolExchange))
                     {
-                        var uniqueExchangeSymbol = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.PerpFuture);
+                        var uniqueExchangeSymbol = new UniqueExchangeSymbol(symbolExchange, ExchangeInstrumentKind.PerpetualSwap);
                         Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out swInstrument);
                     }
 
@@ -235,7 +235,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
                     swOrder = GetNewSWOrder(order.OrderId);
                     swOrder.SymbolExchange = swInstrument.SymbolExchange;
-                    swOrder.PositionSide = PositionSide.OneWay;
+                    swOrder.PositionSide = PositionSide.Net;
                     swOrder.ClientOrderId = order.ClientOrderId;
                     swOrder.InstrumentKind = swInstrument.InstrumentKind;
                     swOrder.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
@@ -253,13 +253,13 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     swOrder.StrikePrice = swInstrument.StrikePrice;
 
                     var algoAndBotOrder = ExtractAlgoAndBotOrderFromClientOrderId(swOrder.ClientOrderId);
-                    swOrder.ExecutionAlgoOrder = algoAndBotOrder.ExecutionAlgoOrder;
-                    swOrder.BotOrder = algoAndBotOrder.BotOrder;
+                    swOrder.ExecutionAlgoOrder = algoAndBotOrder.IsAlgoOrder;
+                    swOrder.BotOrder = algoAndBotOrder.IsBotOrder;
 
                     // The source comes from the GUID path first. The client order id bits are used
                     // only when that leaves it Unknown.
                     AssignSourceGuidAndCreationSourceIfClientOrderIdExists(swOrder);
-                    if (swOrder.OrderCreationSource == OrderCreationSource.Unknown)
+                    if (swOrder.OrderCreationSource == OrderCreationSource.None)
                     {
                         TryAssignOrderCreationSourceFromClientOrderID(swOrder);
                     }
@@ -304,11 +304,11 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
                 // Ensure the order state is "InsertedPartiallyExecuted" instead of "InsertedFullyExecuted" if it is filled
                 // partially or fully
-                if (swOrder.OrderState == OrderState.InsertedFullyExecuted)
+                if (swOrder.OrderState == OrderState.Filled)
                 {
                     if (swOrder.FilledQuantity > 0)
                     {
-                        swOrder.OrderState = OrderState.InsertedPartiallyExecuted;
+                        swOrder.OrderState = OrderState.PartFilled;
                     }
                 }
             }
@@ -331,7 +331,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// Returns (null, null), meaning unknown rather than false, when the id is not numeric
         /// (including null or empty) or holds no valid source.
         /// </summary>
-        protected override (bool? ExecutionAlgoOrder, bool? BotOrder) ExtractAlgoAndBotOrderFromClientOrderId(string clientOrderId)
+        protected override (bool? IsAlgoOrder, bool? IsBotOrder) ExtractAlgoAndBotOrderFromClientOrderId(string clientOrderId)
         {
             if (!long.TryParse(clientOrderId, out var clientOrderIdLong))
             {
@@ -473,11 +473,11 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             {
                 // Success only means the transaction was submitted. The error lookup below can
                 // still change the state to Sent or Failed.
-                tradeFeedback.TradeState = TradeState.AwaitingResponse;
+                tradeFeedback.TradeState = TradeState.Sending;
 
                 txResponse = await _lighterPrivateExchange.CancelOrder(lighterOrderInfo);
 
-                tradeFeedback.TradeState = TradeState.Success;
+                tradeFeedback.TradeState = TradeState.Successful;
             }
             catch (Exception e)
             {
@@ -514,7 +514,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             {
                 if (errorMessage == String.Empty)
                 {
-                    tradeFeedback.TradeState = TradeState.Sent;
+                    tradeFeedback.TradeState = TradeState.Sending;
                 }
                 else
                 {

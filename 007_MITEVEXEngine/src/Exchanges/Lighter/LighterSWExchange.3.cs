@@ -31,7 +31,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 cancelOrderFeedbacks.Add(cancelFeedback);
                 if (!_orders.TryGetValue(cancelOrder.OrderId, out var sWOrder))
                 {
-                    cancelFeedback.TradeState = TradeState.Error;
+                    cancelFeedback.TradeState = TradeState.Failed;
                     cancelFeedback.ErrorMessage =
                         $"Order not available in Sandwich on Exchange {Key.ExchangeName}.";
                     await ProvideTradingFeedback(cancelFeedback);
@@ -40,7 +40,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 cancelFeedback.SetSWOrder(sWOrder.GetDTO());
                 if (!_lighterBob.TryGetMarketIndexFromSymbolExchange(sWOrder.SymbolExchange, out int? marketIndex))
                 {
-                    cancelFeedback.TradeState = TradeState.Error;
+                    cancelFeedback.TradeState = TradeState.Failed;
                     cancelFeedback.ErrorMessage = $"Could not find market index for {sWOrder.SymbolExchange} on {Bob.ExchangeName}. Please send logs for this error to be fixed.";
                     await ProvideTradingFeedback(cancelFeedback);
                     continue;
@@ -49,7 +49,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 // long cannot be cancelled.
                 if (!long.TryParse(sWOrder.Id, out var orderIndex))
                 {
-                    cancelFeedback.TradeState = TradeState.Error;
+                    cancelFeedback.TradeState = TradeState.Failed;
                     cancelFeedback.ErrorMessage = $"Could not convert order id {sWOrder.Id} to OrderIndex on Exchange {Key.ExchangeName}.";
                     await ProvideTradingFeedback(cancelFeedback);
                     continue;
@@ -63,7 +63,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             }
             // All orders until here can be market as Valid as no subsequent operation has been made on them.
             cancelOrderFeedbacks
-                .ForEach(tf => tf.TradeState = TradeState.Valid);
+                .ForEach(tf => tf.TradeState = TradeState.Successful);
             List<(SWCancelOrderFeedback cancelOrderFeedback, string txHash)> sentCancelFeedbacksAndTxHashs = new List<(SWCancelOrderFeedback, string)>();
             try
             {
@@ -77,7 +77,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     // Pending is set only after a batch is accepted, so the catch block can tell
                     // unsent orders (still Valid) from sent ones.
                     foreach (var feedback in batch.Select(x => x.Item2))
-                        feedback.TradeState = TradeState.Pending;
+                        feedback.TradeState = TradeState.Sending;
                 }
             }
             catch (Exception ex)
@@ -91,9 +91,9 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 {
                     // Batches sent before the failure stay Pending and still go through
                     // confirmation below.
-                    if (feedback.TradeState == TradeState.Valid)
+                    if (feedback.TradeState == TradeState.Successful)
                     {
-                        feedback.TradeState = TradeState.Error;
+                        feedback.TradeState = TradeState.Failed;
                         feedback.ErrorMessage = errMsg;
                         if (exchangeEx != null)
                             feedback.PopulateFailedTradeFeedbackFromExchangeException(exchangeEx);
@@ -127,11 +127,11 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 {
                     if (errorMessage == string.Empty)
                     {
-                        sentCancelFeedbackAndTxHash.cancelOrderFeedback.TradeState = TradeState.Complete;
+                        sentCancelFeedbackAndTxHash.cancelOrderFeedback.TradeState = TradeState.Successful;
                     }
                     else
                     {
-                        sentCancelFeedbackAndTxHash.cancelOrderFeedback.TradeState = TradeState.Error;
+                        sentCancelFeedbackAndTxHash.cancelOrderFeedback.TradeState = TradeState.Failed;
                         sentCancelFeedbackAndTxHash.cancelOrderFeedback.ErrorMessage = errorMessage;
                     }
                 }
@@ -242,7 +242,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 ret.OrderExpiry = 0;
                 // Market orders carry the extreme tick bounds (int.MaxValue for buys, 1 for
                 // sells), so the price does not limit matching.
-                if (marketOrder.BuySell == BuySell.BUY)
+                if (marketOrder.BuySell == BuySell.Buy)
                     ret.Price = int.MaxValue;
                 else
                     ret.Price = 1;
@@ -277,31 +277,31 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             switch (status)
             {
                 case 5:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order cancelled by exchange due to order being post only.";
                     break;
                 case 6:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order cancelled by exchange due to order being reduce only.";
                     break;
                 case 7:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order cancelled by exchange due to position not being allowed.";
                     break;
                 case 8:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order cancelled by exchange due to insufficient margin.";
                     break;
                 case 9:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order cancelled by exchange due to too much slippage.";
                     break;
                 case 10:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order cancelled by exchange due lack of liquidity.";
                     break;
                 case 11:
-                    tf.TradeState = TradeState.Error;
+                    tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order cancelled by exchange to prevent self trade.";
                     break;
             }

@@ -125,9 +125,9 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 // The state is Loading while the request is in flight and becomes Pending once the
                 // transaction is accepted. The final state is settled below from the transaction
                 // outcome.
-                tradeFeedback.TradeState = TradeState.Loading;
+                tradeFeedback.TradeState = TradeState.Sending;
                 txResponse = await _lighterPrivateExchange.AmendOrder(amendOrderInfo);
-                tradeFeedback.TradeState = TradeState.Pending;
+                tradeFeedback.TradeState = TradeState.Sending;
             }
             catch (Exception e)
             {
@@ -166,7 +166,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             {
                 if (errorMessage == string.Empty)
                 {
-                    tradeFeedback.TradeState = TradeState.Loaded;
+                    tradeFeedback.TradeState = TradeState.Successful;
                 }
                 else
                 {
@@ -393,7 +393,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 case LighterAccountTradingMode.Simple:
                     {
                         ab.AvailableBalance1Currency = instrument.SettlementCurrency;
-                        var balance = GetBalanceForCurrency(instrument.SettlementCurrency, ExchangeInstrumentKind.Perpetual);
+                        var balance = GetBalanceForCurrency(instrument.SettlementCurrency, ExchangeInstrumentKind.PerpetualSwap);
                         if (balance != null)
                         {
                             ab.AvailableBalance1 = balance.BaseCurrency_InitialMargin.GetValueOrDefault();

@@ -44,7 +44,7 @@ public partial class LighterSWExchange : SWExchangeBase
 
         // The account instrument is always looked up as a perpetual, whatever kind the MITEVEX
         // instrument has.
-        UniqueExchangeSymbol uniqueExchangeSymbol = new(instrument.SymbolExchange, ExchangeInstrumentKind.Perpetual);
+        UniqueExchangeSymbol uniqueExchangeSymbol = new(instrument.SymbolExchange, ExchangeInstrumentKind.PerpetualSwap);
         if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out AccountInstrument accountInstrument))
         {
             leverageFeedback.ErrorMessage = $"Failed to look up account instrument for symbolSW {instrument.SymbolExchange} on {PrivateExchange.ExchangeName}.";
@@ -124,7 +124,7 @@ public partial class LighterSWExchange : SWExchangeBase
             supportedInternalTransfers.Add(new SupportedInternalTransfer()
             {
                 FromExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
-                ToExchangeInstrumentKind = ExchangeInstrumentKind.PerpetualUnified,
+                ToExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedDerivatives,
                 TransferableCoins = allWalletCoins,
                 UserWarningMessage = userWarningMessage,
                 HasApiKeyPermissions = true
@@ -133,7 +133,7 @@ public partial class LighterSWExchange : SWExchangeBase
             //Perpetual To Spot
             supportedInternalTransfers.Add(new SupportedInternalTransfer()
             {
-                FromExchangeInstrumentKind = ExchangeInstrumentKind.PerpetualUnified,
+                FromExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedDerivatives,
                 ToExchangeInstrumentKind = ExchangeInstrumentKind.Spot,
                 TransferableCoins = allWalletCoins,
                 UserWarningMessage = userWarningMessage,
@@ -299,9 +299,9 @@ public partial class LighterSWExchange : SWExchangeBase
             // their previous values.
             if (asset.Balance != null)
             {
-                string perpKey = GetBalanceKey(kind: ExchangeInstrumentKind.Perpetual, baseCurrency: asset.Symbol, quoteCurrency: "");
-                string spotKey = GetBalanceKey(kind: ExchangeInstrumentKind.Spot, baseCurrency: asset.Symbol, quoteCurrency: "");
-                string unifiedKey = GetBalanceKey(kind: ExchangeInstrumentKind.PerpetualUnified, baseCurrency: asset.Symbol, quoteCurrency: "");
+                string perpKey = GetBalanceKey(exchangeInstrumentKind: ExchangeInstrumentKind.PerpetualSwap, baseCurrency: asset.Symbol, house: "");
+                string spotKey = GetBalanceKey(exchangeInstrumentKind: ExchangeInstrumentKind.Spot, baseCurrency: asset.Symbol, house: "");
+                string unifiedKey = GetBalanceKey(exchangeInstrumentKind: ExchangeInstrumentKind.UnifiedDerivatives, baseCurrency: asset.Symbol, house: "");
                 swSubAccount.Balances.TryGetValue(perpKey, out SWBalance? perpBalance);
                 swSubAccount.Balances.TryGetValue(spotKey, out SWBalance? spotBalance);
                 swSubAccount.Balances.TryGetValue(unifiedKey, out SWBalance? unifiedBalance);
@@ -311,7 +311,7 @@ public partial class LighterSWExchange : SWExchangeBase
                     if (perpBalance == null)
                     {
                         perpBalance = GetNewSWBalance(perpKey);
-                        perpBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Perpetual;
+                        perpBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.PerpetualSwap;
                         SetBaseCurrencyOnSWBalance(perpBalance, asset.Symbol);
                         swSubAccount.Balances.TryAdd(perpKey, perpBalance);
                     }
@@ -347,7 +347,7 @@ public partial class LighterSWExchange : SWExchangeBase
                     if (unifiedBalance == null)
                     {
                         unifiedBalance = GetNewSWBalance(unifiedKey);
-                        unifiedBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.PerpetualUnified;
+                        unifiedBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedDerivatives;
                         SetBaseCurrencyOnSWBalance(unifiedBalance, asset.Symbol);
                         swSubAccount.Balances.TryAdd(unifiedKey, unifiedBalance);
                     }
@@ -383,7 +383,7 @@ public partial class LighterSWExchange : SWExchangeBase
             return;
         }
 
-        List<ExchangeInstrumentKind> supportedKinds = [ExchangeInstrumentKind.Perpetual, ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.PerpetualUnified];
+        List<ExchangeInstrumentKind> supportedKinds = [ExchangeInstrumentKind.PerpetualSwap, ExchangeInstrumentKind.Spot, ExchangeInstrumentKind.UnifiedDerivatives];
         // All nine kind pairs are added, including pairs of the same kind.
         foreach (ExchangeInstrumentKind fromKind in supportedKinds)
         {
@@ -395,7 +395,7 @@ public partial class LighterSWExchange : SWExchangeBase
                     ToAccountName = accountCombination.ToWallet,
                     FromExchangeInstrumentKind = fromKind,
                     ToExchangeInstrumentKind = toKind,
-                    TransferableCoins = fromSubAccount.Balances.Values.Where(b => b.BaseCurrency_Available > 0 && b.ExchangeInstrumentKind == ExchangeInstrumentKind.Perpetual).Select(b => b.BaseCurrency).ToList(),
+                    TransferableCoins = fromSubAccount.Balances.Values.Where(b => b.BaseCurrency_Available > 0 && b.ExchangeInstrumentKind == ExchangeInstrumentKind.PerpetualSwap).Select(b => b.BaseCurrency).ToList(),
                     HasApiKeyPermissions = true,
                     UserWarningMessage = string.Empty
                 });
@@ -423,7 +423,7 @@ public partial class LighterSWExchange : SWExchangeBase
         MarginMode LogAndReturnMarginMode()
         {
             Logger.LogWarningMessageOnce($"Could not determine MarginMode on {PrivateExchange.ExchangeName} from the marginMode {marginMode}", null);
-            return MarginMode.NotSet;
+            return MarginMode.None;
         }
     }
 
@@ -450,15 +450,15 @@ public partial class LighterSWExchange : SWExchangeBase
         {
             "limit" => OrderType.Limit,
             "market" => OrderType.Market,
-            "stop-loss" => OrderType.StopMarket,
+            "stop-loss" => OrderType.StopLossMarket,
             "stop-loss-limit" => OrderType.StopLimit,
             "take-profit" => OrderType.TakeProfitMarket,
             "take-profit-limit" => OrderType.TakeProfitLimit,
             "twap" => OrderType.Unknown,
             "twap-sub" => GetTimeInForce(lighterUserOrder.TimeInForce) switch
             {
-                TimeInForce.ImmediateOrCancel => OrderType.Market,
-                TimeInForce.PostOnly => OrderType.Limit,
+                TimeInForce.IOC => OrderType.Market,
+                TimeInForce.GTC => OrderType.Limit,
                 _ => OrderType.Unknown
             },
             "liquidation" => OrderType.Unknown,
@@ -477,7 +477,7 @@ public partial class LighterSWExchange : SWExchangeBase
         return status switch
         {
             "in-progress" => OrderState.Open, //this is a TWAP order
-            "pending" => OrderState.Pending,
+            "pending" => OrderState.Received,
             "open" => OrderState.Open,
             "filled" => OrderState.Filled,
             "canceled" => OrderState.Cancelled,
@@ -507,9 +507,9 @@ public partial class LighterSWExchange : SWExchangeBase
     {
         return timeInForce switch
         {
-            "good-till-time" => TimeInForce.GoodTillTime,
-            "immediate-or-cancel" => TimeInForce.ImmediateOrCancel,
-            "post-only" => TimeInForce.PostOnly,
+            "good-till-time" => TimeInForce.GTD,
+            "immediate-or-cancel" => TimeInForce.IOC,
+            "post-only" => TimeInForce.GTC,
             "Unknown" => TimeInForce.Unknown,
             _ => LogAndReturnTimeInForce()
         };
@@ -542,7 +542,7 @@ public partial class LighterSWExchange : SWExchangeBase
         return exchangeInstrumentKind switch
         {
             ExchangeInstrumentKind.Spot => 1,
-            ExchangeInstrumentKind.PerpetualUnified => 0,
+            ExchangeInstrumentKind.UnifiedDerivatives => 0,
             _ => throw new Exception($"Could not determine Lighter assset type. Unexpected ExchangeInstrumentKind {exchangeInstrumentKind}.")
         };
     }

@@ -97,7 +97,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
             // Every prepared request is marked ExchangePending before sending. The catch block
             // uses this state to tell unsent orders from batches that were already confirmed.
-            requests.ForEach(x => x.SWPlaceOrderFeedback.TradeState = TradeState.ExchangePending);
+            requests.ForEach(x => x.SWPlaceOrderFeedback.TradeState = TradeState.Sending);
 
             try
             {
@@ -117,7 +117,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                   
                     foreach (var swPlaceOrderFeedback in batch.Select(x => x.SWPlaceOrderFeedback))
                     {
-                        swPlaceOrderFeedback.TradeState = TradeState.ExchangeConfirmed;
+                        swPlaceOrderFeedback.TradeState = TradeState.Successful;
                     }
                 }
             }
@@ -133,7 +133,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 foreach (var item in requests)
                 {
                     //Only update order feedbacks which have not already received a trade state update
-                    if (item.SWPlaceOrderFeedback.TradeState == TradeState.ExchangePending)
+                    if (item.SWPlaceOrderFeedback.TradeState == TradeState.Sending)
                     {
                         item.SWPlaceOrderFeedback.TradeState = TradeState.Failed;
                         item.SWPlaceOrderFeedback.ErrorMessage = msg;
@@ -187,7 +187,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 else if (response.Item1 != null)
                 {
                     swFeedback.ExchangeOrderId = response.Item1;
-                    swFeedback.TradeState = TradeState.Success;
+                    swFeedback.TradeState = TradeState.Successful;
 
                     var ensureOrder = new SWEnsureOrderAddedInfo
                     {
@@ -264,7 +264,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
             await AssignClientIdToOrder(order, swInstrument.ExchangeInstrumentKind, feedback);
 
-            feedback.TradeState = TradeState.ExchangePending;
+            feedback.TradeState = TradeState.Sending;
 
             //Lighter uses a long for ClientOrderIndex...
             if (!long.TryParse(order.ClientOrderId, out var clientOrderIndex))
@@ -332,7 +332,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             }
             catch (Exception e)
             {
-              await Logger.Error(e, nameof(PlaceOrderAsync));
+              await Logger.Error(e, nameof(PlaceOrder_Internal));
               return feedback;
             }
             // An exchange error wins over an order id, as in the batch path.
@@ -346,7 +346,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             {
                 feedback.ExchangeOrderId = orderId;
 
-                feedback.TradeState = TradeState.ExchangePending;
+                feedback.TradeState = TradeState.Sending;
 
                 var swOrder = new SWEnsureOrderAddedInfo
                 {

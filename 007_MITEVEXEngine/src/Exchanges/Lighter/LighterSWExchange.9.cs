@@ -80,8 +80,8 @@ public partial class LighterSWExchange : SWExchangeBase
 			 Otherwise it is split between the isolated balance and the deposit balance.
 			 */
 
-			string cross_SWBalanceID = GetBalanceKey(ExchangeInstrumentKind.Cross, accountAsset.Symbol);
-			string isolated_SWBalanceID = GetBalanceKey(ExchangeInstrumentKind.Isolated, accountAsset.Symbol);
+			string cross_SWBalanceID = GetBalanceKey(ExchangeInstrumentKind.CrossMargin, accountAsset.Symbol);
+			string isolated_SWBalanceID = GetBalanceKey(ExchangeInstrumentKind.IsolatedMargin, accountAsset.Symbol);
 			string deposit_SWBalanceID = GetBalanceKey(ExchangeInstrumentKind.Deposit, accountAsset.Symbol);
 
 			_balances.TryGetValue(cross_SWBalanceID, out var cross_SWBalance);
@@ -125,7 +125,7 @@ public partial class LighterSWExchange : SWExchangeBase
 				if (cross_SWBalance is null)
 				{
 					cross_SWBalance = GetNewSWBalance(cross_SWBalanceID);
-					cross_SWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Cross;
+					cross_SWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.CrossMargin;
 					SetBaseCurrencyOnSWBalance(cross_SWBalance, accountAsset.Symbol);
 					_balances.TryAdd(cross_SWBalanceID, cross_SWBalance);
 				}
@@ -153,7 +153,7 @@ public partial class LighterSWExchange : SWExchangeBase
 				if (isolated_SWBalance is null)
 				{
 					isolated_SWBalance = GetNewSWBalance(isolated_SWBalanceID);
-					isolated_SWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Isolated;
+					isolated_SWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.IsolatedMargin;
 					SetBaseCurrencyOnSWBalance(isolated_SWBalance, accountAsset.Symbol);
 					_balances.TryAdd(isolated_SWBalanceID, isolated_SWBalance);
 				}
@@ -192,8 +192,8 @@ public partial class LighterSWExchange : SWExchangeBase
 		// is reconciled against the full symbol set of the batch, null-balance symbols included.
 		if (enforceRecon)
 		{
-			await ReconcileBalancesAndRemoveIfNecessary(updatedBalances.Select(x => x.Symbol).ToHashSet(), ExchangeInstrumentKind.Cross);
-			await ReconcileBalancesAndRemoveIfNecessary(updatedBalances.Select(x => x.Symbol).ToHashSet(), ExchangeInstrumentKind.Isolated);
+			await ReconcileBalancesAndRemoveIfNecessary(updatedBalances.Select(x => x.Symbol).ToHashSet(), ExchangeInstrumentKind.CrossMargin);
+			await ReconcileBalancesAndRemoveIfNecessary(updatedBalances.Select(x => x.Symbol).ToHashSet(), ExchangeInstrumentKind.IsolatedMargin);
 			await ReconcileBalancesAndRemoveIfNecessary(updatedBalances.Select(x => x.Symbol).ToHashSet(), ExchangeInstrumentKind.Deposit);
 		}
 

@@ -140,7 +140,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
         public override List<WebService.Models.ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
         {
-            return [WebService.Models.ExchangeInstrumentKind.Futures];
+            return [WebService.Models.ExchangeInstrumentKind.Future];
         }
 
         protected override async Task AssignClientIdToOrder(SWPlaceOrder order, WebService.Models.ExchangeInstrumentKind exchangeInstrumentKind, SWPlaceOrderFeedback sWPlaceOrderFeedback)
@@ -163,20 +163,20 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         internal protected override Models.Private.AccountInstrument SetupDefaultAccountInstrumentsValues(ISWInstrument swi)
         {
             var defaultAccountInstrument = new Models.Private.AccountInstrument(((MITEVEX.Models.DTO.Private.ApiKeyDTO)PrivateExchange.Requestor.Key).UniqueId);
-            if (swi.InstrumentKind == MITEVEX.Models.EngineModels.InstrumentKind.PerpetualSwap)
+            if (swi.InstrumentKind == MITEVEX.Models.EngineModels.InstrumentKind.Perp)
             {
                 defaultAccountInstrument.PositionMode = PositionMode.Hedge;
 
-                defaultAccountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.OutOfAlgo;
+                defaultAccountInstrument.MarginModeAdjustmentLevel = AdjustmentLevel.AccountInstrument;
 
                 // The same default leverage is applied to both cross and isolated margin.
                 if (_lighterBob.TryGetDefaultLeverage(swi.SymbolSW, out var defaultLeverage))
                 {
                     defaultAccountInstrument.CrossMarginLeverage = defaultLeverage;
-                    defaultAccountInstrument.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.OutOfAlgo;
+                    defaultAccountInstrument.CrossMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;
 
                     defaultAccountInstrument.IsolatedMarginLeverage = defaultLeverage;
-                    defaultAccountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.OutOfAlgo;                    
+                    defaultAccountInstrument.IsolatedMarginLeverageAdjustmentLevel = AdjustmentLevel.AccountInstrument;                    
                 }
 
                 if (_lighterBob.TryGetDefaultMarginMode(swi.SymbolSW, out var defaultMarginMode))
@@ -198,7 +198,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 await _balancesSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.BalancesLoaded)
                 {
-                    await _lighterPrivateExchange.SubscribeToAccountAllAssets(SWSubscribeType.Snapshot, OnBalances);
+                    await _lighterPrivateExchange.SubscribeToAccountAllAssets(SWSubscribeType.Subscribe, OnBalances);
                     _swExchangeInfo.BalancesLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -220,10 +220,10 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 await _positionsSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.PositionsLoaded)
                 {
-                    await _lighterPrivateExchange.SubscribeToAccountAllPositions(SWSubscribeType.Snapshot, OnPositions);
+                    await _lighterPrivateExchange.SubscribeToAccountAllPositions(SWSubscribeType.Subscribe, OnPositions);
                     // User stats are subscribed together with positions because they supply the
                     // cross collateral that cross positions' margin and leverage depend on.
-                    await _lighterPrivateExchange.SubscribeToUserStats(SWSubscribeType.Snapshot, OnUserStats);
+                    await _lighterPrivateExchange.SubscribeToUserStats(SWSubscribeType.Subscribe, OnUserStats);
 
                     _swExchangeInfo.PositionsLoaded = true;
                     await NotifySWExchangeInfoChanged();
@@ -243,7 +243,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 await _ordersSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.OrdersLoaded)
                 {
-                    await _lighterPrivateExchange.SubscribeToAccountAllOrders(SWSubscribeType.Snapshot, OnOrders);
+                    await _lighterPrivateExchange.SubscribeToAccountAllOrders(SWSubscribeType.Subscribe, OnOrders);
                     _swExchangeInfo.OrdersLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -262,7 +262,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 await _fillSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.FillsLoaded)
                 {
-                    await _lighterPrivateExchange.SubscribeToAccountAllTrades(SWSubscribeType.Snapshot, OnTrades);
+                    await _lighterPrivateExchange.SubscribeToAccountAllTrades(SWSubscribeType.Subscribe, OnTrades);
                     _swExchangeInfo.FillsLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -527,7 +527,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     {
                         fill.SourceGuid = order.SourceGuid;
                         fill.ExchangeName = PrivateExchange.ExchangeName;
-                        fill.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.Futures;
+                        fill.ExchangeInstrumentKind = WebService.Models.ExchangeInstrumentKind.Future;
                         fill.OrderId = order.Id;
                         fill.ClientOrderId = order.ClientOrderId;
                         fill.SymbolExchange = order.SymbolExchange;

@@ -528,8 +528,7 @@ public class SimExchangeSWExchange(
             await Bob.SubscribeToSWPrices(
                 SWSubscribeType.Subscribe,
                 swInstrument.SymbolSW,
-                this.OnSWPrices,
-                includeSnapshot: false);
+                this.OnSWPrices);
         }
         else if (swPosition.QuantityExchange != 0)
         {
@@ -545,8 +544,7 @@ public class SimExchangeSWExchange(
                 {
                     await Bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe,
                         swInstrument.SymbolSW,
-                        this.OnSWPrices,
-                        includeSnapshot: false);
+                        this.OnSWPrices);
                 }
             }
         }

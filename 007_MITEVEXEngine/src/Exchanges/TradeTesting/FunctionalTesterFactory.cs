@@ -155,6 +155,14 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                             currencyConverter
                         );
                         break;
+                    case ExchangeName.Lighter:
+                        tester = new Lighter.LighterFunctionalTester(
+                            swExchange,
+                            logger,
+                            executionAlgoHelper,
+                            currencyConverter
+                        );
+                        break;
                     default:
                         // Nothing is cached for an unsupported exchange, so every later request
                         // for it throws again.

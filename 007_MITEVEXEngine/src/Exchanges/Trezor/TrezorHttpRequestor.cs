@@ -13,7 +13,7 @@ namespace MITEVEX.Engine.Exchanges.Trezor
 		/// authentication.
 		/// </summary>
 		private readonly string _blockonomics_Api = Settings.ComSettings.Data.Blockonomics_Key;
-		public TrezorHttpRequestor(Credentials.ApiKey key, SyncContext syncContext, RestLogger restLogger, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage) : base(key, syncContext, restLogger, exchangeServicePackage, includeBaseAddress: true)
+		public TrezorHttpRequestor(Credentials.ApiKey key, SyncContext syncContext, RestLogger restLogger, MITEVEX.Engine.ServicePackages.ExchangeServicePackage exchangeServicePackage) : base(key, syncContext, restLogger, exchangeServicePackage, initialiseHttpClient: true)
 		{
 			// Only the live site exists, so constructing for Test throws.
 			if (Key.Site == WebService.Models.ExchangeSite.Test)

@@ -172,7 +172,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                     swi.QuoteCurrency = GetQuoteCurrency(ticker.Market);
                     swi.SettlementCurrency = GetSettlementCurrency(ticker.Market);
 
-                    swi.DefaultQuantityCurrencyType = CurrencyType.Currency1;
+                    swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
                     swi.InstrumentKind = InstrumentKind.Spot;
 
                     swi.SWInstrumentTradeable = true;
@@ -195,13 +195,13 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                     //Not sure what the lowest priceStepSize is on UPbit but the most granular I have seen so far is 0.00000001
                     //there are variable tick sizes, in which case we should use 1 sat as default, should there be an exception for a given instrument
 
-                    swi.SupportedTimeInForce.Add(TimeInForce.Gtc);
+                    swi.SupportedTimeInForce.Add(TimeInForce.GTC);
 
                     // FOK and IOC are offered only on KRW markets. Every market gets GTC.
                     if (GetMarket(swi.SymbolExchange) == UPbitMarkets.KRW)
                     {
-                        swi.SupportedTimeInForce.Add(TimeInForce.Fok);
-                        swi.SupportedTimeInForce.Add(TimeInForce.Ioc);
+                        swi.SupportedTimeInForce.Add(TimeInForce.FOK);
+                        swi.SupportedTimeInForce.Add(TimeInForce.IOC);
                     }
 
                     swi.PostOnlySupported = false;
@@ -435,7 +435,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = CurrencyType.Currency2;
+                bbo.SizeCurrencyType = CurrencyType.QuoteCurrency;
 
                 _bbos.TryAdd(bbo.SymbolSW, bbo);
             }

@@ -157,41 +157,41 @@ public class UPbitHttpRequestor : HttpRequestorBase
                "",
                HttpRequestorId,
                "crix-trades",
-               TopicIsStatic: true,
-               availableImmediatelyOnStart: 1,
-               maximumInTopicPerSecondOverall: 10,
-               maxRequestsPerMinute: 1000,
-               decayRatePerSecond: 0.8M);
+               shared: true,
+               rate: 10,
+               burst: 10,
+               timeIntervalInMilliseconds: 1000,
+               percQueueLengthToNotify: 0.8M);
 
             SyncContext.CreateTokenBucketRateLimitModel(
                 "",
                HttpRequestorId,
                "orderbook",
-               TopicIsStatic: true,
-               availableImmediatelyOnStart: 1,
-               maximumInTopicPerSecondOverall: 10,
-               maxRequestsPerMinute: 1000,
-               decayRatePerSecond: 0.8M);
+               shared: true,
+               rate: 10,
+               burst: 10,
+               timeIntervalInMilliseconds: 1000,
+               percQueueLengthToNotify: 0.8M);
 
             SyncContext.CreateTokenBucketRateLimitModel(
                 "",
                HttpRequestorId,
                "market",
-               TopicIsStatic: true,
-               availableImmediatelyOnStart: 1,
-               maximumInTopicPerSecondOverall: 10,
-               maxRequestsPerMinute: 1000,
-               decayRatePerSecond: 0.8M);
+               shared: true,
+               rate: 10,
+               burst: 10,
+               timeIntervalInMilliseconds: 1000,
+               percQueueLengthToNotify: 0.8M);
 
             SyncContext.CreateTokenBucketRateLimitModel(
                 "",
                HttpRequestorId,
                "ticker",
-               TopicIsStatic: true,
-               availableImmediatelyOnStart: 1,
-               maximumInTopicPerSecondOverall: 10,
-               maxRequestsPerMinute: 1000,
-               decayRatePerSecond: 0.8M);
+               shared: true,
+               rate: 10,
+               burst: 10,
+               timeIntervalInMilliseconds: 1000,
+               percQueueLengthToNotify: 0.8M);
         }
         else
         {
@@ -199,21 +199,21 @@ public class UPbitHttpRequestor : HttpRequestorBase
                 Key.UniqueId,
                 HttpRequestorId,
                 "default",
-                TopicIsStatic: false,
-                availableImmediatelyOnStart: 1,
-                maximumInTopicPerSecondOverall: 30,
-                maxRequestsPerMinute: 1000,
-                decayRatePerSecond: 0.8M);
+                shared: false,
+                rate: 30,
+                burst: 30,
+                timeIntervalInMilliseconds: 1000,
+                percQueueLengthToNotify: 0.8M);
 
             SyncContext.CreateTokenBucketRateLimitModel(
                 Key.UniqueId,
                 HttpRequestorId,
                 "order",
-                TopicIsStatic: false,
-                availableImmediatelyOnStart: 1,
-                maximumInTopicPerSecondOverall: 8,
-                maxRequestsPerMinute: 1000,
-                decayRatePerSecond: 0.8M);
+                shared: false,
+                rate: 8,
+                burst: 8,
+                timeIntervalInMilliseconds: 1000,
+                percQueueLengthToNotify: 0.8M);
         }
     }
 

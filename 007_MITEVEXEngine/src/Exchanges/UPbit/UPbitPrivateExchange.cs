@@ -205,7 +205,7 @@ public class UPbitPrivateExchange : PrivateExchangeBase
 
     internal async Task SubscribeToMyAssets(SWSubscribeType subscribeType, Func<IUPbitMyAssetSocketMessage, Task> onMyAsset)
     {
-        if (subscribeType == SWSubscribeType.Start)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             // The socket subscription is sent only for the first subscriber. A duplicate delegate
             // is not added and sends nothing.
@@ -221,7 +221,7 @@ public class UPbitPrivateExchange : PrivateExchangeBase
     }
     internal async Task SubscribeToMyOrders(SWSubscribeType subscribeType, Func<IUPbitMyOrderSocketMessage, Task> onMyOrder)
     {
-        if (subscribeType == SWSubscribeType.Start)
+        if (subscribeType == SWSubscribeType.Subscribe)
         {
             if (_myOrderSubscribers.TryAdd(onMyOrder, false) && _myOrderSubscribers.Count == 1)
                 await _privateSocket.SubscribeToMyOrders(subscribeType);

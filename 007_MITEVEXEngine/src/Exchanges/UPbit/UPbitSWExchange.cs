@@ -1,3 +1,4 @@
+using MITEVEX.Models.DTO.Public;
 using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Private;
@@ -43,7 +44,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
         public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
         {
-            return new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Spot_UPbit };
+            return new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Spot };
         }
 
 
@@ -69,12 +70,12 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
             if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out var swInstrument))
             {
-                tf.TradeState = TradeState.DefinitelyFailed;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Could not retrieve SWInstrument from symbolSW " + order.SymbolSW + " on Exchange " + PrivateExchange.ExchangeName;
                 await ProvideTradingFeedback(tf);
                 return tf;
             }
-            await AssignClientIdToOrder(order, ExchangeInstrumentKind.Spot_UPbit, tf);
+            await AssignClientIdToOrder(order, ExchangeInstrumentKind.Spot, tf);
 
             UPbitPlaceOrder placeOrder = new UPbitPlaceOrder
             {
@@ -93,7 +94,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                     // defaults to banker's rounding, so 1002.5 gives 200.5, which rounds to 200
                     // and yields 1000. The step is looked up for the unrounded price.
                     var newPrice = Math.Round(limitOrder.Price / priceStepSize) * priceStepSize;
-                    await _sWFunnel.AppFeedback($"Limit price does not match step size. Rounding {limitOrder.Price} to {newPrice} based on step size {priceStepSize}", LoggerLevel.Warning, Key.ExchangeName);
+                    await _sWFunnel.AppFeedback($"Limit price does not match step size. Rounding {limitOrder.Price} to {newPrice} based on step size {priceStepSize}", LoggerLevel.Warn, Key.ExchangeName);
                     // This overwrites the caller's order object, so the adjusted price is also
                     // what later feedback sees.
                     limitOrder.Price = newPrice;
@@ -102,12 +103,12 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 placeOrder.OrderType = "limit";
                 placeOrder.Price = limitOrder.Price;
                 // A time in force other than IOC or FOK sends none, which gives a resting order.
-                if (limitOrder.TimeInForce == TimeInForce.ImmediateOrCancel)
+                if (limitOrder.TimeInForce == TimeInForce.IOC)
                 {
                     placeOrder.TimeInForce = "ioc";
                 }
 
-                if (limitOrder.TimeInForce == TimeInForce.FillOrKill)
+                if (limitOrder.TimeInForce == TimeInForce.FOK)
                 {
                     placeOrder.TimeInForce = "fok";
                 }
@@ -129,7 +130,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                     }
                     catch (Exception)
                     {
-                        tf.TradeState = TradeState.DefinitelyFailed;
+                        tf.TradeState = TradeState.Failed;
                         tf.ErrorMessage = "Could not convert to price for market buy order which requires the quantity to be specified as a price";
                         return tf; 
                     }
@@ -153,7 +154,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 // The state reads PotentiallyFailed while the request is in flight. Only
                 // ExchangeException is turned into feedback here; other exceptions reach the
                 // caller.
-                tf.TradeState = TradeState.PotentiallyFailed;
+                tf.TradeState = TradeState.Sending;
                 response = await UPbitPrivateExchange.PlaceOrder(placeOrder);
             }
             catch (MITEVEX.Models.EngineModels.ExchangeException ex)
@@ -163,7 +164,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 await ProvideTradingFeedback(tf);
                 return tf;
             }
-            tf.TradeState = TradeState.PotentiallySucceeded;
+            tf.TradeState = TradeState.Successful;
             tf.ExchangeOrderId = response.UUID.ToString();
             tf.ExchangeFeedback = response;
 
@@ -199,7 +200,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             // Cancelling needs the order in _orders, which is keyed by the exchange UUID.
             if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
             {
-                tf.TradeState = TradeState.DefinitelyFailed;
+                tf.TradeState = TradeState.Failed;
                 tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
@@ -209,7 +210,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
             try
             {
-                tf.TradeState = TradeState.PotentiallyFailed;
+                tf.TradeState = TradeState.Sending;
 
                 await UPbitPrivateExchange.CancelOrder(cancelOrder.OrderId);
             }
@@ -220,7 +221,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 return tf;
             }
 
-            tf.TradeState = TradeState.PotentiallySucceeded;
+            tf.TradeState = TradeState.Successful;
             tf.ExchangeOrderId = cancelOrder.OrderId;
             var info = new SWEnsureOrderAddedInfo { ExchangeOrderId = tf.ExchangeOrderId, SymbolExchange = swOrder.SymbolExchange, ExchangeInstrumentKind = swOrder.ExchangeInstrumentKind };
             // This waits until the cancelled state shows in _orders, using the same
@@ -252,17 +253,17 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             // A time in force counts only when both the ask and bid sides list it.
             if (aoi.Market.AskTypes.Contains("limit_fok") && aoi.Market.BidTypes.Contains("limit_fok"))
             {
-                timeInForce.Add(TimeInForce.FillOrKill);
+                timeInForce.Add(TimeInForce.FOK);
             }
 
             if (aoi.Market.AskTypes.Contains("limit_ioc") && aoi.Market.BidTypes.Contains("limit_ioc"))
             {
-                timeInForce.Add(TimeInForce.ImmediateOrCancel);
+                timeInForce.Add(TimeInForce.IOC);
             }
 
             if (aoi.Market.AskTypes.Contains("limit") && aoi.Market.BidTypes.Contains("limit"))
             {
-                timeInForce.Add(TimeInForce.BuySellOrRestingOrder);
+                timeInForce.Add(TimeInForce.GTC);
             }
 
             // The set comparison runs both ways, so order and duplicates don't matter. An empty
@@ -349,18 +350,18 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             }
             if(enforceRecon)
             {
-                await ReconcileBalancesAndRemoveIfNecessary(accounts.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.Spot_UPbit);
+                await ReconcileBalancesAndRemoveIfNecessary(accounts.Select(b => b.Currency).ToHashSet(), ExchangeInstrumentKind.Spot);
             }
             await NotifyBalancesChanged();
         }
 
         private async Task<bool> UpdateBalance(IUPbitAsset asset)
         {
-            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Spot_UPbit, asset.Currency, "");
+            var balanceKey = GetBalanceKey(ExchangeInstrumentKind.Spot, asset.Currency, "");
             if (!_balances.TryGetValue(balanceKey, out var swBalance))
             {
                 swBalance = GetNewSWBalance(balanceKey);
-                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot_UPbit;
+                swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
                 SetBaseCurrencyOnSWBalance(swBalance, asset.Currency);
                 await SetSWBalanceDisplayBaseCurrency(swBalance, false);
                 _balances.TryAdd(balanceKey, swBalance);
@@ -390,7 +391,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                     ordersToIgnoreInReconciliation.Add(order.UUID);
                 }
             }
-            await ReconcileOrdersAndUpdateIfNecessary(ordersToIgnoreInReconciliation, new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Spot_UPbit }, UPbitPrivateExchange.GetOrder, UpdateOrders);
+            await ReconcileOrdersAndUpdateIfNecessary(ordersToIgnoreInReconciliation, new List<ExchangeInstrumentKind> { ExchangeInstrumentKind.Spot }, UPbitPrivateExchange.GetOrder, UpdateOrders);
             await NotifyOrdersChanged();
         }
 
@@ -413,7 +414,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 {
                     // The socket subscription is made once. The flag is set only after it
                     // succeeds, so a failed subscribe is retried on the next call.
-                    await UPbitPrivateExchange.SubscribeToMyAssets(SWSubscribeType.OnlyDeltas, OnMyAssets);
+                    await UPbitPrivateExchange.SubscribeToMyAssets(SWSubscribeType.Subscribe, OnMyAssets);
                     _swExchangeInfo.BalancesLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -458,7 +459,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 await _ordersSubscriptionSemaphore.WaitAsync();
                 if (!_swExchangeInfo.OrdersLoaded)
                 {
-                    await UPbitPrivateExchange.SubscribeToMyOrders(SWSubscribeType.OnlyDeltas, OnMyOrder);
+                    await UPbitPrivateExchange.SubscribeToMyOrders(SWSubscribeType.Subscribe, OnMyOrder);
                     _swExchangeInfo.OrdersLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -483,12 +484,12 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 }
 
                 swOrder.SymbolExchange = order.Code;
-                swOrder.PositionSide = PositionSide.Both;
+                swOrder.PositionSide = PositionSide.Net;
                 swOrder.InstrumentKind = InstrumentKind.Spot;
-                swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot_UPbit;
-                swOrder.TriggerReferencePrice = TriggerReferencePrice.NotAvailable;
+                swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
+                swOrder.TriggerReferencePrice = TriggerReferencePrice.None;
                 swOrder.ExchangeOrPOCOCreationTimeUTC = order.OrderTimestamp.HasValue ? MITEVEX.Core.Utilities.TimeUtils.DateTimeFromMilliseconds(order.OrderTimestamp.Value) : MITEVEX.Engine.Time.SWDateTime.UTCNow;
-                var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Code, ExchangeInstrumentKind.Spot_UPbit);
+                var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Code, ExchangeInstrumentKind.Spot);
                 if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var swInstrument))
                 {
                     await Logger.LogWarningMessageOnce("Could not retrieve swInstrument from UniqueExchangeSymbol " + uniqueExchangeSymbol + " on Exchange " + PrivateExchange.ExchangeName);
@@ -523,7 +524,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             var state = GetOrderState(order.State);
             // CompleteFill is terminal: once set, a later state such as "cancel" or "wait" from an
             // out-of-order message does not overwrite it.
-            if (swOrder.OrderState != OrderState.CompleteFill)
+            if (swOrder.OrderState != OrderState.Filled)
                 swOrder.OrderState = state;
             // With neither remaining nor executed volume and a state other than "wait", the order
             // is treated as fully filled, even after the state set above.
@@ -531,7 +532,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             {
                 if (order.ExecutedVolume == null && order.State != "wait")
                 {
-                    swOrder.OrderState = OrderState.CompleteFill;
+                    swOrder.OrderState = OrderState.Filled;
                 }
             }
             // A price is copied only for non-market orders and only when positive, so a market
@@ -651,7 +652,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 if (!_swExchangeInfo.FillsLoaded)
                 {
                     //HANDLED IN ORDERS
-                    await UPbitPrivateExchange.SubscribeToMyOrders(SWSubscribeType.OnlyDeltas, OnMyOrder);
+                    await UPbitPrivateExchange.SubscribeToMyOrders(SWSubscribeType.Subscribe, OnMyOrder);
                     _swExchangeInfo.FillsLoaded = true;
                     await NotifySWExchangeInfoChanged();
                 }
@@ -671,12 +672,12 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 _orders.TryAdd(order.UUID, swOrder);
 
                 swOrder.SymbolExchange = order.Market;
-                swOrder.PositionSide = PositionSide.Both;
+                swOrder.PositionSide = PositionSide.Net;
                 swOrder.InstrumentKind = InstrumentKind.Spot;
-                swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot_UPbit;
-                swOrder.TriggerReferencePrice = TriggerReferencePrice.NotAvailable;
+                swOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
+                swOrder.TriggerReferencePrice = TriggerReferencePrice.None;
                 swOrder.ExchangeOrPOCOCreationTimeUTC = order.CreatedAt;
-                var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Market, ExchangeInstrumentKind.Spot_UPbit);
+                var uniqueExchangeSymbol = new UniqueExchangeSymbol(order.Market, ExchangeInstrumentKind.Spot);
                 if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var swInstrument))
                 {
                     await Logger.LogWarningMessageOnce("Could not retrieve swInstrument from UniqueExchangeSymbol " + uniqueExchangeSymbol + " on Exchange " + PrivateExchange.ExchangeName);
@@ -712,7 +713,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             swOrder.OrderType = GetOrderType(order);
             swOrder.TimeInForce = GetTimeInForce(order.TimeInForce);
             var state = GetOrderState(order.State);
-            if (swOrder.OrderState != OrderState.CompleteFill)
+            if (swOrder.OrderState != OrderState.Filled)
                 swOrder.OrderState = state;
             swOrder.Price = order.Price;
             var isSell = order.Side.ToLower() == "ask";
@@ -782,41 +783,41 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             // "watch" is checked first, so a watched order is conditional whatever its type. The
             // type "price" is a market buy by amount.
             if (order.State == "watch")
-                return OrderType.Conditional;
+                return OrderType.Trigger;
             if (order.OrderType == "market")
                 return OrderType.Market;
             else if (order.OrderType == "limit")
                 return OrderType.Limit;
             else if (order.OrderType == "price")
                 return OrderType.Market;
-            return OrderType.NotAvailable;
+            return OrderType.Unknown;
         }
 
         private MITEVEX.Models.EngineModels.OrderType GetOrderType(IUPbitMyOrderSocketMessage order)
         {
             if (order.State == "watch")
-                return OrderType.Conditional;
+                return OrderType.Trigger;
             if (order.OrderType == "market")
                 return OrderType.Market;
             else if (order.OrderType == "limit")
                 return OrderType.Limit;
             else if (order.OrderType == "price")
                 return OrderType.Market;
-            return OrderType.NotAvailable;
+            return OrderType.Unknown;
         }
         private MITEVEX.Models.EngineModels.OrderState GetOrderState(string orderState)
         {
             switch (orderState)
             {
-                case "done": return OrderState.CompleteFill;
+                case "done": return OrderState.Filled;
                 case "wait":
                 case "watch":
                 case "trade":
-                    return OrderState.Active;
+                    return OrderState.Open;
                 case "cancel": return OrderState.Cancelled;
                 // Unknown or null states map to NotAvailable.
                 default:
-                    return OrderState.NotAvailable;
+                    return OrderState.Unknown;
             }
         }
 
@@ -824,15 +825,15 @@ namespace MITEVEX.Engine.Exchanges.UPbit
         {
             if (timeInForce == "fok")
             {
-                return TimeInForce.FillOrKill;
+                return TimeInForce.FOK;
             }
             else if (timeInForce == "ioc")
             {
-                return TimeInForce.ImmediateOrCancel;
+                return TimeInForce.IOC;
             }
 
             //covers gtc and post_only
-            return TimeInForce.BuySellOrRestingOrder;
+            return TimeInForce.GTC;
         }
     }
 }

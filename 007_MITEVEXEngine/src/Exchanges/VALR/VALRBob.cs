@@ -82,7 +82,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
                 swInstrument.QuoteCurrency = currencyPair.QuoteCurrency;
                 swInstrument.SWInstrumentTradeable = currencyPair.Active; ;
                 swInstrument.CanDoNativeAmendOrder = false;
-                swInstrument.DefaultQuantityCurrencyType = CurrencyType.Base;
+                swInstrument.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
                 swInstrument.MinQuantity = currencyPair.MinBaseAmount; 
                 swInstrument.MaxQuantityLimit = currencyPair.MaxBaseAmount;
@@ -96,9 +96,9 @@ namespace MITEVEX.Engine.Exchanges.VALR
                 swInstrument.MinValue = currencyPair.MinQuoteAmount; //Min Value of the Order (Price x Qty)
                 swInstrument.MinValueCurrency = swInstrument.QuoteCurrency;
 
-                swInstrument.SupportedTimeInForce.Add(TimeInForce.GoodTillCancel);
-                swInstrument.SupportedTimeInForce.Add(TimeInForce.FillOrKill);
-                swInstrument.SupportedTimeInForce.Add(TimeInForce.ImmediateOrCancel);
+                swInstrument.SupportedTimeInForce.Add(TimeInForce.GTC);
+                swInstrument.SupportedTimeInForce.Add(TimeInForce.FOK);
+                swInstrument.SupportedTimeInForce.Add(TimeInForce.IOC);
 
                 swInstrument.PostOnlySupported = true;
                 swInstrument.MarketOrdersSupported = true;
@@ -488,7 +488,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = CurrencyType.Base;
+                bbo.SizeCurrencyType = CurrencyType.BaseCurrency;
 
                 if (msb.BidPrice.HasValue && msb.AskPrice.HasValue)
                 {
@@ -680,7 +680,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
         /// </summary>
         private bool GetInstrumentKind(string currencyPairType, out InstrumentKind instrumentKind)
         {
-            instrumentKind = InstrumentKind.NOTSET;
+            instrumentKind = InstrumentKind.None;
 
             switch (currencyPairType.ToUpper())
             {

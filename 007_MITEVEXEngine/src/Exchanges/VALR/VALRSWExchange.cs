@@ -42,7 +42,7 @@ public class VALRSWExchange : SWExchangeBase
 
     public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
     {
-        return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Spot_Crypto };
+        return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Spot };
     }
 
     public override async Task SubscribeToBalanceDeltas(SWSubscribeType subscribeType, Func<SWBalanceNotification, Task> callBack, bool includeSnapshot = false)
@@ -56,7 +56,7 @@ public class VALRSWExchange : SWExchangeBase
             await _accountsSemaphore.WaitAsync();
             if (!_swExchangeInfo.BalancesLoaded)
             {
-                await VALRPrivateExchange.SubscribeToAccountsWebSocketFeed(SWSubscribeType.Normal, OnAccountsMessage);
+                await VALRPrivateExchange.SubscribeToAccountsWebSocketFeed(SWSubscribeType.Subscribe, OnAccountsMessage);
                 _swExchangeInfo.BalancesLoaded = true;
                 await NotifySWExchangeInfoChanged();
             }
@@ -83,7 +83,7 @@ public class VALRSWExchange : SWExchangeBase
             await _ordersSubscriptionSemaphore.WaitAsync();
             if (!_swExchangeInfo.OrdersLoaded)
             {
-                await VALRPrivateExchange.SubscribeToAccountsWebSocketFeed(SWSubscribeType.Normal, OnAccountsMessage);
+                await VALRPrivateExchange.SubscribeToAccountsWebSocketFeed(SWSubscribeType.Subscribe, OnAccountsMessage);
                 _swExchangeInfo.OrdersLoaded = true;
                 // Fills come over the same account feed as orders, so they count as loaded
                 // together with them.
@@ -139,12 +139,12 @@ public class VALRSWExchange : SWExchangeBase
     private async Task ParseBalanceUpdate(VALR_Balance_Update vbu)
     {
         string symbolSW = vbu.Currency?.ShortName;
-        string key = GetBalanceKey(ExchangeInstrumentKind.Spot_Crypto, symbolSW);
+        string key = GetBalanceKey(ExchangeInstrumentKind.Spot, symbolSW);
 
         if (!_balances.TryGetValue(key, out var nb))
         {
             nb = GetNewSWBalance(key);
-            nb.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot_Crypto;
+            nb.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
             SetBaseCurrencyOnSWBalance(nb, vbu.Currency.ShortName);
             await SetSWBalanceDisplayBaseCurrency(nb);
         }
@@ -180,7 +180,7 @@ public class VALRSWExchange : SWExchangeBase
         int valrMagicNumber = 100;
         foreach (var vo in voous)
         {
-            var uEs = new UniqueExchangeSymbol(vo.CurrencyPair, ExchangeInstrumentKind.Spot_Crypto);
+            var uEs = new UniqueExchangeSymbol(vo.CurrencyPair, ExchangeInstrumentKind.Spot);
             if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uEs, out var iI))
             {
                 await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {uEs} for on VALR. This order will not be shown.", vo);
@@ -198,11 +198,11 @@ public class VALRSWExchange : SWExchangeBase
             order.ClientOrderId = vo.CustomerOrderId;
             order.SymbolExchange = vo.CurrencyPair;
             order.SymbolSW = iI.SymbolSW;
-            order.PositionSide = PositionSide.Both;
+            order.PositionSide = PositionSide.Net;
             order.InstrumentHashCode = iI.HashCode;
             order.SWDisplayBaseCurrency = iI.SWDisplayBaseCurrency;
             order.InstrumentKind = InstrumentKind.Spot;
-            order.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot_Crypto;
+            order.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
             order.BaseCurrency = iI.BaseCurrency;
             order.QuoteCurrency = iI.QuoteCurrency;
             if (!vo.OriginalQuantity.HasValue)
@@ -225,7 +225,7 @@ public class VALRSWExchange : SWExchangeBase
             order.PostOnly = vo.Type.ToLower().Contains("post");
             // Only stop and take-profit types carry a trigger. Plain market and limit orders get
             // no reference price.
-            order.TriggerReferencePrice = order.OrderType == OrderType.Market || order.OrderType == OrderType.Limit ? TriggerReferencePrice.None : TriggerReferencePrice.LastTradedPrice;
+            order.TriggerReferencePrice = order.OrderType == OrderType.Market || order.OrderType == OrderType.Limit ? TriggerReferencePrice.None : TriggerReferencePrice.LastPrice;
             // The flag is true for the sell side. It has the same meaning at every UpdateQuantity
             // and UpdateFilledQuantity call in this class.
             bool isIncomingBuySell = vo.Side.ToLower() == "sell";
@@ -257,7 +257,7 @@ public class VALRSWExchange : SWExchangeBase
         order.OrderStateString = vosu.OrderStatusType;
         order.OrderState = await GetOrderState(vosu.OrderStatusType);
         // The side comes from the stored order, not from the status message.
-        bool isIncomingBuySell = order.BuySell == BuySell.SELL;
+        bool isIncomingBuySell = order.BuySell == BuySell.Sell;
         order.UpdateQuantity(isIncomingBuySell, vosu.OriginalQuantity);
         order.UpdateFilledQuantity(isIncomingBuySell, vosu.ExecutedQuantity);
         await order.UpdateFilledQuantityQuoteAndAveragePrice(Bob, isIncomingBuySell, null, vosu.ExecutedPrice, CurrencyConverter);
@@ -268,7 +268,7 @@ public class VALRSWExchange : SWExchangeBase
 
     public async Task ParseTradeUpdate(VALR_Trade_Update vtu)
     {
-        var uEs = new UniqueExchangeSymbol(vtu.CurrencyPair, ExchangeInstrumentKind.Spot_Crypto);
+        var uEs = new UniqueExchangeSymbol(vtu.CurrencyPair, ExchangeInstrumentKind.Spot);
         if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uEs, out var iI))
         {
             await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {uEs} for on VALR. This fill will not be shown.", vtu);
@@ -283,9 +283,9 @@ public class VALRSWExchange : SWExchangeBase
             order.SymbolSW = iI.SymbolSW;
             order.InstrumentHashCode = iI.HashCode;
             order.SWDisplayBaseCurrency = iI.SWDisplayBaseCurrency;
-            order.PositionSide = PositionSide.Both;
+            order.PositionSide = PositionSide.Net;
             order.InstrumentKind = InstrumentKind.Spot;
-            order.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot_Crypto;
+            order.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
             order.BaseCurrency = iI.BaseCurrency;
             order.QuoteCurrency = iI.QuoteCurrency;
             AssignSourceGuidAndCreationSourceIfClientOrderIdExists(order);
@@ -300,7 +300,7 @@ public class VALRSWExchange : SWExchangeBase
             fill = GetNewSWFill(vtu.Id);
             fill.SourceGuid = order.SourceGuid;
             fill.ExchangeName = PrivateExchange.ExchangeName;
-            fill.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot_Crypto; ;
+            fill.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot; ;
             fill.OrderId = vtu.OrderId;
             fill.ClientOrderId = order.ClientOrderId;
             fill.SymbolExchange = vtu.CurrencyPair;
@@ -345,12 +345,12 @@ public class VALRSWExchange : SWExchangeBase
         {
             // Staking balances use their own instrument kind in the key. They never overwrite the
             // spot balance of the same currency.
-            string key = GetBalanceKey(ExchangeInstrumentKind.BPOStaking, vsb.Currency);
+            string key = GetBalanceKey(ExchangeInstrumentKind.Staking, vsb.Currency);
 
             if (!_balances.TryGetValue(key, out var nb))
             {
                 nb = GetNewSWBalance(key);
-                nb.ExchangeInstrumentKind = ExchangeInstrumentKind.BPOStaking;
+                nb.ExchangeInstrumentKind = ExchangeInstrumentKind.Staking;
                 nb.BaseCurrency = vsb.Currency;
                 await SetSWBalanceDisplayBaseCurrency(nb);
                 _balances.TryAdd(key, nb);
@@ -371,7 +371,7 @@ public class VALRSWExchange : SWExchangeBase
         // exchange.
         if (!_orders.TryGetValue(cancelOrder.OrderId, out var o))
         {
-            tf.TradeState = TradeState.Failure;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = $"Order not available in Sandwich on Exchange {Key.ExchangeName}.";
             await ProvideTradingFeedback(tf);
             return tf;
@@ -380,7 +380,7 @@ public class VALRSWExchange : SWExchangeBase
 
         try
         {
-            tf.TradeState = TradeState.WaitingToSend;
+            tf.TradeState = TradeState.Sending;
 
             await VALRPrivateExchange.CancelOrder(cancelOrder.OrderId, o.SymbolExchange);
         }
@@ -393,7 +393,7 @@ public class VALRSWExchange : SWExchangeBase
 
         // Sent only means the cancel request returned without an exception. The order's state is
         // not changed here; it changes when the account feed reports it.
-        tf.TradeState = TradeState.Sent;
+        tf.TradeState = TradeState.Sending;
         tf.ExchangeOrderId = cancelOrder.OrderId;
         await ProvideTradingFeedback(tf);
         return tf;
@@ -448,7 +448,7 @@ public class VALRSWExchange : SWExchangeBase
 
         if (!Bob.TryGetSWInstrumentInternal(order.SymbolSW, out var swInstrument))
         {
-            tf.TradeState = TradeState.Failure;
+            tf.TradeState = TradeState.Failed;
             tf.ErrorMessage = Bob.ExchangeName + " could not look up SWInstrument from SymbolSW: " + order.SymbolSW;
             await ProvideTradingFeedback(tf);
             return tf;
@@ -459,7 +459,7 @@ public class VALRSWExchange : SWExchangeBase
         try
         {
             valr_order = await CreateOrder(order, tf, swInstrument);
-            tf.TradeState = TradeState.WaitingToSend;
+            tf.TradeState = TradeState.Sending;
             valrFeedback = await VALRPrivateExchange.PlaceOrder(valr_order);
             // The status is queried straight after placement, so the feedback reflects the
             // exchange's state rather than the bare acknowledgement.
@@ -476,7 +476,7 @@ public class VALRSWExchange : SWExchangeBase
                 try { orderStatus = await VALRPrivateExchange.GetOrderStatus(swInstrument.SymbolExchange.ToUpper(), valrFeedback); }
                 catch (ExchangeException ex2)
                 {
-                    tf.TradeState = TradeState.Failure;
+                    tf.TradeState = TradeState.Failed;
                     tf.ExchangeFeedback = ex2.ExchangeError.ToString();
                     tf.ErrorMessage = ex2.ExchangeError.ExchangeErrorMessage;
                 }
@@ -525,9 +525,9 @@ public class VALRSWExchange : SWExchangeBase
             case "simple":
                 return OrderType.Limit;
             case "stop-loss-limit":
-                return OrderType.StopLoss;
+                return OrderType.StopLossMarket;
             case "take-profit-limit":
-                return OrderType.TakeProfit;
+                return OrderType.TakeProfitMarket;
         }
         await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + Key.ExchangeName + " from the string " + orderType);
         return OrderType.Unknown;
@@ -543,9 +543,9 @@ public class VALRSWExchange : SWExchangeBase
             case "cancelled":
                 return OrderState.Cancelled;
             case "partially filled":
-                return OrderState.PartiallyFilled;
+                return OrderState.PartFilled;
             case "filled":
-                return OrderState.Completed;
+                return OrderState.Filled;
         }
         await Logger.LogWarningMessageOnce("Could not determine OrderState for an order on " + Key.ExchangeName + " from the string " + orderState);
         return OrderState.Unknown;
@@ -583,13 +583,13 @@ public class VALRSWExchange : SWExchangeBase
         // Matching is case-sensitive. Placed, Filled and Partially Filled all mean the placement
         // went through. Only Failed is a failure.
         if (orderStatusType == "Placed")
-            return TradeState.Sent;
+            return TradeState.Sending;
         if (orderStatusType == "Filled")
-            return TradeState.Sent;
+            return TradeState.Sending;
         if (orderStatusType == "Partially Filled")
-            return TradeState.Sent;
+            return TradeState.Sending;
         if (orderStatusType == "Failed")
-            return TradeState.Failure;
+            return TradeState.Failed;
         await Logger.Info("VALR received a new orderplacementState: " + orderStatusType + ". Come and write code for this. Returning OrderPlacementState.Unknown.");
         return TradeState.Unknown;
     }

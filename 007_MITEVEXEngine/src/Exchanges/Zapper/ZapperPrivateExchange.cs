@@ -150,7 +150,7 @@ public class ZapperPrivateExchange(Bob bob, HttpRequestorBase requester,
 			// Keys are copied, so subscribing or unsubscribing during notification does not change
 			// this round. A callback added before a running update reaches this point is included
 			// in it.
-			await NotifyChanged(subscribers: _portfolioSubscribers.Keys.ToList(), condition: portfolio);
+			await NotifyChanged(mySubscribers: _portfolioSubscribers.Keys.ToList(), item: portfolio);
 		}
 	}
 
@@ -181,7 +181,7 @@ public class ZapperPrivateExchange(Bob bob, HttpRequestorBase requester,
 
 		if (_nftSubscribers.Count > 0)
 		{
-			await NotifyChanges(subscribers: _nftSubscribers.Keys.ToList(), changes: nfts);
+			await NotifyChanges(mySubscribers: _nftSubscribers.Keys.ToList(), listOfItems: nfts);
 		}
 	}
 
@@ -322,7 +322,7 @@ public class ZapperPrivateExchange(Bob bob, HttpRequestorBase requester,
 			}
 		});
 
-		await Requestor.Init(loadKeys: false);
+		await Requestor.Init(writeFinalLogMessage: false);
 	}
 
 	/// <summary>

@@ -29,7 +29,7 @@ public class ZapperSWExchange : SWExchangeBase
     {
         return new()
         {
-            ExchangeInstrumentKind.ZapperTracking
+            ExchangeInstrumentKind.Wallet
         };
     }
 
@@ -75,8 +75,8 @@ public class ZapperSWExchange : SWExchangeBase
             // not here.
             if (!_swExchangeInfo.BalancesLoaded)
             {
-                await _pe.SubscribeToPortfolio(SWSubscribeType.Once, OnPortfolioUpdate);
-                await _pe.SubscribeToNFT(SWSubscribeType.Once, OnNFTUpdate);
+                await _pe.SubscribeToPortfolio(SWSubscribeType.Subscribe, OnPortfolioUpdate);
+                await _pe.SubscribeToNFT(SWSubscribeType.Subscribe, OnNFTUpdate);
                 _timerBalancesDone?.Change(100, -1);
             }
         }
@@ -99,7 +99,7 @@ public class ZapperSWExchange : SWExchangeBase
                     // E.g. network "ethereum" and app id "uniswap" give "ethereum-uniswap".
                     var balanceId = $"{app.Network}-{app.AppId}";
                     SWBalance sWBalance = GetNewSWBalance(balanceId);
-                    sWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.ZapperApp;
+                    sWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.App;
                     sWBalance.Tag = app;
                     sWBalance.ExchangeBalanceKey = balanceId;
                     sWBalance.Network = app.Network;
@@ -135,7 +135,7 @@ public class ZapperSWExchange : SWExchangeBase
                     // collide; the second is dropped with a warning.
                     string balanceId = $"{token.Network}-{token.Token.BaseToken.Symbol}";
                     SWBalance sWBalance = GetNewSWBalance(balanceId);
-                    sWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.ZapperToken;
+                    sWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Coin;
                     sWBalance.Tag = token;
                     sWBalance.ExchangeBalanceKey = balanceId;
                     sWBalance.Network = token.Token.BaseToken.Network;
@@ -189,7 +189,7 @@ public class ZapperSWExchange : SWExchangeBase
                 // Each NFT counts as exactly one unit.
                 sWBalance.BaseCurrency_NAV = 1;
                 sWBalance.BaseCurrency_WalletBalance = 1;
-                sWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.ZapperNFT;
+                sWBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.NFT;
                 sWBalance.Tag = nft;
                 sWBalance.TokenId = nft.Node.TokenId;
                 // Null when the service gives no estimate.

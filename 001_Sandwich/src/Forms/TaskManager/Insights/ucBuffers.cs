@@ -1,8 +1,5 @@
 using Sandwich.CustomControls.SortableBindingList;
 using Sandwich.Forms.TaskManager.Nannies;
-using Sandwich.Forms.TaskManager.SupportTools;
-using Sandwich.Forms.TaskManager.Support;
-using Sandwich.Models;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Engine.Nannies;

@@ -3,7 +3,7 @@
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using Sandwich.CustomControls;
-using Sandwich.Forms.CoinJar.CoinJarEndpoints;
+using SortableBindingList = Sandwich.CustomControls.SortableBindingList;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Core.Utilities;

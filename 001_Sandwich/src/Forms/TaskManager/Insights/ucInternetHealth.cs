@@ -1,4 +1,3 @@
-using MITEVEX.Engine.Memories;
 using MITEVEX.Engine.Nannies;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Public;

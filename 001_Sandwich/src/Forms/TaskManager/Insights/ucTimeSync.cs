@@ -1,5 +1,4 @@
 using Sandwich.CustomControls.SortableBindingList;
-using Sandwich.DataPersisting;
 using Sandwich.Theming;
 using MITEVEX.Engine.Nannies;
 using MITEVEX.Engine.Time;

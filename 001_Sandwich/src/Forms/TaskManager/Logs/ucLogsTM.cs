@@ -1,6 +1,4 @@
-using MITEVEX.Models.Display;
 using MITEVEX.Models.Logging;
-using MITEVEX.Models.Processing;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.ServiceProviders;

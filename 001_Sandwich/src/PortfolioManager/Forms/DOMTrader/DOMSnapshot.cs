@@ -1,6 +1,4 @@
-using Sandwich.PortfolioManager.DataServices;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Trading;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;

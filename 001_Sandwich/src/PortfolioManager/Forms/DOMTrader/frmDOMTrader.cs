@@ -1,5 +1,4 @@
 using Sandwich.Forms;
-using Sandwich.Loggers;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;

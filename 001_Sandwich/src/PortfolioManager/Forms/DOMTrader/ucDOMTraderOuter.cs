@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Forms.Actions;
 using Sandwich.PortfolioManager.Forms.TradeDMA;
 using Sandwich.Properties;
 using Sandwich.ServiceProviders;

@@ -1,5 +1,4 @@
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Models.Services;
 
 namespace Sandwich.PortfolioManager.Forms.Debugging;
 

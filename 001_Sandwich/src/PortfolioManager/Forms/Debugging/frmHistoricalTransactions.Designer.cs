@@ -1,5 +1,4 @@
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Models.Services;
 using System.Collections.Concurrent;
 using System.Net.Http.Json;
 using System.Text.Json;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Models.Services;
 using System;
 using System.Collections.Concurrent;
 using System.Net.Http;

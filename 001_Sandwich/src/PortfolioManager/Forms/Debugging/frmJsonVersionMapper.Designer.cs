@@ -1,6 +1,4 @@
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Algo.All;
-using MITEVEX.Engine.Algo.Historic;
 using System;
 using System.Text.Json;
 

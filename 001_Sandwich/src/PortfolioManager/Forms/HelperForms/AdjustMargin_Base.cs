@@ -1,24 +1,16 @@
 using log4net;
-using Sandwich.EventArgs;
-using Sandwich.Forms.ToastNotifications;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
-using Sandwich.ServiceProviders.Components;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Legacy.SWCore;
 using MITEVEX.Engine.UserInterface;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.Service;
-using MITEVEX.Models.DTO.Shared;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.GeneralFeedback;
 using MITEVEX.Models.Interfaces;
-using SW.MSOT_Kit;
 using MITEVEX.WebService.Models;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Sandwich.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms;
 /// <summary>
@@ -171,7 +163,7 @@ internal abstract class AdjustMargin_Base : INotifyPropertyChanged, IDisposable
 
         // Other exchanges return silently, with no transfer and no toast.
         if (SWExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Binance
-            && SWExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.ByBit
+            && SWExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Bybit
             && SWExchange.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Hyperliquid
             )
         {
@@ -197,8 +189,8 @@ internal abstract class AdjustMargin_Base : INotifyPropertyChanged, IDisposable
     /// </summary>
     public void Dispose()
     {
-        WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.Unsubscribe, Instance_OnBalances);
-        WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.Unsubscribe, OnPositions);
+        WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.UnSubscribe, Instance_OnBalances);
+        WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.UnSubscribe, OnPositions);
         _frm = null;
         Position = null;
         SWExchange = null;

@@ -1,15 +1,9 @@
 using log4net;
-using Sandwich.EventArgs;
-using Sandwich.Forms.ToastNotifications;
 using Sandwich.ServiceProviders;
-using Sandwich.ServiceProviders.Components;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Legacy.SWCore;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.Interfaces;
-using SW.MSOT_Kit;
 using MITEVEX.WebService.Models;
-using Sandwich.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms;
 /// <summary>
@@ -22,7 +16,7 @@ internal class AdjustMargin_Bybit : AdjustMargin_Base
     public AdjustMargin_Bybit(ISWExchange account, SWPositionDTO position, Form frm)
         : base(account, position, frm)
     {
-        if (account.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.ByBit)
+        if (account.SWExchangeInfo.KeyDTO.ExchangeName != ExchangeName.Bybit)
         {
             throw new Exception("Incorrect exchange account for sellected margin transfer. Bybit account required");
         }

@@ -1,16 +1,10 @@
 using log4net;
-using Sandwich.EventArgs;
-using Sandwich.Forms.ToastNotifications;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
-using Sandwich.ServiceProviders.Components;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Legacy.SWCore;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.Interfaces;
-using SW.MSOT_Kit;
 using MITEVEX.WebService.Models;
-using Sandwich.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms;
 /// <summary>

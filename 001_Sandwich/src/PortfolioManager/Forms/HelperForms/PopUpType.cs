@@ -1,5 +1,4 @@
 using Sandwich.CustomControls;
-using MITEVEX.Utilities.Core;
 using MITEVEX.WebService;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms

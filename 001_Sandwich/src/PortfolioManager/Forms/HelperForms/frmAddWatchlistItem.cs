@@ -3,7 +3,6 @@ using Sandwich.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
-using SandwichLogger;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -86,7 +85,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             // ExchangeName.NULL is the key GroupInstruments uses for the all-exchange group.
             // UpdateData tells exchange buttons from kind buttons only by the type of their Tag,
             // so every filter button needs one of these tags.
-            rbtnAllExchanges.Tag = ExchangeName.NULL;
+            rbtnAllExchanges.Tag = ExchangeName.None;
             rbtnAllKinds.Tag = FilterInstrumentKind.All;
             rbtnLinear.Tag = FilterInstrumentKind.Linear;
             rbtnInverse.Tag = FilterInstrumentKind.Inverse;
@@ -259,14 +258,14 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             var allKindsDict = new Dictionary<FilterInstrumentKind, List<SWInstrument_Display>>();
             allKindsDict.Add(FilterInstrumentKind.All, new List<SWInstrument_Display>());
             // Seeded up front so the NULL lookup below always succeeds.
-            groupedInstruments.Add(ExchangeName.NULL, allKindsDict);
+            groupedInstruments.Add(ExchangeName.None, allKindsDict);
 
             foreach (var instrument in allInstruments)
             {
                 var displayKind = GetDisplayKind(instrument.GetInstrumentKindSW());
 
                 Dictionary<FilterInstrumentKind, List<SWInstrument_Display>> groupByKindAll;
-                if (groupedInstruments.TryGetValue(ExchangeName.NULL, out groupByKindAll!))
+                if (groupedInstruments.TryGetValue(ExchangeName.None, out groupByKindAll!))
                 {
                     List<SWInstrument_Display> instAll;
                     if (groupByKindAll.TryGetValue(FilterInstrumentKind.All, out instAll!))
@@ -454,7 +453,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             var exchangeRbtns = new List<RadioButton>();
 
             // Falls back to the all-exchange group if no exchange button is checked.
-            var selExchange = ExchangeName.NULL;
+            var selExchange = ExchangeName.None;
 
             foreach (var control in pnlFilterExchange.Controls)
             {
@@ -846,19 +845,19 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         {
             switch (kindSW)
             {
-                case InstrumentKindSW.FutureInverse:
-                case InstrumentKindSW.SwapInverse:
+                case InstrumentKindSW.Inverse_Future:
+                case InstrumentKindSW.Inverse_Perp:
                     return FilterInstrumentKind.Inverse;
-                case InstrumentKindSW.FutureLinear:
-                case InstrumentKindSW.SwapLinear:
+                case InstrumentKindSW.Linear_Future:
+                case InstrumentKindSW.Linear_Perp:
                     return FilterInstrumentKind.Linear;
-                case InstrumentKindSW.FutureQuanto:
-                case InstrumentKindSW.SwapQuanto:
+                case InstrumentKindSW.Quanto_Future:
+                case InstrumentKindSW.Quanto_Perp:
                     return FilterInstrumentKind.Quanto;
                 case InstrumentKindSW.Spot:
                     return FilterInstrumentKind.Spot;
                 case InstrumentKindSW.None:
-                case InstrumentKindSW.Options:
+                case InstrumentKindSW.Option:
                 default:
                     return FilterInstrumentKind.None;
             }

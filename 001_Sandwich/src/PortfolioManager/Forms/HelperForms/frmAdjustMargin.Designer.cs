@@ -408,7 +408,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             this.ucAmount.ValidateOnValueChange = true;
             this.ucAmount.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.ucAmount.ValueSelectionWidgetEnabled = false;
-            this.ucAmount.ValueType = MITEVEX.Engine.Exchanges.CurrencyType.Base;
+            this.ucAmount.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             // 
             // lblDescription
             // 

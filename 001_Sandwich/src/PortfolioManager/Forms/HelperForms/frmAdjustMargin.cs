@@ -6,11 +6,14 @@ using MITEVEX.Engine.Exchanges;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.Theming;
-using Sandwich.Theming.Icons;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using MITEVEX.Engine.Logging;
-using Sandwich.PortfolioManager.Forms.TradeDMA.Pages;
 using Sandwich.CustomControls;
+using Sandwich.ServiceProviders;
+using MITEVEX.Models.DTO.Private;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.Enums;
+using MITEVEX.Models.Interfaces;
 using Button = System.Windows.Forms.Button;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms
@@ -27,7 +30,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             // This overrides the designer setting, which is true.
             ucAmount.ValidateOnValueChange = false;
             ucAmount.IncrementSize = 0.01m;
-            ucAmount.ValueType = CurrencyType.Base;
+            ucAmount.CurrencyType = CurrencyType.BaseCurrency;
             Text = "Adjust Margin";
 
             SetColours();
@@ -39,7 +42,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         /// Only isolated-margin positions are accepted. A null account or position, or any other
         /// margin mode, throws before anything is bound.
         /// </summary>
-        public frmAdjustMargin(SandwichManager_Account account, SWPosition position) : this()
+        public frmAdjustMargin(ISWExchange account, SWPositionDTO position) : this()
         {
             if (account is null)
             {
@@ -51,7 +54,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 throw new Exception("Position with isolated margin mode required for adjusting margin");
             }
 
-            switch (account.ExchangeName)
+            switch (account.SWExchangeInfo.KeyDTO.ExchangeName)
             {
                 case MITEVEX.WebService.Models.ExchangeName.Bybit:
                     _margin = new AdjustMargin_Bybit(account, position, this);
@@ -59,12 +62,15 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 case MITEVEX.WebService.Models.ExchangeName.Binance:
                     _margin = new AdjustMargin_Binance(account, position, this);
                     break;
+                case MITEVEX.WebService.Models.ExchangeName.Hyperliquid:
+                    _margin = new AdjustMargin_Hyperliquid(account, position, this);
+                    break;
             }
 
             // The exchange gives a decimal count and the step is 0.1 raised to it, so 2 decimals
             // gives 0.01 and 0 gives 1. This replaces the 0.01 step set in the parameterless
             // constructor.
-            ucAmount.IncrementSize = (decimal)Math.Pow(0.1, _margin.MarginIncreaseDecimals());
+            ucAmount.IncrementSize = (decimal)Math.Pow(0.1, _margin.MarginIncreaseDecimals);
             this.Text = $"{Text} - {_margin.Position.SymbolExchange}";
 
             // These bindings are by property name and keep the labels in step with _margin as it
@@ -119,7 +125,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             }
             catch (Exception ex)
             {
-                Loggers.Instance.LoggerSync.Error(ex);
+                _ = WinFormsServiceProvider.Logger.Error(ex);
             }
         }
 
@@ -134,7 +140,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -154,7 +160,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -171,7 +177,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -191,7 +197,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             }
             catch (Exception ex)
             {
-                Loggers.Instance.LoggerSync.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -203,7 +209,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             }
             catch (Exception ex)
             {
-                Loggers.Instance.LoggerSync.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -238,7 +244,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             }
             catch (Exception ex)
             {
-                Loggers.Instance.LoggerSync.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
     }

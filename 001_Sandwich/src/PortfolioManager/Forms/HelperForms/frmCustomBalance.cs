@@ -209,13 +209,13 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             {
                 // Paired with the unsubscribe in FormClosing, so the key file manager stops
                 // calling this form once it closes.
-                WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(MITEVEX.Models.EngineModels.SWSubscribeType.SUBSCRIBE, Instance_OnFileDetailsChanged);
+                WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, Instance_OnFileDetailsChanged);
 
                 // A placeholder with a null key always sits first and stands for "All". Every
                 // filter on ApiKey != null skips it, and no balance row refers to it.
                 _customBalanceAccounts.Add(new(null));
 
-                var customAccounts = WinFormsServiceProvider.KeyFileManager.GetKeys().Where(x => x.ExchangeName == MITEVEX.WebService.Models.ExchangeName.CUSTOMBALANCE);
+                var customAccounts = WinFormsServiceProvider.KeyFileManager.GetKeys().Where(x => x.ExchangeName == MITEVEX.WebService.Models.ExchangeName.CustomBalance);
 
                 // With no custom accounts the picker stays unbound here;
                 // Instance_OnFileDetailsChanged binds it once accounts appear. SetupFormState
@@ -254,7 +254,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
 
             // Accounts already listed are matched by UniqueId and not added again. Accounts that
             // disappear from the key file stay in the list.
-            var customAccounts = WinFormsServiceProvider.KeyFileManager.GetKeys().Where(x => x.ExchangeName == MITEVEX.WebService.Models.ExchangeName.CUSTOMBALANCE).Where(x => _customBalanceAccounts.Count(y => y.ApiKey != null && y.ApiKey.UniqueId == x.UniqueId) == 0);
+            var customAccounts = WinFormsServiceProvider.KeyFileManager.GetKeys().Where(x => x.ExchangeName == MITEVEX.WebService.Models.ExchangeName.CustomBalance).Where(x => _customBalanceAccounts.Count(y => y.ApiKey != null && y.ApiKey.UniqueId == x.UniqueId) == 0);
 
             if (!isDefault && ((customAccounts == null || customAccounts.Count() == 0)))
                 return;
@@ -281,7 +281,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
 
         private void frmCustomBalance_FormClosing(object sender, FormClosingEventArgs e)
         {
-            WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UNSUBSCRIBE, Instance_OnFileDetailsChanged);
+            WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Instance_OnFileDetailsChanged);
         }
 
 
@@ -570,7 +570,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                     {
                         if (accountsWhichDidntLoad.Contains(acc) &&
                             WinFormsServiceProvider.SubWay.TryGetSWExchangeInternal(acc.ApiKey.UniqueId, out var exchange) &&
-                            exchange.SWExchangeInfo.LoadingStatus == MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.SUCCESSFULLY_LOADED)
+                            exchange.SWExchangeInfo.LoadingStatus == MITEVEX.Models.EngineModels.SWExchangeLoadingStatus.Done)
                         {
                             accountsWhichDidntLoad.Remove(acc);
                         }

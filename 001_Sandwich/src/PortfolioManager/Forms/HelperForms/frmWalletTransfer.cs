@@ -13,7 +13,6 @@ using MITEVEX.Utilities.Buffers;
 using MITEVEX.WebService.Models;
 using MITEVEX.Models.DTO.Private;
 using Sandwich.SupportTools.Utilities;
-using Sandwich.Forms.ToastNotifications;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Engine.UserInterface;
 using Sandwich.CustomControls;
@@ -222,7 +221,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 {
                     // Only fully loaded accounts are listed. Sub-account support is checked
                     // asynchronously and internal support synchronously.
-                    if (account.SWExchangeInfo.LoadingStatus == SWExchangeLoadingStatus.Success)
+                    if (account.SWExchangeInfo.LoadingStatus == SWExchangeLoadingStatus.Done)
                     {
                         if (_isSubaccountTransfer && await account.SupportsAccountTransfers())
                         {

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static MITEVEX.Models.EngineModels.GeneralFeedback;
+using MITEVEX.Models.EngineModels.GeneralFeedback;
 
 namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
 {

@@ -1,3 +1,5 @@
+using MITEVEX.Engine.Models.Private;
+using MITEVEX.Models.EngineModels;
 using System;
 using System.Drawing;
 using System.Data;

@@ -1,7 +1,4 @@
-using MITEVEX.Engine.AOP.Logging;
-using MITEVEX.Engine.Instruments;
 using MITEVEX.Engine.Time;
-using MITEVEX.Engine.Trading;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models.DTO.Private;

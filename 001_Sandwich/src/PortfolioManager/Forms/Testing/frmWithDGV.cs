@@ -1,7 +1,6 @@
 using Sandwich.Forms;
-using Sandwich.IoC;
 using Sandwich.ServiceProviders;
-using MITEVEX.Core.Utilities.Extensions;
+using static MITEVEX.Core.Utilities.Extensions;
 using System.Reflection;
 
 namespace Sandwich.PortfolioManager.Forms.Testing

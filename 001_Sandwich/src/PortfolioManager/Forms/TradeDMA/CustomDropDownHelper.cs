@@ -173,7 +173,7 @@ public class CustomDropDownHelper
 
             _text = _selectedAccount.SWExchangeInfo.KeyDTO.AccountName;
         }
-        else if (exchangeName != ExchangeName.Empty && exchangeName != ExchangeName.Invalid)
+        else if (exchangeName != ExchangeName.None && exchangeName != ExchangeName.None)
         {
             _selectedAccount = null;
             _selectedExchange = exchangeName;
@@ -318,7 +318,7 @@ public class CustomDropDownHelper
             OpenButton.Image = ImageUtils.GetCoinImage(_selectedInstrument.BaseCurrency, size, size);
             return;
         }
-        else if (_selectedExchange != ExchangeName.Empty && _selectedExchange != ExchangeName.Invalid)
+        else if (_selectedExchange != ExchangeName.None && _selectedExchange != ExchangeName.None)
         {
             OpenButton.Image = ImageUtils.GetExchangeImage(_selectedExchange);
             return;

@@ -1,4 +1,3 @@
-using Sandwich.PortfolioManager.Interfaces;
 using System.Windows.Forms;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA

@@ -1,11 +1,6 @@
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Algos.Execution.TWAP;
-using MITEVEX.Models.EngineModels.Algos.Execution.Relative;
-using MITEVEX.Models.EngineModels.Utilities;
-using MITEVEX.Models.EngineModels.Utilities.Exchanges;
-using MITEVEX.Models.EngineModels.Utilities.Exchanges.SpreaderInst;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
 {

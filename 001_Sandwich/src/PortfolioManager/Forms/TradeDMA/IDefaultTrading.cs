@@ -1,11 +1,6 @@
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.Utilities;
-using MITEVEX.Models.EngineModels.Utilities.Exchanges;
-using MITEVEX.Models.EngineModels.Utilities.Exchanges.SpreaderInst;
 using MITEVEX.WebService.Models;
-using MITEVEX.WebService.Models.SpreaderInst;
-using Exchange_SWBundle = MITEVEX.Models.SW_ObjectBundle<MITEVEX.WebService.Models.SW_Exchange, MITEVEX.WebService.Models.SWExchangeMetaData>;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
 {

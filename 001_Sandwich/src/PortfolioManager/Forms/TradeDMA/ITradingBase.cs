@@ -4,7 +4,6 @@ using MITEVEX.Models.UIModels;
 using MITEVEX.Utilities;
 using System;
 using System.Threading.Tasks;
-using Exchanges_SWBundle = MITEVEX.Models.SW_ObjectBundle<MITEVEX.WebService.Models.SW_Exchange, MITEVEX.WebService.Models.SWExchangeMetaData>;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
 {

@@ -1,20 +1,13 @@
 using Google.Authenticator;
 using Newtonsoft.Json;
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.Forms.Controls;
-using Sandwich.PortfolioManager.Forms.Controls.ToolStrip;
-using Sandwich.PortfolioManager.Forms.Notifications;
-using Sandwich.PortfolioManager.Forms.Notifications.CoreNotifications;
 using Sandwich.ServiceProviders;
-using SandwichSuite;
 using MITEVEX.Core;
 using MITEVEX.Models.DTO;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Extended;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.SWEngine;
 using MITEVEX.WebService;
 using MITEVEX.WebService.Models;
 using System;
@@ -24,7 +17,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Sandwich.Forms.Trading.Controls.FilterDataGridView;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA;
@@ -40,7 +32,7 @@ public class SWChangeHelperDMA : IDisposable
 
     private SWInstrument_Display? _previouslySelectedInstrument;
     private List<SWInstrument_Display> _instrumentsExt = new();
-    private ExchangeName _defaultExchange = ExchangeName.bitmex;
+    private ExchangeName _defaultExchange = ExchangeName.BitMEX;
     private ExchangeName _selExchangeName;
     private ExchangeSite _selExchangeSite;
     private ISWExchange? _selSWExchange;
@@ -66,8 +58,8 @@ public class SWChangeHelperDMA : IDisposable
     {
         if (AccountAware)
         {
-            WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Attach, Instance_OnSwExchangeLoadChanged);
-            WinFormsServiceProvider.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.Attach, Instance_OnReloadAll);
+            WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
+            WinFormsServiceProvider.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.Subscribe, Instance_OnReloadAll);
         }
 
         UserSettings.Instance.OnSettingsChanged += Instance_OnSettingsChanged;
@@ -152,7 +144,7 @@ public class SWChangeHelperDMA : IDisposable
 
                     // (2) - change to account and instrument.. and return
 
-                    await Change(swExchange2, instrument, ExchangeName.all);
+                    await Change(swExchange2, instrument, ExchangeName.All);
 
                     return;
                 }
@@ -191,7 +183,7 @@ public class SWChangeHelperDMA : IDisposable
 
                 await ChangeInstrument(displayInstrument, token);
             }
-            else if (exchangeName != ExchangeName.all && exchangeName != ExchangeName.favourites)
+            else if (exchangeName != ExchangeName.All && exchangeName != ExchangeName.favourites)
             {
                 // (1) - attempt to get an ISWExchange based on instrument (only if it is loaded, and only if it is the only instrument loaded for that exchange)
 
@@ -206,7 +198,7 @@ public class SWChangeHelperDMA : IDisposable
 
                 if (swExchange2 is not null)
                 {
-                    await Change(swExchange2, null, ExchangeName.all);
+                    await Change(swExchange2, null, ExchangeName.All);
                     return;
                 }
 
@@ -254,7 +246,7 @@ public class SWChangeHelperDMA : IDisposable
         var account = _selSWExchange;
 
         _selInstrument = null;
-        _selExchangeName = ExchangeName.all;
+        _selExchangeName = ExchangeName.All;
         _selSWExchange = null;
 
         await Change(account, selectedInstrument, exchangeName);
@@ -682,11 +674,11 @@ public class SWChangeHelperDMA : IDisposable
 
             if (attach)
             {
-                _selSWExchange!.SubscribeToAccountInstrumentsUpdated(SWSubscribeType.Attach, Account_LeverageOrMarginChanged);
+                _selSWExchange!.SubscribeToAccountInstrumentsUpdated(SWSubscribeType.Subscribe, Account_LeverageOrMarginChanged);
             }
             else
             {
-                _selSWExchange!.SubscribeToAccountInstrumentsUpdated(SWSubscribeType.Detatch, Account_LeverageOrMarginChanged);
+                _selSWExchange!.SubscribeToAccountInstrumentsUpdated(SWSubscribeType.UnSubscribe, Account_LeverageOrMarginChanged);
             }
         }
         catch (Exception ex)
@@ -732,17 +724,17 @@ public class SWChangeHelperDMA : IDisposable
                     _tempInstrument = _selInstrument;
                 }
 
-                await Change(null, null, ExchangeName.bitmex);
+                await Change(null, null, ExchangeName.BitMEX);
             }
 
-            if (e.Status == ReloadAllStatus.Completed)
+            if (e.Status == ReloadAllStatus.Done)
             {
                 if (_tempInstrument == null)
                 {
                     return;
                 }
 
-                await Change(null, _tempInstrument, ExchangeName.all);
+                await Change(null, _tempInstrument, ExchangeName.All);
             }
         }
         catch (Exception ex)
@@ -763,7 +755,7 @@ public class SWChangeHelperDMA : IDisposable
             if (_selSWExchange == null)
             {
                 // "all" and "favourites" are not single exchanges, so no account can match them.
-                if (_selExchangeName == ExchangeName.all || _selExchangeName == ExchangeName.favourites)
+                if (_selExchangeName == ExchangeName.All || _selExchangeName == ExchangeName.favourites)
                 {
                     return;
                 }
@@ -775,7 +767,7 @@ public class SWChangeHelperDMA : IDisposable
                     return;
                 }
 
-                await Change(acc, _selInstrument, ExchangeName.all);
+                await Change(acc, _selInstrument, ExchangeName.All);
             }
             else
             {
@@ -783,7 +775,7 @@ public class SWChangeHelperDMA : IDisposable
 
                 if (accs.Contains(_selSWExchange) == false)
                 {
-                    await Change(null, _selInstrument, ExchangeName.all);
+                    await Change(null, _selInstrument, ExchangeName.All);
                 }
             }
         }
@@ -849,8 +841,8 @@ public class SWChangeHelperDMA : IDisposable
     public void Dispose()
     {
         AttachToLeverageOrMarginChanged(false);
-        WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Detatch, Instance_OnSwExchangeLoadChanged);
-        WinFormsServiceProvider.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.Detatch, Instance_OnReloadAll);
+        WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
+        WinFormsServiceProvider.SubWay.SubscribeToReloadAllProgress(SWSubscribeType.UnSubscribe, Instance_OnReloadAll);
         UserSettings.Instance.OnSettingsChanged -= Instance_OnSettingsChanged;
     }
 }

@@ -1,18 +1,13 @@
 using Sandwich.CustomControls;
 using Sandwich.ServiceProviders;
-using Sandwich.ServiceProviders.regular;
 using Sandwich.Theming;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Utilities.Managers;
 using MITEVEX.Models.DTO.Algo.Execution;
-using MITEVEX.Models.DTO.Algo.Execution.Placing;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.Enums;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Models.Messaging;
 using System.Collections.Concurrent;
-using static MITEVEX.Models.EngineModels.Algos.Common.IAlgoBase<MITEVEX.Models.Interfaces.Algos.OrderMaker.IOrderMaker>;
 using static Sandwich.PortfolioManager.Forms.TradeDMA.frmSWTradeDMA_Base;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA

@@ -7,27 +7,15 @@ using System.Web;
 using System.Windows.Forms;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Interfaces;
 using Sandwich.PortfolioManager.Forms.DOMTrader;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using MITEVEX.Core.Models;
-using SW.Enums;
-using SW.Exchanges;
-using SW.Exchanges.Engine;
-using SW.Exchanges.Engine.Message;
-using SW.Exchanges.Model;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.DTO.Private.Accounts;
-using MITEVEX.Models.DTO.Private.Balances;
-using MITEVEX.Models.DTO.Private.Orders;
-using MITEVEX.Models.DTO.Private.Positions;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.Interfaces;
-using MITEVEX.Models.OrderBook;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities;
 using MITEVEX.Utilities.Buffers;
@@ -38,7 +26,6 @@ using System.Drawing;
 using System.IO;
 using Sandwich.SupportTools.Utilities;
 using Microsoft.Web.WebView2.WinForms;
-using Sandwich.DataObjects;
 using Microsoft.Web.WebView2.Core;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
@@ -1483,13 +1470,13 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                         // Contracts show "cont", and any unhandled type leaves an empty label.
                         switch (orderBookSnapshot.CurrencyType)
                         {
-                            case CurrencyType.Base:
+                            case CurrencyType.BaseCurrency:
                                 qtyCurrency = _changeHelper.SelectedInstrument?.BaseCurrency;
                                 break;
-                            case CurrencyType.Quote:
+                            case CurrencyType.QuoteCurrency:
                                 qtyCurrency = _changeHelper.SelectedInstrument?.QuoteCurrency;
                                 break;
-                            case CurrencyType.Cont:
+                            case CurrencyType.Contracts:
                                 qtyCurrency = "cont";
                                 break;
                             case CurrencyType.UserBase:

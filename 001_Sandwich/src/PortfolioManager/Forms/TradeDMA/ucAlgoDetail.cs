@@ -14,6 +14,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI;
+using Sandwich.ServiceProviders;
+using MITEVEX.Models.Interfaces.Algos.Execution;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
 {
@@ -108,7 +110,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(ThemeColors_ThemeChanged));
             }
         }
 
@@ -375,7 +377,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(btnPopOut_Click));
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(btnPopOut_Click));
             }
         }
         private void btnClose_Click(object sender, EventArgs e)
@@ -387,7 +389,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(btnClose_Click));
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(btnClose_Click));
             }
         }
         private void btnStopAlgo_Click(object sender, EventArgs e)
@@ -406,7 +408,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(btnStopAlgo_Click));
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(btnStopAlgo_Click));
             }
         }
         private void lblTitle_Paint(object sender, PaintEventArgs e)
@@ -462,7 +464,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(lblTitle_Paint));
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(lblTitle_Paint));
             }
         }
         private void pnlTitle_Paint(object sender, PaintEventArgs e)
@@ -472,7 +474,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(pnlTitle_Paint));
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(pnlTitle_Paint));
             }
         }
         private void timerDuration_Tick(object sender, EventArgs e)
@@ -486,7 +488,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(timerDuration_Tick));
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(timerDuration_Tick));
             }
         }
 

@@ -1,9 +1,7 @@
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Interfaces;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using Sandwich.Utilities;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
@@ -98,7 +96,7 @@ public partial class ucContractDetails : UserControl, IDMASelection
 
         // Contract value only applies when quantities are counted in contracts; other instruments
         // show "-".
-        if (_instrument.DefaultQuantityCurrencyType == CurrencyType.Contract)
+        if (_instrument.DefaultQuantityCurrencyType == CurrencyType.Contracts)
         {
             // The format follows the multiplier's own decimals. For example, 3 decimals gives
             // "N3", so 0.5 shows as "0.500", with group separators from the current culture.

@@ -1,4 +1,3 @@
-using Sandwich.Core.ToolStripControls;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;

@@ -1,6 +1,4 @@
 using NuGet.Versioning;
-using Sandwich.Engine.Utilites;
-using Sandwich.Enums.Settings;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
@@ -10,6 +8,7 @@ using MITEVEX.WebService.Models;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using static System.Windows.Forms.LinkLabel;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
 {

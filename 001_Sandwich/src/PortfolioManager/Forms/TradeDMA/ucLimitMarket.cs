@@ -3,7 +3,6 @@ using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using MITEVEX.Engine.Strategy.Implementations;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.UIModels;
 using MITEVEX.Models.DTO.Public;
@@ -25,7 +24,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
         public OrderType OrderType { get => _orderType; set => _orderType = value; }
 
-        public TradeConfirmationKind PlacementKind => TradeConfirmationKind.Order;
+        public TradeConfirmationKind PlacementKind => TradeConfirmationKind.Place;
 
         /// <summary>
         /// SetTradeAction can check this toggle while it is disabled, so a disabled toggle counts

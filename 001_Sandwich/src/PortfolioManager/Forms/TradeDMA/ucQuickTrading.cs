@@ -1,7 +1,5 @@
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Models;
-using Sandwich.PortfolioManager.Helpers;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Models.DTO.Private;
@@ -93,7 +91,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         /// </summary>
         public bool ReduceOnly { get { return false; } }
         public event EventHandler ReduceOnlyCheckChanged;
-        public TradeConfirmationKind PlacementKind { get { return TradeConfirmationKind.QuickTrading; } }
+        public TradeConfirmationKind PlacementKind { get { return TradeConfirmationKind.QuickTrade; } }
         public decimal? Price { get { return null; } }
         public bool HasOwnTradingButtons { get { return true; } }
         #region Order UI
@@ -280,18 +278,18 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         /// </summary>
         private void SetOrderSide(swQuickTradeButton btn)
         {
-            OrderSide side = OrderSide.BUY;
+            OrderSide side = OrderSide.Buy;
             if (tpnlTradeButtons.GetCellPosition(btn).Column <= 1)
             {
-                side = OrderSide.BUY;
+                side = OrderSide.Buy;
                 if (_selectedInstrument != null && _selectedInstrument.HedgeMode)
-                    side = this.rbtnOpen.Checked ? OrderSide.OPEN_LONG : OrderSide.CLOSE_SHORT;
+                    side = this.rbtnOpen.Checked ? OrderSide.OpenLong : OrderSide.CloseShort;
             }
             else
             {
-                side = OrderSide.SELL;
+                side = OrderSide.Sell;
                 if (_selectedInstrument != null && _selectedInstrument.HedgeMode)
-                    side = this.rbtnOpen.Checked ? OrderSide.OPEN_SHORT : OrderSide.CLOSE_LONG;
+                    side = this.rbtnOpen.Checked ? OrderSide.OpenShort : OrderSide.CloseLong;
             }
             btn.Side = side;
         }
@@ -346,12 +344,12 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     return;
 
                 SWPlaceOrder order;
-                if (btn.OrderType == OrderType.MARKET)
+                if (btn.OrderType == OrderType.Market)
                 {
                     // A market order carries no price, so no quote is needed.
                     order = new SWPlaceMarketOrder();
                 }
-                else if (btn.OrderType == OrderType.LIMIT)
+                else if (btn.OrderType == OrderType.Limit)
                 {
                     order = new SWPlaceLimitOrder()
                     {

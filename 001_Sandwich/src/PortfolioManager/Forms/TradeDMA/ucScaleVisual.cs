@@ -7,7 +7,6 @@ using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Sandwich.ServiceProviders;
-using Sandwich.Extensions;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
 {

@@ -1,7 +1,6 @@
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.Theming;
 using System.ComponentModel;
-using Sandwich.Extensions;
 using Sandwich.ServiceProviders;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA

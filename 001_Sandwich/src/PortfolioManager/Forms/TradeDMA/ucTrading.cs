@@ -1,12 +1,8 @@
 using SkiaSharp;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Forms.ToastNotifications;
-using Sandwich.PortfolioManager.Forms.AccountManager;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.HelperForms;
-using Sandwich.PortfolioManager.Forms.StorageForms;
-using Sandwich.PortfolioManager.Forms.StrategyFactory;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.ApiKeys.Forms;
@@ -14,31 +10,22 @@ using Sandwich.Theming;
 using HtmlAgilityPack;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
-using QRCoder;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine;
-using MITEVEX.Engine.ConnectionStuff;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.UserInterface;
-using MITEVEX.Engine.Utility;
-using MITEVEX.Engine.Utility.AccountMatrixHelper;
-using SW.Event_Handlers;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.BlotterStuff;
 using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Models.Interfaces.Algos.Execution;
-using MITEVEX.Models.StrategyModels;
 using MITEVEX.Models.UIModels;
 using MITEVEX.Models.UtilitiesModels;
-using SW.SubWay;
 using MITEVEX.Utilities;
-using MITEVEX.WebService.Communication;
 using MITEVEX.WebService.Models;
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -51,10 +38,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms.VisualStyles;
 using Control = System.Windows.Forms.Control;
 using Image = System.Drawing.Image;
-using Sandwich.PortfolioManager.Forms.TradeAlgo;
-using Sandwich.SupportTools.Validation.Forms;
 using System.Collections.Generic;
-using Sandwich.PortfolioManager.Forms.RiskManagement;
 using LiveChartsCore.SkiaSharpView.WinForms;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA
@@ -349,8 +333,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
                 bool placeOrder = false;
 
-                if ((orderParameters.TradeConfirmationKind == TradeConfirmationKind.Quick && UserSettings.Instance.ShowConfirmationQuickTrade)
-                    || (orderParameters.TradeConfirmationKind == TradeConfirmationKind.DMA && UserSettings.Instance.ShowConfirmationDMA))
+                if ((orderParameters.TradeConfirmationKind == TradeConfirmationKind.QuickTrade && UserSettings.Instance.ShowConfirmationQuickTrade)
+                    || (orderParameters.TradeConfirmationKind == TradeConfirmationKind.Place && UserSettings.Instance.ShowConfirmationDMA))
                 {
                     System.Windows.Forms.MethodInvoker invoker = new System.Windows.Forms.MethodInvoker(async () =>
                     {

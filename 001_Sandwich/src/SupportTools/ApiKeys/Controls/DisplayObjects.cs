@@ -1,3 +1,4 @@
+using MITEVEX.Utilities.Buffers;
 namespace Sandwich.SupportTools.ApiKeys.Controls {
     using System;
     using System.Collections.Generic;

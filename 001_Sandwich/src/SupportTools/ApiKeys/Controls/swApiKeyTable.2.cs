@@ -1,3 +1,4 @@
+using MITEVEX.Utilities.Buffers;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
@@ -8,10 +9,7 @@ using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
-using Sandwich.Utilities;
-using Sandwich.Utilities.IconsSW;
 using MITEVEX.Engine.Algos.Execution;
-using MITEVEX.Engine.Options;
 
 namespace Sandwich.SupportTools.ApiKeys.Controls
 {

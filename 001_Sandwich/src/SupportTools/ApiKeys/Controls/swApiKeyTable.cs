@@ -1,7 +1,5 @@
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
-using Sandwich.CustomControls.Forms;
-using Sandwich.Models.Logging;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.Utilities;

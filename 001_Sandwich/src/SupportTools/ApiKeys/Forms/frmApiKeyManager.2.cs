@@ -1,11 +1,7 @@
-using Sandwich.App;
-using Sandwich.Controls;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.ApiKeys.Controls;
-using Sandwich.SupportTools.CustomControls;
-using Sandwich.SupportTools.Optimisation.BacktestV2.KeyGeneration;
 using Sandwich.Theming;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Models.DTO.Private;

@@ -1,25 +1,17 @@
 using System.ComponentModel;
 using System.Data;
 using System.Reflection;
-using ApiKeyManager.UI.DgvApiKeys;
-using ApiKeyManager.UI.DgvFilePaths;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Sandwich.CustomControls;
 using Sandwich.ServiceProviders;
-using Sandwich.Souce.Helpers;
-using MITEVEX.Core.Exceptions;
-using MITEVEX.Core.Utilities.Extensions;
+using static MITEVEX.Core.Utilities.Extensions;
 using MITEVEX.Engine.Credentials;
-using MITEVEX.Engine.Emailing;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Utilities.Extensions;
 using static Sandwich.Theming.ThemeColors;
 using static Sandwich.Theming.ThemeManager;
-using Exception = MITEVEX.Core.Exceptions.Exception;
 
 namespace Sandwich.SupportTools.ApiKeys.Forms;
-using SandwichAction = ContextMenuButtons.Buttons.Menu.SandwichAction;
 
 public partial class frmApiKeyManager : Form
 {

@@ -226,7 +226,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
         {
             try
             {
-                _onlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Button1, Instance_OnlineStatusChanged);
+                _onlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, Instance_OnlineStatusChanged);
                 HideLoginOptions(true);
                 _busyControl = new ucBusy(this, "Loading...", true);
                 _busyControl.Show();
@@ -801,16 +801,13 @@ namespace Sandwich.SupportTools.Authentication.Forms
 
                     switch (user.Error)
                     {
-                        case AuthenticationError.UserEmailIncorrect:
+                        case AuthenticationError.Email:
                             ucTextLoginEmail.IsError = true;
                             InvokeFocusControl(ucTextLoginEmail, true);
                             break;
-                        case AuthenticationError.UserOTPIncorrect:
+                        case AuthenticationError.OTP:
                             ucTextOTP.IsError = true;
                             InvokeFocusControl(ucTextOTP, true);
-                            break;
-                        case AuthenticationError.UserPasswordIncorrect:
-                            InvokeFocusControl(ucTextLoginEmail, true);
                             break;
                     }
                     return;
@@ -887,7 +884,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
                 // runs, including the subscription and the session request below.
                 DialogResult = DialogResult.OK;
 
-                _onlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Button2, Instance_OnlineStatusChanged);
+                _onlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Instance_OnlineStatusChanged);
                 if (!_isReAuthentication)
                 {
                     // Runs only on a first login; re-authentication does not request a session id.
@@ -1304,7 +1301,7 @@ namespace Sandwich.SupportTools.Authentication.Forms
         {
             // The timer is stopped first so that no tick starts against a form being torn down.
             DisposeTimer();
-            _onlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Button2, Instance_OnlineStatusChanged);
+            _onlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Instance_OnlineStatusChanged);
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -1,3 +1,4 @@
+using MITEVEX.Models.EngineModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -65,6 +65,21 @@ public static class NumberUtils
     }
 
     /// <summary>
+    /// Rounds to the given number of significant digits: 1234.5 to 4 gives 1235, 0.00123456 gives
+    /// 0.001235.
+    /// </summary>
+    public static decimal RoundToSignificantPlaces(decimal value, int significantPlaces)
+    {
+        if (value == 0)
+            return 0;
+        int decimals = significantPlaces - ((int)Math.Floor(Math.Log10((double)Math.Abs(value))) + 1);
+        if (decimals >= 0)
+            return Math.Round(value, Math.Min(decimals, 28), MidpointRounding.AwayFromZero);
+        decimal scale = (decimal)Math.Pow(10, -decimals);
+        return Math.Round(value / scale, MidpointRounding.AwayFromZero) * scale;
+    }
+
+    /// <summary>
     /// Rounds by magnitude: four significant digits, but never into the whole part. 2500.37 gives
     /// 2500, 12.3456 gives 12.35, 0.00123456 gives 0.001235.
     /// </summary>

@@ -1,5 +1,4 @@
 using Sandwich.CustomControls.SortableBindingList;
-using Sandwich.CustomControls.SortableBindingList.Filters;
 using Sandwich.ServiceProviders;
 using MITEVEX.Models.DTO.Algo.Bots;
 using MITEVEX.Models.DTO.Algo.Bots.Legs;

@@ -1,7 +1,6 @@
 using MITEVEX.Models.DTO.Algo.Bots.Spreader;
 using MITEVEX.Models.DTO.Algo.Bots;
 using Sandwich.ServiceProviders;
-using Sandwich.Extensions;
 
 namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
 {

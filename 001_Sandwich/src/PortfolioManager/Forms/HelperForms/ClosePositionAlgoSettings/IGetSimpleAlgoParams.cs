@@ -1,5 +1,4 @@
 using MITEVEX.Models.DTO.Settings;
-using MITEVEX.Utilities.Core;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
 {

@@ -2,11 +2,9 @@ using System;
 using System.Windows.Forms;
 using Sandwich.Theming;
 using WeifenLuo.WinFormsUI.Docking;
-using Sandwich.Trading;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using static Sandwich.ServiceProviders.WinFormsServiceProvider;
 using MITEVEX.Models.DTO.Settings;
-using Sandwich.Utilities.Trading;
 using MITEVEX.Models.DTO;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings

@@ -1,10 +1,8 @@
 using Sandwich.CustomControls;
-using Sandwich.Privacy;
 using Sandwich.Theming;
 using MITEVEX.Models.DTO.Settings;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.Enums;
-using MITEVEX.Models.ViewModels;
 using static Sandwich.ServiceProviders.WinFormsServiceProvider;
 
 namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using MITEVEX.Utilities.Events;
 using Sandwich.CustomControls;
 using System.Threading.Tasks;
 using MITEVEX.Models;

@@ -274,7 +274,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
                 {
                     pnlPlusMinus.Visible = value;
                 }
-                else if (IsDefaultQuantityUnit || NumericValueType == MITEVEX.Models.EngineModels.NumericValueType.CumulativePL || CurrencyType == MITEVEX.Models.EngineModels.CurrencyType.Base)
+                else if (IsDefaultQuantityUnit || NumericValueType == MITEVEX.Models.EngineModels.NumericValueType.CumulativePL || CurrencyType == MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency)
                 {
                     pnlPlusMinus.Visible = value;
                 }
@@ -620,7 +620,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
             }
             else
             {
-                type = MITEVEX.Models.EngineModels.CurrencyType.Base;
+                type = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
                 return false;
             }
         }

@@ -3,11 +3,6 @@ using Sandwich.Forms;
 using MITEVEX.Models;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Algos.Execution.TWAP;
-using MITEVEX.Models.EngineModels.Algos.Execution.Relative;
-using MITEVEX.Models.EngineModels.Utilities;
-using MITEVEX.Models.EngineModels.Utilities.Exchanges;
-using MITEVEX.Utilities.Logging;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 {

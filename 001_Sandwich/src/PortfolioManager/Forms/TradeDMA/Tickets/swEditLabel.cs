@@ -4,20 +4,8 @@ using System.Windows.Forms;
 using Sandwich.CustomControls;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using Sandwich.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
-
-public class OrderVisualHelper
-{
-    public decimal Price { get; set; }
-    public decimal Quantity { get; set; }
-
-    /// <summary>
-    /// Gives, for example, "Price: 10.5, Quantity: 100".
-    /// </summary>
-    public override string ToString() => $"Price: {Price}, Quantity: {Quantity}";
-}
 
 public class swEditLabel : swLabel
 {

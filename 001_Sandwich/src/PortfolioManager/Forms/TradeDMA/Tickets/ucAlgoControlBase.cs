@@ -1,6 +1,5 @@
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Algos.Execution.AlgoExceptions;
 using MITEVEX.Models.Enums;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Engine.Settings;
@@ -9,7 +8,6 @@ using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.ServiceProviders;
-using static Sandwich.FormsHelper.FormsHelper;
 using Sandwich.Theming;
 using MITEVEX.Utilities;
 using System.ComponentModel;
@@ -188,9 +186,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
                 // Contract quantities are valued in the multiplier currency, e.g. 3 contracts with
                 // multiplier 100 convert 300 units.
-                if(_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contract)
+                if(_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts)
                 {
-                    from = _selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contract ? _selectedInstrument.GetMultiplierCurrency() : _selectedInstrument.GetDefaultQuantityCurrency(); ;
+                    from = _selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts ? _selectedInstrument.GetMultiplierCurrency() : _selectedInstrument.GetDefaultQuantityCurrency(); ;
                     var contractMultiplier = _selectedInstrument.Multiplier ?? 1;
                     valueToConvert = roundedQty * contractMultiplier;
                 }
@@ -277,7 +275,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 return _maxSlippages.FirstOrDefault(x => x.Value == slippage.Value).Key;
         }
 
-        protected async Task UpdateBBO(NumericValueControl.NumericValueControl nvc)
+        protected async Task UpdateBBO(NumericValueControl nvc)
         {
             try
             {
@@ -318,7 +316,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
         }
 
-        protected void SetQuantityIncrementSize(NumericValueControl.NumericValueControl nvc, out decimal increment)
+        protected void SetQuantityIncrementSize(NumericValueControl nvc, out decimal increment)
         {
             increment = 1;
 
@@ -391,10 +389,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             decimal quantity = new();
             switch (UserSettings.Instance.QuantityInputView)
             {
-                case QuantityInputOption.Smart:
+                case QuantityInputOption.Any:
                     quantity = _clipSize;
                     break;
-                case QuantityInputOption.DefaultQuantityCurrency:
+                case QuantityInputOption.ExchangeCurrency:
                     quantity = _clipSize;
                     break;
                 case QuantityInputOption.UserCurrency:
@@ -422,19 +420,19 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             _clipSize = clipSize;
             _clipSizeInUserCurrency = clipSizeInUserCurrency;
 
-            NumericValueControl.NumericValueControl nvc = CreateNumericValueControl(tl, lbl, callBack, EditQuantityControl_NewValueAccepted, EditQuantityControl_CurrencySelectionChanged);
+            NumericValueControl nvc = CreateNumericValueControl(tl, lbl, callBack, EditQuantityControl_NewValueAccepted, EditQuantityControl_CurrencySelectionChanged);
             nvc.IsApproxomateValue = true;
 
             switch (UserSettings.Instance.QuantityInputView)
             {
-                case QuantityInputOption.Smart:
+                case QuantityInputOption.Any:
                     nvc.AddCurrencyAndTypeToDictionary(_selectedInstrument.GetDefaultQuantityCurrency(), _selectedInstrument.DefaultQuantityCurrencyType);
                     // In Smart mode the user currency is offered only when it differs from the
                     // instrument's currency.
                     if (_selectedInstrument.GetDefaultQuantityCurrency() != UserSettings.Instance.UserBaseCurrency)
                         nvc.AddCurrencyAndTypeToDictionary(UserSettings.Instance.UserBaseCurrency, CurrencyType.UserCurrencyValue);
                     break;
-                case QuantityInputOption.DefaultQuantityCurrency:
+                case QuantityInputOption.ExchangeCurrency:
                     nvc.AddCurrencyAndTypeToDictionary(_selectedInstrument.GetDefaultQuantityCurrency(), _selectedInstrument.DefaultQuantityCurrencyType);
                     break;
                 case QuantityInputOption.UserCurrency:
@@ -460,7 +458,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             lbl.Visible = false;
 
-            NumericValueControl.NumericValueControl nvc = CreateNumericValueControl(tl, lbl, callBack, EditTimeControl_NewValueAccepted, EditTimeControl_CurrencySelectionChanged);
+            NumericValueControl nvc = CreateNumericValueControl(tl, lbl, callBack, EditTimeControl_NewValueAccepted, EditTimeControl_CurrencySelectionChanged);
             // Overwritten by the out value of the next call.
             int newValue = Convert.ToInt32(currentValue);
             // The value is read as minutes unless fromSeconds is set. The largest unit of at least
@@ -571,11 +569,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
         }
 
-        private async Task EditQuantityControl_NewValueAccepted(object? source, NumericValueControl.NumericValueEventArgs e)
+        private async Task EditQuantityControl_NewValueAccepted(object? source, NumericValueEventArgs e)
         {
             try
             {
-                if (!(source is NumericValueControl.NumericValueControl nvc))
+                if (!(source is NumericValueControl nvc))
                     return;
 
                 if (!EditControlHasCorrectTag(nvc, out EditControlHelper helper))
@@ -594,9 +592,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 {
                     string from = _selectedInstrument.GetDefaultQuantityCurrency();
 
-                    if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contract)
+                    if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts)
                     {
-                        from = _selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contract ? _selectedInstrument.GetMultiplierCurrency() : _selectedInstrument.GetDefaultQuantityCurrency();
+                        from = _selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts ? _selectedInstrument.GetMultiplierCurrency() : _selectedInstrument.GetDefaultQuantityCurrency();
                         var contractMultiplier = _selectedInstrument.Multiplier ?? 1;
                         // For contracts the amount is divided by the multiplier before conversion,
                         // e.g. 300 with multiplier 100 gives 3.
@@ -636,11 +634,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
         }
 
-        private async Task EditTimeControl_NewValueAccepted(object? source, NumericValueControl.NumericValueEventArgs e)
+        private async Task EditTimeControl_NewValueAccepted(object? source, NumericValueEventArgs e)
         {
             try
             {
-                if (!(source is NumericValueControl.NumericValueControl nvc))
+                if (!(source is NumericValueControl nvc))
                     return;
 
                 if (!EditControlHasCorrectTag(nvc, out EditControlHelper helper))
@@ -681,7 +679,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             try
             {
-                if (!(sender is NumericValueControl.NumericValueControl nvc))
+                if (!(sender is NumericValueControl nvc))
                     return;
 
                 // The increment is recomputed before the instrument check, so the editor's step
@@ -717,7 +715,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             try
             {
-                if (!(sender is NumericValueControl.NumericValueControl nvc))
+                if (!(sender is NumericValueControl nvc))
                     return;
 
                 string currency = nvc.SelectedCurrency;

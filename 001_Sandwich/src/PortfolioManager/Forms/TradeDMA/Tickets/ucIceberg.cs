@@ -5,18 +5,13 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.Theming;
-using MITEVEX.Core.Exceptions;
 using MITEVEX.Core.Utilities;
-using MITEVEX.Engine.Messages.HistoricWebSocket;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.MarketData;
-using MITEVEX.Models.IExchange;
 using MITEVEX.Models.UIModels;
 using MITEVEX.Utilities;
-using ITradingResult = MITEVEX.Models.IExchange.ITradingResult;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 

@@ -10,7 +10,6 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
     using MITEVEX.Models.DTO.Public;
     using MITEVEX.Models.EngineModels;
     using MITEVEX.Models.EngineModels.Algos.Execution;
-    using MITEVEX.Models.EngineModels.Algos.Routing;
     using MITEVEX.Models.Enums;
     using MITEVEX.Models.UIModels;
     using MITEVEX.Utilities;
@@ -808,7 +807,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             // Multiplier quantities are converted as quantity times multiplier in the multiplier
             // currency. For example, 3 with a multiplier of 100 converts 300. A missing multiplier
             // counts as 1.
-            if (this._selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.InstrumentMultiplier)
+            if (this._selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.MultiplierCurrency)
             {
                 currency = this._selectedInstrument.GetMultiplierCurrency();
 

@@ -1,6 +1,5 @@
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models;
-using MITEVEX.Models.DTO.Exchange;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;

@@ -58,11 +58,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
                 // All texts are built on the calling thread, so the UI thread only assigns
                 // strings.
-                string buySweep = GetSweepText(BuySell.BUY);
-                string sellSweep = GetSweepText(BuySell.SELL);
+                string buySweep = GetSweepText(BuySell.Buy);
+                string sellSweep = GetSweepText(BuySell.Sell);
 
-                string buySlippage = GetSlippageText(BuySell.BUY);
-                string sellSlippage = GetSlippageText(BuySell.SELL);
+                string buySlippage = GetSlippageText(BuySell.Buy);
+                string sellSlippage = GetSlippageText(BuySell.Sell);
 
                 string pov = GetPOVText();
 
@@ -169,19 +169,19 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             // When the book cannot fill the whole quantity, slippage shows "-" and the sweep label
             // shows the insufficient liquidity text instead.
-            if (buySell is BuySell.BUY && _tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.FilledSize < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
+            if (buySell is BuySell.Buy && _tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.FilledSize < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
             {
                 return hyphen;
             }
 
             // The sell fill size is compared by its magnitude, so a negative sell FilledSize is
             // treated the same as a positive buy one.
-            if (buySell is BuySell.SELL && Math.Abs(_tradeHelper.PreTradeMetrics.EstimatedMarketFillSell.FilledSize) < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
+            if (buySell is BuySell.Sell && Math.Abs(_tradeHelper.PreTradeMetrics.EstimatedMarketFillSell.FilledSize) < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
             {
                 return hyphen;
             }
 
-            if (buySell is BuySell.BUY)
+            if (buySell is BuySell.Buy)
             {
                 if (_tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.Slippage != null)
                 {
@@ -190,7 +190,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     return _tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.Slippage.Value.ToString("P2");
                 }
             }
-            if (buySell is BuySell.SELL)
+            if (buySell is BuySell.Sell)
             {
                 if (_tradeHelper.PreTradeMetrics.EstimatedMarketFillSell.Slippage != null)
                 {
@@ -211,12 +211,12 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             if (_tradeHelper.PreTradeMetrics.QuantityToTrade == null) return hyphen;
 
-            if (buySell is BuySell.BUY && _tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.FilledSize < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
+            if (buySell is BuySell.Buy && _tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.FilledSize < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
             {
                 return "Insuf. Liq.";
             }
 
-            if (buySell is BuySell.SELL && Math.Abs(_tradeHelper.PreTradeMetrics.EstimatedMarketFillSell.FilledSize) < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
+            if (buySell is BuySell.Sell && Math.Abs(_tradeHelper.PreTradeMetrics.EstimatedMarketFillSell.FilledSize) < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
             {
                 return "Insuf Liq.";
             }
@@ -227,14 +227,14 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             var format = $"N{decimals}";
 
-            if (buySell is BuySell.BUY)
+            if (buySell is BuySell.Buy)
             {
                 if (_tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.AveragePrice != null)
                 {
                     return _tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.AveragePrice.Value.ToString(format) ?? "";
                 }
             }
-            if (buySell is BuySell.SELL)
+            if (buySell is BuySell.Sell)
             {
                 if (_tradeHelper.PreTradeMetrics.EstimatedMarketFillSell.AveragePrice != null)
                 {

@@ -1,6 +1,5 @@
 #nullable enable
 
-using Sandwich.PortfolioManager.BLL.TradeDMA;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 
 using MITEVEX.Models.DTO.Private;
@@ -370,7 +369,7 @@ public class ucPriceInput : ucTicketBase, IDMASelection
         ucLimitPrice.ValidateOnValueChange = false;
         ucLimitPrice.Value = new decimal(new int[] { 0, 0, 0, 0 });
         ucLimitPrice.ValueSelectionWidgetEnabled = true;
-        ucLimitPrice.NumericValueType = NumericValueType.UnitPrice;
+        ucLimitPrice.NumericValueType = NumericValueType.Price;
         ucLimitPrice.TextBoxTextChanged += new EventHandler(UcLimitPrice_TextBoxTextChanged);
 
         lblHeader.Dock = DockStyle.Top;

@@ -99,7 +99,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             this.ucUserQuantity.ValidateOnValueChange = false;
             this.ucUserQuantity.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.ucUserQuantity.ValueSelectionWidgetEnabled = false;
-            this.ucUserQuantity.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.User;
+            this.ucUserQuantity.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.UserCurrency;
             this.ucUserQuantity.CurrencySelectionChanged += new System.EventHandler(this.UcUserQuantity_CurrencySelectionChanged);
             this.ucUserQuantity.TextBoxTextChanged += new System.EventHandler(this.UcUserQuantity_TextBoxTextChanged);
             this.ucUserQuantity.TextBoxEnter += new System.EventHandler(this.ucUserQuantity_TextBoxEnter);

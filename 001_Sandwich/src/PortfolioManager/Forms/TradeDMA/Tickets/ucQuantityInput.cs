@@ -1,9 +1,6 @@
 using Sandwich.CustomControls;
-using Sandwich.CustomControls.WinApiInterop;
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.Forms.TradeDMA.HelperFunctions;
 using Sandwich.ServiceProviders;
-using Sandwich.Settings;
 using Sandwich.Theming;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Models.DTO.Private;
@@ -188,19 +185,19 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             var currencies = GetAllQuantityCurrenciesApartFromDefault(_selectedInstrument);
             var quantityInputOption = UserSettings.Instance.QuantityInputView;
 
-            if (quantityInputOption == QuantityInputOption.AnyCurrency)
+            if (quantityInputOption == QuantityInputOption.Any)
             {
                 foreach (var currency in currencies)
                 {
                     ucUserQuantity.AddCurrencyAndTypeToDictionary(currency.Key, currency.Value);
                 }
             }
-            else if (quantityInputOption == QuantityInputOption.DefaultOnly)
+            else if (quantityInputOption == QuantityInputOption.ExchangeCurrency)
             {
                 var currency = GetAlternateCurrencyForDefaultOnly(_selectedInstrument);
                 ucUserQuantity.AddCurrencyAndTypeToDictionary(currency.Key, currency.Value);
             }
-            else if (quantityInputOption == QuantityInputOption.UserOnly)
+            else if (quantityInputOption == QuantityInputOption.UserCurrency)
             {
                 var currency = GetBestUserCurrencyOption(_selectedInstrument);
                 ucUserQuantity.AddCurrencyAndTypeToDictionary(currency.Key, currency.Value);
@@ -297,16 +294,16 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 decimal? userValue = 0m;
                 switch (ucUserQuantity.CurrencyType)
                 {
-                    case CurrencyType.Multiplier:
+                    case CurrencyType.MultiplierCurrency:
                         userValue = _tradeHelper.QtyMultiplier.Value;
                         break;
-                    case CurrencyType.Base:
+                    case CurrencyType.BaseCurrency:
                         userValue = _tradeHelper.QtyBase.Value;
                         break;
-                    case CurrencyType.Quote:
+                    case CurrencyType.QuoteCurrency:
                         userValue = _tradeHelper.QtyQuote.Value;
                         break;
-                    case CurrencyType.User:
+                    case CurrencyType.UserCurrency:
                         userValue = _tradeHelper.QtyUser.Value;
                         break;
                     default:
@@ -377,10 +374,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 decimal? exchangeValue = 0m;
                 switch (exchangeType)
                 {
-                    case CurrencyType.Base:
+                    case CurrencyType.BaseCurrency:
                         exchangeValue = _tradeHelper.QtyBase.Value;
                         break;
-                    case CurrencyType.Quote:
+                    case CurrencyType.QuoteCurrency:
                         exchangeValue = _tradeHelper.QtyQuote.Value;
                         break;
                     case CurrencyType.Contracts:
@@ -426,11 +423,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             var quantityCurrency = new Dictionary<CurrencyType, string>();
             if (selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts)
             {
-                quantityCurrency.Add(CurrencyType.Multiplier, selectedInstrument.GetMultiplierCurrency());
+                quantityCurrency.Add(CurrencyType.MultiplierCurrency, selectedInstrument.GetMultiplierCurrency());
             }
-            quantityCurrency.Add(CurrencyType.Base, selectedInstrument.BaseCurrency);
-            quantityCurrency.Add(CurrencyType.Quote, selectedInstrument.QuoteCurrency);
-            quantityCurrency.Add(CurrencyType.User, UserSettings.Instance.UserBaseCurrency);
+            quantityCurrency.Add(CurrencyType.BaseCurrency, selectedInstrument.BaseCurrency);
+            quantityCurrency.Add(CurrencyType.QuoteCurrency, selectedInstrument.QuoteCurrency);
+            quantityCurrency.Add(CurrencyType.UserCurrency, UserSettings.Instance.UserBaseCurrency);
 
             var outputDictionary = new Dictionary<string, CurrencyType>();
             foreach (var currency in quantityCurrency)
@@ -461,20 +458,20 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             if (selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts && selectedInstrument.GetMultiplierCurrency() == UserSettings.Instance.UserBaseCurrency)
             {
-                return new KeyValuePair<string, CurrencyType>(selectedInstrument.GetMultiplierCurrency(), CurrencyType.Multiplier);
+                return new KeyValuePair<string, CurrencyType>(selectedInstrument.GetMultiplierCurrency(), CurrencyType.MultiplierCurrency);
             }
 
             if (selectedInstrument.QuoteCurrency == UserSettings.Instance.UserBaseCurrency)
             {
-                return new KeyValuePair<string, CurrencyType>(selectedInstrument.QuoteCurrency, CurrencyType.Quote);
+                return new KeyValuePair<string, CurrencyType>(selectedInstrument.QuoteCurrency, CurrencyType.QuoteCurrency);
             }
 
             if (selectedInstrument.BaseCurrency == UserSettings.Instance.UserBaseCurrency)
             {
-                return new KeyValuePair<string, CurrencyType>(selectedInstrument.BaseCurrency, CurrencyType.Base);
+                return new KeyValuePair<string, CurrencyType>(selectedInstrument.BaseCurrency, CurrencyType.BaseCurrency);
             }
 
-            return new KeyValuePair<string, CurrencyType>(UserSettings.Instance.UserBaseCurrency, CurrencyType.User);
+            return new KeyValuePair<string, CurrencyType>(UserSettings.Instance.UserBaseCurrency, CurrencyType.UserCurrency);
         }
 
         /// <summary>
@@ -485,19 +482,19 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             if (selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts && selectedInstrument.GetMultiplierCurrency() == UserSettings.Instance.UserBaseCurrency)
             {
-                return new KeyValuePair<string, CurrencyType>(selectedInstrument.GetMultiplierCurrency(), CurrencyType.Multiplier);
+                return new KeyValuePair<string, CurrencyType>(selectedInstrument.GetMultiplierCurrency(), CurrencyType.MultiplierCurrency);
             }
-            else if (selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Base)
+            else if (selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
             {
-                return new KeyValuePair<string, CurrencyType>(selectedInstrument.QuoteCurrency, CurrencyType.Quote);
+                return new KeyValuePair<string, CurrencyType>(selectedInstrument.QuoteCurrency, CurrencyType.QuoteCurrency);
             }
-            else if (selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Quote)
+            else if (selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.QuoteCurrency)
             {
-                return new KeyValuePair<string, CurrencyType>(selectedInstrument.BaseCurrency, CurrencyType.Base);
+                return new KeyValuePair<string, CurrencyType>(selectedInstrument.BaseCurrency, CurrencyType.BaseCurrency);
             }
             else
             {
-                return new KeyValuePair<string, CurrencyType>(UserSettings.Instance.UserBaseCurrency, CurrencyType.User);
+                return new KeyValuePair<string, CurrencyType>(UserSettings.Instance.UserBaseCurrency, CurrencyType.UserCurrency);
             }
 
         }
@@ -508,10 +505,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             var selectedQuantityInDefault = new SWTradeQtyDetail();
             switch (_tradeHelper.Instrument.DefaultQuantityCurrencyType)
             {
-                case CurrencyType.Base:
+                case CurrencyType.BaseCurrency:
                     selectedQuantityInDefault = _tradeHelper.QtyBase;
                     break;
-                case CurrencyType.Quote:
+                case CurrencyType.QuoteCurrency:
                     selectedQuantityInDefault = _tradeHelper.QtyQuote;
                     break;
                 case CurrencyType.Contracts:
@@ -531,16 +528,16 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             var selectedQuantityInUser = selectedQuantityInDefault;
             switch (userType)
             {
-                case CurrencyType.Base:
+                case CurrencyType.BaseCurrency:
                     selectedQuantityInUser = _tradeHelper.QtyBase;
                     break;
-                case CurrencyType.Quote:
+                case CurrencyType.QuoteCurrency:
                     selectedQuantityInUser = _tradeHelper.QtyQuote;
                     break;
-                case CurrencyType.User:
+                case CurrencyType.UserCurrency:
                     selectedQuantityInUser = _tradeHelper.QtyUser;
                     break;
-                case CurrencyType.Multiplier:
+                case CurrencyType.MultiplierCurrency:
                     selectedQuantityInUser = _tradeHelper.QtyMultiplier;
                     break;
                 default:
@@ -620,13 +617,13 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             string str = "";
             switch (UserSettings.Instance.QuantityInputView)
             {
-                case QuantityInputOption.AnyCurrency:
+                case QuantityInputOption.Any:
                     str = "Enter quantity in any currency";
                     break;
-                case QuantityInputOption.DefaultOnly:
+                case QuantityInputOption.ExchangeCurrency:
                     str = "You have set your settings to only allow for quantity\r\ninput in exchange default currency (" + _selectedInstrument?.GetDefaultQuantityCurrency() + ")";
                     break;
-                case QuantityInputOption.UserOnly:
+                case QuantityInputOption.UserCurrency:
                     str = "You have set your settings to only allow for quantity\r\ninput in user currency (" + UserSettings.Instance.UserBaseCurrency + ")";
                     break;
                 default:
@@ -895,19 +892,19 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             switch (UserSettings.Instance.QuantityInputView)
             {
-                case QuantityInputOption.AnyCurrency:
+                case QuantityInputOption.Any:
                     lblHeader.Text = "Quantity";
                     ucExchangeQuantity.Enabled = true;
                     ucUserQuantity.Enabled = true;
                     EnableQuickFillButtons(true);
                     break;
-                case QuantityInputOption.DefaultOnly:
+                case QuantityInputOption.ExchangeCurrency:
                     lblHeader.Text = "Quantity*";
                     ucExchangeQuantity.Enabled = true;
                     ucUserQuantity.Enabled = false;
                     EnableQuickFillButtons(false);
                     break;
-                case QuantityInputOption.UserOnly:
+                case QuantityInputOption.UserCurrency:
                     lblHeader.Text = "Quantity*";
                     ucExchangeQuantity.Enabled = false;
                     ucUserQuantity.Enabled = true;
@@ -1300,7 +1297,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     return;
                 }
 
-                var color = UserSettings.Instance.QuantityInputView == QuantityInputOption.DefaultOnly ? ThemeColors.DisabledGray : ThemeColors.FTR_SeparatorLineColor;
+                var color = UserSettings.Instance.QuantityInputView == QuantityInputOption.ExchangeCurrency ? ThemeColors.DisabledGray : ThemeColors.FTR_SeparatorLineColor;
                 g.DrawLine(new Pen(color), new Point(r.Right, r.Top + 7), new Point(r.Right, r.Bottom - 7));
             }
             catch (Exception ex)
@@ -1317,7 +1314,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             try
             {
-                var color = UserSettings.Instance.QuantityInputView == QuantityInputOption.DefaultOnly ? ThemeColors.DisabledGray : ThemeColors.FTR_SeparatorLineColor;
+                var color = UserSettings.Instance.QuantityInputView == QuantityInputOption.ExchangeCurrency ? ThemeColors.DisabledGray : ThemeColors.FTR_SeparatorLineColor;
                 Utils.PaintGradientBorder(sender, e, color);
             }
             catch (Exception ex)

@@ -10,7 +10,6 @@ using MITEVEX.Models.UIModels;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using SW.Entities;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 

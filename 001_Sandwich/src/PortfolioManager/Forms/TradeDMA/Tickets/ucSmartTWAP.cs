@@ -1,7 +1,5 @@
 using Sandwich.CustomControls;
-using Sandwich.CustomControls.Themed_Components;
 using Sandwich.Forms;
-using Sandwich.Models.UIModels;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.ServiceProviders;

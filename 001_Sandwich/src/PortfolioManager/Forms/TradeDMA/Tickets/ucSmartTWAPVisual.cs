@@ -1,11 +1,7 @@
-using Sandwich.Controls;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using MITEVEX.Core.Extenders;
-using MITEVEX.Core.Logging;
 using MITEVEX.Core.Utilities;
-using SW.ExtendedWinUI;
 using MITEVEX.Models.UIModels;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;

@@ -1,5 +1,4 @@
 using Sandwich.CustomControls;
-using Sandwich.Extensions;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;

@@ -1,8 +1,6 @@
 using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
-using Sandwich.Twilight;
-using Sandwich.ZenAdditions;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 

@@ -3,11 +3,13 @@ using Sandwich.CustomControls;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.User;
-using MITEVEX.Models.Messages.Sockets;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Sandwich.ServiceProviders;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.Algos.Execution;
+using MITEVEX.Models.UIModels;
 using static Sandwich.Theming.ThemeColors;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
@@ -64,7 +66,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -264,12 +266,12 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             // do nothing
         }
 
-        public void UpdateBBO()
+        public async Task UpdateBBO()
         {
             // Skips the update while the control is being disposed.
             if (Disposing)
                 return;
-            UpdateBBO(nvcPriceLimit);
+            await UpdateBBO(nvcPriceLimit);
         }
 
         public async Task UpdateExchangeQuantity()
@@ -278,7 +280,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             await SetOrderSizeAndInterval(sldTotalTimespan.Value, sldNumOrders.Value);
         }
 
-        public void SetTradeAction(TradeAction tradeAction)
+        public async Task SetTradeAction(TradeAction tradeAction)
         {
             var ta = tradeAction as AlgoTradeAction;
             if (ta == null)
@@ -342,6 +344,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             tglReduceOnly.Checked = p.ReduceOnly;
         }
 
+        public bool ReduceOnly => tglReduceOnly.Enabled && tglReduceOnly.Checked;
+
         public void TrySetReduceOnly(bool reduceOnly)
         {
             // Checked only when asked for and the instrument supports reduce-only for algos. With
@@ -378,7 +382,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -390,7 +394,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -402,7 +406,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -428,7 +432,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -442,7 +446,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -477,7 +481,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -489,7 +493,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error_UI(ex);
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex);
             }
         }
 
@@ -501,7 +505,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error(ex);
+                _ = WinFormsServiceProvider.Logger.Error(ex);
             }
         }
     }

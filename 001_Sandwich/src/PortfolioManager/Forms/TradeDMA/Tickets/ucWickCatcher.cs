@@ -801,7 +801,7 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
 
         // Multiplier instruments are converted in the multiplier currency after scaling: 3
         // contracts with multiplier 100 convert as 300.
-        if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Multiplier)
+        if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.MultiplierCurrency)
         {
             fromQuantityCurrency = _selectedInstrument.GetMultiplierCurrency();
             

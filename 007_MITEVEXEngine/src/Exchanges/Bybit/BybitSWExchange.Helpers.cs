@@ -1,6 +1,7 @@
 using MITEVEX.Engine.Models.Private;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Exchanges.Bybit;
@@ -178,5 +179,36 @@ public partial class BybitSWExchange : SWExchangeBase
         swPosition.ExposureCurrency = accountInstrument.GetExposureCurrency();
         swPosition.ExpiryDateTime = accountInstrument.ExpiryDateTime;
         return swPosition;
+    }
+
+    /// <summary>
+    /// Open isolated-margin positions may have margin added or removed: up to the settlement
+    /// currency's available balance, and down to what keeps the position above its maintenance
+    /// and initial margin.
+    /// </summary>
+    private async Task ProcessPositionMarginAdjustments(EmptyBufferType type)
+    {
+        var allPositions = _positions.Values.Where(x => Math.Abs(x.QuantityExchange) > 0m).ToList();
+        allPositions.ForEach(x => x.CanAdjustMargin = false);
+
+        var isolatedMarginPositions = allPositions.Where(x => x.MarginMode == MarginMode.Isolated).ToList();
+        if (isolatedMarginPositions.Count > 0)
+        {
+            var swBalances = _balances.Values.ToList();
+            foreach (var posi in isolatedMarginPositions)
+            {
+                posi.CanAdjustMargin = true;
+                var matches = swBalances.Where(x => x.BaseCurrency == posi.SettlementCurrency).ToList();
+                if (matches.Count == 1)
+                {
+                    posi.MaxMarginIncrease = matches[0].BaseCurrency_Available;
+                    var marginAboveMaintenance = posi.MarginTotalSettlementCurrency.GetValueOrDefault() - posi.MarginMaintenanceSettlementCurrency.GetValueOrDefault();
+                    var marginAboveInitial = posi.MarginTotalSettlementCurrency.GetValueOrDefault() + posi.UnrealisedPnLSettlementCurrency.GetValueOrDefault() - posi.MarginInitialSettlementCurrency.GetValueOrDefault();
+                    posi.MaxMarginDecrease = Math.Max(0, Math.Min(marginAboveMaintenance, marginAboveInitial));
+                }
+            }
+        }
+
+        await NotifyPositionsChanged();
     }
 }

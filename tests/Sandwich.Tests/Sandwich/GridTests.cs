@@ -1,0 +1,88 @@
+using System.Reflection;
+using System.Windows.Forms;
+using Sandwich.CustomControls.AdvancedDataGridView;
+using Xunit;
+
+namespace Sandwich.Tests.Sandwich;
+
+/// <summary>A row as the portfolio tables show them: a coin, its exchange and a quantity summed on group rows.</summary>
+public class HoldingRow : IDisplayObject, IAggregator<HoldingRow>
+{
+    public string Coin { get; set; }
+    public string Exchange { get; set; }
+    public decimal Quantity { get; set; }
+    public DateTime UpdateDateTime { get; } = DateTime.UtcNow;
+    public Guid ID { get; } = Guid.NewGuid();
+    public List<string> LastUpdatedProperties { get; } = new();
+
+    public object AggregateValuesForSingleProperty(PropertyInfo property, List<HoldingRow> values) =>
+        property.Name == nameof(Quantity) ? values.Sum(x => x.Quantity) : null;
+}
+
+public class SwDataGridViewTests : IDisposable
+{
+    private readonly Form _form = new Form();
+    private readonly swDataGridView<HoldingRow> _grid;
+    private readonly DisplayColumn _coin, _exchange, _quantity;
+
+    public SwDataGridViewTests()
+    {
+        SandwichServices.Initialize();
+        _grid = new swDataGridView<HoldingRow>(_form);
+        _coin = Column(nameof(HoldingRow.Coin));
+        _exchange = Column(nameof(HoldingRow.Exchange));
+        _quantity = Column(nameof(HoldingRow.Quantity));
+        _coin.AllowGroupBy = true;
+        _grid.SetDisplayColumns(new List<DisplayColumn> { _coin, _exchange, _quantity });
+        Load(
+            new HoldingRow { Coin = "BTC", Exchange = "Binance", Quantity = 2m },
+            new HoldingRow { Coin = "ETH", Exchange = "Binance", Quantity = 10m },
+            new HoldingRow { Coin = "BTC", Exchange = "OKX", Quantity = 0.5m },
+            new HoldingRow { Coin = "SOL", Exchange = "OKX", Quantity = 40m });
+    }
+
+    private static DisplayColumn Column(string property) => new DisplayColumn
+    {
+        ColumnHeader = property,
+        DataBoundProperty = typeof(HoldingRow).GetProperty(property),
+    };
+
+    // The tables hand their rows to the grid through UpdateUnderlyingDataList, which only the program's own assembly sees.
+    private void Load(params HoldingRow[] rows) =>
+        ((Task)typeof(swDataGridView<HoldingRow>).GetMethod("UpdateUnderlyingDataList", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(_grid, new object[] { rows.ToList() })).GetAwaiter().GetResult();
+
+    public void Dispose() => _form.Dispose();
+
+    [Fact]
+    public async Task Filter_EqualsOnText_KeepsMatchingRowsWhateverTheirCase()
+    {
+        _grid.Filters.Add(new FilterBy { FilterByColumn = _coin, FilterOperator = FilterOperator.Equals, Value = "btc" });
+        await _grid.ProcessUpdate();
+
+        Assert.Equal(new[] { 2m, 0.5m }, _grid.FilteredDataList.Select(x => x.Quantity).OrderByDescending(x => x));
+        Assert.All(_grid.DisplayRows, row => Assert.Equal("BTC", row.Row.Coin));
+    }
+
+    [Fact]
+    public async Task Sort_ByColumn_OrdersTheRows()
+    {
+        _quantity.SortOrder = SortOrder.Descending;
+        _quantity.SortByIndex = 0;
+        await _grid.ProcessUpdate();
+
+        Assert.Equal(new[] { 40m, 10m, 2m, 0.5m }, _grid.DisplayRows.Select(x => x.Row.Quantity));
+    }
+
+    [Fact]
+    public async Task Group_ByColumn_MakesOneGroupRowPerValueWithItsTotal()
+    {
+        _coin.GroupByIndex = 0;
+        await _grid.ProcessUpdate();
+
+        var groups = _grid.DisplayRows.Where(x => x.IsGroup).ToList();
+        Assert.Equal(new[] { "BTC", "ETH", "SOL" }, groups.Select(x => x.GroupName).OrderBy(x => x));
+        var btc = groups.Single(x => x.GroupName == "BTC");
+        Assert.Equal(2.5m, btc.GetValue(_quantity.DataBoundProperty));
+    }
+}
