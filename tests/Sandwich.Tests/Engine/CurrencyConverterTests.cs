@@ -27,13 +27,13 @@ public class CurrencyConverterTests
         }
     }
 
-    /// <summary>A spot venue listing ETHBTC at 0.05 and BTCUSDT at 50000.</summary>
+    /// <summary>A spot venue listing SOLETH at 0.1, ETHUSDT at 2000, ETHBTC at 0.05 and BTCUSDT at 50000.</summary>
     private class PairsBob(MarketDataProviderBase marketDataProvider, ExchangeServicePackage services) : Bob(1, marketDataProvider, services)
     {
         protected override Task UpdateSWCurrencies()
         {
             var currencies = new SWConcDictionary<string, SWCurrency>();
-            foreach (var currency in new[] { "BTC", "ETH", "USDT" })
+            foreach (var currency in new[] { "BTC", "ETH", "SOL", "USDT" })
                 currencies[currency] = new SWCurrency { CurrencySW = currency, CurrencyExchange = currency };
             return UpdateSWCurrenciesToOnlyAndNotify(currencies);
         }
@@ -41,7 +41,7 @@ public class CurrencyConverterTests
         protected override Task UpdateSWInstruments()
         {
             var instruments = new SWConcDictionary<string, SWInstrument>();
-            foreach (var (baseCurrency, quoteCurrency, price) in new[] { ("ETH", "BTC", 0.05m), ("BTC", "USDT", 50000m) })
+            foreach (var (baseCurrency, quoteCurrency, price) in new[] { ("SOL", "ETH", 0.1m), ("ETH", "USDT", 2000m), ("ETH", "BTC", 0.05m), ("BTC", "USDT", 50000m) })
             {
                 var symbol = baseCurrency + quoteCurrency;
                 instruments[symbol] = new SWInstrument { SymbolSW = symbol, SymbolExchange = symbol, BaseCurrency = baseCurrency, QuoteCurrency = quoteCurrency, InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, SWInstrumentTradeable = true };
@@ -65,12 +65,13 @@ public class CurrencyConverterTests
         await bob.Init();
         var converter = bob.ExchangeCurrencyConverter;
 
-        var ethToUsdt = await converter.ConvertCurrency("eth", "USDT", 2m, ExchangeName.Backtesting, ExchangeSite.Live, 0);
-        Assert.Equal(5000m, ethToUsdt.ReturnedValue);
-        Assert.Equal(2, ethToUsdt.Path[ExchangeName.Backtesting].Count);
+        // SOL -> ETH -> USDT, not the longer way through BTC (which would give 2500).
+        var solToUsdt = await converter.ConvertCurrency("sol", "USDT", 10m, ExchangeName.Backtesting, ExchangeSite.Live, 0);
+        Assert.Equal(2000m, solToUsdt.ReturnedValue);
+        Assert.Equal(2, solToUsdt.Path[ExchangeName.Backtesting].Count);
 
-        var usdtToEth = await converter.ConvertCurrency("USDT", "ETH", 5000m, ExchangeName.Backtesting, ExchangeSite.Live, 0);
-        Assert.Equal(2m, usdtToEth.ReturnedValue);
+        var usdtToSol = await converter.ConvertCurrency("USDT", "SOL", 2000m, ExchangeName.Backtesting, ExchangeSite.Live, 0);
+        Assert.Equal(10m, usdtToSol.ReturnedValue);
 
         var ethToZar = await converter.ConvertCurrency("ETH", "ZAR", 2m, ExchangeName.Backtesting, ExchangeSite.Live, 0);
         Assert.Equal("BTC", ethToZar.To);

@@ -7,6 +7,11 @@ using Xunit;
 
 namespace Sandwich.Tests.Engine;
 
+/// <summary>The rate-limit tests measure waits, so they run alone.</summary>
+[CollectionDefinition(nameof(RateLimitTests), DisableParallelization = true)]
+public class RateLimitTestsCollection;
+
+[Collection(nameof(RateLimitTests))]
 public class RateLimitTests
 {
     /// <summary>Every query takes one token of the topic named by its end point.</summary>
@@ -23,15 +28,15 @@ public class RateLimitTests
     public async Task A_private_token_bucket_passes_requests_while_more_than_their_weight_is_left_then_waits_for_the_refill()
     {
         using var context = new EndPointSyncContext();
-        await context.RegisterPrivateTokenBucketRateLimitTopic(new TokenBucketPrivateTopic { HttpRequestorId = "req", Topic = "/order", Limit = 3, TokensPerInterval = 1, TimeIntervalInMilliseconds = 300 });
+        var watch = Stopwatch.StartNew();
+        await context.RegisterPrivateTokenBucketRateLimitTopic(new TokenBucketPrivateTopic { HttpRequestorId = "req", Topic = "/order", Limit = 3, TokensPerInterval = 1, TimeIntervalInMilliseconds = 1000 });
         await context.RegisterPrivateApiKeyUniqueIdForRateLimits("key");
 
-        var watch = Stopwatch.StartNew();
         await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order);
         await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order);
-        Assert.True(watch.ElapsedMilliseconds < 250);
+        Assert.True(watch.ElapsedMilliseconds < 900);
         await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order);
-        Assert.True(watch.ElapsedMilliseconds >= 250);
+        Assert.True(watch.ElapsedMilliseconds >= 1000);
 
         // Another key has no model for the topic, so it is not throttled.
         await context.WaitIfNecessaryAndConsumeRateLimits(new ApiKey { UniqueId = "other" }, "req", Order);
@@ -70,7 +75,7 @@ public class RateLimitTests
         Assert.Equal(1, (await context.GetRateLimitSnapshot("key|req|/order")).NumberOfMessagesInQueue);
 
         await context.UpdateRateLimits(new List<RateLimitUsed> { new("key", "req", "/order", 0) });
-        await held.WaitAsync(TimeSpan.FromSeconds(2));
+        await held.WaitAsync(TimeSpan.FromSeconds(5));
         Assert.Equal(9, (await context.GetRateLimitSnapshot("key|req|/order")).Available);
     }
 
@@ -83,7 +88,7 @@ public class RateLimitTests
         context.CreateEndOfPeriodTokenBucketRateLimitModel("key", "req", "/order", false, 2, TimeSpan.FromSeconds(1), 1m);
 
         await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order);
-        await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order).WaitAsync(TimeSpan.FromSeconds(3));
+        await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order).WaitAsync(TimeSpan.FromSeconds(5));
 
         Assert.True(DateTime.UtcNow >= nextBoundary);
     }

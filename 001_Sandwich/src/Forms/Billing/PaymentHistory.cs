@@ -131,10 +131,10 @@ namespace Sandwich.Forms.Billing
 
                 var paymentHistory = await WinFormsServiceProvider.SW_WebService.GetPaymentHistory();
 
-                // Only Pending and Processing count as outstanding, and other incomplete states
+                // Only WaitingForPayment and Noticed count as outstanding, and other incomplete states
                 // are dropped.
                 var outstandingTransactions = (await WinFormsServiceProvider.SW_WebService.GetAllIncompletePayments())
-                    .Where(x => x.PaymentStatus == PaymentStatus.Pending || x.PaymentStatus == PaymentStatus.Processing).ToList();
+                    .Where(x => x.PaymentStatus == PaymentStatus.WaitingForPayment || x.PaymentStatus == PaymentStatus.Noticed).ToList();
 
                 List<PaymentHistoryItemDisplay> outputDataSrc = new List<PaymentHistoryItemDisplay>();
 

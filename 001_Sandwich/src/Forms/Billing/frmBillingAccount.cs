@@ -48,7 +48,7 @@ namespace Sandwich.Forms.Billing
             // Filled before subscribing so the balance shows at once instead of waiting for the
             // first change.
             UpdateAccountBalanceLabels();
-            WinFormsServiceProvider.Cashier.SubscribeToAvailableCreditsChanged(SWSubscribeType.Unbuffered, Instance_AvailableCreditsChanged);
+            WinFormsServiceProvider.Cashier.SubscribeToAvailableCreditsChanged(SWSubscribeType.Subscribe, Instance_AvailableCreditsChanged);
 
             _greyLabels.Add(lblAccountName);
             _greyLabels.Add(lblAccountId);
@@ -378,8 +378,8 @@ namespace Sandwich.Forms.Billing
 
                 // Only these two statuses count toward the link. Other incomplete payments can
                 // still be the latest transaction above.
-                var pendingPayments = outstandingTransactions.Where((x) => x.PaymentStatus == PaymentStatus.Pending ||
-                       x.PaymentStatus == PaymentStatus.PendingWithIncorrectValue).ToList();
+                var pendingPayments = outstandingTransactions.Where((x) => x.PaymentStatus == PaymentStatus.WaitingForPayment ||
+                       x.PaymentStatus == PaymentStatus.PartiallyPaid).ToList();
 
                 lnkPaymentPending.Visible = (pendingPayments.Count > 0);
 

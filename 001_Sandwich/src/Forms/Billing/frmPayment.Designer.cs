@@ -566,7 +566,7 @@ namespace Sandwich.Forms.Billing
             nvcPaymentAmount.ValidateOnValueChange = true;
             nvcPaymentAmount.Value = new decimal(new int[] { 0, 0, 0, 0 });
             nvcPaymentAmount.ValueSelectionWidgetEnabled = true;
-            nvcPaymentAmount.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Crypto;
+            nvcPaymentAmount.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             // 
             // lblPaymentAmount
             // 

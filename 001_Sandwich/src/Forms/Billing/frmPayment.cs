@@ -212,19 +212,19 @@ namespace Sandwich.Forms.Billing
             // A completed payment needs no polling, so it returns before the timers are created.
             // Every other status, including Expired and unknown ones, starts the timers, and the
             // first poll then decides what to show.
-            if (paymentStatus.PaymentStatus == PaymentStatus.Complete)
+            if (paymentStatus.PaymentStatus == PaymentStatus.Confirmed)
             {
                 //user has opened a completed payment
                 UpdateFormAfterStatusTick(paymentStatus);
                 return;
             }
-            else if (paymentStatus.PaymentStatus == PaymentStatus.PendingBlockchainConfirmation)
+            else if (paymentStatus.PaymentStatus == PaymentStatus.Noticed)
             {
                 //user has reopened and a transaction is awaiting confirmation
                 ShowPanel(pnlWaitingForConfirmation);
             }
-            else if (paymentStatus.PaymentStatus == PaymentStatus.AwaitingPayment ||
-                    paymentStatus.PaymentStatus == PaymentStatus.Partial)
+            else if (paymentStatus.PaymentStatus == PaymentStatus.WaitingForPayment ||
+                    paymentStatus.PaymentStatus == PaymentStatus.PartiallyPaid)
             {
                 //user has reopened a payment (awaiting payment or partially paid)
                 UpdateFormAfterStatusTick(paymentStatus);
@@ -417,8 +417,8 @@ namespace Sandwich.Forms.Billing
                 _selectedCurrency = paymentRequestState.Currency;
             }
 
-            if (paymentRequestState.PaymentStatus == PaymentStatus.AwaitingPayment || 
-                        paymentRequestState.PaymentStatus == PaymentStatus.Partial)
+            if (paymentRequestState.PaymentStatus == PaymentStatus.WaitingForPayment || 
+                        paymentRequestState.PaymentStatus == PaymentStatus.PartiallyPaid)
             {
                 // The countdown runs only while payment is awaited or partial. Until this is set,
                 // UpdateExpiresIn shows dashes.
@@ -436,7 +436,7 @@ namespace Sandwich.Forms.Billing
                                             outstandingAmount,
                                             paymentRequestState.Currency);
 
-                if (paymentRequestState.PaymentStatus == PaymentStatus.Partial)
+                if (paymentRequestState.PaymentStatus == PaymentStatus.PartiallyPaid)
                 {
                     lblPartialPaymentRecieved.LabelType = CustomControls.swLabel.Type.Error;
                     lblPartialPaymentRecieved.Text = $"{NumberUtils.ToNiceNumber((decimal)paymentRequestState.CoinReceivedAmount)} of {NumberUtils.ToNiceNumber((decimal)paymentRequestState.CoinRequestedAmount)} {paymentRequestState.Type} paid.\r\nPlease pay outstanding amount reflected below.";
@@ -449,13 +449,13 @@ namespace Sandwich.Forms.Billing
 
                 ShowPanel(pnlWaitingForPayment);
             }
-            else if (paymentRequestState.PaymentStatus == PaymentStatus.PendingBlockchainConfirmation)
+            else if (paymentRequestState.PaymentStatus == PaymentStatus.Noticed)
             {
                 lblHeader.Text = "Awaiting Confirmation";
                 ShowPanel(pnlWaitingForConfirmation);
                 UpdateTransactionsPanel(paymentRequestState.TxIDs, paymentRequestState.RequiredConfirmations);
             }
-            else if (paymentRequestState.PaymentStatus == PaymentStatus.Complete)
+            else if (paymentRequestState.PaymentStatus == PaymentStatus.Confirmed)
             {
                 lblHeader.Text = "Payment Successful";
                 lblPaymentDetailMessage.Text = "Your payment was successful\r\n\r\nYour account balance has been updated";
@@ -610,7 +610,7 @@ namespace Sandwich.Forms.Billing
             picSelectedCoin.Image = Theming.ImageUtils.GetCoinImage(imgToUse, 64, 64);
 
             //allow only this coin in the control
-            nvcPaymentAmount.AddCurrencyAndTypeToDictionary(imgToUse, CurrencyType.Crypto);
+            nvcPaymentAmount.AddCurrencyAndTypeToDictionary(imgToUse, CurrencyType.BaseCurrency);
             nvcPaymentAmount.SelectNewCurrency(imgToUse);
         }
 

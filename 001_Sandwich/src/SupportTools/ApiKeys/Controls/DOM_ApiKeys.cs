@@ -67,8 +67,8 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
                 // with the latest value. The bool itself is not used.
                 _domBuffer = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<bool>(UpdateApiKeys, 0, nameof(DOM_ApiKeys));
 
-                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Always, Instance_OnSwExchangeLoadChanged);
-                WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(SWSubscribeType.Always, Instance_OnKeyFileChanged);
+                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
+                WinFormsServiceProvider.KeyFileManager.SubscribeToOnKeyFileChanged(SWSubscribeType.Subscribe, Instance_OnKeyFileChanged);
 
                 // Fills the list once at start, before any event has fired.
                 _domBuffer.Enqueue(true);
@@ -95,7 +95,7 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
                     {
                         var account = loadedAccounts.FirstOrDefault(x => x.SWExchangeInfo.KeyDTO.UniqueId == key.UniqueId);
 
-                        var loadStatus = SWExchangeLoadingStatus.Unloaded;
+                        var loadStatus = SWExchangeLoadingStatus.None;
 
                         // A loaded account's own status takes precedence over the initialising
                         // set. A key with neither is Unloaded.
@@ -152,7 +152,7 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
                     }
                     catch (Exception ex)
                     {
-                        await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message);
+                        await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, LoggerLevel.Error);
                     }
                 }
 
@@ -169,7 +169,7 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
             }
             catch (Exception ex)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, LoggerLevel.Error);
             }
         }
 

@@ -1,3 +1,4 @@
+using MITEVEX.Models.Logging;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.PortfolioManager.Forms;
@@ -314,7 +315,7 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
                 if (columnVal == "Load")
                 {
                     // RaiseDisplayListUpdated is awaited before LoadKeys starts.
-                    await DOM_ApiKeys.Instance.RaiseDisplayListUpdated();
+                    await DOM_ApiKeys.Instance.RaiseDisplayListUpdated(this);
                     await WinFormsServiceProvider.SubWay.LoadKeys(keys.Cast<ApiKey>().Select(x => x.GetApiKeyDTO()).ToList());
                 }
                 else if (columnVal == "Unload")
@@ -335,7 +336,7 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
             {
                 if (columnVal == "Load")
                 {
-                    await DOM_ApiKeys.Instance.RaiseDisplayListUpdated();
+                    await DOM_ApiKeys.Instance.RaiseDisplayListUpdated(this);
                     await WinFormsServiceProvider.SubWay.LoadKeys(new List<ApiKeyDTO>() { apiKey.Row.GetApiKeyDTO() });
                 }
                 else if (columnVal == "Unload")
@@ -875,8 +876,8 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
                 }
             }
 
-            if (displayRow.Row.AccountStatus == SWExchangeLoadingStatus.Initial) { return "Load"; }
-            if (displayRow.Row.AccountStatus == SWExchangeLoadingStatus.Loaded || displayRow.Row.AccountStatus == SWExchangeLoadingStatus.Error_24H_UnLoaded) { return "Unload"; }
+            if (displayRow.Row.AccountStatus == SWExchangeLoadingStatus.None) { return "Load"; }
+            if (displayRow.Row.AccountStatus == SWExchangeLoadingStatus.Done || displayRow.Row.AccountStatus == SWExchangeLoadingStatus.Error) { return "Unload"; }
             // A group row in any other status keeps the display value it was given. Single keys
             // fall through to the status name, which LoadUnloadKeys ignores.
             if (displayRow.IsGroup) { return displayValue; }

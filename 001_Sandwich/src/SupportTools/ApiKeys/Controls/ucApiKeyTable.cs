@@ -348,7 +348,7 @@ public partial class ucApiKeyTable : UserControl, CustomControls.AdvancedDataGri
             // CMS > Tags
             cmsTagsMenuStrip.Show(swTableHeader1.ContentsPanel.PointToScreen(new Point(btnTags.Location.X, btnTags.Location.Y + btnTags.Height)));
             // Applied after Show, so the theme is set on the menu as it is displayed.
-            cmsTagsMenuStrip.ApplyToolstripTheme(ThemeStyleOption.StyleOptionOne);
+            ThemeCMS.ApplyToolstripTheme(cmsTagsMenuStrip, ThemeStyleOption.StyleOptionOne);
         }
         catch (Exception ex)
         {

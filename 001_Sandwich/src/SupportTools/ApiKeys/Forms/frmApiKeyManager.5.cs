@@ -503,6 +503,7 @@ namespace Sandwich.SupportTools.ApiKeys.Forms
             ucApiKeyTable1.Enabled = enable;
         }
 
+        private enum FileMessageType { None, Password, Error, Empty }
         private void ShowFileMessage(FileMessageType type)
         {
             switch (type)
@@ -666,6 +667,21 @@ namespace Sandwich.SupportTools.ApiKeys.Forms
                 txtPassword.Focus();
         }
 
+        private void btnInfo_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                // The sender is cast to a Button so the same handler can serve several file-menu
+                // buttons; any other sender is ignored.
+                if (!(sender is Button btn)) return;
+
+                SwitchFileMenuTabsIfEnabled(btn);
+            }
+            catch (Exception ex)
+            {
+                Loggers.Instance?.LoggerSync?.Error(ex, nameof(btnInfo_Click));
+            }
+        }
         #endregion
 
     }

@@ -1,11 +1,8 @@
 #nullable enable
-using Sandwich.Controls;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.Menu;
 using Sandwich.SupportTools.ApiKeys.Controls;
 using Sandwich.SupportTools.ApiKeys;
-using MITEVEX.Core.Extensions;
 using MITEVEX.Engine.Credentials;
 using System.ComponentModel;
 using static Sandwich.Forms.UserSettings;
@@ -14,7 +11,6 @@ using static System.Windows.Forms.LinkLabel;
 using log4net;
 using Sandwich.Theming;
 using MITEVEX.Engine;
-using Sandwich.KeyChecks;
 using MITEVEX.Models.EngineModels;
 
 namespace Sandwich.SupportTools.ApiKeys.Forms;

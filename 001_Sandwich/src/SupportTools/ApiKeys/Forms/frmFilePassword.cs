@@ -187,10 +187,4 @@ public partial class frmFilePassword : Form
     }
 
 
-    public enum PasswordFormType
-    {
-        Set,
-        Edit,
-        Remove
-    }
 }

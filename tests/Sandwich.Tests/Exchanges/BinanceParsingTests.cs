@@ -1,0 +1,71 @@
+using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges.Binance;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class BinanceParsingTests
+{
+    [Fact]
+    public async Task A_spot_depth_update_reaches_the_book_through_the_market_data_socket_and_bob()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Binance);
+        var frames = new List<(string Message, string EventType)>();
+        using var socket = new BinanceSpotMarketDataBosSocket(key, logger, (m, e) => { frames.Add((m, e)); return Task.CompletedTask; }, services, null);
+
+        // Binance's documented diff-depth event: bid 0.0024 goes to 10, ask 0.0026 to 100, bid 0.0023 leaves.
+        await Feed(socket, """{"e":"depthUpdate","E":1672515782136,"s":"BNBBTC","U":157,"u":160,"b":[["0.0024","10"],["0.0023","0"]],"a":[["0.0026","100"]]}""");
+
+        var (message, eventType) = Assert.Single(frames);
+        Assert.Equal(socket.OrderBookSubscriptionReturnName, eventType);
+        var update = socket.DeserializeObject<Binance_Diff_Depth_OrderBook>(message)!;
+        Assert.Equal("BNBBTC", update.Symbol);
+        Assert.Equal(157, update.FirstUpdateId);
+        Assert.Equal(160, update.FinalUpdateId);
+
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.Binance, ExchangeSite.Live, "BNBBTC", ExchangeInstrumentKind.Spot, "BNBBTC", CurrencyType.BaseCurrency, false, null, logger);
+        await book.BootstrapOrderBookFromFullSnapShot([new OrderBookEntry { Price = 0.0023m, Size = 5 }], [new OrderBookEntry { Price = 0.0027m, Size = 1 }], DateTime.UtcNow);
+        var swInstrument = new SWInstrument { SymbolSW = "BNBBTC", SymbolExchange = "BNBBTC", BaseCurrency = "BNB", QuoteCurrency = "BTC", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot };
+        using var bob = new BinanceBob(1, new BinanceMarketDataProvider(new BinanceSpotHttpRequestor(key, null, null, services, false), services, null, null), services);
+
+        await bob.ProcessFullSpotOrderBookDelta(update, book, swInstrument);
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(0.0024m, 10m)], snapshot.Bids.Select(x => (x.Price, x.Size)).ToList());
+        Assert.Equal([(0.0026m, 100m), (0.0027m, 1m)], snapshot.Offers.Select(x => (x.Price, x.Size)).ToList());
+    }
+
+    [Fact]
+    public async Task A_spot_execution_report_is_unwrapped_by_the_user_data_socket_and_parsed()
+    {
+        var logger = Logger();
+        var frames = new List<string>();
+        using var socket = new BinanceSpotUserDataBosSocket(Key(ExchangeName.Binance), logger, m => { frames.Add(m); return Task.CompletedTask; }, "test", "test", Services(logger), null);
+
+        // The WebSocket API wraps user-data events as {"subscriptionId":..,"event":{..}}; this is the documented executionReport.
+        await Feed(socket, """
+            {"subscriptionId":0,"event":{"e":"executionReport","E":1499405658658,"s":"ETHBTC","c":"mUvoqJxFIILMdfAW5iGSOW","S":"BUY","o":"LIMIT","f":"GTC",
+            "q":"1.00000000","p":"0.10264410","P":"0.00000000","F":"0.00000000","g":-1,"C":"","x":"TRADE","X":"PARTIALLY_FILLED","r":"NONE","i":4293153,
+            "l":"0.40000000","z":"0.40000000","L":"0.10264410","n":"0.00004000","N":"BNB","T":1499405658657,"t":1234,"v":3,"I":8641984,"w":true,"m":false,
+            "M":false,"O":1499405658657,"Z":"0.04105764","Y":"0.04105764","Q":"0.00000000","W":1499405658657,"V":"NONE"}}
+            """);
+
+        var order = socket.DeserializeObject<Binance_Spot_Order_Update>(Assert.Single(frames))!;
+        Assert.Equal("executionReport", order.EventType);
+        Assert.Equal(4293153, order.OrderId);
+        Assert.Equal("mUvoqJxFIILMdfAW5iGSOW", order.ClientOrderId);
+        Assert.Equal("BUY", order.Side);
+        Assert.Equal("PARTIALLY_FILLED", order.ExecutionStatus);
+        Assert.Equal(1m, order.OrderQuantity);
+        Assert.Equal(0.1026441m, order.OrderPrice);
+        Assert.Equal(0.4m, order.CumulativeFilledQuantity);
+        Assert.Equal(0.04105764m, order.CumulativeQuoteAssetFilledQuantity);
+        Assert.Equal("BNB", order.CommissionAsset);
+    }
+}

@@ -1,0 +1,82 @@
+using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges.Bitget;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class BitgetParsingTests
+{
+    [Fact]
+    public async Task A_books_snapshot_and_update_reach_the_book_through_the_public_socket_and_bob()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Bitget);
+        var frames = new List<(string Channel, string Message, string InstrumentType)>();
+        using var socket = new SpotPublicBitgetBosSocket((c, m, t) => { frames.Add((c, m, t)); return Task.CompletedTask; }, key, logger, "test", "test", services, null);
+
+        // Bitget v2 "books" channel: a snapshot, then an update whose [pseq, seq] covers it (bid 27000.5 goes to 3, ask 27001 leaves).
+        await Feed(socket, """{"action":"snapshot","arg":{"instType":"SPOT","channel":"books","instId":"BTCUSDT"},"data":[{"asks":[["27001.0","1.5"],["27002.0","2"]],"bids":[["27000.5","8.76"],["27000.0","0.002"]],"checksum":0,"seq":123,"ts":"1695716059516"}],"ts":1695716059516}""");
+        await Feed(socket, """{"action":"update","arg":{"instType":"SPOT","channel":"books","instId":"BTCUSDT"},"data":[{"asks":[["27001.0","0"]],"bids":[["27000.5","3"]],"checksum":0,"pseq":123,"seq":124,"ts":"1695716059616"}],"ts":1695716059616}""");
+
+        Assert.Equal([("books", "SPOT"), ("books", "SPOT")], frames.Select(x => (x.Channel, x.InstrumentType)).ToList());
+
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.Bitget, ExchangeSite.Live, "BTCUSDT", ExchangeInstrumentKind.Spot, "BTCUSDT", CurrencyType.BaseCurrency, false, null, logger);
+        var swInstrument = new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot };
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(new BitgetHttpRequestor(key, new BitgetSyncContext(ExchangeName.Bitget, logger, null), null, false, services), services, null, null), services);
+
+        foreach (var (_, message, _) in frames)
+        {
+            // As BitgetMarketDataProvider does: every data item, with action and instId from the envelope.
+            var response = socket.DeserializeObject<Bitget_WebSocket_Response_With_Data<List<Bitget_OrderBook_Message>?>>(message)!;
+            foreach (var update in response.Data!)
+            {
+                update.Action = response.Action;
+                update.Symbol = response.Argument!.InstrumentId;
+                await bob.HandleGeneralOrderBookMessage(update, swInstrument, new SWConcDictionary<string, OrderBookBase> { ["BTCUSDT"] = book });
+            }
+        }
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(27000.5m, 3m), (27000.0m, 0.002m)], snapshot.Bids.Select(x => (x.Price, x.Size)).ToList());
+        Assert.Equal([(27002.0m, 2m)], snapshot.Offers.Select(x => (x.Price, x.Size)).ToList());
+    }
+
+    [Fact]
+    public async Task A_spot_orders_push_is_passed_on_by_the_private_socket_and_parsed()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var frames = new List<(string Channel, string Message, string InstrumentType)>();
+        using var socket = new PrivateSpotBitgetBosSocket((c, m, t) => { frames.Add((c, m, t)); return Task.CompletedTask; }, Key(ExchangeName.Bitget), logger, "test", "test", null!, services, null);
+
+        // Bitget v2 spot "orders" channel sample (trimmed).
+        await Feed(socket, """
+            {"action":"snapshot","arg":{"instType":"SPOT","channel":"orders","instId":"default"},"data":[{"instId":"BTCUSDT","orderId":"1116515595178356737",
+            "clientOid":"7a8d6c2b-5b3c-4f47-9f18-0d2f1b9e5c1a","size":"0.0002","newSize":"0.0002","notional":"0","orderType":"limit","force":"gtc","side":"buy",
+            "fillPrice":"26000","tradeId":"1116515595178356738","baseVolume":"0.0001","fillTime":"1695797773286","fillFee":"-0.0000001","fillFeeCoin":"BTC",
+            "tradeScope":"T","accBaseVolume":"0.0001","priceAvg":"26000","status":"partially_filled","cTime":"1695797773257","uTime":"1695797773326",
+            "stpMode":"cancel_taker","feeDetail":[{"feeCoin":"BTC","fee":"-0.0000001"}],"enterPointSource":"WEB","price":"26000"}],"ts":1695797773370}
+            """);
+
+        var (channel, message, instrumentType) = Assert.Single(frames);
+        Assert.Equal(("orders", "SPOT"), (channel, instrumentType));
+        // As BitgetPrivateExchange does for spot "orders", "orders-algo" and "algo-advance".
+        var order = Assert.Single(socket.DeserializeObject<Bitget_WebSocket_Response_With_Data<List<Bitget_Order_Base>>>(message)!.Data!);
+        Assert.Equal("1116515595178356737", order.OrderId);
+        Assert.Equal("BTCUSDT", order.Symbol); // instId is read into Symbol
+        Assert.Equal("buy", order.Side);
+        Assert.Equal("partially_filled", order.Status);
+        Assert.Equal(26000m, order.Price);
+        Assert.Equal(0.0002m, order.Size);
+        Assert.Equal(0.0001m, order.AccBaseVolume);
+        Assert.Equal(26000m, order.PriceAvg);
+        Assert.Equal(-0.0000001m, order.FillFee);
+        Assert.Equal(1695797773257, order.CTime);
+    }
+}

@@ -1,0 +1,78 @@
+using System.Reflection;
+using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Exchanges.BitMEX;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class BitmexParsingTests
+{
+    [Fact]
+    public async Task An_orderBookL2_partial_and_update_reach_the_book_through_the_public_socket_and_bob()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.BitMEX);
+        var frames = new List<BitmexSocketsMessageBase>();
+        using var socket = new PublicBitmexBosSocket(key, logger, m => { frames.Add(m); return Task.CompletedTask; }, services, null);
+
+        // BitMEX orderBookL2_25: a partial, then an update that finds its price by the level id (bid 50000 goes to 3000 contracts).
+        await Feed(socket, """{"table":"orderBookL2_25","action":"partial","keys":["symbol","id","side"],"types":{},"filter":{"symbol":"XBTUSDT"},"data":[{"symbol":"XBTUSDT","id":88000000001,"side":"Sell","size":2000,"price":50001.5,"timestamp":"2024-01-01T00:00:00.000Z"},{"symbol":"XBTUSDT","id":88000000002,"side":"Buy","size":1000,"price":50000,"timestamp":"2024-01-01T00:00:00.000Z"}]}""");
+        await Feed(socket, """{"table":"orderBookL2_25","action":"update","data":[{"symbol":"XBTUSDT","id":88000000002,"side":"Buy","size":3000,"timestamp":"2024-01-01T00:00:01.000Z"}]}""");
+
+        Assert.Equal(2, frames.Count);
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.BitMEX, ExchangeSite.Live, "XBTUSDT", ExchangeInstrumentKind.Future, "XBTUSDT", CurrencyType.BaseCurrency, false, null, logger);
+        // A linear perpetual: BitMEX sizes are in contracts, which Bob divides by the multiplier.
+        var swInstrument = new SWInstrument { SymbolSW = "XBTUSDT", SymbolExchange = "XBTUSDT", BaseCurrency = "XBT", QuoteCurrency = "USDT", SettlementCurrency = "USDT", Multiplier = 1000, InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.Future };
+        using var bob = new BitmexBob(1, new BitmexMarketDataProvider(new BitmexHttpRequestor(key, new BitmexSyncContext(ExchangeName.BitMEX, logger, null), null, false, services), services, null, null), services);
+        typeof(Bob).GetMethod("UpdateSWInstrumentsDictionaryAndReturnNotification", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(bob, [new SWConcDictionary<string, SWInstrument> { ["XBTUSDT"] = swInstrument }]);
+        await (Task)typeof(Bob).GetMethod("UpdateSWInstrumentLookupList", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(bob, [])!;
+
+        foreach (var frame in frames)
+        {
+            // As BitmexMarketDataProvider does: the rows and the action go to Bob as one update.
+            var rows = Assert.IsType<BitmexSocketsDataMessage<List<BitmexOrderBookEntry>>>(frame);
+            await bob.HandleGeneralOrderBookMessage(new BitmexOrderBookUpdate { Action = rows.Action, Data = rows.Data }, new SWConcDictionary<string, OrderBookBase> { ["XBTUSDT"] = book });
+        }
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(50000m, 3m)], snapshot.Bids.Select(x => (x.Price, x.Size)).ToList());
+        Assert.Equal([(50001.5m, 2m)], snapshot.Offers.Select(x => (x.Price, x.Size)).ToList());
+    }
+
+    [Fact]
+    public async Task An_order_push_is_parsed_by_the_private_socket()
+    {
+        var logger = Logger();
+        var frames = new List<BitmexSocketsMessageBase>();
+        using var socket = new BitmexPrivateSocket(Key(ExchangeName.BitMEX), logger, m => { frames.Add(m); return Task.CompletedTask; }, Services(logger), null);
+
+        // BitMEX "order" table push (trimmed).
+        await Feed(socket, """
+            {"table":"order","action":"update","data":[{"orderID":"57cd1b4e-4ad1-4e2f-8ef1-2b9f8a8e3c11","clOrdID":"my-order-1","account":123456,"symbol":"XBTUSD",
+            "side":"Buy","orderQty":100,"price":42000.5,"currency":"USD","settlCurrency":"XBt","ordType":"Limit","timeInForce":"GoodTillCancel","execInst":"ParticipateDoNotInitiate",
+            "ordStatus":"PartiallyFilled","leavesQty":60,"cumQty":40,"avgPx":42000.5,"text":"Submitted via API.","transactTime":"2024-01-01T00:00:00.000Z",
+            "timestamp":"2024-01-01T00:00:01.000Z"}]}
+            """);
+
+        var rows = Assert.IsType<BitmexSocketsDataMessage<List<BitmexOrder>>>(Assert.Single(frames));
+        var order = Assert.Single(rows.Data);
+        Assert.Equal("57cd1b4e-4ad1-4e2f-8ef1-2b9f8a8e3c11", order.OrderID);
+        Assert.Equal("my-order-1", order.ClOrdID);
+        Assert.Equal("XBTUSD", order.Symbol);
+        Assert.Equal("Buy", order.Side);
+        Assert.Equal("PartiallyFilled", order.OrdStatus);
+        Assert.Equal(100m, order.OrderQty);
+        Assert.Equal(42000.5m, order.Price);
+        Assert.Equal(40m, order.CumQty);
+        Assert.Equal(60m, order.LeavesQty);
+        Assert.Equal(new DateTime(2024, 1, 1, 0, 0, 1, DateTimeKind.Utc), order.Timestamp!.Value.ToUniversalTime());
+    }
+}

@@ -1,0 +1,79 @@
+using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges.Bybit;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class BybitParsingTests
+{
+    [Fact]
+    public async Task A_spot_orderbook_delta_reaches_the_book_through_the_public_socket_and_bob()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Bybit);
+        var frames = new List<BybitSocketResponse>();
+        using var socket = new BybitSpotPublicSocket(m => { frames.Add(m); return Task.CompletedTask; }, key, logger, "test", "test", services, null);
+
+        // Bybit v5 orderbook push: bid 16493.50 goes to 0.006, bid 16493.00 leaves, ask 16611.00 to 0.029.
+        await Feed(socket, """{"topic":"orderbook.50.BTCUSDT","type":"delta","ts":1672304484978,"data":{"s":"BTCUSDT","b":[["16493.50","0.006"],["16493.00","0"]],"a":[["16611.00","0.029"]],"u":18521288,"seq":7961638724},"cts":1672304484976}""");
+
+        var frame = Assert.Single(frames);
+        Assert.Equal("orderbook.50.BTCUSDT", frame.Topic);
+        // As BybitMarketDataProvider does: the payload from Data, type and time from the envelope.
+        var update = socket.DeserializeObject<Bybit_OrderBook_Message>(frame.Data.ToString()!)!;
+        update.Type = frame.Type;
+        update.Timestamp = frame.Timestamp;
+        Assert.Equal("BTCUSDT", update.Symbol);
+        Assert.Equal(18521288, update.UpdateId);
+
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.Bybit, ExchangeSite.Live, "BTCUSDT", ExchangeInstrumentKind.Spot, "BTCUSDT", CurrencyType.BaseCurrency, false, null, logger);
+        await book.BootstrapOrderBookFromFullSnapShot([new OrderBookEntry { Price = 16493.00m, Size = 1 }], [new OrderBookEntry { Price = 16611.00m, Size = 2 }, new OrderBookEntry { Price = 16612.00m, Size = 3 }], DateTime.UtcNow);
+        var swInstrument = new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot };
+        using var bob = new BybitBob(1, new BybitMarketDataProvider(new BybitHttpRequestor(key, null, null, false, services), services, null, null), services);
+
+        await bob.HandleGeneralOrderBookMessage(update, swInstrument, new SWConcDictionary<string, OrderBookBase> { ["BTCUSDT"] = book });
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(16493.50m, 0.006m)], snapshot.Bids.Select(x => (x.Price, x.Size)).ToList());
+        Assert.Equal([(16611.00m, 0.029m), (16612.00m, 3m)], snapshot.Offers.Select(x => (x.Price, x.Size)).ToList());
+    }
+
+    [Fact]
+    public async Task An_order_push_is_passed_on_by_the_private_socket_and_parsed()
+    {
+        var logger = Logger();
+        var frames = new List<BybitSocketResponse>();
+        using var socket = new BybitPrivateSocket(m => { frames.Add(m); return Task.CompletedTask; }, Key(ExchangeName.Bybit), logger, "test", "test", Services(logger), null);
+
+        // Bybit v5 private "order" topic sample (fields trimmed to those the connector reads).
+        await Feed(socket, """
+            {"id":"5923240c6880ab-c59f-420b-9adb-3639adc9dd90","topic":"order","creationTime":1672364262474,"data":[{"symbol":"ETH-30DEC22-1400-C",
+            "orderId":"5cf98598-39a7-459e-97bf-76ca765ee020","side":"Sell","orderType":"Market","cancelType":"UNKNOWN","price":"72.5","qty":"1",
+            "orderIv":"","timeInForce":"IOC","orderStatus":"Filled","orderLinkId":"","lastPriceOnCreated":"","reduceOnly":false,"leavesQty":"",
+            "leavesValue":"","cumExecQty":"1","cumExecValue":"75","avgPrice":"75","blockTradeId":"","positionIdx":0,"cumExecFee":"0.358635",
+            "createdTime":"1672364262444","updatedTime":"1672364262457","rejectReason":"EC_NoError","stopOrderType":"","tpslMode":"","triggerPrice":"",
+            "takeProfit":"","stopLoss":"","tpTriggerBy":"","slTriggerBy":"","tpLimitPrice":"","slLimitPrice":"","triggerDirection":0,"triggerBy":"",
+            "closeOnTrigger":false,"category":"option","placeType":"price","smpType":"None","smpGroup":0,"smpOrderId":""}]}
+            """);
+
+        var frame = Assert.Single(frames);
+        Assert.Equal("order", frame.Topic);
+        var order = Assert.Single(socket.DeserializeObject<List<Bybit_Order>>(frame.Data.ToString()!)!);
+        Assert.Equal("5cf98598-39a7-459e-97bf-76ca765ee020", order.OrderId);
+        Assert.Equal("Sell", order.Side);
+        Assert.Equal("Filled", order.OrderStatus);
+        Assert.Equal(72.5m, order.Price);
+        Assert.Equal(1m, order.Quantity);
+        Assert.Equal(1m, order.CumulativeExecutedQuantity);
+        Assert.Equal(75m, order.AveragePrice);
+        Assert.Equal(0.358635m, order.CumulativeExecutedFee);
+        Assert.Equal(1672364262444, order.CreatedTime);
+        Assert.Null(order.LeavesQty);
+    }
+}

@@ -1,0 +1,50 @@
+using ConcurrentCollections;
+using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Exchanges.Coinbase;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class CoinbaseParsingTests
+{
+    [Fact]
+    public async Task Level2_update_reaches_the_book_and_a_user_order_parses_through_the_sockets()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Coinbase);
+        var requestor = new CoinbaseHttpRequestor(key, null, null, false, services);
+        var provider = new CoinbaseMarketDataProvider(requestor, services, null, null);
+        using var bob = VenueTestHelpers.Create<Bob>("MITEVEX.Engine.Exchanges.Coinbase.CoinbaseBob", 1, provider, services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSD", SymbolExchange = "BTC-USD", BaseCurrency = "BTC", QuoteCurrency = "USD", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot });
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.Coinbase, ExchangeSite.Live, "BTC-USD", ExchangeInstrumentKind.Spot, "BTCUSD", CurrencyType.BaseCurrency, false, null, logger);
+        await book.BootstrapOrderBookFromFullSnapShot([new() { Price = 21920m, Size = 1m }], [new() { Price = 21921.74m, Size = 2m }, new() { Price = 21925m, Size = 3m }], DateTime.UtcNow);
+        VenueTestHelpers.Field<SWConcDictionary<string, OrderBookBase>>(bob, "_fullOrderBooks")["BTCUSD"] = book;
+        // As SubscribeToFullOrderbook leaves it: the bob listens to the product's level2 events.
+        VenueTestHelpers.Field<SWConcDictionary<string, ConcurrentHashSet<Func<CoinbaseSocketEvent, Task>>>>(provider, "_orderbookSubscribers")["BTC-USD"] = new() { e => VenueTestHelpers.Call(bob, "OnGeneralOrderBookMessage", e) };
+        using var publicSocket = new CoinbasePublicBosSocket(e => VenueTestHelpers.Call(provider, "PublicSocketMessageHandler", e), key, logger, "test", "test", services, null);
+
+        // Documented level2 update: bid 21921.73 comes in at 0.06317902, offer 21921.74 leaves.
+        await Feed(publicSocket, """{"channel":"l2_data","client_id":"","timestamp":"2023-02-09T20:32:50.714964855Z","sequence_num":3,"events":[{"type":"update","product_id":"BTC-USD","updates":[{"side":"bid","event_time":"2023-02-09T20:32:50.714964Z","price_level":"21921.73","new_quantity":"0.06317902"},{"side":"offer","event_time":"2023-02-09T20:32:50.714964Z","price_level":"21921.74","new_quantity":"0"}]}]}""");
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(21921.73m, 0.06317902m), (21920m, 1m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
+        Assert.Equal([(21925m, 3m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
+
+        var events = new List<CoinbaseSocketEvent>();
+        using var privateSocket = new CoinbasePrivateBosSocket(e => { events.Add(e); return Task.CompletedTask; }, key, logger, "test", "test", requestor, services, null);
+        await Feed(privateSocket, """{"channel":"user","client_id":"","timestamp":"2023-02-09T20:33:57.609931463Z","sequence_num":0,"events":[{"type":"snapshot","orders":[{"order_id":"XXX","client_order_id":"YYY","cumulative_quantity":"0.0004","leaves_quantity":"0.000994","avg_price":"21000","total_fees":"0.01","status":"OPEN","product_id":"BTC-USD","creation_time":"2022-12-07T19:42:18.719312Z","order_side":"BUY","order_type":"Limit","limit_price":"21000","post_only":true,"time_in_force":"GOOD_UNTIL_CANCELLED"}]}]}""");
+        var userEvent = Assert.Single(events);
+        Assert.NotNull(userEvent.EventTimestamp);
+        var order = Assert.Single(userEvent.Orders);
+        Assert.Equal(("XXX", "YYY", "OPEN", "BUY", "Limit", "BTC-USD"), (order.OrderId, order.ClientOrderId, order.Status, order.OrderSide, order.OrderType, order.ProductId));
+        Assert.Equal((0.0004m, 0.000994m, 21000m, 21000m, 0.01m), (order.CumulativeQuantity, order.LeavesQuantity, order.AverageFilledPrice, order.LimitPrice, order.TotalFees));
+        Assert.True(order.PostOnly);
+    }
+}

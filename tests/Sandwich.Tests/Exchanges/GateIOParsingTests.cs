@@ -1,0 +1,42 @@
+using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Exchanges.GateIO;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class GateIOParsingTests
+{
+    // GateIO has market data only here, so its second message is a trade rather than an order.
+    [Fact]
+    public async Task Order_book_update_reaches_the_book_and_a_trade_parses_through_the_spot_socket()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var messages = new List<GateIOSocketMessage>();
+        using var socket = new GateIOSpotPublicWebSocket(m => { messages.Add(m); return Task.CompletedTask; }, Key(ExchangeName.GateIO), logger, "test", "test", services, null);
+
+        // Documented spot.order_book_update: bid 19137.74 to 0.0001, bid 19088.37 leaves, ask 19137.75 to 0.6135.
+        await Feed(socket, """{"time":1606294781,"time_ms":1606294781236,"channel":"spot.order_book_update","event":"update","result":{"t":1606294781123,"e":"depthUpdate","E":1606294781,"s":"BTC_USDT","U":48776301,"u":48776306,"b":[["19137.74","0.0001"],["19088.37","0"]],"a":[["19137.75","0.6135"]]}}""");
+        var update = Assert.IsType<GateIOSocketDataMessage<GateIOOrderBookUpdate>>(Assert.Single(messages)).Result;
+        Assert.Equal(("BTC_USDT", 48776301L, 48776306L), (update.CurrencyPair, update.FirstUpdateOrderbookId, update.LastUpdateOrderbookId));
+
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.GateIO, ExchangeSite.Live, "BTC_USDT", ExchangeInstrumentKind.Spot, "BTCUSDT", CurrencyType.BaseCurrency, false, null, logger);
+        await book.BootstrapOrderBookFromFullSnapShot([new() { Price = 19088.37m, Size = 1m }], [new() { Price = 19140m, Size = 2m }], DateTime.UtcNow);
+        var bob = VenueTestHelpers.Create<Bob>("MITEVEX.Engine.Exchanges.GateIO.GateIOBob", 1, null, services);
+        await VenueTestHelpers.Call(bob, "ProcessFullSpotOrderBookDelta", update, book, new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "BTC_USDT" });
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(19137.74m, 0.0001m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
+        Assert.Equal([(19137.75m, 0.6135m), (19140m, 2m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
+
+        await Feed(socket, """{"time":1606292218,"time_ms":1606292218231,"channel":"spot.trades","event":"update","result":{"id":309143071,"create_time":1606292218,"create_time_ms":"1606292218213.4578","side":"sell","currency_pair":"GT_USDT","amount":"16.4700000000","price":"0.4705000000","range":"2390902-2390902"}}""");
+        var trade = Assert.IsType<GateIOSocketDataMessage<GateIOTrade>>(messages[1]).Result;
+        Assert.Equal((309143071L, "sell", "GT_USDT", 1606292218213L), (trade.Id, trade.Side, trade.CurrencyPair, trade.CreateTime));
+        Assert.Equal((16.47m, 0.4705m), (trade.Amount, trade.Price));
+    }
+}

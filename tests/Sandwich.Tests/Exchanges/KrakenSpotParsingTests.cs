@@ -1,0 +1,25 @@
+using System.Text.Json;
+using MITEVEX.Engine.Exchanges.KrakenSpot;
+using Xunit;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class KrakenSpotParsingTests
+{
+    [Fact]
+    public void Book_update_and_open_orders_parse_from_the_documented_socket_messages()
+    {
+        var bookUpdate = new KrakenSpotBookUpdateMessage(JsonDocument.Parse(
+            """[1234,{"a":[["5541.30000","2.50700000","1534614248.456738"]],"b":[["5541.20000","0.00000000","1534614335.345903"]],"c":"974942666"},"book-10","XBT/USD"]""").RootElement);
+        Assert.Equal(("XBT/USD", "book-10", 974942666u), (bookUpdate.Pair, bookUpdate.ChannelName, bookUpdate.Checksum));
+        Assert.Equal((5541.3m, 2.507m), (bookUpdate.Asks[0].Price, bookUpdate.Asks[0].Volume));
+        Assert.Equal((5541.2m, 0m), (bookUpdate.Bids[0].Price, bookUpdate.Bids[0].Volume));
+
+        var openOrders = new KrakenSpotOpenOrdersMessage(JsonDocument.Parse(
+            """[[{"OGTT3Y-C6I3P-XRI6HX":{"refid":null,"userref":42,"status":"open","opentm":"1616665531.0000","starttm":"0","expiretm":"0","descr":{"pair":"XBT/EUR","type":"buy","ordertype":"limit","price":"34.50000","price2":"0.00000","leverage":"0:1","order":"buy 10.00345345 XBT/EUR @ limit 34.50000","close":""},"vol":"10.00345345","vol_exec":"0.00000000","cost":"0.00000","fee":"0.00000","avg_price":"0.00000","stopprice":"0.00000","limitprice":"0.00000","misc":"","oflags":"fcib"}}],"openOrders",{"sequence":234}]""").RootElement);
+        Assert.Equal("openOrders", openOrders.ChannelName);
+        var order = Assert.Single(openOrders.Orders);
+        Assert.Equal(("OGTT3Y-C6I3P-XRI6HX", 42L, "open"), (order.OrderId, order.UserRef, order.Status));
+        Assert.Equal((10.00345345m, 0m), (order.Volume, order.VolumeExecuted));
+    }
+}

@@ -1,0 +1,86 @@
+using System.Reflection;
+using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Exchanges.OKX;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.WebService.Models;
+using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class OKXParsingTests
+{
+    [Fact]
+    public async Task A_books_snapshot_and_update_reach_the_book_through_the_public_socket_and_bob()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.OKX);
+        var frames = new List<(string Channel, string Message)>();
+        using var socket = new OKXPublicBosSocket(key, logger, (c, m) => { frames.Add((c, m)); return Task.CompletedTask; }, "test", "test", services, null);
+
+        // OKX "books" channel: a snapshot, then an update chained on its seqId (ask 8476.98 leaves, bid 8476.97 goes to 2).
+        await Feed(socket, """{"arg":{"channel":"books","instId":"BTC-USDT"},"action":"snapshot","data":[{"asks":[["8476.98","415","0","13"],["8477","7","0","2"]],"bids":[["8476.97","256","0","12"],["8475.55","101","0","1"]],"ts":"1597026383085","checksum":-855196043,"prevSeqId":-1,"seqId":123456}]}""");
+        await Feed(socket, """{"arg":{"channel":"books","instId":"BTC-USDT"},"action":"update","data":[{"asks":[["8476.98","0","0","0"]],"bids":[["8476.97","2","0","1"]],"ts":"1597026383185","checksum":0,"prevSeqId":123456,"seqId":123457}]}""");
+
+        Assert.Equal(["books", "books"], frames.Select(x => x.Channel).ToList());
+
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.OKX, ExchangeSite.Live, "BTC-USDT", ExchangeInstrumentKind.UnifiedTrading, "BTC-USDT", CurrencyType.BaseCurrency, false, null, logger);
+        var swInstrument = new SWInstrument { SymbolSW = "BTC-USDT", SymbolExchange = "BTC-USDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.UnifiedTrading };
+        using var bob = new OKXBob(1, new OKXMarketDataProvider(new OKXHttpRequestor(key, new OKXSyncContext(ExchangeName.OKX, logger, null), null, false, services), services, null, null), services);
+        // Bob looks the instrument up by instId; without Init, its instrument list is filled the way UpdateSWInstrumentsToOnlyAndNotify does.
+        typeof(Bob).GetMethod("UpdateSWInstrumentsDictionaryAndReturnNotification", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(bob, [new SWConcDictionary<string, SWInstrument> { ["BTC-USDT"] = swInstrument }]);
+        await (Task)typeof(Bob).GetMethod("UpdateSWInstrumentLookupList", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(bob, [])!;
+
+        foreach (var (_, message) in frames)
+        {
+            // As OKXMarketDataProvider does: the first data item, with action and instId from the envelope.
+            var response = socket.DeserializeObject<OKX_WebSocket_Response_Base_WithData<List<OKX_OrderBook_Message>>>(message)!;
+            var update = response.Data!.First();
+            update.Action = response.Action;
+            update.InstrumentId = response.Argument!.InstrumentId;
+            await bob.HandleGeneralOrderBookMessage(update, new SWConcDictionary<string, OrderBookBase> { ["BTC-USDT"] = book }, new());
+        }
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(8476.97m, 2m), (8475.55m, 101m)], snapshot.Bids.Select(x => (x.Price, x.Size)).ToList());
+        Assert.Equal([(8477m, 7m)], snapshot.Offers.Select(x => (x.Price, x.Size)).ToList());
+    }
+
+    [Fact]
+    public async Task An_orders_push_is_passed_on_by_the_private_socket_and_parsed()
+    {
+        var logger = Logger();
+        var frames = new List<(string Channel, string Message)>();
+        using var socket = new OKXPrivateBosSocket(Key(ExchangeName.OKX), logger, (c, m) => { frames.Add((c, m)); return Task.CompletedTask; }, "test", "test", Services(logger), null);
+
+        // OKX "orders" channel sample (trimmed).
+        await Feed(socket, """
+            {"arg":{"channel":"orders","instType":"SPOT","uid":"614488474791936"},"data":[{"accFillSz":"0.001","avgPx":"31527.1","cTime":"1654084334977",
+            "clOrdId":"","fee":"-0.02522168","feeCcy":"USDT","fillFee":"-0.02522168","fillFeeCcy":"USDT","fillNotionalUsd":"31.50818374","fillPx":"31527.1",
+            "fillSz":"0.001","fillTime":"1654084353263","instId":"BTC-USDT","instType":"SPOT","lever":"0","ordId":"452197707845865472","ordType":"limit",
+            "pnl":"0","posSide":"","px":"31527.1","side":"buy","state":"filled","sz":"0.001","tag":"","tdMode":"cash","tgtCcy":"","tradeId":"242589207",
+            "uTime":"1654084353264","execType":"M"}]}
+            """);
+
+        var (channel, message) = Assert.Single(frames);
+        Assert.Equal("orders", channel);
+        // As OKXPrivateExchange does for "orders", "orders-algo" and "algo-advance".
+        var order = Assert.Single(socket.DeserializeObject<OKX_WebSocket_Response_Base_WithData<List<OKX_Order>>>(message)!.Data!);
+        Assert.Equal("452197707845865472", order.OrdId);
+        Assert.Equal("BTC-USDT", order.InstrumentId);
+        Assert.Equal("buy", order.Side);
+        Assert.Equal("filled", order.State);
+        Assert.Equal(31527.1m, order.Price);
+        Assert.Equal(0.001m, order.Size);
+        Assert.Equal(0.001m, order.AccumulatedFillSize);
+        Assert.Equal(31527.1m, order.AvgFilledPrice);
+        Assert.Equal(-0.02522168m, order.LastFillFee);
+        Assert.Equal(1654084353263, order.LastFillTime);
+        Assert.Equal("M", order.ExecType);
+    }
+}
