@@ -8,8 +8,8 @@ namespace Sandwich
 {
     /// <summary>
     /// Members of the newer .NET that net48 lacks: Application.SetDefaultFont, Control.InvokeAsync,
-    /// the CancelTryContinue buttons and their results, and the TimeSpan multiply and divide
-    /// operators.
+    /// Control.Invoke<T>, Timer.DisposeAsync, DateTime.UnixEpoch, the CancelTryContinue buttons and
+    /// their results, and the TimeSpan multiply and divide operators.
     /// </summary>
     internal static class ApplicationCompat
     {
@@ -32,6 +32,22 @@ namespace Sandwich
                 }
             }));
             return done.Task;
+        }
+
+        /// <summary>
+        /// Runs the function on the control's UI thread and returns its result.
+        /// </summary>
+        public static T Invoke<T>(this Control control, Func<T> method) => (T)control.Invoke(method);
+
+        public static Task DisposeAsync(this System.Threading.Timer timer)
+        {
+            timer.Dispose();
+            return Task.CompletedTask;
+        }
+
+        extension(DateTime)
+        {
+            public static DateTime UnixEpoch => new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         }
 
         extension(MessageBoxButtons)

@@ -4,6 +4,7 @@ using System.Linq;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.WebService.Models;
 using MITEVEX.Engine.Logging;
+using MITEVEX.Engine.Models.Public;
 
 namespace Sandwich.Forms
 {

@@ -8,6 +8,7 @@ using Newtonsoft.Json.Linq;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.PortfolioManager.Forms.DOMTrader;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
+using static Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl.PriceWidgetModels;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using MITEVEX.Models.DTO.Settings;

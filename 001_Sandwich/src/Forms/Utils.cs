@@ -71,6 +71,14 @@ namespace Sandwich.Forms
             };
         }
 
+        /// <summary>
+        /// Turns on double buffering of the grid (a protected property of Control), so it repaints
+        /// without flicker.
+        /// </summary>
+        public static void SetDataGridDoubleBuffered(this DataGridView dataGridView) =>
+            typeof(DataGridView).GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                ?.SetValue(dataGridView, true);
+
         public static Icon IconFromImage(this Image image)
         {
             using (var bitmap = new Bitmap(image))

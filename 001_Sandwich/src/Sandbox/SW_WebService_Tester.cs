@@ -1,4 +1,3 @@
-using MITEVEX.Engine.Billing;
 using MITEVEX.Engine.Services;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities;

@@ -1,5 +1,8 @@
+using MITEVEX.Engine.Extensions;
 using MITEVEX.Engine.Logging;
+using MITEVEX.Engine.Models.Beta;
 using MITEVEX.Engine.Time;
+using MITEVEX.Engine.Time.EXTs;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,5 +1,3 @@
-using MITEVEX.Engine.Components.Orderbooks;
-using MITEVEX.Models.EngineModels;
 using Newtonsoft.Json;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;

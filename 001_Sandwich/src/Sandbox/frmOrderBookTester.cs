@@ -260,11 +260,11 @@ namespace Sandwich.Sandbox
                 // Unparseable selections fall back to these defaults rather than failing. The
                 // combo boxes are filled independently, so a combination can match no data and
                 // stop at the snapshot check.
-                ExchangeName exchange = Enum.TryParse(_selectedExchange, out ExchangeName eSelected) ? eSelected : ExchangeName.KRAKEN_FUTURES;
+                ExchangeName exchange = Enum.TryParse(_selectedExchange, out ExchangeName eSelected) ? eSelected : ExchangeName.KrakenFutures;
 
-                ExchangeSite site = ExchangeSite.International;
+                ExchangeSite site = ExchangeSite.Live;
 
-                ExchangeInstrumentKind exchangeInstrumentKind = Enum.TryParse(_selectedExchangeInstrumentKind, out ExchangeInstrumentKind eIKSelected) ? eIKSelected : ExchangeInstrumentKind.Unknown;
+                ExchangeInstrumentKind exchangeInstrumentKind = Enum.TryParse(_selectedExchangeInstrumentKind, out ExchangeInstrumentKind eIKSelected) ? eIKSelected : ExchangeInstrumentKind.None;
 
                 var filteredData = _data.Where(d => d.ExchangeName == exchange
                                             && d.SymbolSW == _selectedSWInstrument
@@ -289,17 +289,17 @@ namespace Sandwich.Sandbox
                 int depth = Math.Max(snapshotData.Bids.Count, snapshotData.Offers.Count);
 
 
-                var arrayOrderbook = new ArrayOrderBook(handlerId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
-                    depth, currencyType: CurrencyType.USD, minimizeRefreshes: false, RefreshArrayOrderBook, ServiceProviders.WinFormsServiceProvider.Logger);
+                var arrayOrderbook = new ArrayOrderBook(bobId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
+                    depth, currencyType: CurrencyType.UserCurrency, allowDeleteThatIsNotInOrderBook: false, RefreshArrayOrderBook, ServiceProviders.WinFormsServiceProvider.Logger);
 
-                var listOrderbook = new ListOrderBook(handlerId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
-                    currencyType: CurrencyType.USD, minimizeRefreshes: false, RefreshListOrderBook, ServiceProviders.WinFormsServiceProvider.Logger);
+                var listOrderbook = new ListOrderBook(bobId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
+                    currencyType: CurrencyType.UserCurrency, allowDeleteThatIsNotInOrderBook: false, RefreshListOrderBook, ServiceProviders.WinFormsServiceProvider.Logger);
 
-                var dllistOrderbook = new DoublyLinkedListDictionaryOrderBook(handlerId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
-                    currencyType: CurrencyType.USD, minimizeRefreshes: false, RefreshDoublyLinkedListDictionaryOrderBookOrderBook, ServiceProviders.WinFormsServiceProvider.Logger);
+                var dllistOrderbook = new DoublyLinkedListDictionaryOrderBook(bobId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
+                    currencyType: CurrencyType.UserCurrency, allowDeleteThatIsNotInOrderBook: false, RefreshDoublyLinkedListDictionaryOrderBookOrderBook, ServiceProviders.WinFormsServiceProvider.Logger);
 
-                var fixedSizeDLLOrderbook = new FixedSizedDoublyLinkedListDictionaryOrderBook(handlerId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
-                                depth, currencyType: CurrencyType.USD, minimizeRefreshes: false, RefreshFixedSizedDoublyLinkedListDictionaryOrderBook, ServiceProviders.WinFormsServiceProvider.Logger, minimalRoundingErrorCorrection: false);
+                var fixedSizeDLLOrderbook = new FixedSizedDoublyLinkedListDictionaryOrderBook(bobId: 7, exchange, site, symbol, exchangeInstrumentKind, _selectedSWInstrument,
+                                depth, currencyType: CurrencyType.UserCurrency, allowDeleteThatIsNotInOrderBook: false, RefreshFixedSizedDoublyLinkedListDictionaryOrderBook, ServiceProviders.WinFormsServiceProvider.Logger);
 
                 // Tests are appended, not replaced. A second Start without Reset adds four more
                 // tests and replays every entry in the list.

@@ -2,6 +2,7 @@ using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
 using Sandwich.CustomControls;
 using Sandwich.Theming;
+using Sandwich.Utilities;
 using System;
 using System.Windows.Forms;
 using static Sandwich.Theming.ThemeColors;

@@ -1,9 +1,11 @@
 using Newtonsoft.Json;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Components.Subscriptions;
 using MITEVEX.Engine.Exchanges.UPbit;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.DTO.Internal;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using System;
@@ -14,6 +16,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using MITEVEX.Models.Interfaces;
 using Sandwich.ServiceProviders;
+using MITEVEX.Engine.FakeEngine;
 using Sandwich.Forms;
 
 namespace Sandwich.Sandbox

@@ -228,13 +228,13 @@ namespace MITEVEX.Engine.Exchanges
         public List<string> GetAccountInitializationErrors() => _accountInitializationErrors.ToList();
 
         public virtual Task SubscribeToBalanceDeltas(SWSubscribeType subscribeType, Func<SWBalanceNotification, Task> callBack, bool includeSnapshot = false)
-            => SubscribeToDeltaTopicWithBuffer(subscribeType, callBack, _balanceDeltaSubscribers, GetBalances, includeSnapshot);
+            => SubscribeToDeltasHelper(subscribeType, _balanceDeltaSubscribers, callBack, includeSnapshot, GetBalances);
         public virtual Task SubscribeToPositionsDeltas(SWSubscribeType subscribeType, Func<SWPositionNotification, Task> callBack, bool includeSnapshot = false)
-            => SubscribeToDeltaTopicWithBuffer(subscribeType, callBack, _positionDeltasSubscribers, GetPositions, includeSnapshot);
+            => SubscribeToDeltasHelper(subscribeType, _positionDeltasSubscribers, callBack, includeSnapshot, GetPositions);
         public virtual Task SubscribeToOrderDeltas(SWSubscribeType subscribeType, Func<SWOrderNotification, Task> callBack, bool includeSnapshot = false)
-            => SubscribeToDeltaTopicWithBuffer(subscribeType, callBack, _orderDeltaSubscribers, GetOrders, includeSnapshot);
+            => SubscribeToDeltasHelper(subscribeType, _orderDeltaSubscribers, callBack, includeSnapshot, GetOrders);
         public virtual Task SubscribeToFillDeltas(SWSubscribeType subscribeType, Func<SWFillNotification, Task> callBack, bool includeSnapshot = false)
-            => SubscribeToDeltaTopicWithBuffer(subscribeType, callBack, _fillDeltaSubscribers, GetFills, includeSnapshot);
+            => SubscribeToDeltasHelper(subscribeType, _fillDeltaSubscribers, callBack, includeSnapshot, GetFills);
         internal virtual Task SubscribeToReconFeedback(SWSubscribeType subscribeType, Func<ReconTriesExceeded, Task> callBack)
         {
             // Anything other than Subscribe removes the callback.

@@ -1,42 +1,65 @@
-using MITEVEX.Core.Utilities;
+using System.IO.Compression;
+using System.Reflection;
+using System.Text;
+using ConcurrentCollections;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Exchanges.HTX;
+using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.Models.Public;
-using MITEVEX.Engine.ServicePackages;
+using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
-using Sandwich.Tests.Utilities;
 using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
 
 namespace Sandwich.Tests.Exchanges;
 
 public class HTXParsingTests
 {
     [Fact]
-    public async Task Market_by_price_update_reaches_the_book_and_order_push_parses()
+    public async Task Market_by_price_update_reaches_the_book_and_an_order_push_parses_through_the_sockets()
     {
-        var push = SWSerializer.Deserialize<HTX_Public_Spot_Socket_Base_Message>(
-            """{"ch":"market.btcusdt.mbp.150","ts":1700000000123,"tick":{"seqNum":100000001,"prevSeqNum":100000000,"bids":[["50000.1","0.5"],["49990","0"]],"asks":[["50010.5","1.25"]]}}""");
-        var update = SWSerializer.Deserialize<HTX_Spot_Market_By_Price>(push.Tick.ToString());
-        Assert.Equal((100000001L, 100000000L), (update.SeqNum, update.PrevSeqNum));
-        update.Timestamp = push.TimeStamp.Value;
-
-        var logger = new TestLogger();
-        var services = new ExchangeServicePackage(logger, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
-        var bob = new HTXBob(1, null, services);
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.HTX);
+        var provider = new HTXMarketDataProvider(new HTXHttpRequestor(key, null, null, services), services, null, null);
+        using var publicSocket = new HTXPublicSpotBosSocket(m => VenueTestHelpers.Call(provider, "SpotSocketMessageHandler", m), key, logger, services, null);
+        // As Init leaves it: the provider reads its socket's messages.
+        VenueTestHelpers.SetField(provider, "_spotSocket", publicSocket);
+        using var bob = new HTXBob(1, provider, services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "btcusdt", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot });
         var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.HTX, ExchangeSite.Live, "btcusdt", ExchangeInstrumentKind.Spot, "BTCUSDT", CurrencyType.BaseCurrency, false, null, logger);
-        Assert.True(await book.BootstrapOrderBookFromFullSnapShot([new() { Price = 49990m, Size = 2m }], [new() { Price = 50020m, Size = 1m }], DateTime.UtcNow));
+        await book.BootstrapOrderBookFromFullSnapShot([new() { Price = 49990m, Size = 2m }], [new() { Price = 50020m, Size = 1m }], DateTime.UtcNow);
+        // As the snapshot leaves it: the book and the sequence number it was built at.
+        VenueTestHelpers.Field<SWConcDictionary<string, OrderBookBase>>(bob, "_fullOrderBooks")["BTCUSDT"] = book;
+        VenueTestHelpers.Field<SWConcDictionary<string, long>>(bob, "_fullOrderBookLastUpdateIds")["BTCUSDT"] = 100000000;
+        VenueTestHelpers.Field<SWConcDictionary<string, ConcurrentHashSet<Func<HTX_Spot_Market_By_Price, Task>>>>(provider, "_marketByPriceSubscribers")["btcusdt"] = new() { bob.HandleFullSpotOrderBookMessage };
 
-        await bob.ProcessFullSpotOrderBookDelta(update, book, new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "btcusdt" });
+        // Documented market.$symbol.mbp.150 push, gzip-compressed as HTX sends every public frame.
+        await FeedCompressed(publicSocket, """{"ch":"market.btcusdt.mbp.150","ts":1700000000123,"tick":{"seqNum":100000001,"prevSeqNum":100000000,"bids":[["50000.1","0.5"],["49990","0"]],"asks":[["50010.5","1.25"]]}}""");
 
         var snapshot = await book.GetOrderBookSnapshot();
         Assert.Equal([(50000.1m, 0.5m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
         Assert.Equal([(50010.5m, 1.25m), (50020m, 1m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
 
-        var orderPush = SWSerializer.Deserialize<HTX_Private_Spot_Socket_Base_Message>(
-            """{"action":"push","ch":"orders#btcusdt","data":{"orderSide":"buy","lastActTime":1583853365586,"clientOrderId":"abc123","orderStatus":"submitted","symbol":"btcusdt","eventType":"creation","type":"buy-limit","orderPrice":"10000","orderCreateTime":1583853365586,"orderSize":"0.0001","orderId":27163533,"accountId":1234}}""");
-        var order = SWSerializer.Deserialize<HTX_Spot_Order>(orderPush.Data.ToString());
+        var pushes = new List<HTX_Private_Spot_Socket_Base_Message>();
+        using var privateSocket = new HTXPrivateSpotBosSocket(m => { pushes.Add(m); return Task.CompletedTask; }, key, logger, services, null);
+        await Feed(privateSocket, """{"action":"push","ch":"orders#btcusdt","data":{"orderSide":"buy","lastActTime":1583853365586,"clientOrderId":"abc123","orderStatus":"submitted","symbol":"btcusdt","eventType":"creation","type":"buy-limit","orderPrice":"10000","orderCreateTime":1583853365586,"orderSize":"0.0001","orderId":27163533,"accountId":1234}}""");
+        // As HTXPrivateExchange reads the orders channel.
+        var order = privateSocket.DeserializeObject<HTX_Spot_Order>(Assert.Single(pushes).Data.ToString());
         Assert.Equal(("27163533", "abc123", "btcusdt", "creation", "submitted", "buy-limit", "buy"), (order.OrderId, order.ClientOrderId, order.Symbol, order.EventType, order.OrderStatus, order.Type, order.OrderSide));
         Assert.Equal((10000m, 0.0001m, 1583853365586L, 1583853365586L), (order.OrderPrice, order.OrderSize, order.CreatedAt, order.LastActTime));
+    }
+
+    /// <summary>Calls the socket's protected ProcessData, as its receive loop does for each binary frame.</summary>
+    private static Task FeedCompressed(BosSocketBase socket, string frame)
+    {
+        using var output = new MemoryStream();
+        using (var gzip = new GZipStream(output, CompressionMode.Compress))
+        {
+            var bytes = Encoding.UTF8.GetBytes(frame);
+            gzip.Write(bytes, 0, bytes.Length);
+        }
+        return (Task)socket.GetType().GetMethod("ProcessData", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(socket, [output.ToArray()])!;
     }
 }

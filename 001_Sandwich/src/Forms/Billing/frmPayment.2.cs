@@ -1,7 +1,9 @@
+using QRCoder;
 using Sandwich.CustomControls;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
+using Sandwich.Utilities;
 using SquirrelLib;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;

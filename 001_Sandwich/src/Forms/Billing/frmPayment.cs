@@ -1,3 +1,4 @@
+using QRCoder;
 using Google.Authenticator;
 using HtmlAgilityPack;
 using SkiaSharp;

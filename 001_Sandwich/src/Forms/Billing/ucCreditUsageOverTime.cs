@@ -339,7 +339,7 @@ namespace Sandwich.Forms.Billing
 
             // The datetime axis takes milliseconds since the Unix epoch, so a tally one day after
             // the epoch plots at x = 86,400,000.
-            var data = filteredList.OrderBy((re) => re.AsAtDate).Select((x) => new { x = x.AsAtDate.Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds, y = x.RunningTotal }).Cast<object>().ToArray();
+            var data = filteredList.OrderBy((re) => re.AsAtDate).Select((x) => new { x = x.AsAtDate.Subtract(DateTime.UnixEpoch).TotalMilliseconds, y = x.RunningTotal }).Cast<object>().ToArray();
 
             // Series 0 is the single line series added in SetupLineChart.
             _lineChart.UpdateSeriesData(0, data);

@@ -1,10 +1,12 @@
 using System.Text.Json;
 using MITEVEX.Engine.Exchanges.AltCoinTrader;
+using MITEVEX.Engine.ExchangesCore;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Logging;
 using Microsoft.Web.WebView2.WinForms;
 using WeifenLuo.WinFormsUI.Docking;
 using Sandwich.PortfolioManager.Forms;
+using MITEVEX.Engine.Markets;
 
 namespace Sandwich.Forms.Exchanges
 {

@@ -61,7 +61,7 @@ namespace Sandwich.Forms.PnLCard
             SelectionChanged();
 
             // The dark theme takes the black logo and the light theme the white one.
-            pbxIcon.Image = UserSettings.Instance.SelectedTheme == SelectedThemeEnum.Dark ? Resources.x_logo_black : Resources.x_logo_white;
+            pbxIcon.Image = UserSettings.Instance.SelectedTheme == Theme.Dark ? Resources.x_logo_black : Resources.x_logo_white;
         }
 
         private void SelectionChanged()

@@ -175,8 +175,8 @@ namespace Sandwich.Forms.PnLCard
                 string lblMarkPriceRounded = NumberUtils.ToNiceNumber(lblMarkPricePlaces);
                 lblMark.Text = lblMarkPriceRounded;
 
-                var entryDecimalPlaces = GetDecimalPlaces(lblEntryPricePlaces.Value);
-                var markDecimalPlaces = GetDecimalPlaces(lblMarkPricePlaces.Value);
+                var entryDecimalPlaces = GetDecimalPlaces(lblEntryPricePlaces);
+                var markDecimalPlaces = GetDecimalPlaces(lblMarkPricePlaces);
                 // Entry and mark are padded to the same number of decimal places. For example, an
                 // entry of 70930.85 (2 places) and a mark of 71373.4 (1 place) give diff 1, so one
                 // "0" is appended to the mark.

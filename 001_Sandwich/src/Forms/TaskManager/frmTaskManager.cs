@@ -177,7 +177,7 @@ public partial class frmTaskManager : Form
 
 			// Listen for external mute changes and update the mute menu icons
 			WinFormsServiceProvider.HelicopterMom.SubscribeToMuteUntilUpdated(
-				SWSubscribeType.Priority, OnMuteStatusChanged);
+				SWSubscribeType.Subscribe, OnMuteStatusChanged);
 		}
 		catch (Exception ex)
 		{
@@ -348,7 +348,7 @@ public partial class frmTaskManager : Form
 		switch (view)
 		{
 			case TaskManagerView.Insights: tmUC = new ucTaskManagerInsights(); break;
-			case TaskManagerView.Dashboard: tmUC = new ucTaskManagerDashboard(); break;
+			case TaskManagerView.Dashboard: tmUC = new ucTaskManagerInsights(); break;
 			case TaskManagerView.Feedback: tmUC = new ucFeedbackTM(); break;
 			case TaskManagerView.Logs: tmUC = new ucLogsTM(); break;
 			case TaskManagerView.Diagnostics: tmUC = new ucDiagnostics(); break;

@@ -1,11 +1,6 @@
 using Newtonsoft.Json;
 using QRCoder;
-using MITEVEX.Core.Extensions;
-using MITEVEX.Core.Utilities.Data;
 using MITEVEX.Engine.Automations;
-using MITEVEX.Engine.Symbols;
-using MITEVEX.Models.Symbols;
-using MITEVEX.Models.Telegram;
 using MITEVEX.Utilities;
 using Telegram.BotAPI;
 using Telegram.BotAPI.UpdatingMessages;

@@ -30,7 +30,7 @@ namespace Sandwich.SupportTools.InAppFeedback
         {
             InitializeComponent();
             DoubleBuffered = true;
-            WinFormsServiceProvider.SWFunnel.SubscribeToAppFeedback(SWSubscribeType.NewOnly, Logger_OnAppFeedback);
+            WinFormsServiceProvider.SWFunnel.SubscribeToAppFeedback(SWSubscribeType.Subscribe, Logger_OnAppFeedback);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Sandwich.SupportTools.InAppFeedback
                 var header = grd.Columns[e.ColumnIndex].HeaderText;
                 var model = (SWAppFeedback)grd.Rows[e.RowIndex].DataBoundItem;
 
-                if (model.LogLevel == LoggerLevel.FatalError)
+                if (model.LogLevel == LoggerLevel.Error)
                 {
                     // Selection colour is set too, so fatal rows stay red while selected.
                     e.CellStyle.SelectionForeColor = Color.Red;

@@ -1,17 +1,23 @@
 using log4net;
 using Newtonsoft.Json;
 using Sandwich.CustomControls;
+using Sandwich.Directors;
 using Sandwich.Forms;
+using Sandwich.MDIContainer;
+using Sandwich.Messenger;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Models;
 using Sandwich.Theming;
 
 
 using MITEVEX.Engine.Algos.Execution;
+using MITEVEX.Engine.Diagnostics;
 using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Messages;
 using MITEVEX.Engine.Services;
 using MITEVEX.Models;
 using Sandwich.PortfolioManager;
+using Sandwich.Forms.CustomControls;
 using MITEVEX.Engine.Logging;
 
 namespace Sandwich.SupportTools.OrderAudits

@@ -1,3 +1,4 @@
+using Sandwich.ServiceProviders;
 using MITEVEX.Engine.Exchanges;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.Theming;
@@ -132,8 +133,8 @@ namespace Sandwich.SupportTools.Utilities
                   {
                       try
                       {
-                          await TheCurrencyConverter.Instance.Init();
-                          await SandwichManager.Instance.LoadLastLoadedAccounts();
+                          await WinFormsServiceProvider.TheCurrencyConverter.Init();
+                          await WinFormsServiceProvider.SubWay.LoadLastLoadedAccounts();
                       }
                       catch (Exception ex)
                       {

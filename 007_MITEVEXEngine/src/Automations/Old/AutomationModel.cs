@@ -21,14 +21,6 @@ using MITEVEX.WebService.Models;
 
 namespace MITEVEX.Engine.Automations.Old;
 
-/// <summary>
-/// The timestamp is taken when the item is constructed, not when it is written out.
-/// </summary>
-public record AutomationNotificationLogItem(string Message, AutomationLogLevel LogLevel, Guid LoggedFrom) : AutomationLogItemBase(Message, LogLevel, LoggedFrom, SWDateTime.UTCNow)
-{
-    public override AutomationLogType AutomationLogType => AutomationLogType.NotificationWorker;
-}
-
 public abstract class IdentifiableAutomationModel
 {
     /// <summary>

@@ -13,4 +13,10 @@ public class KrakenFuturesMarketDataProvider : MarketDataProviderBase
         subWay, sWFunnel)
     {
     }
+
+    public override Task Init()
+    {
+        throw new NotImplementedException(this.GetType().Name +
+                                          " does not implement the method Init yet. Please log a feature request.");
+    }
 }

@@ -14,4 +14,16 @@ public class KrakenFuturesPrivateExchange : PrivateExchangeBase
         exchangeServicePackage, subWay, sWFunnel)
     {
     }
+
+    public override Task Init()
+    {
+        throw new NotImplementedException(this.GetType().Name +
+                                          " does not implement the method Init yet. Please log a feature request.");
+    }
+
+    internal override Task<SWApiKeyValidationResultInfo> ValidateApiKey(ValidationParameters validationParameter)
+    {
+        throw new NotImplementedException(this.GetType().Name +
+                                          " does not implement the method ValidateApiKey yet. Please log a feature request.");
+    }
 }

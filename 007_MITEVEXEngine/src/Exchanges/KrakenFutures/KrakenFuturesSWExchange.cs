@@ -17,4 +17,15 @@ public class KrakenFuturesSWExchange : SWExchangeBase
         ClassificationHelper classificationHelper, SWFunnel sWFunnel) : base(privateExchangeBase, exchangeServicePackage, subWay, classificationHelper, sWFunnel)
     {
     }
+
+    public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
+    {
+        return new List<ExchangeInstrumentKind>() { ExchangeInstrumentKind.Future };
+    }
+
+    protected override Task AssignClientIdToOrder(SWPlaceOrder order, ExchangeInstrumentKind exchangeInstrumentKind, SWPlaceOrderFeedback sWPlaceOrderFeedback)
+    {
+        throw new NotImplementedException(this.GetType().Name +
+                                          " does not implement the method AssignClientIdToOrder yet. Please log a feature request.");
+    }
 }

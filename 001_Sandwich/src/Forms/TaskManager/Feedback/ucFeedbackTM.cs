@@ -26,7 +26,7 @@ namespace Sandwich.Forms.TaskManager.Feedback
     {
       // Both subscriptions are dropped on every Dispose call, whatever the disposing flag, because
       // the static ThemeChanged event would otherwise keep this control reachable.
-      ServiceProviders.WinFormsServiceProvider.SWFunnel.SubscribeToAppFeedback(SWSubscribeType.Unsubscribe, Logger_OnAppFeedback);
+      ServiceProviders.WinFormsServiceProvider.SWFunnel.SubscribeToAppFeedback(SWSubscribeType.UnSubscribe, Logger_OnAppFeedback);
       ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 
       if (disposing && components != null)
@@ -98,7 +98,7 @@ namespace Sandwich.Forms.TaskManager.Feedback
         var headerText = dgv.Columns[e.ColumnIndex].HeaderText;
         var spaws = (SWAppFeedback)dgv.Rows[e.RowIndex].DataBoundItem;
 
-        if (spaws.LogLevel == LoggerLevel.error)
+        if (spaws.LogLevel == LoggerLevel.Error)
         {
           // Setting the selection colour too keeps error rows red while selected.
           e.CellStyle.SelectionForeColor = Color.Red;
@@ -106,7 +106,7 @@ namespace Sandwich.Forms.TaskManager.Feedback
         }
 
         // Matches on header text, so this depends on the "Name" header of the ExchangeName column.
-        if (headerText == "Name" && spaws.ExchangeName == ExchangeName.none)
+        if (headerText == "Name" && spaws.ExchangeName == ExchangeName.None)
         {
           e.Value = "";
           return;
@@ -163,10 +163,10 @@ namespace Sandwich.Forms.TaskManager.Feedback
     {
       switch (logLevel)
       {
-        case LoggerLevel.debug: { return ThemeColors.LoadingBlue; }
-        case LoggerLevel.information: { return ThemeColors.Gray; }
-        case LoggerLevel.warning: { return ThemeColors.OM_Unstable; }
-        case LoggerLevel.error: { return ThemeColors.OM_Offline; }
+        case LoggerLevel.Debug: { return ThemeColors.LoadingBlue; }
+        case LoggerLevel.Info: { return ThemeColors.Gray; }
+        case LoggerLevel.Warn: { return ThemeColors.OM_Unstable; }
+        case LoggerLevel.Error: { return ThemeColors.OM_Offline; }
         default: { return ThemeColors.Gray; }
       }
     }

@@ -112,11 +112,11 @@ namespace Sandwich.Forms.TaskManager.Insights
         /// </summary>
         private NannyStatusLevel StatusLightUpdate(long? difference)
         {
-            if (difference is null) return NannyStatusLevel.NoData;
+            if (difference is null) return NannyStatusLevel.Unknown;
 
             else if (Math.Abs((long)difference) > 2500) return NannyStatusLevel.Critical;
             else if (Math.Abs((long)difference) > 2000) return NannyStatusLevel.Warning;
-            else return NannyStatusLevel.OK;
+            else return NannyStatusLevel.Good;
         }
     }
 }

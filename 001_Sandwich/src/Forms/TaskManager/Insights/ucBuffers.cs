@@ -40,7 +40,7 @@ namespace Sandwich.Forms.TaskManager.Insights
             Utils.SetDataGridDoubleBuffered(dgvAllBuffers);
             Utils.SetDataGridDoubleBuffered(dgvAlertBuffers);
 
-            _buffersNanny.SubscribeToDataUpdated(SWSubscribeType.OnDataUpdated, DisplayBuffersUpdated);
+            _buffersNanny.SubscribeToDataUpdated(SWSubscribeType.Subscribe, DisplayBuffersUpdated);
             //This sets the red/green light to the middle of the columns            
             dgvAllBuffers.CellPainting += dgv_CellPainting;
             dgvAlertBuffers.CellPainting += dgv_CellPainting;
@@ -68,7 +68,7 @@ namespace Sandwich.Forms.TaskManager.Insights
 
                 // Only users holding the discard-toggle permission see the column. Without it the
                 // column stays hidden and cannot be used.
-                if (WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(MITEVEX.WebService.Models.Permission.Buffers_Toggle_Discard_Work))
+                if (WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(MITEVEX.WebService.Models.Permission.CanChangeBufferDiscardWork))
                 {
                     dgvAllBuffers.Columns["DiscardWork"].Visible = true;
                 }
@@ -269,11 +269,11 @@ namespace Sandwich.Forms.TaskManager.Insights
         {
             switch (BufferStatusLight)
             {
-                case OnlineStatus.Healthy:
+                case OnlineStatus.Online:
                     return ThemeColors.OM_Online;
                 case OnlineStatus.Unstable:
                     return ThemeColors.OM_Unstable;
-                case OnlineStatus.Down:
+                case OnlineStatus.Offline:
                     return ThemeColors.OM_Offline;
                 // Any state other than the three listed shows the loading colour.
                 default:
@@ -427,7 +427,7 @@ namespace Sandwich.Forms.TaskManager.Insights
             // Both subscriptions made in the constructor are undone here. Otherwise the theme
             // event and the nanny keep calling into a disposed control.
             ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
-            _buffersNanny.SubscribeToDataUpdated(SWSubscribeType.Unsubscribe, DisplayBuffersUpdated);
+            _buffersNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, DisplayBuffersUpdated);
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -39,8 +39,8 @@ public partial class ucExchangeStability : UserControl {
         dgvStability.DataSource = _bindingList;
         dgvStability.CellPainting += DgvStability_CellPainting;
 
-        _stabilityNanny.SubscribeToStatusChanged(SWSubscribeType.WeakRef, _stabilityNanny_StatusChanged);
-        _stabilityNanny.SubscribeToDataUpdated(SWSubscribeType.WeakRef, _stabilityNanny_DataUpdated);
+        _stabilityNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _stabilityNanny_StatusChanged);
+        _stabilityNanny.SubscribeToDataUpdated(SWSubscribeType.Subscribe, _stabilityNanny_DataUpdated);
     }
     #endregion
 
@@ -266,8 +266,8 @@ public partial class ucExchangeStability : UserControl {
     protected override void Dispose(bool disposing) {
         // Unsubscribing happens whatever the value of disposing, so no update reaches a disposed
         // grid.
-        _stabilityNanny.SubscribeToDataUpdated(SWSubscribeType.Unsubscribe, _stabilityNanny_DataUpdated);
-        _stabilityNanny.SubscribeToStatusChanged(SWSubscribeType.Unsubscribe, _stabilityNanny_StatusChanged);
+        _stabilityNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, _stabilityNanny_DataUpdated);
+        _stabilityNanny.SubscribeToStatusChanged(SWSubscribeType.UnSubscribe, _stabilityNanny_StatusChanged);
 
         ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 

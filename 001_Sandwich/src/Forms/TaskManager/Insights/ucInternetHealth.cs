@@ -35,8 +35,8 @@ namespace Sandwich.Forms.TaskManager.Insights
 
 			dataGridView1.CellPainting += DataGridView1_Paint;
 
-			_internetHealthNanny.SubscribeToDataUpdated(SWSubscribeType.NotifyAndForget, InternetHealthUpdated);
-			_internetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.NotifyAndForget, _internetHealthNanny_StatusChanged);
+			_internetHealthNanny.SubscribeToDataUpdated(SWSubscribeType.Subscribe, InternetHealthUpdated);
+			_internetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _internetHealthNanny_StatusChanged);
 
 		}
 
@@ -68,8 +68,8 @@ namespace Sandwich.Forms.TaskManager.Insights
 
 		protected override void Dispose(bool disposing)
 		{
-			_internetHealthNanny.SubscribeToDataUpdated(SWSubscribeType.NotifyAndForget, InternetHealthUpdated, true);
-			_internetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.NotifyAndForget, _internetHealthNanny_StatusChanged, true);
+			_internetHealthNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, InternetHealthUpdated);
+			_internetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.UnSubscribe, _internetHealthNanny_StatusChanged);
 
 			this.timer1.Stop();
 			this.timer1.Dispose();
@@ -351,7 +351,7 @@ namespace Sandwich.Forms.TaskManager.Insights
 					// scale. A row is being painted, so the list is not empty here.
 					var worst = _endPointHealths.Max(x => x.WorstRoundTrip);
 
-					swSparkLinedgv.PaintSparkLine(e, chartValues, worst, SparkLineColorOverrides: color);
+					swSparkLinedgv.PaintSparkLine(e, chartValues, worst, lineColor: color);
 					e.Handled = true;
 					return;
 				}

@@ -157,7 +157,7 @@ public partial class ucRateLimits : UserControl
             {
                 rateLimit_Display = new RateLimit_Display();
                 rateLimit_Display.Update(kvp.Value);
-                rateLimit_Display.RateLimitStatus = NannyStatusLevel.Online;
+                rateLimit_Display.RateLimitStatus = NannyStatusLevel.Good;
                 rateLimit_Display.ExchangeIcon = ImageUtils.GetExchangeImage(kvp.Value.ExchangeName);
                 var exch = _currentlyLoadedExchanges.FirstOrDefault(x =>
                     x.SWExchangeInfo.KeyDTO.UniqueId == kvp.Value.ApiKeyUniqueId);
@@ -190,11 +190,11 @@ public partial class ucRateLimits : UserControl
         _tmrStatusLights.Stop();
         _tmrStatusLights.Dispose();
         ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
-        ServiceProviders.WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Unsubscribe,
+        ServiceProviders.WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.UnSubscribe,
             Instance_OnSwExchangeLoadChanged);
-        _rateLimitNanny.SubscribeToStatusChanged(SWSubscribeType.Unsubscribe, _rateLimitMonitorEngine_OnRateLimitWarning);
-        _rateLimitNanny.SubscribeToRateLimitsDeleted(SWSubscribeType.Unsubscribe, _rateLimitNanny_RateLimitsDeleted);
-        _rateLimitNanny.SubscribeToDataUpdated(SWSubscribeType.Unsubscribe, _rateLimitNanny_DataUpdated);
+        _rateLimitNanny.SubscribeToStatusChanged(SWSubscribeType.UnSubscribe, _rateLimitMonitorEngine_OnRateLimitWarning);
+        _rateLimitNanny.SubscribeToRateLimitsDeleted(SWSubscribeType.UnSubscribe, _rateLimitNanny_RateLimitsDeleted);
+        _rateLimitNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, _rateLimitNanny_DataUpdated);
         if (disposing && (components != null))
         {
             components.Dispose();
@@ -236,7 +236,7 @@ public partial class ucRateLimits : UserControl
                 btn.ForeColor = ThemeColors.LBL_PlainText;
                 // The hover shift is +80 on the dark theme and -80 otherwise. createSWRadioButton
                 // uses the same rule, so the two must stay in step.
-                var shiftAmount = UserSettings.Instance.SelectedTheme == ThemeType.dark ? 80 : -80;
+                var shiftAmount = UserSettings.Instance.SelectedTheme == Theme.Dark ? 80 : -80;
                 btn.HoverColor = ThemeColors.ShiftColor(btn.BackColor,shiftAmount);
             }
         }
@@ -437,7 +437,7 @@ public partial class ucRateLimits : UserControl
                 {
                     if (alert.AlertTime.AddSeconds(10) < DateTime.UtcNow)
                     {
-                        _rateLimitAlerts[alert.RateLimitDisplay.RateLimitModelUniqueId].RateLimitDisplay.RateLimitStatus = NannyStatusLevel.Online;
+                        _rateLimitAlerts[alert.RateLimitDisplay.RateLimitModelUniqueId].RateLimitDisplay.RateLimitStatus = NannyStatusLevel.Good;
                     }
 
                     alert.RateLimitDisplay.SetTimeAgo(alert.AlertTime);
@@ -921,7 +921,7 @@ public partial class ucRateLimits : UserControl
         control.Size = new Size(Math.Max(TextRenderer.MeasureText(ExchangeName.ToString(), control.Font).Width + 40,70) , 18);
         control.BackColor = ThemeColors.FRM_BackColor_DMA;
         control.ForeColor = ThemeColors.LBL_PlainText;
-        var shiftAmount = UserSettings.Instance.SelectedTheme == ThemeType.dark ? 80 : -80;
+        var shiftAmount = UserSettings.Instance.SelectedTheme == Theme.Dark ? 80 : -80;
         control.HoverColor = ThemeColors.ShiftColor(control.BackColor, shiftAmount);
         control.Text = ExchangeName.ToString();
         control.UseVisualStyleBackColor = true;
@@ -1004,8 +1004,8 @@ public partial class ucRateLimits : UserControl
         {
             foreach (var kvp in _exchangeStatusses)
             {
-                _exchangeStatusses[kvp.Key].SharedStatus = NannyStatusLevel.Online;
-                _exchangeStatusses[kvp.Key].PrivateStatus = NannyStatusLevel.Online;
+                _exchangeStatusses[kvp.Key].SharedStatus = NannyStatusLevel.Good;
+                _exchangeStatusses[kvp.Key].PrivateStatus = NannyStatusLevel.Good;
             }
             foreach (var rl in _allRateLimits.Values)
             {
@@ -1184,11 +1184,11 @@ public partial class ucRateLimits : UserControl
     {
         switch (rateLimitStatus)
         {
-            case NannyStatusLevel.Online:
+            case NannyStatusLevel.Good:
                 return ThemeColors.OM_Online;
-            case NannyStatusLevel.Unstable:
+            case NannyStatusLevel.Warning:
                 return ThemeColors.OM_Unstable;
-            case NannyStatusLevel.Offline:
+            case NannyStatusLevel.Critical:
                 return ThemeColors.OM_Offline;
             default:
                 return ThemeColors.OM_Loading;

@@ -30,8 +30,8 @@ namespace Sandwich.Forms.TaskManager.Insights
             dgvMemory.SetDataGridDoubleBuffered();
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
 
-            _systemStatusNanny.SubscribeToDataUpdated(SWSubscribeType.Soft, MetricsUpdated);
-            _systemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.Soft, _systemStatusNanny_StatusChanged);
+            _systemStatusNanny.SubscribeToDataUpdated(SWSubscribeType.Subscribe, MetricsUpdated);
+            _systemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _systemStatusNanny_StatusChanged);
 
             SetTheme();
         }
@@ -74,8 +74,8 @@ namespace Sandwich.Forms.TaskManager.Insights
         protected override void Dispose(bool disposing)
         {
             ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
-            _systemStatusNanny.SubscribeToDataUpdated(SWSubscribeType.Unsubscribe, MetricsUpdated);
-            _systemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.Unsubscribe, _systemStatusNanny_StatusChanged);
+            _systemStatusNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, MetricsUpdated);
+            _systemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.UnSubscribe, _systemStatusNanny_StatusChanged);
 
             if (disposing && (components != null))
             {
@@ -107,7 +107,7 @@ namespace Sandwich.Forms.TaskManager.Insights
             pnlHeader.BackColor = ThemeColors.WFL_TabColor;
             pnlDGV.BackColor = ThemeColors.FTR_SeparatorLineColor;
             this.BackColor = ThemeColors.FRM_BackColor_DMA;
-            dgvMemory.ApplyColorSchemeToDGV(false);
+            ThemeDGV.ApplyColorSchemeToDGV(dgvMemory, false);
             // Selection handling keeps a single item, so only one row may be selected.
             dgvMemory.MultiSelect = false;
 

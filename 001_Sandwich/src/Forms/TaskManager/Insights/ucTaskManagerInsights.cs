@@ -59,12 +59,12 @@ public class ucTaskManagerInsights : UserControl
 
             // Subscribing after the colours are seeded means a handler only ever replaces an
             // existing entry.
-            _bufferNanny.SubscribeToStatusChanged(SWSubscribeType.HMRun, _bufferNanny_StatusChanged);
-            _rateLimitNanny.SubscribeToStatusChanged(SWSubscribeType.HMRun, _rateLimitNanny_StatusChanged);
-            _internetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.HMRun, _internetHealthNanny_StatusChanged);
-            _systemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.HMRun, _systemStatusNanny_StatusChanged);
-            _timeSyncNanny.SubscribeToStatusChanged(SWSubscribeType.HMRun, _timeSyncNanny_StatusChanged);
-            _stabilityNanny.SubscribeToStatusChanged(SWSubscribeType.HMRun, _stabilityNanny_StatusChanged);
+            _bufferNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _bufferNanny_StatusChanged);
+            _rateLimitNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _rateLimitNanny_StatusChanged);
+            _internetHealthNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _internetHealthNanny_StatusChanged);
+            _systemStatusNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _systemStatusNanny_StatusChanged);
+            _timeSyncNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _timeSyncNanny_StatusChanged);
+            _stabilityNanny.SubscribeToStatusChanged(SWSubscribeType.Subscribe, _stabilityNanny_StatusChanged);
         }
         catch (Exception ex)
         {

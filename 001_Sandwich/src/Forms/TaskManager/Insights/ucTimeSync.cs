@@ -38,8 +38,8 @@ namespace Sandwich.Forms.TaskManager.Insights
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
 
             // Weak subscriptions, so the nanny's handler list does not keep this control alive.
-            _timeSyncNanny.SubscribeToDataUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.WeakReference, TimeSyncDisplayUpdated);
-            _timeSyncNanny.SubscribeToStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.WeakReference, SyncButtonUpdated);
+            _timeSyncNanny.SubscribeToDataUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, TimeSyncDisplayUpdated);
+            _timeSyncNanny.SubscribeToStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, SyncButtonUpdated);
 
             dgvTimeSync.CellPainting += dgv_CellPainting;
 
@@ -82,7 +82,7 @@ namespace Sandwich.Forms.TaskManager.Insights
 
                 // Sets the labels and button from the current status before the first status event
                 // arrives.
-                await SyncButtonUpdated(new StatusChangedDTO<NannyStatus>(new NannyStatus(NannyStatusLevel.Grey, SWDateTime.UTCNow), _timeSyncNanny.Status));
+                await SyncButtonUpdated(new StatusChangedDTO<NannyStatus>(new NannyStatus(NannyStatusLevel.Unknown, SWDateTime.UTCNow), _timeSyncNanny.Status));
 
                 dgvTimeSync.DataSource = _allDisplayObjects;
                 dgvTimeSync.Sort(dgvTimeSync.Columns["Source"], System.ComponentModel.ListSortDirection.Ascending);
@@ -153,7 +153,7 @@ namespace Sandwich.Forms.TaskManager.Insights
 
                     // Grey rows are drawn against a 2000 ms threshold in the unstable colour. All
                     // other rows get a plain line in their status colour.
-                    if (_allDisplayObjects[e.RowIndex].TimeDataStatusLight == NannyStatusLevel.Grey)
+                    if (_allDisplayObjects[e.RowIndex].TimeDataStatusLight == NannyStatusLevel.Unknown)
                     {
                         // Cells read _allDisplayObjects by row index, so grid row order has to
                         // match the bound list order. RestoreDGVSelection and dgvTimeSync_Sorted
@@ -279,7 +279,7 @@ namespace Sandwich.Forms.TaskManager.Insights
 
                 // The clear runs after the merge, so while offline the grid is always empty. Rows
                 // are rebuilt from the next snapshot once the network is back.
-                if (_internetHealthNanny.Status.OnlineStatus == OnlineStatus.TemporarilyOffline)
+                if (_internetHealthNanny.Status.OnlineStatus == OnlineStatus.Unstable)
                 {
                     _allDisplayObjects.Clear();
                 }
@@ -383,11 +383,11 @@ namespace Sandwich.Forms.TaskManager.Insights
 
                 // Yellow means out of sync. Green and Grey both show as synced with the button
                 // disabled. Any other level leaves the labels and button as they are.
-                if (_timeSyncNanny.Status.StatusLevel == NannyStatusLevel.Yellow)
+                if (_timeSyncNanny.Status.StatusLevel == NannyStatusLevel.Warning)
                 {
                     // While offline a sync cannot be done, so the button is disabled even though
                     // the clock is out of sync.
-                    if (_internetHealthNanny.Status.OnlineStatus == OnlineStatus.TemporarilyOffline)
+                    if (_internetHealthNanny.Status.OnlineStatus == OnlineStatus.Unstable)
                     {
                         lblSyncStatus.Text = "Network offline";
                         lblText.Text = "PC time out of synced status at: " + DateTime.UtcNow.ToString("g");
@@ -403,7 +403,7 @@ namespace Sandwich.Forms.TaskManager.Insights
                         btnSync.Text = "Sync Now";
                     }
                 }
-                else if (_timeSyncNanny.Status.StatusLevel == NannyStatusLevel.Green || _timeSyncNanny.Status.StatusLevel == NannyStatusLevel.Grey)
+                else if (_timeSyncNanny.Status.StatusLevel == NannyStatusLevel.Good || _timeSyncNanny.Status.StatusLevel == NannyStatusLevel.Unknown)
                 {
                     lblSyncStatus.Text = "Synced";
                     lblText.Text = "PC time in synced status at: " + DateTime.UtcNow.ToString("g");
@@ -428,10 +428,10 @@ namespace Sandwich.Forms.TaskManager.Insights
                 lblText.Text = "PC time out of synced status at: " + DateTime.UtcNow.ToString("g");
                 btnSync.Enabled = false;
                 btnSync.Text = "Syncing Now";
-                Utils.SetPcUtcTime(_timeSyncNanny.SyncTimeDifference);
+                TimeHelper.SetPCDateTimeUsingDiff(_timeSyncNanny.SyncTimeDifference);
                 // SyncButtonUpdated reads the nanny's own status, not this argument. If the nanny
                 // still reports Yellow, the button comes back as "Sync Now".
-                await SyncButtonUpdated(new StatusChangedDTO<NannyStatus>(new NannyStatus(NannyStatusLevel.Green, SWDateTime.UTCNow), _timeSyncNanny.Status));
+                await SyncButtonUpdated(new StatusChangedDTO<NannyStatus>(new NannyStatus(NannyStatusLevel.Good, SWDateTime.UTCNow), _timeSyncNanny.Status));
 
             }
             catch (Exception ex)
@@ -450,8 +450,8 @@ namespace Sandwich.Forms.TaskManager.Insights
             ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             // Dispose resubscribes both handlers with a strong reference. Any change here also
             // decides whether the nanny keeps this control reachable after disposal.
-            _timeSyncNanny.SubscribeToDataUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.StrongReference, TimeSyncDisplayUpdated);
-            _timeSyncNanny.SubscribeToStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.StrongReference, SyncButtonUpdated);
+            _timeSyncNanny.SubscribeToDataUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, TimeSyncDisplayUpdated);
+            _timeSyncNanny.SubscribeToStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, SyncButtonUpdated);
             if (disposing && (components != null))
             {
                 components.Dispose();

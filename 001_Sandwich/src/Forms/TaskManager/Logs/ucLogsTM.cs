@@ -43,7 +43,7 @@ namespace Sandwich.Forms.TaskManager.Logs
         protected override void Dispose(bool disposing)
         {
             // Unsubscribe from events
-            WinFormsServiceProvider.Logger.SubscribeToLogEvents(MITEVEX.Models.EngineModels.SWSubscribeType.Unsubscribe, LoggerSync_OnLog);
+            WinFormsServiceProvider.Logger.SubscribeToLogEvents(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, LoggerSync_OnLog);
             Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 
             if (disposing && (components != null))
@@ -61,7 +61,7 @@ namespace Sandwich.Forms.TaskManager.Logs
             {
                 lock (_dgvLockObject)
                 {
-                    Theming.ThemeDGV.ApplyColorSchemeToDGV(dgvLog, showCheckBoxes: false);
+                    Theming.ThemeDGV.ApplyColorSchemeToDGV(dgvLog, false);
                     // Overrides the designer's row height of 20 each time the theme is applied.
                     dgvLog.RowTemplate.Height = 25;
                     dgvLog.ColumnHeadersHeight = 25;
@@ -104,7 +104,7 @@ namespace Sandwich.Forms.TaskManager.Logs
 
                 // Limit to recent messages only
                 lstLoggerPublishedMessagesSincePageLoad =
-                    lstLoggerPublishedMessagesSincePageLoad.TakeLast(_maxDataRows);
+                    lstLoggerPublishedMessagesSincePageLoad.TakeLast(_maxDataRows).ToList();
 
                 // Each event is inserted at index 0, so the last one ends up on top. For example,
                 // history A, B, C is shown as C, B, A, newest first, matching live inserts.

@@ -62,8 +62,8 @@ namespace Sandwich.Forms.TaskManager.Security
             ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             // Unsubscribing runs whatever the value of disposing, so the handlers are detached
             // even on the finalizer path.
-            _securityNanny.SubscribeToDataUpdated(SWSubscribeType.Unsubscribe, _securityNanny_DataUpdated);
-            _securityNanny.SubscribeToStatusChanged(SWSubscribeType.Unsubscribe, _securityNanny_StatusChanged);
+            _securityNanny.SubscribeToDataUpdated(SWSubscribeType.UnSubscribe, _securityNanny_DataUpdated);
+            _securityNanny.SubscribeToStatusChanged(SWSubscribeType.UnSubscribe, _securityNanny_StatusChanged);
 
             if (disposing && (components != null)) {
                 components.Dispose();
@@ -234,9 +234,9 @@ namespace Sandwich.Forms.TaskManager.Security
         private async Task PaintLabelLight(Label label, NannyStatusLevel? status)
         {
             try {
-                if (status > NannyStatusLevel.OK) {
+                if (status > NannyStatusLevel.Good) {
                     using (Graphics g = label.CreateGraphics()) {
-                        using (Brush br = new SolidBrush(status == NannyStatusLevel.Unstable ? ThemeColors.OM_Unstable : ThemeColors.OM_Offline)) {
+                        using (Brush br = new SolidBrush(status == NannyStatusLevel.Warning ? ThemeColors.OM_Unstable : ThemeColors.OM_Offline)) {
                             g.SmoothingMode = SmoothingMode.HighQuality;
 
                             g.FillEllipse(br, label.Right, label.Bottom, 12, 12);
@@ -261,15 +261,15 @@ namespace Sandwich.Forms.TaskManager.Security
 
                 if (sender is swLabel label) {
                     labelStatus = label.Tag is SecurityMetricsWithLights securityMetric ? securityMetric switch {
-                        SecurityMetricsWithLights.PasswordRequired => _securityNanny.Snapshot.IsPasswordRequired.Status.GetValueOrDefault(NannyStatusLevel.OK),
-                        SecurityMetricsWithLights.FirewallEnabled => _securityNanny.Snapshot.IsFirewalleEnabled.Status.GetValueOrDefault(NannyStatusLevel.OK),
-                        SecurityMetricsWithLights.OSUpdatesPending => _securityNanny.Snapshot.PendingUpdates.Status.GetValueOrDefault(NannyStatusLevel.OK),
-                        SecurityMetricsWithLights.FailedLogins => _securityNanny.Snapshot.FailedLogins.Status.GetValueOrDefault(NannyStatusLevel.OK),
-                        _ => NannyStatusLevel.OK,
-                    } : NannyStatusLevel.OK;
+                        SecurityMetricsWithLights.PasswordRequired => _securityNanny.Snapshot.IsPasswordRequired.Status.GetValueOrDefault(NannyStatusLevel.Good),
+                        SecurityMetricsWithLights.FirewallEnabled => _securityNanny.Snapshot.IsFirewalleEnabled.Status.GetValueOrDefault(NannyStatusLevel.Good),
+                        SecurityMetricsWithLights.OSUpdatesPending => _securityNanny.Snapshot.PendingUpdates.Status.GetValueOrDefault(NannyStatusLevel.Good),
+                        SecurityMetricsWithLights.FailedLogins => _securityNanny.Snapshot.FailedLogins.Status.GetValueOrDefault(NannyStatusLevel.Good),
+                        _ => NannyStatusLevel.Good,
+                    } : NannyStatusLevel.Good;
 
                     // Relies on every warning level having a larger enum value than OK.
-                    if (labelStatus > NannyStatusLevel.OK) {
+                    if (labelStatus > NannyStatusLevel.Good) {
                         using (Brush statusBrush = new SolidBrush(labelStatus.GetStatusColor())) {
                             // Get the font and text for the label
                             var font = label.Font;

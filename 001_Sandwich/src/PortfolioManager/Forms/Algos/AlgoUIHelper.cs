@@ -9,6 +9,12 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using MITEVEX.Engine.Models.Private;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.Algos;
+using MITEVEX.Models.EngineModels.Algos.Execution;
+using MITEVEX.Models.Interfaces.Algos.Execution;
 
 namespace Sandwich.PortfolioManager.Forms.Algos
 {

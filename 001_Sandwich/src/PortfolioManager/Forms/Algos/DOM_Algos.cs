@@ -1,5 +1,4 @@
 using Sandwich.CustomControls.AdvancedDataGridView;
-using Sandwich.Engines;
 using Sandwich.ServiceProviders;
 using MITEVEX.Engine.Algos.Execution.Models;
 using MITEVEX.Engine.Credentials;
@@ -10,7 +9,6 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Instruments;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Models.Logging;
 using MITEVEX.Models.SubscriptionModels;

@@ -1,9 +1,6 @@
 using System.Windows.Forms;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Algos.Execution.Funnel;
-using MITEVEX.Models.EngineModels.Algos.Execution.TWAP;
-using MITEVEX.Models.EngineModels.Algos.Execution.Relative;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Models.UIModels;
 using MITEVEX.Utilities;

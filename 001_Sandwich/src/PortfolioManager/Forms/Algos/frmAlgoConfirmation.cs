@@ -1,9 +1,7 @@
-using Sandwich.AlgoOrder;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
-using MITEVEX.Core.SWClasses;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;

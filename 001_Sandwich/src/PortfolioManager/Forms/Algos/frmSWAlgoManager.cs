@@ -1,7 +1,4 @@
-using Sandwich.PortfolioManager.Forms.Orders;
 using Sandwich.Theming;
-using MITEVEX.Core.Models;
-using MITEVEX.Utilities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,7 +21,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             _changeAlgosBuffer = ServiceProviders.WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<AlgoSummaryEventArgs>(
                 SelectNewInsight, 150, "AlgoManagerSelectInsight", null);            
 
-            _timerDetailCacheChecker = new Timer();
+            _timerDetailCacheChecker = new System.Windows.Forms.Timer();
             _timerDetailCacheChecker.Interval = 500; //it's pretty fast to just reload it.
             _timerDetailCacheChecker.Tick += timer1_Tick;
 
@@ -224,7 +221,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             insight.Dispose();
             insight = null;
         }
-        private Timer _timerDetailCacheChecker = new Timer();
+        private System.Windows.Forms.Timer _timerDetailCacheChecker = new System.Windows.Forms.Timer();
 
 
         /// <summary>

@@ -1,10 +1,6 @@
 using Newtonsoft.Json;
-using MITEVEX.Models.DTO.API.Request_Response.Algorithm.Execution;
-using MITEVEX.Models.DTO.XchAcc;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Algos.Paths.Hummingbird.NoRebalance;
-using MITEVEX.Models.EngineModels.FIX;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Models.Logging;
 using MITEVEX.Models.SubscriptionModels;
@@ -13,7 +9,6 @@ using MITEVEX.Utilities;
 using MITEVEX.Utilities.Algos;
 using MITEVEX.Utilities.Buffers;
 using MITEVEX.WebService.Models;
-using Sandwich.Configuration;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;

@@ -8,7 +8,6 @@ using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
-using Sandwich.PortfolioManager.Forms.Base;
 using Sandwich.Properties;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;

@@ -1,9 +1,8 @@
+using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Models.Strategies;
 using Sandwich.PortfolioManager.Models;
-using Sandwich.SupportTools.OrderAudits;
 using Sandwich.Theming;
 using System;
 using System.Collections.Generic;
@@ -37,7 +36,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
         public event EventHandler OnAlgoSummaryClearOrRemovedClicked;
 
-        private IExecutionAlgo _algo;
+        private ISessionAlgo _algo;
         private Dictionary<AlgoInsightView, UserControl> _insightViews = new Dictionary<AlgoInsightView, UserControl>();
         public ucAlgoInsights()
         {
@@ -91,7 +90,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         /// Only views already built are updated here. Views built later get the stored algo when
         /// they are first shown, which is why _algo is assigned before anything else.
         /// </summary>
-        public Task SelectAlgo(IExecutionAlgo algo)
+        public Task SelectAlgo(ISessionAlgo algo)
         {   
             _algo = algo;
 
@@ -237,8 +236,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     uc.Padding = new Padding(0, 4, 0, 0);
                     return uc;
                 case AlgoInsightView.OrdersAudit:
-                    uc = new ucOrderAuditSummary();
-                    ((ucOrderAuditSummary)uc).ShowFilters = false;
+                    uc = new SupportTools.OrderAudits.ucOrderAuditSummary();
+                    ((SupportTools.OrderAudits.ucOrderAuditSummary)uc).ShowFilters = false;
                     uc.Padding = new Padding(0, 3, 0, 0);
                     return uc;
                 case AlgoInsightView.Feedback:                    

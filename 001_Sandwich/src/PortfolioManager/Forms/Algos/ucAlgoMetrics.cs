@@ -1,17 +1,9 @@
 using MITEVEX.Models.DTO.Algo.Execution;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using Sandwich.CustomControls;
-using Sandwich.Enums.Algos;
-using Sandwich.Enums.Algos.Counter;
-using Sandwich.PortfolioManager.Classes.Algos.Execution.UI;
-using Sandwich.Enums.Algos.Referenced;
-using Sandwich.Enums;
 using Sandwich.PortfolioManager.Forms.Algos.Charting;
 using Sandwich.Theming;
-using MITEVEX.Models.Algo.Execution.Referenced.Pricing;
-using MITEVEX.Models.DTO.Algo.Execution.Referenced.Pricing;
 using MITEVEX.Models.DTO.Algo.Execution;
-using Sandwich.Enums.Algos.Execution.Referenced;
 using System.Collections.Generic;
 using System;
 using System.Drawing;

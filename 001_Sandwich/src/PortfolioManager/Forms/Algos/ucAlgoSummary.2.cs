@@ -1,28 +1,14 @@
-using Sandwich.DataGridViewHelpers;
-using Sandwich.DataGridViewHelpers.Exporting;
-using Sandwich.DataGridViewHelpers.Filtering;
-using Sandwich.DataGridViewHelpers.Interfaces;
-using Sandwich.PortfolioManager.Classes;
-using Sandwich.PortfolioManager.Forms.DMA;
-using Sandwich.PortfolioManager.Forms.DMAPro;
-using Sandwich.SWDataSource;
 using Sandwich.Theming;
-using SW.Audits;
-using SW.Audits.Data;
-using SW.Audits.Enums;
-using MITEVEX.Engine.Algos.Configuration;
 using MITEVEX.Engine.Algos.Execution;
-using MITEVEX.Engine.Audits;
-using MITEVEX.Engine.Buffers;
-using MITEVEX.Engine.Buffers.Algos;
-using MITEVEX.Engine.Connectivity.WebSockets;
-using MITEVEX.Engine.DataBuffers;
 using MITEVEX.Engine.Exchanges;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.Algos.Execution;
+using MITEVEX.Models.Interfaces.Algos.Execution;
 
 namespace Sandwich.PortfolioManager.Forms.Algos
 {
@@ -40,7 +26,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
 			public MITEVEX.WebService.Models.ExchangeName Exchange { get; set; }
 
-			public AlgorithmCreationSource CreationSource { get; set; }
+			public MITEVEX.WebService.Models.OrderCreationSource CreationSource { get; set; }
 
 			public string Account { get; set; }
 
@@ -116,23 +102,6 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			catch (Exception ex)
 			{
 				MITEVEX.Engine.Logging.Loggers.Instance?.LoggerSync?.Error_UI(ex, "cmsOptions_Opening");
-			}
-		}
-
-		private async void miMoveToAutomation_Click(object sender, EventArgs e)
-		{
-			try
-			{
-				if (!CanMoveAlgoToAutomation(out ISessionAlgo algo) || algo is null)
-					return;
-				
-				// Any result whose first element is not true counts as a failed write.
-				if (await algo.File_WriteAsync() is not (true, _))
-					SandwichMessageBox.ShowError("Failed to write algo file.");
-			}
-			catch (Exception ex)
-			{
-				MITEVEX.Engine.Logging.Loggers.Instance?.LoggerSync?.Error_UI(ex, "miMoveToAutomation_Click");
 			}
 		}
 

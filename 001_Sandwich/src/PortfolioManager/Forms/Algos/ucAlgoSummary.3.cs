@@ -1,22 +1,13 @@
-using MITEVEX.Engine.Algos.Static;
 using System.ComponentModel;
-using SW.UI.Components;
 using System.Windows.Forms;
-using Sandwich.PortfolioManager.Forms.Events;
 using MITEVEX.Engine.Algos.Execution;
-using static Sandwich.PortfolioManager.Forms.Flags;
 using HtmlAgilityPack;
-using algoSummary = MITEVEX.WebService.Caller.In_Summary;
 using System.Net.Http.Json;
 using MITEVEX.Engine.Exchanges;
 using System.Reflection.Metadata;
-using MITEVEX.Engine.Algos.opCenter;
 using System.ComponentModel.Design;
-using static Sandwich.PortfolioManager.Caches.CacheManager;
-using MITEVEX.Engine.Algos.Assets.Abstract;
 using System.Security.Cryptography;
 using System.Collections.Concurrent;
-using MITEVEX.Models.MarketData_Structs;
 using System.Windows.Forms.VisualStyles;
 using System.Runtime.CompilerServices;
 

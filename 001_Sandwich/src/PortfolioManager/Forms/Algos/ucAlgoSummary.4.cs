@@ -1,4 +1,3 @@
-using Sandwich.PortfolioManager.Forms.Algos.Stats;
 using MITEVEX.Engine;
 using System;
 using System.Collections.Generic;
@@ -7,23 +6,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Sandwich.CustomControls;
-using Sandwich.Models;
 using WeifenLuo.WinFormsUI.Docking;
-using Sandwich.PortfolioManager.Forms.GridFilters.Classes;
-using Sandwich.PortfolioManager.Forms.PreTrade;
-using MITEVEX.Engine.Algos.Grid;
 using MITEVEX.Engine.Algos.Execution;
-using MITEVEX.Engine.Market;
 using MITEVEX.Engine.Logging;
 using Sandwich.PortfolioManager.Forms.Automation;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using System.ComponentModel;
 using Keys = System.Windows.Forms.Keys;
-using Sandwich.PortfolioManager.Forms.Managers.TallyManager;
-using Sandwich.Models.Converters;
-using SandwichTelegram;
-using MITEVEX.Engine.Monitors;
-using Sandwich.Models.Reconciliation;
 
 namespace Sandwich.PortfolioManager.Forms.Algos;
 
@@ -240,71 +229,6 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 		}
 	}
 
-	private async void miCloneEditFull_Click(object? sender, EventArgs e)
-	{
-		try
-		{
-			if (dgv.SelectedRows.Count == 1 && dgv.SelectedRows[0].DataBoundItem is AlgoDisplaySummary algo)
-				await CloneAndEditAlgo(algo, false);
-		}
-		catch (Exception x)
-		{
-			Loggers.Instance?.LoggerSync?.Error_UI(x, "miCloneEditFull_Click");
-		}
-	}
-
-	private async void miCloneEditRemaining_Click(object? sender, EventArgs e)
-	{
-		try
-		{
-			if (dgv.SelectedRows.Count == 1 && dgv.SelectedRows[0].DataBoundItem is AlgoDisplaySummary algo)
-				await CloneAndEditAlgo(algo, true);
-		}
-		catch (Exception x)
-		{
-			Loggers.Instance?.LoggerSync?.Error_UI(x, "miCloneEditRemaining_Click");
-		}
-	}
-
-	private async void miCloneAlgo_Click(object? sender, EventArgs e)
-	{
-		try
-		{
-			if (dgv.SelectedRows.Count == 1 && dgv.SelectedRows[0].DataBoundItem is AlgoDisplaySummary algo)
-				await TryCloneAlgo(algo, false);
-		}
-		catch (Exception x)
-		{
-			Loggers.Instance?.LoggerSync?.Error_UI(x, "miCloneAlgo_Click");
-		}
-	}
-
-	private async void miCloneAlgoRemaining_Click(object? sender, EventArgs e)
-	{
-		try
-		{
-			if (dgv.SelectedRows.Count == 1 && dgv.SelectedRows[0].DataBoundItem is AlgoDisplaySummary algo)
-				await TryCloneAlgo(algo, true);
-		}
-		catch (Exception x)
-		{
-			Loggers.Instance?.LoggerSync?.Error_UI(x, "miCloneAlgoRemaining_Click");
-		}
-	}
-
-	private async void miDetail_Click(object? sender, EventArgs e)
-	{
-		try
-		{
-			if (dgv.SelectedRows.Count == 1 && dgv.SelectedRows[0].DataBoundItem is AlgoDisplaySummary algo)
-				await ShowAlgoDetail(algo.MainAlgo);
-		}
-		catch (Exception x)
-		{
-			Loggers.Instance?.LoggerSync?.Error_UI(x, "miDetail_Click");
-		}
-	}
-
 	private async void miMoveToAutomation_Click(object? sender, EventArgs e)
 	{
 		try
@@ -327,19 +251,6 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 		catch (Exception x)
 		{
 			Loggers.Instance?.LoggerSync?.Error_UI(x, "miMoveToAutomation_Click");
-		}
-	}
-
-	private async void miRemove_Click(object? sender, EventArgs e)
-	{
-		try
-		{
-			if (dgv.SelectedRows.Count == 1 && dgv.SelectedRows[0].DataBoundItem is AlgoDisplaySummary algo)
-				await RemoveAlgos(new List<DisplayAlgo> {algo.MainAlgo});
-		}
-		catch (Exception x)
-		{
-			Loggers.Instance?.LoggerSync?.Error_UI(x, "miRemove_Click");
 		}
 	}
 }

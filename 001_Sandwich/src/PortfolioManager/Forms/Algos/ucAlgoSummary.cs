@@ -1,22 +1,15 @@
+﻿using MITEVEX.Models.Interfaces.Algos.Execution;
 using ConcurrentCollections;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Models;
 using Sandwich.Theming;
 using MITEVEX.Engine.Algos.Execution;
-using MITEVEX.Engine.Databasing.Tables;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
 using System.Diagnostics;
-using MITEVEX.Engine.Aggregating;
-using MITEVEX.Engine.Algos.Settings;
-using MITEVEX.Engine.Exchanges.API;
-using MITEVEX.Engine.Messaging;
 using MITEVEX.Engine.Settings;
 using MITEVEX.Models;
-using Sandwich.Exchanges;
-using MITEVEX.Engine.DMA;
-using Sandwich.Managers;
 
 namespace Sandwich.PortfolioManager.Forms.Algos;
 
@@ -76,7 +69,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
         return algos;
     }
 
-    private void ShowContextMenuForAlgo(IExecutionAlgo algo)
+    private void ShowContextMenuForAlgo(ISessionAlgo algo)
     {
         miRemove.Enabled = CanRemove(algo);
 
@@ -88,7 +81,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
     /// it is no longer Started and has no unfilled orders. Anything else, including cached algos
     /// that are still live, cannot be removed.
     /// </summary>
-    private bool CanRemove(IExecutionAlgo algo)
+    private bool CanRemove(ISessionAlgo algo)
     {
         if (algo is IHistoricAlgo)
         {
@@ -120,7 +113,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return;
         }
 
-        IExecutionAlgo? algoInsightAlgo = await SharedDisplayAlgoUIHelper.TryGetAlgoFromAlgoGuid(algo.AlgoGuid);
+        ISessionAlgo? algoInsightAlgo = await SharedDisplayAlgoUIHelper.TryGetAlgoFromAlgoGuid(algo.AlgoGuid);
         if (algoInsightAlgo == null)
         {
             return;
@@ -245,6 +238,17 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
         {
             Loggers.Instance?.LoggerSync?.Error_UI(ex, "Dgv_SelectionChanged");
         }
+    }
+
+    public Task SelectAlgo(ISessionAlgo algo)
+    {
+        // Selects the row of the algo, or none for null.
+        var guid = algo?.GetAlgoGuid();
+        foreach (DataGridViewRow row in dgv.Rows)
+        {
+            row.Selected = guid != null && row.DataBoundItem is AlgoDisplaySummary summary && summary.Id == guid;
+        }
+        return Task.CompletedTask;
     }
 
     private async void Dgv_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
@@ -793,7 +797,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                     }
                 }
 
-                if (algo.CreationSource == AlgorithmCreationSource.Automation)
+                if (algo.CreationSource == MITEVEX.WebService.Models.OrderCreationSource.Automations)
                 {
                     Rectangle? stateButtonBounds = GetButtonBounds(e.RowIndex, e.ColumnIndex, e.CellBounds);
                     setMouseDownHoverBackground(stateButtonBounds);
@@ -919,7 +923,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return;
         }
 
-        IExecutionAlgo algo = selectedAlgo.MainAlgo.Algo;
+        ISessionAlgo algo = selectedAlgo.MainAlgo.Algo;
 
         if (MessageBox.Show("Are you sure you wish to delete '" + algo.Title + "'?", "Confirm Delete", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.OK)
         {

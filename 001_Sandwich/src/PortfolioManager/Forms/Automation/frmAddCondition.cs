@@ -9,8 +9,6 @@ namespace Sandwich.PortfolioManager.Forms.Automation
     using MITEVEX.Models.EngineModels.Automations.Conditions;
     using Sandwich.CustomControls;
     using Sandwich.ServiceProviders;
-    using SWDevUtilities;
-    using MITEVEX.Models.Filters;
     using MITEVEX.Models.EngineModels.Automations;
     using System.Linq;
 

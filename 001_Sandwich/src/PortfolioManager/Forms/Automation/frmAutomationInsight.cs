@@ -1,8 +1,6 @@
 namespace Sandwich.PortfolioManager.Forms.Automation
 {
     using Sandwich.PortfolioManager.Models;
-    using MITEVEX.Models.EngineModels.Algos.Base;
-    using MITEVEX.Models.WorkerModels.Algos;
     using System;
     using System.Windows.Forms;
 

@@ -2,9 +2,6 @@ using MITEVEX.Engine.Automations;
 using MITEVEX.Engine.Automations.Actions;
 using MITEVEX.Engine.Automations.Conditions;
 using MITEVEX.Models.DTO.Private;
-using MITEVEX.Models.EngineModels.Algos.Snapshots;
-using MITEVEX.Models.EngineModels.Algos.Snapshots.Converters;
-using MITEVEX.Models.EngineModels.Algos.Snapshots.Pnl;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Actions;
 using MITEVEX.Models.EngineModels.Automations.Conditions;
@@ -15,15 +12,12 @@ using Sandwich.Forms;
 using Sandwich.ServiceProviders;
 using WeifenLuo.WinFormsUI.Docking;
 using static MITEVEX.Engine.Automations.AutomationManager;
-using static Sandwich.PortfolioManager.Forms.Automation.AutomationConditionUIHelper;
-using Sandwich.CustomControls.ToastMessage.Models;
 using Sandwich.CustomControls;
 using MITEVEX.Models.SubscriptionModels;
 using MITEVEX.Utilities.Buffers;
 using Sandwich.CustomControls.SortableBindingList;
 using System.ComponentModel;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.Documentation;
 
 namespace Sandwich.PortfolioManager.Forms.Automation
 {
@@ -69,7 +63,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         /// The grid binds to this list. _workers holds the same objects keyed by automation ID, and
         /// the two are always changed together.
         /// </summary>
-        private SwSortableBindingList<AutomationWorker_Display> _displayWorkerModels = new();
+        private swSortableBindingList<AutomationWorker_Display> _displayWorkerModels = new();
         private Dictionary<Guid, AutomationWorker_Display> _workers = new();
         int? _hoverRowIndex = null;
         int? _hoverColumnIndex = null;

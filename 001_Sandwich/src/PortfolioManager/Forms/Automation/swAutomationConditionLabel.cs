@@ -13,12 +13,12 @@ namespace Sandwich.PortfolioManager.Forms.Automation;
 /// <summary>
 /// Use to display information about an automation condition
 /// </summary>
-public class swAutomationConditionLabel : swAutomationLabel<Models.AutomationCondition_Display>
+public class swAutomationConditionLabel : swAutomationLabel<AutomationCondition_Display>
 {
     /// <summary>
     /// Kept so Dispose can reach the worker to unsubscribe.
     /// </summary>
-    private Models.AutomationCondition_Display _conditionDisplay;
+    private AutomationCondition_Display _conditionDisplay;
 
     private Guid? _snapShotAddedBufferGuid;
 
@@ -26,7 +26,7 @@ public class swAutomationConditionLabel : swAutomationLabel<Models.AutomationCon
 
     protected override int _numOfColumns => 6;
 
-    public swAutomationConditionLabel(Models.AutomationCondition_Display conditionDisplay) : base(conditionDisplay)
+    public swAutomationConditionLabel(AutomationCondition_Display conditionDisplay) : base(conditionDisplay)
     {
         _conditionDisplay = conditionDisplay;
 
@@ -190,7 +190,7 @@ public class swAutomationConditionLabel : swAutomationLabel<Models.AutomationCon
     /// null, so only the trigger and the time left are shown. Other model types leave slots 0–3 as
     /// they were.
     /// </summary>
-    protected override void UpdateColumns(Models.AutomationCondition_Display conditionDisplay)
+    protected override void UpdateColumns(AutomationCondition_Display conditionDisplay)
     {
         if (conditionDisplay.ModelBase is PriceOverTimeBasedConditionModel priceConditionModel)
         {

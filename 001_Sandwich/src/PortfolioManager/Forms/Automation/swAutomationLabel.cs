@@ -95,7 +95,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         }
 
         // Store the items you want to draw
-        protected EngineModels.BuySell _buySell = EngineModels.BuySell.Neutral;
+        protected MITEVEX.Models.EngineModels.BuySell _buySell = MITEVEX.Models.EngineModels.BuySell.Neutral;
         protected abstract int _numOfColumns { get; }
         protected LabelItem?[] _items;
         public Guid LabelGuid { get; private set; }
@@ -191,9 +191,9 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 base.OnPaint(e);
 
                 // Draw the buySell rect
-                if (_buySell != EngineModels.BuySell.Neutral)
+                if (_buySell != MITEVEX.Models.EngineModels.BuySell.Neutral)
                 {
-                    Color buySellColor = _buySell == EngineModels.BuySell.Buy ? Theming.ThemeColors.PositiveGreen : Theming.ThemeColors.NegativeRed;
+                    Color buySellColor = _buySell == MITEVEX.Models.EngineModels.BuySell.Buy ? Theming.ThemeColors.PositiveGreen : Theming.ThemeColors.NegativeRed;
                     e.Graphics.FillRectangle(new SolidBrush(buySellColor), _buySellRect);
                 }
 

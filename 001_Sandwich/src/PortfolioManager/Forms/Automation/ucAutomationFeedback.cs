@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using static Sandwich.ServiceProviders.WinFormsServiceProvider;
 using static Sandwich.Theming.ThemeColors;
+using Sandwich.Forms;
 
 namespace Sandwich.PortfolioManager.Forms.Automation
 {

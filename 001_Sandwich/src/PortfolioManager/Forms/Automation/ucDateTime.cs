@@ -1,4 +1,3 @@
-using Sandwich.Interfaces.Themes;
 using Sandwich.ServiceProviders;
 using Sandwich.Theming;
 using System.ComponentModel;

@@ -3,7 +3,6 @@ using Sandwich.Theming;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
-using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters.Extentions;
 using Sandwich.ServiceProviders;
 
 namespace Sandwich.PortfolioManager.Forms.Automation;

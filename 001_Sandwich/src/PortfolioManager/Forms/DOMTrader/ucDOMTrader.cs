@@ -167,7 +167,7 @@ public class ucDOMTrader : UserControl
         if (_midPrice == null || _recenter || ucDOMTraderVisual1.LockMidPrice)
         {
             var mid = (orderBookSnapshot.Bids[0].Price + orderBookSnapshot.Offers[0].Price) / 2M;
-            _midPrice = NumberUtils.RoundToNearestValue(mid, groupSize);
+            _midPrice = NumberUtils.RoundToNearestValue(mid.GetValueOrDefault(), groupSize);
             _recenter = false;
         }
 

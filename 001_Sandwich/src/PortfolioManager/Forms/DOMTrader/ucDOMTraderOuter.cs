@@ -59,9 +59,9 @@ public class ucDOMTraderOuter : UserControl
 
         // These subscriptions are removed in Dispose. Without that, the funnel would keep calling
         // into a disposed control.
-        WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.Add, OnPositions);
-        WinFormsServiceProvider.SWFunnel.SubscribeToOrders(SWSubscribeType.Add, OnOrders);
-        WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.Add, OnBalances);
+        WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.Subscribe, OnPositions);
+        WinFormsServiceProvider.SWFunnel.SubscribeToOrders(SWSubscribeType.Subscribe, OnOrders);
+        WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.Subscribe, OnBalances);
 
         _changeHelper = new SWChangeHelperDMA();
         _changeHelper.Initialise();
@@ -106,7 +106,7 @@ public class ucDOMTraderOuter : UserControl
 
         SetLockImage();
 
-        if(settings.ExchangeName != ExchangeName.Unknown && !string.IsNullOrEmpty(settings.SymbolSW))
+        if(settings.ExchangeName != ExchangeName.None && !string.IsNullOrEmpty(settings.SymbolSW))
         {
             var bob = await WinFormsServiceProvider.SubWay.GetBob(settings.ExchangeName, settings.Site, syncSW: true);
 
@@ -235,7 +235,7 @@ public class ucDOMTraderOuter : UserControl
 
             var exchange = _changeHelper.SelectedExchange;
 
-            if (exchange != ExchangeName.Unknown)
+            if (exchange != ExchangeName.None)
             {
                 return;
             }
@@ -562,7 +562,7 @@ public class ucDOMTraderOuter : UserControl
             return;
         }
 
-        _helperAccounts.SelectNewAccountOrExchange(_changeHelper?.SelectedSWExchange, _changeHelper?.SelectedExchange ?? ExchangeName.Unknown);
+        _helperAccounts.SelectNewAccountOrExchange(_changeHelper?.SelectedSWExchange, _changeHelper?.SelectedExchange ?? ExchangeName.None);
 
         await ucdomTrader1.SelectNewAccount(_changeHelper?.SelectedSWExchange, _changeHelper?.SelectedExchange);
     }
@@ -806,9 +806,9 @@ public class ucDOMTraderOuter : UserControl
         {
             // Unsubscribe before disposing the buffers, so no late notification is queued into a
             // disposed buffer.
-            WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.Remove, OnPositions);
-            WinFormsServiceProvider.SWFunnel.SubscribeToOrders(SWSubscribeType.Remove, OnOrders);
-            WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.Remove, OnBalances);
+            WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SWSubscribeType.UnSubscribe, OnPositions);
+            WinFormsServiceProvider.SWFunnel.SubscribeToOrders(SWSubscribeType.UnSubscribe, OnOrders);
+            WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.UnSubscribe, OnBalances);
 
             _tradeHelper = null;
 

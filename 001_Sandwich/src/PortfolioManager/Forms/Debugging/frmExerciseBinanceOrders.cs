@@ -21,7 +21,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging {
       Task.Run(async () => {
         try {
           var exchanges = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase();
-          var exchange = exchanges.Where(x => x.SWExchangeInfo.KeyDTO.ExchangeName == ExchangeName.BinanceFuturesStaging).FirstOrDefault();
+          var exchange = exchanges.Where(x => x.SWExchangeInfo.KeyDTO.ExchangeName == ExchangeName.Binance).FirstOrDefault();
           // Only the staging futures account is used. Without it the click ends here and the error
           // is only logged.
           if (exchange == null) { throw new Exception("Load an account."); }
@@ -45,48 +45,48 @@ namespace Sandwich.PortfolioManager.Forms.Debugging {
 
           // The minimum quantity is computed at this order's own price, because the helper takes
           // the price as input.
-          SWPlaceLimitOrder perpPostOrder = new() { SymbolSW = perpSymbol, Price = 100m, Quantity = perpHelper.GetMinimumTradeQuantity(100m), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder perpPostOrder = new() { SymbolSW = perpSymbol, Price = 100m, Quantity = perpHelper.GetMinimumTradeQuantity(100m), PostOnly = true, TimeInForce = TimeInForce.GTC };
           decimal perpBuyOTMPrice = await perpHelper.GetLowestOutTheMoneyBuyPrice();
-          SWPlaceLimitOrder perpPostBuyOTMOrder = new() { SymbolSW = perpSymbol, Price = perpBuyOTMPrice, Quantity = perpHelper.GetMinimumTradeQuantity(perpBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder perpPostBuyOTMOrder = new() { SymbolSW = perpSymbol, Price = perpBuyOTMPrice, Quantity = perpHelper.GetMinimumTradeQuantity(perpBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GTC };
           // A positive quantity buys and a negative one sells, as the sell orders here show. This
           // "buy" is sent with a negative quantity.
-          SWPlaceLimitOrder perpPostBuyErroneousOrder = new() { SymbolSW = perpSymbol, Price = 300m, Quantity = (-1 * perpHelper.GetMinimumTradeQuantity(300m)), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder perpPostBuyErroneousOrder = new() { SymbolSW = perpSymbol, Price = 300m, Quantity = (-1 * perpHelper.GetMinimumTradeQuantity(300m)), PostOnly = true, TimeInForce = TimeInForce.GTC };
           // This sell is priced 200 under the helper's highest out-of-the-money sell price. As a
           // post-only order it is rejected rather than filled if that price crosses the book.
           decimal perpSellOTMPrice = (await perpHelper.GetHighestOutTheMoneySellPrice()) - 200m;
-          SWPlaceLimitOrder perpPostSellOTMOrder = new() { SymbolSW = perpSymbol, Price = perpSellOTMPrice, Quantity = (-1 * perpHelper.GetMinimumTradeQuantity(perpSellOTMPrice)), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
-          SWPlaceLimitOrder perpPostSellErroneousOrder = new() { SymbolSW = perpSymbol, Price = 500m, Quantity = perpHelper.GetMinimumTradeQuantity(500m), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder perpPostSellOTMOrder = new() { SymbolSW = perpSymbol, Price = perpSellOTMPrice, Quantity = (-1 * perpHelper.GetMinimumTradeQuantity(perpSellOTMPrice)), PostOnly = true, TimeInForce = TimeInForce.GTC };
+          SWPlaceLimitOrder perpPostSellErroneousOrder = new() { SymbolSW = perpSymbol, Price = 500m, Quantity = perpHelper.GetMinimumTradeQuantity(500m), PostOnly = true, TimeInForce = TimeInForce.GTC };
           // The book is read again. Unless it moved, this order repeats perpPostBuyOTMOrder at the
           // same price.
           decimal perpRepeatBuyOTMPrice = await perpHelper.GetLowestOutTheMoneyBuyPrice();
-          SWPlaceLimitOrder perpPostBuyOTMRepeatOrder = new() { SymbolSW = perpSymbol, Price = perpRepeatBuyOTMPrice, Quantity = perpHelper.GetMinimumTradeQuantity(perpRepeatBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder perpPostBuyOTMRepeatOrder = new() { SymbolSW = perpSymbol, Price = perpRepeatBuyOTMPrice, Quantity = perpHelper.GetMinimumTradeQuantity(perpRepeatBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GTC };
           // The price and quantity are far outside any normal range so that one order in the batch
           // fails.
-          SWPlaceLimitOrder perpPostSellHugeErroneousOrder = new() { SymbolSW = perpSymbol, Price = 800_000m, Quantity = -100_000_000m, PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder perpPostSellHugeErroneousOrder = new() { SymbolSW = perpSymbol, Price = 800_000m, Quantity = -100_000_000m, PostOnly = true, TimeInForce = TimeInForce.GTC };
 
           // This price is 2 above the helper's lowest out-of-the-money buy price.
           decimal spotBuyOTMPrice = (await spotHelper.GetLowestOutTheMoneyBuyPrice()) + 2m;
-          SWPlaceLimitOrder spotPostOTMOrder = new() { SymbolSW = ETHUSDT, Price = spotBuyOTMPrice, Quantity = spotHelper.GetMinimumTradeQuantity(spotBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder spotPostOTMOrder = new() { SymbolSW = ETHUSDT, Price = spotBuyOTMPrice, Quantity = spotHelper.GetMinimumTradeQuantity(spotBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GTC };
 
-          SWPlaceLimitOrder cperpPostBuyErroneousOrder = new() { SymbolSW = "BTCUSD", Price = 100m, Quantity = (-1 * spotHelper.GetMinimumTradeQuantity(100m)), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
-          SWPlaceLimitOrder cperpPostOrder = new() { SymbolSW = btccPerpSymbol, Price = 100m, Quantity = btccPerpHelper.GetMinimumTradeQuantity(100m), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder cperpPostBuyErroneousOrder = new() { SymbolSW = "BTCUSD", Price = 100m, Quantity = (-1 * spotHelper.GetMinimumTradeQuantity(100m)), PostOnly = true, TimeInForce = TimeInForce.GTC };
+          SWPlaceLimitOrder cperpPostOrder = new() { SymbolSW = btccPerpSymbol, Price = 100m, Quantity = btccPerpHelper.GetMinimumTradeQuantity(100m), PostOnly = true, TimeInForce = TimeInForce.GTC };
           decimal cBuyOTMPrice = await btccPerpHelper.GetLowestOutTheMoneyBuyPrice();
-          SWPlaceLimitOrder cPostBuyOTMOrder = new() { SymbolSW = btccPerpSymbol, Price = cBuyOTMPrice, Quantity = btccPerpHelper.GetMinimumTradeQuantity(cBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
-          SWPlaceLimitOrder cPostBuyErroneousOrder = new() { SymbolSW = btccPerpSymbol, Price = 300m, Quantity = (-1 * btccPerpHelper.GetMinimumTradeQuantity(300m)), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder cPostBuyOTMOrder = new() { SymbolSW = btccPerpSymbol, Price = cBuyOTMPrice, Quantity = btccPerpHelper.GetMinimumTradeQuantity(cBuyOTMPrice), PostOnly = true, TimeInForce = TimeInForce.GTC };
+          SWPlaceLimitOrder cPostBuyErroneousOrder = new() { SymbolSW = btccPerpSymbol, Price = 300m, Quantity = (-1 * btccPerpHelper.GetMinimumTradeQuantity(300m)), PostOnly = true, TimeInForce = TimeInForce.GTC };
           decimal cSellOTMPrice = (await btccPerpHelper.GetHighestOutTheMoneySellPrice()) - 200m;
-          SWPlaceLimitOrder cPostSellOTMOrder = new() { SymbolSW = btccPerpSymbol, Price = cSellOTMPrice, Quantity = (-1 * btccPerpHelper.GetMinimumTradeQuantity(cSellOTMPrice)), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
-          SWPlaceLimitOrder cperpPostSellErroneousOrder = new() { SymbolSW = btccPerpSymbol, Price = 500m, Quantity = btccPerpHelper.GetMinimumTradeQuantity(500m), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder cPostSellOTMOrder = new() { SymbolSW = btccPerpSymbol, Price = cSellOTMPrice, Quantity = (-1 * btccPerpHelper.GetMinimumTradeQuantity(cSellOTMPrice)), PostOnly = true, TimeInForce = TimeInForce.GTC };
+          SWPlaceLimitOrder cperpPostSellErroneousOrder = new() { SymbolSW = btccPerpSymbol, Price = 500m, Quantity = btccPerpHelper.GetMinimumTradeQuantity(500m), PostOnly = true, TimeInForce = TimeInForce.GTC };
           // This uses the same rule as cSellOTMPrice, so the order repeats cPostSellOTMOrder
           // unless the book moved.
           decimal cSellErroneousPrice = (await btccPerpHelper.GetHighestOutTheMoneySellPrice()) - 200m;
-          SWPlaceLimitOrder cPostSellErroneousOrder = new() { SymbolSW = btccPerpSymbol, Price = cSellErroneousPrice, Quantity = (-1 * btccPerpHelper.GetMinimumTradeQuantity(cSellErroneousPrice)), PostOnly = true, TimeInForce = TimeInForce.GoodTillCancel };
+          SWPlaceLimitOrder cPostSellErroneousOrder = new() { SymbolSW = btccPerpSymbol, Price = cSellErroneousPrice, Quantity = (-1 * btccPerpHelper.GetMinimumTradeQuantity(cSellErroneousPrice)), PostOnly = true, TimeInForce = TimeInForce.GTC };
 
           // List order is send order. All three instruments share one batch.
           var orders = new List<SWPlaceOrder>() { perpPostOrder, perpPostBuyOTMOrder, perpPostBuyErroneousOrder, perpPostSellOTMOrder, perpPostSellErroneousOrder, perpPostBuyOTMRepeatOrder, perpPostSellHugeErroneousOrder,
                                                 spotPostOTMOrder,
                                                 cperpPostBuyErroneousOrder, cperpPostOrder, cPostBuyOTMOrder, cPostBuyErroneousOrder, cPostSellOTMOrder, cperpPostSellErroneousOrder, cPostSellErroneousOrder};
           foreach (var order in orders) {
-            order.AddOrderCreationSource(OrderCreationSource.Manual);
+            order.AddOrderCreationSource(OrderCreationSource.Tester);
           }
           // All 15 orders go in a single batch call.
           var place = await exchange.PlaceBatchOrder(orders);

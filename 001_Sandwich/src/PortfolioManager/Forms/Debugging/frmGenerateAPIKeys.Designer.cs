@@ -1,4 +1,5 @@
 using MITEVEX.Engine.Credentials;
+using MITEVEX.Models.Services;
 
 namespace Sandwich.PortfolioManager.Forms.Debugging;
 

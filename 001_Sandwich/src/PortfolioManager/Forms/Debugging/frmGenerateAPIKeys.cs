@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Credentials;
+using MITEVEX.Models.Services;
 using System.Net.Http.Json;
 using System.Text.Json;
 using log4net;

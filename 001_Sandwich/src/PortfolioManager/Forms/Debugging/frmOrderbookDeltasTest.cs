@@ -72,7 +72,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
             cbInterval.Items.Clear();
             // Only these two update rates are offered. Until one is picked,
             // _selectedUpdateFrequency keeps the enum's default value.
-            cbInterval.Items.AddRange(new object[] { OrderbookUpdateFrequency.Updated100ms, OrderbookUpdateFrequency.Raw });
+            cbInterval.Items.AddRange(new object[] { OrderbookUpdateFrequency.OneHundredMilliseconds, OrderbookUpdateFrequency.RealTime });
         }
 
         private void cbAccounts_SelectedValueChanged(object sender, EventArgs e)
@@ -101,15 +101,15 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                     // The frequency carries over from the current subscription and falls back to
                     // Raw when there is none. The new subscription takes the currency the order
                     // book control just switched to.
-                    SWOrderBookDeltasSubscription orderbookSubscription = new SWOrderBookDeltasSubscription(UpdateOrderbookCallback, _selectedInstrument, e.SelectedCurrencyType, _lastSubscription?.Frequency ?? OrderbookUpdateFrequency.Raw);
+                    SWOrderBookDeltasSubscription orderbookSubscription = new SWOrderBookDeltasSubscription(UpdateOrderbookCallback, _selectedInstrument, e.SelectedCurrencyType, _lastSubscription?.Frequency ?? OrderbookUpdateFrequency.RealTime);
 
                     // The new subscription is started before the old one is dropped, so updates
                     // keep flowing while the currency changes.
-                    await _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.SUBSCRIBE, _selectedInstrument.SymbolSW, orderbookSubscription);
+                    await _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.Subscribe, _selectedInstrument.SymbolSW, orderbookSubscription);
 
                     if (_lastSubscription != null)
                     {
-                        await _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.UNSUBSCRIBE, _selectedInstrument.SymbolSW, _lastSubscription);
+                        await _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.UnSubscribe, _selectedInstrument.SymbolSW, _lastSubscription);
                     }
 
                     _lastSubscription = orderbookSubscription;
@@ -144,11 +144,11 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                 // for the same SymbolSW. All later reads use that copy.
                 _selectedAccount.IBob.TryGetSWInstrument(_selectedInstrument.SymbolSW, out _selectedInstrument);
 
-                SWOrderBookDeltasSubscription orderbookSubscription = new SWOrderBookDeltasSubscription(UpdateOrderbookCallback, _selectedInstrument, _selectedInstrument.DefaultQuantityCurrencyType, _selectedUpdateFrequency);
+                SWOrderBookDeltasSubscription orderbookSubscription = new SWOrderBookDeltasSubscription(UpdateOrderbookCallback, _selectedInstrument, (OrderbookQuantityCurrencyType)_selectedInstrument.DefaultQuantityCurrencyType, _selectedUpdateFrequency);
 
                 // Only one subscription is tracked. Subscribing again replaces _lastSubscription,
                 // and the currency handler and the close handler unsubscribe only that one.
-                await _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.SUBSCRIBE, orderbookSubscription.SymbolSW, orderbookSubscription);
+                await _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.Subscribe, orderbookSubscription.SymbolSW, orderbookSubscription);
                 
                 _lastSubscription = orderbookSubscription;
 
@@ -191,7 +191,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                 
                 // Deltas are applied only to a book whose state is valid. Any other update type is
                 // taken as a full snapshot and rebuilds the book from scratch.
-                if (update.OBUpdateType == OrderbookUpdateType.Delta)
+                if (update.OBUpdateType == OrderbookUpdateType.Update)
                 {
                     if(!_orderbook.StateValid)
                     {
@@ -301,7 +301,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
 
         private void btnUnsubscribe_Click(object sender, EventArgs e)
         {
-            _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.UNSUBSCRIBE, _lastSubscription.SymbolSW, _lastSubscription);
+            _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.UnSubscribe, _lastSubscription.SymbolSW, _lastSubscription);
         }
 
         private async Task RefreshListOrderBook(UniqueExchangeSymbol ues)
@@ -317,7 +317,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                 // the window still closes.
                 if (_lastSubscription is not null)
                 {
-                    _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.UNSUBSCRIBE, _lastSubscription.SymbolSW, _lastSubscription);
+                    _selectedAccount.IBob.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.UnSubscribe, _lastSubscription.SymbolSW, _lastSubscription);
                 }
             }
             catch (Exception)

@@ -46,7 +46,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                 var instrumentsToCheck = new ConcurrentDictionary<ExchangeName, Dictionary<string, List<string>>>();
                 await Task.WhenAll(_exchangesToCheck.Select(async exchange =>
                 {
-                    var bob = await WinFormsServiceProvider.SubWay.GetBob(exchange, ExchangeSite.Single, true);
+                    var bob = await WinFormsServiceProvider.SubWay.GetBob(exchange, ExchangeSite.Live, true);
                     // An exchange without a bob gets no entry and is skipped later.
                     if (bob == null) return;
 
@@ -180,7 +180,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         /// </summary>
         private async Task<SWPriceDTO?> GetSWPrice(ExchangeName exchangeName, string symbolSW, int timeoutMilliseconds = 2000)
         {
-            IBob bob = await WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Single, true);
+            IBob bob = await WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Live, true);
             if (bob is null) return null;
 
             SWPriceDTO dto = null;
@@ -201,7 +201,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                 await Task.Delay(timeoutMilliseconds / 100);
             }
 
-            await bob.SubscribeToSWPrices(SWSubscribeType.Unsubscribe, symbolSW, onSwPrice);
+            await bob.SubscribeToSWPrices(SWSubscribeType.UnSubscribe, symbolSW, onSwPrice);
 
             return dto;
         }
@@ -213,7 +213,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         /// </summary>
         private async Task<BBODTO> GetBBO(ExchangeName exchangeName, string symbolSW, int timeoutMilliseconds = 2000)
         {
-            IBob? bob = await WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Single, true);
+            IBob? bob = await WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Live, true);
             if (bob is null) return null;
 
             BBODTO dto = null;
@@ -234,7 +234,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                 await Task.Delay(timeoutMilliseconds / 100);
             }
 
-            await bob.SubscribeToSWBBO(SWSubscribeType.Unsubscribe, symbolSW, onBBO);
+            await bob.SubscribeToSWBBO(SWSubscribeType.UnSubscribe, symbolSW, onBBO);
 
             return dto;
         }
@@ -245,18 +245,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
                 WinFormsServiceProvider.CredentialsManager.GetPermissionedFullTradeExchanges());
             lbExchanges.DataSource = _exchangesToCheck;
 
-            // Chain is the only kind by default. The lists can only shrink, by double-clicking an
+            // Option is the only kind by default. The lists can only shrink, by double-clicking an
             // item.
             _InstrumentKindsToCheck = new BindingList<InstrumentKind>
             {
-                InstrumentKind.Chain
+                InstrumentKind.Option
             };
             lbInstrumentKinds.DataSource = _InstrumentKindsToCheck;
 
-            // These removals go through the bound list, so the list box updates too.
-            _exchangesToCheck.Remove(ExchangeName.finamexchangeRU);
-            _exchangesToCheck.Remove(ExchangeName.metalsexchangeLondon);
-            _exchangesToCheck.Remove(ExchangeName.betcoexchangeIS);
         }
 
         private void lbExchanges_MouseDoubleClick(object sender, MouseEventArgs e)

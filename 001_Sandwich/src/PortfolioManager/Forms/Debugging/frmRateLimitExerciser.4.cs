@@ -6,6 +6,7 @@ using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.OKX;
 using MITEVEX.Engine.Logging;
 using MITEVEX.Models;
+using MITEVEX.Models.Exchanges.OKX;
 using MITEVEX.WebService.Models;
 
 namespace Sandwich.PortfolioManager.Forms.Debugging

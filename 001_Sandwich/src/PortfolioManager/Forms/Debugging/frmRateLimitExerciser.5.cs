@@ -5,6 +5,7 @@ using MITEVEX.Engine.Exchanges.Bybit;
 using MITEVEX.Engine.Exchanges.Deribit;
 using MITEVEX.Engine.Exchanges.KrakenSpot;
 using MITEVEX.Engine.Exchanges.OKX;
+using MITEVEX.Engine.Exchanges.SW_Broker;
 using MITEVEX.Engine.Logging;
 using MITEVEX.WebService.Models;
 

@@ -348,10 +348,10 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
 
                 // These handlers touch the grid and chart, so they are attached only once both are
                 // set up; Dispose cancels each of them.
-                WinFormsServiceProvider.Heart.SubscribeToHeartbeatTick(MITEVEX.Models.EngineModels.SWSubscribeType.Requested, Heart_OnHeartbeatTick);
-                WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Requested, OnlineMonitor_OnlineStatusChanged);
-                WinFormsServiceProvider.OnlineMonitor.SubscribeToInternetHealthUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.Requested, OnlineMonitor_InternetHealthUpdated);
-                WinFormsServiceProvider.OnlineMonitor.SubscribeToPings(MITEVEX.Models.EngineModels.SWSubscribeType.Requested, OnlineMonitor_PingsCompleted);
+                WinFormsServiceProvider.Heart.SubscribeToHeartbeatTick(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, Heart_OnHeartbeatTick);
+                WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnlineMonitor_OnlineStatusChanged);
+                WinFormsServiceProvider.OnlineMonitor.SubscribeToInternetHealthUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnlineMonitor_InternetHealthUpdated);
+                WinFormsServiceProvider.OnlineMonitor.SubscribeToPings(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnlineMonitor_PingsCompleted);
             }
             catch (Exception ex)
             {
@@ -845,10 +845,10 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             this.timer1.Stop();
             this.timer1.Dispose();
 
-            WinFormsServiceProvider.Heart.SubscribeToHeartbeatTick(MITEVEX.Models.EngineModels.SWSubscribeType.Cancelled, Heart_OnHeartbeatTick);
-            WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Cancelled, OnlineMonitor_OnlineStatusChanged);
-            WinFormsServiceProvider.OnlineMonitor.SubscribeToInternetHealthUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.Cancelled, OnlineMonitor_InternetHealthUpdated);
-            WinFormsServiceProvider.OnlineMonitor.SubscribeToPings(MITEVEX.Models.EngineModels.SWSubscribeType.Cancelled, OnlineMonitor_PingsCompleted);
+            WinFormsServiceProvider.Heart.SubscribeToHeartbeatTick(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Heart_OnHeartbeatTick);
+            WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnlineMonitor_OnlineStatusChanged);
+            WinFormsServiceProvider.OnlineMonitor.SubscribeToInternetHealthUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnlineMonitor_InternetHealthUpdated);
+            WinFormsServiceProvider.OnlineMonitor.SubscribeToPings(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnlineMonitor_PingsCompleted);
 
             if (disposing && (components != null))
             {

@@ -28,9 +28,9 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
             get
             {
                 if (rbtnCross.Checked)
-                    return MarginMode.CROSSED;
+                    return MarginMode.Cross;
 
-                return MarginMode.ISOLATED;
+                return MarginMode.Isolated;
             }
         }
 
@@ -43,9 +43,9 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
             get
             {
                 if (rbtnHedge.Checked)
-                    return PositionMode.BOTH;
+                    return PositionMode.Hedge;
 
-                return PositionMode.ONE_WAY;
+                return PositionMode.Oneway;
             }
         }
 
@@ -109,7 +109,7 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
                     if (_accountInstrument == null)
                         return;
 
-                    if (mode == MarginMode.CROSSED)
+                    if (mode == MarginMode.Cross)
                     {
                         //cross
                         if (_accountInstrument.CrossMarginLeverage != null)
@@ -128,7 +128,7 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
 
                         // The input and the three preset buttons follow the adjustment level of
                         // the mode being shown, not of the account's current mode.
-                        EnableChangeLeverage(_accountInstrument.CrossMarginLeverageAdjustmentLevel != AdjustmentLevel.NOT_ALLOWED);
+                        EnableChangeLeverage(_accountInstrument.CrossMarginLeverageAdjustmentLevel != AdjustmentLevel.None);
                     }
                     else
                     {
@@ -145,7 +145,7 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
                             _leverage = null;
                         }
 
-                        EnableChangeLeverage(_accountInstrument.IsolatedMarginLeverageAdjustmentLevel != AdjustmentLevel.NOT_ALLOWED);
+                        EnableChangeLeverage(_accountInstrument.IsolatedMarginLeverageAdjustmentLevel != AdjustmentLevel.None);
                     }
                 };
 
@@ -188,10 +188,10 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
 
                 switch (_accountInstrument.MarginMode)
                 {
-                    case MarginMode.CROSSED:
+                    case MarginMode.Cross:
                         rbtnCross.Checked = true;
                         break;
-                    case MarginMode.ISOLATED:
+                    case MarginMode.Isolated:
                         rbtnIsolated.Checked = true;
                         break;
                     default:
@@ -205,7 +205,7 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
 
                 // pnlRbtns groups the margin buttons apart from the position-mode buttons in
                 // panel1, so each pair only unchecks its own partner.
-                pnlRbtns.Enabled = _accountInstrument.MarginModeAdjustmentLevel != AdjustmentLevel.NOT_ALLOWED;
+                pnlRbtns.Enabled = _accountInstrument.MarginModeAdjustmentLevel != AdjustmentLevel.None;
                 rbtnHedge.Enabled = _accountInstrument.CanAdjustHedgeMode;
                 rbtnOneway.Enabled = _accountInstrument.CanAdjustHedgeMode;
             };
@@ -315,7 +315,7 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
                     // mode and leverage are still sent when it fails.
                     if (changePositionMode)
                         positionModeFeedback = await _swExchange.ChangePositionMode(_accountInstrument.SymbolSW,
-                                                                                                _positionMode);
+                                                                                                _positionMode, true);
 
                     if (changeMarginMode && success)
                     {
@@ -380,7 +380,7 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
             if (_accountInstrument == null)
                 return false;
 
-            if (_accountInstrument.MarginModeAdjustmentLevel == AdjustmentLevel.NOT_ALLOWED)
+            if (_accountInstrument.MarginModeAdjustmentLevel == AdjustmentLevel.None)
                 return false;
 
             if (_marginMode == _accountInstrument.MarginMode)
@@ -398,16 +398,16 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
             if (_accountInstrument == null)
                 return false;
 
-            if (_marginMode == MarginMode.CROSSED)
+            if (_marginMode == MarginMode.Cross)
             {
-                if (_accountInstrument.CrossMarginLeverageAdjustmentLevel == AdjustmentLevel.NOT_ALLOWED ||
+                if (_accountInstrument.CrossMarginLeverageAdjustmentLevel == AdjustmentLevel.None ||
                     _accountInstrument.CrossMarginLeverage == _leverage)
                     return false;
             }
 
-            if (_marginMode == MarginMode.ISOLATED)
+            if (_marginMode == MarginMode.Isolated)
             {
-                if (_accountInstrument.IsolatedMarginLeverageAdjustmentLevel == AdjustmentLevel.NOT_ALLOWED ||
+                if (_accountInstrument.IsolatedMarginLeverageAdjustmentLevel == AdjustmentLevel.None ||
                     _accountInstrument.IsolatedMarginLeverage == _leverage)
                     return false;
             }
@@ -424,11 +424,11 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
                 return false;
 
             //woudlnt be changing to hedge and already in hedge
-            if (_positionMode == PositionMode.BOTH && _accountInstrument.HedgeMode)
+            if (_positionMode == PositionMode.Hedge && _accountInstrument.HedgeMode)
                 return false;
 
             //woudlnt be changing to oneway and already in oneway
-            if (_positionMode == PositionMode.ONE_WAY && !_accountInstrument.HedgeMode)
+            if (_positionMode == PositionMode.Oneway && !_accountInstrument.HedgeMode)
                 return false;
 
             return true;
@@ -444,8 +444,8 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
                 // Only the cross button is wired, and it raises this event on both check and
                 // uncheck, so this one handler covers switching either way.
                 var mode = rbtnCross.Checked
-                    ? MarginMode.CROSSED
-                    : MarginMode.ISOLATED;
+                    ? MarginMode.Cross
+                    : MarginMode.Isolated;
 
                 await UpdateLeverageTextBox(mode);
                 UpdateProceedAllowed();
@@ -479,18 +479,18 @@ namespace Sandwich.PortfolioManager.Forms.LeverageAndMargin
             if (_marginMode != _accountInstrument.MarginMode)
                 shouldAllowChange = true;
 
-            if (_marginMode == MarginMode.CROSSED &&
+            if (_marginMode == MarginMode.Cross &&
                 _leverage != _accountInstrument.CrossMarginLeverage)
                 shouldAllowChange = true;
 
-            if (_marginMode == MarginMode.ISOLATED &&
+            if (_marginMode == MarginMode.Isolated &&
                 _leverage != _accountInstrument.IsolatedMarginLeverage)
                 shouldAllowChange = true;
 
-            if (_positionMode == PositionMode.BOTH)
+            if (_positionMode == PositionMode.Hedge)
                 shouldAllowChange = !_accountInstrument.HedgeMode || shouldAllowChange;
 
-            if (_positionMode == PositionMode.ONE_WAY)
+            if (_positionMode == PositionMode.Oneway)
                 shouldAllowChange = _accountInstrument.HedgeMode || shouldAllowChange;
 
             swFormFooter1.AcceptButtonEnabled = shouldAllowChange;

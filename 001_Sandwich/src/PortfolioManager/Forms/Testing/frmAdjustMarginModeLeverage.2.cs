@@ -1,5 +1,3 @@
-using MITEVEX.Engine.Models.Private;
-using MITEVEX.Models.EngineModels;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
 using System;

@@ -1,5 +1,3 @@
-using MITEVEX.Engine.Models.Private;
-using MITEVEX.Models.EngineModels;
 using System;
 using System.Drawing;
 using System.Data;

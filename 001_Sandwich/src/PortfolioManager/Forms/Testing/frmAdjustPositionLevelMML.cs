@@ -19,7 +19,7 @@ public partial class frmAdjustPositionLevelMML : Form
     /// Anything other than Cross checked counts as isolated, including neither button checked.
     /// </summary>
     private MarginMode _marginMode =>
-        radioButtonCross.Checked ? MarginMode.CrossMargin : MarginMode.IsolatedMargin;
+        radioButtonCross.Checked ? MarginMode.Cross : MarginMode.Isolated;
 
     public frmAdjustPositionLevelMML()
     {
@@ -132,12 +132,12 @@ public partial class frmAdjustPositionLevelMML : Form
                 // checked before.
                 switch (_swPosition.MarginMode)
                 {
-                    case MarginMode.CrossMargin:
+                    case MarginMode.Cross:
                         {
                             radioButtonCross.Select();
                             break;
                         }
-                    case MarginMode.IsolatedMargin:
+                    case MarginMode.Isolated:
                         {
                             radioButtonIsolated.Select();
                             break;
@@ -172,12 +172,12 @@ public partial class frmAdjustPositionLevelMML : Form
             {
                 lblMarginModeInfo.Text = "";
                 lblMarginModeInfo.ForeColor = System.Drawing.Color.Red;
-                if (_accountInstrument.MarginModeAdjustmentLevel == AdjustmentLevel.CantAdjust)
+                if (_accountInstrument.MarginModeAdjustmentLevel == AdjustmentLevel.None)
                 {
                     lblMarginModeInfo.Text = "Margin mode is not adjustable on this position.";
                     return;
                 }
-                if (_accountInstrument.MarginModeAdjustmentLevel == AdjustmentLevel.AccountInstrumentLevel)
+                if (_accountInstrument.MarginModeAdjustmentLevel == AdjustmentLevel.AccountInstrument)
                 {
                     lblMarginModeInfo.Text =
                         "Margin mode must be adjusted at account instrument level for this instrument.";
@@ -191,15 +191,15 @@ public partial class frmAdjustPositionLevelMML : Form
 
                 // This keys on the account instrument's margin mode, while action3 keys on the
                 // position's margin mode.
-                if (_accountInstrument.MarginMode == MarginMode.CrossMargin &&
-                    _accountInstrument.CrossMarginLeverageAdjustmentLevel == AdjustmentLevel.CantAdjust)
+                if (_accountInstrument.MarginMode == MarginMode.Cross &&
+                    _accountInstrument.CrossMarginLeverageAdjustmentLevel == AdjustmentLevel.None)
                 {
                     lblLeverageInfo.Text = "Cross-margin leverage is not adjustable on this instrument.";
                     return;
                 }
 
-                if (_accountInstrument.MarginMode == MarginMode.IsolatedMargin &&
-                    _accountInstrument.IsolatedMarginLeverageAdjustmentLevel == AdjustmentLevel.CantAdjust)
+                if (_accountInstrument.MarginMode == MarginMode.Isolated &&
+                    _accountInstrument.IsolatedMarginLeverageAdjustmentLevel == AdjustmentLevel.None)
                 {
                     lblLeverageInfo.Text = "Isolated-margin leverage is not adjustable on this instrument.";
                 }
@@ -210,7 +210,7 @@ public partial class frmAdjustPositionLevelMML : Form
                 lblIsolatedMarginInfo.Text = "";
                 lblIsolatedMarginInfo.ForeColor = System.Drawing.Color.Red;
 
-                if (_swPosition.MarginMode == MarginMode.CrossMargin)
+                if (_swPosition.MarginMode == MarginMode.Cross)
                 {
                     lblIsolatedMarginInfo.Text = "Instrument must be in isolated margin mode in order to add/reduce position margin.";
                 }
@@ -296,7 +296,7 @@ public partial class frmAdjustPositionLevelMML : Form
         try
         {
             // The task is discarded, so closing does not wait on the exchange.
-            _ = _swExchange.SubscribeToAccountInstrumentsUpdated(SWSubscribeType.Unsubscribe, _swExchange_AccountInstrumentsUpdated, false);
+            _ = _swExchange.SubscribeToAccountInstrumentsUpdated(SWSubscribeType.UnSubscribe, _swExchange_AccountInstrumentsUpdated, false);
         }
         catch (Exception ex)
         {

@@ -1,7 +1,7 @@
-using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.DB;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
+using MITEVEX.Models.Orders;
 using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Concurrent;

@@ -68,14 +68,14 @@ namespace PortfolioManager.Forms.Testing
                         if (!Enum.TryParse(twoParts[0], out ExchangeName exchangeName))
                             continue;
 
-                        var bob = await WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Global, true);
+                        var bob = await WinFormsServiceProvider.SubWay.GetBob(exchangeName, ExchangeSite.Live, true);
                         var candleSubscription = new SWCandleSubscription()
                         {
                             Interval = Interval.OneMinute,
                             SymbolSW = twoParts[1]
                         };
                         await bob.SubscribeToSWMarketCandles(
-                            SWSubscribeType.Websocket,
+                            SWSubscribeType.Subscribe,
                             candleSubscription,
                             CandleHandler);
 

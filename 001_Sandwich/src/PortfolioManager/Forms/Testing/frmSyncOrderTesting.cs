@@ -148,7 +148,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                                         sellOrder = null;
                                     }
 
-                                    ((SWPlaceLimitOrder)orderToPlace).TimeInForce = TimeInForce.GoodTillCancel;
+                                    ((SWPlaceLimitOrder)orderToPlace).TimeInForce = TimeInForce.GTC;
                                     candidatePrice = ((SWPlaceLimitOrder)orderToPlace).Price;
                                     break;
                                 case "Market Max Slippage":
@@ -179,10 +179,10 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                             // is derived from BuySell below.
                             if (cbOrderSide.Text == "Sell/Short")
                             {
-                                orderToPlace.Quantity = orderToPlace.Quantity.Value * -1;
+                                orderToPlace.Quantity = orderToPlace.Quantity * -1;
                             }
 
-                            orderToPlace.AddOrderCreationSource(OrderCreationSource.SW);
+                            orderToPlace.AddOrderCreationSource(OrderCreationSource.Sandwich);
                             orderToPlace.ReduceOnly = false;
 
                             // In hedge mode the position side must be stated as Long or Short.
@@ -193,7 +193,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                             }
                             else
                             {
-                                orderToPlace.OrderSide = MITEVEX.Utilities.ExchangeUtils.GetOrderSide(orderToPlace.BuySell, PositionSide.Both);
+                                orderToPlace.OrderSide = MITEVEX.Utilities.ExchangeUtils.GetOrderSide(orderToPlace.BuySell, PositionSide.Net);
                             }
 
                             orderToPlace.MarginMode = _currentlySelectedInstrument.MarginMode;

@@ -82,8 +82,9 @@ public class SWChangeHelperDMA : IDisposable
 
     public int Token => _token;
 
-    public async Task Change(ISWExchange? swExchange, ISWInstrument? instrument, ExchangeName exchangeName)
+    public async Task Change(ISWExchange? swExchange, ISWInstrument? instrument, ExchangeName? selectedExchange = null)
     {
+        ExchangeName exchangeName = selectedExchange ?? _selExchangeName;
         // Each call takes a new token. After every await the method compares it with _token and
         // returns if a newer Change has started, so only the latest call finishes. Even a call
         // that does nothing else (no account, no instrument, exchange all or favourites) still

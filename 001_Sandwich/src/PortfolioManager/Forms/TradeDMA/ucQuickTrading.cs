@@ -384,7 +384,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 order.OrderSide = btn.Side;
                 // Quantity is signed: anything that maps to a sell is sent negative, so 2 becomes
                 // -2, and buys stay positive.
-                if (order.OrderSide.GetBuySellFromOrderSide() == MITEVEX.Models.EngineModels.BuySell.SELL)
+                if (order.OrderSide.GetBuySellFromOrderSide() == MITEVEX.Models.EngineModels.BuySell.Sell)
                     order.Quantity = -qty.Value;
                 else
                     order.Quantity = qty.Value;

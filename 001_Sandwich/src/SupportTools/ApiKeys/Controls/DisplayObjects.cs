@@ -1,4 +1,3 @@
-using MITEVEX.Utilities.Buffers;
 namespace Sandwich.SupportTools.ApiKeys.Controls {
     using System;
     using System.Collections.Generic;

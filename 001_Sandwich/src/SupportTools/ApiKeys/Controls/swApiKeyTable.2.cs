@@ -1,4 +1,3 @@
-using MITEVEX.Utilities.Buffers;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
@@ -9,7 +8,10 @@ using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;
+using Sandwich.Utilities;
+using Sandwich.Utilities.IconsSW;
 using MITEVEX.Engine.Algos.Execution;
+using MITEVEX.Engine.Options;
 
 namespace Sandwich.SupportTools.ApiKeys.Controls
 {

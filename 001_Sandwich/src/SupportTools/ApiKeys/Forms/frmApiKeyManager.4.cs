@@ -101,6 +101,11 @@ public partial class frmApiKeyManager : Form
             }
         }
 
+        /// <summary>
+        /// The key's groups, comma separated, as the grid shows them.
+        /// </summary>
+        public string GroupsList => string.Join(", ", Groups ?? new List<string>());
+
         public Display_ApiKeyDetail(ApiKey key)
         {
             // A null key leaves every ApiKey property at its default.

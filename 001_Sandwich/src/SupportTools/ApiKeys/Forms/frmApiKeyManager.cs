@@ -174,7 +174,7 @@ public partial class frmApiKeyManager : Form
 		// path is set.
 		this.SetManageKeys();
 
-		_keyManager.SubscribeToOnKeyFileChanged(SWSubscribeType.WindowsSoftwareUIThread, this.keyManager_OnFileDetailsChanged);
+		_keyManager.SubscribeToOnKeyFileChanged(SWSubscribeType.Subscribe, this.keyManager_OnFileDetailsChanged);
 
 		_fileMenuPanelsDic.Add(this.btnFileMenuExport, this.pnlExport);
 		_fileMenuPanelsDic.Add(this.btnFileMenuImport, this.pnlImport);

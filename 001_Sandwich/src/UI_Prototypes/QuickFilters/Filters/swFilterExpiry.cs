@@ -1,3 +1,4 @@
+using Sandwich;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using System;
@@ -90,7 +91,7 @@ namespace UI_Prototypes.QuickFilters.Filters
 
             if (InvokeRequired)
             {
-                Invoke<IEnumerable<RadioButton>>(GetAvailableOptions);
+                this.Invoke<IEnumerable<RadioButton>>(GetAvailableOptions);
             }
             else
                 GetAvailableOptions();

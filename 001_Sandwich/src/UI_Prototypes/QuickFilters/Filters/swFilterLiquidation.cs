@@ -1,3 +1,4 @@
+using Sandwich;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -62,7 +63,7 @@ namespace UI_Prototypes.QuickFilters.Filters
             // another thread re-enters there and the original call returns.
             if (this.InvokeRequired)
             {
-                await this.Invoke(async () => await UpdatedData(data));
+                await this.Invoke<Task>(async () => await UpdatedData(data));
                 return;
             }
 

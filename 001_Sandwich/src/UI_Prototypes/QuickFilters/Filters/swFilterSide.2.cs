@@ -1,4 +1,3 @@
-using MITEVEX.Models.EngineModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

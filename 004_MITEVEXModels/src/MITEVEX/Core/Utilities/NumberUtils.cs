@@ -18,6 +18,11 @@ public static class NumberUtils
     public static int GetDecimals(this decimal? value) => value.HasValue ? value.Value.GetDecimals() : 0;
 
     /// <summary>
+    /// The step of the value's last decimal place: 1.25 gives 0.01, 0.0010 gives 0.001, 3 gives 1.
+    /// </summary>
+    public static decimal GetExactIncrement(decimal value) => 1m / (decimal)Math.Pow(10, value.GetDecimals());
+
+    /// <summary>
     /// Group separators and all the decimals the value holds: 12345.6700 gives "12,345.67" in an
     /// English culture. Null gives an empty string.
     /// </summary>

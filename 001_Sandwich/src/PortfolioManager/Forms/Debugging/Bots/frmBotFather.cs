@@ -38,7 +38,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
         {
             try
             {
-                await _botFather.SubscribeToBotsChanged(SWSubscribeType.Client, BotFather_Bots_Changed);
+                await _botFather.SubscribeToBotsChanged(SWSubscribeType.Subscribe, BotFather_Bots_Changed);
             }
             catch (Exception ex)
             {
@@ -291,15 +291,15 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
                 // steps on one instance, Plugin then Client.
                 if (previousBot != null)
                 {
-                    await previousBot.SubscribeToLogNotifications(SWSubscribeType.Plugin, OnBotLogNotifications);
-                    await previousBot.SubscribeToBotTradeFeedback(SWSubscribeType.Plugin, OnBotTradeFeedback);
-                    await previousBot.SubscribeToBotOrderDeltas(SWSubscribeType.Plugin, OnBotOrderDeltas);
-                    await previousBot.SubscribeToBotFillDeltas(SWSubscribeType.Plugin, OnBotFillDeltas);
+                    await previousBot.SubscribeToLogNotifications(SWSubscribeType.UnSubscribe, OnBotLogNotifications);
+                    await previousBot.SubscribeToBotTradeFeedback(SWSubscribeType.UnSubscribe, OnBotTradeFeedback);
+                    await previousBot.SubscribeToBotOrderDeltas(SWSubscribeType.UnSubscribe, OnBotOrderDeltas);
+                    await previousBot.SubscribeToBotFillDeltas(SWSubscribeType.UnSubscribe, OnBotFillDeltas);
                 }
-                await _selectedBot.SubscribeToLogNotifications(SWSubscribeType.Client, OnBotLogNotifications);
-                await _selectedBot.SubscribeToBotTradeFeedback(SWSubscribeType.Client, OnBotTradeFeedback);
-                await _selectedBot.SubscribeToBotOrderDeltas(SWSubscribeType.Client, OnBotOrderDeltas);
-                await _selectedBot.SubscribeToBotFillDeltas(SWSubscribeType.Client, OnBotFillDeltas);
+                await _selectedBot.SubscribeToLogNotifications(SWSubscribeType.Subscribe, OnBotLogNotifications);
+                await _selectedBot.SubscribeToBotTradeFeedback(SWSubscribeType.Subscribe, OnBotTradeFeedback);
+                await _selectedBot.SubscribeToBotOrderDeltas(SWSubscribeType.Subscribe, OnBotOrderDeltas);
+                await _selectedBot.SubscribeToBotFillDeltas(SWSubscribeType.Subscribe, OnBotFillDeltas);
             }
             if (_selectedBot != null)
             {

@@ -33,14 +33,14 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
         {
             try
             {
-                ddmAlgoType.Add(ExecutionAlgoName.SmartTwap);
+                ddmAlgoType.Add(ExecutionAlgoName.SmartTWAP);
                 ddmAlgoType.Add(ExecutionAlgoName.AdaptiveChase);
                 if (_params == null)
                 {
                     //Load in a new screen 
-                    ddmAlgoType.SelectItem(ExecutionAlgoName.SmartTwap);
-                    SwitchTicket(ExecutionAlgoName.SmartTwap, prms: null);
-                    txtName.Text = $"New {ExecutionAlgoName.SmartTwap}";
+                    ddmAlgoType.SelectItem(ExecutionAlgoName.SmartTWAP);
+                    SwitchTicket(ExecutionAlgoName.SmartTWAP, prms: null);
+                    txtName.Text = $"New {ExecutionAlgoName.SmartTWAP}";
                 }
                 else
                 {
@@ -175,7 +175,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
 
             switch (executionAlgoName)
             {
-                case ExecutionAlgoName.SmartTwap:
+                case ExecutionAlgoName.SmartTWAP:
                     _simpleAlgoTicket = new ucSimpleSmartTwap(prms);
                     break;
                 case ExecutionAlgoName.AdaptiveChase:

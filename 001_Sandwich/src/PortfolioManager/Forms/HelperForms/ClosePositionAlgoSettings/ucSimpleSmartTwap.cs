@@ -136,7 +136,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
 
             // Reuses the existing Guid when editing a configuration, otherwise creates one;
             // minutes become seconds, so 30 becomes 1800.
-            prms = new ClosePositionWithTWAPConfiguration(ExecutionAlgoName.TWAP, name,
+            prms = new ClosePositionWithTWAPConfiguration(ExecutionAlgoName.SmartTWAP, name,
                 _params?.Guid ?? Guid.NewGuid(), deviation, minute * 60);
             return true;
         }

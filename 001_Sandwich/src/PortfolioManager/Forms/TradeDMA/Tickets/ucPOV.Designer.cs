@@ -158,7 +158,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             sldParticipationRate.MaxValue = 2500;
             sldParticipationRate.MinValue = 10;
             sldParticipationRate.Name = "sldParticipationRate";
-            sldParticipationRate.Orientation = Orientation.Horizontal;
+            sldParticipationRate.Orientation = Sandwich.CustomControls.Orientation.Horizontal;
             sldParticipationRate.ShowButtons = true;
             sldParticipationRate.Size = new System.Drawing.Size(286, 24);
             sldParticipationRate.SliderHeight = 4F;
@@ -216,7 +216,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             sldInterval.MaxValue = 600;
             sldInterval.MinValue = 5;
             sldInterval.Name = "sldInterval";
-            sldInterval.Orientation = Orientation.Horizontal;
+            sldInterval.Orientation = Sandwich.CustomControls.Orientation.Horizontal;
             sldInterval.ShowButtons = true;
             sldInterval.Size = new System.Drawing.Size(286, 24);
             sldInterval.SliderHeight = 4F;

@@ -19,7 +19,7 @@ public partial class ucSwarm : ucAlgoControlBase, IAlgoTrading
 
     public decimal? Price => null;
 
-    public ExecutionAlgoName AlgoName => ExecutionAlgoName.SwarmAlgo;
+    public ExecutionAlgoName AlgoName => ExecutionAlgoName.Swarm;
 
     public ucSwarm()
     {
@@ -257,7 +257,7 @@ public partial class ucSwarm : ucAlgoControlBase, IAlgoTrading
             return;
         }
         
-        if (algoTradeAction.AlgoName != ExecutionAlgoName.SwarmAlgo)
+        if (algoTradeAction.AlgoName != ExecutionAlgoName.Swarm)
         {
             return;
         }

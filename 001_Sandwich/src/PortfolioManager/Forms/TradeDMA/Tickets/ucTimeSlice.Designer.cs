@@ -424,7 +424,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             this.nvcPriceLimit.ValidateOnValueChange = false;
             this.nvcPriceLimit.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcPriceLimit.ValueSelectionWidgetEnabled = false;
-            this.nvcPriceLimit.ValueType = MITEVEX.Engine.Exchanges.CurrencyType.Price;
+            this.nvcPriceLimit.NumericValueType = MITEVEX.Models.EngineModels.NumericValueType.Price;
             // 
             // panel1
             // 
