@@ -40,10 +40,11 @@ public static class Statics
     public const string UpdateURL_RC = "http://203.0.113.10/updates_rc/",
                         UpdateURL_Main = "http://203.0.113.10/updates/";
     /// <summary>
-    /// RC builds point at the RC update feed and all other builds at the main one. The same switch
+    /// The UpdateURL setting of Sandwich.exe.config, else RC builds point at the RC update feed and
+    /// all other builds at the main one. The same switch
     /// picks the release notes link and the form icon.
     /// </summary>
-    public static string UpdateURL => BuildConfigStatics.IsRC ? UpdateURL_RC : UpdateURL_Main;
+    public static string UpdateURL => System.Configuration.ConfigurationManager.AppSettings["UpdateURL"] ?? (BuildConfigStatics.IsRC ? UpdateURL_RC : UpdateURL_Main);
 
     
     public const string ReleaseNotesURL_RC = @"https://www.product-site.example/ReleaseNotes_RC.html";

@@ -87,6 +87,8 @@ namespace Sandwich.Forms
             }
         }
 
+        public static string RGBtoHEX(Color color) => $"#{color.R:X2}{color.G:X2}{color.B:X2}";
+
         /// <summary>
         /// A decimal cell value in the column's chosen format; other values are left as they are.
         /// </summary>

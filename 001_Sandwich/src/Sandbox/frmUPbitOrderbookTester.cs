@@ -1,11 +1,9 @@
 using Newtonsoft.Json;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
-using MITEVEX.Engine.Components.Subscriptions;
 using MITEVEX.Engine.Exchanges.UPbit;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
-using MITEVEX.Models.DTO.Internal;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using System;
@@ -16,7 +14,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using MITEVEX.Models.Interfaces;
 using Sandwich.ServiceProviders;
-using MITEVEX.Engine.FakeEngine;
 using Sandwich.Forms;
 
 namespace Sandwich.Sandbox
@@ -104,7 +101,7 @@ namespace Sandwich.Sandbox
         {
             InitializeComponent();
 
-            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.CryptoCurrency, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
+            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.Live, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
 
             dgvSnapshots.AutoGenerateColumns = false;
 
@@ -309,7 +306,7 @@ namespace Sandwich.Sandbox
 
             // A fresh combined book is built for the current instrument, so earlier levels do not
             // carry over.
-            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.CryptoCurrency, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
+            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.Live, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
             ClearTables();
             dgvSnapshots.DataSource = null;
         }
@@ -320,7 +317,7 @@ namespace Sandwich.Sandbox
         {
             // The tester reads the socket recording and the supported levels from the UPbit
             // provider, so any other bob or provider type is rejected.
-            _bob = await WinFormsServiceProvider.SubWay.GetBob(ExchangeName.UPbit, ExchangeSite.CryptoCurrency, true);
+            _bob = await WinFormsServiceProvider.SubWay.GetBob(ExchangeName.UPbit, ExchangeSite.Live, true);
             _marketDataProvider = 
                 _bob is UPbitBob upbitBob && 
                 upbitBob.MarketDataProvider is UPbitMarketDataProvider marketDataProvider ? 
@@ -353,10 +350,10 @@ namespace Sandwich.Sandbox
                 return; // We were unable to find the selected instrument
             }
 
-            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.CryptoCurrency, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
+            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.Live, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
             _orderbookMessages.Clear();
 
-            var levels = await _marketDataProvider.GetSupportedLevels(_selectedInstrument.SymbolExchange, false);
+            var levels = await _marketDataProvider.GetSupportedLevels(_selectedInstrument.SymbolExchange);
             lblNumberOfLevels.Text = $"Num. of levels: {levels.SupportedLevels.Count}";
 
             // The first subscription asks for quantities in contracts.
@@ -485,16 +482,16 @@ namespace Sandwich.Sandbox
                 string currency = "";
                 switch (snapshot.CurrencyType)
                 {
-                    case CurrencyType.Base:
+                    case CurrencyType.BaseCurrency:
                         currency = _selectedInstrument?.BaseCurrency;
                         break;
-                    case CurrencyType.Quote:
+                    case CurrencyType.QuoteCurrency:
                         currency = _selectedInstrument?.QuoteCurrency;
                         break;
-                    case CurrencyType.Contract:
+                    case CurrencyType.Contracts:
                         currency = "cont";
                         break;
-                    case CurrencyType.UserBaseCurrency:
+                    case CurrencyType.UserCurrency:
                         currency = UserSettings.Instance.UserBaseCurrency;
                         break;
                 }
@@ -591,7 +588,7 @@ namespace Sandwich.Sandbox
                         _processState = ProcessState.Playback;
                         UpdateControlStates();
 
-                        _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.CryptoCurrency, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
+                        _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.Live, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
                         _selectedInstrumentLevelLookup = new BiDictionary<decimal, int>();
 
                         // We want to rename the levels to a simpler and contiguous index so any code can easily use this as an index
@@ -747,7 +744,7 @@ namespace Sandwich.Sandbox
         private void btnReset_Click(object sender, EventArgs e)
         {
             _orderBooksAtLevels = new SWConcDictionary<string, SWConcDictionary<decimal, OrderBookBase>>();
-            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.CryptoCurrency, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
+            _combinedOrderbook = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.UPbit, ExchangeSite.Live, _selectedInstrument.SymbolExchange, ExchangeInstrumentKind.Spot, _selectedInstrument.SymbolSW, _selectedInstrument.DefaultQuantityCurrencyType, false, null, WinFormsServiceProvider.Logger);
 
             _processState = ProcessState.Playback;
             UpdateControlStates();

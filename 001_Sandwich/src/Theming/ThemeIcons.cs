@@ -3,6 +3,7 @@ using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
 using Sandwich.Properties;
 using MITEVEX.Engine.Logging;
 using System;

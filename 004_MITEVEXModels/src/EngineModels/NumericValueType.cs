@@ -6,5 +6,6 @@ public enum NumericValueType
     /// </summary>
     None,
     Quantity,
-    Price
+    Price,
+    CumulativePL
 }

@@ -9,5 +9,6 @@ public enum TimeInForce
     FOK,
     IOC,
     GTC,
-    GTD
+    GTD,
+    DAY
 }

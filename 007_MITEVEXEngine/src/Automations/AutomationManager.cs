@@ -615,8 +615,8 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
 
                 // Rewrites every type discriminator prefix so that polymorphic parts resolve to
                 // the matching types under the Old namespace. For example,
-                // "SW.Engine.Automations.X" becomes "SW.Engine.Automations.Old.X".
-                automationString = automationString.Replace("\"$type\":\"SW.Engine.Automations.", "\"$type\":\"SW.Engine.Automations.Old.");
+                // "MITEVEX.Engine.Automations.X" becomes "MITEVEX.Engine.Automations.Old.X".
+                automationString = automationString.Replace("\"$type\":\"MITEVEX.Engine.Automations.", "\"$type\":\"MITEVEX.Engine.Automations.Old.");
                 var oldModel = SWSerializer.Deserialize<MITEVEX.Engine.Automations.Old.AutomationModel>(automationString);
                 if (oldModel == null)
                 {

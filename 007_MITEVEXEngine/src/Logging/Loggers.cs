@@ -23,9 +23,19 @@ namespace MITEVEX.Engine.Logging
         public RestLogger PublicRestLogger { get; private set; }
 
         public RestLogger PrivateRestLogger { get; private set; }
+
+        /// <summary>
+        /// The Loggers the program created last; the UI logs through it.
+        /// </summary>
+        public static Loggers Instance { get; private set; }
+
+        public Logger LoggerSync => Logger;
+
+        public Logger LoggerAsync => Logger;
         
         public Loggers(IBufferManager bufferManager)
         {
+            Instance = this;
             Logger = new Logger();
             PublicRestLogger = new PublicRestLogger(bufferManager);
             PrivateRestLogger = new PrivateRestLogger(bufferManager);

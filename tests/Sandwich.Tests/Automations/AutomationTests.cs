@@ -1,63 +1,25 @@
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Automations;
-using MITEVEX.Engine.Services;
-using MITEVEX.Engine.Startup;
+using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Exchanges.SimExchange;
+using MITEVEX.Core.Utilities;
 using MITEVEX.Models.EngineModels.Automations;
+using MITEVEX.Models.EngineModels.Automations.Conditions;
+using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
-using MITEVEX.Models.Interfaces;
-using MITEVEX.Utilities.FilePathService;
-using NuGet.Versioning;
-using Sandwich.Tests.Utilities;
+using MITEVEX.WebService.Models;
 using Xunit;
 
 namespace Sandwich.Tests.Automations;
-
-/// <summary>The engine as the program registers it, with the host's own services as test doubles.</summary>
-public static class TestEngine
-{
-    private class TestAppVersion : IAppVersionProvider
-    {
-        public SemanticVersion GetCurrentVersion() => new(1, 0, 0);
-        public string GetCurrentVersionString() => "1.0.0";
-        public int ApplicationId => 1;
-    }
-
-    private class NoReAuthentication : IReAuthenticationService
-    {
-        public Task RequestReAuthentication() => Task.CompletedTask;
-    }
-
-    public static ServiceProvider Build()
-    {
-        var collection = new ServiceCollection()
-            .AddSingleton<IFilePathService, FilePathService>()
-            .AddSingleton<IUserService, UserService>()
-            .AddSingleton<IAppVersionProvider, TestAppVersion>()
-            .AddSingleton<IEngineSettingsService, TestEngineSettings>()
-            .AddSingleton<IReAuthenticationService, NoReAuthentication>()
-            .AddSingleton<ILogger>(new TestLogger());
-        EngineStartup.AddEngineServices(collection);
-        return collection.BuildServiceProvider();
-    }
-
-    public static async Task<bool> WaitUntil(Func<bool> done, int seconds = 15)
-    {
-        for (var end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; await Task.Delay(100))
-        {
-            if (done()) return true;
-        }
-        return done();
-    }
-}
 
 public class AutomationTests
 {
     [Fact]
     public async Task A_time_trigger_runs_the_automation_at_its_time_and_not_before()
     {
-        using var engine = TestEngine.Build();
+        var engine = TestEngine.Services;
         var manager = engine.GetRequiredService<AutomationManager>();
-        var conditionTime = DateTime.UtcNow.AddSeconds(2);
+        var conditionTime = DateTime.UtcNow.AddSeconds(5);
 
         var worker = (AutomationWorker)await manager.CreateAutomation(new AutomationParameters
         {
@@ -72,4 +34,67 @@ public class AutomationTests
         Assert.True(worker.AutomationModel.ActionsExecutionTimesUtc.Keys.Single() >= conditionTime);
         Assert.Equal(AutomationState.Completed, worker.GetState());
     }
+
+    [Fact]
+    public async Task A_price_trigger_runs_the_automation_once_when_the_price_crosses_its_target()
+    {
+        var engine = TestEngine.Services;
+        var manager = engine.GetRequiredService<AutomationManager>();
+        var bob = (SimExchangeBob)await engine.GetRequiredService<SubWay>().GetBob(ExchangeName.SimExchange, ExchangeSite.Live);
+        Assert.True(await TestEngine.WaitUntil(() => bob.GetSWInstruments().Any(i => i.SymbolExchange == "BTCUSDT"), 60));
+        var instrument = bob.GetSWInstruments().First(i => i.SymbolExchange == "BTCUSDT" && i.ExchangeInstrumentKind == ExchangeInstrumentKind.Swap);
+        // The simulated market trades far below this target, so only the trades sent here cross it.
+        Task Trade(decimal price) => bob.OnTrade(new SimExchangeMarketTrade { Symbol = "BTCUSDT", Price = price, Quantity = 1m, Timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+
+        var worker = (AutomationWorker)await manager.CreateAutomation(new AutomationParameters
+        {
+            Name = "price trigger",
+            Repetition = AutomationRepetition.OnceOnly,
+            ConditionParameters = [new LastPriceConditionParameters
+            {
+                ExchangeName = ExchangeName.SimExchange,
+                Site = ExchangeSite.Live,
+                SymbolSW = instrument.SymbolSW,
+                PriceBasedConditionOperator = PriceBasedConditionOperators.GreaterThanOrEqualToTargetPrice,
+                TargetPrice = 10_000_000m
+            }]
+        });
+        Assert.True(await manager.StartAutomation(worker.AutomationModel.Id));
+        var condition = worker.GetConditionWorkers().Single();
+
+        await Trade(9_000_000m);
+        Assert.True(await TestEngine.WaitUntil(() => Equals(condition.LastValue, 9_000_000m) || condition.LastValue is decimal p && p < 1_000_000m));
+        Assert.Empty(worker.AutomationModel.ActionsExecutionTimesUtc);
+
+        await Trade(11_000_000m);
+        Assert.True(await TestEngine.WaitUntil(() => worker.AutomationModel.ActionsExecutionTimesUtc.Count > 0));
+        await Trade(12_000_000m);
+        await Task.Delay(500);
+        Assert.Single(worker.AutomationModel.ActionsExecutionTimesUtc);
+        Assert.NotNull(condition.ConditionModelBase.LastConditionMetTimeUtc);
+    }
+
+    [Fact]
+    public async Task An_automation_saved_by_the_old_version_converts_to_the_current_model()
+    {
+        var manager = TestEngine.Services.GetRequiredService<AutomationManager>();
+        // The shape the old version wrote, with the type discriminators pointed at the Old types.
+        var json = """
+            {"ID":"6f1c2a4e-0000-4000-8000-000000000001","Name":"legacy","CurrentRevision":{"Repetition":0,"Description":"old one",
+             "ConditionModels":[{"$type":"MITEVEX.Engine.Automations.Old.TimeBasedConditionModel, MITEVEX.Engine","ConditionTimeUtc":"2030-01-02T03:04:05Z"}],
+             "ActionsModels":[],
+             "NotificationModels":[{"NotificationModelType":"Telegram","Message":"it fired"}]}}
+            """;
+        var oldModel = SWSerializer.Deserialize<MITEVEX.Engine.Automations.Old.AutomationModel>(json);
+
+        var model = await MITEVEX.Engine.Automations.Old.ConversionHelper.ConvertToNewModel(manager, oldModel);
+
+        Assert.Equal("legacy", model.Name);
+        Assert.Equal("old one", model.Description);
+        var condition = Assert.IsType<TimeBasedConditionModel>(Assert.Single(model.ConditionModels));
+        Assert.Equal(new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc), condition.Parameters.ConditionTimeUtc.ToUniversalTime());
+        var notification = Assert.IsType<TelegramNotificationModel>(Assert.Single(model.NotificationModels));
+        Assert.Equal("it fired", notification.Parameters.Message);
+    }
 }
+

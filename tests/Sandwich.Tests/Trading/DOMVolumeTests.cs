@@ -1,3 +1,4 @@
+using System.Reflection;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using Sandwich.PortfolioManager.Forms.DOMTrader;
@@ -37,7 +38,8 @@ public class DOMVolumeTests
         helper.AddTrade(Trade(99m, 5m, BuySell.Sell, DateTime.UtcNow.AddMinutes(-2)));
         helper.AddTrade(Trade(101m, 1m, BuySell.Buy));
 
-        Thread.Sleep(1500);
+        // The helper's own expiry pass, run now instead of waiting for its timer.
+        typeof(DOMVolumeHelper).GetMethod("RemoveOldTrades", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(helper, [null]);
 
         Assert.Equal(101m, helper.GetVolumeProfiles().Single().Price);
         Assert.Equal(1m, helper.VolumeTotal);

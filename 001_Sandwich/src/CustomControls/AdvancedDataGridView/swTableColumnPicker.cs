@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms;
+using static Sandwich.PortfolioManager.Forms.AdvancedGridViewTemplate;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.Utilities;
 using Sandwich.Theming;

@@ -155,7 +155,7 @@ namespace Sandwich.PortfolioManager.Forms
                     {
                         // A failure on one position is reported and the loop moves on to the rest
                         // of the batch.
-                        await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message);
+                        await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, MITEVEX.Models.Logging.LoggerLevel.Error);
                     }
                 }
                 // Published once per batch, not once per position.
@@ -166,7 +166,7 @@ namespace Sandwich.PortfolioManager.Forms
             catch (Exception ex)
             {
 
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, MITEVEX.Models.Logging.LoggerLevel.Error);
             }
         }
 

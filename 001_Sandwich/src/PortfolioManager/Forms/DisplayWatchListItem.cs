@@ -278,7 +278,7 @@ public class WatchListDOM : DisplayObjectManager<DisplayWatchListItem>
                     {
                         try
                         {
-                            var bob = await WinFormsServiceProvider.SubWay.GetBob(favourite.ExchangeName, favourite.ExchangeSite, assumeRemoteAndSuppressAlert:true);
+                            var bob = await WinFormsServiceProvider.SubWay.GetBob(favourite.ExchangeName, favourite.ExchangeSite, true);
                             // The bob is stored per item so that removal can unsubscribe the same
                             // callbacks on the same bob.
                             _bobs.TryAdd(watchItem, bob);

@@ -1,3 +1,4 @@
+using Sandwich.SupportTools.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

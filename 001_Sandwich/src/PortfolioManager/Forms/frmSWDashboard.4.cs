@@ -1,3 +1,4 @@
+using Sandwich.SupportTools.Utilities;
 using Newtonsoft.Json;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;

@@ -389,7 +389,7 @@ namespace Sandwich.PortfolioManager.Forms
             ucEEByExchangeTable.Table.DataGrid.UseMinimalContextMenu = true;
             ucEEByClassificationTable.Table.DataGrid.UseMinimalContextMenu = true;
 
-            ThemeIcons.SetColours(this.Controls);
+            ThemeIcons.SetColours(this.Controls, false);
 
             this.BackColor = ThemeColors.FRM_BackColor_DMA;
             widContainer.BackColor = ThemeColors.FRM_BackColor_DMA;

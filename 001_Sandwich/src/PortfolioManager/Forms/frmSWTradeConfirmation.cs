@@ -136,7 +136,7 @@ namespace Sandwich.PortfolioManager.Forms
             btnCancel.ForeColor  = ThemeColors.BTN_ForeColor1;
             btnCancel.FlatAppearance.BorderSize = 0;
 
-            ThemeIcons.SetColours(tableLayoutPanel1.Controls);
+            ThemeIcons.SetColours(tableLayoutPanel1.Controls, false);
         }
 
         private void SetUpForm(TradeConfirmationKind feedbackKind)

@@ -99,7 +99,7 @@ namespace Sandwich.PortfolioManager.Forms
             pnlPopUp.Visible = false;
             // This must be set before a saved layout is loaded, because it rebuilds every docked
             // window.
-            _deserializeDockContent = GetPersistForm;
+            _deserializeDockContent = GetContentFromPersistString;
             _internetHealthForm = new frmInternetHealth(this);
             _taskManagerForm = new frmTaskManager();
             _unsableInternetMessageBox = new swMessageBoxForm();
@@ -432,56 +432,21 @@ namespace Sandwich.PortfolioManager.Forms
         }
 
         /// <summary>
-        /// This is async void because it is an event handler. Any exception leaving it would be
-        /// raised on the UI context, so everything it does is wrapped in try/catch.
-        /// </summary>
-        /// <summary>
         /// Shows the window a menu item stands for (see _dockingFormDefaults). An open one is
         /// brought to the front; otherwise a new one is docked in its default state.
         /// </summary>
-        private async void miComponent_Click(object sender, EventArgs e)
+        private Task CreateOrShowWindow(DockingFormDefault componentDefault)
         {
-            try
-            {
-                ShowDockingForm(sender, false);
-            }
-            catch (Exception ex)
-            {
-                try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(miComponent_Click)); } catch (Exception) { }
-            }
-        }
-
-        /// <summary>
-        /// The item's right-hand text opens another window of that kind when the kind allows
-        /// several; otherwise it acts like a click on the item.
-        /// </summary>
-        private async void miComponent_RightTextClick(object sender, EventArgs e)
-        {
-            try
-            {
-                ShowDockingForm(sender, true);
-            }
-            catch (Exception ex)
-            {
-                try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(miComponent_RightTextClick)); } catch (Exception) { }
-            }
-        }
-
-        private void ShowDockingForm(object menuItem, bool newInstance)
-        {
-            var componentDefault = _dockingFormDefaults.FirstOrDefault(x => x.MenuItem == menuItem);
-            if (componentDefault == null)
-                return;
-
             var open = dockPanel1.Contents.OfType<DockContent>().FirstOrDefault(x => x.GetType() == componentDefault.FormType && !x.IsDisposed);
-            if (open != null && !(newInstance && componentDefault.SupportsMultipleInstances))
+            if (open != null && !componentDefault.SupportsMultipleInstances)
             {
                 open.Show();
                 open.Activate();
-                return;
+                return Task.CompletedTask;
             }
 
             CreateDockingForm(componentDefault.FormType).Show(dockPanel1, componentDefault.DockingState);
+            return Task.CompletedTask;
         }
 
         private async void _overallHealthTimer_Tick(object sender, System.EventArgs e)

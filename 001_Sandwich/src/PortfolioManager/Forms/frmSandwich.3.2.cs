@@ -22,16 +22,16 @@ using MITEVEX.WebService.Models;
 using Newtonsoft.Json;
 using MITEVEX.Engine.Emails;
 using MITEVEX.Engine.Models.Private;
+using MITEVEX.Models.EngineModels;
 using Sandwich.PortfolioManager.Forms.Debugging;
 using Sandwich.SupportTools.Utilities;
-using SpreadCurveStatsChart = Sandwich.PortfolioManager.Forms.Charts.SpreadCurveStatsChart;
 
 namespace Sandwich.PortfolioManager.Forms
 {
     public partial class frmSandwich : Form
     {
         #region Events
-        private void SandwichManager_OnFills(object sender, FillEventArgs e)
+        private async Task OnFills(SWFillNotification e)
         {
             try
             {
@@ -40,11 +40,11 @@ namespace Sandwich.PortfolioManager.Forms
                 if (!Sandwich.Forms.UserSettings.Instance.ShowFillNotifications)
                     return;
 
-                if (e.Fills.Count == 0)
+                if (e.AddedOrUpdated.Count == 0)
                     return;
 
                 // More than 1 fill, lets show the last one.
-                SWFill? fill = e.Fills
+                var fill = e.AddedOrUpdated
                     .OrderByDescending(f => f.ExecutionTimeUTC)
                     .FirstOrDefault();
 
@@ -66,7 +66,7 @@ namespace Sandwich.PortfolioManager.Forms
             catch (ObjectDisposedException) { } // This exception can happen when closing down.
             catch (Exception ex)
             {
-                Loggers.Instance?.LoggerSync?.Error(ex, nameof(SandwichManager_OnFills));
+                Loggers.Instance?.LoggerSync?.Error(ex, nameof(OnFills));
             }
         }
 
@@ -78,7 +78,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             Action del = () =>
             {
-                using (frmAuthentication frmReAuth = new (new EmailService(), true))
+                using (frmAuthentication frmReAuth = new (ServiceProviders.WinFormsServiceProvider.EmailService, ServiceProviders.WinFormsServiceProvider.Logger, ServiceProviders.WinFormsServiceProvider.OnlineMonitor, ServiceProviders.WinFormsServiceProvider.TimeHelper, ServiceProviders.WinFormsServiceProvider.SW_WebService, ServiceProviders.WinFormsServiceProvider.CredentialsManager, true))
                 {
                     frmReAuth.ShowInTaskbar = false;
                     frmReAuth.StartPosition = FormStartPosition.CenterParent;
@@ -175,7 +175,7 @@ namespace Sandwich.PortfolioManager.Forms
             // Signal all running algos to stop, because we know they will lose connection to the exchange when the computer wakes up anyway.
             Task.Run(async () =>
             {
-                await MacroManager.GetInstance().StopAlgoRuns();
+                await ServiceProviders.WinFormsServiceProvider.ExecutionAlgoManager.StopAllRunningAlgosBecausePCWentToSleep();
             });
         }
         #endregion
@@ -317,7 +317,7 @@ namespace Sandwich.PortfolioManager.Forms
                 // by value, so several entries with the same exchange and site give a single menu
                 // item. The same rule is used by the instruments, prices and subscriptions menus
                 // below.
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in SubWay.Instance.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
                 {
                     ToolStripItem newItem = this.miSWCurrencies.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
                     newItem.Click += new EventHandler(this.miSWCurrenciesDropdown_click);
@@ -348,7 +348,7 @@ namespace Sandwich.PortfolioManager.Forms
             try
             {
                 this.miSWInstruments.DropDownItems.Clear();
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in SubWay.Instance.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
                 {
                     ToolStripItem newItem = this.miSWInstruments.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
                     newItem.Click += new EventHandler(this.miSWInstrumentsDropdown_click);
@@ -378,7 +378,7 @@ namespace Sandwich.PortfolioManager.Forms
             try
             {
                 this.miCurrencyConverterPrices.DropDownItems.Clear();
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in SubWay.Instance.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
                 {
                     ToolStripItem newItem = this.miCurrencyConverterPrices.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
                     newItem.Click += new EventHandler(this.miCurrencyConverterPricesDropdown_click);
@@ -408,7 +408,7 @@ namespace Sandwich.PortfolioManager.Forms
             try
             {
                 this.miViewSubscriptions.DropDownItems.Clear();
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in SubWay.Instance.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
                 {
                     ToolStripItem newItem = this.miViewSubscriptions.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
                     newItem.Click += new EventHandler(this.miViewSubscriptionsDropdown_click);

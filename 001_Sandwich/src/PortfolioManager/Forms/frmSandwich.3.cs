@@ -40,7 +40,6 @@ using static Sandwich.ServiceProviders.WinFormsServiceProvider;
 using static MITEVEX.Models.Interfaces.Algos.Execution.ISessionAlgo;
 using static System.Windows.Forms.AxHost;
 using static System.Windows.Forms.LinkLabel;
-using Position = MITEVEX.Models.Exchanges.Bases.Position;
 
 namespace Sandwich.PortfolioManager.Forms
 {

@@ -537,15 +537,6 @@ namespace Sandwich.PortfolioManager.Forms
 
       private static string GetMethodName([System.Runtime.CompilerServices.CallerMemberName] string memberName = "") => memberName;
 
-      /// <summary>
-      /// Send Logs and Report Issue both open the send-logs dialog.
-      /// </summary>
-      private void miSendLogs_Click(object sender, EventArgs e)
-      {
-         using var frm = new frmSendLogs();
-         frm.ShowDialog(this);
-      }
-
       private async void miAPIDebugging_Click(object sender, EventArgs e)
       {
          try

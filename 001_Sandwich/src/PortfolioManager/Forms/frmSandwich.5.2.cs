@@ -24,8 +24,6 @@ using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels.Automations;
 using Application = System.Windows.Forms.Application;
 using Form = System.Windows.Forms.Form;
-using Image = MITEVEX.Engine.Communications.Image;
-using Message = MITEVEX.Engine.Communications.Message;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 

@@ -983,7 +983,7 @@ namespace Sandwich.PortfolioManager.Forms
             sb.AppendLine($"There are {forms.Count} open forms.");
 
             foreach (Form form in forms.OrderBy(x => x.GetType().Name))
-                AppendFormInfo(sb, form);
+                AppendFormInfo(sb, form, "");
 
             // The work is synchronous; the Task return fits callers that await it.
             return Task.CompletedTask;

@@ -18,6 +18,8 @@ using Google.Authenticator;
 using SquirrelLib.Objects;
 using Squirrel.Json;
 using Sandwich.PortfolioManager.Forms.Debugging;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
 
 namespace Sandwich.PortfolioManager.Forms;
 

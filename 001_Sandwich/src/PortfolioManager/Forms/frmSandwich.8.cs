@@ -19,7 +19,6 @@ using MITEVEX.Engine.Emails;
 using MITEVEX.Models.UtilitiesModels;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.PortfolioManager.Forms.TradeDMA;
-using Sandwich.SupportTools.OrderAudits;
 using Sandwich.SupportTools.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms;
@@ -27,7 +26,6 @@ namespace Sandwich.PortfolioManager.Forms;
 public partial class frmSandwich : Form
 {
 	private EmailService _emailService;
-	private frmOrderAuditSummary _frmOrderAuditSummary;
 	private System.Threading.Timer _testTimer;
 	private ToolStripMenuItem orderAuditToolStripMenuItem;
 	private ToolStripMenuItem sendLogsToolStripMenuItem;

@@ -214,7 +214,7 @@ public partial class frmUserSettings : Form
             lblCurrentIP.Text = $"{ipinfo.Ip}\r\n({ipinfo.City}, {ipinfo.Country})";
         }
 
-        var swCurrency = await WinFormsServiceProvider.SubWay.GetBob(Exchange.Binance);
+        var swCurrency = await WinFormsServiceProvider.SubWay.GetBob(Exchange.Binance, ExchangeSite.Live);
         List<string> tickers = swCurrency.GetSWCurrencies().Select(x => x.CurrencySW).ToList();
         swUserCurrency.Items = tickers.ConvertAll(x => (object)x).OrderBy(c => c).ToList();
         string ticker = tickers.Contains(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency.ToUpper()) ? Sandwich.Forms.UserSettings.Instance.UserBaseCurrency.ToUpper() : "USD";

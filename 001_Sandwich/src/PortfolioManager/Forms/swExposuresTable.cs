@@ -1,3 +1,4 @@
+using Sandwich.Forms.ToastNotifications;
 using System.ComponentModel;
 using Microsoft.IdentityModel.Tokens;
 using Sandwich.CustomControls;

@@ -1,3 +1,4 @@
+using Sandwich.Forms.ToastNotifications;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Sandwich.CustomControls;

@@ -1,3 +1,4 @@
+using Sandwich.Forms.ToastNotifications;
 using Sandwich;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.PortfolioManager.Forms;

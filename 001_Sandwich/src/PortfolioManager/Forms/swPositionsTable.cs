@@ -1,3 +1,4 @@
+using Sandwich.Forms.ToastNotifications;
 using System.ComponentModel;
 using MITEVEX.Engine.UserInterface;
 using MITEVEX.Models.DTO.Private;
@@ -120,7 +121,7 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 // Any other failure is reported through app feedback, which receives only the
                 // exception message.
-                await ServiceProviders.WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message);
+                await ServiceProviders.WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, MITEVEX.Models.Logging.LoggerLevel.Error);
             }
         }
         public BindingList<DisplayColumn> DisplayColumns => _dgv.DisplayColumns;

@@ -87,7 +87,7 @@ namespace Sandwich.PortfolioManager.Forms
             }
             catch (Exception ex)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(ex.Message, MITEVEX.Models.Logging.LoggerLevel.Error);
             }
         }
 

@@ -16,6 +16,7 @@ public class UPbitMarketDataProvider : MarketDataProviderBase
 {
     private UPbitHttpRequestor UPbitHttpRequestor => (UPbitHttpRequestor)Requestor;
     private UPbitPublicBosSocket _publicSocket;
+    public UPbitPublicBosSocket BosSocket => _publicSocket;
 
     public SWConcDictionary<string, UPbitMarket> Markets { get; private set; } = new SWConcDictionary<string, UPbitMarket>();
     private SWConcDictionary<string, UPbitSupportedOBLevels> _supportedLevels = new SWConcDictionary<string, UPbitSupportedOBLevels>();
@@ -90,7 +91,7 @@ public class UPbitMarketDataProvider : MarketDataProviderBase
     /// Levels are fetched once per market and kept, so unsubscribing uses the same levels as
     /// subscribing.
     /// </summary>
-    internal async Task<UPbitSupportedOBLevels> GetSupportedLevels(string symbolExchange)
+    public async Task<UPbitSupportedOBLevels> GetSupportedLevels(string symbolExchange)
     {
         if (_supportedLevels.TryGetValue(symbolExchange, out var levels))
         {

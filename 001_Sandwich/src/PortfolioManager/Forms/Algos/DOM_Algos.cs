@@ -60,9 +60,9 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         /// </summary>
         protected DOM_Algos()
         {
-            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoInfoNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.AddOrUpdate, OnAlgoInfo);
-            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoFeedbackNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.AddOrUpdate, OnAlgoFeedback);
-            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgosChangedNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.AddOrUpdate, OnAlgosChanged);
+            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoInfoNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnAlgoInfo);
+            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoFeedbackNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnAlgoFeedback);
+            WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgosChangedNotifications(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnAlgosChanged);
             Init();
         }
         public void Init()
@@ -128,7 +128,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             }
             catch (Exception e)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.ERROR);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.Error);
             }
         }
         private async Task OnAlgoFeedback(ExecutionAlgoFeedbackDTO feedback)
@@ -146,7 +146,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             }
             catch (Exception e)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.ERROR);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.Error);
             }
         }
         private async Task OnAlgosChanged(AlgosChanged changed)
@@ -156,7 +156,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 var algoGuid = changed.AlgoOverview.Info.AlgoGuid;
                 switch (changed.EventType)
                 {
-                    case AlgoChangedType.Created:
+                    case AlgoChangedType.Added:
                         {
                             // A repeated Created event is ignored, and so is one whose session
                             // algo cannot be found.
@@ -167,7 +167,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                             }
                             break;
                         }
-                    case AlgoChangedType.Updated:
+                    case AlgoChangedType.Archived:
                         {
                             // An Updated event for a guid not yet shown is ignored, not added.
                             if (_displayAlgos.TryGetValue(algoGuid, out var displayAlgo))
@@ -176,7 +176,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                             }
                             break;
                         }
-                    case AlgoChangedType.Deleted:
+                    case AlgoChangedType.Removed:
                         {
                             if (_displayAlgos.ContainsKey(algoGuid))
                             {
@@ -191,7 +191,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             }
             catch (Exception e)
             {
-                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.ERROR);
+                await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.Error);
             }
         }
         /// <summary>
@@ -225,24 +225,24 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             SetDisplayList(new List<DisplayAlgo>());
             var states = new List<AlgorithmState>
             {
-                AlgorithmState.TerminalWithFilledOrders,
-                AlgorithmState.Completed,
-                AlgorithmState.InitialisePause,
-                AlgorithmState.Executing,
+                AlgorithmState.FinishedRunning,
+                AlgorithmState.FinishedRunning,
+                AlgorithmState.Ready,
+                AlgorithmState.Running,
                 AlgorithmState.Stopped
             };
             var exchangeNames = new List<ExchangeName>
             {
-                ExchangeName.Kraken,
+                ExchangeName.KrakenSpot,
                 ExchangeName.Hyperliquid,
-                ExchangeName.Binance_Perpetual_Linear,
-                ExchangeName.Binance_Spot,
-                ExchangeName.Bybit_Perpetual_Linear_Testnet
+                ExchangeName.Binance,
+                ExchangeName.Binance,
+                ExchangeName.Bybit
             };
             var kinds = new List<InstrumentKind>
             {
-                InstrumentKind.Swap_Inverse,
-                InstrumentKind.Swap_Perpetual_Linear,
+                InstrumentKind.Perp,
+                InstrumentKind.Perp,
                 InstrumentKind.Spot,
             };
             var sides = new List<OrderSide>
@@ -279,7 +279,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             };
             var algoNames = new List<ExecutionAlgoName>
             {
-                ExecutionAlgoName.ParaPeg, ExecutionAlgoName.FairValuePegger, ExecutionAlgoName.Canapenny, ExecutionAlgoName.Algorithmic, ExecutionAlgoName.FrontRun, ExecutionAlgoName.Chip
+                ExecutionAlgoName.SmartTWAP, ExecutionAlgoName.Iceberg, ExecutionAlgoName.LimitChase, ExecutionAlgoName.POV, ExecutionAlgoName.TimeSlice, ExecutionAlgoName.AdaptiveChase
             };
             var random = new Random();
             for (var i = 0; i < count; i++)
@@ -298,19 +298,19 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 simSessionAlgo.Set_State(algoState);
                 // The fill is kept consistent with the state. Completed is fully filled, Executing
                 // is below the volume, and InitialisePause is 0.
-                if (algoState is AlgorithmState.Completed)
+                if (algoState is AlgorithmState.FinishedRunning)
                 {
                     simSessionAlgo.Set_FilledQuantity(orderVolume);
                 }
-                else if (algoState is AlgorithmState.Executing)
+                else if (algoState is AlgorithmState.Running)
                 {
                     simSessionAlgo.Set_FilledQuantity(random.Next(0, (int)orderVolume));
                 }
-                else if (algoState is AlgorithmState.InitialisePause)
+                else if (algoState is AlgorithmState.Ready)
                 {
                     simSessionAlgo.Set_FilledQuantity(0);
                 }
-                else if (algoState is AlgorithmState.Stopped || algoState is AlgorithmState.TerminalWithFilledOrders)
+                else if (algoState is AlgorithmState.Stopped || algoState is AlgorithmState.FinishedRunning)
                 {
                     // Stopped and terminal algos fill below 80% of the volume. For example, a
                     // volume of 50000 gives a fill under 40000.
@@ -318,7 +318,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 }
                 // Only finished states get a random unfilled-orders flag. Other states keep the
                 // default of false.
-                if (algoState is AlgorithmState.Completed || algoState is AlgorithmState.TerminalWithFilledOrders || algoState is AlgorithmState.Stopped)
+                if (algoState is AlgorithmState.FinishedRunning || algoState is AlgorithmState.FinishedRunning || algoState is AlgorithmState.Stopped)
                 {
                     var r = random.Next(2);
                     simSessionAlgo.Set_HasUnfilledOrders(r == 0);
@@ -378,7 +378,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     {
                         // Only Executing algos advance. Each tick adds 1% of the total volume, so
                         // a fill goes from zero to complete in about 100 ticks, or 50 seconds.
-                        if (sess.GetAlgoInfo().State is AlgorithmState.Executing)
+                        if (sess.GetAlgoInfo().State is AlgorithmState.Running)
                         {
                             var filledVol = sess.GetFeedbackBase().FilledVolume;
                             var totVol = sess.GetFeedbackBase().TotalVolumeToPlace;
@@ -394,7 +394,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                                 sess.Set_FilledQuantity(newVal);
                                 if (newVal == totVol)
                                 {
-                                    sess.Set_State(AlgorithmState.Completed);
+                                    sess.Set_State(AlgorithmState.FinishedRunning);
                                 }
                             }
                         }
@@ -429,7 +429,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 var sess = _sim_SessionAlgos.SingleOrDefault(x => x.GetAlgoGuid() == algo.AlgoGuid);
                 if (sess != null)
                 {
-                    sess.Set_State(AlgorithmState.Executing);
+                    sess.Set_State(AlgorithmState.Running);
                 }
             }
             Sim_Update();
@@ -548,7 +548,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             }
             public void Set_QuantityExchangeUnit(string quantityExchangeUnit)
             {
-                _paramsBase.AccountInstrument.DefaultQuantityCurrencyType = CurrencyType.ExchangeUnit;
+                _paramsBase.AccountInstrument.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
                 _paramsBase.AccountInstrument.QuoteCurrency = quantityExchangeUnit;
             }
             public void Set_State(AlgorithmState algorithmState)

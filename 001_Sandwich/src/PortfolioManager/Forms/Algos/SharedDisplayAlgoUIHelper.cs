@@ -43,12 +43,12 @@ public static class SharedDisplayAlgoUIHelper
     private static Dictionary<AlgoButtonText, Color> _algoButtonColors = new()
     {
         { AlgoButtonText.Stop, Color.Red },
-        { AlgoButtonText.Removed, Color.FromArgb(127, 127, 127) },
+        { AlgoButtonText.Delete, Color.FromArgb(127, 127, 127) },
         { AlgoButtonText.Start, ThemeColors.AlgoMetrics_MarketVWAPForeColor },
-        { AlgoButtonText.Cancel, Color.DarkOrange },
-        { AlgoButtonText.Archived, Color.FromArgb(127, 127, 127) },
-        { AlgoButtonText.AccountNotLoaded, ThemeColors.LoadingBlue },
-        { AlgoButtonText.AccountBusyLoading, ThemeColors.LoadingBlue }
+        { AlgoButtonText.CancelOrders, Color.DarkOrange },
+        { AlgoButtonText.Archive, Color.FromArgb(127, 127, 127) },
+        { AlgoButtonText.LoadAccount, ThemeColors.LoadingBlue },
+        { AlgoButtonText.Loading, ThemeColors.LoadingBlue }
     };
 
     public static bool TryGetAlgoButtonColor(AlgoButtonText button, out Color color) =>
@@ -64,7 +64,7 @@ public static class SharedDisplayAlgoUIHelper
 
         var symbolExchange = string.Empty;
 
-        var instrumentKind = InstrumentKind.NULL;
+        var instrumentKind = InstrumentKind.None;
 
         // A live algo carries its own parameters. A cached algo has only its info, so the account
         // must be found among the loaded exchanges by key id.
@@ -117,7 +117,7 @@ public static class SharedDisplayAlgoUIHelper
         if (symbolExchange is "" or null)
             return;
 
-        if (instrumentKind == InstrumentKind.NULL)
+        if (instrumentKind == InstrumentKind.None)
             return;
 
         await frmSandwich.RunningInstance.TradeDMA(apiKey, symbolExchange, instrumentKind, true);
@@ -135,8 +135,8 @@ public static class SharedDisplayAlgoUIHelper
 
         return new List<SWExchangeLoadingStatus>
         {
-            SWExchangeLoadingStatus.Loaded, SWExchangeLoadingStatus.Loading,
-            SWExchangeLoadingStatus.Connected
+            SWExchangeLoadingStatus.Initialising, SWExchangeLoadingStatus.Loading,
+            SWExchangeLoadingStatus.Queued
         }.Contains(account.SWExchangeInfo.LoadingStatus);
     }
 
@@ -155,10 +155,10 @@ public static class SharedDisplayAlgoUIHelper
     /// </summary>
     public static AlgoButtonText GetButtonText(DisplayAlgo algo)
     {
-        var value = AlgoButtonText.Disabled;
+        var value = AlgoButtonText.None;
 
         if (algo.IsArchived)
-            value = AlgoButtonText.Archived;
+            value = AlgoButtonText.Archive;
         else
         {
             if (algo.Algo == null)
@@ -167,24 +167,24 @@ public static class SharedDisplayAlgoUIHelper
             if (algo.Algo.WasLoadedFromCache())
             {
                 if (!AccountExists(algo))
-                    value = AlgoButtonText.AccountNotLoaded;
+                    value = AlgoButtonText.LoadAccount;
                 else if (AccountBusyLoading(algo))
-                    value = AlgoButtonText.AccountBusyLoading;
+                    value = AlgoButtonText.Loading;
                 else if (algo?.MayHaveUnfilledOrders == true)
-                    value = AlgoButtonText.Cancel;
-                else value = AlgoButtonText.Removed;
+                    value = AlgoButtonText.CancelOrders;
+                else value = AlgoButtonText.Delete;
             }
             else
             {
-                if (algo.State == AlgorithmState.Unstarted)
+                if (algo.State == AlgorithmState.Ready)
                     value = AlgoButtonText.Start;
-                else if (algo.State == AlgorithmState.Started)
+                else if (algo.State == AlgorithmState.Running)
                     value = AlgoButtonText.Stop;
 
                 else if (algo.Algo.HasUnfilledOrders())
-                    value = AlgoButtonText.Cancel;
+                    value = AlgoButtonText.CancelOrders;
                 else
-                    value = AlgoButtonText.Removed;
+                    value = AlgoButtonText.Delete;
             }
         }
 
@@ -218,10 +218,10 @@ public static class SharedDisplayAlgoUIHelper
         if (algo.WasLoadedFromCache())
             return true;
 
-        if (algo.GetAlgoInfo().State == AlgorithmState.Unstarted)
+        if (algo.GetAlgoInfo().State == AlgorithmState.Ready)
             return true;
 
-        if (algo.GetAlgoInfo().State != AlgorithmState.Started)
+        if (algo.GetAlgoInfo().State != AlgorithmState.Running)
         {
             if (!algo.HasUnfilledOrders() || displayAlgo.AttemptedToCancelAllOrdersInTerminalState)
                 return true;
@@ -330,7 +330,7 @@ public static class SharedDisplayAlgoUIHelper
 
         foreach (var algo in algosToStop)
         {
-            tasks.Add(algo.Stop(AlgorithmStopReason.UserRequest));
+            tasks.Add(algo.Stop(AlgorithmStopReason.Manually));
         }
 
         await Task.WhenAll(tasks).WithAggregatedExceptions();

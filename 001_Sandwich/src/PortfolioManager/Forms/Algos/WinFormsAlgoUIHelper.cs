@@ -393,7 +393,7 @@ public static class WinFormsAlgoUIHelper
             displayPairs.Add(displayPair7);
             // Any order type other than Maker or Mix is shown as "Taker".
             var orderType = "Taker";
-            if (ts.OrderType == TimeSliceOrderTypes.Maker)
+            if (ts.OrderType == TimeSliceOrderTypes.Limit)
             {
                 orderType = "Maker";
             }
@@ -427,7 +427,7 @@ public static class WinFormsAlgoUIHelper
             displayPairs.Add(displayPair5);
 
             var orderType = "Taker";
-            if (pov.OrderType == POVOrderTypes.Maker)
+            if (pov.OrderType == POVOrderTypes.Limit)
             {
                 orderType = "Maker";
             }
@@ -452,8 +452,8 @@ public static class WinFormsAlgoUIHelper
         else if (prms is ScaleParams scale)
         {
             var clips = scale.NumberOfClips;
-            AlgoDetailDisplayPair displayPair1 = new("Number of Clips", clips.ToString("N0"));
-            displayPairs.Add(displayPair1);
+            AlgoDetailDisplayPair displayPairClips = new("Number of Clips", clips.ToString("N0"));
+            displayPairs.Add(displayPairClips);
 
             AlgoDetailDisplayPair displayPair2 = new("Clip Size", AlgoUIHelper.GetIndividualQuantityStringWihCurrency(scale.IndividualOrderQuantity, quantityStepSize, quantityCurrency));
             displayPairs.Add(displayPair2);
@@ -492,8 +492,8 @@ public static class WinFormsAlgoUIHelper
             AlgoDetailDisplayPair displayPair = new("Price Limit", AlgoUIHelper.RoundToPriceLimitWithCurrency(lim.LimitPrice, priceStepSize, priceCurrency));
             displayPairs.Add(displayPair);
 
-            AlgoDetailDisplayPair displayPair1 = new("Time Interval", lim.TimeIntervalSeconds.ToString() + "s");
-            displayPairs.Add(displayPair1);
+            AlgoDetailDisplayPair displayPairFirst = new("Time Interval", lim.TimeIntervalSeconds.ToString() + "s");
+            displayPairs.Add(displayPairFirst);
 
             // A missing chase distance is shown as "0%".
             AlgoDetailDisplayPair displayPair2 = new("Chase Distance", lim.ChaseDistance.HasValue ? lim.ChaseDistance.Value.ToString("P2") : "0%");
@@ -521,8 +521,8 @@ public static class WinFormsAlgoUIHelper
             AlgoDetailDisplayPair displayPair = new("Price Limit", AlgoUIHelper.RoundToPriceLimitWithCurrency(wick.LimitPrice, priceStepSize, priceCurrency));
             displayPairs.Add(displayPair);
 
-            AlgoDetailDisplayPair displayPair1 = new("Time Interval", wick.TimeIntervalSeconds.ToString() + "s");
-            displayPairs.Add(displayPair1);
+            AlgoDetailDisplayPair displayPairFirst = new("Time Interval", wick.TimeIntervalSeconds.ToString() + "s");
+            displayPairs.Add(displayPairFirst);
 
             AlgoDetailDisplayPair displayPair2 = new("Stalk Distance", wick.StalkDistance.ToString("P2"));
             displayPairs.Add(displayPair2);
@@ -587,8 +587,8 @@ public static class WinFormsAlgoUIHelper
             var strategy = aof.ConvenienceDictionaryForUserInterface != null && aof.ConvenienceDictionaryForUserInterface.TryGetValue("Strategy", out var strat) && Enum.TryParse<AggressionLevel>(strat, out var agg)
                 ? agg.ToString() : "Override";
 
-            AlgoDetailDisplayPair displayPair1 = new("Strategy", strategy);
-            displayPairs.Add(displayPair1);
+            AlgoDetailDisplayPair displayPairFirst = new("Strategy", strategy);
+            displayPairs.Add(displayPairFirst);
 
             // The chase distance is formatted with the price step and quote currency under the
             // "Orderbook Level" label.
@@ -956,7 +956,7 @@ public static class WinFormsAlgoUIHelper
 
         string message = "";
 
-        var unsupported = feedback.Where(f => f.ValidationFeedbackType == MITEVEX.Models.EngineModels.Algos.Execution.ValidationFeedbackType.Unsupported).ToList();
+        var unsupported = feedback.Where(f => f.ValidationFeedbackType == MITEVEX.Models.EngineModels.Algos.Execution.ValidationFeedbackType.NotSupported).ToList();
 
         // Only the first unsupported message is shown.
         if (unsupported.Count > 0)
@@ -1048,16 +1048,16 @@ public static class WinFormsAlgoUIHelper
     public static async Task<List<MITEVEX.Models.EngineModels.Algos.ValidationFeedback>> GetValdidationFeedBack(ExecutionAlgoName algoName, ExecutionAlgoParameters prms)
         => algoName switch
         {
-            ExecutionAlgoName.Iceberg => await Iceberg.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.LimitChase => await LimitChase.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.POV => await POV.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.Scale => await Scale.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.SmartTWAP => await SmartTWAP.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.Swarm => await Swarm.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.TimeSlice => await TimeSlice.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.AdaptiveChase => await AdaptiveChase.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            ExecutionAlgoName.WickCatcher => await WickCatcher.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.SandwichWin),
-            _ => new() { new() { ValidationFeedbackType = MITEVEX.Models.EngineModels.Algos.Execution.ValidationFeedbackType.Unsupported, Message = "Algo validation has not yet been built" } },
+            ExecutionAlgoName.Iceberg => await Iceberg.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.LimitChase => await LimitChase.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.POV => await POV.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.Scale => await Scale.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.SmartTWAP => await SmartTWAP.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.Swarm => await Swarm.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.TimeSlice => await TimeSlice.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.AdaptiveChase => await AdaptiveChase.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            ExecutionAlgoName.WickCatcher => await WickCatcher.Validate(prms, WinFormsServiceProvider.ExecutionAlgoHelper, OrderCreationSource.Sandwich),
+            _ => new() { new() { ValidationFeedbackType = MITEVEX.Models.EngineModels.Algos.Execution.ValidationFeedbackType.NotSupported, Message = "Algo validation has not yet been built" } },
         };
 
     #region Private Helpers
@@ -1065,8 +1065,8 @@ public static class WinFormsAlgoUIHelper
     private static List<AlgoDetailDisplayPair> GroupOrders(List<SWOrderDTO> orders)
     {
         // Open counts both ConfirmedLive and Monitoring orders.
-        AlgoDetailDisplayPair displayPair1 = new("Open", orders.Where(o => o.OrderState == MITEVEX.Models.EngineModels.OrderState.ConfirmedLive || o.OrderState == MITEVEX.Models.EngineModels.OrderState.Monitoring).Count().ToString("N0"));
-        AlgoDetailDisplayPair displayPair2 = new("Filled", orders.Where(o => o.OrderState == MITEVEX.Models.EngineModels.OrderState.ConfirmedFilled).Count().ToString("N0"));
+        AlgoDetailDisplayPair displayPair1 = new("Open", orders.Where(o => o.OrderState == MITEVEX.Models.EngineModels.OrderState.Open || o.OrderState == MITEVEX.Models.EngineModels.OrderState.Untriggered).Count().ToString("N0"));
+        AlgoDetailDisplayPair displayPair2 = new("Filled", orders.Where(o => o.OrderState == MITEVEX.Models.EngineModels.OrderState.Filled).Count().ToString("N0"));
         AlgoDetailDisplayPair displayPair3 = new("Cancelled", orders.Where(o => o.OrderState == MITEVEX.Models.EngineModels.OrderState.Cancelled).Count().ToString("N0"));
 
         return new()
@@ -1131,4 +1131,15 @@ public static class WinFormsAlgoUIHelper
         public string QuantityCurrency { get; set; } = "";
     }
     #endregion PriceQuantityHelper
+
+    /// <summary>
+    /// A historical algo's parameters and last feedback; false when either is missing.
+    /// </summary>
+    static bool CanGetFeedBackAndParamsFromCachedAlgo(this ISessionAlgo cachedAlgo, out ExecutionAlgoFeedbackDTO feedBack, out ExecutionAlgoParameters parameters)
+    {
+        parameters = cachedAlgo.GetParamsBase();
+        feedBack = cachedAlgo.GetFeedbackBase();
+        return parameters != null && feedBack != null;
+    }
 }
+

@@ -32,7 +32,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         public frmAlgoConfirmation(string algoName, ExecutionAlgoParameters algoParams, string warningMessage = "") : this()
         {
             // Any side other than BUY is colored red.
-            var color = algoParams.BuySell == BuySell.BUY ? ThemeColors.PositiveGreen : ThemeColors.NegativeRed;
+            var color = algoParams.BuySell == BuySell.Buy ? ThemeColors.PositiveGreen : ThemeColors.NegativeRed;
 
             lblMainAction.Text = algoName;
             lblMainAction.ForeColor = color;
@@ -49,7 +49,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             lblQuantity.Text = NumberUtils.ToNiceNumber(Math.Abs(algoParams.TotalOrderQuantity)) + " " + Extensions.GetDefaultQuantityCurrency(algoParams.AccountInstrument);
             lblQuantity.ForeColor = color;
 
-            btnCreateAndStart.BackColor = btnCreateAndStart.FlatAppearance.BorderColor = algoParams.BuySell == BuySell.BUY ? ThemeColors.TC_BuyColor : ThemeColors.TC_SellColor;
+            btnCreateAndStart.BackColor = btnCreateAndStart.FlatAppearance.BorderColor = algoParams.BuySell == BuySell.Buy ? ThemeColors.TC_BuyColor : ThemeColors.TC_SellColor;
 
             // Null or empty keeps the warning label hidden.
             if (!string.IsNullOrEmpty(warningMessage))

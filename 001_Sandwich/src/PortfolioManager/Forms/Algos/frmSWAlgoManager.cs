@@ -66,8 +66,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
                 // A stored distance of zero or less is ignored and the designer width is kept.
                 if (Sandwich.Forms.UserSettings.Instance.WinformGridViewSettingsAndSplitterDistance.TryGetValue("ucAlgoSummary", out var value)
-                    && value.SplitterDistance > 0)
-                    splitter1.SplitPosition = value.SplitterDistance;
+                    && value.Item2 > 0)
+                    splitter1.SplitPosition = value.Item2;
 
             }
             catch (Exception ex)
@@ -363,7 +363,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             // Existing column sort settings are kept and only the splitter distance is replaced.
             // Settings are saved on every move.
             if (winformGridViewSettingsAndSplitterDistance.ContainsKey("ucAlgoSummary"))
-                winformGridViewSettingsAndSplitterDistance["ucAlgoSummary"] = (winformGridViewSettingsAndSplitterDistance["ucAlgoSummary"].ColumnSortSettings, splitter1.SplitPosition);
+                winformGridViewSettingsAndSplitterDistance["ucAlgoSummary"] = (winformGridViewSettingsAndSplitterDistance["ucAlgoSummary"].Item1, splitter1.SplitPosition);
             else
                 winformGridViewSettingsAndSplitterDistance["ucAlgoSummary"] = (new Dictionary<string, int>(), splitter1.SplitPosition);
             Sandwich.Forms.UserSettings.Instance.Save();

@@ -170,12 +170,12 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         private void UpdateButtons()
         {
             // Stage1 and Stage4 are the ends, so the button leading past each end is disabled.
-            if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Stage1)
+            if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Example)
             {
                 btnPrevious.Enabled = false;
                 btnNext.Enabled = true;
             }
-            else if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Stage4)
+            else if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Taper)
             {
                 btnPrevious.Enabled = true;
                 btnNext.Enabled = false;
@@ -212,7 +212,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             try
             {
                 // This guard keeps the increment from producing a value beyond the defined stages.
-                if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Stage4)
+                if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Taper)
                     return;
 
                 ucSmarttwapVisual1.Stage++;
@@ -234,7 +234,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             try
             {
                 // This guard keeps the decrement from producing a value before Stage1.
-                if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Stage1)
+                if (ucSmarttwapVisual1.Stage == SmartTWAPInfoStage.Example)
                     return;
 
                 ucSmarttwapVisual1.Stage--;
@@ -327,7 +327,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             ucSmarttwapVisual1.Name = "ucSmarttwapVisual1";
             ucSmarttwapVisual1.Quantity = 1000M;
             ucSmarttwapVisual1.Size = new Size(592, 281);
-            ucSmarttwapVisual1.Stage = SmartTWAPInfoStage.Stage1;
+            ucSmarttwapVisual1.Stage = SmartTWAPInfoStage.Example;
             ucSmarttwapVisual1.TabIndex = 0;
             ucSmarttwapVisual1.TotalMinutes = 60;
             // 

@@ -1,3 +1,4 @@
+using MITEVEX.Core.Utilities;
 using Newtonsoft.Json;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
@@ -169,7 +170,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnAlignment = DataGridViewContentAlignment.TopLeft,
             };
             // Prefixes the cell with the exchange icon looked up from the Exchange value.
-            Affix.AddImageAffix(AffixType.Prefix, exch, DisplayColumnAffixType.Image, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.Exchange)), true, ImageUtils.GetExchangeImage, nameof(DisplayExchange.Icon));
+            Affix.AddImageAffix(AffixType.Prefix, exch, DisplayColumnAffixType.Image, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.Exchange)), true, ImageUtils.GetExchangeImage, "Icon");
             cols.Add(exch);
 
             var exchAcct = new DisplayColumn()
@@ -194,7 +195,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             };
             // The symbol is prefixed with the icon for its base currency, not for the symbol
             // itself.
-            Affix.AddImageAffix(AffixType.Prefix, symEx, DisplayColumnAffixType.Image, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BaseCurrency)), true, ImageUtils.GetCoinImage, nameof(DisplayExchange.Icon));
+            Affix.AddImageAffix(AffixType.Prefix, symEx, DisplayColumnAffixType.Image, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BaseCurrency)), true, ImageUtils.GetCoinImage, "Icon");
             cols.Add(symEx);
 
             var instrument = new DisplayColumn()
@@ -247,7 +248,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
             };
             // Volumes carry the exchange's quantity unit as their suffix.
-            Affix.AddTextAffix(AffixType.Suffix, totalOrderVolume, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuantityExchangeUnit)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, totalOrderVolume, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuantityExchangeUnit)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(totalOrderVolume);
 
             var totalOrderVolumeUser = new DisplayColumn()
@@ -266,7 +267,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             };
             // User-currency columns take their suffix from UserCurrencyAtTimeOfCreation, not from
             // a current setting.
-            Affix.AddTextAffix(AffixType.Suffix, totalOrderVolumeUser, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.UserCurrencyAtTimeOfCreation)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, totalOrderVolumeUser, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.UserCurrencyAtTimeOfCreation)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(totalOrderVolumeUser);
 
             var orderVolumePlaced = new DisplayColumn()
@@ -283,7 +284,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
             };
-            Affix.AddTextAffix(AffixType.Suffix, orderVolumePlaced, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuantityExchangeUnit)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, orderVolumePlaced, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuantityExchangeUnit)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(orderVolumePlaced);
 
             var filledQuantity = new DisplayColumn()
@@ -299,7 +300,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
             };
-            Affix.AddTextAffix(AffixType.Suffix, filledQuantity, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuantityExchangeUnit)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, filledQuantity, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuantityExchangeUnit)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(filledQuantity);
 
             var filledQuantityUser = new DisplayColumn()
@@ -317,7 +318,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
             };
 
-            Affix.AddTextAffix(AffixType.Suffix, filledQuantityUser, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.UserCurrencyAtTimeOfCreation)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, filledQuantityUser, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.UserCurrencyAtTimeOfCreation)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(filledQuantityUser);
 
             var averageExecutionPrice = new DisplayColumn()
@@ -332,7 +333,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
             };
             // The average price is suffixed with the quote currency.
-            Affix.AddTextAffix(AffixType.Suffix, averageExecutionPrice, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuoteCurrency)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, averageExecutionPrice, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.QuoteCurrency)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(averageExecutionPrice);
 
             // Rendered as a progress bar and blanked on grouped rows.
@@ -425,7 +426,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnWidth = 150,
                 ColumnAlignment = DataGridViewContentAlignment.TopLeft,
             };
-            Affix.AddImageAffix(AffixType.Prefix, symSW, DisplayColumnAffixType.Image, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BaseCurrency)), true, ImageUtils.GetCoinImage, nameof(DisplayExchange.Icon));
+            Affix.AddImageAffix(AffixType.Prefix, symSW, DisplayColumnAffixType.Image, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BaseCurrency)), true, ImageUtils.GetCoinImage, "Icon");
             cols.Add(symSW);
 
             // HideArchivedFilter finds this column through the IsArchived property. The column
@@ -460,7 +461,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
                 ConditionalCellStyle = FormatSlippageStyle
             };
-            Affix.AddTextAffix(AffixType.Suffix, arrivalPriceSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, arrivalPriceSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(arrivalPriceSlippage);
 
             var sweepSlippage = new DisplayColumn()
@@ -476,7 +477,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
                 ConditionalCellStyle = FormatSlippageStyle
             };
-            Affix.AddTextAffix(AffixType.Suffix, sweepSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, sweepSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(sweepSlippage);
 
             var vwapSlippage = new DisplayColumn()
@@ -492,7 +493,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
                 ConditionalCellStyle = FormatSlippageStyle
             };
-            Affix.AddTextAffix(AffixType.Suffix, vwapSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, vwapSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(vwapSlippage);
 
             var twapSlippage = new DisplayColumn()
@@ -508,7 +509,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
                 ConditionalCellStyle = FormatSlippageStyle
             };
-            Affix.AddTextAffix(AffixType.Suffix, twapSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, twapSlippage, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(twapSlippage);
 
             var exchangeFee = new DisplayColumn()
@@ -524,7 +525,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
             };
-            Affix.AddTextAffix(AffixType.Suffix, exchangeFee, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.UserCurrencyAtTimeOfCreation)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, exchangeFee, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.UserCurrencyAtTimeOfCreation)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(exchangeFee);
 
             var exchangeFeeBasisPoints = new DisplayColumn()
@@ -540,7 +541,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 ColumnFormatting_SelectedFormat = Sandwich.Forms.ColumnFormatting.Magnitude,
                 ColumnAlignment = DataGridViewContentAlignment.MiddleRight,
             };
-            Affix.AddTextAffix(AffixType.Suffix, exchangeFeeBasisPoints, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), currencyAffix: true, setColour: CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+            Affix.AddTextAffix(AffixType.Suffix, exchangeFeeBasisPoints, DisplayColumnAffixType.Text, typeof(DisplayAlgo).GetProperty(nameof(DisplayAlgo.BasisPointsCurrency)), textValue: null, isVisible: true, textFontColourMethod: CustomDataGridViewCommon.GetCurrencySuffixFontColour, name: "Currency");
             cols.Add(exchangeFeeBasisPoints);
 
             // P2 multiplies by 100, so 0.25 shows as 25.00%.
@@ -661,12 +662,12 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
                 var style = new DataGridViewCellStyle(cellStyle);
 
-                if (row.Side.GetBuySellFromOrderSide() == MITEVEX.Models.EngineModels.BuySell.Sell)
+                if (MITEVEX.Utilities.ExchangeUtils.GetBuySellFromOrderSide(row.Side) == MITEVEX.Models.EngineModels.BuySell.Sell)
                 {
                     style.ForeColor = ThemeColors.DGV_ForeColorQuantityNegative;
                     style.SelectionForeColor = ThemeColors.DGV_ForeColorQuantityNegative;
                 }
-                else if (row.Side.GetBuySellFromOrderSide() == MITEVEX.Models.EngineModels.BuySell.Buy)
+                else if (MITEVEX.Utilities.ExchangeUtils.GetBuySellFromOrderSide(row.Side) == MITEVEX.Models.EngineModels.BuySell.Buy)
                 {
                     style.ForeColor = ThemeColors.DGV_ForeColorQuantityPositive;
                     style.SelectionForeColor = ThemeColors.DGV_ForeColorQuantityPositive;
@@ -787,7 +788,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     style.ForeColor = ThemeColors.Red;
                     style.SelectionForeColor = ThemeColors.Red;
                 }
-                else if (cellValue == AlgoUIHelper.GetDisplayText(AlgoButtonText.Cancel))
+                else if (cellValue == AlgoUIHelper.GetDisplayText(AlgoButtonText.CancelOrders))
                 {
                     style.ForeColor = ThemeColors.WarningOrange;
                     style.SelectionForeColor = ThemeColors.WarningOrange;
@@ -797,7 +798,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     style.ForeColor = ThemeColors.Gray;
                     style.SelectionForeColor = ThemeColors.Gray;
                 }
-                else if (cellValue == AlgoUIHelper.GetDisplayText(AlgoButtonText.Remove))
+                else if (cellValue == AlgoUIHelper.GetDisplayText(AlgoButtonText.Delete))
                 {
                     style.ForeColor = ThemeColors.Gray;
                     style.SelectionForeColor = ThemeColors.Gray;
@@ -1150,7 +1151,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
                 var algo = displayRow.Row.Algo;
 
-                if (algo.GetAlgoInfo().State != AlgorithmState.Started_and_running)
+                if (algo.GetAlgoInfo().State != AlgorithmState.Running)
                 {
                     return;
                 }
@@ -1212,7 +1213,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 return false;
             }
 
-            if (algoRow.Row.Algo.GetAlgoInfo().State == AlgorithmState.Started_and_running)
+            if (algoRow.Row.Algo.GetAlgoInfo().State == AlgorithmState.Running)
             {
                 return true;
             }
@@ -1330,7 +1331,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 algos.Add(algo.Row);
             }
 
-            if (cellText == AlgoUIHelper.GetDisplayText(AlgoButtonText.LoadToStart))
+            if (cellText == AlgoUIHelper.GetDisplayText(AlgoButtonText.LoadAccount))
             {
                 await SharedDisplayAlgoUIHelper.LoadAccounts(algos);
             }
@@ -1342,7 +1343,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             {
                 await SharedDisplayAlgoUIHelper.StopAlgos(algos, algo.IsGroup);
             }
-            else if (cellText == AlgoUIHelper.GetDisplayText(AlgoButtonText.Cancel))
+            else if (cellText == AlgoUIHelper.GetDisplayText(AlgoButtonText.CancelOrders))
             {
                 await CancelAlgoOrders(algos);
             }
@@ -1350,7 +1351,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             {
                 await ArchiveCompletedAlgos(algos);
             }
-            else if (cellText == AlgoUIHelper.GetDisplayText(AlgoButtonText.Remove))
+            else if (cellText == AlgoUIHelper.GetDisplayText(AlgoButtonText.Delete))
             {
                 await DeleteCompletedAlgos(algos);
             }

@@ -227,8 +227,8 @@ public partial class ucAlgoFeedback : UserControl, IAlgoInsight
         if (!tglInfo.Checked) logData = logData.Where(x => x.AlgoEventType != AlgoEventType.Info);
         if (!tglWarning.Checked) logData = logData.Where(x => x.AlgoEventType != AlgoEventType.Warning);
         if (!tglException.Checked) logData = logData.Where(x => x.AlgoEventType != AlgoEventType.Exception);
-        if (!tglTradeFeedback.Checked) logData = logData.Where(x => x.AlgoEventType != AlgoEventType.TradingFeedback);
-        if (!tglFeedBackSnapshot.Checked) logData = logData.Where(x => x.AlgoEventType != AlgoEventType.Snapshot);
+        if (!tglTradeFeedback.Checked) logData = logData.Where(x => x.AlgoEventType != AlgoEventType.TradeFeedback);
+        if (!tglFeedBackSnapshot.Checked) logData = logData.Where(x => x.AlgoEventType != AlgoEventType.FeedbackSnapshot);
 
         if(logData == null) return [];
 

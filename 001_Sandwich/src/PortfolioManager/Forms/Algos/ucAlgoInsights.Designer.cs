@@ -59,7 +59,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             // rbtnFeedback
             // 
             this.rbtnFeedback.Appearance = System.Windows.Forms.Appearance.Button;
-            this.rbtnFeedback.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Underline;
+            this.rbtnFeedback.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Line;
             this.rbtnFeedback.Dock = System.Windows.Forms.DockStyle.Left;
             this.rbtnFeedback.FontBold = false;
             this.rbtnFeedback.FontSize = 9F;
@@ -77,7 +77,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             // rbtnOrderAudit
             // 
             this.rbtnOrderAudit.Appearance = System.Windows.Forms.Appearance.Button;
-            this.rbtnOrderAudit.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Underline;
+            this.rbtnOrderAudit.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Line;
             this.rbtnOrderAudit.Dock = System.Windows.Forms.DockStyle.Left;
             this.rbtnOrderAudit.FontBold = false;
             this.rbtnOrderAudit.FontSize = 9F;
@@ -95,7 +95,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             // rbtnOrders
             // 
             this.rbtnOrders.Appearance = System.Windows.Forms.Appearance.Button;
-            this.rbtnOrders.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Underline;
+            this.rbtnOrders.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Line;
             this.rbtnOrders.Dock = System.Windows.Forms.DockStyle.Left;
             this.rbtnOrders.FontBold = false;
             this.rbtnOrders.FontSize = 9F;
@@ -131,7 +131,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             // rbtnMetrics
             // 
             this.rbtnMetrics.Appearance = System.Windows.Forms.Appearance.Button;
-            this.rbtnMetrics.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Underline;
+            this.rbtnMetrics.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Line;
             this.rbtnMetrics.Checked = true;
             this.rbtnMetrics.Dock = System.Windows.Forms.DockStyle.Left;
             this.rbtnMetrics.FontBold = false;

@@ -1,3 +1,4 @@
+using MITEVEX.Core.Utilities;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.Logging;
@@ -83,7 +84,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         /// </summary>
         public Guid Id
         {
-            get { return _algo.Guid; }
+            get { return _algo.GetAlgoGuid(); }
         }
 
         /// <summary>
@@ -260,7 +261,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     return;
                 }
 
-                Sandwich.PortfolioManager.Models.ChildFormManager.Instance.ShowChildForm(_algo.Guid, typeof(frmAlgoInsights), _algo);
+                Sandwich.PortfolioManager.Models.ChildFormManager.Instance.ShowChildForm(_algo.GetAlgoGuid(), typeof(frmAlgoInsights), _algo);
             }
             catch (Exception ex)
             {

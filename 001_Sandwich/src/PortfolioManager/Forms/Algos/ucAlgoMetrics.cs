@@ -144,7 +144,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 List<Task> charting = new();
                 // The designer defaults ShowActiveOrdersOnly to true. Cost-limit algos plot all
                 // their orders instead.
-                if (algoInfo.AlgoName == ExecutionAlgoName.Cost_Limit_Algo)
+                if (algoInfo.AlgoName == ExecutionAlgoName.LimitChase)
                 {
                     this.generalAlgoChart1.ShowActiveOrdersOnly = false;
                 }
@@ -168,11 +168,11 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             });
 
             // The TWAP chart is shown only for TWAP algos.
-            this.twapAlgoChart1.Visible = algoInfo.AlgoName == ExecutionAlgoName.TWAP_Algo;
+            this.twapAlgoChart1.Visible = algoInfo.AlgoName == ExecutionAlgoName.SmartTWAP;
 
             // Row 3 holds pnlGeneralChart, which contains the TWAP chart. It is collapsed for
             // cost-limit algos.
-            if(algoInfo.AlgoName == ExecutionAlgoName.Cost_Limit_Algo)
+            if(algoInfo.AlgoName == ExecutionAlgoName.LimitChase)
                 this.tpnlMetrics.RowStyles[3].Height = 0;
 
             this.SetUpPricesTablePanel(this.tpnlPrices, pricePairs);
@@ -802,7 +802,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 // ThemeChanged is a static event, and SubWay holds the load-progress callback.
                 // Unsubscribing keeps a disposed control from being called.
                 ThemeColors.ThemeChanged -= this.ThemeColors_ThemeChanged;
-                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Unsubscribe, this.SandwichManager_OnSwExchangeLoadChanged);
+                WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.UnSubscribe, this.SandwichManager_OnSwExchangeLoadChanged);
 
                 if (disposing && (this.components != null))
                 {

@@ -173,7 +173,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 {
                     if (_algo != null && !_algo.WasLoadedFromCache())
                     {
-                        await _algo.SubscribeToOrderDeltaNotifications(SWSubscribeType.Unsubscribe, OnAlgoOrderDeltas);
+                        await _algo.SubscribeToOrderDeltaNotifications(SWSubscribeType.UnSubscribe, OnAlgoOrderDeltas);
                     }
                 }
                 catch (Exception ex)

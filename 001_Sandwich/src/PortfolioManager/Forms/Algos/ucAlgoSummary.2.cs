@@ -263,7 +263,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			if (row.MainAlgo.Algo is not ISessionAlgo target)
 				return false;
 
-			if (target.State != AlgorithmState.Active)
+			if (target.State != AlgorithmState.Running)
 				return false;
 
 			algo = target;
@@ -335,7 +335,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			// rbtnClearedAlgos
 			// 
 			rbtnClearedAlgos.Appearance = Appearance.Button;
-			rbtnClearedAlgos.ButtonStyle = CustomControls.swRadioButton.RadioButtonStyle.Underline;
+			rbtnClearedAlgos.ButtonStyle = CustomControls.swRadioButton.RadioButtonStyle.Line;
 			rbtnClearedAlgos.Dock = DockStyle.Left;
 			rbtnClearedAlgos.FontBold = false;
 			rbtnClearedAlgos.FontSize = 9F;
@@ -353,7 +353,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			// rbtnAlgoManager
 			// 
 			rbtnAlgoManager.Appearance = Appearance.Button;
-			rbtnAlgoManager.ButtonStyle = CustomControls.swRadioButton.RadioButtonStyle.Underline;
+			rbtnAlgoManager.ButtonStyle = CustomControls.swRadioButton.RadioButtonStyle.Line;
 			rbtnAlgoManager.Checked = true;
 			rbtnAlgoManager.Dock = DockStyle.Left;
 			rbtnAlgoManager.FontBold = false;

@@ -1,3 +1,4 @@
+using Sandwich.ServiceProviders;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MITEVEX.Engine.Algos.Execution;
@@ -138,7 +139,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     // offered only when the algo is neither Stopped nor Started.
                     if (algo.State == AlgorithmState.Stopped)
                         buttonText = AlgoButtonText.Start;
-                    else if (algo.State == AlgorithmState.Started)
+                    else if (algo.State == AlgorithmState.Running)
                         buttonText = AlgoButtonText.Stop;
                     else if (sessionAlgo.HasUnfilledOrders)
                         buttonText = AlgoButtonText.CancelOrders;
@@ -204,11 +205,11 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             else
             {
                 //Tell All SessionAlgos to cancel their Open Orders.
-                foreach (var sessionAlgo in ExecutionAlgoManager.Instance.GetSessionAlgos().Where(x => algos.Count(y => y.AlgoGuid == x.Guid) == 1))
+                foreach (var sessionAlgo in WinFormsServiceProvider.ExecutionAlgoManager.GetSessionAlgos().Where(x => algos.Count(y => y.AlgoGuid == x.Guid) == 1))
                     await sessionAlgo.CancelAllOpenOrders();
 
                 //Tell Historical algos to cancel their orders
-                var historicAlgos = (await ExecutionAlgoManager.Instance.GetLiteHistoricalAlgos()).Where(x => algos.Count(y => y.AlgoGuid == x.Guid) == 1);
+                var historicAlgos = (await WinFormsServiceProvider.ExecutionAlgoManager.GetLiteHistoricalAlgos()).Where(x => algos.Count(y => y.AlgoGuid == x.Guid) == 1);
                 // With no historic algos there is nothing to batch, mark or refresh, so this
                 // returns before the grid reset at the end.
                 if (!historicAlgos.Any())
@@ -252,7 +253,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 {
                     // The flag must be cleared before the change notification and the grid reset.
                     // Otherwise UpdateAlgo still reads HadUnfilledOrders as true.
-                    await ExecutionAlgoManager.Instance.MarkHistoricalAlgoAsNoUnfilledOrders(historicAlgo.Guid);
+                    await WinFormsServiceProvider.ExecutionAlgoManager.MarkHistoricalAlgoAsNoUnfilledOrders(historicAlgo.Guid);
                     //Call algo changes on the manager
                     DOM_Algos.Instance.ManuallyNotifyAlgoChanged(historicAlgo.Guid);
                 }

@@ -1,4 +1,6 @@
 ﻿using MITEVEX.Models.Interfaces.Algos.Execution;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.Algos.Execution;
 using ConcurrentCollections;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
@@ -93,7 +95,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return true;
         }
 
-        if (algo.State != AlgorithmState.Started && algo is ISessionAlgo sessionAlgo && !sessionAlgo.HasUnfilledOrders)
+        if (algo.State != AlgorithmState.Running && algo is ISessionAlgo sessionAlgo && !sessionAlgo.HasUnfilledOrders)
         {
             return true;
         }
@@ -766,7 +768,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                         stateColor = Color.DarkOrange;
                         stateText = "! Open Orders !";
                     }
-                    else if (historicAlgo.LastKnownState == AlgorithmState.Started)
+                    else if (historicAlgo.LastKnownState == AlgorithmState.Running)
                     {
                         stateColor = Color.Red;
                         stateText = "!! Disrupted !!";
@@ -779,7 +781,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                         case AlgorithmState.NotStarted:
                             stateColor = ThemeColors.AlgoMetrics_MarketVWAPForeColor;
                             break;
-                        case AlgorithmState.Started:
+                        case AlgorithmState.Running:
                             stateColor = ThemeColors.LBL_ActiveLinkColor;
                             break;
                         case AlgorithmState.Stopping:

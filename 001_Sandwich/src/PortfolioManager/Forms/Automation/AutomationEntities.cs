@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -81,7 +81,7 @@ public class AutomationActionButton
         {
             case AutomationActionButtonValue.None:
                 return "None";
-            case AutomationActionButtonValue.Load:
+            case AutomationActionButtonValue.LoadAccounts:
                 return "Load\r\nAccount(s)";
             case AutomationActionButtonValue.Loading:
                 return "Loading...";
@@ -98,17 +98,14 @@ public class AutomationActionButton
         {
             case AutomationActionButtonValue.Error:
                 return ThemeColors.LBL_ErrorText;
-            case AutomationActionButtonValue.Load:
+            case AutomationActionButtonValue.LoadAccounts:
             case AutomationActionButtonValue.Loading:
                 return ThemeColors.LoadingBlue;
-            case AutomationActionButtonValue.Stop:
+            case AutomationActionButtonValue.Enable:
                 return ThemeColors.DisabledGray;
-            case AutomationActionButtonValue.Running:
+            case AutomationActionButtonValue.Disable:
             case AutomationActionButtonValue.RunActions:
-            case AutomationActionButtonValue.ConditionsTrue:
                 return ThemeColors.LBL_ActiveLinkColor;
-            case AutomationActionButtonValue.Scheduled:
-                return ThemeColors.WarningOrange;
             default:
                 // Any state not listed, None included, is drawn in magenta.
                 return Color.Magenta;

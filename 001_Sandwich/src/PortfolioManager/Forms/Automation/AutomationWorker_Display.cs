@@ -1,4 +1,4 @@
-using MITEVEX.Engine.Automations;
+﻿using MITEVEX.Engine.Automations;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Actions;
@@ -463,20 +463,20 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             switch (Worker!.GetState())
             {
-                case AutomationState.RunnerCheckingConditions:
+                case AutomationState.ConditionsNotInitialized:
                 case AutomationState.Unknown:
                     return ThemeColors.DisabledGray;
-                case AutomationState.DisabledBecauseExpired:
-                case AutomationState.RunnerWaitingToStop:
-                case AutomationState.RunnerActivated:
+                case AutomationState.Expired:
+                case AutomationState.ForcedComplete:
+                case AutomationState.Monitoring:
                     return ThemeColors.LBL_ActiveLinkColor;
-                case AutomationState.RunnerGetSWExchanges:
+                case AutomationState.ActionsNotReady:
                 case AutomationState.Disabled:
-                case AutomationState.IdleBecauseFired:
-                case AutomationState.IdleWaitingToReset:
+                case AutomationState.Completed:
+                case AutomationState.WaitingForRepetitionTimeToLapse:
                     return ThemeColors.DisabledGray;
-                case AutomationState.StartWaitingForClosedCandle:
-                case AutomationState.WaitingToStart:
+                case AutomationState.ConditionsInitializedButNotMonitoring:
+                case AutomationState.NoConditions:
                     return ThemeColors.OnlineGreen;
                 default:
                     return ThemeColors.DGV_ForeColor;
@@ -491,19 +491,19 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             var state = Worker!.GetState();
             if (state == AutomationState.Unknown
-                || state == AutomationState.WaitingToStart
-                || state == AutomationState.StartWaitingForClosedCandle)
+                || state == AutomationState.NoConditions
+                || state == AutomationState.ConditionsInitializedButNotMonitoring)
             {
-                SetButtonValue(AutomationActionButtonValue.Enabling);
+                SetButtonValue(AutomationActionButtonValue.Loading);
                 return;
             }
-            else if (state == AutomationState.RunnerGetSWExchanges)
+            else if (state == AutomationState.ActionsNotReady)
             {                
                 var accountNeeds = Worker.GetNecessaryAccounts();
                 bool valid = true;
                 if (accountNeeds != null && accountNeeds.Count > 0)
                 {
-                    AutomationActionButtonValue bv = AutomationActionButtonValue.LookingForAccount;
+                    AutomationActionButtonValue bv = AutomationActionButtonValue.LoadAccounts;
                     // The first needed account that is not ready decides the button. An account in
                     // error gives LoadingAccountError, a missing one gives LookingForAccount, and
                     // any other status besides Loaded gives LoadingAccountProgress.
@@ -512,21 +512,21 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                         // SingleOrDefault requires that at most one loaded exchange has this
                         // UniqueId; a second match throws.
                         var acc = WinFormsServiceProvider.SubWay.GetLoadedSWExchanges().SingleOrDefault(y => y.SWExchangeInfo.KeyDTO.UniqueId == accountNeeded.UniqueId);
-                        if (acc != null && acc.SWExchangeInfo.LoadingStatus == SWExchangeLoadingStatus.InError)
+                        if (acc != null && acc.SWExchangeInfo.LoadingStatus == SWExchangeLoadingStatus.Error)
                         {
-                            bv = AutomationActionButtonValue.LoadingAccountError;
+                            bv = AutomationActionButtonValue.Error;
                             valid = false;
                             break;
                         }                                        
                         else if (acc == null)
                         {
-                            bv = AutomationActionButtonValue.LookingForAccount;
+                            bv = AutomationActionButtonValue.LoadAccounts;
                             valid = false;
                             break;
                         }                        
-                        else if (acc.SWExchangeInfo.LoadingStatus != SWExchangeLoadingStatus.Loaded)
+                        else if (acc.SWExchangeInfo.LoadingStatus != SWExchangeLoadingStatus.Done)
                         {
-                            bv = AutomationActionButtonValue.LoadingAccountProgress;
+                            bv = AutomationActionButtonValue.Loading;
                             valid = false;
                             break;
                         }
@@ -542,14 +542,14 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             }
             else
             {
-                if (state == AutomationState.IdleBecauseFired)
+                if (state == AutomationState.Completed)
                 {
-                    SetButtonValue(AutomationActionButtonValue.Fired);
+                    SetButtonValue(AutomationActionButtonValue.Resume);
                     return;
                 }
-                else if (state == AutomationState.IdleWaitingToReset)
+                else if (state == AutomationState.WaitingForRepetitionTimeToLapse)
                 {
-                    SetButtonValue(AutomationActionButtonValue.WaitingToReset);
+                    SetButtonValue(AutomationActionButtonValue.Disable);
                     return;
                 }
                 else if (state == AutomationState.Disabled)
@@ -557,14 +557,14 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                     SetButtonValue(AutomationActionButtonValue.Enable);
                     return;
                 }
-                else if (state == AutomationState.DisabledBecauseExpired)
+                else if (state == AutomationState.Expired)
                 {
-                    SetButtonValue(AutomationActionButtonValue.Reactivate);
+                    SetButtonValue(AutomationActionButtonValue.Resume);
                     return;
                 }
-                else if (state == AutomationState.RunnerWaitingToStop)
+                else if (state == AutomationState.ForcedComplete)
                 {
-                    SetButtonValue(AutomationActionButtonValue.WaitingToStop);
+                    SetButtonValue(AutomationActionButtonValue.Loading);
                     return;
                 }
             }

@@ -197,7 +197,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             this.ucTickets1.Location = new System.Drawing.Point(15, 10);
             this.ucTickets1.Name = "ucTickets1";
             this.ucTickets1.Padding = new System.Windows.Forms.Padding(0, 0, 0, 10);
-            this.ucTickets1.Purpose = SW.Models.UIModels.TicketsPurpose.Automation;
+            this.ucTickets1.Purpose = MITEVEX.Models.UIModels.TicketsPurpose.AddAction;
             this.ucTickets1.ShowQuickTradeTicket = false;
             this.ucTickets1.Size = new System.Drawing.Size(396, 264);
             this.ucTickets1.TabIndex = 11;

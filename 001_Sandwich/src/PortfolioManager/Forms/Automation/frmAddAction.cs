@@ -1,3 +1,5 @@
+using MITEVEX.Core.Utilities;
+using Sandwich.Forms;
 using Sandwich.CustomControls;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.PortfolioManager.Forms.TradeDMA;
@@ -64,8 +66,8 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
             // These subscriptions are removed in frmAddAction_FormClosing with the same callbacks.
             // Removing either side alone would leave a notification target behind.
-            WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SW.Models.EngineModels.SWSubscribeType.Subscribe, OnPositions);
-            WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SW.Models.EngineModels.SWSubscribeType.Subscribe, OnBalances);
+            WinFormsServiceProvider.SWFunnel.SubscribeToPositions(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnPositions);
+            WinFormsServiceProvider.SWFunnel.SubscribeToBalances(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, OnBalances);
 
             SetTheme();
 
@@ -101,7 +103,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                     btnAddAction.Text = "Create && Start";
                     btnAddAndClose.Text = "Create";
                     // CloneAlgo starts with the ticket prefilled from an existing action.
-                    ucTickets1.Purpose = SW.Models.UIModels.TicketsPurpose.Edit;
+                    ucTickets1.Purpose = MITEVEX.Models.UIModels.TicketsPurpose.CloneAlgo;
                     break;
                 case AddActionType.ClosePosition:
                     Text = "Close Position - Advanced Options";
@@ -112,7 +114,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                     btnAddAndClose.BackColor = ThemeColors.BTN_BackColor2;
                     btnAddAndClose.ForeColor = ThemeColors.BTN_ForeColor2;
                     btnAddAndClose.Margin = new Padding(0);
-                    ucTickets1.Purpose = SW.Models.UIModels.TicketsPurpose.EditAdHoc;
+                    ucTickets1.Purpose = MITEVEX.Models.UIModels.TicketsPurpose.ClosePosition;
                     // The account, instrument and side are fixed by the position being closed.
                     // Only the ticket details remain editable.
                     btnAccountSelection.Enabled = false;
@@ -206,7 +208,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             if (InvokeRequired)
             {
-                await Invoke(async () =>
+                await (Task)Invoke(async () =>
                 {
                     await ChangeExchangeAccount(token);
                 });
@@ -231,7 +233,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             if (InvokeRequired)
             {
-                await Invoke(async () =>
+                await (Task)Invoke(async () =>
                 {
                     await ChangeInstrument(token);
                 });
@@ -412,16 +414,16 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 if (ucTickets1.SelectedTicketReduceOnlyChecked == true)
                 {
                     rbtnBuy.Text = "Close Short";
-                    rbtnBuy.Tag = OrderSide.BuyToCoverShort;
+                    rbtnBuy.Tag = OrderSide.CloseShort;
                     rbtnSell.Text = "Close Long";
-                    rbtnSell.Tag = OrderSide.SellToCloseLong;
+                    rbtnSell.Tag = OrderSide.CloseLong;
                 }
                 else
                 {
                     rbtnBuy.Text = "Open Long";
-                    rbtnBuy.Tag = OrderSide.BuyToOpenLong;
+                    rbtnBuy.Tag = OrderSide.OpenLong;
                     rbtnSell.Text = "Open Short";
-                    rbtnSell.Tag = OrderSide.SellToOpenShort;
+                    rbtnSell.Tag = OrderSide.OpenShort;
                 }
             }
             else
@@ -471,7 +473,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             {
                 switch (e.Type)
                 {
-                    case ChangeType.ExchangeSite:
+                    case ChangeType.Exchange:
                         await ChangeExchangeAccount(e.Token);
                         break;
                     case ChangeType.Instrument:
@@ -534,7 +536,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             if (InvokeRequired)
             {
-                await Invoke(async () =>
+                await (Task)Invoke(async () =>
                 {
                     await UpdateAccountInstrumentInfo();
                 });
@@ -734,16 +736,16 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             switch (action.OrderSide)
             {
                 case OrderSide.Buy:
-                case OrderSide.BuyToOpenLong:
-                case OrderSide.BuyToCoverShort:
+                case OrderSide.OpenLong:
+                case OrderSide.CloseShort:
                     // Enabling the button matters for ClosePosition, whose constructor disabled
                     // both side buttons. The opposite side stays disabled.
                     rbtnBuy.Checked = true;
                     rbtnBuy.Enabled = true;
                     break;
                 case OrderSide.Sell:
-                case OrderSide.SellToOpenShort:
-                case OrderSide.SellToCloseLong:
+                case OrderSide.OpenShort:
+                case OrderSide.CloseLong:
                     rbtnSell.Checked = true;
                     rbtnSell.Enabled = true;
                     break;
@@ -1040,6 +1042,30 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         }
 
         /// <summary>
+        /// True when the action may be added: no fat finger limit is set, or the action's volume
+        /// in the user currency is below it, or the user accepts the warning.
+        /// </summary>
+        private async Task<bool> CanContinueFatFingerWarning(TradeAction action)
+        {
+            if (UserSettings.Instance.FatFingerLimit is null)
+            {
+                return true;
+            }
+
+            var exchangeCurrency = action.AccountInstrument?.GetDefaultQuantityCurrency();
+            var qtyUser = await AutomationUIHelper.ConvertFromDefaultCurrecyToUserCurrency(action.AccountInstrument, action.OrderVolume);
+            if (qtyUser is not null && Math.Abs(qtyUser.Value) < Math.Abs(UserSettings.Instance.FatFingerLimit!.Value))
+            {
+                return true;
+            }
+
+            var message = qtyUser is null
+                ? $"Could not check for fat finger error\r\n\r\nPlease ensure you are happy to trade {NumberUtils.ToNiceNumber(action.OrderVolume)} {exchangeCurrency}"
+                : $"{NumberUtils.ToNiceNumber(action.OrderVolume)} {exchangeCurrency} ({NumberUtils.ToNiceNumber(qtyUser.Value)} {UserSettings.Instance.UserBaseCurrency}) is above your fat finger limit\r\n\r\nDo you want to continue?";
+            return swMessageBox.Show(message, "Warning", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK;
+        }
+
+        /// <summary>
         /// Returns false only when the user declines a warning. Actions that are not
         /// PlaceOrderTradeAction, and orders with no known limit, always pass.
         /// </summary>
@@ -1051,8 +1077,8 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             }
 
             // Get the order type and time in force from the placeOrderAction
-            OrderType orderType = placeOrderAction.Order.GetOrderTypeFromPlaceOrder();
-            TimeInForce timeInForce = placeOrderAction.Order.GetTimeInForceFromPlaceOrder();
+            OrderType orderType = MITEVEX.Utilities.ExchangeUtils.GetOrderTypeFromPlaceOrder(placeOrderAction.Order);
+            TimeInForce timeInForce = MITEVEX.Utilities.ExchangeUtils.GetTimeInForceFromPlaceOrder(placeOrderAction.Order);
 
             // Attempt to determine the maximum quantity based on the instrument's configuration
             var maxQtyNullable = InstrumentHelper.GetMaxValueWithSafetyMarginBasedOnOrderTypeInMaxValueCurrency(
@@ -1190,7 +1216,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
                 // The warnings run before Action is assigned. A declined warning leaves Action
                 // untouched and the dialog open.
-                if (!CanContinueFatFingerWarning(action))
+                if (!await CanContinueFatFingerWarning(action))
                 {
                     return;
                 }
@@ -1246,7 +1272,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
                 var action = helper.TradeAction;
 
-                if (!CanContinueFatFingerWarning(action))
+                if (!await CanContinueFatFingerWarning(action))
                 {
                     return;
                 }
@@ -1318,8 +1344,8 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 _changeHelper.Dispose();
                 _changeHelper = null;
 
-                WinFormsServiceProvider.SWFunnel.SubscribeToPositions(SW.Models.EngineModels.SWSubscribeType.Unsubscribe, OnPositions);
-                WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SW.Models.EngineModels.SWSubscribeType.Unsubscribe, OnBalances);
+                WinFormsServiceProvider.SWFunnel.SubscribeToPositions(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnPositions);
+                WinFormsServiceProvider.SWFunnel.SubscribeToBalances(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnBalances);
 
                 _tradeHelper = null;
             }

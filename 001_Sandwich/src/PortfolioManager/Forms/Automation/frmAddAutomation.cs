@@ -120,7 +120,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 Parameters = new AutomationParameters()
                 {
                     Name = automationModel.Name,
-                    CreationSource = MITEVEX.WebService.Models.OrderCreationSource.ManualPortfolioManager_Automation,
+                    CreationSource = MITEVEX.WebService.Models.OrderCreationSource.Automations,
                     Description = automationModel.Description,
                     ExpiryDateUtc = automationModel.ExpireyDateUtc,
                 }

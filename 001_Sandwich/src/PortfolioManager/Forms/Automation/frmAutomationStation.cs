@@ -1,4 +1,4 @@
-using MITEVEX.Engine.Automations;
+﻿using MITEVEX.Engine.Automations;
 using MITEVEX.Engine.Automations.Actions;
 using MITEVEX.Engine.Automations.Conditions;
 using MITEVEX.Models.DTO.Private;
@@ -83,10 +83,11 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             // When no entry exists, widths fall back to the defaults, and the splitter value 0 is
             // skipped below.
             var colPropsAndSpliterWidth = tuple.TryGetValue(nameof(frmAutomationStation), out var val) ? val : (columnWidths: null, splitterWidth: 0);
-            var ColumnWidths = colPropsAndSpliterWidth.columnWidths;
+            var ColumnWidths = colPropsAndSpliterWidth.Item1;
             int getColWidth(string headerText, int defaultWidth)
             {
-                return (ColumnWidths == null || !ColumnWidths.TryGetValue(headerText, out int width))
+                int width = defaultWidth;
+                return (ColumnWidths == null || !ColumnWidths.TryGetValue(headerText, out width))
                     ? defaultWidth
                     : width;
             }
@@ -224,16 +225,16 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             ddmSorting.Add(new ColumSortMode(expiryColumn, "Expiry - Newest First", ListSortDirection.Descending));
             ddmSorting.SelectedItem = firstSortItem;
 
-            if (colPropsAndSpliterWidth.splitterWidth > 0)
+            if (colPropsAndSpliterWidth.Item2 > 0)
             {
-                splitter1.SplitPosition = colPropsAndSpliterWidth.splitterWidth;
+                splitter1.SplitPosition = colPropsAndSpliterWidth.Item2;
             }
 
             Utils.SetDataGridDoubleBuffered(dgvAutomationStation);
             SetColors();
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
             // Paired with the LastObserverRemoved call in Dispose.
-            WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.FirstObserverAdded, Instance_OnSwExchangeLoadChanged);
+            WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.Subscribe, Instance_OnSwExchangeLoadChanged);
         }
 
         public Icon GetTabIcon()
@@ -289,19 +290,19 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 // handler only reruns UpdateAutomationWorkers, and its argument is not used.
                 var automationReadyStateChangedBuffer = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<AutomationWorkerReadyStateChangedParams>(
                     Manager_AutomationReadyStateChangedBufferAction,
-                    itemDelay: 100,
+                    millisecondDelayAfterEachRunAction: 100,
                     _automationManagerReadyStateChangedBufferName);
                 _automationManagerReadStateChangedBufferGuid = _manager.SubscribeToAutomationReadyStateChanged(automationReadyStateChangedBuffer);
 
                 var automationsWorkerAddedOrRemovedBuffer = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<EmptyBufferType>(
                     Manager_AutomationsWorkerAddedOrRemovedBufferAction,
-                    itemDelay: 100,
+                    millisecondDelayAfterEachRunAction: 100,
                     _automationManagerWorkerAddedOrRemovedBufferName);
                 _automationManagerWorkerAddedOrRemovedBufferGuid = _manager.SubscribeToAutomationWorkerAddedOrRemoved(automationsWorkerAddedOrRemovedBuffer);
 
                 var automationConditionsMetStateChangedBuffer = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<EmptyBufferType>(
                     Manager_AutomationConditionsMetStateChangedBufferAction,
-                    itemDelay: 100,
+                    millisecondDelayAfterEachRunAction: 100,
                     _automationManagerConditionsMetStateChangedBufferName);
                 _automationManagerConditionsMetStateChangedBufferGuid = _manager.SubscribeToAutomationConditionsMetStateChanged(automationConditionsMetStateChangedBuffer);
 
@@ -457,7 +458,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                         var automationWorkerSnapshotAddedBuffer =
                             WinFormsServiceProvider.BufferManager.CreateAllItemsBuffer<MITEVEX.Engine.Automations.Conditions.ConditionStateSnapshotAddedEventArgs>(
                                 AutomationSnapshotAddedBufferAction,
-                                bufferName: _automationWorderSnapshotAddedBufferName);
+                                name: _automationWorderSnapshotAddedBufferName);
                         node.AutomationWorkerSnapshotAddedBufferGuid = node.Worker.SubscribeToAutomationSnapshotAdded(automationWorkerSnapshotAddedBuffer);
                     }
                     // All nodes share one buffer name. The guid stored on the node is what
@@ -1176,24 +1177,24 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             }
             switch (Button)
             {
-                case AutomationActionButtonValue.Undefined:
+                case AutomationActionButtonValue.None:
                     return;
                 case AutomationActionButtonValue.LoadAccounts:
                     await LoadRequiredAccounts(worker.Worker);
                     break;
-                case AutomationActionButtonValue.Required_User_Input_U_Missing:
+                case AutomationActionButtonValue.Error:
                     return;
                 case AutomationActionButtonValue.Delete:
                     await TryStopAndRemoveAutomations(manager, new List<AutomationWorker>() { worker.Worker });
                     break;
-                case AutomationActionButtonValue.Stop:
-                case AutomationActionButtonValue.MonitorConditionsForTrigger:
+                case AutomationActionButtonValue.Resume:
+                case AutomationActionButtonValue.Enable:
                     await ValidateAndStartAutomation(worker.Worker);
                     break;
-                case AutomationActionButtonValue.StopMonitoring:
+                case AutomationActionButtonValue.Disable:
                     await worker.Worker.DisableAutomation();
                     break;
-                case AutomationActionButtonValue.TryForcingMarketOrder:
+                case AutomationActionButtonValue.RunActions:
                     await worker.Worker.ForceRunActions();
                     break;
                 default:
@@ -1217,7 +1218,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 {
                     foreach (var item in startAlgoActionWorker.StartAlgoActionModel.StartAlgoActionResults.OrderBy(x => x.Value.LastKnownStateUpdated))
                     {
-                        if (item.Value.LastKnownState == MITEVEX.Models.EngineModels.Algos.Execution.AlgorithmState.Active)
+                        if (item.Value.LastKnownState == MITEVEX.Models.EngineModels.Algos.Execution.AlgorithmState.Running)
                         {
                             proceed = true;
                             break;
@@ -1307,7 +1308,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             dgvAutomationStation.ColumnWidthChanged -= DgvAutomationStation_ColumnWidthChanged;
             // Counterpart of the FirstObserverAdded call in the constructor.
-            WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.LastObserverRemoved, Instance_OnSwExchangeLoadChanged);
+            WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
             if (_manager != null)
             {
                 // Each manager subscription is removed only if Load got as far as creating it.
@@ -1365,7 +1366,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             if (displayWorker.Worker.IsActivelyMonitoring())
             {
                 enableAfterEdit = true;
-                await RunButtonAction(manager, displayWorker, AutomationActionButtonValue.StopMonitoring);
+                await RunButtonAction(manager, displayWorker, AutomationActionButtonValue.Disable);
             }
 
             var hadNoConditions = displayWorker.Worker.GetConditionWorkers().Count == 0;
@@ -1713,7 +1714,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             var tuple = Sandwich.Forms.UserSettings.Instance.WinformGridViewSettingsAndSplitterDistance;
             if (tuple.ContainsKey(nameof(frmAutomationStation)))
             {
-                tuple[nameof(frmAutomationStation)] = (tuple[nameof(frmAutomationStation)].columnWidths, splitter1.SplitPosition);
+                tuple[nameof(frmAutomationStation)] = (tuple[nameof(frmAutomationStation)].Item1, splitter1.SplitPosition);
             }
             else
             {

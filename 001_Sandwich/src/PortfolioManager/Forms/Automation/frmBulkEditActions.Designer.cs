@@ -107,7 +107,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             this.nvcTotalOrderVolume.ValidateOnValueChange = false;
             this.nvcTotalOrderVolume.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcTotalOrderVolume.ValueSelectionWidgetEnabled = false;
-            this.nvcTotalOrderVolume.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Quote;
+            this.nvcTotalOrderVolume.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.QuoteCurrency;
             this.nvcTotalOrderVolume.TextBoxTextChanged += new System.EventHandler(this.nvcTotalOrderVolume_TextBoxTextChanged);
             // 
             // tpnlQuickQuantityTotal
@@ -510,7 +510,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             this.nvcIndividualOrderQuantity.ValidateOnValueChange = false;
             this.nvcIndividualOrderQuantity.Value = new decimal(new int[] { 0, 0, 0, 0 });
             this.nvcIndividualOrderQuantity.ValueSelectionWidgetEnabled = false;
-            this.nvcIndividualOrderQuantity.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Quote;
+            this.nvcIndividualOrderQuantity.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.QuoteCurrency;
             this.nvcIndividualOrderQuantity.TextBoxTextChanged += new System.EventHandler(this.nvcIndividualOrderQuantity_TextBoxTextChanged);
             // 
             // tglIndividualOrderQuantity

@@ -1,4 +1,4 @@
-using Sandwich.CustomControls;
+﻿using Sandwich.CustomControls;
 using Sandwich.PortfolioManager.Forms.Algos;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models.DTO.Private;
@@ -92,9 +92,9 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             this.cmbOrderType.SelectedItem = OrderType.Market;
 
             // Quote Currency for both Text-based and Increment/Decrement based Numeric Value Controls
-            this.nvcTotalOrderVolume.AddCurrencyAndTypeToDictionary(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency, CurrencyType.Quote);
+            this.nvcTotalOrderVolume.AddCurrencyAndTypeToDictionary(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency, CurrencyType.QuoteCurrency);
             this.nvcTotalOrderVolume.SelectedCurrency = Sandwich.Forms.UserSettings.Instance.UserBaseCurrency;
-            this.nvcIndividualOrderQuantity.AddCurrencyAndTypeToDictionary(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency, CurrencyType.Quote);
+            this.nvcIndividualOrderQuantity.AddCurrencyAndTypeToDictionary(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency, CurrencyType.QuoteCurrency);
             this.nvcIndividualOrderQuantity.SelectedCurrency = Sandwich.Forms.UserSettings.Instance.UserBaseCurrency;
 
             this.lblUserCurrencyTV.Text
@@ -197,7 +197,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 ReduceOnly = editAction.IsReduceOnly,
                 MarginMode = marginMode,
             };
-            placeMarketOrder.AddOrderCreationSource(OrderCreationSource.BulkEditAutomation);
+            placeMarketOrder.AddOrderCreationSource(OrderCreationSource.Automations);
             return placeMarketOrder;
         }
 
@@ -336,9 +336,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
             var errorTypes = new List<ValidationFeedbackType>()
             {
-                ValidationFeedbackType.ErrorKilledSession,
-                ValidationFeedbackType.ErrorNonKillingModelError,
-                ValidationFeedbackType.ErrorExchangeRejectedOrder
+                ValidationFeedbackType.Error
             };
 
             var hasError = feedbacks.Where(x => errorTypes.Contains(x.ValidationFeedbackType)).Any();
@@ -918,9 +916,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                             var feedbacks = await GetValdidationFeedBack(algoTradeAction.AlgoName, algoTradeAction.Parameters);
                             var errorTypes = new List<ValidationFeedbackType>()
                             {
-                                ValidationFeedbackType.ErrorKilledSession,
-                                ValidationFeedbackType.ErrorNonKillingModelError,
-                                ValidationFeedbackType.ErrorExchangeRejectedOrder
+                                ValidationFeedbackType.Error
                             };
                             var errorFeedbacks = feedbacks.Where(x => errorTypes.Contains(x.ValidationFeedbackType)).ToList();
                             if (errorFeedbacks.Any())

@@ -69,7 +69,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             _actionDisplay = actionDisplay;
 
             // Buffers
-            _runActionResultChangeBufferGuid = actionDisplay.Worker?.SubscribeToRunActionResultChange(async x => await ActionWorker_RunActionResultChangeBufferAction(x));
+            _runActionResultChangeBufferGuid = (actionDisplay.Worker as BaseActionWorker)?.SubscribeToRunActionResultChange(async x => await ActionWorker_RunActionResultChangeBufferAction(x));
             if (actionDisplay.Worker is BaseActionWorker baseflow)
             {
                 // Ready-state changes pass through a buffer from the buffer manager, so this
@@ -107,7 +107,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             // Show Edit Item
             EditType = editItemType;
             if (this.InvokeRequired)
-                this.Invoke(Invalidate);
+                this.Invoke(new Action(Invalidate));
             else
                 this.Invalidate();
         }
@@ -129,7 +129,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                     return;
                 if (_exchangeName == ExchangeName.None)
                     return;
-                var bob = await WinFormsServiceProvider.SubWay.GetBob(_exchangeName, _exchangeSite, shadyMode: false);
+                var bob = await WinFormsServiceProvider.SubWay.GetBob(_exchangeName, _exchangeSite);
                 // Only a successful lookup changes anything. Otherwise the row keeps the fallback
                 // symbol and volume text set in UpdateColumns.
                 if (bob.TryGetSWInstrument(_symbolSW, out SWInstrumentDTO? instrumentDTO))
@@ -152,7 +152,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
                     // Refresh
                     if (this.InvokeRequired)
-                        this.Invoke(Invalidate);
+                        this.Invoke(new Action(Invalidate));
                     else
                         this.Invalidate();
                 }
@@ -184,7 +184,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
                 // Invalidate
                 if (this.InvokeRequired)
-                    this.Invoke(Invalidate);
+                    this.Invoke(new Action(Invalidate));
                 else
                     this.Invalidate();
             }
@@ -331,7 +331,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 return EditItemType.LoadAccount;
             if (!WinFormsServiceProvider.SubWay.TryGetSWExchange(account.UniqueId, out var sWExchange))
                 return EditItemType.LoadAccount;
-            if (sWExchange.SWExchangeInfo.LoadingStatus != SWExchangeLoadingStatus.Ready)
+            if (sWExchange.SWExchangeInfo.LoadingStatus != SWExchangeLoadingStatus.Done)
                 return EditItemType.Loading;
             return EditItemType.EditItem;
         }
@@ -448,10 +448,10 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             // Unsubscribing stops the worker from calling into this control after disposal; the
             // Guid is only set if the subscription took place.
             if (_runActionResultChangeBufferGuid.HasValue && _actionDisplay != null)
-                _actionDisplay.Worker.UnSubscribeToRunActionResultChange(_runActionResultChangeBufferGuid.Value);
+                (_actionDisplay.Worker as BaseActionWorker)?.UnSubscribeToRunActionResultChange(_runActionResultChangeBufferGuid.Value);
 
             if (_readyStateChangedBufferGuid.HasValue && _actionDisplay != null)
-                _actionDisplay.Worker.UnSubscribeToAutomationActionReadyStateChanged(_readyStateChangedBufferGuid.Value);
+                (_actionDisplay.Worker as BaseActionWorker)?.UnSubscribeToAutomationActionReadyStateChanged(_readyStateChangedBufferGuid.Value);
 
             base.Dispose(disposing);
         }

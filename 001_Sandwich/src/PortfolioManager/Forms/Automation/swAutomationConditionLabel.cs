@@ -32,7 +32,7 @@ public class swAutomationConditionLabel : swAutomationLabel<AutomationCondition_
 
         // The returned Guid is kept so Dispose can unsubscribe. It stays null when there is no
         // Worker, and then Dispose skips the unsubscribe.
-        _snapShotAddedBufferGuid = conditionDisplay.Worker?.SubscribeToSnapshotAdded(Worker_SnapshotAddedBufferAction);
+        _snapShotAddedBufferGuid = (conditionDisplay.Worker as BaseConditionWorker)?.SubscribeToSnapshotAdded(Worker_SnapshotAddedBufferAction);
             
         //on init of this label display the latest snapshot
         if(conditionDisplay.Worker!=null)
@@ -160,7 +160,7 @@ public class swAutomationConditionLabel : swAutomationLabel<AutomationCondition_
             // Snapshots can be raised off the UI thread, so the repaint is marshalled onto it.
             if (InvokeRequired)
             { 
-                Invoke(Invalidate);
+                Invoke(new Action(Invalidate));
             }
             else
             {
@@ -306,7 +306,7 @@ public class swAutomationConditionLabel : swAutomationLabel<AutomationCondition_
         // Unsubscribes with the stored Guid so the worker stops calling back into this control.
         if (_snapShotAddedBufferGuid != null)
         {
-            _conditionDisplay.Worker?.UnSubscribeToSnapshotAdded(_snapShotAddedBufferGuid.Value);
+            (_conditionDisplay.Worker as BaseConditionWorker)?.UnSubscribeToSnapshotAdded(_snapShotAddedBufferGuid.Value);
         }
     }
 }

@@ -95,7 +95,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         }
 
         // Store the items you want to draw
-        protected MITEVEX.Models.EngineModels.BuySell _buySell = MITEVEX.Models.EngineModels.BuySell.Neutral;
+        protected MITEVEX.Models.EngineModels.BuySell _buySell = MITEVEX.Models.EngineModels.BuySell.None;
         protected abstract int _numOfColumns { get; }
         protected LabelItem?[] _items;
         public Guid LabelGuid { get; private set; }
@@ -191,7 +191,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 base.OnPaint(e);
 
                 // Draw the buySell rect
-                if (_buySell != MITEVEX.Models.EngineModels.BuySell.Neutral)
+                if (_buySell != MITEVEX.Models.EngineModels.BuySell.None)
                 {
                     Color buySellColor = _buySell == MITEVEX.Models.EngineModels.BuySell.Buy ? Theming.ThemeColors.PositiveGreen : Theming.ThemeColors.NegativeRed;
                     e.Graphics.FillRectangle(new SolidBrush(buySellColor), _buySellRect);

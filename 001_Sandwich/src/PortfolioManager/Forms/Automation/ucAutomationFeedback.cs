@@ -1,4 +1,5 @@
-using MITEVEX.Models.EngineModels.Automations;
+﻿using MITEVEX.Models.EngineModels.Automations;
+using Sandwich.ServiceProviders;
 using MITEVEX.Utilities.Buffers;
 using System;
 using System.Collections.Generic;
@@ -97,7 +98,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             // A new buffer is created for each subscription. The returned guid is the handle
             // needed to unsubscribe later.
             SWSingleActionBuffer<AutomationLogItemBase>
-               bufferAction = BufferManager.CreateAllItemsBuffer<AutomationLogItemBase>(Worker_LogItemAddedBufferAction, _automationLogItemAddedBufferName);
+               bufferAction = WinFormsServiceProvider.BufferManager.CreateAllItemsBuffer<AutomationLogItemBase>(Worker_LogItemAddedBufferAction, _automationLogItemAddedBufferName);
 
             _automationLogItemAddedBufferGuid = _workerDisplay.Worker.SubscribeToLogItemAdded(bufferAction);
 
@@ -204,7 +205,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
             switch (automationLogItem.AutomationLogType)
             {
-                case AutomationLogType.Worker:
+                case AutomationLogType.AutomationWorker:
                     if (!swLogFilters.FilterList.Where(x => x is AutomationWorker_Display)
                         .Cast<AutomationWorker_Display>()
                         .Any(x => x.Worker.AutomationModel.Id == automationLogItem.LoggedFrom))
@@ -212,7 +213,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                         return;
                     }
                     break;
-                case AutomationLogType.Condition:
+                case AutomationLogType.ConditionWorker:
                     if (!swLogFilters.FilterList.Where(x => x is AutomationCondition_Display)
                         .Cast<AutomationCondition_Display>()
                         .Any(x => x.ModelBase.Id == automationLogItem.LoggedFrom))
@@ -221,7 +222,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                     }
                     break;
 
-                case AutomationLogType.Action:
+                case AutomationLogType.ActionWorker:
                     if (!swLogFilters.FilterList.Where(x => x is AutomationAction_Display)
                         .Cast<AutomationAction_Display>()
                         .Any(x => x.Model.Id == automationLogItem.LoggedFrom))
@@ -229,7 +230,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                         return;
                     }
                     break;
-                case AutomationLogType.Notification:
+                case AutomationLogType.NotificationWorker:
                     if (!swLogFilters.FilterList.Where(x => x is NotificationModel_Display)
                         .Cast<NotificationModel_Display>()
                         .Any(x => x.Model.Id == automationLogItem.LoggedFrom))

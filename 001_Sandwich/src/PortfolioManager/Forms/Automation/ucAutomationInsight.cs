@@ -1,4 +1,4 @@
-namespace Sandwich.PortfolioManager.Forms.Automation
+﻿namespace Sandwich.PortfolioManager.Forms.Automation
 {
     using System;
     using System.Drawing;
@@ -152,17 +152,17 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 case AutomationActionButtonValue.Error:
                     img = Sandwich.Properties.Resources.Warn;
                     break;
-                case AutomationActionButtonValue.LoadingAccounts:
+                case AutomationActionButtonValue.Loading:
                     img = Sandwich.Properties.Resources.ForAll_White;
                     break;
-                case AutomationActionButtonValue.LoadingAccounts_Cancel:
+                case AutomationActionButtonValue.Delete:
                     img = Sandwich.Properties.Resources.Bin_White;
                     break;
-                case AutomationActionButtonValue.GoLive:
-                case AutomationActionButtonValue.GoLive_Active:
+                case AutomationActionButtonValue.Enable:
+                case AutomationActionButtonValue.Resume:
                     img = Sandwich.Properties.Resources.Shuttle_White;
                     break;
-                case AutomationActionButtonValue.RevertToDemo:
+                case AutomationActionButtonValue.Disable:
                     img = Sandwich.Properties.Resources.Stop_White;
                     break;
                 default:
@@ -180,7 +180,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
             // LoadingAccounts gets 110 and every other value gets 100. LoadingAccounts_Cancel also
             // gets 100.
-            int width = this._displayWorker?.Button.Value == AutomationActionButtonValue.LoadingAccounts ? 110 : 100;
+            int width = this._displayWorker?.Button.Value == AutomationActionButtonValue.Loading ? 110 : 100;
 
             Action uiAction2 = () =>
             {
@@ -274,7 +274,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 {
                     return;
                 }
-                _ = await frmAutomationStation.EditAutomation(WinFormsServiceProvider.AutomationManager, this._displayWorker);
+                await frmAutomationStation.EditAutomation(WinFormsServiceProvider.AutomationManager, this._displayWorker);
             }
             catch (Exception ex)
             {
@@ -292,7 +292,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 }
                 // The action sent is the Button.Value current at click time, not the one shown
                 // when the button was last drawn.
-                _ = await frmAutomationStation.RunButtonAction(WinFormsServiceProvider.AutomationManager, this._displayWorker, this._displayWorker.Button.Value);
+                await frmAutomationStation.RunButtonAction(WinFormsServiceProvider.AutomationManager, this._displayWorker, this._displayWorker.Button.Value);
             }
             catch (Exception ex)
             {

@@ -28,8 +28,8 @@ namespace Sandwich.PortfolioManager.Forms.Automation
     public class ucPriceTrigger : UserControl, ICondition
     {
         private readonly Dictionary<ExchangeName, ExchangeDetail> _exchangeDetails = new Dictionary<ExchangeName, ExchangeDetail>();
-        private readonly PriceConditionOperatorHelper _lessThan = new PriceConditionOperatorHelper(PriceBasedConditionOperators.LessThan);
-        private readonly PriceConditionOperatorHelper _greaterThan = new PriceConditionOperatorHelper(PriceBasedConditionOperators.GreaterThan);
+        private readonly PriceConditionOperatorHelper _lessThan = new PriceConditionOperatorHelper(PriceBasedConditionOperators.LessThanOrEqualToTargetPrice);
+        private readonly PriceConditionOperatorHelper _greaterThan = new PriceConditionOperatorHelper(PriceBasedConditionOperators.GreaterThanOrEqualToTargetPrice);
         private readonly SemaphoreSlim _tradeHelperSemaphore = new SemaphoreSlim(1);
         private CustomDropDownHelper _helperInstruments;
         private ucInstrumentSelection _instrumentSelection;
@@ -74,7 +74,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
             // Last is the default price source, so a new rule builds a
             // LastPriceBasedConditionModel unless the user changes it.
-            ddmTrigger.SelectItem(ConditionPriceType.Last);
+            ddmTrigger.SelectItem(ConditionPriceType.LastPrice);
 
             ddmOperator.Add(_lessThan);
             ddmOperator.Add(_greaterThan);
@@ -111,7 +111,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             try
             {
-                if (_changeHelper.SelectedExchange != ExchangeName.NULL)
+                if (_changeHelper.SelectedExchange != ExchangeName.None)
                 {
                     return;
                 }
@@ -170,7 +170,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             {
                 // The lambda runs on the UI thread, and awaiting the returned task waits for the
                 // whole nested call.
-                await Invoke(async () =>
+                await (Task)Invoke(async () =>
                 {
                     await ChangeInstrument(token);
                 });
@@ -498,7 +498,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             // Last builds a last-price model, and every other price type builds a BBO model.
             // Exchange, symbol and site always come from the selected instrument, not from the
             // exchange drop-down.
-            if (type == ConditionPriceType.Last)
+            if (type == ConditionPriceType.LastPrice)
             {
                 condition = new LastPriceBasedConditionModel
                 {
@@ -520,7 +520,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                     Instrument = _changeHelper.SelectedInstrument,
                     BBOPriceParameters = new BBOPriceConditionParameters
                     {
-                        BBOSide = type == ConditionPriceType.Bid ? BBOSide.Bid : BBOSide.Ask,
+                        BBOSide = type == ConditionPriceType.BestBid ? BBOSide.BestBid : BBOSide.BestOffer,
                         TargetPrice = price.Value,
                         PriceBasedConditionOperator = op.PriceOperator,
                         ExchangeName = _changeHelper.SelectedInstrument.ExchangeName,
@@ -556,11 +556,11 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 ConditionPriceType? priceType = null;
                 if(priceModel is BBOBasedConditionModel bboModel)
                 {
-                    priceType = bboModel.BBOPriceParameters.BBOSide == BBOSide.Ask ? ConditionPriceType.Ask : ConditionPriceType.Bid;
+                    priceType = bboModel.BBOPriceParameters.BBOSide == BBOSide.BestOffer ? ConditionPriceType.BestOffer : ConditionPriceType.BestBid;
                 }
                 else if(priceModel is LastPriceBasedConditionModel lastModel)
                 {
-                    priceType = ConditionPriceType.Last;
+                    priceType = ConditionPriceType.LastPrice;
                 }
                 if (!priceType.HasValue)
                 {
@@ -570,7 +570,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 ddmTrigger.SelectItem(priceType);
 
                 // Any operator other than LessThan is shown as greater-than.
-                ddmOperator.SelectItem(priceModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.LessThan ? 
+                ddmOperator.SelectItem(priceModel.Parameters.PriceBasedConditionOperator == PriceBasedConditionOperators.LessThanOrEqualToTargetPrice ? 
                     _lessThan : 
                     _greaterThan);
 

@@ -157,7 +157,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             0,
             0});
             this.nvcStartIn.ValueSelectionWidgetEnabled = false;
-            this.nvcStartIn.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.Fiat;
+            this.nvcStartIn.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.UserCurrency;
             // 
             // ucTimeTrigger
             // 

@@ -12,8 +12,8 @@ public partial class ucTimeTrigger : UserControl, ICondition
     public ucTimeTrigger()
     {
         InitializeComponent();
-        nvcStartIn.AddCurrencyAndTypeToDictionary("mins", CurrencyType.Fiat);
-        nvcStartIn.AddCurrencyAndTypeToDictionary("hrs", CurrencyType.Fiat);
+        nvcStartIn.AddCurrencyAndTypeToDictionary("mins", CurrencyType.UserCurrency);
+        nvcStartIn.AddCurrencyAndTypeToDictionary("hrs", CurrencyType.UserCurrency);
         nvcStartIn.SelectNewCurrency("mins");
         nvcStartIn.Value = Convert.ToDecimal(_defaultTimeSpan.TotalMinutes);
         var date = DateTime.Now.Add(_defaultTimeSpan);

@@ -45,8 +45,8 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
 
             // Needs at least one non-null level on each side. Offers round up and bids round down,
             // the same way Group buckets them.
-            MaxOfferPrice = NumberUtils.RoundUpToNearestValue(orderBookSnapshot.Offers[orderBookSnapshot.NonNullOffers - 1].Price, _groupedSize);
-            MinBidPrice = NumberUtils.RoundDownToNearestValue(orderBookSnapshot.Bids[orderBookSnapshot.NonNullBids - 1].Price, _groupedSize);
+            MaxOfferPrice = NumberUtils.RoundUpToNearestValue(orderBookSnapshot.Offers[orderBookSnapshot.NonNullOffers - 1].Price!.Value, _groupedSize);
+            MinBidPrice = NumberUtils.RoundDownToNearestValue(orderBookSnapshot.Bids[orderBookSnapshot.NonNullBids - 1].Price!.Value, _groupedSize);
 
             // Example: 500 rows, step 0.5 and mid 100 give start 225 and end -25. The loop below
             // runs while price > end, so it always yields exactly 500 rows (225 down to -24.5).
@@ -63,11 +63,11 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
 
             // These values are only compared when the matching last price is non-null (see the
             // flag assignments below).
-            decimal buyPrice = NumberUtils.RoundToNearestValue(volumeHelper.LastBuyPrice, groupSize);
-            decimal sellPrice = NumberUtils.RoundToNearestValue(volumeHelper.LastSellPrice, groupSize);
+            decimal buyPrice = NumberUtils.RoundToNearestValue(volumeHelper.LastBuyPrice.GetValueOrDefault(), groupSize);
+            decimal sellPrice = NumberUtils.RoundToNearestValue(volumeHelper.LastSellPrice.GetValueOrDefault(), groupSize);
             decimal? vwap = null;
             if (volumeHelper.VWAP != null)
-                vwap = NumberUtils.RoundToNearestValue(volumeHelper.VWAP, groupSize);
+                vwap = NumberUtils.RoundToNearestValue(volumeHelper.VWAP.Value, groupSize);
 
             // Profiles are kept per exact trade price. Here they are rounded to the step, and
             // several raw prices can merge into one row. Profiles outside the ladder window are
@@ -134,7 +134,7 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
                 // true.
                 if (position.LiquidationPriceQuoteCurrency != null)
                 {
-                    decimal liquidationPriceGrouped = NumberUtils.RoundToNearestValue(position.LiquidationPriceQuoteCurrency, groupSize);
+                    decimal liquidationPriceGrouped = NumberUtils.RoundToNearestValue(position.LiquidationPriceQuoteCurrency.Value, groupSize);
                     bool isLiquidationEntryPrice;
                     if (!liquidationPositions.TryGetValue(liquidationPriceGrouped, out isLiquidationEntryPrice))
                     {
@@ -144,7 +144,7 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
 
                 if (position.BreakEvenPriceQuoteCurrency != null)
                 {
-                    decimal breakEvenPriceGrouped = NumberUtils.RoundToNearestValue(position.BreakEvenPriceQuoteCurrency, groupSize);
+                    decimal breakEvenPriceGrouped = NumberUtils.RoundToNearestValue(position.BreakEvenPriceQuoteCurrency.Value, groupSize);
                     bool isBreakEvenEntryPrice;
                     if (!breakEvenPositions.TryGetValue(breakEvenPriceGrouped, out isBreakEvenEntryPrice))
                     {

@@ -78,7 +78,7 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
             {
                 var g = e.Graphics;
                 var flags = TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix |
-                            Forms.Utils.GetFormatFlagsFromContentAlignment(TextAlign);
+                            Sandwich.Forms.Utils.GetFormatFlagsFromContentAlignment(TextAlign);
 
                 // One pixel is taken off the width and height so the right and bottom edges stay
                 // inside the control. For example, Width 100 with 2 px padding on each side gives
@@ -120,7 +120,7 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
                         r.Inflate(3, 3);
                     }
 
-                    Forms.Utils.PaintRoundedRectangle(r, 6, bc, e);
+                    Sandwich.Forms.Utils.PaintRoundedRectangle(r, 6, bc, e);
                     TextRenderer.DrawText(g, Text, Font, rr, ForeColor, flags);
                 }
 

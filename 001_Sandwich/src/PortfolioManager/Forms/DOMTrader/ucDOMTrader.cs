@@ -17,7 +17,7 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader;
 /// A click on the bid or ask column places a limit order at the clicked price, a drag moves
 /// orders to another price and a click on an order cancels it, all through the account.
 /// </summary>
-public class ucDOMTrader : UserControl
+public class ucDOMTrader : UserControl, TradeDMA.IDMASelection
 {
     private readonly ucDOMTraderVisual ucDOMTraderVisual1 = new ucDOMTraderVisual();
     private readonly Panel pnlSide = new Panel();

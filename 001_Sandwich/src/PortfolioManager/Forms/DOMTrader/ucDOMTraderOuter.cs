@@ -108,7 +108,7 @@ public class ucDOMTraderOuter : UserControl
 
         if(settings.ExchangeName != ExchangeName.None && !string.IsNullOrEmpty(settings.SymbolSW))
         {
-            var bob = await WinFormsServiceProvider.SubWay.GetBob(settings.ExchangeName, settings.Site, syncSW: true);
+            var bob = await WinFormsServiceProvider.SubWay.GetBob(settings.ExchangeName, settings.Site, initAndCache: true);
 
             if (bob.TryGetSWInstrument(settings.SymbolSW, out SWInstrumentDTO instrument))
             {
@@ -551,7 +551,7 @@ public class ucDOMTraderOuter : UserControl
     {
         if (InvokeRequired)
         {
-            await Invoke(async () => { await ChangeExchangeAccount(token); });
+            await (Task)Invoke(async () => { await ChangeExchangeAccount(token); });
             return;
         }
 
@@ -575,7 +575,7 @@ public class ucDOMTraderOuter : UserControl
     {
         if (InvokeRequired)
         {
-            await Invoke(async () => { await ChangeInstrument(token); });
+            await (Task)Invoke(async () => { await ChangeInstrument(token); });
             return;
         }
 

@@ -950,7 +950,7 @@ public class ucDOMTraderVisual:UserControl
         }
         else
         {
-            quantityValue = NumberUtils.RoundToSignificantPlaces(quantityValue, 4) ?? 0;
+            quantityValue = NumberUtils.RoundToSignificantPlaces(quantityValue, 4);
             decimals = NumberUtils.GetDecimals(quantityValue);
         }
 

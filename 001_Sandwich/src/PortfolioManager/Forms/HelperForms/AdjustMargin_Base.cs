@@ -1,3 +1,4 @@
+using Sandwich.Forms.ToastNotifications;
 using log4net;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
@@ -172,7 +173,7 @@ internal abstract class AdjustMargin_Base : INotifyPropertyChanged, IDisposable
 
         // The caller passes a magnitude, and the sign comes from the direction. For example,
         // Decrease with 2.5 sends -2.5.
-        SWMarginAndLeverageFeedback sWMarginAndLeverageFeedback = await SWExchange.TransferPositionMargin(positionIdentifier: Position.Id, (IncDec.Increase == IncreaseDecrease ? 1 : -1) * marginToTransfer);
+        SWMarginAndLeverageFeedback sWMarginAndLeverageFeedback = await SWExchange.TransferPositionMargin(positionId: Position.Id, (IncDec.Increase == IncreaseDecrease ? 1 : -1) * marginToTransfer);
 
         // A null result shows no toast.
         if (sWMarginAndLeverageFeedback != null)

@@ -28,18 +28,19 @@ internal class AdjustMargin_Bybit : AdjustMargin_Base
 
         // Linear perpetuals report margin in the quote currency and inverse ones in the settlement
         // currency. Other kinds keep the previous value.
-        if (Position.ExchangeInstrumentKind == ExchangeInstrumentKind.Future_LinearLoke_PERPETUAL)
+        if (Position.ExchangeInstrumentKind == ExchangeInstrumentKind.USDTPerpetual)
         {
             CurrentMargin_Value = Position.MarginTotalQuoteCurrency.GetValueOrDefault();
         }
-        else if (Position.ExchangeInstrumentKind == ExchangeInstrumentKind.Future_InverseLoke_PERPETUAL)
+        else if (Position.ExchangeInstrumentKind == ExchangeInstrumentKind.InversePerpetual)
         {
             CurrentMargin_Value = Position.MarginTotalSettlementCurrency.GetValueOrDefault();
         }
 
         // Truncates toward zero so the shown margin never exceeds the real one. For example, 12.39
         // with 1 decimal becomes 12.3.
-        CurrentMargin_Value = Math.Round(CurrentMargin_Value, MarginIncreaseDecimals, MidpointRounding.ToZero);
+        var factor = (decimal)Math.Pow(10, MarginIncreaseDecimals);
+        CurrentMargin_Value = Math.Truncate(CurrentMargin_Value * factor) / factor;
 
         CurrentMargin_Currency = Position.SettlementCurrency;
         Max_Currency = Position.SettlementCurrency;

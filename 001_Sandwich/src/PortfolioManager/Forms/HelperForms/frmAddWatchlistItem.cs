@@ -1,3 +1,5 @@
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Core.Utilities;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.ServiceProviders;
@@ -115,7 +117,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                     // GetBob again and read fresh tasks instead of the ones awaited.
                     var results = exchanges.Select(async exchange =>
                     {
-                        var bob = await WinFormsServiceProvider.SubWay.GetBob(exchange, ExchangeSite.WinformsOrders);
+                        var bob = await WinFormsServiceProvider.SubWay.GetBob(exchange, ExchangeSite.Live);
                         return bob.GetSWInstruments().Where(x => x.SWInstrumentTradeable).ToList(); //Filter for tradeable items only
                     }).ToList();
 
@@ -137,7 +139,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                         {
                             WinFormsServiceProvider.Logger?.Debug(result.Exception.GetBaseException().Message);
                         }
-                        else if (result.IsCompletedSuccessfully)
+                        else if (result.Status == TaskStatus.RanToCompletion)
                         {
                             allInstruments.AddRange(result.Result);
                         }
@@ -172,7 +174,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                     {
                         try
                         {
-                            var bob = await WinFormsServiceProvider.SubWay.GetBob(favourite.ExchangeName, ExchangeSite.WinformsOrders);
+                            var bob = await WinFormsServiceProvider.SubWay.GetBob(favourite.ExchangeName, ExchangeSite.Live);
                             if (!bob.TryGetSWInstrument(favourite.SymbolSW, out var _))
                                 missingFavourites.Add(favourite);
                         }
@@ -734,7 +736,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 // from the filtered grid, so stars hidden by the current filters are kept. Any
                 // favourite that never got a row here is not in the new list. That includes one on
                 // an exchange whose fetch failed, and a delisted one the user chose to keep.
-                var favourites = _allInstruments.Where(x => x.IsFavourite).Select(x => new FavouriteSymbol(x)).ToList();
+                var favourites = _allInstruments.Where(x => x.IsFavourite).Select(x => new FavouriteSymbol(new SWInstrument(x))).ToList();
                 UserSettings.Instance.TradeSettings.UpdateFavouritesTo(favourites);
                 UserSettings.Instance.Save();
 

@@ -459,7 +459,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             // rbtnDecrease
             // 
             this.rbtnDecrease.Appearance = System.Windows.Forms.Appearance.Button;
-            this.rbtnDecrease.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Underline;
+            this.rbtnDecrease.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Line;
             this.rbtnDecrease.Dock = System.Windows.Forms.DockStyle.Fill;
             this.rbtnDecrease.FontBold = false;
             this.rbtnDecrease.FontSize = 9F;
@@ -477,7 +477,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             // rbtnIncrease
             // 
             this.rbtnIncrease.Appearance = System.Windows.Forms.Appearance.Button;
-            this.rbtnIncrease.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Underline;
+            this.rbtnIncrease.ButtonStyle = Sandwich.CustomControls.swRadioButton.RadioButtonStyle.Line;
             this.rbtnIncrease.Dock = System.Windows.Forms.DockStyle.Fill;
             this.rbtnIncrease.FontBold = false;
             this.rbtnIncrease.FontSize = 9F;

@@ -21,7 +21,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         private List<CustomBalanceDisplay> _customBalances = new();
         private List<CustomBalanceAccountDisplay> _customBalanceAccounts = new();
         private ucCustomBalanceAccountPicker ucCustomBalanceAccountPicker2 = new();
-        private frmGenericDialog genericPopup = new(isCustomForm: true) { Title = "Select account" };
+        private frmGenericDialog genericPopup = new() { Title = "Select account" };
         private BindingSource _customBalancesBindingSource = new();
         /// <summary>
         /// Row and Col of -1 mean no cell is being edited.
@@ -120,7 +120,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             _editQuantityNumericValueControl.Visible = false;
             _editQuantityNumericValueControl.IncrementSize = 0.00001m;
             _editQuantityNumericValueControl.IsApproxomateValue = false;
-            _editQuantityNumericValueControl.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BTC;
+            _editQuantityNumericValueControl.CurrencyType = MITEVEX.Models.EngineModels.CurrencyType.BaseCurrency;
             _editQuantityNumericValueControl.AllowNegativeValues = true;
             // Subscribed after Visible is set to false, so the initial hide does not run the
             // handler while Row and Col are still -1.
@@ -289,7 +289,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         {
             try
             {
-                using (var frm = new frmApiKeyManager(isCustomForm: true))
+                using (var frm = new frmApiKeyManager())
                 {
                     frm.ShowDialog();
                     // SetupFormState throws if any account has unsaved changes, and that exception

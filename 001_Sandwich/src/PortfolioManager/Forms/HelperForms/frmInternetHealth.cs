@@ -130,10 +130,10 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         public frmInternetHealth()
         {
             InitializeComponent();
-            // The api.valr.com colour is added only when ExchangeName.Blockchain is among the
+            // The api.valr.com colour is added only when ExchangeName.VALR is among the
             // permissioned full-trade exchanges. Otherwise its grid swatch falls back to red and
             // its line gets no set colour.
-            if (WinFormsServiceProvider.CredentialsManager.GetPermissionedFullTradeExchanges().Contains(MITEVEX.WebService.Models.ExchangeName.Blockchain))
+            if (WinFormsServiceProvider.CredentialsManager.GetPermissionedFullTradeExchanges().Contains(MITEVEX.WebService.Models.ExchangeName.VALR))
             {
                 _endPointColors.Add("api.valr.com", Color.FromArgb(92,166,213));                
             }
@@ -555,7 +555,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             // and Good last they pile into 0–300 Good, 300–600 Int and 600–900 Bad. All three
             // series hold the same array, so changing one element changes every band.
             object[] objs = new object[count];
-            Array.Fill(objs, (object)300);
+            objs.AsSpan().Fill(300);
             _chart.chart.Series[0].data = objs;
             _chart.chart.Series[1].data = objs;
             _chart.chart.Series[2].data = objs;

@@ -1,3 +1,4 @@
+using Sandwich.Forms.ToastNotifications;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -155,7 +156,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             ucAmount.BackColor = ThemeColors.NVC_BackColor;
             ucAmount.ForeColor = ThemeColors.NVC_NumbrColor;
             ucAmount.PaddingFillColour = ThemeColors.CMB_ButtonBorderColor1;
-            ThemeIcons.SetColours(this.Controls);
+            ThemeIcons.SetColours(this.Controls, false);
 
         }
 
@@ -211,7 +212,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             {
                 if (InvokeRequired)
                 {
-                    await Invoke(async () => await SetAvailableAccounts());
+                    await (Task)Invoke(async () => await SetAvailableAccounts());
                     return;
                 }
                 List<ISWExchange> availableAccounts = WinFormsServiceProvider.SubWay.GetLoadedSWExchanges();
@@ -351,7 +352,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 ucFrom.HasSubItems = true;
                 foreach (object? parent in ucFrom.ParentItems())
                 {
-                    fromItems = _selectedAccountTransfers.Where(a => a.FromAccountName == (string?)parent).Select(a => a.FromExchangeInstrumentKind).Distinct().ToList<object>();
+                    fromItems = _selectedAccountTransfers.Where(a => a.FromAccountName == (string?)parent).Select(a => a.FromExchangeInstrumentKind).Distinct().Cast<object>().ToList();
                     ucFrom.AddSubItemRangeToParent(parent, fromItems);
                 }
                 // The From default is the main account with its first kind.
@@ -361,7 +362,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 ucTo.HasSubItems = true;
                 foreach (object? parent in ucTo.ParentItems())
                 {
-                    toItems = _selectedAccountTransfers.Where(a => a.ToAccountName == (string?)parent).Select(a => a.ToExchangeInstrumentKind).Distinct().ToList<object>();
+                    toItems = _selectedAccountTransfers.Where(a => a.ToAccountName == (string?)parent).Select(a => a.ToExchangeInstrumentKind).Distinct().Cast<object>().ToList();
                     ucTo.AddSubItemRangeToParent(parent, toItems);
                 }
 
@@ -520,7 +521,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         {
             try
             {
-                decimal rounded = _isSubaccountTransfer ? Math.Round(_maxAmount, 8, MidpointRounding.ToZero) : RoundInternalTransferAmounts(_maxAmount, selectedCoin);
+                decimal rounded = _isSubaccountTransfer ? Math.Truncate(_maxAmount * 100000000m) / 100000000m : RoundInternalTransferAmounts(_maxAmount, selectedCoin);
                 ucAmount.MaximumValue = rounded;
                 // Math.Pow returns a double, which is cast to decimal. At scale 8 the increment is
                 // 0.00000001.
@@ -980,7 +981,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         {
             try
             {
-                ucAmount.Value = _isSubaccountTransfer ? Math.Round(_maxAmount, 8, MidpointRounding.ToZero) : RoundInternalTransferAmounts(_maxAmount, (string)swSearchableDropDown1.SelectedItem);
+                ucAmount.Value = _isSubaccountTransfer ? Math.Truncate(_maxAmount * 100000000m) / 100000000m : RoundInternalTransferAmounts(_maxAmount, (string)swSearchableDropDown1.SelectedItem);
             }
             catch (Exception ex)
             {
@@ -1010,7 +1011,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         private decimal RoundInternalTransferAmounts(decimal amount, string selectedCoin)
         {
             var scale = GetScale(selectedCoin);
-            return Math.Round(amount, scale, MidpointRounding.ToZero);
+            var factor = (decimal)Math.Pow(10, scale);
+            return Math.Truncate(amount * factor) / factor;
         }
         /// <summary>
         /// Decimal places used for rounding and for the increment size. Non-Binance accounts always

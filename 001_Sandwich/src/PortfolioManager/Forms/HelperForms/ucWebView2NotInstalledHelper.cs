@@ -60,8 +60,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
     {
       try
       {
-        // Blocks until the installer dialog closes.
-        new frmInstallWebview2(WinFormsServiceProvider.Logger).ShowDialog();
+        // Returns once the installer has run.
+        await Sandwich.Forms.Utils.InstallWebview2();
       }
       catch (Exception ex)
       {

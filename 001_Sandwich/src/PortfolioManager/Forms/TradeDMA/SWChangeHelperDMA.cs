@@ -161,7 +161,7 @@ public class SWChangeHelperDMA : IDisposable
 
                 // (2) - load instruments
 
-                await LoadInstruments(null, instrument.ExchangeName, ExchangeSite.Prime, token);
+                await LoadInstruments(null, instrument.ExchangeName, ExchangeSite.Live, token);
 
                 // - (1) - token check
 
@@ -184,7 +184,7 @@ public class SWChangeHelperDMA : IDisposable
 
                 await ChangeInstrument(displayInstrument, token);
             }
-            else if (exchangeName != ExchangeName.All && exchangeName != ExchangeName.favourites)
+            else if (exchangeName != ExchangeName.All && exchangeName != ExchangeName.None)
             {
                 // (1) - attempt to get an ISWExchange based on instrument (only if it is loaded, and only if it is the only instrument loaded for that exchange)
 
@@ -221,7 +221,7 @@ public class SWChangeHelperDMA : IDisposable
                     _instrumentsExt = new();
                     InstrumentsUpdated?.Invoke(this, new EventArgs());
 
-                    await LoadInstruments(null, exchangeName, ExchangeSite.Prime, token);
+                    await LoadInstruments(null, exchangeName, ExchangeSite.Live, token);
 
                     // - (1) - token check
 
@@ -275,14 +275,14 @@ public class SWChangeHelperDMA : IDisposable
 
         if (loadedAccountsForExch.Count() > 0)
         {
-            var prime = loadedAccountsForExch.FirstOrDefault(x => x.SWExchangeInfo.KeyDTO.Site == ExchangeSite.Prime);
+            var prime = loadedAccountsForExch.FirstOrDefault(x => x.SWExchangeInfo.KeyDTO.Site == ExchangeSite.Live);
 
             if (prime != null)
             {
                 return prime;
             }
 
-            var spot = loadedAccountsForExch.FirstOrDefault(x => x.SWExchangeInfo.KeyDTO.Site == ExchangeSite.Spot);
+            var spot = loadedAccountsForExch.FirstOrDefault(x => x.SWExchangeInfo.KeyDTO.Site == ExchangeSite.Test);
 
             if (spot != null)
             {
@@ -466,7 +466,7 @@ public class SWChangeHelperDMA : IDisposable
         // exchangeName has a value here because the check above throws when both arguments are
         // null. With no account the site is always Prime.
         exch = swExchange != null ? swExchange.SWExchangeInfo.KeyDTO.ExchangeName : exchangeName!.Value;
-        site = swExchange != null ? swExchange.SWExchangeInfo.KeyDTO.Site : ExchangeSite.Prime;
+        site = swExchange != null ? swExchange.SWExchangeInfo.KeyDTO.Site : ExchangeSite.Live;
 
         // A new market or site makes the old list and selection wrong. Both are cleared, so
         // Instruments reads null until LoadInstruments runs. Listeners get Instrument before
@@ -529,7 +529,7 @@ public class SWChangeHelperDMA : IDisposable
         }
 
         var btcExchange = favsInExchange.Where(x => x.BaseCurrency == "BTC");
-        var fut = btcExchange.Where(x => x.Instrument?.GetInstrumentKindSW() == InstrumentKindSW.Swap);
+        var fut = btcExchange.Where(x => x.Instrument?.GetInstrumentKindSW() == InstrumentKindSW.Linear_Future);
         var perp = btcExchange.Where(x => x.Instrument?.GetInstrumentKindSW() == InstrumentKindSW.Spot);
 
         if (fut.Any())
@@ -603,7 +603,7 @@ public class SWChangeHelperDMA : IDisposable
         }
 
         // Contains is a substring test, so "USD" also matches "USDT" or "USDC" symbols.
-        var perpsBTC = _instrumentsExt.Where(x => x.GetInstrumentKindSW() == InstrumentKindSW.Swap && x.BaseCurrency == "BTC").ToList();
+        var perpsBTC = _instrumentsExt.Where(x => x.GetInstrumentKindSW() == InstrumentKindSW.Linear_Future && x.BaseCurrency == "BTC").ToList();
 
         // (1) - attempt to find a BTCUSD + perp mask
 
@@ -638,9 +638,9 @@ public class SWChangeHelperDMA : IDisposable
 
         switch (_selExchangeName)
         {
-            case ExchangeName.ftx_global:
-            case ExchangeName.cb_com:
-            case ExchangeName.altmarkets:
+            case ExchangeName.Luno:
+            case ExchangeName.VALR:
+            case ExchangeName.AltCoinTrader:
                 currPairName = "BTCZAR";
                 break;
             default:
@@ -650,7 +650,7 @@ public class SWChangeHelperDMA : IDisposable
 
         // (4) - attempt to find a btczar or btc usd future based on exchange 
 
-        var futs = _instrumentsExt.Where(x => x.GetInstrumentKindSW() == InstrumentKindSW.Futures && x.BaseCurrency == "BTC" && x.SymbolSW.Contains(currPairName)).ToList();
+        var futs = _instrumentsExt.Where(x => x.GetInstrumentKindSW() == InstrumentKindSW.Linear_Future && x.BaseCurrency == "BTC" && x.SymbolSW.Contains(currPairName)).ToList();
 
         if (futs.Count > 0)
         {
@@ -756,7 +756,7 @@ public class SWChangeHelperDMA : IDisposable
             if (_selSWExchange == null)
             {
                 // "all" and "favourites" are not single exchanges, so no account can match them.
-                if (_selExchangeName == ExchangeName.All || _selExchangeName == ExchangeName.favourites)
+                if (_selExchangeName == ExchangeName.All || _selExchangeName == ExchangeName.None)
                 {
                     return;
                 }

@@ -1,3 +1,4 @@
+using MITEVEX.Engine.Models.Public;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -298,7 +299,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             try
             {
                 ThemeCMS.ApplyToolstripTheme(cmsView, ThemeStyleOption.StyleOptionOne);
-                ThemeIcons.SetColours(Controls);
+                ThemeIcons.SetColours(Controls, false);
 
                 List<ucWidgetBox> widgets = widContainer.GetAllWidgetBoxes();
                 foreach (var item in widgets)
@@ -597,9 +598,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     return;
                 }
 
-                // Keeps the current instrument and passes ExchangeName.Unknown as the exchange
+                // Keeps the current instrument and passes ExchangeName.None as the exchange
                 // argument.
-                await _changeHelper.Change(exchange, _changeHelper.SelectedInstrument, ExchangeName.Unknown);
+                await _changeHelper.Change(exchange, _changeHelper.SelectedInstrument, ExchangeName.None);
             }
             catch (Exception ex)
             {
@@ -612,7 +613,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             // The method re-enters itself on the UI thread when called from another thread.
             if (InvokeRequired)
             {
-                await Invoke(new Func<Task>(async () =>
+                await (Task)Invoke(new Func<Task>(async () =>
                 {
                     await ChangeExchangeAccount(token);
                 }));
@@ -634,7 +635,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             {
                 if (InvokeRequired)
                 {
-                    await Invoke(new Func<Task>(async () =>
+                    await (Task)Invoke(new Func<Task>(async () =>
                     {
                         await ChangeInstrument(token);
                     }));
@@ -814,7 +815,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         {
             if (InvokeRequired)
             {
-                await Invoke(new Func<Task>(async () => {
+                await (Task)Invoke(new Func<Task>(async () => {
                     await UpdateLeverageAndMarginMode();
                 }));
                 return;
@@ -848,15 +849,13 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             {
                 switch (e.Type)
                 {
-                    case ChangeType.InstrumentChange:
+                    case ChangeType.Instrument:
                         await ChangeInstrument(e.Token);
-                        break;
-                    case ChangeType.None:
                         break;
                     // A reload of the selected exchange is handled the same way as picking a new
                     // account.
-                    case ChangeType.ReloadSelectedExchange:
-                    case ChangeType.ExchangeChange:
+                    case ChangeType.Account:
+                    case ChangeType.Exchange:
                         await ChangeExchangeAccount(e.Token);
                         break;
                     default:
@@ -1038,7 +1037,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 // The open order prices are read on the order book's own thread, because the
                 // control may be touched only there. The lists are filled inside the delegate and
                 // then swapped in whole.
-                await ucOrderBook1.InvokeOnMyThread(() =>
+                await ucOrderBook1.InvokeAsync(() =>
                 {
                     ucOrderBook1.CurrentOpenBuyOrderPrices(buyOrderPrices);
                     ucOrderBook1.CurrentOpenSellOrderPrices(sellOrderPrices);
@@ -1350,7 +1349,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             foreach (var fav in UserSettings.Instance.TradeSettings.Favourites.Where(x => x.ExchangeName == instrument.ExchangeName && x.SymbolSW == instrument.SymbolSW))
             {
                 if (fav.Instrument == null)
-                    fav.Instrument = instrument;
+                    fav.Instrument = new SWInstrument(instrument);
             }
         }
 
@@ -1358,7 +1357,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         {
             try
             {
-                await TrySelectInstrument(e.Instrument);
+                await TrySelectInstrument(e.Instrument.GetDTO());
             }
             catch (Exception ex)
             {
@@ -1479,7 +1478,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                             case CurrencyType.Contracts:
                                 qtyCurrency = "cont";
                                 break;
-                            case CurrencyType.UserBase:
+                            case CurrencyType.UserCurrency:
                                 qtyCurrency = UserSettings.Instance.UserBaseCurrency;
                                 break;
                         }
@@ -1902,7 +1901,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             {
                 // Falls back to the exchange in the saved layout, so a window that has not loaded
                 // yet still shows the right tab icon.
-                if (_changeHelper.SelectedExchange != ExchangeName.Unknown)
+                if (_changeHelper.SelectedExchange != ExchangeName.None)
                     return _changeHelper.SelectedExchange.GetExchangeImage().IconFromImage();
 
                 var layout = ApplicationLayoutManager.Instance.GetFormLayout(Name);
@@ -1911,7 +1910,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 {
                     if (selection is DMASelection dmaLayout)
                     {
-                        if (dmaLayout.SelectedInstrument?.ExchangeName != ExchangeName.Unknown)
+                        if (dmaLayout.SelectedInstrument?.ExchangeName != ExchangeName.None)
                             return dmaLayout.SelectedInstrument.ExchangeName.GetExchangeImage().IconFromImage();
                      }
                 }

@@ -439,7 +439,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
                     // NA shows "-" and disables the link, so the adjust dialog cannot be opened
                     // from it.
-                    if (_selectedInstrument.MarginMode == MarginMode.NA)
+                    if (_selectedInstrument.MarginMode == MarginMode.None)
                     {
                         ResetLinkLabels(lblMarginMode_Value);
                     }
@@ -632,7 +632,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             {
                 BalanceHelper bal = new();
                 bal.Currency = _selectedInstrument.GetDefaultQuantityCurrency();
-                decimal roundDown = _selectedInstrument.RoundQuantityStepSizeDown(value);
+                decimal roundDown = InstrumentHelper.RoundQuantityStepSizeDown(_selectedInstrument, value);
                 var bal1Decimals = NumberUtils.GetDecimals(roundDown);
 
                 // A zero balance skips the minimum check and is shown as the rounded zero.

@@ -104,7 +104,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             InstrumentSelection.BackColor = ThemeColors.CMS_ToolStripDropDownBackground;
             AccountSelection.BackColor = ThemeColors.CMS_ToolStripDropDownBackground;
 
-            Controls.SetColours(false);
+            ThemeIcons.SetColours(Controls, false);
         }
 
         private async void ThemeColors_ThemeChanged(object sender, EventArgs e)
@@ -338,7 +338,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 lbl24hHigh.Value = "-";
                 lbl24hLow.Value = "-";
             }
-            else if (selectedInstrument.ExchangeName == ExchangeName.KuCoinPrivate)
+            else if (selectedInstrument.ExchangeName == ExchangeName.CustomBalance)
             {
                 lbl24hHigh.Value = "-";
                 lbl24hLow.Value = "-";
@@ -353,7 +353,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                         lblOpenInterest.Visible = false;
                         break;
                     }
-                case MITEVEX.Models.EngineModels.InstrumentKind.Futures:
+                case MITEVEX.Models.EngineModels.InstrumentKind.Future:
                     {
                         lblFundingRate.Visible = true;
                         lblOpenInterest.Visible = true;

@@ -288,7 +288,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             this.ucTimeInForce1.Padding = new System.Windows.Forms.Padding(0, 0, 20, 0);
             this.ucTimeInForce1.Size = new System.Drawing.Size(117, 60);
             this.ucTimeInForce1.TabIndex = 1;
-            this.ucTimeInForce1.TimeInForce = MITEVEX.Models.EngineModels.TimeInForce.Default;
+            this.ucTimeInForce1.TimeInForce = MITEVEX.Models.EngineModels.TimeInForce.Unknown;
             this.ucTimeInForce1.TimeInForceChanged += new System.EventHandler(this.ucTimeInForce1_TimeInForceChanged);
             // 
             // ucLimitMarket

@@ -263,7 +263,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 if (label == null)
                     return;
 
-                base.EditLabelControl(label, _maxSlippage * 100, UpdateMaxSlippage, alwaysShowEditControl: true);
+                base.EditLabelControl(label, _maxSlippage * 100, UpdateMaxSlippage);
             }
             catch (Exception ex)
             {
@@ -346,10 +346,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             if (_tradeHelper.OrderType == OrderType.Limit)
             {
                 var swLimitOrder = new SWPlaceLimitOrder();
-                swLimitOrder.AddOrderCreationSource(OrderCreationSource.Manual_Market);
+                swLimitOrder.AddOrderCreationSource(OrderCreationSource.DMA);
                 var tif = ucTimeInForce1.TimeInForce;
                 // A limit order needs an explicit time in force.
-                if(tif == TimeInForce.Default)
+                if(tif == TimeInForce.Unknown)
                 {
                     errorMessage = "Could not determine Time in Force";
                     return false;
@@ -391,7 +391,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 return false;
             }
 
-            swOrder.AddOrderCreationSource(OrderCreationSource.Manual_Market);
+            swOrder.AddOrderCreationSource(OrderCreationSource.DMA);
             var quantity = this.GetQuantityToTradeFromOrderSide(side);
             // Null or zero quantity is rejected.
             if (!quantity.HasValue || quantity.Value == 0.0M)
@@ -421,16 +421,16 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             switch (side)
             {
                 case OrderSide.Buy:
-                case OrderSide.EntryLong:
-                case OrderSide.DynamicLong:
+                case OrderSide.OpenLong:
+                case OrderSide.CloseShort:
                     // Buy-side cap is the ask raised by the slippage, rounded down to the price
                     // step so it stays within the cap. Ask 100 with 0.01 gives 101. With no trade
                     // helper the result is 0.
                     val = InstrumentHelper.RoundPriceStepSizeDown(_selectedInstrument!, (_tradeHelper?.Ask * (1.0M + _maxSlippage)).GetValueOrDefault());
                     break;
                 case OrderSide.Sell:
-                case OrderSide.EntryShort:
-                case OrderSide.DynamicShort:
+                case OrderSide.OpenShort:
+                case OrderSide.CloseLong:
                     // Sell-side cap is the bid lowered by the slippage, rounded up to the price
                     // step. Bid 100 with 0.01 gives 99.
                     val = InstrumentHelper.RoundPriceStepSizeUp(_selectedInstrument!, (_tradeHelper?.Bid * (1.0M - _maxSlippage)).GetValueOrDefault());
@@ -467,7 +467,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         }
 
         /// <summary>
-        /// Limit uses the chosen value, capped market uses IOC, and plain market uses Default.
+        /// Limit uses the chosen value, capped market uses IOC, and plain market uses Unknown.
         /// </summary>
         public TimeInForce GetTimeInForce()
         {
@@ -477,7 +477,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             if (this.OrderType == OrderType.Market && this.tglMaxSlippage.Checked)
                 return TimeInForce.IOC;
 
-            return TimeInForce.Default;
+            return TimeInForce.Unknown;
         }
 
         public async Task SetTradeAction(TradeAction tradeAction)
@@ -485,8 +485,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             if (tradeAction is not PlaceOrderTradeAction placeOrderTradeAction)
                 return;
 
-            // Dynamic sides always request reduce-only.
-            tglReduceOnly.Checked = placeOrderTradeAction.Order!.ReduceOnly || placeOrderTradeAction.OrderSide == OrderSide.DynamicLong || placeOrderTradeAction.OrderSide == OrderSide.DynamicShort;
+            // Close sides always request reduce-only.
+            tglReduceOnly.Checked = placeOrderTradeAction.Order!.ReduceOnly || placeOrderTradeAction.OrderSide == OrderSide.CloseLong || placeOrderTradeAction.OrderSide == OrderSide.CloseShort;
 
             if (placeOrderTradeAction.Order is SWPlaceLimitOrder limitOrder)
             {

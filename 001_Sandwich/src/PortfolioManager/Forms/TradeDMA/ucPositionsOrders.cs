@@ -686,8 +686,11 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
             var tradeSymbolaffix = Affix.AddTextAffix(AffixType.Suffix,
             displayColumn: posSymbolSW,
             displayColumnAffixType: DisplayColumnAffixType.Text,
-            text: "Trade",
-            textColumnDataName: "TradeSymbol") as Affix;
+            valueProperty: null,
+            textValue: "Trade",
+            isVisible: true,
+            textFontColourMethod: null,
+            name: "TradeSymbol") as Affix;
             tradeSymbolaffix.AllowUserToChangeVisibility = false;
             tradeSymbolaffix.CellMouseClickEvent += this.SymbolSWTradeAffix_CellMouseClickEvent;
 
@@ -957,7 +960,7 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
             // Placeholders; every matching branch overwrites all four, and other rows return.
             ExchangeInstrumentKind exchangeInstrument = (ExchangeInstrumentKind)(-1);
             ExchangeName exchangeName = 0;
-            SWExchangeSite exchangeSite = SWExchangeSite.CT;
+            ExchangeSite exchangeSite = ExchangeSite.Live;
 
             if (dataBoundRow is DisplayRow<DisplayPosition> asDisplayPosition && this.swPositionsDMA.Visible)
             {
@@ -993,7 +996,7 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
 
             if (string.IsNullOrWhiteSpace(SymbolSW)) { return; }
             // An undefined exchange shows an error box instead of raising the event.
-            if (exchangeName == ExchangeName._Undefined)
+            if (exchangeName == ExchangeName.None)
             {
                 _ = swMessageBox.Show($"Could not determine exchange to trade", "Error",
                  MessageBoxButtons.OK,

@@ -370,7 +370,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     throw new Exception("Order type is not yet supported");
                 }
 
-                order.AddOrderCreationSource(OrderCreationSource.DMA_QUICK_TRADING);
+                order.AddOrderCreationSource(OrderCreationSource.QuickTrade);
                 order.SymbolSW = _tradeHelper.Instrument.SymbolSW;
 
                 decimal? qty = _tradeHelper.GetQtyToTrade();
@@ -384,7 +384,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 order.OrderSide = btn.Side;
                 // Quantity is signed: anything that maps to a sell is sent negative, so 2 becomes
                 // -2, and buys stay positive.
-                if (order.OrderSide.GetBuySellFromOrderSide() == MITEVEX.Models.EngineModels.BuySell.Sell)
+                if (ExchangeUtils.GetBuySellFromOrderSide(order.OrderSide) == MITEVEX.Models.EngineModels.BuySell.Sell)
                     order.Quantity = -qty.Value;
                 else
                     order.Quantity = qty.Value;

@@ -55,7 +55,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
       ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
 
-      _tradeBuffer = WinFormsServiceProvider.BufferManager.CreateAllItemsBuffer(EnqueueRecentTrades, _tradeBufferNameBase, null);
+      _tradeBuffer = WinFormsServiceProvider.BufferManager.CreateAllItemsBuffer<SWTradeDTO>(EnqueueRecentTrades, _tradeBufferNameBase, null);
     }
 
     private async void _drawTradesTimer_Tick(object sender, EventArgs e)
@@ -190,7 +190,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
       {
         // Repainting has to happen on the UI thread, so a call from another thread is marshalled
         // there.
-        Invoke(Invalidate);
+        Invoke(new Action(Invalidate));
 
         return;
       }

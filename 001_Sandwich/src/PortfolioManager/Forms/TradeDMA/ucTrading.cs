@@ -1,3 +1,4 @@
+using Sandwich.Forms.ToastNotifications;
 using SkiaSharp;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
@@ -197,10 +198,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 {
                     // reduce only
                     btnBuy.Text = "Close Short";
-                    btnBuy.Tag = OrderSide.ReduceShort;
+                    btnBuy.Tag = OrderSide.CloseShort;
 
                     btnSell.Text = "Close Long";
-                    btnSell.Tag = OrderSide.ReduceLong;
+                    btnSell.Tag = OrderSide.CloseLong;
                 }
                 else
                 {
@@ -318,7 +319,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
                 // This is the quantity the fat-finger limit is compared against.
                 // orderParameters.OrderVolume is only displayed in the warning.
-                var qtyUser = _tradeHelper.GetQtyToTrade(CurrencyType.TradeDecimalPlaces);
+                var qtyUser = _tradeHelper.GetQtyToTrade(CurrencyType.UserCurrency);
 
                 if (!CanContinueFatFingerWarning(orderParameters.OrderVolume, orderParameters.AccountInstrument.GetDefaultQuantityCurrency(), qtyUser))
                 {
@@ -412,13 +413,13 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 // so an instantiation failure is reported without asking the user anything.
                 var result = await WinFormsServiceProvider.ExecutionAlgoHelper.InstantiateSessionAlgo(algoName, algoParameters.ApiKeyDTO.UniqueId);
 
-                if (result.Success == false)
+                if (result.Item1 == false)
                 {
                     swMessageBox.Show($"Could not instantiate algo type {algoName_separated}", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
-                if (!CanContinueFatFingerWarning(algoTicketParameters.OrderVolume, algoTicketParameters.AccountInstrument.GetDefaultQuantityCurrency(), _tradeHelper?.GetQtyToTrade(CurrencyType.TradeDecimalPlaces)))
+                if (!CanContinueFatFingerWarning(algoTicketParameters.OrderVolume, algoTicketParameters.AccountInstrument.GetDefaultQuantityCurrency(), _tradeHelper?.GetQtyToTrade(CurrencyType.UserCurrency)))
                 {
                     return;
                 }
@@ -442,18 +443,18 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     case DialogResult.Yes:
                         shouldStartAlgo = true;
                         break;
-                    case DialogResult.Continue:
+                    case var _ when dr == DialogResult.Continue:
                         shouldStartAlgo = false;
                         break;
                     default:
                         return;
                 }
 
-                var sessionAlgo = result.SessionAlgo;
+                var sessionAlgo = result.Item2;
 
                 var createResult = await Task.Run(async () =>
                 {
-                    return await sessionAlgo.Create(algoParameters, OrderCreationSource.ExchangeInterface_OrderEntry);
+                    return await sessionAlgo.Create(algoParameters, OrderCreationSource.DMA);
                 });
 
                 if (!createResult.Success)
@@ -474,7 +475,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 else
                 {
                     // A poor online status only raises a warning toast; the algo is still started.
-                    if (WinFormsServiceProvider.OnlineMonitor.StatusAtLastCheck != OnlineStatus.Good)
+                    if (WinFormsServiceProvider.OnlineMonitor.StatusAtLastCheck != OnlineStatus.Online)
                     {
                         frmSandwich.RunningInstance.CreateAndShowAlgoOnlineStatusToast(WinFormsServiceProvider.OnlineMonitor.StatusAtLastCheck);
                     }
@@ -576,8 +577,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     toastType = ToastType.Failure_Generic;
                     message = placeOrderFeedback.ErrorMessage;
                     break;
-                case TradeState.PendingSuccess:
-                case TradeState.PendingFailure:
+                case TradeState.Sending:
+                case TradeState.Unknown:
                 default:
                     return;
             }

@@ -49,11 +49,33 @@ public static class NumberUtils
     /// The nearest multiple of stepSize (halves to even): 0.123456 with step 0.001 gives 0.123. A
     /// zero step returns the value.
     /// </summary>
-    public static decimal RoundToNearestValue(decimal value, decimal stepSize)
+    public static decimal RoundToNearestValue(this decimal value, decimal stepSize)
     {
         if (stepSize == 0)
             return value;
         return TrimDecimal(Math.Round(value / stepSize) * stepSize, out _);
+    }
+
+    /// <summary>
+    /// The smallest multiple of stepSize not below the value: 1.231 with step 0.01 gives 1.24. A
+    /// zero step returns the value.
+    /// </summary>
+    public static decimal RoundUpToNearestValue(decimal value, decimal stepSize)
+    {
+        if (stepSize == 0)
+            return value;
+        return TrimDecimal(Math.Ceiling(value / stepSize) * stepSize, out _);
+    }
+
+    /// <summary>
+    /// The largest multiple of stepSize not above the value: 1.239 with step 0.01 gives 1.23. A
+    /// zero step returns the value.
+    /// </summary>
+    public static decimal RoundDownToNearestValue(decimal value, decimal stepSize)
+    {
+        if (stepSize == 0)
+            return value;
+        return TrimDecimal(Math.Floor(value / stepSize) * stepSize, out _);
     }
 
     /// <summary>
@@ -73,7 +95,7 @@ public static class NumberUtils
     /// Rounds to the given number of significant digits: 1234.5 to 4 gives 1235, 0.00123456 gives
     /// 0.001235.
     /// </summary>
-    public static decimal RoundToSignificantPlaces(decimal value, int significantPlaces)
+    public static decimal RoundToSignificantPlaces(this decimal value, int significantPlaces)
     {
         if (value == 0)
             return 0;

@@ -337,11 +337,11 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                 // If we loaded from cache we don't need these notification across the boxes
                 if (!_algo.WasLoadedFromCache())
                 {
-                    await _algo.SubscribeToInfoNotifications(SWSubscribeType.Feed, OnAlgoInfo);
-                    await _algo.SubscribeToFeedbackNotifications(SWSubscribeType.Feed, OnAlgoFeedback);
+                    await _algo.SubscribeToInfoNotifications(SWSubscribeType.Subscribe, OnAlgoInfo);
+                    await _algo.SubscribeToFeedbackNotifications(SWSubscribeType.Subscribe, OnAlgoFeedback);
 
                     _bob = await WinFormsServiceProvider.SubWay.GetBob(info.ExchangeName, info.Site, true);
-                    _bob?.SubscribeToSWTrades(SWSubscribeType.Feed, info.SymbolSW, OnTrades);
+                    _bob?.SubscribeToSWTrades(SWSubscribeType.Subscribe, info.SymbolSW, OnTrades);
                 }
 
                 // toggling animation is just a gimmick trick to allow chart to
@@ -761,7 +761,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 
                 decimal maxPlots = algo.WasLoadedFromCache() ? _maxAlgoFeedbackSnapshotsToPlot : Math.Round(1600m / 3);
 
-                decimal factor = Math.Round(feedbacks.Count / maxPlots, MidpointRounding.ToPositiveInfinity);
+                decimal factor = Math.Ceiling(feedbacks.Count / maxPlots);
 
                 if (factor < 1) factor = 1;
 
@@ -1105,7 +1105,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                 < trade.DateTimeUTC &&
                 _bob != null && _algo != null)
             {
-                await _bob.SubscribeToSWTrades(SWSubscribeType.CleanupAndUnsubscribe, algoInfo.SymbolSW, OnTrades);
+                await _bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe, algoInfo.SymbolSW, OnTrades);
             }
         }
 
@@ -1274,7 +1274,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 
                     if (InvokeRequired)
                     {
-                        await Invoke(actionAsync);
+                        await (Task)Invoke(actionAsync);
                     }
                     else
                     {
@@ -1331,8 +1331,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
             {
                 try
                 {
-                    await _algo.SubscribeToInfoNotifications(SWSubscribeType.CleanupAndUnsubscribe, OnAlgoInfo);
-                    await _algo.SubscribeToFeedbackNotifications(SWSubscribeType.CleanupAndUnsubscribe, OnAlgoFeedback);
+                    await _algo.SubscribeToInfoNotifications(SWSubscribeType.UnSubscribe, OnAlgoInfo);
+                    await _algo.SubscribeToFeedbackNotifications(SWSubscribeType.UnSubscribe, OnAlgoFeedback);
                 }
                 catch (Exception)
                 {
@@ -1443,7 +1443,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                 _houseKeepingTimer?.Dispose();
                 if (_bob != null && _algo != null)
                 {
-                    await _bob.SubscribeToSWTrades(SWSubscribeType.CleanupAndUnsubscribe, _algo.GetAlgoInfo().SymbolSW, OnTrades);
+                    await _bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe, _algo.GetAlgoInfo().SymbolSW, OnTrades);
                 }
             }
             catch (Exception houseKeepingException)

@@ -203,8 +203,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                 // history only.
                 if (!_algo.WasLoadedFromCache())
                 {
-					await _algo.SubscribeToInfoNotifications(SWSubscribeType.OLD_subscribe, OnAlgoInfo);
-					await _algo.SubscribeToFeedbackNotifications(SWSubscribeType.OLD_subscribe, OnAlgoFeedback);
+					await _algo.SubscribeToInfoNotifications(SWSubscribeType.Subscribe, OnAlgoInfo);
+					await _algo.SubscribeToFeedbackNotifications(SWSubscribeType.Subscribe, OnAlgoFeedback);
 				}
 
 				// Animation is switched on only after the bulk loads above.
@@ -346,7 +346,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 				}
 				if (this._algo is SmartTWAP SessionSmartTWAP)
 				{
-					if (SessionSmartTWAP.GetAlgoInfo().State == AlgorithmState.Active)
+					if (SessionSmartTWAP.GetAlgoInfo().State == AlgorithmState.Running)
 					{
 						SmartTWAPParams smartParams = SessionSmartTWAP.GetParams();
 						SmartTWAPExpectations smartExpectations = SessionSmartTWAP.GetAlgoExpectations();
@@ -559,7 +559,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 			// Rounding toward positive infinity makes this a ceiling: 2000 snapshots / 533 = 3.75
 			// plots every 4th, 500 points. Below one, including an empty history, it is clamped to
 			// 1 and everything is plotted.
-			decimal modValue = decimal.Round(histroy.Count/skipValue, MidpointRounding.ToPositiveInfinity);
+			decimal modValue = decimal.Ceiling(histroy.Count/skipValue);
 			if (modValue < decimal.One)
 			{
 				modValue = decimal.One;
@@ -678,7 +678,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 					// awaiting it waits for the script.
 					if (this.InvokeRequired)
 					{
-						await this.Invoke(action);
+						await (Task)this.Invoke(action);
 					}
 					else
 					{
@@ -731,8 +731,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 					{
 						try
 						{
-							await executionAlgo.SubscribeToInfoNotifications(SWSubscribeType.OLD_unsubscribe, OnAlgoInfo);
-							await executionAlgo.SubscribeToFeedbackNotifications(SWSubscribeType.OLD_unsubscribe, OnAlgoFeedback);
+							await executionAlgo.SubscribeToInfoNotifications(SWSubscribeType.UnSubscribe, OnAlgoInfo);
+							await executionAlgo.SubscribeToFeedbackNotifications(SWSubscribeType.UnSubscribe, OnAlgoFeedback);
 						}
 						catch (Exception)
 						{

@@ -284,7 +284,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation.Charting
                 // / 533 = 2.25, rounded up to 3, so every third snapshot is kept and 400 points
                 // are sent. That leaves about 400 live additions before the 800 cap forces another
                 // rebuild.
-                var decimalCount = Math.Round(conditionWorker.Snapshots.Count / Math.Round(_maxDataPointsPerSeries / 1.5m), MidpointRounding.ToPositiveInfinity);
+                var decimalCount = Math.Ceiling(conditionWorker.Snapshots.Count / Math.Round(_maxDataPointsPerSeries / 1.5m));
                 // With no snapshots the step would be 0, and the modulo below would divide by
                 // zero. A step of 1 keeps every snapshot when there are fewer than 533.
                 if (decimalCount < 1)
@@ -348,7 +348,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation.Charting
             await RunJavascript(action);
         }
 
-        private async Task AutomationWorker_StartingAutomationActionsBufferAction(EmptyBufferType _)
+        private async Task AutomationWorker_StartingAutomationActionsBufferAction(EmptyBufferType emptyBufferType)
         {
             try
             {
@@ -690,7 +690,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation.Charting
                     // marshalled across and the returned task is awaited here.
                     if (InvokeRequired)
                     {
-                        await Invoke(invoke);
+                        await (Task)Invoke(invoke);
                     }
                     else
                     {

@@ -17,7 +17,7 @@ public record BotOrderDGVEntry : SWOrderDTO
 {
     public BotOrderDGVEntry(Guid legGuid, string legName, SWOrderDTO dto)
     {
-        this.Update(dto);
+        SWModelsDTOPrivateExtensions.Update(this, dto);
         LegGuid = legGuid;
         LegName = legName;
     }
@@ -36,7 +36,7 @@ public record BotFillDGVEntry : SWFillDTO
 {
     public BotFillDGVEntry(Guid legGuid, string legName, SWFillDTO dto)
     {
-        this.Update(dto);
+        SWModelsDTOPrivateExtensions.Update(this, dto);
         LegGuid = legGuid;
         LegName = legName;
     }

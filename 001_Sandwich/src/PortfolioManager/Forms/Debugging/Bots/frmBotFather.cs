@@ -364,7 +364,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
                         .FirstOrDefault();
                     if(existingEntry != null)
                     {
-                        existingEntry.Update(order);
+                        SWModelsDTOPrivateExtensions.Update(existingEntry, order);
                     }
                     else
                     {
@@ -422,7 +422,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
                     var existingEntry = _fillsToDisplay.Where(x => x.Id == fill.Id).FirstOrDefault();
                     if(existingEntry != null)
                     {
-                        existingEntry.Update(fill);
+                        SWModelsDTOPrivateExtensions.Update(existingEntry, fill);
                     }
                     else
                     {

@@ -17,9 +17,9 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
 
             // Tags are set before SetInfoLabels runs over the panel's controls, so each label
             // already carries its parameter name.
-            lblInfoOrderbookLevel.Tag = nameof(ExecutionAlgoParams.ChaseDistance);
-            lblInfoMinClipSize.Tag = nameof(ExecutionAlgoParams.MinOrderSize);
-            lblInfoMaxClipSize.Tag = nameof(ExecutionAlgoParams.MaxOrderSize);
+            lblInfoOrderbookLevel.Tag = nameof(AdaptiveChaseParams.ChaseDistance);
+            lblInfoMinClipSize.Tag = nameof(AdaptiveChaseParams.MinOrderSize);
+            lblInfoMaxClipSize.Tag = nameof(AdaptiveChaseParams.MaxOrderSize);
 
             var toolTip = CreateNewInfoToolTip();
             SetInfoLabels(this.tpnlAdvanced.Controls, toolTip);
@@ -73,10 +73,10 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
             }
             else
             {
-                // With no saved configuration, all three levels default to MidLow.
-                cmbOrderbookLevel.SelectItem(AggressionLevel.MidLow);
-                cmbMaxClipSize.SelectItem( AggressionLevel.MidLow);
-                cmbMinClipSize.SelectItem(AggressionLevel.MidLow);
+                // With no saved configuration, all three levels default to Neutral.
+                cmbOrderbookLevel.SelectItem(AggressionLevel.Neutral);
+                cmbMaxClipSize.SelectItem( AggressionLevel.Neutral);
+                cmbMinClipSize.SelectItem(AggressionLevel.Neutral);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
             // Unboxing needs a selection in each dropdown, which Load sets up; a null SelectedItem
             // throws here. An existing Guid is kept, and a new one is only made when no
             // configuration was passed in.
-            prms = new ClosePositionWithAdaptiveChaseConfiguration(MITEVEX.Models.EngineModels.Algos.Execution.ExecutionAlgoName.AdaptiveChaseCloseSide, name, _params?.Guid ?? Guid.NewGuid(), (AggressionLevel)cmbOrderbookLevel.SelectedItem, (AggressionLevel)cmbMinClipSize.SelectedItem, (AggressionLevel)cmbMaxClipSize.SelectedItem);
+            prms = new ClosePositionWithAdaptiveChaseConfiguration(MITEVEX.Models.EngineModels.Algos.Execution.ExecutionAlgoName.AdaptiveChase, name, _params?.Guid ?? Guid.NewGuid(), (AggressionLevel)cmbOrderbookLevel.SelectedItem, (AggressionLevel)cmbMinClipSize.SelectedItem, (AggressionLevel)cmbMaxClipSize.SelectedItem);
             return true;
         }
 

@@ -196,7 +196,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
             this.ucSmartTWAPVisual1.Name = "ucSmartTWAPVisual1";
             this.ucSmartTWAPVisual1.Quantity = 0m;
             this.ucSmartTWAPVisual1.Size = new System.Drawing.Size(323, 264);
-            this.ucSmartTWAPVisual1.Stage = MITEVEX.Models.UIModels.SmartTWAPInfoStage.Building;
+            this.ucSmartTWAPVisual1.Stage = MITEVEX.Models.UIModels.SmartTWAPInfoStage.Live;
             this.ucSmartTWAPVisual1.TabIndex = 106;
             this.ucSmartTWAPVisual1.TotalMinutes = 5;
             this.ucSmartTWAPVisual1.Load += new System.EventHandler(this.ucSmartTWAPVisual1_Load);

@@ -12,7 +12,7 @@ public class AdaptiveChaseDefaults
                 MaxOrderSizePercentageOfTotal = 0.09m;
                 MinOrderSizePercentageOfTotal = 0.03m;
                 break;
-            case MITEVEX.Models.Enums.AggressionLevel.Balanced:
+            case MITEVEX.Models.Enums.AggressionLevel.Neutral:
                 OrderbookLevelInBps = 5m;
                 MaxOrderSizePercentageOfTotal = 0.15m;
                 MinOrderSizePercentageOfTotal = 0.05m;
@@ -22,7 +22,7 @@ public class AdaptiveChaseDefaults
                 MaxOrderSizePercentageOfTotal = 0.2m;
                 MinOrderSizePercentageOfTotal = 0.07m;
                 break;
-            case MITEVEX.Models.Enums.AggressionLevel.Dynamic:
+            case MITEVEX.Models.Enums.AggressionLevel.Override:
                 OrderbookLevelInBps = 5m;
                 MaxOrderSizePercentageOfTotal = 0.15m;
                 MinOrderSizePercentageOfTotal = 0.05m;

@@ -179,7 +179,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 }
             };
 
-            addOverridesToLocalParameters(cmbAlgoStategy, nameof(AdaptiveChaseParams.Strategy));
+            addOverridesToLocalParameters(cmbAlgoStategy, "Strategy");
             addOverridesToLocalParameters(cmbOrderbookLevel, nameof(AdaptiveChaseParams.ChaseDistance));
             addOverridesToLocalParameters(cmbMinClipSize, nameof(AdaptiveChaseParams.MinOrderSize));
             addOverridesToLocalParameters(cmbMaxClipSize, nameof(AdaptiveChaseParams.MaxOrderSize));
@@ -211,7 +211,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 return false;
             }
             
-            parameters.ChaseDistance = _selectedInstrument.RoundPriceStepSizeAwayFromZero(orderbookLvl.Value);
+            parameters.ChaseDistance = InstrumentHelper.RoundPriceStepSizeAwayFromZero(_selectedInstrument, orderbookLvl.Value);
 
             if (tglPriceLimit.Checked)
             {
@@ -276,7 +276,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
 
             // Every drop-down starts on Defensive, so the strategy and its three fields agree.
-            cmbAlgoStategy.SelectedItem = cmbOrderbookLevel.SelectedItem = cmbMaxClipSize.SelectedItem = cmbMinClipSize.SelectedItem = AggressionLevel.Defensive;
+            cmbAlgoStategy.SelectedItem = cmbOrderbookLevel.SelectedItem = cmbMaxClipSize.SelectedItem = cmbMinClipSize.SelectedItem = AggressionLevel.Passive;
         }
 
         /// <summary>
@@ -936,11 +936,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             if (parameters.ConvenienceDictionaryForUserInterface != null)
             {
-                // Only a single agreed preset is applied to all four drop-downs. An Editing or
+                // Only a single agreed preset is applied to all four drop-downs. A Custom or
                 // unparseable strategy falls through to restoring each field on its own.
-                if (parameters.ConvenienceDictionaryForUserInterface.TryGetValue(nameof(AdaptiveChaseParams.Strategy), out var strategyStr)
+                if (parameters.ConvenienceDictionaryForUserInterface.TryGetValue("Strategy", out var strategyStr)
                     && Enum.TryParse<AggressionLevel>(strategyStr, out var strategy)
-                    && strategy != AggressionLevel.Editing)
+                    && strategy != AggressionLevel.Custom)
                 {
                     cmbAlgoStategy.SelectedItem = cmbOrderbookLevel.SelectedItem = cmbMinClipSize.SelectedItem = cmbMaxClipSize.SelectedItem = strategy;
 
@@ -953,7 +953,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     SetDropDownToCustom(cmbAlgoStategy);
                     if (parameters.ConvenienceDictionaryForUserInterface.TryGetValue(nameof(AdaptiveChaseParams.ChaseDistance), out var strOrderbookLevel)
                         && Enum.TryParse<AggressionLevel>(strOrderbookLevel, out var strategyOrderbookLevel)
-                        && strategyOrderbookLevel != AggressionLevel.Editing)
+                        && strategyOrderbookLevel != AggressionLevel.Custom)
                     {
                         cmbOrderbookLevel.SelectedItem = strategyOrderbookLevel;
                         SetOrderbookLevel(GetOrderbookLevelFromAgressionLevel(strategyOrderbookLevel));
@@ -965,7 +965,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
                     if (parameters.ConvenienceDictionaryForUserInterface.TryGetValue(nameof(AdaptiveChaseParams.MaxOrderSize), out var strMax)
                         && Enum.TryParse<AggressionLevel>(strMax, out var strategyMax)
-                        && strategyMax != AggressionLevel.Editing)
+                        && strategyMax != AggressionLevel.Custom)
                     {
                         cmbMaxClipSize.SelectedItem = strategyMax;
                         var val = await GetMaxClipSizeFromAggressionLevel(strategyMax);
@@ -978,7 +978,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
                     if (parameters.ConvenienceDictionaryForUserInterface.TryGetValue(nameof(AdaptiveChaseParams.MinOrderSize), out var strMin)
                         && Enum.TryParse<AggressionLevel>(strMin, out var strategyMin)
-                        && strategyMin != AggressionLevel.Editing)
+                        && strategyMin != AggressionLevel.Custom)
                     {
                         cmbMinClipSize.SelectedItem = strategyMin;
                         var val = await GetMinClipSizeFromAggressionLevel(strategyMin);
@@ -1141,9 +1141,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             switch (UserSettings.Instance.QuantityInputView)
             {
-                case QuantityInputOption.DefaultInstrumentQuantityCurrency: return clipSizeInDefaultCurrency.GetValueOrDefault();
-                case QuantityInputOption.EitherMatch: return clipSizeInDefaultCurrency.GetValueOrDefault();
-                case QuantityInputOption.UserBaseCurrency: return clipSizeInUserCurrency.GetValueOrDefault();
+                case QuantityInputOption.Any: return clipSizeInDefaultCurrency.GetValueOrDefault();
+                case QuantityInputOption.ExchangeCurrency: return clipSizeInDefaultCurrency.GetValueOrDefault();
+                case QuantityInputOption.UserCurrency: return clipSizeInUserCurrency.GetValueOrDefault();
             }
 
             return 0;
@@ -1170,7 +1170,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 // A zero chase distance is accepted here, unlike the price fields.
                 newControl.AllowZeroValue = true;
 
-                newControl.AddCurrencyAndTypeToDictionary("bps", CurrencyType.Derived);
+                newControl.AddCurrencyAndTypeToDictionary("bps", CurrencyType.None);
                 newControl.AddCurrencyAndTypeToDictionary(_selectedInstrument.QuoteCurrency, CurrencyType.QuoteCurrency);
                 SetOrderbookLevelIncrementSize(newControl);
                 
@@ -1266,7 +1266,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     return;
                 }
 
-                decimal? value = new(control.Value);
+                decimal? value = control.Value;
 
                 if (control.SelectedCurrency == "bps")
                 {

@@ -202,7 +202,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     // field keeps whatever it held before.
                     _clipSizeInUserCurrency = convertedValue.ReturnedValue.Value;
                 }
-                else if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Unit)
+                else if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
                 {
                     decimal? midPrice = _tradeHelper.GetPriceForValidation();
 
@@ -227,7 +227,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             if (span.TotalSeconds < 1)
                 return $"{span.Milliseconds}ms";
             else
-                return span.GetTimeStringFromSpan();
+                return TimeUtils.GetTimeStringFromSpan(span);
         }
 
         /// <summary>
@@ -430,13 +430,13 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     // In Smart mode the user currency is offered only when it differs from the
                     // instrument's currency.
                     if (_selectedInstrument.GetDefaultQuantityCurrency() != UserSettings.Instance.UserBaseCurrency)
-                        nvc.AddCurrencyAndTypeToDictionary(UserSettings.Instance.UserBaseCurrency, CurrencyType.UserCurrencyValue);
+                        nvc.AddCurrencyAndTypeToDictionary(UserSettings.Instance.UserBaseCurrency, CurrencyType.UserCurrency);
                     break;
                 case QuantityInputOption.ExchangeCurrency:
                     nvc.AddCurrencyAndTypeToDictionary(_selectedInstrument.GetDefaultQuantityCurrency(), _selectedInstrument.DefaultQuantityCurrencyType);
                     break;
                 case QuantityInputOption.UserCurrency:
-                    nvc.AddCurrencyAndTypeToDictionary(UserSettings.Instance.UserBaseCurrency, CurrencyType.UserCurrencyValue);
+                    nvc.AddCurrencyAndTypeToDictionary(UserSettings.Instance.UserBaseCurrency, CurrencyType.UserCurrency);
                     break;
             }
             
@@ -606,7 +606,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     {
                         newValue = convertedValue.ReturnedValue.Value;
                     }
-                    else if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Unit)
+                    else if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
                     {
                         // Fallback for unit instruments: divide by the validation price, then
                         // convert into the quote currency.

@@ -318,8 +318,8 @@ public partial class ucIceberg : ucAlgoControlBase, IAlgoTrading
 
         // Reduce-only is restored from either the flag or a reduce-only order side.
         tglReduceOnly.Checked = args.ReduceOnly
-                                || args.OrderSide == OrderSide.ImmediateReduceOnly
-                                || args.OrderSide == OrderSide.PostOnlyReduceOnly;
+                                || args.OrderSide == OrderSide.CloseLong
+                                || args.OrderSide == OrderSide.CloseShort;
 
         return Task.CompletedTask;
     }

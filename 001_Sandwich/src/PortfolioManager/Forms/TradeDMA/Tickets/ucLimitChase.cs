@@ -203,7 +203,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             try
             {
-                this.EditLabelControl(this.lblChaseDistance, sldChaseDistance.Value / 100m, this.UpdateChaseDistance, mustBePositive: true, quantitySymbolVisible: true);
+                this.EditLabelControl(this.lblChaseDistance, sldChaseDistance.Value / 100m, this.UpdateChaseDistance);
             }
             catch (Exception exception)
             {
@@ -256,7 +256,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             try
             {
-                this.EditTimeLabelControl(this.lblInterval, sldInterval.Value, this.SetTotalTimespan, mustBePositive: true, setMinWidth: true, showSecondsPerMinute: true);
+                this.EditTimeLabelControl(this.lblInterval, sldInterval.Value, this.SetTotalTimespan, showSeconds: true);
             }
             catch (Exception exception)
             {
@@ -774,9 +774,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             {
                 // This picks the value to edit in the unit chosen by QuantityInputView. Options
                 // not listed here start the edit at 0.
-                case QuantityInputOption.InstrumentDefaultQuantity: return clipSizeInDefaultCurrency ?? 0m;
-                case QuantityInputOption.InstrumentDefaultQuantityViewOnly: return clipSizeInDefaultCurrency ?? 0m;
-                case QuantityInputOption.UserBaseCurrency: return clipSizeInUserCurrency ?? 0m;
+                case QuantityInputOption.Any: return clipSizeInDefaultCurrency ?? 0m;
+                case QuantityInputOption.ExchangeCurrency: return clipSizeInDefaultCurrency ?? 0m;
+                case QuantityInputOption.UserCurrency: return clipSizeInUserCurrency ?? 0m;
                 default: return 0m;
             }
         }

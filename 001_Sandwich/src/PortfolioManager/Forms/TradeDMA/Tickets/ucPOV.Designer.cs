@@ -318,7 +318,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             nvcWouldFill.ValidateOnValueChange = false;
             nvcWouldFill.Value = new decimal(new int[] { 0, 0, 0, 0 });
             nvcWouldFill.ValueSelectionWidgetEnabled = false;
-            nvcWouldFill.NumericValueType = MITEVEX.Models.EngineModels.NumericValueType.Quote;
+            nvcWouldFill.NumericValueType = MITEVEX.Models.EngineModels.NumericValueType.Price;
             // 
             // panel3
             // 
@@ -401,7 +401,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             nvcPriceLimit.ValidateOnValueChange = false;
             nvcPriceLimit.Value = new decimal(new int[] { 0, 0, 0, 0 });
             nvcPriceLimit.ValueSelectionWidgetEnabled = false;
-            nvcPriceLimit.NumericValueType = MITEVEX.Models.EngineModels.NumericValueType.Quote;
+            nvcPriceLimit.NumericValueType = MITEVEX.Models.EngineModels.NumericValueType.Price;
             // 
             // panel1
             // 

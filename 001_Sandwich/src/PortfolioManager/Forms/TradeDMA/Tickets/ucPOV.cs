@@ -153,17 +153,17 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
             // This is the fallback for any order type not matched below. It is the same mapping
             // the Taker branch gives.
-            orderType = POVOrderTypes.LIMIT_TAKER;
+            orderType = POVOrderTypes.Market;
             if (algoOrderType == AlgoOrderType.Taker)
-                orderType = POVOrderTypes.LIMIT_TAKER;
+                orderType = POVOrderTypes.Market;
             else if (algoOrderType == AlgoOrderType.Maker)
-                orderType = POVOrderTypes.LIMIT_MAKER;
+                orderType = POVOrderTypes.Limit;
             else if (algoOrderType == AlgoOrderType.Mix)
-                orderType = POVOrderTypes.LIMIT;
+                orderType = POVOrderTypes.Mix;
             povParams.OrderType = orderType;
             // Maker orders never carry a slippage cap. This matches the slippage box being
             // disabled when Maker is selected.
-            if (orderType != POVOrderTypes.LIMIT_MAKER)
+            if (orderType != POVOrderTypes.Limit)
             {
                 // "Any" is not a key in _maxSlippages, so choosing it leaves MaxSlippage unset.
                 if (cmbMaxSlippage.SelectedItem is string maxSlippage &&
@@ -425,13 +425,13 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             AlgoOrderType algoOrderType = AlgoOrderType.Taker;
             switch (parameters.OrderType)
             {
-                case POVOrderTypes.LIMIT_TAKER:
+                case POVOrderTypes.Market:
                     algoOrderType = AlgoOrderType.Taker;
                     break;
-                case POVOrderTypes.LIMIT_MAKER:
+                case POVOrderTypes.Limit:
                     algoOrderType = AlgoOrderType.Maker;
                     break;
-                case POVOrderTypes.LIMIT:
+                case POVOrderTypes.Mix:
                     algoOrderType = AlgoOrderType.Mix;
                     break;
             }
@@ -467,8 +467,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             // Orders on a closing side reload with reduce-only on, even when the saved flag is
             // false.
             tglReduceOnly.Checked = parameters.ReduceOnly ||
-                parameters.OrderSide == OrderSide.BuyToCloseLong ||
-                parameters.OrderSide == OrderSide.SellToCloseShort;
+                parameters.OrderSide == OrderSide.CloseLong ||
+                parameters.OrderSide == OrderSide.CloseShort;
         }
 
         public void TrySetReduceOnly(bool reduceOnly)

@@ -27,9 +27,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         /// Statuses counted as errors. Only non-error statuses can be replaced by the position-size
         /// warning in close tickets.
         /// </summary>
-        private List<SWTradeQtyStatus> _errorStatus = new List<SWTradeQtyStatus>() { SWTradeQtyStatus.MinQtyFailure,
-                                                                                     SWTradeQtyStatus.StepSizeFailure,
-                                                                                     SWTradeQtyStatus.MaxOrderFailure};
+        private List<SWTradeQtyStatus> _errorStatus = new List<SWTradeQtyStatus>() { SWTradeQtyStatus.Error,
+                                                                                     SWTradeQtyStatus.Warning,
+                                                                                     SWTradeQtyStatus.MaxSizeWarning};
         private TicketsPurpose _purpose;
         private bool _qtyChanging;
         private string _previousUserCurrency;
@@ -564,21 +564,19 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             switch (status)
             {
-                case SWTradeQtyStatus.ValueNull:
+                case SWTradeQtyStatus.None:
                     return ThemeColors.LBL_DMAPlainText;
-                case SWTradeQtyStatus.UserHasNotEnteredValue:
-                    return ThemeColors.LoadingBlue;
-                case SWTradeQtyStatus.StepSizeFailure:
+                case SWTradeQtyStatus.Warning:
                     return ThemeColors.WarningOrange;
-                case SWTradeQtyStatus.MaxOrderFailure:
-                    // In entry-and-close tickets an oversize order is orange, matching the "will
+                case SWTradeQtyStatus.MaxSizeWarning:
+                    // In DMA tickets an oversize order is orange, matching the "will
                     // split order" text. Elsewhere it is red.
-                    if (purpose == TicketsPurpose.Entry_and_Close)
+                    if (purpose == TicketsPurpose.DMA)
                     {
                         return ThemeColors.WarningOrange;
                     }
                     return ThemeColors.LBL_ErrorText;
-                case SWTradeQtyStatus.MinQtyFailure:
+                case SWTradeQtyStatus.Error:
                     return ThemeColors.LBL_ErrorText;
 
                 default:
@@ -590,7 +588,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             // Oversize orders show no message for algo orders. An empty string also hides the
             // label.
-            if (detail.Status == SWTradeQtyStatus.MaxOrderFailure && _tradeHelper.IsAlgoOrder)
+            if (detail.Status == SWTradeQtyStatus.MaxSizeWarning && _tradeHelper.IsAlgoOrder)
             {
                 return "";
             }
@@ -604,9 +602,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
 
             string str = detail.Feedback;
-            if (detail.Status == SWTradeQtyStatus.MaxOrderFailure)
+            if (detail.Status == SWTradeQtyStatus.MaxSizeWarning)
             {
-                str = str + (purpose == TicketsPurpose.Entry_and_Close ? " -> will split order" : " -> reduce qty");
+                str = str + (purpose == TicketsPurpose.DMA ? " -> will split order" : " -> reduce qty");
             }
 
             return str;

@@ -44,7 +44,7 @@ public partial class ucScale : ucAlgoControlBase, IAlgoTrading
     private void SetColors()
     {
         SetTablePanelColors(tpnlScale.Controls);
-        ThemeIcons.SetColours(tpnlScale.Controls);
+        ThemeIcons.SetColours(tpnlScale.Controls, false);
     }
 
     /// <summary>
@@ -301,7 +301,7 @@ public partial class ucScale : ucAlgoControlBase, IAlgoTrading
         // This uses the same split as the preview, so the chart matches what is sent.
         parameters.IndividualOrderQuantity = quantityFromOrderSide.Value / sldNumOrders.Value;
         parameters.DistributionFactor = sldPriceDistribution.Value / 10.0m;
-        parameters.DistributionType = ScaleDistributionType.Linear;
+        parameters.DistributionType = ScaleDistributionType.Uniform;
         parameters.LowerPrice = nvcLowerBound.CurrentTextBoxValue.Value;
         parameters.UpperPrice = nvcUpperBound.CurrentTextBoxValue.Value;
         parameters.ReduceOnly = tglReduceOnly.Checked;
@@ -483,9 +483,9 @@ public partial class ucScale : ucAlgoControlBase, IAlgoTrading
         // so a factor of 0.35 lands on slider 3 and -0.35 on -3.
         sldPriceDistribution.Value = (int)((parameters.DistributionFactor??0) * 10);
         _notesForCloneAndEdit = parameters.Notes;
-        // Sell-short and sell-all actions always come back with reduce-only on, whatever the
+        // Close-long and close-short actions always come back with reduce-only on, whatever the
         // stored flag says.
-        tglReduceOnly.Checked = parameters.ReduceOnly || parameters.OrderSide == OrderSide.SellShort || parameters.OrderSide == OrderSide.SellAll;
+        tglReduceOnly.Checked = parameters.ReduceOnly || parameters.OrderSide == OrderSide.CloseLong || parameters.OrderSide == OrderSide.CloseShort;
         tglOffBook.Checked = parameters.OffBook;
     }
 

@@ -261,8 +261,8 @@ public class ucSmartTWAP : ucAlgoControlBase, IAlgoTrading
 
         _notesForCloneAndEdit = twapParams.Notes;
 
-        // Close and closesell orders always reload as reduce-only, whatever the stored flag says.
-        tglReduceOnly.Checked = twapParams.ReduceOnly || twapParams.OrderSide == OrderSide.close || twapParams.OrderSide == OrderSide.closesell;
+        // Close-long and close-short orders always reload as reduce-only, whatever the stored flag says.
+        tglReduceOnly.Checked = twapParams.ReduceOnly || twapParams.OrderSide == OrderSide.CloseLong || twapParams.OrderSide == OrderSide.CloseShort;
 
         return Task.CompletedTask;
     }
@@ -873,7 +873,7 @@ public class ucSmartTWAP : ucAlgoControlBase, IAlgoTrading
         ucSmartTWAPVisual1.Name = "ucSmartTWAPVisual1";
         ucSmartTWAPVisual1.Quantity = 0m;
         ucSmartTWAPVisual1.Size = new System.Drawing.Size(286, 122);
-        ucSmartTWAPVisual1.Stage = SmartTWAPInfoStage.None;
+        ucSmartTWAPVisual1.Stage = SmartTWAPInfoStage.Live;
         ucSmartTWAPVisual1.TabIndex = 105;
         ucSmartTWAPVisual1.TotalMinutes = 5;
         // 

@@ -267,7 +267,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 var p2 = new Point(_chartRect.Left + _legendWidth, _targetRect.Top + (_targetRect.Height / 2));
 
                 e.Graphics.DrawLine(new Pen(lineColour, 2) { DashStyle = DashStyle.Dash }, p1, p2);
-                string titleTargetText = _stage == SmartTWAPInfoStage.DeviationStage ? "Target Qty" : "Target Qty = Linear TWAP Quantity";
+                string titleTargetText = _stage == SmartTWAPInfoStage.Deviation ? "Target Qty" : "Target Qty = Linear TWAP Quantity";
                 TextRenderer.DrawText(e.Graphics, titleTargetText, _chartFont, _targetRect, ThemeColors.PlainTextGray, TextFormatFlags.VerticalCenter);
 
                 int height = 4;
@@ -279,11 +279,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(80, lineColour)), middleRect);
                 e.Graphics.DrawLine(new Pen(lineColour, 1), new Point(middleRect.Left, middleRect.Top), new Point(middleRect.Right, middleRect.Top));
 
-                string boundaryTargetText = _stage == SmartTWAPInfoStage.DeviationStage ? "Boundary" : "Boundary = Executed Quantity Bounding Region";
+                string boundaryTargetText = _stage == SmartTWAPInfoStage.Deviation ? "Boundary" : "Boundary = Executed Quantity Bounding Region";
                 TextRenderer.DrawText(e.Graphics, boundaryTargetText, _chartFont, _boundaryRect, ThemeColors.PlainTextGray, TextFormatFlags.VerticalCenter);
 
                 // draw what's this link
-                if (_stage == SmartTWAPInfoStage.DeviationStage)
+                if (_stage == SmartTWAPInfoStage.Deviation)
                 {
                     // OnPaint has no mouse position, so the cursor is read directly. The underline
                     // follows the hover only because OnMouseMove repaints on every move.
@@ -326,7 +326,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
                 PointF centre = new PointF(_chartRect.X + (chartWidth / 2), _chartRect.Y + (chartHeight / 2));
 
-                if (_stage == SmartTWAPInfoStage.ChoiceStage)
+                if (_stage == SmartTWAPInfoStage.Example)
                 {
                     int width1 = 60;
                     int width2 = 12;
@@ -340,14 +340,14 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     TextRenderer.DrawText(e.Graphics, text2, _chartFont, rect2Width, ThemeColors.PlainTextGray, TextFormatFlags.NoPadding);
                     TextRenderer.DrawText(e.Graphics, text3, _chartFont, rect3Width, ThemeColors.PlainTextGray, TextFormatFlags.NoPadding);
                 }
-                else if (_stage == SmartTWAPInfoStage.QuantityStage)
+                else if (_stage == SmartTWAPInfoStage.Deviation)
                 {
                     // The brace runs from Deviation × height above the centre down to the centre.
                     // This shows the band's vertical half-width at mid-run.
                     PointF start = new PointF(_chartRect.X + (chartWidth / 2), _chartRect.Y + (chartHeight * (0.5f - deviationF)));
                     DrawCurlyBrace(e.Graphics, start, centre, Direction.Left, _deviation.ToString("P0"));
                 }
-                else if (_stage == SmartTWAPInfoStage.MinuteStage)
+                else if (_stage == SmartTWAPInfoStage.TimeOnBook)
                 {
                     // On the unit-slope diagonal a quantity offset of Deviation equals a time
                     // offset of the same fraction. This brace therefore spans Deviation × width
@@ -356,7 +356,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
                     DrawCurlyBrace(e.Graphics, centre, end, Direction.Down, GetTimeTextFromPercentOfTotalTime(deviationF));
                 }
-                else if (_stage == SmartTWAPInfoStage.StartEndStage)
+                else if (_stage == SmartTWAPInfoStage.Taper)
                 {
                     // The ramp-up and ramp-down both last _setDeviation of the run, so one label
                     // serves both ends.
@@ -440,7 +440,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
                 // The link is drawn only in DeviationStage, so clicks in its area are ignored in
                 // other stages.
-                if (_stage != SmartTWAPInfoStage.DeviationStage)
+                if (_stage != SmartTWAPInfoStage.Deviation)
                 {
                     return;
                 }

@@ -277,8 +277,8 @@ public partial class ucSwarm : ucAlgoControlBase, IAlgoTrading
 
         // Update the notes
         _notesForCloneAndEdit = swarmParams.Notes;
-        // Flip sides always turn reduce-only on, even when the saved parameters did not set it.
-        tglReduceOnly.Checked = swarmParams.ReduceOnly || swarmParams.OrderSide == OrderSide.FlipLong || swarmParams.OrderSide == OrderSide.FlipShort;
+        // Close sides always turn reduce-only on, even when the saved parameters did not set it.
+        tglReduceOnly.Checked = swarmParams.ReduceOnly || swarmParams.OrderSide == OrderSide.CloseLong || swarmParams.OrderSide == OrderSide.CloseShort;
     }
 
     public void TrySetReduceOnly(bool reduceOnly)

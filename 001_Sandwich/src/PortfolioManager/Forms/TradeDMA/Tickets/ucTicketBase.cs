@@ -229,7 +229,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             nvc.IncrementSize = isPercent ? 0.01M : 1M;
 
             if ( isPercent )
-                nvc.AddCurrencyAndTypeToDictionary( "%", CurrencyType.Usd );
+                nvc.AddCurrencyAndTypeToDictionary( "%", CurrencyType.None );
 
             nvc.Value = currentValue;
             nvc.SelectAllText();
@@ -261,7 +261,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             nvc.ValidateOnValueChange = false;
             nvc.ShowAcceptButton = true;
             nvc.ValueSelectionWidgetEnabled = false;
-            nvc.CurrencyType = CurrencyType.Usd;
+            nvc.CurrencyType = CurrencyType.None;
             nvc.IsDefaultQuantityUnit = false;
             nvc.IsEditData = false;
             nvc.ShowIncrementButtons = true;

@@ -91,7 +91,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             nvcPriceLimit.IncrementSize = selectedInstrument.PriceStepSize ?? 1m;
 
             // Reduce-only is re-evaluated for each new instrument.
-            SetReduceOnlyToggleOnInstrumentChange(tglReduceOnly);
+            SetReduceOnlyToggleOnInstrumentChange(AlgoName, tglReduceOnly);
         }
 
         /// <summary>
@@ -155,14 +155,14 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
 
             // Starts as Taker, so an AlgoOrderType value not matched below is sent as Taker.
-            TimeSliceOrderTypes timeSliceOrderType = TimeSliceOrderTypes.Taker;
+            TimeSliceOrderTypes timeSliceOrderType = TimeSliceOrderTypes.Market;
             if (orderType == AlgoOrderType.Taker)
             {
-                timeSliceOrderType = TimeSliceOrderTypes.Taker;
+                timeSliceOrderType = TimeSliceOrderTypes.Market;
             }
             else if (orderType == AlgoOrderType.Maker)
             {
-                timeSliceOrderType = TimeSliceOrderTypes.Maker;
+                timeSliceOrderType = TimeSliceOrderTypes.Limit;
             }
             else if (orderType == AlgoOrderType.Mix)
             {
@@ -173,7 +173,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             p.OrderType = timeSliceOrderType;
             // Maker orders carry no slippage cap, matching the disabled dropdown. A selection that
             // is not a key of _maxSlippages also leaves MaxSlippage at its default.
-            if (timeSliceOrderType != TimeSliceOrderTypes.Maker)
+            if (timeSliceOrderType != TimeSliceOrderTypes.Limit)
             {
                 if (cmbMaxSlippage.SelectedItem is string item1)
                 {
@@ -249,7 +249,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
         public string GetInfoMessage()
         {
-            return ExecutionAlgoHelper.Instance.GetAlgoDescription(AlgoName);
+            return WinFormsServiceProvider.ExecutionAlgoHelper.GetAlgoDescription(AlgoName);
         }
 
         public async Task SetQuantityPriceOnOrderBookClicked(OrderBookEntryEventArgs orderBookArgs)
@@ -311,10 +311,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             AlgoOrderType algoOrderType = AlgoOrderType.Taker;
             switch (p.OrderType)
             {
-                case TimeSliceOrderTypes.Taker:
+                case TimeSliceOrderTypes.Market:
                     algoOrderType = AlgoOrderType.Taker;
                     break;
-                case TimeSliceOrderTypes.Maker:
+                case TimeSliceOrderTypes.Limit:
                     algoOrderType = AlgoOrderType.Maker;
                     break;
                 case TimeSliceOrderTypes.Mix:
@@ -350,7 +350,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             // Checked only when asked for and the instrument supports reduce-only for algos. With
             // no instrument it stays off.
-            tglReduceOnly.Checked = reduceOnly && _selectedInstrument?.ReduceOnlySupportedForAlgos == true;
+            tglReduceOnly.Checked = reduceOnly && WinFormsServiceProvider.ExecutionAlgoHelper.ReduceOnlySupportedForAlgo(AlgoName, _selectedInstrument);
         }
 
         private async Task SetOrderSizeAndInterval(int totalTime, int numOrders)
@@ -358,7 +358,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             lblNumOrders.Text = numOrders.ToString("N0");
             // For example, 300 s over 2 clips is 150 s per clip, while 300 s over 2000 clips is
             // 150 ms.
-            TimeSpan timeInterval = TimeSpan.FromSeconds(totalTime) / numOrders;
+            TimeSpan timeInterval = TimeSpan.FromTicks(TimeSpan.FromSeconds(totalTime).Ticks / numOrders);
             var intervalString = GetTimeStringFromSpan(timeInterval);
             lblTimeInterval.Text = "≈" + intervalString;
             // Intervals of 250 ms or less are shown in the error colour; 150 ms would be red.
@@ -501,7 +501,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
         {
             try
             {
-                EditTimeLabelControl(lblTotalTimespan, sldTotalTimespan.Value, SetTotalTimespan, true, true, true);
+                EditTimeLabelControl(lblTotalTimespan, sldTotalTimespan.Value, v => { SetTotalTimespan(v); return Task.CompletedTask; }, true, true, true);
             }
             catch (Exception ex)
             {

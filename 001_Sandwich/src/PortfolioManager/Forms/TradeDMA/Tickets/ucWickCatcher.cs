@@ -516,14 +516,14 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
         {
             switch (priceSensitivity)
             {
-                case WickCatcherSensitivityLevel.Low:
-                    cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.Low;
+                case WickCatcherSensitivityLevel.Passive:
+                    cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.Passive;
                     break;
-                case WickCatcherSensitivityLevel.Medium:
-                    cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.Medium;
+                case WickCatcherSensitivityLevel.Neutral:
+                    cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.Neutral;
                     break;
-                case WickCatcherSensitivityLevel.High:
-                    cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.High;
+                case WickCatcherSensitivityLevel.Aggressive:
+                    cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.Aggressive;
                     break;
             }
         }
@@ -581,8 +581,8 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
         
         _notesForCloneAndEdit = parameters.Notes;
 
-        // Sell and Cover orders always load with reduce-only on, whatever the stored flag says.
-        tglReduceOnly.Checked = parameters.ReduceOnly || parameters.OrderSide == OrderSide.Sell || parameters.OrderSide == OrderSide.Cover;
+        // Close-long and close-short orders always load with reduce-only on, whatever the stored flag says.
+        tglReduceOnly.Checked = parameters.ReduceOnly || parameters.OrderSide == OrderSide.CloseLong || parameters.OrderSide == OrderSide.CloseShort;
     }
 
     public void TrySetReduceOnly(bool reduceOnly)
@@ -645,7 +645,7 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
 
         // Medium is the starting level. ConstructExecutionAlgoParameters fails if no
         // WickCatcherSensitivityLevel is selected.
-        cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.Medium;
+        cmbSensitivity.SelectedItem = WickCatcherSensitivityLevel.Neutral;
     }
 
     /// <summary>
@@ -762,11 +762,11 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
     {
         switch (UserSettings.Instance.QuantityInputView)
         {
-            case QuantityInputOption.Quantity:
+            case QuantityInputOption.Any:
                 return clipSizeInDefaultCurrency.GetValueOrDefault();
-            case QuantityInputOption.Native:
+            case QuantityInputOption.ExchangeCurrency:
                 return clipSizeInDefaultCurrency.GetValueOrDefault();
-            case QuantityInputOption.Notional:
+            case QuantityInputOption.UserCurrency:
                 return clipSizeInUserCurrency.GetValueOrDefault();
         }
 
@@ -819,7 +819,7 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
 
         // When the direct conversion has no result, quantity-type instruments fall back to
         // quantity times the validation price. That amount is converted from the quote currency.
-        if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Quantity)
+        if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
         {
             var price = _tradeHelper.GetPriceForValidation() * value;
             var q2uResult = await WinFormsServiceProvider.TheCurrencyConverter.ConvertCurrency(_selectedInstrument.QuoteCurrency, userCurrency, price,
