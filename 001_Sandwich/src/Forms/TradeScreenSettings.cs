@@ -4,7 +4,7 @@ using System.Linq;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.WebService.Models;
 using MITEVEX.Engine.Logging;
-using MITEVEX.Engine.Models.Public;
+using MITEVEX.Models.DTO.Public;
 
 namespace Sandwich.Forms
 {
@@ -20,9 +20,9 @@ namespace Sandwich.Forms
 
         public ExchangeSite ExchangeSite { get; set; }
 
-        public SWInstrument Instrument { get; set; }
+        public SWInstrumentDTO Instrument { get; set; }
         public FavouriteSymbol() { }
-        public FavouriteSymbol(SWInstrument instrument)
+        public FavouriteSymbol(SWInstrumentDTO instrument)
         {
             Instrument = instrument;
             BaseCurrency = instrument.BaseCurrency;
@@ -36,7 +36,7 @@ namespace Sandwich.Forms
     public class TradeScreenSettings
     {
         public IReadOnlyList<FavouriteSymbol> Favourites { get { return _favourites; } } 
-        public void AddFavourite(SWInstrument instrument)
+        public void AddFavourite(SWInstrumentDTO instrument)
         {
             // Duplicates are judged by SymbolSW plus ExchangeName, so the same symbol may appear
             // once per exchange.

@@ -15,7 +15,7 @@ namespace Sandwich.Forms
     /// WebView2 runtime that the dashboard and DMA windows need (found, or installed through
     /// Microsoft's bootstrapper when it is missing).
     /// </summary>
-    public static class Utils
+    public static partial class Utils
     {
         /// <summary>
         /// Fills the control's padding (at least one pixel) with the colour, shading to a lighter

@@ -7,5 +7,9 @@ namespace Sandwich.ServiceProviders
     public interface IAPISpietkop
     {
         void ViewSwagger();
+
+        Task StartAPI();
+
+        void StopAPIIfItIsSet();
     }
 }

@@ -76,7 +76,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             ExchangeName.Binance,
             ExchangeName.VALR,
-            ExchangeName.Kraken,
+            ExchangeName.KrakenSpot,
             ExchangeName.Luno,
             ExchangeName.Bybit,
             ExchangeName.OKX,
@@ -100,10 +100,10 @@ namespace Sandwich.PortfolioManager.Forms
             // This must be set before a saved layout is loaded, because it rebuilds every docked
             // window.
             _deserializeDockContent = GetContentFromPersistString;
-            _internetHealthForm = new frmInternetHealth(this);
+            _internetHealthForm = new frmInternetHealth();
             _taskManagerForm = new frmTaskManager();
-            _unsableInternetMessageBox = new swMessageBoxForm();
-            _ucAfterParallelsSleep = new ucAfterParallelsSleep();
+            _unsableInternetMessageBox = new swMessageBoxForm(string.Empty);
+            _ucAfterParallelsSleep = new ucAfterParallelsSleep(this);
             // Registered before the UI latency measurements start, so the diagnostic and health
             // monitor hooks exist as soon as measurements begin.
             WinFormsServiceProvider.DiagnosticTool.RegisterDiagnosticMethod(RunDiagnosticOfOpenForms);
@@ -131,7 +131,6 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 new DockingFormDefault { MenuItem = miAccounts,                         FormType = typeof(frmPMAccounts),                       DockingState = DockState.DockLeft,  ShowFormOnInitialShow = true,  },
                 new DockingFormDefault { MenuItem = miFeedback,                         FormType = typeof(frmPMFeedback),                       DockingState = DockState.DockBottom,ShowFormOnInitialShow = true },
-                new DockingFormDefault { MenuItem = miLog,                              FormType = typeof(frmSWLog),                            DockingState = DockState.DockBottom,ShowFormOnInitialShow = true },
 
                 new DockingFormDefault { MenuItem = miPortfolioDashboard,               FormType = typeof(frmSWDashboard),                      DockingState = DockState.Document,  ShowFormOnInitialShow = true },
                 new DockingFormDefault { MenuItem = miBalances,                         FormType = typeof(frmSWBalances),                       DockingState = DockState.Document,  ShowFormOnInitialShow = true  },
@@ -139,8 +138,6 @@ namespace Sandwich.PortfolioManager.Forms
                 new DockingFormDefault { MenuItem = miOrders,                           FormType = typeof(frmSWOrders),                         DockingState = DockState.Document,  ShowFormOnInitialShow = true  },
                 new DockingFormDefault { MenuItem = miCompletedOrders,                  FormType = typeof(frmSWCompletedOrders),                DockingState = DockState.Document,  ShowFormOnInitialShow = true  },
                 new DockingFormDefault { MenuItem = miExposures,                        FormType = typeof(frmSWExposures),                      DockingState = DockState.Document,  ShowFormOnInitialShow = true  },
-
-                new DockingFormDefault { MenuItem = miWebsocketSummary,                 FormType = typeof(frmWebsocketSummary),                 DockingState = DockState.Document,  ShowFormOnInitialShow = false },
 
                 new DockingFormDefault { MenuItem = miAlgos,                            FormType = typeof(frmSWAlgoManager),                    DockingState = DockState.Document,  ShowFormOnInitialShow = true,   SupportsMultipleInstances = false },
                 new DockingFormDefault { MenuItem = miAlgoDetailGrid,                   FormType = typeof(frmSWAlgoDetailGrid),                 DockingState = DockState.Document,  ShowFormOnInitialShow = false,   SupportsMultipleInstances = false },
@@ -153,13 +150,8 @@ namespace Sandwich.PortfolioManager.Forms
 
                 new DockingFormDefault { MenuItem = miBotFather,                        FormType = typeof(frmBotFather),                        DockingState = DockState.Document,  CloseOnExit = true },                
                 new DockingFormDefault { MenuItem = botFatherToolStripMenuItem,         FormType = typeof(frmBotFather),                        DockingState = DockState.Document,  CloseOnExit = true },
-                new DockingFormDefault { MenuItem = spreaderBotToolStripMenuItem,       FormType = typeof(frmSpreaderBot),                      DockingState = DockState.Document,  CloseOnExit = true },
                 new DockingFormDefault { MenuItem = miOneMinuteCandleLogger,            FormType = typeof(frmOneMinuteCandleLogger),            DockingState = DockState.Document,  CloseOnExit = true },                
-                new DockingFormDefault { MenuItem = miVanillaArbitrage,                 FormType = typeof(frmVanillaArbHolder),                 DockingState = DockState.Document,  CloseOnExit = true },
 
-                new DockingFormDefault { MenuItem = miOrderbookFileViewer,              FormType = typeof(frmOrderBookFileViewer),              DockingState = DockState.Document,  CloseOnExit = true },
-                new DockingFormDefault { MenuItem = miOrderbookViewer,                  FormType = typeof(frmOrderBookViewer),                  DockingState = DockState.Document,  CloseOnExit = true },
-                new DockingFormDefault { MenuItem = miZAPremium,                        FormType = typeof(frmZAPremium),                        DockingState = DockState.Document,  CloseOnExit = true },
             };
 
             ResetIconAndTextInDebug();
@@ -265,19 +257,19 @@ namespace Sandwich.PortfolioManager.Forms
             // Menu items are only ever shown or enabled here, never hidden. If no user is signed
             // in, each item keeps its designer state.
             if (WinFormsServiceProvider.CredentialsManager.SignedInUser != null
-                && WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(Permission.SWFirewalledSettings))
+                && WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(Permission.CustomMenuItem))
             {
                 this.miCustom.Visible = true;
             }
 
             if (WinFormsServiceProvider.CredentialsManager.SignedInUser != null
-                && WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(Permission.SWCustomReview))
+                && WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(Permission.BinanceFeeBurn))
             {
                 this.miFeeBurn.Visible = true;
             }
 
             if (WinFormsServiceProvider.CredentialsManager.SignedInUser != null
-                && WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(Permission.SWProductionAPI))
+                && WinFormsServiceProvider.CredentialsManager.SignedInUser.Permissions.Contains(Permission.BotFatherMenuItem))
             {
                 this.miBotFather.Enabled = true;
             }

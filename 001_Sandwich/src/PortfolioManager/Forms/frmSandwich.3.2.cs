@@ -243,25 +243,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
         }
 
-        private void miTradeHelpers_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmTradeHelperViewer frm = new();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miTradeHelpers_Click)); }
-        }
 
-        private void miPhantomFinder_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmPhantom frm = new();
-                frm.Show();
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miPhantomFinder_Click)); }
-        }
 
         private void miRateLimitExerciser_Click(object sender, EventArgs e)
         {
@@ -305,133 +287,12 @@ namespace Sandwich.PortfolioManager.Forms
             }
             return dgvs;
         }
-        private void miSWCurrencies_DropDownOpening(object sender, EventArgs e)
-        {
-            try
-            {
-                // The items are rebuilt on every opening, so the list follows whatever is
-                // initialised at that moment. Clearing first stops items piling up across
-                // openings.
-                this.miSWCurrencies.DropDownItems.Clear();
-                // Only initialised entries are listed. Distinct works here because Tuple compares
-                // by value, so several entries with the same exchange and site give a single menu
-                // item. The same rule is used by the instruments, prices and subscriptions menus
-                // below.
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
-                {
-                    ToolStripItem newItem = this.miSWCurrencies.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
-                    newItem.Click += new EventHandler(this.miSWCurrenciesDropdown_click);
-                    // The tuple stored in Tag is read back by the click handler, which casts it.
-                    // The two must keep the same type.
-                    newItem.Tag = item;
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miSWCurrencies_DropDownOpening)); }
 
-        }
-        private async void miSWCurrenciesDropdown_click(object sender, EventArgs e)
-        {
-            try
-            {
-                using (Sandwich.Forms.CurrencyDisplay.frmCurrencyDisplay frm = new Sandwich.Forms.CurrencyDisplay.frmCurrencyDisplay((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
-                {
-                    frm.ShowInTaskbar = false;
-                    frm.StartPosition = FormStartPosition.CenterParent;
-                    frm.ShowDialog();
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miSWCurrenciesDropdown_click)); }
-        }
 
-        private void miSWInstruments_DropDownOpening(object sender, EventArgs e)
-        {
-            try
-            {
-                this.miSWInstruments.DropDownItems.Clear();
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
-                {
-                    ToolStripItem newItem = this.miSWInstruments.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
-                    newItem.Click += new EventHandler(this.miSWInstrumentsDropdown_click);
-                    newItem.Tag = item;
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miSWInstruments_DropDownOpening)); }
 
-        }
 
-        private async void miSWInstrumentsDropdown_click(object sender, EventArgs e)
-        {
-            try
-            {
-                using (var frm = new Sandwich.PortfolioManager.Forms.Instruments.frmSWCurrencyPairs((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
-                {
-                    frm.ShowInTaskbar = false;
-                    frm.StartPosition = FormStartPosition.CenterParent;
-                    frm.ShowDialog();
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miSWInstrumentsDropdown_click)); }
-        }
 
-        private void miCurrencyConverterPrices_DropDownOpening(object sender, EventArgs e)
-        {
-            try
-            {
-                this.miCurrencyConverterPrices.DropDownItems.Clear();
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
-                {
-                    ToolStripItem newItem = this.miCurrencyConverterPrices.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
-                    newItem.Click += new EventHandler(this.miCurrencyConverterPricesDropdown_click);
-                    newItem.Tag = item;
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miCurrencyConverterPrices_DropDownOpening)); }
 
-        }
-
-        private async void miCurrencyConverterPricesDropdown_click(object sender, EventArgs e)
-        {
-            try
-            {
-                using (var frm = new Sandwich.PortfolioManager.Forms.Instruments.frmSWCurrencyPairPrices((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
-                {
-                    frm.ShowInTaskbar = false;
-                    frm.StartPosition = FormStartPosition.CenterParent;
-                    frm.ShowDialog();
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miCurrencyConverterPricesDropdown_click)); }
-        }
-
-        private void miViewSubscriptions_DropDownOpening(object sender, EventArgs e)
-        {
-            try
-            {
-                this.miViewSubscriptions.DropDownItems.Clear();
-                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
-                {
-                    ToolStripItem newItem = this.miViewSubscriptions.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
-                    newItem.Click += new EventHandler(this.miViewSubscriptionsDropdown_click);
-                    newItem.Tag = item;
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miViewSubscriptions_DropDownOpening)); }
-
-        }
-
-        private async void miViewSubscriptionsDropdown_click(object sender, EventArgs e)
-        {
-            try
-            {
-                using (var frm = new Sandwich.Forms.Subscriptions.frmViewSubscription((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
-                {
-                    frm.ShowInTaskbar = false;
-                    frm.StartPosition = FormStartPosition.CenterParent;
-                    frm.ShowDialog();
-                }
-            }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miViewSubscriptionsDropdown_click)); }
-        }
 
         async void DontCallThis()
         {
@@ -460,12 +321,5 @@ namespace Sandwich.PortfolioManager.Forms
         {
         }
 
-        protected async void automationsPopupToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // GetInstance is awaited, so the popup check runs after the manager is available. Any
-            // exception from this async void handler is not caught.
-            AutomationManager automationManager = await AutomationManager.GetInstance();
-            automationManager.ShowPopupIfNecessary();
-        }
     }
 }

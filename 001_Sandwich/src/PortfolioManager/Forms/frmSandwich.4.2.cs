@@ -22,35 +22,7 @@ namespace Sandwich.PortfolioManager.Forms
 
         #region Tools
 
-        private async void miBalancesPage_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                await Task.Run(() =>
-                {
-                    new frmViewBalanceHistory().ShowDialog();
-                });
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error(ex);
-            }
-        }
 
-        private async void miACT_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                await Task.Run(() =>
-                {
-                    new frmACT().ShowFormMaximized();
-                });
-            }
-            catch (Exception ex)
-            {
-                Loggers.Instance?.LoggerSync?.Error(ex);
-            }
-        }
 
         #endregion Tools
 

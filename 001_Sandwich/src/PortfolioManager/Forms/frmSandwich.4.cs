@@ -334,38 +334,13 @@ namespace Sandwich.PortfolioManager.Forms
 
       }
 
-      private async void miAlgoHistoryTemp_Click(object sender, EventArgs e)
-      {
-         try
-         {
-            frmAlgoHistoryTemp frm = new frmAlgoHistoryTemp();
-            frm.Show();
-         }
-         catch (Exception ex)
-         {
-            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, GetMethodName()); } catch { }
-         }
-      }
 
-      private async void miThreadPerformance_Click(object sender, EventArgs e)
-      {
-         try
-         {
-            frmThreadPerformanceMeasurer frm = new frmThreadPerformanceMeasurer();
-            frm.Show();
-         }
-         catch (Exception ex)
-         {
-            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, GetMethodName()); } catch { }
-         }
-      }
 
       private async void miBuffers_Click(object sender, EventArgs e)
       {
          try
          {
-            frmBuffers frm = new frmBuffers();
-            frm.Show();
+            await OpenTaskManager(Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights.TaskManagerInsightView.Buffers);
          }
          catch (Exception ex)
          {
@@ -522,51 +497,15 @@ namespace Sandwich.PortfolioManager.Forms
          }
       }
 
-      private async void miClientSideLoadKeys_Click(object sender, EventArgs e)
-      {
-         try
-         {
-            frmClientSideLoadKeys frm = new frmClientSideLoadKeys();
-            frm.Show();
-         }
-         catch (Exception ex)
-         {
-            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex.Message, GetMethodName()); } catch { }
-         }
-      }
 
       private static string GetMethodName([System.Runtime.CompilerServices.CallerMemberName] string memberName = "") => memberName;
 
-      private async void miAPIDebugging_Click(object sender, EventArgs e)
-      {
-         try
-         {
-            frmAPIDebugging frm = new frmAPIDebugging();
-            frm.Show();
-         }
-         catch (Exception ex)
-         {
-            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, GetMethodName()); } catch { }
-         }
-      }
 
       private void miAPiAlgos_Click(object sender, EventArgs e)
       {
 
       }
 
-      private async void theBusyBastardToolStripMenuItem_Click(object sender, EventArgs e)
-      {
-         try
-         {
-            frmBusyBastard frm = new frmBusyBastard();
-            frm.Show();
-         }
-         catch (Exception ex)
-         {
-            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, GetMethodName()); } catch { }
-         }
-      }
 
       private void enableDisableAlgoChartsToolStripMenuItem_Click(object sender, EventArgs e)
       {

@@ -92,7 +92,7 @@ public partial class frmSandwich : Form
 
                 foreach (var reason in e.AutomationNotReadyReasons)
                 {
-                    if (reason.Key == AutomationNotReadyReason.AccountNotLoaded)
+                    if (reason.Key == AutomationNotReadyReason.NeededAccountNotLoaded)
                     {
                         // If the value is not an ApiKeyDTO, its ToString() text stands in for the
                         // account name.
@@ -106,7 +106,7 @@ public partial class frmSandwich : Form
                         message += $"{Environment.NewLine}Account \"{accountName}\" not loaded and is required to run automation actions";
                     }
 
-                    if (reason.Key == AutomationNotReadyReason.AlgoNotReady)
+                    if (reason.Key == AutomationNotReadyReason.AlgoNotInReadyState)
                     {
                         message += $"{Environment.NewLine}Algo {reason.Value.ToString()} not in a ready state";
                     }

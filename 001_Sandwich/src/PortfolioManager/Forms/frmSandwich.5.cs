@@ -217,7 +217,7 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 // When Fx is among the names, the currency converter is disposed before the Bobs
                 // are unloaded.
-                if (_bobNames.Contains(ExchangeName.Fx))
+                if (_bobNames.Contains(ExchangeName.FXCM))
                     WinFormsServiceProvider.TheCurrencyConverter.Dispose();
                 foreach (var exchangeName in _bobNames)
                 {
@@ -437,25 +437,6 @@ namespace Sandwich.PortfolioManager.Forms
         }
 
 
-        private async void miMarketCandleHistoryToDb_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                var frm = new Sandwich.PortfolioManager.Forms.Testing.frmMarketCandleHistory();
-                frm.Show();
-            }
-            catch (Exception ex)
-            {
-                try
-                {
-                    await WinFormsServiceProvider.Logger.Error(ex, "miMarketCandleHistoryToDb_Click");
-                }
-                catch (Exception)
-                {
-
-                }
-            }
-        }
 
         private async void miCoinPage_Click(object sender, EventArgs e)
         {
@@ -563,7 +544,7 @@ namespace Sandwich.PortfolioManager.Forms
                             miComponent_Click(miCli, EventArgs.Empty);
                             break;
                         case HotKey.DMA:
-                            await TradeDMA();
+                            await ShowTradeDMA();
                             break;
                         case HotKey.DOM:
                             await TradeDOM();
@@ -638,12 +619,14 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                // A menu item's Tag can carry the insight view to open; any other sender opens the
-                // default Insights view.
+                // A menu item's Tag can carry the view or insight view to open; any other sender
+                // opens the default Insights view.
                 if (sender is ToolStripMenuItem item)
                 {
                     if (item.Tag is ucTaskManagerInsights.TaskManagerInsightView tmInsightView)
                         await OpenTaskManager(tmInsightView);
+                    else if (item.Tag is frmTaskManager.TaskManagerView tmView)
+                        await OpenTaskManager(tmView);
                     else
                         await OpenTaskManager();
                 }

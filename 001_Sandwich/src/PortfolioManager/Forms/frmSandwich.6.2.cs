@@ -71,7 +71,7 @@ namespace Sandwich.PortfolioManager.Forms
                                 // are skipped.
                                 if (frmSWTradeDMA.SelectedInstrumnet?.SymbolExchange == symbolExchange)
                                 {
-                                    if (frmSWTradeDMA.SelectedAccount?.Key.UniqueId == keyDTO.UniqueId)
+                                    if (frmSWTradeDMA.SelectedAccount?.SWExchangeInfo.KeyDTO.UniqueId == keyDTO.UniqueId)
                                     {
                                         dma = frmSWTradeDMA;
                                         break;

@@ -78,40 +78,11 @@ public partial class frmSandwich : Form, IEngineRequiredUserInterface {
             }
         }
     }
-    private async void customTradeTestingToolStripMenuItem_Click(object sender, EventArgs e) {
-        try {
-            // A form opened with Show is disposed when closed, so a new one is created after that.
-            // Otherwise the existing instance is shown again, keeping a single window.
-            if (this._frmCustomTradeTesting == null || this._frmCustomTradeTesting.IsDisposed || this._frmCustomTradeTesting.Disposing) {
-                this._frmCustomTradeTesting = new frmCustomTradeTesting();
-            }
-            // Passing this makes the main window the owner, so the tool window stays in front of
-            // it and closes with it.
-            this._frmCustomTradeTesting.Show(this);
-        }
-        catch (Exception ex) {
-            try {
-                await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(customTradeTestingToolStripMenuItem_Click));
-            }
-            catch (Exception) {
-            }
-        }
-    }
     #region SquirrielStuff
 
 
 
 
-    private void miOrderReconTesting_Click(object sender, EventArgs e) {
-        try {
-            if (this._frmOrderReconTesting == null || this._frmOrderReconTesting.IsDisposed || this._frmOrderReconTesting.Disposing) {
-                this._frmOrderReconTesting = new frmOrderReconTesting();
-            }
-            this._frmOrderReconTesting.Show(this);
-        }
-        catch (Exception) {
-        }
-    }
 
     private void miOrderBookDeltas(object sender, EventArgs e) {
         try {
@@ -134,16 +105,6 @@ public partial class frmSandwich : Form, IEngineRequiredUserInterface {
     }
     #endregion
 
-    private void builderCodesToolStripMenuItem_Click(object sender, EventArgs e) {
-        try {
-            if (this._frmBuilderCodesTesting == null || this._frmBuilderCodesTesting.IsDisposed || this._frmBuilderCodesTesting.Disposing) {
-                this._frmBuilderCodesTesting = new frmBuilderCodesTesting();
-            }
-            this._frmBuilderCodesTesting.Show(this);
-        }
-        catch (Exception) {
-        }
-    }
 
     private void priceDiscrepenciesToolStripMenuItem_Click(object sender, EventArgs e) {
         try {

@@ -841,8 +841,8 @@ namespace Sandwich.PortfolioManager.Forms
             miLog.Size = new System.Drawing.Size(186, 30);
             miLog.Text = "Logs";
             miLog.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miLog.RightTextClick += miComponent_RightTextClick;
-            miLog.Click += miComponent_Click;
+            miLog.Tag = Sandwich.Forms.TaskManager.frmTaskManager.TaskManagerView.Logs;
+            miLog.Click += miTaskManager_Click;
             // 
             // miWebsocketSummary
             // 
@@ -857,8 +857,6 @@ namespace Sandwich.PortfolioManager.Forms
             miWebsocketSummary.Size = new System.Drawing.Size(186, 30);
             miWebsocketSummary.Text = "Websocket Summary";
             miWebsocketSummary.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miWebsocketSummary.RightTextClick += miComponent_RightTextClick;
-            miWebsocketSummary.Click += miComponent_Click;
             // 
             // toolStripSeparator9
             // 
@@ -1276,7 +1274,6 @@ namespace Sandwich.PortfolioManager.Forms
             miMarketCandleHistoryToDb.Name = "miMarketCandleHistoryToDb";
             miMarketCandleHistoryToDb.Size = new System.Drawing.Size(223, 22);
             miMarketCandleHistoryToDb.Text = "Market Candle History to db";
-            miMarketCandleHistoryToDb.Click += miMarketCandleHistoryToDb_Click;
             // 
             // miBots
             // 
@@ -1305,8 +1302,6 @@ namespace Sandwich.PortfolioManager.Forms
             miVanillaArbitrage.Size = new System.Drawing.Size(160, 30);
             miVanillaArbitrage.Text = "Vanilla Arbitrage";
             miVanillaArbitrage.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miVanillaArbitrage.RightTextClick += miComponent_RightTextClick;
-            miVanillaArbitrage.Click += miComponent_Click;
             // 
             // miViewers
             // 
@@ -1335,8 +1330,6 @@ namespace Sandwich.PortfolioManager.Forms
             miOrderbookFileViewer.Size = new System.Drawing.Size(190, 30);
             miOrderbookFileViewer.Text = "Orderbook File Viewer";
             miOrderbookFileViewer.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miOrderbookFileViewer.RightTextClick += miComponent_RightTextClick;
-            miOrderbookFileViewer.Click += miComponent_Click;
             // 
             // miOrderbookViewer
             // 
@@ -1351,8 +1344,6 @@ namespace Sandwich.PortfolioManager.Forms
             miOrderbookViewer.Size = new System.Drawing.Size(190, 30);
             miOrderbookViewer.Text = "Orderbook Viewer";
             miOrderbookViewer.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miOrderbookViewer.RightTextClick += miComponent_RightTextClick;
-            miOrderbookViewer.Click += miComponent_Click;
             // 
             // miZAPremium
             // 
@@ -1367,8 +1358,6 @@ namespace Sandwich.PortfolioManager.Forms
             miZAPremium.Size = new System.Drawing.Size(190, 30);
             miZAPremium.Text = "ZA Premium";
             miZAPremium.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miZAPremium.RightTextClick += miComponent_RightTextClick;
-            miZAPremium.Click += miComponent_Click;
             // 
             // miACT
             // 
@@ -1376,7 +1365,6 @@ namespace Sandwich.PortfolioManager.Forms
             miACT.Name = "miACT";
             miACT.Size = new System.Drawing.Size(143, 22);
             miACT.Text = "ACT";
-            miACT.Click += miACT_Click;
             // 
             // miCoinPage
             // 
@@ -1390,7 +1378,6 @@ namespace Sandwich.PortfolioManager.Forms
             miBalancesPage.Name = "miBalancesPage";
             miBalancesPage.Size = new System.Drawing.Size(146, 22);
             miBalancesPage.Text = "BalancesPage";
-            miBalancesPage.Click += miBalancesPage_Click;
             // 
             // miDebugging
             // 
@@ -1448,7 +1435,6 @@ namespace Sandwich.PortfolioManager.Forms
             miPhantomFinder.Size = new System.Drawing.Size(211, 22);
             miPhantomFinder.Text = "Phantom Finder";
             miPhantomFinder.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miPhantomFinder.Click += miPhantomFinder_Click;
             // 
             // miGenerateAPIKeys
             // 
@@ -1472,7 +1458,6 @@ namespace Sandwich.PortfolioManager.Forms
             miTradeHelpers.Size = new System.Drawing.Size(211, 22);
             miTradeHelpers.Text = "Trade Helpers";
             miTradeHelpers.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miTradeHelpers.Click += miTradeHelpers_Click;
             // 
             // miRateLimitExerciser
             // 
@@ -1625,7 +1610,6 @@ namespace Sandwich.PortfolioManager.Forms
             miThreadPerformance.Name = "miThreadPerformance";
             miThreadPerformance.Size = new System.Drawing.Size(473, 22);
             miThreadPerformance.Text = "Thread Performance";
-            miThreadPerformance.Click += miThreadPerformance_Click;
             // 
             // miBuffers
             // 
@@ -1674,7 +1658,6 @@ namespace Sandwich.PortfolioManager.Forms
             cashierToolStripMenuItem.Name = "cashierToolStripMenuItem";
             cashierToolStripMenuItem.Size = new System.Drawing.Size(473, 22);
             cashierToolStripMenuItem.Text = "Cashier";
-            cashierToolStripMenuItem.Click += cashierToolStripMenuItem_Click;
             // 
             // enableDisableAlgoChartsToolStripMenuItem
             // 
@@ -1703,7 +1686,6 @@ namespace Sandwich.PortfolioManager.Forms
             miAlgoHistoryTemp.Size = new System.Drawing.Size(211, 22);
             miAlgoHistoryTemp.Text = "AlgoHistory Temp";
             miAlgoHistoryTemp.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miAlgoHistoryTemp.Click += miAlgoHistoryTemp_Click;
             // 
             // algoCacheInspectorToolStripMenuItem
             // 
@@ -1748,7 +1730,6 @@ namespace Sandwich.PortfolioManager.Forms
             algoManagerToolStripMenuItem.Size = new System.Drawing.Size(211, 22);
             algoManagerToolStripMenuItem.Text = "Algo Manager";
             algoManagerToolStripMenuItem.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            algoManagerToolStripMenuItem.Click += algoManagerToolStripMenuItem_Click;
             // 
             // aPIToolStripMenuItem
             // 
@@ -1784,14 +1765,12 @@ namespace Sandwich.PortfolioManager.Forms
             miClientSideLoadKeys.Name = "miClientSideLoadKeys";
             miClientSideLoadKeys.Size = new System.Drawing.Size(186, 22);
             miClientSideLoadKeys.Text = "ClientSide: Load Keys";
-            miClientSideLoadKeys.Click += miClientSideLoadKeys_Click;
             // 
             // miAPIDebugging
             // 
             miAPIDebugging.Name = "miAPIDebugging";
             miAPIDebugging.Size = new System.Drawing.Size(186, 22);
             miAPIDebugging.Text = "Debugging";
-            miAPIDebugging.Click += miAPIDebugging_Click;
             // 
             // miAPiAlgos
             // 
@@ -1828,7 +1807,6 @@ namespace Sandwich.PortfolioManager.Forms
             miSWCurrencies.Size = new System.Drawing.Size(261, 30);
             miSWCurrencies.Text = "SW Currencies";
             miSWCurrencies.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miSWCurrencies.DropDownOpening += miSWCurrencies_DropDownOpening;
             // 
             // miSWInstruments
             // 
@@ -1842,7 +1820,6 @@ namespace Sandwich.PortfolioManager.Forms
             miSWInstruments.Size = new System.Drawing.Size(261, 30);
             miSWInstruments.Text = "SW Instruments";
             miSWInstruments.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miSWInstruments.DropDownOpening += miSWInstruments_DropDownOpening;
             // 
             // miCurrencyConverterPrices
             // 
@@ -1856,7 +1833,6 @@ namespace Sandwich.PortfolioManager.Forms
             miCurrencyConverterPrices.Size = new System.Drawing.Size(261, 30);
             miCurrencyConverterPrices.Text = "Currency Converter Prices";
             miCurrencyConverterPrices.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miCurrencyConverterPrices.DropDownOpening += miCurrencyConverterPrices_DropDownOpening;
             // 
             // miCurrencyConverterExchangeRates
             // 
@@ -1870,7 +1846,6 @@ namespace Sandwich.PortfolioManager.Forms
             miCurrencyConverterExchangeRates.Size = new System.Drawing.Size(261, 30);
             miCurrencyConverterExchangeRates.Text = "Currency Converter Exchange Rates";
             miCurrencyConverterExchangeRates.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miCurrencyConverterExchangeRates.DropDownOpening += miCurrencyConverterExchangeRates_DropDownOpening;
             // 
             // miCurrencyConverterMappings
             // 
@@ -1942,7 +1917,6 @@ namespace Sandwich.PortfolioManager.Forms
             theBusyBastardToolStripMenuItem.Name = "theBusyBastardToolStripMenuItem";
             theBusyBastardToolStripMenuItem.Size = new System.Drawing.Size(164, 22);
             theBusyBastardToolStripMenuItem.Text = "The Busy Bastard";
-            theBusyBastardToolStripMenuItem.Click += theBusyBastardToolStripMenuItem_Click;
             // 
             // simExchangeToolStripMenuItem
             // 
@@ -1993,7 +1967,6 @@ namespace Sandwich.PortfolioManager.Forms
             spreaderBotToolStripMenuItem.Name = "spreaderBotToolStripMenuItem";
             spreaderBotToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
             spreaderBotToolStripMenuItem.Text = "Spreader Bot";
-            spreaderBotToolStripMenuItem.Click += miComponent_Click;
             // 
             // orderTimingTestingToolStripMenuItem
             // 
@@ -2021,14 +1994,12 @@ namespace Sandwich.PortfolioManager.Forms
             customTradingToolStripMenuItem.Name = "customTradingToolStripMenuItem";
             customTradingToolStripMenuItem.Size = new System.Drawing.Size(211, 22);
             customTradingToolStripMenuItem.Text = "Custom Trade Testing";
-            customTradingToolStripMenuItem.Click += customTradeTestingToolStripMenuItem_Click;
             // 
             // builderCodesToolStripMenuItem
             // 
             builderCodesToolStripMenuItem.Name = "builderCodesToolStripMenuItem";
             builderCodesToolStripMenuItem.Size = new System.Drawing.Size(211, 22);
             builderCodesToolStripMenuItem.Text = "Builder Codes";
-            builderCodesToolStripMenuItem.Click += builderCodesToolStripMenuItem_Click;
             // 
             // priceDiscrepenciesToolStripMenuItem
             // 
@@ -2227,7 +2198,6 @@ namespace Sandwich.PortfolioManager.Forms
             miClearAll.Size = new System.Drawing.Size(124, 30);
             miClearAll.Text = "Clear All";
             miClearAll.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miClearAll.Click += miClearAll_Click;
             // 
             // toolStripSeparator8
             // 
@@ -2383,14 +2353,12 @@ namespace Sandwich.PortfolioManager.Forms
             miFeeBurn.Size = new System.Drawing.Size(165, 22);
             miFeeBurn.Text = "Binance Fee Burn";
             miFeeBurn.Visible = false;
-            miFeeBurn.Click += miFeeBurn_Click;
             // 
             // miOrderReconTesting
             // 
             miOrderReconTesting.Name = "miOrderReconTesting";
             miOrderReconTesting.Size = new System.Drawing.Size(210, 22);
             miOrderReconTesting.Text = "Order Recon Testing";
-            miOrderReconTesting.Click += miOrderReconTesting_Click;
             // 
             // miTaskManager
             // 

@@ -1,10 +1,17 @@
+using MITEVEX.Engine.UserInterface;
+using MITEVEX.Models.Interfaces.Algos.Execution;
+using MITEVEX.Models.UtilitiesModels;
 using Sandwich.CustomControls;
 using Sandwich.Forms;
+using Sandwich.Forms.ToastNotifications;
+using Sandwich.PortfolioManager.Forms.Algos;
+using Sandwich.PortfolioManager.Forms.Automation;
 using Sandwich.PortfolioManager.Forms.Debugging;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.ApiKeys.Forms;
 using Sandwich.SupportTools.Utilities;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Sandwich.PortfolioManager.Forms;
@@ -182,5 +189,74 @@ public partial class frmSandwich
         {
             try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(mi_SubAccountTransferClick)); } catch (Exception) { }
         }
+    }
+
+    /// <summary>
+    /// Shows the algo manager window (see _dockingFormDefaults).
+    /// </summary>
+    public Task ShowAlgoManager(ISessionAlgo? algo = null) => ShowDefaultWindow(typeof(frmSWAlgoManager));
+
+    private Task ShowAutomationStation() => ShowDefaultWindow(typeof(frmAutomationStation));
+
+    private Task TradeDOM() => ShowDefaultWindow(typeof(frmDOMTraderDMA));
+
+    private Task ShowDefaultWindow(Type formType) => CreateOrShowWindow(_dockingFormDefaults.First(x => x.FormType == formType));
+
+    /// <summary>
+    /// Opens another trade window laid out like the given layout when there is one. A floating one
+    /// opens at the given location and size.
+    /// </summary>
+    public async Task<DockContent> CreateNewDMAWindow(FormLayout? layout = null, DockState? dockState = null, Point? location = null, Size? size = null)
+    {
+        var defaults = _dockingFormDefaults.First(x => x.FormType == typeof(frmSWTradeDMA));
+        var dma = (frmSWTradeDMA)CreateDockingForm(typeof(frmSWTradeDMA));
+        if (layout != null)
+            await dma.SetFormLayout(layout);
+        if (dockState == DockState.Float && location != null)
+            dma.Show(dockPanel1, new Rectangle(location.Value, size ?? dma.Size));
+        else
+            dma.Show(dockPanel1, dockState ?? defaults.DockingState);
+        _lastShownDMAwindow = dma;
+        return dma;
+    }
+
+    /// <summary>
+    /// Opens another DOM window laid out like the given layout. A floating one opens at the given
+    /// location and size.
+    /// </summary>
+    public async Task<DockContent> CreateNewDOMWindow(FormLayout? layout = null, DockState? dockState = null, Point? location = null, Size? size = null)
+    {
+        var defaults = _dockingFormDefaults.First(x => x.FormType == typeof(frmDOMTraderDMA));
+        var dom = (frmDOMTraderDMA)CreateDockingForm(typeof(frmDOMTraderDMA));
+        if (layout != null)
+            await dom.SetFormLayout(layout);
+        if (dockState == DockState.Float && location != null)
+            dom.Show(dockPanel1, new Rectangle(location.Value, size ?? dom.Size));
+        else
+            dom.Show(dockPanel1, dockState ?? defaults.DockingState);
+        _lastShownDOMWindow = dom;
+        return dom;
+    }
+
+    private async void miNewDOMWindow_Click(object sender, EventArgs e)
+    {
+        try
+        {
+            await CreateNewDOMWindow();
+        }
+        catch (Exception ex)
+        {
+            try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(miNewDOMWindow_Click)); } catch (Exception) { }
+        }
+    }
+
+    /// <summary>
+    /// Warns, after an algo is created, that it runs while the connection is not online.
+    /// </summary>
+    public void CreateAndShowAlgoOnlineStatusToast(OnlineStatus status)
+    {
+        if (status == OnlineStatus.Online)
+            return;
+        ToastManager.Instance.ShowToast($"The internet connection is {status}: the algo may not reach the exchange.", ToastType.Warning);
     }
 }

@@ -31,6 +31,26 @@ namespace Sandwich.PortfolioManager.Forms
 {
     public partial class frmSandwich
     {
+        private frmBinanceFeeBurn? _frmBinanceFeeBurn;
+        private frmOrderReconTesting? _frmOrderReconTesting;
+        private frmCustomTradeTesting? _frmCustomTradeTesting;
+        private frmBuilderCodesTesting? _frmBuilderCodesTesting;
+
+        /// <summary>
+        /// Docking defaults of windows this tree does not hold (the log goes to the Task Manager's Logs).
+        /// </summary>
+        private List<DockingFormDefault> _olderDockingFormDefaults = new List<DockingFormDefault>
+        {
+                new DockingFormDefault { MenuItem = miLog,                              FormType = typeof(frmSWLog),                            DockingState = DockState.DockBottom,ShowFormOnInitialShow = true },
+                new DockingFormDefault { MenuItem = miWebsocketSummary,                 FormType = typeof(frmWebsocketSummary),                 DockingState = DockState.Document,  ShowFormOnInitialShow = false },
+                new DockingFormDefault { MenuItem = spreaderBotToolStripMenuItem,       FormType = typeof(frmSpreaderBot),                      DockingState = DockState.Document,  CloseOnExit = true },
+                new DockingFormDefault { MenuItem = miVanillaArbitrage,                 FormType = typeof(frmVanillaArbHolder),                 DockingState = DockState.Document,  CloseOnExit = true },
+                new DockingFormDefault { MenuItem = miOrderbookFileViewer,              FormType = typeof(frmOrderBookFileViewer),              DockingState = DockState.Document,  CloseOnExit = true },
+                new DockingFormDefault { MenuItem = miOrderbookViewer,                  FormType = typeof(frmOrderBookViewer),                  DockingState = DockState.Document,  CloseOnExit = true },
+                new DockingFormDefault { MenuItem = miZAPremium,                        FormType = typeof(frmZAPremium),                        DockingState = DockState.Document,  CloseOnExit = true },
+        };
+
+
         /// <inheritdoc cref="IEngineRequiredUserInterface.EngineReady"/>
         public void EngineReady()
         {
@@ -879,6 +899,406 @@ namespace Sandwich.PortfolioManager.Forms
             frmcurrencies.ShowDialog();
 
         }
+        /// <summary>
+        /// Shows cashier form in autoupdate mode
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void cashierToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            // Each click creates a separate cashier window with no owner.
+            var CashierUC = new ucCashier(ucCashier.CashierFormType.AutoAllocatorCashier);
+            var frmCashier = CashierUC.CreateForm();
+            frmCashier.Show();
+            frmCashier.BringToFront();
+        }
+
+        /// <summary>
+        /// Binance fee burning form
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void miFeeBurn_Click(object sender, EventArgs e)
+        {
+            // A disposed form cannot be reactivated, so it is replaced with a new one.
+            if (_frmBinanceFeeBurn != null && !_frmBinanceFeeBurn.IsDisposed)
+                _frmBinanceFeeBurn.ActivateFromParent();
+            else
+                _frmBinanceFeeBurn = new frmBinanceFeeBurn(this);
+        }
+
+        private void algoManagerToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            // The buffer opens before the prompt, so the 5 seconds promised in the message run
+            // from the menu click; time spent reading and answering the dialog uses up that
+            // window.
+            AddEventBufferForAlgoManager();
+
+            // Prompt
+            if (DialogResult.Yes == swMessageHelper.ShowMessageQuestionYesNo("Any algo run on Sandwich started within 5 seconds of this \"Start Algo\" click will be saved. Any other manually started algo will be " +
+                    "ignored. Continue?", "ATTENTION!"))
+            {
+                // This picks the selector whose Id is Guid.Empty, or null if there is none.
+                swEngine.Instance.CurrentAlgoSelector = swEngine.Instance.AlgoSelectors.FirstOrDefault(algoSelector => algoSelector.Id == Guid.Empty);
+                swEngine.Instance.SwitchAlg();
+                swMessageHelper.Refresh();
+            }
+            else
+            {
+                // Drop the event buffer
+                RemoveEventBufferForAlgoManager();
+            }
+        }
+
+        /// <summary>
+        /// clears all the rows grouped by type
+        /// </summary>
+        /// <param name="sender">the item raising the event</param>
+        /// <param name="e">the event arguments</param>
+        private void miClearAll_Click(object sender, EventArgs e)
+        {
+            // This resets the count but leaves the menu text unchanged.
+            _notificationCount = 0;
+
+            swMessageHelper.RunActionOnUiThread(() =>
+            {
+                // Only types 0 and 1 are cleared; type 2 controls stay.
+                for (var type = 0; type < 2; type++)
+                {
+                    // The type filter only matches ucOnlineStatus, because any other control
+                    // yields null and never equals the type, so the cast below cannot fail. ToList
+                    // copies the matches before any control is hidden.
+                    pnlPopUp.Controls
+                        .Cast<Control>()
+                        .Where(control => (control as ucOnlineStatus)?.Type == type)
+                        .ToList()
+                        .ForEach(control =>
+                        {
+                            var statusControl = (ucOnlineStatus)control;
+                            statusControl.CancelPopCountdown();
+                            _ = statusControl.CancelPopCountdownTextAsync();
+                            statusControl.HideStatus();
+                        });
+                }
+                // Positions are recomputed after hiding so the remaining controls close up.
+                AdjustControls();
+            });
+        }
+
+    private async void customTradeTestingToolStripMenuItem_Click(object sender, EventArgs e) {
+        try {
+            // A form opened with Show is disposed when closed, so a new one is created after that.
+            // Otherwise the existing instance is shown again, keeping a single window.
+            if (this._frmCustomTradeTesting == null || this._frmCustomTradeTesting.IsDisposed || this._frmCustomTradeTesting.Disposing) {
+                this._frmCustomTradeTesting = new frmCustomTradeTesting();
+            }
+            // Passing this makes the main window the owner, so the tool window stays in front of
+            // it and closes with it.
+            this._frmCustomTradeTesting.Show(this);
+        }
+        catch (Exception ex) {
+            try {
+                await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(customTradeTestingToolStripMenuItem_Click));
+            }
+            catch (Exception) {
+            }
+        }
+    }
+
+    private void miOrderReconTesting_Click(object sender, EventArgs e) {
+        try {
+            if (this._frmOrderReconTesting == null || this._frmOrderReconTesting.IsDisposed || this._frmOrderReconTesting.Disposing) {
+                this._frmOrderReconTesting = new frmOrderReconTesting();
+            }
+            this._frmOrderReconTesting.Show(this);
+        }
+        catch (Exception) {
+        }
+    }
+
+    private void builderCodesToolStripMenuItem_Click(object sender, EventArgs e) {
+        try {
+            if (this._frmBuilderCodesTesting == null || this._frmBuilderCodesTesting.IsDisposed || this._frmBuilderCodesTesting.Disposing) {
+                this._frmBuilderCodesTesting = new frmBuilderCodesTesting();
+            }
+            this._frmBuilderCodesTesting.Show(this);
+        }
+        catch (Exception) {
+        }
+    }
+
+        private void miTradeHelpers_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                frmTradeHelperViewer frm = new();
+                frm.Show();
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miTradeHelpers_Click)); }
+        }
+
+        private void miPhantomFinder_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                frmPhantom frm = new();
+                frm.Show();
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miPhantomFinder_Click)); }
+        }
+
+        private void miSWCurrencies_DropDownOpening(object sender, EventArgs e)
+        {
+            try
+            {
+                // The items are rebuilt on every opening, so the list follows whatever is
+                // initialised at that moment. Clearing first stops items piling up across
+                // openings.
+                this.miSWCurrencies.DropDownItems.Clear();
+                // Only initialised entries are listed. Distinct works here because Tuple compares
+                // by value, so several entries with the same exchange and site give a single menu
+                // item. The same rule is used by the instruments, prices and subscriptions menus
+                // below.
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                {
+                    ToolStripItem newItem = this.miSWCurrencies.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
+                    newItem.Click += new EventHandler(this.miSWCurrenciesDropdown_click);
+                    // The tuple stored in Tag is read back by the click handler, which casts it.
+                    // The two must keep the same type.
+                    newItem.Tag = item;
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miSWCurrencies_DropDownOpening)); }
+
+        }
+
+        private async void miSWCurrenciesDropdown_click(object sender, EventArgs e)
+        {
+            try
+            {
+                using (Sandwich.Forms.CurrencyDisplay.frmCurrencyDisplay frm = new Sandwich.Forms.CurrencyDisplay.frmCurrencyDisplay((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
+                {
+                    frm.ShowInTaskbar = false;
+                    frm.StartPosition = FormStartPosition.CenterParent;
+                    frm.ShowDialog();
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miSWCurrenciesDropdown_click)); }
+        }
+
+        private void miSWInstruments_DropDownOpening(object sender, EventArgs e)
+        {
+            try
+            {
+                this.miSWInstruments.DropDownItems.Clear();
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                {
+                    ToolStripItem newItem = this.miSWInstruments.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
+                    newItem.Click += new EventHandler(this.miSWInstrumentsDropdown_click);
+                    newItem.Tag = item;
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miSWInstruments_DropDownOpening)); }
+
+        }
+
+        private async void miSWInstrumentsDropdown_click(object sender, EventArgs e)
+        {
+            try
+            {
+                using (var frm = new Sandwich.PortfolioManager.Forms.Instruments.frmSWCurrencyPairs((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
+                {
+                    frm.ShowInTaskbar = false;
+                    frm.StartPosition = FormStartPosition.CenterParent;
+                    frm.ShowDialog();
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miSWInstrumentsDropdown_click)); }
+        }
+
+        private void miCurrencyConverterPrices_DropDownOpening(object sender, EventArgs e)
+        {
+            try
+            {
+                this.miCurrencyConverterPrices.DropDownItems.Clear();
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                {
+                    ToolStripItem newItem = this.miCurrencyConverterPrices.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
+                    newItem.Click += new EventHandler(this.miCurrencyConverterPricesDropdown_click);
+                    newItem.Tag = item;
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miCurrencyConverterPrices_DropDownOpening)); }
+
+        }
+
+        private async void miCurrencyConverterPricesDropdown_click(object sender, EventArgs e)
+        {
+            try
+            {
+                using (var frm = new Sandwich.PortfolioManager.Forms.Instruments.frmSWCurrencyPairPrices((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
+                {
+                    frm.ShowInTaskbar = false;
+                    frm.StartPosition = FormStartPosition.CenterParent;
+                    frm.ShowDialog();
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miCurrencyConverterPricesDropdown_click)); }
+        }
+
+        private void miViewSubscriptions_DropDownOpening(object sender, EventArgs e)
+        {
+            try
+            {
+                this.miViewSubscriptions.DropDownItems.Clear();
+                foreach (Tuple<ExchangeName, ExchangeSite> item in (from a in ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs() where a.Initialised select new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite)).Distinct().ToList())
+                {
+                    ToolStripItem newItem = this.miViewSubscriptions.DropDownItems.Add(item.Item1.ToString() + " | " + item.Item2.ToString());
+                    newItem.Click += new EventHandler(this.miViewSubscriptionsDropdown_click);
+                    newItem.Tag = item;
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex, nameof(miViewSubscriptions_DropDownOpening)); }
+
+        }
+
+        private async void miViewSubscriptionsDropdown_click(object sender, EventArgs e)
+        {
+            try
+            {
+                using (var frm = new Sandwich.Forms.Subscriptions.frmViewSubscription((Tuple<ExchangeName, ExchangeSite>)((ToolStripItem)sender).Tag))
+                {
+                    frm.ShowInTaskbar = false;
+                    frm.StartPosition = FormStartPosition.CenterParent;
+                    frm.ShowDialog();
+                }
+            }
+            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(miViewSubscriptionsDropdown_click)); }
+        }
+
+        protected async void automationsPopupToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            // GetInstance is awaited, so the popup check runs after the manager is available. Any
+            // exception from this async void handler is not caught.
+            AutomationManager automationManager = await AutomationManager.GetInstance();
+            automationManager.ShowPopupIfNecessary();
+        }
+
+        private async void miBalancesPage_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                await Task.Run(() =>
+                {
+                    new frmViewBalanceHistory().ShowDialog();
+                });
+            }
+            catch (Exception ex)
+            {
+                Loggers.Instance?.LoggerSync?.Error(ex);
+            }
+        }
+
+        private async void miACT_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                await Task.Run(() =>
+                {
+                    new frmACT().ShowFormMaximized();
+                });
+            }
+            catch (Exception ex)
+            {
+                Loggers.Instance?.LoggerSync?.Error(ex);
+            }
+        }
+
+      private async void miAlgoHistoryTemp_Click(object sender, EventArgs e)
+      {
+         try
+         {
+            frmAlgoHistoryTemp frm = new frmAlgoHistoryTemp();
+            frm.Show();
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, GetMethodName()); } catch { }
+         }
+      }
+
+      private async void miThreadPerformance_Click(object sender, EventArgs e)
+      {
+         try
+         {
+            frmThreadPerformanceMeasurer frm = new frmThreadPerformanceMeasurer();
+            frm.Show();
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, GetMethodName()); } catch { }
+         }
+      }
+
+      private async void miClientSideLoadKeys_Click(object sender, EventArgs e)
+      {
+         try
+         {
+            frmClientSideLoadKeys frm = new frmClientSideLoadKeys();
+            frm.Show();
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex.Message, GetMethodName()); } catch { }
+         }
+      }
+
+      private async void miAPIDebugging_Click(object sender, EventArgs e)
+      {
+         try
+         {
+            frmAPIDebugging frm = new frmAPIDebugging();
+            frm.Show();
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, GetMethodName()); } catch { }
+         }
+      }
+
+      private async void theBusyBastardToolStripMenuItem_Click(object sender, EventArgs e)
+      {
+         try
+         {
+            frmBusyBastard frm = new frmBusyBastard();
+            frm.Show();
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, GetMethodName()); } catch { }
+         }
+      }
+
+        private async void miMarketCandleHistoryToDb_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                var frm = new Sandwich.PortfolioManager.Forms.Testing.frmMarketCandleHistory();
+                frm.Show();
+            }
+            catch (Exception ex)
+            {
+                try
+                {
+                    await WinFormsServiceProvider.Logger.Error(ex, "miMarketCandleHistoryToDb_Click");
+                }
+                catch (Exception)
+                {
+
+                }
+            }
+        }
+
         #endregion
         #endregion
     }

@@ -90,7 +90,6 @@ namespace Sandwich.PortfolioManager.Forms
         private bool _telegramIsSpamming = false;
         private int _objectDisposedExceptionCounter = 0;
 
-        private frmBinanceFeeBurn? _frmBinanceFeeBurn;
 
         private frmUPbitOrderbookTester? _obTester;
         private frmSyncOrderTesting? _orderTimingTester;
@@ -103,15 +102,12 @@ namespace Sandwich.PortfolioManager.Forms
         private Stopwatch? _stopwatch3;
         private System.Windows.Forms.Timer? _priority3Timer;
 
-        private frmOrderReconTesting? _frmOrderReconTesting;
 
         private frmOrderbookDeltasTest? _frmOrderbookDeltasTest;
 
         private frmJsonVersionMapper? _frmJsonMapper;
 
-        private frmCustomTradeTesting? _frmCustomTradeTesting;
 
-        private frmBuilderCodesTesting? _frmBuilderCodesTesting;
 
         private frmPriceDiscrepencies? _frmPriceDiscrepencies;
 
@@ -313,91 +309,9 @@ namespace Sandwich.PortfolioManager.Forms
 
         #endregion
 
-        /// <summary>
-        /// Shows cashier form in autoupdate mode
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void cashierToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // Each click creates a separate cashier window with no owner.
-            var CashierUC = new ucCashier(ucCashier.CashierFormType.AutoAllocatorCashier);
-            var frmCashier = CashierUC.CreateForm();
-            frmCashier.Show();
-            frmCashier.BringToFront();
-        }
 
-        /// <summary>
-        /// Binance fee burning form
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void miFeeBurn_Click(object sender, EventArgs e)
-        {
-            // A disposed form cannot be reactivated, so it is replaced with a new one.
-            if (_frmBinanceFeeBurn != null && !_frmBinanceFeeBurn.IsDisposed)
-                _frmBinanceFeeBurn.ActivateFromParent();
-            else
-                _frmBinanceFeeBurn = new frmBinanceFeeBurn(this);
-        }
 
-        private void algoManagerToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // The buffer opens before the prompt, so the 5 seconds promised in the message run
-            // from the menu click; time spent reading and answering the dialog uses up that
-            // window.
-            AddEventBufferForAlgoManager();
 
-            // Prompt
-            if (DialogResult.Yes == swMessageHelper.ShowMessageQuestionYesNo("Any algo run on Sandwich started within 5 seconds of this \"Start Algo\" click will be saved. Any other manually started algo will be " +
-                    "ignored. Continue?", "ATTENTION!"))
-            {
-                // This picks the selector whose Id is Guid.Empty, or null if there is none.
-                swEngine.Instance.CurrentAlgoSelector = swEngine.Instance.AlgoSelectors.FirstOrDefault(algoSelector => algoSelector.Id == Guid.Empty);
-                swEngine.Instance.SwitchAlg();
-                swMessageHelper.Refresh();
-            }
-            else
-            {
-                // Drop the event buffer
-                RemoveEventBufferForAlgoManager();
-            }
-        }
-
-        /// <summary>
-        /// clears all the rows grouped by type
-        /// </summary>
-        /// <param name="sender">the item raising the event</param>
-        /// <param name="e">the event arguments</param>
-        private void miClearAll_Click(object sender, EventArgs e)
-        {
-            // This resets the count but leaves the menu text unchanged.
-            _notificationCount = 0;
-
-            swMessageHelper.RunActionOnUiThread(() =>
-            {
-                // Only types 0 and 1 are cleared; type 2 controls stay.
-                for (var type = 0; type < 2; type++)
-                {
-                    // The type filter only matches ucOnlineStatus, because any other control
-                    // yields null and never equals the type, so the cast below cannot fail. ToList
-                    // copies the matches before any control is hidden.
-                    pnlPopUp.Controls
-                        .Cast<Control>()
-                        .Where(control => (control as ucOnlineStatus)?.Type == type)
-                        .ToList()
-                        .ForEach(control =>
-                        {
-                            var statusControl = (ucOnlineStatus)control;
-                            statusControl.CancelPopCountdown();
-                            _ = statusControl.CancelPopCountdownTextAsync();
-                            statusControl.HideStatus();
-                        });
-                }
-                // Positions are recomputed after hiding so the remaining controls close up.
-                AdjustControls();
-            });
-        }
 
 
         #region OS Event (Shutdown, mouse move)
@@ -416,7 +330,7 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 // Message 3 is the move notification this log line reports.
                 case 3:
-                    LogIt.LogWarning($"Sandwich app was moved (to deal with screen issues)");
+                    _ = ServiceProviders.WinFormsServiceProvider.Logger.Warn($"Sandwich app was moved (to deal with screen issues)");
                     Screen.FromRectangle(Bounds);
                     break;
                 // Handling the end-session query by closing runs FormClosing, so a logged-in user

@@ -711,7 +711,7 @@ namespace Sandwich.PortfolioManager.Forms
 				return;
 			}
 
-			await frmSandwich.RunningInstance.TrySelectInstrumnetOnDMA(row.Row.Instrument);
+			await frmSandwich.RunningInstance.ShowTradeDMA(row.Row.Instrument);
 		}
 
 		private async Task FavColClick(object dataRow)
@@ -843,7 +843,7 @@ namespace Sandwich.PortfolioManager.Forms
 					return;
 				}
 
-				await frmSandwich.RunningInstance.TrySelectInstrumnetOnDMA(favourite.Instrument);
+				await frmSandwich.RunningInstance.ShowTradeDMA(favourite.Instrument);
 			}
 			catch (Exception ex)
 			{

@@ -120,7 +120,7 @@ public static class SharedDisplayAlgoUIHelper
         if (instrumentKind == InstrumentKind.None)
             return;
 
-        await frmSandwich.RunningInstance.TradeDMA(apiKey, symbolExchange, instrumentKind, true);
+        await frmSandwich.RunningInstance.ShowTradeDMA(apiKey, symbolExchange, instrumentKind, true);
     }
 
     public static bool AccountBusyLoading(DisplayAlgo displayAlgo)

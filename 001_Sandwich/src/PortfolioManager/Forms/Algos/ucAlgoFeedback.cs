@@ -178,9 +178,9 @@ public partial class ucAlgoFeedback : UserControl, IAlgoInsight
     {
         BackColor = ThemeColors.AlgoMetrics_BackColor;
 
-        pnlHeader.ApplyColorSchemeToHeaderPanel();
+        ThemeHeaderPanel.ApplyColorSchemeToHeaderPanel(pnlHeader);
 
-        dgvAlgoLog.ApplyColorSchemeToDGV();
+        ThemeDGV.ApplyColorSchemeToDGV(dgvAlgoLog);
         dgvAlgoLog.BackgroundColor = ThemeColors.AlgoMetrics_BlockBackColor;
         dgvAlgoLog.ColumnHeadersDefaultCellStyle.BackColor = ThemeColors.AlgoMetrics_BlockBackColor;
         dgvAlgoLog.ColumnHeadersDefaultCellStyle.SelectionBackColor = ThemeColors.AlgoMetrics_BlockBackColor;

@@ -236,11 +236,6 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     uc = new ucAlgoOrders();
                     uc.Padding = new Padding(0, 4, 0, 0);
                     return uc;
-                case AlgoInsightView.OrdersAudit:
-                    uc = new SupportTools.OrderAudits.ucOrderAuditSummary();
-                    ((SupportTools.OrderAudits.ucOrderAuditSummary)uc).ShowFilters = false;
-                    uc.Padding = new Padding(0, 3, 0, 0);
-                    return uc;
                 case AlgoInsightView.Feedback:                    
                     uc = new ucAlgoFeedback();
                     ((ucAlgoFeedback)uc).ShowTitle = false;

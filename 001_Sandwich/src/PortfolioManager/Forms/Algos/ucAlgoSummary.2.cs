@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.Interfaces.Algos.Execution;
+using Sandwich.CustomControls;
+using Sandwich.ServiceProviders;
 
 namespace Sandwich.PortfolioManager.Forms.Algos
 {
@@ -113,74 +115,34 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 		{
 			try
 			{
-				var subscription = SubscriptionService.Instance?.Subscription;
-				if (subscription == null)
-				{
-					SandwichMessageBox.ShowError("Cannot create algorithm, no Sandwich subscription is in place.");
+				if (algo.MainAlgo.Algo is null)
 					return;
-				}
 
-				// A non-empty limitation text blocks the clone and is shown to the user.
-				if (_tp is not null)
-				{
-					string limitation = await _tp.IsAbleToStartTriggerAlgo();
-					if (!string.IsNullOrWhiteSpace(limitation))
-					{
-						SandwichMessageBox.ShowError(limitation);
-						return;
-					}
-				}
+				// Full clone uses the whole order size; remaining uses the outstanding volume,
+				// e.g. 1000 ordered, 400 filled gives 600.
+				var prms = await WinFormsServiceProvider.ExecutionAlgoHelper.CloneAlgoParameters(algo.MainAlgo.Algo, remainingQty);
+				var info = algo.MainAlgo.Algo.GetAlgoInfo();
 
-				// Full clone uses the linked order size; remaining uses OrderQuantity minus
-				// FilledQuantity, e.g. 1000 ordered, 400 filled gives 600.
-				double qty = algo.MainAlgo.Os_Linked.OrderSize;
-				if (remainingQty)
-					qty = algo.MainAlgo.AlgoOrder.OrderQuantity - algo.MainAlgo.AlgoOrder.FilledQuantity;
+				(bool isSuccessful, ISessionAlgo algo2, _) = await WinFormsServiceProvider.ExecutionAlgoHelper.InstantiateSessionAlgo(info.AlgoName, info.ApiKeyUniqueId);
+				if (!isSuccessful)
+					return;
 
-				// delayStart keeps the clone idle so the user can edit it in the dialog first; it
-				// starts only after OK.
-				var res = await algo.MainAlgo.Algo.Clone(qty, algo.MainAlgo.ClientName, delayStart: true, inheritUI: true, customUserSettings: null);
+				// The clone is shown in the algo confirmation first; Create & Start starts it,
+				// Create only creates it, and any other result abandons it.
+				using var content = new frmAlgoConfirmation(info.AlgoName.ToString(), prms);
+				var dr = content.ShowDialog();
+				if (dr != DialogResult.Yes && dr != DialogResult.Continue)
+					return;
 
+				var res = await algo2.Create(prms, info.CreationSource);
 				if (!res.Success)
 				{
-					SandwichMessageBox.ShowError(res.Message);
+					swMessageBox.Show(res.ErrorMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 
-				if (res.CloneAlgo is not ISessionAlgo algo2)
-					return;
-
-				// Config and trigger are copied after cloning so the new algo runs with the
-				// source's settings rather than defaults.
-				res.CloneAlgo.Config = algo.MainAlgo.Algo.Config;
-				res.CloneAlgo.InheritAlgoTrigger(algo.MainAlgo.Algo);
-
-				// Without a trading session manager the edit dialog cannot be built, so the clone
-				// is left unstarted.
-				if (WindowsManager.Instance.Managers?.GetManager(MITEVEX.Engine.GUIData.SessionType.TradingSession) is not TradingSessionManager trading)
-					return;
-				
-				TradingSessionForm? ts = trading.ActiveSessionForm;
-				
-				// With no active trading form, a form is opened for the clone's symbol on the
-				// exchange of the active DMA session, if one exists; otherwise ts stays null and
-				// goes to the dialog as null.
-				if (ts == null)
-				{
-					TradingSessionForm? charting = WindowsManager.Instance.Managers?.GetManager(MITEVEX.Engine.GUIData.SessionType.DMASession)?.ActiveSessionForm as TradingSessionForm;
-					charting?.DisplaySessionForm();
-					
-					if (charting is not null)
-						ts = trading.CreateTradingSessionForm(algo2.Symbol, exch: charting.EngineSession?.Exchange);
-				}
-				
-				var content = new EditDMAAlgoUserControl(ts, algo2, algo.MainAlgo.IsBuy);
-				
-				// Any result other than OK abandons the clone without starting it.
-				if (DialogForm.Show("Edit Algorithm", content, true, true, false) != DialogResult.OK)
-					return;
-
-				await res.CloneAlgo.StartAlgo();
+				if (dr == DialogResult.Yes)
+					await algo2.Start();
 			}
 			catch (Exception ex)
 			{
@@ -192,50 +154,35 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 		{
 			try
 			{
-				var subscription = SubscriptionService.Instance?.Subscription;
-				if (subscription == null)
-				{
-					SandwichMessageBox.ShowError("Cannot clone algorithm, no Sandwich subscription is in place.");
+				if (algo.MainAlgo.Algo is null)
 					return;
-				}
 
-				if (_tp is not null)
-				{
-					string limitation = await _tp.IsAbleToStartTriggerAlgo();
-					if (!string.IsNullOrWhiteSpace(limitation))
-					{
-						SandwichMessageBox.ShowError(limitation);
-						return;
-					}
-				}
-
-				double currentQty = algo.MainAlgo.Os_Linked.OrderSize;
+				decimal currentQty = algo.OrderQty;
 				// Starts as the outstanding volume; for a full clone the filled part is added
-				// back, giving OrderQuantity.
-				double remainingQty = algo.MainAlgo.AlgoOrder.OrderQuantity - algo.MainAlgo.AlgoOrder.FilledQuantity;
+				// back, giving the order quantity.
+				decimal remainingQty = algo.OrderQty - algo.FilledQty;
 				if (!outstandingVolumeOnly)
-					remainingQty += algo.MainAlgo.AlgoOrder.FilledQuantity;
+					remainingQty += algo.FilledQty;
 
-				// Only asks when the computed quantity is below the linked order size; OK takes
-				// the smaller quantity, Cancel keeps the full size.
+				// Only asks when the computed quantity is below the order size; OK takes the
+				// smaller quantity, Cancel keeps the full size.
+				var useOutstandingVolume = false;
 				if (remainingQty < currentQty)
 				{
-					if (SandwichMessageBox.Show($"It looks like a portion of this order has already executed.\r\n\r\nOk to clone using total qty {remainingQty}{(outstandingVolumeOnly ? " (outstanding volume only)" : string.Empty)} or Cancel to clone using full order qty of {currentQty}?", "Warning Partial Clone", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
-						currentQty = remainingQty;
+					if (swMessageBox.Show($"It looks like a portion of this order has already executed.\r\n\r\nOk to clone using total qty {remainingQty}{(outstandingVolumeOnly ? " (outstanding volume only)" : string.Empty)} or Cancel to clone using full order qty of {currentQty}?", "Warning Partial Clone", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
+						useOutstandingVolume = true;
 				}
 
-				var res = await algo.MainAlgo.Algo.Clone(currentQty, algo.MainAlgo.ClientName, delayStart: true, inheritUI: true, customUserSettings: null);
+				var res = await WinFormsServiceProvider.ExecutionAlgoHelper.CloneAlgoFrom(algo.MainAlgo.Algo, useOutstandingVolume, algo.CreationSource);
 				
 				if (res.Success)
 				{
-					res.CloneAlgo.Config = algo.MainAlgo.Algo.Config;
-					res.CloneAlgo.InheritAlgoTrigger(algo.MainAlgo.Algo);
-
-					await res.CloneAlgo.StartAlgo();
+					if (WinFormsServiceProvider.ExecutionAlgoManager.TryGetSessionAlgo(Guid.Parse(res.Guid), out var cloneAlgo))
+						await cloneAlgo.Start();
 				}
 				else
 				{
-					SandwichMessageBox.ShowError(res.Message);
+					swMessageBox.Show(res.ErrorMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 			}
@@ -263,7 +210,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			if (row.MainAlgo.Algo is not ISessionAlgo target)
 				return false;
 
-			if (target.State != AlgorithmState.Running)
+			if (target.GetAlgoInfo().State != AlgorithmState.Running)
 				return false;
 
 			algo = target;
@@ -277,10 +224,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
 			// Unsubscribes from static events and releases the buffer even when disposing is
 			// false, so the control is not kept alive by them.
-			DOM_Algos.Instance.DisplayListUpdated -= Instance_DisplayListUpdated;
-			SandwichManager.Instance.OnAccountsChanged -= Instance_OnAccountsChanged;
+			DOM_Algos.Instance.UnSubscribeToAutomationReadyStateChanged(_algoDomBufferId);
 			ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
-			BufferManager.Instance.DisposeOfBuffer(_algoDomBuffer);
 			
 			base.Dispose(disposing);
 		}
@@ -310,6 +255,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			miCloneEditRemaining = new CustomControls.swToolStripMenuItem();
 			toolStripSeparator2 = new ToolStripSeparator();
 			miMoveToAutomation = new CustomControls.swToolStripMenuItem();
+			dgv = new DataGridView();
 			pnlHeader.SuspendLayout();
 			cmsOptions.SuspendLayout();
 			SuspendLayout();
@@ -611,10 +557,48 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			miMoveToAutomation.Text = "Move to Automation";
 			miMoveToAutomation.Click += miMoveToAutomation_Click;
 			// 
+			// dgv
+			// 
+			dgv.AllowUserToAddRows = false;
+			dgv.AllowUserToDeleteRows = false;
+			dgv.AllowUserToResizeRows = false;
+			dgv.AutoGenerateColumns = false;
+			dgv.BorderStyle = BorderStyle.None;
+			dgv.CellBorderStyle = DataGridViewCellBorderStyle.None;
+			dgv.ColumnHeadersVisible = false;
+			dgv.Columns.AddRange(new DataGridViewColumn[] {
+				new DataGridViewTextBoxColumn { HeaderText = "Bar", Width = 4 },
+				new DataGridViewTextBoxColumn { DataPropertyName = "Symbol", Width = 130 },
+				new DataGridViewTextBoxColumn { DataPropertyName = "Account", Width = 130 },
+				new DataGridViewTextBoxColumn { DataPropertyName = "OrderQty", Width = 120 },
+				new DataGridViewTextBoxColumn { DataPropertyName = "FilledQty", Width = 120 },
+				new DataGridViewTextBoxColumn { DataPropertyName = "State", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill },
+				new DataGridViewTextBoxColumn { DataPropertyName = "Button", Width = 70 },
+				new DataGridViewTextBoxColumn { DataPropertyName = "ColumnOptions", Width = 30 } });
+			dgv.Dock = DockStyle.Fill;
+			dgv.MultiSelect = false;
+			dgv.Name = "dgv";
+			dgv.ReadOnly = true;
+			dgv.RowHeadersVisible = false;
+			dgv.RowTemplate.Height = 46;
+			dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+			dgv.TabIndex = 8;
+			dgv.CellMouseClick += Dgv_CellMouseClick;
+			dgv.CellMouseDoubleClick += Dgv_CellMouseDoubleClick;
+			dgv.CellMouseDown += Dgv_CellMouseDown;
+			dgv.CellMouseLeave += Dgv_CellMouseLeave;
+			dgv.CellMouseMove += Dgv_CellMouseMove;
+			dgv.CellMouseUp += Dgv_CellMouseUp;
+			dgv.CellPainting += Dgv_CellPainting;
+			dgv.DataError += Dgv_DataError;
+			dgv.RowPostPaint += Dgv_RowPostPaint;
+			dgv.SelectionChanged += Dgv_SelectionChanged;
+			// 
 			// ucAlgoSummary
 			// 
 			AutoScaleDimensions = new SizeF(7F, 15F);
 			AutoScaleMode = AutoScaleMode.Font;
+			Controls.Add(dgv);
 			Controls.Add(pnlHeader);
 			Name = "ucAlgoSummary";
 			Size = new Size(667, 552);

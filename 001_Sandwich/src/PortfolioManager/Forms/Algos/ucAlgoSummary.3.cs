@@ -2,6 +2,7 @@ using Sandwich.ServiceProviders;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MITEVEX.Engine.Algos.Execution;
+using MITEVEX.Utilities.Algos;
 using HtmlAgilityPack;
 using System.Net.Http.Json;
 using MITEVEX.Engine.Exchanges;
@@ -57,9 +58,9 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     fieldsToNotify.TryAdd(nameof(Type), "");
                     fieldsToNotify.TryAdd(nameof(Symbol), "");
                 }
-                if (Name != algo.AlgoName)
+                if (Name != algo.AlgoName.ToString())
                 {
-                    Name = algo.AlgoName;
+                    Name = algo.AlgoName.ToString();
                     fieldsToNotify.TryAdd(nameof(Name), "");
                 }
                 if (Exchange != algo.Exchange)
@@ -77,14 +78,14 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     Account = algo.AccountName;
                     fieldsToNotify.TryAdd(nameof(Account), "");
                 }
-                if (OrderQty != algo.TotalOrderVolume)
+                if (OrderQty != (algo.TotalOrderVolume ?? 0))
                 {
-                    OrderQty = algo.TotalOrderVolume;
+                    OrderQty = algo.TotalOrderVolume ?? 0;
                     fieldsToNotify.TryAdd(nameof(OrderQty), "");
                 }
-                if (FilledQty != algo.FilledQuantity)
+                if (FilledQty != (algo.FilledQuantity ?? 0))
                 {
-                    FilledQty = algo.FilledQuantity;
+                    FilledQty = algo.FilledQuantity ?? 0;
                     fieldsToNotify.TryAdd(nameof(FilledQty), "");
                 }
                 if (State != algo.State)
@@ -108,44 +109,9 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                     fieldsToNotify.TryAdd(nameof(BaseCurrency), "");
                 }
 
-                // MainAlgo must be set before the button is worked out, because the account
-                // helpers read MainAlgo.Algo.ApiKeyUniqueId.
                 MainAlgo = algo;
 
-                // The order of checks matters. Cleared algos always offer Delete. For historic
-                // algos, a missing account comes before loading, and loading comes before the
-                // open-orders lookup, so orders are only checked on a loaded account.
-                AlgoButtonText buttonText = AlgoButtonText.None;
-                if (algo.IsCleared)
-                {
-                    buttonText = AlgoButtonText.Delete;
-                }
-                else if (algo.Algo is IHistoricAlgo historicAlgo)
-                {
-                    if (!historicAlgo.HadUnfilledOrders)
-                        buttonText = AlgoButtonText.Delete;
-                    else if (!AccountExists())
-                        buttonText = AlgoButtonText.LoadAccount;
-                    else if (AccountBusyLoading())
-                        buttonText = AlgoButtonText.Loading;
-                    else if (HistoricAlgoHasOpenOrders())
-                        buttonText = AlgoButtonText.CancelOrders;
-                    else
-                        buttonText = AlgoButtonText.Delete;
-                }
-                else if (algo.Algo is ISessionAlgo sessionAlgo)
-                {
-                    // For session algos, the run state wins over unfilled orders. CancelOrders is
-                    // offered only when the algo is neither Stopped nor Started.
-                    if (algo.State == AlgorithmState.Stopped)
-                        buttonText = AlgoButtonText.Start;
-                    else if (algo.State == AlgorithmState.Running)
-                        buttonText = AlgoButtonText.Stop;
-                    else if (sessionAlgo.HasUnfilledOrders)
-                        buttonText = AlgoButtonText.CancelOrders;
-                    else
-                        buttonText = AlgoButtonText.Clear;
-                }
+                AlgoButtonText buttonText = SharedDisplayAlgoUIHelper.GetButtonText(algo);
                 if (Button != buttonText)
                 {
                     Button = buttonText;
@@ -157,34 +123,6 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 return fieldsToNotify.Keys.ToList();
             }
 
-            /// <summary>
-            /// A missing account counts as not loading. AccountExists is checked first, so that
-            /// case does not reach here.
-            /// </summary>
-            private bool AccountBusyLoading()
-            {
-                var account = SandwichManager.Instance.GetAccounts().FirstOrDefault(x => x.Key.UniqueId == MainAlgo.Algo.ApiKeyUniqueId);
-                if (account == null)
-                    return false;
-                return new List<SandwichManager_Account_Status>() { SandwichManager_Account_Status.Refreshing, SandwichManager_Account_Status.Connecting, SandwichManager_Account_Status.Reconnecting }.Contains(account.Status);
-            }
-
-            private bool AccountExists()
-            {
-                return SandwichManager.Instance.GetAccounts().Exists(x => x.Key.UniqueId == MainAlgo.Algo.ApiKeyUniqueId);
-            }
-            /// <summary>
-            /// An open order is one that is active on the algo's account and whose ClientOrderId
-            /// belongs to the algo.
-            /// </summary>
-            private bool HistoricAlgoHasOpenOrders()
-            {
-                var account = SandwichManager.Instance.GetAccounts().FirstOrDefault(x => x.Key.UniqueId == MainAlgo.Algo.ApiKeyUniqueId);
-                if (account == null)
-                    return false;
-                //Need to check if account has active orders associated with the algo
-                return account.Orders.Where(x => x.IsActive()).Where(x => MainAlgo.Algo.ClientOrderIds.Contains(x.ClientOrderId)).Any();
-            }
         }
 
         #endregion
@@ -193,73 +131,22 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
         /// <summary>
         /// Cancels open orders for the given algos. Simulation goes through the DOM instead of the
-        /// exchange. Otherwise session algos cancel their own orders, while historic algos have
-        /// their active orders collected per account and sent as one batch.
+        /// exchange. Otherwise session algos cancel their own orders.
         /// </summary>
         private async Task CancelOpenOrdersOnAlgos(List<DisplayAlgo> algos)
         {
             if (_simmulation)
             {
-                DOM_Algos.Instance.Sim_CancelOpenOrdersOnAlgos(algos);
+                algos.ForEach(DOM_Algos.Instance.Sim_CancelOpenOrdersOnAlgos);
             }
             else
             {
                 //Tell All SessionAlgos to cancel their Open Orders.
-                foreach (var sessionAlgo in WinFormsServiceProvider.ExecutionAlgoManager.GetSessionAlgos().Where(x => algos.Count(y => y.AlgoGuid == x.Guid) == 1))
-                    await sessionAlgo.CancelAllOpenOrders();
-
-                //Tell Historical algos to cancel their orders
-                var historicAlgos = (await WinFormsServiceProvider.ExecutionAlgoManager.GetLiteHistoricalAlgos()).Where(x => algos.Count(y => y.AlgoGuid == x.Guid) == 1);
-                // With no historic algos there is nothing to batch, mark or refresh, so this
-                // returns before the grid reset at the end.
-                if (!historicAlgos.Any())
-                    return;
-
-                var accounts = SandwichManager.Instance.GetAccounts();
-                var ordersByAccount = new Dictionary<string, List<SWOrder>>();
-                foreach (var historicAlgo in historicAlgos)
-                {
-                    // A historic algo whose account is not loaded is skipped. It is still marked
-                    // as having no unfilled orders below, even though none of its orders were
-                    // cancelled.
-                    var account = accounts.Where(x => x.Key.UniqueId == historicAlgo.ApiKeyUniqueId).FirstOrDefault();
-                    if (account == null)
-                        continue;
-                    var orders = account.Orders.Where(x => x.IsActive()).Where(x => historicAlgo.ManagesClientOrderId(x.ClientOrderId)).ToList();
-                    // Orders are grouped by account UniqueId, so several algos on one account add
-                    // to a single list. Each cancel request carries that key.
-                    if (ordersByAccount.TryGetValue(account.Key.UniqueId, out var accountOrders))
-                        accountOrders.AddRange(orders);
-                    else
-                        ordersByAccount.Add(account.Key.UniqueId, orders);
-                }
-
-                var cancelOrders = new List<SWCancelOrder>();
-                foreach (var kvp in ordersByAccount)
-                {
-                    foreach (var order in kvp.Value)
-                        cancelOrders.Add(new SWCancelOrder() { ApiKeyUniqueId = kvp.Key, OrderId = order.Id, OrderActionSource = OrderActionSource.SpecificBotStop });
-                }
-                // All cancels go out in one call before any algo is marked, so the marking below
-                // never runs ahead of the cancel request.
-                await SandwichManager.Instance.CancelOrders(cancelOrders);
-                // The short pause gives account order state time to change before the rows are
-                // rebuilt. Without it, HistoricAlgoHasOpenOrders could still see the orders as
-                // active and show CancelOrders again.
-                await Task.Delay(500);
-
-                //Mark algos as having no unfilled orders
-                foreach (var historicAlgo in historicAlgos)
-                {
-                    // The flag must be cleared before the change notification and the grid reset.
-                    // Otherwise UpdateAlgo still reads HadUnfilledOrders as true.
-                    await WinFormsServiceProvider.ExecutionAlgoManager.MarkHistoricalAlgoAsNoUnfilledOrders(historicAlgo.Guid);
-                    //Call algo changes on the manager
-                    DOM_Algos.Instance.ManuallyNotifyAlgoChanged(historicAlgo.Guid);
-                }
+                foreach (var sessionAlgo in WinFormsServiceProvider.ExecutionAlgoManager.GetSessionAlgos().Where(x => algos.Count(y => y.AlgoGuid == x.GetAlgoGuid()) == 1))
+                    await DOM_Algos.Instance.OnAlgoInfo(await sessionAlgo.CancelAllOpenOrdersForAlgoInTerminalStateAndReturnAlgoInfo());
 
                 //Force a reset on the row states
-                this.UpdateAlgos(DOM_Algos.Instance.GetDisplayList());
+                await this.UpdateAlgos(DOM_Algos.Instance.GetDisplayList());
             }
         }
 

@@ -8,6 +8,8 @@ using System.Windows.Forms;
 using Sandwich.CustomControls;
 using WeifenLuo.WinFormsUI.Docking;
 using MITEVEX.Engine.Algos.Execution;
+using MITEVEX.Utilities.Algos;
+using MITEVEX.Models.UIModels;
 using MITEVEX.Engine.Logging;
 using Sandwich.PortfolioManager.Forms.Automation;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
@@ -28,7 +30,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 		{
 			// Marshals onto the UI thread, because the binding lists feed the grid and must only
 			// be touched there.
-			await Invoke(() => UpdateAlgos(algos));
+			await (Task)Invoke(() => UpdateAlgos(algos));
 			return;
 		}
 
@@ -39,111 +41,21 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 
 		try
 		{
-			// Matches each incoming algo against the OtherAlgos of every summary, so an algo is
-			// found even when it is not the main algo of its row.
+			// Rows are kept per algo guid, so selection and row state survive the refresh.
 			void updateAlgos(
 				BindingList<AlgoDisplaySummary> bindingList,
 				List<DisplayAlgo>               localAlgos
 			) {
-				var needsSort = false;
-
-				var displaySummaries = bindingList.ToList();
-
-				for (var i = 0; i < localAlgos.Count; i++)
-				{
-					var displayAlgo = localAlgos[i];
-
-					var algoUpdated = false;
-
-					for (var j = 0; j < displaySummaries.Count; j++)
-					{
-						var algoSummary = displaySummaries[j];
-
-						for (var k = 0; k < algoSummary.OtherAlgos.Count; k++)
-						{
-							var summaryAlgo = algoSummary.OtherAlgos[k];
-
-							if (displayAlgo.IdentifierNumber != summaryAlgo.IdentifierNumber)
-								continue;
-
-							// Any change in status, acknowledgement, completion, update number or
-							// order type can move the row, so a full re-sort is requested.
-							needsSort    |= summaryAlgo.SetUpdatedAlgo(displayAlgo);
-							algoUpdated  =  true;
-							needsSort    |= summaryAlgo.MainAlgo.ExecutionAlgosUpdateNumber != algoSummary.MainAlgo.ExecutionAlgosUpdateNumber;
-							needsSort    |= summaryAlgo.MainAlgo.CompletionInformationNumber != algoSummary.MainAlgo.CompletionInformationNumber;
-							needsSort    |= summaryAlgo.MainAlgo.ExecutionStatus             != algoSummary.MainAlgo.ExecutionStatus;
-							needsSort    |= summaryAlgo.MainAlgo.AcknowledgementStatus       != algoSummary.MainAlgo.AcknowledgementStatus;
-							needsSort    |= summaryAlgo.OrderType                            != algoSummary.OrderType;
-							break;
-						}
-
-						if (algoUpdated)
-							break;
-					}
-
-					if (!algoUpdated)
-					{
-						// An unmatched algo becomes a new summary row, and the sort order must
-						// then be rebuilt.
-						displaySummaries.Add(new AlgoDisplaySummary(false, displayAlgo));
-						needsSort = true;
-					}
-				}
-
-				// Iterates backwards so RemoveAt does not shift the indexes still to be visited.
-				for (var i = displaySummaries.Count - 1; i >= 0; i--)
-				{
-					var item = displaySummaries[i];
-
-					// Checks against the full algos argument rather than localAlgos, so a row is
-					// kept while its algo exists in either the active or the cleared snapshot.
-					if (!algos.Any(a => a.IdentifierNumber == item.MainAlgo.IdentifierNumber || item.OtherAlgos.Any(x => x.IdentifierNumber == a.IdentifierNumber)))
-					{
-						needsSort = true;
-						displaySummaries.RemoveAt(i);
-					}
-				}
-
-				if (needsSort)
-				{
-					displaySummaries.Sort();
-					// Change events are suppressed while the list is rebuilt, so the grid gets one
-					// reset instead of one event per cleared or added item.
-					bindingList.RaiseListChangedEvents = false;
-					bindingList.Clear();
-					foreach (var summary in displaySummaries)
-						bindingList.Add(summary);
-					AlgoBindingSource.ResetBindings(true);
-					bindingList.RaiseListChangedEvents = true;
-					bindingList.ResetBindings();
-				}
-				else
-				{
-					// Without a sort, rows are patched in place: missing main algos are removed,
-					// and algos with no row keyed by their main identifier are added.
-					bindingList.RaiseListChangedEvents = false;
-
-					foreach (var algoSummary in displaySummaries)
-						if (!algos.Contains(algoSummary.MainAlgo))
-							bindingList.Remove(algoSummary);
-
-					foreach (var displayAlgo in localAlgos)
-						if (!bindingList.Any(x => x.MainAlgo.IdentifierNumber == displayAlgo.IdentifierNumber))
-							bindingList.Add(new AlgoDisplaySummary(false, displayAlgo));
-
-					bindingList.RaiseListChangedEvents = true;
-					bindingList.ResetBindings();
-				}
+				UpdateAlgoRows(bindingList, localAlgos);
 			}
 
 			try
 			{
 				if (SingleAlgoOnly)
 				{
-					// In single-algo mode only the algo whose order matches OrderId is shown; if
+					// In single-algo mode only the algo whose guid matches AlgoGuid is shown; if
 					// it is absent, both grids are emptied.
-					var temp = algos.FirstOrDefault(a => a.Order.Id == OrderId);
+					var temp = algos.FirstOrDefault(a => a.AlgoGuid == AlgoGuid);
 					if (temp != null)
 					{
 						var localAlgos = new List<DisplayAlgo>();
@@ -160,10 +72,10 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 				{
 					// Cleared and active algos are split so each binding list only ever holds its
 					// own kind.
-					var localAlgos = algos.Where(x => !x.IsCleared).ToList();
+					var localAlgos = algos.Where(x => !x.IsArchived).ToList();
 					updateAlgos(_algos, localAlgos);
 
-					localAlgos = algos.Where(x => x.IsCleared).ToList();
+					localAlgos = algos.Where(x => x.IsArchived).ToList();
 					updateAlgos(_clearedAlgos, localAlgos);
 				}
 			}
@@ -185,7 +97,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 	private async void btnClearCompleted_Click(object? sender, EventArgs e) {
 		try
 		{
-			var completedAlgos = GetAlgoByButtonText(AlgoButtonText.Clear);
+			var completedAlgos = GetAlgoByButtonText(AlgoButtonText.Archive);
 			await AcknowledgedCompletedAlgos(completedAlgos);
 			// Re-runs the radio-button handler so the visible grid reflects the newly cleared
 			// algos.
@@ -236,7 +148,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 			if (!CanMoveAlgoToAutomation(out var algo))
 				return;
 
-			var ticketAction   = new AlgoTradeAction(algo.ExecutionAlgoName, algo.ParamsBase);
+			var ticketAction   = new AlgoTradeAction(algo.GetAlgoInfo().AlgoName, algo.GetParamsBase());
 			using var frmAddAuto = new frmAddAutomation(ticketAction, frmAddAutomation.FormAddAutomationType.Add);
 
 			if (frmAddAuto.ShowDialog() == DialogResult.OK)

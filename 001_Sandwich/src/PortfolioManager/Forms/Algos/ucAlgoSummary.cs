@@ -6,7 +6,9 @@ using Sandwich.CustomControls;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Models;
 using Sandwich.Theming;
+using Sandwich.ServiceProviders;
 using MITEVEX.Engine.Algos.Execution;
+using MITEVEX.Utilities.Algos;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Logging;
 using System.Diagnostics;
@@ -17,6 +19,240 @@ namespace Sandwich.PortfolioManager.Forms.Algos;
 
 public partial class ucAlgoSummary : UserControl, IAlgoInsight
 {
+    #region Fields
+
+    private System.ComponentModel.IContainer components;
+    private Panel pnlHeader;
+    private swRadioButton rbtnClearedAlgos;
+    private swRadioButton rbtnAlgoManager;
+    private Button button1;
+    private Button button2;
+    private swButton btnStartAll;
+    private swButton btnStopAll;
+    private swButton btnClearCompleted;
+    private ContextMenuStrip cmsOptions;
+    private swToolStripMenuItem miDetail;
+    private swToolStripMenuItem miTradeDMA;
+    private swToolStripMenuItem miRemove;
+    private swToolStripMenuItem miSendAlgoCache;
+    private swToolStripMenuItem miGoToAlgoCache;
+    private ToolStripSeparator toolStripSeparator1;
+    private swToolStripMenuItem miCloneAlgo;
+    private swToolStripMenuItem miCloneAlgoRemaining;
+    private swToolStripMenuItem miCloneEditFull;
+    private swToolStripMenuItem miCloneEditRemaining;
+    private ToolStripSeparator toolStripSeparator2;
+    private swToolStripMenuItem miMoveToAutomation;
+    private DataGridView dgv;
+
+    private readonly System.ComponentModel.BindingList<AlgoDisplaySummary> _algos = new();
+    private readonly System.ComponentModel.BindingList<AlgoDisplaySummary> _clearedAlgos = new();
+    private readonly BindingSource AlgoBindingSource = new();
+    private readonly SemaphoreSlim _updateAlgoSemaphor = new(1, 1);
+    private readonly List<DataGridViewColumn> _clickableColumns = new();
+    private AlgoDisplaySummary? _selectedAlgo;
+    private DataGridViewCell? _cellDown;
+    private DataGridViewRow? _buttonRow;
+    private bool _clearDeleteButtonPressed;
+    private Guid _algoToSelectInMultiAlgoMode;
+    private bool _singleAlgoOnly;
+    private Guid _algoDomBufferId;
+    private bool _simmulation;
+
+    private Font _smallFont = new Font("Segoe UI", 8F);
+    private Font _bigFont = new Font("Segoe UI", 10F);
+    private int _smallFontHeight;
+    private int _bigFontHeight;
+    private int _startHeight = 8;
+    private int _cellLeftPadding = 8;
+    private int _imageWidth = 22;
+    private Color _colorBuy;
+    private Color _colorSell;
+    private Color _colorSmallFont;
+    private Color _colorBigFont;
+    private Color _colorFillBackground;
+    private Color _colorFilledPercForecolor;
+    private Color _colorGridLine;
+    private Image _automationRocket = Properties.Resources.Shuttle_White;
+    private Image _verticleElipsis = Properties.Resources.VerticleElipsis_White;
+
+    public event EventHandler<AlgoSummaryEventArgs> OnSelectionChanged;
+    public event EventHandler OnClearOrRemovedClicked;
+
+    /// <summary>
+    /// In single-algo mode, the algo the control shows.
+    /// </summary>
+    public Guid AlgoGuid { get; set; }
+
+    public bool ShowHeader
+    {
+        get => pnlHeader.Visible;
+        set => pnlHeader.Visible = value;
+    }
+
+    public bool SingleAlgoOnly
+    {
+        get => _singleAlgoOnly;
+        set => _singleAlgoOnly = value;
+    }
+
+    public bool ClearedAlgosSelected => rbtnClearedAlgos.Checked;
+
+    #endregion
+
+    public ucAlgoSummary()
+    {
+        InitializeComponent();
+
+        _smallFontHeight = TextRenderer.MeasureText("X", _smallFont).Height;
+        _bigFontHeight = TextRenderer.MeasureText("X", _bigFont).Height;
+        _clickableColumns.AddRange(dgv.Columns.Cast<DataGridViewColumn>().Where(x => x.DataPropertyName is "State" or "Button" or "ColumnOptions"));
+        AlgoBindingSource.DataSource = _algos;
+        dgv.DataSource = AlgoBindingSource;
+        SetColors();
+
+        ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+        _algoDomBufferId = DOM_Algos.Instance.CreateBufferAndSubscribeToDisplayListUpdated(Instance_DisplayListUpdated, "DOM_Algos-ucAlgoSummary");
+    }
+
+    private async Task Instance_DisplayListUpdated(MITEVEX.Models.SubscriptionModels.EmptyBufferType arg)
+    {
+        await UpdateAlgos(DOM_Algos.Instance.GetDisplayList());
+    }
+
+    private void ThemeColors_ThemeChanged(object? sender, EventArgs e)
+    {
+        try
+        {
+            SetColors();
+            dgv.Invalidate();
+        }
+        catch (Exception ex)
+        {
+            Loggers.Instance?.LoggerSync?.Error_UI(ex, "ThemeColors_ThemeChanged");
+        }
+    }
+
+    private void SetColors()
+    {
+        BackColor = ThemeColors.AlgoMetrics_BlockBackColor;
+        ThemeHeaderPanel.ApplyColorSchemeToHeaderPanel(pnlHeader);
+        dgv.BackgroundColor = dgv.DefaultCellStyle.BackColor = ThemeColors.AlgoMetrics_BlockBackColor;
+        dgv.DefaultCellStyle.SelectionBackColor = ThemeColors.AlgoMetrics_BackColor;
+        _colorBuy = ThemeColors.TC_BuyColor;
+        _colorSell = ThemeColors.TC_SellColor;
+        _colorSmallFont = ThemeColors.AlgoMetrics_PlainLabelNameForeColor;
+        _colorBigFont = ThemeColors.AlgoMetrics_PlainLabelValueForeColor;
+        _colorFillBackground = ThemeColors.AlgoMetrics_BackColor;
+        _colorFilledPercForecolor = ThemeColors.AlgoMetrics_PlainLabelValueForeColor;
+        _colorGridLine = ThemeColors.AlgoMetrics_BackColor;
+    }
+
+    private void rbtn_CheckedChanged(object? sender, EventArgs e)
+    {
+        try
+        {
+            // The cleared list only offers clearing nothing further, so the bulk buttons follow
+            // the active list.
+            AlgoBindingSource.DataSource = rbtnClearedAlgos.Checked ? _clearedAlgos : _algos;
+            btnStartAll.Visible = btnStopAll.Visible = btnClearCompleted.Visible = !rbtnClearedAlgos.Checked;
+        }
+        catch (Exception ex)
+        {
+            Loggers.Instance?.LoggerSync?.Error_UI(ex, "rbtn_CheckedChanged");
+        }
+    }
+
+    private void button1_Click(object? sender, EventArgs e)
+    {
+        _simmulation = true;
+        DOM_Algos.Instance.Sim_Init(10);
+    }
+
+    private void button2_Click(object? sender, EventArgs e) => DOM_Algos.Instance.Sim_StartStop();
+
+    /// <summary>
+    /// Runs the action a row button stands for on the given algos.
+    /// </summary>
+    private async Task ProcessClick(AlgoButtonText buttonText, List<DisplayAlgo> algos)
+    {
+        switch (buttonText)
+        {
+            case AlgoButtonText.Start:
+                await StartAlgos(algos);
+                break;
+            case AlgoButtonText.Stop:
+                await StopAlgos(algos);
+                break;
+            case AlgoButtonText.Archive:
+                await AcknowledgedCompletedAlgos(algos);
+                break;
+            case AlgoButtonText.Delete:
+                await RemoveAlgos(algos);
+                break;
+        }
+    }
+
+    private async Task StartAlgos(List<DisplayAlgo> algos)
+    {
+        if (_simmulation)
+        {
+            DOM_Algos.Instance.Sim_StartAlgos(algos);
+            return;
+        }
+
+        foreach (var algo in GetSessionAlgos(algos))
+            await algo.Start();
+    }
+
+    private async Task StopAlgos(List<DisplayAlgo> algos)
+    {
+        if (_simmulation)
+        {
+            DOM_Algos.Instance.Sim_StopAlgos(algos);
+            return;
+        }
+
+        foreach (var algo in GetSessionAlgos(algos))
+            await algo.Stop(AlgorithmStopReason.Manually);
+    }
+
+    /// <summary>
+    /// Clearing archives the algos, which moves them to the cleared list.
+    /// </summary>
+    private async Task AcknowledgedCompletedAlgos(List<DisplayAlgo> algos)
+    {
+        if (_simmulation)
+            DOM_Algos.Instance.Sim_ClearAlgos(algos);
+        else
+            foreach (var algo in algos.Where(x => x.Algo != null))
+                await WinFormsServiceProvider.ExecutionAlgoManager.ArchiveAlgo(algo.Algo!);
+
+        OnClearOrRemovedClicked?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// An algo is archived before it is removed from the cache.
+    /// </summary>
+    private async Task RemoveAlgos(List<DisplayAlgo> algos)
+    {
+        if (_simmulation)
+            DOM_Algos.Instance.Sim_RemoveAlgos(algos);
+        else
+            foreach (var algo in algos)
+            {
+                if (!algo.IsArchived && algo.Algo != null)
+                    await WinFormsServiceProvider.ExecutionAlgoManager.ArchiveAlgo(algo.Algo);
+
+                await WinFormsServiceProvider.ExecutionAlgoManager.RemoveArchivedAlgoFromCache(algo.AlgoGuid);
+            }
+
+        OnClearOrRemovedClicked?.Invoke(this, EventArgs.Empty);
+    }
+
+    private static IEnumerable<ISessionAlgo> GetSessionAlgos(List<DisplayAlgo> algos) =>
+        WinFormsServiceProvider.ExecutionAlgoManager.GetSessionAlgos().Where(x => algos.Any(y => y.AlgoGuid == x.GetAlgoGuid()));
+
     #region Code
 
     #region Clickable Events
@@ -85,17 +321,17 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
     /// </summary>
     private bool CanRemove(ISessionAlgo algo)
     {
-        if (algo is IHistoricAlgo)
+        if (algo.WasLoadedFromCache())
         {
             return true;
         }
 
-        if (algo.State == AlgorithmState.NotStarted)
+        if (algo.GetAlgoInfo().State == AlgorithmState.Ready)
         {
             return true;
         }
 
-        if (algo.State != AlgorithmState.Running && algo is ISessionAlgo sessionAlgo && !sessionAlgo.HasUnfilledOrders)
+        if (algo.GetAlgoInfo().State != AlgorithmState.Running && algo is ISessionAlgo sessionAlgo && !sessionAlgo.HasUnfilledOrders())
         {
             return true;
         }
@@ -115,13 +351,13 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return;
         }
 
-        ISessionAlgo? algoInsightAlgo = await SharedDisplayAlgoUIHelper.TryGetAlgoFromAlgoGuid(algo.AlgoGuid);
+        ISessionAlgo? algoInsightAlgo = (await DOM_Algos.Instance.TryGetAlgoFromGuid(algo.AlgoGuid))?.Algo;
         if (algoInsightAlgo == null)
         {
             return;
         }
 
-        ChildFormManager.Instance.ShowChildForm(algoInsightAlgo.Guid, typeof(frmAlgoInsights), algoInsightAlgo);
+        ChildFormManager.Instance.ShowChildForm(algoInsightAlgo.GetAlgoGuid(), typeof(frmAlgoInsights), [algoInsightAlgo]);
     }
 
     /// <summary>
@@ -149,37 +385,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
     /// </summary>
     private bool GetAlgoCacheAndLogFilePath(AlgoDisplaySummary algo, out List<string> filePaths)
     {
-        // filePaths is always assigned, even on the false returns, so callers can read it without
-        // checking first.
-        filePaths = new List<string>();
-
-        string algoGuid = algo.MainAlgo.AlgoGuid.ToString();
-
-        string cacheFolder = EngineStatics.ExecutionAlgoCacheFolder;
-        if (!Directory.Exists(cacheFolder))
-        {
-            return false;
-        }
-
-        // Any file whose full path contains the Guid text counts as a match, so a file whose name
-        // carries the Guid in any position is included.
-        List<string> filesWithAlgoForecast = Directory.GetFiles(cacheFolder).Where(x => x.Contains(algoGuid)).ToList();
-        if (filesWithAlgoForecast.Count == 0)
-        {
-            return false;
-        }
-
-        foreach (string filePath in filesWithAlgoForecast)
-        {
-            if (File.Exists(filePath))
-            {
-                filePaths.Add(filePath);
-            }
-        }
-
-        // Files deleted between the directory listing and this check are dropped; the method
-        // returns false if none are left.
-        return filePaths.Any();
+        return WinFormsServiceProvider.ExecutionAlgoHelper.GetAlgoCacheAndLogFilePath(algo.MainAlgo.AlgoGuid, out filePaths);
     }
 
     #endregion
@@ -244,8 +450,14 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 
     public Task SelectAlgo(ISessionAlgo algo)
     {
-        // Selects the row of the algo, or none for null.
+        // Selects the row of the algo, or none for null. In single-algo mode the algo is also the
+        // one the control shows.
         var guid = algo?.GetAlgoGuid();
+        if (_singleAlgoOnly)
+        {
+            AlgoGuid = guid ?? Guid.Empty;
+            _ = UpdateAlgos(DOM_Algos.Instance.GetDisplayList());
+        }
         foreach (DataGridViewRow row in dgv.Rows)
         {
             row.Selected = guid != null && row.DataBoundItem is AlgoDisplaySummary summary && summary.Id == guid;
@@ -268,7 +480,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             // and it does not matter which cell was clicked.
             if (algo.Button == AlgoButtonText.CancelOrders || algo.Button == AlgoButtonText.Stop)
             {
-                await CancelManager.Instance.CancelOrdersForAlgo(algo.Id);
+                await CancelOpenOrdersOnAlgos(new List<DisplayAlgo> { algo.MainAlgo });
             }
         }
     }
@@ -313,7 +525,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             _cellDown = dgv.Rows[e.RowIndex].Cells[e.ColumnIndex];
             if(dgv.Columns[e.ColumnIndex].DataPropertyName != "Button") return;
             
-            if (dgv.Rows[e.RowIndex].DataBoundItem is AlgoDisplaySummary algo && (algo.Button == AlgoButtonText.Delete || algo.Button == AlgoButtonText.Clear))
+            if (dgv.Rows[e.RowIndex].DataBoundItem is AlgoDisplaySummary algo && (algo.Button == AlgoButtonText.Delete || algo.Button == AlgoButtonText.Archive))
             {
                 // This flag keeps selection changes during the hard refresh that Clear and Delete
                 // trigger from overwriting the stored selection; it is reset at the end of a
@@ -367,25 +579,14 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                     {
                         case AlgoButtonText.CancelOrders:
                         {
-                            // This takes the first algo across all rows whose button reads Cancel
-                            // Orders, not necessarily the row that was clicked.
-                            DisplayAlgo? displayAlgo = GetAlgoByButtonText(algo.Button).FirstOrDefault();
-                            if (displayAlgo != null)
-                            {
-                                await CancelManager.Instance.CancelOrdersForAlgo(displayAlgo.AlgoGuid);
-                            }
+                            await CancelOpenOrdersOnAlgos(new List<DisplayAlgo> { algo.MainAlgo });
 
                             break;
                         }
                         case AlgoButtonText.LoadAccount:
                         {
-                            LightBalanceExchangeLookup? lblAccount = UserAccountManager.Instance?.GetBalancesByExchange(algo.MainAlgo.AccountName, new[] { algo.Exchange.ToString() }).FirstOrDefault();
-                            // Returning here skips the _cellDown and _clearDeleteButtonPressed
-                            // resets at the end of this handler.
-                            if(lblAccount is null) return;
-            
-                            algo.MainAlgo.AdditionalExchanges.Add(lblAccount);
-                            algo.ResetButton();
+                            await SharedDisplayAlgoUIHelper.LoadAccounts(new List<DisplayAlgo> { algo.MainAlgo });
+                            algo.UpdateAlgo(algo.MainAlgo);
                             dgv.InvalidateRow(e.RowIndex);
                             break;
                         }
@@ -394,7 +595,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                             // Every algo whose button currently shows the same text is clicked,
                             // not only the one in this row.
                             List<DisplayAlgo> algos = GetAlgoByButtonText(algo.Button);
-                            algos.ForEach(a => a.ProcessClick());
+                            await ProcessClick(algo.Button, algos);
                             break;
                         }
                     }
@@ -410,9 +611,9 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             }
 
             //IMPORTANT: These buttons cause everything to freeze for some reason, so we do not allow for reload / removing them here
-            if (dgv.Rows[e.RowIndex].DataBoundItem is AlgoDisplaySummary clickedAlgo && clickedAlgo.Button != AlgoButtonText.Clear && clickedAlgo.Button != AlgoButtonText.Delete)
+            if (dgv.Rows[e.RowIndex].DataBoundItem is AlgoDisplaySummary clickedAlgo && clickedAlgo.Button != AlgoButtonText.Archive && clickedAlgo.Button != AlgoButtonText.Delete)
             {
-                await ManageAlgoCounts();
+                await UpdateAlgos(DOM_Algos.Instance.GetDisplayList());
             }
 
             // These resets happen only after a full click; the early returns above clear _cellDown
@@ -574,7 +775,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             // is drawn here first and all content is drawn over it.
             e.PaintBackground(e.ClipBounds, true);
 
-            Color rectColor = algo.BuySell.GetBuySellFromOrderSide() == BuySell.Buy ? _colorBuy : _colorSell;
+            Color rectColor = MITEVEX.Utilities.ExchangeUtils.GetBuySellFromOrderSide(algo.BuySell) == BuySell.Buy ? _colorBuy : _colorSell;
 
             // Draws the small top label at _startHeight. When hasImage is true the text is moved
             // right by _imageWidth so it does not overlap the icon.
@@ -636,7 +837,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 
                 Color cellColor = dgv.Rows[e.RowIndex].Selected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor;
                     
-                cellColor = cellColor.ShiftColor(UserSettings.Instance.SelectedTheme == Theme.Light ? changeAmount * -1 : changeAmount * 4);
+                cellColor = ThemeColors.ShiftColor(cellColor, UserSettings.Instance.SelectedTheme == Theme.Light ? changeAmount * -1 : changeAmount * 4);
                 e.Graphics.FillRectangle(new SolidBrush(cellColor), rect.Value);
             };
 
@@ -685,7 +886,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                     e.Graphics.DrawImage(coinImage, new Point(padBounds.X, padBounds.Y + (padBounds.Height - coinImage.Height) / 2));
                 }
 
-                if (algo.MainAlgo.Algo is IHistoricAlgo)
+                if (algo.MainAlgo.Algo?.WasLoadedFromCache() == true)
                 {
                     setTopText("historical", ThemeColors.WarningOrange, true, LeftRightAlignment.Left, padBounds);
                 }
@@ -755,20 +956,20 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                 // Historic algos show their last known state. Unfilled orders are checked before
                 // Started, so a run that ended with open orders shows "Open Orders" instead of
                 // "Disrupted".
-                if (algo.MainAlgo.Algo is IHistoricAlgo historicAlgo)
+                if (algo.MainAlgo.Algo?.WasLoadedFromCache() == true)
                 {
                     stateColor = Color.FromArgb(127, 127, 127);
 
-                    if (historicAlgo.LastKnownState == AlgorithmState.NotStarted)
+                    if (algo.State == AlgorithmState.Ready)
                     {
                         stateText = "Not Started";
                     }
-                    else if (historicAlgo.HadUnfilledOrders)
+                    else if (algo.MainAlgo.MayHaveUnfilledOrders)
                     {
                         stateColor = Color.DarkOrange;
                         stateText = "! Open Orders !";
                     }
-                    else if (historicAlgo.LastKnownState == AlgorithmState.Running)
+                    else if (algo.State == AlgorithmState.Running)
                     {
                         stateColor = Color.Red;
                         stateText = "!! Disrupted !!";
@@ -778,22 +979,20 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                 {
                     switch (algo.State)
                     {
-                        case AlgorithmState.NotStarted:
+                        case AlgorithmState.Ready:
                             stateColor = ThemeColors.AlgoMetrics_MarketVWAPForeColor;
                             break;
                         case AlgorithmState.Running:
                             stateColor = ThemeColors.LBL_ActiveLinkColor;
                             break;
-                        case AlgorithmState.Stopping:
+                        case AlgorithmState.FinishedRunning:
                         case AlgorithmState.Stopped:
                             stateColor = Color.FromArgb(127, 127, 127);
                             break;
                         case AlgorithmState.Disrupted:
                             stateColor = Color.Red;
                             break;
-                        case AlgorithmState.LoadingBalances:
-                        case AlgorithmState.Paused:
-                        case AlgorithmState.Deleted:
+                        case AlgorithmState.Error:
                             stateColor = Color.Yellow;
                             break;
                     }
@@ -832,7 +1031,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                 Dictionary<AlgoButtonText, Color> colors = new()
                 {
                     { AlgoButtonText.Stop, Color.Red },
-                    { AlgoButtonText.Clear, Color.FromArgb(127, 127, 127) },
+                    { AlgoButtonText.Archive, Color.FromArgb(127, 127, 127) },
                     { AlgoButtonText.Start, ThemeColors.AlgoMetrics_MarketVWAPForeColor },
                     { AlgoButtonText.CancelOrders, Color.DarkOrange },
                     { AlgoButtonText.Delete, Color.FromArgb(127, 127, 127) },
@@ -910,7 +1109,17 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 
     private async void miTradeDMA_Click(object? sender, EventArgs e)
     {
-        DerivativeManager.Instance.ShowForm();
+        if (dgv.SelectedRows.Count != 1)
+        {
+            return;
+        }
+
+        if (dgv.SelectedRows[0].DataBoundItem is not AlgoDisplaySummary selectedAlgo)
+        {
+            return;
+        }
+
+        await SharedDisplayAlgoUIHelper.TradeDMA(selectedAlgo.MainAlgo);
     }
     private async void miRemove_Click(object? sender, EventArgs e)
     {
@@ -925,73 +1134,20 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return;
         }
 
-        ISessionAlgo algo = selectedAlgo.MainAlgo.Algo;
-
-        if (MessageBox.Show("Are you sure you wish to delete '" + algo.Title + "'?", "Confirm Delete", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.OK)
+        if (MessageBox.Show("Are you sure you wish to delete '" + selectedAlgo.Name + "'?", "Confirm Delete", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.OK)
         {
             return;
         }
 
         // Closes any open child form for this algo before its file and records are removed.
-        if (children.Values.Contains(algo.Guid))
+        if (ChildFormManager.Instance.HasChildForm(selectedAlgo.Id))
         {
-            ChildFormManager.Instance.CloseChildForm(algo.Guid);
+            ChildFormManager.Instance.CloseChildForm(selectedAlgo.Id);
         }
 
-        // Algos that were still loading balances or had never started get no audit trail entry
-        // when they are deleted.
-        if (algo.State != AlgorithmState.LoadingBalances && algo.State != AlgorithmState.NotStarted)
-        {
-            Task auditTrail = SharedDisplayAlgoUIHelper.CreateAuditTrailEntry(AuditTrailEventType.DemoAlgoDeleted, algo.Guid);
-            await auditTrail;
-        }
-
-        SharedDisplayAlgoUIHelper.ClearAllForms(algo.Guid);
-        SharedDisplayAlgoUIHelper.DeleteAlgoFile(algo);
-
-        if (algo is IHistoricAlgo)
-        {
-            HistoricManager.Instance.RemoveAlgo(algo.Guid);
-        }
-        else if (SessionAlgos.Any(x => x.Guid == algo.Guid))
-        {
-            ISessionAlgo SessionAlgo = SessionAlgos.Where(x => x.Guid == algo.Guid).First();
-            SessionAlgo.AlgoUpdated -= AlgoManager_SessionAlgoUpdated;
-            // The collection removal and the cancellation of the refresh token are done together
-            // under _lockAlgosUpdated, so update handlers that take the same lock do not see a
-            // half-removed algo.
-            lock (_lockAlgosUpdated)
-            {
-                SessionAlgos.Remove(SessionAlgo);
-                SessionAlgo.CancelRefreshTaskCancellationTokenSource();
-            }
-        }
-        else
-        {
-            CachedAlgo? cachedAlgo = CachedAlgos.FirstOrDefault(x => x.Guid == algo.Guid);
-            // No cached entry means the algo is still loading its cache file, so it is only marked
-            // Deleted; the refresh and count update below are skipped.
-            if (cachedAlgo == null)
-            {
-                //Algorithm in process of loading cache file with error
-                algo.SetStateSync(AlgorithmState.Deleted);
-                return;
-            }
-
-            cachedAlgo.AlgoUpdated -= AlgoManager_CachedAlgoUpdated;
-            lock (_lockAlgosUpdated)
-            {
-                CachedAlgos.Remove(cachedAlgo);
-                cachedAlgo.CancelRefreshTaskCancellationTokenSource();
-            }
-
-            miSendAlgoCache.Enabled = false;
-        }
+        await RemoveAlgos(new List<DisplayAlgo> { selectedAlgo.MainAlgo });
 
         dgv.Refresh();
-        // The count covers both session and cached algos, along with the number of paused session
-        // algos.
-        UiUpdate_AlgoCount(SessionAlgos.Count + CachedAlgos.Count, SessionAlgos.Count(x => x.State == AlgorithmState.Paused));
     }
   
     private async void miDetail_Click(object? sender, EventArgs e)
@@ -1010,63 +1166,44 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
         await ShowAlgoDetail(selectedAlgo.MainAlgo);
     }
 
-    private bool algoCacheFolder;
-    private bool automationLogFolder;
-
     private async void miSendAlgoCache_Click(object sender, EventArgs e)
     {
-        // Each folder is sent only once per control instance; cancelling the first picker also
-        // skips the log folder step for this click.
-        if (algoCacheFolder == false)
+        try
         {
-            FolderPicker folderPicker = new FolderPicker
-            {
-                InputPath = Environment.CurrentDirectory,
-                CommitButtonText = "Select Algo Cache Folder",
-                ForceFileSystem = true,
-                ForcePreviewPane = false,
-                Title = "Select Algo Cache Folder",
-                InitialDirectory = EngineStatics.ExecutionAlgoCacheFolder
-            };
-            var result = folderPicker.ShowDialog();
-            if (result != true)
+            if (dgv.SelectedRows.Count != 1)
             {
                 return;
             }
 
-            foreach (var file in Directory.GetFiles(folderPicker.ResultPath))
+            if (dgv.SelectedRows[0].DataBoundItem is not AlgoDisplaySummary selectedAlgo)
             {
-                await Osm.CacheAlgo(file);
+                return;
             }
 
-            swMessageBox.Show("Algo cache sent to automation");
-            algoCacheFolder = true;
+            // A live session algo is used first, otherwise the algo is fetched as historical.
+            if (!WinFormsServiceProvider.ExecutionAlgoManager.TryGetSessionAlgo(selectedAlgo.Id, out var algo))
+            {
+                algo = await WinFormsServiceProvider.ExecutionAlgoManager.GetHistoricalAlgo(selectedAlgo.Id);
+            }
+
+            if (algo == null)
+            {
+                return;
+            }
+
+            var feedback = await algo.SendAlgoLogs();
+            if (feedback.Success)
+            {
+                swMessageBox.Show("Algo cache sent successfully", "Success", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            else
+            {
+                swMessageBox.Show("Report failed to send: " + feedback.ErrorMessage + ". Please send an email to support@vendor.example", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
-
-        if (automationLogFolder == false)
+        catch (Exception ex)
         {
-            FolderPicker folderPicker = new FolderPicker
-            {
-                InputPath = Environment.CurrentDirectory,
-                CommitButtonText = "Select Log Folder",
-                ForceFileSystem = true,
-                ForcePreviewPane = false,
-                Title = "Select Log Folder",
-                InitialDirectory = EngineStatics.OnDemandAutomationLogFolder
-            };
-            var result = folderPicker.ShowDialog();
-            if (result != true)
-            {
-                return;
-            }
-
-            foreach (var file in Directory.GetFiles(folderPicker.ResultPath))
-            {
-                await Osm.SendAutomationLog(file);
-            }
-
-            swMessageBox.Show("Log files sent to automation");
-            automationLogFolder = true;
+            Loggers.Instance?.LoggerSync?.Error_UI(ex, "miSendAlgoCache_Click");
         }
     }
 
@@ -1115,12 +1252,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return;
         }
 
-        if (selectedAlgo.MainAlgo.Algo is not IHistoricAlgo historicAlgo)
-        {
-            return;
-        }
-
-        (bool isError, string? errorMessage) = await SharedDisplayAlgoUIHelper.ManageAlgoClick(true, historicAlgo);
+        await TryCloneAlgo(selectedAlgo, false);
     }
     private async void miCloneAlgoRemaining_Click(object sender, EventArgs e)
     {
@@ -1135,12 +1267,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return;
         }
 
-        if (selectedAlgo.MainAlgo.Algo is not IHistoricAlgo historicAlgo)
-        {
-            return;
-        }
-
-        (bool isError, string? errorMessage) = await SharedDisplayAlgoUIHelper.ManageAlgoClick(false, historicAlgo);
+        await TryCloneAlgo(selectedAlgo, true);
     }
 
     #endregion

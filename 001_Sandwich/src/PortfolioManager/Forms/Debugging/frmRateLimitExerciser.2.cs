@@ -1,3 +1,5 @@
+using MITEVEX.Core.Utilities;
+using Sandwich.ServiceProviders;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Binance;
 using MITEVEX.Engine.Exchanges.Bybit;
@@ -19,14 +21,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Bybit).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Bybit).FirstOrDefault();
 
                 if (oAccount is null)
                 {
                     throw new Exception("Load an account.");
                 }
 
-                var oTradeTester = new BybitTradeTester(oAccount.SWExchange);
+                var oTradeTester = new BybitFunctionalTester(oAccount, WinFormsServiceProvider.Logger, WinFormsServiceProvider.ExecutionAlgoHelper, WinFormsServiceProvider.TheCurrencyConverter);
 
                 if (!int.TryParse(txtPrivateBybit.Text, out int count))
                 {
@@ -52,14 +54,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Bybit).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Bybit).FirstOrDefault();
 
                 if (oAccount is null)
                 {
                     throw new Exception("Load an account.");
                 }
 
-                var oMarketDataProvider = (BybitMarketDataProvider)oAccount.SWExchange.PrivateExchange.MarketDataProviderBase;
+                var oMarketDataProvider = (BybitMarketDataProvider)oAccount.PrivateExchange.MarketDataProviderBase;
 
                 if (!int.TryParse(txtPublicBybit.Text, out int count))
                 {
@@ -85,7 +87,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Deribit).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Deribit).FirstOrDefault();
 
                 if (oAccount is null)
                 {
@@ -116,7 +118,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Deribit).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Deribit).FirstOrDefault();
 
                 if (oAccount is null)
                 {
@@ -132,7 +134,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
 
                 for (int i = 0; i < count; i++)
                 {
-                    tasks.Add(((DeribitPrivateExchange)oAccount.SWExchange.PrivateExchange).GetDeribitAccountSummary());
+                    tasks.Add(((DeribitPrivateExchange)oAccount.PrivateExchange).GetDeribitAccountSummary());
                 }
 
                 await Task.WhenAll(tasks).WithAggregatedExceptions();
@@ -147,16 +149,16 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Binance).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Binance).FirstOrDefault();
 
                 if (oAccount is null)
                 {
                     throw new Exception("Load an account.");
                 }
 
-                Loggers.Instance?.LoggerAsync?.Info("Batch testing on account name " + oAccount.AccountName);
+                Loggers.Instance?.LoggerAsync?.Info("Batch testing on account name " + oAccount.PrivateExchange.Requestor.Key.AccountName);
 
-                var oMarketDataProvider = (BinanceMarketDataProvider)oAccount.SWExchange.PrivateExchange.MarketDataProviderBase;
+                var oMarketDataProvider = (BinanceMarketDataProvider)oAccount.PrivateExchange.MarketDataProviderBase;
 
                 if (!int.TryParse(textBox7.Text, out int count))
                 {
@@ -182,14 +184,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Binance).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Binance).FirstOrDefault();
 
                 if (oAccount is null)
                 {
                     throw new Exception("Load an account.");
                 }
 
-                var oTradeTester = new BinanceTradeTester(oAccount.SWExchange);
+                var oTradeTester = new BinanceFunctionalTester(oAccount, WinFormsServiceProvider.Logger, WinFormsServiceProvider.ExecutionAlgoHelper, WinFormsServiceProvider.TheCurrencyConverter);
 
                 if (!int.TryParse(textBox8.Text, out int count))
                 {
@@ -215,14 +217,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Binance).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Binance).FirstOrDefault();
 
                 if (oAccount is null)
                 {
                     throw new Exception("Load an account.");
                 }
 
-                var oTradeTester = new BinanceTradeTester(oAccount.SWExchange);
+                var oTradeTester = new BinanceFunctionalTester(oAccount, WinFormsServiceProvider.Logger, WinFormsServiceProvider.ExecutionAlgoHelper, WinFormsServiceProvider.TheCurrencyConverter);
 
                 if (!int.TryParse(textBox9.Text, out int count))
                 {
@@ -248,14 +250,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Binance).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Binance).FirstOrDefault();
 
                 if (oAccount is null)
                 {
                     throw new Exception("Load an account.");
                 }
 
-                var oMarketDataProvider = (BinanceMarketDataProvider)oAccount.SWExchange.PrivateExchange.MarketDataProviderBase;
+                var oMarketDataProvider = (BinanceMarketDataProvider)oAccount.PrivateExchange.MarketDataProviderBase;
 
                 if (!int.TryParse(textBox10.Text, out int count))
                 {
@@ -281,14 +283,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
         {
             try
             {
-                var oAccount = SandwichManager.Instance.GetAccounts().Where(x => x.ExchangeName == ExchangeName.Binance).FirstOrDefault();
+                var oAccount = WinFormsServiceProvider.SubWay.GetLoadedSWExchangesBase().Where(x => x.PrivateExchange.Requestor.Key.ExchangeName == ExchangeName.Binance).FirstOrDefault();
 
                 if (oAccount is null)
                 {
                     throw new Exception("Load an account.");
                 }
 
-                var oTradeTester = new BinanceTradeTester(oAccount.SWExchange);
+                var oTradeTester = new BinanceFunctionalTester(oAccount, WinFormsServiceProvider.Logger, WinFormsServiceProvider.ExecutionAlgoHelper, WinFormsServiceProvider.TheCurrencyConverter);
 
                 if (!int.TryParse(textBox11.Text, out int count))
                 {

@@ -736,7 +736,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 // from the filtered grid, so stars hidden by the current filters are kept. Any
                 // favourite that never got a row here is not in the new list. That includes one on
                 // an exchange whose fetch failed, and a delisted one the user chose to keep.
-                var favourites = _allInstruments.Where(x => x.IsFavourite).Select(x => new FavouriteSymbol(new SWInstrument(x))).ToList();
+                var favourites = _allInstruments.Where(x => x.IsFavourite).Select(x => new FavouriteSymbol(x)).ToList();
                 UserSettings.Instance.TradeSettings.UpdateFavouritesTo(favourites);
                 UserSettings.Instance.Save();
 

@@ -529,7 +529,7 @@ public class SWChangeHelperDMA : IDisposable
         }
 
         var btcExchange = favsInExchange.Where(x => x.BaseCurrency == "BTC");
-        var fut = btcExchange.Where(x => x.Instrument?.GetInstrumentKindSW() == InstrumentKindSW.Linear_Future);
+        var fut = btcExchange.Where(x => x.Instrument?.GetInstrumentKindSW() == InstrumentKindSW.Linear_Perp);
         var perp = btcExchange.Where(x => x.Instrument?.GetInstrumentKindSW() == InstrumentKindSW.Spot);
 
         if (fut.Any())
@@ -603,7 +603,7 @@ public class SWChangeHelperDMA : IDisposable
         }
 
         // Contains is a substring test, so "USD" also matches "USDT" or "USDC" symbols.
-        var perpsBTC = _instrumentsExt.Where(x => x.GetInstrumentKindSW() == InstrumentKindSW.Linear_Future && x.BaseCurrency == "BTC").ToList();
+        var perpsBTC = _instrumentsExt.Where(x => x.GetInstrumentKindSW() == InstrumentKindSW.Linear_Perp && x.BaseCurrency == "BTC").ToList();
 
         // (1) - attempt to find a BTCUSD + perp mask
 

@@ -1349,7 +1349,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             foreach (var fav in UserSettings.Instance.TradeSettings.Favourites.Where(x => x.ExchangeName == instrument.ExchangeName && x.SymbolSW == instrument.SymbolSW))
             {
                 if (fav.Instrument == null)
-                    fav.Instrument = new SWInstrument(instrument);
+                    fav.Instrument = instrument;
             }
         }
 

@@ -69,7 +69,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.RateLimitExercises
                         throw new Exception("Load an account.");
                     }
                     // If no BitgetBob comes back, no request is sent and nothing is logged.
-                    var bob = await WinFormsServiceProvider.SubWay.GetBob(WebService.Models.ExchangeName.Bitget, WebService.Models.ExchangeSite.Main, true) as BitgetBob;
+                    var bob = await WinFormsServiceProvider.SubWay.GetBob(WebService.Models.ExchangeName.Bitget, WebService.Models.ExchangeSite.Live, true) as BitgetBob;
                     if (bob is not null)
                     {
                         await ((BitgetMarketDataProvider)bob.MarketDataProvider).GetSpotTicker("BTCUSDT");
@@ -211,7 +211,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.RateLimitExercises
         /// </summary>
         private async Task<Func<string, Task>> GetPublicMethod(string endpoint)
         {
-            var bob = await WinFormsServiceProvider.SubWay.GetBob(WebService.Models.ExchangeName.Bitget, WebService.Models.ExchangeSite.Main, true) as BitgetBob;
+            var bob = await WinFormsServiceProvider.SubWay.GetBob(WebService.Models.ExchangeName.Bitget, WebService.Models.ExchangeSite.Live, true) as BitgetBob;
             if (bob is not null)
             {
                 // Case labels must match the cbPublic items exactly, since the box is editable and
@@ -241,7 +241,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.RateLimitExercises
                 throw new Exception("Load an account.");
             }
             // The returned bob is only type-checked here and not used.
-            if (await WinFormsServiceProvider.SubWay.GetBob(WebService.Models.ExchangeName.Bitget, WebService.Models.ExchangeSite.Main, true) is BitgetBob)
+            if (await WinFormsServiceProvider.SubWay.GetBob(WebService.Models.ExchangeName.Bitget, WebService.Models.ExchangeSite.Live, true) is BitgetBob)
             {
                 var exchg = (BitgetPrivateExchange)bitget.PrivateExchange;
                 // Case labels must match the cbPrivate items exactly.

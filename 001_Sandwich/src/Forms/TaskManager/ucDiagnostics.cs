@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using Sandwich.ServiceProviders;
+
+namespace Sandwich.Forms.TaskManager;
+
+/// <summary>
+/// The Diagnostics view of the Task Manager: the diagnostic tool, shown inside the view.
+/// </summary>
+public class ucDiagnostics : UserControl
+{
+	public ucDiagnostics()
+	{
+		var tool = new frmDiagnosticTool(WinFormsServiceProvider.CredentialsManager.SignedInUser)
+		{
+			TopLevel = false,
+			FormBorderStyle = FormBorderStyle.None,
+			Dock = DockStyle.Fill,
+		};
+		Controls.Add(tool);
+		tool.Show();
+	}
+}
