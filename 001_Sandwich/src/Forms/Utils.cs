@@ -87,6 +87,12 @@ namespace Sandwich.Forms
             }
         }
 
+        /// <summary>
+        /// Whether an open order of this type can have its price or quantity edited: the engine
+        /// amends by cancelling and placing a limit order again.
+        /// </summary>
+        public static bool IsSupportedOrderType(this MITEVEX.Models.EngineModels.OrderType orderType) => orderType == MITEVEX.Models.EngineModels.OrderType.Limit;
+
         public static string RGBtoHEX(Color color) => $"#{color.R:X2}{color.G:X2}{color.B:X2}";
 
         /// <summary>

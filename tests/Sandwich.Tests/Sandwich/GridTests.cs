@@ -81,8 +81,9 @@ public class SwDataGridViewTests : IDisposable
         await _grid.ProcessUpdate();
 
         var groups = _grid.DisplayRows.Where(x => x.IsGroup).ToList();
-        Assert.Equal(new[] { "BTC", "ETH", "SOL" }, groups.Select(x => x.GroupName).OrderBy(x => x));
-        var btc = groups.Single(x => x.GroupName == "BTC");
+        Assert.All(groups, x => Assert.Equal("Coin", x.GroupName));
+        Assert.Equal(new[] { "BTC", "ETH", "SOL" }, groups.Select(x => x.GroupPathKey).OrderBy(x => x));
+        var btc = groups.Single(x => x.GroupPathKey == "BTC");
         Assert.Equal(2.5m, btc.GetValue(_quantity.DataBoundProperty));
     }
 }

@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Models.Interfaces;
+using MITEVEX.Engine.Services;
 using MITEVEX.WebService.Models;
 using Sandwich.ServiceProviders;
 using Sandwich.Tests.Utilities;

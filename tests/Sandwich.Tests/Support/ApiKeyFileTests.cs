@@ -16,7 +16,7 @@ public class ApiKeyFileTests
         // The key manager screen works on the one KeyFileManager of the program, so the whole
         // round trip runs on one instance.
         var logger = new TestLogger();
-        var manager = Sandwich.Tests.Automations.TestEngine.Services.GetRequiredService<KeyFileManager>();
+        var manager = global::Sandwich.Tests.Automations.TestEngine.Services.GetRequiredService<KeyFileManager>();
         string path = Path.Combine(Path.GetTempPath(), $"keys_{Guid.NewGuid():N}.swk");
         try
         {

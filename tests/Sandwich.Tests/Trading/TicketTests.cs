@@ -47,7 +47,7 @@ public class TicketTests
     public async Task Limit_market_ticket_refuses_an_order_with_zero_quantity()
     {
         var (instrument, helper) = await Btc(OrderType.Market);
-        using var ticket = new ucLimitMarket();
+        using var ticket = new ucLimitMarket(OrderType.Market);
         await ticket.SetTradeHelper(helper);
         await helper.SetQty(CurrencyType.BaseCurrency, 0m);
 

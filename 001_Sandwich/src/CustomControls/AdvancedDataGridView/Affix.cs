@@ -35,6 +35,18 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         }
 
         /// <summary>
+        /// With setPropMembersColSettings the affix takes the name the column settings know it by.
+        /// </summary>
+        public static Affix AddImageAffix(AffixType affixType, DisplayColumn displayColumn, DisplayColumnAffixType displayColumnAffixType, PropertyInfo valueProperty, bool isVisible, Func<object, Image> getImageMethod, bool setPropMembersColSettings = false)
+            => AddImageAffix(affixType, displayColumn, displayColumnAffixType, valueProperty, isVisible, getImageMethod, setPropMembersColSettings ? "Icon" : null);
+
+        /// <summary>
+        /// The affix is named after suffixDgvDataBoundProperty, the row property it stands for.
+        /// </summary>
+        public static Affix AddTextAffix(AffixType affixType, DisplayColumn displayColumn, DisplayColumnAffixType displayColumnAffixType, PropertyInfo valueProperty, string textValue = null, bool isVisible = true, Func<object, object, DataGridViewCell, DataGridViewCellStyle, FontColour> getFontColour = null, bool setPropMembersColSettings = false, string suffixDgvDataBoundProperty = null)
+            => AddTextAffix(affixType, displayColumn, displayColumnAffixType, valueProperty, textValue, isVisible, getFontColour, suffixDgvDataBoundProperty ?? (setPropMembersColSettings ? "Currency" : null));
+
+        /// <summary>
         /// The new affix is added to the column's Prefixes or Suffixes list. Any other AffixType
         /// returns it unattached. Repeated calls add duplicates.
         /// </summary>

@@ -29,6 +29,13 @@ namespace Sandwich.CustomControls.AdvancedDataGridView {
             }
         }
 
+        public bool Collapsable { get; set; }
+        public bool DataBindingComplete { get; set; }
+        public bool DisableRowSelectColumn { get; set; }
+        public bool Expanded { get; set; } = true;
+        public string? HeaderText { get; set; }
+        public object? Selected { get; set; }
+
         /// <summary>
         /// Content serialization lets the designer save the controls placed inside this panel.
         /// </summary>

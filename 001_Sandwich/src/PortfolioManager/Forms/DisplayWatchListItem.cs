@@ -343,7 +343,7 @@ public class WatchListDOM : DisplayObjectManager<DisplayWatchListItem>
             if (_watchListItems.TryGetValue(konst, out var item))
             {
                 // The instrument is updated in place and no display update is raised here.
-                item.Instrument.Update(instrument);
+                SWModelsDTOPublicExtensions.Update(item.Instrument, instrument);
             }
         }
     }

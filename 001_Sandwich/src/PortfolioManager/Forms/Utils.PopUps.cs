@@ -74,6 +74,17 @@ namespace Sandwich.Forms
         }
 
         /// <summary>
+        /// The control's name and those of its parents, innermost first: "pnlPrice < ucDOM < frmDOMTrader".
+        /// </summary>
+        public static string GetControlHierarchy(Control? control)
+        {
+            var names = new List<string>();
+            for (; control != null; control = control.Parent)
+                names.Add(control.Name);
+            return string.Join(" < ", names);
+        }
+
+        /// <summary>
         /// Takes the banner of that type out of the pop-up panel; the panel hides when none is
         /// left.
         /// </summary>

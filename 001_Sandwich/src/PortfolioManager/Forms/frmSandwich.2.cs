@@ -151,7 +151,6 @@ namespace Sandwich.PortfolioManager.Forms
                 new DockingFormDefault { MenuItem = miBotFather,                        FormType = typeof(frmBotFather),                        DockingState = DockState.Document,  CloseOnExit = true },                
                 new DockingFormDefault { MenuItem = botFatherToolStripMenuItem,         FormType = typeof(frmBotFather),                        DockingState = DockState.Document,  CloseOnExit = true },
                 new DockingFormDefault { MenuItem = miOneMinuteCandleLogger,            FormType = typeof(frmOneMinuteCandleLogger),            DockingState = DockState.Document,  CloseOnExit = true },                
-
             };
 
             ResetIconAndTextInDebug();
@@ -281,7 +280,7 @@ namespace Sandwich.PortfolioManager.Forms
                 (sender as System.Windows.Forms.Timer).Stop();
                 // The calculation runs on the thread pool to keep the UI thread free. The task is
                 // discarded, so nothing here waits for it or sees its result.
-                _ = Task.Run(async () => { await WinFormsServiceProvider.Cashier.AmountOwedCalculationUpdate(); });
+                _ = Task.Run(async () => { await WinFormsServiceProvider.Cashier.UpdateMinAmountDue(); });
             }
         }
         

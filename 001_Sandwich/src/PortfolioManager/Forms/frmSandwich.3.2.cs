@@ -243,8 +243,6 @@ namespace Sandwich.PortfolioManager.Forms
         {
         }
 
-
-
         private void miRateLimitExerciser_Click(object sender, EventArgs e)
         {
             try
@@ -287,12 +285,6 @@ namespace Sandwich.PortfolioManager.Forms
             }
             return dgvs;
         }
-
-
-
-
-
-
 
         async void DontCallThis()
         {

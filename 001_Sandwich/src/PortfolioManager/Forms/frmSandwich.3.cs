@@ -519,7 +519,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                menuStrip1.ApplyToolstripTheme(ThemeStyleOption.StyleOptionTwo);
+                ThemeCMS.ApplyToolstripTheme(menuStrip1, ThemeStyleOption.StyleOptionTwo);
                 Refresh();
             }
             catch (Exception ex)

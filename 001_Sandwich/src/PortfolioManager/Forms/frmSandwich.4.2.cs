@@ -22,8 +22,6 @@ namespace Sandwich.PortfolioManager.Forms
 
         #region Tools
 
-
-
         #endregion Tools
 
         #region View

@@ -334,8 +334,6 @@ namespace Sandwich.PortfolioManager.Forms
 
       }
 
-
-
       private async void miBuffers_Click(object sender, EventArgs e)
       {
          try
@@ -497,15 +495,12 @@ namespace Sandwich.PortfolioManager.Forms
          }
       }
 
-
       private static string GetMethodName([System.Runtime.CompilerServices.CallerMemberName] string memberName = "") => memberName;
-
 
       private void miAPiAlgos_Click(object sender, EventArgs e)
       {
 
       }
-
 
       private void enableDisableAlgoChartsToolStripMenuItem_Click(object sender, EventArgs e)
       {

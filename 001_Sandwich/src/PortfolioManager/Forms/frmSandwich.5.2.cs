@@ -75,7 +75,7 @@ public partial class frmSandwich : Form
         throw new Exception("This method illustrates what happens when an exception is thrown inside an async void method from a background thread.");
     }
 
-    private async Task AutomationManager_AutomationReadyStateChangedBufferAction(AutomationWorkerReadyStateChangedEventArgs e)
+    private async Task AutomationManager_AutomationReadyStateChangedBufferAction(AutomationWorkerReadyStateChangedParams e)
     {
         // The semaphore makes each not-ready warning wait for the previous one to finish, so
         // overlapping ready-state events show their message boxes one at a time instead of
@@ -88,7 +88,8 @@ public partial class frmSandwich : Form
             // warning.
             if (e.AutomationNotReadyReasons.Where(x => x.Key != AutomationNotReadyReason.None).Count() > 0)
             {
-                var message = $"Automation \"{e.AutomationWorker.AutomationModel.Name}\" is not able to run.{Environment.NewLine}";
+                var name = ServiceProviders.WinFormsServiceProvider.AutomationManager.TryGetAutomationWorker(e.AutomationId, out AutomationWorker? worker) ? worker.AutomationModel.Name : e.AutomationId.ToString();
+                var message = $"Automation \"{name}\" is not able to run.{Environment.NewLine}";
 
                 foreach (var reason in e.AutomationNotReadyReasons)
                 {

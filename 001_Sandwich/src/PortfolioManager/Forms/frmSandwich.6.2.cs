@@ -209,7 +209,7 @@ namespace Sandwich.PortfolioManager.Forms
                     dma.Show(dockPanel1, defaults.DockingState);
                 }
 
-                await ((frmSWTradeDMA)dma).TrySelectInstrument(instrumnet);
+                await ((frmSWTradeDMA)dma).TrySelectInstrument(instrumnet.GetDTO());
             }
             catch (Exception ex)
             {

@@ -80,10 +80,6 @@ public partial class frmSandwich : Form, IEngineRequiredUserInterface {
     }
     #region SquirrielStuff
 
-
-
-
-
     private void miOrderBookDeltas(object sender, EventArgs e) {
         try {
             // No reference is kept, so each click opens another window.
@@ -104,7 +100,6 @@ public partial class frmSandwich : Form, IEngineRequiredUserInterface {
         }
     }
     #endregion
-
 
     private void priceDiscrepenciesToolStripMenuItem_Click(object sender, EventArgs e) {
         try {

@@ -28,6 +28,7 @@ using Microsoft.Web.WebView2.WinForms;
 using System.Collections.Concurrent;
 using WeifenLuo.WinFormsUI.Docking;
 using Sandwich.PortfolioManager.Forms.TradeDMA;
+using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.ApiKeys.Forms;
 
 namespace Sandwich.PortfolioManager.Forms;
@@ -41,7 +42,7 @@ public partial class frmSandwich : Form
         {
             // With a key file already open and no password prompt pending, a single key can be
             // added straight away; otherwise the manager dialog handles file and password first.
-            if (!string.IsNullOrEmpty(KeyFileManager.Instance.FilePath) && !KeyFileManager.Instance.PasswordValidationRequired())
+            if (!string.IsNullOrEmpty(WinFormsServiceProvider.KeyFileManager.FilePath) && !WinFormsServiceProvider.KeyFileManager.PasswordValidationRequired())
             {
                 using var form = new frmApiKey(null);
                 form.ShowDialog();
@@ -53,7 +54,7 @@ public partial class frmSandwich : Form
             {
                 // Only the keys selected in the manager are loaded, and only when the dialog
                 // closes with OK.
-                await SandwichManager.Instance.LoadKeys(mgr.SelectedKeys.Select(x => x.GetDTO()).ToList());
+                await WinFormsServiceProvider.SubWay.LoadKeys(mgr.SelectedKeys.Select(x => x.GetApiKeyDTO()).ToList());
             }
         }
         catch (Exception ex)

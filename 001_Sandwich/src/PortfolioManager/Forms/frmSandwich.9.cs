@@ -58,7 +58,6 @@ namespace Sandwich.PortfolioManager.Forms
 				this.dockPanel1.DefaultFloatWindowSize = new System.Drawing.Size(900, 300);
 				this.dockPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
 				this.dockPanel1.DockLeftPortion = 0.15D;
-				this.dockPanel1.HideButtonWindowList = true;
 				this.dockPanel1.Location = new System.Drawing.Point(0, 70);
 				this.dockPanel1.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
 				this.dockPanel1.Name = "dockPanel1";
@@ -244,7 +243,7 @@ namespace Sandwich.PortfolioManager.Forms
 
 				var telegramBot = WinFormsServiceProvider.SWTelegramBot;
 				if (telegramBot != null)
-					await telegramBot.SendShutdownMessage();
+					await telegramBot.SendAlert("Sandwich is shutting down.");
 			}
 			catch (Exception ex)
 			{
@@ -517,12 +516,6 @@ namespace Sandwich.PortfolioManager.Forms
 					return;
 
 				floatWindow.Icon = icon;
-				if (icon == null || !showIcon)
-					floatWindow.DefaultIcon = blankIcon;
-				else
-					floatWindow.DefaultIcon = icon;
-
-				floatWindow.DefaultText = "Sandwich";
 			}
 		}
 

@@ -1442,7 +1442,6 @@ namespace Sandwich.PortfolioManager.Forms
             miGenerateAPIKeys.Size = new System.Drawing.Size(211, 22);
             miGenerateAPIKeys.Text = "Generate API Keys";
             miGenerateAPIKeys.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            miGenerateAPIKeys.Click += miGenerateAPIKeysClick;
             // 
             // miRiskManager
             // 
@@ -2028,8 +2027,6 @@ namespace Sandwich.PortfolioManager.Forms
             miUser.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             miUser.TextDirection = System.Windows.Forms.ToolStripTextDirection.Horizontal;
             miUser.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            miUser.DropDownClosed += mi_DropDownClosed;
-            miUser.DropDownOpening += mi_DropDownOpening;
             // 
             // miResetOTP
             // 
@@ -2092,8 +2089,6 @@ namespace Sandwich.PortfolioManager.Forms
             miTransfers.Size = new System.Drawing.Size(30, 30);
             miTransfers.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             miTransfers.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            miTransfers.DropDownClosed += mi_DropDownClosed;
-            miTransfers.DropDownOpening += mi_DropDownOpening;
             // 
             // miInternalTransfer
             // 
@@ -2158,7 +2153,6 @@ namespace Sandwich.PortfolioManager.Forms
             miSettings.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             miSettings.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
             miSettings.Click += miSettings_Click;
-            miSettings.MouseDown += miSettings_MouseDown;
             // 
             // miNotifications
             // 
@@ -2179,9 +2173,6 @@ namespace Sandwich.PortfolioManager.Forms
             miNotifications.Text = "🔔";
             miNotifications.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             miNotifications.Visible = false;
-            miNotifications.DropDownClosed += miNotifications_DropDownClosed;
-            miNotifications.DropDownOpening += miNotifications_DropDownOpening;
-            miNotifications.Paint += miNotifications_Paint;
             // 
             // miClearAll
             // 
@@ -2394,7 +2385,6 @@ namespace Sandwich.PortfolioManager.Forms
             dockPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             dockPanel1.DockBackColor = System.Drawing.Color.FromArgb(221, 231, 230);
             dockPanel1.DockLeftPortion = 0.15D;
-            dockPanel1.HideButtonWindowList = true;
             dockPanel1.Location = new System.Drawing.Point(0, 70);
             dockPanel1.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
             dockPanel1.Name = "dockPanel1";

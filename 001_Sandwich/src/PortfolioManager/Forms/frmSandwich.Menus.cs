@@ -1,4 +1,6 @@
 using MITEVEX.Engine.UserInterface;
+using MITEVEX.Models.EngineModels.Algos.Execution;
+using MITEVEX.Utilities;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Models.UtilitiesModels;
 using Sandwich.CustomControls;
@@ -11,6 +13,7 @@ using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
 using Sandwich.SupportTools.ApiKeys.Forms;
 using Sandwich.SupportTools.Utilities;
+using Sandwich.Theming;
 using Sandwich.PortfolioManager.Forms.TradeDMA;
 using WeifenLuo.WinFormsUI.Docking;
 
@@ -140,18 +143,6 @@ public partial class frmSandwich
         }
     }
 
-    private async void miGenerateAPIKeysClick(object sender, EventArgs e)
-    {
-        try
-        {
-            new frmGenerateAPIKeys().Show(this);
-        }
-        catch (Exception ex)
-        {
-            try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(miGenerateAPIKeysClick)); } catch (Exception) { }
-        }
-    }
-
     private async void miManageKeys_Click(object sender, EventArgs e)
     {
         try
@@ -258,5 +249,155 @@ public partial class frmSandwich
         if (status == OnlineStatus.Online)
             return;
         ToastManager.Instance.ShowToast($"The internet connection is {status}: the algo may not reach the exchange.", ToastType.Warning);
+    }
+
+    /// <summary>
+    /// Keeps the connection state; a change after start-up is told as a toast.
+    /// </summary>
+    private async Task Instance_OnlineStatusChanged(OnlineMonitorEventArgs e)
+    {
+        var previous = _onlineStatus;
+        _onlineStatus = e.Status;
+        if (previous != e.Status && previous != OnlineStatus.Loading)
+            await ShowToast($"The internet connection is {e.Status}.", e.Status == OnlineStatus.Online ? ToastType.Info : ToastType.Warning);
+    }
+
+    /// <summary>
+    /// Shows the placements an algo reports as failed, one toast each.
+    /// </summary>
+    private async Task AlgoEventAction(AlgoOrderPlacementFeedback e)
+    {
+        foreach (var feedback in e.TradeFeedback.Where(x => !string.IsNullOrEmpty(x.ErrorMessage)))
+            await ShowToast(feedback.DisplayString, ToastType.Error);
+    }
+
+    /// <summary>
+    /// Reads the update feed. A newer release gets the update banner, whose link opens the update
+    /// dialog. Returns whether one was found.
+    /// </summary>
+    private async Task<bool> CheckForUpdatesAndDisplay()
+    {
+        Squirrel.UpdateInfo info;
+        using (var manager = new Squirrel.UpdateManager(Statics.UpdateURL))
+            info = await manager.CheckForUpdate();
+
+        if (info?.FutureReleaseEntry == null || (info.CurrentlyInstalledVersion != null && info.CurrentlyInstalledVersion.Version >= info.FutureReleaseEntry.Version))
+            return false;
+
+        Sandwich.Forms.Utils.CreatePopUpNotification(new PopUpNotification($"Sandwich {info.FutureReleaseEntry.Version} is available. [Update now]", () => miCheckForUpdates_Click(miCheckForUpdates, EventArgs.Empty))
+        {
+            PopUpType = PopUpType.CheckForUpdate,
+            LinkColour = Color.Blue,
+            CloseAfterLinkClick = true
+        }, pnlPopUp);
+        return true;
+    }
+
+    /// <summary>
+    /// Measures this PC's clock against the time oracle. Beyond the acceptable difference the
+    /// banner says so, with a link to the Task Manager's time sync view; within it the banner goes.
+    /// </summary>
+    private async Task CheckTimeSyncPopup()
+    {
+        await WinFormsServiceProvider.TimeSyncNanny.GetSyncTimeDifference();
+        var difference = WinFormsServiceProvider.TimeSyncNanny.SyncTimeDifference;
+        if (Math.Abs(difference) <= WinFormsServiceProvider.TimeHelper.AcceptibleTimeDifferenceMilliseconds)
+        {
+            Sandwich.Forms.Utils.RemovePopUpNotification(PopUpType.TimeSync, pnlPopUp);
+            return;
+        }
+
+        Sandwich.Forms.Utils.CreatePopUpNotification(new PopUpNotification($"This PC's clock is {difference} ms off. Please sync it with an internet time server. [Time Sync]",
+            () => _ = OpenTaskManager(Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights.TaskManagerInsightView.TimeSync))
+        {
+            PopUpType = PopUpType.TimeSync,
+            BackColor = Color.Orange,
+            LinkColour = Color.Blue,
+            Image = Properties.Resources.Warn
+        }, pnlPopUp);
+    }
+
+    private Task CreateAndDisplayUnsafeShutDownPopup()
+    {
+        Sandwich.Forms.Utils.CreatePopUpNotification(new PopUpNotification("Sandwich was not shut down safely last time. [Send Logs]", () => miSendLogs_Click(miSendLogs, EventArgs.Empty))
+        {
+            PopUpType = PopUpType.UnsafeShutdown,
+            LinkColour = Color.Blue,
+            CloseAfterLinkClick = true
+        }, pnlPopUp);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Sandwich reads numbers with "." as the decimal separator: any other one set in Windows gets
+    /// the banner, with a link to the region help.
+    /// </summary>
+    private void CheckAndCreateDecimalPopUp()
+    {
+        var separator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        if (separator == ".")
+        {
+            Sandwich.Forms.Utils.RemovePopUpNotification(PopUpType.DecimalFormat, pnlPopUp);
+            return;
+        }
+
+        Sandwich.Forms.Utils.CreatePopUpNotification(new PopUpNotification($"\"{separator}\" is set as the decimal separator; Sandwich requires \".\". [Region settings]",
+            () => new Sandwich.SupportTools.Authentication.Forms.frmWindowsRegionInfo().ShowDialog(this))
+        {
+            PopUpType = PopUpType.DecimalFormat,
+            BackColor = Color.Orange,
+            LinkColour = Color.Blue,
+            Image = Properties.Resources.Warn
+        }, pnlPopUp);
+    }
+
+    private void _decimalFormatTimer_Tick(object? sender, EventArgs e) => CheckAndCreateDecimalPopUp();
+
+    /// <summary>
+    /// The banner counts down the days to the sunset date of this Windows version.
+    /// </summary>
+    private void UpdateSunsetPopup()
+    {
+        var daysLeft = Math.Max(0, (Statics.WinformsSunsetDate - DateTime.Now).Days);
+        Sandwich.Forms.Utils.CreatePopUpNotification(new PopUpNotification($"This version of Sandwich is retired on {Statics.WinformsSunsetDate:dd-MMM-yyyy} ({daysLeft} days remaining).")
+        {
+            PopUpType = PopUpType.SunsetWinforms,
+            BackColor = Color.Orange,
+            Image = Properties.Resources.Warn
+        }, pnlPopUp);
+    }
+
+    private void _sunsetTimer_Tick(object? sender, EventArgs e) => UpdateSunsetPopup();
+
+    private async void SleepHelper_ComputerWokeUpAfterSleep(object? sender, EventArgs e)
+    {
+        try
+        {
+            await ShowParallelsAfterSleepControl();
+        }
+        catch (Exception ex)
+        {
+            try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(SleepHelper_ComputerWokeUpAfterSleep)); } catch (Exception) { }
+        }
+    }
+
+    /// <summary>
+    /// The trade window whose instrument changed becomes the last shown one.
+    /// </summary>
+    private void FrmSandwich_SelectedInstrumentChanged(object? sender, EventArgs e)
+    {
+        if (sender is frmSWTradeDMA dma)
+            _lastShownDMAwindow = dma;
+    }
+
+    /// <summary>
+    /// Draws the overall health: its light, and the status text at DisplayIndex.
+    /// </summary>
+    private void miOnlineStatus_Paint(object? sender, PaintEventArgs e)
+    {
+        var light = new Rectangle(10, (miOnlineStatus.Height - 12) / 2, 12, 12);
+        e.Graphics.FillEllipse(new SolidBrush(_overallHealth.Status.GetStatusColor()), light);
+        var text = _overallHealth.StatusTextItems.ElementAtOrDefault(_overallHealth.DisplayIndex) ?? "";
+        TextRenderer.DrawText(e.Graphics, text, miOnlineStatus.Font, new Rectangle(light.Right + 4, 0, miOnlineStatus.Width - light.Right - 4, miOnlineStatus.Height), miOnlineStatus.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
     }
 }

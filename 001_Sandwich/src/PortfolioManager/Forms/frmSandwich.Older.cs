@@ -50,7 +50,6 @@ namespace Sandwich.PortfolioManager.Forms
                 new DockingFormDefault { MenuItem = miZAPremium,                        FormType = typeof(frmZAPremium),                        DockingState = DockState.Document,  CloseOnExit = true },
         };
 
-
         /// <inheritdoc cref="IEngineRequiredUserInterface.EngineReady"/>
         public void EngineReady()
         {
@@ -1299,7 +1298,102 @@ namespace Sandwich.PortfolioManager.Forms
             }
         }
 
+    private async void miGenerateAPIKeysClick(object sender, EventArgs e)
+    {
+        try
+        {
+            new frmGenerateAPIKeys().Show(this);
+        }
+        catch (Exception ex)
+        {
+            try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(miGenerateAPIKeysClick)); } catch (Exception) { }
+        }
+    }
+
+        /// <summary>
+        /// This is an async void event handler, so an exception escaping it would not return to the
+        /// caller and would surface on the UI thread. Every step stays inside the try, and failures
+        /// are only logged.
+        /// </summary>
+        private async void miLoadSWExchangeProfiles_Click(object sender, EventArgs e) {
+            try {
+
+
+                // Only keys stored under the current tag are loaded. Each is turned into a DTO
+                // before being handed to the manager.
+                var accountCredentialsList = KeyFileManager.Instance.GetKeysByTag(_tagName);
+                await SandwichManager.Instance.LoadKeys(accountCredentialsList.Select(x => {
+                    return x.GetDTO();
+                }).ToList());
+
+
+                // Accounts are read back after LoadKeys completes, so this loop sees whatever the
+                // manager ended up holding, including any failed loads.
+                foreach (var item in SandwichManager.Instance.GetAccounts()) {
+                    // A failed exchange is logged and the loop moves on, so one bad key does not
+                    // stop the others from being recorded.
+                    if (item.SWExchange == null) {
+                        Loggers.Instance?.LoggerSync?.Info("SWExchange " + item.Key.ExchangeName.ToString() + " did not load properly. Go check it out.");
+                    }
+
+
+                    // Both lists get one entry per account, in the same order, even when
+                    // SWExchange is null, so a name and its reference share an index. The weak
+                    // reference does not keep the exchange alive, so it can be collected once the
+                    // manager drops it.
+                    WeakReference swExchangeReferenceObject = new WeakReference(item.SWExchange);
+
+                    _weakSWExchangeReferences.Add(swExchangeReferenceObject);
+
+                    _swExchangeNames.Add(item.Key.ExchangeName);
+
+                }
+
+                Loggers.Instance?.LoggerSync?.Info("SandiwchManager Created all the SWEchanges.");
+
+
+
+            } catch (Exception ex) {
+
+                Loggers.Instance?.LoggerSync?.Error(ex, "miCreateSWExchangeWeakReferences_Click");
+            }
+
+
+        }
+
         #endregion
         #endregion
+    }
+}
+
+namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
+{
+    public partial class frmBotFather
+    {
+        private async void btnGo_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                // The combo holds BotName values, so the selected item's text parses back to one.
+                // Only Spreader has a creation path; every other name is logged as an error.
+                if(!Enum.TryParse< BotName>(cbxBots.SelectedItem.ToString(), out BotName botName))
+                {
+                    throw new Exception("Unable to parse bot name from selected item.");
+                }
+                switch (botName)
+                {
+                    case BotName.Spreader:
+                        frmSandwich.RunningInstance.CreateNewSpreaderBotForm();
+                        break;
+                    default:
+                        throw new Exception("Unable to create selected bot.");
+                }
+            }
+            catch (Exception ex)
+            {
+                try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(btnGo_Click)); }
+                catch (Exception) { }
+            }
+        }
     }
 }

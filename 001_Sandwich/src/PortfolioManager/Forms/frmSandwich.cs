@@ -90,7 +90,6 @@ namespace Sandwich.PortfolioManager.Forms
         private bool _telegramIsSpamming = false;
         private int _objectDisposedExceptionCounter = 0;
 
-
         private frmUPbitOrderbookTester? _obTester;
         private frmSyncOrderTesting? _orderTimingTester;
 
@@ -102,12 +101,9 @@ namespace Sandwich.PortfolioManager.Forms
         private Stopwatch? _stopwatch3;
         private System.Windows.Forms.Timer? _priority3Timer;
 
-
         private frmOrderbookDeltasTest? _frmOrderbookDeltasTest;
 
         private frmJsonVersionMapper? _frmJsonMapper;
-
-
 
         private frmPriceDiscrepencies? _frmPriceDiscrepencies;
 
@@ -308,11 +304,6 @@ namespace Sandwich.PortfolioManager.Forms
         private ToolStripMenuItem priceDiscrepenciesToolStripMenuItem;
 
         #endregion
-
-
-
-
-
 
         #region OS Event (Shutdown, mouse move)
 

@@ -25,6 +25,9 @@ using MITEVEX.WebService.Models.Enums;
 using Exchange = MITEVEX.WebService.Models.ExchangeName;
 using System.Net.Http.Json;
 using Google.Authenticator;
+using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
+using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
+using MITEVEX.WebService.Models;
 
 
 
@@ -32,6 +35,7 @@ using Google.Authenticator;
 using Telegram.BotAPI.GettingUpdates;
 using Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
+using MITEVEX.WebService.Models;
 #endif
 #if SANDWICH_ACMEBLOCK || SANDWICH_STROWGER
 using Swap = MITEVEX.Models.Swap;

@@ -159,10 +159,10 @@ namespace Sandwich.PortfolioManager.Forms
             // 50000, 1000, 100000, 10000 stores 1000, 10000, 50000, 100000.
             var filledValues = new List<decimal>()
                 {
-                    nvcQuantity1.CurrentTextBoxValue.RoundToNearestValue(decimal.One),
-                    nvcQuantity2.CurrentTextBoxValue.RoundToNearestValue(decimal.One),
-                    nvcQuantity3.CurrentTextBoxValue.RoundToNearestValue(decimal.One),
-                    nvcQuantity4.CurrentTextBoxValue.RoundToNearestValue(decimal.One)
+                    nvcQuantity1.CurrentTextBoxValue.GetValueOrDefault().RoundToNearestValue(decimal.One),
+                    nvcQuantity2.CurrentTextBoxValue.GetValueOrDefault().RoundToNearestValue(decimal.One),
+                    nvcQuantity3.CurrentTextBoxValue.GetValueOrDefault().RoundToNearestValue(decimal.One),
+                    nvcQuantity4.CurrentTextBoxValue.GetValueOrDefault().RoundToNearestValue(decimal.One)
                 };
 
             var sortedFilled = filledValues.OrderBy(x => x).ToList();

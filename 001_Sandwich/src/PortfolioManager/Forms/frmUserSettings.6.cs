@@ -742,7 +742,7 @@ public partial class frmUserSettings : Form
         numFillCount.MinimumValue = 1M;
         numFillCount.Name = "numFillCount";
         numFillCount.PaddingFillColour = Color.FromArgb(210, 40, 210);
-        numFillCount.PricingWidgetSelectAndExecuteSettings = NumericValueControl.PricingWidgetSelectAndExecuteSettings.AlwaysHide;
+        numFillCount.PricingWidgetSelectAndExecuteSettings = PricingWidgetSelectAndExecuteSettings.AlwaysHide;
 
         numFillCount.SelectedCurrency = null;
         numFillCount.SetMinQuantityOnValidationFailed = false;

@@ -268,7 +268,7 @@ public class swBalancesTable : UserControl, IswTable
                 return;
             }
 
-            AccountInstrumentDTO? selectedInstrument = null;
+            MITEVEX.Models.DTO.Public.SWInstrumentDTO? selectedInstrument = null;
             // With several candidates the user picks one, and cancelling the dialog abandons the
             // trade. With exactly one, Single cannot throw.
             if (symbol.Count > 1)

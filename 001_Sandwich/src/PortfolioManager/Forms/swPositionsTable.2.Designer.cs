@@ -21,7 +21,7 @@ namespace Sandwich.PortfolioManager.Forms
             _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("AccountName"), ColumnHeader = "Acc. Name", AllowGroupBy = true, ColumnIndex = 3, ColumnWidth = 140, ColumnAlignment = DataGridViewContentAlignment.MiddleLeft });
 
             DisplayColumn symbolSWColumn = WithIconPrefix(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("SymbolSW"), ColumnHeader = "Symbol", IsVisible = false, AllowGroupBy = true, ToolTipText = "A generalised symbol in Sandwhich that has consistency across instruments and exchanges", ColumnIndex = 2, ColumnWidth = 82, ColumnAlignment = DataGridViewContentAlignment.MiddleLeft }, "BaseCurrency", Theming.ImageUtils.GetCoinImage);
-            Affix tradeAffix = Affix.AddTextAffix(AffixType.Suffix, symbolSWColumn, DisplayColumnAffixType.Text, null, "Trade", false, null, nameof(DisplayPosition.TradeSymbol), false);
+            Affix tradeAffix = Affix.AddTextAffix(AffixType.Suffix, symbolSWColumn, DisplayColumnAffixType.Text, null, "Trade", false, null, "TradeSymbol", false);
             tradeAffix.AllowUserToChangeVisibility = false;
             tradeAffix.CellMouseClickEvent += SymbolSWTradeAffix_CellMouseClickEvent;
             tradeAffix.OverrideIsVisible = ShowTradeSymbolSufix;
@@ -82,7 +82,7 @@ namespace Sandwich.PortfolioManager.Forms
             _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("ApiKeyUniqueId"), ColumnHeader = "ApiKeyUniqueId", ColumnIndex = 54, IsVisible = false, AllowUserToChangeVisibility = false });
             _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("AbsoluteEntryQuantityInCurrentUserCurrency"), ColumnHeader = "AbsoluteEntryValueUserCurrency", ColumnIndex = 55, IsVisible = false, AllowUserToChangeVisibility = false });
             _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("AbsoluteLiquidationPercentageFromMark"), ColumnHeader = "AbsoluteLiquidationPercentageFromMark", ColumnIndex = 56, IsVisible = false, AllowUserToChangeVisibility = false });
-            _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("BuySell"), ColumnHeader = "Buy/Sell", AllowGroupBy = true, ColumnIndex = 57, IsVisible = false, AllowUserToChangeVisibility = true, ConditionalCellStyle = BuySellStyle, ColumnWidth = 75 });
+            _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("BuySell"), ColumnHeader = "Buy/Sell", AllowGroupBy = true, ColumnIndex = 57, IsVisible = false, AllowUserToChangeVisibility = true, ConditionalCellStyle = LongShortGreenRed, ColumnWidth = 75 });
             _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("ROIExchange"), ColumnHeader = "ROI (Exchange)", ColumnAlignment = DataGridViewContentAlignment.MiddleRight, IsVisible = false, DefaultFormat = "P2", ColumnFormatting_AllowUserToSetFormat = true, ColumnIndex = 58, ColumnWidth = 155, ConditionalCellStyle = CustomDataGridViewCommon.NegativePositiveRedGreen, ConditionalGroupRowCellStyle = CustomDataGridViewCommon.NegativePositiveRedGreen, ToolTipText = "ROI Reported by Exchange" });
             _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("ROMSW"), ColumnHeader = "Return on Margin (SW)", ColumnAlignment = DataGridViewContentAlignment.MiddleRight, IsVisible = false, DefaultFormat = "P2", ColumnFormatting_AllowUserToSetFormat = true, ColumnIndex = 59, ColumnWidth = 155, ConditionalCellStyle = CustomDataGridViewCommon.NegativePositiveRedGreen, ConditionalGroupRowCellStyle = CustomDataGridViewCommon.NegativePositiveRedGreen, ToolTipText = "Unrealized PnL / Total Position Margin" });
             _displayColumns.Add(new DisplayColumn { DataBoundProperty = typeof(DisplayPosition).GetProperty("RON"), ColumnAlignment = DataGridViewContentAlignment.MiddleRight, ColumnHeader = "Return on Notional", IsVisible = false, DefaultFormat = "P2", ColumnFormatting_AllowUserToSetFormat = true, ColumnIndex = 60, ColumnWidth = 155, ConditionalCellStyle = CustomDataGridViewCommon.NegativePositiveRedGreen, ConditionalGroupRowCellStyle = CustomDataGridViewCommon.NegativePositiveRedGreen, ToolTipText = "Return on Notional = uPnL(Quote)/EntryQuantity(Quote)" });
@@ -93,13 +93,13 @@ namespace Sandwich.PortfolioManager.Forms
 
             DisplayColumn WithIconPrefix(DisplayColumn column, string imageProperty, Func<object, Image> getImage)
             {
-                Affix.AddImageAffix(AffixType.Prefix, column, DisplayColumnAffixType.Icon, typeof(DisplayPosition).GetProperty(imageProperty), true, getImage);
+                Affix.AddImageAffix(AffixType.Prefix, column, DisplayColumnAffixType.Image, typeof(DisplayPosition).GetProperty(imageProperty), true, getImage);
                 return column;
             }
 
             DisplayColumn WithCurrencySuffix(DisplayColumn column, string currencyProperty)
             {
-                Affix.AddTextAffix(AffixType.Suffix, column, DisplayColumnAffixType.Currency, typeof(DisplayPosition).GetProperty(currencyProperty), null, true, Sandwich.CustomControls.AdvancedDataGridView.CustomDataGridViewCommon.GetCurrencySuffixFontColour);
+                Affix.AddTextAffix(AffixType.Suffix, column, DisplayColumnAffixType.Text, typeof(DisplayPosition).GetProperty(currencyProperty), null, true, Sandwich.CustomControls.AdvancedDataGridView.CustomDataGridViewCommon.GetCurrencySuffixFontColour);
                 return column;
             }
 

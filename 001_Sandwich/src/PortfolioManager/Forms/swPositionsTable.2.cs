@@ -185,13 +185,13 @@ public partial class swPositionsTable : UserControl, IswTable
         var niceName = algoType.SeparateOnCapitalLetters();
         var instantiation = await WinFormsServiceProvider.ExecutionAlgoHelper
             .InstantiateSessionAlgo(algoType,algoTradeAction.Parameters.ApiKeyDTO.UniqueId);
-        if (instantiation.Success == false)
+        if (instantiation.Item1 == false)
         {
             ToastManager.Instance.ShowToast("Could not instantiate algo type " + niceName, ToastType.Error);
             return;
         }
         
-        var algo = instantiation.SessionAlgo;
+        var algo = instantiation.Item2;
         // Create and Start run on the thread pool, and each await resumes on the UI context so the
         // toasts are raised from the UI thread.
         var creation = await Task.Run(async () => await algo.Create(parameters!, OrderCreationSource.Positions));
@@ -359,6 +359,23 @@ public partial class swPositionsTable : UserControl, IswTable
     }
 
     #region DGV Cell style callbacks
+
+    /// <summary>
+    /// The "Trade" suffix opens the trade screen for the clicked position, as the menu item does.
+    /// </summary>
+    private void SymbolSWTradeAffix_CellMouseClickEvent(object? sender, CellAffixClickEventArgs e) => miTradeDMA_Click(sender, EventArgs.Empty);
+
+    /// <summary>
+    /// The suffix is drawn only while the cursor is over its cell.
+    /// </summary>
+    private bool ShowTradeSymbolSufix(object? dataRow, DataGridViewCell cell)
+        => cell.RowIndex >= 0 && _dgv.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, true).Contains(_dgv.PointToClient(Cursor.Position));
+
+    /// <summary>
+    /// No liquidation price shows as blank, not 0 %.
+    /// </summary>
+    private object? FormatLiquidationPercentageText(object dataRow, object value, object displayValue, object formatCellValueSelectedOption)
+        => displayValue is decimal percentage ? percentage.ToString("P0") : null;
 
     private DataGridViewCellStyle LongShortGreenRed(object rowValue, object cellValue, DataGridViewCellStyle cellStyle)
     {

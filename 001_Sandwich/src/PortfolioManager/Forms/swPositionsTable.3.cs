@@ -1,5 +1,6 @@
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.ServiceProviders;
+using Sandwich.Forms;
 using MITEVEX.Models.EngineModels;
 
 namespace Sandwich.PortfolioManager.Forms

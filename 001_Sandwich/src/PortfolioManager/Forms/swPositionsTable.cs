@@ -381,10 +381,10 @@ namespace Sandwich.PortfolioManager.Forms
             // Uses the ClosePositionMenuItemUtils static class to run AddClosePositionOptionsToMenuItem with two delegates attached
             // and the _selectedPercentage field
             ClosePositionMenuItemUtils.AddClosePositionOptionsToMenuItem(
-                parentItem: closeItem,
-                close_Click: close_Click,
-                percentageButton_Click: new EventHandler(this.PerecentageRbtn_Click),
-                selectedPercentage: _selectedPercentage);
+                mi: closeItem,
+                miCloseAt_Click: close_Click,
+                closePercentageCallback: new EventHandler(this.PerecentageRbtn_Click),
+                currentlySelectedPercentage: _selectedPercentage);
             UpdateClosePercentageRightText(closeItem);
 
             if (addShowDialogOption)
@@ -400,16 +400,16 @@ namespace Sandwich.PortfolioManager.Forms
                 // here ties its visibility to DisplayAdvancedOptions.
                 _dgv.InsertToolStripItemToParentItem(
                     index: closeItem.DropDownItems.Count - 1,
-                    parentItem: closeItem,
-                    toolstripItem: dropDownShowDialog,
-                    displayContextMenuItemCondition: DisplayAdvancedOptions);
+                    ownerItem: closeItem,
+                    childItem: dropDownShowDialog,
+                    isVisible: DisplayAdvancedOptions);
 
                 // Add a separator line before the advanced option
                 _dgv.InsertToolStripItemToParentItem(
                     index: closeItem.DropDownItems.Count - 1,
-                    parentItem: closeItem,
-                    toolstripItem: new ToolStripSeparator(),
-                    displayContextMenuItemCondition: DisplayAdvancedOptions);
+                    ownerItem: closeItem,
+                    childItem: new ToolStripSeparator(),
+                    isVisible: DisplayAdvancedOptions);
 #pragma warning restore CS8604 // Possible null reference argument.
             }
         }
@@ -533,7 +533,7 @@ namespace Sandwich.PortfolioManager.Forms
                     catch (Exception) { }
                 }
 
-                using (frmJsonDetail jsonDetail = new frmJsonDetail(SWJSONType.PositionAPIDTO))
+                using (frmJsonDetail jsonDetail = new frmJsonDetail(900))
                 {
                     jsonDetail.Text = "Position Json Detail";
                     jsonDetail.Json = positionDetail;
@@ -668,49 +668,6 @@ namespace Sandwich.PortfolioManager.Forms
             catch (Exception ex)
             {
                 try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, nameof(miAdjustMargin_Click)); } catch (Exception) { }
-            }
-        }
-
-        private async void MiCurrencyConversions_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                var validTradeResult = await TryGetPositionAndAccountForTrading();
-                if (!validTradeResult.populated)
-                {
-                    return;
-                }
-
-                var swExchange = validTradeResult.swExchange;
-                var position = validTradeResult.DisplayPosition;
-
-                // The position's own account is always first in the list.
-                var accounts = new List<SWExchangeKeyDTO>() { swExchange.SWExchangeInfo.KeyDTO };
-                if (swExchange.SWExchangeInfo.KeyDTO.ExchangeName == ExchangeName.Binance)
-                {
-                    //Spot accounts
-                    accounts.AddRange(ServiceProviders.WinFormsServiceProvider.SubWay.GetExchangesKeysDTO.Where(x => ExchangeDetails.TotalSupportedMarginPairingsOn(x.ExchangeName) < ExchangeDetails.TotalSupportedMarginPairingsOn(ExchangeName.Binance)));
-                }
-                else if (swExchange.SWExchangeInfo.KeyDTO.ExchangeName == ExchangeName.KrakenSpot)
-                {
-                    //Add spot account if it exists.
-                    if (ServiceProviders.WinFormsServiceProvider.SubWay.TryGetSWExchange(swExchange.SWExchangeInfo.KeyDTO.ExternalID, out var spotSwExchange))
-                    {
-                        // The ExternalID lookup may return an account that is not KrakenSpot. Only
-                        // a KrakenSpot account is added.
-                        if (spotSwExchange.SWExchangeInfo.ExchangeName == ExchangeName.KrakenSpot)
-                        {
-                            accounts.Add(spotSwExchange.SWExchangeInfo.KeyDTO);
-                        }
-                    }
-                }
-
-                var form = new Sandwich.Forms.CurrencyConversions.frmCoinConversions(swExchange.SWExchangeInfo.KeyDTO, accounts.ToArray(), position.SymbolExchange);
-                form.ShowDialog();
-            }
-            catch (Exception ex)
-            {
-                try { await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, nameof(MiCurrencyConversions_Click)); } catch (Exception) { }
             }
         }
 

@@ -55,7 +55,7 @@ namespace Sandwich.PortfolioManager.Forms
 			// The grid and this buffer must both exist before InitializeComponent runs, because
 			// InitializeComponent assigns Name and the Name setter below writes to _dgv.Name and
 			// _buffer.Name.
-			_buffer = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer(action, _millisecondDelayAfterEachProcess, $"swWatchlistTableBuffer");
+			_buffer = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<EmptyBufferType>(action, _millisecondDelayAfterEachProcess, $"swWatchlistTableBuffer");
 
 			_dgv.DataGridChanged += _dgv_DataGridChanged;
 			_dgv.CellMouseDown += _dgv_CellMouseDown;
@@ -299,7 +299,7 @@ namespace Sandwich.PortfolioManager.Forms
 			Affix.AddImageAffix(AffixType.Prefix, symbolSW, DisplayColumnAffixType.Image, typeof(DisplayWatchListItem).GetProperty(nameof(DisplayWatchListItem.BaseCurrency)), true, ImageUtils.GetCoinImage, "Icon").HideForBlankValues = false;
 			// The "Trade" suffix is bound by name to TradeSymbol, and PlaceHolderSize reserves its
 			// width. Users cannot hide it on its own.
-			Affix tf = Affix.AddTextAffix(AffixType.Suffix, symbolSW, DisplayColumnAffixType.Text, null, "Trade", false, null, suffixDgvDataBoundProperty: nameof(DisplayWatchListItem.TradeSymbol));
+			Affix tf = Affix.AddTextAffix(AffixType.Suffix, symbolSW, DisplayColumnAffixType.Text, null, "Trade", false, null, suffixDgvDataBoundProperty: "TradeSymbol");
 			tf.AllowUserToChangeVisibility = false;
 			tf.PlaceHolderSize = 35;
 			displayColumns.Add(symbolSW);
@@ -711,7 +711,7 @@ namespace Sandwich.PortfolioManager.Forms
 				return;
 			}
 
-			await frmSandwich.RunningInstance.ShowTradeDMA(row.Row.Instrument);
+			await frmSandwich.RunningInstance.ShowTradeDMA(new MITEVEX.Engine.Models.Public.SWInstrument(row.Row.Instrument));
 		}
 
 		private async Task FavColClick(object dataRow)
@@ -843,7 +843,7 @@ namespace Sandwich.PortfolioManager.Forms
 					return;
 				}
 
-				await frmSandwich.RunningInstance.ShowTradeDMA(favourite.Instrument);
+				await frmSandwich.RunningInstance.ShowTradeDMA(new MITEVEX.Engine.Models.Public.SWInstrument(favourite.Instrument));
 			}
 			catch (Exception ex)
 			{

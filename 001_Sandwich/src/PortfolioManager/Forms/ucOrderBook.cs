@@ -2055,7 +2055,7 @@ namespace Sandwich.PortfolioManager.Forms
                         // default quantity currency equals the base or quote currency, it keeps
                         // the default type and appears only once.
                         Dictionary<string, OrderbookQuantityCurrencyType> currencyMap = new Dictionary<string, OrderbookQuantityCurrencyType>();
-                        currencyMap.TryAdd(_selectedInstrument.GetDefaultQuantityCurrency(), _selectedInstrument.DefaultQuantityCurrencyType);
+                        currencyMap.TryAdd(_selectedInstrument.GetDefaultQuantityCurrency(), (OrderbookQuantityCurrencyType)_selectedInstrument.DefaultQuantityCurrencyType);
                         currencyMap.TryAdd(_selectedInstrument.BaseCurrency, OrderbookQuantityCurrencyType.BaseCurrency);
                         currencyMap.TryAdd(_selectedInstrument.QuoteCurrency, OrderbookQuantityCurrencyType.QuoteCurrency);
                         currencyMap.TryAdd(Sandwich.Forms.UserSettings.Instance.UserBaseCurrency, OrderbookQuantityCurrencyType.UserCurrency);
@@ -2079,7 +2079,7 @@ namespace Sandwich.PortfolioManager.Forms
                                 if (item.Text != Ats.QtyCurrency)
                                 {
                                     ClearQuantities();
-                                    OnQtyCurrencyChanged?.Invoke(this, new OrderBookQtyCurrencyChangedEventArgs(_qtyCurrencyType.Value, item.Text));
+                                    OnQtyCurrencyChanged?.Invoke(this, new OrderBookQtyCurrencyChangedEventArgs((OrderbookQuantityCurrencyType)_qtyCurrencyType.Value, item.Text));
                                 }
                             };
                             strip.Items.Add(item);
@@ -2235,10 +2235,10 @@ namespace Sandwich.PortfolioManager.Forms
                                                                                             entry.Size,
                                                                                             entry.Total,
                                                                                             mouseUpHit.Side == OBSide.Buy,
-                                                                                            isPrice: isPrice,
-                                                                                            isQtyTotal: isQtyTotal,
-                                                                                            currencyString: Ats.QtyCurrency,
-                                                                                            currencyType: _qtyCurrencyType ?? _selectedInstrument.DefaultQuantityCurrencyType));
+                                                                                            priceClicked: isPrice,
+                                                                                            qtyClicked: isQtyTotal,
+                                                                                            qtyCurrency: Ats.QtyCurrency,
+                                                                                            qtyCurrencyType: _qtyCurrencyType ?? _selectedInstrument.DefaultQuantityCurrencyType));
 
                         }
                     }

@@ -152,8 +152,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
     {
         try
         {
-            // The cleared list only offers clearing nothing further, so the bulk buttons follow
-            // the active list.
+            // The bulk buttons act on the active list, so they show only with it.
             AlgoBindingSource.DataSource = rbtnClearedAlgos.Checked ? _clearedAlgos : _algos;
             btnStartAll.Visible = btnStopAll.Visible = btnClearCompleted.Visible = !rbtnClearedAlgos.Checked;
         }
@@ -357,7 +356,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             return;
         }
 
-        ChildFormManager.Instance.ShowChildForm(algoInsightAlgo.GetAlgoGuid(), typeof(frmAlgoInsights), [algoInsightAlgo]);
+        ChildFormManager.Instance.ShowChildForm(algoInsightAlgo.GetAlgoGuid(), typeof(frmAlgoInsights), algoInsightAlgo);
     }
 
     /// <summary>

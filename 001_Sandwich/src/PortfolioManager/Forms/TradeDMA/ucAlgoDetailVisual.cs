@@ -165,8 +165,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 var sQty = qty.ToString("N" + dec);
                 this.lblQuantity.Text = algodata.BuySell.ToString() + " " + sQty;
 
-                // Failed or cancelled algos show a red "Error" instead of a percentage.
-                if (info.State == AlgorithmState.Failed || info.State == AlgorithmState.Cancelled)
+                // Failed (Error) or stopped algos show a red "Error" instead of a percentage.
+                if (info.State == AlgorithmState.Error || info.State == AlgorithmState.Stopped)
                 {
                     this.lblQuantityFilled.ForeColor = Color.Red;
                     this.lblQuantityFilled.Text = "Error";

@@ -145,4 +145,25 @@ public static class NumberUtils
     /// Effective annual rate of a continuously compounded one: e^r - 1, so 0.1 gives about 0.10517.
     /// </summary>
     public static decimal GetSimpleRateGivenContinuouslyCompoundedRate(decimal continuouslyCompoundedRate) => (decimal)(Math.Exp((double)continuouslyCompoundedRate) - 1);
+
+    /// <summary>
+    /// Order-book price groupings: the price increment times 1, 2, 5, 10, 20, 50 and so on, twelve
+    /// at most, none above a hundredth of the price when a price is given.
+    /// </summary>
+    public static List<decimal> GetPriceGroupingIncrements(decimal? price, decimal priceIncrement)
+    {
+        var increments = new List<decimal>();
+        decimal[] steps = { 1m, 2m, 5m };
+        decimal magnitude = priceIncrement;
+        for (int i = 0; priceIncrement > 0 && increments.Count < 12; i++)
+        {
+            decimal increment = magnitude * steps[i % 3];
+            if (price.HasValue && increments.Count > 0 && increment > price.Value / 100)
+                break;
+            increments.Add(increment);
+            if (i % 3 == 2)
+                magnitude *= 10;
+        }
+        return increments;
+    }
 }

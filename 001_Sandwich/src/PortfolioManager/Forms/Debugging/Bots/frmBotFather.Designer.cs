@@ -162,7 +162,6 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
             btnGo.TabIndex = 0;
             btnGo.Text = "Go";
             btnGo.UseVisualStyleBackColor = true;
-            btnGo.Click += btnGo_Click;
             // 
             // btnStopAll
             // 

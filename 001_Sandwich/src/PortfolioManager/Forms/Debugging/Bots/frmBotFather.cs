@@ -49,32 +49,6 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
             }
         }
 
-        private async void btnGo_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                // The combo holds BotName values, so the selected item's text parses back to one.
-                // Only Spreader has a creation path; every other name is logged as an error.
-                if(!Enum.TryParse< BotName>(cbxBots.SelectedItem.ToString(), out BotName botName))
-                {
-                    throw new Exception("Unable to parse bot name from selected item.");
-                }
-                switch (botName)
-                {
-                    case BotName.Spreader:
-                        frmSandwich.RunningInstance.CreateNewSpreaderBotForm();
-                        break;
-                    default:
-                        throw new Exception("Unable to create selected bot.");
-                }
-            }
-            catch (Exception ex)
-            {
-                try { await WinFormsServiceProvider.Logger.Error_UI(ex, nameof(btnGo_Click)); }
-                catch (Exception) { }
-            }
-        }
-
         private async void btnStopAll_Click(object sender, EventArgs e)
         {
             try

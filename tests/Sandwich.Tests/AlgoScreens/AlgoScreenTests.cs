@@ -1,0 +1,131 @@
+using Microsoft.Extensions.DependencyInjection;
+using MITEVEX.Engine.Algos.Execution;
+using MITEVEX.Engine.Automations;
+using MITEVEX.Models.DTO.Algo.Execution;
+using MITEVEX.Models.DTO.Private;
+using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.Algos.Execution;
+using MITEVEX.Models.EngineModels.Automations.Actions;
+using MITEVEX.Models.EngineModels.Automations.Conditions;
+using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
+using MITEVEX.Models.Interfaces.Algos.Execution;
+using MITEVEX.Models.UIModels;
+using MITEVEX.WebService.Models;
+using Sandwich.PortfolioManager.Forms.Algos;
+using Sandwich.PortfolioManager.Forms.Automation;
+using Sandwich.ServiceProviders;
+using Sandwich.Tests.Automations;
+using Xunit;
+
+namespace Sandwich.Tests.AlgoScreens;
+
+/// <summary>
+/// The algo and automation screens on the managers the program creates (WinFormsServiceProvider
+/// over the engine's services).
+/// </summary>
+public class AlgoScreenTests
+{
+    private static readonly ApiKeyDTO _account = new() { ExchangeName = ExchangeName.SimExchange, Site = ExchangeSite.Test, UniqueId = "sim-test", AccountName = "sim" };
+
+    private static readonly AccountInstrumentDTO _instrument = new()
+    {
+        ExchangeName = ExchangeName.SimExchange, ExchangeSite = ExchangeSite.Test, SymbolSW = "BTCUSDT", SymbolExchange = "BTCUSDT",
+        BaseCurrency = "BTC", QuoteCurrency = "USDT", DefaultQuantityCurrencyType = CurrencyType.BaseCurrency,
+        QuantityStepSize = 0.001m, PriceStepSize = 0.01m, MinQuantity = 0.001m, MaxQuantityLimit = 1000m, MaxQuantityMarket = 1000m,
+        MarketOrdersSupported = true
+    };
+
+    private static void InitializeProgramServices()
+    {
+        WinFormsServiceProvider.InitializePart1(TestEngine.Services);
+        WinFormsServiceProvider.InitializePart2(TestEngine.Services);
+    }
+
+    private static async Task<(ISessionAlgo, ExecutionAlgoParameters)> CreateTwap()
+    {
+        var (instantiated, algo, prms) = await WinFormsServiceProvider.ExecutionAlgoHelper.InstantiateSessionAlgo(ExecutionAlgoName.TimeSlice, _account.UniqueId);
+        Assert.True(instantiated);
+        prms.ApiKeyDTO = _account;
+        prms.AccountInstrument = _instrument;
+        prms.SymbolSW = _instrument.SymbolSW;
+        prms.OrderSide = OrderSide.Buy;
+        var twap = (TimeSliceParams)prms;
+        twap.TotalOrderQuantity = 10m;
+        twap.IndividualOrderQuantity = 2m;
+        twap.TotalTimeSpanInSeconds = 100;
+        var creation = await algo.Create(prms, OrderCreationSource.AlgoManager);
+        Assert.True(creation.Success, creation.ErrorMessage);
+        return (algo, prms);
+    }
+
+    /// <summary>
+    /// The Algo Manager opens at start, so the display list follows the program's manager before
+    /// any algo is made.
+    /// </summary>
+    private static void OpenAlgoDisplayList() => Assert.NotNull(DOM_Algos.Instance);
+
+    private static void ShowSummary(Form form, ucAlgoSummary summary)
+    {
+        summary.Dock = DockStyle.Fill;
+        form.Controls.Add(summary);
+        form.Show();
+        summary.UpdateAlgos(DOM_Algos.Instance.GetDisplayList()).Wait();
+    }
+
+    [Fact]
+    public async Task The_algo_manager_lists_an_algo_of_the_programs_manager_and_selecting_it_reports_its_guid()
+    {
+        InitializeProgramServices();
+        OpenAlgoDisplayList();
+        var (algo, _) = await CreateTwap();
+        var guid = algo.GetAlgoGuid();
+        Assert.True(await TestEngine.WaitUntil(() => DOM_Algos.Instance.GetDisplayList().Any(x => x.AlgoGuid == guid)));
+
+        using var form = new Form();
+        var summary = new ucAlgoSummary();
+        var selected = Guid.Empty;
+        summary.OnSelectionChanged += (s, e) => selected = e.AlgoGuid;
+        ShowSummary(form, summary);
+        summary.SelectAlgo(algo).Wait();
+
+        Assert.Equal(guid, selected);
+    }
+
+    [Fact]
+    public async Task An_algo_insight_table_shows_only_the_algo_it_was_given()
+    {
+        InitializeProgramServices();
+        OpenAlgoDisplayList();
+        var (first, _) = await CreateTwap();
+        var (second, _) = await CreateTwap();
+        Assert.True(await TestEngine.WaitUntil(() => DOM_Algos.Instance.GetDisplayList().Count(x => x.AlgoGuid == first.GetAlgoGuid() || x.AlgoGuid == second.GetAlgoGuid()) == 2));
+
+        using var form = new Form();
+        var summary = new ucAlgoSummary { SingleAlgoOnly = true };
+        ShowSummary(form, summary);
+        summary.SelectAlgo(second).Wait();
+
+        var grid = (DataGridView)summary.Controls.Find("dgv", true).Single();
+        Assert.Equal(second.GetAlgoGuid(), summary.AlgoGuid);
+        Assert.Equal(1, grid.Rows.Count);
+    }
+
+    [Fact]
+    public async Task A_condition_and_an_action_added_in_the_editor_give_the_automation_the_programs_manager_holds()
+    {
+        InitializeProgramServices();
+        var (_, prms) = await CreateTwap();
+        var editor = new ucAutomationDetail();
+        editor.Controls.OfType<ucAutomationHeader>().Single().AutomationName = "buy later";
+        editor.AddCondition(new TimeBasedConditionModel { Parameters = new TimeConditionParameters { ConditionTimeUtc = DateTime.UtcNow.AddHours(1) } });
+        editor.AddTradeAction(new AlgoTradeAction(ExecutionAlgoName.TimeSlice, prms));
+
+        Assert.True(editor.GetAutomationModelFromParameters(out var model));
+        var worker = await WinFormsServiceProvider.AutomationManager.CreateAndInitializeAutomationWorker(model);
+
+        Assert.True(TestEngine.Services.GetRequiredService<AutomationManager>().TryGetAutomationWorker(model.Id, out AutomationWorker? held));
+        Assert.Same(worker, held);
+        Assert.IsType<TimeBasedConditionModel>(held.AutomationModel.ConditionModels.Single());
+        Assert.Equal(ExecutionAlgoName.TimeSlice, Assert.IsType<StartAlgoActionModel>(held.AutomationModel.ActionsModels.Single()).Parameters.ExecutionAlgoName);
+    }
+}
