@@ -567,7 +567,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 			dgv.CellBorderStyle = DataGridViewCellBorderStyle.None;
 			dgv.ColumnHeadersVisible = false;
 			dgv.Columns.AddRange(new DataGridViewColumn[] {
-				new DataGridViewTextBoxColumn { HeaderText = "Bar", Width = 5 },
+				new DataGridViewTextBoxColumn { HeaderText = "Bar", MinimumWidth = 2, Width = 5 },
 				new DataGridViewTextBoxColumn { DataPropertyName = "Symbol", Width = 130 },
 				new DataGridViewTextBoxColumn { DataPropertyName = "Account", Width = 130 },
 				new DataGridViewTextBoxColumn { DataPropertyName = "OrderQty", Width = 120 },
