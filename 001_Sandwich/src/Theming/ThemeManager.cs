@@ -36,13 +36,13 @@ namespace Sandwich.Theming
         /// </summary>
         private const string _customThemeDetailsFileLocation = @"..\customThemeLoad.txt";
 
-        private const string _lightWLTheme = @"Resources\Themes\Light.json";
-        private const string _lightIconTheme = @"Resources\Themes\LightThemeIcons.json";
-        private const string _lightAppTheme = @"Resources\Themes\Light.theme";
+        private const string _lightWLTheme = "Resources/Themes/Light.json";
+        private const string _lightIconTheme = "Resources/Themes/LightThemeIcons.json";
+        private const string _lightAppTheme = "Resources/Themes/Light.theme";
 
-        private const string _darkWLTheme = @"Resources\Themes\Dark.json";
-        private const string _darkIconTheme = @"Resources\Themes\DarkThemeIcons.json";
-        private const string _darkAppTheme = @"Resources\Themes\Dark.theme";
+        private const string _darkWLTheme = "Resources/Themes/Dark.json";
+        private const string _darkIconTheme = "Resources/Themes/DarkThemeIcons.json";
+        private const string _darkAppTheme = "Resources/Themes/Dark.theme";
 
         #endregion Fields
 
@@ -117,7 +117,7 @@ namespace Sandwich.Theming
                 if (Sandwich.PortfolioManager.Forms.frmSandwich.RunningInstance?.GetMainDockPanel() is DockPanel dockPanel
                     && dockPanel.Theme is VS2015SandwichLightGreenTheme theme)
                 {
-                    if (JsonConvert.DeserializeObject<DockPanelColorPalette>(File.ReadAllText(wlTheme)) is DockPanelColorPalette newPalette)
+                    if (ReadWLPalette(File.ReadAllText(wlTheme)) is DockPanelColorPalette newPalette)
                     {
                         theme.SetPalette(newPalette);
                     }
@@ -217,6 +217,17 @@ namespace Sandwich.Theming
 
         #endregion Public Methods
 
+        /// <summary>
+        /// DockPanelColorPalette has no parameterless constructor, so Json.NET cannot create one:
+        /// the file's colours are read into a new theme's palette instead.
+        /// </summary>
+        public static DockPanelColorPalette? ReadWLPalette(string json)
+        {
+            var palette = new VS2015SandwichLightGreenTheme().ColorPalette;
+            JsonConvert.PopulateObject(json, palette);
+            return palette;
+        }
+
         private static void SaveCustomThemeDetails()
         {
             // The file must be written first because the reload re-reads paths from it, not from
@@ -249,7 +260,7 @@ namespace Sandwich.Theming
             var path = ThemeManager.GetAppColorFileLocation(ThemeType.WL);
             if(File.Exists(path))
             {
-                if(JsonConvert.DeserializeObject<DockPanelColorPalette>(System.IO.File.ReadAllText(path)) is DockPanelColorPalette palette)
+                if(ReadWLPalette(System.IO.File.ReadAllText(path)) is DockPanelColorPalette palette)
                 {
                     _VS2015SandwichDarkBlueTheme.SetPalette(palette);
                 }

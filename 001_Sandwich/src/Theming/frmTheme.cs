@@ -421,7 +421,7 @@ namespace Sandwich.Theming
 
             string content = File.ReadAllText(_wlFileInEditMode);
 
-            DockPanelColorPalette? loadedObj = JsonConvert.DeserializeObject<DockPanelColorPalette>(content);
+            DockPanelColorPalette? loadedObj = ThemeManager.ReadWLPalette(content);
             if (loadedObj != null)
             {
                 pgWlProperties.SelectedObject = _wlTheme.ColorPalette;
@@ -439,7 +439,7 @@ namespace Sandwich.Theming
             {
                 string content = File.ReadAllText(openFileDialog.FileName);
 
-                DockPanelColorPalette? loadedObj = JsonConvert.DeserializeObject<DockPanelColorPalette>(content);
+                DockPanelColorPalette? loadedObj = ThemeManager.ReadWLPalette(content);
                 if(loadedObj != null)
                 {
                     // The palette is set before rebinding so the grid shows the loaded values.

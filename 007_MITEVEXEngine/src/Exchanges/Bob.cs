@@ -2474,6 +2474,8 @@ public abstract class Bob : IBob, IDisposable
                 return new GateIO.GateIOCurrencyConverter(this, _exchangeServicePackage);
             case ExchangeName.HTX:
                 return new HTX.HTXCurrencyConverter(this, _exchangeServicePackage);
+            case ExchangeName.KrakenFutures:
+                return new KrakenFutures.KrakenFuturesCurrencyConverter(this, _exchangeServicePackage);
             case ExchangeName.KrakenSpot:
                 return new KrakenSpot.KrakenSpotCurrencyConverter(this, _exchangeServicePackage);
             case ExchangeName.OKX:

@@ -407,6 +407,8 @@ namespace MITEVEX.Engine.Exchanges
                     return new MITEVEX.Engine.Exchanges.HTX.HTXHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
                 case ExchangeName.GateIO:
                     return new MITEVEX.Engine.Exchanges.GateIO.GateIOHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
+                case ExchangeName.KrakenFutures:
+                    return new MITEVEX.Engine.Exchanges.KrakenFutures.KrakenFuturesHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
                 case ExchangeName.KrakenSpot:
                     return new MITEVEX.Engine.Exchanges.KrakenSpot.KrakenSpotHttpRequestor(key, syncContext, restLogger, _exchangeServicePackage);
                 case ExchangeName.Trezor:
@@ -483,6 +485,8 @@ namespace MITEVEX.Engine.Exchanges
                     return new GateIO.GateIOMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
                 case ExchangeName.HTX:
                     return new HTX.HTXMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
+                case ExchangeName.KrakenFutures:
+                    return new KrakenFutures.KrakenFuturesMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
                 case ExchangeName.KrakenSpot:
                     return new KrakenSpot.KrakenSpotMarketDataProvider(httpRequestor, _exchangeServicePackage, this, _swFunnel);
                 case ExchangeName.OKX:
@@ -855,6 +859,10 @@ namespace MITEVEX.Engine.Exchanges
                     {
                         return new HTX.HTXPrivateExchange(bob, httpRequestor, _exchangeServicePackage, this, _swFunnel);
                     }
+                case ExchangeName.KrakenFutures:
+                    {
+                        return new Exchanges.KrakenFutures.KrakenFuturesPrivateExchange(bob, httpRequestor, _exchangeServicePackage, this, _swFunnel);
+                    }
                 case ExchangeName.KrakenSpot:
                     {
                         return new Exchanges.KrakenSpot.KrakenSpotPrivateExchange(bob, httpRequestor, _exchangeServicePackage, this, _swFunnel);
@@ -1005,6 +1013,11 @@ namespace MITEVEX.Engine.Exchanges
                 case ExchangeName.HTX:
                     {
                         swExchange = new HTX.HTXSWExchange(prvExchange, _exchangeServicePackage, this, _classificationHelper, _swFunnel);
+                        break;
+                    }
+                case ExchangeName.KrakenFutures:
+                    {
+                        swExchange = new KrakenFutures.KrakenFuturesSWExchange(prvExchange, _exchangeServicePackage, this, _classificationHelper, _swFunnel);
                         break;
                     }
                 case ExchangeName.KrakenSpot:

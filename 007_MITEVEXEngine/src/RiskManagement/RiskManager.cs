@@ -226,9 +226,8 @@ public class RiskManager
         {
             if (quoteCurrency == userCurrency)
             {
-                // The user's own currency gets an empty map and no path; no rate is computed for
-                // it.
-                conversionRates[quoteCurrency] = new Dictionary<DateTime, decimal>();
+                // The user's own currency needs no path: it converts at 1 on every day of the window.
+                conversionRates[quoteCurrency] = Enumerable.Range(0, (endDate.Date - startDate.Date).Days + 1).ToDictionary(d => startDate.Date.AddDays(d), d => 1m);
             }
             else
             {

@@ -15,6 +15,7 @@ using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.Automation;
 using Sandwich.ServiceProviders;
 using Sandwich.Tests.Automations;
+using Sandwich.Tests.Utilities;
 using Xunit;
 
 namespace Sandwich.Tests.AlgoScreens;
@@ -34,12 +35,6 @@ public class AlgoScreenTests
         QuantityStepSize = 0.001m, PriceStepSize = 0.01m, MinQuantity = 0.001m, MaxQuantityLimit = 1000m, MaxQuantityMarket = 1000m,
         MarketOrdersSupported = true
     };
-
-    private static void InitializeProgramServices()
-    {
-        WinFormsServiceProvider.InitializePart1(TestEngine.Services);
-        WinFormsServiceProvider.InitializePart2(TestEngine.Services);
-    }
 
     private static async Task<(ISessionAlgo, ExecutionAlgoParameters)> CreateTwap()
     {
@@ -64,56 +59,62 @@ public class AlgoScreenTests
     /// </summary>
     private static void OpenAlgoDisplayList() => Assert.NotNull(DOM_Algos.Instance);
 
-    private static void ShowSummary(Form form, ucAlgoSummary summary)
+    private static async Task ShowSummary(Form form, ucAlgoSummary summary)
     {
         summary.Dock = DockStyle.Fill;
         form.Controls.Add(summary);
         form.Show();
-        summary.UpdateAlgos(DOM_Algos.Instance.GetDisplayList()).Wait();
+        await summary.UpdateAlgos(DOM_Algos.Instance.GetDisplayList());
     }
 
-    [Fact(Skip = "Not yet joined: the table invokes on a control whose thread pumps no messages in the shared test process")]
+    [Fact]
     public async Task The_algo_manager_lists_an_algo_of_the_programs_manager_and_selecting_it_reports_its_guid()
     {
-        InitializeProgramServices();
+        TestEngine.InitializeProgramServices();
         OpenAlgoDisplayList();
         var (algo, _) = await CreateTwap();
         var guid = algo.GetAlgoGuid();
         Assert.True(await TestEngine.WaitUntil(() => DOM_Algos.Instance.GetDisplayList().Any(x => x.AlgoGuid == guid)));
 
-        using var form = new Form();
-        var summary = new ucAlgoSummary();
-        var selected = Guid.Empty;
-        summary.OnSelectionChanged += (s, e) => selected = e.AlgoGuid;
-        ShowSummary(form, summary);
-        summary.SelectAlgo(algo).Wait();
+        await UiThread.Run(async () =>
+        {
+            using var form = new Form();
+            var summary = new ucAlgoSummary();
+            var selected = Guid.Empty;
+            summary.OnSelectionChanged += (s, e) => selected = e.AlgoGuid;
+            await ShowSummary(form, summary);
+            await summary.SelectAlgo(algo);
 
-        Assert.Equal(guid, selected);
+            Assert.Equal(guid, selected);
+        });
     }
 
-    [Fact(Skip = "Not yet joined: the table invokes on a control whose thread pumps no messages in the shared test process")]
+    [Fact]
     public async Task An_algo_insight_table_shows_only_the_algo_it_was_given()
     {
-        InitializeProgramServices();
+        TestEngine.InitializeProgramServices();
         OpenAlgoDisplayList();
         var (first, _) = await CreateTwap();
         var (second, _) = await CreateTwap();
         Assert.True(await TestEngine.WaitUntil(() => DOM_Algos.Instance.GetDisplayList().Count(x => x.AlgoGuid == first.GetAlgoGuid() || x.AlgoGuid == second.GetAlgoGuid()) == 2));
 
-        using var form = new Form();
-        var summary = new ucAlgoSummary { SingleAlgoOnly = true };
-        ShowSummary(form, summary);
-        summary.SelectAlgo(second).Wait();
+        await UiThread.Run(async () =>
+        {
+            using var form = new Form();
+            var summary = new ucAlgoSummary { SingleAlgoOnly = true };
+            await ShowSummary(form, summary);
+            await summary.SelectAlgo(second);
 
-        var grid = (DataGridView)summary.Controls.Find("dgv", true).Single();
-        Assert.Equal(second.GetAlgoGuid(), summary.AlgoGuid);
-        Assert.Equal(1, grid.Rows.Count);
+            var grid = (DataGridView)summary.Controls.Find("dgv", true).Single();
+            Assert.Equal(second.GetAlgoGuid(), summary.AlgoGuid);
+            Assert.Equal(1, grid.Rows.Count);
+        });
     }
 
     [Fact]
     public async Task A_condition_and_an_action_added_in_the_editor_give_the_automation_the_programs_manager_holds()
     {
-        InitializeProgramServices();
+        TestEngine.InitializeProgramServices();
         var (_, prms) = await CreateTwap();
         var editor = new ucAutomationDetail();
         editor.Controls.OfType<ucAutomationHeader>().Single().AutomationName = "buy later";

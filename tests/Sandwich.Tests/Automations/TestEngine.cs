@@ -5,6 +5,7 @@ using MITEVEX.Engine.Startup;
 using MITEVEX.Models.Interfaces;
 using MITEVEX.Utilities.FilePathService;
 using NuGet.Versioning;
+using Sandwich.ServiceProviders;
 using Sandwich.Tests.Utilities;
 using ILogger = MITEVEX.Models.Interfaces.ILogger;
 
@@ -45,7 +46,15 @@ public static class TestEngine
         EngineStartup.AddEngineServices(collection);
         var provider = collection.BuildServiceProvider();
         EngineStartup.PopulateEngineServices(provider, logger);
+        MITEVEX.Utilities.GlobalServices.Initialize(provider);
         return provider;
+    }
+
+    /// <summary>The program's service locator over this engine, as Program fills it after sign-in.</summary>
+    public static void InitializeProgramServices()
+    {
+        WinFormsServiceProvider.InitializePart1(Services);
+        WinFormsServiceProvider.InitializePart2(Services);
     }
 
     public static async Task<bool> WaitUntil(Func<bool> done, int seconds = 15)

@@ -1,3 +1,4 @@
+using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
@@ -9,6 +10,7 @@ using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms.DOMTrader;
 using Sandwich.PortfolioManager.Forms.TradeDMA;
 using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
+using Sandwich.Tests.Automations;
 using Sandwich.Tests.Utilities;
 using Xunit;
 
@@ -18,7 +20,9 @@ public class TicketTests
 {
     static TicketTests()
     {
-        _ = new SWTradeHelperManager(null, new TestLogger(), new TestCurrencyConverter(), new TestEngineSettings(), null, null);
+        TestEngine.InitializeProgramServices();
+        // The trade helpers on the program's services again, whatever another test class set.
+        _ = ActivatorUtilities.CreateInstance<SWTradeHelperManager>(TestEngine.Services);
     }
 
     /// <summary>A BTC/USDT instrument ordered in BTC, with its trade helper at 40000.</summary>
@@ -43,54 +47,63 @@ public class TicketTests
         return (instrument, helper);
     }
 
-    [Fact(Skip = "Not yet joined: the ticket needs the program services set up as Program does before the control is made")]
+    [Fact]
     public async Task Limit_market_ticket_refuses_an_order_with_zero_quantity()
     {
-        var (instrument, helper) = await Btc(OrderType.Market);
-        using var ticket = new ucLimitMarket(OrderType.Market);
-        await ticket.SetTradeHelper(helper);
-        await helper.SetQty(CurrencyType.BaseCurrency, 0m);
+        await UiThread.Run(async () =>
+        {
+            var (instrument, helper) = await Btc(OrderType.Market);
+            using var ticket = new ucLimitMarket(OrderType.Market);
+            await ticket.SetTradeHelper(helper);
+            await helper.SetQty(CurrencyType.BaseCurrency, 0m);
 
-        Assert.False(ticket.GetOrder(OrderSide.Buy, out _, out var error));
-        Assert.Equal("Please specify a quantity for the order", error);
+            Assert.False(ticket.GetOrder(OrderSide.Buy, out _, out var error));
+            Assert.Equal("Please specify a quantity for the order", error);
+        });
     }
 
-    [Fact(Skip = "Not yet joined: the ticket needs the program services set up as Program does before the control is made")]
+    [Fact]
     public async Task Scale_ticket_spreads_its_orders_over_its_price_range()
     {
-        var (instrument, helper) = await Btc(OrderType.Limit);
-        using var ticket = new ucScale();
-        await ticket.SelectNewInstrument(instrument);
-        await ticket.SetTradeHelper(helper);
-        await helper.SetQty(CurrencyType.BaseCurrency, 1m);
-        await ticket.SetTradeAction(new AlgoTradeAction(ExecutionAlgoName.Scale,
-            new ScaleParams { AccountInstrument = instrument, TotalOrderQuantity = 1m, IndividualOrderQuantity = 0.2m, LowerPrice = 39000m, UpperPrice = 40000m }));
+        await UiThread.Run(async () =>
+        {
+            var (instrument, helper) = await Btc(OrderType.Limit);
+            using var ticket = new ucScale();
+            await ticket.SelectNewInstrument(instrument);
+            await ticket.SetTradeHelper(helper);
+            await helper.SetQty(CurrencyType.BaseCurrency, 1m);
+            await ticket.SetTradeAction(new AlgoTradeAction(ExecutionAlgoName.Scale,
+                new ScaleParams { AccountInstrument = instrument, TotalOrderQuantity = 1m, IndividualOrderQuantity = 0.2m, LowerPrice = 39000m, UpperPrice = 40000m }));
 
-        Assert.True(ticket.ConstructExecutionAlgoParameters(OrderSide.Buy, out var prms, out var error), error);
-        var scale = Assert.IsType<ScaleParams>(prms);
-        var ladder = Scale.GetTradeQuantitiesAndPrices(instrument, scale.TotalOrderQuantity, scale.IndividualOrderQuantity, scale.LowerPrice, scale.UpperPrice);
+            Assert.True(ticket.ConstructExecutionAlgoParameters(OrderSide.Buy, out var prms, out var error), error);
+            var scale = Assert.IsType<ScaleParams>(prms);
+            var ladder = Scale.GetTradeQuantitiesAndPrices(instrument, scale.TotalOrderQuantity, scale.IndividualOrderQuantity, scale.LowerPrice, scale.UpperPrice);
 
-        Assert.Equal(5, ladder[1].Length);
-        Assert.Equal(39000m, ladder[1].Min());
-        Assert.Equal(40000m, ladder[1].Max());
-        Assert.Equal(1m, ladder[0].Sum());
+            Assert.Equal(5, ladder[1].Length);
+            Assert.Equal(39000m, ladder[1].Min());
+            Assert.Equal(40000m, ladder[1].Max());
+            Assert.Equal(1m, ladder[0].Sum());
+        });
     }
 
-    [Fact(Skip = "Not yet joined: the ticket needs the program services set up as Program does before the control is made")]
+    [Fact]
     public async Task Dom_ladder_puts_the_clicked_price_into_a_limit_order()
     {
-        var (instrument, helper) = await Btc(OrderType.Limit);
-        using var dom = new ucDOMTrader();
-        await dom.SelectNewInstrument(instrument);
-        dom.SetTradeHelper(helper);
-        await helper.SetQty(CurrencyType.BaseCurrency, 0.5m);
+        await UiThread.Run(async () =>
+        {
+            var (instrument, helper) = await Btc(OrderType.Limit);
+            using var dom = new ucDOMTrader();
+            await dom.SelectNewInstrument(instrument);
+            dom.SetTradeHelper(helper);
+            await helper.SetQty(CurrencyType.BaseCurrency, 0.5m);
 
-        var order = dom.CreateOrder(new DOMPlaceOrderEventArgs(40100m, BuySell.Sell), out var error);
+            var order = dom.CreateOrder(new DOMPlaceOrderEventArgs(40100m, BuySell.Sell), out var error);
 
-        Assert.True(order != null, error);
-        Assert.Equal(40100m, order.Price);
-        Assert.Equal(OrderSide.Sell, order.OrderSide);
-        Assert.Equal(-0.5m, order.Quantity);
-        Assert.Equal(instrument.SymbolSW, order.SymbolSW);
+            Assert.True(order != null, error);
+            Assert.Equal(40100m, order.Price);
+            Assert.Equal(OrderSide.Sell, order.OrderSide);
+            Assert.Equal(-0.5m, order.Quantity);
+            Assert.Equal(instrument.SymbolSW, order.SymbolSW);
+        });
     }
 }

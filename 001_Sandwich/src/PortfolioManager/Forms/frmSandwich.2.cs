@@ -103,7 +103,6 @@ namespace Sandwich.PortfolioManager.Forms
             _internetHealthForm = new frmInternetHealth();
             _taskManagerForm = new frmTaskManager();
             _unsableInternetMessageBox = new swMessageBoxForm(string.Empty);
-            _ucAfterParallelsSleep = new ucAfterParallelsSleep(this);
             // Registered before the UI latency measurements start, so the diagnostic and health
             // monitor hooks exist as soon as measurements begin.
             WinFormsServiceProvider.DiagnosticTool.RegisterDiagnosticMethod(RunDiagnosticOfOpenForms);

@@ -14,9 +14,8 @@ public class KrakenFuturesMarketDataProvider : MarketDataProviderBase
     {
     }
 
-    public override Task Init()
+    public override async Task Init()
     {
-        throw new NotImplementedException(this.GetType().Name +
-                                          " does not implement the method Init yet. Please log a feature request.");
+        await Requestor.Init(false);
     }
 }

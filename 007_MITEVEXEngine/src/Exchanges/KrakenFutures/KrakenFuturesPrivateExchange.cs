@@ -15,10 +15,9 @@ public class KrakenFuturesPrivateExchange : PrivateExchangeBase
     {
     }
 
-    public override Task Init()
+    public override async Task Init()
     {
-        throw new NotImplementedException(this.GetType().Name +
-                                          " does not implement the method Init yet. Please log a feature request.");
+        await Requestor.Init(false);
     }
 
     internal override Task<SWApiKeyValidationResultInfo> ValidateApiKey(ValidationParameters validationParameter)

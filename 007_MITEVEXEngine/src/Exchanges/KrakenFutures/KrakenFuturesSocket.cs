@@ -15,11 +15,20 @@ namespace MITEVEX.Engine.Exchanges.KrakenFutures;
 /// </summary>
 public abstract class KrakenFuturesBosSocketBase : BosSocketBase
 {
+    public override string WsUrlTest { get; } = "wss://demo-futures.kraken.com/ws/v1";
+    public override string WsUrlLive { get; } = "wss://futures.kraken.com/ws/v1";
+
     protected KrakenFuturesBosSocketBase(ApiKey key, Logger logger, string name, string description,
         ExchangeServicePackage exchangeServicePackage, SWFunnel sWFunnel) : base(key, logger, name, description,
         exchangeServicePackage,
         sWFunnel)
     {
+    }
+
+    protected override Task<BosSocketRequestBase?> GetAuthenticationRequest()
+    {
+        throw new NotImplementedException(this.GetType().Name +
+                                          " does not implement the method GetAuthenticationRequest yet. Please log a feature request.");
     }
 }
 

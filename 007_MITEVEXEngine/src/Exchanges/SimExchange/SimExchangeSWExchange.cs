@@ -114,7 +114,7 @@ public class SimExchangeSWExchange(
             coin,
             "");
         if (!_balances.TryGetValue(
-                swCurrency.CurrencySW,
+                balanceKey,
                 out SWBalance? balance))
         {
             balance = GetNewSWBalance(balanceKey);
@@ -127,7 +127,7 @@ public class SimExchangeSWExchange(
             balance.ExchangeInstrumentKind =
                 ExchangeInstrumentKind.Swap;
             _balances.TryAdd(
-                balance.BaseCurrency,
+                balanceKey,
                 balance);
         }
         
@@ -572,7 +572,7 @@ public class SimExchangeSWExchange(
 
         if (accountInstrument != null
             && _balances.TryGetValue(
-                accountInstrument.SettlementCurrency,
+                GetBalanceKey(ExchangeInstrumentKind.Swap, accountInstrument.SettlementCurrency, ""),
                 out SWBalance? balance))
         {
             swPosition.MarginInitialSettlementCurrency = imr;
@@ -1196,7 +1196,7 @@ public class SimExchangeSWExchange(
             }
             
             if (!_balances.TryGetValue(
-                    accountInstrument.SettlementCurrency,
+                    GetBalanceKey(ExchangeInstrumentKind.Swap, accountInstrument.SettlementCurrency, ""),
                     out SWBalance? balance)
                 || balance.BaseCurrency_Available <= imr)
             {
@@ -1223,7 +1223,7 @@ public class SimExchangeSWExchange(
                 ? swInstrument.QuoteCurrency
                 : swInstrument.BaseCurrency;
             if (!_balances.TryGetValue(
-                    coin,
+                    GetBalanceKey(ExchangeInstrumentKind.Swap, coin, ""),
                     out SWBalance? balance)
                 || balance.BaseCurrency_WalletBalance <=
                 order.Quantity)
