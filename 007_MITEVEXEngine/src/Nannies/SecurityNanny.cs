@@ -65,9 +65,9 @@ public class SecurityNanny : NannyBase<SecuritySnapshot, NannyStatus>
             // With no signed-in user, the OS account name is shown with a "Dev-" prefix.
             Snapshot.SandwichUserName.Metric = _sandwichUser == null ? "Dev-" + Environment.UserName : _sandwichUser.Email;
             Snapshot.WindowsUserName.Metric = Environment.UserName;
-            Snapshot.IsPasswordRequired.Metric = await Task.Run(SecurityChecker.PasswordRequired);
+            Snapshot.IsPasswordRequired.Metric = OperatingSystem.IsWindows() && await Task.Run(SecurityChecker.PasswordRequired);
             Snapshot.IsPasswordRequired.Status = Snapshot.IsPasswordRequired.Metric.Value == true ? NannyStatusLevel.Good : NannyStatusLevel.Warning;
-            Snapshot.PasswordLastChanged.Metric = await Task.Run(SecurityChecker.GetLastOSPasswordChange);
+            Snapshot.PasswordLastChanged.Metric = OperatingSystem.IsWindows() ? await Task.Run(SecurityChecker.GetLastOSPasswordChange) : null;
 
             Snapshot.FailedLogins.Metric = await Task.Run(SecurityChecker.GetNumberOfFailedRemoteLogin);
             var failedLogins = Snapshot.FailedLogins.Metric;

@@ -5,7 +5,7 @@ namespace Sandwich.PortfolioManager.Forms;
 
 public partial class AdvancedGridViewTemplate
 {
-    private static string _templatesJson;
+    private static string _templatesJson = new StreamReader(typeof(AdvancedGridViewTemplate).Assembly.GetManifestResourceStream("Sandwich.Resources.GridTemplates.json")).ReadToEnd();
 
     public string TemplateName { get; set; }
 

@@ -770,8 +770,7 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
 
     private void SetupColumnsFromTemplates()
     {
-        // Templates are looked up per grid, with completed orders under
-        // "swOrdersRecentDMA_UnderlyingGrid"; algos get none here. The updates are started from
+        // Templates are looked up per grid; algos get none here. The updates are started from
         // the constructor without awaiting.
         var orderTemplate = AdvancedGridViewTemplate.GetTemplate("swOrdersDMA_UnderlyingGrid")?.SingleOrDefault(x => x.TemplateName == "DMA_Orders");
         if (orderTemplate != null)
@@ -786,7 +785,7 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
             _ = this.swPositionsDMA.DataGrid.UpdateDisplayColumnsFrom(positionTemplate.DisplayColumns);
         }
 
-        var completedOrderTemplate = AdvancedGridViewTemplate.GetTemplate("swOrdersRecentDMA_UnderlyingGrid")?.SingleOrDefault(x => x.TemplateName == "DMA_RecentOrders");
+        var completedOrderTemplate = AdvancedGridViewTemplate.GetTemplate("swCompletedOrdersDMA_UnderlyingGrid")?.SingleOrDefault(x => x.TemplateName == "DMA_RecentOrders");
         if (completedOrderTemplate != null)
         {
             _ = this.swCompletedOrdersDMA.DataGrid.UpdateDisplayColumnsFrom(completedOrderTemplate.DisplayColumns);
