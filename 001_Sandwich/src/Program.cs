@@ -252,6 +252,7 @@ namespace Sandwich
             var onlineMonitor = serviceProvider.GetRequiredService<OnlineMonitor>();
 
             ((Logger)logger).InjectCircularDependencies(bufferManager, onlineMonitor, swFunnel);
+            _ = new Loggers((Logger)logger, serviceProvider.GetRequiredService<PublicRestLogger>(), serviceProvider.GetRequiredService<PrivateRestLogger>());
 
             var diagnosticTool = serviceProvider.GetRequiredService<DiagnosticTool>();
             bufferManager.InjectDiagnosticTool(diagnosticTool);       

@@ -81,7 +81,7 @@ namespace Sandwich.CustomControls
         public override string Text
         {
             // Backed by _text, not base.Text, so measuring and drawing use only this field.
-            get { return _text; }
+            get { return _text ?? string.Empty; }
             set
             {
                 _text = value;

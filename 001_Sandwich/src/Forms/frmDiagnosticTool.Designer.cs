@@ -29,8 +29,31 @@ namespace Sandwich.Forms
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDiagnosticTool));
+            textBox1 = new CustomControls.swTextBox();
+            ucFooter = new CustomControls.swFormFooter();
             panel1 = new Panel();
             SuspendLayout();
+            // 
+            // textBox1
+            // 
+            textBox1.Dock = DockStyle.Fill;
+            textBox1.MultiLine = true;
+            textBox1.Name = "textBox1";
+            textBox1.ReadOnly = true;
+            textBox1.ScrollBars = ScrollBars.Vertical;
+            textBox1.ShowTextAbove = false;
+            textBox1.TabIndex = 1;
+            // 
+            // ucFooter
+            // 
+            ucFooter.AcceptButtonEnabled = false;
+            ucFooter.AcceptButtonText = "Send Logs";
+            ucFooter.Dock = DockStyle.Bottom;
+            ucFooter.Name = "ucFooter";
+            ucFooter.Size = new Size(480, 50);
+            ucFooter.TabIndex = 2;
+            ucFooter.Accept += btnSendLog_Click;
+            ucFooter.Cancel += ucFooter_Cancel;
             // 
             // panel1
             // 
@@ -45,6 +68,8 @@ namespace Sandwich.Forms
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(480, 647);
+            Controls.Add(textBox1);
+            Controls.Add(ucFooter);
             Controls.Add(panel1);
             Font = new Font("Segoe UI", 9F);
             Icon = (Icon)resources.GetObject("$this.Icon");

@@ -40,5 +40,13 @@ namespace MITEVEX.Engine.Logging
             PublicRestLogger = new PublicRestLogger(bufferManager);
             PrivateRestLogger = new PrivateRestLogger(bufferManager);
         }
+
+        public Loggers(Logger logger, PublicRestLogger publicRestLogger, PrivateRestLogger privateRestLogger)
+        {
+            Instance = this;
+            Logger = logger;
+            PublicRestLogger = publicRestLogger;
+            PrivateRestLogger = privateRestLogger;
+        }
     }
 }

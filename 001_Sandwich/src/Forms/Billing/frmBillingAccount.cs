@@ -600,6 +600,7 @@ namespace Sandwich.Forms.Billing
             // re-arm it.
             _depositsTimer?.Dispose();
             _depositsTimer = null;
+            WinFormsServiceProvider.Cashier.SubscribeToAvailableCreditsChanged(SWSubscribeType.UnSubscribe, Instance_AvailableCreditsChanged);
 
             if (disposing && (components != null))
             {

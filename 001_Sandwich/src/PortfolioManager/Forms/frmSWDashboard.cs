@@ -225,7 +225,6 @@ namespace Sandwich.PortfolioManager.Forms
                 _greenLabels.Add(label6);
                 _greenLabels.Add(label7);
                 _greenLabels.Add(label16);
-                _greenLabels.Add(lblRiskMetricsTableHeading);
                 _greenLabels.Add(lblEEByClassificationHeader);
                 _greenLabels.Add(lblEEByExchangeHeader);
                 _greenLabels.Add(lblEECustomHeader);
@@ -294,7 +293,6 @@ namespace Sandwich.PortfolioManager.Forms
                 lblStableBalance.Text = "0";
 
                 ttipInfo.SetToolTip(btnRiskMetricInfo, "More Information on Notional Risk Metric");
-                ttipInfo.SetToolTip(btnRiskMetrics2, "More Information on Notional Risk Metric");
 
                 // Both buffers are created in the constructor because
                 // frmSWDashboard_VisibleChanged enqueues into _bpoBuffer as soon as the form
@@ -380,7 +378,6 @@ namespace Sandwich.PortfolioManager.Forms
             pnlSepRiskMetric.BackColor = ThemeColors.Gainsboro;
 
             btnRiskMetricInfo.FlatAppearance.BorderColor = ThemeColors.WB_BackColor;
-            btnRiskMetrics2.FlatAppearance.BorderColor = ThemeColors.WB_BackColor;
             btnEEByClassificationInfo.FlatAppearance.BorderColor = ThemeColors.WB_BackColor;
             btnEEByExchangeInfo.FlatAppearance.BorderColor = ThemeColors.WB_BackColor;
             btnEECustomInfo.FlatAppearance.BorderColor = ThemeColors.WB_BackColor;
