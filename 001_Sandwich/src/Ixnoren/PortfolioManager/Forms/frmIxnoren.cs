@@ -1,41 +1,12 @@
-using HighCharts.Native;
-using NuGet.Versioning;
-using PortfolioManager.Forms;
-using IxnorenDApp.UserControls;
-using Ixnoren.Dapp;
-using Ixnoren.Database;
-using Ixnoren.Engine.Util;
-using Ixnoren.Forms;
-using Ixnoren.MeridianCommsSpace.Forms;
-using Ixnoren.Options.Forms;
-using Ixnoren.Picobit.Connect.Outputs;
-using Ixnoren.Picobit.Forms;
-using Ixnoren.PortfolioManager.Forms.BinanceFutures;
-using Ixnoren.PortfolioManager.Forms.Metrics;
-using Ixnoren.PortfolioManager.Forms.Reporting;
-using Ixnoren.PortfolioManager.Forms.Risk;
-using Ixnoren.PortfolioManager.Forms.TradeDMA;
-using SQTMonitoring;
-using SQTPriceMonitorMobile;
-using SQTPriceMonitorMobile.Forms;
-using SquirrelLib;
-using SQuantTrader.Options.Forms;
-using MITEVEX.Core.Utilities;
-using MITEVEX.Engine;
 using MITEVEX.Engine.UserInterface;
-using MITEVEX.Engine.Util;
-using SW.Forms;
-using SW.Grid.Forms;
 using MITEVEX.Models;
-using MITEVEX.Models.Commands;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.Algos.Execution;
-using MITEVEX.Models.EngineModels.Ordering;
-using MITEVEX.Models.EngineModels.Positions;
-using MITEVEX.Utilities;
-using MITEVEX.Utilities.EngineUtilities;
-using MITEVEX.WebService;
 using MITEVEX.WebService.Models;
+using Sandwich.CustomControls;
+using Sandwich.Forms;
+using Sandwich.ServiceProviders;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
+using Sandwich.Theming;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -46,16 +17,12 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using WeifenLuo.WinFormsUI.Docking.ThemeVS2015;
-using static Ixnoren.Forms.TaskManager.frmTaskManager;
-using static Ixnoren.Forms.TaskManager.Insights.ucTaskManagerInsights;
-using MITEVEX.Engine.Communication.SignalR.Client;
-using Ixnoren.Forms.TaskManager.Insights;
-using SW.Candles.Forms.Quadcharts;
+using static Sandwich.Forms.TaskManager.frmTaskManager;
+using static Sandwich.Forms.TaskManager.Insights.ucTaskManagerInsights;
 
-namespace Ixnoren.PortfolioManager.Forms
+namespace Sandwich.PortfolioManager.Forms
 {
-	public partial class frmIxnoren : Form, IEngineRequiredUserInterface
+	public partial class frmSandwich : Form, IEngineRequiredUserInterface
 	{
 		/// <summary>
 		/// Restores panels from the working layout's PanelDockConfig XML. It returns true only when
@@ -91,7 +58,6 @@ namespace Ixnoren.PortfolioManager.Forms
 				this.dockPanel1.DefaultFloatWindowSize = new System.Drawing.Size(900, 300);
 				this.dockPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
 				this.dockPanel1.DockLeftPortion = 0.15D;
-				this.dockPanel1.HideButtonWindowList = true;
 				this.dockPanel1.Location = new System.Drawing.Point(0, 70);
 				this.dockPanel1.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
 				this.dockPanel1.Name = "dockPanel1";
@@ -234,17 +200,17 @@ namespace Ixnoren.PortfolioManager.Forms
 			return false;
 		}
 
-		private async void frmIxnoren_FormClosing(object sender, FormClosingEventArgs e)
+		private async void frmSandwich_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			try
 			{
-				if (!await this.ContinueToCloseApplication())
+				if (!await ContinueToCloseApplication())
 				{
 					e.Cancel = true;
 				}
 
-				WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.Unsubscribe, Instance_OnlineStatusChanged);
-				WinFormsServiceProvider.SWFunnel.SubscribeToFills(SWSubscribeType.Unsubscribe, OnFills);
+				WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.UnSubscribe, Instance_OnlineStatusChanged);
+				WinFormsServiceProvider.SWFunnel.SubscribeToFills(SWSubscribeType.UnSubscribe, OnFills);
 
 				_priority1Timer?.Dispose();
 				_priority1Timer = null;
@@ -259,7 +225,7 @@ namespace Ixnoren.PortfolioManager.Forms
 				_stopwatch3?.Stop();
 				_stopwatch3 = null;
 
-				WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoTradeFeedbackNotifications(SWSubscribeType.Unsubscribe, AlgoEventAction);
+				WinFormsServiceProvider.ExecutionAlgoManager.SubscribeToAlgoTradeFeedbackNotifications(SWSubscribeType.UnSubscribe, AlgoEventAction);
 
 				// Layout is saved only when SaveLayout is set, but user settings are saved either
 				// way.
@@ -277,14 +243,14 @@ namespace Ixnoren.PortfolioManager.Forms
 
 				var telegramBot = WinFormsServiceProvider.SWTelegramBot;
 				if (telegramBot != null)
-					await telegramBot.SendShutdownMessage();
+					await telegramBot.SendAlert("Sandwich is shutting down.");
 			}
 			catch (Exception ex)
 			{
 				// A logging failure is swallowed so that this handler never throws out of closing.
 				try
 				{
-					await WinFormsServiceProvider.Logger.Error(ex, nameof(frmIxnoren_FormClosing));
+					await WinFormsServiceProvider.Logger.Error(ex, nameof(frmSandwich_FormClosing));
 				}
 				catch (Exception) { }
 			}
@@ -413,7 +379,7 @@ namespace Ixnoren.PortfolioManager.Forms
 			foreach (WeifenLuo.WinFormsUI.Docking.IDockContent doc in dockPanel1.Documents)
 			{
 				var t = doc.DockHandler.Form.GetType();
-				if (t == typeof(global::PortfolioManager.Forms.frmSWBalances))
+				if (t == typeof(frmSWBalances))
 				{
 					doc.DockHandler.Activate();
 					return;
@@ -423,7 +389,7 @@ namespace Ixnoren.PortfolioManager.Forms
 			foreach (WeifenLuo.WinFormsUI.Docking.IDockContent doc in dockPanel1.Documents)
 			{
 				var t = doc.DockHandler.Form.GetType();
-				if (t == typeof(PortfolioManager.Forms.frmSWPositions))
+				if (t == typeof(frmSWPositions))
 				{
 					doc.DockHandler.Activate();
 					return;
@@ -433,7 +399,7 @@ namespace Ixnoren.PortfolioManager.Forms
 			foreach (WeifenLuo.WinFormsUI.Docking.IDockContent doc in dockPanel1.Documents)
 			{
 				var t = doc.DockHandler.Form.GetType();
-				if (t == typeof(PortfolioManager.Forms.frmSWOrders))
+				if (t == typeof(frmSWOrders))
 				{
 					doc.DockHandler.Activate();
 					return;
@@ -443,7 +409,7 @@ namespace Ixnoren.PortfolioManager.Forms
 			foreach (WeifenLuo.WinFormsUI.Docking.IDockContent doc in dockPanel1.Documents)
 			{
 				var t = doc.DockHandler.Form.GetType();
-				if (t == typeof(global::PortfolioManager.Forms.frmSWExposures))
+				if (t == typeof(frmSWExposures))
 				{
 					doc.DockHandler.Activate();
 					return;
@@ -453,7 +419,7 @@ namespace Ixnoren.PortfolioManager.Forms
 			foreach (WeifenLuo.WinFormsUI.Docking.IDockContent doc in dockPanel1.Documents)
 			{
 				var t = doc.DockHandler.Form.GetType();
-				if (t == typeof(global::PortfolioManager.Forms.frmSWExposures))
+				if (t == typeof(frmSWExposures))
 				{
 					doc.DockHandler.Activate();
 					return;
@@ -550,12 +516,6 @@ namespace Ixnoren.PortfolioManager.Forms
 					return;
 
 				floatWindow.Icon = icon;
-				if (icon == null || !showIcon)
-					floatWindow.DefaultIcon = blankIcon;
-				else
-					floatWindow.DefaultIcon = icon;
-
-				floatWindow.DefaultText = "Ixnoren";
 			}
 		}
 
@@ -764,7 +724,7 @@ namespace Ixnoren.PortfolioManager.Forms
 				// the old one is disposed.
 				if (_frmHistoricalTrades == null || _frmHistoricalTrades.IsDisposed)
 				{
-					_frmHistoricalTrades = new frmHistoricalTrades();
+					_frmHistoricalTrades = new Debugging.frmHistoricalTransactions();
 				}
 				if (_frmHistoricalTrades.WindowState == FormWindowState.Minimized)
 				{
