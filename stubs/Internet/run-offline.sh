@@ -1,8 +1,9 @@
 #!/bin/bash
 # Starts Sandwich.exe on a machine with no internet. Stand-in for the network the start path needs, not part of
 # the program: in a private namespace of this process only, the host names that the online monitor pings and the
-# clock check asks resolve to this machine, exchange_time_server.py answers the time endpoints over HTTPS with a
-# throwaway certificate authority that only this namespace's Mono trusts. Nothing outside the namespace changes.
+# clock check asks and the exchanges' hosts resolve to this machine, and exchange_server.py answers them over HTTPS
+# and websockets (the exchanges' time endpoints, Binance's and Bybit's simulated markets) with a throwaway
+# certificate authority that only this namespace's Mono trusts. Nothing outside the namespace changes.
 # Usage (from 001_Sandwich/bin/Debug/net48, with DISPLAY set): bash ../../../../stubs/Internet/run-offline.sh
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
@@ -12,7 +13,8 @@ fi
 work=$(mktemp -d)
 hosts="www.google.com www.microsoft.com api.binance.com fapi.binance.com dapi.binance.com www.bitmex.com api.bybit.com
   api.coinbase.com www.deribit.com api.huobi.pro api.kraken.com www.okx.com api.valr.com api.bitget.com api.upbit.com
-  app.hyperliquid.xyz api.hyperliquid.xyz"
+  app.hyperliquid.xyz api.hyperliquid.xyz stream.binance.com ws-api.binance.com fstream.binance.com dstream.binance.com
+  stream.bybit.com"
 names=$(for h in $hosts; do printf "DNS:%s," "$h"; done)
 openssl req -x509 -newkey rsa:2048 -nodes -keyout "$work/ca.key" -out "$work/ca.crt" -days 2 -subj "/CN=Offline stand-in CA" 2>/dev/null
 openssl req -newkey rsa:2048 -nodes -keyout "$work/server.key" -out "$work/server.csr" -subj "/CN=localhost" 2>/dev/null
@@ -25,7 +27,7 @@ mount --bind "$work/trust" /usr/share/.mono/new-certs
 { cat /etc/hosts; echo "127.0.0.1 $(echo $hosts)"; } > "$work/hosts"
 mount --bind "$work/hosts" /etc/hosts
 ip link set lo up 2>/dev/null || true
-python3 "$here/exchange_time_server.py" "$work/server.crt" "$work/server.key" &
+python3 "$here/exchange_server.py" "$work/server.crt" "$work/server.key" &
 server=$!
 trap 'kill $server 2>/dev/null; rm -rf "$work"' EXIT
 sleep 1
