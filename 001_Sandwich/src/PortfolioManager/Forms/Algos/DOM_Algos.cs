@@ -25,7 +25,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
     public partial class DOM_Algos : DisplayObjectManager<DisplayAlgo>
     {
         private static DOM_Algos _instance;
-        private Dictionary<Guid, DisplayAlgo> _displayAlgos = new Dictionary<Guid, DisplayAlgo>();
+        private IDictionary<Guid, DisplayAlgo> _displayAlgos = new SWConcDictionary<Guid, DisplayAlgo>();
         private System.Windows.Forms.Timer _sim_Timer = null;
         private List<Sim_SessionAlgo> _sim_SessionAlgos = new List<Sim_SessionAlgo>();
         public static DOM_Algos Instance
