@@ -21,19 +21,21 @@ namespace MITEVEX.Engine.DB
     {
         /// <summary>
         /// Each method opens its own connection, and the pool caps them at 5. Further concurrent
-        /// calls wait until a connection is returned.
+        /// calls wait until a connection is returned. Server, port, user, password and database
+        /// come from the MarketData* app settings, else this machine's marketdata database.
         /// </summary>
         private string _connectionString
         {
             get
             {
+                var settings = System.Configuration.ConfigurationManager.AppSettings;
                 return "server="
-                    + "127.0.0.1"
+                    + (settings["MarketDataServer"] ?? "127.0.0.1")
                     + ";port="
-                    + "3306"
-                    + ";user=" + "DB_USER_PLACEHOLDER"
-                    + ";password=" + "DB_PASSWORD_PLACEHOLDER"
-                    + ";database=" + "marketdata;"
+                    + (settings["MarketDataPort"] ?? "3306")
+                    + ";user=" + settings["MarketDataUser"]
+                    + ";password=" + settings["MarketDataPassword"]
+                    + ";database=" + (settings["MarketDataDatabase"] ?? "marketdata") + ";"
                     + "max pool size = 5;";
             }
         }
