@@ -572,6 +572,12 @@ namespace Sandwich.CustomControls
             get { return txtSearch; }
         }
 
+        /// <summary>
+        /// The size UpdateHeight and the drop-down gave it. Mono lays a drop-down out from its hosted
+        /// control's preferred size, which would otherwise shrink the list to nothing.
+        /// </summary>
+        public override Size GetPreferredSize(Size proposedSize) => Size;
+
         public event EventHandler<ObjectEventArgs> SelectionChanged;
         private List<object> _originalItems = new List<object>();
 
