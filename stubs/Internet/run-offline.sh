@@ -27,6 +27,12 @@ mount --bind "$work/hosts" /etc/hosts
 ip link set lo up 2>/dev/null || true
 python3 "$here/exchange_time_server.py" "$work/server.crt" "$work/server.key" &
 server=$!
-trap 'kill $server 2>/dev/null; rm -rf "$work"' EXIT
+# The Telegram Bot API stand-in: the app setting TelegramBotApiServer points at it for this run (a copy of
+# Sandwich.exe.config mounted over the one here); the user's side is the unix socket telegram_user.sock here.
+python3 "$here/telegram_bot_api.py" serve 8081 "$PWD/telegram_user.sock" &
+telegram=$!
+sed 's#</appSettings>#  <add key="TelegramBotApiServer" value="http://127.0.0.1:8081" />\n  </appSettings>#' Sandwich.exe.config > "$work/app.config"
+mount --bind "$work/app.config" Sandwich.exe.config
+trap 'kill $server $telegram 2>/dev/null; rm -rf "$work"' EXIT
 sleep 1
 MONO_IOMAP=all mono Sandwich.exe "$@"
