@@ -14,7 +14,7 @@ using Telegram.BotAPI.UpdatingMessages;
 namespace MITEVEX.Engine.TelegramBot;
 
 /// <summary>
-/// The user's own Telegram bot. It runs while a bot token is set in the engine settings, polls the
+/// The user's own Telegram bot. It runs while it is enabled and a bot token is set in the engine settings, polls the
 /// Bot API for updates and answers authorized users with the home menu and its screens. A message
 /// from anyone else is passed on as a hello, so the user can authorize that person in Sandwich.
 /// </summary>
@@ -51,12 +51,12 @@ public class SWTelegramBot : ISWTelegramBot
    }
 
    /// <summary>
-   /// Starts the bot when a token is set, restarts it when the token changes and stops it when
-   /// the token is removed.
+   /// Starts the bot when it is enabled and a token is set, restarts it when the token changes and
+   /// stops it when the token is removed or the bot is disabled.
    /// </summary>
    private async Task OnSettingsChanged(EngineSettingsDTO settings)
    {
-      var token = settings?.TelegramSecrets?.BotToken;
+      var token = settings?.TelegramSettings?.Enabled == true ? settings.TelegramSecrets?.BotToken : null;
       await _startStopSemaphore.WaitAsync();
       try
       {
