@@ -71,6 +71,29 @@ namespace Sandwich.PortfolioManager.Forms
          }
       }
 
+      private async void miCurrencyConverterExchangeRates_DropDownOpening(object sender, EventArgs e)
+      {
+         try
+         {
+            miCurrencyConverterExchangeRates.DropDownItems.Clear();
+            List<Tuple<ExchangeName, ExchangeSite>> apiNamesAndSites = ServiceProviders.WinFormsServiceProvider.SubWay.GetBobDTOs()
+                     .Where(x => x.Initialised == true)
+                     .Select(a => new Tuple<ExchangeName, ExchangeSite>(a.ExchangeName, a.ExchangeSite))
+                     .Distinct()
+                     .ToList();
+            foreach (Tuple<ExchangeName, ExchangeSite> apiNameAndSite in apiNamesAndSites)
+            {
+               ToolStripItem tsi = miCurrencyConverterExchangeRates.DropDownItems.Add(apiNameAndSite.Item1.ToString() + " | " + apiNameAndSite.Item2.ToString());
+               tsi.Click += miCurrencyConverterExchangeRatesDropdown_click;
+               tsi.Tag = apiNameAndSite;
+            }
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex, GetMethodName()); } catch { }
+         }
+      }
+
       private async void miCurrencyConverterMappings_DropDownOpening(object sender, EventArgs e)
       {
          try
@@ -434,6 +457,19 @@ namespace Sandwich.PortfolioManager.Forms
          }
       }
 
+      private async void algoManagerToolStripMenuItem_Click(object sender, EventArgs e)
+      {
+         try
+         {
+            frmSWAlgoManager frm = new frmSWAlgoManager();
+            frm.Show();
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, GetMethodName()); } catch { }
+         }
+      }
+
       private void automationsToolStripMenuItem_Click(object sender, EventArgs e)
       {
          frmAutomations frm = new frmAutomations();
@@ -500,6 +536,42 @@ namespace Sandwich.PortfolioManager.Forms
       private void miAPiAlgos_Click(object sender, EventArgs e)
       {
 
+      }
+
+      private async void cashierToolStripMenuItem_Click(object sender, EventArgs e)
+      {
+         try
+         {
+            // Built in code with no designer. The using block disposes the form, its grid and its
+            // button once the modal dialog closes.
+            using (Form frm = new Form())
+            {
+               frm.Width = 640; frm.Height = 430;
+               PropertyGrid pg = new PropertyGrid();
+               pg.Dock = DockStyle.Fill;
+               Button btnRefresh = new Button();
+               btnRefresh.Text = "Refresh";
+               btnRefresh.Click += (s, e) =>
+               {
+                  pg.SelectedObject = ServiceProviders.WinFormsServiceProvider.Cashier.GetCashierStats();
+               };
+               btnRefresh.Dock = DockStyle.Bottom;
+               // Order matters: WinForms docks controls from the last added backwards. The
+               // bottom-docked button is therefore placed first and the fill grid takes the
+               // remaining space. Adding the grid last would let it cover the button.
+               frm.Controls.Add(pg);
+               frm.Controls.Add(btnRefresh);
+               frm.StartPosition = FormStartPosition.CenterParent;
+               // Set before ShowDialog so the grid has data when it opens. Refresh replaces the
+               // selected object with a fresh stats object each time.
+               pg.SelectedObject = ServiceProviders.WinFormsServiceProvider.Cashier.GetCashierStats();
+               frm.ShowDialog();
+            }
+         }
+         catch (Exception ex)
+         {
+            try { await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, GetMethodName()); } catch { }
+         }
       }
 
       private void enableDisableAlgoChartsToolStripMenuItem_Click(object sender, EventArgs e)

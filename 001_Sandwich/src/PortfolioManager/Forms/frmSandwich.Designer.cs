@@ -1657,6 +1657,7 @@ namespace Sandwich.PortfolioManager.Forms
             cashierToolStripMenuItem.Name = "cashierToolStripMenuItem";
             cashierToolStripMenuItem.Size = new System.Drawing.Size(473, 22);
             cashierToolStripMenuItem.Text = "Cashier";
+            cashierToolStripMenuItem.Click += cashierToolStripMenuItem_Click;
             // 
             // enableDisableAlgoChartsToolStripMenuItem
             // 
@@ -1729,6 +1730,7 @@ namespace Sandwich.PortfolioManager.Forms
             algoManagerToolStripMenuItem.Size = new System.Drawing.Size(211, 22);
             algoManagerToolStripMenuItem.Text = "Algo Manager";
             algoManagerToolStripMenuItem.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            algoManagerToolStripMenuItem.Click += algoManagerToolStripMenuItem_Click;
             // 
             // aPIToolStripMenuItem
             // 
@@ -1845,6 +1847,7 @@ namespace Sandwich.PortfolioManager.Forms
             miCurrencyConverterExchangeRates.Size = new System.Drawing.Size(261, 30);
             miCurrencyConverterExchangeRates.Text = "Currency Converter Exchange Rates";
             miCurrencyConverterExchangeRates.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            miCurrencyConverterExchangeRates.DropDownOpening += miCurrencyConverterExchangeRates_DropDownOpening;
             // 
             // miCurrencyConverterMappings
             // 
