@@ -479,109 +479,7 @@ namespace MITEVEX.Engine.PC
                     
                 sb.AppendLine(wuResult.Status);
 
-                // The cap counts matching records, not records read. A log with few matches is
-                // therefore read all the way to its oldest entry.
-                const int maxResults = 100;
-
-                var restartTimes = new List<DateTime>();
-                // Event 1074 records the initiation of a shutdown or restart. ReverseDirection
-                // reads newest first, so the cap keeps the most recent matches.
-                var query1 = new EventLogQuery("System", PathType.LogName, "*[System[(EventID=1074)]]")
-                {
-                    ReverseDirection = true
-                };
-                using var reader1 = new EventLogReader(query1);
-
-                for (EventRecord eventInstance = reader1.ReadEvent();
-                     eventInstance != null && restartTimes.Count < maxResults;
-                     eventInstance = reader1.ReadEvent()) {
-                    try {
-                        var msg = "";
-                        // FormatDescription can fail for a record. The failure is treated as an
-                        // empty message, which matches no filter, so one bad record is skipped
-                        // instead of ending the section.
-                        try {
-                            msg = eventInstance.FormatDescription() ?? "";
-                        }
-                        catch {
-                            msg = "";
-                        }
-
-                        // Filter only if it's likely Windows Update-related
-                        if (!eventInstance.TimeCreated.HasValue)
-                            continue;
-
-                        // Any one of these case-insensitive phrases is enough. "System" counts
-                        // only together with "restart".
-                        if (msg.Contains("Windows Update", StringComparison.OrdinalIgnoreCase)
-                            || msg.Contains("restart the computer", StringComparison.OrdinalIgnoreCase)
-                            || msg.Contains("svchost.exe", StringComparison.OrdinalIgnoreCase)
-                            || (msg.Contains("System", StringComparison.OrdinalIgnoreCase) && msg.Contains("restart", StringComparison.OrdinalIgnoreCase)))
-                            restartTimes.Add(eventInstance.TimeCreated.Value);
-                    }
-                    finally {
-                        // Runs on every path, including the continue above, so each record that
-                        // was read gets disposed.
-                        eventInstance.Dispose();
-                    }
-                }
-
-                var wuInitiated = new List<DateTime>();
-                // Only entries from the Windows Update client that mention restart or reboot are
-                // kept. They serve as the anchors for the correlation below.
-                var query2 = new EventLogQuery("System", PathType.LogName,
-                    "*[System[Provider[@Name='Microsoft-Windows-WindowsUpdateClient']]]")
-                {
-                    ReverseDirection = true
-                };
-                using var reader2 = new EventLogReader(query2);
-
-                for (var eventInstance = reader2.ReadEvent();
-                     eventInstance != null && wuInitiated.Count < maxResults;
-                     eventInstance = reader2.ReadEvent()) {
-                    try {
-                        string msg;
-                        try {
-                            msg = eventInstance.FormatDescription() ?? "";
-                        }
-                        catch {
-                            msg = "";
-                        }
-
-                        if (!eventInstance.TimeCreated.HasValue)
-                            continue;
-
-                        if (msg.Contains("restart", StringComparison.OrdinalIgnoreCase)
-                            || msg.Contains("reboot", StringComparison.OrdinalIgnoreCase)) {
-                            wuInitiated.Add(eventInstance.TimeCreated.Value);
-                        }
-                    }
-                    finally {
-                        eventInstance.Dispose();
-                    }
-                }
-
-                // Cross-reference 1074 entries with WindowsUpdate times
-                var correlated = new List<DateTime>();
-                // A restart counts as update-driven when an update restart or reboot event lies in
-                // the window (t − 15 min, t]. For a shutdown event at 03:10, an update event at
-                // 03:00 matches. Events at 02:55 (exactly 15 minutes earlier) or at 03:11 do not.
-                foreach (var t in restartTimes) {
-                    if (wuInitiated.Any(x =>
-                            x <= t &&
-                            x > t.AddMinutes(-15)))
-                        correlated.Add(t);
-                }
-
-                // Sorts again and keeps the ten newest correlated restarts.
-                var wuRestartTimes = correlated.OrderByDescending(x => x).Take(10);
-
-                foreach (var restartTime in wuRestartTimes) {
-                    // Converted to UTC. Z is not a format specifier, so it appears literally
-                    // between the date and the time.
-                    sb.AppendLine("Likely Windows Update Restart Time: " +
-                                  restartTime.ToUniversalTime().ToString("yyyy-MM-ddZHH:mm:ss"));
-                }
+                AppendWindowsUpdateRestartTimes(sb);
                 }
 
                 // Off Windows this returns false. On Parallels, this line can repeat the warning
@@ -599,6 +497,112 @@ namespace MITEVEX.Engine.PC
             }
             finally {
                 sb.AppendLine(GetNextSectionDivider());
+            }
+        }
+
+        private static void AppendWindowsUpdateRestartTimes(StringBuilder sb) {
+            // The cap counts matching records, not records read. A log with few matches is
+            // therefore read all the way to its oldest entry.
+            const int maxResults = 100;
+
+            var restartTimes = new List<DateTime>();
+            // Event 1074 records the initiation of a shutdown or restart. ReverseDirection
+            // reads newest first, so the cap keeps the most recent matches.
+            var query1 = new EventLogQuery("System", PathType.LogName, "*[System[(EventID=1074)]]")
+            {
+                ReverseDirection = true
+            };
+            using var reader1 = new EventLogReader(query1);
+
+            for (EventRecord eventInstance = reader1.ReadEvent();
+                 eventInstance != null && restartTimes.Count < maxResults;
+                 eventInstance = reader1.ReadEvent()) {
+                try {
+                    var msg = "";
+                    // FormatDescription can fail for a record. The failure is treated as an
+                    // empty message, which matches no filter, so one bad record is skipped
+                    // instead of ending the section.
+                    try {
+                        msg = eventInstance.FormatDescription() ?? "";
+                    }
+                    catch {
+                        msg = "";
+                    }
+
+                    // Filter only if it's likely Windows Update-related
+                    if (!eventInstance.TimeCreated.HasValue)
+                        continue;
+
+                    // Any one of these case-insensitive phrases is enough. "System" counts
+                    // only together with "restart".
+                    if (msg.Contains("Windows Update", StringComparison.OrdinalIgnoreCase)
+                        || msg.Contains("restart the computer", StringComparison.OrdinalIgnoreCase)
+                        || msg.Contains("svchost.exe", StringComparison.OrdinalIgnoreCase)
+                        || (msg.Contains("System", StringComparison.OrdinalIgnoreCase) && msg.Contains("restart", StringComparison.OrdinalIgnoreCase)))
+                        restartTimes.Add(eventInstance.TimeCreated.Value);
+                }
+                finally {
+                    // Runs on every path, including the continue above, so each record that
+                    // was read gets disposed.
+                    eventInstance.Dispose();
+                }
+            }
+
+            var wuInitiated = new List<DateTime>();
+            // Only entries from the Windows Update client that mention restart or reboot are
+            // kept. They serve as the anchors for the correlation below.
+            var query2 = new EventLogQuery("System", PathType.LogName,
+                "*[System[Provider[@Name='Microsoft-Windows-WindowsUpdateClient']]]")
+            {
+                ReverseDirection = true
+            };
+            using var reader2 = new EventLogReader(query2);
+
+            for (var eventInstance = reader2.ReadEvent();
+                 eventInstance != null && wuInitiated.Count < maxResults;
+                 eventInstance = reader2.ReadEvent()) {
+                try {
+                    string msg;
+                    try {
+                        msg = eventInstance.FormatDescription() ?? "";
+                    }
+                    catch {
+                        msg = "";
+                    }
+
+                    if (!eventInstance.TimeCreated.HasValue)
+                        continue;
+
+                    if (msg.Contains("restart", StringComparison.OrdinalIgnoreCase)
+                        || msg.Contains("reboot", StringComparison.OrdinalIgnoreCase)) {
+                        wuInitiated.Add(eventInstance.TimeCreated.Value);
+                    }
+                }
+                finally {
+                    eventInstance.Dispose();
+                }
+            }
+
+            // Cross-reference 1074 entries with WindowsUpdate times
+            var correlated = new List<DateTime>();
+            // A restart counts as update-driven when an update restart or reboot event lies in
+            // the window (t − 15 min, t]. For a shutdown event at 03:10, an update event at
+            // 03:00 matches. Events at 02:55 (exactly 15 minutes earlier) or at 03:11 do not.
+            foreach (var t in restartTimes) {
+                if (wuInitiated.Any(x =>
+                        x <= t &&
+                        x > t.AddMinutes(-15)))
+                    correlated.Add(t);
+            }
+
+            // Sorts again and keeps the ten newest correlated restarts.
+            var wuRestartTimes = correlated.OrderByDescending(x => x).Take(10);
+
+            foreach (var restartTime in wuRestartTimes) {
+                // Converted to UTC. Z is not a format specifier, so it appears literally
+                // between the date and the time.
+                sb.AppendLine("Likely Windows Update Restart Time: " +
+                              restartTime.ToUniversalTime().ToString("yyyy-MM-ddZHH:mm:ss"));
             }
         }
 
