@@ -18,5 +18,8 @@ public class ucDiagnostics : UserControl
 		};
 		Controls.Add(tool);
 		tool.Show();
+		// The Task Manager can still be open when the program ends, so the tool is closed then: its
+		// FormClosing stops the log lines, which could no longer reach its text box.
+		Application.ApplicationExit += (s, e) => tool.Close();
 	}
 }
