@@ -34,12 +34,13 @@ public class StringObjectPairCollection : List<StringObjectPair>
     }
 
     /// <summary>
-    /// Adds or overrides one pair per non-null public property of the poco, keyed by its JsonPropertyName
-    /// (or its name); JsonIgnore'd properties are skipped. Booleans are written lower case when asked.
+    /// Adds or overrides one pair per non-null public property of the poco's runtime type (so a subclass's
+    /// hiding properties count), keyed by its JsonPropertyName (or its name); JsonIgnore'd properties are
+    /// skipped. Booleans are written lower case when asked.
     /// </summary>
     public void AddOrOverrideNonNullPocoProperties<T>(T poco, bool lowerCaseBooleans = true)
     {
-        foreach (var property in typeof(T).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+        foreach (var property in poco!.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
         {
             if (property.GetIndexParameters().Length > 0 || System.Reflection.CustomAttributeExtensions.GetCustomAttribute<System.Text.Json.Serialization.JsonIgnoreAttribute>(property) != null)
                 continue;
