@@ -288,6 +288,12 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 case IAlgoTrading algoTicket:
                     if (algoTicket.ConstructExecutionAlgoParameters(orderSide, out var prms, out string algoError))
                     {
+                        // The tickets fill in only their own settings; the account, instrument and
+                        // side are the window's, as the engine's algos read them.
+                        prms.ApiKeyDTO = _selectedAccount.SWExchangeInfo!.KeyDTO;
+                        prms.AccountInstrument = _selectedInstrument;
+                        prms.SymbolSW = _selectedInstrument.SymbolSW;
+                        prms.OrderSide = orderSide;
                         result.TradeAction = new AlgoTradeAction(algoTicket.AlgoName, prms);
                         result.Success = true;
                     }
