@@ -70,6 +70,9 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 throw new Exception($"Must select an instrument or pass and instrument into the avail command, use the instruments command to see available instruments or the instrument command to select one." + Environment.NewLine + CommandSyntaxMessage);
             }
+            // The tree has no instrument command, so the instrument named here becomes the selected
+            // one that buy and sell trade.
+            _outputWindow.SelectedInstrument = inst;
 
             // The exchange is resolved from the selected account's key, so the figures always
             // belong to that account.
