@@ -98,7 +98,10 @@ public class DisplayAlgo : IDisplayObject<AlgoOverview>, IAggregator<DisplayAlgo
 
     public decimal? AverageExecutionPrice => Feedback?.AverageExecutionPrice;
 
-    public decimal? Progress => Feedback?.PercentageofVolumeFilled;
+    /// <summary>
+    /// Whole percent, as the progress column paints it (the feedback holds a fraction: 0.5 is 50).
+    /// </summary>
+    public int? Progress => Feedback == null ? null : (int)Math.Round(Math.Abs(Feedback.PercentageofVolumeFilled * 100));
 
     public AlgorithmState State => Info.State;
 
