@@ -1,0 +1,48 @@
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using MITEVEX.Engine.Credentials;
+using MITEVEX.Engine.Exchanges;
+using MITEVEX.Engine.Exchanges.Bybit;
+using MITEVEX.WebService.Models;
+using Sandwich.Tests.Utilities;
+using Xunit;
+
+namespace Sandwich.Tests.Exchanges;
+
+public class BybitOrderPlacementTests
+{
+    /// <summary>Keeps the body of the request and answers as Bybit's order/create does.</summary>
+    private class OrderCreated : HttpMessageHandler
+    {
+        public string Body { get; private set; }
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            Body = await request.Content.ReadAsStringAsync();
+            return new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("""{"retCode":0,"retMsg":"OK","result":{"orderId":"1321003749386327552","orderLinkId":"link-1"},"retExtInfo":{},"time":1672211918471}""", Encoding.UTF8, "application/json") };
+        }
+    }
+
+    [Fact]
+    public async Task A_placed_order_sends_its_side_and_order_type_in_the_signed_body()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger);
+        var key = new ApiKey { ExchangeName = ExchangeName.Bybit, Site = ExchangeSite.Live, Id = "key", Secret = "secret" };
+        var requestor = new BybitHttpRequestor(key, new EmptySyncContext(ExchangeName.Bybit, logger), null, true, services);
+        var answer = new OrderCreated();
+        VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(answer));
+        var privateExchange = VenueTestHelpers.PrivateExchange<BybitPrivateExchange>(null, requestor, services);
+
+        // As BybitSWExchange.CreateOrder builds a spot limit buy.
+        var result = await privateExchange.PlaceOrder(new Bybit_PlaceOrder { Category = "spot", Symbol = "BTCUSDT", Side = Bybit_Side.Buy, OrderType = Bybit_Order_Type.Limit, TimeInForce = "GTC", Price = 55000m, Quantity = 0.01m, OrderLinkId = "link-1", PositionIndex = "0" });
+
+        Assert.Equal("1321003749386327552", result.OrderId);
+        Assert.Contains("\"side\":\"Buy\"", answer.Body);
+        Assert.Contains("\"orderType\":\"Limit\"", answer.Body);
+        Assert.Contains("\"qty\":\"0.01\"", answer.Body);
+        Assert.Contains("\"price\":\"55000\"", answer.Body);
+        Assert.Contains("\"category\":\"spot\"", answer.Body);
+    }
+}
