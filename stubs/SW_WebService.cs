@@ -2,7 +2,8 @@
 // service, device authorization, config values, billing and credits, order logging). That
 // service is a sign-in and billing service and is not rebuilt here. This plain stand-in lets
 // the program run: sign-in and registration succeed for the e-mail and one-time password given
-// (users it registered are kept for the run), terms and device authorization are acknowledged,
+// (users it registered are kept for the run), the terms are met once the signed-in user has
+// acknowledged them in the run, device authorization is acknowledged,
 // config values come from SW_WebService.config.json beside the program, order logging is
 // accepted, and billing answers unpaid (no credits, an amount due), which only a test's own
 // call to SetCreditBalance may change.
@@ -201,19 +202,31 @@ namespace MITEVEX.Engine.Services
         #region Terms of service
         private static readonly TermsOfServiceVersion _termsOfService = new() { Id = 1, Version = 1 };
 
+        private readonly ConcurrentDictionary<string, int> _acknowledgedTerms = new(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Met once the signed-in user has acknowledged the required version in this run.
+        /// </summary>
         public Task<CheckTermsOfServiceResponse> HasAcceptedRelevantTermsOfService(int appId, SemanticVersion currentVersion)
         {
+            var met = _signedInUser != null && _acknowledgedTerms.TryGetValue(_signedInUser.Email, out var id) && id == _termsOfService.Id;
             return Task.FromResult(new CheckTermsOfServiceResponse
             {
-                IsRequiredVersionMet = true,
+                IsRequiredVersionMet = met,
                 RequiredVersion = _termsOfService,
-                LatestSigned = new AcknowledgedTermsOfService { TermsOfServiceVersion = _termsOfService },
+                LatestSigned = met ? new AcknowledgedTermsOfService { TermsOfServiceVersion = _termsOfService } : null,
             });
         }
 
         public Task<TermsOfServiceVersion> GetRequiredTermsOfService(int appId, SemanticVersion currentVersion) => Task.FromResult(_termsOfService);
 
-        public Task<bool> AcknowledgeTermsOfService(int tosVersion) => Task.FromResult(true);
+        public Task<bool> AcknowledgeTermsOfService(int tosVersion)
+        {
+            if (_signedInUser == null || tosVersion != _termsOfService.Id)
+                return Task.FromResult(false);
+            _acknowledgedTerms[_signedInUser.Email] = tosVersion;
+            return Task.FromResult(true);
+        }
         #endregion
 
         #region Devices
