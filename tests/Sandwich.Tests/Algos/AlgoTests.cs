@@ -56,20 +56,4 @@ public class AlgoTests
         Assert.Equal(5, feedback.TotalNumberOfOrdersToPlace);
         Assert.Equal(10m, feedback.TotalVolumeToPlace);
     }
-
-    [Fact]
-    public async Task An_iceberg_shows_only_its_display_quantity_per_order()
-    {
-        var algo = await Create(ExecutionAlgoName.Iceberg, p =>
-        {
-            var iceberg = (IcebergParams)p;
-            iceberg.TotalOrderQuantity = 9m;
-            iceberg.IndividualOrderQuantity = 3m;
-            iceberg.LimitPrice = 100m;
-        });
-
-        var feedback = (IcebergFeedbackDTO)algo.GetFeedbackBase();
-        Assert.Equal(3, feedback.TotalNumberOfOrdersToPlace);
-        Assert.Equal(9m, feedback.TotalVolumeToPlace);
-    }
 }

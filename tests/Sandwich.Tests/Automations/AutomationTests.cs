@@ -63,11 +63,10 @@ public class AutomationTests
         var condition = worker.GetConditionWorkers().Single();
 
         await Trade(9_000_000m);
-        Assert.True(await TestEngine.WaitUntil(() => Equals(condition.LastValue, 9_000_000m) || condition.LastValue is decimal p && p < 1_000_000m));
-        Assert.Empty(worker.AutomationModel.ActionsExecutionTimesUtc);
-
         await Trade(11_000_000m);
         Assert.True(await TestEngine.WaitUntil(() => worker.AutomationModel.ActionsExecutionTimesUtc.Count > 0));
+        // The condition takes the trades in order: firing at 11,000,000 shows the 9,000,000 one before it did not fire.
+        Assert.Equal(11_000_000m, worker.AutomationModel.Parameters[$"[@{condition.ConditionModelBase.Name}]"]);
         await Trade(12_000_000m);
         await Task.Delay(500);
         Assert.Single(worker.AutomationModel.ActionsExecutionTimesUtc);

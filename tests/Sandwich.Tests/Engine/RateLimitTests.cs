@@ -38,8 +38,8 @@ public class RateLimitTests
         await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order);
         Assert.True(watch.ElapsedMilliseconds >= 1000);
 
-        // Another key has no model for the topic, so it is not throttled.
-        await context.WaitIfNecessaryAndConsumeRateLimits(new ApiKey { UniqueId = "other" }, "req", Order);
+        // Another key has no model for the topic, so it is not throttled: its request goes at once.
+        Assert.True(context.WaitIfNecessaryAndConsumeRateLimits(new ApiKey { UniqueId = "other" }, "req", Order).IsCompleted);
     }
 
     [Fact]

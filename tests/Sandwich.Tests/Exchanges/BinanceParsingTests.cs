@@ -1,4 +1,5 @@
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Binance;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Models.EngineModels;
@@ -42,11 +43,21 @@ public class BinanceParsingTests
     }
 
     [Fact]
-    public async Task A_spot_execution_report_is_unwrapped_by_the_user_data_socket_and_parsed()
+    public async Task A_spot_execution_report_becomes_a_part_filled_order_and_its_fill()
     {
         var logger = Logger();
-        var frames = new List<string>();
-        using var socket = new BinanceSpotUserDataBosSocket(Key(ExchangeName.Binance), logger, m => { frames.Add(m); return Task.CompletedTask; }, "test", "test", Services(logger), null);
+        var services = Services(logger, "BTC");
+        var key = Key(ExchangeName.Binance);
+        var requestor = new BinanceSpotHttpRequestor(key, new BinanceSyncContext(ExchangeName.Binance, logger, null), null, services, false);
+        using var bob = new BinanceBob(1, new BinanceMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "ETHBTC", SymbolExchange = "ETHBTC", BaseCurrency = "ETH", QuoteCurrency = "BTC", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var privateExchange = new BinancePrivateExchange(bob, requestor, services, null, null);
+        // As the private exchange connects it: its user-data socket hands each event to the private exchange.
+        using var socket = new BinanceSpotUserDataBosSocket(key, logger, m => VenueTestHelpers.Call(privateExchange, "HandleSpotAccountMessage", m), "test", "test", services, null);
+        VenueTestHelpers.SetField(privateExchange, "_binanceSpotUserStreamBosSocket", socket);
+        var swExchange = new BinanceSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        await VenueTestHelpers.Call(swExchange, "SubscribeToSpotUserDataUpdates", SWSubscribeType.Subscribe);
 
         // The WebSocket API wraps user-data events as {"subscriptionId":..,"event":{..}}; this is the documented executionReport.
         await Feed(socket, """
@@ -56,16 +67,10 @@ public class BinanceParsingTests
             "M":false,"O":1499405658657,"Z":"0.04105764","Y":"0.04105764","Q":"0.00000000","W":1499405658657,"V":"NONE"}}
             """);
 
-        var order = socket.DeserializeObject<Binance_Spot_Order_Update>(Assert.Single(frames))!;
-        Assert.Equal("executionReport", order.EventType);
-        Assert.Equal(4293153, order.OrderId);
-        Assert.Equal("mUvoqJxFIILMdfAW5iGSOW", order.ClientOrderId);
-        Assert.Equal("BUY", order.Side);
-        Assert.Equal("PARTIALLY_FILLED", order.ExecutionStatus);
-        Assert.Equal(1m, order.OrderQuantity);
-        Assert.Equal(0.1026441m, order.OrderPrice);
-        Assert.Equal(0.4m, order.CumulativeFilledQuantity);
-        Assert.Equal(0.04105764m, order.CumulativeQuoteAssetFilledQuantity);
-        Assert.Equal("BNB", order.CommissionAsset);
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("4293153", "ETHBTC", OrderState.PartFilled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
+        Assert.Equal((1m, 0.4m, 0.10264410m), (order.QuantityExchange, order.FilledQuantity, order.Price));
+        var fill = Assert.Single(swExchange.GetFills());
+        Assert.Equal(("4293153", 0.4m, 0.10264410m), (fill.OrderId, fill.FilledQuantity, fill.Price));
     }
 }

@@ -1,4 +1,5 @@
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Bitget;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
@@ -48,12 +49,22 @@ public class BitgetParsingTests
     }
 
     [Fact]
-    public async Task A_spot_orders_push_is_passed_on_by_the_private_socket_and_parsed()
+    public async Task A_spot_orders_push_becomes_a_part_filled_buy_order()
     {
         var logger = Logger();
         var services = Services(logger);
-        var frames = new List<(string Channel, string Message, string InstrumentType)>();
-        using var socket = new PrivateSpotBitgetBosSocket((c, m, t) => { frames.Add((c, m, t)); return Task.CompletedTask; }, Key(ExchangeName.Bitget), logger, "test", "test", null!, services, null);
+        var key = Key(ExchangeName.Bitget);
+        var requestor = new BitgetHttpRequestor(key, new BitgetSyncContext(ExchangeName.Bitget, logger, null), null, false, services);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var privateExchange = new BitgetPrivateExchange(bob, requestor, services, null, null);
+        // As Init connects it: the spot private socket hands each push to the private exchange.
+        using var socket = new PrivateSpotBitgetBosSocket(privateExchange.HandleSpotSocketMessage, key, logger, "test", "test", (BitgetMarketDataProvider)bob.MarketDataProvider, services, null);
+        VenueTestHelpers.SetField(privateExchange, "_bitgetSpotPrivateBosSocket", socket);
+        var swExchange = new BitgetSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // As the SWExchange's subscription to the orders channel leaves it.
+        VenueTestHelpers.Field<SWConcDictionary<Func<List<Bitget_Order_Base>, Task>, bool>>(privateExchange, "_ordersSpotChannelSubscribers")[VenueTestHelpers.Handler<Func<List<Bitget_Order_Base>, Task>>(swExchange, "OnSpotOrders")] = false;
 
         // Bitget v2 spot "orders" channel sample (trimmed).
         await Feed(socket, """
@@ -64,19 +75,8 @@ public class BitgetParsingTests
             "stpMode":"cancel_taker","feeDetail":[{"feeCoin":"BTC","fee":"-0.0000001"}],"enterPointSource":"WEB","price":"26000"}],"ts":1695797773370}
             """);
 
-        var (channel, message, instrumentType) = Assert.Single(frames);
-        Assert.Equal(("orders", "SPOT"), (channel, instrumentType));
-        // As BitgetPrivateExchange does for spot "orders", "orders-algo" and "algo-advance".
-        var order = Assert.Single(socket.DeserializeObject<Bitget_WebSocket_Response_With_Data<List<Bitget_Order_Base>>>(message)!.Data!);
-        Assert.Equal("1116515595178356737", order.OrderId);
-        Assert.Equal("BTCUSDT", order.Symbol); // instId is read into Symbol
-        Assert.Equal("buy", order.Side);
-        Assert.Equal("partially_filled", order.Status);
-        Assert.Equal(26000m, order.Price);
-        Assert.Equal(0.0002m, order.Size);
-        Assert.Equal(0.0001m, order.AccBaseVolume);
-        Assert.Equal(26000m, order.PriceAvg);
-        Assert.Equal(-0.0000001m, order.FillFee);
-        Assert.Equal(1695797773257, order.CTime);
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("1116515595178356737", "BTCUSDT", OrderState.PartFilled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
+        Assert.Equal((0.0002m, 0.0001m, 26000m), (order.QuantityExchange, order.FilledQuantity, order.Price));
     }
 }

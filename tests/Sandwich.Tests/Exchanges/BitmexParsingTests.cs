@@ -48,11 +48,21 @@ public class BitmexParsingTests
     }
 
     [Fact]
-    public async Task An_order_push_is_parsed_by_the_private_socket()
+    public async Task An_order_push_becomes_a_part_filled_post_only_buy_order()
     {
         var logger = Logger();
-        var frames = new List<BitmexSocketsMessageBase>();
-        using var socket = new BitmexPrivateSocket(Key(ExchangeName.BitMEX), logger, m => { frames.Add(m); return Task.CompletedTask; }, Services(logger), null);
+        var services = Services(logger, "USD");
+        var key = Key(ExchangeName.BitMEX);
+        var requestor = new BitmexHttpRequestor(key, new BitmexSyncContext(ExchangeName.BitMEX, logger, null), null, false, services);
+        using var bob = new BitmexBob(1, new BitmexMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "XBTUSD", SymbolExchange = "XBTUSD", BaseCurrency = "XBT", QuoteCurrency = "USD", SettlementCurrency = "XBT", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.Future });
+        var privateExchange = new BitmexPrivateExchange(bob, requestor, services, null, null);
+        // As Init connects it: the private socket hands each table push to the private exchange.
+        using var socket = new BitmexPrivateSocket(key, logger, privateExchange.HandleSocketMessage, services, null);
+        VenueTestHelpers.SetField(privateExchange, "_bitmexBosSocket", socket);
+        var swExchange = new BitmexSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        await privateExchange.SubscribeToOrders(SWSubscribeType.Subscribe, VenueTestHelpers.Handler<Func<List<BitmexOrder>, Task>>(swExchange, "OnOrderUpdates"));
 
         // BitMEX "order" table push (trimmed).
         await Feed(socket, """
@@ -62,17 +72,8 @@ public class BitmexParsingTests
             "timestamp":"2024-01-01T00:00:01.000Z"}]}
             """);
 
-        var rows = Assert.IsType<BitmexSocketsDataMessage<List<BitmexOrder>>>(Assert.Single(frames));
-        var order = Assert.Single(rows.Data);
-        Assert.Equal("57cd1b4e-4ad1-4e2f-8ef1-2b9f8a8e3c11", order.OrderID);
-        Assert.Equal("my-order-1", order.ClOrdID);
-        Assert.Equal("XBTUSD", order.Symbol);
-        Assert.Equal("Buy", order.Side);
-        Assert.Equal("PartiallyFilled", order.OrdStatus);
-        Assert.Equal(100m, order.OrderQty);
-        Assert.Equal(42000.5m, order.Price);
-        Assert.Equal(40m, order.CumQty);
-        Assert.Equal(60m, order.LeavesQty);
-        Assert.Equal(new DateTime(2024, 1, 1, 0, 0, 1, DateTimeKind.Utc), order.Timestamp!.Value.ToUniversalTime());
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("57cd1b4e-4ad1-4e2f-8ef1-2b9f8a8e3c11", "XBTUSD", OrderState.PartFilled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
+        Assert.Equal((100m, 40m, 42000.5m, true), (order.QuantityExchange, order.FilledQuantity, order.Price, order.PostOnly));
     }
 }

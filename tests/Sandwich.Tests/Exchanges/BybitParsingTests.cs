@@ -1,4 +1,5 @@
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Bybit;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
@@ -45,35 +46,35 @@ public class BybitParsingTests
     }
 
     [Fact]
-    public async Task An_order_push_is_passed_on_by_the_private_socket_and_parsed()
+    public async Task A_spot_order_push_becomes_a_part_filled_sell_order()
     {
         var logger = Logger();
-        var frames = new List<BybitSocketResponse>();
-        using var socket = new BybitPrivateSocket(m => { frames.Add(m); return Task.CompletedTask; }, Key(ExchangeName.Bybit), logger, "test", "test", Services(logger), null);
+        var services = Services(logger);
+        var key = Key(ExchangeName.Bybit);
+        var requestor = new BybitHttpRequestor(key, new BybitSyncContext(ExchangeName.Bybit, logger, null), null, false, services);
+        using var bob = new BybitBob(1, new BybitMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var privateExchange = new BybitPrivateExchange(bob, requestor, services, null, null);
+        // As Init connects it: the private socket hands each push to the private exchange.
+        using var socket = new BybitPrivateSocket(m => VenueTestHelpers.Call(privateExchange, "SocketMessageHandler", m), key, logger, "test", "test", services, null);
+        VenueTestHelpers.SetField(privateExchange, "_privateSocket", socket);
+        var swExchange = new BybitSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        await privateExchange.SubscribeToOrders(SWSubscribeType.Subscribe, VenueTestHelpers.Handler<Func<List<Bybit_Order>, Task>>(swExchange, "OnOrders"));
 
-        // Bybit v5 private "order" topic sample (fields trimmed to those the connector reads).
+        // Bybit v5 private "order" topic sample for a spot order.
         await Feed(socket, """
-            {"id":"5923240c6880ab-c59f-420b-9adb-3639adc9dd90","topic":"order","creationTime":1672364262474,"data":[{"symbol":"ETH-30DEC22-1400-C",
-            "orderId":"5cf98598-39a7-459e-97bf-76ca765ee020","side":"Sell","orderType":"Market","cancelType":"UNKNOWN","price":"72.5","qty":"1",
-            "orderIv":"","timeInForce":"IOC","orderStatus":"Filled","orderLinkId":"","lastPriceOnCreated":"","reduceOnly":false,"leavesQty":"",
-            "leavesValue":"","cumExecQty":"1","cumExecValue":"75","avgPrice":"75","blockTradeId":"","positionIdx":0,"cumExecFee":"0.358635",
+            {"id":"5923240c6880ab-c59f-420b-9adb-3639adc9dd90","topic":"order","creationTime":1672364262474,"data":[{"symbol":"BTCUSDT",
+            "orderId":"1586474441585016064","side":"Sell","orderType":"Limit","cancelType":"UNKNOWN","price":"26000","qty":"0.01",
+            "orderIv":"","timeInForce":"GTC","orderStatus":"PartiallyFilled","orderLinkId":"","lastPriceOnCreated":"","reduceOnly":false,"leavesQty":"0.006",
+            "leavesValue":"156","cumExecQty":"0.004","cumExecValue":"104","avgPrice":"26000","blockTradeId":"","positionIdx":0,"cumExecFee":"0.0416",
             "createdTime":"1672364262444","updatedTime":"1672364262457","rejectReason":"EC_NoError","stopOrderType":"","tpslMode":"","triggerPrice":"",
             "takeProfit":"","stopLoss":"","tpTriggerBy":"","slTriggerBy":"","tpLimitPrice":"","slLimitPrice":"","triggerDirection":0,"triggerBy":"",
-            "closeOnTrigger":false,"category":"option","placeType":"price","smpType":"None","smpGroup":0,"smpOrderId":""}]}
+            "closeOnTrigger":false,"category":"spot","placeType":"","smpType":"None","smpGroup":0,"smpOrderId":""}]}
             """);
 
-        var frame = Assert.Single(frames);
-        Assert.Equal("order", frame.Topic);
-        var order = Assert.Single(socket.DeserializeObject<List<Bybit_Order>>(frame.Data.ToString()!)!);
-        Assert.Equal("5cf98598-39a7-459e-97bf-76ca765ee020", order.OrderId);
-        Assert.Equal("Sell", order.Side);
-        Assert.Equal("Filled", order.OrderStatus);
-        Assert.Equal(72.5m, order.Price);
-        Assert.Equal(1m, order.Quantity);
-        Assert.Equal(1m, order.CumulativeExecutedQuantity);
-        Assert.Equal(75m, order.AveragePrice);
-        Assert.Equal(0.358635m, order.CumulativeExecutedFee);
-        Assert.Equal(1672364262444, order.CreatedTime);
-        Assert.Null(order.LeavesQty);
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("1586474441585016064", "BTCUSDT", OrderState.PartFilled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
+        Assert.Equal((-0.01m, -0.004m, 26000m, 0.0416m), (order.QuantityExchange, order.FilledQuantity, order.Price, order.ExchangeFee));
     }
 }

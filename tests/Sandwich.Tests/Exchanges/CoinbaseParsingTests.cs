@@ -14,12 +14,12 @@ namespace Sandwich.Tests.Exchanges;
 public class CoinbaseParsingTests
 {
     [Fact]
-    public async Task Level2_update_reaches_the_book_and_a_user_order_parses_through_the_sockets()
+    public async Task Level2_update_reaches_the_book_and_a_user_order_push_becomes_an_open_part_filled_order()
     {
         var logger = Logger();
-        var services = Services(logger);
+        var services = Services(logger, "USD");
         var key = Key(ExchangeName.Coinbase);
-        var requestor = new CoinbaseHttpRequestor(key, null, null, false, services);
+        var requestor = new CoinbaseHttpRequestor(key, new CoinbaseSyncContext(ExchangeName.Coinbase, logger, null), null, false, services);
         var provider = new CoinbaseMarketDataProvider(requestor, services, null, null);
         using var bob = VenueTestHelpers.Create<Bob>("MITEVEX.Engine.Exchanges.Coinbase.CoinbaseBob", 1, provider, services);
         await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSD", SymbolExchange = "BTC-USD", BaseCurrency = "BTC", QuoteCurrency = "USD", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot });
@@ -37,14 +37,20 @@ public class CoinbaseParsingTests
         Assert.Equal([(21921.73m, 0.06317902m), (21920m, 1m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
         Assert.Equal([(21925m, 3m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
 
-        var events = new List<CoinbaseSocketEvent>();
-        using var privateSocket = new CoinbasePrivateBosSocket(e => { events.Add(e); return Task.CompletedTask; }, key, logger, "test", "test", requestor, services, null);
-        await Feed(privateSocket, """{"channel":"user","client_id":"","timestamp":"2023-02-09T20:33:57.609931463Z","sequence_num":0,"events":[{"type":"snapshot","orders":[{"order_id":"XXX","client_order_id":"YYY","cumulative_quantity":"0.0004","leaves_quantity":"0.000994","avg_price":"21000","total_fees":"0.01","status":"OPEN","product_id":"BTC-USD","creation_time":"2022-12-07T19:42:18.719312Z","order_side":"BUY","order_type":"Limit","limit_price":"21000","post_only":true,"time_in_force":"GOOD_UNTIL_CANCELLED"}]}]}""");
-        var userEvent = Assert.Single(events);
-        Assert.NotNull(userEvent.EventTimestamp);
-        var order = Assert.Single(userEvent.Orders);
-        Assert.Equal(("XXX", "YYY", "OPEN", "BUY", "Limit", "BTC-USD"), (order.OrderId, order.ClientOrderId, order.Status, order.OrderSide, order.OrderType, order.ProductId));
-        Assert.Equal((0.0004m, 0.000994m, 21000m, 21000m, 0.01m), (order.CumulativeQuantity, order.LeavesQuantity, order.AverageFilledPrice, order.LimitPrice, order.TotalFees));
-        Assert.True(order.PostOnly);
+        var privateExchange = new CoinbasePrivateExchange(bob, requestor, services, null, null);
+        // As Init connects it: the private socket hands each user event to the private exchange.
+        using var privateSocket = new CoinbasePrivateBosSocket(e => VenueTestHelpers.Call(privateExchange, "CoinbasePrivateSocketMessageHandler", e), key, logger, "test", "test", requestor, services, null);
+        VenueTestHelpers.SetField(privateExchange, "_privateSocket", privateSocket);
+        var swExchange = VenueTestHelpers.Create<SWExchangeBase>("MITEVEX.Engine.Exchanges.Coinbase.CoinbaseSWExchange", privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        await privateExchange.SubscribeToOrders(SWSubscribeType.Subscribe, VenueTestHelpers.Handler<Func<List<CoinbaseSocketOrder>, Task>>(swExchange, "OnOrders"));
+
+        await Feed(privateSocket, """{"channel":"user","client_id":"","timestamp":"2023-02-09T20:33:57.609931463Z","sequence_num":0,"events":[{"type":"snapshot","orders":[{"order_id":"XXX","client_order_id":"YYY","cumulative_quantity":"0.0004","leaves_quantity":"0.001","avg_price":"21000","total_fees":"0.01","status":"OPEN","product_id":"BTC-USD","creation_time":"2022-12-07T19:42:18.719312Z","order_side":"BUY","order_type":"Limit","limit_price":"21000","post_only":true,"time_in_force":"GOOD_UNTIL_CANCELLED"}]}]}""");
+
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("XXX", "BTCUSD", OrderState.Open, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
+        Assert.Equal((0.0014m, 0.0004m, 21000m), (order.QuantityExchange, order.FilledQuantity, order.Price));
+        var fill = Assert.Single(swExchange.GetFills());
+        Assert.Equal(("XXX", 0.0004m, 21000m), (fill.OrderId, fill.FilledQuantity, fill.Price));
     }
 }

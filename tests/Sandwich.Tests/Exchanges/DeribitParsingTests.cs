@@ -1,5 +1,6 @@
 using ConcurrentCollections;
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Deribit;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
@@ -13,12 +14,12 @@ namespace Sandwich.Tests.Exchanges;
 public class DeribitParsingTests
 {
     [Fact]
-    public async Task Book_change_reaches_the_book_and_a_user_changes_order_parses_through_the_sockets()
+    public async Task Book_change_reaches_the_book_and_a_user_changes_order_becomes_a_part_filled_post_only_sell()
     {
         var logger = Logger();
         var services = Services(logger);
         var key = Key(ExchangeName.Deribit);
-        var provider = new DeribitMarketDataProvider(new DeribitHttpRequestor(key, null, null, services), services, null, null);
+        var provider = new DeribitMarketDataProvider(new DeribitHttpRequestor(key, new DeribitSyncContext(ExchangeName.Deribit, logger, null), null, services), services, null, null);
         using var publicSocket = new PublicDeribitBosSocket(key, logger, provider.HandleMessage, services, null);
         // As Init leaves it: the provider reads its socket's messages.
         VenueTestHelpers.SetField(provider, "_deribitBosSocket", publicSocket);
@@ -36,15 +37,19 @@ public class DeribitParsingTests
         Assert.Equal([(50000.5m, 1200m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
         Assert.Equal([(50010m, 300m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
 
-        var messages = new List<string>();
-        using var privateSocket = new PrivateDeribitBosSocket(key, logger, provider, m => { messages.Add(m); return Task.CompletedTask; }, services, null);
+        var privateExchange = new DeribitPrivateExchange(bob, provider.Requestor, services, null, null);
+        // As Init connects it: the private socket hands each notification to the private exchange.
+        using var privateSocket = new PrivateDeribitBosSocket(key, logger, provider, privateExchange.HandleMessage, services, null);
+        VenueTestHelpers.SetField(privateExchange, "_deribitBosSocket", privateSocket);
+        var swExchange = new DeribitSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // As the SWExchange's subscription to user changes leaves it.
+        VenueTestHelpers.Field<ConcurrentHashSet<Func<List<Deribit_Subscription_User_Changes>, Task>>>(privateExchange, "_userChangesSubscribers").Add(VenueTestHelpers.Handler<Func<List<Deribit_Subscription_User_Changes>, Task>>(swExchange, "OnUserChanges"));
+
         await Feed(privateSocket, """{"jsonrpc":"2.0","method":"subscription","params":{"channel":"user.changes.future.BTC.raw","data":{"trades":[],"positions":[],"orders":[{"order_id":"ETH-584827850","instrument_name":"BTC-PERPETUAL","label":"sw123","direction":"sell","order_state":"open","order_type":"limit","time_in_force":"good_til_cancelled","post_only":true,"reduce_only":false,"price":51000.0,"amount":100.0,"filled_amount":40.0,"average_price":51000.0,"creation_timestamp":1700000000000,"last_update_timestamp":1700000000500}]}}}""");
-        // As DeribitPrivateExchange.HandleMessage and HandleUserChangesMessage read it.
-        var notification = privateSocket.DeserializeObject<Deribit_Subscription_Results>(Assert.Single(messages));
-        Assert.StartsWith("user.changes", notification.Channel);
-        var order = Assert.Single(privateSocket.DeserializeObject<Deribit_Subscription_User_Changes>(notification.Data.ToString()).Orders);
-        Assert.Equal(("ETH-584827850", "BTC-PERPETUAL", "sw123", "sell", "open", "limit", "good_til_cancelled"), (order.Order_Id, order.Instrument_Name, order.Label, order.Direction, order.Order_State, order.Order_Type, order.Time_In_Force));
-        Assert.True(order.Post_Only);
-        Assert.Equal(("51000.0", 100m, 40m, 1700000000500L), (order.Price, order.Amount, order.Filled_Amount, order.Last_Update_Timestamp));
+
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("ETH-584827850", "BTCUSD-Perp(BTC)", "sw123", OrderState.Open, OrderType.Limit, true), (order.Id, order.SymbolSW, order.ClientOrderId, order.OrderState, order.OrderType, order.PostOnly));
+        Assert.Equal((-100m, -40m, 51000m), (order.QuantityExchange, order.FilledQuantity, order.Price));
     }
 }

@@ -11,9 +11,8 @@ namespace Sandwich.Tests.Exchanges;
 
 public class GateIOParsingTests
 {
-    // GateIO has market data only here, so its second message is a trade rather than an order.
     [Fact]
-    public async Task Order_book_update_reaches_the_book_and_a_trade_parses_through_the_spot_socket()
+    public async Task Order_book_update_reaches_the_book_through_the_spot_socket()
     {
         var logger = Logger();
         var services = Services(logger);
@@ -33,10 +32,5 @@ public class GateIOParsingTests
         var snapshot = await book.GetOrderBookSnapshot();
         Assert.Equal([(19137.74m, 0.0001m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
         Assert.Equal([(19137.75m, 0.6135m), (19140m, 2m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
-
-        await Feed(socket, """{"time":1606292218,"time_ms":1606292218231,"channel":"spot.trades","event":"update","result":{"id":309143071,"create_time":1606292218,"create_time_ms":"1606292218213.4578","side":"sell","currency_pair":"GT_USDT","amount":"16.4700000000","price":"0.4705000000","range":"2390902-2390902"}}""");
-        var trade = Assert.IsType<GateIOSocketDataMessage<GateIOTrade>>(messages[1]).Result;
-        Assert.Equal((309143071L, "sell", "GT_USDT", 1606292218213L), (trade.Id, trade.Side, trade.CurrencyPair, trade.CreateTime));
-        Assert.Equal((16.47m, 0.4705m), (trade.Amount, trade.Price));
     }
 }

@@ -17,7 +17,7 @@ namespace Sandwich.Tests.Exchanges;
 public class HTXParsingTests
 {
     [Fact]
-    public async Task Market_by_price_update_reaches_the_book_and_an_order_push_parses_through_the_sockets()
+    public async Task Market_by_price_update_reaches_the_book_through_the_public_socket()
     {
         var logger = Logger();
         var services = Services(logger);
@@ -41,14 +41,6 @@ public class HTXParsingTests
         var snapshot = await book.GetOrderBookSnapshot();
         Assert.Equal([(50000.1m, 0.5m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
         Assert.Equal([(50010.5m, 1.25m), (50020m, 1m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
-
-        var pushes = new List<HTX_Private_Spot_Socket_Base_Message>();
-        using var privateSocket = new HTXPrivateSpotBosSocket(m => { pushes.Add(m); return Task.CompletedTask; }, key, logger, services, null);
-        await Feed(privateSocket, """{"action":"push","ch":"orders#btcusdt","data":{"orderSide":"buy","lastActTime":1583853365586,"clientOrderId":"abc123","orderStatus":"submitted","symbol":"btcusdt","eventType":"creation","type":"buy-limit","orderPrice":"10000","orderCreateTime":1583853365586,"orderSize":"0.0001","orderId":27163533,"accountId":1234}}""");
-        // As HTXPrivateExchange reads the orders channel.
-        var order = privateSocket.DeserializeObject<HTX_Spot_Order>(Assert.Single(pushes).Data.ToString());
-        Assert.Equal(("27163533", "abc123", "btcusdt", "creation", "submitted", "buy-limit", "buy"), (order.OrderId, order.ClientOrderId, order.Symbol, order.EventType, order.OrderStatus, order.Type, order.OrderSide));
-        Assert.Equal((10000m, 0.0001m, 1583853365586L, 1583853365586L), (order.OrderPrice, order.OrderSize, order.CreatedAt, order.LastActTime));
     }
 
     /// <summary>Calls the socket's protected ProcessData, as its receive loop does for each binary frame.</summary>

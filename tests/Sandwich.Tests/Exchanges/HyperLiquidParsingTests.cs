@@ -1,4 +1,8 @@
+using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.HyperLiquid;
+using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using Xunit;
 using static Sandwich.Tests.Exchanges.VenueSocketHarness;
@@ -8,7 +12,7 @@ namespace Sandwich.Tests.Exchanges;
 public class HyperLiquidParsingTests
 {
     [Fact]
-    public async Task L2_book_and_order_updates_parse_through_the_sockets()
+    public async Task L2_book_parses_and_an_order_update_becomes_an_open_sell_order()
     {
         var logger = Logger();
         var services = Services(logger);
@@ -24,15 +28,24 @@ public class HyperLiquidParsingTests
         // The socket takes the book's aggregation from the non-zero digits of the best asks: 50001 gives 2.
         Assert.Equal(2, book.SignificantFigures);
 
-        var messages = new List<(string Channel, string Message)>();
-        using var userSocket = new HyperLiquidUserWebSocket(key, logger, "test", "test", (channel, message, _) => { messages.Add((channel, message)); return Task.CompletedTask; }, services, null, []);
-        await Feed(userSocket, """{"channel":"orderUpdates","data":[{"order":{"coin":"ETH","side":"A","limitPx":"3000.5","sz":"0.4","oid":91490942,"timestamp":1700000000001,"origSz":"1","cloid":"0x00000000000000000000000000000001"},"status":"open","statusTimestamp":1700000000002}]}""");
-        var (channel, message) = Assert.Single(messages);
-        Assert.Equal("orderUpdates", channel);
-        // As HyperLiquidPrivateExchange reads the orderUpdates channel.
-        var update = Assert.Single(userSocket.DeserializeObject<HyperLiquidSocketMessageWithData<List<HyperLiquidOrderWrapper>>>(message).Data);
-        Assert.Equal(("open", 1700000000002L), (update.Status, update.StatusTimestamp));
-        Assert.Equal(("ETH", "A", "91490942", "0x00000000000000000000000000000001"), (update.Order.Coin, update.Order.Side, update.Order.OrderId, update.Order.ClientOrderId));
-        Assert.Equal((3000.5m, 0.4m, 1m), (update.Order.LimitPx, update.Order.Size, update.Order.OriginalSize));
+        var requestor = new HyperLiquidHttpRequestor(key, new HyperLiquidSyncContext(ExchangeName.Hyperliquid, logger, null), null, services);
+        using var bob = new HyperLiquidBob(1, new HyperLiquidMarketDataProvider(requestor, services, null, null), services);
+        // As the instrument refresh leaves it: the perp ETH-USDC, named by its coin in user pushes.
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "ETHUSDC-Perp", SymbolExchange = "ETH-USDC", BaseCurrency = "ETH", QuoteCurrency = "USDC", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.USDCPerpetual });
+        bob.CoinToSymbolExchange["ETH"] = "ETH-USDC";
+        var privateExchange = new HyperLiquidPrivateExchange(bob, requestor, services, null, null);
+        // As Init connects it: the user socket hands each channel push to the private exchange.
+        using var userSocket = new HyperLiquidUserWebSocket(key, logger, "test", "test", (channel, message, orderbook) => VenueTestHelpers.Call(privateExchange, "SocketMessageProcessor", channel, message, orderbook), services, null, []);
+        VenueTestHelpers.SetField(privateExchange, "_userSocket", userSocket);
+        var swExchange = new HyperLiquidSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // As the SWExchange's subscription to the orders channel leaves it.
+        VenueTestHelpers.Field<SWConcDictionary<Func<List<HyperLiquidOrderWrapper>, Task>, bool>>(privateExchange, "_ordersChannelSubscribers")[VenueTestHelpers.Handler<Func<List<HyperLiquidOrderWrapper>, Task>>(swExchange, "OnOrders")] = false;
+
+        await Feed(userSocket, """{"channel":"orderUpdates","data":[{"order":{"coin":"ETH","side":"A","limitPx":"3000.5","sz":"1","oid":91490942,"timestamp":1700000000001,"origSz":"1","cloid":"0x00000000000000000000000000000001"},"status":"open","statusTimestamp":1700000000002}]}""");
+
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("91490942", "ETHUSDC-Perp", "0x00000000000000000000000000000001", OrderState.Open), (order.Id, order.SymbolSW, order.ClientOrderId, order.OrderState));
+        Assert.Equal((-1m, 3000.5m), (order.QuantityExchange, order.Price));
     }
 }

@@ -52,11 +52,22 @@ public class OKXParsingTests
     }
 
     [Fact]
-    public async Task An_orders_push_is_passed_on_by_the_private_socket_and_parsed()
+    public async Task A_filled_orders_push_becomes_a_filled_order_and_its_maker_fill()
     {
         var logger = Logger();
-        var frames = new List<(string Channel, string Message)>();
-        using var socket = new OKXPrivateBosSocket(Key(ExchangeName.OKX), logger, (c, m) => { frames.Add((c, m)); return Task.CompletedTask; }, "test", "test", Services(logger), null);
+        var services = Services(logger);
+        var key = Key(ExchangeName.OKX);
+        var requestor = new OKXHttpRequestor(key, new OKXSyncContext(ExchangeName.OKX, logger, null), null, false, services);
+        using var bob = new OKXBob(1, new OKXMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTC-USDT", SymbolExchange = "BTC-USDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Unified, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var privateExchange = new OKXPrivateExchange(bob, requestor, services, null, null);
+        // As Init connects it: the private socket hands each channel push to the private exchange.
+        using var socket = new OKXPrivateBosSocket(key, logger, privateExchange.HandleSocketMessage, "test", "test", services, null);
+        VenueTestHelpers.SetField(privateExchange, "_okxPrivateBosSocket", socket);
+        var swExchange = new OKXSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // As the SWExchange's subscription to the orders channel leaves it.
+        VenueTestHelpers.Field<SWConcDictionary<Func<List<OKX_Order>, Task>, bool>>(privateExchange, "_ordersChannelSubscribers")[VenueTestHelpers.Handler<Func<List<OKX_Order>, Task>>(swExchange, "OnOrders")] = false;
 
         // OKX "orders" channel sample (trimmed).
         await Feed(socket, """
@@ -67,20 +78,10 @@ public class OKXParsingTests
             "uTime":"1654084353264","execType":"M"}]}
             """);
 
-        var (channel, message) = Assert.Single(frames);
-        Assert.Equal("orders", channel);
-        // As OKXPrivateExchange does for "orders", "orders-algo" and "algo-advance".
-        var order = Assert.Single(socket.DeserializeObject<OKX_WebSocket_Response_Base_WithData<List<OKX_Order>>>(message)!.Data!);
-        Assert.Equal("452197707845865472", order.OrdId);
-        Assert.Equal("BTC-USDT", order.InstrumentId);
-        Assert.Equal("buy", order.Side);
-        Assert.Equal("filled", order.State);
-        Assert.Equal(31527.1m, order.Price);
-        Assert.Equal(0.001m, order.Size);
-        Assert.Equal(0.001m, order.AccumulatedFillSize);
-        Assert.Equal(31527.1m, order.AvgFilledPrice);
-        Assert.Equal(-0.02522168m, order.LastFillFee);
-        Assert.Equal(1654084353263, order.LastFillTime);
-        Assert.Equal("M", order.ExecType);
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("452197707845865472", "BTC-USDT", OrderState.Filled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
+        Assert.Equal((0.001m, 0.001m, 31527.1m, 0.02522168m), (order.QuantityExchange, order.FilledQuantity, order.Price, order.ExchangeFee));
+        var fill = Assert.Single(swExchange.GetFills());
+        Assert.Equal(("452197707845865472", 0.001m, 31527.1m, true), (fill.OrderId, fill.FilledQuantity, fill.Price, fill.IsMaker));
     }
 }

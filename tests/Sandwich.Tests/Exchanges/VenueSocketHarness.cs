@@ -17,11 +17,14 @@ internal static class VenueSocketHarness
 {
     public static TestLogger Logger() => new();
 
-    /// <summary>Sockets register with the online monitor and the socket tracker when built, so both are given here.</summary>
-    public static ExchangeServicePackage Services(TestLogger logger)
+    /// <summary>
+    /// Sockets register with the online monitor and the socket tracker when built, so both are given here; order
+    /// values are kept in the user currency, set to the venue's quote currency so that no conversion needs another venue.
+    /// </summary>
+    public static ExchangeServicePackage Services(TestLogger logger, string userCurrency = "USDT")
     {
         var buffers = new BufferManager(logger);
-        return new(logger, QuietOnlineMonitor(), null, null, buffers, null, new BosSocketTracker(buffers), null, null, new TestEngineSettings(), null, null, null, null, null);
+        return new(logger, QuietOnlineMonitor(), null, new MITEVEX.Engine.Exchanges.CurrencyConverters.TheCurrencyConverter(logger, null), buffers, null, new BosSocketTracker(buffers), null, null, new TestEngineSettings { UserBaseCurrency = userCurrency }, null, null, null, null, null);
     }
 
     /// <summary>

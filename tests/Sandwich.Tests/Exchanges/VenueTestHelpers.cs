@@ -30,6 +30,10 @@ internal static class VenueTestHelpers
     public static object Invoke(object target, string name, params object[] args) =>
         Method(target.GetType(), name).Invoke(target, args);
 
+    /// <summary>A connector's own handler as the delegate it hands to the part it subscribes to.</summary>
+    public static T Handler<T>(object target, string name) where T : Delegate =>
+        (T)Delegate.CreateDelegate(typeof(T), target, Method(target.GetType(), name));
+
     /// <summary>Creates a connector class that the engine keeps internal, by its full name.</summary>
     public static T Create<T>(string typeName, params object[] args) =>
         (T)Activator.CreateInstance(typeof(Bob).Assembly.GetType(typeName, true), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);

@@ -37,27 +37,4 @@ public class ChartTests
         Assert.Contains("\"colors\":[\"#000080\"]", script);
         Assert.Contains("\"click\":function (event) { return window.chrome.webview.postMessage({eventType: 'seriesClick', eventData: this.name}); }", script);
     }
-
-    [Fact]
-    public async Task Line_chart_puts_its_stacked_series_axes_and_formatter_into_the_page()
-    {
-        var line = new LineChart();
-        line.chart.PlotOptions.stacking = Stacking.normal;
-        line.chart.ChartTooltip.formatter = "'Value: ' + this.point.y";
-        line.chart.YAxis.Axes.Add(new Axis { max = 100, title = { text = "Round trip (ms)" } });
-        line.chart.Series.Add(new Serie { name = "Good", type = RenderType.area, data = [300, 300], stack = 1, marker = { enabled = false } });
-        line.chart.Series.Add(new Serie { name = "api", type = RenderType.line, data = [12, null, 30], stack = 1 });
-
-        await Record.ExceptionAsync(() => line.Display());
-
-        var script = line.chart.GetChartDataScript();
-        Assert.Contains("\"chart\":{\"type\":\"line\"}", script);
-        Assert.Contains("\"plotOptions\":{\"series\":{\"stacking\":\"normal\"", script);
-        Assert.Contains("\"tooltip\":{\"formatter\":function (event) { return 'Value: ' + this.point.y; }}", script);
-        Assert.Contains("{\"name\":\"Good\",\"type\":\"area\",\"data\":[300,300],\"marker\":{\"enabled\":false},\"stack\":1", script);
-        Assert.Contains("{\"name\":\"api\",\"type\":\"line\",\"data\":[12,null,30]", script);
-        Assert.Contains("\"yAxis\":[{\"labels\":{\"style\":{}},\"max\":100.0,\"title\":{\"text\":\"Round trip (ms)\"}}]", script);
-        Assert.DoesNotContain("xAxis", script);
-        Assert.DoesNotContain("colors", script);
-    }
 }

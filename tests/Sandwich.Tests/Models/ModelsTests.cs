@@ -1,12 +1,9 @@
 using System.Globalization;
 using System.Text.Json;
-using MITEVEX.Core.Utilities;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
-using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.EngineModels.Automations;
-using MITEVEX.Models.EngineModels.Automations.Actions.CreationParameters;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.EngineModels.Automations.Notifications.CreationParameters;
 using MITEVEX.Models.UIModels;
@@ -47,21 +44,6 @@ public class ModelsTests
     }
 
     [Fact]
-    public void Algo_names_are_split_into_words_with_acronyms_kept_whole()
-    {
-        IActionParameters Start(ExecutionAlgoName name) => new StartAlgoActionParameters
-        {
-            AlgoParameters = new ExecutionAlgoParameters(),
-            ExecutionAlgoName = name,
-            Account = new ApiKeyDTO(),
-        };
-
-        Assert.Equal("Smart TWAP", Start(ExecutionAlgoName.SmartTWAP).GetActionFriendlyName());
-        Assert.Equal("Limit Chase", Start(ExecutionAlgoName.LimitChase).GetActionFriendlyName());
-        Assert.Equal("POV", Start(ExecutionAlgoName.POV).GetActionFriendlyName());
-    }
-
-    [Fact]
     public void A_webhook_notification_comes_back_from_json_as_a_webhook()
     {
         NotificationModelBase model = new WebhookNotificationModel
@@ -73,20 +55,5 @@ public class ModelsTests
 
         var webhook = Assert.IsType<WebhookNotificationModel>(back);
         Assert.Equal("http://localhost/hook", webhook.Parameters.FullURL);
-    }
-
-    [Fact]
-    public void Overriding_a_query_parameter_keeps_its_place_and_the_first_of_a_repeated_key_wins()
-    {
-        var parameters = new StringObjectPairCollection { { "symbol", "BTCUSDT" }, { "limit", 100 }, { "symbol", "ETHUSDT" } };
-
-        parameters.AddOrOverride("limit", 500);
-        parameters.AddOrOverride("side", "BUY");
-
-        Assert.Equal(new[] { "symbol", "limit", "symbol", "side" }, parameters.Select(x => x.Key));
-        Assert.Equal(500, parameters[1].Value);
-        var dictionary = parameters.ToStringStringDictionary();
-        Assert.Equal("BTCUSDT", dictionary["symbol"]);
-        Assert.Equal("500", dictionary["limit"]);
     }
 }

@@ -7,16 +7,17 @@ using MITEVEX.WebService.Models;
 
 namespace Sandwich.Tests.Utilities;
 
-/// <summary>Collects the errors the code under test logs.</summary>
+/// <summary>Collects the errors and information the code under test logs.</summary>
 public class TestLogger : ILogger
 {
     public List<string> Errors { get; } = new();
+    public List<string> Infos { get; } = new();
     public event EventHandler<SWLogEvent> OnLog;
     public bool SubscribeToLogEvents(SWSubscribeType subscribe, Func<SWLogEvent, Task> callback) => true;
     public List<SWLogEvent> GetHistoricalLogEventArgs() => new();
     public List<SWAppFeedback> GetHistoricalAppFeedbackEventArgs() => new();
     public Task Debug(string message) => Task.CompletedTask;
-    public Task Info(string message) => Task.CompletedTask;
+    public Task Info(string message) { lock (Infos) Infos.Add(message); return Task.CompletedTask; }
     public Task Warn(string message) => Task.CompletedTask;
     public Task Error(string message, [CallerMemberName] string callingMemberName = "") { lock (Errors) Errors.Add(message); return Task.CompletedTask; }
     public Task Error(Exception exception, [CallerMemberName] string callingMemberName = "") => Error(exception.ToString(), callingMemberName);
