@@ -1,5 +1,8 @@
+using MITEVEX.Engine.Billing;
+using MITEVEX.WebService.Models;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms;
+using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.ServiceProviders;
 using Sandwich.Tests.Automations;
@@ -13,16 +16,20 @@ namespace Sandwich.Tests.Sandwich;
 
 /// <summary>
 /// The main window as Program starts it after sign-in, over the program's engine. The program makes one main window a
-/// run (its constructor takes Program.UiContext, which is set once), so these tests share it, in name order: the last
-/// one closes it.
+/// run (its constructor takes Program.UiContext, which is set once), so these tests share it: the debugging items are
+/// reached before it is shown, and the closing test runs last.
 /// </summary>
-[TestCaseOrderer("Sandwich.Tests.Sandwich.MainWindowTests+ByName", "Sandwich.Tests")]
+[TestCaseOrderer("Sandwich.Tests.Sandwich.MainWindowTests+ClosingLast", "Sandwich.Tests")]
 public class MainWindowTests
 {
-    public class ByName : ITestCaseOrderer
+    public class ClosingLast : ITestCaseOrderer
     {
         public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase =>
-            testCases.OrderBy(x => x.TestMethod.Method.Name, StringComparer.Ordinal);
+            testCases.OrderBy(x => x.TestMethod.Method.Name switch
+            {
+                nameof(Closing_the_main_window_records_a_safe_shutdown_and_ends_the_program) => 2,
+                _ => 1,
+            });
     }
 
     private static frmSandwich _window;
@@ -30,18 +37,27 @@ public class MainWindowTests
     public MainWindowTests() => TestEngine.InitializeProgramServices();
 
     /// <summary>As Program.WinformsSpecificSetup makes it and Application.Run shows it.</summary>
-    private static async Task<frmSandwich> MainWindow()
+    private static async Task<frmSandwich> MainWindow(bool show = true)
     {
-        if (_window == null)
-            await UiThread.Run(() =>
+        await UiThread.Run(() =>
+        {
+            if (_window == null)
             {
                 _window = new frmSandwich();
                 WinFormsServiceProvider.EngineRequiredUserInterface.SetEngineRequiredUserInterface(_window);
+            }
+            if (show && !_window.Visible)
                 _window.Show();
-                return Task.CompletedTask;
-            });
+            return Task.CompletedTask;
+        });
         return _window;
     }
+
+    // Mono's ToolStripItemCollection.Find(key, true) only looks under items that match the key, so the menus are walked here.
+    private static IEnumerable<ToolStripMenuItem> Items(ToolStripItemCollection items) =>
+        items.OfType<ToolStripMenuItem>().SelectMany(i => Items(i.DropDownItems).Prepend(i));
+    private static ToolStripMenuItem Item(frmSandwich main, string name) => Items(main.MainMenuStrip.Items).Single(i => i.Name == name);
+    private static Form? OpenForm(Func<Form, bool> match) => Application.OpenForms.Cast<Form>().FirstOrDefault(match);
 
     private static async Task<string> PaymentDueBanner(frmSandwich window)
     {
@@ -68,6 +84,38 @@ public class MainWindowTests
         Assert.True(await TestEngine.WaitUntil(() => (banner = PaymentDueBanner(window).Result) != null));
         Assert.StartsWith("Your balance due as at ", banner);
         Assert.Contains(" is $10. Please settle it on your Billing Account.", banner);
+    }
+
+    [Fact]
+    public async Task The_debugging_items_open_the_algo_manager_and_the_cashier_stats_and_list_the_initialised_bobs_for_exchange_rates()
+    {
+        var main = await MainWindow();
+        await UiThread.Run(async () =>
+        {
+            Item(main, "algoManagerToolStripMenuItem").PerformClick();
+            Assert.NotNull(OpenForm(f => f is frmSWAlgoManager && f.Visible));
+
+            // The cashier's window is modal: it is read and closed from the UI thread's queue while it is shown.
+            object? stats = null;
+            SynchronizationContext.Current!.Post(async _ =>
+            {
+                Form? dialog;
+                while ((dialog = OpenForm(f => f != main && f.Controls.OfType<PropertyGrid>().Any())) == null) await Task.Delay(50);
+                stats = dialog.Controls.OfType<PropertyGrid>().Single().SelectedObject;
+                dialog.Close();
+            }, null);
+            Item(main, "cashierToolStripMenuItem").PerformClick();
+            Assert.IsType<CashierStats>(stats);
+
+            // Offline no bob initialises, so the list may be empty: a stale item shows that opening rebuilds it.
+            var rates = Item(main, "miCurrencyConverterExchangeRates");
+            rates.DropDownItems.Add("stale");
+            rates.ShowDropDown();
+            rates.HideDropDown();
+            var initialised = WinFormsServiceProvider.SubWay.GetBobDTOs().Where(x => x.Initialised).Select(x => $"{x.ExchangeName} | {x.ExchangeSite}");
+            Assert.Equal(initialised, rates.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            Assert.All(rates.DropDownItems.Cast<ToolStripItem>(), i => Assert.IsType<Tuple<ExchangeName, ExchangeSite>>(i.Tag));
+        });
     }
 
     [Fact]

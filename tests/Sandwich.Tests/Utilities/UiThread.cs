@@ -22,6 +22,8 @@ public static class UiThread
         var thread = new Thread(() =>
         {
             WindowsFormsSynchronizationContext.AutoInstall = false;
+            // As Program: an exception on the UI thread is handled (the program logs it) rather than ending the loop.
+            Application.ThreadException += (s, e) => { };
             var pump = new Control();
             pump.CreateControl();
             SynchronizationContext.SetSynchronizationContext(new ControlContext(pump));
