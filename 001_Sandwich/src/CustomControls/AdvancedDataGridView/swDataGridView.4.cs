@@ -891,8 +891,10 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 						}
 					}
 					// Handles pending messages at once so the group rows are repainted during the
-					// scroll.
-					Application.DoEvents();
+					// scroll. A grid without a window (the main window closing) has nothing to repaint,
+					// and on Mono DoEvents would take the quit message that closing the main window posted.
+					if (IsHandleCreated)
+						Application.DoEvents();
 				}
 			}
 			catch (Exception ex)
