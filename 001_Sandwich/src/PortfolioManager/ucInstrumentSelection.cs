@@ -31,6 +31,11 @@ namespace Sandwich.PortfolioManager
         [EditorBrowsable(EditorBrowsableState.Never)]
         public TextBox SearchBox => txtSearch;
 
+        /// <summary>
+        /// The size the drop-down gave it (Mono sizes a drop-down from its hosted control's preferred size).
+        /// </summary>
+        public override Size GetPreferredSize(Size proposedSize) => Size;
+
         [Browsable(false)]
         public event EventHandler<InstrumentSelectedEventArgs> InstrumentSelectionChanged;
 

@@ -47,8 +47,10 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             Sandwich.Forms.Utils.SetDataGridDoubleBuffered(dgvInstruments);
 
             // Reading Handle creates the text box's native window if it does not exist yet, so the
-            // message has a target.
-            SendMessage(txtSearch.Handle, 0x1501, 1, "Search");
+            // message has a target. The cue banner is a Windows edit-control message: Mono's user32
+            // has no Unicode SendMessage.
+            if (OperatingSystem.IsWindows())
+                SendMessage(txtSearch.Handle, 0x1501, 1, "Search");
 
             // The width fits the exchange row. With the designer values it starts at 25 + 25 + 4 +
             // 4 + 38 + 10 = 106 and grows by 25 per exchange, so three exchanges give 181. The

@@ -13,6 +13,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
         public event EventHandler<ExchangeAccountSelectedEventArgs> AccountSelectionChanged;
 
+        /// <summary>
+        /// The size the drop-down gave it (Mono sizes a drop-down from its hosted control's preferred size).
+        /// </summary>
+        public override Size GetPreferredSize(Size proposedSize) => Size;
+
         public ucAccountSelection()
         {
             lstAccounts.Dock = DockStyle.Fill;
