@@ -95,15 +95,17 @@ public class MainWindowTests
             Item(main, "algoManagerToolStripMenuItem").PerformClick();
             Assert.NotNull(OpenForm(f => f is frmSWAlgoManager && f.Visible));
 
-            // The cashier's window is modal: it is read and closed from the UI thread's queue while it is shown.
+            // The cashier's window is modal: a timer of the UI thread reads and closes it while it is shown.
             object? stats = null;
-            SynchronizationContext.Current!.Post(async _ =>
+            using var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
             {
-                Form? dialog;
-                while ((dialog = OpenForm(f => f != main && f.Controls.OfType<PropertyGrid>().Any())) == null) await Task.Delay(50);
+                if (OpenForm(f => f != main && f.Controls.OfType<PropertyGrid>().Any()) is not { } dialog) return;
+                timer.Stop();
                 stats = dialog.Controls.OfType<PropertyGrid>().Single().SelectedObject;
                 dialog.Close();
-            }, null);
+            };
+            timer.Start();
             Item(main, "cashierToolStripMenuItem").PerformClick();
             Assert.IsType<CashierStats>(stats);
 
