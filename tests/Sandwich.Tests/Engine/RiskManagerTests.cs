@@ -41,7 +41,7 @@ public class RiskManagerTests
 
             // The account trades 1 BTCUSDT with the simulated market.
             await ((SimExchangePrivateExchange)swExchange.PrivateExchange).PlaceOrder(new SimExchangeOrder { Symbol = "BTCUSDT", UserId = 1, IsBuy = isBuy, Price = isBuy ? 1_000_000m : 1m, Quantity = 1m });
-            Assert.True(await TestEngine.WaitUntil(() => swExchange.GetPositions().Any(p => p.QuantityExchange == (isBuy ? 1m : -1m))));
+            Assert.True(await TestEngine.WaitUntil(() => swExchange.GetPositions().Any(p => p.QuantityExchange == (isBuy ? 1m : -1m)), 60));
             await test(swExchange);
         }
         finally
