@@ -965,6 +965,15 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
         #endregion
 
+        /// <summary>
+        /// .NET keeps the auto-sized form at least MinimumSize. Mono sizes it from its docked panels
+        /// alone, which give no width, so the dialog opened one pixel wide there.
+        /// </summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            base.SetBoundsCore(x, y, Math.Max(width, MinimumSize.Width), Math.Max(height, MinimumSize.Height), specified);
+        }
+
         private async void frmAddAction_Resize(object sender, EventArgs e)
         {
             try
