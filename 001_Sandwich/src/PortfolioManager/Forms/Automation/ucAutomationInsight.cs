@@ -114,7 +114,8 @@
         /// <summary>
         /// This can run from PropertyChanged on a thread other than the UI thread. Values are
         /// worked out on the calling thread, and only the control writes are marshalled with a
-        /// blocking Invoke.
+        /// blocking Invoke. The panel's own handle decides where they run: a button never shown has
+        /// no handle yet, and Mono would create it on the calling thread, whose Invoke then never ends.
         /// </summary>
         private void UpdateAutomationActionButton()
         {
@@ -126,9 +127,9 @@
                 this.btnEditAutomation.Visible = isVisible;
             };
 
-            if (this.btnStopStartAutomation.InvokeRequired)
+            if (this.InvokeRequired)
             {
-                this.btnStopStartAutomation.Invoke(uiAction);
+                this.Invoke(uiAction);
             }
             else
             {
@@ -189,9 +190,9 @@
                 this.btnStopStartAutomation.Width = width;
             };
 
-            if (this.btnStopStartAutomation.InvokeRequired)
+            if (this.InvokeRequired)
             {
-                this.btnStopStartAutomation.Invoke(uiAction2);
+                this.Invoke(uiAction2);
             }
             else
             {
