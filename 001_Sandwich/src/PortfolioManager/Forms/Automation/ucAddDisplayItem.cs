@@ -170,9 +170,9 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         public void ClearItems()
         {
             PaintUtils.SetRedrawOff(this.tableLayoutPanel1);
-            // On .NET 9, Dictionary.Remove does not invalidate an active enumerator, so
-            // RemoveLabel can remove entries while this loop runs.
-            foreach (var lbl in _labels.Values)
+            // RemoveLabel removes from _labels, so the loop runs over a copy: .NET Framework's
+            // Dictionary, unlike .NET 9's, ends an enumeration that a Remove interrupts.
+            foreach (var lbl in _labels.Values.ToList())
             {
                 this.RemoveLabel(lbl);
             }

@@ -60,6 +60,13 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
         public Task SetAutomationWorker(AutomationWorker automationWorker)
         {
+            // ucAutomationInsight hands its selection over from its buffer's thread; the lists are
+            // changed on this control's own, as ucAutomationFeedback does.
+            if (InvokeRequired)
+            {
+                Invoke(new Action(() => SetAutomationWorker(automationWorker)));
+                return Task.CompletedTask;
+            }
             _conditions.ClearItems();
             _actions.ClearItems();
             var model = automationWorker?.AutomationModel;
