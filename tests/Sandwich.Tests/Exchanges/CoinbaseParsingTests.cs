@@ -14,7 +14,7 @@ namespace Sandwich.Tests.Exchanges;
 public class CoinbaseParsingTests
 {
     [Fact]
-    public async Task Level2_update_reaches_the_book_and_a_user_order_push_becomes_an_open_part_filled_order()
+    public async Task Level2_update_reaches_the_book_and_user_order_pushes_become_an_open_part_filled_order_with_a_fill_each()
     {
         var logger = Logger();
         var services = Services(logger, "USD");
@@ -52,5 +52,10 @@ public class CoinbaseParsingTests
         Assert.Equal((0.0014m, 0.0004m, 21000m), (order.QuantityExchange, order.FilledQuantity, order.Price));
         var fill = Assert.Single(swExchange.GetFills());
         Assert.Equal(("XXX", 0.0004m, 21000m), (fill.OrderId, fill.FilledQuantity, fill.Price));
+
+        // A later push of the same order at a higher cumulative quantity is a second fill of the difference.
+        await Feed(privateSocket, """{"channel":"user","client_id":"","timestamp":"2023-02-09T20:34:05.101010101Z","sequence_num":1,"events":[{"type":"update","orders":[{"order_id":"XXX","client_order_id":"YYY","cumulative_quantity":"0.001","leaves_quantity":"0.0004","avg_price":"21000","total_fees":"0.02","status":"OPEN","product_id":"BTC-USD","creation_time":"2022-12-07T19:42:18.719312Z","order_side":"BUY","order_type":"Limit","limit_price":"21000","post_only":true,"time_in_force":"GOOD_UNTIL_CANCELLED"}]}]}""");
+
+        Assert.Equal([0.0004m, 0.0006m], swExchange.GetFills().Select(f => f.FilledQuantity).OrderBy(q => q));
     }
 }

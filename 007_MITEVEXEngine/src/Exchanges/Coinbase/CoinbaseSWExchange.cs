@@ -592,7 +592,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                 if (swOrder.OrderSide == OrderSide.Sell)
                     swFill.FilledQuantity *= -1;
 
-                bool added = _fills.TryAdd(cbOrder.OrderId, swFill);
+                bool added = _fills.TryAdd(fillGuid, swFill);
 
                 if (added)
                     swFills.Add(swFill);
