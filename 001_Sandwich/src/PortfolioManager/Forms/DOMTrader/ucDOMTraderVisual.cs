@@ -63,12 +63,19 @@ public class ucDOMTraderVisual:UserControl
     private Font _font =>
         _fontCollection.Families.Count() == 0
             ? new Font("Segoe UI Semibold", 8.25f)
-            : new Font(_fontCollection.Families[0], 8.25f);
+            : new Font(_embeddedFamily, 8.25f);
 
     private Font _headerFont =>
         _fontCollection.Families.Count() == 0
             ? new Font("Segoe UI Semibold", 8.25f)
-            : new Font(_fontCollection.Families[0], 7.0f);
+            : new Font(_embeddedFamily, 7.0f);
+
+    /// <summary>
+    /// The embedded family. Off Windows, libgdiplus draws a private collection's glyphs as empty boxes (its Pango
+    /// font map is not told of fonts added after the collection was made), so there the installed family of that name.
+    /// </summary>
+    private FontFamily _embeddedFamily =>
+        OperatingSystem.IsWindows() ? _fontCollection.Families[0] : new FontFamily(_fontCollection.Families[0].Name);
 
     private Rectangle _innerRect = new();
 
