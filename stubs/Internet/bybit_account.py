@@ -1,9 +1,13 @@
 # Part of the exchange stand-in (exchange_server.py), not Bybit: the v5 private side that Sandwich uses, for a classic
-# account whose key may trade spot only. Any key and secret are taken (signatures are not checked); each key gets its
-# own wallet with markets.json's starting balances. Orders match against market.py's simulated books: a market or
+# account (SPOT, CONTRACT and FUND wallets) whose key may trade spot and move funds between its wallets and to its one
+# sub-account. Any key and secret are taken (signatures are not checked); each key gets its own wallets with
+# markets.json's starting balances (wallet, contractWallet, fundWallet) and a sub-account whose wallets start empty.
+# Orders match against market.py's simulated books: a market or
 # crossing limit order fills at once at the book's prices, a limit order that does not cross rests and fills when the
 # random walk reaches its price; fills take markets.json's fees in the coin received, and cancels free what was held.
 # The private websocket (/v5/private) takes auth and pushes the order, execution and wallet topics as orders change.
+# Transfers (inter-transfer between the account's wallets, universal-transfer between it and its sub-account) move
+# what the source wallet can spare (the spot wallet less what open orders hold) and refuse the rest as Bybit does.
 import hashlib, json, sys, time, uuid
 from decimal import Decimal, InvalidOperation
 import market
@@ -32,6 +36,11 @@ class Account:
         self.key, self.user_id = key, int(hashlib.sha256(key.encode()).hexdigest()[:7], 16)
         self.created = market.ms()
         self.wallet = {coin: dec(amount) for coin, amount in market.SPEC["wallet"].items()}
+        self.wallets = {"SPOT": self.wallet,
+                        "CONTRACT": {c: dec(v) for c, v in market.SPEC.get("contractWallet", {}).items()},
+                        "FUND": {c: dec(v) for c, v in market.SPEC.get("fundWallet", {}).items()}}
+        self.subs = {str(self.user_id + 1): {"username": "subaccount1", "wallets": {t: {} for t in self.wallets}}}
+        self.transfer_ids = set()
         self.orders, self.executions, self.sockets = {}, [], []
         self.last_time = 0
         self.changed_orders, self.new_executions = {}, []
@@ -52,6 +61,43 @@ class Account:
                 elif o["side"] == "Sell" and m.base == coin:
                     total += o["qty"] - o["cumQty"]
         return total
+
+    def member_wallets(self, member_id):
+        """The wallets (account type -> coin -> amount) of this account (its uid) or of its sub-account, else None."""
+        return self.wallets if member_id == str(self.user_id) else self.subs.get(member_id, {}).get("wallets")
+
+    def transferable(self, wallets, account_type, coin):
+        """What a transfer may take out of one wallet: its balance, less what open orders hold in the spot wallet."""
+        amount = wallets[account_type].get(coin, Decimal(0))
+        return amount - self.locked(coin) if wallets is self.wallets and account_type == "SPOT" else amount
+
+    def transfer(self, body, from_wallets, to_wallets):
+        """Moves body's amount of its coin between two wallets; (0, result) or (retCode, retMsg) as Bybit refuses."""
+        source, target, coin = body.get("fromAccountType"), body.get("toAccountType"), body.get("coin") or ""
+        if from_wallets is None or to_wallets is None:
+            return 131202, "Invalid memberId"
+        if source not in from_wallets or target not in to_wallets:
+            return 131203, "Request parameter error: accountType is invalid"
+        if from_wallets is to_wallets and source == target:
+            return 131211, "fromAccountType can't be the same as toAccountType"
+        if not body.get("transferId") or body["transferId"] in self.transfer_ids:
+            return 131214, "TransferId exist" if body.get("transferId") else "Request parameter error: transferId is required"
+        try:
+            amount = dec(body.get("amount"))
+        except (InvalidOperation, TypeError):
+            return 131215, "Amount error"
+        if not amount.is_finite() or amount <= 0:
+            return 131215, "Amount error"
+        if amount != amount.quantize(Decimal("1e-8")):
+            return 131210, "Amount accuracy error"
+        if coin not in transfer_coins(self, source) & transfer_coins(self, target):
+            return 131206, "Cannot be transferred"
+        if amount > self.transferable(from_wallets, source, coin):
+            return 131212, "Insufficient balance"
+        self.transfer_ids.add(body["transferId"])
+        from_wallets[source][coin] -= amount
+        to_wallets[target][coin] = to_wallets[target].get(coin, Decimal(0)) + amount
+        return 0, {"transferId": body["transferId"], "status": "SUCCESS"}
 
     def usd(self, coin):
         if coin == "USDT":
@@ -285,8 +331,8 @@ def rest(request):
 
 
 def query_api(a, request, body):
-    permissions = {"ContractTrade": [], "Spot": ["SpotTrade"], "Wallet": [], "Options": [], "Derivatives": [],
-                   "CopyTrading": [], "BlockTrade": [], "Exchange": [], "NFT": []}
+    permissions = {"ContractTrade": [], "Spot": ["SpotTrade"], "Wallet": ["AccountTransfer", "SubMemberTransfer"],
+                   "Options": [], "Derivatives": [], "CopyTrading": [], "BlockTrade": [], "Exchange": [], "NFT": []}
     return envelope({"id": str(a.user_id), "note": "offline stand-in key", "apiKey": a.key, "readOnly": 0, "secret": "",
                      "permissions": permissions, "ips": ["*"], "type": 1, "deadlineDay": -1, "expiredAt": "",
                      "createdAt": time.strftime("%Y-%m-%dT%H:%M:%SZ", time.gmtime(a.created / 1000)),
@@ -358,9 +404,61 @@ def cancel_all(a, request, body):
     return envelope({"list": [{"orderId": o["orderId"], "orderLinkId": o["orderLinkId"]} for o in done], "success": "1"})
 
 
+def transfer_coins(a, account_type):
+    """The coins a wallet type takes: the spot and funding wallets (and a unified one) every coin of the markets, the
+    derivatives wallet USDT (the perpetuals' settlement coin) and what it holds already; None for an unknown type."""
+    if account_type == "CONTRACT":
+        return {"USDT"} | set(a.wallets["CONTRACT"])
+    if account_type in ("SPOT", "FUND", "UNIFIED"):
+        return {c for m in market.MARKETS.values() for c in (m.base, m.quote)} | set(a.wallets.get(account_type, {}))
+    return None
+
+
+def transfer_coin_list(a, request, body):
+    source, target = request.query.get("fromAccountType"), request.query.get("toAccountType")
+    coins_from, coins_to = transfer_coins(a, source), transfer_coins(a, target)
+    if coins_from is None or coins_to is None:
+        return envelope({}, 131203, "Request parameter error: accountType is invalid")
+    if source == target:
+        return envelope({}, 131211, "fromAccountType can't be the same as toAccountType")
+    return envelope({"list": sorted(coins_from & coins_to)})
+
+
+def account_coins_balance(a, request, body):
+    q = request.query
+    member = q.get("memberId") or str(a.user_id)
+    wallets, kind = a.member_wallets(member), q.get("accountType")
+    if wallets is None:
+        return envelope({}, 131202, "Invalid memberId")
+    if kind not in wallets:
+        return envelope({}, 131203, "Request parameter error: accountType is invalid")
+    coins = [c for c in sorted(wallets[kind]) if not q.get("coin") or c in q["coin"].split(",")]
+    return envelope({"accountType": kind, "bizType": 0, "memberId": member, "balance": [
+        {"coin": c, "walletBalance": text(wallets[kind][c]), "transferBalance": text(a.transferable(wallets, kind, c)),
+         "bonus": "0"} for c in coins]})
+
+
+def sub_members(a, request, body):
+    return envelope({"subMembers": [{"uid": uid, "username": s["username"], "memberType": 1, "status": 1, "accountMode": 1,
+                                     "remark": ""} for uid, s in a.subs.items()]})
+
+
+def inter_transfer(a, request, body):
+    code, result = a.transfer(body, a.wallets, a.wallets)
+    return envelope(result) if code == 0 else envelope({}, code, result)
+
+
+def universal_transfer(a, request, body):
+    code, result = a.transfer(body, a.member_wallets(body.get("fromMemberId")), a.member_wallets(body.get("toMemberId")))
+    return envelope(result) if code == 0 else envelope({}, code, result)
+
+
 PRIVATE = {"/v5/user/query-api": query_api, "/v5/account/info": account_info, "/v5/account/wallet-balance": wallet_balance,
            "/v5/order/realtime": realtime, "/v5/order/history": history, "/v5/execution/list": executions,
-           "/v5/order/create": create, "/v5/order/cancel": cancel, "/v5/order/cancel-all": cancel_all}
+           "/v5/order/create": create, "/v5/order/cancel": cancel, "/v5/order/cancel-all": cancel_all,
+           "/v5/asset/transfer/query-transfer-coin-list": transfer_coin_list, "/v5/user/query-sub-members": sub_members,
+           "/v5/asset/transfer/query-account-coins-balance": account_coins_balance,
+           "/v5/asset/transfer/inter-transfer": inter_transfer, "/v5/asset/transfer/universal-transfer": universal_transfer}
 
 
 def websocket(request, ws):
