@@ -1,7 +1,8 @@
 # Part of the exchange stand-in (exchange_server.py), not Bybit: the v5 public market data that Sandwich reads from
-# Bybit (spot instruments, tickers, recent trades, system status; the public spot websocket's order book, trade and
-# ticker topics with ping/pong), answered from market.py's simulated markets. Linear and inverse have no instruments
-# here; their sockets answer pings and subscriptions. The private side is bybit_account.py.
+# Bybit (spot and linear instruments, tickers, recent trades, system status; the public spot and linear websockets'
+# order book, trade and ticker topics with ping/pong), answered from market.py's simulated markets: its spot markets
+# and its USDT perpetuals (mark, index and funding from market.py).
+# Inverse has no instruments here; its socket answers pings and subscriptions. The private side is bybit_account.py.
 import json, uuid
 import market, bybit_account
 
@@ -27,6 +28,19 @@ def instrument(m):
             "riskParameters": {"priceLimitRatioX": "0.05", "priceLimitRatioY": "0.1"}}
 
 
+def linear_instrument(m):
+    return {"symbol": m.symbol, "contractType": "LinearPerpetual", "status": "Trading", "baseCoin": m.base,
+            "quoteCoin": m.quote, "settleCoin": m.settle, "launchTime": str(m.history[0][0]), "deliveryTime": "0",
+            "deliveryFeeRate": "", "priceScale": str(len(num(m.tick).partition(".")[2])),
+            "leverageFilter": {"minLeverage": "1", "maxLeverage": num(m.max_leverage), "leverageStep": "0.01"},
+            "priceFilter": {"minPrice": num(m.tick), "maxPrice": num(m.price * 100), "tickSize": num(m.tick)},
+            "lotSizeFilter": {"maxOrderQty": num(m.depth_qty * 100), "minOrderQty": num(m.min_qty), "qtyStep": num(m.step),
+                              "postOnlyMaxOrderQty": num(m.depth_qty * 100), "maxMktOrderQty": num(m.depth_qty * 20),
+                              "minNotionalValue": "5"},
+            "unifiedMarginTrade": True, "fundingInterval": m.funding_interval, "copyTrading": "none",
+            "upperFundingRate": "0.0075", "lowerFundingRate": "-0.0075"}
+
+
 def ticker(m, with_book=True):
     day = m.day()
     data = {"symbol": m.symbol, "lastPrice": num(m.price), "prevPrice24h": num(day["open"]),
@@ -37,12 +51,19 @@ def ticker(m, with_book=True):
         bids, asks = m.book(1)
         data.update({"bid1Price": num(bids[0][0]), "bid1Size": num(bids[0][1]),
                      "ask1Price": num(asks[0][0]), "ask1Size": num(asks[0][1])})
+    if m.category == "linear":
+        hour = next((p for t, p, _ in m.history if t >= market.ms() - 3600000), m.price)
+        del data["usdIndexPrice"]
+        data.update({"indexPrice": num(m.index()), "markPrice": num(m.mark()), "prevPrice1h": num(hour),
+                     "fundingRate": num(m.funding_rate()), "nextFundingTime": str(m.next_funding()),
+                     "tickDirection": "PlusTick" if len(m.trades) < 2 or m.trades[-1]["price"] >= m.trades[-2]["price"] else "MinusTick"})
     return data
 
 
-def spot_markets(request):
+def markets_of(request, category):
     symbol = request.query.get("symbol")
-    return [m for s, m in sorted(market.MARKETS.items()) if not symbol or s == symbol]
+    found = {"spot": market.MARKETS, "linear": market.LINEAR}.get(category, {})
+    return [m for s, m in sorted(found.items()) if not symbol or s == symbol]
 
 
 def rest(request):
@@ -56,9 +77,9 @@ def rest(request):
         if category not in ("spot", "linear", "inverse", "option"):
             return 200, envelope({}, 10001, "params error: category is invalid")
         with market.LOCK:
-            markets = spot_markets(request) if category == "spot" and request.query.get("status", "Trading") == "Trading" else []
+            markets = markets_of(request, category) if request.query.get("status", "Trading") == "Trading" else []
             if path == "/v5/market/instruments-info":
-                items = [instrument(m) for m in markets]
+                items = [instrument(m) if category == "spot" else linear_instrument(m) for m in markets]
             elif path == "/v5/market/tickers":
                 items = [ticker(m) for m in markets]
             else:
@@ -71,9 +92,9 @@ def rest(request):
 
 
 class Topics:
-    """The public topics one connection subscribed to, pushed after every step of the markets."""
-    def __init__(self, ws):
-        self.ws, self.topics = ws, set()
+    """The public topics one connection subscribed to, pushed after every step of its category's markets."""
+    def __init__(self, ws, markets):
+        self.ws, self.topics, self.markets = ws, set(), markets
 
     def push(self, m, trade, changes):
         now = market.ms()
@@ -97,9 +118,9 @@ class Topics:
             "u": m.update_id, "seq": m.update_id}})
 
     def subscribe(self, topic):
-        """Adds a topic of a spot market and sends its first snapshot; False for a topic this server lacks."""
+        """Adds a topic of a market of the category and sends its first snapshot; False for a topic this server lacks."""
         parts = topic.split(".")
-        m = market.MARKETS.get(parts[-1])
+        m = self.markets.get(parts[-1])
         if m is None or parts[0] not in ("orderbook", "publicTrade", "tickers") or len(parts) != (3 if parts[0] == "orderbook" else 2):
             return False
         with market.LOCK:
@@ -117,10 +138,11 @@ def websocket(request, ws):
     if request.path == "/v5/private":
         return bybit_account.websocket(request, ws)
     conn_id = str(uuid.uuid4())
-    topics = Topics(ws)
-    spot = request.path == "/v5/public/spot"
-    if spot:
-        market.listen(topics.push)
+    category = request.path.rsplit("/", 1)[-1]
+    markets = {"spot": market.MARKETS, "linear": market.LINEAR}.get(category)
+    topics = Topics(ws, markets or {})
+    if markets is not None:
+        market.listen(topics.push, category)
     try:
         while True:
             text = ws.receive(timeout=30)
@@ -138,7 +160,7 @@ def websocket(request, ws):
             elif op in ("subscribe", "unsubscribe"):
                 args = message.get("args") or []
                 if op == "subscribe":
-                    bad = [t for t in args if not (spot and topics.subscribe(t))]
+                    bad = [t for t in args if not topics.subscribe(t)]
                 else:
                     with market.LOCK:
                         bad = [t for t in args if t not in topics.topics]
@@ -146,5 +168,5 @@ def websocket(request, ws):
                 ws.send({"success": not bad, "ret_msg": f"Invalid symbol :{bad}" if bad else "", "conn_id": conn_id,
                          "req_id": req_id, "op": op})
     finally:
-        if spot:
-            market.unlisten(topics.push)
+        if markets is not None:
+            market.unlisten(topics.push, category)

@@ -1,7 +1,9 @@
 # Part of the exchange stand-in (exchange_server.py), not an exchange: simulated spot markets for the venue modules.
 # markets.json lists the symbols with a start price; each price moves by a seeded random walk, a trade prints
 # at every move, the order book is built around the moving price, and the 24h figures come from the walk's own
-# history (a day of it is walked before the server starts answering).
+# history (a day of it is walked before the server starts answering). Its "linear" list adds USDT perpetuals that
+# follow a spot market's walk (same price and history, their own book and trades); listeners subscribe per
+# category ("spot" or "linear").
 import json, math, os, random, threading, time
 from collections import deque
 
@@ -16,6 +18,8 @@ def ms():
 
 
 class Market:
+    category = "spot"
+
     def __init__(self, spec, rng):
         self.symbol, self.base, self.quote = spec["symbol"], spec["base"], spec["quote"]
         self.tick, self.step, self.min_qty = spec["tick"], spec["step"], spec["minQty"]
@@ -83,36 +87,79 @@ class Market:
                 "count": len(self.history), "openTime": self.history[0][0]}
 
 
+class Perpetual(Market):
+    """A USDT perpetual on a spot market's walk: its price and 24h history are the spot market's, its book and
+    trades its own; funding comes from the premium of its book's mid over the index (the spot price)."""
+    category = "linear"
+
+    def __init__(self, spec, spot, rng):
+        self.spot, self.settle = spot, spec.get("settle", spot.quote)
+        self.max_leverage, self.mmr = spec["maxLeverage"], spec["maintenanceMargin"]
+        self.funding_interval = spec["fundingInterval"]
+        Market.__init__(self, dict(spec, base=spot.base, quote=spot.quote, price=spot.price, volatility=0), rng)
+        self.history = deque(spot.history)
+
+    def move(self, now):
+        old, self.price = self.price, self.spot.price
+        trade = {"id": self.next_trade_id, "price": self.price, "time": now, "buyer_maker": self.price < old,
+                 "qty": self.round_qty(self.depth_qty * self.rng.random() * 0.2)}
+        self.next_trade_id += 1
+        self.trades.append(trade)
+        self.history.append((now, trade["price"], trade["qty"]))
+        while self.history and self.history[0][0] < now - DAY_MS:
+            self.history.popleft()
+        return trade
+
+    def index(self):
+        return self.spot.price
+
+    def mark(self):
+        return self.price
+
+    def funding_rate(self):
+        """Premium of the mid over the index, plus the interest part (0.01%) clamped to +-0.05% of it."""
+        bids, asks = self.book(1)
+        premium = ((bids[0][0] + asks[0][0]) / 2 - self.index()) / self.index()
+        return round(premium + min(max(0.0001 - premium, -0.0005), 0.0005), 6)
+
+    def next_funding(self):
+        interval = self.funding_interval * 60000
+        return (ms() // interval + 1) * interval
+
+
 RNG = random.Random(SPEC.get("seed", 1))
 MARKETS = {s["symbol"]: Market(s, RNG) for s in SPEC["symbols"]}
+LINEAR = {s["symbol"]: Perpetual(s, MARKETS[s["spot"]], random.Random(SPEC.get("seed", 1) + 1))
+          for s in SPEC.get("linear", [])}
 LOCK = threading.RLock()
-_listeners = []
+_listeners = {"spot": [], "linear": []}
 
 
-def listen(callback):
-    """callback(market, trade, changes) runs after every step of every market, under LOCK."""
+def listen(callback, category="spot"):
+    """callback(market, trade, changes) runs after every step of every market of the category, under LOCK."""
     with LOCK:
-        _listeners.append(callback)
+        _listeners[category].append(callback)
 
 
-def unlisten(callback):
+def unlisten(callback, category="spot"):
     with LOCK:
-        if callback in _listeners:
-            _listeners.remove(callback)
+        if callback in _listeners[category]:
+            _listeners[category].remove(callback)
 
 
 def _run():
     while True:
         time.sleep(STEP_SECONDS)
         with LOCK:
-            for market in MARKETS.values():
+            for market in list(MARKETS.values()) + list(LINEAR.values()):
                 trade = market.move(ms())
                 changes = market.rebuild()
-                for callback in list(_listeners):
+                listeners = _listeners[market.category]
+                for callback in list(listeners):
                     try:
                         callback(market, trade, changes)
                     except Exception:
-                        _listeners.remove(callback)
+                        listeners.remove(callback)
 
 
 threading.Thread(target=_run, daemon=True).start()
