@@ -1,7 +1,7 @@
 # Part of the exchange stand-in (exchange_server.py), not Bybit: the v5 public market data that Sandwich reads from
 # Bybit (spot and linear instruments, tickers, recent trades, system status; the public spot and linear websockets'
 # order book, trade and ticker topics with ping/pong), answered from market.py's simulated markets: its spot markets
-# and its USDT perpetuals (mark, index and funding from market.py).
+# and its USDT perpetuals (mark, index and funding from market.py, open interest from the stand-in's accounts).
 # Inverse has no instruments here; its socket answers pings and subscriptions. The private side is bybit_account.py.
 import json, uuid
 import market, bybit_account
@@ -53,8 +53,10 @@ def ticker(m, with_book=True):
                      "ask1Price": num(asks[0][0]), "ask1Size": num(asks[0][1])})
     if m.category == "linear":
         hour = next((p for t, p, _ in m.history if t >= market.ms() - 3600000), m.price)
+        interest = bybit_account.open_interest(m.symbol)
         del data["usdIndexPrice"]
         data.update({"indexPrice": num(m.index()), "markPrice": num(m.mark()), "prevPrice1h": num(hour),
+                     "openInterest": num(interest), "openInterestValue": num(round(float(interest) * m.mark(), 8)),
                      "fundingRate": num(m.funding_rate()), "nextFundingTime": str(m.next_funding()),
                      "tickDirection": "PlusTick" if len(m.trades) < 2 or m.trades[-1]["price"] >= m.trades[-2]["price"] else "MinusTick"})
     return data

@@ -1,14 +1,21 @@
 # Part of the exchange stand-in (exchange_server.py), not Bybit: the v5 private side that Sandwich uses, for a classic
-# account whose key may trade spot only. Any key and secret are taken (signatures are not checked); each key gets its
-# own wallet with markets.json's starting balances. Orders match against market.py's simulated books: a market or
-# crossing limit order fills at once at the book's prices, a limit order that does not cross rests and fills when the
-# random walk reaches its price; fills take markets.json's fees in the coin received, and cancels free what was held.
-# The private websocket (/v5/private) takes auth and pushes the order, execution and wallet topics as orders change.
+# account whose key may trade spot and USDT perpetuals (contract orders and positions). Any key and secret are taken
+# (signatures are not checked); each key gets its own SPOT and CONTRACT wallets with markets.json's starting balances.
+# Orders match against market.py's simulated books: a market or crossing limit order fills at once at the book's
+# prices, a limit order that does not cross rests and fills when the random walk reaches its price; spot fills take
+# markets.json's fees in the coin received, and cancels free what was held. Linear fills open, grow, shrink, close or
+# flip the symbol's one-way position (positionIdx 0) with its average entry price; realised PnL and fees (in USDT) go
+# to the CONTRACT wallet; unrealised PnL, margins and the liquidation price follow the perpetual's mark price, the
+# position's leverage and its margin mode (cross or isolated, with margin added or removed by hand).
+# The private websocket (/v5/private) takes auth and pushes the order, execution, wallet and position topics as
+# orders and positions change.
 import hashlib, json, sys, time, uuid
 from decimal import Decimal, InvalidOperation
 import market
 
 TAKER, MAKER = Decimal(str(market.SPEC["takerFee"])), Decimal(str(market.SPEC["makerFee"]))
+LINEAR_TAKER, LINEAR_MAKER = Decimal(str(market.SPEC["linearTakerFee"])), Decimal(str(market.SPEC["linearMakerFee"]))
+DEFAULT_LEVERAGE = Decimal(10)
 OPEN = ("New", "PartiallyFilled")
 ACCOUNTS = {}     # api key -> Account
 
@@ -32,9 +39,13 @@ class Account:
         self.key, self.user_id = key, int(hashlib.sha256(key.encode()).hexdigest()[:7], 16)
         self.created = market.ms()
         self.wallet = {coin: dec(amount) for coin, amount in market.SPEC["wallet"].items()}
+        self.wallets = {"SPOT": self.wallet,
+                        "CONTRACT": {c: dec(v) for c, v in market.SPEC.get("contractWallet", {}).items()},
+                        "FUND": {c: dec(v) for c, v in market.SPEC.get("fundWallet", {}).items()}}
         self.orders, self.executions, self.sockets = {}, [], []
+        self.positions = {}       # linear symbol -> size (signed), entry, leverage, tradeMode, extra margin, realised
         self.last_time = 0
-        self.changed_orders, self.new_executions = {}, []
+        self.changed_orders, self.new_executions, self.changed_positions = {}, [], set()
 
     def now(self):
         """Milliseconds, strictly rising within the account, so every update of an order is newer than the last."""
@@ -45,7 +56,7 @@ class Account:
     def locked(self, coin):
         total = Decimal(0)
         for o in self.orders.values():
-            if o["status"] in OPEN:
+            if o["status"] in OPEN and o["category"] == "spot":
                 m = market.MARKETS[o["symbol"]]
                 if o["side"] == "Buy" and m.quote == coin:
                     total += (o["qty"] - o["cumQty"]) * o["price"]
@@ -75,24 +86,114 @@ class Account:
                 "totalMarginBalance": "", "totalAvailableBalance": "", "totalPerpUPL": "", "totalInitialMargin": "",
                 "totalMaintenanceMargin": "", "accountIMRate": "", "accountMMRate": "", "accountLTV": "", "coin": coins}
 
+    # ---- linear positions and the CONTRACT wallet
+    def position(self, symbol):
+        if symbol not in self.positions:
+            now = self.now()
+            self.positions[symbol] = {"size": Decimal(0), "entry": Decimal(0), "leverage": DEFAULT_LEVERAGE,
+                                      "tradeMode": 0, "extra": Decimal(0), "realised": Decimal(0),
+                                      "created": now, "updated": now}
+        return self.positions[symbol]
+
+    def touch_position(self, symbol):
+        self.position(symbol)["updated"] = self.now()
+        self.changed_positions.add(symbol)
+
+    def contract(self, coin="USDT"):
+        return self.wallets["CONTRACT"].get(coin, Decimal(0))
+
+    def held(self, symbol):
+        """The margin a position holds: its initial margin, and in isolated mode what was added to it."""
+        p = self.position(symbol)
+        return abs(p["size"]) * p["entry"] / p["leverage"] + (p["extra"] if p["tradeMode"] == 1 else 0)
+
+    def figures(self, symbol):
+        """Value, IM, MM, margin held, unrealised PnL, mark, liquidation and bankruptcy prices of a position."""
+        p, m = self.position(symbol), market.LINEAR[symbol]
+        size, entry, mark = abs(p["size"]), p["entry"], dec(m.mark())
+        value = size * entry
+        im, mm = value / p["leverage"], value * dec(m.mmr)
+        upnl = (mark - entry) * p["size"]
+        held = self.held(symbol)
+        liq = bust = Decimal(0)
+        if size:
+            # isolated: the position's own margin stands behind it; cross: the wallet less the other positions' margin
+            cover = held if p["tradeMode"] == 1 else self.contract(m.settle) - self.position_margin(m.settle, symbol)
+            sign = 1 if p["size"] > 0 else -1
+            bust = max(Decimal(0), entry - sign * cover / size)
+            liq = max(Decimal(0), entry - sign * (cover - mm) / size)
+        tick = dec(m.tick)
+        return {"value": value, "im": im, "mm": mm, "held": held, "upnl": upnl, "mark": mark,
+                "liq": (liq / tick).quantize(Decimal(1)) * tick, "bust": (bust / tick).quantize(Decimal(1)) * tick}
+
+    def position_margin(self, coin, leave_out=None):
+        return sum((self.held(s) for s, p in self.positions.items()
+                    if p["size"] and s != leave_out and market.LINEAR[s].settle == coin), Decimal(0))
+
+    def order_margin(self, coin):
+        total = Decimal(0)
+        for o in self.orders.values():
+            if o["status"] in OPEN and o["category"] == "linear" and not o["reduceOnly"] and market.LINEAR[o["symbol"]].settle == coin:
+                total += (o["qty"] - o["cumQty"]) * o["price"] / self.position(o["symbol"])["leverage"]
+        return total
+
+    def contract_available(self, coin="USDT"):
+        """What the CONTRACT wallet can still put up: balance less position and order margin, less cross losses."""
+        loss = sum((min(self.figures(s)["upnl"], Decimal(0)) for s, p in self.positions.items()
+                    if p["size"] and p["tradeMode"] == 0 and market.LINEAR[s].settle == coin), Decimal(0))
+        return max(Decimal(0), self.contract(coin) - self.position_margin(coin) - self.order_margin(coin) + loss)
+
+    def position_view(self, symbol):
+        p, f = self.position(symbol), self.figures(symbol)
+        return {"positionIdx": 0, "riskId": 1, "riskLimitValue": "2000000", "symbol": symbol,
+                "side": "" if not p["size"] else ("Buy" if p["size"] > 0 else "Sell"), "size": text(abs(p["size"])),
+                "avgPrice": text(p["entry"]), "positionValue": text(f["value"]), "tradeMode": p["tradeMode"],
+                "positionStatus": "Normal", "autoAddMargin": 0, "adlRankIndicator": 2 if p["size"] else 0,
+                "leverage": text(p["leverage"]), "positionBalance": text(f["held"]), "markPrice": text(f["mark"]),
+                "liqPrice": text(f["liq"]) if p["size"] else "", "bustPrice": text(f["bust"]) if p["size"] else "",
+                "positionMM": text(f["mm"]), "positionIM": text(f["im"]), "tpslMode": "Full", "takeProfit": "0",
+                "stopLoss": "0", "trailingStop": "0", "unrealisedPnl": text(f["upnl"]), "curRealisedPnl": "0",
+                "cumRealisedPnl": text(p["realised"]), "isReduceOnly": False, "createdTime": str(p["created"]),
+                "updatedTime": str(p["updated"]), "category": "linear"}
+
+    def contract_view(self):
+        coins, total = [], Decimal(0)
+        for coin, balance in sorted(self.wallets["CONTRACT"].items()):
+            held = [(s, self.figures(s)) for s, p in self.positions.items() if p["size"] and market.LINEAR[s].settle == coin]
+            upnl = sum((f["upnl"] for _, f in held), Decimal(0))
+            realised = sum((p["realised"] for s, p in self.positions.items() if market.LINEAR[s].settle == coin), Decimal(0))
+            total += (balance + upnl) * self.usd(coin)
+            coins.append({"coin": coin, "equity": text(balance + upnl), "usdValue": text((balance + upnl) * self.usd(coin)),
+                          "walletBalance": text(balance), "free": "", "locked": "0",
+                          "availableToWithdraw": text(self.contract_available(coin)), "borrowAmount": "0",
+                          "accruedInterest": "0", "totalOrderIM": text(self.order_margin(coin)),
+                          "totalPositionIM": text(sum((f["held"] for _, f in held), Decimal(0))),
+                          "totalPositionMM": text(sum((f["mm"] for _, f in held), Decimal(0))),
+                          "unrealisedPnl": text(upnl), "cumRealisedPnl": text(realised), "bonus": "0",
+                          "collateralSwitch": False, "marginCollateral": False})
+        return {"accountType": "CONTRACT", "totalEquity": text(total), "totalWalletBalance": "", "totalMarginBalance": "",
+                "totalAvailableBalance": "", "totalPerpUPL": "", "totalInitialMargin": "", "totalMaintenanceMargin": "",
+                "accountIMRate": "", "accountMMRate": "", "accountLTV": "", "coin": coins}
+
     # ---- orders
     def order_view(self, o):
-        m = market.MARKETS[o["symbol"]]
+        m = market_of(o)
+        linear = o["category"] == "linear"
         leaves = Decimal(0) if o["status"] not in OPEN else o["qty"] - (o["cumValue"] if o["quoteQty"] else o["cumQty"])
         return {"orderId": o["orderId"], "orderLinkId": o["orderLinkId"], "blockTradeId": "", "symbol": o["symbol"],
-                "price": text(o["price"] or 0), "qty": text(o["qty"]), "side": o["side"], "isLeverage": "0",
+                "price": text(o["price"] or 0), "qty": text(o["qty"]), "side": o["side"], "isLeverage": "" if linear else "0",
                 "positionIdx": 0, "orderStatus": o["status"], "cancelType": o["cancelType"], "rejectReason": o["rejectReason"],
                 "avgPrice": text(o["cumValue"] / o["cumQty"]) if o["cumQty"] else "0",
                 "leavesQty": text(0 if o["quoteQty"] else leaves),
                 "leavesValue": text(leaves if o["quoteQty"] else leaves * (o["price"] or 0)),
                 "cumExecQty": text(o["cumQty"]), "cumExecValue": text(o["cumValue"]), "cumExecFee": text(o["cumFee"]),
-                "feeCurrency": m.base if o["side"] == "Buy" else m.quote, "timeInForce": o["timeInForce"],
+                "feeCurrency": "" if linear else m.base if o["side"] == "Buy" else m.quote, "timeInForce": o["timeInForce"],
                 "orderType": o["orderType"], "stopOrderType": "", "orderIv": "", "triggerPrice": "0", "takeProfit": "0",
                 "stopLoss": "0", "tpTriggerBy": "", "slTriggerBy": "", "triggerDirection": 0, "triggerBy": "",
-                "lastPriceOnCreated": o["lastPriceOnCreated"], "reduceOnly": False, "closeOnTrigger": False,
+                "lastPriceOnCreated": o["lastPriceOnCreated"], "reduceOnly": o["reduceOnly"], "closeOnTrigger": False,
                 "smpType": "None", "smpGroup": 0, "smpOrderId": "", "tpslMode": "", "tpLimitPrice": "", "slLimitPrice": "",
-                "placeType": "", "marketUnit": "quoteCoin" if o["quoteQty"] else "baseCoin",
-                "createdTime": str(o["createdTime"]), "updatedTime": str(o["updatedTime"]), "category": "spot"}
+                "placeType": "", "marketUnit": "" if linear else "quoteCoin" if o["quoteQty"] else "baseCoin",
+                "createdTime": str(o["createdTime"]), "updatedTime": str(o["updatedTime"]), "category": o["category"]}
 
     def touch(self, o, status=None):
         if status:
@@ -102,6 +203,8 @@ class Account:
 
     def fill(self, o, m, price, qty, maker):
         """One execution of o: qty base at price; the fee is taken in the coin received."""
+        if o["category"] == "linear":
+            return self.fill_linear(o, m, price, qty, maker)
         rate = MAKER if maker else TAKER
         value = price * qty
         if o["side"] == "Buy":
@@ -128,6 +231,46 @@ class Account:
         self.executions.append(execution)
         self.new_executions.append(execution)
 
+    def fill_linear(self, o, m, price, qty, maker):
+        """One execution of a linear order: the position grows, shrinks, closes or flips; the closed part's PnL
+        and the fee (on the traded value, in the settle coin) go to the CONTRACT wallet."""
+        rate = LINEAR_MAKER if maker else LINEAR_TAKER
+        value = price * qty
+        fee = value * rate
+        p = self.position(m.symbol)
+        signed = qty if o["side"] == "Buy" else -qty
+        closed = Decimal(0)
+        if p["size"] and (p["size"] > 0) != (signed > 0):
+            closed = min(qty, abs(p["size"]))
+            pnl = closed * (price - p["entry"]) * (1 if p["size"] > 0 else -1)
+            p["extra"] = p["extra"] * (abs(p["size"]) - closed) / abs(p["size"])
+            p["realised"] += pnl
+            self.wallets["CONTRACT"][m.settle] = self.contract(m.settle) + pnl
+            if qty > closed:
+                p["entry"] = price
+            elif closed == abs(p["size"]):
+                p["entry"] = Decimal(0)
+        else:
+            p["entry"] = (abs(p["size"]) * p["entry"] + value) / (abs(p["size"]) + qty)
+        p["size"] += signed
+        p["realised"] -= fee
+        self.wallets["CONTRACT"][m.settle] = self.contract(m.settle) - fee
+        self.touch_position(m.symbol)
+        o["cumQty"] += qty
+        o["cumValue"] += value
+        o["cumFee"] += fee
+        self.touch(o, "Filled" if o["cumQty"] >= o["qty"] else "PartiallyFilled")
+        execution = {"category": "linear", "symbol": m.symbol, "execId": str(uuid.uuid4()), "execPrice": text(price),
+                     "execQty": text(qty), "execValue": text(value), "execFee": text(fee), "feeRate": text(rate),
+                     "feeCurrency": "", "execType": "Trade", "isMaker": maker, "orderId": o["orderId"],
+                     "orderLinkId": o["orderLinkId"], "orderPrice": text(o["price"] or 0), "orderQty": text(o["qty"]),
+                     "orderType": o["orderType"], "stopOrderType": "", "side": o["side"],
+                     "leavesQty": text(o["qty"] - o["cumQty"]), "execTime": str(o["updatedTime"]), "isLeverage": "",
+                     "closedSize": text(closed), "markPrice": num(m.mark()), "indexPrice": num(m.index()),
+                     "underlyingPrice": "", "tradeIv": "", "markIv": "", "blockTradeId": "", "seq": len(self.executions) + 1}
+        self.executions.append(execution)
+        self.new_executions.append(execution)
+
     def take(self, o, m):
         """Fills o against the opposite side of the book, level by level, as far as its price allows."""
         bids, asks = m.book()
@@ -151,6 +294,8 @@ class Account:
         return o["price"] is None or (o["price"] >= dec(asks[0][0]) if o["side"] == "Buy" else o["price"] <= dec(bids[0][0]))
 
     def create(self, p):
+        if p.get("category") == "linear":
+            return self.create_linear(p)
         if p.get("category") != "spot":
             return 10005, "Permission denied, please check your API key permissions."
         m = market.MARKETS.get(p.get("symbol"))
@@ -193,7 +338,56 @@ class Account:
              "orderType": kind, "price": price, "qty": qty, "quoteQty": quote_qty, "timeInForce": tif, "status": "New",
              "cumQty": Decimal(0), "cumValue": Decimal(0), "cumFee": Decimal(0), "cancelType": "UNKNOWN",
              "rejectReason": "EC_NoError", "lastPriceOnCreated": text(dec(m.price)),
-             "createdTime": now, "updatedTime": now}
+             "createdTime": now, "updatedTime": now, "category": "spot", "reduceOnly": False}
+        return self.place(o, m)
+
+    def create_linear(self, p):
+        m = market.LINEAR.get(p.get("symbol"))
+        if m is None:
+            return 10001, "params error: symbol invalid"
+        side, kind = p.get("side"), p.get("orderType")
+        if side not in ("Buy", "Sell") or kind not in ("Limit", "Market"):
+            return 10001, "params error: side or orderType invalid"
+        if str(p.get("positionIdx") or 0) != "0":
+            return 10001, "position idx not match position mode"
+        link = p.get("orderLinkId") or ""
+        if link and any(o["orderLinkId"] == link for o in self.orders.values()):
+            return 110072, "OrderLinkedID is duplicate"
+        try:
+            qty = dec(p.get("qty"))
+            price = dec(p["price"]) if kind == "Limit" else None
+        except (InvalidOperation, KeyError, TypeError):
+            return 10001, "params error: qty or price invalid"
+        if qty <= 0 or (price is not None and price <= 0):
+            return 10001, "params error: qty and price must be positive"
+        if qty % dec(m.step) or qty < dec(m.min_qty):
+            return 10001, "The number of contracts exceeds minimum limit allowed"
+        if price is not None and price % dec(m.tick):
+            return 10001, "params error: price must be a multiple of the tick size"
+        position, signed = self.position(m.symbol), qty if side == "Buy" else -qty
+        reduce_only = str(p.get("reduceOnly")).lower() == "true"
+        closes = abs(position["size"]) if position["size"] and (position["size"] > 0) != (signed > 0) else Decimal(0)
+        if reduce_only:
+            if not closes:
+                return 110017, "Reduce-only rule not satisfied"
+            qty = min(qty, closes)
+        bids, asks = m.book(1)
+        reference = price if price is not None else dec((asks if side == "Buy" else bids)[0][0])
+        need = max(Decimal(0), qty - closes) * reference / position["leverage"] + qty * reference * LINEAR_TAKER
+        if need > self.contract_available(m.settle):
+            return 110007, "Insufficient available balance"
+        tif = p.get("timeInForce") or ("GTC" if kind == "Limit" else "IOC")
+        now = self.now()
+        o = {"orderId": str(uuid.uuid4()), "orderLinkId": link, "symbol": m.symbol, "side": side,
+             "orderType": kind, "price": price, "qty": qty, "quoteQty": False, "timeInForce": tif, "status": "New",
+             "cumQty": Decimal(0), "cumValue": Decimal(0), "cumFee": Decimal(0), "cancelType": "UNKNOWN",
+             "rejectReason": "EC_NoError", "lastPriceOnCreated": text(dec(m.price)),
+             "createdTime": now, "updatedTime": now, "category": "linear", "reduceOnly": reduce_only}
+        return self.place(o, m)
+
+    def place(self, o, m):
+        """Books a new order and matches it as far as its type and time in force let it."""
+        kind, tif = o["orderType"], o["timeInForce"]
         self.orders[o["orderId"]] = o
         self.touch(o)
         if tif == "PostOnly" and self.crosses(o, m):
@@ -222,7 +416,7 @@ class Account:
         """Resting orders of m fill at their own price once the walk's trade reaches it."""
         price = dec(trade["price"])
         for o in list(self.orders.values()):
-            if o["symbol"] == m.symbol and o["status"] in OPEN and o["price"] is not None and \
+            if o["symbol"] == m.symbol and o["category"] == m.category and o["status"] in OPEN and o["price"] is not None and \
                     (price <= o["price"] if o["side"] == "Buy" else price >= o["price"]):
                 self.fill(o, m, o["price"], o["qty"] - o["cumQty"], True)
         self.publish()
@@ -231,14 +425,29 @@ class Account:
     def publish(self):
         """Pushes what changed since the last push to the sockets that subscribed to it."""
         orders, executions = [self.order_view(o) for o in self.changed_orders.values()], self.new_executions
-        self.changed_orders, self.new_executions = {}, []
-        if not orders and not executions:
+        positions = [self.position_view(s) for s in sorted(self.changed_positions)]
+        self.changed_orders, self.new_executions, self.changed_positions = {}, [], set()
+        if not orders and not executions and not positions:
             return
-        for topic, data in (("order", orders), ("execution", executions), ("wallet", [self.wallet_view()])):
+        for topic, data in (("order", orders), ("execution", executions), ("position", positions),
+                            ("wallet", [self.wallet_view(), self.contract_view()])):
             if data:
                 for ws, topics in list(self.sockets):
                     if topic in topics:
                         ws.send({"id": str(uuid.uuid4()), "topic": topic, "creationTime": market.ms(), "data": data})
+
+
+def market_of(o):
+    return (market.LINEAR if o["category"] == "linear" else market.MARKETS)[o["symbol"]]
+
+
+def num(value):
+    return text(dec(value))
+
+
+def open_interest(symbol):
+    """The long side of every stand-in account's position in the linear symbol."""
+    return sum((max(a.positions[symbol]["size"], 0) for a in ACCOUNTS.values() if symbol in a.positions), Decimal(0))
 
 
 def account(key):
@@ -256,6 +465,7 @@ def on_step(m, trade, changes):
 
 
 market.listen(on_step)
+market.listen(on_step, "linear")
 
 
 def page(items, request, limit_default, limit_max):
@@ -285,7 +495,7 @@ def rest(request):
 
 
 def query_api(a, request, body):
-    permissions = {"ContractTrade": [], "Spot": ["SpotTrade"], "Wallet": [], "Options": [], "Derivatives": [],
+    permissions = {"ContractTrade": ["Order", "Position"], "Spot": ["SpotTrade"], "Wallet": [], "Options": [], "Derivatives": [],
                    "CopyTrading": [], "BlockTrade": [], "Exchange": [], "NFT": []}
     return envelope({"id": str(a.user_id), "note": "offline stand-in key", "apiKey": a.key, "readOnly": 0, "secret": "",
                      "permissions": permissions, "ips": ["*"], "type": 1, "deadlineDay": -1, "expiredAt": "",
@@ -300,15 +510,17 @@ def account_info(a, request, body):
 
 
 def wallet_balance(a, request, body):
-    if request.query.get("accountType") != "SPOT":
-        return envelope({}, 10001, "accountType only support SPOT for this account")
-    return envelope({"list": [a.wallet_view()]})
+    kind = request.query.get("accountType")
+    if kind not in ("SPOT", "CONTRACT"):
+        return envelope({}, 10001, "accountType only support SPOT and CONTRACT for this account")
+    return envelope({"list": [a.wallet_view() if kind == "SPOT" else a.contract_view()]})
 
 
 def orders_of(a, request, closed):
     q = request.query
     found = [o for o in sorted(a.orders.values(), key=lambda o: -o["createdTime"])
-             if q.get("category") == "spot" and (not q.get("symbol") or o["symbol"] == q["symbol"])]
+             if q.get("category") == o["category"] and (not q.get("symbol") or o["symbol"] == q["symbol"])
+             and (not q.get("settleCoin") or market_of(o).settle == q["settleCoin"])]
     if q.get("orderId") or q.get("orderLinkId"):
         found = [o for o in found if o["orderId"] == q.get("orderId") or (q.get("orderLinkId") and o["orderLinkId"] == q["orderLinkId"])]
     elif closed:
@@ -329,7 +541,7 @@ def history(a, request, body):
 
 def executions(a, request, body):
     q = request.query
-    found = [e for e in a.executions if q.get("category") == "spot" and in_window(int(e["execTime"]), request)
+    found = [e for e in a.executions if q.get("category") == e["category"] and in_window(int(e["execTime"]), request)
              and (not q.get("symbol") or e["symbol"] == q["symbol"]) and (not q.get("orderId") or e["orderId"] == q["orderId"])]
     return envelope(page(found, request, 50, 100))
 
@@ -342,25 +554,76 @@ def create(a, request, body):
 def cancel(a, request, body):
     o = a.orders.get(body.get("orderId")) or next((o for o in a.orders.values() if body.get("orderLinkId") and
                                                    o["orderLinkId"] == body["orderLinkId"]), None)
-    if body.get("category") != "spot" or o is None or o["status"] not in OPEN:
-        return envelope({}, 170213, "Order does not exist.")
+    if o is None or body.get("category") != o["category"] or o["status"] not in OPEN:
+        return envelope({}, 170213 if body.get("category") == "spot" else 110001, "Order does not exist.")
     a.cancel(o)
     a.publish()
     return envelope({"orderId": o["orderId"], "orderLinkId": o["orderLinkId"]})
 
 
 def cancel_all(a, request, body):
-    done = [o for o in a.orders.values() if body.get("category") == "spot" and o["status"] in OPEN
-            and (not body.get("symbol") or o["symbol"] == body["symbol"])]
+    done = [o for o in a.orders.values() if body.get("category") == o["category"] and o["status"] in OPEN
+            and (not body.get("symbol") or o["symbol"] == body["symbol"])
+            and (not body.get("settleCoin") or market_of(o).settle == body["settleCoin"])]
     for o in done:
         a.cancel(o)
     a.publish()
     return envelope({"list": [{"orderId": o["orderId"], "orderLinkId": o["orderLinkId"]} for o in done], "success": "1"})
 
 
+def amend(a, request, body):
+    """A resting linear order takes a new quantity and/or price; one that now crosses fills at once."""
+    o = a.orders.get(body.get("orderId")) or next((o for o in a.orders.values() if body.get("orderLinkId") and
+                                                   o["orderLinkId"] == body["orderLinkId"]), None)
+    if o is None or body.get("category") != o["category"] or o["category"] != "linear" or o["status"] not in OPEN:
+        return envelope({}, 110001, "Order does not exist.")
+    m = market_of(o)
+    try:
+        qty = dec(body["qty"]) if body.get("qty") not in (None, "") else o["qty"]
+        price = dec(body["price"]) if body.get("price") not in (None, "") else o["price"]
+    except InvalidOperation:
+        return envelope({}, 10001, "params error: qty or price invalid")
+    if qty == o["qty"] and price == o["price"]:
+        return envelope({}, 10001, "The order remains unchanged as the parameters entered match the existing ones.")
+    if qty <= o["cumQty"] or qty % dec(m.step) or price <= 0 or price % dec(m.tick):
+        return envelope({}, 10001, "params error: qty or price invalid")
+    o["qty"], o["price"] = qty, price
+    a.touch(o)
+    if a.crosses(o, m):
+        a.take(o, m)
+    a.publish()
+    return envelope({"orderId": o["orderId"], "orderLinkId": o["orderLinkId"]})
+
+
+def linear_symbol(request, body):
+    """The linear market a position call names, or an error envelope."""
+    q = body or request.query
+    if q.get("category") != "linear":
+        return None, envelope({}, 10001, "params error: only category linear has positions on this account")
+    m = market.LINEAR.get(q.get("symbol"))
+    return (m, None) if m else (None, envelope({}, 10001, "params error: symbol invalid"))
+
+
+def positions(a, request, body):
+    q = request.query
+    if q.get("category") == "inverse":
+        return envelope({"category": "inverse", "list": [], "nextPageCursor": ""})
+    if q.get("category") != "linear" or not (q.get("symbol") or q.get("settleCoin")):
+        return envelope({}, 10001, "params error: symbol or settleCoin is required")
+    if q.get("symbol"):
+        m, error = linear_symbol(request, None)
+        if error:
+            return error
+        found = [m.symbol]
+    else:
+        found = [s for s, p in sorted(a.positions.items()) if p["size"] and market.LINEAR[s].settle == q["settleCoin"]]
+    return envelope(page([a.position_view(s) for s in found], request, 20, 200))
+
+
 PRIVATE = {"/v5/user/query-api": query_api, "/v5/account/info": account_info, "/v5/account/wallet-balance": wallet_balance,
            "/v5/order/realtime": realtime, "/v5/order/history": history, "/v5/execution/list": executions,
-           "/v5/order/create": create, "/v5/order/cancel": cancel, "/v5/order/cancel-all": cancel_all}
+           "/v5/order/create": create, "/v5/order/cancel": cancel, "/v5/order/cancel-all": cancel_all,
+           "/v5/order/amend": amend, "/v5/position/list": positions}
 
 
 def websocket(request, ws):
