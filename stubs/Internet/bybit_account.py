@@ -620,10 +620,84 @@ def positions(a, request, body):
     return envelope(page([a.position_view(s) for s in found], request, 20, 200))
 
 
+def leverage_of(m, body):
+    try:
+        buy, sell = dec(body.get("buyLeverage")), dec(body.get("sellLeverage"))
+    except InvalidOperation:
+        return None
+    if buy != sell or not 1 <= buy <= dec(m.max_leverage) or buy % dec("0.01"):
+        return None
+    return buy
+
+
+def set_leverage(a, request, body):
+    m, error = linear_symbol(request, body)
+    if error:
+        return error
+    p, leverage = a.position(m.symbol), leverage_of(m, body)
+    if leverage is None:
+        return envelope({}, 10001, f"leverage invalid: buy and sell the same, from 1 to {num(m.max_leverage)}")
+    if leverage == p["leverage"]:
+        return envelope({}, 110043, "Set leverage not modified")
+    if p["size"] and p["tradeMode"] == 1:
+        more = abs(p["size"]) * p["entry"] * (1 / leverage - 1 / p["leverage"])
+        if more > a.contract_available(m.settle):
+            return envelope({}, 110044, "Available margin is insufficient")
+    p["leverage"] = leverage
+    a.touch_position(m.symbol)
+    a.publish()
+    return envelope({})
+
+
+def switch_isolated(a, request, body):
+    m, error = linear_symbol(request, body)
+    if error:
+        return error
+    p, leverage = a.position(m.symbol), leverage_of(m, body)
+    mode = body.get("tradeMode")
+    if mode not in (0, 1, "0", "1") or leverage is None:
+        return envelope({}, 10001, "params error: tradeMode 0 or 1 and a valid leverage are required")
+    if int(mode) == p["tradeMode"]:
+        return envelope({}, 110026, "Cross/isolated margin mode is not modified")
+    if p["size"] and abs(p["size"]) * p["entry"] / leverage > a.contract_available(m.settle) + a.held(m.symbol):
+        return envelope({}, 110044, "Available margin is insufficient")
+    p["tradeMode"], p["leverage"], p["extra"] = int(mode), leverage, Decimal(0)
+    a.touch_position(m.symbol)
+    a.publish()
+    return envelope({})
+
+
+def add_margin(a, request, body):
+    """Adds margin to (or, negative, takes it from) an isolated position, within what the wallet has free and
+    what keeps the position above its maintenance margin and its initial margin less its loss."""
+    m, error = linear_symbol(request, body)
+    if error:
+        return error
+    p = a.position(m.symbol)
+    try:
+        amount = dec(body.get("margin"))
+    except InvalidOperation:
+        return envelope({}, 10001, "params error: margin invalid")
+    if not p["size"]:
+        return envelope({}, 110009, "Position does not exist")
+    if p["tradeMode"] != 1:
+        return envelope({}, 110070, "Cross margin mode does not support adding or reducing margin")
+    f = a.figures(m.symbol)
+    if amount > a.contract_available(m.settle):
+        return envelope({}, 110044, "Available margin is insufficient")
+    if -amount > max(Decimal(0), min(f["held"] - f["mm"], f["held"] + f["upnl"] - f["im"])):
+        return envelope({}, 110034, "The margin to reduce is more than the position can give up")
+    p["extra"] += amount
+    a.touch_position(m.symbol)
+    a.publish()
+    return envelope(a.position_view(m.symbol))
+
+
 PRIVATE = {"/v5/user/query-api": query_api, "/v5/account/info": account_info, "/v5/account/wallet-balance": wallet_balance,
            "/v5/order/realtime": realtime, "/v5/order/history": history, "/v5/execution/list": executions,
            "/v5/order/create": create, "/v5/order/cancel": cancel, "/v5/order/cancel-all": cancel_all,
-           "/v5/order/amend": amend, "/v5/position/list": positions}
+           "/v5/order/amend": amend, "/v5/position/list": positions, "/v5/position/set-leverage": set_leverage,
+           "/v5/position/switch-isolated": switch_isolated, "/v5/position/add-margin": add_margin}
 
 
 def websocket(request, ws):
