@@ -91,7 +91,8 @@ class Account:
         if symbol not in self.positions:
             now = self.now()
             self.positions[symbol] = {"size": Decimal(0), "entry": Decimal(0), "leverage": DEFAULT_LEVERAGE,
-                                      "tradeMode": 0, "extra": Decimal(0), "realised": Decimal(0),
+                                      "tradeMode": 1 if market.LINEAR[symbol].isolated else 0,
+                                      "extra": Decimal(0), "realised": Decimal(0),
                                       "created": now, "updated": now}
         return self.positions[symbol]
 
@@ -150,7 +151,7 @@ class Account:
                 "avgPrice": text(p["entry"]), "positionValue": text(f["value"]), "tradeMode": p["tradeMode"],
                 "positionStatus": "Normal", "autoAddMargin": 0, "adlRankIndicator": 2 if p["size"] else 0,
                 "leverage": text(p["leverage"]), "positionBalance": text(f["held"]), "markPrice": text(f["mark"]),
-                "liqPrice": text(f["liq"]) if p["size"] else "", "bustPrice": text(f["bust"]) if p["size"] else "",
+                "liqPrice": text(f["liq"]) if f["liq"] > 0 else "", "bustPrice": text(f["bust"]) if f["bust"] > 0 else "",
                 "positionMM": text(f["mm"]), "positionIM": text(f["im"]), "tpslMode": "Full", "takeProfit": "0",
                 "stopLoss": "0", "trailingStop": "0", "unrealisedPnl": text(f["upnl"]), "curRealisedPnl": "0",
                 "cumRealisedPnl": text(p["realised"]), "isReduceOnly": False, "createdTime": str(p["created"]),
@@ -669,7 +670,8 @@ def switch_isolated(a, request, body):
 
 def add_margin(a, request, body):
     """Adds margin to (or, negative, takes it from) an isolated position, within what the wallet has free and
-    what keeps the position above its maintenance margin and its initial margin less its loss."""
+    what keeps the position above its maintenance margin and its initial margin less its loss; the position's
+    leverage becomes its value over the margin it now holds."""
     m, error = linear_symbol(request, body)
     if error:
         return error
@@ -687,7 +689,9 @@ def add_margin(a, request, body):
         return envelope({}, 110044, "Available margin is insufficient")
     if -amount > max(Decimal(0), min(f["held"] - f["mm"], f["held"] + f["upnl"] - f["im"])):
         return envelope({}, 110034, "The margin to reduce is more than the position can give up")
-    p["extra"] += amount
+    held = f["held"] + amount
+    p["leverage"] = max(Decimal(1), min(dec(m.max_leverage), (f["value"] / held).quantize(Decimal("0.01"))))
+    p["extra"] = held - f["value"] / p["leverage"]
     a.touch_position(m.symbol)
     a.publish()
     return envelope(a.position_view(m.symbol))

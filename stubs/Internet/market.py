@@ -96,6 +96,7 @@ class Perpetual(Market):
         self.spot, self.settle = spot, spec.get("settle", spot.quote)
         self.max_leverage, self.mmr = spec["maxLeverage"], spec["maintenanceMargin"]
         self.funding_interval = spec["fundingInterval"]
+        self.isolated = spec.get("marginMode") == "isolated"      # the margin mode a new position starts in
         Market.__init__(self, dict(spec, base=spot.base, quote=spot.quote, price=spot.price, volatility=0), rng)
         self.history = deque(spot.history)
 
