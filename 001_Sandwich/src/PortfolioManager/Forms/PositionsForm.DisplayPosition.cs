@@ -36,10 +36,11 @@ namespace Sandwich.PortfolioManager.Forms
         public DisplayPosition() { }
 
         /// <summary>
-        /// This goes through Update, so the timestamp and currency conversions are set from the
-        /// start.
+        /// Starts as a copy of the position (Update copies only the settable ISWPosition members, so
+        /// the get-only exchange and instrument fields come from here), then goes through Update, so
+        /// the timestamp and currency conversions are set from the start.
         /// </summary>
-        public DisplayPosition(SWPositionDTO position) => Update(position);
+        public DisplayPosition(SWPositionDTO position) : base(position) => Update(position);
 
         #endregion
         
