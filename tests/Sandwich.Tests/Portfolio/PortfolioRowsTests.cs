@@ -15,10 +15,13 @@ public class PortfolioRowsTests
     {
         var position = new SWPositionDTO
         {
-            Id = "p1", SymbolExchange = "BTCUSDT",
+            Id = "p1", SymbolExchange = "BTCUSDT", ExchangeName = ExchangeName.Bybit, SettlementCurrency = "USDT",
             QuantityExchange = -2m, QuantityExchangeUnit = "BTC", UnrealisedPnLUserCurrency = 12.5m,
         };
         var row = new DisplayPosition(position);
+
+        Assert.Equal(ExchangeName.Bybit, row.ExchangeName);       // the trade items of its menu are offered by exchange
+        Assert.Equal("USDT", row.SettlementCurrency);
 
         Assert.Equal(-2m, row.QuantityExchange);
         Assert.Equal(12.5m, row.UnrealisedPnLUserCurrency);
