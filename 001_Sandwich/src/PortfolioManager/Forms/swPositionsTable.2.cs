@@ -158,8 +158,9 @@ public partial class swPositionsTable : UserControl, IswTable
             if (frm.ShowDialog() != DialogResult.OK)
                 continue;
 
-            if (frm.Action is PlaceOrderTradeActionWithCorrectlySizedOrders splOrdersAction)
-                await PlaceOrders(new List<ClosePositionPlaceOrderTradeAction>() { new ClosePositionPlaceOrderTradeAction(splOrdersAction, splOrdersAction.CorrectlySizedOrders, position) });
+            if (frm.Action is PlaceOrderTradeAction placeOrderAction)
+                await PlaceOrders(new List<ClosePositionPlaceOrderTradeAction>() { new ClosePositionPlaceOrderTradeAction(placeOrderAction,
+                    await PositionUtils.GetCorrectlySizedOrders(placeOrderAction, position, WinFormsServiceProvider.TheCurrencyConverter, swExchange.IBob), position) });
             if (frm.Action is not PlaceOrderTradeAction && frm.Action is AlgoTradeAction algoAction)
                 await CreateAndStartAlgo(algoAction);
         }

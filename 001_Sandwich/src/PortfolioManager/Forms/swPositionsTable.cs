@@ -485,11 +485,12 @@ namespace Sandwich.PortfolioManager.Forms
                     {
                         var tradeAction = frm.Action;
 
-                        if (tradeAction is PlaceOrderTradeActionWithCorrectlySizedOrders splOrdersAction)
+                        if (tradeAction is PlaceOrderTradeAction placeOrderAction)
                         {
-                            // Orders from the ticket are wrapped with the position, so PlaceOrders
-                            // knows which position they close.
-                            var actionWithCorrectlySizedOrders = new ClosePositionPlaceOrderTradeAction(splOrdersAction, splOrdersAction.CorrectlySizedOrders, position);
+                            // The ticket's order is sized for the position and wrapped with it, so
+                            // PlaceOrders knows which position it closes.
+                            var correctlySizedOrders = await PositionUtils.GetCorrectlySizedOrders(placeOrderAction, position, ServiceProviders.WinFormsServiceProvider.TheCurrencyConverter, swExchange.IBob);
+                            var actionWithCorrectlySizedOrders = new ClosePositionPlaceOrderTradeAction(placeOrderAction, correctlySizedOrders, position);
                             await PlaceOrders(new List<ClosePositionPlaceOrderTradeAction>() { actionWithCorrectlySizedOrders });
                         }
                         // An action that is also a PlaceOrderTradeAction is never started as an
