@@ -17,6 +17,10 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 components.Dispose();
             }
+            // As the orders and algos tables do, so a closed window's table takes no more updates.
+            DOM_Positions.Instance.UnSubscribeToAutomationReadyStateChanged(_positionsBuffer.Id);
+            ServiceProviders.WinFormsServiceProvider.BufferManager.DisposeOfBuffer(_positionsBuffer);
+            Sandwich.Forms.UserSettings.Instance.OnSettingsChanged -= Instance_OnSettingsChanged;
             base.Dispose(disposing);
         }
 

@@ -65,6 +65,20 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             FillTicketList();
         }
 
+        /// <summary>
+        /// Only the selected ticket is among the controls, so the others are disposed here: their
+        /// inputs leave the user-settings event on Dispose, as the selected ticket's do.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (var ticket in _tickets.Select(x => x.Value).Append(_quickTrading).Where(x => x != _selectedTicket))
+                    ticket.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         public TicketsPurpose Purpose
         {
             get => _purpose;
