@@ -4,6 +4,8 @@ using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.PortfolioManager.Forms.TradeDMA;
+using Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 using Sandwich.ServiceProviders;
 using Sandwich.Tests.Automations;
 using Sandwich.Tests.Exchanges;
@@ -127,6 +129,25 @@ public class MainWindowTests
         // The main window's start records an unsafe shutdown until it is closed.
         Assert.True(await TestEngine.WaitUntil(() => !UserSettings.Instance.SafeShutDown));
 
+        // A DMA window whose trading panel has switched from its first ticket: only the selected
+        // ticket is among the panel's controls.
+        Control firstTicket = null;
+        frmSWTradeDMA dma = null;
+        await UiThread.Run(() =>
+        {
+            dma = window.GetMainDockPanel().Contents.OfType<frmSWTradeDMA>().First();
+            return Task.CompletedTask;
+        });
+        Assert.True(await TestEngine.WaitUntil(() => VenueTestHelpers.Field<bool>(dma, "_loaded")));
+        await UiThread.Run(() =>
+        {
+            var tickets = VenueTestHelpers.Field<ucTickets>(VenueTestHelpers.Field<ucTrading>(dma, "ucTrading1"), "ucTickets1");
+            firstTicket = VenueTestHelpers.Field<Panel>(tickets, "pnlTicket").Controls[0];
+            VenueTestHelpers.Field<ComboBox>(tickets, "cmbTicket").SelectedItem = "Limit";
+            Assert.DoesNotContain(firstTicket, VenueTestHelpers.Field<Panel>(tickets, "pnlTicket").Controls.Cast<Control>());
+            return Task.CompletedTask;
+        });
+
         await UiThread.Run(() =>
         {
             window.Close();
@@ -134,6 +155,9 @@ public class MainWindowTests
         });
         Assert.True(await TestEngine.WaitUntil(() => UserSettings.Instance.SafeShutDown));
         Assert.True(window.IsDisposed);
+        // Its price inputs leave UserSettings.OnSettingsChanged on Dispose; one left with a live window
+        // took the close's settings save on a worker thread, whose Invoke then waited for ever.
+        Assert.True(firstTicket.IsDisposed);
 
         // Application.Run has returned, and Program ends with its shutdown logic.
         var logger = new TestLogger();
