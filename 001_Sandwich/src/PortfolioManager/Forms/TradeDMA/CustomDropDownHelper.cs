@@ -75,6 +75,9 @@ public class CustomDropDownHelper
         OpenButton = openBtn;
         OpenButton.Paint += OpenButton_Paint;
         OpenButton.Click += OpenButton_Click;
+        // The pop-up and the control it hosts are not the owner's children, so they are disposed
+        // with its button (left to their finalizers, they ran after Mono had closed its display).
+        OpenButton.Disposed += (s, e) => _cms.Dispose();
 
         DropDownControl = dropDown;
         _cms.VisibleChanged += CMS_VisibleChanged;
