@@ -43,10 +43,13 @@ class Market:
     def round_qty(self, qty):
         return max(self.min_qty, round(round(qty / self.step) * self.step, 10))
 
+    def next_price(self):
+        return max(self.tick, self.round_price(self.price * math.exp(self.rng.gauss(0, self.volatility))))
+
     def move(self, now):
         """One step of the walk and the trade it prints; returns the trade."""
         old = self.price
-        self.price = max(self.tick, self.round_price(old * math.exp(self.rng.gauss(0, self.volatility))))
+        self.price = self.next_price()
         trade = {"id": self.next_trade_id, "price": self.price, "time": now, "buyer_maker": self.price < old,
                  "qty": self.round_qty(self.depth_qty * self.rng.random() * 0.2)}
         self.next_trade_id += 1
@@ -100,16 +103,8 @@ class Perpetual(Market):
         Market.__init__(self, dict(spec, base=spot.base, quote=spot.quote, price=spot.price, volatility=0), rng)
         self.history = deque(spot.history)
 
-    def move(self, now):
-        old, self.price = self.price, self.spot.price
-        trade = {"id": self.next_trade_id, "price": self.price, "time": now, "buyer_maker": self.price < old,
-                 "qty": self.round_qty(self.depth_qty * self.rng.random() * 0.2)}
-        self.next_trade_id += 1
-        self.trades.append(trade)
-        self.history.append((now, trade["price"], trade["qty"]))
-        while self.history and self.history[0][0] < now - DAY_MS:
-            self.history.popleft()
-        return trade
+    def next_price(self):
+        return self.spot.price
 
     def index(self):
         return self.spot.price
