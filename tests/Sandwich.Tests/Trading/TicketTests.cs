@@ -63,6 +63,23 @@ public class TicketTests
     }
 
     [Fact]
+    public async Task Start_up_market_close_fills_the_tickets_quantity()
+    {
+        await UiThread.Run(async () =>
+        {
+            var (instrument, helper) = await Btc(OrderType.Market);
+            instrument.SupportedTimeInForce = new() { TimeInForce.GTC, TimeInForce.IOC };
+            using var tickets = new ucTickets();
+            await tickets.SelectNewInstrument(instrument);
+            await tickets.SetTradeHelper(helper);
+            await tickets.SetStartUpTradeAction(new PlaceOrderTradeAction(new ApiKeyDTO { ExchangeName = ExchangeName.Binance }, instrument,
+                new SWPlaceMarketOrder { OrderSide = OrderSide.CloseLong, Quantity = -0.05m, ReduceOnly = true }));
+
+            Assert.Equal(0.05m, helper.QtyBase.Value);
+        });
+    }
+
+    [Fact]
     public async Task Scale_ticket_spreads_its_orders_over_its_price_range()
     {
         await UiThread.Run(async () =>

@@ -269,6 +269,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             cmbTicket.SelectedItem = name;
             await SelectTicket(GetTicket(name));
             await ((ITradingBase)_selectedTicket).SetTradeAction(action);
+            await SetQuantity(_selectedInstrument.GetDefaultQuantityCurrency(), Math.Abs(action.OrderVolume));
         }
 
         /// <summary>
