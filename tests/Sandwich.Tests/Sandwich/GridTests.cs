@@ -86,4 +86,13 @@ public class SwDataGridViewTests : IDisposable
         var btc = groups.Single(x => x.GroupPathKey == "BTC");
         Assert.Equal(2.5m, btc.GetValue(_quantity.DataBoundProperty));
     }
+
+    [Fact]
+    public void Update_RemovingTwoRows_DropsBothInTheSameUpdate()
+    {
+        var kept = _grid.DataList.Where(x => x.Coin != "BTC").ToArray();
+        Load(kept);
+
+        Assert.Equal(new[] { "ETH", "SOL" }, _grid.DisplayRows.Select(x => x.Row.Coin).OrderBy(x => x));
+    }
 }

@@ -703,7 +703,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                     updatedLookupList.Add(row.ID.ToString(), row);
                 }
                 // This removes any _displayTree rows that are no longer in the updated list (not in _filteredDataList)
-                foreach (var key in _displayTree.Keys.Except(updatedLookupList.Keys))
+                foreach (var key in _displayTree.Keys.Except(updatedLookupList.Keys).ToList())
                 {
                     if (_displayTree[key].IsGroup == false)
                     {
