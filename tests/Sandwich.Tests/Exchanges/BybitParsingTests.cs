@@ -77,4 +77,37 @@ public class BybitParsingTests
         Assert.Equal(("1586474441585016064", "BTCUSDT", OrderState.PartFilled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
         Assert.Equal((-0.01m, -0.004m, 26000m, 0.0416m), (order.QuantityExchange, order.FilledQuantity, order.Price, order.ExchangeFee));
     }
+
+    [Fact]
+    public async Task A_contract_wallet_push_is_the_available_balance_of_a_linear_perpetual()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Bybit);
+        var requestor = new BybitHttpRequestor(key, new BybitSyncContext(ExchangeName.Bybit, logger, null), null, false, services);
+        using var bob = new BybitBob(1, new BybitMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSDT.P", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", SettlementCurrency = "USDT", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.LinearDerivative, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var privateExchange = new BybitPrivateExchange(bob, requestor, services, null, null);
+        using var socket = new BybitPrivateSocket(m => VenueTestHelpers.Call(privateExchange, "SocketMessageHandler", m), key, logger, "test", "test", services, null);
+        VenueTestHelpers.SetField(privateExchange, "_privateSocket", socket);
+        var swExchange = new BybitSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // As Init joins them: the account's instruments follow Bob's, the balances the wallet topic.
+        var instruments = new SWInstrumentsNotification();
+        instruments.AddedOrUpdated.AddRange(bob.GetSWInstruments());
+        await VenueTestHelpers.Call(swExchange, "Bob_SWInstrumentsUpdated", instruments);
+        await privateExchange.SubscribeToBalances(SWSubscribeType.Subscribe, VenueTestHelpers.Handler<Func<List<Bybit_WalletBalance>, Task>>(swExchange, "OnBalances"));
+
+        // Bybit v5 private "wallet" topic for a classic account's CONTRACT wallet.
+        await Feed(socket, """
+            {"id":"592324d2bce751-ad38-48eb-8f42-4671d1fb4d4e","topic":"wallet","creationTime":1700034722104,"data":[{"accountType":"CONTRACT",
+            "accountIMRate":"","accountMMRate":"","totalEquity":"","totalWalletBalance":"","totalMarginBalance":"","totalAvailableBalance":"",
+            "totalPerpUPL":"","totalInitialMargin":"","totalMaintenanceMargin":"","accountLTV":"","coin":[{"coin":"USDT","equity":"5000",
+            "usdValue":"5000","walletBalance":"5000","free":"","locked":"0","availableToWithdraw":"4940","borrowAmount":"0","accruedInterest":"0",
+            "totalOrderIM":"0","totalPositionIM":"60","totalPositionMM":"3","unrealisedPnl":"0","cumRealisedPnl":"0","bonus":"0"}]}]}
+            """);
+
+        var available = await swExchange.GetAvailableBalanceForTrading("BTCUSDT.P");
+        Assert.Equal(("USDT", 4940m), (available.AvailableBalance1Currency, available.AvailableBalance1));
+    }
 }

@@ -34,7 +34,7 @@ public class BybitAccountConfig
     /// <summary>
     /// The kind under which the CONTRACT wallet's balances are kept.
     /// </summary>
-    public ExchangeInstrumentKind ContractWalletKind => ExchangeInstrumentKind.Derivative;
+    public ExchangeInstrumentKind ContractWalletKind => ExchangeInstrumentKind.LinearDerivative;
 
     public Dictionary<string, ExchangeInstrumentKind> BybitCategoryToEikMapping { get; } = new()
     {
@@ -46,7 +46,7 @@ public class BybitAccountConfig
     public Dictionary<Bybit_AccountType, ExchangeInstrumentKind> ClassicBybitAccountTypeToEikMapping { get; } = new()
     {
         { Bybit_AccountType.SPOT, ExchangeInstrumentKind.Spot },
-        { Bybit_AccountType.CONTRACT, ExchangeInstrumentKind.Derivative },
+        { Bybit_AccountType.CONTRACT, ExchangeInstrumentKind.LinearDerivative },
         { Bybit_AccountType.FUND, ExchangeInstrumentKind.Funding },
     };
 

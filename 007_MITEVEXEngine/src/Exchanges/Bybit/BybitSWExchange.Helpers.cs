@@ -198,7 +198,7 @@ public partial class BybitSWExchange : SWExchangeBase
             foreach (var posi in isolatedMarginPositions)
             {
                 posi.CanAdjustMargin = true;
-                var matches = swBalances.Where(x => x.BaseCurrency == posi.SettlementCurrency).ToList();
+                var matches = swBalances.Where(x => x.BaseCurrency == posi.SettlementCurrency && x.ExchangeInstrumentKind == posi.ExchangeInstrumentKind).ToList();
                 if (matches.Count == 1)
                 {
                     posi.MaxMarginIncrease = matches[0].BaseCurrency_Available;

@@ -117,9 +117,9 @@ namespace MITEVEX.Engine.Exchanges.Bybit
         [JsonPropertyName("predictedDeliveryPrice")] public decimal? PredictedDeliveryPrice { get; set; }
         [JsonPropertyName("basis")] public decimal? Basis { get; set; }
         /// <summary>
-        /// The open interest in the quote currency.
+        /// The open interest in the instrument's default quantity currency.
         /// </summary>
-        [JsonIgnore] public decimal? SingleOpenInterest => OpenInterestValue;
+        [JsonIgnore] public decimal? SingleOpenInterest => OpenInterest;
     }
 
     /// <summary>
