@@ -44,8 +44,8 @@ public class DataGridViewDisplayInstrumnetCell : DataGridViewCell
 
 
             var text_flags = TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter;
-            var main_text_font = new Font("Segoe UI Semibold", 8, font_style);
-            var sub_text_font = new Font(cellStyle.Font.FontFamily, 7, font_style);
+            using var main_text_font = new Font("Segoe UI Semibold", 8, font_style);
+            using var sub_text_font = new Font(cellStyle.Font.FontFamily, 7, font_style);
 
             // The main text gets only its measured width, capped at the cell's right edge, so the
             // kind text starts right where it ends.
