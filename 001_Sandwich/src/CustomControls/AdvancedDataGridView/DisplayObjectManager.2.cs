@@ -11,9 +11,10 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
         public DisplayObjectManager()
         {
-            // Due time 0 fires the first refresh at once; infinite period means each callback
+            // The first refresh is started once the field is assigned; infinite period means each callback
             // reschedules the next one itself.
-            _refreshTimer = new System.Threading.Timer(RefreshTimerCallback, null, 0, System.Threading.Timeout.Infinite);
+            _refreshTimer = new System.Threading.Timer(RefreshTimerCallback, null, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+            _refreshTimer.Change(0, System.Threading.Timeout.Infinite);
         }
         public List<Tdisplay> GetDisplayList()
         {
