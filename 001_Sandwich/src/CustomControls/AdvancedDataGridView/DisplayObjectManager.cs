@@ -26,9 +26,10 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         #region Start/Init/Load/Stop/AbstractFunctions
         public DisplayObjectManager()
         {
-            // Period Infinite makes this a one-shot timer that fires at once. Each callback
+            // Period Infinite makes this a one-shot timer, started only once the field is set. Each callback
             // re-arms it, so runs never overlap.
-            _refreshTimer = new System.Threading.Timer(RefreshTimerCallback, null, 0, Timeout.Infinite);
+            _refreshTimer = new System.Threading.Timer(RefreshTimerCallback, null, Timeout.Infinite, Timeout.Infinite);
+            _refreshTimer.Change(0, Timeout.Infinite);
         }
 
         /// <summary>
