@@ -67,14 +67,16 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             if (obj is long valSTD)
             {
                 value = (T)Enum.ToObject(typeof(T), valSTD);
+                return true;
             }
             else if (obj is T valRaw)
             {
                 value = valRaw;
+                return true;
             }
-            // Since value is boxed, this returns true whenever either branch ran, even for a long
-            // outside the defined enum values.
-            return value != null;
+            // Either branch above returns true, even for a long outside the defined enum values;
+            // any other input is unreadable.
+            return false;
         }
     }
 }
