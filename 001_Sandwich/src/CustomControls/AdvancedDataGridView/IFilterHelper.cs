@@ -84,6 +84,10 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             {
                 value = tVal;
             }
+            else
+            {
+                return false;
+            }
 
             return (value is not null);
         }
