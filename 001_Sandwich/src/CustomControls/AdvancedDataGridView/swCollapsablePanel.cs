@@ -60,7 +60,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         /// <summary>
         /// Flag for all external components to know whether this is collapsed or not.
         /// </summary>
-        public bool IsCollapsed { get; set; } = true;
+        public bool IsCollapsed { get; set; } = false;
 
 
         /// <summary>
@@ -548,6 +548,10 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
