@@ -158,6 +158,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                             }
 
                             Columns.Add(columnDisplay);
+                            columnDisplay.DisplayIndex = columnIndex + _groupByColumns.Count;
                         }
                         else
                         {
@@ -684,7 +685,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                     return;
                 }
 
-                DataGridView.HitTestInfo hitTest = HitTest(e.X, e.Y);
+                Rectangle cellBounds = GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+                Point gridPoint = new Point(cellBounds.X + e.X, cellBounds.Y + e.Y);
+                DataGridView.HitTestInfo hitTest = HitTest(gridPoint.X, gridPoint.Y);
 
                 if (hitTest.RowIndex == -1 && hitTest.ColumnIndex != -1)
                 {
@@ -694,8 +697,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                     if (Columns[e.ColumnIndex].Tag != null)
                     {
                         Size dragSize = SystemInformation.DragSize;
-                        // The box is the system drag size centred on the mouse point. A drag
-                        // begins only once the mouse leaves this box.
+                        // The box is the system drag size centred on the mouse point, in cell
+                        // coordinates as OnCellMouseMove tests it. A drag begins only once the
+                        // mouse leaves this box.
                         _dgvMouseDownBox = new Rectangle(new Point(e.X - (dragSize.Width / 2), e.Y - (dragSize.Height / 2)), dragSize);
                     }
                 }

@@ -311,6 +311,7 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
                         }
 
                         Columns.Add(column);
+                        column.DisplayIndex = colCount + _groupByColumns.Count;
                     }
                     else
                     {

@@ -435,7 +435,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                     return;
                 }
 
-                var hitResults = HitTest(e.X, e.Y);
+                // e.X and e.Y are relative to the cell; the hit test needs grid coordinates.
+                var cellBounds = GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+                var hitResults = HitTest(cellBounds.X + e.X, cellBounds.Y + e.Y);
 
                 if (hitResults.RowIndex == -1 && hitResults.ColumnIndex != -1)
                 {
