@@ -138,7 +138,7 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
             // Removing the last segment gives the parent's key. The parent is created first by
             // recursion, so the whole chain up to depth 0 exists before this row is linked.
             thisVbRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(
-                groupPathKey.Replace("|" + allPathKeys.Last(), ""));
+                string.Join('|', allPathKeys.Take(allPathKeys.Count - 1)));
             thisVbRow.ParentRow.ClearValues();
             thisVbRow.ParentRow.AddChild(thisVbRow);
         }

@@ -654,7 +654,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
                 if (updatedRow.GroupDepth > 0)
                 {
-                    updatedRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(updatedRow.GroupPathKey.Replace("|" + grouppath.Last(), ""));
+                    updatedRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(updatedRow.GroupPathKey.Substring(0, updatedRow.GroupPathKey.LastIndexOf('|')));
                 }
 
                 if (updatedRow.ParentRow != null)
@@ -832,7 +832,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             // values are cleared so its aggregates are recomputed with the new child.
             if (group.Count > 1)
             {
-                displayRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(groupPathKey.Replace("|" + group.Last(), ""));
+                displayRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(string.Join('|', group.Take(group.Count - 1)));
                 displayRow.ParentRow.ClearValues();
                 displayRow.ParentRow.AddChild(displayRow);
             }
