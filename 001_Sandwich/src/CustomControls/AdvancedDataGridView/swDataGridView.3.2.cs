@@ -213,6 +213,7 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
                 InvalidateCell(cell);
             }
         }
+        base.OnMouseClick(e);
         await SS_SelectCell(e.Location);
     }
 
