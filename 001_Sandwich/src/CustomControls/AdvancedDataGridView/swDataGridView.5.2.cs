@@ -403,7 +403,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                     }
                     else
                     {
-                        foreach (var column in DisplayColumns.Where(x => x.ColumnIndex <= newColumnIndex))
+                        foreach (var column in DisplayColumns.Where(x => x.ColumnIndex > displayColumnBeingDragged.ColumnIndex && x.ColumnIndex <= newColumnIndex))
                         {
                             column.ColumnIndex--;
                         }
