@@ -420,6 +420,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
         private async Task ProcessUpdate(DgvUpdateInformation dgvUpdateInformation)
         {
+            bool acquired = false;
             try
             {
                 if (Disposing || IsDisposed)
@@ -430,7 +431,8 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 // WaitAsync(0) does not wait. If another update already holds the semaphore, this
                 // request is dropped rather than queued, so the caller's changes only show after a
                 // later update.
-                bool exit = !await _gridUpdateSemaphore.WaitAsync(0);
+                acquired = await _gridUpdateSemaphore.WaitAsync(0);
+                bool exit = !acquired;
 
                 if (exit)
                 {
@@ -495,10 +497,13 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             }
             finally
             {
-                DisplaySettings.UpdatingGrid = false;
+                if (acquired)
+                {
+                    DisplaySettings.UpdatingGrid = false;
 
-                this.InvalidateColumn(0);
-                _gridUpdateSemaphore.Release();
+                    this.InvalidateColumn(0);
+                    _gridUpdateSemaphore.Release();
+                }
             }
         }
 
