@@ -819,7 +819,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 // Depth 0 means a top-level row with no parent group.
                 if (updatedRow.GroupDepth > 0)
                 {
-                    updatedRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(updatedRow.GroupPathKey.Replace("|" + groups.Last(), ""));
+                    updatedRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(updatedRow.GroupPathKey.Substring(0, updatedRow.GroupPathKey.LastIndexOf('|')));
                 }
 
                 if (updatedRow.ParentRow != null)
