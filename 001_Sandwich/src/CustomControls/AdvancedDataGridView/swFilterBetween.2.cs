@@ -75,9 +75,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         }
 
         /// <summary>
-        /// Preset steps keyed by amount. "Any" is the text of both 0, the lowest min step, and -1,
-        /// the entry listed last and used as the open upper end. Lookups by text take Min or Max
-        /// over the matching keys to choose between them.
+        /// Preset steps keyed by amount. "Any" is the text of both 0, the lowest min step, and
+        /// decimal.MaxValue, the entry listed last and used as the open upper end. Lookups by text
+        /// take Min or Max over the matching keys to choose between them.
         /// </summary>
         private Dictionary<decimal, string> _values = new Dictionary<decimal, string>()
         {
@@ -90,7 +90,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             { 5_000_000, "5mm" },
             { 10_000_000, "10mm" },
             { 20_000_000, "20mm" },
-            { -1, "Any" },
+            { decimal.MaxValue, "Any" },
         };
 
         private void ClearDropDownOptions()
@@ -105,8 +105,8 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             try
             {
                 ddmMin.Clear();
-                // -1 is the smallest key, so the min box starts with "Any"; the max box starts
-                // with "20mm", the largest key.
+                // 0 is the smallest key and decimal.MaxValue the largest, so both boxes start
+                // with "Any".
                 ddmMin.Add(_values[_values.Min(x => x.Key)]);
                 ddmMin.UpdateDropDownItems();
                 ddmMax.Clear();
@@ -135,13 +135,13 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             {
                 // Snap the data range outward to steps. For values 3,000 to 750,000, newMin is
                 // 1,000 and newMax is 1,000,000. Empty data gives null, so newMin is 0 and newMax
-                // is -1.
+                // is decimal.MaxValue.
                 var valueMin = data.Min(x => (decimal?)_dataPropertyInfo.GetValue(x));
                 var newMin = _values.Keys.Where(x => x <= valueMin.GetValueOrDefault()).Max();
                 var valueMax = data.Max(x => (decimal?)_dataPropertyInfo.GetValue(x));
-                // A value above 20,000,000 or below 0 leaves no matching step, so Max or Min
-                // throws and the error is logged.
-                var newMax = _values.Keys.Where(x => x >= valueMax.GetValueOrDefault(-1)).Min();
+                // A value below 0 leaves no matching step, so Max throws and the error is logged.
+                // A value above 20,000,000 takes the open upper end, decimal.MaxValue.
+                var newMax = _values.Keys.Where(x => x >= valueMax.GetValueOrDefault(decimal.MaxValue)).Min();
 
                 // The bounds are worked out on the calling thread; only the box updates run on the
                 // UI thread.
@@ -207,6 +207,8 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             if (_filter.FilterOperator == FilterOperator.NoFilter)
                 return;
 
+            var savedMax = _filter.Value2;
+
             // Value and Value2 must be keys of _values; any other number makes the indexer throw.
             // A restored bound outside the offered steps is added so it can be selected.
             if (IFilterHelper.TryGetDecimal(_filter.Value, out var minValue))
@@ -219,7 +221,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 ddmMin.SelectedItem = _values[minValue.Value];
             }
 
-            if (IFilterHelper.TryGetDecimal(_filter.Value2, out var maxValue))
+            if (IFilterHelper.TryGetDecimal(savedMax, out var maxValue))
             {
                 if (!ddmMax.Contains(_values[maxValue.Value]))
                 {
@@ -234,7 +236,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         {
             var selectedMaxValue = ddmMax.SelectedItem;
             ddmMax.Clear();
-            // When the min box shows "Any", Min picks key -1.
+            // When the min box shows "Any", Min picks key 0.
             var selectedMinValue = _values.Where(x => x.Value == (string)ddmMin.SelectedItem).Min(x => x.Key);
             // Steps above the min up to _maxValue, with the top one swapped for "Any". For min 1k
             // and _maxValue 1,000,000 this gives 10k, 100k, 500k, Any. A null _maxValue matches
