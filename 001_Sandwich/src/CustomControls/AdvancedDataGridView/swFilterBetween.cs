@@ -140,7 +140,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                             // Lower bounds run from newMin up to but excluding newMax. Example:
                             // 1000 and 1,000,000 give 1k, 10k, 100k, 500k, so "Any" is offered
                             // only when newMin is 0.
-                            ddmMin.AddRange(_values.Where(x => x.Key >= newMin && x.Key < newMax).Select(x => x.Value));
+                            ddmMin.AddRange(_values.Where(x => x.Key >= newMin && (x.Key < newMax || x.Key == newMin)).Select(x => x.Value));
                             ddmMin.UpdateDropDownItems();
                             if (currentSelectedValue != null && ddmMin.Contains(currentSelectedValue))
                             {
@@ -198,6 +198,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             {
                 return;
             }
+            bool hasMax = IFilterHelper.TryGetDecimal(_filter.Value2, out decimal? max);
             if (IFilterHelper.TryGetDecimal(_filter.Value, out decimal? min))
             {
                 // Stored bounds must be preset keys; any other value makes the indexer throw.
@@ -208,7 +209,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 }
                 ddmMin.SelectedItem = _values[min.Value];
             }
-            if (IFilterHelper.TryGetDecimal(_filter.Value2, out decimal? max))
+            if (hasMax)
             {
                 if (!ddmMax.Contains(_values[max.Value]))
                 {
