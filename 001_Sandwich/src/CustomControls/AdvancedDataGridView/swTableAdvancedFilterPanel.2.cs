@@ -571,9 +571,12 @@ public partial class swTableAdvancedFilterPanel : UserControl
     private void CreateNumberFilterInput(Panel filterInputsPanel, DockStyle dockStyle,
         EventHandler filterNumeric_ValueChanged)
     {
-        // Left at NumericUpDown defaults, so values are whole numbers from 0 to 100.
+        // Accepts any decimal value, negative or fractional, across the full decimal range.
         var filterUpDown = new NumericUpDown()
         {
+            Minimum = decimal.MinValue,
+            Maximum = decimal.MaxValue,
+            DecimalPlaces = 2,
             Width = 30,
             Dock = dockStyle,
             Font = _font,
