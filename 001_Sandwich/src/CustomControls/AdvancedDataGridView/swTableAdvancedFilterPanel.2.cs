@@ -244,12 +244,12 @@ public partial class swTableAdvancedFilterPanel : UserControl
 
     /// <summary>
     /// Text-like, object and boolean columns get only Equals and NotEquals. Numeric, date and enum
-    /// columns get all operators.
+    /// columns get all operators, In only for enum columns.
     /// </summary>
     private List<FilterOperator> CreateFilterOperationDataSource(PropertyInfo filterOnProperty)
     {
         // Type.GetTypeCode of an enum gives its underlying integer code, so enum columns fall into
-        // the numeric case and are offered every operator.
+        // the numeric case. In is offered only to enum columns.
         switch (Type.GetTypeCode(GetUnderlyingTypeIfNullable(filterOnProperty.PropertyType)))
         {
             //string, don't allow greater then and less than since we would get two textboxes?
@@ -274,7 +274,9 @@ public partial class swTableAdvancedFilterPanel : UserControl
             case TypeCode.Decimal:
             case TypeCode.DateTime:
                 // Enum.GetValues returns the operators sorted by their underlying values.
-                return Enum.GetValues(typeof(FilterOperator)).Cast<FilterOperator>().ToList();
+                return Enum.GetValues(typeof(FilterOperator)).Cast<FilterOperator>()
+                    .Where(x => x != FilterOperator.In || filterOnProperty.PropertyType.IsEnum)
+                    .ToList();
             default:
                 return new List<FilterOperator> { FilterOperator.Equals };
         }
@@ -479,9 +481,8 @@ public partial class swTableAdvancedFilterPanel : UserControl
 
     private void CreateEnumBasedComboBoxFilterInput(Panel filterInputsPanel, Type propertyType)
     {
-        // Starts as an empty list. The first committed selection replaces it with the single enum
-        // value.
-        _appliedFilters[(Panel)filterInputsPanel.Parent].Value = new List<object>();
+        // Starts as the first enum value, which the box shows. A committed selection replaces it.
+        _appliedFilters[(Panel)filterInputsPanel.Parent].Value = Enum.GetValues(propertyType).Cast<object>().FirstOrDefault();
 
         var cmbFilter = new ComboBox();
         cmbFilter.Width = 100;
@@ -489,8 +490,8 @@ public partial class swTableAdvancedFilterPanel : UserControl
         cmbFilter.Font = _font;
         cmbFilter.Parent = filterInputsPanel;
         cmbFilter.DataSource = Enum.GetValues(propertyType);
-        // SelectionChangeCommitted fires only on a user choice, so the item shown at first is not
-        // applied until it is picked.
+        // SelectionChangeCommitted fires only on a user choice; the item shown at first is already
+        // the Value set above.
         cmbFilter.SelectionChangeCommitted += CmbFilterEnumComboBox_SelectionChangeCommitted;
     }
 

@@ -239,7 +239,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             switch (Type.GetTypeCode(desiredType))
             {
                 // An enum reports the TypeCode of its underlying integer, so enum columns skip
-                // this branch and land in the numeric one, getting every operator including In.
+                // this branch and land in the numeric one. In is offered only to enum columns.
                 case TypeCode.Empty or TypeCode.Object or TypeCode.DBNull or TypeCode.Boolean or
                      TypeCode.Char or TypeCode.String:
                     return new List<FilterOperator>() { FilterOperator.Equals, FilterOperator.NotEquals };
@@ -247,7 +247,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 case TypeCode.Byte or TypeCode.SByte or TypeCode.UInt16 or TypeCode.UInt32 or TypeCode.UInt64 or
                      TypeCode.Int16 or TypeCode.Int32 or TypeCode.Int64 or TypeCode.Decimal or TypeCode.Double or
                      TypeCode.Single or TypeCode.DateTime:
-                    return Enum.GetValues(typeof(FilterOperator)).Cast<FilterOperator>().ToList();
+                    return Enum.GetValues(typeof(FilterOperator)).Cast<FilterOperator>()
+                        .Where(x => x != FilterOperator.In || filterOnProperty.PropertyType.IsEnum)
+                        .ToList();
 
                 default:
                     return new List<FilterOperator>() { FilterOperator.Equals };
@@ -443,9 +445,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         private void CreateEnumBasedComboBoxFilterInput(Panel filterInputsPanel, Type propertyType)
         {
             var pnlFilterPanel = (Panel)filterInputsPanel.Parent;
-            // Value starts as an empty list and is replaced by the single chosen enum value only
-            // when the user commits a selection.
-            _appliedFilters[pnlFilterPanel].Value = new List<object>();
+            // Value starts as the first enum value, which the box shows, and is replaced by the
+            // chosen enum value when the user commits a selection.
+            _appliedFilters[pnlFilterPanel].Value = Enum.GetValues(propertyType).Cast<object>().FirstOrDefault();
             var cmbFilterEnumComboBox = new ComboBox()
             {
                 Width = 100,
@@ -542,10 +544,13 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
         private void CreateNumberFilterInput(Panel filterInputsPanel, DockStyle dockStyle, EventHandler filterNumeric_ValueChanged)
         {
-            // Minimum, Maximum and DecimalPlaces are left at NumericUpDown's defaults, so entries
-            // are whole numbers from 0 to 100.
+            // Minimum and Maximum span the whole decimal range, and two decimal places allow
+            // fractional entries.
             var filterNumeric = new NumericUpDown
             {
+                Minimum = decimal.MinValue,
+                Maximum = decimal.MaxValue,
+                DecimalPlaces = 2,
                 Width = 30,
                 Dock = dockStyle,
                 Font = _font,
