@@ -294,9 +294,10 @@ public partial class swTableColumnPicker : Form
         {
             if (cddmTemplates.SelectedItem is AdvancedGridViewTemplate template)
             {
-                // Templates replace the working list, and the lists are redrawn from the
-                // template's column order and visibility.
-                _displayColumnsWorkingList = template.DisplayColumns;
+                // A copy of the template's columns replaces the working list, so edits leave the
+                // template itself untouched; the lists are redrawn from its order and visibility.
+                var templateJson = JsonConvert.SerializeObject(template.DisplayColumns);
+                _displayColumnsWorkingList = JsonConvert.DeserializeObject<List<DisplayColumn>>(templateJson);
                 RepopulateListBoxes();
             }
         }

@@ -376,7 +376,8 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
             {
                 if (cddmTemplates.SelectedItem is AdvancedGridViewTemplate template)
                 {
-                    _displayColumnsWorkingList = template.DisplayColumns;
+                    string templateJson = JsonConvert.SerializeObject(template.DisplayColumns);
+                    _displayColumnsWorkingList = JsonConvert.DeserializeObject<List<DisplayColumn>>(templateJson);
                     RepopulateListBoxes();
                 }
             }
