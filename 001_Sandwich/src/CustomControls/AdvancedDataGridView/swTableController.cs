@@ -384,7 +384,11 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 }
                 else if (control is Panel panel)
                 {
-                    return GetSelectedActionItem(panel.Controls);
+                    swTableControllerButton found = GetSelectedActionItem(panel.Controls);
+                    if (found != null)
+                    {
+                        return found;
+                    }
                 }
             }
             return null;
@@ -486,7 +490,11 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 }
                 else if (control is Panel panel)
                 {
-                    return FindFirstAIWithControls(panel.Controls);
+                    swTableControllerButton found = FindFirstAIWithControls(panel.Controls);
+                    if (found != null)
+                    {
+                        return found;
+                    }
                 }
             }
             return null;
