@@ -101,6 +101,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView {
         }
 
         protected override void Dispose(bool disposing) {
+            if (disposing) {
+                ThemeColors.ThemeChanged -= new EventHandler(this.ThemeColors_ThemeChanged);
+            }
             if (disposing && (components != null)) {
                 components.Dispose();
             }
