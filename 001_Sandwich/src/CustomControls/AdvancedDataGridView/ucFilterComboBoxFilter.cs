@@ -93,7 +93,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
                 foreach (object item in GetAvailableOptions())
                 {
-                    ToolStripMenuItem checkBoxItem = new ToolStripMenuItem(item.ToString())
+                    ToolStripMenuItem checkBoxItem = new ToolStripMenuItem(item?.ToString() ?? string.Empty)
                     {
                         Checked = _selectedItems.Contains(item),
                         CheckOnClick = true
@@ -228,10 +228,11 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                 // and the list rebuilt.
                 if (e.CurrentValue == CheckState.Checked)
                 {
-                    clbCheckedItems.Invoke(new Action(() =>
+                    // The row is read before the rebuild, while e.Index still points at it.
+                    object uncheckedItem = clbCheckedItems.Items[e.Index];
+                    clbCheckedItems.BeginInvoke(new Action(() =>
                     {
-                        // The row is read before the rebuild, while e.Index still points at it.
-                        this._selectedItems.Remove(clbCheckedItems.Items[e.Index]);
+                        this._selectedItems.Remove(uncheckedItem);
                         this.UpdateCheckedListBoxItems();
                         this.FilterChanged?.Invoke(this, new QuickFilterWidgetValueChangedEventArgs(new List<FilterBy> { this.Filter }));
                     }));
