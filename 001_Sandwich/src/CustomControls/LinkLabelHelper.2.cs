@@ -104,7 +104,7 @@ namespace Sandwich.CustomControls
 			int countPatchup = 1;
 			for (int x = 0; x < _startOccurences.Length; x++)
 			{
-				_startOccurences[x] -= countPatchup++;
+				_startOccurences[x] -= countPatchup++ - 1;
 				_endOccurences[x] -= countPatchup++;
 			}
 		}
