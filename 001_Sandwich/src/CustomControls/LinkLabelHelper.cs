@@ -93,14 +93,14 @@ namespace Sandwich.CustomControls
                 throw new Exception("The number of braces is not equal to the number of callbacks");
             }
 
-            // The i-th pair's start is reduced by 2i+1 and its end by 2i+2, one for each brace
-            // removed up to that point. For example, pair 0 is reduced by 1 and 2, and pair 1 by 3
+            // The i-th pair's start is reduced by 2i and its end by 2i+2, one for each brace
+            // removed up to that point. For example, pair 0 is reduced by 0 and 2, and pair 1 by 2
             // and 4.
             int i1 = 1; //since we're going to removing braces we need to do it dynamically, first brace so start from 1
 
             for (int i = 0; i < _startOccurences.Length; i++)
             {
-                _startOccurences[i] -= (i1++);
+                _startOccurences[i] -= (i1++) - 1;
                 _endOccurences[i] -= (i1++);
             }
         }
