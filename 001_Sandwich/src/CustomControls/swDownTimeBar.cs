@@ -114,8 +114,8 @@ namespace Sandwich.CustomControls
                 // With 60 s × 90 this gives "90 minutes". The unit is picked from the interval,
                 // not from the span.
                 TimeToTrack = GetTimeAgo(TimeInterval * _blockCount, TimeInterval);
-                // First tick after 500 ms, then every second, on a thread-pool thread. Every block
-                // is recomputed on each tick.
+                // First tick after 500 ms, then every second, on a thread-pool thread; OnMinuteTimer
+                // hands each tick to the UI thread. Every block is recomputed on each tick.
                 _minuteTimer = new System.Threading.Timer(OnMinuteTimer, null, 500, 1000);
                 DoubleBuffered = true;
                 // Converted to UTC because block times and history times are all UTC.
@@ -205,6 +205,15 @@ namespace Sandwich.CustomControls
         {
             try
             {
+                if (!IsHandleCreated || IsDisposed)
+                {
+                    return;
+                }
+                if (InvokeRequired)
+                {
+                    BeginInvoke(new Action(() => OnMinuteTimer(state)));
+                    return;
+                }
                 await UpdateBars();
             }
             catch (Exception ex)
