@@ -966,6 +966,16 @@ namespace Sandwich.CustomControls
                 Loggers.Instance?.LoggerSync?.Error_UI(ex, "OnBackColorChanged");
             }
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
+
+            base.Dispose(disposing);
+        }
         #endregion
 
         #region public method overrides
