@@ -100,10 +100,10 @@ namespace Sandwich.CustomControls
                 _showTopBorder = value;
 
                 // One pixel of top padding keeps the docked table off row 0, where OnPaint draws
-                // the separator. Side borders add one pixel on the left. Both setters rebuild the
-                // padding from both flags, so setting one keeps the other; with both on it is
-                // Padding(1, 1, 0, 0).
-                Padding = new Padding(_showSideBorders ? 1 : 0, _showTopBorder ? 1 : 0, 0, 0);
+                // the separator. Side borders add one pixel on the left and one on the right. Both
+                // setters rebuild the padding from both flags, so setting one keeps the other; with
+                // both on it is Padding(1, 1, 1, 0).
+                Padding = new Padding(_showSideBorders ? 1 : 0, _showTopBorder ? 1 : 0, _showSideBorders ? 1 : 0, 0);
                 Invalidate();
             }
         }
@@ -115,7 +115,7 @@ namespace Sandwich.CustomControls
             {
                 _showSideBorders = value;
 
-                Padding = new Padding(_showSideBorders ? 1 : 0, _showTopBorder ? 1 : 0, 0, 0);
+                Padding = new Padding(_showSideBorders ? 1 : 0, _showTopBorder ? 1 : 0, _showSideBorders ? 1 : 0, 0);
                 Invalidate();
             }
         }
@@ -137,7 +137,7 @@ namespace Sandwich.CustomControls
                 if (_showSideBorders)
                 {
                     g.DrawLine(new Pen(ThemeColors.FTR_SeparatorLineColor), new Point(0, 0), new Point(0, Height));
-                    g.DrawLine(new Pen(ThemeColors.FTR_SeparatorLineColor), new Point(Width, 0), new Point(Width, Height));
+                    g.DrawLine(new Pen(ThemeColors.FTR_SeparatorLineColor), new Point(Width - 1, 0), new Point(Width - 1, Height));
                 }
             }
             catch (System.Exception ex)
