@@ -161,6 +161,7 @@ namespace Sandwich.CustomControls
             // The base Appearance is fixed to Button here, and the Appearance property is hidden
             // from the designer.
             base.Appearance = Appearance.Button;
+            base.BackColor = _backColor;
             MinimumSize = new Size(0, 21);
             // This is a static event and it holds a reference to the control. Dispose removes the
             // handler.
@@ -180,8 +181,10 @@ namespace Sandwich.CustomControls
                 if (!OverrideTheme)
                 {
                     _backColor = ThemeColors.RBTN_BackColor;
+                    base.BackColor = _backColor;
                     _foreColor = ThemeColors.RBTN_ForeColor;
                     _checkedColor = ThemeColors.RBTN_CheckedColor;
+                    _checkedForeColor = ThemeColors.RBTN_ForeColor;
                 }
                 Invalidate();
             }
