@@ -47,8 +47,8 @@ namespace Sandwich.CustomControls
             drawingRect.Inflate(-chartPadding, -chartPadding);
             drawingRect.Width -= rightPadding;
 
-            // Only the first and last index are read. They set the horizontal span, and x is
-            // computed from each point's position i in values.
+            // The first and last index set the horizontal span, and x is computed from each
+            // point's index.
             int minIndex = indices[0];
             int maxIndex = indices.Last();
             if (maxIndex == minIndex)
@@ -81,7 +81,8 @@ namespace Sandwich.CustomControls
 
             for (int i = 0; i < values.Count; i++)
             {
-                float x = drawingRect.X + drawingRect.Width * (i - minIndex) / indexRange;
+                int pointIndex = i < indices.Count ? indices[i] : maxIndex;
+                float x = drawingRect.X + drawingRect.Width * (pointIndex - minIndex) / indexRange;
                 float y;
 
                 // maxValue maps to the top and minValue to the bottom. Example: min 10, max 50,
