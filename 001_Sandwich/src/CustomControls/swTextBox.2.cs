@@ -377,9 +377,10 @@ namespace Sandwich.CustomControls
                     // neither the error label nor the floating label is drawn.
                     if (!Enabled)
                     {
+                        string placeHolderText = _placeHolderText;
                         if (!_showPlaceHolderText)
                         {
-                            _placeHolderText = "";
+                            placeHolderText = "";
                         }
                         // txtBox is docked to fill, so its bounds are the area inside the padding.
                         var textRect = new Rectangle(txtBox.Location, txtBox.Size);
@@ -392,14 +393,14 @@ namespace Sandwich.CustomControls
                                 // The floating label is drawn at 7 points in the top padding band,
                                 // 19 pixels high by default.
                                 textRect = new Rectangle(Padding.Left, 0, txtBox.Width, this.Padding.Top);
-                                TextRenderer.DrawText(g, _placeHolderText, placeholderFont, textRect, ThemeColors.TXT_PlaceHolderTextColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
+                                TextRenderer.DrawText(g, placeHolderText, placeholderFont, textRect, ThemeColors.TXT_PlaceHolderTextColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
                             }
                         }
                         else
                         {
                             // Used when showing text while disabled is off, or when the box is
                             // empty.
-                            TextRenderer.DrawText(g, "Disabled: " + _placeHolderText, txtBox.Font, textRect, ThemeColors.RBTN_DisabledForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
+                            TextRenderer.DrawText(g, "Disabled: " + placeHolderText, txtBox.Font, textRect, ThemeColors.RBTN_DisabledForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
                         }
 
                         return;
