@@ -395,9 +395,10 @@ namespace Sandwich.CustomControls
 
                     if (!Enabled)
                     {
+                        string placeHolderText = _placeHolderText;
                         if (!_showPlaceHolderText)
                         {
-                            _placeHolderText = "";
+                            placeHolderText = "";
                         }
 
                         Rectangle r = new(txtBox.Location, txtBox.Size);
@@ -411,12 +412,12 @@ namespace Sandwich.CustomControls
                                 // Padding.Left and Padding.Top high, so it lines up above the
                                 // input text.
                                 Rectangle sr = new(Padding.Left, 0, txtBox.Width, Padding.Top);
-                                TextRenderer.DrawText(g, _placeHolderText, new Font(_font.FontFamily, 7F), sr, ThemeColors.TXT_PlaceHolderTextColor, TextFormatFlags.PreserveGraphicsTranslateTransform | TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+                                TextRenderer.DrawText(g, placeHolderText, new Font(_font.FontFamily, 7F), sr, ThemeColors.TXT_PlaceHolderTextColor, TextFormatFlags.PreserveGraphicsTranslateTransform | TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
                             }
                         }
                         else
                         {
-                            TextRenderer.DrawText(g, "Disabled: " + _placeHolderText, txtBox.Font, r, ThemeColors.RBTN_DisabledForeColor, TextFormatFlags.PreserveGraphicsTranslateTransform | TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+                            TextRenderer.DrawText(g, "Disabled: " + placeHolderText, txtBox.Font, r, ThemeColors.RBTN_DisabledForeColor, TextFormatFlags.PreserveGraphicsTranslateTransform | TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
                         }
                     }
                     else
@@ -634,6 +635,10 @@ namespace Sandwich.CustomControls
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
