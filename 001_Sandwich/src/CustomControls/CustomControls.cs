@@ -86,6 +86,7 @@ namespace Sandwich.CustomControls
             {
                 _text = value;
                 SetToggleRectangles();
+                Invalidate();
             }
         }
         public bool Checked

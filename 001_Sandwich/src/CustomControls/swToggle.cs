@@ -62,7 +62,7 @@ namespace Sandwich.CustomControls
         {
             get { return _text; }
             // The text width drives the content width, so the layout is rebuilt.
-            set { _text = value; SetToggleRectangles(); }
+            set { _text = value; SetToggleRectangles(); Invalidate(); }
         }
 
         public bool Checked
