@@ -61,8 +61,8 @@ public partial class PaymentHistory : Form
         public object Tag { get; private set; }
 
         /// <summary>
-        /// Builds one CSV line from every public property whose current value is a string. Tag
-        /// holds a model object, so it is never written.
+        /// Builds one CSV line from every public property declared as a string; a null value is
+        /// written as an empty field. Tag holds a model object, so it is never written.
         /// </summary>
         public string GetExportValue()
         {
@@ -70,8 +70,9 @@ public partial class PaymentHistory : Form
             var properties = this.GetType().GetProperties();
             foreach (var property in properties)
             {
-                if (property.GetValue(this) is string value)
+                if (property.PropertyType == typeof(string))
                 {
+                    string value = (string)property.GetValue(this) ?? string.Empty;
                     // Commas are removed so each value stays one CSV field; "1,250" is written as
                     // "1250".
                     exportProperty.Add(value.Replace(",", string.Empty));
@@ -91,7 +92,7 @@ public partial class PaymentHistory : Form
             foreach (var property in properties)
             {
                 var value = property.GetValue(this);
-                if (value is string)
+                if (property.PropertyType == typeof(string))
                 {
                     exportTitle.Add(property.Name);
                 }
@@ -201,7 +202,8 @@ public partial class PaymentHistory : Form
         }
 
         StringBuilder export = new StringBuilder();
-        // Titles are taken from the first item only and then used for every row.
+        // Titles are taken from the first item only and then used for every row; every item
+        // exports the same string properties, so the columns line up.
         var titleBuilder = items.First().GetExportTitles();
         export.AppendLine(titleBuilder);
         foreach (var item in items)
