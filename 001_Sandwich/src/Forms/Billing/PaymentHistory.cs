@@ -64,6 +64,7 @@ namespace Sandwich.Forms.Billing
                 Date = (paymentStatusResult.DateTime_UTC != null) ? paymentStatusResult.DateTime_UTC.Value.ToLocalTime().ToString("yyyy/MM/dd HH:mm") : "";
                 Currency = paymentStatusResult.Type;
                 Amount = paymentStatusResult.CoinAmount.ToString();
+                CreditsAdded = "";
                 TransactionId = transactionID;
                 Description = "Pending Deposit";
                 Tag = paymentStatusResult;
