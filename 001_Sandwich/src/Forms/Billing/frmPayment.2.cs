@@ -630,6 +630,8 @@ namespace Sandwich.Forms.Billing
             }
             catch (Exception ex)
             {
+                _busyControl?.Close();
+                swMessageBox.Show($"There was an error creating the payment request.{Environment.NewLine}Please try again or contact support.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Loggers.Instance?.LoggerSync?.Error(ex, nameof(btnCreatePaymentRequest_Click));
             }
         }
@@ -647,15 +649,17 @@ namespace Sandwich.Forms.Billing
             lnkAmount.Text = $"{coinAmount.TrimDecimal(out int decimals).ToString($"N{decimals}")} {currency}";
             lnkAmount.Tag = coinAmount.ToString();
 
-            var qrGenerator = new QRCodeGenerator();
+            using var qrGenerator = new QRCodeGenerator();
             // The QR code encodes the bare address only, with error correction level Q.
             // GetGraphic(20) draws 20 pixels per module, and the PictureBox zooms the image to
             // fit.
-            var qrCodeData = qrGenerator.CreateQrCode(address, QRCodeGenerator.ECCLevel.Q);
-            var qrCode = new QRCode(qrCodeData);
+            using var qrCodeData = qrGenerator.CreateQrCode(address, QRCodeGenerator.ECCLevel.Q);
+            using var qrCode = new QRCode(qrCodeData);
             var qrCodeImage = qrCode.GetGraphic(20);
 
+            var oldImage = picQRCode.Image;
             picQRCode.Image = qrCodeImage;
+            oldImage?.Dispose();
         }
 
         void UpdateExpiresIn()

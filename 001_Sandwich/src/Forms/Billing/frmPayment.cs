@@ -760,6 +760,9 @@ namespace Sandwich.Forms.Billing
             }
             catch (Exception ex)
             {
+                _busyControl?.Close();
+                CustomControls.swMessageBox.Show("There was an error creating the payment request." + Environment.NewLine +
+                                        "Please try again or contact support.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 try
                 {
                     await ServiceProviders.WinFormsServiceProvider.Logger.Error(ex);
@@ -812,15 +815,17 @@ namespace Sandwich.Forms.Billing
             lnkAmount.Tag = coinAmount.ToString();
 
             //qr code
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+            using QRCodeGenerator qrGenerator = new QRCodeGenerator();
             // ECC level Q lets the code survive about a quarter of its modules being damaged.
             // GetGraphic(20) renders 20 pixels per module, and the picture box zooms the result
             // down to fit.
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode(address, QRCodeGenerator.ECCLevel.Q);
-            QRCode qrCode = new QRCode(qrCodeData);
+            using QRCodeData qrCodeData = qrGenerator.CreateQrCode(address, QRCodeGenerator.ECCLevel.Q);
+            using QRCode qrCode = new QRCode(qrCodeData);
 
             var baseImage = qrCode.GetGraphic(20);
+            Image? oldImage = picQRCode.Image;
             picQRCode.Image = baseImage;
+            oldImage?.Dispose();
         }
 
         private void UpdateExpiresIn()
