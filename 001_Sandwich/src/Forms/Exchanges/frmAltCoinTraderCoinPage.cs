@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json;
 using MITEVEX.Engine.Exchanges.AltCoinTrader;
 using MITEVEX.Engine.ExchangesCore;
@@ -187,8 +188,8 @@ namespace Sandwich.Forms.Exchanges
             catch (Exception ex)
             {
                 _logger?.Error(ex, nameof(GetOrdersOnRightThread));
-                // Any failure gives an empty list, the same result as having no open orders.
-                ret = new List<AltCoinTraderOpenOrder>();
+                // Failures are logged and passed on to the caller.
+                throw;
             }
             finally
             {
@@ -385,10 +386,10 @@ namespace Sandwich.Forms.Exchanges
                 price = decimal.Round(price, 8);
 
                 // We need a precise string represenation of the quantity, without thousand separators and the correct number of decimal figures (as specified in the US culture, i.e. dot between integer and decimal parts).
-                string formattedQuantity = string.Format("{0:0.########}", quantity);
+                string formattedQuantity = string.Format(CultureInfo.InvariantCulture, "{0:0.########}", quantity);
 
                 // We need a precise string representation of the price, with the correct number of decimal figures (as specified in the US culture, i.e. dot between integer and decimal parts).
-                string formattedPrice = string.Format("{0:0.########}", price);
+                string formattedPrice = string.Format(CultureInfo.InvariantCulture, "{0:0.########}", price);
 
                 return await PlaceInternal(quantity, formattedQuantity, price, formattedPrice, buySell, entryNumber, 1);
             }
@@ -452,7 +453,7 @@ namespace Sandwich.Forms.Exchanges
                 // "1.50" matches 1.5.
                 quantityStr = quantityStr.Replace("\"", "");
                 decimal tmpDecimal;
-                if (!decimal.TryParse(quantityStr, out tmpDecimal))
+                if (!decimal.TryParse(quantityStr, NumberStyles.Number, CultureInfo.InvariantCulture, out tmpDecimal))
                     throw new Exception("AltCoinTrader could not confirm trade quantity on order confirmation: unable to parse decimal from " + quantityStr + ". Order not placed.");
                 // Every check here throws before the confirm button is clicked, so a mismatch
                 // leaves no order submitted. Each message contains "AltCoinTrader", which makes it
@@ -466,7 +467,7 @@ namespace Sandwich.Forms.Exchanges
                     throw new Exception("AltCoinTrader could not confirm trade price on order confirmation: priceStry == null. Order not placed.");
 
                 priceStr = priceStr.Replace("\"", "");
-                if (!decimal.TryParse(priceStr, out tmpDecimal))
+                if (!decimal.TryParse(priceStr, NumberStyles.Number, CultureInfo.InvariantCulture, out tmpDecimal))
                     throw new Exception("AltCoinTrader could not confirm trade price on order confirmation: unable to parse decimal from " + priceStr + ". Order not placed.");
                 if (tmpDecimal != price)
                     throw new Exception("AltCoinTrader price mismatch on order confirmation expecting " + price.ToString() + " but seeing " + tmpDecimal.ToString() + ". Order not placed.");
@@ -484,11 +485,11 @@ namespace Sandwich.Forms.Exchanges
                     await Task.Delay(50);
                 }
                 if (tradeMessage == null)
-                    throw new Exception("AltCoinTrader could not read the trade (feedback) message on the newly placed order even after waiting: tradeMessage == null.");
+                    throw new Exception("Could not read the trade (feedback) message on the newly placed order even after waiting: tradeMessage == null. The order may have been placed.");
                 else
                 {
                     if (tradeMessage == "null")   // Note that returned object is string, so comparing to "null" even if a null.  Yuch!!
-                        throw new Exception("AltCoinTrader could only read the trade (feedback) message as 'null' on the newly placed order even after waiting.");
+                        throw new Exception("Could only read the trade (feedback) message as 'null' on the newly placed order even after waiting. The order may have been placed.");
                 }
             }
             catch (Exception ex)
@@ -571,7 +572,8 @@ namespace Sandwich.Forms.Exchanges
         {
             try
             {
-                _navigationSemaphore?.Release();
+                if (_navigationSemaphore != null && _navigationSemaphore.CurrentCount == 0)
+                    _navigationSemaphore.Release();
             }
             catch (Exception ex)
             {
