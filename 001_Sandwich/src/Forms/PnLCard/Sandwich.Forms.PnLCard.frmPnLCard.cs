@@ -33,6 +33,7 @@ namespace Sandwich.Forms.PnLCard
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint, true);
             UpdateStyles();
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             ucPnlCard1.SetValues(position);
             // Wheel events are wired here rather than in the designer.
             pnlSelection.MouseWheel += PnlSelection_MouseWheel;

@@ -438,7 +438,7 @@ namespace Sandwich.PortfolioManager.Forms
                     return;
                 }
 
-                var form = new Sandwich.Forms.PnLCard.frmPnLCard(validTradeResult.DisplayPosition);
+                using var form = new Sandwich.Forms.PnLCard.frmPnLCard(validTradeResult.DisplayPosition);
                 form.ShowDialog();
                 form.BringToFront();
             }
