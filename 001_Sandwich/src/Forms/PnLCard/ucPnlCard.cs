@@ -137,7 +137,7 @@ namespace Sandwich.Forms.PnLCard
                 matrix.Matrix33 = alpha;
 
                 // Create an ImageAttributes object to apply the matrix to the image
-                ImageAttributes attributes = new ImageAttributes();
+                using ImageAttributes attributes = new ImageAttributes();
                 attributes.SetColorMatrix(matrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
                 // Draw the image onto the new bitmap with the new alpha value
@@ -280,7 +280,7 @@ namespace Sandwich.Forms.PnLCard
         {
             // The opacity follows the current theme on every paint, and the watermark is stretched
             // to the whole control.
-            var watermark = AdjustAlpha(_watermark,  UserSettings.Instance.SelectedTheme == Theme.Dark ? 0.1f : 0.3f);
+            using var watermark = AdjustAlpha(_watermark,  UserSettings.Instance.SelectedTheme == Theme.Dark ? 0.1f : 0.3f);
             e.Graphics.DrawImage(watermark, new Rectangle(0, 0, this.Width, this.Height));
         }
 
