@@ -154,9 +154,9 @@ namespace Sandwich.Forms.TaskManager.Insights
             // Null readings become 0 here, so they count towards MaxValue, MinValue and AvgValue:
             // {5, null, 7} gives a min of 0 and an average of 4.
             Values = values.Select(d => d.GetValueOrDefault()).ToList();
-            // Reads the caller's list, so the last reading must not be null, and an empty list
+            // Reads the converted list, so a null last reading counts as 0, and an empty list
             // throws.
-            LastValue = decimal.Round(values.Last().Value, 2); ;
+            LastValue = decimal.Round(Values.Last(), 2); ;
             MaxValue = decimal.Round(Values.Max(), 2);
             MinValue = decimal.Round(Values.Min(), 2);
             // Rounding happens after the average, using banker's rounding: {1, 2, 2} averages
