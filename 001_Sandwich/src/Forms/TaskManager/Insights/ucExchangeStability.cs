@@ -211,7 +211,7 @@ public partial class ucExchangeStability : UserControl {
 
                 // History snapshots without this exchange are skipped, not counted as 0. Each
                 // remaining point is 1 when PublicDataIsStable is true and 0 otherwise.
-                var sparkValues = _stabilityNanny.History.Where(x => x.LatestInfoPerExchange.ContainsKey(item.ExchangeName))
+                var sparkValues = _stabilityNanny.History.Where(x => x.LatestInfoPerExchange.TryGetValue(item.ExchangeName, out var info) && info != null)
                                                  .Select(x => x.LatestInfoPerExchange[item.ExchangeName].PublicDataIsStable
                                                                  ? 1m
                                                                  : 0m)
