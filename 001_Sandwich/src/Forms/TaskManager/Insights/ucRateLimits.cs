@@ -309,6 +309,12 @@ public partial class ucRateLimits : UserControl
         dgvRateLimitsCaution.Columns[2].DefaultCellStyle.Format = "HH:mm:ss";
 
 
+        dgvRateLimitsCaution.CellFormatting -= DgvRateLimits_CellFormatting;
+        dgvRateLimitsPrivate.CellFormatting -= DgvRateLimits_CellFormatting;
+        dgvRateLimitsShared.CellFormatting -= DgvRateLimits_CellFormatting;
+        dgvRateLimitsCaution.CellPainting -= dgv_CellPainting;
+        dgvRateLimitsPrivate.CellPainting -= dgv_CellPainting;
+        dgvRateLimitsShared.CellPainting -= dgv_CellPainting;
         dgvRateLimitsCaution.CellFormatting += DgvRateLimits_CellFormatting;
         dgvRateLimitsPrivate.CellFormatting += DgvRateLimits_CellFormatting;
         dgvRateLimitsShared.CellFormatting += DgvRateLimits_CellFormatting;
