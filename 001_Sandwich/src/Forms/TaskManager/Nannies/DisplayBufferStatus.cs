@@ -69,7 +69,7 @@ namespace Sandwich.Forms.TaskManager.Nannies
 
             if (this.DiscardWork != bufferStatus.DiscardWork)
             {
-                bufferStatus.DiscardWork = this.DiscardWork;
+                this.DiscardWork = bufferStatus.DiscardWork;
                 ChangeList.Add(nameof(DiscardWork));
             }
 
