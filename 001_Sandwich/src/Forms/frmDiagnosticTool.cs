@@ -65,7 +65,16 @@ namespace Sandwich.Forms
                     {
                         // Runs whether the diagnostic finished or threw, so the user can always
                         // accept.
-                        ucFooter.AcceptButtonEnabled = true;
+                        try
+                        {
+                            if (!IsDisposed && IsHandleCreated)
+                                BeginInvoke(new Action(() =>
+                                {
+                                    if (!ucFooter.IsDisposed)
+                                        ucFooter.AcceptButtonEnabled = true;
+                                }));
+                        }
+                        catch (Exception xx) { }
                     }
                 });
 
