@@ -339,6 +339,8 @@ public class GeneralAlgoChart : UserControl
         // This count is reset on every replot because AddAlgoDataPoint compares it against the cap
         // to decide when to thin the history again.
         _algoFeedbackSnapshotsCurrentlyPlotted = 0;
+        _unstableBands.Clear();
+        _lastStateOnline = true;
         var counter = 0;
         foreach (var feedback in algo.FeedbackSnapshotBases)
         {
@@ -760,12 +762,12 @@ Highcharts.charts[0].series.forEach(series => {
     public async Task SetChartAxisColour(Color color)
     {
         await WaitForLoad();
-        var js = $@"Highcharts.charts[0].update(yAxis: {{gridLineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(xAxis: {{gridLineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(yAxis: {{lineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(xAxis: {{lineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(yAxis: {{tickColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(xAxis: {{tickColor: '{color.HexCode()}'}});
+        var js = $@"Highcharts.charts[0].update({{yAxis: {{gridLineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{xAxis: {{gridLineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{yAxis: {{lineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{xAxis: {{lineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{yAxis: {{tickColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{xAxis: {{tickColor: '{color.HexCode()}'}}}});
 ";
         await RunJavascript(js);
     }
@@ -774,9 +776,9 @@ Highcharts.charts[0].series.forEach(series => {
     public async Task SetChartGeneralTextColour(Color color)
     {
         await WaitForLoad();
-        var js = $@"Highcharts.charts[0].update(legend: {{itemStyle: {{color: '{color.HexCode()}'}}}});
-            Highcharts.charts[0].update(yAxis: {{labels: {{style:{{'{color.HexCode()}'}}}}}});
-            Highcharts.charts[0].update(xAxis: {{labels: {{style:{{'{color.HexCode()}'}}}}}});
+        var js = $@"Highcharts.charts[0].update({{legend: {{itemStyle: {{color: '{color.HexCode()}'}}}}}});
+            Highcharts.charts[0].update({{yAxis: {{labels: {{style: {{color: '{color.HexCode()}'}}}}}}}});
+            Highcharts.charts[0].update({{xAxis: {{labels: {{style: {{color: '{color.HexCode()}'}}}}}}}});
 ";
         await RunJavascript(js);
     }
@@ -912,7 +914,7 @@ Highcharts.charts[0].series.forEach(series => {
         {
             var timeStamp = timeUtc.ToLocalTime().Subtract(DateTime.UnixEpoch);
             var seconds = timeStamp.TotalMilliseconds;
-            string js = $"Highcharts.charts[0].series[{_seriesIndex_Price}].addPoint([{seconds},{price}]);";
+            string js = FormattableString.Invariant($"Highcharts.charts[0].series[{_seriesIndex_Price}].addPoint([{seconds},{price}]);");
             await RunJavascript(js);
         }
         catch (Exception ex)
@@ -936,12 +938,18 @@ Highcharts.charts[0].series.forEach(series => {
             var timeStamp = newDataPoint.SnapshotDateTimeUTC.ToLocalTime().Subtract(DateTime.UnixEpoch);
             var seconds = timeStamp.TotalMilliseconds;
 
-            jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketTWAP}].addPoint([{seconds},{newDataPoint.FeedbackBase.MarketTWAP}]);");
-            jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketVWAP}].addPoint([{seconds},{newDataPoint.FeedbackBase.MarketVWAP}]);");
-            jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_ArrivalPrice}].addPoint([{seconds},{newDataPoint.FeedbackBase.ArrivalPrice}]);");
-            jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_AveragePrice}].addPoint([{seconds},{newDataPoint.FeedbackBase.AverageExecutionPrice}]);");
-            jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_SweepPrice}].addPoint([{seconds},{newDataPoint.FeedbackBase.SweepPriceAtAlgoStart}]);");
-            jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_PriceToSweepRemainder}].addPoint([{seconds},{newDataPoint.FeedbackBase.PriceToSweepRemainder}]);");
+            if (newDataPoint.FeedbackBase.MarketTWAP != null)
+                jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketTWAP}].addPoint([{seconds},{newDataPoint.FeedbackBase.MarketTWAP}]);");
+            if (newDataPoint.FeedbackBase.MarketVWAP != null)
+                jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketVWAP}].addPoint([{seconds},{newDataPoint.FeedbackBase.MarketVWAP}]);");
+            if (newDataPoint.FeedbackBase.ArrivalPrice != null)
+                jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_ArrivalPrice}].addPoint([{seconds},{newDataPoint.FeedbackBase.ArrivalPrice}]);");
+            if (newDataPoint.FeedbackBase.AverageExecutionPrice != null)
+                jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_AveragePrice}].addPoint([{seconds},{newDataPoint.FeedbackBase.AverageExecutionPrice}]);");
+            if (newDataPoint.FeedbackBase.SweepPriceAtAlgoStart != null)
+                jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_SweepPrice}].addPoint([{seconds},{newDataPoint.FeedbackBase.SweepPriceAtAlgoStart}]);");
+            if (newDataPoint.FeedbackBase.PriceToSweepRemainder != null)
+                jsList.Add($"Highcharts.charts[0].series[{_seriesIndex_PriceToSweepRemainder}].addPoint([{seconds},{newDataPoint.FeedbackBase.PriceToSweepRemainder}]);");
 
             // A limit point is added only when a limit price exists, which keeps this series
             // aligned with the history built in SetChartDataFromHistory.

@@ -766,6 +766,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                 if (factor < 1) factor = 1;
 
                 _algoFeedbackSnapshotsCurrentlyPlotted = 0;
+                _unstableBands.Clear();
+                _lastStateOnline = true;
                 int i = 0;
                 foreach (var algoFeedbackSnapshotBase in feedbacks)
                 {
@@ -1143,12 +1145,18 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                 var localTime = newDataPoint.FeedbackDateTimeUTC.ToLocalTime();
                 var endTime = localTime.Subtract(DateTime.UnixEpoch).TotalMilliseconds;
 
-                javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketTWAP}].addPoint([{endTime},{newDataPoint.MarketTWAP}]);");
-                javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketVWAP}].addPoint([{endTime},{newDataPoint.MarketVWAP}]);");
-                javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_ArrivalPrice}].addPoint([{endTime},{newDataPoint.ArrivalPrice}]);");
-                javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_AveragePrice}].addPoint([{endTime},{newDataPoint.AverageExecutionPrice}]);");
-                javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_SweepPrice}].addPoint([{endTime},{newDataPoint.SweepPriceAtAlgoStart}]);");
-                javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_PriceToSweepRemainder}].addPoint([{endTime},{newDataPoint.PriceToSweepRemainder}]);");
+                if (newDataPoint.MarketTWAP.HasValue)
+                    javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketTWAP}].addPoint([{endTime},{newDataPoint.MarketTWAP}]);");
+                if (newDataPoint.MarketVWAP.HasValue)
+                    javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_MarketVWAP}].addPoint([{endTime},{newDataPoint.MarketVWAP}]);");
+                if (newDataPoint.ArrivalPrice.HasValue)
+                    javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_ArrivalPrice}].addPoint([{endTime},{newDataPoint.ArrivalPrice}]);");
+                if (newDataPoint.AverageExecutionPrice.HasValue)
+                    javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_AveragePrice}].addPoint([{endTime},{newDataPoint.AverageExecutionPrice}]);");
+                if (newDataPoint.SweepPriceAtAlgoStart.HasValue)
+                    javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_SweepPrice}].addPoint([{endTime},{newDataPoint.SweepPriceAtAlgoStart}]);");
+                if (newDataPoint.PriceToSweepRemainder.HasValue)
+                    javascriptFunctions.Add($"Highcharts.charts[0].series[{_seriesIndex_PriceToSweepRemainder}].addPoint([{endTime},{newDataPoint.PriceToSweepRemainder}]);");
 
                 if (Sandwich.ServiceProviders.WinFormsServiceProvider.ExecutionAlgoHelper.TryGetLimitPrice(paramsBase, out var limitPriceNullable) && limitPriceNullable.HasValue)
                 {
