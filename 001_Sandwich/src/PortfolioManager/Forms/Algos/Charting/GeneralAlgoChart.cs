@@ -218,6 +218,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
             var end = DateTime.UtcNow;
             _chartLoadTimes.B_Cleanup = (end - start).TotalMilliseconds;
 
+            UnsubscribeFromAlgoFeeds();
             _algo = null; // Clear Algo reference in case someone does clear and no algo again
             if (!EnableCharting)
             {
@@ -1327,8 +1328,9 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
         private void UnsubscribeFromAlgoFeeds()
         {
             // If algo is null or loaded from cache there are no subs to unsubscribe to
-            if (_algo == null ||
-                _algo.WasLoadedFromCache())
+            var algo = _algo;
+            if (algo == null ||
+                algo.WasLoadedFromCache())
             {
                 return;
             }
@@ -1339,8 +1341,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
             {
                 try
                 {
-                    await _algo.SubscribeToInfoNotifications(SWSubscribeType.UnSubscribe, OnAlgoInfo);
-                    await _algo.SubscribeToFeedbackNotifications(SWSubscribeType.UnSubscribe, OnAlgoFeedback);
+                    await algo.SubscribeToInfoNotifications(SWSubscribeType.UnSubscribe, OnAlgoInfo);
+                    await algo.SubscribeToFeedbackNotifications(SWSubscribeType.UnSubscribe, OnAlgoFeedback);
                 }
                 catch (Exception)
                 {

@@ -128,12 +128,14 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 		}
 
 		/// <summary>
-		/// The current algo is always unbound first, so OnAlgoInfo and OnAlgoFeedback ignore events
-		/// until a new TWAP is bound. A null algo or disabled charting leaves the chart unbound.
+		/// The current algo is always unsubscribed and unbound first, so OnAlgoInfo and
+		/// OnAlgoFeedback ignore events until a new TWAP is bound. A null algo or disabled charting
+		/// leaves the chart unbound.
 		/// Without waitForInitialization the work runs unawaited.
 		/// </summary>
 		public async Task Initialize(ISessionAlgo algo, bool waitForInitialization = false)
 		{
+			UnsubscribeFromAlgoFeeds();
 			this._algo = null;
 
 			if (!EnableCharting)
@@ -299,9 +301,9 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 				// A key of 30 with a 10:00:00 start gives a point at 10:00:30.
 				DateTime dt = start.AddSeconds(x);
 				double xPointTime = dt.Subtract(DateTime.UnixEpoch).TotalMilliseconds;
-				jsResults.Add($"Highcharts.charts[0].series[{_seriesIndex_Target}].addPoint([{xPointTime}," + smartTWAPExpectations.Target[x].ToString() + "]);");
+				jsResults.Add(FormattableString.Invariant($"Highcharts.charts[0].series[{_seriesIndex_Target}].addPoint([{xPointTime},{smartTWAPExpectations.Target[x]}]);"));
 				// The band takes [x, low, high] points.
-				jsResults.Add($"Highcharts.charts[0].series[{_seriesIndex_TargetBand}].addPoint([{xPointTime}," + smartTWAPExpectations.Lower[x].ToString() + "," + smartTWAPExpectations.Upper[x].ToString() + "]);");
+				jsResults.Add(FormattableString.Invariant($"Highcharts.charts[0].series[{_seriesIndex_TargetBand}].addPoint([{xPointTime},{smartTWAPExpectations.Lower[x]},{smartTWAPExpectations.Upper[x]}]);"));
 			}
 
 			string jsString = String.Join(' ', jsResults.ToArray());
@@ -618,8 +620,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 
 				List<string> jsResults = new List<string>();
 				double pointTime = newDataPoint.FeedbackDateTimeUTC.ToLocalTime().Subtract(DateTime.UnixEpoch).TotalMilliseconds;
-				jsResults.Add($"Highcharts.charts[0].series[{_seriesIndex_Actual}].addPoint([{pointTime},{feedback.FilledVolumeAbs}]);");
-				jsResults.Add($"Highcharts.charts[0].series[{_seriesIndex_FilledPlusOpen}].addPoint([{pointTime},{feedback.FilledVolumeAbs + Math.Abs(feedback.UnfilledActiveVolume)}]);");
+				jsResults.Add(FormattableString.Invariant($"Highcharts.charts[0].series[{_seriesIndex_Actual}].addPoint([{pointTime},{feedback.FilledVolumeAbs}]);"));
+				jsResults.Add(FormattableString.Invariant($"Highcharts.charts[0].series[{_seriesIndex_FilledPlusOpen}].addPoint([{pointTime},{feedback.FilledVolumeAbs + Math.Abs(feedback.UnfilledActiveVolume)}]);"));
 
 				string jsString = String.Join(' ', jsResults.ToArray());
 
