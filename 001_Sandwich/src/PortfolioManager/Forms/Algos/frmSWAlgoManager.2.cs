@@ -72,7 +72,11 @@ public partial class frmSWAlgoManager : DockContent, IIconProvider
         // so this call does not wait for the selection to finish.
         if (InvokeRequired)
         {
-            Invoke(new Action(async () => await SelectNewInsight(e)));
+            Invoke(new Action(async () =>
+            {
+                try { await SelectNewInsight(e); }
+                catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error_UI(ex); }
+            }));
             return;
         }
         

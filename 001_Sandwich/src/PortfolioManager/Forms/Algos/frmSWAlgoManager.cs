@@ -108,9 +108,21 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             if (this.InvokeRequired)
             {
                 // An async lambda passed as Action returns at its first await, so this call
-                // returns before the selection on the UI thread has finished.
+                // returns before the selection on the UI thread has finished. Its failures are
+                // logged here, as nothing awaits it.
                 this.Invoke(new Action(async () => {
-                    await SelectNewInsight(e);
+                    try
+                    {
+                        await SelectNewInsight(e);
+                    }
+                    catch (Exception ex)
+                    {
+                        try
+                        {
+                            await ServiceProviders.WinFormsServiceProvider.Logger.Error_UI(ex, "SelectNewInsight");
+                        }
+                        catch (Exception) { }
+                    }
                 }));
                 return;
             }
