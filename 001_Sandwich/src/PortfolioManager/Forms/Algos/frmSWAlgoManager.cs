@@ -351,6 +351,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         {
             try
             {
+                _timerDetailCacheChecker.Stop();
+                _timerDetailCacheChecker.Dispose();
                 if (_domAlgosBufferId.HasValue)
                 {
                     // Stops display-list callbacks and the selection buffer from reaching a closed
