@@ -285,6 +285,10 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
