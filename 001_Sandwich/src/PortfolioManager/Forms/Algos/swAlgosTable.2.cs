@@ -1176,7 +1176,8 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 components.Dispose();
             }
 
-            DOM_Algos.Instance.DisplayListUpdated -= Instance_DisplayListUpdated;
+            if (_dom_algos != null)
+                _dom_algos.DisplayListUpdated -= Instance_DisplayListUpdated;
 
             BufferManager.Instance.DisposeOfBuffer(_algoBuffer);
 

@@ -1591,7 +1591,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 components.Dispose();
             }
 
-            DOM_Algos.Instance.UnSubscribeToAutomationReadyStateChanged(_algoBuffer.Id);
+            _dom_algos?.UnSubscribeToAutomationReadyStateChanged(_algoBuffer.Id);
 
             // The buffer is handed back to the BufferManager that created it.
             WinFormsServiceProvider.BufferManager.DisposeOfBuffer(_algoBuffer);
