@@ -753,7 +753,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
             // Button text comes from the shared helper so that what is shown matches what a click
             // runs.
-            return AlgoUIHelper.GetDisplayText(SharedDisplayAlgoUIHelper.GetButtonText(row.Row)); ;
+            return AlgoUIHelper.GetDisplayText(SharedDisplayAlgoUIHelper.GetButtonText(algo)); ;
         }
 
         /// <summary>
