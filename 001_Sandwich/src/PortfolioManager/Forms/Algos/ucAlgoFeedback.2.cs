@@ -267,6 +267,11 @@ public class ucAlgoFeedback : UserControl, IAlgoInsight
         // and only execute at ToList after the await.
         await Task.Run(async () =>
         {
+            if (_algo == null)
+            {
+                return;
+            }
+
             if (_showingLiveFeedback)
             {
                 logData = _algo.RecentAlgoLogs;
@@ -395,6 +400,7 @@ public class ucAlgoFeedback : UserControl, IAlgoInsight
 
         // Unsubscribing also runs when disposing is false, so the algo stops calling back into
         // this control.
+        ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         UnsubscribeFromAlgoEvents();
 
         base.Dispose(disposing);
