@@ -57,6 +57,8 @@ public partial class ucAlgoFeedback : UserControl, IAlgoInsight
         _showingLiveFeedback = true;
         
         btnShowFullLog.Visible = true;
+
+        await UnsubscribeFromAlgoFeedback();
         
         _algo = algo;
 
@@ -318,6 +320,7 @@ public partial class ucAlgoFeedback : UserControl, IAlgoInsight
     protected override void Dispose(bool disposing)
     {
         if (disposing && components != null) components.Dispose();
+        if (disposing) ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 
         // Unsubscribing is async, so it is started on the thread pool and Dispose does not wait
         // for it.
