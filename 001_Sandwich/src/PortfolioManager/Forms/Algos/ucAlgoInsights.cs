@@ -214,7 +214,15 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 var iAlgoInsight = uc as IAlgoInsight;
                 if (iAlgoInsight != null)
                 {
-                    await iAlgoInsight.SelectAlgo(_algo);
+                    var loadedAlgo = _algo;
+                    await iAlgoInsight.SelectAlgo(loadedAlgo);
+
+                    // An algo selected during the load is applied before the view is cached.
+                    while (loadedAlgo != _algo)
+                    {
+                        loadedAlgo = _algo;
+                        await iAlgoInsight.SelectAlgo(loadedAlgo);
+                    }
                 }
 
                 _insightViews.Add(view, uc);
