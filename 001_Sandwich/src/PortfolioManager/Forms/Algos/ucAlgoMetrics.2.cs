@@ -252,15 +252,23 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             List<AlgoDetailDisplayPair> duration = null;
             List<AlgoDetailDisplayPair> executionUpdate = null;
 
-            await Task.Run(() => {
-                prices = AlgoUIHelper.CreatePricesDiplayList(_algo);
-                performance = AlgoUIHelper.CreatePerformanceDisplayList(_algo);
-                fees = AlgoUIHelper.CreateExchangeFeesDisplayList(_algo);
-                participation = AlgoUIHelper.CreateParticipationDisplayList(_algo);
-                orders = AlgoUIHelper.CreateGroupedOrders(_algo);
-                duration = AlgoUIHelper.CreateDurationInfoDiplayList(_algo);
-                executionUpdate = AlgoUIHelper.CreateProgressUpdate(_algo);
-            });
+            try
+            {
+                await Task.Run(() => {
+                    prices = AlgoUIHelper.CreatePricesDiplayList(_algo);
+                    performance = AlgoUIHelper.CreatePerformanceDisplayList(_algo);
+                    fees = AlgoUIHelper.CreateExchangeFeesDisplayList(_algo);
+                    participation = AlgoUIHelper.CreateParticipationDisplayList(_algo);
+                    orders = AlgoUIHelper.CreateGroupedOrders(_algo);
+                    duration = AlgoUIHelper.CreateDurationInfoDiplayList(_algo);
+                    executionUpdate = AlgoUIHelper.CreateProgressUpdate(_algo);
+                });
+            }
+            catch (Exception ex)
+            {
+                Loggers.Instance?.LoggerSync?.Error_UI(ex, nameof(UpdateAlgoMetrics));
+                return;
+            }
 
             if (prices != null) { UpdatePricesTablePanel(tpnlPrices, prices); }
             if (orders != null) { UpdateTablePanel(tpnlOrders, orders); }
