@@ -155,16 +155,15 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
         private void SetUpAlgoFilter(IExecutionAlgo algo)
         {
+            // The account filter is set before the grid update in UpdateAlgoOrders is requested.
+            _algoAccountFilter.Value = algo?.ApiKeyUniqueId;
             UpdateAlgoOrders(algo);
-            // The account filter is set after the grid update in UpdateAlgoOrders has already been
-            // requested.
-            _algoAccountFilter.Value = algo.ApiKeyUniqueId;
         }
         private void UpdateAlgoOrders(IExecutionAlgo algo)
         {
             // Replaces the id list with the algo's current order ids and refreshes, so new orders
             // from the algo show up.
-            _algoOrderFilter.Value = algo.ExchangeOrderIds;
+            _algoOrderFilter.Value = (object?)algo?.ExchangeOrderIds ?? new List<string>();
             swAlgoDetailsOrders.DataGrid.ProcessUpdate(updateAll: true, updatePresentationBufferAfterFiltering: true, updateDisplayer: true);
         }
 
