@@ -268,13 +268,14 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+                UnsubscribeFromAlgoEvents();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
-
-                // Unsubscribing happens only when components is non-null, since it sits inside
-                // this check.
-                UnsubscribeFromAlgoEvents();
             }
             base.Dispose(disposing);
         }

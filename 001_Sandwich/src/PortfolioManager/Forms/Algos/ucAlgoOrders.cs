@@ -131,6 +131,10 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
             // Cached algos get no live deltas. The unsubscribe uses the same test, so it runs only
             // for algos that subscribed here.
+            if (_algo != null && !_algo.WasLoadedFromCache())
+            {
+                await _algo.SubscribeToOrderDeltaNotifications(SWSubscribeType.UnSubscribe, OnAlgoOrderDeltas);
+            }
             if (!algo.WasLoadedFromCache())
             {
                 await algo.SubscribeToOrderDeltaNotifications(SWSubscribeType.Subscribe, OnAlgoOrderDeltas);
@@ -280,11 +284,14 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+                UnsubscribeFromAlgoOrderDeltas();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
-
-                UnsubscribeFromAlgoOrderDeltas();
             }
             base.Dispose(disposing);
         }
