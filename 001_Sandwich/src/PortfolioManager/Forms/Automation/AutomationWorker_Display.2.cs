@@ -350,7 +350,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             }
             else if (_conditionDisplays.Count(x => x.Model is PriceOverTimeBasedConditionModelBase) == _conditionDisplays.Count)
             {
-                var priceConditions = _conditionDisplays.Select(x => x.Model).Cast<PriceOverTimeBasedConditionModelBase>().Select(x => x.Instrument.BaseCurrency).Distinct().ToList();
+                var priceConditions = _conditionDisplays.Select(x => x.Model).Cast<PriceOverTimeBasedConditionModelBase>().Where(x => x.Instrument != null).Select(x => x.Instrument.BaseCurrency).Distinct().ToList();
                 if (priceConditions.Count == 1)
                 {
                     var instrumentId = priceConditions[0];
