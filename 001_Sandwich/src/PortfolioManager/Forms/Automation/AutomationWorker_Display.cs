@@ -332,7 +332,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             }
             else if (_conditionDisplays.Count(x => x.ModelBase is PriceOverTimeBasedConditionModel) == _conditionDisplays.Count)
             {
-                var distinctBaseCurs = _conditionDisplays.Select(x => x.ModelBase).Cast<PriceOverTimeBasedConditionModel>().Select(x => x.Instrument.BaseCurrency).Distinct().ToList();
+                var distinctBaseCurs = _conditionDisplays.Select(x => x.ModelBase).Cast<PriceOverTimeBasedConditionModel>().Where(x => x.Instrument != null).Select(x => x.Instrument.BaseCurrency).Distinct().ToList();
                 // The coin image and currency name are shown only when every condition uses the
                 // same base currency.
                 if (distinctBaseCurs.Count == 1)
