@@ -283,7 +283,7 @@ public class GeneralConditionChart : UserControl
             updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_actionsFiredPlotLineColour.HexCode()}', width: 2, value: {timeStamp}}});");
             // The point has a null y value, so it only marks an x position on the series. The
             // visible marker is the plot line added above.
-            updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].addPoint([{timeStamp},{null}]);");
+            updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].addPoint([{timeStamp},null]);");
             var addAutomationRevisionsJS = string.Join(' ', updates.ToArray());
             await RunJavascript(addAutomationRevisionsJS);
         }
@@ -301,6 +301,7 @@ public class GeneralConditionChart : UserControl
             // writing into series that ClearChart is removing or rebuilding.
             if (isInitializing) { return; }
             var seriesId = await AddSeriesIfNotExists(e.ConditionWorker);
+            _seriesDataPointCount.TryAdd(seriesId, 0);
             //Resample the series from the history each time the size is exceeded
             _seriesDataPointCount[seriesId]++;  
             if (_seriesDataPointCount[seriesId] > _maxDataPointsPerSeries)
@@ -359,7 +360,7 @@ public class GeneralConditionChart : UserControl
         {
             var univTime = timeUtc.ToLocalTime();
             double timeStampJSTicksString = (univTime - DateTime.UnixEpoch).TotalMilliseconds;
-            var addDataJS = $"Highcharts.charts[0].series[{seriesId}].addPoint([{timeStampJSTicksString},{point}]);";
+            var addDataJS = $"Highcharts.charts[0].series[{seriesId}].addPoint([{JsonConvert.SerializeObject(timeStampJSTicksString)},{JsonConvert.SerializeObject(point)}]);";
             await RunJavascript(addDataJS);
         }
         catch (Exception ex)
@@ -468,17 +469,23 @@ public class GeneralConditionChart : UserControl
         updates.Add(@$"Highcharts.charts[0].xAxis[0].removePlotBand();");
 
         //Add all of the belsow
+        List<List<object?>> actionsFiredSeriesData = new();
         foreach (var actionWorker in _automationWorker?.GetActionWorkers())
         {
-            List<List<object?>> actionsFiredSeriesData = new();
             foreach (var runResult in actionWorker.ActionModel.ActionResults)
             {
                 var univTime = runResult.ResultCreated.ToLocalTime();
                 double timeStampJSTicksString = (univTime - DateTime.UnixEpoch).TotalMilliseconds;
                 actionsFiredSeriesData.Add(new List<object?>() { timeStampJSTicksString, null });
                 updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_actionsFiredPlotLineColour.HexCode()}', width: 2, value: {timeStampJSTicksString}}});");
-                updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].setData({JsonConvert.SerializeObject(actionsFiredSeriesData)});");
             }
+        }
+        updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].setData({JsonConvert.SerializeObject(actionsFiredSeriesData)});");
+
+        foreach (var historyItem in _automationWorker.AutomationModel.HistoricalRevisions)
+        {
+            double timeStampJSTicksString = (historyItem.Key.ToLocalTime() - DateTime.UnixEpoch).TotalMilliseconds;
+            updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_revisionChangedPlotLineColour.HexCode()}', width: 2, value: {timeStampJSTicksString}}});");
         }
 
         updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].update({{color: '{_actionsFiredPlotLineColour.HexCode()}'}});");
@@ -500,17 +507,22 @@ public class GeneralConditionChart : UserControl
 
         foreach (var actionWorker in _automationWorker?.GetActionWorkers())
         {
-
-            List<List<object?>> actionsFiredSeriesData = new();
             foreach (var runResult in actionWorker.ActionModel.ActionResults)
             {
-                var univTime = runResult.ResultCreated.ToLocalTime();
-                double timeStampJSTicksString = (univTime - DateTime.UnixEpoch).TotalMilliseconds;
-                actionsFiredSeriesData.Add(new List<object?>() { timeStampJSTicksString, null });
-                updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_revisionChangedPlotLineColour.HexCode()}', width: 2, value: {timeStampJSTicksString}}});");
-                updates.Add($"Highcharts.charts[0].series[{_automationRevisionsIndex}].setData({JsonConvert.SerializeObject(actionsFiredSeriesData)});");
+                double timeStampJSTicksString = (runResult.ResultCreated.ToLocalTime() - DateTime.UnixEpoch).TotalMilliseconds;
+                updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_actionsFiredPlotLineColour.HexCode()}', width: 2, value: {timeStampJSTicksString}}});");
             }
         }
+
+        List<List<object?>> actionsFiredSeriesData = new();
+        foreach (var historyItem in _automationWorker.AutomationModel.HistoricalRevisions)
+        {
+            var univTime = historyItem.Key.ToLocalTime();
+            double timeStampJSTicksString = (univTime - DateTime.UnixEpoch).TotalMilliseconds;
+            actionsFiredSeriesData.Add(new List<object?>() { timeStampJSTicksString, null });
+            updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_revisionChangedPlotLineColour.HexCode()}', width: 2, value: {timeStampJSTicksString}}});");
+        }
+        updates.Add($"Highcharts.charts[0].series[{_automationRevisionsIndex}].setData({JsonConvert.SerializeObject(actionsFiredSeriesData)});");
 
         updates.Add($"Highcharts.charts[0].series[{_automationRevisionsIndex}].update({{color: '{_revisionChangedPlotLineColour.HexCode()}'}});");
         string setColorJS = string.Join(' ', updates.ToArray());
@@ -532,12 +544,12 @@ public class GeneralConditionChart : UserControl
     public async Task SetChartAxisColour(Color color)
     {
         await WaitForLoad();
-        string updatesJS = @$"Highcharts.charts[0].update(yAxis: {{gridLineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(xAxis: {{gridLineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(yAxis: {{lineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(xAxis: {{lineColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(yAxis: {{tickColor: '{color.HexCode()}'}});
-            Highcharts.charts[0].update(xAxis: {{tickColor: '{color.HexCode()}'}});
+        string updatesJS = @$"Highcharts.charts[0].update({{yAxis: {{gridLineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{xAxis: {{gridLineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{yAxis: {{lineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{xAxis: {{lineColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{yAxis: {{tickColor: '{color.HexCode()}'}}}});
+            Highcharts.charts[0].update({{xAxis: {{tickColor: '{color.HexCode()}'}}}});
 ";
         await RunJavascript(updatesJS);
     }
@@ -545,9 +557,9 @@ public class GeneralConditionChart : UserControl
     public async Task SetChartGeneralTextColour(Color color)
     {
         await WaitForLoad();
-        string updatesJS = @$"Highcharts.charts[0].update(legend: {{itemStyle: {{color: '{color.HexCode()}'}}}});
-            Highcharts.charts[0].update(yAxis: {{labels: {{style:{{'{color.HexCode()}'}}}}}});
-            Highcharts.charts[0].update(xAxis: {{labels: {{style:{{'{color.HexCode()}'}}}}}});
+        string updatesJS = @$"Highcharts.charts[0].update({{legend: {{itemStyle: {{color: '{color.HexCode()}'}}}}}});
+            Highcharts.charts[0].update({{yAxis: {{labels: {{style:{{color: '{color.HexCode()}'}}}}}}}});
+            Highcharts.charts[0].update({{xAxis: {{labels: {{style:{{color: '{color.HexCode()}'}}}}}}}});
 ";
         await RunJavascript(updatesJS);
     }
