@@ -377,6 +377,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation.Charting
                 if (isInitializing) { return; }
 
                 int seriesId = await AddSeriesIfNotExists(snapShotAddedArgs.ConditionWorker);
+                _seriesDataPointCount.TryAdd(seriesId, 0);
 
                 var count = ++_seriesDataPointCount[seriesId];
                 // Once a series grows past the cap, every series is rebuilt from history and
@@ -541,16 +542,22 @@ namespace Sandwich.PortfolioManager.Forms.Automation.Charting
             var updates = new List<string>();
             updates.Add("Highcharts.charts[0].xAxis[0].removePlotBand();");
 
+            var revisionSeriesData = new List<List<object?>>();
             foreach (var action in _automationWorker?.GetActionWorkers())
             {
-                var revisionSeriesData = new List<List<object?>>();
                 foreach (var actionResult in action.ActionModel.ActionResults)
                 {
                     var timestamp = actionResult.ResultCreated.ToLocalTime().Subtract(DateTime.UnixEpoch).TotalMilliseconds;
                     revisionSeriesData.Add(new List<object?>() { timestamp, null });
                     updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_actionsFiredPlotLineColour.HexCode()}', width: 2, value: {timestamp}}});");
-                    updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].setData({JsonConvert.SerializeObject(revisionSeriesData)});");
                 }
+            }
+            updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].setData({JsonConvert.SerializeObject(revisionSeriesData)});");
+
+            foreach (var revision in _automationWorker.AutomationModel.HistoricalRevisions)
+            {
+                var timestamp = revision.Key.ToLocalTime().Subtract(DateTime.UnixEpoch).TotalMilliseconds;
+                updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_revisionChangedPlotLineColour.HexCode()}', width: 2, value: {timestamp}}});");
             }
 
             updates.Add($"Highcharts.charts[0].series[{_actionsFiredSeriesIndex}].update({{color: '{_actionsFiredPlotLineColour.HexCode()}'}});");
@@ -575,15 +582,21 @@ namespace Sandwich.PortfolioManager.Forms.Automation.Charting
 
             foreach (var action in _automationWorker?.GetActionWorkers())
             {
-                var revisionSeriesData = new List<List<object?>>();
                 foreach (var actionResult in action.ActionModel.ActionResults)
                 {
                     var timestamp = actionResult.ResultCreated.ToLocalTime().Subtract(DateTime.UnixEpoch).TotalMilliseconds;
-                    revisionSeriesData.Add(new List<object?>() { timestamp, null });
-                    updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_revisionChangedPlotLineColour.HexCode()}', width: 2, value: {timestamp}}});");
-                    updates.Add($"Highcharts.charts[0].series[{_automationRevisionsIndex}].setData({JsonConvert.SerializeObject(revisionSeriesData)});");
+                    updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_actionsFiredPlotLineColour.HexCode()}', width: 2, value: {timestamp}}});");
                 }
             }
+
+            var revisionSeriesData = new List<List<object?>>();
+            foreach (var revision in _automationWorker.AutomationModel.HistoricalRevisions)
+            {
+                var timestamp = revision.Key.ToLocalTime().Subtract(DateTime.UnixEpoch).TotalMilliseconds;
+                revisionSeriesData.Add(new List<object?>() { timestamp, null });
+                updates.Add($"Highcharts.charts[0].xAxis[0].addPlotLine({{color: '{_revisionChangedPlotLineColour.HexCode()}', width: 2, value: {timestamp}}});");
+            }
+            updates.Add($"Highcharts.charts[0].series[{_automationRevisionsIndex}].setData({JsonConvert.SerializeObject(revisionSeriesData)});");
 
             updates.Add($"Highcharts.charts[0].series[{_automationRevisionsIndex}].update({{color: '{_revisionChangedPlotLineColour.HexCode()}'}});");
 
@@ -633,7 +646,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation.Charting
             try
             {
                 var timestamp = timeUtc.ToLocalTime().Subtract(DateTime.UnixEpoch).TotalMilliseconds;
-                var addPoint = $"Highcharts.charts[0].series[{seriesId}].addPoint([{timestamp},{point}]);";
+                var addPoint = $"Highcharts.charts[0].series[{seriesId}].addPoint({JsonConvert.SerializeObject(new List<object?>() { timestamp, point })});";
                 await RunJavascript(addPoint);
             }
             catch (Exception ex)
