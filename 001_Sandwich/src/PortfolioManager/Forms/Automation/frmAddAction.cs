@@ -1379,6 +1379,10 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             base.Dispose(disposing);
         }
 
