@@ -64,7 +64,10 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 // Awaiting yields first, so the initial Price view is built after the Load handler
                 // has returned, back on the UI thread.
                 await Task.Delay(50);
-                SwitchView(ConditionType.Price);
+                if (_selectedConditionType == ConditionType.None)
+                {
+                    SwitchView(ConditionType.Price);
+                }
             }
             catch (Exception ex)
             {
