@@ -53,10 +53,13 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             try
             {
-                // Awaiting yields first, so the Load handler returns and the price panel is built
-                // about 50 ms later.
+                // Awaiting yields first, so the Load handler returns and, if no panel was chosen
+                // by then, the price panel is built about 50 ms later.
                 await Task.Delay(50);
-                this.SwitchView(ConditionType.Price);
+                if (this._selectedConditionType == ConditionType.None)
+                {
+                    this.SwitchView(ConditionType.Price);
+                }
             }
             catch (Exception ex)
             {
