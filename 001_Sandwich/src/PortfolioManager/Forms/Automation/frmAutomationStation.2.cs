@@ -283,8 +283,8 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                             _workers.Remove(id);
                             _displayWorkerModels.Remove(displayWorker);
 
-                            // Unsubscribing happens only for removed rows. Rows still shown when
-                            // the form is disposed keep their per-worker subscriptions.
+                            // Removed rows are unsubscribed here. Rows still shown when the form
+                            // is disposed are unsubscribed in Dispose.
                             if (displayWorker.Worker != null && displayWorker.AutomationWorkerSnapshotAddedBufferGuid.HasValue) displayWorker.Worker.UnSubscribeToAutomationSnapshotAdded(displayWorker.AutomationWorkerSnapshotAddedBufferGuid.Value);
                             if (displayWorker.Worker != null && displayWorker.StartingAutomationActionstBufferGuid.HasValue) displayWorker.Worker.UnSubscribeToStartingAutomationActions(displayWorker.StartingAutomationActionstBufferGuid.Value);
                         }
@@ -1048,6 +1048,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             try
             {
+                miRemove.Enabled = true;
                 if (dgvAutomationStation.SelectedRows.Count != 1)
                 {
                     miDetail.Enabled = false;
@@ -1231,6 +1232,12 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 {
                     _manager.UnSubscribeToAutomationConditionsMetStateChanged(_automationManagerConditionsMetStateChangedBufferGuid.Value);
                 }
+            }
+
+            foreach (AutomationWorker_Display displayWorker in _workers.Values)
+            {
+                if (displayWorker.Worker != null && displayWorker.AutomationWorkerSnapshotAddedBufferGuid.HasValue) displayWorker.Worker.UnSubscribeToAutomationSnapshotAdded(displayWorker.AutomationWorkerSnapshotAddedBufferGuid.Value);
+                if (displayWorker.Worker != null && displayWorker.StartingAutomationActionstBufferGuid.HasValue) displayWorker.Worker.UnSubscribeToStartingAutomationActions(displayWorker.StartingAutomationActionstBufferGuid.Value);
             }
 
             if (disposing && (components != null))
