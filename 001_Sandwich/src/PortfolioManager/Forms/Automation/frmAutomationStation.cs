@@ -1306,6 +1306,10 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         }
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             dgvAutomationStation.ColumnWidthChanged -= DgvAutomationStation_ColumnWidthChanged;
             // Counterpart of the FirstObserverAdded call in the constructor.
             WinFormsServiceProvider.SubWay.SubscribeToSWExchangeLoadProgress(SWSubscribeType.UnSubscribe, Instance_OnSwExchangeLoadChanged);
@@ -1323,6 +1327,19 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                 if (_automationManagerConditionsMetStateChangedBufferGuid != null)
                 {
                     _manager.UnSubscribeToAutomationConditionsMetStateChanged(_automationManagerConditionsMetStateChangedBufferGuid.Value);
+                }
+            }
+
+            // Per-row worker subscriptions are removed using the guids stored on each node.
+            foreach (var node in _workers.Values)
+            {
+                if (node.Worker != null && node.AutomationWorkerSnapshotAddedBufferGuid != null)
+                {
+                    node.Worker.UnSubscribeToAutomationSnapshotAdded(node.AutomationWorkerSnapshotAddedBufferGuid.Value);
+                }
+                if (node.Worker != null && node.StartingAutomationActionstBufferGuid != null)
+                {
+                    node.Worker.UnSubscribeToStartingAutomationActions(node.StartingAutomationActionstBufferGuid.Value);
                 }
             }
 
@@ -1569,6 +1586,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         {
             try
             {
+                miRemove.Enabled = true;
                 // Item enablement depends on the single selected row. Anything other than exactly
                 // one row disables the per-automation items.
                 if (dgvAutomationStation.SelectedRows.Count != 1)
