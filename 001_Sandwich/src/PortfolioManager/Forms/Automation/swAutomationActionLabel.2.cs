@@ -435,9 +435,9 @@ public class swAutomationActionLabel : swAutomationLabel<AutomationAction_Displa
             _actionDisplay.Worker.UnSubscribeToRunActionResultChange(_runActionResultChangeBufferGuid.Value);
         }
 
-        if (_readyStateChangedBufferGuid != null && _actionDisplay != null)
+        if (_readyStateChangedBufferGuid != null && _actionDisplay?.Worker is BaseActionWorker baseActionWorker)
         {
-            _actionDisplay.Worker.UnSubscribeToRunActionResultChange(_readyStateChangedBufferGuid.Value);
+            baseActionWorker.UnSubscribeToAutomationActionReadyStateChanged(_readyStateChangedBufferGuid.Value);
         }
     }
 }
