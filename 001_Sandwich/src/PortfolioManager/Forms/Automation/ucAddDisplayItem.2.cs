@@ -41,6 +41,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         public int? MaxItems { get; set; }
 
         private Dictionary<Guid, swAutomationLabel> _labels = new();
+        private readonly List<swAutomationLabel> _labelOrder = new();
         private bool _enabled = true;
 
         public ucAddDisplayItem()
@@ -56,7 +57,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
         public List<object> GetItems()
         {
-            return _labels.Values.Select(x => x.DataObject).ToList();
+            return _labelOrder.Select(x => x.DataObject).ToList();
         }
 
         private void SetTheme()
@@ -140,6 +141,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             }
 
             _labels.Add(lbl.LabelGuid, lbl);
+            _labelOrder.Add(lbl);
             lbl.EditMode = _enabled;
             lbl.Parent = tableLayoutPanel1;
             lbl.EditItem += Lbl_EditItem;
@@ -164,6 +166,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             tableLayoutPanel1.RowStyles.RemoveAt(tableLayoutPanel1.RowCount - 1);
             tableLayoutPanel1.RowCount--;
             _labels.Remove(lbl.LabelGuid);
+            _labelOrder.Remove(lbl);
 
             SetLabelPositions();
             UpdateAddLabelText();
@@ -178,7 +181,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         private void SetLabelPositions()
         {
             var i = 0;
-            foreach (var lbl in _labels.Values)
+            foreach (var lbl in _labelOrder)
             {
                 tableLayoutPanel1.SetCellPosition(lbl, new TableLayoutPanelCellPosition(0, i));
                 i += 2;

@@ -13,6 +13,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
     public partial class ucAddDisplayItem : UserControl
     {
         private Dictionary<Guid, swAutomationLabel> _labels = new Dictionary<Guid, swAutomationLabel>();
+        private readonly List<swAutomationLabel> _labelOrder = new List<swAutomationLabel>();
 
         public event EventHandler AddClicked;
         public event EventHandler<EditItemEventArgs> EditClicked;
@@ -52,7 +53,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
         public List<object> GetItems()
         {
-            return _labels.Values.Select(x => x.DataObject).ToList();
+            return _labelOrder.Select(x => x.DataObject).ToList();
         }
 
         public Dictionary<Guid, AutomationAction_Display> GetActions()
@@ -195,6 +196,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             }
 
             this._labels.Add(lbl.LabelGuid, lbl);
+            this._labelOrder.Add(lbl);
             // New labels take on the current Enabled state.
             lbl.EditMode = this._enabled;
             lbl.Parent = this.tableLayoutPanel1;
@@ -249,6 +251,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             this.tableLayoutPanel1.RowStyles.RemoveAt(this.tableLayoutPanel1.RowCount - 1);
             this.tableLayoutPanel1.RowCount--;
             this._labels.Remove(lbl.LabelGuid);
+            this._labelOrder.Remove(lbl);
             this.SetLabelPositions();
             this.UpdateAddLabelText();
             this.ItemsUpdated?.Invoke(this, EventArgs.Empty);
@@ -259,13 +262,13 @@ namespace Sandwich.PortfolioManager.Forms.Automation
         private void SetLabelPositions()
         {
             var i = 0;
-            foreach (var lbl in this._labels.Values)
+            foreach (var lbl in this._labelOrder)
             {
                 this.tableLayoutPanel1.SetCellPosition(lbl, new TableLayoutPanelCellPosition(0, i));
                 i += 2;
             }
             // With n labels this is row 2n-1, an Absolute 20 row; e.g. 2 labels sit in rows 0 and
-            // 2 and the link in row 3. Display order follows the enumeration order of _labels.
+            // 2 and the link in row 3. Display order is the order the labels were added in.
             this.tableLayoutPanel1.SetCellPosition(this.lblAddItem, new TableLayoutPanelCellPosition(0, i - 1));
             this.tableLayoutPanel1.Invalidate();
         }
