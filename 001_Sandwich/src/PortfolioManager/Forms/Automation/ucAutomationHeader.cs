@@ -71,6 +71,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             InitializeComponent();
             SetTheme();
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            this.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         }
 
         private void SetTheme()
