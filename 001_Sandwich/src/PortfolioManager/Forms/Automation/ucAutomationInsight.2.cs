@@ -263,9 +263,10 @@ namespace Sandwich.PortfolioManager.Forms.Automation
 
         protected override void Dispose(bool disposing)
         {
-            // The buffer is released and the handler detached whether or not disposing is true.
+            // The buffer is released and the handlers detached whether or not disposing is true.
             BufferManager.Instance.DisposeOfBuffer(_changeBuffer);
             if (_displayWorker != null) { _displayWorker.PropertyChanged -= _displayWorker_PropertyChanged; }
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             if (disposing && components != null)
             {
                 components.Dispose();
