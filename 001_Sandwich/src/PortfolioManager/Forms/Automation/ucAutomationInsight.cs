@@ -326,6 +326,7 @@
             // Errors here are swallowed so the components and base disposal still run.
             try
             {
+                ThemeColors.ThemeChanged -= this.ThemeColors_ThemeChanged;
                 WinFormsServiceProvider.BufferManager.DisposeOfBuffer(this._changeBuffer);
                 if(this._displayWorker != null)
                 {
