@@ -23,6 +23,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             SetDateTime(_selectedDate);
 
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             SetColors();
             txtTime.Font = _font;
             dtpDate.Font = _font;
