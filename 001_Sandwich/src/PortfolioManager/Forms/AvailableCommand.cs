@@ -39,14 +39,16 @@ namespace Sandwich.PortfolioManager.Forms
             }
 
             CliInstrument inst = null;
-            if (cmd.Length < 2 || !CliDataProvider.Instance.TryFindInstrument(_outputWindow.SelectedAccount, cmd[1], out inst))
+            if (cmd.Length < 2)
             {
-                // With no argument, or when the argument is not found as an instrument on the
-                // selected account, the selected instrument is used instead.
+                // With no argument, the selected instrument is used.
                 inst = _outputWindow.SelectedInstrument;                
             }
-            else
+            else if (!CliDataProvider.Instance.TryFindInstrument(_outputWindow.SelectedAccount, cmd[1], out inst))
             {
+                // When the argument is not found as an instrument on the selected account, the
+                // selected instrument is used unless the argument matches a row ID.
+                inst = _outputWindow.SelectedInstrument;
                 // try to find by rowID - assume the intrument is in the list most recently printed
                 if (TableHelper.OutputsByType.ContainsKey(typeof(CliInstrument)))
                 {
