@@ -49,6 +49,7 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
         private decimal _cummulativePriceVolumeTotal = 0;
         private decimal _cummulativeVolumeBuy = 0;
         private decimal _cummulativeVolumeSell = 0;
+        private readonly object _syncRoot = new object();
 
         public DOMVolumeHelper()
         {
@@ -80,7 +81,8 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
             }
             finally
             {
-                _tradesTimer?.Change(_tradesTimerTick, -1);
+                lock (_syncRoot)
+                    _tradesTimer?.Change(_tradesTimerTick, -1);
             }
         }
 
@@ -111,13 +113,13 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
             if (trade.BuySell == BuySell.Buy)
             {
                 this.LastBuyPrice = trade.Price;
-                _cummulativeVolumeBuy += volume;
+                lock (_syncRoot) _cummulativeVolumeBuy += volume;
 
             }
             else if (trade.BuySell == BuySell.Sell)
             {
                 this.LastSellPrice = trade.Price;
-                _cummulativeVolumeSell += volume;
+                lock (_syncRoot) _cummulativeVolumeSell += volume;
             }
 
             // High and Low are not rolled back when trades expire. Only Clear resets them.
@@ -128,7 +130,7 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
                 Low = trade.Price;
 
             decimal volumeValue = volume * trade.Price;
-            _cummulativePriceVolumeTotal += volumeValue;
+            lock (_syncRoot) _cummulativePriceVolumeTotal += volumeValue;
         }
 
         /// <summary>
@@ -147,15 +149,15 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
             decimal volume = Math.Abs(trade.Volume);
             if (trade.BuySell == BuySell.Buy)
             {
-                _cummulativeVolumeBuy -= volume;
+                lock (_syncRoot) _cummulativeVolumeBuy -= volume;
             }
             else if (trade.BuySell == BuySell.Sell)
             {
-                _cummulativeVolumeSell -= volume;
+                lock (_syncRoot) _cummulativeVolumeSell -= volume;
             }
 
             decimal volumeValue = volume * trade.Price;
-            _cummulativePriceVolumeTotal -= volumeValue;
+            lock (_syncRoot) _cummulativePriceVolumeTotal -= volumeValue;
         }
 
         public void Clear()
@@ -181,7 +183,11 @@ namespace Sandwich.PortfolioManager.Forms.DOMTrader
 
         public void Dispose()
         {
-            _tradesTimer.Dispose();
+            lock (_syncRoot)
+            {
+                _tradesTimer?.Dispose();
+                _tradesTimer = null;
+            }
         }
     }
 }
