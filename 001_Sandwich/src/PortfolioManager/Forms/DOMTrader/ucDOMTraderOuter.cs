@@ -810,7 +810,9 @@ public class ucDOMTraderOuter : UserControl
             WinFormsServiceProvider.SWFunnel.SubscribeToOrders(SWSubscribeType.UnSubscribe, OnOrders);
             WinFormsServiceProvider.SWFunnel.SubscribeToBalances(SWSubscribeType.UnSubscribe, OnBalances);
 
-            _tradeHelper = null;
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+
+            var returnHelperTask = ReturnHelper();
 
             WinFormsServiceProvider.BufferManager.DisposeOfBuffer(_ordersBuffer);
             WinFormsServiceProvider.BufferManager.DisposeOfBuffer(_positionsBuffer);
@@ -822,6 +824,8 @@ public class ucDOMTraderOuter : UserControl
             }
 
             base.Dispose(disposing);
+
+            await returnHelperTask;
         }
         catch (Exception ex)
         {

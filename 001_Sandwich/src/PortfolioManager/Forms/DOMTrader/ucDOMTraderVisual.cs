@@ -2033,6 +2033,10 @@ public class ucDOMTraderVisual:UserControl
     /// </summary>
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+        }
         try
         {
             WinFormsServiceProvider.BufferManager.DisposeOfBuffer(_domTraderSnapshotBuffer);
