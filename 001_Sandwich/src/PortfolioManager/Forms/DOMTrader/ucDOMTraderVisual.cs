@@ -56,6 +56,8 @@ public class ucDOMTraderVisual:UserControl
 
     private PrivateFontCollection _fontCollection = new();
 
+    private IntPtr _fontData = IntPtr.Zero;
+
     /// <summary>
     /// A new Font is created on every access. The named fallback is used when no embedded family
     /// was loaded.
@@ -218,7 +220,7 @@ public class ucDOMTraderVisual:UserControl
             var fontData = Marshal.AllocCoTaskMem(buffer.Length);
             Marshal.Copy(buffer, 0, fontData, buffer.Length);
             _fontCollection.AddMemoryFont(fontData, buffer.Length);
-            Marshal.FreeCoTaskMem(fontData);
+            _fontData = fontData;
         }
         
         #endregion
@@ -2044,6 +2046,13 @@ public class ucDOMTraderVisual:UserControl
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing && _fontData != IntPtr.Zero)
+            {
+                _fontCollection.Dispose();
+                Marshal.FreeCoTaskMem(_fontData);
+                _fontData = IntPtr.Zero;
             }
 
             base.Dispose(disposing);
