@@ -42,6 +42,7 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
 
     private Dictionary<int, DisplayBalance> _displayBalances = new();
     private bool _simInitialised = false;
+    private readonly SemaphoreSlim _balancesLock = new SemaphoreSlim(1);
 
     private List<SWBalanceDTO> _balances;
     private readonly List<List<SWBalanceDTO>> _precalculatedBalancesList = new();
@@ -66,14 +67,22 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
                 await UpdateBalances(balanceDeltas.AddedOrUpdated);
             if (balanceDeltas.Deleted.Count > 0)
             {
-                foreach (SWBalanceDTO balance in balanceDeltas.Deleted)
+                await _balancesLock.WaitAsync();
+                try
                 {
-                    if(_displayBalances.ContainsKey(balance.UniqueId))
-                        _displayBalances.Remove(balance.UniqueId);
+                    foreach (SWBalanceDTO balance in balanceDeltas.Deleted)
+                    {
+                        if(_displayBalances.ContainsKey(balance.UniqueId))
+                            _displayBalances.Remove(balance.UniqueId);
+                    }
+                    // The display list is rebuilt from the dictionary after removals, so deleted rows
+                    // disappear from the grid.
+                    SetDisplayList(_displayBalances.Values.ToList());
                 }
-                // The display list is rebuilt from the dictionary after removals, so deleted rows
-                // disappear from the grid.
-                SetDisplayList(_displayBalances.Values.ToList());
+                finally
+                {
+                    _balancesLock.Release();
+                }
                 await RaiseDisplayListUpdated(this);
             }
 
@@ -91,6 +100,7 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
 
     private async Task UpdateBalances(List<SWBalanceDTO> newBalances)
     {
+        await _balancesLock.WaitAsync();
         try
         {
             foreach (var balance in newBalances)
@@ -130,6 +140,10 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
         catch (Exception e)
         {
             await WinFormsServiceProvider.SWFunnel.AppFeedback(e.Message, LoggerLevel.Error);
+        }
+        finally
+        {
+            _balancesLock.Release();
         }
     }
 
@@ -191,6 +205,7 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
     }
 
     private bool _isSimulationRunning = false;
+    private int _simulationGeneration;
     public bool IsSimulating => _isSimulationRunning;
 
     public void ToggleSimulationState()
@@ -198,6 +213,7 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
         // The loop checks this flag on every pass, so turning it off stops the loop after the
         // current update and delay.
         _isSimulationRunning = !_isSimulationRunning;
+        _simulationGeneration++;
         if (_isSimulationRunning)
         {
             RunSimulationLoop();
@@ -206,10 +222,11 @@ public class DOM_Balances : DisplayObjectManager<DisplayBalance>
 
     private void RunSimulationLoop()
     {
+        var generation = _simulationGeneration;
         Task.Run(async () =>
         {
             var index = 0;
-            while (_isSimulationRunning)
+            while (_isSimulationRunning && generation == _simulationGeneration)
             {
                 // The index advances before use and wraps to 0 at Count.
                 index++;
