@@ -173,7 +173,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
 
         /// <summary>
         /// Example: values from -3 to 12.4 give maxAbs 12.4 and margin 0.62, so floor and ceiling
-        /// give ±14, which RoundToNiceNumber turns into ±10. Any nonzero value yields at least ±1.
+        /// give ±14, which RoundToNiceNumber turns into ±20. Any nonzero value yields at least ±1.
         /// </summary>
         private (decimal minY, decimal maxY) GetSymmetricalNiceYAxisRange(decimal minY, decimal maxY)
         {
@@ -196,14 +196,14 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.Bots
 
         private decimal RoundToNiceNumber(decimal value)
         {
-            // Keeps one significant digit: 14 becomes 10 and 260 becomes 300. Math.Round sends
-            // midpoints to even, so 25 becomes 20.
+            // Keeps one significant digit, rounding away from zero so the range never shrinks:
+            // 14 becomes 20, 260 becomes 300 and 25 becomes 30.
             double rangeExp = Math.Floor(Math.Log10((double)Math.Abs(value)));
             decimal roundTo = (decimal)Math.Pow(10, rangeExp);
             // Zero has no magnitude: Log10 gives negative infinity, Pow gives 0, and the value
             // comes back unchanged.
             if (roundTo == 0) return value;
-            return Math.Round(value / roundTo) * roundTo;
+            return Math.Sign(value) * Math.Ceiling(Math.Abs(value) / roundTo) * roundTo;
         }
 
 
