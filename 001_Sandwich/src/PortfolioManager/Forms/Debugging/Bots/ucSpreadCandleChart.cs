@@ -139,10 +139,10 @@ public partial class ucSpreadCandleChart : UserControl
         }
 
 
-        var offerFinancialPoints = spreadBidCandles.Select(x => new FinancialPoint(x.StartDateTimeUTC, (double?)x.High, (double?)x.Open, (double?)x.Close, (double?)x.Low)).ToList();
+        var offerFinancialPoints = spreadOfferCandles.Select(x => new FinancialPoint(x.StartDateTimeUTC, (double?)x.High, (double?)x.Open, (double?)x.Close, (double?)x.Low)).ToList();
         offerSeries.Values = offerFinancialPoints;
 
-        var bidFinancialPoints = spreadOfferCandles.Select(x => new FinancialPoint(x.StartDateTimeUTC, (double?)x.High, (double?)x.Open, (double?)x.Close, (double?)x.Low)).ToList();
+        var bidFinancialPoints = spreadBidCandles.Select(x => new FinancialPoint(x.StartDateTimeUTC, (double?)x.High, (double?)x.Open, (double?)x.Close, (double?)x.Low)).ToList();
         bidSeries.Values = bidFinancialPoints;
 
         return true;
@@ -401,12 +401,12 @@ public partial class ucSpreadCandleChart : UserControl
 
     private void tglBids_CheckedChanged(object sender, EventArgs e)
     {
-        (cartesianChart.Series.FirstOrDefault() as CandlesticksSeries<FinancialPoint>)!.IsVisible = tglBids.Checked;
+        (cartesianChart.Series.Skip(1).FirstOrDefault() as CandlesticksSeries<FinancialPoint>)!.IsVisible = tglBids.Checked;
     }
 
     private void tglOffers_CheckedChanged(object sender, EventArgs e)
     {
-        (cartesianChart.Series.Skip(1).FirstOrDefault() as CandlesticksSeries<FinancialPoint>)!.IsVisible = tglOffers.Checked;
+        (cartesianChart.Series.FirstOrDefault() as CandlesticksSeries<FinancialPoint>)!.IsVisible = tglOffers.Checked;
     }
 
     /// <summary>
