@@ -227,7 +227,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.RateLimitExercises
                 // runs on its own task, so the interval counts from launch, not from completion,
                 // and slow bursts can overlap. With the interval at 0 the next tick is queued at
                 // once.
-                tmrCoinbaseAdv?.Change((int)nudBurstInterval.Value, -1);
+                try { tmrCoinbaseAdv?.Change((int)nudBurstInterval.Value, -1); } catch (ObjectDisposedException) { }
             }
         }
 
@@ -253,7 +253,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging.RateLimitExercises
             {
                 // Same self re-arming as the burst timer, using the order interval (0–20000 ms,
                 // step 250).
-                tmrCoinbaseAdvOrder?.Change((int)nudBurstOrderInterval.Value, -1);
+                try { tmrCoinbaseAdvOrder?.Change((int)nudBurstOrderInterval.Value, -1); } catch (ObjectDisposedException) { }
             }
         }
     }
