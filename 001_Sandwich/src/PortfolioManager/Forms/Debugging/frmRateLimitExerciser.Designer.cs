@@ -103,7 +103,7 @@ namespace Sandwich.PortfolioManager.Forms.Debugging
             // 
             // btnPublicBurstBybit
             // 
-            this.btnPublicBurstBybit.Location = new System.Drawing.Point(159, 24);
+            this.btnPublicBurstBybit.Location = new System.Drawing.Point(6, 24);
             this.btnPublicBurstBybit.Name = "btnPublicBurstBybit";
             this.btnPublicBurstBybit.Size = new System.Drawing.Size(73, 23);
             this.btnPublicBurstBybit.TabIndex = 0;
