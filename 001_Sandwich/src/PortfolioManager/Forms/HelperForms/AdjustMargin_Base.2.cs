@@ -35,6 +35,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 OnPropertyChanged(nameof(IncreaseDecrease));
                 // Description embeds IncreaseDecrease, so it is raised together with it.
                 OnPropertyChanged(nameof(Description));
+                OnPropertyChanged(nameof(Max_Description));
+                OnPropertyChanged(nameof(Max_String));
             }
         }
 
