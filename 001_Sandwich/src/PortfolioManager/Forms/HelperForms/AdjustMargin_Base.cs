@@ -36,9 +36,9 @@ internal abstract class AdjustMargin_Base : INotifyPropertyChanged, IDisposable
     public IncDec IncreaseDecrease
     {
         get { return _increaseDecrease; }
-        // Description is built from IncreaseDecrease, so it is notified as well. Assigning the
-        // current value to itself is how subclasses re-raise both notifications.
-        set { _increaseDecrease = value; OnPropertyChanged(nameof(IncreaseDecrease)); OnPropertyChanged(nameof(Description)); }
+        // Description, Max_Description and Max_String are built from IncreaseDecrease, so they are
+        // notified as well. Assigning the current value to itself is how subclasses re-raise these notifications.
+        set { _increaseDecrease = value; OnPropertyChanged(nameof(IncreaseDecrease)); OnPropertyChanged(nameof(Description)); OnPropertyChanged(nameof(Max_Description)); OnPropertyChanged(nameof(Max_String)); }
     }
 
     protected string FormatNumberToMagnitude(decimal value)
