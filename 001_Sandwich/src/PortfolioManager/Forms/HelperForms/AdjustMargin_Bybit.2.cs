@@ -66,7 +66,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
 
             // Same format-and-parse rounding as the price step: with 1 decimal, 25000.46 becomes
             // 25,000.5 and then 25000.5.
-            this.Liquidation_Value = Convert.ToDecimal(((decimal)this.Position.LiquidationPriceQuoteCurrency).ToString($"N{stepSizeDecimals}"));
+            this.Liquidation_Value = Convert.ToDecimal(this.Position.LiquidationPriceQuoteCurrency.GetValueOrDefault().ToString($"N{stepSizeDecimals}"));
             this.Max_Increase = this.Position.MaxMarginIncrease;
             this.Max_Decrease = this.Position.MaxMarginDecrease;
         }
