@@ -53,11 +53,11 @@ internal class AdjustMargin_Bybit : AdjustMargin_Base
         // since Position.LiquidationPriceQuoteCurrency dont contain QuoteCurrency, PriceStepSize is gotten from the instrument data instead.
         var decimals = instrumentDTO.PriceStepSize.HasValue
             ? NumberUtils.GetDecimals(instrumentDTO.PriceStepSize)
-            : NumberUtils.GetDecimals(Position.LiquidationPriceQuoteCurrency.Value)
+            : NumberUtils.GetDecimals(Position.LiquidationPriceQuoteCurrency.GetValueOrDefault())
             ;
-        // Without a step size, the decimals come from the liquidation price itself. This line
-        // needs a liquidation price to be present.
-        Liquidation_Value = Convert.ToDecimal(Position.LiquidationPriceQuoteCurrency.Value.ToString($"N{decimals}"));
+        // Without a step size, the decimals come from the liquidation price itself. A missing
+        // liquidation price is shown as 0.
+        Liquidation_Value = Convert.ToDecimal(Position.LiquidationPriceQuoteCurrency.GetValueOrDefault().ToString($"N{decimals}"));
         Max_Increase = Position.MaxMarginIncrease;
         Max_Decrease = Position.MaxMarginDecrease;
     }
