@@ -773,6 +773,11 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
             if (_currencyAndType.ContainsKey(currency))
                 _currencyAndType.Remove(currency);
 
+            ucCurrencyDropDown.Clear();
+
+            foreach (KeyValuePair<string, CurrencyType> entry in _currencyAndType)
+                ucCurrencyDropDown.Add(entry.Key);
+
             SelectNewCurrency();
         }
 
@@ -1354,7 +1359,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
                             textbox.SelectAll();
 
                         Clipboard.SetText(textbox.SelectedText);
-                        textbox.Clear();
+                        textbox.SelectedText = "";
 
                         e.Handled = true;
                         return;

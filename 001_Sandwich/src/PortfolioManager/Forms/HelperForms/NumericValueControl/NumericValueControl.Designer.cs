@@ -14,6 +14,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
         protected override void Dispose(bool disposing)
         {
             Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            MouseHook.MouseAction -= MouseHook_MouseAction;
+            MouseHook.Stop(_mouseEventListeningId);
             if (disposing && (components != null))
             {
                 components.Dispose();
