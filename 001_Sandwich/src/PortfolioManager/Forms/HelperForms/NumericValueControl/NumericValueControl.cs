@@ -632,6 +632,13 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
                 _currencyAndType.Remove(currency);
             }
 
+            ucCurrencyDropDown.Clear();
+
+            foreach (var item in _currencyAndType)
+            {
+                ucCurrencyDropDown.Add(item.Key);
+            }
+
             SelectNewCurrency();
         }
 
@@ -1201,7 +1208,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
                     {
                         if (textBox.SelectedText == "") textBox.SelectAll();
                         Clipboard.SetText(textBox.SelectedText);
-                        textBox.Clear();
+                        textBox.SelectedText = "";
                         e.Handled = true;
                         return;
                     }
@@ -1559,6 +1566,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
             _priceWidget.Dispose();
             swForms.UserSettings.Instance.OnSettingsChanged -= Instance_OnSettingsChanged;
             ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            MouseHook.MouseAction -= MouseHook_MouseAction;
+            MouseHook.Stop(_mouseEventListeningId);
             if (disposing && (components != null))
             {
                 components.Dispose();
