@@ -341,9 +341,9 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         }
 
         /// <summary>
-        /// Shows the key-file error state when the key file is not validated. Otherwise it appends
-        /// every account's stored balances to _customBalances. It refuses to run while any account
-        /// has unsaved changes.
+        /// Shows the key-file error state when the key file is not validated. Otherwise it replaces
+        /// the contents of _customBalances with every account's stored balances. It refuses to run
+        /// while any account has unsaved changes.
         /// </summary>
         private async Task SetupFormState()
         {
@@ -366,6 +366,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 ucFormFooter.AcceptButtonEnabled = true;
                 ucCustomBalanceAccountPicker.Visible = true;
 
+                _customBalances.Clear();
                 foreach (var customBalance in _customBalanceAccounts.Where(x => x.ApiKey != null))
                 {
                     // The exchange built for a CustomBalance key is cast to
@@ -378,7 +379,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                     }
                 }
 
-                _customBalancesBindingSource.ResetBindings(false);
+                ApplyFiltering();
             }
         }
 
