@@ -382,7 +382,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                     }
                 }
 
-                _customBalancesBindingSource.ResetBindings(false);
+                ApplyFiltering();
             }
         }
 
