@@ -718,6 +718,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             try
             {
                 var dgv = (DataGridView)sender;
+                if (e.ColumnIndex < 0) return;
                 var column = dgv.Columns[e.ColumnIndex];
 
                 if (e.RowIndex < 0) return;
@@ -736,7 +737,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 EndPointHealth rowData = (EndPointHealth)dgv.Rows[e.RowIndex].DataBoundItem;
 
                 var thickness = 2;
-                Rectangle rectangleToFill = new Rectangle(5, e.CellBounds.Y + (cellInflated.Height - thickness) / 2 + thickness, cellInflated.Width - 10, thickness);
+                Rectangle rectangleToFill = new Rectangle(e.CellBounds.X + 5, e.CellBounds.Y + (cellInflated.Height - thickness) / 2 + thickness, cellInflated.Width - 10, thickness);
 
                 Color color = Sandwich.Theming.ThemeColors.Red;
                 if (_endPointColors.ContainsKey(rowData.EndPoint)) 
