@@ -844,6 +844,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             // before the base form releases its controls.
             this.timer1.Stop();
             this.timer1.Dispose();
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 
             WinFormsServiceProvider.Heart.SubscribeToHeartbeatTick(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, Heart_OnHeartbeatTick);
             WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, OnlineMonitor_OnlineStatusChanged);
@@ -863,6 +864,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             try
             {
                 DataGridView dataGridView = (DataGridView)sender;
+                if (e.ColumnIndex < 0) return;
                 DataGridViewColumn column = dataGridView.Columns[e.ColumnIndex];
                 // Header cells keep default painting.
                 if (e.RowIndex < 0) return;
@@ -879,7 +881,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 int lineHeight = 2;
                 // The line sits just below the middle of the cell. For a 22 px cell the inner
                 // height is 20, so y = top + 9 + 2 = top + 11.
-                Rectangle lineBounds = new Rectangle(5, e.CellBounds.Y + ((bounds.Height - lineHeight) / 2) + lineHeight, bounds.Width - 10, lineHeight);
+                Rectangle lineBounds = new Rectangle(e.CellBounds.X + 5, e.CellBounds.Y + ((bounds.Height - lineHeight) / 2) + lineHeight, bounds.Width - 10, lineHeight);
 
                 var lineColor = ThemeColors.Red;
                 if (_endPointColors.ContainsKey(health.EndPoint))
