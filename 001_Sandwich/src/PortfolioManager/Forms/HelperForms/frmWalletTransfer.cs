@@ -289,7 +289,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 ucFrom.SelectedItem = ucFrom.FirstOrDefault();
 
                 _selectedInternalTransfers.Select(t => t.ToExchangeInstrumentKind).Distinct().ToList().ForEach(a => ucTo.Add(a));
-                ucTo.SelectedItem = ucFrom.LastOrDefault();
+                // To starts on a target that the selected From kind can transfer to.
+                ucTo.SelectedItem = _selectedInternalTransfers.Where(t => Equals(t.FromExchangeInstrumentKind, ucFrom.SelectedItem)).Select(t => (object)t.ToExchangeInstrumentKind).FirstOrDefault();
             }
             catch (Exception ex)
             {
