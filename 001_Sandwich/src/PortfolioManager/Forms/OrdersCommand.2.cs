@@ -72,8 +72,9 @@ public class OrdersCommand : Command
                 filter = OrdersFilter.State;
                 filterValue = cmd[1];
             }
-            else if (CliDataProvider.Instance.TryFindAccount(cmd[1], out cliAccount) == false
-                && cmd[1] != "global")
+            else if (CliDataProvider.Instance.TryFindAccount(cmd[1], out var foundAccount))
+                cliAccount = foundAccount;
+            else if (cmd[1] != "global")
                 symbolSW = cmd[1];
         }
         else if (cmd.Length == 3)
