@@ -100,6 +100,7 @@ namespace Sandwich.PortfolioManager.Forms
                 }
                 else if (!CliDataProvider.Instance.TryFindAccount(cmd[1], out cliAccount) && cmd[1] != "global")
                 {
+                    cliAccount = _outputWindow.SelectedAccount;
                     instSymbol = cmd[1];
                 }
             }
