@@ -232,12 +232,16 @@ namespace Sandwich.PortfolioManager.Forms
                 case nameof(CurrentValueUserCurrency):
                     return values.Sum(x => x.CurrentValueUserCurrency ?? 0);
 
-                // Exposures are summed in every currency with no match check, unlike the margin
-                // and PnL cases.
+                // Base and quote exposures are summed only when the currencies match, like the
+                // margin and PnL cases.
                 case nameof(ExposureBaseCurrency):
-                    return values.Sum(x => x.ExposureBaseCurrency ?? 0);
+                    return values.Select(x => x.BaseCurrency).Distinct().Count() == 1
+                        ? values.Sum(x => x.ExposureBaseCurrency ?? 0)
+                        : null;
                 case nameof(ExposureQuoteCurrency):
-                    return values.Sum(x => x.ExposureQuoteCurrency ?? 0);
+                    return values.Select(x => x.QuoteCurrency).Distinct().Count() == 1
+                        ? values.Sum(x => x.ExposureQuoteCurrency ?? 0)
+                        : null;
                 case nameof(ExposureUserCurrency):
                     return values.Sum(x => x.ExposureUserCurrency ?? 0);
 
