@@ -125,10 +125,10 @@ namespace PortfolioManager.Forms.Testing
                     switch (_accountInstrument.MarginMode)
                     {
                         case MarginMode.CrossMargin:
-                            radioButtonCross.Select();
+                            radioButtonCross.Checked = true;
                             break;
                         case MarginMode.IsolatedMargin:
-                            radioButtonIsolated.Select();
+                            radioButtonIsolated.Checked = true;
                             break;
                     }
                 });

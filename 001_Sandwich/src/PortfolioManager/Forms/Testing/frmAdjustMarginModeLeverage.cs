@@ -130,8 +130,8 @@ namespace PortfolioManager.Forms.Testing
                     // kept.
                     switch (_accountInstrument.MarginMode)
                     {
-                        case MarginMode.Cross: { radioButtonCross.Select(); return; }
-                        case MarginMode.Isolated: { radioButtonIsolated.Select(); return; }
+                        case MarginMode.Cross: { radioButtonCross.Checked = true; return; }
+                        case MarginMode.Isolated: { radioButtonIsolated.Checked = true; return; }
                         default: { return; }
                     }
                 };
