@@ -129,8 +129,8 @@ namespace PortfolioManager.Forms.Testing
                     // Any other margin mode value leaves the current selection as it is.
                     switch (_swPosition.MarginMode)
                     {
-                        case MarginMode.Cross: radioButtonCross.Select(); break;
-                        case MarginMode.Isolated: radioButtonIsolated.Select(); break;
+                        case MarginMode.Cross: radioButtonCross.Checked = true; break;
+                        case MarginMode.Isolated: radioButtonIsolated.Checked = true; break;
                     }
                 }
 

@@ -134,12 +134,12 @@ public partial class frmAdjustPositionLevelMML : Form
                 {
                     case MarginMode.Cross:
                         {
-                            radioButtonCross.Select();
+                            radioButtonCross.Checked = true;
                             break;
                         }
                     case MarginMode.Isolated:
                         {
-                            radioButtonIsolated.Select();
+                            radioButtonIsolated.Checked = true;
                             break;
                         }
                     default:
