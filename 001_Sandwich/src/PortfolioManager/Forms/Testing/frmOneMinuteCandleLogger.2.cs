@@ -148,7 +148,14 @@ namespace PortfolioManager.Forms.Testing
             finally
             {
                 // The timer is re-armed even after a failed save, so logging keeps going.
-                _oneMinuteTimer?.Change(60000, Timeout.Infinite);
+                try
+                {
+                    _oneMinuteTimer?.Change(60000, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+                    // The form closed and disposed the timer during this save.
+                }
             }
         }
 
