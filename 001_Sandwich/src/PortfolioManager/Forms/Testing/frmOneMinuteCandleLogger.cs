@@ -176,7 +176,14 @@ namespace PortfolioManager.Forms.Testing
             }
             finally
             {
-                _oneMinuteTimer?.Change(60 * 1000, Timeout.Infinite);
+                try
+                {
+                    _oneMinuteTimer?.Change(60 * 1000, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+                    // form closed during the flush; no further flushes
+                }
             }
         }
 
