@@ -39,6 +39,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
         List<double> _recievedTimeDeltas = new List<double>();
         List<swSortableBindingList<OrderDetails>> _multipleTestOrderDetails = new List<swSortableBindingList<OrderDetails>>();
         bool _runningMultipleTests = false;
+        List<SWSyncHelper> _lastSyncHelpers = new List<SWSyncHelper>();
 
         public frmSyncOrderTesting()
         {
@@ -236,6 +237,9 @@ namespace Sandwich.PortfolioManager.Forms.Testing
         {
             try
             {
+                _currentlySelectedInstrument = null;
+                _tradeHelper = null;
+
                 if (!_currentlySelectedAccount.TryGetAccountInstrument(cbInstruments.Text, out var instrument))
                 {
                     return;
@@ -336,6 +340,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                     // j below indexes these helpers in the same order the nested loops walk
                     // _ordersToPlace, so the two must stay in step.
                     List<SWSyncHelper> helpers = WinFormsServiceProvider.SyncSendCoordinator.RegisterNewSyncSend(g, _ordersToPlace.Values.SelectMany(list => list).Count());
+                    _lastSyncHelpers = helpers;
                     int j = 0;
 
                     foreach (var orderList in _ordersToPlace)
@@ -421,11 +426,14 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                     orderDetails.ExchangeName = feedback.ExchangeName;
                     orderDetails.SymbolSW = feedback.SymbolSW;
 
-                    if (WinFormsServiceProvider.SyncSendCoordinator.TryGetSWSyncSendInfo(g, out var info))
+                    var helperIndex = _lastSyncHelpers.IndexOf(feedback.PlaceOrder.SyncHelper);
+
+                    if (helperIndex >= 0 && WinFormsServiceProvider.SyncSendCoordinator.TryGetSWSyncSendInfo(g, out var info))
                     {
-                        // The sent time is taken by position i in the coordinator's timestamp
-                        // list. If the info is not found, SentTimeUTC stays default(DateTime).
-                        orderDetails.SentTimeUTC = info.DateTimeUTCs[i];
+                        // The sent time is taken at the position of the order's sync helper in
+                        // the coordinator's timestamp list. If the info is not found,
+                        // SentTimeUTC stays default(DateTime).
+                        orderDetails.SentTimeUTC = info.DateTimeUTCs[helperIndex];
                     }
 
                     _currentOrdersDetails.TryAdd(orderDetails.OrderId, orderDetails);
@@ -446,7 +454,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                 foreach (var order in placedOrders)
                 {
                     // An order with no match here keeps DateTime.MinValue as its received time,
-                    // and that value takes part in the min/max below.
+                    // and that value is left out of the per-group min/max below.
                     if (_currentOrdersDetails.ContainsKey(order.Id.ToString()))
                     {
                         _currentOrdersDetails[order.Id.ToString()].ExchangeRecievedTimeUTC = order.TimeReceivedAsReportedByExchange;
@@ -460,8 +468,9 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                     // Every order in a group gets the group's full spread. For example, received
                     // times .105, .112 and .130 give 25 ms for all three. The int cast drops
                     // fractional milliseconds.
-                    var minTime = group.Min(o => o.ExchangeRecievedTimeUTC);
-                    TimeSpan maxDifference = group.Max(o => o.ExchangeRecievedTimeUTC) - minTime;
+                    var received = group.Select(o => o.ExchangeRecievedTimeUTC).Where(t => t != DateTime.MinValue).DefaultIfEmpty(DateTime.MinValue).ToList();
+                    var minTime = received.Min();
+                    TimeSpan maxDifference = received.Max() - minTime;
                     int maxDifferenceMilliseconds = (int)maxDifference.TotalMilliseconds;
                     foreach (var order in group)
                     {
@@ -472,8 +481,9 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                 // Calculate delta in symbol sw
                 foreach (var group in _currentOrdersDetails.Values.GroupBy(o => o.SymbolSW))
                 {
-                    var minTime = group.Min(o => o.ExchangeRecievedTimeUTC);
-                    TimeSpan maxDifference = group.Max(o => o.ExchangeRecievedTimeUTC) - minTime;
+                    var received = group.Select(o => o.ExchangeRecievedTimeUTC).Where(t => t != DateTime.MinValue).DefaultIfEmpty(DateTime.MinValue).ToList();
+                    var minTime = received.Min();
+                    TimeSpan maxDifference = received.Max() - minTime;
                     int maxDifferenceMilliseconds = (int)maxDifference.TotalMilliseconds;
                     foreach (var order in group)
                     {
@@ -484,8 +494,9 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                 // Calculate delta in ExchangeInstrumentKind
                 foreach (var group in _currentOrdersDetails.Values.GroupBy(o => o.ExchangeInstrumentKind))
                 {
-                    var minTime = group.Min(o => o.ExchangeRecievedTimeUTC);
-                    TimeSpan maxDifference = group.Max(o => o.ExchangeRecievedTimeUTC) - minTime;
+                    var received = group.Select(o => o.ExchangeRecievedTimeUTC).Where(t => t != DateTime.MinValue).DefaultIfEmpty(DateTime.MinValue).ToList();
+                    var minTime = received.Min();
+                    TimeSpan maxDifference = received.Max() - minTime;
                     int maxDifferenceMilliseconds = (int)maxDifference.TotalMilliseconds;
                     foreach (var order in group)
                     {
