@@ -58,8 +58,9 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                 _sortOrder = newSortDirection == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
 
                 var column = dataGridView.Columns[e.ColumnIndex];
-                var sortProperty = typeof(T).GetProperty(column.DataPropertyName!)!;
-                var isProprtyTypeEnum = sortProperty.PropertyType.IsEnum;
+                var sortProperty = typeof(T) == typeof(string) ? null : typeof(T).GetProperty(column.DataPropertyName!)!;
+                var isProprtyTypeEnum = sortProperty?.PropertyType.IsEnum == true;
+                Func<T, object> sortKey = x => typeof(T) == typeof(string) ? x! : sortProperty!.GetValue(x)!;
                 var items = new List<T>();
                 if (_sortOrder == SortOrder.Ascending)
                 {
@@ -69,14 +70,14 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                         items = _items.OrderBy(x => sortProperty.GetValue(x)!.ToString()).ToList();
                     }
                     else
-                        items = _items.OrderBy(x => sortProperty.GetValue(x)!).ToList();
+                        items = _items.OrderBy(sortKey).ToList();
                 }
                 else
                 {
                     if (isProprtyTypeEnum)
                         items = _items.OrderByDescending(x => sortProperty.GetValue(x)!.ToString()).ToList();
                     else
-                        items = _items.OrderByDescending(x => sortProperty.GetValue(x)!).ToList();
+                        items = _items.OrderByDescending(sortKey).ToList();
                 }
 
                 // Sorts start from the last order, and OrderBy is stable, so rows that tie keep
@@ -88,7 +89,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                     column.HeaderCell.SortGlyphDirection = _sortOrder;
 
                 // Binding the new list is what makes the grid show the new order.
-                this.dataGridView1.DataSource = _items;
+                this.dataGridView1.DataSource = typeof(T) == typeof(string) ? (object)GetStringItemsForDisplay((object)_items as List<string>) : _items;
             }
             catch (Exception ex)
             {
