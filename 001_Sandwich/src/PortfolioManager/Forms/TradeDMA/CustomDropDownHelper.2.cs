@@ -103,6 +103,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             SetDropDownWidth(OpenButton);
 
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            OpenButton.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         }
 
         private void _cms_Opened(object sender, EventArgs e)
