@@ -113,6 +113,7 @@ public class CustomDropDownHelper
 
         SetDropDownWidth(OpenButton);
         ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+        OpenButton.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
     }
 
     async void _cms_Opened(object? sender, EventArgs e)
