@@ -164,6 +164,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             SandwichManager.Instance.OnAccountsChanged -= Instance_OnAccountsChanged;
             SandwichManager.Instance.OnReloadAll -= Instance_OnReloadAll;
             UserSettings.Instance.OnSettingsChanged -= Instance_OnSettingsChanged;
+            this.AttachToLeverageOrMarginChanged(false);
         }
 
         public IReadOnlyList<SWInstrument_Display> Instruments
@@ -362,6 +363,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
             _selInstrument = null;
             _selExchangeName = ExchangeName.Unknown;
+            this.AttachToLeverageOrMarginChanged(false);
             _selAccount = null;
 
             await Change(temp_account, temp_instrument, temp_exchange);
