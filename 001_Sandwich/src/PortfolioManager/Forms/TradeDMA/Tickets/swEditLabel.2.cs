@@ -84,9 +84,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                         break;
                     case ContentAlignment.TopCenter:
                         flags |= TextFormatFlags.Top;
-                        // This value is passed as the rectangle's Y, not its X; width 100, text
+                        // This value is passed as the rectangle's X; width 100, text
                         // 40, glyph 12 gives (100 - 53) / 2 = 23.
-                        rect = new Rectangle(0, (Width - (lableW + labelW2 + 1)) / 2, labelW2, Height - 1);
+                        rect = new Rectangle((Width - (lableW + labelW2 + 1)) / 2, 0, labelW2, Height - 1);
                         break;
                     case ContentAlignment.TopRight:
                         flags |= TextFormatFlags.Top;
@@ -98,7 +98,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                         break;
                     case ContentAlignment.MiddleCenter:
                         flags |= TextFormatFlags.VerticalCenter;
-                        rect = new Rectangle(0, (Width - (lableW + labelW2 + 1)) / 2, labelW2, Height - 1);
+                        rect = new Rectangle((Width - (lableW + labelW2 + 1)) / 2, 0, labelW2, Height - 1);
                         break;
                     case ContentAlignment.MiddleRight:
                         flags |= TextFormatFlags.VerticalCenter;
@@ -110,7 +110,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                         break;
                     case ContentAlignment.BottomCenter:
                         flags |= TextFormatFlags.Bottom;
-                        rect = new Rectangle(0, (Width - (lableW + labelW2 + 1)) / 2, labelW2, Height - 1);
+                        rect = new Rectangle((Width - (lableW + labelW2 + 1)) / 2, 0, labelW2, Height - 1);
                         break;
                     case ContentAlignment.BottomRight:
                         flags |= TextFormatFlags.Bottom;
