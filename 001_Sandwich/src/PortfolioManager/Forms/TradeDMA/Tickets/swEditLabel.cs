@@ -81,7 +81,7 @@ public class swEditLabel : swLabel
             if (!this.AlwaysShowPencil && !this._mouseEnter)
                 return;
 
-            var pencilFont = new Font("Segoe UI Symbol", 9F);
+            using var pencilFont = new Font("Segoe UI Symbol", 9F);
             var padx = 1;
 
             var g = e.Graphics;  // Graphics
@@ -107,8 +107,8 @@ public class swEditLabel : swLabel
 
                 case ContentAlignment.BottomCenter:
                     flags |= TextFormatFlags.Bottom;
-                    rctPencil = new Rectangle(0,
-                        (Width - (width + pencilWidth + padx)) / 2,
+                    rctPencil = new Rectangle((Width - (width + pencilWidth + padx)) / 2,
+                        0,
                         pencilWidth,
                         Height - 1);
                     break;
@@ -131,8 +131,8 @@ public class swEditLabel : swLabel
 
                 case ContentAlignment.MiddleCenter:
                     flags |= TextFormatFlags.VerticalCenter;
-                    rctPencil = new Rectangle(0,
-                        (Width - (width + pencilWidth + padx)) / 2,
+                    rctPencil = new Rectangle((Width - (width + pencilWidth + padx)) / 2,
+                        0,
                         pencilWidth, Height - 1);
                     break;
 
@@ -154,8 +154,8 @@ public class swEditLabel : swLabel
 
                 case ContentAlignment.TopCenter:
                     flags |= TextFormatFlags.Top;
-                    rctPencil = new Rectangle(0,
-                        (Width - (width + pencilWidth + padx)) / 2,
+                    rctPencil = new Rectangle((Width - (width + pencilWidth + padx)) / 2,
+                        0,
                         pencilWidth,
                         Height - 1);
                     break;
