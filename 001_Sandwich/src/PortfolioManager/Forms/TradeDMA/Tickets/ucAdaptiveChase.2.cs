@@ -493,7 +493,15 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 }
                 else
                 {
-                    _minClipSize = await GetDefaultCurrencyValueFromUserCurrency(textBoxVal);
+                    var convertedMinClipSize = await GetDefaultCurrencyValueFromUserCurrency(textBoxVal);
+
+                    // A later edit has its own conversion, so a result for older text is dropped.
+                    if (nvcMinClipSize.CurrentTextBoxValue != textBoxVal)
+                    {
+                        return;
+                    }
+
+                    _minClipSize = convertedMinClipSize;
                     _minClipSizeInUserCurrency = textBoxVal;
 
                     lblMinClipHelp.Text = GetHelperLabelText(nvcMinClipSize.SelectedCurrency, _minClipSize);
@@ -525,7 +533,15 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 }
                 else
                 {
-                    _maxClipSize = await GetDefaultCurrencyValueFromUserCurrency(textBoxVal);
+                    var convertedMaxClipSize = await GetDefaultCurrencyValueFromUserCurrency(textBoxVal);
+
+                    // A later edit has its own conversion, so a result for older text is dropped.
+                    if (nvcMaxClipSize.CurrentTextBoxValue != textBoxVal)
+                    {
+                        return;
+                    }
+
+                    _maxClipSize = convertedMaxClipSize;
                     _maxClipSizeInUserCurrency = textBoxVal;
 
                     lblMaxClipHelp.Text = GetHelperLabelText(nvcMaxClipSize.SelectedCurrency, _maxClipSize);
