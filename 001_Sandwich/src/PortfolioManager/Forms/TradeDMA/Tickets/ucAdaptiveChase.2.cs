@@ -193,7 +193,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
 
             adapChaseParams.PostOnly = tglPostOnly.Checked;
-            adapChaseParams.ReduceOnly = tglReduceOnly.Checked;
+            adapChaseParams.ReduceOnly = tglReduceOnly.Enabled && tglReduceOnly.Checked;
 
             prms = adapChaseParams;
             return true;

@@ -250,7 +250,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
 
             parameters.PostOnly = tglPostOnly.Checked;
-            parameters.ReduceOnly = tglReduceOnly.Checked;
+            parameters.ReduceOnly = ReduceOnly;
             // Notes captured in SetTradeAction are carried into the rebuilt parameters so clone
             // and edit keep them.
             parameters.Notes = _notesForCloneAndEdit ;
@@ -924,6 +924,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             {
                 tglLockout.Checked = true;
                 lblLockoutPeriodEdit.Text = GetTimeStringFromSpan(parameters.LockoutPeriod.Value);
+                LockoutPeriodInSeconds = System.Convert.ToInt32(parameters.LockoutPeriod.Value.TotalSeconds);
             }
             else
             {
