@@ -116,9 +116,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
         protected async Task SetOrderSizeLabelText(Label lbl, decimal totalOrderVolume, int numOrders)
         {
-            // Reset first so that every early return leaves the clip size at zero rather than a
-            // value from a previous instrument or order count.
+            // Reset first so that every early return leaves the clip size at zero and no
+            // user-currency value rather than values from a previous instrument or order count.
             _clipSize = 0M;
+            _clipSizeInUserCurrency = null;
             if (_selectedInstrument == null)
                 return;
             if (_tradeHelper == null)
@@ -194,7 +195,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                     labelText = labelText + Environment.NewLine + "≈" + NumberUtils.ToNiceNumber(NumberUtils.RoundToSignificantPlaces(result.ReturnedValue.Value, 4)) + " " + userCurrency;
                     // This is the user-currency figure that the quantity editor uses for the
                     // user-currency view and when switching currencies. It is set only when a
-                    // conversion succeeds, so a failure leaves the earlier value in place.
+                    // conversion succeeds, so a failure leaves it null.
                     _clipSizeInUserCurrency = result.ReturnedValue.Value;
                 }
                 else if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.BASE)
@@ -528,8 +529,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             
             // This value is overwritten by the out argument on the next line.
             int convertedValue = Convert.ToInt32(currentValue);
-            // Picks the largest unit that holds at least one whole unit, and gives the value in
-            // that unit.
+            // Picks the largest unit that holds the value as a whole number of units, and gives
+            // the value in that unit.
             string selectedItem = GetConcatonatedTimeString(currentValue, out convertedValue, fromSeconds);
 
             List<string> timeFrames = new List<string>();
@@ -611,21 +612,21 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             else
                 span = TimeSpan.FromMinutes(value);
 
-            if (span.TotalDays >= 1)
+            if (span.TotalDays >= 1 && span.TotalDays % 1 == 0)
             {
-                // Only the whole component is kept. For example, 1500 minutes gives 1 day, and the
-                // remaining 1 hour is dropped.
-                convertedValue = span.Days;
+                // A unit is used only when the value is a whole number of it. For example, 1500
+                // minutes gives 25 hours rather than 1 day.
+                convertedValue = Convert.ToInt32(span.TotalDays);
                 return "days";
             }
-            else if (span.TotalHours >= 1)
+            else if (span.TotalHours >= 1 && span.TotalHours % 1 == 0)
             {
-                convertedValue = span.Hours;
+                convertedValue = Convert.ToInt32(span.TotalHours);
                 return "hrs";
             }
-            else if (span.TotalMinutes >= 1)
+            else if (span.TotalMinutes >= 1 && span.TotalMinutes % 1 == 0)
             {
-                convertedValue = span.Minutes;
+                convertedValue = Convert.ToInt32(span.TotalMinutes);
                 return "mins";
             }
             else
