@@ -116,9 +116,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
         protected async Task SetOrderSizeLabelText(Label lbl, decimal totalOrderVolume, int numOrders)
         {
-            // Reset first so that every early return leaves a zero clip size rather than the value
-            // from an earlier instrument or volume.
+            // Reset first so that every early return leaves a zero clip size and no user-currency
+            // value rather than the values from an earlier instrument or volume.
             _clipSize = 0;
+            _clipSizeInUserCurrency = null;
 
             if (_selectedInstrument == null)
                 return;
@@ -199,7 +200,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 {
                     barrierString += $"{Environment.NewLine}≈{convertedValue.ReturnedValue.Value.RoundToSignificantPlaces(4).ToNiceNumber() + " " + userCurrency}";
                     // If neither conversion returns a value, or the currencies already match, this
-                    // field keeps whatever it held before.
+                    // field stays null.
                     _clipSizeInUserCurrency = convertedValue.ReturnedValue.Value;
                 }
                 else if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.BaseCurrency)
@@ -461,8 +462,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             NumericValueControl nvc = CreateNumericValueControl(tl, lbl, callBack, EditTimeControl_NewValueAccepted, EditTimeControl_CurrencySelectionChanged);
             // Overwritten by the out value of the next call.
             int newValue = Convert.ToInt32(currentValue);
-            // The value is read as minutes unless fromSeconds is set. The largest unit of at least
-            // 1 is chosen and only its whole component is shown, e.g. 90 minutes shows as 1 hrs.
+            // The value is read as minutes unless fromSeconds is set. The largest unit that holds
+            // the value as a whole number is chosen, e.g. 90 minutes shows as 90 mins.
             string currency = GetConcatonatedTimeString(currentValue, out newValue, fromSeconds);
 
             List<string> timeFrames = new List<string>();
@@ -544,26 +545,26 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             else
                 boxTimespan = TimeSpan.FromMinutes(newValue);
 
-            // Units are tried from largest to smallest, e.g. 1500 seconds is under an hour and
-            // shows as 25 mins.
-            if (boxTimespan.TotalDays >= 1)
+            // Units are tried from largest to smallest and used only when the value is a whole
+            // number of them, e.g. 1500 seconds shows as 25 mins and 90 seconds as 90 secs.
+            if (boxTimespan.TotalDays >= 1 && boxTimespan.TotalDays % 1 == 0)
             {
-                convertedValue = boxTimespan.Days;
+                convertedValue = Convert.ToInt32(boxTimespan.TotalDays);
                 return "days";
             }
-            else if (boxTimespan.TotalHours >= 1)
+            else if (boxTimespan.TotalHours >= 1 && boxTimespan.TotalHours % 1 == 0)
             {
-                convertedValue = boxTimespan.Hours;
+                convertedValue = Convert.ToInt32(boxTimespan.TotalHours);
                 return "hrs";
             }
-            else if (boxTimespan.TotalMinutes >= 1)
+            else if (boxTimespan.TotalMinutes >= 1 && boxTimespan.TotalMinutes % 1 == 0)
             {
-                convertedValue = boxTimespan.Minutes;
+                convertedValue = Convert.ToInt32(boxTimespan.TotalMinutes);
                 return "mins";
             }
             else
             {
-                // Anything under a minute shows rounded seconds.
+                // Anything else shows rounded seconds.
                 convertedValue = Convert.ToInt32(boxTimespan.TotalSeconds);
                 return "secs";
             }
