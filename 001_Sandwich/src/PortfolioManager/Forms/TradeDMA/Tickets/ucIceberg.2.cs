@@ -197,7 +197,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             // level is definitely assigned here because the pattern match above succeeded.
             localPrms.SizeVariability = GetVariabilityFromRandomnessLevel(level);
 
-            localPrms.ReduceOnly = tglReduceOnly.Checked;
+            localPrms.ReduceOnly = tglReduceOnly.Enabled && tglReduceOnly.Checked;
 
             prms = localPrms;
             return true;

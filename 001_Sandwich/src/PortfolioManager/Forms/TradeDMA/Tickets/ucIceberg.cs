@@ -213,7 +213,7 @@ public partial class ucIceberg : ucAlgoControlBase, IAlgoTrading
             return false;
         }
 
-        pov.ReduceOnly = tglReduceOnly.Checked;
+        pov.ReduceOnly = ReduceOnly;
         // Notes carried over from SetTradeAction are kept when an order is cloned or edited.
         pov.Notes = _notesForCloneAndEdit;
 
