@@ -250,7 +250,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             // chase distance
             if (prms.Distance is not null)
-                sldChaseDistance.Value = (int)(prms.Distance * 10000)!;
+                sldChaseDistance.OverrideMaxToSetValue((int)(prms.Distance * 10000)!);
             else
                 sldChaseDistance.Value = 0;
 
