@@ -190,7 +190,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             p.Distance = (decimal)sldChaseDistance.Value / 10000;
 
             // reduce only
-            p.ReduceOnly = tglReduceOnly.Checked;
+            p.ReduceOnly = tglReduceOnly.Enabled && tglReduceOnly.Checked;
 
             // Distance is the slider value over 10000, as a fraction. For example, slider 250
             // (2.5%) is sent as 0.025.
@@ -355,6 +355,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                Sandwich.Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             }
             base.Dispose(disposing);
         }

@@ -432,7 +432,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             // value is in basis points/100
             controlSpecificParams.ChaseDistance = (decimal)sldChaseDistance.Value / 10000m;
 
-            controlSpecificParams.ReduceOnly = tglReduceOnly.Checked;
+            controlSpecificParams.ReduceOnly = ReduceOnly;
 
             var span = TimeSpan.FromSeconds(sldInterval.Value);
 
@@ -531,8 +531,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             {
                 // This reverses the division in ConstructExecutionAlgoParameters. A saved 0.0025
                 // puts the slider at 25. The int cast truncates, so 0.00255 becomes 25 rather than
-                // 26.
-                sldChaseDistance.Value = (int)(limitChaseParams.ChaseDistance * 10000);
+                // 26. A distance past the slider maximum, which the label edit allows, raises the
+                // maximum instead of being clamped.
+                sldChaseDistance.OverrideMaxToSetValue((int)(limitChaseParams.ChaseDistance * 10000));
             }
             else
             {
@@ -861,6 +862,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= this.ThemeColors_ThemeChanged;
             }
 
             base.Dispose(disposing);
