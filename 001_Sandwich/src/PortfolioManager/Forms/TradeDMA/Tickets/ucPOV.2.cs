@@ -124,7 +124,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 pp.LimitPrice = this.nvcPriceLimit.CurrentTextBoxValue;
             }
 
-            pp.ReduceOnly = tglReduceOnly.Checked;
+            pp.ReduceOnly = tglReduceOnly.Enabled && tglReduceOnly.Checked;
 
             AlgoOrderType algoOrderType;
 

@@ -139,7 +139,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 }
                 povParams.WouldFillPrice = nvcWouldFill.CurrentTextBoxValue;
             }
-            povParams.ReduceOnly = tglReduceOnly.Checked;
+            povParams.ReduceOnly = ReduceOnly;
             var selectedOrderType = cmbOrderType.SelectedItem;
             // The item is type-checked because the dropdown can hold no selection.
             if (selectedOrderType is AlgoOrderType algoOrderTypeSelected)
