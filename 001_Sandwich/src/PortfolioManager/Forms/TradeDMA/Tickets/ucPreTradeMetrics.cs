@@ -209,6 +209,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             if (_selectedInstrument == null) return hyphen;
             if (!_tradeHelper.IsCorrectInstrument(_selectedInstrument)) return hyphen;
 
+            if (_tradeHelper.PreTradeMetrics == null) return hyphen;
             if (_tradeHelper.PreTradeMetrics.QuantityToTrade == null) return hyphen;
 
             if (buySell is BuySell.Buy && _tradeHelper.PreTradeMetrics.EstimatedMarketFillBuy.FilledSize < _tradeHelper.PreTradeMetrics.QuantityToTrade.Value)
@@ -255,6 +256,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             // The percentage of 24-hour volume is shown even when the book cannot fill the
             // quantity.
+            if (_tradeHelper.PreTradeMetrics == null) return hyphen;
             if (_tradeHelper.PreTradeMetrics.PercentageOf24HrVol == null) return hyphen;
 
             return _tradeHelper.PreTradeMetrics.PercentageOf24HrVol.Value.ToString("P2");
