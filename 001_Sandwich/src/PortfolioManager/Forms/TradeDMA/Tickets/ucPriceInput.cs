@@ -8,7 +8,7 @@ using MITEVEX.Utilities;
 
 namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets;
 
-public class ucPriceInput : ucTicketBase, IDMASelection
+public partial class ucPriceInput : ucTicketBase, IDMASelection
 {
     /// <summary>
     /// Once true, quote updates stop overwriting the box. It is set by a typed positive price or an
