@@ -325,7 +325,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             scaleParams.DistributionType = ScaleDistributionType.Linear;
             scaleParams.LowerPrice = nvcLowerBound.CurrentTextBoxValue.Value;
             scaleParams.UpperPrice = nvcUpperBound.CurrentTextBoxValue.Value;
-            scaleParams.ReduceOnly = tglReduceOnly.Checked;
+            scaleParams.ReduceOnly = tglReduceOnly.Enabled && tglReduceOnly.Checked;
             prms = scaleParams;
             return true;
         }

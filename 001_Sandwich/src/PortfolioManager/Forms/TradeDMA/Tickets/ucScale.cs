@@ -304,7 +304,7 @@ public partial class ucScale : ucAlgoControlBase, IAlgoTrading
         parameters.DistributionType = ScaleDistributionType.Uniform;
         parameters.LowerPrice = nvcLowerBound.CurrentTextBoxValue.Value;
         parameters.UpperPrice = nvcUpperBound.CurrentTextBoxValue.Value;
-        parameters.ReduceOnly = tglReduceOnly.Checked;
+        parameters.ReduceOnly = ReduceOnly;
         parameters.OffBook = tglOffBook.Checked;
         // Notes are carried over from a loaded trade action so that clone and edit keep them.
         parameters.Notes = _notesForCloneAndEdit;
