@@ -155,7 +155,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 smartTwapParams.LimitPrice = nvcPriceLimit.CurrentTextBoxValue;
             }
 
-            smartTwapParams.ReduceOnly = tglReduceOnly.Checked;
+            smartTwapParams.ReduceOnly = tglReduceOnly.Enabled && tglReduceOnly.Checked;
 
             prms = smartTwapParams;
 

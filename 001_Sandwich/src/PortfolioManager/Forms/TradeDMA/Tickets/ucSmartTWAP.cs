@@ -168,7 +168,7 @@ public class ucSmartTWAP : ucAlgoControlBase, IAlgoTrading
             twapParams.WouldFillPrice = nvcWouldFill.CurrentTextBoxValue;
         }
 
-        twapParams.ReduceOnly = tglReduceOnly.Checked;
+        twapParams.ReduceOnly = ReduceOnly;
 
         // These notes come from the order last loaded by SetTradeAction, so a clone or edit keeps
         // them.

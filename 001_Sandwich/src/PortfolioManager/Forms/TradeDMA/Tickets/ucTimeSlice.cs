@@ -140,7 +140,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 p.LimitPrice = nvcPriceLimit.CurrentTextBoxValue;
             }
 
-            p.ReduceOnly = tglReduceOnly.Checked;
+            p.ReduceOnly = ReduceOnly;
 
             object item = cmbOrderType.SelectedItem;
             AlgoOrderType orderType;
