@@ -137,6 +137,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 			Size textSize = TextRenderer.MeasureText("12:34", _chartFont);
 			_textWidth = textSize.Width;
 			_textHeight = textSize.Height;
+			SetRectangles();
 
 			// Every mouse move triggers a full repaint, so buffering keeps it from flickering.
 			DoubleBuffered = true;
@@ -473,7 +474,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 			try {
 				base.OnResize(e);
 
-				// The layout rectangles are recomputed only here, so they follow size changes.
+				// The layout rectangles are recomputed here and once the text height is measured,
+				// so they follow size changes.
 				SetRectangles();
 
 				Invalidate();

@@ -71,6 +71,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             var textSize = TextRenderer.MeasureText("12:34", _chartFont);
             _textWidth = textSize.Width;
             _textHeight = textSize.Height;
+            SetRectangles();
 
             // Double buffering avoids flicker, since the whole chart repaints on each mouse move.
             DoubleBuffered = true;
