@@ -115,7 +115,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 return false;
             }
 
-            swarmPrms.ReduceOnly = this.tglReduceOnly.Checked;
+            swarmPrms.ReduceOnly = this.tglReduceOnly.Enabled && this.tglReduceOnly.Checked;
 
 
             prms = swarmPrms;

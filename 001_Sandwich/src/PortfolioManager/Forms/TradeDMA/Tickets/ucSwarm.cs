@@ -116,7 +116,7 @@ public partial class ucSwarm : ucAlgoControlBase, IAlgoTrading
             return false;
         }
         
-        swarmParams.ReduceOnly = tglReduceOnly.Checked;
+        swarmParams.ReduceOnly = ReduceOnly;
         swarmParams.Notes = _notesForCloneAndEdit;
 
         prms = swarmParams;
