@@ -16,6 +16,10 @@ partial class ucIceberg
     /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            Sandwich.Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+        }
         if (disposing && (components != null))
         {
             components.Dispose();

@@ -316,6 +316,10 @@ public partial class ucPriceInput : ucTicketBase, IDMASelection
 
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            Sandwich.Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+        }
         if (disposing && (components != null))
         {
             components.Dispose();

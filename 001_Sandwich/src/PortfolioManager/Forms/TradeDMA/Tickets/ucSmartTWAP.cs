@@ -481,6 +481,10 @@ public class ucSmartTWAP : ucAlgoControlBase, IAlgoTrading
     }
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+        }
         if (disposing && (components != null))
         {
             components.Dispose();

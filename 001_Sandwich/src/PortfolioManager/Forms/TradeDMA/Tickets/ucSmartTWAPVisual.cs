@@ -465,6 +465,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();

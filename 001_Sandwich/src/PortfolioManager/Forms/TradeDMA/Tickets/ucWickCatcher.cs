@@ -863,6 +863,10 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
     /// </summary>
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+        }
         if (disposing && components != null)
         {
             components.Dispose();
