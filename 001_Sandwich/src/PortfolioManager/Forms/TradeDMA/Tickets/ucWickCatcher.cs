@@ -454,7 +454,7 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
             parameters.MaxOrderSize = InstrumentHelper.RoundToQuantityStepSize(_selectedInstrument, _maxClipSize.Value);
         }
         
-        parameters.ReduceOnly = tglReduceOnly.Checked;
+        parameters.ReduceOnly = ReduceOnly;
 
         parameters.Notes = _notesForCloneAndEdit;
         
@@ -549,32 +549,42 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
             nvcPriceLimit.ClearTextBox();
         }
 
-        if (parameters.MinOrderSize.HasValue)
+        tglEnable.CheckedChanged -= tglEnable_CheckedChanged;
+        try
         {
-            tglEnable.Checked = true;
-            await SetMinClipSize(parameters.MinOrderSize.Value);
-        }
-        else
-        {
-            tglEnable.Checked = false;
-            await SetMinClipSize(null);
-        }
-
-        if (parameters.MaxOrderSize.HasValue)
-        {
-            if (!tglEnable.Checked)
+            if (parameters.MinOrderSize.HasValue)
             {
                 tglEnable.Checked = true;
+                await SetMinClipSize(parameters.MinOrderSize.Value);
             }
-            await SetMaxClipSize(parameters.MaxOrderSize.Value);
-        }
-        else
-        {
-            if (tglEnable.Checked)
+            else
             {
                 tglEnable.Checked = false;
+                await SetMinClipSize(null);
             }
-            await SetMaxClipSize(null);
+
+            if (parameters.MaxOrderSize.HasValue)
+            {
+                if (!tglEnable.Checked)
+                {
+                    tglEnable.Checked = true;
+                }
+                await SetMaxClipSize(parameters.MaxOrderSize.Value);
+            }
+            else
+            {
+                if (tglEnable.Checked)
+                {
+                    tglEnable.Checked = false;
+                }
+                await SetMaxClipSize(null);
+            }
+        }
+        finally
+        {
+            lblEditMinClip.Enabled = tglEnable.Checked;
+            lblEditMaxClip.Enabled = tglEnable.Checked;
+            tglEnable.CheckedChanged += tglEnable_CheckedChanged;
         }
 
         sldInterval.Value = Convert.ToInt32(parameters.TimeIntervalSeconds);
