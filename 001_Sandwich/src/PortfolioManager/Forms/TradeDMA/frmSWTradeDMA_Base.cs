@@ -274,6 +274,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 DOM_Positions.Instance.UnSubscribeToAutomationReadyStateChanged(_onPositionsBuffer.Id);
 
                 UserSettings.Instance.OnSettingsChanged -= Instance_OnSettingsChanged;
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
                 WinFormsServiceProvider.OnlineMonitor.SubscribeToOnlineStatusChanged(SWSubscribeType.UnSubscribe, OnlineMonitor_OnlineStatusChanged);
 
                 WinFormsServiceProvider.BufferManager.DisposeOfBuffer(_onBalancesBuffer);

@@ -6,6 +6,10 @@ partial class ucPositionsOrders
 
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            Sandwich.Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+        }
         Sandwich.Forms.UserSettings.Instance.OnSettingsChanged -= this.Instance_OnSettingsChanged;
         if (disposing && (components != null))
         {

@@ -400,6 +400,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
     protected override void Dispose(bool disposing)
     {
+      if (disposing)
+      {
+        ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+      }
       try
       {
         if (disposing && (components != null))

@@ -6,6 +6,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Sandwich.Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

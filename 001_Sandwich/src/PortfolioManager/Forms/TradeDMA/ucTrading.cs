@@ -886,6 +886,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
