@@ -36,6 +36,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
             this.SetTheme();
             Theming.ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            this.Disposed += (s, e) => Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 
             if (!this.DesignMode)
             {
@@ -346,7 +347,12 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 return;
             }
 
-            AvailableBalance balAvailable = await _selectedAccount.SWExchange.GetAvailableBalanceForTrading(_selectedInstrument.SymbolSW);
+            SandwichManager_Account requestAccount = _selectedAccount;
+            SWInstrument_Display requestInstrument = _selectedInstrument;
+            AvailableBalance balAvailable = await requestAccount.SWExchange.GetAvailableBalanceForTrading(requestInstrument.SymbolSW);
+            // A selection changed during the fetch is left to the newer call.
+            if (!object.ReferenceEquals(requestAccount, _selectedAccount) || !object.ReferenceEquals(requestInstrument, _selectedInstrument))
+                return;
             // Unchanged balances for the same symbol skip the UI update entirely.
             if (balAvailable.AvailableBalance1 == _balCacheBal1 && balAvailable.AvailableBalance2 == _balCacheBal2 && _selectedInstrument.SymbolSW == _balCacheSymbolSW)
                 return;
