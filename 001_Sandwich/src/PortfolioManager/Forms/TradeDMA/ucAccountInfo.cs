@@ -286,6 +286,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         }
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -605,7 +609,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             // Returns without touching the labels, so the previous values stay on screen.
             if (_selectedSwExchange.SWExchangeInfo.IsDisposed) { return; }
 
-            var balance = await _selectedSwExchange.GetAvailableBalanceForTrading(_selectedInstrument.SymbolSW);
+            var requestAccount = _selectedSwExchange;
+            var requestInstrument = _selectedInstrument;
+            var balance = await requestAccount.GetAvailableBalanceForTrading(requestInstrument.SymbolSW);
+            // A selection changed during the fetch is left to the newer call.
+            if (!ReferenceEquals(requestAccount, _selectedSwExchange) || !ReferenceEquals(requestInstrument, _selectedInstrument)) { return; }
 
             // The symbol is part of the key, so switching to another instrument with equal amounts
             // still repaints with its currency.
