@@ -211,12 +211,20 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             btnStopAlgo.Visible = btnStopAlgo.Enabled = liveAlgo.State == AlgorithmState.Started;
             ucAlgoDetailVisual1.UpdateAlgo(liveAlgo);
             List<AlgoDetailDisplayPair> pairs = [];
-            await Task.Run(() =>
+            try
             {
-                pairs = AlgoUIHelper.CreateExecutionUpdateDisplayList(liveAlgo);
-                pairs.AddRange(AlgoUIHelper.CreateGroupedOrders(liveAlgo));
-                pairs.AddRange(AlgoUIHelper.CreateProgressUpdate(liveAlgo));
-            });
+                await Task.Run(() =>
+                {
+                    pairs = AlgoUIHelper.CreateExecutionUpdateDisplayList(liveAlgo);
+                    pairs.AddRange(AlgoUIHelper.CreateGroupedOrders(liveAlgo));
+                    pairs.AddRange(AlgoUIHelper.CreateProgressUpdate(liveAlgo));
+                });
+            }
+            catch (Exception ex)
+            {
+                _ = WinFormsServiceProvider.Logger.Error_UI(ex, nameof(UpdateAlgo));
+                return;
+            }
 
             foreach (AlgoDetailDisplayPair pair in pairs)
             {
@@ -271,7 +279,16 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             TableLayoutPanel? panel = GetTablePanel(type);
             if (panel == null)
                 return;
+            Control[] oldControls = panel.Controls.Cast<Control>().ToArray();
             panel.Controls.Clear();
+            foreach (Control oldControl in oldControls)
+            {
+                Font oldFont = oldControl.Font;
+                bool ownFont = !ReferenceEquals(oldFont, panel.Font);
+                oldControl.Dispose();
+                if (ownFont)
+                    oldFont.Dispose();
+            }
             panel.RowStyles.Clear();
             panel.RowCount = 0;
 
