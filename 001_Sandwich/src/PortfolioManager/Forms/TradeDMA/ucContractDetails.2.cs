@@ -36,10 +36,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             // The handler is a static event, so it fires for every instance whenever the theme
             // changes.
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            this.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             SetTheme();
 
             if (!DesignMode)
-                SelectNewInstrument(null);
+                UpdateUI();
         }
 
         private void ThemeColors_ThemeChanged(object sender, EventArgs e)

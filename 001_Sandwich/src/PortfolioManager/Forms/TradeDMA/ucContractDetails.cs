@@ -34,7 +34,7 @@ public partial class ucContractDetails : UserControl, IDMASelection
         SetTheme();
         if (!DesignMode)
         {
-            _ = SelectNewInstrument(null);
+            UpdateUI();
         }
     }
 
@@ -205,6 +205,8 @@ public partial class ucContractDetails : UserControl, IDMASelection
     /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         if (disposing && (components != null))
         {
             components.Dispose();
