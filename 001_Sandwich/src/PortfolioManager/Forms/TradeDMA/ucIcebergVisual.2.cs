@@ -117,12 +117,11 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 var rect = new System.Drawing.RectangleF(0, 0, this.Width - 1, this.Height - 1);
 
                 // Top is the depth of the band repainted in BackColor; the more is hidden, the
-                // shallower it gets. With width twice the height and 75% hidden, c = 0.25 and Top
-                // = H/2.
+                // shallower it gets. At any size, with 75% hidden, c = 0.25 and Top = H/2.
                 var a = rect.Width / rect.Height;
                 var b = (float)PercentageOfOrderHidden / 100f;
                 var c = 1f - b;
-                var Top = (float)(Math.Abs(Math.Sqrt(2f * c / a) * rect.Height));
+                var Top = (float)(Math.Abs(Math.Sqrt(c) * rect.Height));
 
                 var trianlePointTop = new System.Drawing.PointF(rect.Width / 2, rect.Top);
                 var trianlePointBottomLeft = new System.Drawing.PointF(rect.Left, rect.Bottom);
@@ -140,11 +139,14 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 // With no volume, only the outline is drawn.
                 if (TotalOrderVolume != 0)
                 {
-                    g.FillPolygon(new SolidBrush(ThemeColors.SLD_BarHighlightColor1), points.ToArray());
-                    g.FillRectangle(new SolidBrush(BackColor), newRect);
+                    using (var fillBrush = new SolidBrush(ThemeColors.SLD_BarHighlightColor1))
+                        g.FillPolygon(fillBrush, points.ToArray());
+                    using (var backBrush = new SolidBrush(BackColor))
+                        g.FillRectangle(backBrush, newRect);
                 }
 
-                g.DrawLines(new Pen(ThemeColors.FTR_SeparatorLineColor), points.ToArray());
+                using (var outlinePen = new Pen(ThemeColors.FTR_SeparatorLineColor))
+                    g.DrawLines(outlinePen, points.ToArray());
 
 
                 // Total holds the hidden amount, Visible the rest: 1000 at 30% hidden gives 300
@@ -159,20 +161,20 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 var totalText = NumberUtils.RoundToNearestValue(Total, RoundToNearest).ToString(precision) + " " + _currency;
                 var visibleText = NumberUtils.RoundToNearestValue(Visible, RoundToNearest).ToString(precision) + " " + _currency;
 
-                var font = new Font("Segoe UI Semibold", 9f);
-
-
-                if (Visible != decimal.Zero)
+                using (var font = new Font("Segoe UI Semibold", 9f))
                 {
-                    // The visible label sits at the bottom of the band above the fill, at least 12
-                    // px tall.
-                    int maxHeight = System.Math.Max((int)Top, 12);
-                    TextRenderer.DrawText(g, visibleText, font, new Rectangle(0, 0, Width, maxHeight), ThemeColors.LBL_DMAPlainText, TextFormatFlags.Bottom | TextFormatFlags.HorizontalCenter);
+                    if (Visible != decimal.Zero)
+                    {
+                        // The visible label sits at the bottom of the band above the fill, at least 12
+                        // px tall.
+                        int maxHeight = System.Math.Max((int)Top, 12);
+                        TextRenderer.DrawText(g, visibleText, font, new Rectangle(0, 0, Width, maxHeight), ThemeColors.LBL_DMAPlainText, TextFormatFlags.Bottom | TextFormatFlags.HorizontalCenter);
 
+                    }
+
+                    if (Total != decimal.Zero)
+                        TextRenderer.DrawText(g, totalText, font, new Rectangle(0, 0, Width, Height), ThemeColors.WB_BackColor, TextFormatFlags.Bottom | TextFormatFlags.HorizontalCenter);
                 }
-
-                if (Total != decimal.Zero)
-                    TextRenderer.DrawText(g, totalText, font, new Rectangle(0, 0, Width, Height), ThemeColors.WB_BackColor, TextFormatFlags.Bottom | TextFormatFlags.HorizontalCenter);
 
             }
             catch (System.Exception ex)
