@@ -86,9 +86,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 // Read as a percentage: 50 gives 0.5.
                 float hiddenPercent = (float)PercentageOfOrderHidden / 100;
                 float visiblePercent = 1 - hiddenPercent;
-                // Height of the dashed line from the top. When the width is twice the height, 50%
+                // Height of the dashed line from the top. For any size, 50%
                 // visible gives sqrt(0.5) × H, about 0.707 × H.
-                float dashedLineAdjustedHeight = (float)Math.Abs(Math.Sqrt((2 * visiblePercent) / rectAspectRatio) * rect.Height);
+                float dashedLineAdjustedHeight = (float)Math.Abs(Math.Sqrt(visiblePercent) * rect.Height);
                 PointF topMiddle = new PointF(rect.Width / 2, rect.Top);
                 PointF bottomLeft = new PointF(rect.Left, rect.Bottom);
                 PointF bottomRight = new PointF(rect.Right, rect.Bottom);
@@ -104,11 +104,14 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 // With no volume, only the outline is drawn.
                 if(TotalOrderVolume != 0)
                 {
-                    g.FillPolygon(new SolidBrush(ThemeColors.SLD_BarHighlightColor1), points.ToArray());
-                    g.FillRectangle(new SolidBrush(BackColor), coverRect);
+                    using var fillBrush = new SolidBrush(ThemeColors.SLD_BarHighlightColor1);
+                    using var coverBrush = new SolidBrush(BackColor);
+                    g.FillPolygon(fillBrush, points.ToArray());
+                    g.FillRectangle(coverBrush, coverRect);
                 }
                 // The outline is drawn last so the cover band does not erase it.
-                g.DrawLines(new Pen(ThemeColors.FTR_SeparatorLineColor), points.ToArray());
+                using var outlinePen = new Pen(ThemeColors.FTR_SeparatorLineColor);
+                g.DrawLines(outlinePen, points.ToArray());
 
                 // For example, 1000 with 50% hidden gives 500 hidden and 500 shown, before
                 // rounding to the step.
@@ -121,7 +124,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 string hiddenText = NumberUtils.RoundToNearestValue(hidden, _roundToNearest).ToString(nearestFormat) + " " + _currency;
                 string displayedText = NumberUtils.RoundToNearestValue(displayed, _roundToNearest).ToString(nearestFormat) + " " + _currency;
 
-                Font displayFont = new Font("Segoe UI Semibold", 8);
+                using Font displayFont = new Font("Segoe UI Semibold", 8);
 
                 if(displayed != 0)
                 {
