@@ -360,8 +360,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     swLimitOrder.PostOnly = this.tglPostOnly.Checked;
 
                 var price = ucPriceInput1.Price;
-                // A zero limit price is rejected.
-                if(price == 0M)
+                // A missing or zero limit price is rejected.
+                if(!price.HasValue || price == 0M)
                 {
                     errorMessage = "Please specify price for limit order";
                     return false;
@@ -502,6 +502,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             else if (placeOrderTradeAction.Order is SWPlaceMarketOrder)
             {
                 tglPostOnly.Checked = false;
+                tglMaxSlippage.Checked = false;
             }
 
 
