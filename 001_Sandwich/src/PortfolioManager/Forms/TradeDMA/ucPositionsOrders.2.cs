@@ -329,9 +329,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             }
             foreach (KeyValuePair<RadioButton, ProfSelectionHelper> item in _profSelection)
             {
-                // Every grid goes to the front here. With an account selected, the chosen grid is
-                // brought forward last below so that it ends on top.
-                item.Value.DataGrid.BringToFront();
+                // With an account selected, every grid goes to the front here, and the chosen grid
+                // is brought forward last below so that it ends on top.
+                if (_selectedAccount != null) item.Value.DataGrid.BringToFront();
                 // Popped-out tabs keep their own colours and right-hand controls, which now live
                 // in their widget header.
                 if (item.Value.PoppedOutWidget == null)
@@ -731,7 +731,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 Rectangle? cellRect = null;
 
                 // The grid's Visible flag decides which grid a row belongs to. Open and completed
-                // orders share the DisplayOrder row type, so the open orders grid is tested first.
+                // orders share the DisplayOrder row type, so the cell's own grid decides for them.
                 if (dataRow is DisplayRow<DisplayPosition> dp && swPositionsDMA.Visible)
                 {
                     if (dp.Row.SymbolSW == _selectedInstrument?.SymbolSW)
@@ -742,7 +742,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     mousePoint = swPositionsDMA.DataGrid.PointToClient(Cursor.Position);
                     cellRect = new Rectangle(swPositionsDMA.DataGrid.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, true).Location, cell.Size);
                 }
-                else if (dataRow is DisplayRow<DisplayOrder> dor && swOrdersDMA.Visible)
+                else if (dataRow is DisplayRow<DisplayOrder> dor && cell.DataGridView == swOrdersDMA.DataGrid)
                 {
                     if (dor.Row.SymbolSW == _selectedInstrument?.SymbolSW)
                     {
@@ -752,7 +752,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                     mousePoint = swOrdersDMA.DataGrid.PointToClient(Cursor.Position);
                     cellRect = new Rectangle(swOrdersDMA.DataGrid.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, true).Location, cell.Size);
                 }
-                else if (dataRow is DisplayRow<DisplayOrder> droru && swCompletedOrdersDMA.Visible)
+                else if (dataRow is DisplayRow<DisplayOrder> droru && cell.DataGridView == swCompletedOrdersDMA.DataGrid)
                 {
                     if (droru.Row.SymbolSW == _selectedInstrument?.SymbolSW)
                     {
