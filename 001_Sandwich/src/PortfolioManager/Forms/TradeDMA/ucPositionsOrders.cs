@@ -702,8 +702,9 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
 
     /// <summary>
     /// Called per cell. The suffix shows only while the cursor is over that cell and the row's
-    /// SymbolSW differs from the selected instrument. The grid's Visible flag picks whose
-    /// coordinates are used, and the first matching branch wins.
+    /// SymbolSW differs from the selected instrument. For order rows the cell's own grid picks
+    /// whose coordinates are used; otherwise the grid's Visible flag does, and the first matching
+    /// branch wins.
     /// </summary>
     private bool ShowTradeSymbolSufix(object? dataRow, DataGridViewCell cell)
     {
@@ -725,7 +726,7 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
                 Size cellSize = cell.Size;
                 cellRectangle = new Rectangle(cellPosition, cellSize);
             }
-            else if (dataRow is DisplayRow<DisplayOrder> asDisplayOrders && this.swOrdersDMA.Visible)
+            else if (dataRow is DisplayRow<DisplayOrder> asDisplayOrders && cell.DataGridView == this.swOrdersDMA.DataGrid)
             {
                 if (asDisplayOrders.Row.SymbolSW == this._selectedInstrument?.SymbolSW) { return false; }
                 exchangeName = asDisplayOrders.Row.ExchangeName;
@@ -734,7 +735,7 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
                 Size cellSize = cell.Size;
                 cellRectangle = new Rectangle(cellPosition, cellSize);
             }
-            else if (dataRow is DisplayRow<DisplayOrder> displayOrder && this.swCompletedOrdersDMA.Visible)
+            else if (dataRow is DisplayRow<DisplayOrder> displayOrder && cell.DataGridView == this.swCompletedOrdersDMA.DataGrid)
             {
                 if (displayOrder.Row.SymbolSW == this._selectedInstrument?.SymbolSW) { return false; }
                 exchangeName = displayOrder.Row.ExchangeName;
