@@ -180,6 +180,8 @@ public class ucSwarmVisual : UserControl
     }
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         if (disposing && (components != null))
         {
             components.Dispose();

@@ -16,6 +16,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             SetColors();
 
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         }
 
         #region Fields
