@@ -170,6 +170,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             await ucTickets1.SelectNewAccount(_selectedAccount, exchangeName);
 
             SetTradingButtons();
+
+            SetHedgeModeButtons();
         }
 
         public void SetTradeHelper(SWTradeHelper tradeHelper)
