@@ -23,6 +23,7 @@ namespace Sandwich.PortfolioManager.Forms
             var fvi = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
 
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            this.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             this.lblCurrentVersion.Text = $"Version {fvi.FileVersion}";
             // The year comes from the clock when the dialog opens and replaces the designer text.
             this.lblCopyWrite.Text = $"© {DateTime.Now.Year}, Bluefield Partners Inc";

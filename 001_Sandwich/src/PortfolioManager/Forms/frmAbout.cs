@@ -23,6 +23,7 @@ namespace Sandwich.PortfolioManager.Forms
 
             // Keeps colours in step with theme switches while the dialog is open.
             ThemeColors.ThemeChanged += this.ThemeColors_ThemeChanged;
+            this.Disposed += (s, e) => ThemeColors.ThemeChanged -= this.ThemeColors_ThemeChanged;
 
             // A missing file version yields just "Version ".
             lblCurrentVersion.Text = "Version " + fvi.FileVersion;
