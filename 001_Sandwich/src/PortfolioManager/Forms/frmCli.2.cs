@@ -11,7 +11,7 @@ using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Utils = global::Sandwich.Forms.Utils;
 
-public class frmCli : DockContent, IIconProvider, IFormLayout {
+public partial class frmCli : DockContent, IIconProvider, IFormLayout {
     private bool _loaded = false;
     private System.ComponentModel.IContainer components;
     private swCLIWindow swcliWindow1;
@@ -82,6 +82,7 @@ public class frmCli : DockContent, IIconProvider, IFormLayout {
 
     protected override void Dispose(bool disposing)
     {
+        ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         if (disposing && components != null)
         {
             components.Dispose();
