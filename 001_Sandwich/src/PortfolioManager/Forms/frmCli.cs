@@ -17,6 +17,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.BackColor = ThemeColors.FRM_BackColor;
             // Keeps the back colour in step with later theme switches.
             ThemeColors.ThemeChanged+= ThemeColors_ThemeChanged;
+            this.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         }
 
         private void ThemeColors_ThemeChanged(object? sender, EventArgs e)
