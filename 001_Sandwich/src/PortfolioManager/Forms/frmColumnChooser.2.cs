@@ -22,6 +22,18 @@ public partial class frmColumnChooser : Form
         SetColours();
     }
 
+    protected override void OnVisibleChanged(EventArgs e)
+    {
+        base.OnVisibleChanged(e);
+
+        if (Visible)
+        {
+            ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            SetColours();
+        }
+    }
+
     private void SetColours()
     {
         BackColor = ThemeColors.FRM_BackColor;
@@ -224,6 +236,8 @@ public partial class frmColumnChooser : Form
 
     private void frmColumnChooser_FormClosing(object sender, FormClosingEventArgs e)
     {
+        ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+
         try
         {
             SaveFormLayout();

@@ -16,7 +16,7 @@ namespace Sandwich.PortfolioManager.Forms
 
             SetColours();
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
-
+            this.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
         }
 
         private void ThemeColors_ThemeChanged(object? sender, EventArgs e)
