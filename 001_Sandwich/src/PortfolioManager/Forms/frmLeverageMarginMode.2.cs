@@ -153,6 +153,8 @@ namespace Sandwich.PortfolioManager.Forms
 			if (accounts.Count == 0)
 			{
 				//no point next step
+				ucInstrumentSelection1.Instruments = new List<SWInstrument_Display>();
+				ucInstrumentSelection1.SelectedInstrument = null;
 				return;
 			}
 
@@ -160,6 +162,12 @@ namespace Sandwich.PortfolioManager.Forms
 			// instruments, matching properties by name. Flags set below don't touch the source
 			// objects.
 			List<SWInstrument_Display> instruments = JsonConvert.DeserializeObject<List<SWInstrument_Display>>(JsonConvert.SerializeObject((await SubWay.Instance.GetBob(helper.Exchange, ExchangeSite.prime, includeOptions: true)).GetSWInstruments().ToList()));
+
+			// Another exchange may have been selected while the instruments were being fetched.
+			if (!helper.RadioButton.Checked)
+			{
+				return;
+			}
 
 			List<FavouriteSymbol> favourites = UserSettings.Instance.TradeSettings.Favourites.ToList();
 			instruments.ForEach(x =>
