@@ -146,8 +146,15 @@ namespace Sandwich.PortfolioManager.Forms
             // the selector an empty account list.
             ucInstrumentSelection1.SelectedAccounts = exchanges;
             if (exchanges.Count == 0)
+            {
+                ucInstrumentSelection1.Instruments = new List<SWInstrument_Display>();
+                ucInstrumentSelection1.SelectedInstrument = null;
                 return;
+            }
             var iSettings = await subway.GetBob(helper.Exchange, ExchangeSite.Live, true);
+            // Another exchange may have been selected while the instruments were being fetched.
+            if (!helper.RadioButton.Checked)
+                return;
             // The JSON round trip builds new SWInstrument_Display objects from the exchange's
             // instruments, so setting IsFavourite below changes only these copies.
             List<SWInstrument_Display> instruments = JsonConvert.DeserializeObject<List<SWInstrument_Display>>(JsonConvert.SerializeObject(iSettings.GetSWInstruments().ToList()));
