@@ -501,9 +501,12 @@ namespace Sandwich.PortfolioManager.Forms
                     // 16×16 bitmap with an 11 px circle at (1,2), so the bullet lines up with the
                     // 16 px exchange icons. A new bitmap is made on every paint.
                     var circle = new Bitmap(16, 16);
-                    var graphics = Graphics.FromImage(circle);
-                    graphics.SmoothingMode = SmoothingMode.HighQuality;
-                    graphics.FillEllipse(new SolidBrush(c), 1, 2, 11, 11);
+                    using (var graphics = Graphics.FromImage(circle))
+                    using (var bulletBrush = new SolidBrush(c))
+                    {
+                        graphics.SmoothingMode = SmoothingMode.HighQuality;
+                        graphics.FillEllipse(bulletBrush, 1, 2, 11, 11);
+                    }
                     return circle;
                 };
                 Action<Image, string> DrawImage = delegate (Image image, string text)
@@ -526,7 +529,8 @@ namespace Sandwich.PortfolioManager.Forms
                     {
                         var dotsz = 3;
                         var color = account.Site == ExchangeSite.PAPER ? Color.Firebrick : Color.Green;
-                        e.Graphics.FillRectangle(new SolidBrush(color), bounds.X + 16 - dotsz, bounds.Y + 16 - dotsz, dotsz, dotsz);
+                        using var dotBrush = new SolidBrush(color);
+                        e.Graphics.FillRectangle(dotBrush, bounds.X + 16 - dotsz, bounds.Y + 16 - dotsz, dotsz, dotsz);
                     }
 
                     bounds.X += image.Width;
@@ -535,7 +539,7 @@ namespace Sandwich.PortfolioManager.Forms
                     var size = System.Windows.Forms.TextRenderer.MeasureText(text, font);
                     // Match the grid's own text colour for selected and unselected rows, since the
                     // default text drawing is skipped.
-                    var brush = new SolidBrush((e.State & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected ?
+                    using var brush = new SolidBrush((e.State & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected ?
                                                dgv.DefaultCellStyle.SelectionForeColor :
                                                dgv.DefaultCellStyle.ForeColor);
 
@@ -593,7 +597,15 @@ namespace Sandwich.PortfolioManager.Forms
                         // Paint the background and selection first, then the custom content.
                         // Handled stops the grid from drawing its default text over it.
                         e.PaintBackground(e.ClipBounds, true);
-                        DrawImage(img, text);
+                        try
+                        {
+                            DrawImage(img, text);
+                        }
+                        finally
+                        {
+                            if (dataPropertyName == "Status")
+                                img.Dispose();
+                        }
                         e.Handled = true;
                     }
                 }

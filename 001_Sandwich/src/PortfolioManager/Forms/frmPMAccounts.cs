@@ -469,9 +469,12 @@ namespace Sandwich.PortfolioManager.Forms
                 {
                     // A 16x16 transparent bitmap with an 11 px circle drawn at (1, 2).
                     var b = new Bitmap(16, 16);
-                    Graphics g = Graphics.FromImage(b);
-                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                    g.FillEllipse(new SolidBrush(c), 1, 2, 11, 11);
+                    using (Graphics g = Graphics.FromImage(b))
+                    using (var brush = new SolidBrush(c))
+                    {
+                        g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+                        g.FillEllipse(brush, 1, 2, 11, 11);
+                    }
                     return b;
                 };
 
@@ -503,7 +506,8 @@ namespace Sandwich.PortfolioManager.Forms
                         int sitePaintSize = 3; //px by px
 
                         Color siteColour = account.ApiKeyDTO.Site == ExchangeSite.Test ? Color.Firebrick : Color.Green;
-                        e.Graphics.FillRectangle(new SolidBrush(siteColour), paintPoint.X + 16 - sitePaintSize, paintPoint.Y + 16 - sitePaintSize, sitePaintSize, sitePaintSize);
+                        using var siteBrush = new SolidBrush(siteColour);
+                        e.Graphics.FillRectangle(siteBrush, paintPoint.X + 16 - sitePaintSize, paintPoint.Y + 16 - sitePaintSize, sitePaintSize, sitePaintSize);
                     }
 
                     //Bias further with image width - to allow space for the image
@@ -515,7 +519,7 @@ namespace Sandwich.PortfolioManager.Forms
                     // Text colour comes from the grid's default style by selected state, not from
                     // e.CellStyle, so per-cell ForeColor set during formatting does not reach
                     // these two columns.
-                    var foreColour = new SolidBrush(e.State.HasFlag(DataGridViewElementStates.Selected) ? dgv.DefaultCellStyle.SelectionForeColor : dgv.DefaultCellStyle.ForeColor);
+                    using var foreColour = new SolidBrush(e.State.HasFlag(DataGridViewElementStates.Selected) ? dgv.DefaultCellStyle.SelectionForeColor : dgv.DefaultCellStyle.ForeColor);
 
                     //Centre text
                     paintPoint.Y = e.CellBounds.Y + (e.CellBounds.Height - textSize.Height) / 2;
@@ -581,6 +585,9 @@ namespace Sandwich.PortfolioManager.Forms
                         // e.Handled suppresses all default painting of this cell.
                         e.PaintBackground(e.ClipBounds, true);
                         PaintImageAndText(customCell, customText);
+                        // The status bullet is made for this paint only; exchange images are shared.
+                        if (dataPropertyName == "Status")
+                            customCell.Dispose();
                         e.Handled = true;
                     }
                 }
