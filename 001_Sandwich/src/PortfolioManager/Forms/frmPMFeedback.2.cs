@@ -413,11 +413,17 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                // Only the logger events are removed here.
+                // The logger, rate-limit and theme events are removed here.
                 Loggers.Instance.LoggerSync.OnAppFeedback -= LoggerSync_OnAppFeedback;
                 Loggers.Instance.LoggerSync.OnTradeFeedback -= LoggerSync_OnTradingFeedback;
                 Loggers.Instance.LoggerSync.OnTransferFeedback -= LoggerSync_OnTransferFeedback;
                 Loggers.Instance.LoggerSync.OnMarginAndLeverageFeedback -= LoggerSync_OnMarginAndLeverageFeedback;
+
+                RateLimitMonitor.Instance.OnRateLimitsExceeded -= RateLimitMonitor_OnRateLimitsExceeded;
+                RateLimitMonitor.Instance.OnRateLimitsRunningLow -= RateLimitMonitor_OnRateLimitsRunningLow;
+                RateLimitMonitor.Instance.OnIPBanned -= Instance_OnIPBanned;
+
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             }
             catch (Exception ee)
             {

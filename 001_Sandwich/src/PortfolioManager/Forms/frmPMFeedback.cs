@@ -439,8 +439,13 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                // Detaches the five funnel feeds attached through SubscribeToAppFeedback.
+                // Detaches the five funnel feeds attached through SubscribeToAppFeedback, and the
+                // rate-limit and theme handlers.
                 this.SubscribeToAppFeedback(SWSubscribeType.UnSubscribe);
+                ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsExceeded(SWSubscribeType.UnSubscribe, RateLimitMonitor_OnRateLimitsExceeded);
+                ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnRateLimitsRunningLow(SWSubscribeType.UnSubscribe, RateLimitMonitor_OnRateLimitsRunningLow);
+                ServiceProviders.WinFormsServiceProvider.RateLimitMonitor.SubscribeToOnIPBanned(SWSubscribeType.UnSubscribe, Instance_OnIPBanned);
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             }
             catch
             {
