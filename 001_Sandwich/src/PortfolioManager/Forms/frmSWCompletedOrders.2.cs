@@ -51,16 +51,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                FormLayout formLayout = new FormLayout();
-                formLayout.FormName = this.Name;
-                formLayout.FormLayoutConfigs = new List<FormLayoutConfig>();
-                formLayout.FormLayoutConfigs.Add(new DataGridViewSettings()
-                {
-                    DataGridName = this.swCompletedOrdersMainCompletedOrdersTable.Name,
-                    DisplayColumns = this.swCompletedOrdersMainCompletedOrdersTable.DisplayColumns.ToList(),
-                    DisplaySettings = this.swCompletedOrdersMainCompletedOrdersTable.DataGrid.DisplaySettings,
-                    Filters = this.swFilterCollectionPanel1.GetFilters()
-                });
+                FormLayout formLayout = GetFormLayout();
 
                 ApplicationLayoutManager.Instance.SaveFormLayout(formLayout);
             }
@@ -316,6 +307,10 @@ namespace Sandwich.PortfolioManager.Forms
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -27,6 +27,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             InitializeComponent();
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            this.Disposed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
             swTableComponentContainer1.SetAtsTheme();
 
             AddFilters();
