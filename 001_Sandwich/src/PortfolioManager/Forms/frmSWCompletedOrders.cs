@@ -37,20 +37,14 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                // On a theme change, the grid's columns, display settings and panel filters are
-                // saved under this window's name.
-                FormLayout layout = new FormLayout();
-                layout.FormName = this.Name;
-                layout.FormLayoutConfigs = new List<FormLayoutConfig>();
-                layout.FormLayoutConfigs.Add(new DataGridViewSettings()
+                if (_loaded == false)
                 {
-                    DataGridName = swCompletedOrdersMainCompletedOrdersTable.Name,
-                    DisplayColumns = swCompletedOrdersMainCompletedOrdersTable.DisplayColumns.ToList(),
-                    DisplaySettings = swCompletedOrdersMainCompletedOrdersTable.DataGrid.DisplaySettings,
-                    Filters = swFilterCollectionPanel1.GetFilters()
-
-                }); ;
-                ApplicationLayoutManager.Instance.SaveFormLayout(layout);
+                    _themeChangedBeforeLoad = true;
+                    return;
+                }
+                // On a theme change after Load, the grid's columns, display settings, panel
+                // filters and algo-orders filter are saved under this window's name.
+                ApplicationLayoutManager.Instance.SaveFormLayout(GetFormLayout());
             }
             catch (Exception ex)
             {

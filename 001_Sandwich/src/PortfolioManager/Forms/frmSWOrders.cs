@@ -107,6 +107,11 @@ namespace Sandwich.PortfolioManager.Forms
             try
             {
                 ThemeCMS.ApplyToolstripTheme(cmsCancelOrders, ThemeStyleOption.StyleOptionOne);
+                if (!_loaded)
+                {
+                    _themeChangedBeforeLoad = true;
+                    return;
+                }
                 // This layout has no "OrderSourceFilter" entry, unlike GetFormLayout, so restoring
                 // it leaves the algo toggle as it is.
                 var layout = new FormLayout()

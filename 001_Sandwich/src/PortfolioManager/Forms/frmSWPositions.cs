@@ -163,18 +163,11 @@ namespace Sandwich.PortfolioManager.Forms
         {
             try
             {
-                // Save layout
-                FormLayout layout = new FormLayout();
-                layout.FormName = this.Name;
-                layout.FormLayoutConfigs = new List<FormLayoutConfig>();
-                layout.FormLayoutConfigs.Add(new DataGridViewSettings()
-                {
-                    DataGridName = swPositionsMainPositionsTable.Name,
-                    DisplayColumns = swPositionsMainPositionsTable.DisplayColumns.ToList(),
-                    DisplaySettings = swPositionsMainPositionsTable.DataGrid.DisplaySettings,
-                    Filters = swFilterCollectionPanel1.GetFilters()
-                });
-                ApplicationLayoutManager.Instance.SaveFormLayout(layout);
+                // Save layout; before Load the grid still holds the designer's, so Load restores the stored one
+                if (!_loaded)
+                    _themeChangedBeforeLoad = true;
+                else
+                    ApplicationLayoutManager.Instance.SaveFormLayout(GetFormLayout());
 
                 ThemeCMS.ApplyToolstripTheme(cmsClose, ThemeStyleOption.StyleOptionOne);
                 ThemeCMS.ApplyToolstripTheme(cmsCloseWithAutomation, ThemeStyleOption.StyleOptionOne);
