@@ -203,7 +203,14 @@ namespace Sandwich.PortfolioManager.Forms
                 // await and this method does not wait for the refresh to finish.
                 Invoke(new Action(async () =>
                 {
-                    await RefreshAfterAccountsChanged();
+                    try
+                    {
+                        await RefreshAfterAccountsChanged();
+                    }
+                    catch (Exception ex)
+                    {
+                        Loggers.Instance?.LoggerSync?.Error(ex, nameof(RefreshAfterAccountsChangedOnCorrectThread));
+                    }
                 }));
             }
             else

@@ -469,7 +469,14 @@ namespace Sandwich.PortfolioManager.Forms
                 // the refresh has finished.
                 Invoke(new Action(async () =>
                 {
-                    await RefreshAfterAccountsChanged();
+                    try
+                    {
+                        await RefreshAfterAccountsChanged();
+                    }
+                    catch (Exception ex)
+                    {
+                        await WinFormsServiceProvider.Logger.Error(ex);
+                    }
                 }));
             }
             else
