@@ -36,7 +36,7 @@ namespace Sandwich.PortfolioManager.Forms
                 }
                 else
                 {
-                    bal_dict.Add(account.ExchangeName, account.Balances);
+                    bal_dict.Add(account.ExchangeName, new List<SWBalance>(account.Balances));
                 }
             }
 
@@ -138,7 +138,7 @@ namespace Sandwich.PortfolioManager.Forms
         }
         /// <summary>
         /// Groups user-currency NAV by asset classification, skipping balances with no
-        /// user-currency wallet balance. Returns null when there are no accounts.
+        /// user-currency wallet balance or NAV. Returns null when there are no accounts.
         /// </summary>
         private Dictionary<string, decimal?> GetBalancesByClass()
         {
@@ -153,7 +153,7 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 foreach (var balance in account.Balances)
                 {
-                    if(balance.UserCurrency_WalletBalance == null)
+                    if(balance.UserCurrency_WalletBalance == null || balance.UserCurrency_NAV == null)
                     {
                         continue;
                     }
