@@ -29,13 +29,13 @@ namespace Sandwich.PortfolioManager.Forms
     {
         private async Task RefreshCharts()
         {
+            // return if WebView2 is not installed
+            if (!Utils.IsWebview2Installed(out _) == true)
+            {
+                return;
+            }
             try
             {
-                // return if WebView2 is not installed
-                if (!Utils.IsWebview2Installed(out _) == true)
-                {
-                    return;
-                }
 
                 // The semaphore serialises refreshes, so two overlapping calls never push data
                 // into the same chart at once.
@@ -346,12 +346,12 @@ namespace Sandwich.PortfolioManager.Forms
             var coinToBalance = new Dictionary<string, decimal?>();
             foreach (var b in WinFormsServiceProvider.SWFunnel.GetBalances().SelectMany(b => b.AddedOrUpdated))
             {
-                if (b.UserCurrency_WalletBalance != null)
+                if (b.UserCurrency_WalletBalance != null && b.UserCurrency_NAV != null)
                 {
                     if (coinToBalance.ContainsKey(b.Classification.ToString()))
                     {
-                        // Adding a null NAV to a decimal? total gives null, and MakeDataPoints
-                        // then drops that whole class.
+                        // Balances with a null NAV are skipped above, so the class total stays
+                        // non-null.
                         coinToBalance[b.Classification.ToString()] = coinToBalance[b.Classification.ToString()] + b.UserCurrency_NAV;
                     }
                     else
