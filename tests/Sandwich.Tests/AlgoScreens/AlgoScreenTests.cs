@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.Automations;
@@ -10,7 +11,9 @@ using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
 using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Models.UIModels;
+using MITEVEX.Utilities.Algos;
 using MITEVEX.WebService.Models;
+using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.Automation;
 using Sandwich.ServiceProviders;
@@ -108,6 +111,31 @@ public class AlgoScreenTests
             var grid = (DataGridView)summary.Controls.Find("dgv", true).Single();
             Assert.Equal(second.GetAlgoGuid(), summary.AlgoGuid);
             Assert.Equal(1, grid.Rows.Count);
+        });
+    }
+
+    [Fact]
+    public async Task A_group_row_of_ready_algos_in_the_algos_table_offers_to_start_them()
+    {
+        TestEngine.InitializeProgramServices();
+        var (first, _) = await CreateTwap();
+        var (second, _) = await CreateTwap();
+
+        await UiThread.Run(async () =>
+        {
+            using var form = new Form();
+            var table = new swAlgosTable();
+            form.Controls.Add(table);
+            // Not shown, so Load does not bind the table to the program's list: it holds these two algos only.
+            var grid = (swDataGridView<DisplayAlgo>)table.DataGrid;
+            await (Task)typeof(swDataGridView<DisplayAlgo>).GetMethod("UpdateUnderlyingDataList", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new List<DisplayAlgo> { new(first), new(second) } });
+            table.DisplayColumns.Single(x => x.ColumnHeader == "Exchange").GroupByIndex = 0;
+            await grid.ProcessUpdate();
+
+            var group = grid.DisplayRows.Single(x => x.IsGroup);
+            var action = table.DisplayColumns.Single(x => x.ColumnHeader == "Action");
+            Assert.Equal(AlgoButtonText.Start.GetDisplayText(), action.FormatCellValueText(group, null, null, null));
         });
     }
 

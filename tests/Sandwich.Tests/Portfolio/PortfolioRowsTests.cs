@@ -54,6 +54,24 @@ public class PortfolioRowsTests
     }
 
     [Fact]
+    public void Positions_group_row_adds_base_and_quote_exposures_only_for_one_currency()
+    {
+        DisplayPosition Row(string baseCcy, string quoteCcy, decimal exposure) => new DisplayPosition(new SWPositionDTO
+        { Id = baseCcy + quoteCcy, ExposureBaseCurrency = exposure, ExposureQuoteCurrency = exposure * 10, ExposureUserCurrency = exposure })
+        { BaseCurrency = baseCcy, QuoteCurrency = quoteCcy };
+        var exposureBase = Prop<DisplayPosition>(nameof(DisplayPosition.ExposureBaseCurrency));
+        var exposureQuote = Prop<DisplayPosition>(nameof(DisplayPosition.ExposureQuoteCurrency));
+        var btcUsdt = new List<DisplayPosition> { Row("BTC", "USDT", 1m), Row("BTC", "USDT", 2m) };
+        var btcAndEth = new List<DisplayPosition> { Row("BTC", "USDT", 1m), Row("ETH", "USD", 20m) };
+
+        Assert.Equal(3m, btcUsdt[0].AggregateValuesForSingleProperty(exposureBase, btcUsdt));
+        Assert.Equal(30m, btcUsdt[0].AggregateValuesForSingleProperty(exposureQuote, btcUsdt));
+        Assert.Null(btcUsdt[0].AggregateValuesForSingleProperty(exposureBase, btcAndEth));
+        Assert.Null(btcUsdt[0].AggregateValuesForSingleProperty(exposureQuote, btcAndEth));
+        Assert.Equal(21m, btcUsdt[0].AggregateValuesForSingleProperty(Prop<DisplayPosition>(nameof(DisplayPosition.ExposureUserCurrency)), btcAndEth));
+    }
+
+    [Fact]
     public void Balances_row_names_the_coin_and_account_kind_as_the_balances_screen_shows_them()
     {
         var balance = new DisplayBalance(new SWBalanceDTO

@@ -1,9 +1,17 @@
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
+using ConcurrentCollections;
+using MITEVEX.Engine.Exchanges.OKX;
+using MITEVEX.Models.Interfaces;
+using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
+using Sandwich.PortfolioManager.Forms.HelperForms;
+using Sandwich.Tests.Automations;
+using Sandwich.Tests.Exchanges;
 using Sandwich.Tests.Sandwich;
+using Sandwich.Tests.Utilities;
 using UI_Prototypes.QuickFilters.Filters;
 using Xunit;
 
@@ -33,6 +41,19 @@ public class PortfolioScreenTests
     }
 
     [Fact]
+    public async Task Size_filter_still_offers_its_bounds_when_every_value_is_the_same()
+    {
+        // As the positions screen's size filter, on a column of zeros: lower and upper step are both 0.
+        var size = new swFilterBetween { Name = "swFilterSize", DataPropertyName = nameof(HoldingRow.Quantity) };
+        size.SetDisplayColumns(new[] { new DisplayColumn { ColumnHeader = "Quantity", DataBoundProperty = typeof(HoldingRow).GetProperty(nameof(HoldingRow.Quantity)) } });
+
+        await size.UpdatedData(new object[] { new HoldingRow { Quantity = 0m }, new HoldingRow { Quantity = 0m } });
+
+        var boxes = new[] { "ddmMin", "ddmMax" }.Select(x => (swDropDownMenu)size.Controls.Find(x, true).Single());
+        Assert.Equal(new object[] { "Any", "Any" }, boxes.Select(x => x.SelectedItem));
+    }
+
+    [Fact]
     public void Watch_list_keeps_one_favourite_per_symbol_and_exchange()
     {
         var settings = new TradeScreenSettings();
@@ -46,5 +67,31 @@ public class PortfolioScreenTests
 
         settings.RemoveFavourite("BTC-USDT", ExchangeName.Binance);
         Assert.Equal(ExchangeName.OKX, Assert.Single(settings.Favourites).ExchangeName);
+    }
+
+    [Fact]
+    public async Task Internal_transfer_opens_on_a_from_and_to_pair_that_the_account_supports()
+    {
+        TestEngine.InitializeProgramServices();
+        await UiThread.Run(async () =>
+        {
+            var funding = ExchangeInstrumentKind.Funding;
+            var unified = ExchangeInstrumentKind.Unified;
+            // One way only, and both ways as OKX offers them.
+            foreach (var pairs in new[] { new[] { (funding, unified) }, new[] { (funding, unified), (unified, funding) } })
+            {
+                using var frm = new frmWalletTransfer();
+                var account = (ISWExchange)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(OKXSWExchange));
+                VenueTestHelpers.SetField(VenueTestHelpers.Field<swDropDownMenu>(frm, "ucAccount"), "_selectedItem", account);
+                VenueTestHelpers.SetField(frm, "_selectedInternalTransfers", new ConcurrentHashSet<SupportedInternalTransfer>(
+                    pairs.Select(p => new SupportedInternalTransfer { FromExchangeInstrumentKind = p.Item1, ToExchangeInstrumentKind = p.Item2, TransferableCoins = new() { "USDT" } })));
+
+                await VenueTestHelpers.Call(frm, "SetAvailableInternalAccounts");
+
+                var from = VenueTestHelpers.Field<swDropDownMenu>(frm, "ucFrom").SelectedItem;
+                var to = VenueTestHelpers.Field<swDropDownMenu>(frm, "ucTo").SelectedItem;
+                Assert.Contains(pairs, p => Equals(p.Item1, from) && Equals(p.Item2, to));
+            }
+        });
     }
 }

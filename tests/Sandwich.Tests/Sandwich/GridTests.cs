@@ -19,6 +19,17 @@ public class HoldingRow : IDisplayObject, IAggregator<HoldingRow>
         property.Name == nameof(Quantity) ? values.Sum(x => x.Quantity) : null;
 }
 
+/// <summary>An order row with an enum column, as the orders table shows its side.</summary>
+public class SideRow : IDisplayObject, IAggregator<SideRow>
+{
+    public enum Sides { Buy, Sell }
+    public Sides Side { get; set; }
+    public DateTime UpdateDateTime { get; } = DateTime.UtcNow;
+    public Guid ID { get; } = Guid.NewGuid();
+    public List<string> LastUpdatedProperties { get; } = new();
+    public object AggregateValuesForSingleProperty(PropertyInfo property, List<SideRow> values) => null;
+}
+
 public class SwDataGridViewTests : IDisposable
 {
     private readonly Form _form = new Form();
@@ -85,6 +96,39 @@ public class SwDataGridViewTests : IDisposable
         Assert.Equal(new[] { "BTC", "ETH", "SOL" }, groups.Select(x => x.GroupPathKey).OrderBy(x => x));
         var btc = groups.Single(x => x.GroupPathKey == "BTC");
         Assert.Equal(2.5m, btc.GetValue(_quantity.DataBoundProperty));
+    }
+
+    [Fact]
+    public async Task Group_ByThreeColumns_KeepsEachRowUnderItsOwnParents()
+    {
+        // "OKX|1INCH|1": the last value "1" also starts "1INCH", so cutting every "|1" gave a parent "OKXINCH".
+        Load(new HoldingRow { Coin = "1INCH", Exchange = "OKX", Quantity = 1m });
+        _exchange.AllowGroupBy = _quantity.AllowGroupBy = true;
+        _exchange.GroupByIndex = 0;
+        _coin.GroupByIndex = 1;
+        _quantity.GroupByIndex = 2;
+        await _grid.ProcessUpdate();
+
+        Assert.Equal(new[] { "OKX" }, _grid.DisplayRows.Where(x => x.IsGroup).Select(x => x.GroupPathKey));
+    }
+
+    [Fact]
+    public async Task FilterPanel_EqualsOnEnum_KeepsTheRowsOfTheValueItsBoxShows()
+    {
+        var grid = new swDataGridView<SideRow>(_form);
+        var side = new DisplayColumn { ColumnHeader = "Side", DataBoundProperty = typeof(SideRow).GetProperty(nameof(SideRow.Side)) };
+        grid.SetDisplayColumns(new List<DisplayColumn> { side });
+        await (Task)typeof(swDataGridView<SideRow>).GetMethod("UpdateUnderlyingDataList", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(grid, new object[] { new List<SideRow> { new() { Side = SideRow.Sides.Buy }, new() { Side = SideRow.Sides.Sell }, new() { Side = SideRow.Sides.Buy } } });
+        var panel = new swTableAdvancedFilterPanel();
+        panel.AttachToGrid(grid);
+
+        // The user adds a filter on Side and picks Equals; the value box then shows Buy.
+        typeof(swTableAdvancedFilterPanel).GetMethod("CreateFilterPanel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { side });
+        ((ComboBox)panel.Controls.Find("cmbFilterByOperator", true).Single()).SelectedItem = FilterOperator.Equals;
+        await grid.ProcessUpdate();
+
+        Assert.Equal(new[] { "Buy", "Buy" }, grid.FilteredDataList.Select(x => x.Side.ToString()));
     }
 
     [Fact]

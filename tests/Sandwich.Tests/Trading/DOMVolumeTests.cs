@@ -45,4 +45,15 @@ public class DOMVolumeTests
         Assert.Equal(1m, helper.VolumeTotal);
         Assert.Equal(101m, helper.VWAP);
     }
+
+    [Fact]
+    public void An_expiry_pass_that_ends_after_the_ladder_is_closed_does_not_throw()
+    {
+        var helper = new DOMVolumeHelper();
+        helper.AddTrade(Trade(101m, 1m, BuySell.Buy));
+        helper.Dispose();
+
+        // The timer's pass, as when it was already running while the DOM window closed.
+        typeof(DOMVolumeHelper).GetMethod("RemoveOldTrades", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(helper, [null]);
+    }
 }

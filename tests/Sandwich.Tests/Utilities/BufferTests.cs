@@ -1,4 +1,5 @@
 using MITEVEX.Utilities.Buffers;
+using Sandwich.Forms.TaskManager.Nannies;
 using Xunit;
 
 namespace Sandwich.Tests.Utilities;
@@ -88,6 +89,19 @@ public class BufferTests
         await buffer.Enqueue(5);
 
         Assert.Equal(new[] { 5 }, handled);
+    }
+
+    [Fact]
+    public async Task The_task_manager_row_of_a_buffer_set_to_discard_work_shows_it_and_leaves_the_status_alone()
+    {
+        _manager.CreateAllItemsBuffer<int>(_ => Task.CompletedTask, "discarding");
+        await _manager.SetBufferDiscardWork("discarding", true);
+        var status = _manager.GetBufferStatuses().Single(x => x.Name == "discarding");
+
+        var row = new DisplayBufferStatus(status);
+
+        Assert.True(row.DiscardWork);
+        Assert.True(status.DiscardWork);
     }
 
     [Fact]
