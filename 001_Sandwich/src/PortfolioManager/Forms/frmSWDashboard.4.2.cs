@@ -769,7 +769,7 @@ namespace Sandwich.PortfolioManager.Forms
             this.lblDerivativeValue.AutoSize = true;
             this.lblDerivativeValue.Dock = DockStyle.Fill;
             this.lblDerivativeValue.FontWeighting = swLabel.FontWeight.Default;
-            this.lblDerivativeValue.HideInPrivacyMode = false;
+            this.lblDerivativeValue.HideInPrivacyMode = true;
             this.lblDerivativeValue.LabelType = swLabel.Type.WidgetLabel;
             this.lblDerivativeValue.Location = new Point(353, 49);
             this.lblDerivativeValue.Name = "lblDerivativeValue";
