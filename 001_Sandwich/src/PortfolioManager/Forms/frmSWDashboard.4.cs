@@ -140,6 +140,7 @@ public partial class frmSWDashboard : DockContent, IFormLayout, Sandwich.Theming
         catch (Exception ex)
         {
             // Failures are logged and not rethrown.
+            widContainer.RestoringLayout = false;
             await WinFormsServiceProvider.Logger.Error(ex, "SetFormLayout");
         }
     }
