@@ -285,7 +285,7 @@ namespace Sandwich.PortfolioManager.Forms
                 _timerCheckWebview2Installation = new System.Windows.Forms.Timer();
                 _timerCheckWebview2Installation.Interval = 1000;
                 _timerCheckWebview2Installation.Tick += _timerCheckWebview2Installation_Tick;
-                _timerCheckWebview2Installation.Start();
+                if (_ucWv2NotInstalledHelper_CoinChart != null) _timerCheckWebview2Installation.Start();
                 #endregion
 
                 // Value labels start at "0" so nothing shows blank before the first update.
