@@ -35,6 +35,7 @@ namespace Sandwich.PortfolioManager.Forms
         {
             InitializeComponent();
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
+            this.FormClosed += (s, e) => ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 
             swTableComponentContainer1.SetAtsTheme();
 
@@ -51,6 +52,8 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 // This saves the current grid layout when the theme changes, logging any failure
                 // instead of throwing into the theme event.
+                if (_loaded == false) { _themeChangedBeforeLoad = true; return; }
+
                 var layout = new Sandwich.Forms.FormLayout();
                 layout.FormName = this.Name;
                 layout.FormLayoutConfigs = new List<Sandwich.Forms.FormLayoutConfig>();

@@ -246,6 +246,7 @@ namespace Sandwich.PortfolioManager.Forms
                 {
                     DOM_Orders.Instance.UnSubscribeToAutomationReadyStateChanged(_domOrdersBufferId.Value);
                 }
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
 
                 // Before Load, GetFormLayout returns the stored layout unchanged, so closing early
                 // writes back what was already saved.
