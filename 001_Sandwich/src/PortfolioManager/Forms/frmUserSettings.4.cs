@@ -586,7 +586,7 @@ namespace Sandwich.PortfolioManager.Forms
                 using (var frmAddOpt = new frmAddOrEditClosePositionAlgo(lbClosePositionAlgos, null))
                 {
                     var result = frmAddOpt.ShowDialog();
-                    ucFooter.AcceptButtonEnabled = result == DialogResult.OK;
+                    if (result == DialogResult.OK) ucFooter.AcceptButtonEnabled = true;
                 }
             }
             catch (Exception ex)
@@ -610,7 +610,7 @@ namespace Sandwich.PortfolioManager.Forms
                 using (var frmAddOpt = new frmAddOrEditClosePositionAlgo(lbClosePositionAlgos, disp_selected_prms.Prms))
                 {
                     var result = frmAddOpt.ShowDialog();
-                    ucFooter.AcceptButtonEnabled = result == DialogResult.OK;
+                    if (result == DialogResult.OK) ucFooter.AcceptButtonEnabled = true;
                 }
             }
             catch (Exception ex)
