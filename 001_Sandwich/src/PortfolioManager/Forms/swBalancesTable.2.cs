@@ -239,14 +239,15 @@ namespace Sandwich.PortfolioManager.Forms
             }
         }
         /// <summary>
-        /// Only the band bounds are refreshed here, from the current DustLimit. The FilterOperator
-        /// set in Load is left as it is. The grid is then reprocessed so the new bounds take effect
-        /// at once.
+        /// The FilterOperator is refreshed here from the current HideDust setting, and the band
+        /// bounds from the current DustLimit. The grid is then reprocessed so the new filter takes
+        /// effect at once.
         /// </summary>
         private async void Instance_OnSettingsChanged(object? sender, EventArgs e)
         {
             try
             {
+                HideDustFilter.FilterOperator = UserSettings.Instance.HideDust ? FilterOperator.NotBetween : FilterOperator.NoFilter;
                 HideDustFilter.Value = UserSettings.Instance.DustLimit * -1;
                 HideDustFilter.Value2 = UserSettings.Instance.DustLimit;
                 await this._dgv.ProcessUpdate(true, true, true);
