@@ -210,8 +210,9 @@ public class swBalancesTable : UserControl, IswTable
     {
         try
         {
-            // Only the range is refreshed here. The grid is then reprocessed so rows move in or
-            // out of the dust band without waiting for new balance data.
+            // The operator and range are refreshed here. The grid is then reprocessed so rows move
+            // in or out of the dust band without waiting for new balance data.
+            HideDustFilter.FilterOperator = UserSettings.Instance.HideDust ? FilterOperator.NotBetween : FilterOperator.NoFilter;
             HideDustFilter.Value = -UserSettings.Instance.DustLimit;
             HideDustFilter.Value2 = UserSettings.Instance.DustLimit;
 

@@ -92,13 +92,14 @@ namespace Sandwich.PortfolioManager.Forms
 
         /// <summary>
         /// Settings can change at any time. The dust band is symmetric around zero: a DustLimit of
-        /// 10 gives Value -10 and Value2 10. Only the band limits are refreshed here; the filter
-        /// operator chosen from HideDust at load stays as it is.
+        /// 10 gives Value -10 and Value2 10. The filter operator is refreshed here from HideDust,
+        /// and the band limits from DustLimit.
         /// </summary>
         private async void Instance_OnSettingsChanged(object? sender, EventArgs e)
         {
             try
             {
+                HideDustFilter.FilterOperator = UserSettings.Instance.HideDust ? FilterOperator.NotBetween : FilterOperator.NoFilter;
                 HideDustFilter.Value = UserSettings.Instance.DustLimit * -1;
                 HideDustFilter.Value2 = UserSettings.Instance.DustLimit;
                 // Reapplies the grid with the new limits so rows that move into or out of the band
