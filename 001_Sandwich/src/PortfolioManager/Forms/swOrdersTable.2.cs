@@ -580,9 +580,9 @@ namespace Sandwich.PortfolioManager.Forms
                         break;
 
                     case ClearCompletedOrderType.All:
-                        // Every order in the filtered list is marked cleared, whether or not it is
-                        // completed.
-                        foreach (var order in _dgv.FilteredDataList)
+                        // Only completed orders in the filtered list are marked cleared. Open ones
+                        // are left untouched.
+                        foreach (var order in _dgv.FilteredDataList.Where(x => x.IsCompleted == true))
                             order.IsCleared = true;
                         break;
 
@@ -1540,7 +1540,12 @@ namespace Sandwich.PortfolioManager.Forms
                 // at (200, 62).
                 await EditQuantity(drw.Row, new Point(cordinatesInForm.X, cordinatesInForm.Y + rec.Height), rec.Size);
             }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex); }
+            catch (Exception ex)
+            {
+                if (!_editQuantityNumericValueControl.Visible)
+                    _editCellData.IsEditing = false;
+                Loggers.Instance?.LoggerSync?.Error(ex);
+            }
         }
 
         private async void PriceColumn_PrefixCellMouseClickEvent(object? sender, CellAffixClickEventArgs e)
@@ -1572,7 +1577,12 @@ namespace Sandwich.PortfolioManager.Forms
                 Point cordinatesInForm = PointToClient(p);
                 await EditPrice(drw.Row, new Point(cordinatesInForm.X, cordinatesInForm.Y + rec.Height), rec.Size);
             }
-            catch (Exception ex) { Loggers.Instance?.LoggerSync?.Error(ex); }
+            catch (Exception ex)
+            {
+                if (!_editPriceNumericValueControl.Visible)
+                    _editCellData.IsEditing = false;
+                Loggers.Instance?.LoggerSync?.Error(ex);
+            }
         }
 
         private async Task EditQuantity(DisplayOrder order, Point location, Size size)
@@ -1582,7 +1592,10 @@ namespace Sandwich.PortfolioManager.Forms
 
             // Without the instrument there is no step size for the editor, so it is not shown.
             if (!_editOrderBobInstance.TryGetSWInstrument(order.SymbolSW, out SWInstrument instrument))
+            {
+                _editCellData.IsEditing = false;
                 return;
+            }
 
             _editQuantityNumericValueControl.Padding = new Padding(1);
             // The location is shifted back by the padding and the width widened by it, so the
@@ -1611,7 +1624,10 @@ namespace Sandwich.PortfolioManager.Forms
             _editOrderBobInstance = await SubWay.Instance.GetBob(order.ExchangeName, order.ExchangeSite, true);
 
             if (!_editOrderBobInstance.TryGetSWInstrument(order.SymbolSW, out SWInstrument instrument))
+            {
+                _editCellData.IsEditing = false;
                 return;
+            }
 
             _editPriceNumericValueControl.Padding = new Padding(1);
             _editPriceNumericValueControl.Location = new Point(location.X - _editPriceNumericValueControl.Padding.Left, location.Y - _editPriceNumericValueControl.Padding.Top);
@@ -1823,6 +1839,8 @@ namespace Sandwich.PortfolioManager.Forms
             }
             catch (Exception e)
             {
+                if (order != null)
+                    order.WaitingForExchange = false;
                 try
                 {
                     ToastManager.Instance.ShowToast(e.Message, ToastType.Error);

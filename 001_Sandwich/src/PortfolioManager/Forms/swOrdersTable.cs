@@ -1875,9 +1875,8 @@ namespace Sandwich.PortfolioManager.Forms
             await _dgv.ProcessUpdate();
         }
         /// <summary>
-        /// Sets IsCleared on orders. Selected keeps only completed orders, while All sets it on
-        /// every order in FilteredDataList without the IsCompleted check. Unknown types throw and
-        /// are logged.
+        /// Sets IsCleared on completed orders only: Selected among the selected rows, All among
+        /// FilteredDataList. Unknown types throw and are logged.
         /// </summary>
         internal async Task ClearCompletedOrders(ClearCompletedOrderType clearCompletedOrderType)
         {
@@ -1899,7 +1898,7 @@ namespace Sandwich.PortfolioManager.Forms
                         ordersToClear.ForEach(x => x.IsCleared = true);
                         break;
                     case ClearCompletedOrderType.All:
-                        foreach (var item in _dgv.FilteredDataList)
+                        foreach (var item in _dgv.FilteredDataList.Where(x => x.IsCompleted))
                         {
                             item.IsCleared = true;
                         }
