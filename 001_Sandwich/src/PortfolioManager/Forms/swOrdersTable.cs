@@ -1404,6 +1404,8 @@ namespace Sandwich.PortfolioManager.Forms
                 Point UpdatedLocation = _dgv.PointToScreen(new Point(dgvCellRectangle.X, dgvCellRectangle.Y));
                 Point ParentLocation = this.PointToClient(UpdatedLocation);
                 await EditQuantity(displayRow.Row, new Point(ParentLocation.X, ParentLocation.Y + dgvCellRectangle.Height), dgvCellRectangle.Size);
+                if (!_editQuantityNumericValueControl.Visible)
+                    _editCellData.IsEditing = false;
             }
             catch (Exception error)
             {
@@ -1448,6 +1450,8 @@ namespace Sandwich.PortfolioManager.Forms
                 Point ParentLocation = this.PointToClient(UpdatedLocation);
 
                 await EditPrice(displayRow.Row, new Point(ParentLocation.X, ParentLocation.Y + dgvCellRectangle.Height), dgvCellRectangle.Size);
+                if (!_editPriceNumericValueControl.Visible)
+                    _editCellData.IsEditing = false;
             }
             catch (Exception error)
             {
@@ -1749,6 +1753,8 @@ namespace Sandwich.PortfolioManager.Forms
             }
             catch (Exception error)
             {
+                if (order != null)
+                    order.WaitingForExchange = false;
                 try
                 {
                     ToastManager.Instance.ShowToast(error.Message, ToastType.Error);
