@@ -511,7 +511,7 @@ namespace Sandwich.PortfolioManager.Forms
                 {
                     _qtyCurrencyType = snapshot.CurrencyType;
                 }
-                else if (_selectedInstrument != null && _selectedInstrument.GetCurrencyString(_qtyCurrencyType.Value) != _selectedInstrument.GetCurrencyString(snapshot.CurrencyType))
+                else if (_selectedInstrument != null && _qtyCurrencyType != null && _selectedInstrument.GetCurrencyString(_qtyCurrencyType.Value) != _selectedInstrument.GetCurrencyString(snapshot.CurrencyType))
                 {
                     return;
                 }
@@ -815,7 +815,7 @@ namespace Sandwich.PortfolioManager.Forms
             try
             {
                 var details = side == OBSide.Sell ? _sellDetails : _buyDetails;
-                var g = details.Pnl.CreateGraphics();
+                using var g = details.Pnl.CreateGraphics();
                 label1.Text = $"{g == null}";
 
                 int rows = (int)Math.Ceiling((decimal)pnlHeight / Ats.RowHeight);
