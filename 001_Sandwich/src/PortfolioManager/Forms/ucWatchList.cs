@@ -228,9 +228,9 @@ namespace Sandwich.PortfolioManager.Forms
                 return displayValue;
             }
 
-            // The rounding needs the row's instrument, so a value that is not a
-            // DisplayWatchListItem is shown as it came in.
-            if (value is not DisplayWatchListItem theInstrument)
+            // The rounding needs the row's instrument, so a row that is not a
+            // DisplayWatchListItem row is shown as it came in.
+            if (dataRow is not DisplayRow<DisplayWatchListItem> { Row: DisplayWatchListItem theInstrument })
             {
                 return displayValue;
             }
