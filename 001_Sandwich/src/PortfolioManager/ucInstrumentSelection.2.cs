@@ -83,6 +83,8 @@ namespace Sandwich.PortfolioManager
             EditorBrowsable(EditorBrowsableState.Never)]
         public SWInstrument_Display SelectedInstrument { get; set; }
         Dictionary<RadioButton, RadioButtonHelper> _rbtnHelpers = new Dictionary<RadioButton, RadioButtonHelper>();
+        private readonly Image _starFull = Properties.Resources.Star_Full;
+        private readonly Image _starEmpty = Properties.Resources.Star_Empty_White;
         #endregion
 
         #region Colours
@@ -254,7 +256,7 @@ namespace Sandwich.PortfolioManager
                                                    e.ClipRectangle.Y + 10,
                                                    e.ClipRectangle.Width,
                                                    e.ClipRectangle.Size.Height - 10);
-                Font mainFont = new Font("Segoe UI SemiBold", 10);
+                using Font mainFont = new Font("Segoe UI SemiBold", 10);
                 TextRenderer.DrawText(e.Graphics, mainText, mainFont, mainTextBounds, mainTextColour);
 
                 // Draw subText at Y = 28
@@ -264,7 +266,7 @@ namespace Sandwich.PortfolioManager
                                                   e.ClipRectangle.Size.Height - 28);
                 // The sub text starts 28 px down. On a 60 px button that leaves 32 px, and
                 // WordBreak wraps the text within it.
-                Font subFont = new Font("Segoe UI", 7.5F);
+                using Font subFont = new Font("Segoe UI", 7.5F);
                 TextFormatFlags wrapTextFlag = TextFormatFlags.WordBreak;
                 TextRenderer.DrawText(e.Graphics, subText, subFont, subTextBounds, subTextColour, wrapTextFlag);
             }
@@ -749,7 +751,7 @@ namespace Sandwich.PortfolioManager
                 {
                     // The image column needs an Image, so the cell value is replaced with a star
                     // chosen from IsFavourite.
-                    e.Value = (item.IsFavourite) ? Properties.Resources.Star_Full : Properties.Resources.Star_Empty_White;
+                    e.Value = (item.IsFavourite) ? _starFull : _starEmpty;
                 }
             }
             catch (Exception ex)
@@ -806,10 +808,13 @@ namespace Sandwich.PortfolioManager
 
                 // Default painting is suppressed below, so the cell background has to be filled
                 // here first.
-                e.Graphics.FillRectangle(new SolidBrush(mouseOverBackColoUr), e.CellBounds);
+                using (var backBrush = new SolidBrush(mouseOverBackColoUr))
+                {
+                    e.Graphics.FillRectangle(backBrush, e.CellBounds);
+                }
                 // fonts
-                Font exchangeStringFont = new Font("Segoe UI Semibold", 9, exchangeStringFontStyle);
-                Font typeStringFont = new Font(e.CellStyle.Font.FontFamily, 8, exchangeStringFontStyle);
+                using Font exchangeStringFont = new Font("Segoe UI Semibold", 9, exchangeStringFontStyle);
+                using Font typeStringFont = new Font(e.CellStyle.Font.FontFamily, 8, exchangeStringFontStyle);
 
                 // Exchange symbol string
                 int symbolXOffset = e.CellBounds.Left + TextRenderer.MeasureText(item.SymbolExchange ?? "", exchangeStringFont).Width;
@@ -828,7 +833,7 @@ namespace Sandwich.PortfolioManager
                 symbolXOffset += instrumentKindOffset;
 
                 // Hedge mode
-                Image hedgeIndicatorImg = item.HedgeMode ? Properties.Resources.HedgeMode : Properties.Resources.Blank;
+                using Image hedgeIndicatorImg = item.HedgeMode ? Properties.Resources.HedgeMode : Properties.Resources.Blank;
 
                 // Calculate the position for the hedge mode indicator
                 Rectangle hedgeIndicatorRect = new Rectangle(
@@ -907,6 +912,12 @@ namespace Sandwich.PortfolioManager
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+                _starFull.Dispose();
+                _starEmpty.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -6,6 +6,12 @@ namespace Sandwich.PortfolioManager
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+                _starFull.Dispose();
+                _starEmpty.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -86,6 +86,8 @@ namespace Sandwich.PortfolioManager
         private Color _mouseDownColour => ThemeColors.CMS_MenuItemSelected;
 
         private Dictionary<RadioButton, RadioButtonHelper> _rbtnHelpers = new Dictionary<RadioButton, RadioButtonHelper>();
+        private readonly Image _starFull = Properties.Resources.Star_Full;
+        private readonly Image _starEmpty = Properties.Resources.Star_Empty_White;
 
         public ucInstrumentSelection()
         {
@@ -187,12 +189,12 @@ namespace Sandwich.PortfolioManager
                 // Main text sits 10 px below the top of the paint area, and the sub text 28 px
                 // down, inset by 2 px.
                 Rectangle r = new Rectangle(e.ClipRectangle.X, e.ClipRectangle.Y + 10, e.ClipRectangle.Width, e.ClipRectangle.Size.Height - 10);
-                Font f = new Font("Segoe UI SemiBold", 10F);
+                using Font f = new Font("Segoe UI SemiBold", 10F);
                 TextRenderer.DrawText(e.Graphics, mainText, f, r, mainTextColour, TextFormatFlags.Default);
 
                 r = new Rectangle(e.ClipRectangle.X + 2, e.ClipRectangle.Y + 28, e.ClipRectangle.Width - 2, e.ClipRectangle.Size.Height - 28);
-                f = new Font("Segoe UI", 7.5f);
-                TextRenderer.DrawText(e.Graphics, subText, f, r, subTextColour, TextFormatFlags.WordBreak);
+                using Font subFont = new Font("Segoe UI", 7.5f);
+                TextRenderer.DrawText(e.Graphics, subText, subFont, r, subTextColour, TextFormatFlags.WordBreak);
             }
             catch (Exception ex)
             {
@@ -640,7 +642,7 @@ namespace Sandwich.PortfolioManager
                 if (dataProp == "Favourite")
                 {
                     // The star image replaces the bound value for display.
-                    e.Value = (display.IsFavourite) ? Properties.Resources.Star_Full : Properties.Resources.Star_Empty_White;
+                    e.Value = (display.IsFavourite) ? _starFull : _starEmpty;
                     return;
                 }
             }
@@ -688,10 +690,11 @@ namespace Sandwich.PortfolioManager
 
                 Color fillColour = (isSelected) ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor;
 
-                e.Graphics.FillRectangle(new SolidBrush(fillColour), e.CellBounds);
+                using (var fillBrush = new SolidBrush(fillColour))
+                    e.Graphics.FillRectangle(fillBrush, e.CellBounds);
 
-                Font font = new Font("Segoe UI Semibold", 9.0F, style);
-                Font subTextFont = new Font(e.CellStyle.Font.FontFamily, 8.0F, style);
+                using Font font = new Font("Segoe UI Semibold", 9.0F, style);
+                using Font subTextFont = new Font(e.CellStyle.Font.FontFamily, 8.0F, style);
                 // Space is reserved from the right edge: first "(View Only)" if shown, then the
                 // hedge icon. The symbol and kind text are fitted into what remains.
                 int totalWidth = e.CellBounds.Right;
@@ -708,7 +711,7 @@ namespace Sandwich.PortfolioManager
 
                 // The Blank image still takes its width, so the icon slot is reserved whether or
                 // not the row is in hedge mode.
-                Image hedgeModeImage = (display.HedgeMode) ? Properties.Resources.HedgeMode : Properties.Resources.Blank;
+                using Image hedgeModeImage = (display.HedgeMode) ? Properties.Resources.HedgeMode : Properties.Resources.Blank;
                 totalWidth -= hedgeModeImage.Width;
 
                 // symbolWidth is an absolute x (cell left plus text width), capped at totalWidth,
