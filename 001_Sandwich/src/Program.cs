@@ -321,8 +321,9 @@ namespace Sandwich
                 {
                     await logger.Info("Restarting app.");
                 }
-                //Close Log4net and restart
+                //Close Log4net, free the single-instance mutex and restart
                 LogManager.Shutdown();
+                _mutex.Dispose();
                 Application.Restart();
             }
         }
