@@ -186,6 +186,8 @@ namespace Sandwich.Sandbox
                         list.Add(key);
                     }
                 }
+
+                MessageBox.Show("Will get rebate (" + list.Count + "):" + Environment.NewLine + string.Join(Environment.NewLine, list.ConvertAll(k => k.AccountName)));
             }
             catch (Exception ex)
             {

@@ -234,6 +234,8 @@ namespace Sandwich.Sandbox
                     }
 
                 }
+
+                MessageBox.Show("Will get rebate (" + WillGetRebate.Count + "):" + Environment.NewLine + string.Join(Environment.NewLine, WillGetRebate.ConvertAll(k => k.AccountName)));
             }
             catch (Exception exc)
             {
