@@ -148,6 +148,7 @@ namespace Sandwich.Sandbox
 							return;
 						}
 
+						test.MessagesProcessed = 0;
 						test.MessagesToProcess = datas.Count;
 						test.StartTimeUTC = DateTime.UtcNow;
 
