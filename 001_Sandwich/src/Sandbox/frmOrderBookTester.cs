@@ -343,6 +343,8 @@ namespace Sandwich.Sandbox
                             return;
                         }
 
+                        test.MessagesProcessed = 0;
+
                         test.MessagesToProcess = deepCopy.Count;
 
                         test.StartTimeUTC = DateTime.UtcNow;
