@@ -280,7 +280,7 @@ namespace Sandwich.Sandbox
                     if (str1.Length > 0)
                     {
                         string[] strArray2 = str1.Split(new char[1] { '\t' });
-                        for (int index = 0; index < strArray2.GetLength(0); ++index)
+                        for (int index = 0; index < strArray2.GetLength(0) && num2 + index < dgv.ColumnCount; ++index)
                         {
                             DataGridViewCell dataGridViewCell = dgv[num2 + index, num1];
                             if (dataGridViewCell != null && dataGridViewCell.Visible)
