@@ -40,7 +40,7 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
         /// <summary>
         /// Joins groups with '|', e.g. ["Main", "Test"] gives "Main|Test".
         /// </summary>
-        public string GroupString => string.Join('|', DisplayGroups);
+        public string GroupString => string.Join('|', DisplayGroups ?? new List<string>());
 
         public string Edit { get; set; } = nameof(Edit);
 

@@ -25,9 +25,9 @@ namespace Sandwich.SupportTools.ApiKeys.Controls {
 
         public string GroupString
         {
-            // DisplayGroups must be non-null, or string.Join throws. For example, groups "A" and
+            // A null DisplayGroups gives an empty string. For example, groups "A" and
             // "B" give "A|B".
-            get { return string.Join('|', DisplayGroups); }
+            get { return string.Join('|', DisplayGroups ?? new List<string>()); }
         }
 
         public string Edit { get; set; }
