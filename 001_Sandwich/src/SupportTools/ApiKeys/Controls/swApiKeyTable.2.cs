@@ -192,7 +192,7 @@ namespace Sandwich.SupportTools.ApiKeys.Controls
             if (this.SelectedRows.Count != 1 || e.KeyCode != Keys.Space)
                 return;
 
-            string columnVal = FormatLoadUnloadCellValueText(this.SelectedRows[0], null, null, null).ToString();
+            string columnVal = FormatLoadUnloadCellValueText(this.SelectedRows[0], null, null, null)?.ToString() ?? string.Empty;
             await LoadUnloadKeys(this.SelectedRows[0], columnVal);
         }
     
