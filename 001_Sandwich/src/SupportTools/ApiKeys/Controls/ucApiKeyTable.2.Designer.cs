@@ -3,6 +3,9 @@ namespace Sandwich.SupportTools.ApiKeys.Controls {
         private System.ComponentModel.IContainer components = null;
 
         protected override void Dispose(bool disposing) {
+            if (disposing) {
+                Sandwich.Theming.ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+            }
             if (disposing && (components != null)) {
                 components.Dispose();
             }

@@ -388,6 +388,11 @@ public partial class ucApiKeyTable : UserControl, CustomControls.AdvancedDataGri
 
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            ThemeColors.ThemeChanged -= new EventHandler(ThemeColors_ThemeChanged);
+        }
+
         if (disposing && (components != null))
         {
             components.Dispose();
