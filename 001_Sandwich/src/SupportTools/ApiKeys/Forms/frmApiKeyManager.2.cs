@@ -815,7 +815,7 @@ namespace Sandwich.SupportTools.ApiKeys.Forms
                 Action<Image, string> imageTextAction = (image, text) =>
                 {
                     int xOffset = 2;
-                    Point pos = new Point();
+                    Point pos = new Point(e.CellBounds.X, 0);
                     // Image and text are each centred vertically on their own heights. For
                     // example, a 16px image in a 22px cell goes 3px below the cell top.
                     pos.Y = e.CellBounds.Y + (e.CellBounds.Height - image.Height) / 2;
