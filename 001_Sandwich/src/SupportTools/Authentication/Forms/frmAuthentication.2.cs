@@ -649,6 +649,8 @@ namespace Sandwich.SupportTools.Authentication.Forms
                 return;
             }
 
+            try
+            {
             if (!string.IsNullOrEmpty(inviteCode))
             {
                 InviteCodeStatus inviteCodeStatus = await SW_WebService.Instance.GetInviteCodeStatus(inviteCode);
@@ -749,7 +751,11 @@ namespace Sandwich.SupportTools.Authentication.Forms
                 }
             }
 
-            _busyControl.Close();
+            }
+            finally
+            {
+                _busyControl.Close();
+            }
         }
 
         public Tuple<string, DateTime> GetMailVerificationData()
