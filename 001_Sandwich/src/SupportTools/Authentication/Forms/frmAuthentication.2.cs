@@ -248,6 +248,8 @@ namespace Sandwich.SupportTools.Authentication.Forms
             }
             catch (Exception ex)
             {
+                _waitingForLongRunningOperation = false;
+                SetFormUIState();
                 MITEVEX.Engine.Logging.Loggers.Instance?.LoggerSync?.Error_UI(ex, "RunStartupChecks");
             }
         }

@@ -297,6 +297,8 @@ namespace Sandwich.SupportTools.Authentication.Forms
             }
             catch (Exception ex)
             {
+                _waitingForLongRunningOperation = false;
+                SetFormUIState();
                 await _logger.Error_UI(ex, nameof(RunStartupChecks));
             }
         }
@@ -682,57 +684,62 @@ namespace Sandwich.SupportTools.Authentication.Forms
                 return;
             }
 
-            // A null reply blocks registration the same way an existing account does.
-            if (userExists == null || userExists.Exists)
+            try
             {
-                ucTextLoginEmail.Text = email;
-                ActiveControl = ucTextSignUpEmail;
-                ucTextSignUpEmail.IsError = true;
-                ShowMessage("This email address is already registered", true);
+                // A null reply blocks registration the same way an existing account does.
+                if (userExists == null || userExists.Exists)
+                {
+                    ucTextLoginEmail.Text = email;
+                    ActiveControl = ucTextSignUpEmail;
+                    ucTextSignUpEmail.IsError = true;
+                    ShowMessage("This email address is already registered", true);
+                    _busyControl.Close();
+                    return;
+                }
+                else
+                {
+                    if (!string.IsNullOrEmpty(affiliateCode))
+                    {
+                        if (!await _swWebService.CheckAffiliateCodeStatus(affiliateCode))
+                        {
+                            ActiveControl = ucTextAffiliateCode;
+                            ucTextAffiliateCode.IsError = true;
+                            ShowMessage("The affiliate code does not exist", true);
+                            _busyControl.Close();
+                            return;
+                        }
+                    }
+                }
+
+                var mailVerificationData = GetMailVerificationData();
+                string verificationCode = mailVerificationData.Item1;
+                DateTime validUntilTime = mailVerificationData.Item2;
+                await SendVerificationEmail(email, name, verificationCode);
+
+                // The dialog receives the expected code and its expiry. The account is created only
+                // when the dialog returns OK.
+                using (frmVerifyCode form = new frmVerifyCode(email, name, verificationCode, validUntilTime, this))
+                {
+                    var dialogResult = form.ShowDialog(this);
+                    if (dialogResult == DialogResult.OK)
+                    {
+                        SandwichUser? user = await _swWebService.CreateNewUser(email, name, surname, affiliateCode);
+                        if (user == null)
+                        {
+                            swMessageBox.Show("Error creating account. Please contact support", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        }
+                        else
+                        {
+                            swMessageBox.Show("Your account has been created and approved. Please setup your OTP to login.", "Email address verified", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            SwitchToPanel(PanelType.Login);
+                        }
+                    }
+                }
+            }
+            finally
+            {
                 _busyControl.Close();
-                return;
             }
-            else
-            {
-                if (!string.IsNullOrEmpty(affiliateCode))
-                {
-                    if (!await _swWebService.CheckAffiliateCodeStatus(affiliateCode))
-                    {
-                        ActiveControl = ucTextAffiliateCode;
-                        ucTextAffiliateCode.IsError = true;
-                        ShowMessage("The affiliate code does not exist", true);
-                        _busyControl.Close();
-                        return;
-                    }
-                }
-            }
-
-            var mailVerificationData = GetMailVerificationData();
-            string verificationCode = mailVerificationData.Item1;
-            DateTime validUntilTime = mailVerificationData.Item2;
-            await SendVerificationEmail(email, name, verificationCode);
-
-            // The dialog receives the expected code and its expiry. The account is created only
-            // when the dialog returns OK.
-            using (frmVerifyCode form = new frmVerifyCode(email, name, verificationCode, validUntilTime, this))
-            {
-                var dialogResult = form.ShowDialog(this);
-                if (dialogResult == DialogResult.OK)
-                {
-                    SandwichUser? user = await _swWebService.CreateNewUser(email, name, surname, affiliateCode);
-                    if (user == null)
-                    {
-                        swMessageBox.Show("Error creating account. Please contact support", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    }
-                    else
-                    {
-                        swMessageBox.Show("Your account has been created and approved. Please setup your OTP to login.", "Email address verified", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        SwitchToPanel(PanelType.Login);
-                    }
-                }
-            }
-
-            _busyControl.Close();
         }
 
         public Tuple<string, DateTime> GetMailVerificationData() 
