@@ -201,6 +201,11 @@ namespace Sandwich.SupportTools.CheckForUpdates
             catch (Exception err)
             {
                 MITEVEX.Engine.Logging.Loggers.Instance?.LoggerSync?.Error(err, "RunUpdate");
+                if (pgbBack.Visible)
+                {
+                    this.SetupControlsForUpdating();
+                }
+                MessageBox.Show(err.Message);
                 return false;
             }
             finally
