@@ -190,6 +190,8 @@ namespace Sandwich.SupportTools.CheckForUpdates
             }
             catch (Exception ex)
             {
+                if (pgbBack.Visible) SetupControlsForUpdating();
+                MessageBox.Show(ex.Message);
                 await WinFormsServiceProvider.Logger.Error(ex, "RunUpdate");
                 return false;
             }
