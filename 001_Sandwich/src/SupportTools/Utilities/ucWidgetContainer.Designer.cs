@@ -193,8 +193,11 @@ namespace Sandwich.SupportTools.Utilities
             _columns.Clear();
             for (var i = 0; i < _columnCount; i++)
                 _columns.Add(new ColumnInfo());
-            _columns[9].IsFixed = true;
-            _columns[9].FixedWidth = 60;
+            if (_columns.Count > 9)
+            {
+                _columns[9].IsFixed = true;
+                _columns[9].FixedWidth = 60;
+            }
             SetColumns();
             Invalidate();
         }
