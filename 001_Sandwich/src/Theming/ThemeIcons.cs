@@ -214,6 +214,14 @@ namespace Sandwich.Theming
                 {
                     unloadedOptions += "SandwichLogoTextOption1, ";
                 }
+                if (!newIconColors.SandwichLogoTextOption2.IsEmpty)
+                {
+                    _iconColors.SandwichLogoTextOption2 = newIconColors.SandwichLogoTextOption2;
+                }
+                else if (!_iconColors.SandwichLogoTextOption2.IsEmpty)
+                {
+                    unloadedOptions += "SandwichLogoTextOption2, ";
+                }
                 if (!newIconColors.SWMessageBoxIcon.IsEmpty)
                 {
                     _iconColors.SWMessageBoxIcon = newIconColors.SWMessageBoxIcon;
