@@ -90,7 +90,12 @@ namespace Sandwich.Theming
         /// <returns></returns>
         public static bool LoadTheme(Theme themeToLoad)
         {
-            if (themeToLoad == UserSettings.Instance.SelectedTheme)
+            return LoadTheme(themeToLoad, false);
+        }
+
+        private static bool LoadTheme(Theme themeToLoad, bool force)
+        {
+            if (!force && themeToLoad == UserSettings.Instance.SelectedTheme)
             {
                 return false;
             }
@@ -190,8 +195,7 @@ namespace Sandwich.Theming
             System.IO.File.Copy(_lightIconTheme, _customThemeDetails.IconThemeFileLocation, true);
             System.IO.File.Copy(_lightAppTheme, _customThemeDetails.AppThemeFileLocation, true);
 
-            // Saving also calls LoadTheme(Custom), which does nothing if Custom is already the
-            // selected theme.
+            // Saving also loads the custom theme, even if Custom is already the selected theme.
             SaveCustomThemeDetails();
         }
 
@@ -212,6 +216,7 @@ namespace Sandwich.Theming
         /// </summary>
         public static void SetCustomWLThemeFileLocation(string location)
         {
+            EnsureCustomThemeDetails();
             _customThemeDetails.WLThemeFileLocation = location;
 
             SaveCustomThemeDetails();
@@ -220,6 +225,7 @@ namespace Sandwich.Theming
 
         public static void SetCustomIconThemeFileLocation(string location)
         {
+            EnsureCustomThemeDetails();
             _customThemeDetails.IconThemeFileLocation = location;
 
             SaveCustomThemeDetails();
@@ -227,6 +233,7 @@ namespace Sandwich.Theming
 
         public static void SetCustomAppThemeFileLocation(string location)
         {
+            EnsureCustomThemeDetails();
             _customThemeDetails.AppThemeFileLocation = location;
 
             SaveCustomThemeDetails();
@@ -239,7 +246,15 @@ namespace Sandwich.Theming
         private static void SaveCustomThemeDetails()
         {
             File.WriteAllText(_customThemeDetailsFileLocation, JsonConvert.SerializeObject(_customThemeDetails));
-            LoadTheme(Theme.Custom);
+            LoadTheme(Theme.Custom, true);
+        }
+
+        private static void EnsureCustomThemeDetails()
+        {
+            if (_customThemeDetails.WLThemeFileLocation == null || _customThemeDetails.IconThemeFileLocation == null || _customThemeDetails.AppThemeFileLocation == null)
+            {
+                SetupOrCreateCustomTheme();
+            }
         }
 
         /// <summary>
