@@ -36,6 +36,12 @@ namespace Sandwich.Theming
         /// </summary>
         private const string _customThemeDetailsFileLocation = @"..\customThemeLoad.txt";
 
+        /// <summary>
+        /// Set while saved custom details are being reapplied, so LoadTheme reloads Custom even
+        /// when it is the selected setting.
+        /// </summary>
+        private static bool _reloadCustomTheme;
+
         private const string _lightWLTheme = "Resources/Themes/Light.json";
         private const string _lightIconTheme = "Resources/Themes/LightThemeIcons.json";
         private const string _lightAppTheme = "Resources/Themes/Light.theme";
@@ -87,7 +93,7 @@ namespace Sandwich.Theming
         {
             // Compares against the saved setting only. This method never changes SelectedTheme
             // itself.
-            if (themeToLoad == UserSettings.Instance.SelectedTheme) //already loaded
+            if (!_reloadCustomTheme && themeToLoad == UserSettings.Instance.SelectedTheme) //already loaded
             {
                 return false;
             }
@@ -233,7 +239,15 @@ namespace Sandwich.Theming
             // The file must be written first because the reload re-reads paths from it, not from
             // memory.
             File.WriteAllText(_customThemeDetailsFileLocation, JsonConvert.SerializeObject(_customThemeDetails));
-            LoadTheme(Theme.Custom);
+            _reloadCustomTheme = true;
+            try
+            {
+                LoadTheme(Theme.Custom);
+            }
+            finally
+            {
+                _reloadCustomTheme = false;
+            }
         }
 
         /// <summary>
