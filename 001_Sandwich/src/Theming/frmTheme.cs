@@ -298,7 +298,7 @@ namespace Sandwich.Theming
                     {
                         if (row["PropName"].ToString() == name)
                         {
-                            return (Color)row["Color"];
+                            return row["Color"] == DBNull.Value ? Color.Empty : (Color)row["Color"];
                         }
                     }
                     return Color.Empty;
@@ -552,10 +552,10 @@ namespace Sandwich.Theming
             var result = openFileDialog.ShowDialog();
             if (result == DialogResult.OK)
             {
-                _iconFileInEditMode = openFileDialog.FileName;
-                var success = ThemeIcons.SetColours(_iconFileInEditMode);
+                var success = ThemeIcons.SetColours(openFileDialog.FileName);
                 if (success)
                 {
+                    _iconFileInEditMode = openFileDialog.FileName;
                     // Refreshes the buttons from the loaded colours. The startup-path fallback is
                     // skipped because a path is now set.
                     SetIconFormState();
