@@ -260,6 +260,12 @@ namespace ToastMessages
             }
             else
             {
+                // A toast closed under the mouse gets no leave event, so the shared flag is cleared here.
+                if (_mouseEnter)
+                {
+                    _mouseEnter = false;
+                    Sandwich.Forms.ToastNotifications.ToastManager.Instance.MouseEnter = false;
+                }
                 Close();
             }
         }
