@@ -184,7 +184,7 @@ namespace UI_Prototypes.QuickFilters.Filters
                     }
 
                     if (string.IsNullOrWhiteSpace(category) || string.IsNullOrWhiteSpace(name))
-                        return;
+                        continue;
 
                     if (!filters.ContainsKey(category))
                     {
@@ -254,9 +254,9 @@ namespace UI_Prototypes.QuickFilters.Filters
             {
                 // Summary entries expand to the names they stand for. For Other Alts, alts that
                 // are also checked individually are skipped so they are not added twice.
-                if (filter == (object)_nftDisplayName)
+                if (_nftDisplayName.Equals(filter))
                     filterValue.AddRange(_nfts);
-                else if (filter == (object)_otherAltsDisplayName)
+                else if (_otherAltsDisplayName.Equals(filter))
                     filterValue.AddRange(_alts.Except(selectedFilters));
                 else
                     filterValue.Add(filter);
