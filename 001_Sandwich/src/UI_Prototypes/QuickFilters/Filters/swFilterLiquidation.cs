@@ -119,7 +119,7 @@ namespace UI_Prototypes.QuickFilters.Filters
 
             // If the data no longer reaches the clicked threshold, the selection is dropped and a
             // filter change is still raised.
-            if (!GetAvailableOptions().Contains(sender))
+            if (_underlyingDataList == null || !GetAvailableOptions().Contains(sender))
             {
                 rgb25IsChecked = false;
                 rgb50IsChecked = false;
@@ -276,16 +276,19 @@ namespace UI_Prototypes.QuickFilters.Filters
                                 // Skips the click handler's availability check, so a saved
                                 // threshold is restored even before data enables it; ApplyFilter
                                 // then raises FilterChanged.
+                                rgb25IsChecked = true;
                                 SetupControlUI(rgb25);
                                 return;
                             }
                             else if (filterValue == 0.5m)
                             {
+                                rgb50IsChecked = true;
                                 SetupControlUI(rgb50);
                                 return;
                             }
                             else if (filterValue == 0.75m)
                             {
+                                rgb75IsChecked = true;
                                 SetupControlUI(rgb75);
                                 return;
                             }
