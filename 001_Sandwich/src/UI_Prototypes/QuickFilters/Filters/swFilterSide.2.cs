@@ -144,11 +144,13 @@ namespace UI_Prototypes.QuickFilters.Filters
                     {
                         // Goes through the click path so the operator and FilterChanged follow as
                         // for a user click. Other operators leave the buttons unchanged.
+                        rbLongIsChecked = true;
                         swRadioButton_Click(rbLong, System.EventArgs.Empty);
                         return;
                     }
                     if (item.Value.FilterOperator == FilterOperator.LessThan)
                     {
+                        rbShortIsChecked = true;
                         swRadioButton_Click(rbShort, System.EventArgs.Empty);
                         return;
                     }
