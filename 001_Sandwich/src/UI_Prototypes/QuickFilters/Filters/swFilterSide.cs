@@ -149,11 +149,13 @@ namespace UI_Prototypes.QuickFilters.Filters
                     if (pair.Value.FilterOperator == FilterOperator.GreaterThan)
                     {
                         // Replays a click, which also raises FilterChanged.
+                        rbLongIsChecked = true;
                         swRadioButton_Click(rbLong, EventArgs.Empty);
                         return;
                     }
                     else if (pair.Value.FilterOperator == FilterOperator.LessThan)
                     {
+                        rbShortIsChecked = true;
                         swRadioButton_Click(rbShort, EventArgs.Empty);
                         return;
                     }
