@@ -41,7 +41,8 @@ namespace HighCharts.UI.Controls
                 initialSeries.point.events.click = "window.chrome.webview.postMessage({eventType: 'seriesClick', eventData: " + _windowChromeWebviewPostMessageCode + "})";
             }
 
-            // Series are appended, so each SetData call adds another series.
+            // Existing series are cleared, so each SetData call shows only the new series.
+            chart.Series.Clear();
             chart.Series.Add(initialSeries);
 
             var chartScript = this.template.Replace("[@@HighChartOutput]", chart.GetChartDataScript());
