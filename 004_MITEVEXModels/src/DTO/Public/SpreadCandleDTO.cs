@@ -26,12 +26,13 @@ public record SpreadCandleDTOExtended : SpreadCandleDTO
         BotGuid = botGuid;
         Side = side;
         Interval = interval;
+        base.Interval = interval;
     }
     public Guid BotGuid { get; set; }
     public SpreadSide Side { get; set; }
     /// <summary>
-    /// Hides the base Interval; the constructor sets only this one, so reads typed as
-    /// SpreadCandleDTO see the copied value.
+    /// Hides the base Interval; the constructor sets both this one and the base one, so reads typed as
+    /// SpreadCandleDTO see the same value.
     /// </summary>
     public Interval Interval { get; set; }
 }
