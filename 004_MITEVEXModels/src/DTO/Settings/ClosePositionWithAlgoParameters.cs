@@ -18,11 +18,11 @@ public class ClosePositionWithAlgoParameters
     public ApiKeyDTO ApiKey { get; init; } = null!;
     public AccountInstrumentDTO AccountInstrument { get; init; } = null!;
 
-    public decimal ClosePercentage { get; }
+    public decimal ClosePercentage { get; init; }
 
-    public ClosePositionActionType CloseActionType { get; }
+    public ClosePositionActionType CloseActionType { get; init; }
 
-    public Guid? AlgoGuid { get; }
+    public Guid? AlgoGuid { get; init; }
 
     public decimal MinValueInDefaultQuantityCurrency { get; init; }
 
