@@ -67,8 +67,8 @@ public class ExecutionAlgoParametersConverter : JsonConverter<ExecutionAlgoParam
         using var doc = JsonDocument.ParseValue(ref reader);
         var root = doc.RootElement;
 
-        // Without "$type", or if the name does not load as a subclass, reading fails with
-        // JsonException.
+        // Without "$type", or if the name does not load as this type or a subclass, reading
+        // fails with JsonException.
         if (root.TryGetProperty("$type", out var typeProp))
         {
             var typeName = typeProp.GetString();
@@ -81,8 +81,18 @@ public class ExecutionAlgoParametersConverter : JsonConverter<ExecutionAlgoParam
                 .Replace("MITEVEX.Engine.Algos.Execution", "MITEVEX.Models.EngineModels.Algos.Execution")
                 .Replace("MITEVEX.Engine", "MITEVEX.Models"));
 
-            if (type != null && typeof(ExecutionAlgoParameters).IsAssignableFrom(type))
+            if (type != null && type.IsSubclassOf(typeof(ExecutionAlgoParameters)))
                 return (ExecutionAlgoParameters)JsonSerializer.Deserialize(root.GetRawText(), type, options);
+
+            // The base type itself carries this converter, so its properties are read one by one.
+            if (type == typeof(ExecutionAlgoParameters))
+            {
+                var baseParams = new ExecutionAlgoParameters();
+                foreach (var prop in type.GetProperties())
+                    if (prop.CanWrite && !Attribute.IsDefined(prop, typeof(JsonIgnoreAttribute)) && root.TryGetProperty(prop.Name, out var value))
+                        prop.SetValue(baseParams, value.Deserialize(prop.PropertyType, options));
+                return baseParams;
+            }
         }
 
         throw new JsonException("Type discriminator missing or type could not be loaded.");
