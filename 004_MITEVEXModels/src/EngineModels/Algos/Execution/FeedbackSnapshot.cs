@@ -8,7 +8,7 @@ namespace MITEVEX.Models.EngineModels.Algos.Execution
     {
         public DateTime SnapshotDateTimeUTC { get; set; }
 
-        public ExecutionAlgoFeedbackDTO FeedbackBase { get; set; }
+        public virtual ExecutionAlgoFeedbackDTO FeedbackBase { get; set; }
     }
 
     /// <summary>
@@ -20,11 +20,11 @@ namespace MITEVEX.Models.EngineModels.Algos.Execution
         public T Feedback { get; set; }
 
         /// <summary>
-        /// This hides rather than overrides: through a FeedbackSnapshotBase reference, the base's
-        /// own stored value is read instead.
+        /// This overrides the base property, so a FeedbackSnapshotBase reference also returns
+        /// the typed Feedback.
         /// </summary>
         [JsonIgnore]
-        public new ExecutionAlgoFeedbackDTO FeedbackBase => Feedback;
+        public override ExecutionAlgoFeedbackDTO FeedbackBase => Feedback;
 
     }
 }
