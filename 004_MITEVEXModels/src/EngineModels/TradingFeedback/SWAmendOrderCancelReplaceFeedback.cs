@@ -26,7 +26,9 @@ public class SWAmendOrderCancelReplaceFeedback : SWTradeFeedback
     public decimal? QuantityBeforeAmendment { get; set; }
     public decimal? PriceBeforeAmendment { get; set; }
 
+    [JsonInclude]
     public SWCancelOrderFeedback CancelOrderFeedback { get; private set; }
+    [JsonInclude]
     public SWPlaceOrderFeedback PlaceOrderFeedback { get; private set; }
 
     /// <summary>
