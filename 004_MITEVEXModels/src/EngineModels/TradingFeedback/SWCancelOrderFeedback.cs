@@ -11,7 +11,9 @@ namespace MITEVEX.Models.EngineModels.TradingFeedback;
 /// </summary>
 public class SWCancelOrderFeedback : SWTradeFeedback
 {
+    [JsonInclude]
     public SWOrderDTO SWOrder { get; private set; }
+    [JsonInclude]
     public SWCancelOrder CancelOrder { get; private set; }
     public bool OrderStateIsCancelledInSWExchange { get; set; }
 
