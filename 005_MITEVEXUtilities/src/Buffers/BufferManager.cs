@@ -235,6 +235,15 @@ public class BufferManager : IBufferManager
                             {
                                 await _logger!.Debug(messageToLog);
                             }
+
+                            if (_diagnosticTool != null)
+                            {
+                                await _diagnosticTool.RunQuickDiagnostic();
+                            }
+                            else
+                            {
+                                await _logger!.Error("Diagnostic tool has not been set yet in the buffer manager.", nameof(IBufferManager.CheckForAboveAverageRunTimeAndRunQuickDiagnosticIfNecessary));
+                            }
                         }
                         catch (Exception e)
                         {
