@@ -43,7 +43,7 @@ namespace MITEVEX.Utilities.Buffers
             if (_filterOutBeforeEnqueue != null && _filterOutBeforeEnqueue(item)) { return; }
             // No runtime average or slow-run diagnostic is recorded here. Only the dequeue time is
             // updated.
-            await AsyncActionToRun(item);
+            if (AsyncActionToRun != null) await AsyncActionToRun(item);
             var utcNow = DateTime.UtcNow;
             ItemDequeued(utcNow);
             UTCTimeWhenActionRan = utcNow;
