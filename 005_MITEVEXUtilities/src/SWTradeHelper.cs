@@ -1978,7 +1978,11 @@ public class SWTradeHelper : ISWTradeHelper
         }
         finally
         {
-            _preTradeMetricTimer?.Change(_preTradeMetricTimerInterval, -1);
+            try
+            {
+                _preTradeMetricTimer?.Change(_preTradeMetricTimerInterval, -1);
+            }
+            catch (ObjectDisposedException) { }
         }
     }
 
@@ -2004,11 +2008,6 @@ public class SWTradeHelper : ISWTradeHelper
     public async Task Dispose()
     {
         Disposing = true;
-        // if we have not got a _bob then there is nnothing to unsubscribe from so just exit
-        if (_bob == null)
-        {
-            return;
-        }
 
         // if we are in the middle of being intied then we need to wait for it to complete before we can unsubscribe
         if (InitialisedCalled)
@@ -2017,6 +2016,15 @@ public class SWTradeHelper : ISWTradeHelper
             {
                 await Task.Delay(50);
             }
+        }
+
+        // if we have not got a _bob then there is nnothing to unsubscribe from so just exit
+        if (_bob == null)
+        {
+            _preTradeMetricTimer?.Change(-1, -1);
+            _preTradeMetricTimer?.Dispose();
+            _preTradeMetricTimer = null;
+            return;
         }
 
 
