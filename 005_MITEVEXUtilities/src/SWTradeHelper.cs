@@ -1771,7 +1771,15 @@ public class SWTradeHelper : ISWTradeHelper
         {
             if (Returned)
             {
-                SWTradeHelperManager.RemoveHelperFromListImmediately(this);
+                await SWTradeHelperManager.SWTradeHelperManagerSemaphore.WaitAsync();
+                try
+                {
+                    SWTradeHelperManager.RemoveHelperFromListImmediately(this);
+                }
+                finally
+                {
+                    SWTradeHelperManager.SWTradeHelperManagerSemaphore.Release();
+                }
                 return;
             }
 

@@ -171,8 +171,16 @@ namespace MITEVEX.Utilities
             // Returned and dropped from the active list, without clearing events.
             if (helper.InitialisedCalled == false)
             {
-                helper.Returned = true;
-                _activeHelpers.Remove(helper);
+                await SWTradeHelperManagerSemaphore.WaitAsync();
+                try
+                {
+                    helper.Returned = true;
+                    _activeHelpers.Remove(helper);
+                }
+                finally
+                {
+                    SWTradeHelperManagerSemaphore.Release();
+                }
                 return;
             }
             try
