@@ -83,7 +83,7 @@ public class DecimalJsonConverter : JsonConverter<decimal>
         {
             string value = reader.GetString()!;
             // Tente de convertir en utilisant la culture invariante
-            if (decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result))
+            if (decimal.TryParse(value, NumberStyles.Number & ~NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out decimal result))
             {
                 return result;
             }
@@ -129,7 +129,7 @@ public class NullableDecimalConverter : JsonConverter<decimal?>
                 return null;
 
             // Tente de convertir en utilisant la culture invariante
-            if (decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result))
+            if (decimal.TryParse(value, NumberStyles.Number & ~NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out decimal result))
             {
                 return result;
             }
