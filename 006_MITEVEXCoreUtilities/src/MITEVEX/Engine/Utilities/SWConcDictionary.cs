@@ -105,17 +105,18 @@ namespace MITEVEX.Engine.Utilities
             if (index < 0 || index > array.Length)
                 throw new ArgumentOutOfRangeException(nameof(index), "Index is out of range.");
             // Example: length 5, index 3 leaves 2 slots, so 2 entries fit and 3 throw.
-            if (array.Length - index < _concurrentDictionary.Count)
+            var snapshot = _concurrentDictionary.ToArray();
+            if (array.Length - index < snapshot.Length)
                 throw new ArgumentException("The array has insufficient space to copy the elements.");
 
             if (array is KeyValuePair<TKey, TValue>[] pairArray)
-                _concurrentDictionary.ToArray().CopyTo(pairArray, index);
+                snapshot.CopyTo(pairArray, index);
             else if (array is DictionaryEntry[] dictEntryArray)
             {
                 // ConcurrentDictionary never stores a null key, so DictionaryEntry always gets a
                 // non-null key.
                 int i = index;
-                foreach (var kvp in _concurrentDictionary)
+                foreach (var kvp in snapshot)
                     dictEntryArray[i++] = new DictionaryEntry(kvp.Key!, kvp.Value);
             }
             else if (array is object?[] objArray)
@@ -125,7 +126,7 @@ namespace MITEVEX.Engine.Utilities
                 try
                 {
                     int i = index;
-                    foreach (var kvp in _concurrentDictionary)
+                    foreach (var kvp in snapshot)
                         objArray[i++] = new KeyValuePair<TKey, TValue>(kvp.Key, kvp.Value);
                 }
                 catch (ArrayTypeMismatchException)
@@ -146,11 +147,12 @@ namespace MITEVEX.Engine.Utilities
                 throw new ArgumentNullException(nameof(array));
             if (arrayIndex < 0 || arrayIndex > array.Length)
                 throw new ArgumentOutOfRangeException(nameof(arrayIndex), "Index is out of range.");
-            if (array.Length - arrayIndex < _concurrentDictionary.Count)
+            var snapshot = _concurrentDictionary.ToArray();
+            if (array.Length - arrayIndex < snapshot.Length)
                 throw new ArgumentException("The array has insufficient space to copy the elements.");
 
             int i = arrayIndex;
-            foreach (var item in _concurrentDictionary)
+            foreach (var item in snapshot)
                 array[i++] = item;
         }
         /// <summary>
