@@ -129,7 +129,8 @@ public static class SWSerializer
         {
             AddConvertersToPassedThroughOptions(options);
             // This also leaves the caller's options omitting nulls for later writes.
-            options.DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull;
+            if (options.DefaultIgnoreCondition != JsonIgnoreCondition.WhenWritingNull)
+                options.DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull;
             return JsonSerializer.Serialize(value, options);
         }
     }
@@ -154,7 +155,7 @@ public static class SWSerializer
     /// </summary>
     public static object? Deserialize(JsonElement element, Type returnType)
     {
-        return JsonSerializer.Deserialize(element, returnType, (JsonSerializerOptions?)null);
+        return JsonSerializer.Deserialize(element, returnType, _standardOptions);
     }
 
     /// <summary>
@@ -169,7 +170,8 @@ public static class SWSerializer
         else
         {
             AddConvertersToPassedThroughOptions(options);
-            options.DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull;
+            if (options.DefaultIgnoreCondition != JsonIgnoreCondition.WhenWritingNull)
+                options.DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull;
             return JsonSerializer.Deserialize<TValue>(json, options);
         }
     }
@@ -256,6 +258,7 @@ public static class SWSerializer
     private static void AddConvertersToPassedThroughOptions(JsonSerializerOptions options)
     {
         foreach (var converter in _swConverters)
-            options.Converters.Add(converter);
+            if (!options.Converters.Contains(converter))
+                options.Converters.Add(converter);
     }
 }
