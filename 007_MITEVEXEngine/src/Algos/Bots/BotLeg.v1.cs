@@ -53,6 +53,10 @@ public abstract class BotLeg
     /// </summary>
     protected ConcurrentDictionary<string, string> _removedCompletedUnfilledOrderIds = new ConcurrentDictionary<string, string>();
     /// <summary>
+    /// This keeps orders removed from _orders so their fees still count in the leg's fee total.
+    /// </summary>
+    private ConcurrentDictionary<string, SWOrderDTO> _removedOrders = new ConcurrentDictionary<string, SWOrderDTO>();
+    /// <summary>
     /// This maps client order id to exchange order id for every order placed by this leg that
     /// returned a client id.
     /// </summary>
@@ -264,6 +268,7 @@ public abstract class BotLeg
                     )
                 {                   
                     _orders[ord.ClientOrderId] = ord;
+                    _removedOrders.TryRemove(ord.ClientOrderId, out _);
                     // The notification gets a record copy, so later replacements in _orders do not
                     // change what was sent.
                     updatedOrders.Add(ord with { } );
@@ -281,6 +286,7 @@ public abstract class BotLeg
                     if (_orders.TryRemove(ord.ClientOrderId, out var removedOrd))
                     {
                         _removedCompletedUnfilledOrderIds.TryAdd(ord.ClientOrderId, ord.Id);
+                        _removedOrders[ord.ClientOrderId] = removedOrd;
                     }                                 
                 }
             }
@@ -608,7 +614,7 @@ public abstract class BotLeg
 
     protected void UpdateBotLegFeedbackFromOrders()
     {
-        _botLegFeedback.ExchangeFeesPaidInUserCurrency = _orders.Values.Sum(x => Math.Abs(x.FeesUserCurrency ?? 0));
+        _botLegFeedback.ExchangeFeesPaidInUserCurrency = _orders.Values.Sum(x => Math.Abs(x.FeesUserCurrency ?? 0)) + _removedOrders.Values.Sum(x => Math.Abs(x.FeesUserCurrency ?? 0));
         var totalFilled = Math.Abs(_botLegFeedback.FilledQuantityBuysUserCurrency) + Math.Abs(_botLegFeedback.FilledQuantitySellsUserCurrency);
         if (totalFilled != 0)
         {
