@@ -469,7 +469,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
 
                     if (!balanceAvailableToSellBase1OnAccount1To50pct.UserCurrency_WalletBalance.HasValue)
                     {
-                        return;
+                        balanceAvailableToSellBase1OnAccount1To50pct.UserCurrency_WalletBalance = 0;
                     }
                     
                     // Only the part of this holding above half the account's value may be sold.
@@ -522,7 +522,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
 
                     if (!balanceAvailableToBuyQuote2OnAccount2To50pct.UserCurrency_WalletBalance.HasValue)
                     {
-                        return;
+                        balanceAvailableToBuyQuote2OnAccount2To50pct.UserCurrency_WalletBalance = 0;
                     }
                     
                     // Same cap for the quote currency on account2: only quote value above half the
@@ -575,7 +575,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
 
                         if (!balanceAvailableToSellBase2OnAccount2To50pct.UserCurrency_WalletBalance.HasValue)
                         {
-                            return;
+                            balanceAvailableToSellBase2OnAccount2To50pct.UserCurrency_WalletBalance = 0;
                         }
                         
                         decimal amount3OfUserCurrencyToSubtract = balanceAvailableToSellBase2OnAccount2To50pct.UserCurrency_WalletBalance.Value 
@@ -628,7 +628,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
 
                         if (!balanceAvailableToBuyQuote1OnAccount1To50pct.UserCurrency_WalletBalance.HasValue)
                         {
-                            return;
+                            balanceAvailableToBuyQuote1OnAccount1To50pct.UserCurrency_WalletBalance = 0;
                         }
                         
                         decimal amount4OfUserCurrencyToSubtract = balanceAvailableToBuyQuote1OnAccount1To50pct.UserCurrency_WalletBalance.Value 
@@ -770,7 +770,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
                         continue;
                     
                     if(availableQuantity!=0)
-                        quantity = Math.Min(quantity, availableQuantity);
+                        quantity = Math.Min(quantity, offersCumulativeSizeBefore + availableQuantity);
                     else
                         continue;
                     
@@ -838,7 +838,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
                 
                 // OrderByDescending is stable, so on equal NettPnL the shallowest bid level wins.
                 // Candidates skipped by continue stay at their initial values.
-                offers[offersIndex].MaxPnL = allCalculationHelpers.OrderByDescending(h => h.NettPnL).FirstOrDefault();;
+                offers[offersIndex].MaxPnL = allCalculationHelpers.OrderByDescending(h => h.NettPnL).FirstOrDefault() ?? new CalculationHelper();
             }
             
 
@@ -1025,7 +1025,7 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
                     }
                 }
                 
-                offers[offersIndex].MaxPnL = allCalculationHelpers.OrderByDescending(h => h.NettPnL).FirstOrDefault();;
+                offers[offersIndex].MaxPnL = allCalculationHelpers.OrderByDescending(h => h.NettPnL).FirstOrDefault() ?? new CalculationHelper();
             }
             
 
@@ -1085,8 +1085,10 @@ namespace MITEVEX.Engine.Algos.Bots.OLD
             decimal cumulativeSize = 0;
             decimal averagePrice = 0;
             decimal t = 0;
-            for (int i = 0; i < orderBookEntries.Where(x=>x.Price.HasValue).Count(); i++)
+            for (int i = 0; i < orderBookEntries.Count; i++)
             {
+                if (!orderBookEntries[i].Price.HasValue)
+                    continue;
                 OrderBookEntryHelper newEntryHelper = new OrderBookEntryHelper();
                 newEntryHelper.Price = orderBookEntries[i].Price.Value;
                 newEntryHelper.Size = orderBookEntries[i].Size;
