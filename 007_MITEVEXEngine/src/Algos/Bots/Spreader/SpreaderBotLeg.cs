@@ -262,7 +262,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
 
             if (swTradeMetadatum != null)
             {
-                if (swTradeMetadatum.PredictedFundingTimeUTC != null)
+                if (swTradeMetadatum.PredictedFundingTimeUTC != null && swTradeMetadatum.PredictedFundingTimeUTC != _spreaderBotLegFeedback.FundingDateTimeUTC)
                 {
                     // The old time is shifted into Previous before it is overwritten. A null
                     // prediction leaves both unchanged.
