@@ -888,7 +888,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     MarginMode = _algoParams.AccountInstrument.MarginMode,
                     Price = orderPrice,
                     TimeInForce = TimeInForce.GTC,
-                    PostOnly = this._algoParams.PostOnly
+                    PostOnly = false
                 };
                 if (_algoParams.ReduceOnly)
                 {
