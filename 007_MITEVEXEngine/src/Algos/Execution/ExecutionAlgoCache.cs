@@ -66,7 +66,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         tasks.Add(httpRequestor.GetCachedAlgos());
                     }
                     // If any server fails, the exception reaches the catch below. The cache is
-                    // then left empty and marked initialized, so the load is not retried.
+                    // then left empty and not marked initialized, so the load is retried later.
                     await Task.WhenAll(tasks).WithAggregatedExceptions();
 
                     foreach (var result in tasks.SelectMany(t => t.Result).ToList())
@@ -98,11 +98,10 @@ namespace MITEVEX.Engine.Algos.Execution
             }
             catch (Exception ex)
             {
-                // Marking as initialized stops every later call from retrying a broken file. The
-                // empty cache is written over the file on the next forced or changed update.
+                // Leaving the cache uninitialized lets a later call retry the load, and updates
+                // are skipped until it succeeds.
                 _algoCache = new();//just ignore the contents and go with what is in memory.
-                _initialized = true;
-                await _logger.Error("There was an exception when loading the ExecutionAlgoCache File. The contents are lost and will be overwritten on the next update. ex.ToString():"+ex.ToString(), nameof(InitializeIfNecessary));
+                await _logger.Error("There was an exception when loading the ExecutionAlgoCache File. The load will be retried on the next call. ex.ToString():"+ex.ToString(), nameof(InitializeIfNecessary));
             }
             finally 
             {
@@ -153,6 +152,7 @@ namespace MITEVEX.Engine.Algos.Execution
             catch(Exception ex)
             {
                 await _logger.Error($"Failed to get historic algo for {algoGuid}. ex.ToString(): " + ex.ToString(), nameof(GetHistoricalAlgo));
+                return historicAlgo;
             }
             finally
             {
@@ -183,8 +183,8 @@ namespace MITEVEX.Engine.Algos.Execution
             var hash = serialisedAlgo.GetDeterministicHashCode();
 
             var liteCachedHash = 0;
-            // A null result here has already removed the entry from the cache, so the TryRemove
-            // below finds nothing.
+            // A null result here may have already removed the entry from the cache, in which case
+            // the TryRemove below finds nothing.
             var cachedAlgo = await GetHistoricalAlgo(algoInMemory.GetAlgoGuid());
             if (cachedAlgo != null)
             {
@@ -216,6 +216,8 @@ namespace MITEVEX.Engine.Algos.Execution
         internal async Task UpdateCachedAlgos(bool forceDictionaryOverwrite = false)
         {
             await InitializeIfNecessary();
+            if (_initialized == false)
+                return;
 
             try
             {
@@ -300,15 +302,12 @@ namespace MITEVEX.Engine.Algos.Execution
                     if (cacheLiteAlgo.Info == null)
                         continue;
 
-                    // Without CreatedUTC neither file name is protected, so this entry's .json and
-                    // .log files are deleted below.
-                    if(cacheLiteAlgo.Info.CreatedUTC.HasValue)
-                    {
-                        var file = GetIndividualAlgoJsonFileNameAndPath(cacheLiteAlgo.Info.CreatedUTC.Value, cacheLiteAlgo.Info.SymbolSW, cacheLiteAlgo.Info.AlgoName, cacheLiteAlgo.Info.AlgoGuid);
-                        allFiles.Remove(file);
-                        var log = GetIndividualAlgoLogFileNameAndPath(cacheLiteAlgo.Info.CreatedUTC.Value, cacheLiteAlgo.Info.SymbolSW, cacheLiteAlgo.Info.AlgoName, cacheLiteAlgo.Info.AlgoGuid);
-                        allFiles.Remove(log);
-                    }
+                    // Without CreatedUTC the default date prefix is used, matching how the files
+                    // were written.
+                    var file = GetIndividualAlgoJsonFileNameAndPath(cacheLiteAlgo.Info.CreatedUTC.GetValueOrDefault(), cacheLiteAlgo.Info.SymbolSW, cacheLiteAlgo.Info.AlgoName, cacheLiteAlgo.Info.AlgoGuid);
+                    allFiles.Remove(file);
+                    var log = GetIndividualAlgoLogFileNameAndPath(cacheLiteAlgo.Info.CreatedUTC.GetValueOrDefault(), cacheLiteAlgo.Info.SymbolSW, cacheLiteAlgo.Info.AlgoName, cacheLiteAlgo.Info.AlgoGuid);
+                    allFiles.Remove(log);
                 }
                 
                 //Now we're left with files that relate to old algos. Delete them.
@@ -373,9 +372,7 @@ namespace MITEVEX.Engine.Algos.Execution
             if(_algoCache.TryGetValue(algoGuid, out var liteAlgo))
             {
                 liteAlgo.Params.Notes = newNote;
-                var serialisedLiteAlgo = SWSerializer.Serialize<AlgoOverview>(liteAlgo);
-                var file = GetIndividualAlgoJsonFileNameAndPath(liteAlgo.Info.CreatedUTC.GetValueOrDefault(), liteAlgo.Info.SymbolSW, liteAlgo.Info.AlgoName, liteAlgo.Info.AlgoGuid);
-                await File.WriteAllTextAsync(file, serialisedLiteAlgo);
+                await UpdateCachedAlgos(true);
             }
         }
 
