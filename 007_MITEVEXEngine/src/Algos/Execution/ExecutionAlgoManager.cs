@@ -53,7 +53,7 @@ namespace MITEVEX.Engine.Algos.Execution
         protected SWBuffer<AlgoOrderPlacementFeedback> _tradeFeedbackNotificationBuffer;
         private ConcurrentHashSet<Func<AlgoOrderPlacementFeedback, Task>> _tradeFeedbackSubscribers = new ConcurrentHashSet<Func<AlgoOrderPlacementFeedback, Task>>();
 
-        private SWSingleActionBuffer<AlgosChanged> _algosChangedBuffer;
+        private SWBuffer<AlgosChanged> _algosChangedBuffer;
         private ConcurrentHashSet<Func<AlgosChanged, Task>> _algosChangedSubscribers = new ConcurrentHashSet<Func<AlgosChanged, Task>>();
 
         public ExecutionAlgoManager(ILogger logger, IBufferManager bufferManager, SubWay subWay, AlgosServicePackage algosServicePackage)
