@@ -584,7 +584,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // A buy bids ChaseDistance below the best bid, rounded down to the price step and
                 // capped by LimitPrice. For example, bid 100 with distance 0.001 gives 99.9, and a
                 // limit of 99.5 lowers it to 99.5.
-                decimal price = InstrumentHelper.RoundPriceStepSizeDown(_algoParams.AccountInstrument, bbo.Bid * (oneConst - _algoParams.ChaseDistance)!.GetValueOrDefault());
+                decimal price = InstrumentHelper.RoundPriceStepSizeDown(_algoParams.AccountInstrument, bbo.Bid * (oneConst - _algoParams.ChaseDistance.GetValueOrDefault()));
 
                 if (_algoParams.LimitPrice != null)
                 {
@@ -597,7 +597,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 // A sell offers ChaseDistance above the best offer, rounded up to the step and
                 // floored at LimitPrice, so the limit is never crossed.
-                decimal price = InstrumentHelper.RoundPriceStepSizeUp(_algoParams.AccountInstrument, bbo.Offer * (oneConst + _algoParams.ChaseDistance)!.GetValueOrDefault());
+                decimal price = InstrumentHelper.RoundPriceStepSizeUp(_algoParams.AccountInstrument, bbo.Offer * (oneConst + _algoParams.ChaseDistance.GetValueOrDefault()));
 
                 if (_algoParams.LimitPrice != null)
                 {
@@ -690,19 +690,22 @@ namespace MITEVEX.Engine.Algos.Execution
 
         private async Task ThereIsNoActiveOrderLogic(BBODTO bbo)
         {
-            // A replacement goes out only once the last order this algo sent is known and no
-            // longer active. While it is still active or unknown, nothing is placed.
-            if(!_orders.TryGetValue(_clientOrderIdOfMostRecentOrder!, out SWOrderDTO? mostRecentOrder))
+            // A replacement goes out once the last order this algo sent is known and no longer
+            // active, or when no recent client order id is held. While a tracked order is still
+            // active or unknown, nothing is placed.
+            SWOrderDTO? mostRecentOrder = null;
+
+            if(_clientOrderIdOfMostRecentOrder != null && !_orders.TryGetValue(_clientOrderIdOfMostRecentOrder, out mostRecentOrder))
             {
                 return;
             }
 
-            if (mostRecentOrder == null)
+            if (_clientOrderIdOfMostRecentOrder != null && mostRecentOrder == null)
             {
                 return;
             }
 
-            if(!mostRecentOrder.IsActive)
+            if(mostRecentOrder == null || !mostRecentOrder.IsActive)
             {
                 if (GettingCloseToTheEnd())
                 {
