@@ -294,7 +294,7 @@ namespace MITEVEX.Engine.Algos.Execution
                 // Gaussian delay with mean equal to the interval and standard deviation equal to
                 // interval times variability. Example: 60 s and 0.1 give mean 60000 ms and sd 6000
                 // ms. Validation caps variability at 0.5.
-                milliseconds = Convert.ToInt32(random.NextGaussian(baseMilliseconds, baseMilliseconds * _algoParams.TimeVariability.Value));
+                milliseconds = Math.Max(0, Convert.ToInt32(random.NextGaussian(baseMilliseconds, baseMilliseconds * _algoParams.TimeVariability.Value)));
             }
             else
             {
