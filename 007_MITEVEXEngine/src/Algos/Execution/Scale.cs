@@ -405,12 +405,16 @@ namespace MITEVEX.Engine.Algos.Execution
 				if (Math.Abs(_scaleFeedback.VolumePlaced) >= Math.Abs(_scaleFeedback.TotalVolumeToPlace)) return; // no more volume needs to be placed
 
 				// Only the most recent order gates the next one. A new rung goes out once that
-				// order is no longer active.
-				var sentOrder = _orders.TryGetValue(_clientOrderIdOfMostRecentOrder, out var order);
-				if (!sentOrder) return;
-				if (order == null) return;
+				// order is no longer active, or, with no order tracked (as after a reload), once no
+				// order of this algo is active.
+				SWOrderDTO order = null;
+				if (_clientOrderIdOfMostRecentOrder == null)
+				{
+					if (_orders.Values.Any(o => o.IsActive)) return;
+				}
+				else if (!_orders.TryGetValue(_clientOrderIdOfMostRecentOrder, out order) || order == null) return;
 
-				if (!order.IsActive)
+				if (order == null || !order.IsActive)
 				{
 					// this could also mean that it is canceled
 					await SubmitOrder(orderIndex);
@@ -584,8 +588,9 @@ namespace MITEVEX.Engine.Algos.Execution
 				}
 				else
 				{
-					tradeQuantities[rnd] += stepSize;
-					totalQtyRemainder -= stepSize;
+					var increment = instrument.QuantityStepSize.HasValue ? stepSize : Math.Min(stepSize, totalQtyRemainder);
+					tradeQuantities[rnd] += increment;
+					totalQtyRemainder -= increment;
 				}
 			}
 			return new List<decimal[]>() { tradeQuantities, tradePrices };
