@@ -326,6 +326,8 @@ namespace MITEVEX.Engine.Algos.Execution
             return (int)seconds;
         }
 
+        private long _dataCaptureAndFeedbackTimerInterval = _defaultDataCaptureAndFeedbackTimerInterval;
+
         /// <summary>
         /// When the snapshots reach their maximum count, merges each pair of snapshots into one
         /// and doubles the timer interval.
@@ -375,10 +377,10 @@ namespace MITEVEX.Engine.Algos.Execution
                 _feedbackSnapshots = new List<ExecutionAlgoFeedbackDTO>(reducedSnapshots);
                 // Fewer, wider snapshots go with a longer capture period. For example, 10000 ms
                 // becomes 20000 ms, and the change lasts for the rest of the run.
-                _defaultDataCaptureAndFeedbackTimerInterval *= 2;
+                _dataCaptureAndFeedbackTimerInterval *= 2;
             }
 
-            return _defaultDataCaptureAndFeedbackTimerInterval;
+            return _dataCaptureAndFeedbackTimerInterval;
         }
 
         protected virtual async Task AlgoSpecificFeedbackWork()

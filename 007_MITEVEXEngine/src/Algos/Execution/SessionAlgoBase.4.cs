@@ -383,14 +383,14 @@ namespace MITEVEX.Engine.Algos.Execution
                 {
                     if (smartTWAPParams.TotalTimeSpanInSeconds != 0)
                         sizeToEstimate = _algoParams.TotalOrderQuantity *
-                                    (GetDataCaptureAndFeedbackTimerIntervalMilliseconds() / 1000M) /
+                                    (_dataCaptureAndFeedbackTimerInterval / 1000M) /
                                     smartTWAPParams.TotalTimeSpanInSeconds;
                 }
                 else if (_algoParams is TimeSliceParams { TotalTimeSpanInSeconds: > 0 } timeSliceParams)
                 {
                     if (timeSliceParams.TotalTimeSpanInSeconds != 0)
                         sizeToEstimate = _algoParams.TotalOrderQuantity *
-                                    (GetDataCaptureAndFeedbackTimerIntervalMilliseconds() / 1000M) /
+                                    (_dataCaptureAndFeedbackTimerInterval / 1000M) /
                                     timeSliceParams.TotalTimeSpanInSeconds;
                 }
 
