@@ -27,7 +27,7 @@ public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations>
 {
     /// <summary>
     /// Timer callback that reschedules itself as a one-shot through Change at the end of the try
-    /// block. Because the method is async void, any exception escaping it would be unobservable and
+    /// block, or in the catch block after a failure. Because the method is async void, any exception escaping it would be unobservable and
     /// can bring down the process, so everything is caught below.
     /// </summary>
     protected async void DataCaptureAndFeedback_Timer_Tick(object? state)
@@ -160,6 +160,12 @@ public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations>
             {
                 await HandleExceptionInMainCodePath(ex);
                 await AlgoSpecificExceptionHandling(ex);
+            }
+            catch (Exception) { }
+
+            try
+            {
+                _dataCaptureAndFeedbackTimer?.Change(nextInterval, -1L);
             }
             catch (Exception) { }
         }
