@@ -166,7 +166,7 @@ namespace MITEVEX.Engine.Algos.Execution
                     feedback.Add(new ValidationFeedback() { PropertyName = nameof(typedParams.MaxSlippage), Message = "MaxSlippage exceeds the limit on bids in this instrument. Please reduce the max slippage percentage you are willing to move the book by.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
 
-                if (typedParams.BuySell == BuySell.Sell && typedParams.AccountInstrument.AskPriceLimitMultiplierDown.HasValue && 1 + typedParams.MaxSlippage.Value < typedParams.AccountInstrument.AskPriceLimitMultiplierDown.Value)
+                if (typedParams.BuySell == BuySell.Sell && typedParams.AccountInstrument.AskPriceLimitMultiplierDown.HasValue && 1 - typedParams.MaxSlippage.Value < typedParams.AccountInstrument.AskPriceLimitMultiplierDown.Value)
                 {
                     feedback.Add(new ValidationFeedback() { PropertyName = nameof(typedParams.MaxSlippage), Message = "MaxSlippage exceeds the limit on offers in this instrument. Please reduce the max slippage percentage you are willing to move the book by.", ValidationFeedbackType = ValidationFeedbackType.Error });
                 }
@@ -332,16 +332,16 @@ namespace MITEVEX.Engine.Algos.Execution
                 //Seconds from start == totalTime * (1 - deviationPercent)
                 secondsFromStart = Convert.ToInt32((1 - prms.DeviationPercent) * prms.TotalTimeSpanInSeconds);
                 adjustedDeviationLines = await GetAdjustedDeviationLines(totalOrderQuantityToPreventUndertrading, secondsFromStart, logVerboselyForDebugging, models.UpperBoundaryVolumeModel, models.TargetVolumeModel, models.LowerBoundaryVolumeModel, logCallback);
-                models.Expectations.Upper.Add(secondsFromStart, adjustedDeviationLines.Upper);
-                models.Expectations.Target.Add(secondsFromStart, adjustedDeviationLines.Target);
-                models.Expectations.Lower.Add(secondsFromStart, adjustedDeviationLines.Lower);
+                models.Expectations.Upper[secondsFromStart] = adjustedDeviationLines.Upper;
+                models.Expectations.Target[secondsFromStart] = adjustedDeviationLines.Target;
+                models.Expectations.Lower[secondsFromStart] = adjustedDeviationLines.Lower;
 
                 //Seconds from start == total time span
                 secondsFromStart = prms.TotalTimeSpanInSeconds;
                 adjustedDeviationLines = await GetAdjustedDeviationLines(totalOrderQuantityToPreventUndertrading, secondsFromStart, logVerboselyForDebugging, models.UpperBoundaryVolumeModel, models.TargetVolumeModel, models.LowerBoundaryVolumeModel, logCallback);
-                models.Expectations.Upper.Add(secondsFromStart, adjustedDeviationLines.Upper);
-                models.Expectations.Target.Add(secondsFromStart, adjustedDeviationLines.Target);
-                models.Expectations.Lower.Add(secondsFromStart, adjustedDeviationLines.Lower);
+                models.Expectations.Upper[secondsFromStart] = adjustedDeviationLines.Upper;
+                models.Expectations.Target[secondsFromStart] = adjustedDeviationLines.Target;
+                models.Expectations.Lower[secondsFromStart] = adjustedDeviationLines.Lower;
 
                 //Expires in a timer interval
                 secondsFromStart = prms.TotalTimeSpanInSeconds + GetDataCaptureAndFeedbackTimerIntervalSeconds();
