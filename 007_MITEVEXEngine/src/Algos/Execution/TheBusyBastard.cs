@@ -336,7 +336,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         swOrder.SymbolSW = _algoParams.AccountInstrument.SymbolSW;
                         // Each resting order is twice the minimum lot. The flipped side uses the
                         // negated quantity.
-                        swOrder.Quantity = 2 * adjustment;
+                        swOrder.Quantity = 2 * adjustment * (_algoParams.BuySell == BuySell.Buy ? decimal.One : -decimal.One);
                         swOrder.OrderSide = _algoParams.OrderSide;
                         swOrder.MarginMode = _algoParams.AccountInstrument.MarginMode;
                         var multipler = GetOutTheMoneyMultipler(_algoParams.OrderSide);
@@ -353,7 +353,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         var swOrder = new SWPlaceLimitOrder();
                         swOrder.SourceGuid = GetAlgoGuid();
                         swOrder.SymbolSW = _algoParams.AccountInstrument.SymbolSW;
-                        swOrder.Quantity = -2 * adjustment;
+                        swOrder.Quantity = -2 * adjustment * (_algoParams.BuySell == BuySell.Buy ? decimal.One : -decimal.One);
                         swOrder.OrderSide = FlipOrderSide(_algoParams.OrderSide);
                         swOrder.MarginMode = _algoParams.AccountInstrument.MarginMode;
                         var multipler = GetOutTheMoneyMultipler(swOrder.OrderSide);
@@ -377,6 +377,7 @@ namespace MITEVEX.Engine.Algos.Execution
                         // are cancelled. Any tick that still fires returns at the Stopping/Stopped
                         // check at the top.
                         _timer?.Change(Timeout.Infinite, Timeout.Infinite);
+                        _orderCancellationTimer?.Change(Timeout.Infinite, Timeout.Infinite);
                         await Task.Delay(500);
                         _algoInfoBase.State = AlgorithmState.Stopped;
                         _algoInfoBase.EndedUTC = _clock.UTCNow;
@@ -483,6 +484,7 @@ namespace MITEVEX.Engine.Algos.Execution
             try
             {
                 await CancelOrdersNearestToBidPrice(_algoParams.MaxNumActiveOrders);
+                if (_algoInfoBase.State == AlgorithmState.Stopped) return;
                 _orderCancellationTimer.Change(1000, Timeout.Infinite);
             }
             catch (Exception ex)
