@@ -781,20 +781,21 @@ public class WickCatcher : SessionAlgoBase<WickCatcherParams, WickCatcherFeedbac
     }
 
     /// <summary>
-    /// Acts only once the last tracked order is found and no longer active. If it is not among the
-    /// known orders yet, the algo waits for a later tick or notification.
+    /// Acts once the last tracked order is found and no longer active, or when no order is tracked,
+    /// as after a reload. If a tracked order is not among the known orders yet, the algo waits for a
+    /// later tick or notification.
     /// </summary>
     private async Task ThereIsNoActiveOrderLogic(decimal referencePrice)
     {
         var mostRecentPlacedOrder = GetOrders().Where(o => o.ClientOrderId == _clientOrderIdOfMostRecentOrder)
             .FirstOrDefault();
 
-        if (mostRecentPlacedOrder == null)
+        if (mostRecentPlacedOrder == null && _clientOrderIdOfMostRecentOrder != null)
         {
             return;
         }
 
-        if (!mostRecentPlacedOrder.IsActive)
+        if (mostRecentPlacedOrder?.IsActive != true)
         {
             if (GettingCloseToTheEnd())
             {
