@@ -331,6 +331,7 @@ public class BaseActionWorkerConverter : JsonConverter<BaseActionWorker>
     {
         var type = value.GetType();
 
+        writer.WriteStartObject();
         // Writes every readable public instance property under its own name, serialized with the
         // declared property type.
         foreach (var prop in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
@@ -342,5 +343,6 @@ public class BaseActionWorkerConverter : JsonConverter<BaseActionWorker>
                 SWSerializer.Serialize(writer, propValue, prop.PropertyType, options);
             }
         }
+        writer.WriteEndObject();
     }
 }
