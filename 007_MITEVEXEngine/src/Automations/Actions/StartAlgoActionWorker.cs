@@ -207,7 +207,7 @@ namespace MITEVEX.Engine.Automations.Actions
         {
             AddLogEntry("Initializing action", AutomationLogLevel.Verbose);
 
-            var result = await AutomationServicePackage.ExecutionAlgoManager.ExecutionAlgoHelper.InstantiateSessionAlgo(this.StartAlgoActionModel.Parameters.ExecutionAlgoName, this.StartAlgoActionModel.Parameters.AlgoParameters.ApiKeyDTO.UniqueId);
+            var result = await AutomationServicePackage.ExecutionAlgoManager.ExecutionAlgoHelper.InstantiateSessionAlgo(this.StartAlgoActionModel.Parameters.ExecutionAlgoName, this.StartAlgoActionModel.Parameters.Account.UniqueId);
             if (!result.Item1)
             {
                 AddLogEntry($"Unable to Instantiate algo from {this.StartAlgoActionModel.Parameters.ExecutionAlgoName}", AutomationLogLevel.Error);
