@@ -1243,7 +1243,7 @@ public class AutomationManager : AutomationManagerBase, IAutomationManager
         // Removing the overview lets the save loop delete this automation's json and log on its
         // next pass.
         _automationModelOverviews.TryRemove(automationId, out _);
-        await NotifyAutomationAddUpdateRemoveChanged(automationId, null, AutomationChangeType.Removed);
+        await EnqueueAllAutomationWorkerAddedOrRemovedSubscribers();
     }
 
     public async Task DisableAutomation(Guid automationId)
