@@ -28,7 +28,7 @@ public abstract class AutomationManagerBase
             {
                 // A subscriber that throws is logged, and the remaining subscribers are still
                 // called.
-                subscriber.Invoke(obj);
+                await subscriber.Invoke(obj);
             }
             catch (Exception e)
             {
