@@ -1570,6 +1570,11 @@ namespace MITEVEX.Engine.Automations
 
         public void Dispose()
         {
+            _automationServicePackage.BufferManager.DisposeOfBuffer(_feedbackNotificationBuffer);
+            _automationServicePackage.BufferManager.DisposeOfBuffer(_conditionUpdateBuffer);
+            _automationServicePackage.BufferManager.DisposeOfBuffer(_automationRevisionUpdateBuffer);
+            _automationServicePackage.BufferManager.DisposeOfBuffer(_automationUpdateBuffer);
+            _automationServicePackage.BufferManager.DisposeOfBuffer(_automationUpdateReadyStateChangedBuffer);
             _logger.Dispose();
         }
 
