@@ -151,8 +151,13 @@ namespace MITEVEX.Engine.Automations.Conditions
             }
             finally
             {
-                // Once shutdown has cleared the timer, the null check skips rearming.
-                _snapshotTimer?.Change(_snapshotTimeDelay, -1);
+                // Once shutdown has cleared the timer, the null check skips rearming. A timer that
+                // shutdown has already disposed is not rearmed either.
+                try
+                {
+                    _snapshotTimer?.Change(_snapshotTimeDelay, -1);
+                }
+                catch (ObjectDisposedException) { }
             }
         }
         private const int _snapshotTimeDelayAfter2Min = 5000;
