@@ -122,15 +122,19 @@ namespace MITEVEX.Engine.Automations.Conditions
         /// <summary>
         /// Exceptions escaping an async void method are rethrown on the thread pool, so everything
         /// is caught, including failures while logging. The fire happens only if the condition is
-        /// still met at expiry. Reset runs either way.
+        /// still met at expiry. After a fire only the timer is cleared; otherwise Reset runs.
         /// </summary>
         private async void TimerCallback(object state)
         {
             try
             {
                 if (this.ConditionIsMet == true)
+                {
                     await FireConditionEvent();
-                Reset();
+                    ClearTimer();
+                }
+                else
+                    Reset();
             }
             catch (Exception e)
             {
