@@ -200,7 +200,8 @@ public abstract class ActionModel : IdentifiableAutomationModel
 
 public class StartAlgoActionModel : ActionModel
 {
-    public SWConcDictionary<Guid, RunActionResult<AlgoCreationFeedback, AlgorithmState>> StartAlgoActionResults { get; } = new SWConcDictionary<Guid, RunActionResult<AlgoCreationFeedback, AlgorithmState>>();
+    [JsonInclude]
+    public SWConcDictionary<Guid, RunActionResult<AlgoCreationFeedback, AlgorithmState>> StartAlgoActionResults { get; private set; } = new SWConcDictionary<Guid, RunActionResult<AlgoCreationFeedback, AlgorithmState>>();
 
 
     public ExecutionAlgoParameters AlgoParameters { get; set; }
@@ -219,7 +220,8 @@ public class StartAlgoActionModel : ActionModel
 
 public class PlaceOrderActionModel : ActionModel
 {
-    public List<RunActionResult<SWPlaceOrderFeedback, TradeState>> PlaceOrderActionResults { get; } = new List<RunActionResult<SWPlaceOrderFeedback, TradeState>>();
+    [JsonInclude]
+    public List<RunActionResult<SWPlaceOrderFeedback, TradeState>> PlaceOrderActionResults { get; private set; } = new List<RunActionResult<SWPlaceOrderFeedback, TradeState>>();
 
     /// <summary>
     /// A new list on every call; changes to it are not kept.
