@@ -125,8 +125,6 @@ namespace MITEVEX.Engine.Automations.Old
                 foreach (var result in oldActionModel.ActionResults) actionModel.ActionResults.Add(result);
 
                 newModel.ActionsModels.Add(actionModel);
-
-                parameters.ActionParameters.Add(CreateActionParameters(oldActionModel));
             }
 
             // Convert notifications
