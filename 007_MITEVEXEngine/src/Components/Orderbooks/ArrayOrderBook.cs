@@ -129,6 +129,11 @@ public class ArrayOrderBook : OrderBookBase
         await _sem.WaitAsync();
         try
         {
+            if (!StateValid)
+            {
+                return false;
+            }
+
             // Matches on exact price only. A size change for a price the book does not hold is
             // treated as a desync and invalidates the whole book.
             var match = entries.Where(b => b.Price == entry.Price).FirstOrDefault();
@@ -161,7 +166,7 @@ public class ArrayOrderBook : OrderBookBase
 
         // Levels worse than the tail are dropped and reported as success. A null tail price makes
         // this comparison false, so padding slots are always filled first.
-        if (newEntry.Price < _descendingOrderedBids[OrderBookSize - 1].Price)
+        if (newEntry.Price < _descendingOrderedBids[OrderBookSize - 1]?.Price)
         {
             return true;
         }
@@ -169,6 +174,11 @@ public class ArrayOrderBook : OrderBookBase
         await _sem.WaitAsync();
         try
         {
+            if (!StateValid)
+            {
+                return false;
+            }
+
             // The caller's entry object is stored as is, not copied, so later changes through that
             // reference change the book.
             _descendingOrderedBids[OrderBookSize - 1] = newEntry;
@@ -196,7 +206,7 @@ public class ArrayOrderBook : OrderBookBase
             return false;
         }
 
-        if (newEntry.Price > _ascendingOrderedOffers[OrderBookSize - 1].Price)
+        if (newEntry.Price > _ascendingOrderedOffers[OrderBookSize - 1]?.Price)
         {
             return true;
         }
@@ -204,6 +214,11 @@ public class ArrayOrderBook : OrderBookBase
         await _sem.WaitAsync();
         try
         {
+            if (!StateValid)
+            {
+                return false;
+            }
+
             _ascendingOrderedOffers[OrderBookSize - 1] = newEntry;
             Array.Sort(_ascendingOrderedOffers, _asc);
             DateTimeUTC = dateTimeUTC;
@@ -232,6 +247,11 @@ public class ArrayOrderBook : OrderBookBase
         await _sem.WaitAsync();
         try
         {
+            if (!StateValid)
+            {
+                return false;
+            }
+
             var match = _descendingOrderedBids.Where(b => b.Price == entry.Price).FirstOrDefault();
             if (match == null)
             {
@@ -272,6 +292,11 @@ public class ArrayOrderBook : OrderBookBase
         await _sem.WaitAsync();
         try
         {
+            if (!StateValid)
+            {
+                return false;
+            }
+
             var match = _ascendingOrderedOffers.Where(b => b.Price == entry.Price).FirstOrDefault();
             if (match == null)
             {
@@ -310,6 +335,11 @@ public class ArrayOrderBook : OrderBookBase
         await _sem.WaitAsync();
         try
         {
+            if (!StateValid)
+            {
+                return false;
+            }
+
             var match = _descendingOrderedBids.Where(b => b.Price == entry.Price).FirstOrDefault();
             if (match != null)
             {
@@ -348,6 +378,11 @@ public class ArrayOrderBook : OrderBookBase
         await _sem.WaitAsync();
         try
         {
+            if (!StateValid)
+            {
+                return false;
+            }
+
             var match = _ascendingOrderedOffers.Where(b => b.Price == entry.Price).FirstOrDefault();
             if (match != null)
             {
