@@ -76,6 +76,7 @@ public class DoublyLinkedListDictionaryOrderBook : OrderBookBase
             // best bid would not be at the head.
             bids.Sort(_desc);
             _descendingOrderedBidsList = new SortedLinkedList<OrderBookEntry>(bids);
+            _descendingOrderedBidsDict.Clear();
             
             foreach (var bid in bids)
                 if (bid.Price.HasValue)
@@ -83,6 +84,7 @@ public class DoublyLinkedListDictionaryOrderBook : OrderBookBase
 
             offers.Sort(_asc);
             _ascendingOrderedOffersList = new SortedLinkedList<OrderBookEntry>(offers);
+            _ascendingOrderedOffersDict.Clear();
 
             foreach (var offer in offers)
                 if (offer.Price.HasValue)
