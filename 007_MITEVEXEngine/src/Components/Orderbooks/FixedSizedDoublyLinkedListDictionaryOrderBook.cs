@@ -28,6 +28,8 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
         private bool _removeBestBidOrOfferWhenEqual;
 
+        private readonly int _orderBookCapacity;
+
 
         // sets the size and the initial state.
         public FixedSizedDoublyLinkedListDictionaryOrderBook(
@@ -51,6 +53,7 @@ namespace MITEVEX.Engine.Components.Orderbooks
                 throw new ArgumentException("Orderbook size must be greater than 0");
 
             OrderBookSize = orderBookSize;
+            _orderBookCapacity = orderBookSize;
             _removeBestBidOrOfferWhenEqual = removeBestBidOrOfferWhenEqual;
             SetOrderBookInitialState();
         }
@@ -61,14 +64,21 @@ namespace MITEVEX.Engine.Components.Orderbooks
         /// </summary>
         private void SetOrderBookInitialState()
         {
-            _ascendingOrderedOffersList = new FixedSizeSortedLinkedList<OrderBookEntry>(OrderBookSize);
-            _descendingOrderedBidsList = new FixedSizeSortedLinkedList<OrderBookEntry>(OrderBookSize);
+            _ascendingOrderedOffersList = new FixedSizeSortedLinkedList<OrderBookEntry>(_orderBookCapacity);
+            _descendingOrderedBidsList = new FixedSizeSortedLinkedList<OrderBookEntry>(_orderBookCapacity);
 
             _ascendingOrderedOffersDict = new Dictionary<decimal, OrderBookEntry>();
             _descendingOrderedBidsDict = new Dictionary<decimal, OrderBookEntry>();
 
 
             DateTimeUTC = DateTime.MinValue;
+        }
+
+        private static void RemoveEntriesNotInList(Dictionary<decimal, OrderBookEntry> dict, FixedSizeSortedLinkedList<OrderBookEntry> list)
+        {
+            var kept = new HashSet<OrderBookEntry>(list);
+            foreach (var price in dict.Where(kv => !kept.Contains(kv.Value)).Select(kv => kv.Key).ToList())
+                _ = dict.Remove(price);
         }
 
         /// <summary>
@@ -81,15 +91,16 @@ namespace MITEVEX.Engine.Components.Orderbooks
             await _sem.WaitAsync();
             try
             {
-                // Sort before trimming, so the levels kept are the first OrderBookSize in _desc
+                // Sort before trimming, so the levels kept are the first configured size in _desc
                 // order.
                 bids.Sort(_desc);
-                if (bids.Count > OrderBookSize)
-                    bids = bids.Take(OrderBookSize).ToList();
+                if (bids.Count > _orderBookCapacity)
+                    bids = bids.Take(_orderBookCapacity).ToList();
 
                 // This list constructor neither sorts nor caps, so it must get the list already
                 // sorted and trimmed.
-                _descendingOrderedBidsList = new FixedSizeSortedLinkedList<OrderBookEntry>(bids, OrderBookSize); ;
+                _descendingOrderedBidsList = new FixedSizeSortedLinkedList<OrderBookEntry>(bids, _orderBookCapacity); ;
+                _descendingOrderedBidsDict = new Dictionary<decimal, OrderBookEntry>();
                 // A bid with no price goes into the list but not the dictionary. For a repeated
                 // price, the dictionary keeps only the first entry.
                 foreach (var bid in bids)
@@ -102,10 +113,11 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
 
                 offers.Sort(_asc);
-                if (offers.Count > OrderBookSize)
-                    offers = offers.Take(OrderBookSize).ToList();
+                if (offers.Count > _orderBookCapacity)
+                    offers = offers.Take(_orderBookCapacity).ToList();
 
-                _ascendingOrderedOffersList = new FixedSizeSortedLinkedList<OrderBookEntry>(offers, OrderBookSize);
+                _ascendingOrderedOffersList = new FixedSizeSortedLinkedList<OrderBookEntry>(offers, _orderBookCapacity);
+                _ascendingOrderedOffersDict = new Dictionary<decimal, OrderBookEntry>();
                 foreach (var offer in offers)
                 {
                     if (offer.Price.HasValue)
@@ -196,7 +208,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
                 // written only after the dictionary TryAdd succeeds.
                 if (newEntry.Price != null && _descendingOrderedBidsDict.TryAdd(newEntry.Price.Value, newEntry))
                 {
+                    var bidsWereFull = _descendingOrderedBidsList.Count >= _orderBookCapacity;
                     _descendingOrderedBidsList.Insert(newEntry, _desc);
+                    if (bidsWereFull)
+                        RemoveEntriesNotInList(_descendingOrderedBidsDict, _descendingOrderedBidsList);
                 }
                 else
                 {
@@ -234,7 +249,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
             {
                 if (newEntry.Price != null && _ascendingOrderedOffersDict.TryAdd(newEntry.Price.Value, newEntry))
                 {
+                    var offersWereFull = _ascendingOrderedOffersList.Count >= _orderBookCapacity;
                     _ascendingOrderedOffersList.Insert(newEntry, _asc);
+                    if (offersWereFull)
+                        RemoveEntriesNotInList(_ascendingOrderedOffersDict, _ascendingOrderedOffersList);
                 }
                 else
                 {
