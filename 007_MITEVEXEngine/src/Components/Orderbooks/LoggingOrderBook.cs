@@ -36,7 +36,7 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
         /// <summary>
         /// The passed lists become the book's own lists and are sorted in place. The snapshot
-        /// record holds these same list objects, not copies.
+        /// record holds copies of these levels, so later changes to the book do not alter it.
         /// </summary>
         public override async Task<bool> BootstrapOrderBookFromFullSnapShot(List<OrderBookEntry> bids, List<OrderBookEntry> offers, DateTime dateTimeUTC)
         {
@@ -65,7 +65,7 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
                 // Recorded only after the cross check, so a rejected snapshot never reaches _data.
                 // This record does not trigger the write to disk.
-                AddSnapshot(bids, offers, dateTimeUTC);
+                AddSnapshot(bids.Select(b => new OrderBookEntry { Price = b.Price, Size = b.Size }).ToList(), offers.Select(o => new OrderBookEntry { Price = o.Price, Size = o.Size }).ToList(), dateTimeUTC);
 
                 // Size is the level count of the deeper side. For example, 12 bids and 7 offers
                 // give 12.
@@ -115,10 +115,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
             // Recording while holding the lock keeps _data in the same order as the changes
             // applied to the book.
-            await AddEntry(newEntry, dateTimeUTC);
-
             try
             {
+                await AddEntry(newEntry, dateTimeUTC);
+
                 _descendingOrderedBids.Add(newEntry);
 
                 // Re-sorting after each add keeps index 0 as the best bid, which the cross check
@@ -154,10 +154,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
             await _sem.WaitAsync();
 
-            await AddEntry(newEntry, dateTimeUTC);
-
             try
             {
+                await AddEntry(newEntry, dateTimeUTC);
+
                 _ascendingOrderedOffers.Add(newEntry);
 
                 _ascendingOrderedOffers.Sort(_asc);
@@ -190,10 +190,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
             await _sem.WaitAsync();
 
 
-            await AddEntry(entry, dateTimeUTC);
-
             try
             {
+                await AddEntry(entry, dateTimeUTC);
+
                 // Levels are matched by price only. The first level at that price is removed,
                 // whatever the entry's size.
                 OrderBookEntry existing = _descendingOrderedBids.Where(b => b.Price == entry.Price).FirstOrDefault();
@@ -233,10 +233,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
             await _sem.WaitAsync();
 
 
-            await AddEntry(entry, dateTimeUTC);
-
             try
             {
+                await AddEntry(entry, dateTimeUTC);
+
                 OrderBookEntry existing = _ascendingOrderedOffers.Where(b => b.Price == entry.Price).FirstOrDefault();
 
                 if (existing == null)
@@ -273,10 +273,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
             await _sem.WaitAsync();
 
-            await AddEntry(entry, dateTimeUTC);
-
             try
             {
+                await AddEntry(entry, dateTimeUTC);
+
                 // No cross check is made in this method. A matching price overwrites the size in
                 // place, so a size of zero stays as a level.
                 OrderBookEntry existing = _descendingOrderedBids.Where(b => b.Price == entry.Price).FirstOrDefault();
@@ -312,10 +312,10 @@ namespace MITEVEX.Engine.Components.Orderbooks
 
             await _sem.WaitAsync();
 
-            await AddEntry(entry, dateTimeUTC);
-
             try
             {
+                await AddEntry(entry, dateTimeUTC);
+
                 OrderBookEntry existing = _ascendingOrderedOffers.Where(b => b.Price == entry.Price).FirstOrDefault();
 
                 if (existing != null)
@@ -355,7 +355,7 @@ namespace MITEVEX.Engine.Components.Orderbooks
             if (_dataSaved)
                 return;
 
-            _data.Add(new PersistedOrderBookData() { ExchangeName = ExchangeName, SymbolExchange = SymbolExchange, ExchangeInstrumentKind = ExchangeInstrumentKind, SymbolSW = SymbolSW, Action = callingMemberName, Entry = entry, DateTimeUTC = dateTimeUTC });
+            _data.Add(new PersistedOrderBookData() { ExchangeName = ExchangeName, SymbolExchange = SymbolExchange, ExchangeInstrumentKind = ExchangeInstrumentKind, SymbolSW = SymbolSW, Action = callingMemberName, Entry = new OrderBookEntry { Price = entry.Price, Size = entry.Size }, DateTimeUTC = dateTimeUTC });
 
             // Logs progress every 5000 records, for example at 5000 and at 10000.
             if (_data.Count % 5000 == 0)
