@@ -83,19 +83,23 @@ namespace MITEVEX.Engine.Components.Orderbooks
             SpreadOrderbookEntry latest = null;
             do
             {
-                // A level is left once fully used or when it has no price. Only one level per side
-                // is skipped on each pass.
+                // A level is left once fully used or when it has no price. Any unpriced levels
+                // that follow are skipped as well.
                 if (currentSizeLeftAtBid >= bids[i].Size || !bids[i].Price.HasValue)
                 {
                     i++;
                     currentSizeLeftAtBid = default;
                 }
+                while (i < bids.Count && !bids[i].Price.HasValue)
+                    i++;
 
                 if (currentSizeLeftAtAsk >= offers[y].Size || !offers[y].Price.HasValue)
                 {
                     y++;
                     currentSizeLeftAtAsk = default;
                 }
+                while (y < offers.Count && !offers[y].Price.HasValue)
+                    y++;
 
                 // Stops when either ladder runs out, or when the two indexes together pass 1000.
                 if (i + y > _maxIterations || i >= bids.Count || y >= offers.Count)
