@@ -167,12 +167,12 @@ public record ApiKey : ApiKeyFullDTO
 
     public override int GetHashCode()
     {
-        return ((((((((base.GetHashCode() * -1521134295 + EqualityComparer<string>.Default.GetHashCode(_uniqueId)) * -1521134295 + EqualityComparer<Color>.Default.GetHashCode(BorderColor)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Note1)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Note2)) * -1521134295 + EqualityComparer<Dictionary<string, string>>.Default.GetHashCode(AdditionalInformation)) * -1521134295 + EqualityComparer<object>.Default.GetHashCode(Tag)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(CustomBalances)) * -1521134295 + EqualityComparer<bool>.Default.GetHashCode(Enabled));
+        return ((((((((base.GetHashCode() * -1521134295 + EqualityComparer<string>.Default.GetHashCode(UniqueId)) * -1521134295 + EqualityComparer<Color>.Default.GetHashCode(BorderColor)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Note1)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Note2)) * -1521134295 + EqualityComparer<Dictionary<string, string>>.Default.GetHashCode(AdditionalInformation)) * -1521134295 + EqualityComparer<object>.Default.GetHashCode(Tag)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(CustomBalances)) * -1521134295 + EqualityComparer<bool>.Default.GetHashCode(Enabled));
     }
 
     public virtual bool Equals(ApiKey other)
     {
-        return (object)this == other || (base.Equals((ApiKeyFullDTO)other) && EqualityComparer<string>.Default.Equals(_uniqueId, other._uniqueId) && EqualityComparer<Color>.Default.Equals(BorderColor, other.BorderColor) && EqualityComparer<string>.Default.Equals(Note1, other.Note1) && EqualityComparer<string>.Default.Equals(Note2, other.Note2) && EqualityComparer<Dictionary<string, string>>.Default.Equals(AdditionalInformation, other.AdditionalInformation) && EqualityComparer<object>.Default.Equals(Tag, other.Tag) && EqualityComparer<string>.Default.Equals(CustomBalances, other.CustomBalances) && EqualityComparer<bool>.Default.Equals(Enabled, other.Enabled));
+        return (object)this == other || (base.Equals((ApiKeyFullDTO)other) && EqualityComparer<string>.Default.Equals(UniqueId, other.UniqueId) && EqualityComparer<Color>.Default.Equals(BorderColor, other.BorderColor) && EqualityComparer<string>.Default.Equals(Note1, other.Note1) && EqualityComparer<string>.Default.Equals(Note2, other.Note2) && EqualityComparer<Dictionary<string, string>>.Default.Equals(AdditionalInformation, other.AdditionalInformation) && EqualityComparer<object>.Default.Equals(Tag, other.Tag) && EqualityComparer<string>.Default.Equals(CustomBalances, other.CustomBalances) && EqualityComparer<bool>.Default.Equals(Enabled, other.Enabled));
     }
 
     protected ApiKey(ApiKey original)
