@@ -92,7 +92,7 @@ namespace MITEVEX.Engine.Credentials
 					{
 						try
 						{
-							OpenKeyFile(keyPath);
+							Task.Run(() => OpenKeyFile(keyPath)).GetAwaiter().GetResult();
 						}
 						catch (Exception ex)
 						{
@@ -674,6 +674,7 @@ namespace MITEVEX.Engine.Credentials
 			catch (Exception ex)
 			{
 				await _logger.Error(ex);
+				throw;
 			}
 			finally
 			{
@@ -757,6 +758,7 @@ namespace MITEVEX.Engine.Credentials
 			catch (Exception ex)
 			{
 				await _logger.Error(ex);
+				return false;
 			}
 			finally
 			{
