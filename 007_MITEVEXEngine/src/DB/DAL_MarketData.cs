@@ -421,7 +421,7 @@ namespace MITEVEX.Engine.DB
 
                 List<string> sqlWheres = new List<string>();
 
-                if (exchangeName != default(ExchangeName) || (int)exchangeName != -2)
+                if (exchangeName != default(ExchangeName) && (int)exchangeName != -2)
                 {
                     sqlWheres.Add("obm.ExchangeName = @exchangeName ");
                 }
@@ -448,7 +448,7 @@ namespace MITEVEX.Engine.DB
                     command.CommandTimeout = 30;
                     command.CommandType = CommandType.Text;
 
-                    if (exchangeName != default(ExchangeName) || (int)exchangeName != -2)
+                    if (exchangeName != default(ExchangeName) && (int)exchangeName != -2)
                     {
                         command.Parameters.AddWithValue("@exchangeName", (int)exchangeName);
                     }
@@ -562,7 +562,7 @@ namespace MITEVEX.Engine.DB
 
                 List<string> sqlWheres = new List<string>();
 
-                if (exchangeName != default(ExchangeName) || (int)exchangeName != -2)
+                if (exchangeName != default(ExchangeName) && (int)exchangeName != -2)
                 {
                     sqlWheres.Add("mc.ExchangeName = @exchangeName ");
                 }
@@ -597,7 +597,7 @@ namespace MITEVEX.Engine.DB
                     command.CommandTimeout = 30;
                     command.CommandType = CommandType.Text;
 
-                    if (exchangeName != default(ExchangeName) || (int)exchangeName != -2)
+                    if (exchangeName != default(ExchangeName) && (int)exchangeName != -2)
                     {
                         command.Parameters.AddWithValue("@exchangeName", (int)exchangeName);
                     }
