@@ -71,7 +71,7 @@ namespace MITEVEX.Engine.Emails
                         {
                             // FileShare.ReadWrite lets the file be read while another writer still
                             // has it open.
-                            TextReader reader = new StreamReader(new FileStream(attachmentWP.AttachmentFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+                            using TextReader reader = new StreamReader(new FileStream(attachmentWP.AttachmentFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                             string fileStr = await reader.ReadToEndAsync();
                             // Text is encoded as ASCII before base64, so characters outside ASCII
                             // do not survive.
