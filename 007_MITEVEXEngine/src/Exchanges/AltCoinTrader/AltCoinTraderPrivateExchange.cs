@@ -166,7 +166,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
 
             // For example, "ETHZAR" becomes "ETH".
             var baseCurrency = order.SymbolSW.Replace("ZAR", "");
-            if (!_coinPages.TryGetValue("BTC", out var coinPage))
+            if (!_coinPages.TryGetValue(baseCurrency, out var coinPage))
             {
                 throw new Exception("CoinPage for this symbol does not exist.");
             }
