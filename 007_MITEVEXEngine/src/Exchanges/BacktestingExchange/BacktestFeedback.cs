@@ -48,10 +48,10 @@ public class BacktestFeedback
 	private void CalculateSummaryStats()
 	{
 		SummaryStats.Add(new SummaryStat("Sum", DailyRMultiples.Sum(x => x.RMultiple)));
-		SummaryStats.Add(new SummaryStat("Min", DailyRMultiples.Min(x => x.RMultiple)));
-		SummaryStats.Add(new SummaryStat("Max", DailyRMultiples.Max(x => x.RMultiple)));
+		SummaryStats.Add(new SummaryStat("Min", DailyRMultiples.Select(x => x.RMultiple).DefaultIfEmpty().Min()));
+		SummaryStats.Add(new SummaryStat("Max", DailyRMultiples.Select(x => x.RMultiple).DefaultIfEmpty().Max()));
 
-		var mean = DailyRMultiples.Average(x => x.RMultiple);
+		var mean = DailyRMultiples.Select(x => x.RMultiple).DefaultIfEmpty().Average();
 		SummaryStats.Add(new SummaryStat("Mean", mean));
 		SummaryStats.Add(new SummaryStat("Median", DailyRMultiples.Select(x => x.RMultiple).Median()));
 
