@@ -366,8 +366,8 @@ public class BacktestingSWExchange : SWExchangeBase
 			var stopLossPriceChange = sp.EntryPriceQuoteCurrency - sp.StopLossPrice;
 			// The divisor is the risk per unit, made positive for both sides. For example, entry
 			// 100.15 with stop 98.147 risks 2.003, and closing at 104 gives R of about 1.92. A
-			// zero StopLossPercentage leaves zero in the divisor.
-			var rMultiple = priceChange / (stopLossPriceChange * (order.BuySell == BuySell.Sell ? 1 : -1));
+			// zero StopLossPercentage gives no risk per unit, so R is recorded as 0.
+			var rMultiple = stopLossPriceChange == 0 ? 0 : priceChange / (stopLossPriceChange * (order.BuySell == BuySell.Sell ? 1 : -1));
 
 			// Assumes BuySell agrees with the sign of Quantity. For example, selling 2 units (-2)
 			// with a 3.85 gain gives 7.7.
