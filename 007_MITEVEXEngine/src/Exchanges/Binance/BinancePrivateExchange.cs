@@ -622,6 +622,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
             else
             {
                 _crossMarginAccountUpdateSubscribers.TryRemove(crossMarginAccountUpdateCallBack, out _);
+
+                _crossMarginOrderUpdateSubscribers.TryRemove(crossMarginOrderUpdateCallBack, out _);
             }
         }
 
@@ -859,6 +861,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         // seconds. The call below fills new subscribers at once instead of waiting
                         // for the first tick. Errors from that first call propagate to the
                         // subscriber.
+                        _isolatedMarginUpdateTimer?.Dispose();
                         _isolatedMarginUpdateTimer = new System.Timers.Timer(10 * 1000);
 
                         _isolatedMarginUpdateTimer.Elapsed += _isolatedMarginUpdateTimer_Elapsed;
@@ -871,6 +874,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
             else
             {
                 _isolatedMarginAccountUpdateSubscribers.TryRemove(isolatedMarginAccountInfoCallBack, out _);
+
+                _isolatedMarginOrderUpdateSubscribers.TryRemove(isolatedMarginOpenOrderCallBack, out _);
             }
         }
         /// <summary>
@@ -2945,6 +2950,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                     limitTrades = await GetHistoricalTrades(historicalTradesParams, symbol, startDate, firstTradeId);
 
+                    // The id request is inclusive, so the trade it started from is dropped.
+                    limitTrades = limitTrades.Where(t => t.OrderId != firstTradeId).ToList();
+
 
                     if (limitTrades.Count == 0)
                     {
@@ -3198,7 +3206,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 PerformAuthentication = true,
             };
             qp.Parameters.Add("symbol", symbolExchange);
-            qp.Parameters.Add("timestamp", startDate.MillisecondsFromDateTimeUTC());
+            qp.Parameters.Add("startTime", startDate.MillisecondsFromDateTimeUTC());
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight
             {
                 Topic = Requestor.SyncContext.SharedRateLimitTopic,
