@@ -85,7 +85,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             }
                         }
                         //Delete any spot balances found, which no longer appear in the exchange
-                        var keepAssetNames = subAccountSpotBalances.Select(b => b.Asset).Distinct().ToList();
+                        var keepAssetNames = subAccountSpotBalances.Where(b => !string.IsNullOrEmpty(b.Asset))
+                            .Select(b => GetBalanceKey(ExchangeInstrumentKind.Spot, b.Asset, "")).Distinct().ToList();
                         foreach (var assetName in swSubAccount.Balances.Keys)
                         {
                             if (!keepAssetNames.Contains(assetName))
