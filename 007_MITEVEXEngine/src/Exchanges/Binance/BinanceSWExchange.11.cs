@@ -346,6 +346,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         // Matches the first USD balance of any instrument kind, unlike the spot
                         // branch, which also filters by kind.
                         var ab = GetBalancesInternal().Where(b => b.BaseCurrency == availableBalanceDTO.AvailableBalance1Currency).FirstOrDefault();
+                        if (ab == null)
+                            break;
 
                         availableBalanceDTO.AvailableBalance1 = ab!.BaseCurrency_Available.GetValueOrDefault();
                         availableBalanceDTO.AvailableBalance1InUserCurrency = ab!.UserCurrency_Available.GetValueOrDefault();
@@ -400,6 +402,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 case ExchangeInstrumentKind.CoinMarginedFuture:
                     {
                         var ab = GetBalancesInternal().Where(b => b.BaseCurrency == "USD").FirstOrDefault();
+                        if (ab == null)
+                            break;
                         var availableBalanceInUSD = ab!.BaseCurrency_Available.GetValueOrDefault();
                         availableBalanceDTO.AvailableBalance1Currency = accInst.BaseCurrency;
 
