@@ -215,24 +215,24 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
                     if (spotAvailableAssets != null)
                     {
-                        subAccountBalanceCodes.AddRange(spotAvailableAssets.Select(b => b.Asset));
+                        subAccountBalanceCodes.AddRange(spotAvailableAssets.Where(b => !string.IsNullOrEmpty(b.Asset)).Select(b => this.GetBalanceKey(ExchangeInstrumentKind.Spot, b.Asset, "")));
                     }
 
                     if (coinFuturesAvailableAssets != null)
                     {
-                        subAccountBalanceCodes.AddRange(coinFuturesAvailableAssets.Select(b => b.Asset));
+                        subAccountBalanceCodes.AddRange(coinFuturesAvailableAssets.Where(b => !string.IsNullOrEmpty(b.Asset)).Select(b => this.GetBalanceKey(ExchangeInstrumentKind.CoinMarginedFuture, b.Asset, "")));
                     }
 
                     if (usdFuturesAvailableAssets != null)
                     {
-                        subAccountBalanceCodes.AddRange(usdFuturesAvailableAssets.Select(b => b.Asset));
+                        subAccountBalanceCodes.AddRange(usdFuturesAvailableAssets.Where(b => !string.IsNullOrEmpty(b.Asset)).Select(b => this.GetBalanceKey(ExchangeInstrumentKind.USDTMarginedFuture, b.Asset, "")));
                     }
 
                     // The same coin can appear in spot and in both futures wallets, so duplicates
                     // are removed before the keys are checked.
                     subAccountBalanceCodes = subAccountBalanceCodes.Distinct().ToList();
 
-                    // Any balance whose key is not among the asset codes gathered above is removed
+                    // Any balance whose key is not among the balance keys gathered above is removed
                     // from the sub-account.
                     foreach (var balanceKey in swSubAccount.Balances.Keys)
                     {
