@@ -183,79 +183,79 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // Unix milliseconds. One second is 10,000,000 ticks.
             parameters.Timestamp = SWDateTime.UTCNow.Ticks;
 
-            // The balance imports added in the branches below come back as already-started tasks.
-            // They run alongside AssetTransfer and are only awaited after it.
-            var updateTasks = new List<Task>();
+            // The balance imports added in the branches below are started only after AssetTransfer
+            // returns, and are awaited together.
+            var updateTasks = new List<Func<Task>>();
 
             if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Spot
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.MAIN_CMFUTURE;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
             {
                 parameters.TransferType = Binance_Transfer_Types.CMFUTURE_MAIN;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
             {
                 parameters.TransferType = Binance_Transfer_Types.UMFUTURE_MAIN;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Spot
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.MAIN_UMFUTURE;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Spot
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Funding)
             {
                 parameters.TransferType = Binance_Transfer_Types.MAIN_FUNDING;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Funding)
             {
                 parameters.TransferType = Binance_Transfer_Types.UMFUTURE_FUNDING;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Funding)
             {
                 parameters.TransferType = Binance_Transfer_Types.CMFUTURE_FUNDING;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.Spot)
             {
                 parameters.TransferType = Binance_Transfer_Types.FUNDING_MAIN;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.FUNDING_UMFUTURE;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
             }
             else if (transfer.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding
                 && transfer.ToExchangeInstrumentKind == ExchangeInstrumentKind.CoinMarginedFuture)
             {
                 parameters.TransferType = Binance_Transfer_Types.FUNDING_CMFUTURE;
-                updateTasks.Add(ImportSpotAccountInformationAndParseIntoSWBalances());
-                updateTasks.Add(ImportUSDTMarginedAccountInformationAndParseIntoSWBalancesAndSWPositions());
+                updateTasks.Add(() => ImportSpotAccountInformationAndParseIntoSWBalances());
+                updateTasks.Add(() => ImportCoinMarginedAccountInformationAndParseIntoSWBalancesAndPositionsMarginAmounts());
             }
 
             else
@@ -292,7 +292,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
 
             // The feedback below is sent only after both wallet imports have finished.
-            await Task.WhenAll(updateTasks).WithAggregatedExceptions();
+            await Task.WhenAll(updateTasks.Select(u => u())).WithAggregatedExceptions();
 
             await ProvideInternalTransferFeedback(result, transfer);
             return result;
