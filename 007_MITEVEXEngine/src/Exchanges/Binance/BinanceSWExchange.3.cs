@@ -309,10 +309,16 @@ public partial class BinanceSWExchange : SWExchangeBase
             usdtMarginedCoins.ForEach(coin => futuresCancelOrderTasks.Add(BinancePrivateExchange.CancelAllOpenOrders_USDTMarginedFuture(coin)));
             coinMarginedCoins.ForEach(coin => futuresCancelOrderTasks.Add(BinancePrivateExchange.CancelAllOpenOrders_CoinMarginedFuture(coin)));
 
-            await Task.WhenAll(spotCancelOrderTasks).WithAggregatedExceptions();
-            // If the spot wait throws, the futures tasks are not awaited. Any that are still
-            // running are then skipped by the IsCompletedSuccessfully checks below.
-            await Task.WhenAll(futuresCancelOrderTasks).WithAggregatedExceptions();
+            // The futures tasks are awaited even if the spot wait throws, so none are still
+            // running at the IsCompletedSuccessfully checks below.
+            try
+            {
+                await Task.WhenAll(spotCancelOrderTasks).WithAggregatedExceptions();
+            }
+            finally
+            {
+                await Task.WhenAll(futuresCancelOrderTasks).WithAggregatedExceptions();
+            }
         }
         catch (Exception ex)
         {
