@@ -229,6 +229,9 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // The awaited tasks' exceptions are aggregated, so the inner exception's message
                 // is preferred when there is one.
                 errorMessage = ex.InnerException?.Message ?? ex.Message;
+                // Let every batch still running finish, so its result is read below instead of
+                // being treated as failed. WhenAny does not rethrow.
+                await Task.WhenAny(Task.WhenAll(spotBatchOrderTasks.Cast<Task>().Concat(usdtMBatchOrderTasks).Concat(coinMBatchOrderTasks)));
             }
             // These loops run outside the try on purpose. Batches that completed still report
             // their results even when another batch threw. Only tasks with IsCompletedSuccessfully
