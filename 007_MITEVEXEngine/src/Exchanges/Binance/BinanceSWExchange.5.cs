@@ -128,7 +128,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         swBalance.ExchangeInstrumentKind = ExchangeInstrumentKind.Earn;
                         _balances.TryAdd(key, swBalance);
                     }
-                    // Records which keys a flexible position set this pass, so the locked loop
+                    // Records which keys have been set this pass, so the locked loop
                     // knows whether to add or replace.
                     flexibleBalanceKeys.Add(key);
                     // we should add this extra information to a SWBalanceProperty
@@ -164,8 +164,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // Flexible and locked Simple Earn positions share one key per asset, and
                     // flexible ones are processed first, so a locked amount adds to the flexible
                     // total from this pass instead of replacing it. For example, flexible 10 plus
-                    // locked 4 gives a wallet balance of 14. A locked-only asset takes the locked
-                    // amount alone.
+                    // locked 4 gives a wallet balance of 14. A locked-only asset starts from its
+                    // first locked amount and adds any further ones.
                     if (flexibleBalanceKeys.Contains(key))
                     {
                         swBalance.BaseCurrency_WalletBalance += bal.Amount;
@@ -173,6 +173,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     else
                     {
                         swBalance.BaseCurrency_WalletBalance = bal.Amount;
+                        flexibleBalanceKeys.Add(key);
                     }
                     // Available is set only from flexible positions, so a locked-only asset keeps
                     // whatever Available value it already had.
@@ -368,7 +369,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             fill.SymbolExchange = bo.Symbol;
                             fill.SymbolSW = no.SymbolSW;
                             fill.QuantityExchangeUnit = no.QuantityExchangeUnit;
-                            fill.ExecutionTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.OrderCreationTime);
+                            fill.ExecutionTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.TransactionTime);
                             fill.IsMaker = bo.Maker;
                             fill.Tag = bo;
                             if (bo.LastFilledPrice.HasValue)

@@ -518,7 +518,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         f.SymbolExchange = bo.Symbol;
                         f.SymbolSW = o.SymbolSW;
                         f.QuantityExchangeUnit = o.QuantityExchangeUnit;
-                        f.ExecutionTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.OrderCreationTime);
+                        f.ExecutionTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.TransactionTime);
                         f.IsMaker = bo.Maker;
                         f.Tag = bo;
                         if (bo.LastFilledPrice != null) f.Price = bo.LastFilledPrice.Value;
