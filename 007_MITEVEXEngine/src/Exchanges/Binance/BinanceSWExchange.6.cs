@@ -292,7 +292,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         f.ExchangeName = PrivateExchange.ExchangeName;
                         f.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
                         f.OrderId = bf.OrderId;
-                        f.ClientOrderId = f.SymbolExchange = bf.Symbol;
+                        f.ClientOrderId = swOrder.ClientOrderId ?? "";
+                        f.SymbolExchange = bf.Symbol;
                         f.SymbolSW = swOrder.SymbolSW;
                         f.QuantityExchangeUnit = swOrder.QuantityExchangeUnit;
                         f.ExecutionTimeUTC = bf.Time;
@@ -452,7 +453,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     (o.ExecutionAlgoOrder, o.BotOrder) = ExtractAlgoAndBotOrderFromClientOrderId(o.ClientOrderId);
                 }
 
-                o.QuantityExchangeUnit = o.QuoteCurrency;
+                o.QuantityExchangeUnit = o.BaseCurrency;
                 if (bo.OrderPrice != null) o.Price = bo.OrderPrice.Value;
                 o.OrderStateString = bo.ExecutionStatus;
                 o.TimeInForceString = bo.TimeInForce;
