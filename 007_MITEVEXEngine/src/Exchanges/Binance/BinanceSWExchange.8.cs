@@ -379,7 +379,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     // the next mark price arrives.
                     swPosition.UnrealisedPnLSettlementCurrency = swPos.UnRealizedProfit;
                     swPosition.RealisedPnLSettlementCurrency = null;
-                    swPosition.TotalPnLSettlementCurrency = swPosition.UnrealisedPnLSettlementCurrency + swPosition.RealisedPnLSettlementCurrency;
+                    swPosition.TotalPnLSettlementCurrency = swPosition.UnrealisedPnLSettlementCurrency + (swPosition.RealisedPnLSettlementCurrency ?? 0m);
 
                     if (swPosition.MarginMode == MarginMode.Isolated)
                     {
