@@ -92,7 +92,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
               continue;
             }
 
-            swOrder.QuantityExchangeUnit = swOrder.QuoteCurrency;
+            swOrder.QuantityExchangeUnit = swOrder.BaseCurrency;
             swOrder.OrderStateString = o.Status;
             swOrder.TimeInForceString = o.TimeInForce;//GoodTillCancel,ImmediateOrCancel,FillOrKill
             swOrder.OrderType = await GetOrderType(o.Type);
