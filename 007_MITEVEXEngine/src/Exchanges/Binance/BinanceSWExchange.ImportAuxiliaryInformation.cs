@@ -511,7 +511,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         if (bfo.OriginalQuantity == null)
                         {
                             await Logger.LogWarningMessageOnce($"Unable to obtain the Quantity from {bfo.Symbol} for an order on Exchange {Key.ExchangeName}. This order will not be shown.", bfo);
-                            return;
+                            continue;
                         }
 
                         swOrder.Price = bfo.OriginalPrice;
