@@ -114,7 +114,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         swFill.ExchangeName = PrivateExchange.ExchangeName;
                         swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture;
                         swFill.OrderId = bfut.OrderId;
-                        swFill.ClientOrderId = swFill.SymbolExchange = bfut.Symbol;
+                        swFill.ClientOrderId = swOrder.ClientOrderId ?? "";
+                        swFill.SymbolExchange = bfut.Symbol;
                         swFill.SymbolSW = swOrder.SymbolSW;
                         swFill.QuantityExchangeUnit = swOrder.QuantityExchangeUnit;
                         swFill.ExecutionTimeUTC = bfut.Time;

@@ -170,7 +170,8 @@ public partial class BinanceSWExchange : SWExchangeBase
                 swFill.ExchangeName = PrivateExchange.ExchangeName;
                 swFill.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                 swFill.OrderId = bh.OrderId;
-                swFill.ClientOrderId = swFill.SymbolExchange = bh.Symbol;
+                swFill.ClientOrderId = importedOrder.ClientOrderId ?? "";
+                swFill.SymbolExchange = bh.Symbol;
                 swFill.SymbolSW = importedOrder.SymbolSW;
                 swFill.QuantityExchangeUnit = importedOrder.QuantityExchangeUnit;
                 swFill.ExecutionTimeUTC = bh.Time;
