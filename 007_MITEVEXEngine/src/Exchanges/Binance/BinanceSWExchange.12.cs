@@ -207,6 +207,8 @@ namespace MITEVEX.Engine.Exchanges.Binance
             _timerMarginModeLeverage = null;
             _timerHedgeMode?.Dispose();
             _timerHedgeMode = null;
+            _timerStakingBalances?.Dispose();
+            _timerStakingBalances = null;
             // Unsubscribing is skipped for a futures kind whose authentication failed. These calls
             // run in the background, so Dispose does not wait for them to finish.
             if (!_usdtMarginedFuturesAuthenticationFailed)
