@@ -10,6 +10,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         [JsonPropertyName("price")]
         public decimal Price { get; set; }
         [JsonPropertyName("time")]
+        [JsonInclude]
         private long _time { get; set; }
         /// <summary>
         /// Computed from the millisecond value on every read; nothing is cached.
@@ -23,10 +24,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 if (string.IsNullOrEmpty(Symbol))
                     return InstrumentKind.None;
 
-                // This is an ordinal, case-sensitive match. "ETHUSD_PERP" counts as perpetual, and
-                // any other non-empty symbol, including one with lowercase "perp", falls through
-                // to expiring.
-                if (Symbol.Contains("PERP"))
+                // This is an ordinal, case-sensitive match. "ETHUSD_PERP" counts as perpetual, as does
+                // a symbol with no underscore such as "BTCUSDT"; any other non-empty symbol, including
+                // one with lowercase "perp", falls through to expiring.
+                if (Symbol.Contains("PERP") || !Symbol.Contains('_'))
                     return InstrumentKind.Perp;
 
                 return InstrumentKind.Future;
