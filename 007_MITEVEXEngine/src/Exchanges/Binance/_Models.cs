@@ -344,6 +344,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         [JsonPropertyName("leverage")]
         public decimal? Leverage {get;set;}
         
+        [JsonInclude]
         [JsonPropertyName("maxNotionalValue")]
         private decimal? _maxNotionalValue {set => MaxNotional = value;}
         
@@ -369,6 +370,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
         [JsonPropertyName("maintMargin")]
         public decimal? MaintMargin {get;set;}
 
+        [JsonInclude]
         [JsonPropertyName("unrealizedProfit")]
         private decimal? _unrealizedProfit {set => UnrealizedProfit = value;}
 
