@@ -1215,7 +1215,7 @@ public class BitmexBob : Bob
                 multiplier = (exchangeInstrument.Multiplier.Value / 100_000_000) * fairPrice;
                 return (true, multiplier);
             }
-            else if (exchangeInstrument.SettleCurrency.ToUpper() == "ETH")
+            else if (exchangeInstrument.SettleCurrency.ToUpper() == "ETH" || exchangeInstrument.SettleCurrency.ToUpper() == "GWEI")
             {
                 // The ETH branch uses a larger divisor. Multiplier 1,000 and fairPrice 3,000 give
                 // 1,000 / 1,000,000,000 × 3,000 = 0.003.
