@@ -95,7 +95,14 @@ public abstract class BitmexBosSocketBase : BosSocketBase
         {
             // Re-armed after every pass, including failed ones. After Dispose the field is null,
             // so the check stops.
-            _inactiveSubscriptionsCheckTimer?.Change(5000, Timeout.Infinite);
+            try
+            {
+                _inactiveSubscriptionsCheckTimer?.Change(5000, Timeout.Infinite);
+            }
+            catch (ObjectDisposedException)
+            {
+                //timer was disposed while this pass was running
+            }
         }
 
     }
