@@ -1010,7 +1010,7 @@ public class BitmexBob : Bob
                     swi.FundingIntervalInMinutes = marketMinuteKind;
 
                     //If it's a quanto
-                    if (bmi.IsQuanto)
+                    if (bmi.IsQuanto == true)
                     {
                         swi.InstrumentKind = InstrumentKind.Perp;
                         swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
@@ -1031,7 +1031,7 @@ public class BitmexBob : Bob
                         swi.MinQuantity = bmi.LotSize;
                         SetSymbolSW(swi);
                     }
-                    else if (bmi.IsInverse)
+                    else if (bmi.IsInverse == true)
                     {
                         swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
                         swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
@@ -1070,7 +1070,7 @@ public class BitmexBob : Bob
             case InstrumentKind.Future:
                 {
                     //If it's a quanto
-                    if (bmi.IsQuanto)
+                    if (bmi.IsQuanto == true)
                     {
                         swi.InstrumentKind = InstrumentKind.Future;
                         //Exposure, this is always the more valued instrument
@@ -1101,7 +1101,7 @@ public class BitmexBob : Bob
                             return null;
                         }
                     }
-                    else if (bmi.IsInverse)
+                    else if (bmi.IsInverse == true)
                     {
                         swi.ExposureCurrencyType = CurrencyType.BaseCurrency;
                         swi.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;

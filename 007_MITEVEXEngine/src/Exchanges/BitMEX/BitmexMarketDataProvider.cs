@@ -452,19 +452,18 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             s.UnderlyingToPositionMultiplier = newInstrument.UnderlyingToPositionMultiplier ?? s.UnderlyingToPositionMultiplier;
             s.UnderlyingToSettleMultiplier = newInstrument.UnderlyingToSettleMultiplier ?? s.UnderlyingToSettleMultiplier;
             s.QuoteToSettleMultiplier = newInstrument.QuoteToSettleMultiplier ?? s.QuoteToSettleMultiplier;
-            // IsQuanto, IsInverse, Capped, Taxed, Deleverage, HasLiquidity and Timestamp are
-            // assigned without a fallback, so every update replaces the stored value, whatever the
-            // message held.
-            s.IsQuanto = newInstrument.IsQuanto;
-            s.IsInverse = newInstrument.IsInverse;
+            // HasLiquidity and Timestamp are assigned without a fallback, so every update replaces
+            // the stored value, whatever the message held.
+            s.IsQuanto = newInstrument.IsQuanto ?? s.IsQuanto;
+            s.IsInverse = newInstrument.IsInverse ?? s.IsInverse;
             s.InitMargin = newInstrument.InitMargin ?? s.InitMargin;
             s.MaintMargin = newInstrument.MaintMargin ?? s.MaintMargin;
             s.RiskLimit = newInstrument.RiskLimit ?? s.RiskLimit;
             s.RiskStep = newInstrument.RiskStep ?? s.RiskStep;
             s.Limit = newInstrument.Limit ?? s.Limit;
-            s.Capped = newInstrument.Capped;
-            s.Taxed = newInstrument.Taxed;
-            s.Deleverage = newInstrument.Deleverage;
+            s.Capped = newInstrument.Capped ?? s.Capped;
+            s.Taxed = newInstrument.Taxed ?? s.Taxed;
+            s.Deleverage = newInstrument.Deleverage ?? s.Deleverage;
             s.MakerFee = newInstrument.MakerFee ?? s.MakerFee;
             s.TakerFee = newInstrument.TakerFee ?? s.TakerFee;
             s.SettlementFee = newInstrument.SettlementFee ?? s.SettlementFee;

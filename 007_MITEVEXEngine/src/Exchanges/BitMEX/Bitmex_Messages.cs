@@ -173,16 +173,16 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         [JsonPropertyName("underlyingToPositionMultiplier")] public decimal? UnderlyingToPositionMultiplier { get; set; }
         [JsonPropertyName("underlyingToSettleMultiplier")] public decimal? UnderlyingToSettleMultiplier { get; set; }
         [JsonPropertyName("quoteToSettleMultiplier")] public decimal? QuoteToSettleMultiplier { get; set; }
-        [JsonPropertyName("isQuanto")] public bool IsQuanto { get; set; }
-        [JsonPropertyName("isInverse")] public bool IsInverse { get; set; }
+        [JsonPropertyName("isQuanto")] public bool? IsQuanto { get; set; }
+        [JsonPropertyName("isInverse")] public bool? IsInverse { get; set; }
         [JsonPropertyName("initMargin")] public decimal? InitMargin { get; set; }
         [JsonPropertyName("maintMargin")] public decimal? MaintMargin { get; set; }
         [JsonPropertyName("riskLimit")] public decimal? RiskLimit { get; set; }
         [JsonPropertyName("riskStep")] public decimal? RiskStep { get; set; }
         [JsonPropertyName("limit")] public decimal? Limit { get; set; }
-        [JsonPropertyName("capped")] public bool Capped { get; set; }
-        [JsonPropertyName("taxed")] public bool Taxed { get; set; }
-        [JsonPropertyName("deleverage")] public bool Deleverage { get; set; }
+        [JsonPropertyName("capped")] public bool? Capped { get; set; }
+        [JsonPropertyName("taxed")] public bool? Taxed { get; set; }
+        [JsonPropertyName("deleverage")] public bool? Deleverage { get; set; }
         [JsonPropertyName("makerFee")] public decimal? MakerFee { get; set; }
         [JsonPropertyName("takerFee")] public decimal? TakerFee { get; set; }
         [JsonPropertyName("settlementFee")] public decimal? SettlementFee { get; set; }
