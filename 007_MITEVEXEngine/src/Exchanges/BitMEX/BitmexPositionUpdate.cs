@@ -29,7 +29,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         /// <summary>
         /// Reference type with no null check in the merge. A message without "symbol" leaves null
         /// here, and the merge copies that null over the stored symbol. The same holds for
-        /// Currency, Underlying and QuoteCurrency.
+        /// Currency, while Underlying and QuoteCurrency are kept when absent.
         /// </summary>
         [JsonPropertyName("symbol")]
         public string Symbol { get; set; }
@@ -327,14 +327,14 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         /// </summary>
         public static void UpdateBaseObject(BitmexPositionUpdate baseObj, BitmexPositionUpdate updateObj)
         {
-            // Identity fields are copied even when absent from the message. An update must carry
-            // account, symbol, currency, underlying and quoteCurrency, or the stored values become
-            // 0 or null.
+            // Account, symbol and currency are copied even when absent from the message. An update
+            // must carry them, or the stored values become 0 or null. Underlying and quoteCurrency
+            // are kept when absent.
             baseObj.Account = updateObj.Account;
             baseObj.Symbol = updateObj.Symbol;
             baseObj.Currency = updateObj.Currency;
-            baseObj.Underlying = updateObj.Underlying;
-            baseObj.QuoteCurrency = updateObj.QuoteCurrency;
+            if (updateObj.Underlying != null) baseObj.Underlying = updateObj.Underlying;
+            if (updateObj.QuoteCurrency != null) baseObj.QuoteCurrency = updateObj.QuoteCurrency;
             // Usually null when updateObj came from JSON, because the property is ignored during
             // deserialization. In that case the stored request time survives the merge.
             if (updateObj.RestRequestTimeUTC.HasValue) baseObj.RestRequestTimeUTC = updateObj.RestRequestTimeUTC.Value;
