@@ -692,9 +692,9 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 if (pos.LiquidationPrice != null)
                     swPos.LiquidationPriceQuoteCurrency = pos.LiquidationPrice.Value;
 
-                // Exchange PnL and margin values are integer amounts, divided here by the quote
+                // Exchange PnL and margin values are integer amounts, divided here by the settlement
                 // currency's scale factor.
-                var scaleFactor = GetScaleFactor(swPos.QuoteCurrency);
+                var scaleFactor = GetScaleFactor(swPos.SettlementCurrency);
 
                 if (pos.UnrealisedPnl != null)
                     swPos.UnrealisedPnLSettlementCurrency = pos.UnrealisedPnl.Value / scaleFactor;
@@ -1074,7 +1074,13 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 var orderLimit = (SWPlaceLimitOrder)order;
                 bitmexPlaceOrder.Price = orderLimit.Price;
                 bitmexPlaceOrder.OrdType = "Limit";
-                bitmexPlaceOrder.TimeInForce = orderLimit.TimeInForce.ToString();
+                bitmexPlaceOrder.TimeInForce = orderLimit.TimeInForce switch
+                {
+                    TimeInForce.GTC => "GoodTillCancel",
+                    TimeInForce.IOC => "ImmediateOrCancel",
+                    TimeInForce.FOK => "FillOrKill",
+                    _ => orderLimit.TimeInForce.ToString(),
+                };
 
                 var execInst = "";
 
@@ -1250,8 +1256,8 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                         var info = new SWEnsureOrderAddedInfo
                         {
                             ExchangeOrderId = sWCancelOrderFeedback.ExchangeOrderId,
-                            SymbolExchange = sWCancelOrderFeedback.SWOrder.SymbolExchange,
-                            ExchangeInstrumentKind =  sWCancelOrderFeedback.SWOrder.ExchangeInstrumentKind,
+                            SymbolExchange = sWCancelOrderFeedback.SWOrder?.SymbolExchange ?? cancelledOrder.Symbol,
+                            ExchangeInstrumentKind =  sWCancelOrderFeedback.SWOrder?.ExchangeInstrumentKind ?? ExchangeInstrumentKind.Future,
                         };
                         sWCancelOrderFeedback.OrderStateIsCancelledInSWExchange = await EnsureThisOrderIsCancelled(info, BitmexPrivateExchange.QueryOrder, UpdateOrders);
                         await ProvideTradingFeedback(sWCancelOrderFeedback);
@@ -1320,8 +1326,8 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                         var info = new SWEnsureOrderAddedInfo
                         {
                             ExchangeOrderId = sWCancelOrderFeedback.ExchangeOrderId,
-                            SymbolExchange = sWCancelOrderFeedback.SWOrder.SymbolExchange,
-                            ExchangeInstrumentKind = sWCancelOrderFeedback.SWOrder.ExchangeInstrumentKind,
+                            SymbolExchange = sWCancelOrderFeedback.SWOrder?.SymbolExchange ?? bitmexOrder.Symbol,
+                            ExchangeInstrumentKind = sWCancelOrderFeedback.SWOrder?.ExchangeInstrumentKind ?? ExchangeInstrumentKind.Future,
                         };
                         sWCancelOrderFeedback.OrderStateIsCancelledInSWExchange = await EnsureThisOrderIsCancelled(info, BitmexPrivateExchange.QueryOrder, UpdateOrders);
                         await ProvideTradingFeedback(sWCancelOrderFeedback);
