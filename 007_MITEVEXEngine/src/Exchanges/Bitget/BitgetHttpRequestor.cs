@@ -170,7 +170,7 @@ public class BitgetHttpRequestor : HttpRequestorBase
             || _bitgetSyncContext.IPRateLimitModels.Keys.Contains(qp.EndPoint)
         )
         {
-            _bitgetSyncContext.RateLimitsExceeded(Key.UniqueId.ToString(), HttpRequestorId, qp);
+            _bitgetSyncContext.RateLimitsExceeded(IsPrivate ? Key.UniqueId.ToString() : "", HttpRequestorId, qp);
         }
     }
 
@@ -269,7 +269,7 @@ public class BitgetHttpRequestor : HttpRequestorBase
             foreach (RateLimitTopicAndWeight rateLimitTopicAndWeight in parms.RateLimitTopicsAndWeight)
             {
                 RateLimitUsed rateLimitUsed = new(
-                    Key.UniqueId.ToString(),
+                    IsPrivate ? Key.UniqueId.ToString() : "",
                     HttpRequestorId,
                     rateLimitTopicAndWeight.Topic,
                     rateLimitTopicAndWeight.Weight
