@@ -527,7 +527,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                         var unrealizedPnl = (await CurrencyConverter.ConvertCurrency(bitgetBalance.InstrumentType == ExchangeInstrumentKind.USDTMarginedFuture ? "USD" : "USDC", swBalance.BaseCurrency, bitgetBalance.UnrealizedPL, ExchangeName.Bitget, ExchangeSite.Live));
                         if (unrealizedPnl.ReturnedValue != null)
                         {
-                            swBalance.BaseCurrency_UPnl = Math.Abs(unrealizedPnl.ReturnedValue.Value);
+                            swBalance.BaseCurrency_UPnl = unrealizedPnl.ReturnedValue.Value;
                         }
                         else
                         {
