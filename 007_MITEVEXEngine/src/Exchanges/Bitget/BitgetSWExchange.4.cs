@@ -138,14 +138,13 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                             if (position.Total != null)
                             {
                                 swPosition.QuantityExchange = position.Total.Value;
-                            }
 
-
-                            // The size arrives unsigned, and shorts are stored as negative
-                            // quantities. For example, a short with Total 2 is stored as -2.
-                            if (position.HoldSide == "short")
-                            {
-                                swPosition.QuantityExchange = -swPosition.QuantityExchange;
+                                // The size arrives unsigned, and shorts are stored as negative
+                                // quantities. For example, a short with Total 2 is stored as -2.
+                                if (position.HoldSide == "short")
+                                {
+                                    swPosition.QuantityExchange = -swPosition.QuantityExchange;
+                                }
                             }
 
 
@@ -423,9 +422,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     {
                         swFill.FilledQuantity = Math.Abs(fill.BaseVolume.Value);
                     }
-                    // Sides containing "sell" or "close_short", and a side of exactly "close", are
+                    // Sides containing "sell" or "close_long", and a side of exactly "close", are
                     // stored as negative quantities. All other sides stay positive.
-                    if (fill.Side.ToLower().Contains("sell") || fill.Side.ToLower().Contains("close_short") || fill.Side.ToLower() == "close")
+                    if (fill.Side.ToLower().Contains("sell") || fill.Side.ToLower().Contains("close_long") || fill.Side.ToLower() == "close")
                     {
                         swFill.FilledQuantity *= -1;
                     }

@@ -471,9 +471,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                         swFill.FilledQuantity = Math.Abs(bo.AccBaseVolume.Value);
                     }
 
-                    // Sides containing "sell" or "close_short", or exactly "close", produce a
+                    // Sides containing "sell" or "close_long", or exactly "close", produce a
                     // negative fill quantity.
-                    if (bo.Side.ToLower().Contains("sell") || bo.Side.ToLower().Contains("close_short") || bo.Side.ToLower() == "close")
+                    if (bo.Side.ToLower().Contains("sell") || bo.Side.ToLower().Contains("close_long") || bo.Side.ToLower() == "close")
                     {
                         swFill.FilledQuantity *= -1;
                     }
