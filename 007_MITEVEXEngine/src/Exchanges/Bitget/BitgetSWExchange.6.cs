@@ -68,7 +68,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             var allOrders = new List<Bitget_Order_Base>();
             var fetchTasks = new List<Task<List<Bitget_Order_Base>>>();
 
-            if (_futuresPermissionFailed) return allOrders;
+            if (_spotPermissionFailed) return allOrders;
 
             // Only symbols with a spot ticker subscription are queried for trigger orders.
             var subscribers = _bitgetMarketDataProvider.GetSpotTickerSubscribers();
@@ -399,8 +399,9 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     _ => throw new NotImplementedException($"Margin mode {ai.MarginMode} not catered for. Request this from the devs.")
                 };
 
-                // In hedge mode, CloseLong and Sell force Side regardless of the quantity's sign.
-                // Buy and CloseShort keep the side derived from the sign.
+                // In hedge mode, CloseLong, CloseShort and Sell force Side regardless of the
+                // quantity's sign: the exchange closes a long with "buy" and a short with "sell".
+                // Buy keeps the side derived from the sign.
                 if (ai.PositionMode == PositionMode.Hedge)
                 {
                     switch (order.OrderSide)
@@ -409,14 +410,15 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                             BitgetPlaceOrder.TradeSide = "open";
                             break;
                         case OrderSide.CloseShort:
-                            BitgetPlaceOrder.TradeSide = "open";
+                            BitgetPlaceOrder.TradeSide = "close";
+                            BitgetPlaceOrder.Side = "sell";
                             break;
                         case OrderSide.CloseLong:
                             BitgetPlaceOrder.TradeSide = "close";
                             BitgetPlaceOrder.Side = "buy";
                             break;
                         case OrderSide.Sell:
-                            BitgetPlaceOrder.TradeSide = "close";
+                            BitgetPlaceOrder.TradeSide = "open";
                             BitgetPlaceOrder.Side = "sell";
                             break;
                         default:
