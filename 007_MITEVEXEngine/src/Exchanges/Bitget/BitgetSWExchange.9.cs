@@ -43,7 +43,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         var placeNewOrder = new SWPlaceLimitOrder
         {
-            Quantity = tf.OriginalOrder.QuantityExchange,
+            Quantity = amendOrder.Quantity ?? tf.OriginalOrder.QuantityExchange,
             SymbolSW = tf.OriginalOrder.SymbolSW,
             TimeInForce = tf.OriginalOrder.TimeInForce,
             OrderSide = tf.OriginalOrder.OrderSide,
@@ -54,8 +54,12 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         placeNewOrder.AddOrderCreationSource(amendOrder.OrderCreationSource);
 
-        // Price is copied only when the original order has one.
-        if (tf.OriginalOrder.Price.HasValue == true)
+        // Price is taken from the amendment, else from the original order when it has one.
+        if (amendOrder.Price.HasValue == true)
+        {
+            placeNewOrder.Price = amendOrder.Price.Value;
+        }
+        else if (tf.OriginalOrder.Price.HasValue == true)
         {
             placeNewOrder.Price = tf.OriginalOrder.Price!.Value;
         }
