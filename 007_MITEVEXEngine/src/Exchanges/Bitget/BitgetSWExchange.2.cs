@@ -355,7 +355,7 @@ public partial class BitgetSWExchange : SWExchangeBase
         var bitgetTransfer = new Bitget_Subaccount_Transfer();
 
         bitgetTransfer.Coin = foundCurrency.CurrencyExchange;
-        bitgetTransfer.Amount = transfer.Amount.ToString();
+        bitgetTransfer.Amount = transfer.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture);
         // Both wallet kinds are sent as lower-case product type names.
         bitgetTransfer.FromType = GetProductTypeUnderscoreInsteadOfDash(transfer.FromExchangeInstrumentKind).ToLower();
         bitgetTransfer.ToType = GetProductTypeUnderscoreInsteadOfDash(transfer.ToExchangeInstrumentKind).ToLower();

@@ -283,7 +283,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         Bitget_Transfer internalTransfer = new Bitget_Transfer();
         internalTransfer.Coin = swCurrency.CurrencyExchange;
-        internalTransfer.Amount = transfer.Amount.ToString();
+        internalTransfer.Amount = transfer.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture);
         internalTransfer.FromAccountType = GetAccountType(transfer.FromExchangeInstrumentKind);
         internalTransfer.ToAccountType = GetAccountType(transfer.ToExchangeInstrumentKind);
 
