@@ -213,6 +213,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         /// </summary>
         public bool IsTrigger { get; set; }
 
-        public string TriggerType { get; set; }
+        [JsonPropertyName("triggerType")]
+        public new string TriggerType { get => base.TriggerType; set => base.TriggerType = value; }
     }
 }
