@@ -2002,6 +2002,8 @@ public abstract class Bob : IBob, IDisposable
             }
 
             StopIntervalTimerIfEmpty(swOrderBookSubscription);
+            if (_orderBooksToCalculateDeltaBasedOn.TryGetValue(swInstrument.SymbolSW, out var baselines))
+                baselines.TryRemove(swOrderBookSubscription, out var _);
         }
     }
 
@@ -2581,6 +2583,18 @@ public abstract class Bob : IBob, IDisposable
         _disposed = true;
 
         ExchangeCurrencyConverter?.Dispose();
+        foreach (var timerKey in _orderboookUpdateTimers.Keys.ToList())
+        {
+            if (_orderboookUpdateTimers.TryRemove(timerKey, out var timer))
+                timer?.Dispose();
+        }
+        DisposeOfSubscriberDictionary(_fullOrderBookDeltasSubscribers);
+        _orderBooksToCalculateDeltaBasedOn.Clear();
+        foreach (var candleCallbacksAndBuffers in _swMarketCandleSubscribers.Values.ToList())
+        {
+            foreach (var candleBuffer in candleCallbacksAndBuffers.Values.ToList())
+                _exchangeServicePackage.BufferManager.DisposeOfBuffer(candleBuffer);
+        }
         _swMarketCandleSubscribers.Clear();
         _swMarketCandles.Clear();
         DisposeOfSubscriberDictionary(_fullOrderBookSubscribers);
