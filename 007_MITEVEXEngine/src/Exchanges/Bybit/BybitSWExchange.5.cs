@@ -133,12 +133,13 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 if (await ShouldUpdateSWBalanceBasedOnSWUpdateTime(walletBalance.RestRequestTimeUTC, baseCurrencyBalanceForUnifiedWallet))
                 {
-                    enforceRecon = false;
                     baseCurrencyBalanceForUnifiedWallet.Tag = walletBalance;
                     // For the Unified wallet, the USD entry holds the account-wide available
                     // balance rather than a per-coin figure.
                     baseCurrencyBalanceForUnifiedWallet.BaseCurrency_Available = walletBalance.TotalAvailableBalance.GetValueOrDefault();
                 }
+                else
+                    enforceRecon = false;
             }
 
             foreach (var balance in walletBalance.Coins)
