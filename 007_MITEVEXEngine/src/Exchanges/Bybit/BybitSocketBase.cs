@@ -66,7 +66,7 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 			finally
 			{
 				// Re-arm even after an exception. Without this the check would stop for good.
-				_inactiveSubscriptionsCheckTimer.Change(5000,-1);
+				try { _inactiveSubscriptionsCheckTimer?.Change(5000,-1); } catch (ObjectDisposedException) { }
 			}
 		}
 
@@ -271,6 +271,8 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 		{
 			_pingTimer?.Dispose();
 			_pingTimer = null;
+			_inactiveSubscriptionsCheckTimer?.Dispose();
+			_inactiveSubscriptionsCheckTimer = null;
 			base.Dispose();
 		}
 	}
