@@ -111,7 +111,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
             // upstream to the shared dummy converter symbol, not to the requested symbol.
             if (ExchangeName != ExchangeName.Binance)
             {
-                await SubscribeToGenericMarketDataTopicWithoutBuffer(_currencyConverterSubscribers, SWSubscribeType.Subscribe, symbolSW, callBack, SubscribeToCurrencyConverterPriceInternal, _currencyConverterPrices);
+                await SubscribeToGenericMarketDataTopicWithoutBuffer(_currencyConverterSubscribers, subscribeType, symbolSW, callBack, SubscribeToCurrencyConverterPriceInternal, _currencyConverterPrices);
                 return;
             }
             if (subscribeType == SWSubscribeType.Subscribe)
@@ -346,7 +346,8 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
         /// </summary>
         private async Task RefreshFullOrderBook(MITEVEX.Models.EngineModels.UniqueExchangeSymbol ues)
         {
-            await ClientSideMarketDataProvider.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.Subscribe, ues.SymbolExchange);
+            if (GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
+                await ClientSideMarketDataProvider.SubscribeToSWFullOrderBookDeltas(SWSubscribeType.Subscribe, swInstrument.SymbolSW);
         }
 
         /// <summary>
