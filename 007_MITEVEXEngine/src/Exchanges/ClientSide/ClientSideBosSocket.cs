@@ -113,7 +113,14 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
             {
                 // Dispose nulls the timer, so a callback that finishes after disposal does not
                 // re-arm it.
-                _pingTimer?.Change(_pingTimerDelayMS, Timeout.Infinite);
+                try
+                {
+                    _pingTimer?.Change(_pingTimerDelayMS, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+
+                }
             }
         }
 
@@ -396,7 +403,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
             {
                 await WriteToSocketLog("Subscribe - " + topic);
                 await TryAddSubscription(topic, bosSocketSubscriptionPOCO);
-                await Send(bosSocketSubscriptionPOCO.SubscribeRequest, "Subscribe");
+                await Send(CreateClientSideRequestBase(socketMessage), "Subscribe");
             }
             else 
             {
@@ -411,7 +418,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                         // Marked before sending, so the confirmation removes the entry instead of
                         // only deactivating it.
                         sub.MarkedForUnsubscription = true;
-                        await Send(sub.UnSubscribeRequest, "Subscribe");
+                        await Send(CreateClientSideRequestBase(socketMessage), "Subscribe");
                         break;
                     }
                     await Task.Delay(2000);
