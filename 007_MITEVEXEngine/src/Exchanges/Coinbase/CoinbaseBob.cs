@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -622,7 +623,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
         /// <summary>
         /// A product that is not found, or volume and price strings that do not parse, give the DTO
         /// of an empty CurrencyConverterPrice instead of throwing. The strings are parsed with the
-        /// current culture. TryAdd never replaces an entry already cached by the ticker path.
+        /// invariant culture. TryAdd never replaces an entry already cached by the ticker path.
         /// </summary>
         public override async Task<CurrencyConverterPriceDTO> GetCurrencyConverterPrice(String symbolSW)
         {
@@ -635,8 +636,8 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             }
             CoinbaseInstrument coinbaseInstrument = await CoinbaseMarketDataProvider.GetSingleCoinbaseInstrument($"{swInstrument!.BaseCurrency}-{swInstrument.QuoteCurrency}");
 
-            if (!decimal.TryParse(coinbaseInstrument.Volume24h, out decimal baseCurrency24Vol)) { await Logger.LogWarningMessageOnce($"Could not retrieve currency converter price for product {symbolSW}."); return ccp.GetDTO(); }
-            if (!decimal.TryParse(coinbaseInstrument.Price, out decimal lastPrice)) { await Logger.LogWarningMessageOnce($"Could not retrieve currency converter price for product {symbolSW}."); return ccp.GetDTO(); }
+            if (!decimal.TryParse(coinbaseInstrument.Volume24h, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal baseCurrency24Vol)) { await Logger.LogWarningMessageOnce($"Could not retrieve currency converter price for product {symbolSW}."); return ccp.GetDTO(); }
+            if (!decimal.TryParse(coinbaseInstrument.Price, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal lastPrice)) { await Logger.LogWarningMessageOnce($"Could not retrieve currency converter price for product {symbolSW}."); return ccp.GetDTO(); }
             ccp.BobId = Id;
             ccp.SymbolSW = symbolSW;
             ccp.BaseCurrency = swInstrument.BaseCurrency;
