@@ -533,15 +533,24 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
             qp.Parameters.Add("start_sequence_timestamp", startDateTime);
             qp.Parameters.Add("end_sequence_timestamp", endDateTime);
 
-            var r = await Requestor.Query<CoinbaseRestOrderFills>(qp);
             var trades = new List<object>();
-            // When Fills is null the dictionary is returned empty. Otherwise it holds this
-            // response's fills under the single key All.
-            if (r.Result.Fills != null)
+            bool anyFills = false;
+            string? cursor = null;
+            // When Fills is null the dictionary is returned empty. Otherwise it holds the fills
+            // of every page under the single key All.
+            do
             {
+                if (!string.IsNullOrEmpty(cursor))
+                    qp.Parameters.AddOrOverride("cursor", cursor);
+                var r = await Requestor.Query<CoinbaseRestOrderFills>(qp);
+                if (r.Result.Fills == null)
+                    break;
                 r.Result.Fills.ForEach(x => trades.Add(x));
+                anyFills = true;
+                cursor = r.Result.Cursor;
+            } while (!string.IsNullOrEmpty(cursor));
+            if (anyFills)
                 historicalTrades.Add("All", trades);
-            }
             return historicalTrades;
         }
 
