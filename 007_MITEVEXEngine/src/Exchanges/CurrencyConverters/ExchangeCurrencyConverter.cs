@@ -273,7 +273,7 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
                     currencyToCurrencyConversion.ExchangeName = exchangeName;
                     currencyToCurrencyConversion.ExchangeSite = site;
                     await _exchangeServicePackage.TheCurrencyConverter.ConvertCurrency(currencyToCurrencyConversion, recursionLevel);
-                    if (currencyToCurrencyConversion.ReturnedValue == null || currencyToCurrencyConversion.ReturnedValue == decimal.Zero)
+                    if (currencyToCurrencyConversion.ReturnedValue == null || currencyToCurrencyConversion.ReturnedValue == decimal.Zero || currencyToCurrencyConversion.To != conversion.From)
                         return false;
 
                     conversion.ReturnedValue = conversion.Initialvalue / (currencyToCurrencyConversion.ReturnedValue.Value);
@@ -326,7 +326,7 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
 
                     // Only the divisor leg is checked for zero. A zero To leg simply gives a zero
                     // result.
-                    if (currencyToToCurrencyConversion.ReturnedValue == null)
+                    if (currencyToToCurrencyConversion.ReturnedValue == null || currencyToToCurrencyConversion.To != conversion.To)
                         return false;
 
                     currencyToFromCurrencyConversion.From = DefaultCurrency;
@@ -336,7 +336,7 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
                     currencyToFromCurrencyConversion.ExchangeSite = site;
                     await _exchangeServicePackage.TheCurrencyConverter.ConvertCurrency(currencyToFromCurrencyConversion, recursionLevel);
 
-                    if (currencyToFromCurrencyConversion.ReturnedValue == null || currencyToFromCurrencyConversion.ReturnedValue == decimal.Zero)
+                    if (currencyToFromCurrencyConversion.ReturnedValue == null || currencyToFromCurrencyConversion.ReturnedValue == decimal.Zero || currencyToFromCurrencyConversion.To != conversion.From)
                         return false;
 
                     conversion.ReturnedValue = ((conversion.Initialvalue * currencyToToCurrencyConversion.ReturnedValue.Value) / currencyToFromCurrencyConversion.ReturnedValue.Value);
