@@ -120,6 +120,8 @@ namespace MITEVEX.Engine.Exchanges.CustomBalance
                         ccp = new CurrencyConverterPrice();
                         ccp.BobId = Id;
                         ccp.SymbolSW = symbol;
+                        ccp.BaseCurrency = symbolSW;
+                        ccp.QuoteCurrency = quoteKey;
 
                         _currencyConverterPrices.TryAdd(symbol, ccp);
                     }
@@ -186,8 +188,8 @@ namespace MITEVEX.Engine.Exchanges.CustomBalance
         }
 
         /// <summary>
-        /// Builds the same symbol as OnSimplePrice. BaseCurrency and QuoteCurrency are filled only
-        /// when this method creates the entry.
+        /// Builds the same symbol as OnSimplePrice. BaseCurrency and QuoteCurrency are filled when
+        /// an entry is created.
         /// </summary>
         private bool TryParseCurrencyConversionPrice(CoinGecko_SimplePrice simplePrice, out CurrencyConverterPrice ccp)
         {
