@@ -1039,7 +1039,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             // NumberStyles.Float accepts exponent notation such as "1E-05", a leading sign and
             // surrounding whitespace. Text that is not a number throws, and the exception escapes
             // the handler.
-            return decimal.Parse(input, NumberStyles.Float);
+            return decimal.Parse(input, NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
