@@ -557,6 +557,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 					historicalTradesTotal.AddRange(historicalTrades);
 					if(timedResponse.Result.Result.Continuation != null)
 						qp.Parameters.AddOrOverride("continuation", timedResponse.Result.Result.Continuation);
+					else
+						break;
 				}
 			}
 			while(historicalTrades.Count == 500);
