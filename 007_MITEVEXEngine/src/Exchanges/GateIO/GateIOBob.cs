@@ -14,6 +14,7 @@ using MITEVEX.WebService.Models;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -228,7 +229,7 @@ namespace MITEVEX.Engine.Exchanges.GateIO
             {
                 //If the current update in the queue is "outdated"
                 //THEN Dequeue and keep processing `while` loop
-                if(nextInQueue.LastUpdateOrderbookId < lastUpdatedId)
+                if(nextInQueue.LastUpdateOrderbookId <= lastUpdatedId)
                 {
                     fifoQueue.TryDequeue(out GateIOOrderBookUpdate dequeued);
                     //DO NOT process...continue
@@ -516,11 +517,14 @@ namespace MITEVEX.Engine.Exchanges.GateIO
         public override async Task<CurrencyConverterPriceDTO> GetCurrencyConverterPrice(string symbolSW)
         {
             if (!TryGetSWInstrument(symbolSW, out var swi))
+            {
                 await Logger.LogWarningMessageOnce($"Could not get currency converter price for symbolSW {symbolSW}");
+                return null;
+            }
 
             var tickerInfo = await GateIOMarketDataProvider.GetSingleSpotTickerInfo(swi.SymbolExchange);
             var ccp = await TryParseCurrencyConverterPrice(tickerInfo, false);
-            return ccp.Item1.GetDTO();
+            return ccp.Item1?.GetDTO();
         }
 
         private async Task<(CurrencyConverterPrice, bool)> TryParseCurrencyConverterPrice(GateIO_Ticker_Info ticker, bool IsDerivativeUnderlying)
@@ -644,11 +648,11 @@ namespace MITEVEX.Engine.Exchanges.GateIO
                 // Column positions as read here: 0 start seconds, 2 close, 3 high, 4 low, 5 open,
                 // 6 volume. Parsing throws on a malformed value.
                 swCandle.StartDateTimeUTC = TimeUtils.DateTimeFromSeconds(long.Parse(candle[0]));
-                swCandle.Open = decimal.Parse(candle[5]);
-                swCandle.High = decimal.Parse(candle[3]);
-                swCandle.Low = decimal.Parse(candle[4]);
-                swCandle.Close = decimal.Parse(candle[2]);
-                swCandle.Volume = decimal.Parse(candle[6]);
+                swCandle.Open = decimal.Parse(candle[5], CultureInfo.InvariantCulture);
+                swCandle.High = decimal.Parse(candle[3], CultureInfo.InvariantCulture);
+                swCandle.Low = decimal.Parse(candle[4], CultureInfo.InvariantCulture);
+                swCandle.Close = decimal.Parse(candle[2], CultureInfo.InvariantCulture);
+                swCandle.Volume = decimal.Parse(candle[6], CultureInfo.InvariantCulture);
                 swCandle.Final = true;
 
                 marketCandles.Add(swCandle.GetDTO());
