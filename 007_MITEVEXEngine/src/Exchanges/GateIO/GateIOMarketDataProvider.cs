@@ -366,8 +366,8 @@ namespace MITEVEX.Engine.Exchanges.GateIO
             };
 
             qp.Parameters.Add("currency_pair", currencyPair);
-            var result = await Requestor.Query<GateIO_Ticker_Info>(qp);
-            return result.Result;
+            var result = await Requestor.Query<List<GateIO_Ticker_Info>>(qp);
+            return result.Result?.FirstOrDefault();
         }
 
 
