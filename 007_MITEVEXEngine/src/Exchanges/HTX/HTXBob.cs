@@ -101,7 +101,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 					si.CanDoNativeAmendOrder = false;
 					si.MinQuantity = instrument.MinOrderAmt;
 					si.MaxQuantityLimit = NumberUtils.RoundValueDownToStepSize(instrument.LimitOrderMaxOrderAmt, si.QuantityStepSize);
-					si.MaxQuantityMarket = (instrument.BuyMarketMaxOrderValue < instrument.SellMarketMaxOrderAmt) ? instrument.BuyMarketMaxOrderValue : instrument.SellMarketMaxOrderAmt;
+					si.MaxQuantityMarket = instrument.SellMarketMaxOrderAmt;
 					si.MaxQuantityMarket = NumberUtils.RoundValueDownToStepSize(si.MaxQuantityMarket, si.QuantityStepSize);
 					si.MaxValueLimit = instrument.MaxOrderValue;
 					si.MaxValueMarket = instrument.BuyMarketMaxOrderValue;
