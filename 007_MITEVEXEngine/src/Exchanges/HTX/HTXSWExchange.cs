@@ -302,7 +302,7 @@ public partial class HTXSWExchange : SWExchangeBase
                                                    PrivateExchange.ExchangeName +
                                                    ". Orders on this instrument will not be shown.",
                     spotOrder);
-                return;
+                continue;
             }
 
             // Feed and REST messages carry the id under different fields. The first non-null one
@@ -398,14 +398,6 @@ public partial class HTXSWExchange : SWExchangeBase
                 order.UpdateQuantity(isSell, spotOrder.OrderSize);
             }
 
-            // Market buys are sent with a quote-currency amount (see CreateSpotOrder), so the size
-            // the exchange reports is not in base units. The base quantity is taken from what
-            // filled instead.
-            if (order.BuySell == BuySell.Buy && order.OrderType is OrderType.Market && order.FilledQuantity != null)
-            {
-                order.UpdateQuantity(isSell, (decimal)order.FilledQuantity);
-            }
-
 
             // Set only once. Buys pay the fee in the received base coin, sells in the received
             // quote coin.
@@ -439,6 +431,14 @@ public partial class HTXSWExchange : SWExchangeBase
                 order.TimeInForce = await GetTimeInForce(spotOrder.OrderType);
             }
 
+            // Market buys are sent with a quote-currency amount (see CreateSpotOrder), so the size
+            // the exchange reports is not in base units. The base quantity is taken from what
+            // filled instead.
+            if (order.BuySell == BuySell.Buy && order.OrderType is OrderType.Market && order.FilledQuantity != null)
+            {
+                order.UpdateQuantity(isSell, (decimal)order.FilledQuantity);
+            }
+
             // Precedence: State, then the feed's EventType, then OrderStatus.
             if (!String.IsNullOrEmpty(spotOrder.State))
             {
@@ -464,7 +464,7 @@ public partial class HTXSWExchange : SWExchangeBase
         // Only the ids in this message are reconciled. The detail lookup feeds back into this
         // method with enforceRecon false, so the recursion stops after one level.
         if (enforceRecon)
-            await this.ReconcileOrdersAndUpdateIfNecessary<HTX_Spot_Order>(orders.Select(p => p.OrderId).ToHashSet(),
+            await this.ReconcileOrdersAndUpdateIfNecessary<HTX_Spot_Order>(orders.Select(p => p.Id ?? p.OrderId ?? p.ClOrderId).ToHashSet(),
                 [ExchangeInstrumentKind.Spot],
                 HTXPrivateExchange.GetSpotOrderDetail,
                 UpdateOrders);
@@ -835,6 +835,7 @@ public partial class HTXSWExchange : SWExchangeBase
         }
 
         Dictionary<string, SWCancelOrderFeedback> swTradeFeedback = new();
+        List<SWTradeFeedback> singleCancelResults = new();
         foreach (var cancelOrder in cancelOrders)
         {
             SWCancelOrderFeedback tf = BuildSWCancelOrderFeedback(cancelOrder);
@@ -848,7 +849,13 @@ public partial class HTXSWExchange : SWExchangeBase
             }
 
             // Feedback is keyed by client order id because batch responses report client order
-            // ids. A repeated id keeps only the first feedback.
+            // ids. A repeated id keeps only the first feedback. An order without a client order id
+            // takes the per-order path, which cancels by exchange order id.
+            if (string.IsNullOrEmpty(swOrder.ClientOrderId))
+            {
+                singleCancelResults.Add(await CancelOrder(cancelOrder));
+                continue;
+            }
             swTradeFeedback.TryAdd(swOrder.ClientOrderId, tf);
             tf.SetSWOrder(swOrder.GetDTO());
         }
@@ -893,8 +900,7 @@ public partial class HTXSWExchange : SWExchangeBase
                 }
             }
 
-            await Task.WhenAll(cancelOrderTasks).WithAggregatedExceptions();
-            await Task.WhenAll(cancelAlgoOrderTasks).WithAggregatedExceptions();
+            await Task.WhenAll(cancelOrderTasks.Cast<Task>().Concat(cancelAlgoOrderTasks)).WithAggregatedExceptions();
         }
         catch (Exception e)
         {
@@ -907,7 +913,7 @@ public partial class HTXSWExchange : SWExchangeBase
         await LoopThroughBatchAlgoOrderCancelTasksAndProvideFeedback(swTradeFeedback, cancelAlgoOrderTasks);
         await CheckForFailedBatchCancellations(swTradeFeedback, errorMessage);
 
-        return swTradeFeedback.Values.ToList<SWTradeFeedback>();
+        return swTradeFeedback.Values.Concat<SWTradeFeedback>(singleCancelResults).ToList();
     }
 
     private async Task LoopThroughSpotBatchOrderPlacementTasksAndProvideFeedback(Dictionary<string, SWPlaceOrderFeedback> swTradeFeedback, List<Task<List<HTX_Spot_BatchOrder_Response>>> batchOrderTasks, string errorMessage)
