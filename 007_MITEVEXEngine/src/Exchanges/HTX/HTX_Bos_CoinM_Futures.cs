@@ -227,6 +227,10 @@ namespace MITEVEX.Engine.Exchanges.HTX
                     await _sWFunnel.AppFeedback(error);
                     await Logger.Error(ex, "ProcessData");
                 }
+                else
+                {
+                    await _messageProcessor(hfsb);
+                }
             }
             catch (Exception e)
             {
