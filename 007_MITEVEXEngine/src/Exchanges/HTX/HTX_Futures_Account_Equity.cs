@@ -1,3 +1,5 @@
+using System;
+using System.Text.Json;
 using System.Text.Json.Serialization;
 
 namespace MITEVEX.Engine.Exchanges.HTX
@@ -53,8 +55,21 @@ namespace MITEVEX.Engine.Exchanges.HTX
       [JsonPropertyName("profit_unreal")]
       public decimal Profit_Unreal { get; set; }
 
+      /// <summary>
+      /// Reads as 0 when the exchange sends null because there is no open position.
+      /// </summary>
       [JsonPropertyName("risk_rate")]
+      [JsonConverter(typeof(NullAsZeroDecimalConverter))]
       public decimal Risk_Rate { get; set; }
+
+      private sealed class NullAsZeroDecimalConverter : JsonConverter<decimal>
+      {
+        public override decimal Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+          => reader.TokenType == JsonTokenType.Null ? 0m : JsonSerializer.Deserialize<decimal>(ref reader, options);
+
+        public override void Write(Utf8JsonWriter writer, decimal value, JsonSerializerOptions options)
+          => writer.WriteNumberValue(value);
+      }
 
       /// <summary>
       /// Binds to the current "liquidation_price" key, not the deprecated entry listed above.
