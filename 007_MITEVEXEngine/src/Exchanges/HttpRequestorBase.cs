@@ -133,6 +133,7 @@ namespace MITEVEX.Engine.Exchanges
                         ModelRateLimitsExceededStatusCode(qp);
                     feedback.StatusCode = response.StatusCode;
                     string responseString = await response.Content.ReadAsStringAsync();
+                    qrb.ResultJson = responseString;
 
                     // Check and set exchange error if response if it exists, independent of status code
                     if (!response.IsSuccessStatusCode)
