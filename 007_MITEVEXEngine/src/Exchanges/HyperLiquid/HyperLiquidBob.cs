@@ -1168,7 +1168,10 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             //BaseCurrency 24-Hour Volume.
             if (_currencyConverterPrices.TryGetValue(swInstrument.SymbolSW, out CurrencyConverterPrice? ccp))
             {
-                ccp.BaseCurrency24HrVolume = assetContext.DayNotionalVolume;
+                if (assetContext.MarkPrice != 0)
+                {
+                    ccp.BaseCurrency24HrVolume = assetContext.DayNotionalVolume / assetContext.MarkPrice;
+                }
             }
 
             return Task.CompletedTask;
