@@ -108,15 +108,14 @@ public class HyperLiquidHttpRequestor : HttpRequestorBase
     protected override void BuildExchangeErrorIfThereIsInformationInResultGivenNon2xxStatusCode<T>(QueryResponseBase<T> qrb,
         QueryParameters qp)
     {
-        if (!string.IsNullOrEmpty(qrb.ExchangeError.ExchangeErrorResponseString))
+        if (!string.IsNullOrEmpty(qrb.ExchangeError.ExchangeErrorResponseString) || qrb.ExchangeError.HttpStatusCode == HttpStatusCode.TooManyRequests)
         {
-            // After this assignment ExchangeErrorJson is non-empty, so the 429 branch below is
-            // reached only when the body is the literal "null".
+            // A 429 reply takes the rate-limit branch below whatever its body holds.
             qrb.ExchangeError.ExchangeErrorJson = qrb.ExchangeError.ExchangeErrorResponseString;
             
             try
             {
-                if (qrb.ExchangeError?.ExchangeErrorJson != null && qrb.ExchangeError.ExchangeErrorJson != "null")
+                if (qrb.ExchangeError.HttpStatusCode != HttpStatusCode.TooManyRequests && qrb.ExchangeError?.ExchangeErrorJson != null && qrb.ExchangeError.ExchangeErrorJson != "null")
                 {
                     var errorResponse = SWSerializer.Deserialize<HyperLiquidHTTPError>(qrb.ExchangeError.ExchangeErrorJson);
                     qrb.ExchangeError.ExchangeErrorMessage = errorResponse.Response;
