@@ -268,9 +268,9 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     CoinToPriceMappingForStepSize[asset.Coin] = asset.MarkPrice;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                CoinToPriceMappingForStepSize = null;
+                await Logger.LogErrorMessageOnce(ex.ToString(), "GetSpotSymbols");
             }
             SpotInstruments = spot;
         }
@@ -311,9 +311,9 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                         i++;
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    CoinToPriceMappingForStepSize = null;
+                    await Logger.LogErrorMessageOnce(ex.ToString(), "GetPerpsSymbols");
                 }
                 foreach (var item in perps.MarginTables)
                 {
