@@ -2095,6 +2095,8 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
 
             _fetchLeverageAndUpdateTimer?.Dispose();
             _fetchLeverageAndUpdateTimer = null;
+            _unsubscribeFromLeverageTimer?.Dispose();
+            _unsubscribeFromLeverageTimer = null;
 
             base.Dispose();
         }
