@@ -170,7 +170,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                                 }
                                 else if (orderbookSocketMessage.Data.SignificantFigures == 5)
                                 {
-                                    if (orderbookSocketMessage.Data.Levels[1][0].Price >= 100000 && orderbookSocketMessage.Data.Coin == "BTC")
+                                    if ((orderbookSocketMessage.Data.Levels[1].Count > 0 ? orderbookSocketMessage.Data.Levels[1][0].Price : orderbookSocketMessage.Data.Levels[0][0].Price) >= 100000 && orderbookSocketMessage.Data.Coin == "BTC")
                                     {
                                         LogMessageCount($"{jsonSocketMessage.Channel}|{orderbookSocketMessage.Data.Coin}|{orderbookSocketMessage.Data.SignificantFigures}");
                                     }
