@@ -24,11 +24,11 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     {
                         // Deserialize consumes the whole object and leaves the reader on its
                         // EndObject, so the next Read moves to the following entry.
-                        var obj = JsonSerializer.Deserialize<Dictionary<string, string>>(ref reader, options);
+                        var obj = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(ref reader, options);
                         // Objects without an "error" key add nothing to the list.
                         if (obj != null && obj.TryGetValue("error", out var error))
                         {
-                            list.Add(new StatusItem { Error = error });
+                            list.Add(new StatusItem { Error = error.ToString() });
                         }
                     }
                 }
