@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.Json;
 
 namespace MITEVEX.Engine.Exchanges.KrakenSpot;
@@ -68,7 +69,7 @@ public class KrakenSpotOrder
                 // The value may be sent as a string; if that fails too, return null.
                 try
                 {
-                    return decimal.Parse(element.GetString());
+                    return decimal.Parse(element.GetString(), CultureInfo.InvariantCulture);
                 }
                 catch { }
             }
@@ -83,7 +84,7 @@ public class KrakenSpotOrder
             return dec;
         }
 
-        return decimal.Parse(element.GetString());
+        return decimal.Parse(element.GetString(), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -148,8 +149,8 @@ public class KrakenSpotOrderDescription
 
         // "price" and "price2" must be JSON strings; a JSON number throws here. That exception
         // reaches the KrakenSpotOrder catch, which leaves Description and every later field null.
-        Price = descriptionElement.TryGetProperty("price", out var priceElement) ? decimal.Parse(priceElement.GetString()) : null;
-        SecondPrice = descriptionElement.TryGetProperty("price2", out var price2Element) ? decimal.Parse(price2Element.GetString()) : null;
+        Price = descriptionElement.TryGetProperty("price", out var priceElement) ? decimal.Parse(priceElement.GetString(), CultureInfo.InvariantCulture) : null;
+        SecondPrice = descriptionElement.TryGetProperty("price2", out var price2Element) ? decimal.Parse(price2Element.GetString(), CultureInfo.InvariantCulture) : null;
 
         Leverage = descriptionElement.TryGetProperty("leverage", out var leverageElement) ? leverageElement.GetString() : null;
         Order = descriptionElement.TryGetProperty("order", out var orderElement) ? orderElement.GetString() : null;
