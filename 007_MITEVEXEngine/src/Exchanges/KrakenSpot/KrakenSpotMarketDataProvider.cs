@@ -478,6 +478,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 // ToList takes a copy, so subscribers added or removed during notification do not
                 // disturb the loop.
                 await this.NotifyChanged(subscribers.ToList(), kt);
+                break;
             }
         }
 
