@@ -36,7 +36,7 @@ public sealed class KrakenSpotSpreadMessageSocket
         Pair = restMessage.Pair;
         Bid = restMessage.BidBestPrice;
         Ask = restMessage.AskBestPrice;
-        Timestamp = SWDateTime.UTCNow.Second;
+        Timestamp = (decimal)(SWDateTime.UTCNow - DateTime.UnixEpoch).TotalSeconds;
         BidVolume = restMessage.BidLotVolume;
         AskVolume = restMessage.AskLotVolume;
     }
