@@ -58,6 +58,7 @@ public sealed class KrakenSpotTickerMessageSocket
 
         VolumeWeightedAveragePrice = new TodayAnd24HourValue<decimal>();
         VolumeWeightedAveragePrice.Last24Hours = restMessage.PriceLast24Hours;
+        VolumeWeightedAveragePrice.Today = restMessage.PriceToday;
 
         Trades = new TodayAnd24HourValue<int>();
         // Convert.ToInt32 throws OverflowException for counts above 2,147,483,647.
