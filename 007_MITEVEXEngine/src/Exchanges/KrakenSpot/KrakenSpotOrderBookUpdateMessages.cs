@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 
@@ -26,9 +27,9 @@ public class PriceLevel
     /// </summary>
     public PriceLevel(JsonElement priceLevelTokens)
     {
-        Price = decimal.Parse(priceLevelTokens[0].GetString());
-        Volume = decimal.Parse(priceLevelTokens[1].GetString());
-        Timestamp = decimal.Parse(priceLevelTokens[2].GetString());
+        Price = decimal.Parse(priceLevelTokens[0].GetString(), CultureInfo.InvariantCulture);
+        Volume = decimal.Parse(priceLevelTokens[1].GetString(), CultureInfo.InvariantCulture);
+        Timestamp = decimal.Parse(priceLevelTokens[2].GetString(), CultureInfo.InvariantCulture);
     }
 
     public decimal Price { get; set; }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Time;
@@ -20,11 +21,11 @@ public sealed class KrakenSpotSpreadMessageSocket
 
         ChannelId = jsonArray[0].GetInt32();
         Pair = jsonArray[3].GetString();
-        Bid = decimal.Parse(restTickerMessageJsonElement[0].GetString());
-        Ask = decimal.Parse(restTickerMessageJsonElement[1].GetString());
-        Timestamp = decimal.Parse(restTickerMessageJsonElement[2].GetString());
-        BidVolume = decimal.Parse(restTickerMessageJsonElement[3].GetString());
-        AskVolume = decimal.Parse(restTickerMessageJsonElement[4].GetString());
+        Bid = decimal.Parse(restTickerMessageJsonElement[0].GetString(), CultureInfo.InvariantCulture);
+        Ask = decimal.Parse(restTickerMessageJsonElement[1].GetString(), CultureInfo.InvariantCulture);
+        Timestamp = decimal.Parse(restTickerMessageJsonElement[2].GetString(), CultureInfo.InvariantCulture);
+        BidVolume = decimal.Parse(restTickerMessageJsonElement[3].GetString(), CultureInfo.InvariantCulture);
+        AskVolume = decimal.Parse(restTickerMessageJsonElement[4].GetString(), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -58,9 +59,9 @@ public class BestPriceVolume
 {
     public BestPriceVolume(JsonElement tokenArray)
     {
-        BestPrice = decimal.Parse(tokenArray[0].GetString());
+        BestPrice = decimal.Parse(tokenArray[0].GetString(), CultureInfo.InvariantCulture);
         WholeLotVolume = tokenArray[1].GetDecimal();
-        LotVolume = decimal.Parse(tokenArray[2].GetString());
+        LotVolume = decimal.Parse(tokenArray[2].GetString(), CultureInfo.InvariantCulture);
     }
 
     public BestPriceVolume() { }
@@ -74,8 +75,8 @@ public class ClosePriceVolume
 {
     public ClosePriceVolume(JsonElement tokenArray)
     {
-        Price = decimal.Parse(tokenArray[0].GetString());
-        LotVolume = decimal.Parse(tokenArray[1].GetString());
+        Price = decimal.Parse(tokenArray[0].GetString(), CultureInfo.InvariantCulture);
+        LotVolume = decimal.Parse(tokenArray[1].GetString(), CultureInfo.InvariantCulture);
     }
 
     public ClosePriceVolume() { }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 
@@ -38,9 +39,9 @@ public class KrakenSpotTradeValues
     /// </summary>
     public KrakenSpotTradeValues(JsonElement tradeValueTokens)
     {
-        Price = decimal.Parse(tradeValueTokens[0].GetString());
-        Volume = decimal.Parse(tradeValueTokens[1].GetString());
-        Time = decimal.Parse(tradeValueTokens[2].GetString());
+        Price = decimal.Parse(tradeValueTokens[0].GetString(), CultureInfo.InvariantCulture);
+        Volume = decimal.Parse(tradeValueTokens[1].GetString(), CultureInfo.InvariantCulture);
+        Time = decimal.Parse(tradeValueTokens[2].GetString(), CultureInfo.InvariantCulture);
         Side = tradeValueTokens[3].GetString();
         OrderType = tradeValueTokens[4].GetString();
         Misc = tradeValueTokens[5].GetString();
