@@ -41,6 +41,32 @@ public class PortfolioScreenTests
     }
 
     [Fact]
+    public void Side_filter_keeps_its_side_when_a_saved_layout_is_restored_again()
+    {
+        var side = new swFilterSide { Name = "swFilterSide1" };
+        var saved = new Dictionary<string, FilterBy> { ["swFilterSide1"] = new FilterBy { FilterOperator = FilterOperator.LessThan } };
+
+        side.SetFilters(saved);
+        side.SetFilters(saved);
+
+        Assert.Equal(FilterOperator.LessThan, side.GetFilters()["swFilterSide1"].FilterOperator);
+    }
+
+    public record CoinRow(string Coin, string Category, decimal Size);
+
+    [Fact]
+    public async Task Coin_filter_lists_its_coins_when_one_row_has_no_category()
+    {
+        var coin = new swFilterCoin { DataPropertyName = nameof(CoinRow.Coin), CategoryPropertyName = nameof(CoinRow.Category), SortPropertyName = nameof(CoinRow.Size) };
+        coin.SetDisplayColumns(new[] { nameof(CoinRow.Coin), nameof(CoinRow.Category), nameof(CoinRow.Size) }.Select(x => new DisplayColumn { ColumnHeader = x, DataBoundProperty = typeof(CoinRow).GetProperty(x) }));
+
+        await coin.UpdatedData(new object[] { new CoinRow("BTC", "BTC", 2m), new CoinRow("XYZ", "", 1m) });
+
+        var list = (UI_Prototypes.swGroupedCheckListBox)coin.Controls.Find("ucCheckBoxList", true).Single();
+        Assert.Contains(list.Filters, x => x.Key == "BTC" && x.Value.Contains("BTC"));
+    }
+
+    [Fact]
     public async Task Size_filter_still_offers_its_bounds_when_every_value_is_the_same()
     {
         // As the positions screen's size filter, on a column of zeros: lower and upper step are both 0.

@@ -42,4 +42,10 @@ public class ApiKeyFileTests
             File.Delete(path);
         }
     }
+
+    [Fact]
+    public void A_key_row_without_groups_shows_an_empty_tags_cell()
+    {
+        Assert.Equal("", new global::Sandwich.SupportTools.ApiKeys.Controls.DisplayApiKey().GroupString);
+    }
 }
