@@ -5,6 +5,7 @@ using MITEVEX.Engine.Exchanges.AltCoinTrader;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.WebService.Models;
 using Sandwich.Tests.Utilities;
 using Xunit;
@@ -66,5 +67,34 @@ public class AltCoinTraderTests
 
         await swExchange.OnOrders(new List<AltCoinTraderOpenOrder>());
         Assert.Equal(OrderState.Closed, Assert.Single(swExchange.GetOrders()).OrderState);
+    }
+
+    private class RecordingCoinPage : IAltCoinTraderCoinPage
+    {
+        public List<string> Placed { get; } = new();
+        public Task<string> GetHtmlForPublicData(bool forceRefresh) => Task.FromResult("");
+        public Task<List<AltCoinTraderOpenOrder>> GetOrders(bool forceRefresh, List<string> currencies) => Task.FromResult(new List<AltCoinTraderOpenOrder>());
+        public Task<bool> PlaceOrder(string baseCurrency, decimal quantity, decimal price) { Placed.Add(baseCurrency); return Task.FromResult(true); }
+        public Task CancelOrder(string orderId) => Task.CompletedTask;
+        public Task<bool> HasCloudFlareError() => Task.FromResult(false);
+        public Task FixCloudFlareError() => Task.CompletedTask;
+    }
+
+    [Fact]
+    public async Task A_limit_order_goes_to_the_coin_page_of_its_base_currency()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger, "ZAR");
+        var (bob, _, requestor) = await Venue(logger, services);
+        var privateExchange = new AltCoinTraderPrivateExchange(bob, requestor, services, null, null);
+        var ethPage = new RecordingCoinPage();
+        privateExchange.SetCoinPage("ETH", ethPage);
+
+        var order = new SWPlaceLimitOrder { SymbolSW = "ETHZAR", Quantity = 0.5m, Price = 40000m };
+        var feedback = new SWPlaceOrderFeedback(order, ExchangeName.AltCoinTrader, ExchangeSite.Live);
+        await privateExchange.PlaceOrder(order, feedback);
+
+        Assert.Equal(["ETH"], ethPage.Placed);
+        Assert.Equal(TradeState.Successful, feedback.TradeState);
     }
 }

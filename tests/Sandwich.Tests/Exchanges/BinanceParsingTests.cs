@@ -73,4 +73,43 @@ public class BinanceParsingTests
         var fill = Assert.Single(swExchange.GetFills());
         Assert.Equal(("4293153", 0.4m, 0.10264410m), (fill.OrderId, fill.FilledQuantity, fill.Price));
     }
+
+    [Fact]
+    public void A_usdt_margined_price_ticker_keeps_its_time_and_counts_an_unsuffixed_symbol_as_perpetual()
+    {
+        // Binance's documented /fapi/v1/ticker/price reply, and a quarterly contract beside it.
+        var tickers = MITEVEX.Core.Utilities.SWSerializer.Deserialize<List<Binance_USDT_PriceTicker>>("""[{"symbol":"BTCUSDT","price":"6000.01","time":1589437530011},{"symbol":"BTCUSDT_200925","price":"6100.5","time":1589437530011}]""")!;
+
+        Assert.Equal(new DateTime(2020, 5, 14, 6, 25, 30, 11), tickers[0].Time);
+        Assert.Equal(InstrumentKind.Perp, tickers[0].InstrumentKind);
+        Assert.Equal(InstrumentKind.Future, tickers[1].InstrumentKind);
+    }
+
+    [Fact]
+    public async Task A_spot_fill_carries_the_trade_time_not_the_order_creation_time()
+    {
+        var logger = Logger();
+        var services = Services(logger, "BTC");
+        var key = Key(ExchangeName.Binance);
+        var requestor = new BinanceSpotHttpRequestor(key, new BinanceSyncContext(ExchangeName.Binance, logger, null), null, services, false);
+        using var bob = new BinanceBob(1, new BinanceMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "ETHBTC", SymbolExchange = "ETHBTC", BaseCurrency = "ETH", QuoteCurrency = "BTC", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var privateExchange = new BinancePrivateExchange(bob, requestor, services, null, null);
+        using var socket = new BinanceSpotUserDataBosSocket(key, logger, m => VenueTestHelpers.Call(privateExchange, "HandleSpotAccountMessage", m), "test", "test", services, null);
+        VenueTestHelpers.SetField(privateExchange, "_binanceSpotUserStreamBosSocket", socket);
+        var swExchange = new BinanceSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        await VenueTestHelpers.Call(swExchange, "SubscribeToSpotUserDataUpdates", SWSubscribeType.Subscribe);
+
+        // A resting order placed at O fills an hour later, at T.
+        await Feed(socket, """
+            {"subscriptionId":0,"event":{"e":"executionReport","E":1499409258658,"s":"ETHBTC","c":"mUvoqJxFIILMdfAW5iGSOW","S":"BUY","o":"LIMIT","f":"GTC",
+            "q":"1.00000000","p":"0.10264410","P":"0.00000000","F":"0.00000000","g":-1,"C":"","x":"TRADE","X":"PARTIALLY_FILLED","r":"NONE","i":4293153,
+            "l":"0.40000000","z":"0.40000000","L":"0.10264410","n":"0.00004000","N":"BNB","T":1499409258657,"t":1234,"v":3,"I":8641984,"w":true,"m":false,
+            "M":false,"O":1499405658657,"Z":"0.04105764","Y":"0.04105764","Q":"0.00000000","W":1499405658657,"V":"NONE"}}
+            """);
+
+        var fill = Assert.Single(swExchange.GetFills());
+        Assert.Equal(new DateTime(2017, 7, 7, 6, 34, 18, 657), fill.ExecutionTimeUTC);
+    }
 }
