@@ -1,7 +1,9 @@
+using System.Collections.Concurrent;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.GateIO;
 using MITEVEX.Engine.Models.Public;
+using MITEVEX.Engine.Time;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using Xunit;
@@ -32,5 +34,27 @@ public class GateIOParsingTests
         var snapshot = await book.GetOrderBookSnapshot();
         Assert.Equal([(19137.74m, 0.0001m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
         Assert.Equal([(19137.75m, 0.6135m), (19140m, 2m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
+    }
+
+    [Fact]
+    public async Task Queued_update_ending_at_the_applied_id_is_dropped_and_the_next_one_applied()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.GateIO, ExchangeSite.Live, "BTC_USDT", ExchangeInstrumentKind.Spot, "BTCUSDT", CurrencyType.BaseCurrency, false, null, logger);
+        await book.BootstrapOrderBookFromFullSnapShot([new() { Price = 19088.37m, Size = 1m }], [new() { Price = 19140m, Size = 2m }], DateTime.UtcNow);
+        var bob = VenueTestHelpers.Create<Bob>("MITEVEX.Engine.Exchanges.GateIO.GateIOBob", 1, null, services);
+        // A snapshot was just requested, so a resync would wait and leave the queue as it is.
+        VenueTestHelpers.SetField(bob, "_lastSnapshotRequested", SWDateTime.UTCNow);
+        // The book is at id 100: the first update ends exactly there, the second starts at 101.
+        var queue = new ConcurrentQueue<GateIOOrderBookUpdate>();
+        queue.Enqueue(new() { CurrencyPair = "BTC_USDT", FirstUpdateOrderbookId = 95, LastUpdateOrderbookId = 100, Bids = [[19000m, 5m]] });
+        queue.Enqueue(new() { CurrencyPair = "BTC_USDT", FirstUpdateOrderbookId = 101, LastUpdateOrderbookId = 105, Bids = [[19137.74m, 0.0001m]] });
+
+        await VenueTestHelpers.Call(bob, "ProcessFullSpotOrderBookDeltasFromQueue", queue, book, 100L, new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "BTC_USDT" });
+
+        Assert.Empty(queue);
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(19137.74m, 0.0001m), (19088.37m, 1m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
     }
 }

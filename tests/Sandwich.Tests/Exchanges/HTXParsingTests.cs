@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Text;
 using ConcurrentCollections;
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.HTX;
 using MITEVEX.Engine.Exchanges.Sockets;
 using MITEVEX.Engine.Models.Public;
@@ -41,6 +42,28 @@ public class HTXParsingTests
         var snapshot = await book.GetOrderBookSnapshot();
         Assert.Equal([(50000.1m, 0.5m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
         Assert.Equal([(50010.5m, 1.25m), (50020m, 1m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
+    }
+
+    [Fact]
+    public async Task An_order_on_an_unlisted_pair_does_not_hide_the_orders_after_it()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var requestor = new HTXHttpRequestor(Key(ExchangeName.HTX), new EmptySyncContext(ExchangeName.HTX, logger), null, services);
+        using var bob = new HTXBob(1, new HTXMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSDT", SymbolExchange = "btcusdt", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot });
+        var swExchange = new HTXSWExchange(new HTXPrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+
+        // An open-order poll whose first order is on a pair the connector does not list.
+        await VenueTestHelpers.Call(swExchange, "UpdateOrders", new List<HTX_Spot_Order>
+        {
+            new() { Id = "101", Symbol = "xyzusdt", Type = "buy-limit", Price = 1m, OrderSize = 10m, State = "submitted", CreatedAt = 1700000000000 },
+            new() { Id = "102", Symbol = "btcusdt", Type = "sell-limit", Price = 50000m, OrderSize = 0.5m, State = "submitted", CreatedAt = 1700000000000 },
+        }, false);
+
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("102", "BTCUSDT", 50000m), (order.Id, order.SymbolSW, order.Price));
     }
 
     /// <summary>Calls the socket's protected ProcessData, as its receive loop does for each binary frame.</summary>

@@ -1,6 +1,10 @@
 using System.Text.Json;
+using ConcurrentCollections;
 using MITEVEX.Engine.Exchanges.KrakenSpot;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.WebService.Models;
 using Xunit;
+using static Sandwich.Tests.Exchanges.VenueSocketHarness;
 
 namespace Sandwich.Tests.Exchanges;
 
@@ -21,5 +25,22 @@ public class KrakenSpotParsingTests
         var order = Assert.Single(openOrders.Orders);
         Assert.Equal(("OGTT3Y-C6I3P-XRI6HX", 42L, "open"), (order.OrderId, order.UserRef, order.Status));
         Assert.Equal((10.00345345m, 0m), (order.Volume, order.VolumeExecuted));
+    }
+
+    [Fact]
+    public async Task Ticker_feed_message_reaches_its_subscriber_once()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var provider = new KrakenSpotMarketDataProvider(new KrakenSpotHttpRequestor(Key(ExchangeName.KrakenSpot), null, null, services), services, null, null);
+        var tickers = new List<KrakenSpotTickerMessageSocket>();
+        VenueTestHelpers.Field<SWConcDictionary<string, ConcurrentHashSet<Func<KrakenSpotTickerMessageSocket, Task>>>>(provider, "_tickerSubscribers")["XBT/USD"] = new() { t => { tickers.Add(t); return Task.CompletedTask; } };
+
+        // Documented v1 ticker: the whole-lot volumes in "a" and "b" are JSON numbers.
+        await VenueTestHelpers.Call(provider, "HandleTickerFeedMessage", JsonDocument.Parse(
+            """[0,{"a":["5525.40000",1,"1.000"],"b":["5525.10000",1,"1.000"],"c":["5525.10000","0.00398963"],"h":["5783.00000","5783.00000"],"l":["5505.00000","5505.00000"],"o":["5760.70000","5763.40000"],"p":["5631.44067","5653.78939"],"t":[11493,16267],"v":["2634.11501494","3591.17907851"]},"ticker","XBT/USD"]""").RootElement);
+
+        var ticker = Assert.Single(tickers);
+        Assert.Equal((5525.4m, 1m, 5525.1m), (ticker.Ask.BestPrice, ticker.Ask.WholeLotVolume, ticker.Bid.BestPrice));
     }
 }
