@@ -425,6 +425,7 @@ namespace Sandwich.PortfolioManager.Forms
                 if(this._domPositionsBufferId != null)
                     DOM_Positions.Instance.UnSubscribeToAutomationReadyStateChanged(this._domPositionsBufferId!.Value);
                 UserSettings.Instance.OnSettingsChanged -= Instance_OnSettingsChanged;
+                ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
                 // GetFormLayout covers the not-yet-loaded case, so this save is correct even if
                 // Load never ran.
                 FormLayout layout = GetFormLayout();
