@@ -7,6 +7,7 @@ using MITEVEX.Models.Interfaces;
 using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
+using Sandwich.PortfolioManager.Forms;
 using Sandwich.PortfolioManager.Forms.HelperForms;
 using Sandwich.Tests.Automations;
 using Sandwich.Tests.Exchanges;
@@ -93,6 +94,17 @@ public class PortfolioScreenTests
 
         settings.RemoveFavourite("BTC-USDT", ExchangeName.Binance);
         Assert.Equal(ExchangeName.OKX, Assert.Single(settings.Favourites).ExchangeName);
+    }
+
+    [Fact]
+    public void Watch_list_rounds_the_last_price_to_the_instrument_price_step()
+    {
+        var btc = new SWInstrumentDTO { SymbolSW = "BTC-USDT", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", ExchangeName = ExchangeName.Binance, PriceStepSize = 0.1m };
+        var watchList = (ucWatchList)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ucWatchList));
+        // The grid hands the formatter the row as it shows it, wrapped in a DisplayRow.
+        var row = new DisplayRow<DisplayWatchListItem> { Row = new DisplayWatchListItem(new FavouriteSymbol(btc)) };
+
+        Assert.Equal(123.5m, watchList.FormatLastPriceText(row, 123.46m, 123.46m, null));
     }
 
     [Fact]
