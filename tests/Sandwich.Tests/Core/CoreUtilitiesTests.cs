@@ -79,4 +79,10 @@ public class CoreUtilitiesTests
         Assert.Equal("1d", TimeUtils.GetRoundedTimeStringFromSpan(TimeSpan.FromHours(25)));
         Assert.Equal("1h5s", TimeUtils.GetTimeStringFromSpan(new TimeSpan(1, 0, 5)));
     }
+
+    [Fact]
+    public void Serializer_reads_a_comma_decimal_mark_as_a_fraction()
+    {
+        Assert.Equal(0.5m, SWSerializer.Deserialize<Message>("{\"Price\":\"0,5\"}").Price);
+    }
 }

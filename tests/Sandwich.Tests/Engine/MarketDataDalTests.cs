@@ -22,4 +22,16 @@ public class MarketDataDalTests
 
         Assert.Equal(second, Assert.Single(await dal.GetMarketCandles(ExchangeName.VALR, first.SymbolSW, Interval.OneMinute, start, start.AddMinutes(1))));
     }
+
+    [Fact]
+    public async Task Candles_asked_for_with_no_exchange_come_from_every_exchange()
+    {
+        var dal = new DAL_MarketData();
+        var start = new DateTime(2024, 1, 2, 3, 4, 0);
+        var candle = new MarketCandleDTO { ExchangeName = ExchangeName.VALR, SymbolSW = "TEST" + Guid.NewGuid().ToString("N").Substring(0, 8), Interval = Interval.OneMinute, StartDateTimeUTC = start, Open = 100, High = 110, Low = 90, Close = 105, Volume = 1.5m };
+
+        await dal.UpsertCandle(candle);
+
+        Assert.Equal(candle, Assert.Single(await dal.GetMarketCandles(ExchangeName.None, candle.SymbolSW, Interval.OneMinute, start, start.AddMinutes(1))));
+    }
 }

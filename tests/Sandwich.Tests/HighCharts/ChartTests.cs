@@ -37,4 +37,15 @@ public class ChartTests
         Assert.Contains("\"colors\":[\"#000080\"]", script);
         Assert.Contains("\"click\":function (event) { return window.chrome.webview.postMessage({eventType: 'seriesClick', eventData: this.name}); }", script);
     }
+
+    [Fact]
+    public async Task Donut_chart_set_twice_shows_only_the_new_points()
+    {
+        var donut = new PagedDonutChart();
+        await Record.ExceptionAsync(() => donut.SetData([new() { Label = "BTC", Number = 1m }]));
+        await Record.ExceptionAsync(() => donut.SetData([new() { Label = "ETH", Number = 2m }]));
+
+        Assert.Single(donut.chart.Series);
+        Assert.DoesNotContain("BTC", donut.chart.GetChartDataScript());
+    }
 }

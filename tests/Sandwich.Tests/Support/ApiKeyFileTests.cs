@@ -48,4 +48,15 @@ public class ApiKeyFileTests
     {
         Assert.Equal("", new global::Sandwich.SupportTools.ApiKeys.Controls.DisplayApiKey().GroupString);
     }
+
+    [Fact]
+    public async Task Opening_a_missing_key_file_tells_the_caller()
+    {
+        var manager = global::Sandwich.Tests.Automations.TestEngine.Services.GetRequiredService<KeyFileManager>();
+        string path = Path.Combine(Path.GetTempPath(), $"missing_{Guid.NewGuid():N}.keys");
+
+        var error = await Assert.ThrowsAnyAsync<Exception>(() => manager.OpenKeyFile(path));
+        Assert.Equal("Specified file does not exist", error.Message);
+        Assert.False(await manager.TryOpenKeyFile(path, ""));
+    }
 }
