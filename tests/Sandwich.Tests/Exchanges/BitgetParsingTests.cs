@@ -79,4 +79,22 @@ public class BitgetParsingTests
         Assert.Equal(("1116515595178356737", "BTCUSDT", OrderState.PartFilled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
         Assert.Equal((0.0002m, 0.0001m, 26000m), (order.QuantityExchange, order.FilledQuantity, order.Price));
     }
+
+    [Fact]
+    public async Task A_hedge_mode_close_short_is_sent_as_a_closing_sell()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Bitget);
+        var requestor = new BitgetHttpRequestor(key, new BitgetSyncContext(ExchangeName.Bitget, logger, null), null, false, services);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = new BitgetSWExchange(new BitgetPrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        var ai = new MITEVEX.Engine.Models.Private.AccountInstrument("k1") { SymbolExchange = "BTCUSDT", ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, MarginMode = MarginMode.Cross, PositionMode = PositionMode.Hedge };
+
+        // Buying back a short: Bitget's hedge mode closes a short with side "sell" and tradeSide "close".
+        var order = new SWPlaceLimitOrder { SymbolSW = "BTCUSDT.P", Quantity = 0.01m, Price = 26000m, OrderSide = OrderSide.CloseShort };
+        var sent = await (Task<Bitget_Place_Order>)VenueTestHelpers.Invoke(swExchange, "CreateOrder", order, ai, null);
+
+        Assert.Equal(("sell", "close"), (sent.Side, sent.TradeSide));
+    }
 }

@@ -52,4 +52,37 @@ public class DeribitParsingTests
         Assert.Equal(("ETH-584827850", "BTCUSD-Perp(BTC)", "sw123", OrderState.Open, OrderType.Limit, true), (order.Id, order.SymbolSW, order.ClientOrderId, order.OrderState, order.OrderType, order.PostOnly));
         Assert.Equal((-100m, -40m, 51000m), (order.QuantityExchange, order.FilledQuantity, order.Price));
     }
+
+    [Fact]
+    public async Task Book_change_reaches_the_book_under_a_comma_decimal_culture()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var logger = Logger();
+            var services = Services(logger);
+            var key = Key(ExchangeName.Deribit);
+            var provider = new DeribitMarketDataProvider(new DeribitHttpRequestor(key, new DeribitSyncContext(ExchangeName.Deribit, logger, null), null, services), services, null, null);
+            using var publicSocket = new PublicDeribitBosSocket(key, logger, provider.HandleMessage, services, null);
+            VenueTestHelpers.SetField(provider, "_deribitBosSocket", publicSocket);
+            using var bob = new DeribitBob(1, provider, services);
+            await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSD-Perp(BTC)", SymbolExchange = "BTC-PERPETUAL", BaseCurrency = "BTC", QuoteCurrency = "USD", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.Future });
+            var book = new DoublyLinkedListDictionaryOrderBook(1, ExchangeName.Deribit, ExchangeSite.Live, "BTC-PERPETUAL", ExchangeInstrumentKind.Future, "BTCUSD-Perp(BTC)", CurrencyType.QuoteCurrency, false, null, logger);
+            await book.BootstrapOrderBookFromFullSnapShot([new() { Price = 49990m, Size = 2m }], [new() { Price = 50010m, Size = 100m }], DateTime.UtcNow);
+            VenueTestHelpers.Field<SWConcDictionary<string, OrderBookBase>>(bob, "_fullOrderBooks")["BTCUSD-Perp(BTC)"] = book;
+            VenueTestHelpers.Field<SWConcDictionary<string, ConcurrentHashSet<Func<Deribit_OrderBook_Snapshot_or_Delta, Task>>>>(provider, "_fullOrderbookSubscribers")["BTC-PERPETUAL"] = new() { bob.HandleFullOrderBookUpdate };
+
+            // The venue's numbers use a decimal point whatever the host's regional settings.
+            await Feed(publicSocket, """{"jsonrpc":"2.0","method":"subscription","params":{"channel":"book.BTC-PERPETUAL.100ms","data":{"type":"change","timestamp":1700000000123,"prev_change_id":41,"instrument_name":"BTC-PERPETUAL","change_id":42,"bids":[["new",50000.5,1200.0],["delete",49990.0,0.0]],"asks":[["change",50010.0,300.0]]}}}""");
+
+            var snapshot = await book.GetOrderBookSnapshot();
+            Assert.Equal([(50000.5m, 1200m)], snapshot.Bids.Select(x => (x.Price.Value, x.Size)));
+            Assert.Equal([(50010m, 300m)], snapshot.Offers.Select(x => (x.Price.Value, x.Size)));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
 }
