@@ -56,4 +56,15 @@ public class AlgoTests
         Assert.Equal(5, feedback.TotalNumberOfOrdersToPlace);
         Assert.Equal(10m, feedback.TotalVolumeToPlace);
     }
+
+    [Fact]
+    public void A_scale_ladder_without_a_quantity_step_adds_up_to_its_total()
+    {
+        var instrument = new AccountInstrumentDTO { SymbolSW = "BTCUSDT", QuantityStepSize = null, MinQuantity = null };
+
+        var ladder = Scale.GetTradeQuantitiesAndPrices(instrument, 1m, 0.3m, 100m, 110m);
+
+        Assert.Equal(3, ladder[0].Length);
+        Assert.Equal(1m, ladder[0].Sum());
+    }
 }

@@ -95,5 +95,24 @@ public class AutomationTests
         var notification = Assert.IsType<TelegramNotificationModel>(Assert.Single(model.NotificationModels));
         Assert.Equal("it fired", notification.Parameters.Message);
     }
+
+    [Fact]
+    public async Task An_old_place_order_action_keeps_its_history_and_converts_to_one_action()
+    {
+        var manager = TestEngine.Services.GetRequiredService<AutomationManager>();
+        var json = """
+            {"ID":"6f1c2a4e-0000-4000-8000-000000000002","Name":"legacy order","CurrentRevision":{"Repetition":0,
+             "ConditionModels":[],
+             "ActionsModels":[{"ActionModelType":1,"PlaceOrderActionResults":[{"ResultCreated":"2024-05-06T07:08:09Z","Success":true}]}],
+             "NotificationModels":[]}}
+            """;
+        var oldModel = SWSerializer.Deserialize<MITEVEX.Engine.Automations.Old.AutomationModel>(json);
+        Assert.Single(Assert.Single(oldModel.CurrentRevision.ActionsModels).ActionResults);
+
+        var model = await MITEVEX.Engine.Automations.Old.ConversionHelper.ConvertToNewModel(manager, oldModel);
+
+        Assert.Single(model.CurrentRevision.Parameters.ActionParameters);
+        Assert.Single(model.CurrentRevision.ActionsModels);
+    }
 }
 

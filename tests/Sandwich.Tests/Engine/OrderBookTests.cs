@@ -81,4 +81,16 @@ public class OrderBookTests
         Assert.Equal((99m, 1m), Levels(snapshot.Bids)[1]);
         Assert.Equal([(101m, 1m), (102m, 3m)], Levels(snapshot.Offers).Take(2).ToList());
     }
+
+    [Fact]
+    public async Task Fixed_size_book_keeps_its_depth_after_a_shallow_snapshot()
+    {
+        var book = new FixedSizedDoublyLinkedListDictionaryOrderBook(1, ExchangeName.KrakenSpot, ExchangeSite.Live, "XBTUSD", ExchangeInstrumentKind.Spot, "BTCUSD", 2, CurrencyType.BaseCurrency, false, null, new TestLogger());
+        await book.BootstrapOrderBookFromFullSnapShot([E(99, 1)], [E(101, 1)], DateTime.UtcNow);
+        await book.BootstrapOrderBookFromFullSnapShot([E(99, 1), E(98, 1), E(97, 1)], [E(101, 1), E(102, 1)], DateTime.UtcNow);
+
+        var snapshot = await book.GetOrderBookSnapshot();
+        Assert.Equal([(99m, 1m), (98m, 1m)], Levels(snapshot.Bids));
+        Assert.Equal([(101m, 1m), (102m, 1m)], Levels(snapshot.Offers));
+    }
 }
