@@ -86,8 +86,14 @@ public class PublicKrakenSpotBosSocket : KrakenSpotBosSocketBase
         }
         finally
         {
-            //always restart timer
-            _unsubscribeTimer.Change(_unsubscribeTimerInterval, Timeout.Infinite);
+            //always restart timer, unless the socket has been disposed
+            try
+            {
+                _unsubscribeTimer.Change(_unsubscribeTimerInterval, Timeout.Infinite);
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
     }
 
@@ -306,6 +312,7 @@ public class PublicKrakenSpotBosSocket : KrakenSpotBosSocketBase
 
     public override void Dispose()
     {
+        _unsubscribeTimer.Dispose();
         base.Dispose();
     }
 
