@@ -77,15 +77,18 @@ namespace MITEVEX.Engine.Exchanges
 
         public LatencyRecord Update(double ms)
         {
-            _samples.Enqueue(ms);
-            while (_samples.Count > MaxSamples) _samples.Dequeue();
+            lock (_samples)
+            {
+                _samples.Enqueue(ms);
+                while (_samples.Count > MaxSamples) _samples.Dequeue();
 
-            // Recomputed over the whole window on every update, so the figures follow only the
-            // last 20 samples.
-            AvgMs = _samples.Average();
-            MinMs = _samples.Min();
-            MaxMs = _samples.Max();
-            LastUpdated = DateTime.UtcNow;
+                // Recomputed over the whole window on every update, so the figures follow only the
+                // last 20 samples.
+                AvgMs = _samples.Average();
+                MinMs = _samples.Min();
+                MaxMs = _samples.Max();
+                LastUpdated = DateTime.UtcNow;
+            }
             return this;
         }
     }
