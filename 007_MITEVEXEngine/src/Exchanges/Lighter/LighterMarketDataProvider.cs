@@ -308,8 +308,8 @@ public class LighterMarketDataProvider : MarketDataProviderBase
             // The oldest timestamp on this page becomes the new upper bound, so each request walks
             // further back in time. The loop stops when a page comes back empty or that bound is
             // no longer after startTimeStamp. Example: with start 1000, a page whose first entry
-            // is at 5000 makes the next request use end_timestamp 5001.
-            qp.Parameters.AddOrOverride("end_timestamp", endTimeStamp + 1);
+            // is at 5000 makes the next request use end_timestamp 4999.
+            qp.Parameters.AddOrOverride("end_timestamp", endTimeStamp - 1);
         }
         while (endTimeStamp > startTimeStamp);
 
