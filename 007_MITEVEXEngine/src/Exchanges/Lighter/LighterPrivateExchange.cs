@@ -194,7 +194,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         private void CreateStandardAccountRateLimits()
         {
             Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetStandardTopic", true, 60, 60, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, "MainNetWeightedTopic", true, 24000, 24000, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetWeightedTopic", true, 24000, 24000, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
         }
 
         private async Task CreatePlusAccountRateLimits()
