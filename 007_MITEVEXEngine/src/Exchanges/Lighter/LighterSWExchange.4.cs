@@ -492,7 +492,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
             var updatemMarginAndLeverage = new LighterUpdateMarginAndLeverage();
             updatemMarginAndLeverage.MarketIndex = marketIndex.Value;
-            updatemMarginAndLeverage.InitialMarginFraction = (int)Math.Round((decimal)_waitForAccountTxWaitTimeMs / leverage.Value * _waitForAccountTxWaitTimeMs, 0);
+            updatemMarginAndLeverage.InitialMarginFraction = (int)Math.Round(100m / leverage.Value * 100m, 0);
             updatemMarginAndLeverage.MarginMode = lighterMarginmode;
 
             try
