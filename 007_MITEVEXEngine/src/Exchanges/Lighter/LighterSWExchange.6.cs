@@ -90,7 +90,14 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 TimeInForce = LighterTimeInForce.AllowExpiry,
                 Time = 0
             };
-            _ = await SignAndSendRequestAsync(swApiKey.UserUniqueKey_ForAPIKey, nonce, lighterCancelOrderInfo);
+            LighterBatchTxResponse response = await SignAndSendRequestAsync(swApiKey.UserUniqueKey_ForAPIKey, nonce, lighterCancelOrderInfo);
+            if (!response.Success)
+            {
+                return new(false, tokenUniqueKey, isSend: true, new(-1, response.Message))
+                {
+                    OrderID = ""
+                };
+            }
             SWCancelOrderFeedback swCancelOrderFeedback = new(true, tokenUniqueKey, isSend: true, null)
             {
                 OrderID = ""
@@ -284,13 +291,12 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         }
 
         /// <summary>
-        /// Eight random bytes read as a ulong give a decimal string of up to 20 digits, from 0 to
-        /// 18446744073709551615. The byte order follows the host's endianness.
+        /// A random non-negative int gives a decimal string of up to 10 digits, from 0 to
+        /// 2147483646.
         /// </summary>
         private static string GenerateLighterOrderID()
         {
-            byte[] orderIdBytes = RandomNumberGenerator.GetBytes(8);
-            var generatedLighterOrderTempId = BitConverter.ToUInt64(orderIdBytes).ToString();
+            var generatedLighterOrderTempId = RandomNumberGenerator.GetInt32(int.MaxValue).ToString();
             return generatedLighterOrderTempId;
         }
 
@@ -322,11 +328,11 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 SWBalance? balance = currentBalances.Select(x => x?.Any() == true ? x.First() : null).FirstOrDefault();
                 if (balance is not null)
                 {
-                    // The totals are added to the buffered values, not assigned. A buffered 100
-                    // plus totals of 150.5 publishes 250.5. The per-symbol pass below then sets
-                    // that entry to its own asset's figure.
-                    balance.MaxBalance_ += availableBalanceForTrading;
-                    balance.MarginUsed_ += marginUsed;
+                    // The totals replace the buffered values. A buffered 100 with totals of 150.5
+                    // publishes 150.5. The per-symbol pass below then sets that entry to its own
+                    // asset's figure.
+                    balance.MaxBalance_ = availableBalanceForTrading;
+                    balance.MarginUsed_ = marginUsed;
                     balance.TimestampUtcMs = DateTimeExtension.UtcNowUnixTimeMilliseconds();
                     // The margin-ratio event is published before the balance event.
                     if (IsMarginRatioUnsafe(balance.MarginRatio))
@@ -401,7 +407,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         }
 
         /// <summary>
-        /// Unlike FetchAndUpdateBalance, this path assigns the totals instead of adding them. It
+        /// Like FetchAndUpdateBalance, this path assigns the totals to the buffered balance. It
         /// uses only balances of this user whose TrackerID equals the exchange's enum name and
         /// whose Symbol equals their buffer key.
         /// </summary>
@@ -460,7 +466,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         }
 
         /// <summary>
-        /// This follows the same flow as FetchAndUpdateBalance, including adding the totals to the
+        /// This follows the same flow as FetchAndUpdateBalance, including assigning the totals to the
         /// buffered balance and returning early when none is buffered.
         /// </summary>
         public async Task<List<Task<SWBalance?>>> FetchAndUpdateBalance_WebsocketReqOnly(SWUser swUser, SWExchange swExchange)
@@ -479,8 +485,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 SWBalance? balance = currentBalances.Select(x => x?.Any() == true ? x.First() : null).FirstOrDefault();
                 if (balance is not null)
                 {
-                    balance.MaxBalance_ += availableBalanceForTrading;
-                    balance.MarginUsed_ += marginUsed;
+                    balance.MaxBalance_ = availableBalanceForTrading;
+                    balance.MarginUsed_ = marginUsed;
                     balance.TimestampUtcMs = DateTimeExtension.UtcNowUnixTimeMilliseconds();
                     if (IsMarginRatioUnsafe(balance.MarginRatio))
                     {
