@@ -78,7 +78,7 @@ public partial class LighterSWExchange : SWExchangeBase
 
         if (lighterOrder.IntegratorFeeInHundredthsOfBps > 0)
         {
-            feedback.BuilderFeeAppliedInBps = (decimal)lighterOrder.IntegratorFeeInHundredthsOfBps / _waitForAccountTxWaitTimeMs; // just to make it expressed in bps
+            feedback.BuilderFeeAppliedInBps = (decimal)lighterOrder.IntegratorFeeInHundredthsOfBps / 100m; // just to make it expressed in bps
         }
 
         LighterTxResponse? resp = null;
