@@ -75,7 +75,12 @@ public abstract class MarketDataProviderBase : NativeWebBase
                     callBack
                 };
 
-                subscriberDictionary.TryAdd(symbolExchange, callBacks);
+                if (!subscriberDictionary.TryAdd(symbolExchange, callBacks))
+                {
+                    subscriberDictionary.TryGetValue(symbolExchange, out callBacks);
+                    callBacks?.Add(callBack);
+                    return;
+                }
 
                 // The snapshot is delivered before the websocket subscription, so subscribers
                 // start from a full value. A failed snapshot is logged and the live subscription
@@ -176,7 +181,12 @@ public abstract class MarketDataProviderBase : NativeWebBase
                     callBack
                 };
 
-                subscriberDictionary.TryAdd(symbolExchange, callBacks);
+                if (!subscriberDictionary.TryAdd(symbolExchange, callBacks))
+                {
+                    subscriberDictionary.TryGetValue(symbolExchange, out callBacks);
+                    callBacks?.Add(callBack);
+                    return;
+                }
 
                 if (restSnapshotMethod is not null)
                 {
@@ -262,11 +272,13 @@ public abstract class MarketDataProviderBase : NativeWebBase
                     callBack
                 };
 
-                // If another call stored a set for this key first, that stored set receives the
-                // snapshot delivery.
+                // If another call stored a set for this key first, the callback joins that stored
+                // set and the other call opens the topic.
                 if (!subscriberDictionary.TryAdd(exchangeCandleSubscription, callBacks))
                 {
                     subscriberDictionary.TryGetValue(exchangeCandleSubscription, out callBacks);
+                    callBacks?.Add(callBack);
+                    return;
                 }
 
                 if (restSnapshotMethod is not null)

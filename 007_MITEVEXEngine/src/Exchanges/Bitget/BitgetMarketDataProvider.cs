@@ -818,7 +818,12 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 if (!subscriberDictionary.TryGetValue(symbolExchange, out var callBacks))
                 {
                     callBacks = new ConcurrentHashSet<Func<T, Task>> { callBack };
-                    subscriberDictionary.TryAdd(symbolExchange, callBacks);
+                    if (!subscriberDictionary.TryAdd(symbolExchange, callBacks))
+                    {
+                        subscriberDictionary.TryGetValue(symbolExchange, out callBacks);
+                        callBacks?.Add(callBack);
+                        return;
+                    }
 
                     // The snapshot reaches the first subscriber before the socket subscription is
                     // sent. A failed snapshot is logged and the socket subscription still goes
