@@ -854,6 +854,9 @@ namespace MITEVEX.Engine.Exchanges.OKX
                     return;
                 }
 
+                bool? socketStable = null;
+                bool? restStable = null;
+
                 foreach (var okxStatus in okxStatuses)
                 {
                     // Non-production entries leave both flags as they were. If every entry is
@@ -869,27 +872,30 @@ namespace MITEVEX.Engine.Exchanges.OKX
                         DateTime end = DateTime.MinValue;
                         if (okxStatus.End != null) { end = TimeUtils.DateTimeFromMilliseconds((long)okxStatus.End); }
 
-                        // Each production entry overwrites both flags, so the final production
-                        // entry in the list decides them.
+                        // A matching production entry marks its service unstable, and later
+                        // entries in the list cannot reset it to stable.
                         if (okxStatus.ServiceType == "0" && _statesWeCareAbout.Contains(okxStatus.State) && begin <= now && end >= now) //0=websocket
                         {
-                            _bobInfo.PublicSocketDataIsStable = false;
+                            socketStable = false;
                         }
                         else
                         {
-                            _bobInfo.PublicSocketDataIsStable = true;
+                            socketStable ??= true;
                         }
 
                         if (okxStatus.ServiceType == "5" && _statesWeCareAbout.Contains(okxStatus.State) && begin <= now && end >= now) //5=rest api
                         {
-                            _bobInfo.PublicRestDataIsStable = false;
+                            restStable = false;
                         }
                         else
                         {
-                            _bobInfo.PublicRestDataIsStable = true;
+                            restStable ??= true;
                         }
                     }
                 }
+
+                if (socketStable != null) { _bobInfo.PublicSocketDataIsStable = socketStable.Value; }
+                if (restStable != null) { _bobInfo.PublicRestDataIsStable = restStable.Value; }
 
                 return;
 
