@@ -414,7 +414,7 @@ public class OKXMarketDataProvider : MarketDataProviderBase
             }
 
             fullhistory.AddRange(history);
-            lastEndTime = history.Max(x => x.FundingTime) - 1;
+            lastEndTime = history.Min(x => x.FundingTime) - 1;
 
         } while (history.Count == 400);
 
