@@ -210,9 +210,20 @@ namespace MITEVEX.Engine.Exchanges.OKX
                     var futuresSymbols = symbols.Where(x => !x.Contains("SWAP")).ToList();
 
 
-                    // Each leverage group is queried once per margin mode. Results go into the
-                    // dictionary passed in for that mode.
+                    // Each cross leverage group is queried in cross mode. Isolated groups are
+                    // queried in the loop below. Results go into the dictionary for that mode.
                     await AddRiskLimitsForSymbolsWithTheSameLeverage(newCrossRiskLimits, leverage, swapSymbols, futuresSymbols, "cross");
+                }
+
+                for (int i = 0; i < groupedIsolatedLeverages.Count; i += 1)
+                {
+                    var leverage = groupedIsolatedLeverages[i].Key;
+
+                    var symbols = groupedIsolatedLeverages[i].Select(x => x.Key).ToList();
+
+                    var swapSymbols = symbols.Where(x => x.Contains("SWAP")).ToList();
+                    var futuresSymbols = symbols.Where(x => !x.Contains("SWAP")).ToList();
+
                     await AddRiskLimitsForSymbolsWithTheSameLeverage(newIsolatedRiskLimits, leverage, swapSymbols, futuresSymbols, "isolated");
                 }
 
@@ -242,9 +253,9 @@ namespace MITEVEX.Engine.Exchanges.OKX
 
             finally
             {
-                // Nothing in this class clears this flag again. After the first full pass, every
-                // later tick returns at the check at the top and only reschedules itself.
-                _skipLeverageTimerUpdate = true;
+                // The flag is cleared after each pass, so a skip requested by a local leverage
+                // change lasts for one tick only.
+                _skipLeverageTimerUpdate = false;
                 _leverageTimer?.Change(dueTime, -1);
             }
         }
