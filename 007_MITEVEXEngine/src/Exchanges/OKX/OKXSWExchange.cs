@@ -2713,11 +2713,11 @@ public class OKXSWExchange : SWExchangeBase
             if (amendOrder.Quantity == null)
             {
                 // Only the price changes here. NewSz is sent only when a filled quantity is known,
-                // and is then the original quantity minus the filled amount.
+                // and is then the original total quantity, which already includes the filled amount.
                 o.NewPx = amendOrder.Price.Value.ToString();
                 if (tf.OriginalOrder.FilledQuantity != null)
                 {
-                    o.NewSz = (Math.Abs(tf.OriginalOrder.QuantityExchange) - Math.Abs(tf.OriginalOrder.FilledQuantity.Value)).ToString();
+                    o.NewSz = Math.Abs(tf.OriginalOrder.QuantityExchange).ToString();
                 }
             }
         }
