@@ -107,7 +107,7 @@ namespace MITEVEX.Engine.Exchanges
                     swPosition.SetToZero();
 
                     // If we no longer have any positions for this SymbolSW, unsubscribe from it
-                    if (_positions.IsEmpty || !_positions.Any(kvp => kvp.Value.SymbolSW == swPosition.SymbolSW))
+                    if (_positions.IsEmpty || !_positions.Any(kvp => !keysForPositionsToSetToZero.Contains(kvp.Key) && kvp.Value.SymbolSW == swPosition.SymbolSW))
                     {
                         // Each feed is only unsubscribed when its callback was supplied, since the
                         // same callback is needed to unsubscribe.
