@@ -53,6 +53,8 @@ namespace MITEVEX.Engine.Exchanges
                 // changes through the same path as regular sync.
                 await orderUpdateMethod(new List<T> { exchangeOrder }, false);
 
+                if (_orders.TryGetValue(eoai.ExchangeOrderId, out order) && order.IsActive()) { return false; }
+
                 Logger?.Info($"Sandwich ensured order with ExchangeOrderId {eoai.ExchangeOrderId} for " +
                                      $"SymbolExchange {eoai.SymbolExchange} on {PrivateExchange.ExchangeName} " +
                                      $"{eoai.ExchangeInstrumentKind} was cancelled through the SW failover mechanism.");
@@ -94,6 +96,8 @@ namespace MITEVEX.Engine.Exchanges
                 if (!order.IsActive()) { return true; }
 
                 await orderUpdateMethod(new List<T> { exchangeOrder }, false);
+
+                if (_orders.TryGetValue(eoai.ExchangeOrderId, out order) && order.IsActive()) { return false; }
 
                 Logger?.Info($"Sandwich ensured order with ExchangeOrderId {eoai.ExchangeOrderId} for " +
                          $"SymbolExchange {eoai.SymbolExchange} on {PrivateExchange.ExchangeName} " +
