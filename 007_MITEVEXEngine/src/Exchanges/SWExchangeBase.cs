@@ -280,7 +280,7 @@ namespace MITEVEX.Engine.Exchanges
             {
                 if (!subscriberDictionary.TryGetValue(callBack, out var buffer))
                 {
-                    buffer = CreateLastItemSWBuffer(callBack);
+                    buffer = CreateAllItemSWBuffer(callBack);
                     subscriberDictionary.TryAdd(callBack, buffer);
                 }
                 if (includeSnapshot)
