@@ -723,6 +723,12 @@ namespace MITEVEX.Engine.Exchanges
                 .Select(x => { x.IsDirty = false; return x.GetDTO(); })
                 .ToList();
 
+            // Balance entries that changed to zero are reported as deleted.
+            var zeroedBalanceDtos = _exposures.Values
+                .Where(b => b.IsDirty && b.DataType == SWDataType.Balances && b.EE_FromWalletBalance == decimal.Zero && b.EE_FromUPnL == decimal.Zero)
+                .Select(x => { x.IsDirty = false; return x.GetDTO(); })
+                .ToList();
+
             // Sum over nullable decimals skips nulls and returns 0 when nothing is left. Position
             // entries get their user-currency value in the loop below, so their share here uses
             // the value from the previous pass. For example, 300, 100 and null give a total of 400
@@ -773,7 +779,7 @@ namespace MITEVEX.Engine.Exchanges
                 .Except(exposuresInUpdate);
 
             //sendToUI
-            List<SWExposureDTO> deletedDtos = new List<SWExposureDTO>();
+            List<SWExposureDTO> deletedDtos = new List<SWExposureDTO>(zeroedBalanceDtos);
             foreach (int uniqueId in ex)
             {
                 SWExposure exp;
