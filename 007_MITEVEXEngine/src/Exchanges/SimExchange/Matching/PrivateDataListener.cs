@@ -22,18 +22,27 @@ public class PrivateDataListener : IPrivateDataListener
 
     public void AddSubscriber(Func<SimExchangeSocketMessage, Task> subscriber, UserId userId)
     {
-        if (!_subscribers.TryGetValue(userId, out var master))
+        if (!_subscribers.TryGetValue(userId, out var master) && !_subscribers.TryAdd(userId, new() { subscriber }))
         {
-            _subscribers.TryAdd(userId, new() { subscriber });
+            _subscribers.TryGetValue(userId, out master);
         }
-        master?.Add(subscriber);
+        if (master != null)
+        {
+            lock (master)
+            {
+                master.Add(subscriber);
+            }
+        }
     }
 
     public void RemoveSubscriber(Func<SimExchangeSocketMessage, Task> subscriber, UserId userId)
     {
         if (_subscribers.TryGetValue(userId, out var master))
         {
-            master.Remove(subscriber);
+            lock (master)
+            {
+                master.Remove(subscriber);
+            }
         }
     }
 
@@ -45,7 +54,12 @@ public class PrivateDataListener : IPrivateDataListener
     {
         if (_subscribers.TryGetValue(userId, out var master))
         {
-            foreach (var subscriber in master)
+            List<Func<SimExchangeSocketMessage, Task>> snapshot;
+            lock (master)
+            {
+                snapshot = new List<Func<SimExchangeSocketMessage, Task>>(master);
+            }
+            foreach (var subscriber in snapshot)
             {
                 await subscriber.Invoke(message);
             }
