@@ -23,12 +23,12 @@ public class PublicDataListener : IPublicDataListener
 
     public void AddSubscriber(Func<SimExchangeSocketMessage, Task> subscriber)
     {
-        _subscribers.Add(subscriber);
+        lock (_subscribers) { _subscribers.Add(subscriber); }
     }
 
     public void RemoveSubscriber(Func<SimExchangeSocketMessage, Task> subscriber)
     {
-        _subscribers.Remove(subscriber);
+        lock (_subscribers) { _subscribers.Remove(subscriber); }
     }
 
     /// <summary>
@@ -37,7 +37,9 @@ public class PublicDataListener : IPublicDataListener
     /// </summary>
     private async Task Broadcast(SimExchangeSocketMessage message)
     {
-        foreach (var subscriber in _subscribers)
+        Func<SimExchangeSocketMessage, Task>[] subscribers;
+        lock (_subscribers) { subscribers = _subscribers.ToArray(); }
+        foreach (var subscriber in subscribers)
         {
             await subscriber.Invoke(message);
         }
