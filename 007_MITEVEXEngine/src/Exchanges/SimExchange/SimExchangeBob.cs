@@ -37,6 +37,9 @@ public class SimExchangeBob : Bob
     /// </summary>
     private Dictionary<string, SWInstrument> _simExchangeInstruments = new();
 
+    // Keyed by exchange symbol: the mid price each added simulation started from.
+    private readonly SWConcDictionary<string, decimal> _simulationOpeningPrices = new();
+
     // Mappings: interval name (e.g. "FiveMinutes") <-> MITEVEX.Models.EngineModels.Interval
     private readonly Dictionary<string, Interval> _exchangeIntervalToSWIntervalMapping = new();
     private readonly Dictionary<Interval, string> _swIntervalToExchangeIntervalMapping = new();
@@ -90,6 +93,8 @@ public class SimExchangeBob : Bob
         // An existing entry for the same symbol is overwritten. The simulation's StepSize becomes
         // the instrument's quantity step size.
         _simExchangeInstruments[config.Symbol] = CreatePerpInstrument(config.Symbol, config.StepSize, instrumentConfig);
+        // Taken before the start, because the running simulation moves config.MidPrice.
+        _simulationOpeningPrices[config.Symbol] = Convert.ToDecimal(config.MidPrice);
 
         await _simExchangeMarketDataProvider.StartNewSimulation(config);
         await UpdateSWInstruments();
@@ -753,10 +758,14 @@ public class SimExchangeBob : Bob
             metadata.Volume24HrInDefaultCurrency = trade.Quantity;
         }
 
-        // Measured against a single provider-wide OpeningPrice, not one per symbol. An opening
-        // price of 100 and a trade at 102 give 0.02. An opening price of 0 makes the decimal
-        // division throw.
-        metadata.Change24Hr = trade.Price / Convert.ToDecimal(_simExchangeMarketDataProvider.OpeningPrice) - 1.0m;
+        // Measured against the mid price the symbol's simulation started from, falling back to
+        // the provider-wide OpeningPrice for the default simulation. An opening price of 100 and a
+        // trade at 102 give 0.02. An opening price of 0 makes the decimal division throw.
+        if (!_simulationOpeningPrices.TryGetValue(trade.Symbol, out var openingPrice))
+        {
+            openingPrice = Convert.ToDecimal(_simExchangeMarketDataProvider.OpeningPrice);
+        }
+        metadata.Change24Hr = trade.Price / openingPrice - 1.0m;
 
         if (metadata.High24Hr == null)
         {
