@@ -128,6 +128,21 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
         }
 
         await CreateAndStartSimulation(config);
+
+        if (HasAnyPublicSubscriber(config.Symbol) &&
+            _simulationEngines.TryGetValue(config.Symbol, out var newEngine))
+        {
+            foreach (var kvp in _candleSubscribers)
+            {
+                if (kvp.Key.SymbolExchange == config.Symbol && kvp.Value.Count > 0 &&
+                    Enum.TryParse<Interval>(kvp.Key.ExchangeSpecificInterval, out var interval))
+                {
+                    newEngine.AddLiveCandleInterval(interval);
+                }
+            }
+
+            newEngine.AddPublicSubscriber(SocketMessageHandler);
+        }
     }
 
     public bool TryGetSimulationEngine(string symbolExchange, [NotNullWhen(true)] out SimulationEngine? engine)
@@ -188,12 +203,14 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
         Func<SimExchangeOrderBookSnapshot, Task> callBack)
     {
         await base.SubscribeToMarketDataTopic(_orderBookSubscribers, subscribeType, symbolExchange, callBack);
+        UpdateEngineBinding(subscribeType, symbolExchange);
     }
 
     public async Task SubscribeToTrades(SWSubscribeType subscribeType, string symbolExchange,
         Func<SimExchangeMarketTrade, Task> callBack)
     {
         await base.SubscribeToMarketDataTopic(_tradeSubscribers, subscribeType, symbolExchange, callBack);
+        UpdateEngineBinding(subscribeType, symbolExchange);
     }
 
     public async Task SubscribeToLastPrice(SWSubscribeType subscribeType, string symbolExchange,
@@ -208,10 +225,6 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
             {
                 engine.AddPublicSubscriber(SocketMessageHandler);
             }
-            else
-            {
-                engine.RemovePublicSubscriber(SocketMessageHandler);
-            }
         }
         else if (subscribeType == SWSubscribeType.Subscribe)
         {
@@ -221,11 +234,31 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
         }
 
         await base.SubscribeToMarketDataTopic(_priceSubscribers, subscribeType, symbolExchange, callBack);
+        if (subscribeType == SWSubscribeType.UnSubscribe)
+        {
+            UpdateEngineBinding(subscribeType, symbolExchange);
+        }
     }
 
     public async Task SubscribeToBBO(SWSubscribeType subscribeType, string symbolExchange, Func<SimExchangeBBO, Task> callBack)
     {
         await base.SubscribeToMarketDataTopic(_bboSubscribers, subscribeType, symbolExchange, callBack);
+        UpdateEngineBinding(subscribeType, symbolExchange);
+    }
+
+    private void UpdateEngineBinding(SWSubscribeType subscribeType, string symbolExchange)
+    {
+        if (!_simulationEngines.TryGetValue(symbolExchange, out var engine))
+            return;
+
+        if (subscribeType == SWSubscribeType.Subscribe)
+        {
+            engine.AddPublicSubscriber(SocketMessageHandler);
+        }
+        else if (!HasAnyPublicSubscriber(symbolExchange))
+        {
+            engine.RemovePublicSubscriber(SocketMessageHandler);
+        }
     }
 
     public async Task SubscribeToMarketCandles(SWSubscribeType subscribeType,
@@ -352,6 +385,7 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
     public override void Dispose()
     {
         _publicDataUpdateTimer?.Dispose();
+        StopAndClearSimulations();
         // The subscriber maps are set to null after the timer is disposed. Any subscribe or
         // message handled after Dispose will throw.
         _bboSubscribers = null!;
