@@ -264,9 +264,9 @@ public abstract class SWClientWebSocketBase : IDisposable
                         break;
                     }
 
-                    // Hitting the read cap closes with MessageTooBig; the partial data is still
-                    // handed on below before the loop checks the state again.
-                    if (numberOfReads >= EngineStatics.NumberSocketOfReads)
+                    // Hitting the read cap before the message ends closes with MessageTooBig; the
+                    // partial data is still handed on below before the loop checks the state again.
+                    if (!receiveResult.EndOfMessage && numberOfReads >= EngineStatics.NumberSocketOfReads)
                     {
                         await CloseAsync(WebSocketCloseStatus.MessageTooBig, "MessageTooBig");
                         await Logger.Warn(GetType().Name + " is closing because WebSocketCloseStatus: MessageTooBig.");
@@ -306,8 +306,11 @@ public abstract class SWClientWebSocketBase : IDisposable
                 // reaches OnClosed.
                 try
                 {
-                    _isConnected = false;
-                    await OnClosed();
+                    if (_isConnected)
+                    {
+                        _isConnected = false;
+                        await OnClosed();
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -153,10 +153,9 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
                         return;
                     }
 
-                    // A message is accepted only if it ends within fewer reads than
-                    // NumberSocketOfReads. Otherwise the whole connection is closed, not just the
-                    // message dropped.
-                    if (numberOfReads >= EngineStatics.NumberSocketOfReads)
+                    // A message is accepted only if it ends within NumberSocketOfReads reads.
+                    // Otherwise the whole connection is closed, not just the message dropped.
+                    if (!result.EndOfMessage && numberOfReads >= EngineStatics.NumberSocketOfReads)
                     {
                         await _logger.Error(GetType().Name + " is closing because WebSocketCloseStatus: MessageTooBig.", "StartListening");
 
