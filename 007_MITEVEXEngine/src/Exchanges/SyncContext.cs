@@ -197,8 +197,13 @@ namespace MITEVEX.Engine.Exchanges
             {
                 if (EnsureThatAllKeysHaveAllRateLimitTopics())
                 {
-                    var snapshot = await GetRateLimitSnapshot(ptPoco.UniqueId);
-                    ModelRateLimitsChanged(true, new List<RateLimitSnapshotDTO> { snapshot });
+                    var snapshots = new List<RateLimitSnapshotDTO>();
+                    foreach (var key in _privateApiKeyUniqueIds)
+                    {
+                        var snapshot = await GetRateLimitSnapshot(RateLimitHelper.GetRateLimitModelUniqueId(key, ptPoco.HttpRequestorId, ptPoco.Topic));
+                        if (snapshot != null) snapshots.Add(snapshot);
+                    }
+                    ModelRateLimitsChanged(true, snapshots);
                 }
             }
         }
@@ -209,8 +214,13 @@ namespace MITEVEX.Engine.Exchanges
             {
                 if (EnsureThatAllKeysHaveAllRateLimitTopics())
                 {
-                    var snapshot = await GetRateLimitSnapshot(ptPoco.UniqueId);
-                    ModelRateLimitsChanged(true, new List<RateLimitSnapshotDTO> { snapshot });
+                    var snapshots = new List<RateLimitSnapshotDTO>();
+                    foreach (var key in _privateApiKeyUniqueIds)
+                    {
+                        var snapshot = await GetRateLimitSnapshot(RateLimitHelper.GetRateLimitModelUniqueId(key, ptPoco.HttpRequestorId, ptPoco.Topic));
+                        if (snapshot != null) snapshots.Add(snapshot);
+                    }
+                    ModelRateLimitsChanged(true, snapshots);
                 }
             }
         }
@@ -221,8 +231,13 @@ namespace MITEVEX.Engine.Exchanges
             {
                 if (EnsureThatAllKeysHaveAllRateLimitTopics())
                 {
-                    var snapshot = await GetRateLimitSnapshot(ptPoco.UniqueId);
-                    ModelRateLimitsChanged(true, new List<RateLimitSnapshotDTO> { snapshot });
+                    var snapshots = new List<RateLimitSnapshotDTO>();
+                    foreach (var key in _privateApiKeyUniqueIds)
+                    {
+                        var snapshot = await GetRateLimitSnapshot(RateLimitHelper.GetRateLimitModelUniqueId(key, ptPoco.HttpRequestorId, ptPoco.Topic));
+                        if (snapshot != null) snapshots.Add(snapshot);
+                    }
+                    ModelRateLimitsChanged(true, snapshots);
                 }
             }
         }
@@ -412,14 +427,15 @@ namespace MITEVEX.Engine.Exchanges
 
                     foreach (var taw in topicsAndWeights)
                     {
-                        // The id is built with the given key even for shared topics. Only models
-                        // stored under this key are matched and marked.
-                        var rateLimitModelUniqueId = RateLimitHelper.GetRateLimitModelUniqueId(apiKeyUniqueId, httpRequestorId, taw.Topic);
+                        // Shared topics are keyed with an empty API key, as in the wait path, so
+                        // the one shared model is matched and marked.
+                        var modelKey = (taw.Shared || taw.Topic == SharedRateLimitTopic) ? "" : apiKeyUniqueId;
+                        var rateLimitModelUniqueId = RateLimitHelper.GetRateLimitModelUniqueId(modelKey, httpRequestorId, taw.Topic);
                         if (_rateLimitModels.TryGetValue(rateLimitModelUniqueId, out IRateLimitModel rlm))
                         {
                             //just set the queue length to the max...it will flag the rate limit model if it is an end of period token bucket as limits exceeded
                             //and it will not complete the fetch request when that happens
-                            await UpdateRateLimit(new RateLimitAvailable(apiKeyUniqueId, httpRequestorId, taw.Topic, 0));
+                            await UpdateRateLimit(new RateLimitAvailable(modelKey, httpRequestorId, taw.Topic, 0));
                             snapshots.Add(await rlm.GetSnapshot());
                         }
                     }
