@@ -306,7 +306,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 }
 
                 var assumedSubname = bosSocketSubscriptionPOCO.Type ?? "";
-                if (bosSocketSubscriptionPOCO.Codes != null && bosSocketSubscriptionPOCO.Codes.Count > 0)
+                if (!_isPrivate && bosSocketSubscriptionPOCO.Codes != null && bosSocketSubscriptionPOCO.Codes.Count > 0)
                 {
                     assumedSubname += "_" + string.Join(",", bosSocketSubscriptionPOCO.Codes);
                 }
