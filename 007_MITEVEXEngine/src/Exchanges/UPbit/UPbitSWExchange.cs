@@ -747,6 +747,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                         // The set is cleared and refilled from the full trade list, so its count
                         // always equals the number of trades in the latest REST response.
                         fillSet.Clear();
+                        var newFills = new List<SWFill>();
                         foreach (var trade in order.Trades)
                         {
                             fillSet.Add(trade.UUID);
@@ -761,8 +762,20 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                             fill.ExecutionTimeUTC = MITEVEX.Engine.Time.SWDateTime.UTCNow;
                             fill.Tag = order;
                             fill.FilledQuantity = trade.Volume;
+                            if (isSell)
+                            {
+                                // Sell fills are stored with negative quantity.
+                                fill.FilledQuantity *= -1;
+                            }
                             fill.Price = trade.Price;
-                            _fills.TryAdd(trade.UUID, fill);
+                            if (_fills.TryAdd(trade.UUID, fill))
+                            {
+                                newFills.Add(fill);
+                            }
+                        }
+                        if (newFills.Count > 0)
+                        {
+                            await NotifyFills(newFills);
                         }
                     }
 
