@@ -119,15 +119,13 @@ namespace MITEVEX.Engine.Exchanges.VALR
         }
 
         /// <summary>
-        /// Subscribes to the exchange's market summary feed only when the symbol has no BBO
-        /// subscribers yet. Both price and BBO use that same feed, each with its own handler.
+        /// Subscribes the price handler to the exchange's market summary feed, or unsubscribes it.
+        /// Both price and BBO use that same feed, each with its own handler, and the feed stays
+        /// open while either handler is on it.
         /// </summary>
         protected override async Task SubscribeToPricesInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
         {
-            if (!_bboSubscribers.ContainsKey(swInstrument.SymbolSW))
-            {
-                await VALRMarketDataProvider.SubscribeToMarketSummaryUpdates(subscribeType, swInstrument.SymbolExchange, HandleMarketSummaryUpdateForSWPrice);
-            }
+            await VALRMarketDataProvider.SubscribeToMarketSummaryUpdates(subscribeType, swInstrument.SymbolExchange, HandleMarketSummaryUpdateForSWPrice);
         }
 
         protected override async Task SubscribeToTradesInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
@@ -136,15 +134,12 @@ namespace MITEVEX.Engine.Exchanges.VALR
         }
 
         /// <summary>
-        /// Subscribes to the exchange's market summary feed only when the symbol has no price
-        /// subscribers yet. This is the mirror of the check in SubscribeToPricesInternal.
+        /// Subscribes the BBO handler to the exchange's market summary feed, or unsubscribes it. This
+        /// is the mirror of SubscribeToPricesInternal.
         /// </summary>
         protected override async Task SubscribeToBBOInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
         {
-            if (!_swPriceSubscribers.ContainsKey(swInstrument.SymbolSW))
-            {
-                await VALRMarketDataProvider.SubscribeToMarketSummaryUpdates(subscribeType, swInstrument.SymbolExchange, HandleMarketSummaryUpdateForBBO);
-            }
+            await VALRMarketDataProvider.SubscribeToMarketSummaryUpdates(subscribeType, swInstrument.SymbolExchange, HandleMarketSummaryUpdateForBBO);
         }
 
         protected override async Task SubscribeToFullOrderBookInternal(SWSubscribeType subscribeType, SWInstrument swInstrument)
