@@ -61,6 +61,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
 	public class VALR_TransactionHistory
     {
         [JsonPropertyName("transactionType")]
+        [JsonInclude]
         private VALR_TransactionType _transactionType { get; set; }
 		public string? Type => _transactionType.Type;
 		public string? Description => _transactionType.Description;
@@ -90,6 +91,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
 		public DateTime EventAt { get; set; }
 
 		[JsonPropertyName("additionalInfo")]
+		[JsonInclude]
 		private VALR_AdditionalInfo? _additionalInfo { get; set; }
 		public decimal? CostPerCoin => _additionalInfo?.CostPerCoin;
 		public string? CostPerCoinSymbol => _additionalInfo != null ? _additionalInfo.CostPerCoinSymbol : "";
