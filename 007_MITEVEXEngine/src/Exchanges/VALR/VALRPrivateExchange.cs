@@ -30,6 +30,8 @@ namespace MITEVEX.Engine.Exchanges.VALR
 
         private SWConcDictionary<Func<List<VALR_Base_Socket_Message<object>>, Task>, bool> _accountsWebSocketSubscribers = new SWConcDictionary<Func<List<VALR_Base_Socket_Message<object>>, Task>, bool>();
 
+        private readonly System.Threading.SemaphoreSlim _accountsSocketLock = new System.Threading.SemaphoreSlim(1, 1);
+
         public VALRPrivateExchange(Bob bob, HttpRequestorBase requestor, ExchangeServicePackage exchangeServicePackage, SubWay subWay, SWFunnel sWFunnel) : base(bob, requestor, exchangeServicePackage, subWay, sWFunnel)
         {
         }
@@ -41,29 +43,37 @@ namespace MITEVEX.Engine.Exchanges.VALR
 
         public async Task SubscribeToAccountsWebSocketFeed(SWSubscribeType subscribeType, Func<List<VALR_Base_Socket_Message<object>>, Task> callBack)
         {
-            if (subscribeType == SWSubscribeType.Subscribe)
+            await _accountsSocketLock.WaitAsync();
+            try
             {
-                // TryAdd returns false for a callback that is already registered, so only the
-                // first distinct subscriber creates and connects the socket.
-                if (_accountsWebSocketSubscribers.TryAdd(callBack, false) && _accountsWebSocketSubscribers.Count == 1)
+                if (subscribeType == SWSubscribeType.Subscribe)
                 {
-                    VALRAccountsBosSocket = new VALRAccountsBosSocket(Requestor.Key, Logger, HandleSocketMessage, _exchangeServicePackage, _sWFunnel);
-                    // Assigned before Connect so the signed headers are available when the
-                    // connection is made.
-                    VALRAccountsBosSocket.GetCustomHeaders = GetCustomHeaderItems;
+                    // TryAdd returns false for a callback that is already registered, so only the
+                    // first distinct subscriber creates and connects the socket.
+                    if (_accountsWebSocketSubscribers.TryAdd(callBack, false) && _accountsWebSocketSubscribers.Count == 1)
+                    {
+                        VALRAccountsBosSocket = new VALRAccountsBosSocket(Requestor.Key, Logger, HandleSocketMessage, _exchangeServicePackage, _sWFunnel);
+                        // Assigned before Connect so the signed headers are available when the
+                        // connection is made.
+                        VALRAccountsBosSocket.GetCustomHeaders = GetCustomHeaderItems;
 
-                    await VALRAccountsBosSocket.Connect();
-                    await VALRAccountsBosSocket.Init();
+                        await VALRAccountsBosSocket.Connect();
+                        await VALRAccountsBosSocket.Init();
+                    }
+                }
+                else
+                {
+                    // The socket is disposed only when the last registered callback is removed.
+                    // Removing an unknown callback does nothing.
+                    if (_accountsWebSocketSubscribers.TryRemove(callBack, out _) && _accountsWebSocketSubscribers.Count == 0)
+                    {
+                        VALRAccountsBosSocket.Dispose();
+                    }
                 }
             }
-            else
+            finally
             {
-                // The socket is disposed only when the last registered callback is removed.
-                // Removing an unknown callback does nothing.
-                if (_accountsWebSocketSubscribers.TryRemove(callBack, out _) && _accountsWebSocketSubscribers.Count == 0)
-                {
-                    VALRAccountsBosSocket.Dispose();
-                }
+                _accountsSocketLock.Release();
             }
         }
 
