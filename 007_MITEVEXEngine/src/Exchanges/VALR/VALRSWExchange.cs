@@ -192,7 +192,7 @@ public class VALRSWExchange : SWExchangeBase
                 order = GetNewSWOrder(vo.OrderId);
             }
 
-            if (!await ShouldUpdateSWOrderBasedOnExchangeUpdateTime(vo.UpdatedAt, order)) return;
+            if (!await ShouldUpdateSWOrderBasedOnExchangeUpdateTime(vo.UpdatedAt, order)) continue;
 
             order.Tag = vo;
             order.ClientOrderId = vo.CustomerOrderId;
@@ -433,12 +433,12 @@ public class VALRSWExchange : SWExchangeBase
         valr_order.Side = order.BuySell.ToString().ToUpper(); // (BUY or SELL)
         valr_order.Pair = swInstrument.SymbolExchange;
 
-        // A client id is generated and sent only when the caller gave none.
+        // A client id is generated only when the caller gave none.
         if (order.ClientOrderId.IsNullOrEmpty())
         {
             await AssignClientIdToOrder(order, swInstrument.ExchangeInstrumentKind, tf);
-            valr_order.CustomerOrderId = order.ClientOrderId;
         }
+        valr_order.CustomerOrderId = order.ClientOrderId;
 
         return valr_order;
     }
@@ -454,7 +454,7 @@ public class VALRSWExchange : SWExchangeBase
             return tf;
         }
         VALR_Order_Placement_Feedback valrFeedback = null;
-        VALR_Order_Status_Rest orderStatus;
+        VALR_Order_Status_Rest orderStatus = null;
         VALR_PlaceOrderBase valr_order;
         try
         {
@@ -467,9 +467,10 @@ public class VALRSWExchange : SWExchangeBase
         }
         catch (ExchangeException ex)
         {
-            // On an "Invalid Order" error, the code waits 120 ms and queries the status once more.
-            // If that second query fails, the feedback is marked as failed.
-            if (ex.ExchangeError.ExchangeErrorMessage.Contains("Invalid Order"))
+            // On an "Invalid Order" error once the order was placed, the code waits 120 ms and
+            // queries the status once more. If that second query fails, the feedback is marked as
+            // failed.
+            if (valrFeedback != null && ex.ExchangeError.ExchangeErrorMessage.Contains("Invalid Order"))
             {
                 await Task.Delay(120);
 
@@ -483,8 +484,11 @@ public class VALRSWExchange : SWExchangeBase
             }
             else tf.PopulateFailedTradeFeedbackFromExchangeException(ex);
                        
-            await ProvideTradingFeedback(tf);
-            return tf;
+            if (orderStatus == null)
+            {
+                await ProvideTradingFeedback(tf);
+                return tf;
+            }
         }
         // The order status maps to a trade state; see GetTradeState.
         tf.TradeState = await GetTradeState(orderStatus.OrderStatusType);
