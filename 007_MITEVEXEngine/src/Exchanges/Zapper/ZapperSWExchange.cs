@@ -66,7 +66,7 @@ public class ZapperSWExchange : SWExchangeBase
 
     public override async Task SubscribeToBalanceDeltas(SWSubscribeType subscribeType, Func<SWBalanceNotification, Task> callBack, bool includeSnapshot = false)
     {
-        await base.SubscribeToBalanceDeltas(subscribeType, callBack);
+        await base.SubscribeToBalanceDeltas(subscribeType, callBack, includeSnapshot);
 
         await _balancesSubscriptionSemaphore.WaitAsync();
         try
