@@ -73,9 +73,9 @@ public abstract class FilePerProcessLogger<T> : IFilePerProcessLogger<T>
     }
 
     /// <summary>
-    /// Reuses a repository named after loggerName if one exists, otherwise creates one with a
-    /// single rolling-file appender. GetRepository throws LogException for an unknown name, and
-    /// that falls through to creation.
+    /// Reuses a repository named after loggerName if one exists with appenders, configures it again
+    /// if it was shut down, otherwise creates one with a single rolling-file appender. GetRepository
+    /// throws LogException for an unknown name, and that falls through to creation.
     /// </summary>
     private void EnsureLoggerRepositoryIsCreated(string fullFilePath, string loggerName)
     {
@@ -84,12 +84,14 @@ public abstract class FilePerProcessLogger<T> : IFilePerProcessLogger<T>
             return;
         }
         
+        ILoggerRepository? existing = null;
         try
         {
-            _loggerRepository = LogManager.GetRepository(loggerName);
+            existing = LogManager.GetRepository(loggerName);
             
-            if (_loggerRepository != null)
+            if (existing != null && existing.GetAppenders().Length > 0)
             {
+                _loggerRepository = existing;
                 return;
             }
         }
@@ -98,7 +100,7 @@ public abstract class FilePerProcessLogger<T> : IFilePerProcessLogger<T>
             
         }
         
-        var repository = LogManager.CreateRepository(loggerName);
+        var repository = existing ?? LogManager.CreateRepository(loggerName);
         
         // Writes the message only, with no timestamp or level. Each file line is then exactly what
         // CreateLogLine produced, and ConstructLogItemPoco can parse it back.
@@ -142,7 +144,7 @@ public abstract class FilePerProcessLogger<T> : IFilePerProcessLogger<T>
         // Covers bare line feeds when Environment.NewLine is "\r\n". Each item must stay on one
         // file line, because history is read back line by line.
         logLine = logLine.Replace("\n", "!!NEWLINE!!");
-        logLine = logLine.Replace("\r\t", "!!NEWLINE!!");
+        logLine = logLine.Replace("\r", "!!NEWLINE!!");
         
         // write the log
         switch (internalLogPoco.Level)
