@@ -576,12 +576,13 @@ public partial class SWBalance : CCUser, ISWBalance, IGetDTO<SWBalanceDTO>, IIsD
 	
 	/// <summary>
 	/// Goes through the setters, so flags rise only for figures that were not already zero.
-	/// BaseCurrency_WalletBalance, UserCurrency and the descriptive fields are left as they are,
+	/// UserCurrency and the descriptive fields are left as they are,
 	/// and USD_NAV becomes null rather than 0. IsDirtyForCurrencyConversion rises if
-	/// BaseCurrency_UPnl or BaseCurrency_NAV was non-zero.
+	/// BaseCurrency_WalletBalance, BaseCurrency_UPnl or BaseCurrency_NAV was non-zero.
 	/// </summary>
 	public void SetToZero()
 	{
+		BaseCurrency_WalletBalance = decimal.Zero;
 		BaseCurrency_UPnl = decimal.Zero;
 		BaseCurrency_NAV = decimal.Zero;
 		BaseCurrency_Available = decimal.Zero;
