@@ -307,11 +307,11 @@ namespace MITEVEX.Engine.Nannies
                 if (Status.StatusLevel == NannyStatusLevel.Good)
 
                     //If this is the first problem, set it to a warning, otherwise keep the current level
-                    newStatus = new RateLimitStatus(NannyStatusLevel.Warning, (Status.Snapshots ?? new List<RateLimitSnapshotDTO>()), SWDateTime.UTCNow);
+                    newStatus = new RateLimitStatus(NannyStatusLevel.Warning, (Status.Snapshots?.ToList() ?? new List<RateLimitSnapshotDTO>()), SWDateTime.UTCNow);
 
 
                 else
-                    newStatus = new RateLimitStatus(Status.StatusLevel, (Status.Snapshots ?? new List<RateLimitSnapshotDTO>()), SWDateTime.UTCNow);
+                    newStatus = new RateLimitStatus(Status.StatusLevel, (Status.Snapshots?.ToList() ?? new List<RateLimitSnapshotDTO>()), SWDateTime.UTCNow);
 
                 // The new reading is added to the carried-over snapshots. A fresh timestamp is set
                 // either way, so repeated readings keep the status from lapsing.
