@@ -137,9 +137,13 @@ namespace MITEVEX.Engine.Nannies
                         {
                             foreach (ManagementObject result in searcher.Get())
                             {
-                                // Every registered FirewallProduct instance counts, whatever its
-                                // state.
-                                enabledCount++;
+                                // Only a FirewallProduct instance whose productState marks it as
+                                // on is counted.
+                                uint productState = Convert.ToUInt32(result["productState"]);
+                                if (((productState >> 12) & 0xF) == 1)
+                                {
+                                    enabledCount++;
+                                }
                             }
                         }
                     }
