@@ -47,13 +47,13 @@ public class SecurityNanny : NannyBase<SecuritySnapshot, NannyStatus>
         try
         {
             SecuritySnapshot snapshot = new SecuritySnapshot();
-            snapshot.SandwichUserName = Snapshot.SandwichUserName;
-            snapshot.PendingUpdates = Snapshot.PendingUpdates;
-            snapshot.PasswordLastChanged = Snapshot.PasswordLastChanged;
-            snapshot.IsPasswordRequired = Snapshot.IsPasswordRequired;
-            snapshot.FailedLogins = Snapshot.FailedLogins;
-            snapshot.IsFirewalleEnabled = Snapshot.IsFirewalleEnabled;
-            snapshot.WindowsUserName = Snapshot.WindowsUserName;
+            snapshot.SandwichUserName = new() { Metric = Snapshot.SandwichUserName.Metric, Status = Snapshot.SandwichUserName.Status };
+            snapshot.PendingUpdates = new() { Metric = Snapshot.PendingUpdates.Metric, Status = Snapshot.PendingUpdates.Status };
+            snapshot.PasswordLastChanged = new() { Metric = Snapshot.PasswordLastChanged.Metric, Status = Snapshot.PasswordLastChanged.Status };
+            snapshot.IsPasswordRequired = new() { Metric = Snapshot.IsPasswordRequired.Metric, Status = Snapshot.IsPasswordRequired.Status };
+            snapshot.FailedLogins = new() { Metric = Snapshot.FailedLogins.Metric, Status = Snapshot.FailedLogins.Status };
+            snapshot.IsFirewalleEnabled = new() { Metric = Snapshot.IsFirewalleEnabled.Metric, Status = Snapshot.IsFirewalleEnabled.Status };
+            snapshot.WindowsUserName = new() { Metric = Snapshot.WindowsUserName.Metric, Status = Snapshot.WindowsUserName.Status };
             _history.Enqueue(snapshot);
 
             // Limit history to last 60 snapshots
