@@ -75,7 +75,7 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
 
         queue.Enqueue(dto);
         // Trim old entries
-        while (queue.TryPeek(out var head) && (SWDateTime.UTCNow - head.PublicDataStabilityChangedUTC) > _historyDuration)
+        while (queue.Count > 1 && queue.TryPeek(out var head) && (SWDateTime.UTCNow - head.PublicDataStabilityChangedUTC) > _historyDuration)
         {
             queue.TryDequeue(out _);
         }
@@ -120,7 +120,7 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
         try
         {
             // Only the latest entry per exchange goes into a snapshot.
-            var snapshot = new StabilitySnapshots(_bobInfoHistory.ToDictionary(
+            var snapshot = new StabilitySnapshots(_bobInfoHistory.Where(kvp => !kvp.Value.IsEmpty).ToDictionary(
                 kvp => kvp.Key,
                 kvp => kvp.Value.LastOrDefault() with { } // copy the object so future entries don't affect snapshot
             ));
