@@ -171,7 +171,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
 
         private async Task SendErrorMessage(string message, SWAlgoSocketMessage sm)
         {
-            await _serverSocket.CreateErrorMessageAndSendItBack(sm.MessageId, message, sm.SubscriptionRequest.BobId, sm.SubscriptionRequest?.APIKeyUniqueId ?? "");
+            await _serverSocket.CreateErrorMessageAndSendItBack(sm.MessageId, message, sm.SubscriptionRequest?.BobId, sm.SubscriptionRequest?.APIKeyUniqueId ?? "");
         }
 
         private async Task SendErrorMessage(uint messageId, string message)

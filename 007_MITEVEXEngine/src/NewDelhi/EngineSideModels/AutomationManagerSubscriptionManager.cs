@@ -56,7 +56,7 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
 
         private async Task SendErrorMessage(string message, SWAutomationSocketMessage sm)
         {
-            await _serverSocket.CreateErrorMessageAndSendItBack(sm.MessageId, message, sm.SubscriptionRequest.BobId, sm.SubscriptionRequest?.APIKeyUniqueId ?? "");
+            await _serverSocket.CreateErrorMessageAndSendItBack(sm.MessageId, message, sm.SubscriptionRequest?.BobId, sm.SubscriptionRequest?.APIKeyUniqueId ?? "");
         }
 
         private Task HandleAutomationAddUpdateRemoveSubscription(SWAutomationSocketMessage sm, SWSubscribeType subscriptionType)
