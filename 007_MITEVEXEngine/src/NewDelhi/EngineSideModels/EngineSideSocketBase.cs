@@ -137,9 +137,9 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
 
                     do
                     {
-                        // Each read fills its own SocketBufferSize slot of the buffer, and count
+                        // Each read continues right after the bytes already received, and count
                         // sums the bytes actually received.
-                        result = await _webSocket.ReceiveAsync(new ArraySegment<byte>(preallocatedBuffer, numberOfReads * EngineStatics.SocketBufferSize, EngineStatics.SocketBufferSize), CancellationToken.None);
+                        result = await _webSocket.ReceiveAsync(new ArraySegment<byte>(preallocatedBuffer, count, EngineStatics.SocketBufferSize), CancellationToken.None);
                         numberOfReads++;
                         count += result.Count;
                     } while (!result.EndOfMessage && numberOfReads < EngineStatics.NumberSocketOfReads);
