@@ -92,7 +92,7 @@ public class PCHealthMonitor
 
   private int _maxTPWorkerThreads = -1;
   private int _maxTPIOThreads = -1;
-  private Stopwatch _threadPoolStopwatch = new Stopwatch();
+  private Stopwatch _threadPoolStopwatch = Stopwatch.StartNew();
 
   /// <summary>
   /// Stores a sample under its metric name, creating that name's queue on first use.
