@@ -27,6 +27,7 @@ public class SystemMetricsLogger : IDisposable
     private Task _loggingTask;
     private readonly ILogger _logger;
     private Dictionary<string, RuntimeEventPayload> _metrics = new();
+    private readonly object _metricsLock = new();
 
     public SystemMetricsLogger(ILogger logger)
     {
@@ -67,7 +68,8 @@ public class SystemMetricsLogger : IDisposable
             var client = new DiagnosticsClient(Process.GetCurrentProcess().Id);
             var providers = new List<EventPipeProvider>
             {
-                new EventPipeProvider("System.Runtime", EventLevel.Informational, -65L, null),
+                new EventPipeProvider("System.Runtime", EventLevel.Informational, -65L,
+                    new Dictionary<string, string> { { "EventCounterIntervalSec", "1" } }),
                 // Network events
                 new EventPipeProvider("System.Net.Http", EventLevel.Informational, 0xF00000000000, null),
                 new EventPipeProvider("System.Net.Sockets", EventLevel.Informational, 0xF00000000000, null),
@@ -96,7 +98,11 @@ public class SystemMetricsLogger : IDisposable
 
     private void LogEvents(StringBuilder sb)
     {
-        var tabularString = GetDictionaryAsTable(_metrics);
+        string tabularString;
+        lock (_metricsLock)
+        {
+            tabularString = GetDictionaryAsTable(_metrics);
+        }
         sb.AppendLine(tabularString);
     }
 
@@ -114,7 +120,10 @@ public class SystemMetricsLogger : IDisposable
                 var runtimePayload = SWSerializer.Deserialize<RuntimeEventPayloadWrapper>(traceEvent.PayloadValue(0).ToString());
                 // Keyed by Name, so a later sample of the same counter overwrites the earlier one
                 // and the table has one row per counter.
-                _metrics[runtimePayload.Payload.Name] = runtimePayload.Payload;
+                lock (_metricsLock)
+                {
+                    _metrics[runtimePayload.Payload.Name] = runtimePayload.Payload;
+                }
             }
         }
         catch (Exception ex)
