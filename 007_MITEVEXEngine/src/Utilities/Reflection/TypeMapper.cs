@@ -238,7 +238,7 @@ public class TypeMapper
 			// The first member seen with a given name wins, and a later property or field with
 			// that name is skipped. A property whose set accessor is private still counts as
 			// writable here.
-			if (propertyInfo != null && propertyInfo.CanWrite && !dictionary.ContainsKey(propertyInfo.Name))
+			if (propertyInfo != null && propertyInfo.CanWrite && propertyInfo.GetIndexParameters().Length == 0 && !dictionary.ContainsKey(propertyInfo.Name))
 			{
 				PropertySetter propertySetter = new PropertySetter(propertyInfo);
 				list.Add(propertySetter);
@@ -294,7 +294,7 @@ public class TypeMapper
 		foreach (MemberInfo memberInfo in members)
 		{
 			PropertyInfo propertyInfo = memberInfo as PropertyInfo;
-			if (propertyInfo != null && propertyInfo.CanRead && !dictionary.ContainsKey(propertyInfo.Name))
+			if (propertyInfo != null && propertyInfo.CanRead && propertyInfo.GetIndexParameters().Length == 0 && !dictionary.ContainsKey(propertyInfo.Name))
 			{
 				PropertyGetter propertyGetter = new PropertyGetter(propertyInfo);
 				list.Add(propertyGetter);
