@@ -4,7 +4,7 @@ using System.Reflection;
 namespace MITEVEX.Engine.Utilities.Reflection
 {
     /// <summary>
-    /// One instance per closed TPoco caches a compiled getter and setter for every public instance
+    /// One instance per closed TPoco caches a compiled getter and setter for every public non-indexed instance
     /// property that has both a get and a set accessor. Read-only and write-only properties are
     /// never listed.
     /// </summary>
@@ -39,7 +39,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
         /// </summary>
         private void Setup()
         {
-            foreach (var pi in typeof(TPoco).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanRead && p.CanWrite))
+            foreach (var pi in typeof(TPoco).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0))
             {
                 _propertiesInfoList.Add(pi);
                 // When two properties share a name, as with a derived property hiding a base one

@@ -5,7 +5,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
 {
     /// <summary>
     /// One instance per closed TPoco caches an object-typed getter and setter for every public
-    /// instance property with both accessors. Properties lacking either accessor are never listed.
+    /// non-indexed instance property with both accessors. Properties lacking either accessor are never listed.
     /// </summary>
     public class TypedReflectionHelper<TPoco>
     {
@@ -36,7 +36,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
         /// </summary>
         private void Setup()
         {
-            foreach (var pi in typeof(TPoco).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanRead && p.CanWrite))
+            foreach (var pi in typeof(TPoco).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0))
             {
                 _propertiesInfoList.Add(pi);
                 // On duplicate names, such as a new property hiding a base one, the first one

@@ -43,7 +43,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
         /// </summary>
         private void Setup()
         {
-            foreach (var pi in typeof(TPoco).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanWrite && p.CanRead))
+            foreach (var pi in typeof(TPoco).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanWrite && p.CanRead && p.GetIndexParameters().Length == 0))
             {
                 _propertyInfosList.Add(pi);
                 _propertyInfos.TryAdd(pi.Name, pi);
