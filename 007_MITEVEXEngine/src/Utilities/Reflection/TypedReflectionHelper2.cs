@@ -30,6 +30,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
         private Dictionary<PropertyInfo, Action<TPoco, string>> _settersString = new Dictionary<PropertyInfo, Action<TPoco, string>>();
         private Dictionary<PropertyInfo, Action<TPoco, decimal>> _settersDecimal = new Dictionary<PropertyInfo, Action<TPoco, decimal>>();
         private Dictionary<PropertyInfo, Action<TPoco, decimal?>> _settersNullableDecimal = new Dictionary<PropertyInfo, Action<TPoco, decimal?>>();
+        private Dictionary<PropertyInfo, Action<TPoco, int>> _settersInt = new Dictionary<PropertyInfo, Action<TPoco, int>>();
         private Dictionary<PropertyInfo, Action<TPoco, MyEnum>> _settersMyEnum = new Dictionary<PropertyInfo, Action<TPoco, MyEnum>>();
 
         private TypedReflectionHelper2()
@@ -74,9 +75,11 @@ namespace MITEVEX.Engine.Utilities.Reflection
                 }
                 else if (pi.PropertyType == typeof(int))
                 {
-                    // int properties get a getter only, and no int setter is stored.
                     var getterInt = BuildTypedGetter<TPoco, int>(pi);
                     _gettersInt.TryAdd(pi, getterInt);
+
+                    var setterInt = BuildTypedSetter<TPoco, int>(pi);
+                    _settersInt.TryAdd(pi, setterInt);
                 }
                 else if (pi.PropertyType == typeof(MyEnum))
                 {
@@ -96,7 +99,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
         }
 
         /// <summary>
-        /// Copies string, decimal, decimal? and MyEnum properties from source to destination in
+        /// Copies string, decimal, decimal?, int and MyEnum properties from source to destination in
         /// list order, reading then writing one property at a time. Properties of other types are
         /// left as they are on destination. Strings are copied by reference, so both objects share
         /// the same string. If at least one property is copied, a null source or destination throws
@@ -131,6 +134,11 @@ namespace MITEVEX.Engine.Utilities.Reflection
 
                     var setterString = GetNullableDecimalSetter(pi);
                     setterString.Invoke(destination, value);
+                }
+                else if (pi.PropertyType == typeof(int))
+                {
+                    var value = _gettersInt[pi].Invoke(source);
+                    _settersInt[pi].Invoke(destination, value);
                 }
                 else if (pi.PropertyType == typeof(MyEnum))
                 {
