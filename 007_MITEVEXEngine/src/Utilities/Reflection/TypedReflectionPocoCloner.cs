@@ -50,7 +50,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
         {
             // Read-only and write-only properties are skipped without error, so Clone leaves them
             // untouched on the destination.
-            var properties = typeof(TPoco).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite && p.CanRead);
+            var properties = typeof(TPoco).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite && p.CanRead && p.GetGetMethod() != null && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0);
             foreach (var pi in properties)
             {
                 _propertyInfosList.Add(pi);
