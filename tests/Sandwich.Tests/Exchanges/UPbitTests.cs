@@ -79,4 +79,30 @@ public class UPbitTests
         Assert.Equal("68315169-fba4-4175-ade3-aff14a616657", fill.Id);
         Assert.Equal(0.001m, fill.FilledQuantity);
     }
+
+    [Fact]
+    public async Task Sell_order_trades_read_over_rest_reach_fill_subscribers_as_negative_fills()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger, "KRW");
+        var (bob, _, requestor) = await Venue(logger, services);
+        var swExchange = new UPbitSWExchange(new UPbitPrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // Marked loaded so that subscribing opens no private socket.
+        VenueTestHelpers.Field<MITEVEX.Engine.Models.Private.SWExchangeInfo>(swExchange, "_swExchangeInfo").FillsLoaded = true;
+        var received = new TaskCompletionSource<SWFillNotification>();
+        await swExchange.SubscribeToFillDeltas(SWSubscribeType.Subscribe, n => { received.TrySetResult(n); return Task.CompletedTask; });
+
+        var order = SWSerializer.Deserialize<UPbitOrder>("""
+            {"uuid":"9ca023a5-851b-4fec-9f0a-48cd83c2eaae","side":"ask","ord_type":"limit","price":100000000,"state":"done","market":"KRW-BTC",
+             "created_at":"2024-03-18T10:00:00+09:00","volume":0.002,"executed_volume":0.002,"paid_fee":100,"trades_count":1,
+             "trades":[{"uuid":"1b7e1d1f-6c6d-4f2f-9a2b-3c1c3f0e8b11","price":100000000,"volume":0.002,"created_at":"2024-03-18T10:00:01+09:00"}]}
+            """);
+        order.RestRequestTimeUTC = DateTime.UtcNow;
+        await VenueTestHelpers.Call(swExchange, "ProcessOrderUpdate", order, null);
+
+        Assert.Equal(-0.002m, Assert.Single(swExchange.GetFills()).FilledQuantity);
+        Assert.Same(received.Task, await Task.WhenAny(received.Task, Task.Delay(5000)));
+        Assert.Equal(-0.002m, Assert.Single(received.Task.Result.AddedOrUpdated).FilledQuantity);
+    }
 }
