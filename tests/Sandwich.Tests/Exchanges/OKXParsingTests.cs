@@ -1,11 +1,18 @@
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.OKX;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
+using Sandwich.Tests.Utilities;
 using Xunit;
 using static Sandwich.Tests.Exchanges.VenueSocketHarness;
 
@@ -83,5 +90,85 @@ public class OKXParsingTests
         Assert.Equal((0.001m, 0.001m, 31527.1m, 0.02522168m), (order.QuantityExchange, order.FilledQuantity, order.Price, order.ExchangeFee));
         var fill = Assert.Single(swExchange.GetFills());
         Assert.Equal(("452197707845865472", 0.001m, 31527.1m, true), (fill.OrderId, fill.FilledQuantity, fill.Price, fill.IsMaker));
+    }
+
+    /// <summary>Answers each request as OKX would, from the test's function, and keeps the bodies sent.</summary>
+    private class Answers(Func<HttpRequestMessage, string> answer) : HttpMessageHandler
+    {
+        public List<string> Bodies { get; } = new();
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            if (request.Content != null) Bodies.Add(await request.Content.ReadAsStringAsync());
+            return new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(answer(request), Encoding.UTF8, "application/json") };
+        }
+    }
+
+    private static OKXHttpRequestor Requestor(TestLogger logger, MITEVEX.Engine.ServicePackages.ExchangeServicePackage services, ApiKey key, Answers answers)
+    {
+        var requestor = new OKXHttpRequestor(key, new OKXSyncContext(ExchangeName.OKX, logger, null), null, false, services);
+        VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(answers));
+        return requestor;
+    }
+
+    [Fact]
+    public async Task Funding_rate_history_longer_than_one_page_comes_back_whole_and_once()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        // 450 eight-hourly fundings; like OKX, a page is the 400 newest fundings older than "after", newest first.
+        var times = Enumerable.Range(0, 450).Select(i => 1704067200000L + 28800000L * i).Reverse().ToList();
+        var answers = new Answers(r =>
+        {
+            var after = long.Parse(Regex.Match(r.RequestUri.Query, "after=([0-9]+)").Groups[1].Value);
+            var page = times.Where(t => t < after).Take(400).Select(t => $$"""{"fundingRate":"0.0001","fundingTime":"{{t}}","instId":"BTC-USDT-SWAP","instType":"SWAP","method":"current_period","realizedRate":"0.0001"}""");
+            return $$"""{"code":"0","msg":"","data":[{{string.Join(",", page)}}]}""";
+        });
+        var provider = new OKXMarketDataProvider(Requestor(logger, services, Key(ExchangeName.OKX), answers), services, null, null);
+
+        var history = await provider.GetFundingRateHistory("BTC-USDT-SWAP", new DateTime(2023, 12, 31, 0, 0, 0, DateTimeKind.Utc), new DateTime(2024, 6, 1, 0, 0, 0, DateTimeKind.Utc));
+
+        Assert.Equal(times, history.Select(x => x.FundingTime).ToList());
+    }
+
+    [Fact]
+    public async Task A_websocket_outage_stays_unstable_when_a_later_status_entry_is_for_another_service()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        // OKX system status: websocket maintenance going on now, then maintenance of another service (1 = classic account).
+        var answers = new Answers(_ => $$"""
+            {"code":"0","msg":"","data":[
+            {"begin":"{{now - 3600000}}","end":"{{now + 3600000}}","href":"","preOpenBegin":"","scheDesc":"","serviceType":"0","state":"ongoing","maintType":"1","env":"1","system":"unified","title":"WebSocket maintenance"},
+            {"begin":"{{now - 3600000}}","end":"{{now + 3600000}}","href":"","preOpenBegin":"","scheDesc":"","serviceType":"1","state":"ongoing","maintType":"1","env":"1","system":"classic","title":"Classic account maintenance"}]}
+            """);
+        using var bob = new OKXBob(1, new OKXMarketDataProvider(Requestor(logger, services, Key(ExchangeName.OKX), answers), services, null, null), services);
+
+        await VenueTestHelpers.Call(bob, "QueryBobStabilityAndUpdateBobInfo");
+
+        Assert.False(VenueTestHelpers.Field<BobInfo>(bob, "_bobInfo").PublicSocketDataIsStable);
+    }
+
+    [Fact]
+    public async Task A_price_only_amend_of_a_partly_filled_order_sends_the_whole_order_size()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var answers = new Answers(_ => """{"code":"0","msg":"","data":[{"clOrdId":"","ordId":"452197707845865472","reqId":"","sCode":"0","sMsg":""}]}""");
+        var requestor = Requestor(logger, services, new ApiKey { ExchangeName = ExchangeName.OKX, Site = ExchangeSite.Live, Id = "key", Secret = "secret", ThirdEntry = "passphrase" }, answers);
+        using var bob = new OKXBob(1, new OKXMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTC-USDT", SymbolExchange = "BTC-USDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Unified, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var swExchange = new OKXSWExchange(new OKXPrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // A resting buy of 0.003 with 0.001 filled, as the orders channel reports it.
+        await VenueTestHelpers.Call(swExchange, "OnOrders", SWSerializer.Deserialize<List<OKX_Order>>("""
+            [{"accFillSz":"0.001","avgPx":"31527.1","cTime":"1654084334977","clOrdId":"","fee":"-0.02522168","feeCcy":"USDT","fillPx":"31527.1","fillSz":"0.001","fillTime":"1654084353263",
+            "instId":"BTC-USDT","instType":"SPOT","ordId":"452197707845865472","ordType":"limit","posSide":"","px":"31527.1","side":"buy","state":"partially_filled","sz":"0.003","tdMode":"cash","tradeId":"242589207","uTime":"1654084353264"}]
+            """));
+
+        await swExchange.AmendOrder(new SWAmendOrder { OrderId = "452197707845865472", Price = 31000m, ProvideTradingFeedback = false });
+
+        Assert.Contains("\"newSz\":\"0.003\"", Assert.Single(answers.Bodies));
     }
 }

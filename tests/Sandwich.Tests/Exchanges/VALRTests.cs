@@ -1,3 +1,4 @@
+using ConcurrentCollections;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Credentials;
@@ -5,6 +6,7 @@ using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.VALR;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using Sandwich.Tests.Utilities;
@@ -75,5 +77,56 @@ public class VALRTests
         Assert.Equal(1210000m, order.Price);
         Assert.Equal(-0.4m, order.QuantityExchange);
         Assert.Equal(-0.2m, order.FilledQuantity);
+    }
+
+    [Fact]
+    public async Task An_older_entry_in_an_open_orders_batch_leaves_the_later_orders_in_it_processed()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger, "ZAR");
+        var (bob, requestor) = await Venue(logger, services);
+        var swExchange = new VALRSWExchange(new VALRPrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        static List<VALR_Open_Orders_Update> Orders(params (string Id, string UpdatedAt)[] orders) => SWSerializer.Deserialize<List<VALR_Open_Orders_Update>>("[" + string.Join(",", orders.Select(o =>
+            $$"""{"orderId":"{{o.Id}}","side":"buy","quantity":"0.1","price":"1190000","currencyPair":"BTCZAR","createdAt":"2024-12-24T10:00:00.000Z","originalQuantity":"0.1","filledPercentage":"0.00","customerOrderId":"","updatedAt":"{{o.UpdatedAt}}","status":"Placed","type":"limit","timeInForce":"GTC"}""")) + "]");
+
+        await swExchange.ParseOpenOrdersUpdate(Orders(("order-a", "2024-12-24T10:00:02.000Z")));
+        // A late copy of order-a's older state arrives in the same batch as a new order.
+        await swExchange.ParseOpenOrdersUpdate(Orders(("order-a", "2024-12-24T10:00:01.000Z"), ("order-b", "2024-12-24T10:00:01.000Z")));
+
+        Assert.Equal(["order-a", "order-b"], swExchange.GetOrders().Select(o => o.Id).OrderBy(id => id).ToList());
+    }
+
+    [Fact]
+    public async Task A_price_subscriber_that_comes_after_a_bbo_subscriber_gets_the_market_summary_price()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger);
+        var (bob, _) = await Venue(logger, services);
+        // The market summary topic is already open on the trade socket, so handlers only join it and the socket is not called.
+        VenueTestHelpers.SetField(bob.MarketDataProvider, "_tradeBossocket", System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(VALRTradeBosSocket)));
+        var summaryHandlers = new ConcurrentHashSet<Func<VALR_Market_Summary_Update, Task>>();
+        VenueTestHelpers.SetField(bob.MarketDataProvider, "_marketSummaryUpdateSubscribers", new SWConcDictionary<string, ConcurrentHashSet<Func<VALR_Market_Summary_Update, Task>>> { ["BTCZAR"] = summaryHandlers });
+        var price = new TaskCompletionSource<SWPriceDTO>();
+
+        await bob.SubscribeToSWBBO(SWSubscribeType.Subscribe, "BTCZAR", _ => Task.CompletedTask);
+        await bob.SubscribeToSWPrices(SWSubscribeType.Subscribe, "BTCZAR", p => { price.TrySetResult(p); return Task.CompletedTask; });
+        var summary = SWSerializer.Deserialize<VALR_Market_Summary_Update>("""{"currencyPairSymbol":"BTCZAR","askPrice":"1200000","bidPrice":"1199000","lastTradedPrice":"1199500","baseVolume":"12.5","created":"2024-12-24T10:00:00.000Z"}""");
+        foreach (var handler in summaryHandlers.ToList())
+            await handler(summary);
+
+        Assert.Same(price.Task, await Task.WhenAny(price.Task, Task.Delay(5000)));
+        Assert.Equal(1199500m, price.Task.Result.LastPrice);
+    }
+
+    [Fact]
+    public void A_transaction_history_entry_keeps_its_type_and_order_details()
+    {
+        var transaction = Assert.Single(SWSerializer.Deserialize<List<VALR_TransactionHistory>>("""
+            [{"transactionType":{"type":"LIMIT_BUY","description":"Limit Buy"},"debitCurrency":"ZAR","debitValue":"1200","creditCurrency":"BTC","creditValue":"0.001","feeCurrency":"BTC","feeValue":"0.0000015",
+              "eventAt":"2024-12-24T10:00:01.000Z","additionalInfo":{"costPerCoin":1200000,"costPerCoinSymbol":"ZAR","currencyPairSymbol":"BTCZAR","orderId":"38511e49-a755-4f8f-a2b1-232bae6967dc"},"id":"5d9a7d8e"}]
+            """));
+
+        Assert.Equal(("LIMIT_BUY", "BTCZAR", "38511e49-a755-4f8f-a2b1-232bae6967dc"), (transaction.Type, transaction.CurrencyPairSymbol, transaction.OrderId));
     }
 }
