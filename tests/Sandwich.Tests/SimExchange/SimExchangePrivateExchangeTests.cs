@@ -1,11 +1,14 @@
+using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.SimExchange;
 using MITEVEX.Engine.Exchanges.SimExchange.Matching;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
+using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
+using Sandwich.Tests.Automations;
 using Sandwich.Tests.Exchanges;
 using Sandwich.Tests.Utilities;
 using Xunit;
@@ -88,6 +91,86 @@ public class SimExchangePrivateExchangeTests
         {
             await provider.StopAndClearSimulations();
             engine.Dispose();
+        }
+    }
+
+    private static SimulationConfiguration Eth() => new() { Symbol = "ETHUSDT", FeeProvider = new FeeProvider(), StepSize = 0.01m, QuoteCurrencyDecimalPlaces = 8, MidPrice = 100, TradingHalted = true };
+
+    private static async Task Trade(SimulationEngine engine, decimal price)
+    {
+        await engine.PlaceOrder(new SimExchangeOrder { Symbol = engine.Symbol, UserId = 2, IsBuy = false, Price = price, Quantity = 1m });
+        await engine.PlaceOrder(new SimExchangeOrder { Symbol = engine.Symbol, UserId = 3, IsBuy = true, Price = price, Quantity = 1m });
+    }
+
+    [Fact]
+    public async Task A_trades_subscriber_hears_the_engine_and_still_does_after_a_price_subscriber_leaves()
+    {
+        var (_, provider, _, _) = await Venue();
+        await provider.StartNewSimulation(Eth());
+        provider.TryGetSimulationEngine("ETHUSDT", out var engine);
+        var trades = new List<decimal>();
+        Func<SimExchangeMarketPrice, Task> price = _ => Task.CompletedTask;
+        try
+        {
+            await provider.SubscribeToTrades(SWSubscribeType.Subscribe, "ETHUSDT", t => { trades.Add(t.Price); return Task.CompletedTask; });
+            await Trade(engine, 100m);
+            await provider.SubscribeToLastPrice(SWSubscribeType.Subscribe, "ETHUSDT", price);
+            await provider.SubscribeToLastPrice(SWSubscribeType.UnSubscribe, "ETHUSDT", price);
+            await Trade(engine, 101m);
+
+            Assert.Equal(new[] { 100m, 101m }, trades);
+        }
+        finally
+        {
+            await provider.StopAndClearSimulations();
+            engine.Dispose();
+        }
+    }
+
+    [Fact]
+    public async Task A_restarted_simulation_keeps_feeding_the_symbols_subscribers()
+    {
+        var (_, provider, _, _) = await Venue();
+        await provider.StartNewSimulation(Eth());
+        provider.TryGetSimulationEngine("ETHUSDT", out var first);
+        var prices = new List<decimal>();
+        await provider.SubscribeToLastPrice(SWSubscribeType.Subscribe, "ETHUSDT", p => { prices.Add(p.LastPrice); return Task.CompletedTask; });
+
+        await provider.StartNewSimulation(Eth());
+        provider.TryGetSimulationEngine("ETHUSDT", out var engine);
+        try
+        {
+            await Trade(engine, 100m);
+            Assert.Equal(new[] { 100m }, prices);
+        }
+        finally
+        {
+            await provider.StopAndClearSimulations();
+            first.Dispose();
+            engine.Dispose();
+        }
+    }
+
+    [Fact]
+    public async Task An_added_instrument_reports_its_change_against_the_price_its_simulation_opened_at()
+    {
+        var bob = (SimExchangeBob)await TestEngine.Services.GetRequiredService<SubWay>().GetBob(ExchangeName.SimExchange, ExchangeSite.Live);
+        var config = new SimulationConfiguration { Symbol = "SOLUSDT", FeeProvider = new FeeProvider(), StepSize = 0.01m, QuoteCurrencyDecimalPlaces = 8, MidPrice = 100, TradingHalted = true };
+        await bob.AddNewInstrumentToSimExchange(config, new SimExchangeInstrumentConfiguration { BaseCurrency = "SOL", QuoteCurrency = "USDT", SettlementCurrency = "USDT", MinQuantity = 0.01m, MaxQuantityLimit = 5m, MaxQuantityMarket = 1m, PriceStepSize = 0.01m });
+        try
+        {
+            // The simulation's mid moves on from where it opened.
+            Assert.True(((SimExchangeMarketDataProvider)bob.MarketDataProvider).TryGetSimulationEngine("SOLUSDT", out var engine));
+            await engine.GenerateNewMidPrice();
+            Assert.NotEqual(100, config.MidPrice);
+            await bob.OnTrade(new SimExchangeMarketTrade { Symbol = "SOLUSDT", Price = 102m, Quantity = 1m, Timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+
+            var metadata = VenueTestHelpers.Field<SWConcDictionary<string, SWTradeMetadatum>>(bob, "_swTradeMetadata").Values.Single(m => m.SymbolExchange == "SOLUSDT");
+            Assert.Equal(0.02m, metadata.Change24Hr);
+        }
+        finally
+        {
+            await bob.DelistInstrumentFromSimExchange("SOLUSDT");
         }
     }
 }

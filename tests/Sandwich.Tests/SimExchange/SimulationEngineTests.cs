@@ -145,4 +145,21 @@ public class SimulationEngineTests
         var history = await _engine.GetHistoricalCandles(Interval.OneMinute, candle.StartDateTimeUTC, candle.StartDateTimeUTC.AddMinutes(1));
         Assert.Equal(2m, history.Single().Volume);
     }
+
+    [Fact]
+    public async Task Callbacks_added_during_a_broadcast_leave_the_rest_of_it_going_out()
+    {
+        var buyer = new List<SimExchangeSocketMessage>();
+        var market = new List<SimExchangeSocketMessage>();
+        _engine.AddPrivateSubscriber(_ => { _engine.AddPrivateSubscriber(_ => Task.CompletedTask, new UserId(1)); return Task.CompletedTask; }, new UserId(1));
+        _engine.AddPrivateSubscriber(m => { buyer.Add(m); return Task.CompletedTask; }, new UserId(1));
+        _engine.AddPublicSubscriber(_ => { _engine.AddPublicSubscriber(_ => Task.CompletedTask); return Task.CompletedTask; });
+        _engine.AddPublicSubscriber(m => { market.Add(m); return Task.CompletedTask; });
+
+        await Place(2, false, 100m, 1m);
+        await Place(1, true, 100m, 1m);
+
+        Assert.Equal(new List<SimExchangeSocketTopic> { SimExchangeSocketTopic.orders, SimExchangeSocketTopic.orders, SimExchangeSocketTopic.fills }, buyer.Select(m => m.Topic).ToList());
+        Assert.Equal(SimExchangeSocketTopic.price, market.First().Topic);
+    }
 }
