@@ -2,11 +2,15 @@ using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Automations;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.SimExchange;
+using MITEVEX.Engine.Logging;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Models.EngineModels.Automations;
 using MITEVEX.Models.EngineModels.Automations.Conditions;
 using MITEVEX.Models.EngineModels.Automations.Notifications;
 using MITEVEX.Models.EngineModels.Automations.Conditions.CreationParameters;
+using MITEVEX.Models.Logging;
+using MITEVEX.Utilities.Buffers;
+using Sandwich.Tests.Utilities;
 using MITEVEX.WebService.Models;
 using Xunit;
 
@@ -113,6 +117,36 @@ public class AutomationTests
 
         Assert.Single(model.CurrentRevision.Parameters.ActionParameters);
         Assert.Single(model.CurrentRevision.ActionsModels);
+    }
+
+    /// <summary>A rooted name keeps the log out of the automations folder, which the manager's save loop cleans.</summary>
+    private static string TempLogName(string prefix) => Path.Combine(Path.GetTempPath(), $"{prefix}-{Guid.NewGuid():N}");
+
+    private static async Task<AutomationLogger> LogOneLine(string name, string message)
+    {
+        var logger = new AutomationLogger(name, TestEngine.Services.GetRequiredService<IBufferManager>(), new TestLogger());
+        await logger.LogItem(new AutomationWorkerLogItem(message, AutomationLogLevel.Info, Guid.NewGuid()), LoggerLevel.Info);
+        var path = name + ".log";
+        // The file may hold a byte order mark only, so the wait is for the message's last part.
+        Assert.True(await TestEngine.WaitUntil(() => logger.WriteSafeReadAllLines(path).Any(l => l.Contains(message.Split('\r').Last())), 5));
+        return logger;
+    }
+
+    [Fact]
+    public async Task An_automation_log_opened_again_after_its_logger_was_disposed_still_writes_to_its_file()
+    {
+        var name = TempLogName("reopened");
+        new AutomationLogger(name, TestEngine.Services.GetRequiredService<IBufferManager>(), new TestLogger()).Dispose();
+
+        using var logger = await LogOneLine(name, "after the restart");
+    }
+
+    [Fact]
+    public async Task An_automation_log_message_with_a_bare_carriage_return_reads_back_as_one_item()
+    {
+        using var logger = await LogOneLine(TempLogName("cr"), "first\rsecond");
+
+        Assert.Single(await logger.GetFullLogHistory());
     }
 }
 

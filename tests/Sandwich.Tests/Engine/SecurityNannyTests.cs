@@ -1,6 +1,9 @@
+using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Nannies;
+using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.DTO.System;
+using MITEVEX.WebService.Models;
 using Sandwich.Tests.Automations;
 using Xunit;
 
@@ -18,5 +21,16 @@ public class SecurityNannyTests
         Assert.False(nanny.Snapshot.IsPasswordRequired.Metric);
         Assert.Equal(NannyStatusLevel.Warning, nanny.Snapshot.IsPasswordRequired.Status);
         Assert.Null(nanny.Snapshot.PasswordLastChanged.Metric);
+    }
+
+    [Fact]
+    public async Task An_exchange_whose_stability_last_changed_long_ago_still_reaches_the_stability_snapshot()
+    {
+        var nanny = TestEngine.Services.GetRequiredService<StabilityNanny>();
+        // A new BobInfoDTO is stable, with no stability change yet (MinValue): far past the 90 minutes kept.
+        await (Task)typeof(StabilityNanny).GetMethod("OnBobInfoReceived", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(nanny, new object[] { new BobInfoDTO { ExchangeName = ExchangeName.Paradex } });
+
+        Assert.True(await TestEngine.WaitUntil(() => nanny.Snapshot.LatestInfoPerExchange.ContainsKey(ExchangeName.Paradex)));
     }
 }
