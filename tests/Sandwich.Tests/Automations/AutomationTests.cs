@@ -148,5 +148,44 @@ public class AutomationTests
 
         Assert.Single(await logger.GetFullLogHistory());
     }
+
+    private class FragmentedClient : System.Net.WebSockets.WebSocket
+    {
+        private readonly Queue<string> _fragments = new(["abc", "def"]);
+        public override System.Net.WebSockets.WebSocketCloseStatus? CloseStatus => null;
+        public override string CloseStatusDescription => null;
+        public override System.Net.WebSockets.WebSocketState State => _fragments.Count > 0 ? System.Net.WebSockets.WebSocketState.Open : System.Net.WebSockets.WebSocketState.Closed;
+        public override string SubProtocol => null;
+        public override void Abort() { }
+        public override Task CloseAsync(System.Net.WebSockets.WebSocketCloseStatus s, string d, CancellationToken t) => Task.CompletedTask;
+        public override Task CloseOutputAsync(System.Net.WebSockets.WebSocketCloseStatus s, string d, CancellationToken t) => Task.CompletedTask;
+        public override void Dispose() { }
+        public override Task SendAsync(ArraySegment<byte> b, System.Net.WebSockets.WebSocketMessageType m, bool end, CancellationToken t) => Task.CompletedTask;
+        public override Task<System.Net.WebSockets.WebSocketReceiveResult> ReceiveAsync(ArraySegment<byte> buffer, CancellationToken t)
+        {
+            var bytes = System.Text.Encoding.UTF8.GetBytes(_fragments.Dequeue());
+            Array.Copy(bytes, 0, buffer.Array, buffer.Offset, bytes.Length);
+            return Task.FromResult(new System.Net.WebSockets.WebSocketReceiveResult(bytes.Length, System.Net.WebSockets.WebSocketMessageType.Text, _fragments.Count == 0));
+        }
+    }
+
+    private class ListeningSocket(System.Net.WebSockets.WebSocket client, MITEVEX.Engine.ServicePackages.BaseServicesPackage services)
+        : MITEVEX.Engine.NewDelhi.EngineSideModels.EngineSideSocketBase(client, false, services, null)
+    {
+        public readonly TaskCompletionSource<string> Received = new();
+        protected override Task OnSocketMessage(string message) { Received.TrySetResult(message); return Task.CompletedTask; }
+    }
+
+    [Fact]
+    public async Task An_engine_side_socket_reads_a_message_sent_in_short_fragments_whole()
+    {
+        var logger = new TestLogger();
+        using var socket = new ListeningSocket(new FragmentedClient(), new(logger, null, new MITEVEX.Utilities.Buffers.BufferManager(logger)));
+
+        await socket.StartListening();
+
+        Assert.Same(socket.Received.Task, await Task.WhenAny(socket.Received.Task, Task.Delay(5000)));
+        Assert.Equal("abcdef", socket.Received.Task.Result);
+    }
 }
 

@@ -85,4 +85,17 @@ public class CoreUtilitiesTests
     {
         Assert.Equal(0.5m, SWSerializer.Deserialize<Message>("{\"Price\":\"0,5\"}").Price);
     }
+
+    public class Fill
+    {
+        public int Trades { get; set; }
+    }
+
+    [Fact]
+    public void Typed_reflection_helper_copies_int_properties_too()
+    {
+        var copy = new Fill();
+        MITEVEX.Engine.Utilities.Reflection.TypedReflectionHelper2<Fill>.Instance.TransferAllProperties(new Fill { Trades = 7 }, copy);
+        Assert.Equal(7, copy.Trades);
+    }
 }
