@@ -1,7 +1,10 @@
 using System.Diagnostics;
+using System.Reflection;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
+using MITEVEX.Models.DTO.Private;
 using MITEVEX.WebService.Models;
+using Sandwich.Tests.Automations;
 using Sandwich.Tests.Utilities;
 using Xunit;
 
@@ -19,6 +22,13 @@ public class RateLimitTests
     {
         protected override Task<List<RateLimitTopicAndWeight>> GetRateLimitTopicsAndWeights(QueryParameters qp)
             => Task.FromResult(new List<RateLimitTopicAndWeight> { new() { Topic = qp.EndPoint, Weight = 1 } });
+    }
+
+    /// <summary>Every query takes one token of a topic that all keys share.</summary>
+    private class SharedTopicSyncContext() : SyncContext(ExchangeName.Bybit, new TestLogger(), null)
+    {
+        protected override Task<List<RateLimitTopicAndWeight>> GetRateLimitTopicsAndWeights(QueryParameters qp)
+            => Task.FromResult(new List<RateLimitTopicAndWeight> { new() { Topic = "shared", Weight = 1, Shared = true } });
     }
 
     private static readonly ApiKey Key = new() { UniqueId = "key" };
@@ -91,5 +101,32 @@ public class RateLimitTests
         await context.WaitIfNecessaryAndConsumeRateLimits(Key, "req", Order).WaitAsync(TimeSpan.FromSeconds(5));
 
         Assert.True(DateTime.UtcNow >= nextBoundary);
+    }
+
+    [Fact]
+    public async Task A_private_topic_registered_after_its_key_reports_the_model_made_for_that_key()
+    {
+        using var context = new EndPointSyncContext();
+        var changed = new List<RateLimitSnapshotDTO>();
+        EventHandler<List<RateLimitSnapshotDTO>> collect = (_, snapshots) => { lock (changed) changed.AddRange(snapshots); };
+        typeof(SyncContext).GetEvent("OnRateLimitsChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.GetAddMethod(true)!.Invoke(context, [collect]);
+        await context.RegisterPrivateApiKeyUniqueIdForRateLimits("key");
+
+        await context.RegisterPrivateBasicRateLimitTopic(new BasicPrivateTopic { HttpRequestorId = "req", Topic = "/order", Limit = 10 });
+
+        Assert.True(await TestEngine.WaitUntil(() => { lock (changed) return changed.Count > 0; }, 5));
+        lock (changed) Assert.Equal(new[] { "key|req|/order" }, changed.Select(s => s?.RateLimitModelUniqueId));
+    }
+
+    [Fact]
+    public async Task A_rate_limit_exceeded_answer_on_a_shared_topic_marks_the_shared_model()
+    {
+        using var context = new SharedTopicSyncContext();
+        // As the requestors build a shared topic: one model under an empty key.
+        await context.CreateBasicRateLimitModel("", "req", "shared", true, 10, 1m);
+
+        context.RateLimitsExceeded("key", "req", Order);
+
+        Assert.True(await TestEngine.WaitUntil(() => context.GetRateLimitSnapshot("|req|shared").Result.Available == 0, 5));
     }
 }

@@ -2,6 +2,7 @@ using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.SimExchange;
+using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.RiskManagement;
 using MITEVEX.Models.DTO.Private;
 using MITEVEX.Models.EngineModels;
@@ -104,6 +105,36 @@ public class RiskManagerTests
                 var usdt = Exposure(SWDataType.Positions, "USDT");
                 Assert.InRange(usdt.Effective_Exposure, entryPrice / 2, 2 * entryPrice);
                 Assert.Equal(usdt.Effective_Exposure, usdt.Effective_Exposure_UC);
+            }
+            finally
+            {
+                funnel.SubscribeToExposures(SWSubscribeType.UnSubscribe, Collect);
+            }
+        }, isBuy: false);
+    }
+
+    [Fact]
+    public Task A_balance_set_to_zero_is_taken_off_the_exposures()
+    {
+        var deleted = new List<SWExposureDTO>();
+        Task Collect(SWExposureNotification n)
+        {
+            lock (deleted) deleted.AddRange(n.Deleted);
+            return Task.CompletedTask;
+        }
+        var funnel = TestEngine.Services.GetRequiredService<SWFunnel>();
+        funnel.SubscribeToExposures(SWSubscribeType.Subscribe, Collect);
+        return Account(async swExchange =>
+        {
+            try
+            {
+                // As reconciliation does for a coin the exchange no longer lists.
+                var wallet = ((List<SWBalance>)VenueTestHelpers.Invoke(swExchange, "GetBalancesInternal")).Single(b => b.BaseCurrency == "USDT");
+                wallet.SetToZero();
+                await VenueTestHelpers.Call(swExchange, "NotifyBalancesChanged");
+
+                Assert.Equal(0m, wallet.BaseCurrency_WalletBalance);
+                Assert.True(await TestEngine.WaitUntil(() => { lock (deleted) return deleted.Any(e => e.ApiKeyUniqueId == swExchange.SWExchangeInfo.KeyDTO.UniqueId && e.DataType == SWDataType.Balances && e.Coin == "USDT"); }));
             }
             finally
             {
