@@ -1,6 +1,4 @@
-using System.Net;
 using System.Net.Http;
-using System.Text;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Credentials;
@@ -84,19 +82,6 @@ public class LighterTests
         Assert.Equal(3100m, order.AveragePrice);
     }
 
-    /// <summary>Answers /api/v1/fundings with the hourly entries at or before end_timestamp, and with nothing after five calls.</summary>
-    private class Fundings(params long[] timestamps) : HttpMessageHandler
-    {
-        private int _calls;
-
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-        {
-            var end = long.Parse(System.Text.RegularExpressions.Regex.Match(request.RequestUri.Query, "end_timestamp=(-?[0-9]+)").Groups[1].Value);
-            var page = ++_calls > 5 ? [] : timestamps.Where(x => x <= end).Select(x => $$"""{"timestamp":{{x}},"rate":0.01,"direction":"long"}""");
-            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent($$"""{"code":200,"fundings":[{{string.Join(",", page)}}]}""", Encoding.UTF8, "application/json") });
-        }
-    }
-
     [Fact]
     public async Task Funding_history_whose_oldest_entry_is_after_the_start_is_read_once()
     {
@@ -106,7 +91,15 @@ public class LighterTests
         var syncContext = VenueTestHelpers.Create<SyncContext>("MITEVEX.Engine.Exchanges.Lighter.LighterSyncContext", ExchangeName.Lighter, logger, null);
         var requestor = VenueTestHelpers.Create<HttpRequestorBase>("MITEVEX.Engine.Exchanges.Lighter.LighterExplorerHttpRequestor", key, syncContext, null, services);
         var provider = new LighterMarketDataProvider(requestor, services, null, null);
-        VenueTestHelpers.SetField(VenueTestHelpers.Field<HttpRequestorBase>(provider, "_mainNetRequestor"), "_httpClient", new HttpClient(new Fundings(7200, 10800)));
+        // Hourly fundings at or before end_timestamp, and none after five calls.
+        var calls = 0;
+        var fundings = new VenueTestHelpers.Answers(r =>
+        {
+            var end = long.Parse(System.Text.RegularExpressions.Regex.Match(r.RequestUri.Query, "end_timestamp=(-?[0-9]+)").Groups[1].Value);
+            var page = ++calls > 5 ? [] : new[] { 7200L, 10800L }.Where(x => x <= end).Select(x => $$"""{"timestamp":{{x}},"rate":0.01,"direction":"long"}""");
+            return $$"""{"code":200,"fundings":[{{string.Join(",", page)}}]}""";
+        });
+        VenueTestHelpers.SetField(VenueTestHelpers.Field<HttpRequestorBase>(provider, "_mainNetRequestor"), "_httpClient", new HttpClient(fundings));
 
         var rates = await (Task<List<LighterHistoricalFundingRate>>)VenueTestHelpers.Invoke(provider, "GetHistoricalFundingRates", 0, 3600L, 10800L);
 

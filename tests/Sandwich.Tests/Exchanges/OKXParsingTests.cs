@@ -1,7 +1,5 @@
-using System.Net;
 using System.Net.Http;
 using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
 using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
@@ -92,19 +90,7 @@ public class OKXParsingTests
         Assert.Equal(("452197707845865472", 0.001m, 31527.1m, true), (fill.OrderId, fill.FilledQuantity, fill.Price, fill.IsMaker));
     }
 
-    /// <summary>Answers each request as OKX would, from the test's function, and keeps the bodies sent.</summary>
-    private class Answers(Func<HttpRequestMessage, string> answer) : HttpMessageHandler
-    {
-        public List<string> Bodies { get; } = new();
-
-        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-        {
-            if (request.Content != null) Bodies.Add(await request.Content.ReadAsStringAsync());
-            return new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(answer(request), Encoding.UTF8, "application/json") };
-        }
-    }
-
-    private static OKXHttpRequestor Requestor(TestLogger logger, MITEVEX.Engine.ServicePackages.ExchangeServicePackage services, ApiKey key, Answers answers)
+    private static OKXHttpRequestor Requestor(TestLogger logger, MITEVEX.Engine.ServicePackages.ExchangeServicePackage services, ApiKey key, VenueTestHelpers.Answers answers)
     {
         var requestor = new OKXHttpRequestor(key, new OKXSyncContext(ExchangeName.OKX, logger, null), null, false, services);
         VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(answers));
@@ -118,7 +104,7 @@ public class OKXParsingTests
         var services = Services(logger);
         // 450 eight-hourly fundings; like OKX, a page is the 400 newest fundings older than "after", newest first.
         var times = Enumerable.Range(0, 450).Select(i => 1704067200000L + 28800000L * i).Reverse().ToList();
-        var answers = new Answers(r =>
+        var answers = new VenueTestHelpers.Answers(r =>
         {
             var after = long.Parse(Regex.Match(r.RequestUri.Query, "after=([0-9]+)").Groups[1].Value);
             var page = times.Where(t => t < after).Take(400).Select(t => $$"""{"fundingRate":"0.0001","fundingTime":"{{t}}","instId":"BTC-USDT-SWAP","instType":"SWAP","method":"current_period","realizedRate":"0.0001"}""");
@@ -138,7 +124,7 @@ public class OKXParsingTests
         var services = Services(logger);
         var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         // OKX system status: websocket maintenance going on now, then maintenance of another service (1 = classic account).
-        var answers = new Answers(_ => $$"""
+        var answers = new VenueTestHelpers.Answers(_ => $$"""
             {"code":"0","msg":"","data":[
             {"begin":"{{now - 3600000}}","end":"{{now + 3600000}}","href":"","preOpenBegin":"","scheDesc":"","serviceType":"0","state":"ongoing","maintType":"1","env":"1","system":"unified","title":"WebSocket maintenance"},
             {"begin":"{{now - 3600000}}","end":"{{now + 3600000}}","href":"","preOpenBegin":"","scheDesc":"","serviceType":"1","state":"ongoing","maintType":"1","env":"1","system":"classic","title":"Classic account maintenance"}]}
@@ -155,7 +141,7 @@ public class OKXParsingTests
     {
         var logger = Logger();
         var services = Services(logger);
-        var answers = new Answers(_ => """{"code":"0","msg":"","data":[{"clOrdId":"","ordId":"452197707845865472","reqId":"","sCode":"0","sMsg":""}]}""");
+        var answers = new VenueTestHelpers.Answers(_ => """{"code":"0","msg":"","data":[{"clOrdId":"","ordId":"452197707845865472","reqId":"","sCode":"0","sMsg":""}]}""");
         var requestor = Requestor(logger, services, new ApiKey { ExchangeName = ExchangeName.OKX, Site = ExchangeSite.Live, Id = "key", Secret = "secret", ThirdEntry = "passphrase" }, answers);
         using var bob = new OKXBob(1, new OKXMarketDataProvider(requestor, services, null, null), services);
         await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTC-USDT", SymbolExchange = "BTC-USDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Unified, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });

@@ -1,4 +1,7 @@
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.ServicePackages;
@@ -14,6 +17,18 @@ namespace Sandwich.Tests.Exchanges;
 /// </summary>
 internal static class VenueTestHelpers
 {
+    /// <summary>Answers each request from the test's function, as the venue would, and keeps the bodies sent.</summary>
+    public class Answers(Func<HttpRequestMessage, string> answer) : HttpMessageHandler
+    {
+        public List<string> Bodies { get; } = new();
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            if (request.Content != null) Bodies.Add(await request.Content.ReadAsStringAsync());
+            return new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(answer(request), Encoding.UTF8, "application/json") };
+        }
+    }
+
     /// <summary>
     /// Order values are kept in the user currency, set here to the venue's quote currency so that
     /// no conversion needs another venue.
