@@ -978,7 +978,7 @@ namespace Sandwich.PortfolioManager.Forms
             // first value, or one following a null, uses the spread colour.
             if (_last != null && last != null)
             {
-                bool up = (decimal?)_last < last;
+                bool up = _last < last;
                 arrow = up ? "↑ " : "↓ ";
                 _lastTextColor = up ? Ats.TextBuyColor : Ats.TextSellColor;
             }
@@ -1443,7 +1443,7 @@ namespace Sandwich.PortfolioManager.Forms
                     // In dual view the buy side reads right to left, so its bar grows from the
                     // right edge. Width 100 with ratio 0.3 gives a bar from x + 70 that is 30
                     // wide. Elsewhere the bar grows from the left edge.
-                    r = new Rectangle(rectangle.X + (int)(((decimal)1 - cell.DepthRatio.Value) * rectangle.Width), rectangle.Y, (int)(cell.DepthRatio.Value * rectangle.Width), rectangle.Height);
+                    r = new Rectangle(rectangle.X + (int)((1 - cell.DepthRatio.Value) * rectangle.Width), rectangle.Y, (int)(cell.DepthRatio.Value * rectangle.Width), rectangle.Height);
                 }
                 else
                     r = new Rectangle(rectangle.X, rectangle.Y, (int)(cell.DepthRatio.Value * rectangle.Width), rectangle.Height);
@@ -1534,7 +1534,7 @@ namespace Sandwich.PortfolioManager.Forms
                                 var first = textStr.Substring(0, firstLeadingDigit);
                                 var second = textStr.Substring(firstLeadingDigit, textStr.Length - firstLeadingDigit);
                                 var blend = 1;
-                                var blendColor = Color.FromArgb((color.R + ((int)bgColor.R * blend)) / (blend + 1), (color.G + ((int)bgColor.G * blend)) / (blend + 1), (color.B + ((int)bgColor.B * blend)) / (blend + 1));
+                                var blendColor = Color.FromArgb((color.R + (bgColor.R * blend)) / (blend + 1), (color.G + (bgColor.G * blend)) / (blend + 1), (color.B + (bgColor.B * blend)) / (blend + 1));
                                 var firstSize = TextRenderer.MeasureText(graphics, first, Ats.Font, new Size(1000, 1000), TextFormatFlags.NoPadding);
                                 var secondSize = TextRenderer.MeasureText(graphics, second, Ats.Font, new Size(1000, 1000), TextFormatFlags.NoPadding);
                                 if (firstSize != Size.Empty)
@@ -1574,7 +1574,7 @@ namespace Sandwich.PortfolioManager.Forms
                             var blend = 3;
                             // Blend 3 mixes one part text colour with three parts background, so
                             // the dimmed digits come out at a quarter strength.
-                            var blendColor = Color.FromArgb((color.R + ((int)bgColor.R * blend)) / (blend + 1), (color.G + ((int)bgColor.G * blend)) / (blend + 1), (color.B + ((int)bgColor.B * blend)) / (blend + 1));
+                            var blendColor = Color.FromArgb((color.R + (bgColor.R * blend)) / (blend + 1), (color.G + (bgColor.G * blend)) / (blend + 1), (color.B + (bgColor.B * blend)) / (blend + 1));
 
                             firstSize = TextRenderer.MeasureText(graphics, first, Ats.Font, new Size(1000, 1000), TextFormatFlags.NoPadding);
                             secondSize = TextRenderer.MeasureText(graphics, second, Ats.Font, new Size(1000, 1000), TextFormatFlags.NoPadding);
@@ -1851,11 +1851,11 @@ namespace Sandwich.PortfolioManager.Forms
                 var col = btnViewSingle.BackColor;
                 // The pressed colour is the hover colour lightened by 15 on dark buttons and
                 // darkened by 15 on light ones.
-                var adj = (((int)col.R + (int)col.G + (int)col.B) / 3) < 125 ? 15 : -15;
+                var adj = ((col.R + col.G + col.B) / 3) < 125 ? 15 : -15;
                 col = Ats.ViewMouseOverColor;
-                col = Color.FromArgb(Math.Min(255, (int)col.R + adj),
-                    Math.Min(255, (int)col.G + adj),
-                    Math.Min(255, (int)col.B + adj));
+                col = Color.FromArgb(Math.Min(255, col.R + adj),
+                    Math.Min(255, col.G + adj),
+                    Math.Min(255, col.B + adj));
                 btnViewSingle.FlatAppearance.MouseDownBackColor = col;
                 btnViewDual.FlatAppearance.MouseDownBackColor = col;
                 btnShade.FlatAppearance.MouseDownBackColor = col;
