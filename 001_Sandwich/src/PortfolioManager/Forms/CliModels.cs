@@ -112,7 +112,7 @@ public record CliOrder : DisplayOrder, IComparable<CliOrder>
         List<CliOrder> list = new List<CliOrder>();
         foreach (var order in orders)
         {
-            list.Add(new CliOrder((SWOrderDTO)order));
+            list.Add(new CliOrder(order));
         }
         return list;
     }
@@ -356,7 +356,7 @@ public record CliBalance:DisplayBalance,  IComparable<CliBalance>
         List<CliBalance> cliBalances = new List<CliBalance>();
         foreach (var balance in balances)
         {
-            cliBalances.Add(new CliBalance((SWBalanceDTO)balance));
+            cliBalances.Add(new CliBalance(balance));
         }
         return cliBalances;
     }

@@ -165,7 +165,7 @@ public record DisplayOrder : SWOrderDTO, IAggregator<DisplayOrder>, IDisplayObje
     public DisplayOrder(SWOrderDTO swOrder)
     {
         // A null order leaves every field at its default.
-        if (swOrder != (SWOrderDTO)null)
+        if (swOrder != null)
             Update(swOrder);
     }
 

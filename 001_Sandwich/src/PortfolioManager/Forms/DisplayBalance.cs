@@ -112,7 +112,7 @@ public record DisplayBalance : SWBalanceDTO, IDisplayObject<SWBalanceDTO>, IAggr
         // The timestamp is local time and is set even when no field changes.
         UpdateDateTime = DateTime.Now;
 
-        SWModelsDTOPrivateExtensions.Update((SWBalanceDTO)this, s);
+        SWModelsDTOPrivateExtensions.Update(this, s);
 
         // These two are assigned here besides the generated update.
         if (CurrencyConversions != s.CurrencyConversions)

@@ -320,23 +320,23 @@ namespace Sandwich.PortfolioManager.Forms
             {
                 case nameof(DisplayExposure.EE_FromWalletBalance):
                     if (values.Select(x => x.Underlying).Distinct().Count() == 1)
-                        return (object)values.Sum(x => x.EE_FromWalletBalance);
+                        return values.Sum(x => x.EE_FromWalletBalance);
                     break;
                 case nameof(DisplayExposure.EE_FromUPnL):
                     if (values.Select(x => x.Underlying).Distinct().Count() == 1)
-                        return (object)values.Sum(x => x.EE_FromUPnL);
+                        return values.Sum(x => x.EE_FromUPnL);
                     break;
                 case nameof(DisplayExposure.EE_FromNAV):
                     if (values.Select(x => x.Underlying).Distinct().Count() == 1)
-                        return (object)values.Sum(x => x.EE_FromNAV);
+                        return values.Sum(x => x.EE_FromNAV);
                     break;
                 case nameof(DisplayExposure.EE_FromPositions):
                     if (values.Select(x => x.Underlying).Distinct().Count() == 1)
-                        return (object)values.Sum(x => x.EE_FromPositions);
+                        return values.Sum(x => x.EE_FromPositions);
                     break;
                 case nameof(DisplayExposure.Effective_Exposure):
                     if (values.Select(x => x.Underlying).Distinct().Count() == 1)
-                        return (object)values.Sum(x => x.Effective_Exposure);
+                        return values.Sum(x => x.Effective_Exposure);
                     break;
                 // User-currency amounts and Perc_EE are always summed, whatever the Underlying,
                 // and a missing value counts as 0. An empty list gives 0.

@@ -329,7 +329,7 @@ namespace Sandwich.PortfolioManager.Forms
             foreach (var item in data)
             {
                 var key = result.Keys.ToList().SingleOrDefault(x => x.UniqueId == item.ApiKeyUniqueId);
-                result[key].Add((MITEVEX.Models.DTO.Private.SWOrderDTO)item);
+                result[key].Add(item);
             }
 
             return result;

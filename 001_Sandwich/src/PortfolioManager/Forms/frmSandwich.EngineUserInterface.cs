@@ -279,7 +279,7 @@ namespace Sandwich.PortfolioManager.Forms
                 dgvs.Add(dgv);
             foreach (Control childControl in control.Controls)
             {
-                Control c = childControl as Control;
+                Control c = childControl;
                 if (c != null)
                     dgvs.AddRange(GetDGVs(c));
             }

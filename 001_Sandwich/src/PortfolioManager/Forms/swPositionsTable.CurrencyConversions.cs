@@ -22,9 +22,9 @@ namespace Sandwich.PortfolioManager.Forms
                     mappings.TryAdd(c.DataPropertyName, c.HeaderText);
 
                 var s1 = "";
-                foreach (var p in ((CCUserRecord)row.Row).CurrencyConversions.Keys)
+                foreach (var p in row.Row.CurrencyConversions.Keys)
                 {
-                    if (((CCUserRecord)row.Row).CurrencyConversions.TryGetValue(p, out var cc))
+                    if (row.Row.CurrencyConversions.TryGetValue(p, out var cc))
                     {
                         // Conversions on properties that no grid column shows are left out of the
                         // text.

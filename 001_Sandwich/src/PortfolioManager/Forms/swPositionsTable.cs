@@ -394,7 +394,7 @@ namespace Sandwich.PortfolioManager.Forms
                 dropDownShowDialog.Click += MiCloseDialog_Click;
 
 #pragma warning disable CS8604 // Possible null reference argument.
-                ((ToolStripDropDownItem)closeItem).DropDownItems.Add(dropDownShowDialog);
+                closeItem.DropDownItems.Add(dropDownShowDialog);
 
                 // Add appended the order ticket item, so Count - 1 is its index. Registering it
                 // here ties its visibility to DisplayAdvancedOptions.
