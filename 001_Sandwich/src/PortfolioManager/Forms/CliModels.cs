@@ -336,7 +336,7 @@ public record CliAccount : ApiKeyDTO, IComparable<CliAccount>
         var result = Exchange.ToString().CompareTo(other.Exchange.ToString());
         if (result != 0) return result;
 
-        return result = Name.CompareTo(other.Name);
+        return Name.CompareTo(other.Name);
     }
 }
 
@@ -493,7 +493,7 @@ public record CliBalance:DisplayBalance,  IComparable<CliBalance>
         result = AssetKind.CompareTo(other.AssetKind);
         if (result != 0) return result;
 
-        return result = Coin.CompareTo(other.Coin);
+        return Coin.CompareTo(other.Coin);
     }
 }
 
@@ -567,7 +567,7 @@ public record CliInstrument : AccountInstrumentDTO, IComparable<CliInstrument>
         result = InstrumentKind.CompareTo(other.InstrumentKind);
         if (result != 0) return result;
 
-        return result = SymbolSW.CompareTo(other.SymbolSW);
+        return SymbolSW.CompareTo(other.SymbolSW);
     }   
 
 }

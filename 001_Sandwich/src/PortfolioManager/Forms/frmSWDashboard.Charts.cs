@@ -271,9 +271,7 @@ namespace Sandwich.PortfolioManager.Forms
             }
 
             // Largest first, so the chart's slices and the dictionary order match.
-            var sortedexchangeToBalance = exchangeToBalance.OrderByDescending(x => x.Value).ToDictionary(x => x.Key, x => x.Value);
-
-            return sortedexchangeToBalance;
+            return exchangeToBalance.OrderByDescending(x => x.Value).ToDictionary(x => x.Key, x => x.Value);
         }
         private Dictionary<string, decimal?> GetBalancesByCoin()
         {

@@ -910,8 +910,7 @@ namespace Sandwich.PortfolioManager.Forms
 			var componentDefaults = _dockingFormDefaults.SingleOrDefault(x => x.FormType.ToString() == persistString);
 			if (componentDefaults != null)
 			{
-				DockContent dockContent = CreateDockingForm(componentDefaults.FormType);
-				return dockContent;
+				return CreateDockingForm(componentDefaults.FormType);
 			}
 
 			return null;

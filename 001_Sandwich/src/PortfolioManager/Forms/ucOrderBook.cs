@@ -636,7 +636,6 @@ namespace Sandwich.PortfolioManager.Forms
             }
             catch (Exception ex)
             {
-                var m = ex.Message;
                 return new List<OrderBookEntry>();
             }
         }
