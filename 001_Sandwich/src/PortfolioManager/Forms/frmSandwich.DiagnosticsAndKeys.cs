@@ -578,14 +578,14 @@ namespace Sandwich.PortfolioManager.Forms
             if (currentContent.DockState == DockState.Float)
                 return;
 
-            var abc = dockPanel1.Documents.ToArray();
+            var documents = dockPanel1.Documents.ToArray();
 
-            if (abc.Length == 0)
+            if (documents.Length == 0)
                 return;
 
             // -1 when there is no active document or it is not among the documents; cycling is
             // then skipped.
-            var indexOfActive = Array.IndexOf(abc, dockPanel1.ActiveDocument);
+            var indexOfActive = Array.IndexOf(documents, dockPanel1.ActiveDocument);
 
             if (indexOfActive == -1)
                 return;
@@ -594,10 +594,10 @@ namespace Sandwich.PortfolioManager.Forms
             // the left operand. With 3 documents, backwards from 0 gives (0-1+3)%3 = 2, and
             // forwards from 2 gives 3%3 = 0.
             var nextIndex = backwards
-                ? (indexOfActive - 1 + abc.Length) % abc.Length
-                : (indexOfActive + 1) % abc.Length;
+                ? (indexOfActive - 1 + documents.Length) % documents.Length
+                : (indexOfActive + 1) % documents.Length;
 
-            abc[nextIndex].DockHandler.Activate();
+            documents[nextIndex].DockHandler.Activate();
         }
 
         #endregion

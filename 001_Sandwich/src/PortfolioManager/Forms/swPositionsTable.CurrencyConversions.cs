@@ -21,7 +21,7 @@ namespace Sandwich.PortfolioManager.Forms
                 foreach (DataGridViewColumn c in _dgv.Columns)
                     mappings.TryAdd(c.DataPropertyName, c.HeaderText);
 
-                var s1 = "";
+                var conversionsText = "";
                 foreach (var p in row.Row.CurrencyConversions.Keys)
                 {
                     if (row.Row.CurrencyConversions.TryGetValue(p, out var cc))
@@ -29,12 +29,12 @@ namespace Sandwich.PortfolioManager.Forms
                         // Conversions on properties that no grid column shows are left out of the
                         // text.
                         if(mappings.TryGetValue(p, out string col))
-                            s1 += $"For column '{col}' converted {cc.ToDisplayString()}{Environment.NewLine}{Environment.NewLine}";
+                            conversionsText += $"For column '{col}' converted {cc.ToDisplayString()}{Environment.NewLine}{Environment.NewLine}";
                     }
                 }
 
                 using var f = new frmJsonDetail(900);
-                f.Json = s1;
+                f.Json = conversionsText;
                 f.Text = "Detail on the Currency Conversions in this row";
                 f.ShowDialog();
 
