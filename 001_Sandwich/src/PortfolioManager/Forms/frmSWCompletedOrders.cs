@@ -142,7 +142,7 @@ namespace Sandwich.PortfolioManager.Forms
             Dictionary<string, FilterBy> filters = swFilterCollectionPanel1.GetFilters();
             // The key must match the one SetFormLayout looks for. Dictionary.Add throws if
             // GetFilters already returned an entry under this key.
-            filters.Add("OrderSourceFilter", swCompletedOrdersMainCompletedOrdersTable.OrderSourceFilter);
+            filters.Add(swOrdersTable.OrderSourceFilterKey, swCompletedOrdersMainCompletedOrdersTable.OrderSourceFilter);
             layout.FormLayoutConfigs.Add(new DataGridViewSettings()
             {
                 DataGridName = swCompletedOrdersMainCompletedOrdersTable.Name,
@@ -183,11 +183,11 @@ namespace Sandwich.PortfolioManager.Forms
                                 if (dataGridViewSetting.Filters != null)
                                 {
                                     swFilterCollectionPanel1.SetFilters(dataGridViewSetting.Filters);
-                                    if (dataGridViewSetting.Filters.Any(x => x.Key == "OrderSourceFilter"))
+                                    if (dataGridViewSetting.Filters.Any(x => x.Key == swOrdersTable.OrderSourceFilterKey))
                                     {
                                         // Only the operator is copied, so the table keeps its own
                                         // filter object with its own column and value.
-                                        swCompletedOrdersMainCompletedOrdersTable.OrderSourceFilter.FilterOperator = dataGridViewSetting.Filters.Single(x => x.Key == "OrderSourceFilter").Value.FilterOperator;
+                                        swCompletedOrdersMainCompletedOrdersTable.OrderSourceFilter.FilterOperator = dataGridViewSetting.Filters.Single(x => x.Key == swOrdersTable.OrderSourceFilterKey).Value.FilterOperator;
                                         if (swCompletedOrdersMainCompletedOrdersTable.OrderSourceFilter.FilterOperator == FilterOperator.NoFilter)
                                         {
                                             swCBShowAlgoOrders.Checked = true;

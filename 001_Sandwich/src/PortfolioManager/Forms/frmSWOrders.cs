@@ -467,7 +467,7 @@ namespace Sandwich.PortfolioManager.Forms
             var filters = swFilterCollectionPanel1.GetFilters();
             // Stored under a fixed key that SetFormLayout reads back. Add throws if GetFilters
             // already returned that key.
-            filters.Add("OrderSourceFilter", swOrdersMainOrdersTable.OrderSourceFilter);
+            filters.Add(swOrdersTable.OrderSourceFilterKey, swOrdersMainOrdersTable.OrderSourceFilter);
 
             layout.FormLayoutConfigs.Add(
                 new DataGridViewSettings
@@ -508,11 +508,11 @@ namespace Sandwich.PortfolioManager.Forms
                             if (dataGridViewSetting.Filters != null)
                             {
                                 swFilterCollectionPanel1.SetFilters(dataGridViewSetting.Filters);
-                                if (dataGridViewSetting.Filters.Any(x => x.Key == "OrderSourceFilter"))
+                                if (dataGridViewSetting.Filters.Any(x => x.Key == swOrdersTable.OrderSourceFilterKey))
                                 {
                                     // Only the operator is copied onto the table's existing filter
                                     // object.
-                                    swOrdersMainOrdersTable.OrderSourceFilter.FilterOperator = dataGridViewSetting.Filters.Single(x => x.Key == "OrderSourceFilter").Value.FilterOperator;
+                                    swOrdersMainOrdersTable.OrderSourceFilter.FilterOperator = dataGridViewSetting.Filters.Single(x => x.Key == swOrdersTable.OrderSourceFilterKey).Value.FilterOperator;
 
                                     if (swOrdersMainOrdersTable.OrderSourceFilter.FilterOperator == FilterOperator.NoFilter)
                                     {
