@@ -39,8 +39,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 
             lblAccount.Text = algoParams.ApiKeyDTO.AccountName;
             SetExchangeAccountImageAndText(algoParams.ApiKeyDTO.ExchangeName, algoParams.ApiKeyDTO.AccountName);
-            // Throws InvalidCastException if AccountInstrument is not an SWInstrumentDTO.
-            SetInstrumentImageAndText(((SWInstrumentDTO)algoParams.AccountInstrument).BaseCurrency, ((SWInstrumentDTO)algoParams.AccountInstrument).SymbolExchange);
+            SetInstrumentImageAndText(algoParams.AccountInstrument.BaseCurrency, algoParams.AccountInstrument.SymbolExchange);
             lblSide.Text = algoParams.OrderSide.ToString();
             lblSide.ForeColor = color;
 

@@ -796,7 +796,7 @@ namespace Sandwich.PortfolioManager.Forms.Automation
                     {
                         e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                         var color = worker.GetStatusColor();
-                        if ((col as DataGridViewBand).Index == e.ColumnIndex)
+                        if (col.Index == e.ColumnIndex)
                         {
                             try
                             {

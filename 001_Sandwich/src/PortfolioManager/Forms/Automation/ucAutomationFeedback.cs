@@ -107,11 +107,11 @@ namespace Sandwich.PortfolioManager.Forms.Automation
             ucAutomationHeader1.AutomationDescription = worker_Display.Worker.AutomationModel.Description;
 
             swLogFilters.Filters.Clear();
-            // Each display collection is read through the non-generic IEnumerable so it becomes a
-            // List<object>, the element type the grouped filter box takes.
-            List<object> cons = ((System.Collections.IEnumerable)worker_Display.ConditionDisplays).Cast<object>().ToList();
-            List<object> acts = ((System.Collections.IEnumerable)worker_Display.ActionDisplays).Cast<object>().ToList();
-            List<object> alts = ((System.Collections.IEnumerable)worker_Display.NotificationsDisplays).Cast<object>().ToList();
+            // Each display collection becomes a List<object>, the element type the grouped filter
+            // box takes.
+            List<object> cons = worker_Display.ConditionDisplays.Cast<object>().ToList();
+            List<object> acts = worker_Display.ActionDisplays.Cast<object>().ToList();
+            List<object> alts = worker_Display.NotificationsDisplays.Cast<object>().ToList();
 
 
             Dictionary<string, List<object>> groupedFilters = new Dictionary<string, List<object>>();

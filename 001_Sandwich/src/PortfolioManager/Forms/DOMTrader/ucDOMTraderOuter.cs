@@ -425,7 +425,7 @@ public class ucDOMTraderOuter : UserControl
     /// </summary>
     private void SetLockImage()
     {
-        var image = (ucdomTrader1.LockMidPrice ? Resources.Lock_White : Resources.Unlock_White) as Bitmap;
+        var image = ucdomTrader1.LockMidPrice ? Resources.Lock_White : Resources.Unlock_White;
 
         if (image == null)
         {

@@ -574,7 +574,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
 				{
 					// The index counts only SmartTWAP entries, while modValue uses the full count.
 					// Index 0 is always plotted.
-					bool pointIndexIsAlignedWithSkipValue = (decimal)index++ % modValue == decimal.Zero;
+					bool pointIndexIsAlignedWithSkipValue = index++ % modValue == decimal.Zero;
 					if (pointIndexIsAlignedWithSkipValue)
 					{
 						_algoFeedbackSnapshotsCurrentlyPlotted++;
