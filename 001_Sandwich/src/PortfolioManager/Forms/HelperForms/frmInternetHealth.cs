@@ -124,7 +124,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             {"api.upbit.com",       Color.FromArgb(0,53,151)},
         };
 
-        ILogger _logger = (ILogger)WinFormsServiceProvider.Logger;
+        ILogger _logger = WinFormsServiceProvider.Logger;
         LineChart _chart = new LineChart();
 
         public frmInternetHealth()
@@ -536,7 +536,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 // scale above they counted as 300.
                 List<object> dataSet = pingResult.Value.Select(x => (object)(x?.RoundTripTime)).ToList();
                 serie.data = dataSet.ToArray();
-                _chart.UpdateSeriesData(_chart.chart.Series.IndexOf(serie), (object[])serie.data);
+                _chart.UpdateSeriesData(_chart.chart.Series.IndexOf(serie), serie.data);
             }
 
             UpdateRangeSeries(pingReplies.Max(x => x.Value.Count));
@@ -546,7 +546,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
         {
             // Series 0 to 2 are the background bands; they are rebuilt only when the number of
             // samples changes.
-            if (((object[])_chart.chart.Series[0].data).Count() == count)
+            if (_chart.chart.Series[0].data.Count() == count)
             {
                 return;
             }
@@ -888,7 +888,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
                 {
                     lineColor = _endPointColors[health.EndPoint];
                 }
-                gfx.DrawLine(new Pen(lineColor, (float)lineHeight), new Point(lineBounds.X, lineBounds.Y), new Point(lineBounds.X + lineBounds.Width, lineBounds.Y));
+                gfx.DrawLine(new Pen(lineColor, lineHeight), new Point(lineBounds.X, lineBounds.Y), new Point(lineBounds.X + lineBounds.Width, lineBounds.Y));
 
                 // Stops the grid from drawing cell text over the swatch.
                 e.Handled = true;

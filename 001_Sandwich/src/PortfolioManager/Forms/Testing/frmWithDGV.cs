@@ -24,7 +24,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
             this._items = items;
             // The grid makes columns from public properties, and a string's only one is Length, so
             // strings are wrapped to show their text.
-            dataGridView1.DataSource = typeof(T) == typeof(string) ? (object)GetStringItemsForDisplay((object)_items as List<string>) : _items;
+            dataGridView1.DataSource = typeof(T) == typeof(string) ? GetStringItemsForDisplay((object)_items as List<string>) : _items;
         }
 
         private List<StringItem> GetStringItemsForDisplay(List<string> list)
@@ -89,7 +89,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
                     column.HeaderCell.SortGlyphDirection = _sortOrder;
 
                 // Binding the new list is what makes the grid show the new order.
-                this.dataGridView1.DataSource = typeof(T) == typeof(string) ? (object)GetStringItemsForDisplay((object)_items as List<string>) : _items;
+                this.dataGridView1.DataSource = typeof(T) == typeof(string) ? GetStringItemsForDisplay((object)_items as List<string>) : _items;
             }
             catch (Exception ex)
             {

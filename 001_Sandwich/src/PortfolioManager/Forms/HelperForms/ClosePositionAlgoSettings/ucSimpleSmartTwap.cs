@@ -75,7 +75,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
         {
             try
             {
-                var val = (int) e.Value;
+                var val = e.Value;
                 lblTotalTimespan.Text = GetTimeStringFromSpan(TimeSpan.FromMinutes(val));
                 ucSmartTWAPVisual1.TotalMinutes = val;
             }
@@ -100,7 +100,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
         {
             try
             {
-                var val = (decimal) e.Value / 100m;
+                var val = e.Value / 100m;
                 lblDeviation.Text = val.ToString("P0");
                 ucSmartTWAPVisual1.Deviation = val;
             }
@@ -149,7 +149,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
                 if (_params != null)
                 {
                     // The int cast truncates, so 90 seconds load as 1 minute.
-                    sldTotalTimespan.Value = (int) ((decimal) _params.TotalTimeSpanInSeconds / 60m);
+                    sldTotalTimespan.Value = (int) (_params.TotalTimeSpanInSeconds / 60m);
                     // Truncates as well, so a deviation of 0.055 loads as 5.
                     sldDeviation.Value = (int) (_params.Deviation * 100m);
                 }

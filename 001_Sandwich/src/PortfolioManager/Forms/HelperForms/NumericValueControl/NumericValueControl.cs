@@ -36,7 +36,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
         private Dictionary<string, MITEVEX.Models.EngineModels.CurrencyType> _currencyAndType { get; set; } = new Dictionary<string, MITEVEX.Models.EngineModels.CurrencyType>();
         private MITEVEX.Models.EngineModels.CurrencyType _currencyType;
         private MITEVEX.Models.EngineModels.NumericValueType _numericValueType;
-        private Font _textBoxFont = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+        private Font _textBoxFont = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
         private ThemeStyleOption _buttonStyleOption = ThemeStyleOption.StyleOptionTwo;
 
         #endregion
