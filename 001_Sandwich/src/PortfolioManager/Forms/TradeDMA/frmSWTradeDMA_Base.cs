@@ -2102,7 +2102,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         private void SetLockImage()
         {
             // Resources that are not bitmaps leave the current image in place.
-            Bitmap lockBmp = (ucDomTrader1.LockMidPrice ? Properties.Resources.Lock_White : Properties.Resources.Unlock_White) as Bitmap;
+            Bitmap lockBmp = ucDomTrader1.LockMidPrice ? Properties.Resources.Lock_White : Properties.Resources.Unlock_White;
             if (lockBmp == null)
                 return;
             btnLockMidPrice.Image = ThemeIcons.ChangeColor(lockBmp, ThemeIcons.GetColor(ThemeIconTypes.ButtonOption1Enabled));

@@ -690,7 +690,7 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
             textValue: "Trade",
             isVisible: true,
             textFontColourMethod: null,
-            name: "TradeSymbol") as Affix;
+            name: "TradeSymbol");
             tradeSymbolaffix.AllowUserToChangeVisibility = false;
             tradeSymbolaffix.CellMouseClickEvent += this.SymbolSWTradeAffix_CellMouseClickEvent;
 

@@ -225,7 +225,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
         // clipped.
         Rectangle tradeArea = new Rectangle(bounds.Left, _rowHeight, bounds.Width, bounds.Height - titleBar.Height);
         Rectangle titleBarPadded = new Rectangle(titleBar.Left + _titleTextPadding, titleBar.Top, titleBar.Width - 2 * _titleTextPadding, titleBar.Height);
-        int numRows = (int)Math.Round((decimal)tradeArea.Height / (decimal)_rowHeight);
+        int numRows = (int)Math.Round((decimal)tradeArea.Height / _rowHeight);
 
         graphics.FillRectangle(new SolidBrush(ThemeColors.OB_TitleBarColor), titleBar);
         Rectangle[] columns = GetColumnRectangles(titleBarPadded);

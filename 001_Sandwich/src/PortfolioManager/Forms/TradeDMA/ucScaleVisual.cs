@@ -200,7 +200,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
             var priceRange = _upperBound - _lowerBound;
             // With the default bounds 20000 to 30000 and 12 groups, each band spans 10000 / 12 ≈
             // 833.33.
-            decimal groupSize = priceRange / (decimal)_numberOfGroups;
+            decimal groupSize = priceRange / _numberOfGroups;
 
             _groupedOrders = Enumerable.Range(0, _numberOfGroups)
                                     .Select(groupIndex =>

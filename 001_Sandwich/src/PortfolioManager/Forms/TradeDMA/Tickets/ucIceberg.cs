@@ -116,7 +116,7 @@ public partial class ucIceberg : ucAlgoControlBase, IAlgoTrading
         ucIcebergVisual1.TotalOrderVolume = totalQuantity;
 
         //Make for a nicer UI..
-        var clipSize = totalQuantity / (decimal)sldNumOrders.Value;
+        var clipSize = totalQuantity / sldNumOrders.Value;
         // Each clip is total / N, so the hidden share is 100 * (1 - 1/N). For example, 4 clips
         // gives 75% hidden. A zero total is shown as fully hidden, because dividing by it would
         // throw.
@@ -194,7 +194,7 @@ public partial class ucIceberg : ucAlgoControlBase, IAlgoTrading
 
         // The slider's designer minimum is 2. For example, a total of 1000 over 4 clips gives 250
         // per clip.
-        pov.IndividualOrderQuantity = totalQty.Value / (decimal)sldNumOrders.Value;
+        pov.IndividualOrderQuantity = totalQty.Value / sldNumOrders.Value;
 
         if (ucPriceInput1.Price == null)
         {
@@ -311,7 +311,7 @@ public partial class ucIceberg : ucAlgoControlBase, IAlgoTrading
             return Task.CompletedTask;
 
         ucPriceInput1.Price = args.LimitPrice;
-        sldNumOrders.OverrideMaxToSetValue((int)args.NumberOfClips);
+        sldNumOrders.OverrideMaxToSetValue(args.NumberOfClips);
         cmbSizeRandomness.SelectedItem = GetRandomnessLevel(args.SizeVariability);
 
         _notesForCloneAndEdit = args.Notes;

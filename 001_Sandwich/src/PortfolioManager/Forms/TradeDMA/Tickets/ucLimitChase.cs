@@ -171,7 +171,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             {
                 // The slider counts hundredths of a percent, so 25 displays as "0.25%" and 500
                 // (the designer maximum) as "5%".
-                lblChaseDistance.Text = $"{Math.Round((decimal)sldChaseDistance.Value / 100m, 2)}%";
+                lblChaseDistance.Text = $"{Math.Round(sldChaseDistance.Value / 100m, 2)}%";
             }
             catch (Exception exception)
             {
@@ -430,7 +430,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             }
 
             // value is in basis points/100
-            controlSpecificParams.ChaseDistance = (decimal)sldChaseDistance.Value / 10000m;
+            controlSpecificParams.ChaseDistance = sldChaseDistance.Value / 10000m;
 
             controlSpecificParams.ReduceOnly = ReduceOnly;
 

@@ -518,7 +518,7 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             {
                 // Opens the time editor on the current slider value in seconds. The value returned
                 // is handled by UpdateInterval as minutes.
-                EditTimeLabelControl(lblInterval, (decimal)sldInterval.Value, UpdateInterval, true, true, true);
+                EditTimeLabelControl(lblInterval, sldInterval.Value, UpdateInterval, true, true, true);
             }
             catch (Exception ex)
             {

@@ -125,7 +125,7 @@ public partial class ucPriceInput : ucTicketBase, IDMASelection
         {
             // Step size and box are reset before the null check, so a null instrument leaves step
             // 1 and an empty box.
-            ucLimitPrice.IncrementSize = (decimal)1;
+            ucLimitPrice.IncrementSize = 1;
             // This also resets _isPriceSet, so the new instrument's bid is filled in.
             ClearTextBox();
 

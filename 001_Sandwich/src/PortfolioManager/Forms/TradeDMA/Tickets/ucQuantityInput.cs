@@ -1025,18 +1025,18 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 if (_selectedInstrument.DefaultQuantityCurrencyType == CurrencyType.Contracts && _selectedInstrument.Multiplier.HasValue && _selectedInstrument.Multiplier.Value != 0.0m)
                 {
                     conversion = await WinFormsServiceProvider.TheCurrencyConverter.ConvertCurrency(currency, _selectedInstrument.GetMultiplierCurrency(), value, _selectedInstrument.ExchangeName, _selectedInstrument.ExchangeSite);
-                    baseValue = conversion.ReturnedValue.HasValue ? conversion.ReturnedValue.Value / _selectedInstrument.Multiplier.Value : (decimal?)null;
+                    baseValue = conversion.ReturnedValue.HasValue ? conversion.ReturnedValue.Value / _selectedInstrument.Multiplier.Value : null;
                 }
                 else
                 {
                     conversion = await WinFormsServiceProvider.TheCurrencyConverter.ConvertCurrency(currency, ucExchangeQuantity.SelectedCurrency, value, _selectedInstrument.ExchangeName, _selectedInstrument.ExchangeSite);
-                    baseValue = conversion.ReturnedValue.HasValue ? conversion.ReturnedValue.Value : (decimal?)null;
+                    baseValue = conversion.ReturnedValue.HasValue ? conversion.ReturnedValue.Value : null;
                 }
 
                 // A failed conversion leaves both boxes untouched.
                 if (baseValue != null)
                 {
-                    var convertedValue = InstrumentHelper.RoundQuantityStepSizeDown((ISWInstrument)_selectedInstrument, baseValue.Value);
+                    var convertedValue = InstrumentHelper.RoundQuantityStepSizeDown(_selectedInstrument, baseValue.Value);
                     // Recursing with the exchange box's own currency always takes the first
                     // branch, so this goes at most one level deep.
                     await SetQuantity(ucExchangeQuantity.SelectedCurrency, convertedValue, incrementCurrentValue);

@@ -136,7 +136,7 @@ public class ucSmartTWAP : ucAlgoControlBase, IAlgoTrading
         twapParams.TotalTimeSpanInSeconds = Convert.ToInt32(twapTimespan.TotalSeconds);
         // The deviation slider holds whole percent from 0 to 10, and the order stores a fraction.
         // For example, 5 becomes 0.05.
-        twapParams.DeviationPercent = (decimal)sldDeviation.Value / 100m;
+        twapParams.DeviationPercent = sldDeviation.Value / 100m;
 
         string selectedMaxSlippage = cmbMaxSlippage.SelectedItem as string;
         // "Any" is never a key in _maxSlippages, so choosing it leaves MaxSlippage at its default.
@@ -355,7 +355,7 @@ public class ucSmartTWAP : ucAlgoControlBase, IAlgoTrading
     {
         try
         {
-            decimal newValue = (decimal)e.Value / 100m;
+            decimal newValue = e.Value / 100m;
             lblDeviation.Text = newValue.ToString("P0");
             ucSmartTWAPVisual1.Deviation = newValue;
 
@@ -420,7 +420,7 @@ public class ucSmartTWAP : ucAlgoControlBase, IAlgoTrading
             }
             // This recomputes from the slider rather than the label text. The aggression text is
             // drawn to the right of the measured label text, in whatever width is left.
-            decimal newValue = (decimal)sldDeviation.Value / 100m;
+            decimal newValue = sldDeviation.Value / 100m;
 
             System.Drawing.Size textSize = TextRenderer.MeasureText(label.Text, label.Font);
             string secondLineText = $"({WinFormsAlgoUIHelper.GetAggressionFromDeviance(newValue)})";

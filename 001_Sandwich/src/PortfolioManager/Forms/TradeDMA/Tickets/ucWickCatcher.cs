@@ -183,7 +183,7 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
         try
         {
             // The editor works in percent. UpdateStalkDistance scales the result back by 100.
-            EditLabelControl((swEditLabel)lblStalkDistance, sldStalkDistance.Value / 100m, UpdateStalkDistance, true, true);
+            EditLabelControl(lblStalkDistance, sldStalkDistance.Value / 100m, UpdateStalkDistance, true, true);
         }
         catch (Exception ex)
         {
@@ -224,7 +224,7 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
     {
         try
         {
-            EditTimeLabelControl((swEditLabel)lblInterval, sldInterval.Value, SetTotalTimespan, true, true, true);
+            EditTimeLabelControl(lblInterval, sldInterval.Value, SetTotalTimespan, true, true, true);
         }
         catch (Exception ex)
         {
@@ -415,7 +415,7 @@ public class ucWickCatcher : ucAlgoControlBase, IAlgoTrading
 
         // Slider units become a fraction: 5 / 10000 = 0.0005, which is the 0.05% shown on the
         // label.
-        parameters.StalkDistance = (decimal)sldStalkDistance.Value / 10000m;
+        parameters.StalkDistance = sldStalkDistance.Value / 10000m;
 
         // This round trip through TimeSpan gives back the slider value in whole seconds.
         var interval = TimeSpan.FromSeconds(sldInterval.Value);
