@@ -1001,8 +1001,7 @@ public class ucDOMTraderVisual:UserControl
         else
         {
             var ratio = diff / 1000;
-            var blended = GetBlendedColor(tradeColor, _textColor, ratio);
-            return blended;
+            return GetBlendedColor(tradeColor, _textColor, ratio);
         }
     }
 
@@ -1056,9 +1055,7 @@ public class ucDOMTraderVisual:UserControl
         newG = Math.Max(0, Math.Min(255, newG));
         newB = Math.Max(0, Math.Min(255, newB));
 
-        Color newColor = Color.FromArgb(newR, newG, newB);
-
-        return newColor;
+        return Color.FromArgb(newR, newG, newB);
     }
 
     private void PaintCell(Cell cell, PaintEventArgs e)
@@ -1370,8 +1367,7 @@ public class ucDOMTraderVisual:UserControl
         double exponent = -0.5 * Math.Pow(((double)x - mean) / standardDeviation, 2);
         var scale = Convert.ToDecimal(Math.Exp(exponent) /
                                       (standardDeviation * Math.Sqrt(2 * Math.PI)));
-        var scaled = scale * step;
-        return scaled;
+        return scale * step;
     }
 
     /// <summary>
@@ -1461,9 +1457,7 @@ public class ucDOMTraderVisual:UserControl
         decimal b = y1 - m * p1;
 
         // Calculate the scale value at the current price
-        decimal scaleValue = m * x + b;
-
-        return scaleValue;
+        return m * x + b;
     }
 
     #endregion

@@ -292,8 +292,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
         private int GetClickedLineIndex()
         {
             int charIndex = richTextBox1.GetCharIndexFromPosition(richTextBox1.PointToClient(Cursor.Position));
-            int lineIndex = richTextBox1.GetLineFromCharIndex(charIndex);
-            return lineIndex;
+            return richTextBox1.GetLineFromCharIndex(charIndex);
         }
 
         private async void btnSendOrders_Click(object sender, EventArgs e)
@@ -687,9 +686,7 @@ namespace Sandwich.PortfolioManager.Forms.Testing
 
             double mean = numbers.Average();
             double sumOfSquares = numbers.Select(num => Math.Pow(num - mean, 2)).Sum();
-            double standardDeviation = Math.Sqrt(sumOfSquares / numbers.Count);
-
-            return standardDeviation;
+            return Math.Sqrt(sumOfSquares / numbers.Count);
         }
 
         static void ExportToCsv(List<swSortableBindingList<OrderDetails>> multipleTestOrderDetails, string filePath)
