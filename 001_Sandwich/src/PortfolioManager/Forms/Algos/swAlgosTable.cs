@@ -716,25 +716,25 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             {
                 var grps = row.FlattenCollection(row.Groups, true);
 
-                var distinctexch = grps.Select(x => x.State).Distinct().Count();
+                var distinctStates = grps.Select(x => x.State).Distinct().Count();
 
-                if (distinctexch != 1)
+                if (distinctStates != 1)
                 {
                     return displayValue;
                 }
 
                 // Being loaded from cache and having unfilled orders are folded into one flag. A
                 // cached algo counts as false even when orders remain.
-                var distinctexch2 = grps.Select(x => !x.Algo.WasLoadedFromCache() && x.Algo.HasUnfilledOrders()).Distinct().Count();
+                var distinctLiveWithUnfilledFlags = grps.Select(x => !x.Algo.WasLoadedFromCache() && x.Algo.HasUnfilledOrders()).Distinct().Count();
 
-                if (distinctexch2 != 1)
+                if (distinctLiveWithUnfilledFlags != 1)
                 {
                     return displayValue;
                 }
 
-                var distinctexch3 = grps.Select(x => x.IsCompleted).Distinct().Count();
+                var distinctCompletedFlags = grps.Select(x => x.IsCompleted).Distinct().Count();
 
-                if (distinctexch3 != 1)
+                if (distinctCompletedFlags != 1)
                 {
                     return displayValue;
                 }
