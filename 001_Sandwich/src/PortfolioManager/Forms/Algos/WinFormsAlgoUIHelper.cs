@@ -667,37 +667,37 @@ public static class WinFormsAlgoUIHelper
 
         var isBest = new List<bool>();
 
-        bool ab = IsBest(avgEntry, bestPrice);
-        isBest.Add(ab);
-        AlgoDetailDisplayPair displayPair1 = new("━Avg Exec Px", GetPrice(avgEntry)) { IsBest = ab, ValueLabelColor = AlgoMetrics_AverageExecutionPriceForeColor };
+        bool avgEntryIsBest = IsBest(avgEntry, bestPrice);
+        isBest.Add(avgEntryIsBest);
+        AlgoDetailDisplayPair displayPair1 = new("━Avg Exec Px", GetPrice(avgEntry)) { IsBest = avgEntryIsBest, ValueLabelColor = AlgoMetrics_AverageExecutionPriceForeColor };
         displayPair1.ValueLabelColor = AlgoMetrics_AverageExecutionPriceForeColor;
         displayPairs.Add(displayPair1);
 
         // Each later row checks that no earlier row is already best, so equal prices flag only the
         // first of them.
-        bool ab1 = !isBest.Contains(true) && IsBest(arrivalPrice, bestPrice);
-        isBest.Add(ab1);
-        AlgoDetailDisplayPair displayPair2 = new("┉Arrival Px", GetPrice(arrivalPrice)) { IsBest = ab1, ValueLabelColor = AlgoMetrics_ArrivalPriceForeColor };
+        bool arrivalPriceIsBest = !isBest.Contains(true) && IsBest(arrivalPrice, bestPrice);
+        isBest.Add(arrivalPriceIsBest);
+        AlgoDetailDisplayPair displayPair2 = new("┉Arrival Px", GetPrice(arrivalPrice)) { IsBest = arrivalPriceIsBest, ValueLabelColor = AlgoMetrics_ArrivalPriceForeColor };
         displayPairs.Add(displayPair2);
 
-        bool ab2 = !isBest.Contains(true) && IsBest(sweepPriceAlgo, bestPrice);
-        isBest.Add(ab2);
-        AlgoDetailDisplayPair displayPair3 = new("┉Sweep Px", GetPrice(sweepPriceAlgo)) { IsBest = ab2, ValueLabelColor = AlgoMetrics_SweepPriceForeColor };
+        bool sweepPriceAlgoIsBest = !isBest.Contains(true) && IsBest(sweepPriceAlgo, bestPrice);
+        isBest.Add(sweepPriceAlgoIsBest);
+        AlgoDetailDisplayPair displayPair3 = new("┉Sweep Px", GetPrice(sweepPriceAlgo)) { IsBest = sweepPriceAlgoIsBest, ValueLabelColor = AlgoMetrics_SweepPriceForeColor };
         displayPairs.Add(displayPair3);
 
-        bool ab3 = !isBest.Contains(true) && IsBest(sweepPriceLeft, bestPrice);
-        isBest.Add(ab3);
-        AlgoDetailDisplayPair displayPair4 = new("━Sweep Remaining", GetPrice(sweepPriceLeft)) { IsBest = ab3, ValueLabelColor = AlgoMetrics_SweepRemainingPriceForeColor };
+        bool sweepPriceLeftIsBest = !isBest.Contains(true) && IsBest(sweepPriceLeft, bestPrice);
+        isBest.Add(sweepPriceLeftIsBest);
+        AlgoDetailDisplayPair displayPair4 = new("━Sweep Remaining", GetPrice(sweepPriceLeft)) { IsBest = sweepPriceLeftIsBest, ValueLabelColor = AlgoMetrics_SweepRemainingPriceForeColor };
         displayPairs.Add(displayPair4);
 
-        bool ab4 = !isBest.Contains(true) && IsBest(vwap, bestPrice);
-        isBest.Add(ab4);
-        AlgoDetailDisplayPair displayPair5 = new("━Market VWAP", GetPrice(vwap)) { IsBest = ab4, ValueLabelColor = AlgoMetrics_MarketVWAPForeColor };
+        bool vwapIsBest = !isBest.Contains(true) && IsBest(vwap, bestPrice);
+        isBest.Add(vwapIsBest);
+        AlgoDetailDisplayPair displayPair5 = new("━Market VWAP", GetPrice(vwap)) { IsBest = vwapIsBest, ValueLabelColor = AlgoMetrics_MarketVWAPForeColor };
         displayPairs.Add(displayPair5);
 
-        bool ab5 = !isBest.Contains(true) && IsBest(twap, bestPrice);
-        isBest.Add(ab5);
-        AlgoDetailDisplayPair displayPair6 = new("━Market TWAP", GetPrice(twap)) { IsBest = ab5, ValueLabelColor = AlgoMetrics_MarketTWAPForeColor };
+        bool twapIsBest = !isBest.Contains(true) && IsBest(twap, bestPrice);
+        isBest.Add(twapIsBest);
+        AlgoDetailDisplayPair displayPair6 = new("━Market TWAP", GetPrice(twap)) { IsBest = twapIsBest, ValueLabelColor = AlgoMetrics_MarketTWAPForeColor };
         displayPairs.Add(displayPair6);
 
         return displayPairs;
