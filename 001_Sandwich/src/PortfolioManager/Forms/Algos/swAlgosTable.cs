@@ -843,57 +843,57 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         /// </summary>
         private void SetupAlgoManagerToolStripMenuItems()
         {
-            var mi = new swToolStripMenuItem()
+            var miDetail = new swToolStripMenuItem()
             {
                 Text = "Detail",
                 Image = Properties.Resources.Info_White,
             };
-            mi.Click += miDetails_Click;
-            _dgv.InsertToolStripMenuItem(0, mi, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
+            miDetail.Click += miDetails_Click;
+            _dgv.InsertToolStripMenuItem(0, miDetail, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
 
-            var mi2 = new swToolStripMenuItem()
+            var miTradeDMA = new swToolStripMenuItem()
             {
                 Text = "Trade DMA",
                 Image = Properties.Resources.Candle_White,
             };
-            mi2.Click += miTradeDMA_Click;
-            _dgv.InsertToolStripMenuItem(1, mi2, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
+            miTradeDMA.Click += miTradeDMA_Click;
+            _dgv.InsertToolStripMenuItem(1, miTradeDMA, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
 
 
-            var mi3 = new swToolStripMenuItem()
+            var miArchive = new swToolStripMenuItem()
             {
                 Text = "Archive",
                 Image = Properties.Resources.Broom_White,
             };
-            mi3.Click += miArchive_Click;
-            _dgv.InsertToolStripMenuItem(2, mi3, DisplayArchiveMenuItem);
+            miArchive.Click += miArchive_Click;
+            _dgv.InsertToolStripMenuItem(2, miArchive, DisplayArchiveMenuItem);
 
-            var mi4 = new swToolStripMenuItem()
+            var miDelete = new swToolStripMenuItem()
             {
                 Text = "Delete",
                 Image = Properties.Resources.Bin_White,
             };
-            mi4.Click += miDelete_Click;
-            _dgv.InsertToolStripMenuItem(3, mi4, DisplayDeleteMenuItem);
+            miDelete.Click += miDelete_Click;
+            _dgv.InsertToolStripMenuItem(3, miDelete, DisplayDeleteMenuItem);
 
-            var mi5 = new swToolStripMenuItem()
+            var miSendAlgoCache = new swToolStripMenuItem()
             {
                 Text = "Send Algo Cache",
                 Image = Properties.Resources.Warning_White,
             };
-            mi5.Click += miSendAlgoLogs_Click;
-            _dgv.InsertToolStripMenuItem(4, mi5, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
+            miSendAlgoCache.Click += miSendAlgoLogs_Click;
+            _dgv.InsertToolStripMenuItem(4, miSendAlgoCache, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
 
-            var divider1 = new ToolStripSeparator();
-            _dgv.InsertToolStripMenuItem(5, divider1, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
+            var divider = new ToolStripSeparator();
+            _dgv.InsertToolStripMenuItem(5, divider, CustomDataGridViewCommon.DisplayDetailsContextMenuItem);
 
-            var mi6 = new swToolStripMenuItem()
+            var miMoveToAutomations = new swToolStripMenuItem()
             {
                 Text = "Move to Automations",
                 Image = Properties.Resources.Shuttle_White_12,
             };
-            mi6.Click += miMoveToAutomations_Click;
-            _dgv.InsertToolStripMenuItem(6, mi6, DisplayMoveToAutomation);
+            miMoveToAutomations.Click += miMoveToAutomations_Click;
+            _dgv.InsertToolStripMenuItem(6, miMoveToAutomations, DisplayMoveToAutomation);
         }
 
         private async void miDetails_Click(object sender, System.EventArgs e)
