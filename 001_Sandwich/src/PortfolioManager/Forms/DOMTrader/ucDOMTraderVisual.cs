@@ -395,9 +395,9 @@ public class ucDOMTraderVisual:UserControl
         // Price gets its measured width and the other visible columns split the rest evenly.
         // Example: an inner width of 285 with a 60 px price column leaves 225, so 45 each with six
         // columns and 75 each with four.
-        var columnCount2 = ShowVolumeColumns ? columnCount : columnCount - 2;
+        var visibleColumnCount = ShowVolumeColumns ? columnCount : columnCount - 2;
 
-        var columnWidth = Convert.ToInt32(displayRectangle.Width - dispLabelWidth) / (columnCount2 - 1);
+        var columnWidth = Convert.ToInt32(displayRectangle.Width - dispLabelWidth) / (visibleColumnCount - 1);
 
         for (var i = 0; i < columnCount; i++)
         {
@@ -1081,19 +1081,19 @@ public class ucDOMTraderVisual:UserControl
 
         Func<HorizontalAlignment, TextFormatFlags> getTextAlignment = (HorizontalAlignment alignment) =>
         {
-            var _textAlignment1 = TextFormatFlags.Default | TextFormatFlags.VerticalCenter |
+            var baseFlags = TextFormatFlags.Default | TextFormatFlags.VerticalCenter |
                                   TextFormatFlags.EndEllipsis;
             switch (alignment)
             {
                 case HorizontalAlignment.Left:
-                    return _textAlignment1 | TextFormatFlags.Left;
+                    return baseFlags | TextFormatFlags.Left;
                 case HorizontalAlignment.Right:
-                    return _textAlignment1 | TextFormatFlags.Right;
+                    return baseFlags | TextFormatFlags.Right;
                 case HorizontalAlignment.Center:
-                    return _textAlignment1 | TextFormatFlags.HorizontalCenter;
+                    return baseFlags | TextFormatFlags.HorizontalCenter;
             }
 
-            return _textAlignment1 | TextFormatFlags.Default;
+            return baseFlags | TextFormatFlags.Default;
         };
 
         var backColor = isHover ? _hoverColor : cell.BackColor;
@@ -1528,14 +1528,14 @@ public class ucDOMTraderVisual:UserControl
                 var y = mouseDownLocation.Y - height / 2;
 
                 var overlayRectangle = new Rectangle(x, y, width, height);
-                var mouseDownColor1 = Color.FromArgb(80, _mouseDownCell.OrderColor);
+                var overlayFillColor = Color.FromArgb(80, _mouseDownCell.OrderColor);
 
-                e.Graphics.FillRectangle(new SolidBrush(mouseDownColor1), overlayRectangle);
+                e.Graphics.FillRectangle(new SolidBrush(overlayFillColor), overlayRectangle);
 
-                var mouseDownColor2 = Color.FromArgb(100, _mouseDownCell.OrderColor);
+                var overlayEdgeColor = Color.FromArgb(100, _mouseDownCell.OrderColor);
 
                 e.Graphics.FillRectangle(
-                    new SolidBrush(mouseDownColor2),
+                    new SolidBrush(overlayEdgeColor),
                     new Rectangle(
                         overlayRectangle.Right - 5,
                         overlayRectangle.Top,
