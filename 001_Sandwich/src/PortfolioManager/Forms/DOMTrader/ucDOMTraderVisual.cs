@@ -416,7 +416,7 @@ public class ucDOMTraderVisual:UserControl
         // One scratch cell is filled per column and copied into the real cell by Update, which
         // flags the real cell dirty only when something it draws changed. Fields a branch leaves
         // unset keep whatever the previous column wrote into this scratch cell.
-        var _headerCell = new Cell(0, 0);
+        var scratchCell = new Cell(0, 0);
 
         int? dr = 0;
 
@@ -430,20 +430,20 @@ public class ucDOMTraderVisual:UserControl
                     // Sells (2) and Buys (4) get a null display index without volume columns,
                     // which makes their header and body cells invisible and leaves them with empty
                     // rectangles.
-                    _headerCell.DisplayColumnIndex = null;
+                    scratchCell.DisplayColumnIndex = null;
                 }
                 else
                 {
-                    _headerCell.DisplayColumnIndex = dr;
+                    scratchCell.DisplayColumnIndex = dr;
                     dr = dr == null ? null : dr + 1;
                 }
             }
             else
             {
-                _headerCell.DisplayColumnIndex = x;
+                scratchCell.DisplayColumnIndex = x;
             }
 
-            _headerCell.DisplayRowIndex = _headerRow.DisplayRowIndex;
+            scratchCell.DisplayRowIndex = _headerRow.DisplayRowIndex;
 
             // The header text is the member name upper-cased, so renaming a member changes the
             // header.
@@ -454,37 +454,37 @@ public class ucDOMTraderVisual:UserControl
                 text += cmsGrouping.Visible ? " ▲" : " ▼";
             }
 
-            _headerCell.Text = text;
+            scratchCell.Text = text;
 
-            if (_headerCell.DisplayColumnIndex != null)
+            if (scratchCell.DisplayColumnIndex != null)
             {
                 var width = columnWidths[x];
-                _headerCell.CellRectangle =
+                scratchCell.CellRectangle =
                     new Rectangle(headerAlwaysLeft, headerRectangle.Top, width, headerRectangle.Height);
                 headerAlwaysLeft += width;
             }
             else
             {
-                _headerCell.CellRectangle = new Rectangle();
+                scratchCell.CellRectangle = new Rectangle();
             }
 
             var headerCell = headerCells[x];
 
             if (x == 3 && cmsGrouping.Visible)
             {
-                _headerCell.BorderColor = ThemeColors.CMS_MenuBorder;
-                _headerCell.ShowBorder = true;
-                _headerCell.BackColor = ThemeColors.CMS_ToolStripDropDownBackground;
-                _headerCell.ForeColor = ThemeColors.CMS_ForeColor;
+                scratchCell.BorderColor = ThemeColors.CMS_MenuBorder;
+                scratchCell.ShowBorder = true;
+                scratchCell.BackColor = ThemeColors.CMS_ToolStripDropDownBackground;
+                scratchCell.ForeColor = ThemeColors.CMS_ForeColor;
             }
             else
             {
-                _headerCell.BackColor = _rowColor1;
-                _headerCell.ForeColor = _headerTextColor;
-                _headerCell.ShowBorder = false;
+                scratchCell.BackColor = _rowColor1;
+                scratchCell.ForeColor = _headerTextColor;
+                scratchCell.ShowBorder = false;
             }
 
-            headerCell.Update(_headerCell);
+            headerCell.Update(scratchCell);
         }
 
         #endregion
@@ -538,25 +538,25 @@ public class ucDOMTraderVisual:UserControl
             {
                 var cell = domRow.Cells[x];
 
-                _headerCell.DisplayRowIndex = domRow.DisplayRowIndex;
+                scratchCell.DisplayRowIndex = domRow.DisplayRowIndex;
                 // Body cells take the header column's display index, so column hiding is decided
                 // only in the header loop above.
-                _headerCell.DisplayColumnIndex = headerCells[x].DisplayColumnIndex;
+                scratchCell.DisplayColumnIndex = headerCells[x].DisplayColumnIndex;
 
-                if (_headerCell.DisplayRowIndex != null && _headerCell.DisplayColumnIndex != null)
+                if (scratchCell.DisplayRowIndex != null && scratchCell.DisplayColumnIndex != null)
                 {
                     var width = columnWidths[x];
 
-                    var _cell = _headerCell;
+                    var _cell = scratchCell;
 
                     _cell.CellRectangle = new Rectangle(currentHeaderAlwaysLeft,
-                        bodyRectangle.Y + _headerCell.DisplayRowIndex.Value * _rowHeight, width,
+                        bodyRectangle.Y + scratchCell.DisplayRowIndex.Value * _rowHeight, width,
                         _rowHeight);
                     currentHeaderAlwaysLeft += width;
                 }
                 else
                 {
-                    _headerCell.CellRectangle = new Rectangle();
+                    scratchCell.CellRectangle = new Rectangle();
                 }
 
                 if (cell.ColumnIndex == (int)DOMColumnsType.Orders)
@@ -580,43 +580,43 @@ public class ucDOMTraderVisual:UserControl
                         var quantity =
                             orders.Sum(x => x.QuantityExchange - x.FilledQuantity.GetValueOrDefault());
 
-                        _headerCell.CellStyle = CellStyle.Single;
-                        _headerCell.Value = quantity;
+                        scratchCell.CellStyle = CellStyle.Single;
+                        scratchCell.Value = quantity;
 
-                        _headerCell.Text = onlyAlgoOrders
+                        scratchCell.Text = onlyAlgoOrders
                             ? $"Algo ({GetQuantityText(quantity)})"
                             : GetQuantityText(quantity);
 
-                        _headerCell.BackColor = GetOverlayedColor(rowColor, orderColor, 70);
+                        scratchCell.BackColor = GetOverlayedColor(rowColor, orderColor, 70);
 
-                        _headerCell.ForeColor = _textColor;
+                        scratchCell.ForeColor = _textColor;
                         // The non-algo remainder, which is the only part a drag can move. Example:
                         // 10 remaining with 4 of it on algo orders shows 10 and moves 6.
-                        _headerCell.MovingValue = quantity - remainingAlgoOrderQty;
-                        _headerCell.MovingText = GetQuantityText(quantity - remainingAlgoOrderQty);
-                        _headerCell.OrderColor = orderColor;
-                        _headerCell.DrawOrders = true;
+                        scratchCell.MovingValue = quantity - remainingAlgoOrderQty;
+                        scratchCell.MovingText = GetQuantityText(quantity - remainingAlgoOrderQty);
+                        scratchCell.OrderColor = orderColor;
+                        scratchCell.DrawOrders = true;
                         // When every order is an algo order, the press colour equals the normal
                         // colour, so pressing gives no feedback.
-                        _headerCell.MouseDownColor = onlyAlgoOrders
-                            ? _headerCell.BackColor
+                        scratchCell.MouseDownColor = onlyAlgoOrders
+                            ? scratchCell.BackColor
                             : GetOverlayedColor(rowColor, orderColor, 30);
-                        _headerCell.ShowBorder = false;
+                        scratchCell.ShowBorder = false;
                     }
                     else
                     {
                         var backColor = rowColor;
-                        _headerCell.Text = "";
-                        _headerCell.CellStyle = CellStyle.Single;
-                        _headerCell.Value = null;
-                        _headerCell.MovingValue = null;
-                        _headerCell.MovingText = "";
-                        _headerCell.BackColor = backColor;
-                        _headerCell.ForeColor = _textColor;
-                        _headerCell.OrderColor = Color.Empty;
-                        _headerCell.DrawOrders = false;
-                        _headerCell.MouseDownColor = _mouseDownColor;
-                        _headerCell.ShowBorder = false;
+                        scratchCell.Text = "";
+                        scratchCell.CellStyle = CellStyle.Single;
+                        scratchCell.Value = null;
+                        scratchCell.MovingValue = null;
+                        scratchCell.MovingText = "";
+                        scratchCell.BackColor = backColor;
+                        scratchCell.ForeColor = _textColor;
+                        scratchCell.OrderColor = Color.Empty;
+                        scratchCell.DrawOrders = false;
+                        scratchCell.MouseDownColor = _mouseDownColor;
+                        scratchCell.ShowBorder = false;
                     }
                 }
                 else if (cell.ColumnIndex == (int)DOMColumnsType.Bids)
@@ -625,31 +625,31 @@ public class ucDOMTraderVisual:UserControl
 
                     var overlayedColor = _buyColor;
 
-                    _headerCell.BackColor =
+                    scratchCell.BackColor =
                         GetOverlayedColor(rowColor, overlayedColor, overlayedAmount);
-                    _headerCell.CellStyle = CellStyle.Single;
-                    _headerCell.ForeColor = _textColor;
-                    _headerCell.BorderColor = _buyColor;
-                    _headerCell.ShowBorder = price == bestBid;
-                    _headerCell.Text = GetQuantityText(item?.Bids);
-                    _headerCell.Value = item?.Bids;
-                    _headerCell.MouseDownColor = _mouseDownColor;
+                    scratchCell.CellStyle = CellStyle.Single;
+                    scratchCell.ForeColor = _textColor;
+                    scratchCell.BorderColor = _buyColor;
+                    scratchCell.ShowBorder = price == bestBid;
+                    scratchCell.Text = GetQuantityText(item?.Bids);
+                    scratchCell.Value = item?.Bids;
+                    scratchCell.MouseDownColor = _mouseDownColor;
                 }
                 else if (cell.ColumnIndex == (int)DOMColumnsType.Sells)
                 {
                     var backColor = rowColor;
-                    _headerCell.BackColor = backColor;
-                    _headerCell.CellStyle = CellStyle.Single;
-                    _headerCell.ForeColor =
+                    scratchCell.BackColor = backColor;
+                    scratchCell.CellStyle = CellStyle.Single;
+                    scratchCell.ForeColor =
                         GetTradeForeColor(BuySell.Sell, item?.LastSellTime, item?.IsLastSellPrice ?? false);
-                    _headerCell.Text = GetQuantityText(item?.Sells);
-                    _headerCell.MouseDownColor = _mouseDownColor;
-                    _headerCell.ShowBorder = false;
-                    _headerCell.Value = null;
+                    scratchCell.Text = GetQuantityText(item?.Sells);
+                    scratchCell.MouseDownColor = _mouseDownColor;
+                    scratchCell.ShowBorder = false;
+                    scratchCell.Value = null;
                 }
                 else if (cell.ColumnIndex == (int)DOMColumnsType.Price)
                 {
-                    _headerCell.CellStyle = CellStyle.Single;
+                    scratchCell.CellStyle = CellStyle.Single;
 
                     var isLiqPrice = item?.IsLiquadationPrice ?? false;
                     var isBEPrice = item?.IsBreakEvenPrice ?? false;
@@ -666,92 +666,92 @@ public class ucDOMTraderVisual:UserControl
                             var position = positions.First();
                             var isLong = position.QuantityExchange >= 0;
 
-                            _headerCell.BackColor = isLong ? _buyColor : _sellColor;
-                            _headerCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
-                            _headerCell.Text = isLong ? "LONG ▲" : "SHORT ▼";
+                            scratchCell.BackColor = isLong ? _buyColor : _sellColor;
+                            scratchCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
+                            scratchCell.Text = isLong ? "LONG ▲" : "SHORT ▼";
                         }
                         else if (positions.Count == 2)
                         {
                             // A split cell ignores Text and BackColor when painted; PaintCell
                             // draws the two polygons and the two split texts instead.
-                            _headerCell.CellStyle = CellStyle.Split;
-                            _headerCell.SplitBackColor1 = _buyColor;
-                            _headerCell.SplitBackColor2 = _sellColor;
-                            _headerCell.SplitForeColor1 = ThemeColors.DOM_BrightCellBackColor;
-                            _headerCell.SplitForeColor2 = ThemeColors.DOM_BrightCellBackColor;
-                            _headerCell.SplitText1 = "▲";
-                            _headerCell.SplitText2 = "▼";
+                            scratchCell.CellStyle = CellStyle.Split;
+                            scratchCell.SplitBackColor1 = _buyColor;
+                            scratchCell.SplitBackColor2 = _sellColor;
+                            scratchCell.SplitForeColor1 = ThemeColors.DOM_BrightCellBackColor;
+                            scratchCell.SplitForeColor2 = ThemeColors.DOM_BrightCellBackColor;
+                            scratchCell.SplitText1 = "▲";
+                            scratchCell.SplitText2 = "▼";
                         }
 
-                        _headerCell.Value = price;
-                        _headerCell.ShowBorder = false;
+                        scratchCell.Value = price;
+                        scratchCell.ShowBorder = false;
                     }
                     else if (isLiqPrice)
                     {
-                        _headerCell.BackColor = ThemeColors.WarningOrange;
-                        _headerCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
-                        _headerCell.Text = "Liq. Px";
-                        _headerCell.ShowBorder = false;
-                        _headerCell.Value = price;
+                        scratchCell.BackColor = ThemeColors.WarningOrange;
+                        scratchCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
+                        scratchCell.Text = "Liq. Px";
+                        scratchCell.ShowBorder = false;
+                        scratchCell.Value = price;
                     }
                     else if (isBEPrice)
                     {
-                        _headerCell.BackColor = ThemeColors.LoadingBlue;
-                        _headerCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
-                        _headerCell.Text = "B.E. Px";
-                        _headerCell.ShowBorder = false;
-                        _headerCell.Value = price;
+                        scratchCell.BackColor = ThemeColors.LoadingBlue;
+                        scratchCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
+                        scratchCell.Text = "B.E. Px";
+                        scratchCell.ShowBorder = false;
+                        scratchCell.Value = price;
                     }
                     else if (isVWAP)
                     {
-                        _headerCell.BackColor = ThemeColors.AlgoMetrics_MarketVWAPForeColor;
-                        _headerCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
-                        _headerCell.Text = "VWAP";
-                        _headerCell.MouseDownColor = _mouseDownColor;
-                        _headerCell.ShowBorder = false;
-                        _headerCell.Value = price;
+                        scratchCell.BackColor = ThemeColors.AlgoMetrics_MarketVWAPForeColor;
+                        scratchCell.ForeColor = ThemeColors.DOM_BrightCellBackColor;
+                        scratchCell.Text = "VWAP";
+                        scratchCell.MouseDownColor = _mouseDownColor;
+                        scratchCell.ShowBorder = false;
+                        scratchCell.Value = price;
                     }
                     else
                     {
                         var overlayAmount = 30;
                         var overlayed = GetOverlayedColor(rowColor, ThemeColors.DisabledGray, overlayAmount);
-                        _headerCell.BackColor = overlayed;
-                        _headerCell.ForeColor = _textColor;
-                        _headerCell.Text = price?.ToString($"N{NumberUtils.GetDecimals(_priceIncrement)}") ?? "";
-                        _headerCell.MouseDownColor = _mouseDownColor;
-                        _headerCell.ShowBorder = false;
-                        _headerCell.Value = price;
+                        scratchCell.BackColor = overlayed;
+                        scratchCell.ForeColor = _textColor;
+                        scratchCell.Text = price?.ToString($"N{NumberUtils.GetDecimals(_priceIncrement)}") ?? "";
+                        scratchCell.MouseDownColor = _mouseDownColor;
+                        scratchCell.ShowBorder = false;
+                        scratchCell.Value = price;
                     }
                 }
                 else if (cell.ColumnIndex == (int)DOMColumnsType.Buys)
                 {
                     var backColor = rowColor;
-                    _headerCell.CellStyle = CellStyle.Single;
-                    _headerCell.BackColor = backColor;
-                    _headerCell.ForeColor =
+                    scratchCell.CellStyle = CellStyle.Single;
+                    scratchCell.BackColor = backColor;
+                    scratchCell.ForeColor =
                         GetTradeForeColor(BuySell.Buy, item?.LastBuyTime, item?.IsLastBuyPrice ?? false);
-                    _headerCell.Text = GetQuantityText(item?.Buys);
-                    _headerCell.MouseDownColor = _mouseDownColor;
-                    _headerCell.ShowBorder = false;
-                    _headerCell.Value = null;
+                    scratchCell.Text = GetQuantityText(item?.Buys);
+                    scratchCell.MouseDownColor = _mouseDownColor;
+                    scratchCell.ShowBorder = false;
+                    scratchCell.Value = null;
                 }
                 else if (cell.ColumnIndex == (int)DOMColumnsType.Asks)
                 {
                     var overlayedAmount = (!IsOutOfView() && price != null && price >= bestOffer) ? 70 : 30;
 
                     var overlayedColor = _sellColor;
-                    _headerCell.CellStyle = CellStyle.Single;
-                    _headerCell.BackColor =
+                    scratchCell.CellStyle = CellStyle.Single;
+                    scratchCell.BackColor =
                         GetOverlayedColor(rowColor, overlayedColor, overlayedAmount);
-                    _headerCell.ForeColor = _textColor;
-                    _headerCell.BorderColor = _sellColor;
-                    _headerCell.ShowBorder = price == bestOffer;
-                    _headerCell.Text = GetQuantityText(item?.Offers);
-                    _headerCell.MouseDownColor = _mouseDownColor;
-                    _headerCell.Value = item?.Offers;
+                    scratchCell.ForeColor = _textColor;
+                    scratchCell.BorderColor = _sellColor;
+                    scratchCell.ShowBorder = price == bestOffer;
+                    scratchCell.Text = GetQuantityText(item?.Offers);
+                    scratchCell.MouseDownColor = _mouseDownColor;
+                    scratchCell.Value = item?.Offers;
                 }
                 
-                cell.Update(_headerCell);
+                cell.Update(scratchCell);
             }
         }
     }
