@@ -79,14 +79,14 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
             if ( _tradeHelper is null )
                 return null;
 
-            var _qtyToTrade = _tradeHelper.GetQtyToTrade();
+            var qtyToTrade = _tradeHelper.GetQtyToTrade();
 
-            if ( _qtyToTrade is null )
+            if ( qtyToTrade is null )
                 return null;
 
             // Buy keeps the helper's quantity and any other side negates it. For example, a
             // quantity of 5 gives 5 for a buy and -5 for a sell.
-            return _qtyToTrade * ( ExchangeUtils.GetBuySellFromOrderSide( side ) == BuySell.Buy ? 1 : -1 );
+            return qtyToTrade * ( ExchangeUtils.GetBuySellFromOrderSide( side ) == BuySell.Buy ? 1 : -1 );
         }
 
         public virtual Task SetTradeHelper( SWTradeHelper tradeHelper )
