@@ -517,10 +517,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
                 default:
                     break;
             }
-            string message2 = GetStatusMessage(selectedQuantityInDefault, _purpose, false);
-            lblQtyErrorExchange.Text = message2;
+            string exchangeMessage = GetStatusMessage(selectedQuantityInDefault, _purpose, false);
+            lblQtyErrorExchange.Text = exchangeMessage;
             lblQtyErrorExchange.ForeColor = GetStatusMessageColor(selectedQuantityInDefault.Status, _purpose);
-            lblQtyErrorExchange.Visible = !String.IsNullOrEmpty(message2);
+            lblQtyErrorExchange.Visible = !String.IsNullOrEmpty(exchangeMessage);
 
 
             // Starts from the default-unit detail, so a user type with no case here mirrors the
@@ -545,10 +545,10 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA.Tickets
 
             }
 
-            string message1 = GetStatusMessage(selectedQuantityInUser, _purpose, true);
-            lblQuantityErrorUser.Text = message1;
+            string userMessage = GetStatusMessage(selectedQuantityInUser, _purpose, true);
+            lblQuantityErrorUser.Text = userMessage;
             lblQuantityErrorUser.ForeColor = GetStatusMessageColor(selectedQuantityInUser.Status, _purpose);
-            lblQuantityErrorUser.Visible = !String.IsNullOrEmpty(message1);
+            lblQuantityErrorUser.Visible = !String.IsNullOrEmpty(userMessage);
         }
 
         private Color GetStatusMessageColor(SWTradeQtyStatus status, TicketsPurpose purpose)
