@@ -547,9 +547,7 @@ public class ucDOMTraderVisual:UserControl
                 {
                     var width = columnWidths[x];
 
-                    var _cell = scratchCell;
-
-                    _cell.CellRectangle = new Rectangle(currentHeaderAlwaysLeft,
+                    scratchCell.CellRectangle = new Rectangle(currentHeaderAlwaysLeft,
                         bodyRectangle.Y + scratchCell.DisplayRowIndex.Value * _rowHeight, width,
                         _rowHeight);
                     currentHeaderAlwaysLeft += width;
