@@ -123,7 +123,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 				var prms = await WinFormsServiceProvider.ExecutionAlgoHelper.CloneAlgoParameters(algo.MainAlgo.Algo, remainingQty);
 				var info = algo.MainAlgo.Algo.GetAlgoInfo();
 
-				(bool isSuccessful, ISessionAlgo algo2, _) = await WinFormsServiceProvider.ExecutionAlgoHelper.InstantiateSessionAlgo(info.AlgoName, info.ApiKeyUniqueId);
+				(bool isSuccessful, ISessionAlgo clonedAlgo, _) = await WinFormsServiceProvider.ExecutionAlgoHelper.InstantiateSessionAlgo(info.AlgoName, info.ApiKeyUniqueId);
 				if (!isSuccessful)
 					return;
 
@@ -134,7 +134,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 				if (dr != DialogResult.Yes && dr != DialogResult.Continue)
 					return;
 
-				var res = await algo2.Create(prms, info.CreationSource);
+				var res = await clonedAlgo.Create(prms, info.CreationSource);
 				if (!res.Success)
 				{
 					swMessageBox.Show(res.ErrorMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -142,7 +142,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
 				}
 
 				if (dr == DialogResult.Yes)
-					await algo2.Start();
+					await clonedAlgo.Start();
 			}
 			catch (Exception ex)
 			{
