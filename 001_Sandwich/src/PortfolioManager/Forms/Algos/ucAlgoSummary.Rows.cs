@@ -135,7 +135,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
         /// </summary>
         private async Task CancelOpenOrdersOnAlgos(List<DisplayAlgo> algos)
         {
-            if (_simmulation)
+            if (_simulation)
             {
                 algos.ForEach(DOM_Algos.Instance.Sim_CancelOpenOrdersOnAlgos);
             }

@@ -57,7 +57,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
     private Guid _algoToSelectInMultiAlgoMode;
     private bool _singleAlgoOnly;
     private Guid _algoDomBufferId;
-    private bool _simmulation;
+    private bool _simulation;
 
     private Font _smallFont = new Font("Segoe UI", 8F);
     private Font _bigFont = new Font("Segoe UI", 10F);
@@ -164,7 +164,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 
     private void button1_Click(object? sender, EventArgs e)
     {
-        _simmulation = true;
+        _simulation = true;
         DOM_Algos.Instance.Sim_Init(10);
     }
 
@@ -194,7 +194,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 
     private async Task StartAlgos(List<DisplayAlgo> algos)
     {
-        if (_simmulation)
+        if (_simulation)
         {
             DOM_Algos.Instance.Sim_StartAlgos(algos);
             return;
@@ -206,7 +206,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 
     private async Task StopAlgos(List<DisplayAlgo> algos)
     {
-        if (_simmulation)
+        if (_simulation)
         {
             DOM_Algos.Instance.Sim_StopAlgos(algos);
             return;
@@ -221,7 +221,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
     /// </summary>
     private async Task AcknowledgedCompletedAlgos(List<DisplayAlgo> algos)
     {
-        if (_simmulation)
+        if (_simulation)
             DOM_Algos.Instance.Sim_ClearAlgos(algos);
         else
             foreach (var algo in algos.Where(x => x.Algo != null))
@@ -235,7 +235,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
     /// </summary>
     private async Task RemoveAlgos(List<DisplayAlgo> algos)
     {
-        if (_simmulation)
+        if (_simulation)
             DOM_Algos.Instance.Sim_RemoveAlgos(algos);
         else
             foreach (var algo in algos)
