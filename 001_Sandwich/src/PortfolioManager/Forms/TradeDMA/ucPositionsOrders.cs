@@ -1391,53 +1391,53 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
         if (!orders)
         {
             // The JSON is parsed again for each table that lacked a saved entry.
-            var temp = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
-            if (temp != null)
+            var templates = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
+            if (templates != null)
             {
-                var handful = temp.Where(x => x.DataGridName == this.swOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
-                if (handful?.Count() == 1)
+                var defaultTemplates = templates.Where(x => x.DataGridName == this.swOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
+                if (defaultTemplates?.Count() == 1)
                 {
-                    var def = handful.Single(x => x.DataGridName == this.swOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
-                    await this.swOrdersDMA.DataGrid.UpdateDisplayColumnsFrom(def.DisplayColumns);
+                    var defaultTemplate = defaultTemplates.Single(x => x.DataGridName == this.swOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
+                    await this.swOrdersDMA.DataGrid.UpdateDisplayColumnsFrom(defaultTemplate.DisplayColumns);
                 }
             }
         }
         if (!recentOrders)
         {
-            var temp = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
-            if (temp != null)
+            var templates = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
+            if (templates != null)
             {
-                var handful = temp.Where(x => x.DataGridName == this.swCompletedOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
-                if (handful?.Count() == 1)
+                var defaultTemplates = templates.Where(x => x.DataGridName == this.swCompletedOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
+                if (defaultTemplates?.Count() == 1)
                 {
-                    var def = handful.Single(x => x.DataGridName == this.swCompletedOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
-                    await this.swCompletedOrdersDMA.DataGrid.UpdateDisplayColumnsFrom(def.DisplayColumns);
+                    var defaultTemplate = defaultTemplates.Single(x => x.DataGridName == this.swCompletedOrdersDMA.DataGrid.Name && x.TemplateName == "Default");
+                    await this.swCompletedOrdersDMA.DataGrid.UpdateDisplayColumnsFrom(defaultTemplate.DisplayColumns);
                 }
             }
         }
         if (!positions)
         {
-            var temp = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
-            if (temp != null)
+            var templates = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
+            if (templates != null)
             {
-                var handful = temp.Where(x => x.DataGridName == this.swPositionsDMA.DataGrid.Name && x.TemplateName == "Default");
-                if (handful?.Count() == 1)
+                var defaultTemplates = templates.Where(x => x.DataGridName == this.swPositionsDMA.DataGrid.Name && x.TemplateName == "Default");
+                if (defaultTemplates?.Count() == 1)
                 {
-                    var def = handful.Single(x => x.DataGridName == this.swPositionsDMA.DataGrid.Name && x.TemplateName == "Default");
-                    await this.swPositionsDMA.DataGrid.UpdateDisplayColumnsFrom(def.DisplayColumns);
+                    var defaultTemplate = defaultTemplates.Single(x => x.DataGridName == this.swPositionsDMA.DataGrid.Name && x.TemplateName == "Default");
+                    await this.swPositionsDMA.DataGrid.UpdateDisplayColumnsFrom(defaultTemplate.DisplayColumns);
                 }
             }
         }
         if (!algos)
         {
-            var temp = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
-            if (temp != null)
+            var templates = JsonConvert.DeserializeObject<List<AdvancedGridViewTemplate>>(AdvancedGridViewTemplate.Json);
+            if (templates != null)
             {
-                var handful = temp.Where(x => x.DataGridName == this.swAlgosDMA.DataGrid.Name && x.TemplateName == "Default");
-                if (handful?.Count() == 1)
+                var defaultTemplates = templates.Where(x => x.DataGridName == this.swAlgosDMA.DataGrid.Name && x.TemplateName == "Default");
+                if (defaultTemplates?.Count() == 1)
                 {
-                    var def = handful.Single(x => x.DataGridName == this.swAlgosDMA.DataGrid.Name && x.TemplateName == "Default");
-                    await this.swAlgosDMA.DataGrid.UpdateDisplayColumnsFrom(def.DisplayColumns);
+                    var defaultTemplate = defaultTemplates.Single(x => x.DataGridName == this.swAlgosDMA.DataGrid.Name && x.TemplateName == "Default");
+                    await this.swAlgosDMA.DataGrid.UpdateDisplayColumnsFrom(defaultTemplate.DisplayColumns);
                 }
             }
         }
