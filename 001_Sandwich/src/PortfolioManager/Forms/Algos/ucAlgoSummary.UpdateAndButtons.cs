@@ -55,11 +55,11 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
 				{
 					// In single-algo mode only the algo whose guid matches AlgoGuid is shown; if
 					// it is absent, both grids are emptied.
-					var temp = algos.FirstOrDefault(a => a.AlgoGuid == AlgoGuid);
-					if (temp != null)
+					var singleAlgo = algos.FirstOrDefault(a => a.AlgoGuid == AlgoGuid);
+					if (singleAlgo != null)
 					{
 						var localAlgos = new List<DisplayAlgo>();
-						localAlgos.Add(temp);
+						localAlgos.Add(singleAlgo);
 						updateAlgos(_algos, localAlgos);
 					}
 					else
