@@ -401,7 +401,7 @@ public class ucDOMTraderVisual:UserControl
 
         for (var i = 0; i < columnCount; i++)
         {
-            columnWidths[i] = i == 3 ? dispLabelWidth : columnWidth;
+            columnWidths[i] = i == (int)DOMColumnsType.Price ? dispLabelWidth : columnWidth;
         }
 
         var headerRectangle = new Rectangle(displayRectangle.X, displayRectangle.Y, displayRectangle.Width,
@@ -1070,7 +1070,7 @@ public class ucDOMTraderVisual:UserControl
         // True while dragging orders out of the Orders column over another cell, and only when at
         // least one of them is not an algo order. The Orders column then previews the result, and
         // any other column shows a no-entry mark.
-        var isBiddingOrAsking = _mouseDownCell?.ColumnIndex == 0
+        var isBiddingOrAsking = _mouseDownCell?.ColumnIndex == (int)DOMColumnsType.Orders
                                 && !isMouseDownCell
                                 && isHover
                                 && _mouseDownCell?.Orders.Count(x => !(x.ExecutionAlgoOrder ?? false)) != 0;
@@ -1505,7 +1505,7 @@ public class ucDOMTraderVisual:UserControl
             }
 
             //need overlay over row with order executed to indicate how many open orders remaining
-            if (_mouseDownCell != null && _mouseDownCell.ColumnIndex == 0 &&
+            if (_mouseDownCell != null && _mouseDownCell.ColumnIndex == (int)DOMColumnsType.Orders &&
                 _mouseDownCell.Orders.Count(x => !(x.ExecutionAlgoOrder ?? false)) != 0)
             {
                 var mouseDownLocation = PointToClient(Cursor.Position);
