@@ -218,12 +218,12 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 					return;
 				}
 
-				Point cellp = new Point(
+				Point pointInCell = new Point(
 					p.X - hitTestInfo.ColumnX,
 					p.Y - hitTestInfo.RowY);
 
 				DataGridViewColumn column = this.Columns[hitTestInfo.ColumnIndex];
-				bool left = cellp.X < column.Width / 2;
+				bool left = pointInCell.X < column.Width / 2;
 				int dropDisplayIndex = column.DisplayIndex;
 
 				//Determine scroll orientation so the drop index does not get mixed up
@@ -729,7 +729,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 				if (_groupByColumns.Count == 0)
 					return;
 
-				var gbRow = e.RowBounds;
+				var rowBounds = e.RowBounds;
 
 				// Single throws unless exactly one display column binds the grouped property.
 				var col = DisplayColumns.Single(x => x.DataBoundProperty.Name == _groupByColumns[dataRow.GroupDepth].DataBoundProperty.Name);
@@ -751,13 +751,13 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 				// group column to the row's right edge.
 				if (DisplaySettings.ShowVerticleLines && DisplaySettings.ShowHorizontalLines && dataRow.GroupDepth == _groupByColumns.Count - 1 && !dataRow.GroupIsCollapsed)
 				{
-					e.Graphics.DrawLine(new Pen(DisplaySettings.SeperatorColor), gbRow.X + xStartPosition + this.Columns[dataRow.GroupDepth].Width - 1, gbRow.Y + gbRow.Height - 1, gbRow.X + gbRow.Width, gbRow.Y + gbRow.Height - 1);
+					e.Graphics.DrawLine(new Pen(DisplaySettings.SeperatorColor), rowBounds.X + xStartPosition + this.Columns[dataRow.GroupDepth].Width - 1, rowBounds.Y + rowBounds.Height - 1, rowBounds.X + rowBounds.Width, rowBounds.Y + rowBounds.Height - 1);
 				}
 
 				if (DisplaySettings.ShowHorizontalLines)
 				{
-					int initialX = DisplaySettings.ShowVerticleLines ? gbRow.X + xStartPosition : gbRow.X;
-					e.Graphics.DrawLine(new Pen(DisplaySettings.SeperatorColor), initialX, gbRow.Y, gbRow.X + gbRow.Width, gbRow.Y);
+					int initialX = DisplaySettings.ShowVerticleLines ? rowBounds.X + xStartPosition : rowBounds.X;
+					e.Graphics.DrawLine(new Pen(DisplaySettings.SeperatorColor), initialX, rowBounds.Y, rowBounds.X + rowBounds.Width, rowBounds.Y);
 				}
 
 				string arrow = dataRow.GroupIsCollapsed ? "\u23F5" : "\u23F7";
@@ -773,7 +773,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
 				//measure text, V imp for the selection model as it underlines group text that is not required and overflows into other cells
 				Size stringSize = System.Windows.Forms.TextRenderer.MeasureText(displayText, font);
-				Rectangle groupedColumnRect = new Rectangle(xStartPosition, gbRow.Y, _groupedColumnWidth, gbRow.Height);
+				Rectangle groupedColumnRect = new Rectangle(xStartPosition, rowBounds.Y, _groupedColumnWidth, rowBounds.Height);
 
 				System.Windows.Forms.TextRenderer.DrawText(e.Graphics, arrow, font, groupedColumnRect, brush.Color, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
 
@@ -793,25 +793,25 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 					}
 
 					//Start from the left and make our way across the first row we hit in the group, starting from the first group column and putting some padding between then
-					Rectangle rec2 = new Rectangle();
+					Rectangle imageRect = new Rectangle();
 					if (imageToRender != null)
 					{
 						// Every visible image prefix starts at the same X next to the glyph area,
 						// while totalImageWidth still adds each width for the text offset.
-						rec2.X = groupedColumnRect.X + groupedColumnRect.Width + 2;
-						rec2.Y = gbRow.Y + (gbRow.Height - imageToRender.Height) / 2;
-						rec2.Width = imageToRender.Width;
-						rec2.Height = imageToRender.Height;
+						imageRect.X = groupedColumnRect.X + groupedColumnRect.Width + 2;
+						imageRect.Y = rowBounds.Y + (rowBounds.Height - imageToRender.Height) / 2;
+						imageRect.Width = imageToRender.Width;
+						imageRect.Height = imageToRender.Height;
 						totalImageWidth += imageToRender.Width;
-						e.Graphics.DrawImage(imageToRender, rec2);
+						e.Graphics.DrawImage(imageToRender, imageRect);
 					}
 				}
-				Rectangle textRect = new Rectangle(groupedColumnRect.X + groupedColumnRect.Width + totalImageWidth, gbRow.Y, stringSize.Width, gbRow.Height);
+				Rectangle textRect = new Rectangle(groupedColumnRect.X + groupedColumnRect.Width + totalImageWidth, rowBounds.Y, stringSize.Width, rowBounds.Height);
 				System.Windows.Forms.TextRenderer.DrawText(e.Graphics, displayText, font, textRect, brush.Color, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
 
 
 				//descriptive text
-				Rectangle groupDescriptionQueryRect = new Rectangle(groupedColumnRect.X, groupedColumnRect.Y, groupedColumnRect.Width + totalImageWidth + textRect.Width, gbRow.Height);
+				Rectangle groupDescriptionQueryRect = new Rectangle(groupedColumnRect.X, groupedColumnRect.Y, groupedColumnRect.Width + totalImageWidth + textRect.Width, rowBounds.Height);
 				// Records the area covered by the glyph, images and text for later hit tests.
 				dataRow.GroupTitleRectangle = groupDescriptionQueryRect;
 
@@ -825,7 +825,7 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 					var itemNumberWidth = TextRenderer.MeasureText(itemNumber, sFont).Width;
 					e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-					Rectangle badgeRect = new Rectangle(groupDescriptionQueryRect.X + groupDescriptionQueryRect.Width + 7, gbRow.Y, 30, gbRow.Height);
+					Rectangle badgeRect = new Rectangle(groupDescriptionQueryRect.X + groupDescriptionQueryRect.Width + 7, rowBounds.Y, 30, rowBounds.Height);
 					Rectangle badgeTextRect = new Rectangle(badgeRect.X + 5, badgeRect.Y + (badgeRect.Height - 10) / 2, itemNumberWidth, 12);
 
 					using (var tBrush = new SolidBrush(Sandwich.Theming.ThemeColors.DGV_SeparatorColor))
@@ -918,12 +918,12 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 				// positions have moved.
 				this.Invalidate();
 
-				var c = e.Column?.Tag as DisplayColumn;
-				if (c != null)
+				var displayColumn = e.Column?.Tag as DisplayColumn;
+				if (displayColumn != null)
 				{
 					// Stores the new width on the bound column so the layout keeps it when it is
 					// rebuilt.
-					c.ColumnWidth = e.Column.Width;
+					displayColumn.ColumnWidth = e.Column.Width;
 				}
 
 			}

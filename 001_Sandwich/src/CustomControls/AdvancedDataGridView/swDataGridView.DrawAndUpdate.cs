@@ -95,8 +95,8 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
                             Image imageChange;
 
-                            Color color2 = _highlightImage ? ThemeColors.DGV_EditColumnGearHover : ThemeColors.DGV_EditColumnGear;
-                            imageChange = Properties.Resources.gear.ChangeColor(color2);
+                            Color gearColor = _highlightImage ? ThemeColors.DGV_EditColumnGearHover : ThemeColors.DGV_EditColumnGear;
+                            imageChange = Properties.Resources.gear.ChangeColor(gearColor);
 
                             // Centres the gear inside the action block, inset by the right
                             // padding. With example values X 100, width 120, image 16, block 24

@@ -550,11 +550,11 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                         // Within 5 px of a header's left edge, the marker moves to the previous
                         // column, so it sits at the boundary between the two. For example, at
                         // DisplayIndex 3 with X 2 the marker index becomes 2.
-                        int temp = Columns[e.ColumnIndex].DisplayIndex;
-                        temp -= e.X < xMargin ? 1 : 0;
-                        if (_hoverColumnDisplayIndex != temp)
+                        int hoverIndex = Columns[e.ColumnIndex].DisplayIndex;
+                        hoverIndex -= e.X < xMargin ? 1 : 0;
+                        if (_hoverColumnDisplayIndex != hoverIndex)
                         {
-                            _hoverColumnDisplayIndex = temp;
+                            _hoverColumnDisplayIndex = hoverIndex;
                             Invalidate(new Rectangle(0, 0, this.Width, ColumnHeadersHeight));
                         }
                     }

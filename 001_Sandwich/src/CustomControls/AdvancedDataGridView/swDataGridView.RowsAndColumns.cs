@@ -27,30 +27,30 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
     /// <returns></returns>
     private DisplayRow<T> CreateNewDisplayRow(T item, Dictionary<string, DisplayRow<T>> groupsToPrune)
     {
-        var vbRow = new DisplayRow<T> { Row = item };
+        var displayRow = new DisplayRow<T> { Row = item };
 
-        vbRow.IsGroup = false;
-        vbRow.GroupPathKey = ComputeGroupPathKey(vbRow);
+        displayRow.IsGroup = false;
+        displayRow.GroupPathKey = ComputeGroupPathKey(displayRow);
         // A data row sits one level below the deepest group, because group depths are zero-based
         // (0 to count-1).
-        vbRow.GroupDepth = _groupByColumns.Count;
+        displayRow.GroupDepth = _groupByColumns.Count;
 
         // Dropping the last segment (the row's hash) leaves the parent group's path. With no
         // grouping columns the key is only the hash, the joined parent key is empty, and the row
         // gets no parent.
-        var parentKeys = vbRow.GroupPathKey.Split('|', StringSplitOptions.None).ToList();
+        var parentKeys = displayRow.GroupPathKey.Split('|', StringSplitOptions.None).ToList();
         parentKeys.RemoveAt(parentKeys.Count - 1); //remove this row
 
         var parentRow = GetOrCreateGroupDisplayRowFromPathKey(string.Join('|', parentKeys));
 
         if (parentRow != null)
         {
-            vbRow.ParentRow = parentRow;
-            parentRow.AddChild(vbRow);
+            displayRow.ParentRow = parentRow;
+            parentRow.AddChild(displayRow);
         }
 
-        _displayTree.Add(vbRow.Hash, vbRow);
-        return vbRow;
+        _displayTree.Add(displayRow.Hash, displayRow);
+        return displayRow;
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
         // "A|Other" the second.
         var thisDisplayColumn = _groupByColumns[allPathKeys.Count - 1];
 
-        var thisVbRow = new DisplayRow<T>
+        var groupRow = new DisplayRow<T>
         {
             //setting to groupby index causes problems because rows can be non grouped
             Row = newRowObject,
@@ -137,17 +137,17 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
         {
             // Removing the last segment gives the parent's key. The parent is created first by
             // recursion, so the whole chain up to depth 0 exists before this row is linked.
-            thisVbRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(
+            groupRow.ParentRow = GetOrCreateGroupDisplayRowFromPathKey(
                 string.Join('|', allPathKeys.Take(allPathKeys.Count - 1)));
-            thisVbRow.ParentRow.ClearValues();
-            thisVbRow.ParentRow.AddChild(thisVbRow);
+            groupRow.ParentRow.ClearValues();
+            groupRow.ParentRow.AddChild(groupRow);
         }
 
         // Existing groups are found above by their path key but stored here by Hash, so a group is
         // reused only if its Hash equals its GroupPathKey; otherwise a new group row is built on
         // every call.
-        _displayTree[thisVbRow.Hash] = thisVbRow;
-        return thisVbRow;
+        _displayTree[groupRow.Hash] = groupRow;
+        return groupRow;
     }
 
     /// <summary>
@@ -555,8 +555,8 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
                 // which keeps scroll and selection as they are.
                 if (displayingRowCount < RowCount)
                 {
-                    var rOld = CurrentCell?.RowIndex ?? 0;
-                    var cOld = CurrentCell?.ColumnIndex ?? 0;
+                    var oldRowIndex = CurrentCell?.RowIndex ?? 0;
+                    var oldColumnIndex = CurrentCell?.ColumnIndex ?? 0;
                     // Selection events raised by the clear and restore below are flagged so
                     // handlers can ignore them.
                     _ignoreSelectionChangedDueToGridRefresh = true;
@@ -569,12 +569,12 @@ public partial class swDataGridView<T> : DataGridView, IswDataGridView where T :
 
                     // The old current cell is restored only if its row still exists and the cell
                     // is visible. Setting a hidden cell as current throws.
-                    if (Rows.Count > rOld)
+                    if (Rows.Count > oldRowIndex)
                     {
-                        var loopCell = Rows[rOld].Cells[cOld];
-                        if (loopCell.Visible)
+                        var oldCell = Rows[oldRowIndex].Cells[oldColumnIndex];
+                        if (oldCell.Visible)
                         {
-                            CurrentCell = loopCell;
+                            CurrentCell = oldCell;
                         }
                     }
                     _ignoreSelectionChangedDueToGridRefresh = false;
