@@ -284,7 +284,7 @@ namespace Sandwich.Sandbox
                         {
                             DataGridViewCell dataGridViewCell = dgv[num2 + index, num1];
                             if (dataGridViewCell != null && dataGridViewCell.Visible)
-                                dataGridViewCell.Value = Convert.ChangeType((object)strArray2[index], dataGridViewCell.ValueType);
+                                dataGridViewCell.Value = Convert.ChangeType(strArray2[index], dataGridViewCell.ValueType);
                         }
                         ++num1;
                     }

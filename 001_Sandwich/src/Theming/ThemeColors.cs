@@ -137,7 +137,7 @@ namespace Sandwich.Theming
             var green = (color1.G + color2.G) / 2;
             var blue = (color1.B + color2.B) / 2;
 
-            return Color.FromArgb((int)red, (int)green, (int)blue);
+            return Color.FromArgb(red, green, blue);
         }
 
         /// <summary>

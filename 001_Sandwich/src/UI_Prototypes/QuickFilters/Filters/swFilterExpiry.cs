@@ -186,7 +186,7 @@ namespace UI_Prototypes.QuickFilters.Filters
             // MaxValue, and empty data leaves MaxValue, which disables every option.
             DateTime furthestExpiry = DateTime.MaxValue;
             if (_underlyingDataList != null && _underlyingDataList.Count() > 0)
-                furthestExpiry = (DateTime)_underlyingDataList.Min(x => (DateTime?)_filter.FilterByColumn.DataBoundProperty.GetValue(x) ?? DateTime.MaxValue);
+                furthestExpiry = _underlyingDataList.Min(x => (DateTime?)_filter.FilterByColumn.DataBoundProperty.GetValue(x) ?? DateTime.MaxValue);
 
             HashSet<RadioButton> availableOptions = new HashSet<RadioButton>();
             var d7 = DateTime.Now.Date.AddDays(7);
