@@ -111,17 +111,15 @@ namespace Sandwich.CustomControls
         private int[] FindAllOccurances(string text, string character)
         {
             var intList = new ArrayList();
-            int i = -1, tmp = 0, j = 0;
-            string text1 = text;
+            int i = -1, j = 0;
 
             do
             {
-                i = text1.IndexOf(character, j);
+                i = text.IndexOf(character, j);
 
                 if (i > -1)
                 {
                     j = i + 1;
-                    tmp++;
                     intList.Add(i);
                 }
             } while (i > -1);

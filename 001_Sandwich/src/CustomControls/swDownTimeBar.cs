@@ -533,8 +533,7 @@ namespace Sandwich.CustomControls
 
             // TimeSpan / TimeSpan gives a double, so a zero base yields NaN or infinity rather
             // than an exception.
-            float uptimePercentage = 1 - (float)(timeDown / nannyRunTimeMinutes);
-            return uptimePercentage;
+            return 1 - (float)(timeDown / nannyRunTimeMinutes);
         }
 
         private void DrawToolTip(PaintEventArgs e, MyBlock block)

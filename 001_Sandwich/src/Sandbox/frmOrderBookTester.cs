@@ -117,9 +117,7 @@ namespace Sandwich.Sandbox
                 {
                     // Uses the current time until EndTimeUTC is set, so a running test shows live
                     // elapsed time.
-                    TimeSpan timeDifference = (EndTimeUTC.HasValue == false ? DateTime.UtcNow : EndTimeUTC.Value) - StartTimeUTC;
-
-                    return timeDifference;
+                    return (EndTimeUTC.HasValue == false ? DateTime.UtcNow : EndTimeUTC.Value) - StartTimeUTC;
                 }
             }
             public string TotalRuntime
