@@ -643,16 +643,16 @@ namespace Sandwich.CustomControls
             // The header time is the block's start, in UTC.
             TextRenderer.DrawText(e.Graphics, $"{block.TimeRelativeToIndex.ToString("HH:mm:ss")} UTC - {text}", _toolTipFont, textLocation, ThemeColors.LBL_PlainText);
             var i = 0;
-            foreach (var text1 in textList)
+            foreach (var line in textList)
             {
                 i++;
-                TextRenderer.DrawText(e.Graphics, $"      {text1}", _toolTipFont,
+                TextRenderer.DrawText(e.Graphics, $"      {line}", _toolTipFont,
                                       new Point(textLocation.X, textLocation.Y + ((_toolTipFont.Height * i)) + 3), ThemeColors.LBL_PlainText);
                 var circleSize = 10;
                 var ellipseRect = new Rectangle(textLocation.X + 8, textLocation.Y + ((_toolTipFont.Height * i)) + 5, circleSize, circleSize);
                 // The dot colour depends on the first letter: "Alert…" lines get the error colour,
                 // others the warning colour. Rewording these strings changes the dots.
-                e.Graphics.FillEllipse(text1[0] == 'A' ? _errorBrush : _warningBrush, ellipseRect);
+                e.Graphics.FillEllipse(line[0] == 'A' ? _errorBrush : _warningBrush, ellipseRect);
 
             }
 

@@ -267,26 +267,26 @@ namespace Sandwich.Sandbox
                 // The clipboard text is split into lines on newline, and each line is split into
                 // cells on tab. Pasting starts at the current cell, or at 0,0 when no cell is
                 // current.
-                string[] strArray = Clipboard.GetText().Split(new char[1] { '\n' });
-                int num1 = dgv.CurrentCell != null ? dgv.CurrentCell.RowIndex : 0;
-                int num2 = dgv.CurrentCell != null ? dgv.CurrentCell.ColumnIndex : 0;
+                string[] lines = Clipboard.GetText().Split(new char[1] { '\n' });
+                int rowIndex = dgv.CurrentCell != null ? dgv.CurrentCell.RowIndex : 0;
+                int startColumnIndex = dgv.CurrentCell != null ? dgv.CurrentCell.ColumnIndex : 0;
                 // Rows are added up front for every line. Example: starting at row 3 with 4 lines
                 // in a 5-row grid adds 2 rows. An empty trailing line still counts here.
-                if (dgv.RowCount < num1 + strArray.Length)
-                    dgv.Rows.Add(num1 + strArray.Length - dgv.RowCount);
-                foreach (string str1 in strArray)
+                if (dgv.RowCount < rowIndex + lines.Length)
+                    dgv.Rows.Add(rowIndex + lines.Length - dgv.RowCount);
+                foreach (string line in lines)
                 {
                     // Empty lines are skipped and do not advance the target row.
-                    if (str1.Length > 0)
+                    if (line.Length > 0)
                     {
-                        string[] strArray2 = str1.Split(new char[1] { '\t' });
-                        for (int index = 0; index < strArray2.GetLength(0) && num2 + index < dgv.ColumnCount; ++index)
+                        string[] cellTexts = line.Split(new char[1] { '\t' });
+                        for (int index = 0; index < cellTexts.GetLength(0) && startColumnIndex + index < dgv.ColumnCount; ++index)
                         {
-                            DataGridViewCell dataGridViewCell = dgv[num2 + index, num1];
+                            DataGridViewCell dataGridViewCell = dgv[startColumnIndex + index, rowIndex];
                             if (dataGridViewCell != null && dataGridViewCell.Visible)
-                                dataGridViewCell.Value = Convert.ChangeType(strArray2[index], dataGridViewCell.ValueType);
+                                dataGridViewCell.Value = Convert.ChangeType(cellTexts[index], dataGridViewCell.ValueType);
                         }
-                        ++num1;
+                        ++rowIndex;
                     }
                 }
             }
