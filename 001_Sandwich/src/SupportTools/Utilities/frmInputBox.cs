@@ -81,11 +81,10 @@ public partial class frmInputBox : Form
     {
         try
         {
-            // Char 13 is Enter and char 27 is Escape. This handler is wired to both the text box
-            // and the form.
-            if (e.KeyChar == (char) 13) SetInputValue();
+            // This handler is wired to both the text box and the form.
+            if (e.KeyChar == (char)Keys.Enter) SetInputValue();
 
-            if (e.KeyChar == (char) 27) this.DialogResult = DialogResult.Cancel;
+            if (e.KeyChar == (char)Keys.Escape) this.DialogResult = DialogResult.Cancel;
         }
         catch (Exception ex)
         {
