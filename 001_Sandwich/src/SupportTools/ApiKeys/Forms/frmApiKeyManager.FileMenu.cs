@@ -747,14 +747,14 @@ namespace Sandwich.SupportTools.ApiKeys.Forms
 
                     // A BindingList is bound so that btnImportSelected_Click can call ResetItem
                     // and refresh a single row's Exist mark after adding that key.
-                    var bindedKeys = new BindingList<Display_ImportKey>();
+                    var boundKeys = new BindingList<Display_ImportKey>();
                     importKeys.ForEach(x =>
                     {
-                        bindedKeys.Add(x);
+                        boundKeys.Add(x);
                     });
 
                     dgvImport.AutoGenerateColumns = false;
-                    dgvImport.DataSource = bindedKeys;
+                    dgvImport.DataSource = boundKeys;
 
                 }
                 catch (OperationCanceledException)
@@ -879,10 +879,10 @@ namespace Sandwich.SupportTools.ApiKeys.Forms
                     if (_keyManager.GetKeys().Exists(x => x.UniqueId == key.UniqueId))
                     {
                         ((Display_ImportKey)row.DataBoundItem).Exist = true;
-                        var bindeDkeys = dgvImport.DataSource as BindingList<Display_ImportKey>;
+                        var boundKeys = dgvImport.DataSource as BindingList<Display_ImportKey>;
                         // If the grid is bound to anything other than a BindingList, the flag is
                         // still set but the row is not redrawn until the grid refreshes.
-                        bindeDkeys?.ResetItem(row.Index);
+                        boundKeys?.ResetItem(row.Index);
                     }
 
                 }
