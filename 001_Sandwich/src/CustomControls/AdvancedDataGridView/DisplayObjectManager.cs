@@ -93,15 +93,15 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
         public Guid CreateBufferAndSubscribeToDisplayListUpdated(Func<EmptyBufferType, Task> actionToRunOnLastItem, string bufferName)
         {
             // The returned Guid is the key to pass to UnSubscribeToAutomationReadyStateChanged.
-            var buffer2 = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<EmptyBufferType>(actionToRunOnLastItem, 500, bufferName);
+            var buffer = WinFormsServiceProvider.BufferManager.CreateLastItemBuffer<EmptyBufferType>(actionToRunOnLastItem, 500, bufferName);
 
-            Guid gd = Guid.NewGuid();
-            if (!_displayListUpdatedBuffers.TryAdd(gd, buffer2))
+            Guid subscriptionId = Guid.NewGuid();
+            if (!_displayListUpdatedBuffers.TryAdd(subscriptionId, buffer))
             {
                 throw new SWException("Subscription to DisplayListUpdated unsuccesful.");
             }
 
-            return gd;
+            return subscriptionId;
         }
 
         /// <exception cref="SWException"></exception>

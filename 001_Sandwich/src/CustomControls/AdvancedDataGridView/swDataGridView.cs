@@ -743,9 +743,9 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
                 // Pruning waits until every row has been moved. A group that was emptied and then
                 // refilled in this pass has children again and is kept.
-                foreach (var kv1 in newGroupsToPrune)
+                foreach (var groupToPrune in newGroupsToPrune)
                 {
-                    PruneDrisplayRow(kv1.Value);
+                    PruneDrisplayRow(groupToPrune.Value);
                 }
             }
             catch (Exception ex)

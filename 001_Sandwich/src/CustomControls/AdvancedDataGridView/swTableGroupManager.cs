@@ -1168,14 +1168,14 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
 
 
             // After the two BringToFront calls, the new group and spacer sit at indexes 1 and 0,
-            // and the hovered spacer's index already counts them. Placing the group at xx-1 and
-            // the spacer at xx-2 puts them just right of the hovered spacer, keeping the spacer,
-            // group, spacer alternation.
+            // and the hovered spacer's index already counts them. Placing the group at
+            // hoveredSpacerIndex-1 and the spacer at hoveredSpacerIndex-2 puts them just right of
+            // the hovered spacer, keeping the spacer, group, spacer alternation.
             if (_spacerHover != null)
             {
-                var xx = Controls.IndexOf(_spacerHover);
-                Controls.SetChildIndex(nextGroup, xx - 1);
-                Controls.SetChildIndex(spacer, xx - 2);
+                var hoveredSpacerIndex = Controls.IndexOf(_spacerHover);
+                Controls.SetChildIndex(nextGroup, hoveredSpacerIndex - 1);
+                Controls.SetChildIndex(spacer, hoveredSpacerIndex - 2);
             }
 
             // The clear button is brought back to index 0 so the new Left-docked children do not
@@ -1405,14 +1405,14 @@ namespace Sandwich.CustomControls.AdvancedDataGridView
                         var index = Controls.IndexOf(group);
                         if (index > 0 && index < (Controls.Count - 1))
                         {
-                            var tmp1 = Controls[index - 1] as GSpacer;
-                            if (tmp1 != null)
+                            var spacerBefore = Controls[index - 1] as GSpacer;
+                            if (spacerBefore != null)
                             {
-                                var tmp2 = Controls[index + 1] as GSpacer;
-                                if (tmp2 != null)
+                                var spacerAfter = Controls[index + 1] as GSpacer;
+                                if (spacerAfter != null)
                                 {
-                                    _spacersToExclude.Add(tmp1);
-                                    _spacersToExclude.Add(tmp2);
+                                    _spacersToExclude.Add(spacerBefore);
+                                    _spacersToExclude.Add(spacerAfter);
                                 }
                             }
                         }
