@@ -134,57 +134,57 @@ namespace Sandwich.CustomControls
         }
 
         /// <summary>
-        /// Rebuilds every drawing rectangle. Example with text measuring 40x15: halfH is 15 and w
-        /// is 65. The checked grip x is left + 65 - 15 - 40 = left + 10, with a top offset of (15 -
-        /// 12) / 2 = 1. The bar starts at left + 7 with width 10. The text starts at left + 10 + 12
-        /// + 5 = left + 27.
+        /// Rebuilds every drawing rectangle. Example with text measuring 40x15: rowHeight is 15 and
+        /// blockWidth is 65. The checked grip x is left + 65 - 15 - 40 = left + 10, with a top offset
+        /// of (15 - 12) / 2 = 1. The bar starts at left + 7 with width 10. The text starts at left +
+        /// 10 + 12 + 5 = left + 27.
         /// </summary>
         private void SetToggleRectangles()
         {
             Rectangle innerRect = new(Padding.Left, Padding.Top, Width - (Padding.Left + Padding.Right + 1), Height - (Padding.Top + Padding.Bottom + 1));
 
             Rectangle selectedRect;
-            Size _textSize = TextRenderer.MeasureText(_text, Font);
+            Size textSize = TextRenderer.MeasureText(_text, Font);
             // The row is at least 12 pixels high, the grip diameter, even when the text measures
             // smaller.
-            int halfH = Math.Max(_textSize.Height, 12);
-            int halfH2 = 12;
-            int _textW = _textSize.Width;
+            int rowHeight = Math.Max(textSize.Height, 12);
+            int gripDiameter = 12;
+            int textWidth = textSize.Width;
             // The fixed 25 pixels hold the track; the rest is the label width.
-            int w = 25 + _textW;
+            int blockWidth = 25 + textWidth;
             switch (_alignment)
             {
                 case ContentAlignment.TopLeft:
-                    selectedRect = new(innerRect.Left, innerRect.Top, w, halfH);
+                    selectedRect = new(innerRect.Left, innerRect.Top, blockWidth, rowHeight);
                     break;
                 case ContentAlignment.TopCenter:
-                    selectedRect = new(innerRect.Left + ((innerRect.Width - w) / 2), innerRect.Top, w, halfH);
+                    selectedRect = new(innerRect.Left + ((innerRect.Width - blockWidth) / 2), innerRect.Top, blockWidth, rowHeight);
                     break;
                 case ContentAlignment.TopRight:
-                    selectedRect = new(innerRect.Left + innerRect.Width - w, innerRect.Top, w, halfH);
+                    selectedRect = new(innerRect.Left + innerRect.Width - blockWidth, innerRect.Top, blockWidth, rowHeight);
                     break;
                 case ContentAlignment.MiddleLeft:
-                    selectedRect = new(innerRect.Left, innerRect.Top + ((innerRect.Height - halfH) / 2), w, halfH);
+                    selectedRect = new(innerRect.Left, innerRect.Top + ((innerRect.Height - rowHeight) / 2), blockWidth, rowHeight);
                     break;
                 case ContentAlignment.MiddleCenter:
-                    selectedRect = new(innerRect.Left + ((innerRect.Width - w) / 2), innerRect.Top + ((innerRect.Height - halfH) / 2), w, halfH);
+                    selectedRect = new(innerRect.Left + ((innerRect.Width - blockWidth) / 2), innerRect.Top + ((innerRect.Height - rowHeight) / 2), blockWidth, rowHeight);
                     break;
                 case ContentAlignment.MiddleRight:
-                    selectedRect = new(innerRect.Left + innerRect.Width - w, innerRect.Top + ((innerRect.Height - halfH) / 2), w, halfH);
+                    selectedRect = new(innerRect.Left + innerRect.Width - blockWidth, innerRect.Top + ((innerRect.Height - rowHeight) / 2), blockWidth, rowHeight);
                     break;
                 case ContentAlignment.BottomLeft:
-                    selectedRect = new(innerRect.Left, innerRect.Top + innerRect.Height - halfH, w, halfH);
+                    selectedRect = new(innerRect.Left, innerRect.Top + innerRect.Height - rowHeight, blockWidth, rowHeight);
                     break;
                 case ContentAlignment.BottomCenter:
-                    selectedRect = new(innerRect.Left + ((innerRect.Width - w) / 2), innerRect.Top + innerRect.Height - halfH, w, halfH);
+                    selectedRect = new(innerRect.Left + ((innerRect.Width - blockWidth) / 2), innerRect.Top + innerRect.Height - rowHeight, blockWidth, rowHeight);
                     break;
                 case ContentAlignment.BottomRight:
-                    selectedRect = new(innerRect.Left + innerRect.Width - w, innerRect.Top + innerRect.Height - halfH, w, halfH);
+                    selectedRect = new(innerRect.Left + innerRect.Width - blockWidth, innerRect.Top + innerRect.Height - rowHeight, blockWidth, rowHeight);
                     break;
                 // Unrecognised alignment values place the block at the client origin and ignore
                 // Padding.
                 default:
-                    selectedRect = new(0, 0, w, halfH);
+                    selectedRect = new(0, 0, blockWidth, rowHeight);
                     break;
             }
             _controlRect = selectedRect;
@@ -193,25 +193,25 @@ namespace Sandwich.CustomControls
             if (_checked)
             {
                 // The checked grip sits at the left edge of the right end circle.
-                x = _controlRect.Left + _controlRect.Width - halfH - _textW;
-                _toggleRect = new(x, _controlRect.Top + ((halfH - halfH2) / 2), halfH2, halfH2);
+                x = _controlRect.Left + _controlRect.Width - rowHeight - textWidth;
+                _toggleRect = new(x, _controlRect.Top + ((rowHeight - gripDiameter) / 2), gripDiameter, gripDiameter);
             }
             else
             {
                 x = _controlRect.Left + 1;
-                _toggleRect = new(x, _controlRect.Top + ((halfH - halfH2) / 2), halfH2, halfH2);
+                _toggleRect = new(x, _controlRect.Top + ((rowHeight - gripDiameter) / 2), gripDiameter, gripDiameter);
             }
 
             // End circles are 2 pixels larger than the grip, so a 1-pixel rim of track shows
             // around it in either position.
-            int halfH3 = halfH2 + 2;
+            int endCircleDiameter = gripDiameter + 2;
 
-            _leftRect = new(_controlRect.Left, _controlRect.Top + ((halfH - halfH3) / 2), halfH3, halfH3);
-            _rightRect = new(_controlRect.Left + _controlRect.Width - halfH - _textW, _controlRect.Top + ((halfH - halfH3) / 2), halfH3, halfH3);
+            _leftRect = new(_controlRect.Left, _controlRect.Top + ((rowHeight - endCircleDiameter) / 2), endCircleDiameter, endCircleDiameter);
+            _rightRect = new(_controlRect.Left + _controlRect.Width - rowHeight - textWidth, _controlRect.Top + ((rowHeight - endCircleDiameter) / 2), endCircleDiameter, endCircleDiameter);
             // The bar starts half a row in, inside the left circle, and ends inside the right one,
             // so its square ends are covered.
-            _barRect = new(_controlRect.Left + (halfH / 2), _controlRect.Top + ((halfH - halfH3) / 2), _controlRect.Width - halfH - _textW, halfH3);
-            _textRect = new(_controlRect.Left + _barRect.Width + _toggleRect.Width + 5, _controlRect.Top, _textW, _controlRect.Height);
+            _barRect = new(_controlRect.Left + (rowHeight / 2), _controlRect.Top + ((rowHeight - endCircleDiameter) / 2), _controlRect.Width - rowHeight - textWidth, endCircleDiameter);
+            _textRect = new(_controlRect.Left + _barRect.Width + _toggleRect.Width + 5, _controlRect.Top, textWidth, _controlRect.Height);
         }
 
         /// <summary>
@@ -227,22 +227,22 @@ namespace Sandwich.CustomControls
                 Graphics g = e.Graphics;
                 g.SmoothingMode = SmoothingMode.AntiAlias;
 
-                Color col = Checked ? ThemeColors.TGL_BarHighlightColor : ThemeColors.TGL_BarColor;
-                g.FillRectangle(new SolidBrush(col), _barRect);
-                e.Graphics.FillEllipse(new SolidBrush(col), _leftRect);
-                e.Graphics.FillEllipse(new SolidBrush(col), _rightRect);
+                Color barColor = Checked ? ThemeColors.TGL_BarHighlightColor : ThemeColors.TGL_BarColor;
+                g.FillRectangle(new SolidBrush(barColor), _barRect);
+                e.Graphics.FillEllipse(new SolidBrush(barColor), _leftRect);
+                e.Graphics.FillEllipse(new SolidBrush(barColor), _rightRect);
 
-                Color v = Checked ? ThemeColors.TGL_GripHitColor : ThemeColors.TGL_GripColor;
+                Color gripColor = Checked ? ThemeColors.TGL_GripHitColor : ThemeColors.TGL_GripColor;
                 // Hover overrides the state colour.
-                v = _mouseEnter ? ThemeColors.TGL_GripHitColor : v;
+                gripColor = _mouseEnter ? ThemeColors.TGL_GripHitColor : gripColor;
 
                 if (!_enabled)
                 {
-                    col = Color.FromArgb(20, col);
-                    v = Color.FromArgb(20, v);
+                    barColor = Color.FromArgb(20, barColor);
+                    gripColor = Color.FromArgb(20, gripColor);
                 }
                 
-                g.FillEllipse(new SolidBrush(v), _toggleRect);
+                g.FillEllipse(new SolidBrush(gripColor), _toggleRect);
 
                 TextFormatFlags flags = TextFormatFlags.EndEllipsis | TextFormatFlags.NoPadding;
 
@@ -279,8 +279,8 @@ namespace Sandwich.CustomControls
                         break;
                 }
 
-                Color col2 = _enabled ? ThemeColors.TGL_TextColor : ThemeColors.DisabledGray;
-                TextRenderer.DrawText(g, _text, Font, _textRect, col2, flags);
+                Color textColor = _enabled ? ThemeColors.TGL_TextColor : ThemeColors.DisabledGray;
+                TextRenderer.DrawText(g, _text, Font, _textRect, textColor, flags);
             }
             catch (Exception x)
             {
