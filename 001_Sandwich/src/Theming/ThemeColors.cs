@@ -1019,7 +1019,7 @@ namespace Sandwich.Theming
         /// </summary>
         public static Color ShiftColor(Color baseColor, int percentMove)
         {
-            double multipier = ((double)percentMove / (double)100) + 1;
+            double multipier = ((double)percentMove / 100) + 1;
 
             int r, g, b;
             // positive
