@@ -962,15 +962,15 @@ public partial class ucRateLimits : UserControl
 
                     e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                     int circleDiameter = 12;
-                    var ca = 17;
-                    var cc = -ca;
+                    var dotGap = 17;
+                    var dotOffset = -dotGap;
                     // Calculate position
                     var textSize = TextRenderer.MeasureText(control.Text, new Font("Segoe UI", 9F));
                     // The dot sits 17 px left of the centred text, 12 px wide and centred
                     // vertically. For a button 85 px wide with 45 px of text, x = (85 - 45) / 2 -
                     // 17 = 3; with height 18, y = (18 - 12) / 2 = 3.
                     var circleRectangle = new Rectangle(
-                        (control.Width - textSize.Width) / 2 + cc,
+                        (control.Width - textSize.Width) / 2 + dotOffset,
                         (control.Height - circleDiameter) / 2, // Center vertically
                         circleDiameter,
                         circleDiameter
