@@ -197,64 +197,64 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
             // TryInstantiateAlgoFromFileContents, and to the other name switches in this class.
             return algoName switch
             {
-                ExecutionAlgoName.AdaptiveChase => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideAdaptiveChase(_logger, new SWClock(),
-                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new AdaptiveChaseParams()),
+                ExecutionAlgoName.AdaptiveChase => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideAdaptiveChase(_logger, new SWClock(),
+                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new AdaptiveChaseParams()),
 
-                ExecutionAlgoName.Iceberg => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideIceberg(_logger, new SWClock(),
-                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new IcebergParams()),
+                ExecutionAlgoName.Iceberg => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideIceberg(_logger, new SWClock(),
+                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new IcebergParams()),
 
-                ExecutionAlgoName.LimitChase => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideLimitChase(_logger, new SWClock(),
-                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new LimitChaseParams()),
+                ExecutionAlgoName.LimitChase => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideLimitChase(_logger, new SWClock(),
+                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new LimitChaseParams()),
 
-                ExecutionAlgoName.POV => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSidePOV(_logger, new SWClock(), _algosServicePackage,
-                    algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new POVParams()),
+                ExecutionAlgoName.POV => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSidePOV(_logger, new SWClock(), _algosServicePackage,
+                    algoBosSocket, httpRequestor, _executionAlgoManager, this), new POVParams()),
 
-                ExecutionAlgoName.Scale => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideScale(_logger, new SWClock(), _algosServicePackage,
-                    algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new ScaleParams()),
+                ExecutionAlgoName.Scale => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideScale(_logger, new SWClock(), _algosServicePackage,
+                    algoBosSocket, httpRequestor, _executionAlgoManager, this), new ScaleParams()),
 
-                ExecutionAlgoName.SmartTWAP => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSmartTWAP(_logger, new SWClock(),
-                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new SmartTWAPParams()),
+                ExecutionAlgoName.SmartTWAP => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSmartTWAP(_logger, new SWClock(),
+                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new SmartTWAPParams()),
 
-                ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSwarm(_logger, new SWClock(),
-                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
+                ExecutionAlgoName.Swarm => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSwarm(_logger, new SWClock(),
+                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new SwarmParams()),
 
-                ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(), _algosServicePackage,
-                    algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
+                ExecutionAlgoName.TheBusyBastard => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(), _algosServicePackage,
+                    algoBosSocket, httpRequestor, _executionAlgoManager, this), new TheBusyBastardParams()),
 
-                ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideTimeSlice(_logger, new SWClock(), _algosServicePackage,
-                    algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new TimeSliceParams()),
+                ExecutionAlgoName.TimeSlice => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideTimeSlice(_logger, new SWClock(), _algosServicePackage,
+                    algoBosSocket, httpRequestor, _executionAlgoManager, this), new TimeSliceParams()),
 
-                ExecutionAlgoName.WickCatcher => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideWickCatcher(_logger, new SWClock(),
-                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new WickCatcherParams()),
+                ExecutionAlgoName.WickCatcher => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideWickCatcher(_logger, new SWClock(),
+                    _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new WickCatcherParams()),
 
-                _ => (false, (ISessionAlgo)null!, (ExecutionAlgoParameters)null!),
+                _ => (false, null!, null!),
             };
         }
         
         // Server-side
         return algoName switch
         {
-            ExecutionAlgoName.AdaptiveChase => (true, (ISessionAlgo)new AdaptiveChase(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new AdaptiveChaseParams()),
+            ExecutionAlgoName.AdaptiveChase => (true, new AdaptiveChase(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new AdaptiveChaseParams()),
 
-            ExecutionAlgoName.Iceberg => (true, (ISessionAlgo)new Iceberg(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new IcebergParams()),
+            ExecutionAlgoName.Iceberg => (true, new Iceberg(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new IcebergParams()),
 
-            ExecutionAlgoName.LimitChase => (true, (ISessionAlgo)new LimitChase(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new LimitChaseParams()),
+            ExecutionAlgoName.LimitChase => (true, new LimitChase(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new LimitChaseParams()),
 
-            ExecutionAlgoName.POV => (true, (ISessionAlgo)new POV(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new POVParams()),
+            ExecutionAlgoName.POV => (true, new POV(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new POVParams()),
 
-            ExecutionAlgoName.Scale => (true, (ISessionAlgo)new Scale(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new ScaleParams()),
+            ExecutionAlgoName.Scale => (true, new Scale(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new ScaleParams()),
 
-            ExecutionAlgoName.SmartTWAP => (true, (ISessionAlgo)new SmartTWAP(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new SmartTWAPParams()),
+            ExecutionAlgoName.SmartTWAP => (true, new SmartTWAP(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new SmartTWAPParams()),
 
-            ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new Swarm(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
+            ExecutionAlgoName.Swarm => (true, new Swarm(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new SwarmParams()),
 
-            ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new TheBusyBastard(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
+            ExecutionAlgoName.TheBusyBastard => (true, new TheBusyBastard(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new TheBusyBastardParams()),
 
-            ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new TimeSlice(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TimeSliceParams()),
+            ExecutionAlgoName.TimeSlice => (true, new TimeSlice(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new TimeSliceParams()),
 
-            ExecutionAlgoName.WickCatcher => (true, (ISessionAlgo)new WickCatcher(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new WickCatcherParams()),
+            ExecutionAlgoName.WickCatcher => (true, new WickCatcher(_logger, new SWClock(), _algosServicePackage, _executionAlgoManager, this), new WickCatcherParams()),
 
-            _ => (false, (ISessionAlgo)null!, (ExecutionAlgoParameters)null!),
+            _ => (false, null!, null!),
         };
     }
 
@@ -280,64 +280,64 @@ public class ExecutionAlgoHelper : IExecutionAlgoHelper
             
             return algoName switch
             {
-                ExecutionAlgoName.AdaptiveChase => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideAdaptiveChase(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new AdaptiveChaseParams()),
+                ExecutionAlgoName.AdaptiveChase => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideAdaptiveChase(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new AdaptiveChaseParams()),
 
-                ExecutionAlgoName.Iceberg => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideIceberg(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new IcebergParams()),
+                ExecutionAlgoName.Iceberg => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideIceberg(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new IcebergParams()),
 
-                ExecutionAlgoName.LimitChase => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideLimitChase(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new LimitChaseParams()),
+                ExecutionAlgoName.LimitChase => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideLimitChase(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new LimitChaseParams()),
 
-                ExecutionAlgoName.POV => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSidePOV(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new POVParams()),
+                ExecutionAlgoName.POV => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSidePOV(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new POVParams()),
 
-                ExecutionAlgoName.Scale => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideScale(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new ScaleParams()),
+                ExecutionAlgoName.Scale => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideScale(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new ScaleParams()),
 
-                ExecutionAlgoName.SmartTWAP => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSmartTWAP(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new SmartTWAPParams()),
+                ExecutionAlgoName.SmartTWAP => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSmartTWAP(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new SmartTWAPParams()),
 
-                ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSwarm(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
+                ExecutionAlgoName.Swarm => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideSwarm(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new SwarmParams()),
 
-                ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
+                ExecutionAlgoName.TheBusyBastard => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideBusyBastard(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new TheBusyBastardParams()),
 
-                ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideTimeSlice(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new TimeSliceParams()),
+                ExecutionAlgoName.TimeSlice => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideTimeSlice(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new TimeSliceParams()),
 
-                ExecutionAlgoName.WickCatcher => (true, (ISessionAlgo)new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideWickCatcher(_logger, new SWClock(),
-                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), (ExecutionAlgoParameters)new WickCatcherParams()),
+                ExecutionAlgoName.WickCatcher => (true, new MITEVEX.Engine.Algos.Execution.ClientSide.ClientSideWickCatcher(_logger, new SWClock(),
+                    fileContents, _algosServicePackage, algoBosSocket, httpRequestor, _executionAlgoManager, this), new WickCatcherParams()),
 
-                _ => (false, (ISessionAlgo)null!, (ExecutionAlgoParameters)null!),
+                _ => (false, null!, null!),
             };
         }
         
         // Server-side
         return algoName switch
         {
-            ExecutionAlgoName.AdaptiveChase => (true, (ISessionAlgo)new AdaptiveChase(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new AdaptiveChaseParams()),
+            ExecutionAlgoName.AdaptiveChase => (true, new AdaptiveChase(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new AdaptiveChaseParams()),
 
-            ExecutionAlgoName.Iceberg => (true, (ISessionAlgo)new Iceberg(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new IcebergParams()),
+            ExecutionAlgoName.Iceberg => (true, new Iceberg(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new IcebergParams()),
 
-            ExecutionAlgoName.LimitChase => (true, (ISessionAlgo)new LimitChase(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new LimitChaseParams()),
+            ExecutionAlgoName.LimitChase => (true, new LimitChase(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new LimitChaseParams()),
 
-            ExecutionAlgoName.POV => (true, (ISessionAlgo)new POV(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new POVParams()),
+            ExecutionAlgoName.POV => (true, new POV(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new POVParams()),
 
-            ExecutionAlgoName.Scale => (true, (ISessionAlgo)new Scale(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new ScaleParams()),
+            ExecutionAlgoName.Scale => (true, new Scale(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new ScaleParams()),
 
-            ExecutionAlgoName.SmartTWAP => (true, (ISessionAlgo)new SmartTWAP(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new SmartTWAPParams()),
+            ExecutionAlgoName.SmartTWAP => (true, new SmartTWAP(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new SmartTWAPParams()),
 
-            ExecutionAlgoName.Swarm => (true, (ISessionAlgo)new Swarm(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new SwarmParams()),
+            ExecutionAlgoName.Swarm => (true, new Swarm(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new SwarmParams()),
 
-            ExecutionAlgoName.TheBusyBastard => (true, (ISessionAlgo)new TheBusyBastard(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TheBusyBastardParams()),
+            ExecutionAlgoName.TheBusyBastard => (true, new TheBusyBastard(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new TheBusyBastardParams()),
 
-            ExecutionAlgoName.TimeSlice => (true, (ISessionAlgo)new TimeSlice(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new TimeSliceParams()),
+            ExecutionAlgoName.TimeSlice => (true, new TimeSlice(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new TimeSliceParams()),
 
-            ExecutionAlgoName.WickCatcher => (true, (ISessionAlgo)new WickCatcher(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), (ExecutionAlgoParameters)new WickCatcherParams()),
+            ExecutionAlgoName.WickCatcher => (true, new WickCatcher(_logger, new SWClock(), fileContents, _algosServicePackage, _executionAlgoManager, this), new WickCatcherParams()),
 
-            _ => (false, (ISessionAlgo)null!, (ExecutionAlgoParameters)null!),
+            _ => (false, null!, null!),
         };
     }
 
