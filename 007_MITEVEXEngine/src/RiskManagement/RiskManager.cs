@@ -364,7 +364,7 @@ public class RiskManager
 
         foreach (var swExchangeDTO in swExchangeDTOs.Where(a => a.Initialised))
         {
-            if (!_subWay.TryGetSWExchange(((ApiKeyDTO)swExchangeDTO).UniqueId, out var swExchange))
+            if (!_subWay.TryGetSWExchange(swExchangeDTO.UniqueId, out var swExchange))
                 throw new ArgumentException("Invalid API key");
 
             const string spotQuoteCurrency = "USDT";

@@ -168,7 +168,7 @@ namespace MITEVEX.Engine.Algos.Bots
 
             if (hasBot)
             {
-                bot = (IBot)tempBot;
+                bot = tempBot;
                 return hasBot;
             }
             else

@@ -51,9 +51,9 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
         }
 
         // System is always OR-ed into the caller's creation source for the shared checks.
-        feedback.AddRange(await DefaultAlgoValidation((ExecutionAlgoParameters)prms, executionAlgoHelper, OrderCreationSource.Iceberg | orderCreationSource));
+        feedback.AddRange(await DefaultAlgoValidation(prms, executionAlgoHelper, OrderCreationSource.Iceberg | orderCreationSource));
 
-        feedback.AddRange(IndividualClipSizeAlgoValidation((ExecutionAlgoParameters)prms, typedParams.IndividualOrderQuantity));
+        feedback.AddRange(IndividualClipSizeAlgoValidation(prms, typedParams.IndividualOrderQuantity));
 
         // ClipSizeVariability
         if (typedParams.SizeVariability.HasValue)

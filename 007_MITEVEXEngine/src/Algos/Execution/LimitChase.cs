@@ -402,9 +402,9 @@ namespace MITEVEX.Engine.Algos.Execution
         {
             if (!firstRequest)
             {
-                // Clamped to 3 to 3600 seconds and cast to long before scaling. For example, 5
+                // Clamped to 3 to 3600 seconds before scaling. For example, 5
                 // becomes 5000 ms and 7200 becomes 3600000 ms.
-                return (long)Math.Clamp(_algoParams.TimeIntervalSeconds, 3, 3600) * 1000;
+                return Math.Clamp(_algoParams.TimeIntervalSeconds, 3, 3600) * 1000;
             }
 
             // The first tick always fires after 3 seconds, whatever the configured interval.

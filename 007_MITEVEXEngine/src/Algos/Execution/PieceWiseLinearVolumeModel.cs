@@ -43,18 +43,18 @@ namespace MITEVEX.Engine.Algos.Execution
                 throw new ArgumentException($"The x distance between two points cannot be zero in {nameof(PieceWiseLinearVolumeModel)}.");
             // Each intercept is solved from the segment's left point. For example, (0, 0) and (60,
             // 20) give slope 1/3 and intercept 0.
-            _slope1 = (yValues[1] - yValues[0]) / (decimal)(xPoints[1] - xPoints[0]);
-            _intercept1 = yValues[0] - _slope1 * (decimal)xPoints[0];
+            _slope1 = (yValues[1] - yValues[0]) / (xPoints[1] - xPoints[0]);
+            _intercept1 = yValues[0] - _slope1 * xPoints[0];
 
             if (xPoints[2] - xPoints[1] == 0)
                 throw new ArgumentException($"The x distance between two points cannot be zero in {nameof(PieceWiseLinearVolumeModel)}.");
-            _slope2 = (yValues[2] - yValues[1]) / (decimal)(xPoints[2] - xPoints[1]);
-            _intercept2 = yValues[1] - _slope2 * (decimal)xPoints[1];
+            _slope2 = (yValues[2] - yValues[1]) / (xPoints[2] - xPoints[1]);
+            _intercept2 = yValues[1] - _slope2 * xPoints[1];
 
             if (xPoints[3] - xPoints[2] == 0)
                 throw new ArgumentException($"The x distance between two points cannot be zero in {nameof(PieceWiseLinearVolumeModel)}.");
-            _slope3 = (yValues[3] - yValues[2]) / (decimal)(xPoints[3] - xPoints[2]);
-            _intercept3 = yValues[2] - _slope3 * (decimal)xPoints[2];
+            _slope3 = (yValues[3] - yValues[2]) / (xPoints[3] - xPoints[2]);
+            _intercept3 = yValues[2] - _slope3 * xPoints[2];
         }
 
         /// <summary>

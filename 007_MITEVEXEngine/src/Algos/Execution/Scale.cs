@@ -281,7 +281,7 @@ namespace MITEVEX.Engine.Algos.Execution
 
 				// Notifications carrying none of this algo's orders are ignored before any base
 				// processing.
-				if (!incoming.AddedOrUpdated.Any(o => ((SWOrderAPIDTO)o).SourceGuid == GetAlgoGuid())) return;
+				if (!incoming.AddedOrUpdated.Any(o => o.SourceGuid == GetAlgoGuid())) return;
 
 				await base.OnOrders(incoming);
 				// The first off-book order is left to the timer. Updates only drive later rungs.

@@ -112,7 +112,7 @@ namespace MITEVEX.Engine.Automations.Conditions
             if ((this.LastValue is not decimal num))
                 return null;
 
-            decimal metric = (decimal)(_priceOverTimeBasedConditionModel.Parameters.TargetPrice / num) - decimal.One;
+            decimal metric = (_priceOverTimeBasedConditionModel.Parameters.TargetPrice / num) - decimal.One;
 
             return Math.Abs(metric);
         }

@@ -126,10 +126,10 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
         {
             SpreaderBotParametersDTO prms = SpreaderBotParameters with { };
 
-            foreach (BotLegParameterDTO blps in ((BotParametersDTO)SpreaderBotParameters).BotLegParameters.Values)
+            foreach (BotLegParameterDTO blps in SpreaderBotParameters.BotLegParameters.Values)
             {
                 BotLegParameterDTO blpCopy = blps with { };
-                ((BotParametersDTO)prms).BotLegParameters.TryAdd(blpCopy.BotLegGuid, blpCopy);
+                prms.BotLegParameters.TryAdd(blpCopy.BotLegGuid, blpCopy);
             }
 
             return prms;

@@ -83,11 +83,11 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 {
                     if (_algoParams.BuySell == BuySell.Buy)
                     {
-                        _algoParams.TotalOrderQuantity = InstrumentHelper.RoundQuantityStepSizeDown((ISWInstrument)_algoParams.AccountInstrument, _algoParams.TotalOrderQuantity);
+                        _algoParams.TotalOrderQuantity = InstrumentHelper.RoundQuantityStepSizeDown(_algoParams.AccountInstrument, _algoParams.TotalOrderQuantity);
                     }
                     else
                     {
-                        _algoParams.TotalOrderQuantity = InstrumentHelper.RoundQuantityStepSizeUp((ISWInstrument)_algoParams.AccountInstrument, _algoParams.TotalOrderQuantity);
+                        _algoParams.TotalOrderQuantity = InstrumentHelper.RoundQuantityStepSizeUp(_algoParams.AccountInstrument, _algoParams.TotalOrderQuantity);
                     }
                 }
 
