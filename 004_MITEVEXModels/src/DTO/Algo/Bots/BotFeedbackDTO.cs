@@ -80,7 +80,7 @@ namespace MITEVEX.Models.DTO.Algo.Bots
 			builder.Append(", UpdatedDateTimeUTC = "); builder.Append(this.UpdatedDateTimeUTC.ToString());
 			// Appends the dictionary's own ToString, which for Dictionary<,> is its type name and
 			// not its entries. A null dictionary appends nothing.
-			builder.Append(", BotLegAvailableBalances = "); builder.Append((object)this.BotLegAvailableBalances);
+			builder.Append(", BotLegAvailableBalances = "); builder.Append(this.BotLegAvailableBalances);
 			return true;
 		}
 

@@ -71,7 +71,7 @@ namespace MITEVEX.Models.DTO.Algo.Bots
 			builder.Append("BotGuid = "); builder.Append(this.BotGuid.ToString());
 			builder.Append(", DateTimeUTC = "); builder.Append(this.DateTimeUTC.ToString());
 			// List<T> prints its type name, so the individual leg fills never show in this text.
-			builder.Append(", BotLegFills = "); builder.Append((object)this.BotLegFills);
+			builder.Append(", BotLegFills = "); builder.Append(this.BotLegFills);
 			return true;
 		}
 

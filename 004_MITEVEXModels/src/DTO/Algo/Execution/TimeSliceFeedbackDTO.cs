@@ -107,7 +107,7 @@ namespace MITEVEX.Models.DTO.Algo.Execution
 
 		/// <inheritdoc/>
 		public virtual bool Equals(TimeSliceFeedbackDTO other) => (object)this == other
-																  || (base.Equals((ExecutionAlgoFeedbackDTO)other)
+																  || (base.Equals(other)
 																	  && EqualityComparer<int>.Default.Equals(this.TotalNumberOfOrdersToPlace,
 																	 other.TotalNumberOfOrdersToPlace) && EqualityComparer<DateTime?>.Default.Equals(
 																	 this.NextOrderPlacementTimeUTC, other.NextOrderPlacementTimeUTC) && EqualityComparer<decimal?>.Default.Equals(

@@ -96,7 +96,7 @@ namespace MITEVEX.Models.DTO.Algo.Execution
 
 		/// <inheritdoc/>
 		public virtual bool Equals(WickCatcherFeedbackDTO other) => (object)this == other
-																	|| (base.Equals((ExecutionAlgoFeedbackDTO)other)
+																	|| (base.Equals(other)
 																		&& EqualityComparer<decimal>.Default.Equals(
 																		this.TotalVolumeLessReservedVolume, other.TotalVolumeLessReservedVolume)
 																		&& EqualityComparer<decimal>.Default.Equals(this.VolumeBeyondWhichToPlaceFinalTrade,
