@@ -155,7 +155,7 @@ public record ApiKey : ApiKeyFullDTO
         builder.Append(", Note2 = ");
         builder.Append((object)Note2);
         builder.Append(", AdditionalInformation = ");
-        builder.Append((object)AdditionalInformation);
+        builder.Append(AdditionalInformation);
         builder.Append(", Tag = ");
         builder.Append(Tag);
         builder.Append(", CustomBalances = ");
@@ -172,7 +172,7 @@ public record ApiKey : ApiKeyFullDTO
 
     public virtual bool Equals(ApiKey other)
     {
-        return (object)this == other || (base.Equals((ApiKeyFullDTO)other) && EqualityComparer<string>.Default.Equals(UniqueId, other.UniqueId) && EqualityComparer<Color>.Default.Equals(BorderColor, other.BorderColor) && EqualityComparer<string>.Default.Equals(Note1, other.Note1) && EqualityComparer<string>.Default.Equals(Note2, other.Note2) && EqualityComparer<Dictionary<string, string>>.Default.Equals(AdditionalInformation, other.AdditionalInformation) && EqualityComparer<object>.Default.Equals(Tag, other.Tag) && EqualityComparer<string>.Default.Equals(CustomBalances, other.CustomBalances) && EqualityComparer<bool>.Default.Equals(Enabled, other.Enabled));
+        return (object)this == other || (base.Equals(other) && EqualityComparer<string>.Default.Equals(UniqueId, other.UniqueId) && EqualityComparer<Color>.Default.Equals(BorderColor, other.BorderColor) && EqualityComparer<string>.Default.Equals(Note1, other.Note1) && EqualityComparer<string>.Default.Equals(Note2, other.Note2) && EqualityComparer<Dictionary<string, string>>.Default.Equals(AdditionalInformation, other.AdditionalInformation) && EqualityComparer<object>.Default.Equals(Tag, other.Tag) && EqualityComparer<string>.Default.Equals(CustomBalances, other.CustomBalances) && EqualityComparer<bool>.Default.Equals(Enabled, other.Enabled));
     }
 
     protected ApiKey(ApiKey original)

@@ -343,9 +343,8 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public ExecutionAlgoParameters GetParamsBase()
         {
-            // The cast is an upcast that the type constraint guarantees. If parameters were never
-            // set, this returns null despite the null-forgiving operator.
-            return (ExecutionAlgoParameters)_algoParams!;
+            // If parameters were never set, this returns null despite the null-forgiving operator.
+            return _algoParams!;
         }
 
         public TParams GetParams()
@@ -372,9 +371,8 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public AlgoExpectations GetAlgoExpectationsBase()
         {
-            // The cast is an upcast that the type constraint guarantees. The result is null if
-            // expectations were never set.
-            return (AlgoExpectations)_algoExpectations!;
+            // The result is null if expectations were never set.
+            return _algoExpectations!;
         }
 
         public TExpectations GetAlgoExpectations()
