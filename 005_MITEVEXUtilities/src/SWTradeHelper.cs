@@ -77,7 +77,7 @@ public class SWTradeHelper : ISWTradeHelper
         // One-shot timer, first due after _preTradeMetricTimerInterval ms; the tick handler
         // re-arms it. It starts before Init, so early ticks run with no order book and no price.
         _preTradeMetricTimer = new System.Threading.Timer(PreTradeMetricTimer_Tick);
-        _preTradeMetricTimer?.Change(_preTradeMetricTimerInterval, -1);
+        _preTradeMetricTimer?.Change(_preTradeMetricTimerInterval, Timeout.Infinite);
 
     }
 
@@ -1988,7 +1988,7 @@ public class SWTradeHelper : ISWTradeHelper
         {
             try
             {
-                _preTradeMetricTimer?.Change(_preTradeMetricTimerInterval, -1);
+                _preTradeMetricTimer?.Change(_preTradeMetricTimerInterval, Timeout.Infinite);
             }
             catch (ObjectDisposedException) { }
         }
@@ -2029,7 +2029,7 @@ public class SWTradeHelper : ISWTradeHelper
         // if we have not got a _bob then there is nnothing to unsubscribe from so just exit
         if (_bob == null)
         {
-            _preTradeMetricTimer?.Change(-1, -1);
+            _preTradeMetricTimer?.Change(Timeout.Infinite, Timeout.Infinite);
             _preTradeMetricTimer?.Dispose();
             _preTradeMetricTimer = null;
             return;
@@ -2049,7 +2049,7 @@ public class SWTradeHelper : ISWTradeHelper
 
         await Task.WhenAll(subscriptions).WithAggregatedExceptions();
 
-        _preTradeMetricTimer?.Change(-1, -1);
+        _preTradeMetricTimer?.Change(Timeout.Infinite, Timeout.Infinite);
         _preTradeMetricTimer?.Dispose();
         _preTradeMetricTimer = null;
     }

@@ -61,7 +61,7 @@ namespace MITEVEX.Utilities
                     // The timer fires once after 10 seconds and does not repeat. The callback
                     // re-arms it, so ticks never overlap, and at most one helper is disposed per
                     // tick.
-                    _helperTimer.Change(10000, -1);
+                    _helperTimer.Change(10000, Timeout.Infinite);
                 }
 
                 // A returned helper is reused only when the exchange name, site and MITEVEX
@@ -158,7 +158,7 @@ namespace MITEVEX.Utilities
             {
                 // The timer is re-armed after the work and any logging are done, so a slow dispose
                 // only delays the next tick.
-                _helperTimer?.Change(10000, -1);
+                _helperTimer?.Change(10000, Timeout.Infinite);
             }
         }
 

@@ -31,8 +31,8 @@ public static class ExceptionTestingHelper
     public static void ThrowUnhandledExceptionInThreadingTimer()
     {
         _testTimer = new System.Threading.Timer(DontUseThisCallback);
-        // Due after 10 ms with period -1, so the callback runs once.
-        _testTimer.Change(10, -1);
+        // Due after 10 ms with period Timeout.Infinite, so the callback runs once.
+        _testTimer.Change(10, Timeout.Infinite);
     }
 
 
