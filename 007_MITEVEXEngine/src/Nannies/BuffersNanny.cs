@@ -22,10 +22,10 @@ namespace MITEVEX.Engine.Nannies
         public BuffersNanny(IBufferManager bufferManager, ILogger logger, IEngineSettingsService engineSettingsService) : base(logger, bufferManager, engineSettingsService)
         {
             _refreshTimer = new Timer(OnRefreshTimer);
-            // A due time of 0 with period -1 fires once right away. Each run reschedules itself in
+            // A due time of 0 with period Timeout.Infinite fires once right away. Each run reschedules itself in
             // the finally block, so runs never overlap and each starts 5 seconds after the
             // previous one finishes.
-            _refreshTimer.Change(0, -1);
+            _refreshTimer.Change(0, Timeout.Infinite);
             Status = new NannyStatus(NannyStatusLevel.Good, SWDateTime.UTCNow);
             Snapshot = new BufferSnapshots(bufferManager.GetBufferStatuses());
         }
@@ -53,7 +53,7 @@ namespace MITEVEX.Engine.Nannies
             finally
             {
                 // Runs even after an error, so polling never stops.
-                _refreshTimer?.Change(5000, -1);
+                _refreshTimer?.Change(5000, Timeout.Infinite);
             }
         }
 

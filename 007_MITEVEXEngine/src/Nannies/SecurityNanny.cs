@@ -36,9 +36,9 @@ public class SecurityNanny : NannyBase<SecuritySnapshot, NannyStatus>
     {
         _securityChecker = securityChecker;
         _refreshTimer = new Timer(OnRefreshTimer); // fires every 30 seconds
-        // A period of -1 makes the timer one-shot, and the finally block re-arms it, so two
+        // A period of Timeout.Infinite makes the timer one-shot, and the finally block re-arms it, so two
         // refreshes never run at the same time.
-        _refreshTimer.Change(0, -1); // start timer immediately
+        _refreshTimer.Change(0, Timeout.Infinite); // start timer immediately
         StatusHistory.Add(Status);
     }
 
@@ -106,7 +106,7 @@ public class SecurityNanny : NannyBase<SecuritySnapshot, NannyStatus>
         {
             // Re-armed after the work finishes, so runs start about 30 seconds plus the run time
             // apart.
-            _refreshTimer?.Change(30 * 1000, -1);
+            _refreshTimer?.Change(30 * 1000, Timeout.Infinite);
         }
     }
 

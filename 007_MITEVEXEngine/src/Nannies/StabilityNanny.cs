@@ -34,7 +34,7 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
         _refreshTimer = new Timer(OnRefreshTimer);
         // One-shot timer; the finally block in OnRefreshTimer re-arms it, so refreshes never
         // overlap.
-        _refreshTimer.Change(0, -1); // start timer immediately
+        _refreshTimer.Change(0, Timeout.Infinite); // start timer immediately
     }
     #endregion
 
@@ -143,7 +143,7 @@ public class StabilityNanny : NannyBase<StabilitySnapshots, NannyStatus>
             await DetectAlerts();
         }
         catch (Exception e) { await Logger.Error(e, nameof(OnRefreshTimer)); }
-        finally { _refreshTimer?.Change(5000, -1); }
+        finally { _refreshTimer?.Change(5000, Timeout.Infinite); }
     }
     #endregion
 

@@ -42,9 +42,9 @@ namespace MITEVEX.Engine.Nannies
             // The field is assigned before Change starts the timer, so the callback's finally
             // block always has a timer to re-arm.
             _refreshTimer = new System.Threading.Timer(OnRefreshTimer);
-            // One-shot timer (period -1) that the callback re-arms itself. Runs therefore never
+            // One-shot timer (period Timeout.Infinite) that the callback re-arms itself. Runs therefore never
             // overlap, and the next run starts one second after the previous one ends.
-            _refreshTimer.Change(dueTime: 0, period: -1);
+            _refreshTimer.Change(dueTime: 0, period: Timeout.Infinite);
         }
 
         // Refresh every second
@@ -124,7 +124,7 @@ namespace MITEVEX.Engine.Nannies
             {
                 // Runs even after an exception or the early return, so the refresh loop never
                 // stops.
-                _refreshTimer.Change(dueTime: 1000, period: -1);
+                _refreshTimer.Change(dueTime: 1000, period: Timeout.Infinite);
             }
         }
 

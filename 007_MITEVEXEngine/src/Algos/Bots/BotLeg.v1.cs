@@ -681,12 +681,12 @@ public abstract class BotLeg
 
     internal void StartDataCaptureAndFeedbackTimer()
     {
-        _dataCaptureAndFeedbackTimer?.Change(_dataCaptureAndFeedbackTimerInterval, -1);
+        _dataCaptureAndFeedbackTimer?.Change(_dataCaptureAndFeedbackTimerInterval, Timeout.Infinite);
     }
 
     internal void StopDataCaptureAndFeedbackTimer()
     {
-        _dataCaptureAndFeedbackTimer?.Change(-1, -1);
+        _dataCaptureAndFeedbackTimer?.Change(Timeout.Infinite, Timeout.Infinite);
     }
 
     /// <summary>
@@ -729,7 +729,7 @@ public abstract class BotLeg
         {
             // The timer is one-shot and re-armed only after a tick finishes, so ticks never
             // overlap even when a tick runs longer than the interval.
-            _dataCaptureAndFeedbackTimer?.Change(_dataCaptureAndFeedbackTimerInterval, -1);
+            _dataCaptureAndFeedbackTimer?.Change(_dataCaptureAndFeedbackTimerInterval, Timeout.Infinite);
         }
     }
 

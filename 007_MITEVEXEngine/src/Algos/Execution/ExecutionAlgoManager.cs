@@ -490,9 +490,9 @@ namespace MITEVEX.Engine.Algos.Execution
             if (_disposed) return;
 
             _algoHistoryTimer = new System.Threading.Timer(AlgoHistoryTimer_Tick);
-            // The first tick runs after 50 ms. A period of -1 makes the timer one-shot, and each
+            // The first tick runs after 50 ms. A period of Timeout.Infinite makes the timer one-shot, and each
             // tick re-arms it, so ticks never overlap.
-            _algoHistoryTimer.Change(50, -1);
+            _algoHistoryTimer.Change(50, Timeout.Infinite);
         }
 
         private async void AlgoHistoryTimer_Tick(object? state)
@@ -526,7 +526,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 // Re-armed 5 s after this tick ends, including after a failure. After Dispose the
                 // field is null, so the loop stops.
-                _algoHistoryTimer?.Change(5000, -1);
+                _algoHistoryTimer?.Change(5000, Timeout.Infinite);
             }
         }
 

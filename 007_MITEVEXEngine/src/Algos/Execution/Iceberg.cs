@@ -210,7 +210,7 @@ public class Iceberg : SessionAlgoBase<IcebergParams, IcebergFeedbackDTO, AlgoEx
             await AlgoMainLogic();
             // This is a one-shot timer. It is re-armed only after the main logic returns, so ticks
             // never overlap.
-            _timer?.Change(GetNextTimerMillisecondInterval(), -1);
+            _timer?.Change(GetNextTimerMillisecondInterval(), Timeout.Infinite);
         }
         catch (Exception ex)
         {

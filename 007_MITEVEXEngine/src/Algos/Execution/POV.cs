@@ -361,10 +361,10 @@ namespace MITEVEX.Engine.Algos.Execution
                     _povFeedback.NextOrderPlacementTimeUTC = _clock.UTCNow.AddMilliseconds(nextDueTimeMilliseconds);
                     await AddLogEntryAndNotify(_povFeedback, true);
 
-                    // A one-shot timer with period -1 is re-armed each tick, so every interval
+                    // A one-shot timer with period Timeout.Infinite is re-armed each tick, so every interval
                     // gets a fresh random delay. The timer itself never starts a second tick while
                     // one is running.
-                    _timer?.Change(nextDueTimeMilliseconds, -1);
+                    _timer?.Change(nextDueTimeMilliseconds, Timeout.Infinite);
                 }
             }
             catch (Exception ex)
@@ -559,7 +559,7 @@ namespace MITEVEX.Engine.Algos.Execution
             {
                 // The timer is disarmed before the state becomes Completed. A tick that still
                 // fires sees Completed and returns without placing.
-                _timer?.Change(-1, -1);
+                _timer?.Change(Timeout.Infinite, Timeout.Infinite);
                 await Task.Delay(100);
 
                 _algoInfoBase.State = AlgorithmState.FinishedRunning;

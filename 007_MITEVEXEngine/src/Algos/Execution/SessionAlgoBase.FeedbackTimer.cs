@@ -140,17 +140,17 @@ public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations>
                 await AddDebugLogEntryAndNotify("COMPUTER SETTINGS ALLOW SLEEP AND ALGO WAS STARTED IN SPITE OF THE WARNING NOT TO DO SO.");
             }
 
-            // An interval of -1 is Timeout.Infinite, so the Change call below disables the timer
+            // An interval of Timeout.Infinite makes the Change call below disable the timer
             // instead of rescheduling it.
             if (ShouldStopDataCaptureAndFeedbackTimer())
             {
-                nextInterval = -1;
+                nextInterval = Timeout.Infinite;
                 StopPublicAndOnlineMonitorSubscriptions(false);
             }
 
-            // The period of -1 keeps the timer one-shot, so a tick never overlaps the previous
+            // The period of Timeout.Infinite keeps the timer one-shot, so a tick never overlaps the previous
             // one. This is skipped when the timer field is null.
-            _dataCaptureAndFeedbackTimer?.Change(nextInterval, -1L);
+            _dataCaptureAndFeedbackTimer?.Change(nextInterval, Timeout.Infinite);
         }
         catch (Exception ex)
         {
@@ -165,7 +165,7 @@ public abstract partial class SessionAlgoBase<TParams, TFeedback, TExpectations>
 
             try
             {
-                _dataCaptureAndFeedbackTimer?.Change(nextInterval, -1L);
+                _dataCaptureAndFeedbackTimer?.Change(nextInterval, Timeout.Infinite);
             }
             catch (Exception) { }
         }

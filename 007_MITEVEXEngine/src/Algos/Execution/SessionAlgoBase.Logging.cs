@@ -204,14 +204,14 @@ namespace MITEVEX.Engine.Algos.Execution
 
         public async Task HandleExceptionInMainCodePath(Exception ex)
         {
-            // State and end time are set before anything is awaited. Both timers are disabled (-1
-            // means infinite in Timer.Change), so no further ticks run while orders are cancelled.
+            // State and end time are set before anything is awaited. Both timers are disabled
+            // (Timeout.Infinite in Timer.Change), so no further ticks run while orders are cancelled.
             _algoInfoBase.State = AlgorithmState.Error;
             _algoInfoBase.EndedUTC = _clock.UTCNow;
 
             //Ensure no more ticks are sent
-            _timer?.Change(-1, -1);
-            _dataCaptureAndFeedbackTimer?.Change(-1, -1);
+            _timer?.Change(Timeout.Infinite, Timeout.Infinite);
+            _dataCaptureAndFeedbackTimer?.Change(Timeout.Infinite, Timeout.Infinite);
 
             //Notify that the algo has now concluded
             await AddLogEntryAndNotify(_algoInfoBase);

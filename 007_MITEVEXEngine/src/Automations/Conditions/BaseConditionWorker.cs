@@ -111,10 +111,10 @@ namespace MITEVEX.Engine.Automations.Conditions
                 await EnqueueAllSnapshotAdded(new ConditionStateSnapshotAddedEventArgs(this, v_lastSnapshot));
             }
 
-            // The timer is one-shot (period -1) and each callback rearms it in finally. Callbacks
+            // The timer is one-shot (period Timeout.Infinite) and each callback rearms it in finally. Callbacks
             // therefore never overlap, and a failed snapshot still schedules the next.
             _snapshotTimer = new System.Threading.Timer(TimerCallback);
-            _snapshotTimer.Change(_snapshotTimeDelay, -1);
+            _snapshotTimer.Change(_snapshotTimeDelay, Timeout.Infinite);
 
             IsMonitoring = true;
 
@@ -155,7 +155,7 @@ namespace MITEVEX.Engine.Automations.Conditions
                 // shutdown has already disposed is not rearmed either.
                 try
                 {
-                    _snapshotTimer?.Change(_snapshotTimeDelay, -1);
+                    _snapshotTimer?.Change(_snapshotTimeDelay, Timeout.Infinite);
                 }
                 catch (ObjectDisposedException) { }
             }

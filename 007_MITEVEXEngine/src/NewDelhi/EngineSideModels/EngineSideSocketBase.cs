@@ -67,9 +67,9 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
             _outgoingMessageBuffer = _bufferManager.CreateAllItemsBuffer<SWSocketMessageBase>(SendInternal,
                                                            "NewDelhi Public Socket Outgoing Buffer " + ++_socketNumber);
 
-            // This is a one-shot timer (period -1). The callback re-arms it in its finally block,
+            // This is a one-shot timer (period Timeout.Infinite). The callback re-arms it in its finally block,
             // so checks continue every ten seconds even after an exception.
-            _pingTimer = new System.Threading.Timer(new TimerCallback(PingTimerCallBack), null, _pingTimerDelayMS, -1);
+            _pingTimer = new System.Threading.Timer(new TimerCallback(PingTimerCallBack), null, _pingTimerDelayMS, Timeout.Infinite);
 
             // Set at construction so a new client gets thirty seconds before its first ping is
             // due.

@@ -784,7 +784,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 await Task.WhenAll(tasks).WithAggregatedExceptions();
 
                 // Fires the first tick immediately; each tick then reschedules itself.
-                _dataCaptureAndFeedbackTimer.Change(0, -1);
+                _dataCaptureAndFeedbackTimer.Change(0, Timeout.Infinite);
                 _botInfo.State = BotState.Monitoring;
                 await AddLogEntryAndNotify(_botInfo);
 
@@ -2127,7 +2127,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 // is not rearmed.
                 if (ShouldStopDataCaptureAndFeedbackTimer())
                 {
-                    dataCaptureAndFeedbackTimerInterval = -1;
+                    dataCaptureAndFeedbackTimerInterval = Timeout.Infinite;
 
                     await StopPublicSubscriptions();
                     await StopPrivateSubscriptions();
@@ -2148,7 +2148,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     }
                 }
 
-                _dataCaptureAndFeedbackTimer?.Change(dataCaptureAndFeedbackTimerInterval, -1);
+                _dataCaptureAndFeedbackTimer?.Change(dataCaptureAndFeedbackTimerInterval, Timeout.Infinite);
             }
             catch (Exception ex)
             {
@@ -2156,7 +2156,7 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                 {
                     await HandleExceptionInMainCodePath(ex);
                     await BotSpecificExceptionHandling(ex);
-                    _dataCaptureAndFeedbackTimer?.Change(-1, -1);
+                    _dataCaptureAndFeedbackTimer?.Change(Timeout.Infinite, Timeout.Infinite);
                 }
                 catch (Exception)
                 { }
