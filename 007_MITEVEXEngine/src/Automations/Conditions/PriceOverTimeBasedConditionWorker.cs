@@ -109,10 +109,10 @@ namespace MITEVEX.Engine.Automations.Conditions
         /// </summary>
         protected override decimal? GetDistanceToConditionMet_Internal()
         {
-            if ((this.LastValue is not decimal num))
+            if ((this.LastValue is not decimal lastValue))
                 return null;
 
-            decimal metric = (_priceOverTimeBasedConditionModel.Parameters.TargetPrice / num) - decimal.One;
+            decimal metric = (_priceOverTimeBasedConditionModel.Parameters.TargetPrice / lastValue) - decimal.One;
 
             return Math.Abs(metric);
         }
@@ -200,8 +200,8 @@ namespace MITEVEX.Engine.Automations.Conditions
             this._conditionIsRunning = true;
 
 
-            if (this.LastValue is decimal num)
-                await NumberChangeCallBack(num);
+            if (this.LastValue is decimal lastValue)
+                await NumberChangeCallBack(lastValue);
 
         }
 

@@ -155,9 +155,9 @@ namespace MITEVEX.Engine.Automations.Conditions
                 return fallBack;
 
             double totalSeconds = (this._timeBasedConditionModel.Parameters.ConditionTimeUtc- this.AutomationModel.FirstStartTimeUtc.Value).TotalSeconds;
-            double num = (SWDateTime.UTCNow - this.AutomationModel.FirstStartTimeUtc.Value).TotalSeconds;
+            double elapsedSeconds = (SWDateTime.UTCNow - this.AutomationModel.FirstStartTimeUtc.Value).TotalSeconds;
 
-            decimal metric = ((decimal)totalSeconds - (decimal)num) / (decimal)totalSeconds;
+            decimal metric = ((decimal)totalSeconds - (decimal)elapsedSeconds) / (decimal)totalSeconds;
 
             return Math.Max(decimal.Zero, metric);
         }
