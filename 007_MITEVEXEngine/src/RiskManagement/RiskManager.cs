@@ -591,7 +591,7 @@ public class RiskManager
         var days = endDate.Subtract(startDate).Days;
 
         if (candles.Count > days)
-            return candles = candles.Skip(candles.Count - days).ToList();
+            return candles.Skip(candles.Count - days).ToList();
 
         return candles;
     }

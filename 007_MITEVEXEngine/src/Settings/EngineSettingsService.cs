@@ -119,8 +119,7 @@ public class EngineSettingsService : IEngineSettingsService
     {
         // A with copy is shallow. TelegramSettings is copied too, so callers cannot change the
         // live nested value, but other reference members stay shared.
-        var result = _engineSettings with { TelegramSettings = _engineSettings.TelegramSettings with { } };
-        return result;
+        return _engineSettings with { TelegramSettings = _engineSettings.TelegramSettings with { } };
     }
     /// <summary>
     /// The caller's object becomes the live settings without being copied. The ciphertext is set

@@ -64,8 +64,7 @@ namespace MITEVEX.Engine.Algos.Execution
             var myOrders = _orders.ValuesList;
             var myTotalFilledQuantity = myOrders.Sum(x => x.FilledQuantity);
             var weightedAveragePrice = myOrders.Sum(x => (x.AveragePrice * x.FilledQuantity));
-            var result = myTotalFilledQuantity == 0.0m ? null : (weightedAveragePrice / myTotalFilledQuantity);
-            return result;
+            return myTotalFilledQuantity == 0.0m ? null : (weightedAveragePrice / myTotalFilledQuantity);
         }
 
         public List<SWOrderDTO> GetActiveOrders()

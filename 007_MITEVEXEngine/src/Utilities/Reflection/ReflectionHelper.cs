@@ -145,9 +145,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
             // Converting to object boxes value-type properties, so each read of an int or decimal
             // allocates.
             var lambda = Expression.Lambda(typeof(Func<T, object>), Expression.Convert(memberExpression, typeof(object)), targetExp);
-            var result = (Func<T, object>)lambda.Compile();
-
-            return result;
+            return (Func<T, object>)lambda.Compile();
         }
 
         private Action<T, object> BuildUntypedSetter<T>(MemberInfo memberInfo)
@@ -167,9 +165,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
             var assignExp = Expression.Assign(propertyExp, convertedValueExp);
 
             var lambda = Expression.Lambda(typeof(Action<T, object>), assignExp, targetExp, valueExp);
-            var result = (Action<T, object>)lambda.Compile();
-
-            return result;
+            return (Action<T, object>)lambda.Compile();
         }
 
         /// <summary>

@@ -140,9 +140,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
             var memberExpression = Expression.MakeMemberAccess(targetExp, memberInfo);
             // The result is boxed, so reading a value-type property allocates on each call.
             var lambda = Expression.Lambda(typeof(Func<T, object>), Expression.Convert(memberExpression, typeof(object)), targetExp);
-            var result = (Func<T, object>)lambda.Compile();
-
-            return result;
+            return (Func<T, object>)lambda.Compile();
         }
 
         private Action<T, object> BuildUntypedSetter<T>(MemberInfo memberInfo)
@@ -161,9 +159,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
             var assignExp = Expression.Assign(propertyExp, convertedValueExp);
 
             var lambda = Expression.Lambda(typeof(Action<T, object>), assignExp, targetExp, valueExp);
-            var result = (Action<T, object>)lambda.Compile();
-
-            return result;
+            return (Action<T, object>)lambda.Compile();
         }
 
         /// <summary>

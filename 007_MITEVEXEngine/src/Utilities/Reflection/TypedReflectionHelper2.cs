@@ -262,9 +262,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
             var targetExp = Expression.Parameter(memberInfo.DeclaringType, "t");
             var memberExpression = Expression.MakeMemberAccess(targetExp, memberInfo);
             var lambda = Expression.Lambda(typeof(Func<T, TProperty>), Expression.Convert(memberExpression, typeof(TProperty)), targetExp);
-            var result = (Func<T, TProperty>)lambda.Compile();
-
-            return result;
+            return (Func<T, TProperty>)lambda.Compile();
         }
 
         private Action<T0, TProperty> BuildTypedSetter<T0, TProperty>(MemberInfo memberInfo)
@@ -284,9 +282,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
             var assignExp = Expression.Assign(propertyExp, convertedValueExp);
 
             var lambda = Expression.Lambda(typeof(Action<T0, TProperty>), assignExp, targetExp, valueExp);
-            var result = (Action<T0, TProperty>)lambda.Compile();
-
-            return result;
+            return (Action<T0, TProperty>)lambda.Compile();
         }
 
         /// <summary>
