@@ -66,14 +66,14 @@ namespace HighCharts.UI.Controls
 
             // Nulls are left out so that points without a colour or tooltip keep the chart
             // defaults.
-            var newPieSeiries = JsonConvert.SerializeObject(PointsToDataPointsBinder.GetDataPoints(points), Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings
+            var newPieSeries = JsonConvert.SerializeObject(PointsToDataPointsBinder.GetDataPoints(points), Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings
             {
                 NullValueHandling = NullValueHandling.Ignore
             });
 
             await chartWebView.EnsureCoreWebView2Async(null, null);
             // Relies on the page defining chartcontainer; only series 0 is replaced.
-            await chartWebView.ExecuteScriptAsync($"chartcontainer.series[0].setData({newPieSeiries})");
+            await chartWebView.ExecuteScriptAsync($"chartcontainer.series[0].setData({newPieSeries})");
             
         }
     }

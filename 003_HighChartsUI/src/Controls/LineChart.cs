@@ -45,10 +45,10 @@ namespace HighCharts.UI.Controls
             await chartWebView.EnsureCoreWebView2Async(null, null);
 
             // Serialized as a JSON array; seriesIndex must name an existing series on the page.
-            var newSerieseData = JsonConvert.SerializeObject(data);
+            var newSeriesData = JsonConvert.SerializeObject(data);
 
             // The script's JSON result is written to the console.
-            Console.WriteLine(await chartWebView.ExecuteScriptAsync($"chartcontainer.series[{seriesIndex}].setData({newSerieseData})"));
+            Console.WriteLine(await chartWebView.ExecuteScriptAsync($"chartcontainer.series[{seriesIndex}].setData({newSeriesData})"));
         }
 
         public async Task SetSeriesVisibility(int seriesIndex, bool visible)
