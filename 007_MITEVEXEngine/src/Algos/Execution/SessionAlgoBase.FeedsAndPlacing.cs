@@ -47,8 +47,8 @@ namespace MITEVEX.Engine.Algos.Execution
                     List<string> orderIdsToRemove = new List<string>();
                     foreach (var eoid in _exchangeOrderIdsMarkedForRecon)
                     {
-                        var matchingOrders = _orders.Values.FirstOrDefault(x => x.Id == eoid);
-                        if (matchingOrders != null)
+                        var matchingOrder = _orders.Values.FirstOrDefault(x => x.Id == eoid);
+                        if (matchingOrder != null)
                         {
                             await AddWarningLogEntryAndNotify($"Algo received information on ExchangeOrderId {eoid}. Please stabilise your internet connectivity to prevent unnecessary delays in order placement.");
                             orderIdsToRemove.Add(eoid);
@@ -62,9 +62,9 @@ namespace MITEVEX.Engine.Algos.Execution
                 _algoFeedbackBase.VolumePlaced = _orders.Values.Where(o => o.OrderState != OrderState.Rejected)
                             .Sum(x => x.QuantityExchange);
 
-                var activeOders = _orders.Values.Where(x => x.IsActive);
-                _algoFeedbackBase.UnfilledActiveVolume = activeOders.Sum(x => x.QuantityExchange - x.FilledQuantity.GetValueOrDefault());
-                _algoFeedbackBase.NumberOfActiveOrders = activeOders.Count();
+                var activeOrders = _orders.Values.Where(x => x.IsActive);
+                _algoFeedbackBase.UnfilledActiveVolume = activeOrders.Sum(x => x.QuantityExchange - x.FilledQuantity.GetValueOrDefault());
+                _algoFeedbackBase.NumberOfActiveOrders = activeOrders.Count();
 
                 var totalFilled = _orders.Values.Sum(o => o.FilledQuantity.GetValueOrDefault());
                 // Currency conversion runs only when the filled total has moved, not on every
