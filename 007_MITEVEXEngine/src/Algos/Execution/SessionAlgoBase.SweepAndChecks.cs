@@ -374,8 +374,7 @@ namespace MITEVEX.Engine.Algos.Execution
         private bool EstimatePeriodicSweepPrice(out decimal sweepPrice)
         {
             sweepPrice = 0;
-            var currentOrderBook = _orderbookSnapshot ??
-                                   null;
+            var currentOrderBook = _orderbookSnapshot;
             if (currentOrderBook != null)
             {
                 decimal sizeToEstimate = 0;
