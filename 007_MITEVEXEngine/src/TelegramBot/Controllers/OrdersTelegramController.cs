@@ -95,45 +95,45 @@ namespace MITEVEX.Engine.TelegramBot.Controllers
 
 			var baseCcy = EngineUtils.ConvertToSymbolWherePossible(_engineSettingsService.GetUserBaseCurrency());
 
-			var v = $"Side:{order.BuySell}  ";
-			int longest = v.Length;
+			var sideCell = $"Side:{order.BuySell}  ";
+			int longest = sideCell.Length;
 
-			var v1 = TelegramUtils.FormatValue(order.QuantityExchange, TelegramFormatting.Magnitude)?.ToString() ?? "-";
-			var v3 = order.QuantityExchangeUnit.ToString();
-			var v2 = $"Qty:{v1}({v3})  ";
+			var quantity = TelegramUtils.FormatValue(order.QuantityExchange, TelegramFormatting.Magnitude)?.ToString() ?? "-";
+			var quantityUnit = order.QuantityExchangeUnit.ToString();
+			var quantityCell = $"Qty:{quantity}({quantityUnit})  ";
 
-			if (v2.Length > longest)
+			if (quantityCell.Length > longest)
 			{
-				longest = v2.Length;
+				longest = quantityCell.Length;
 			}
 
-			var v4 = TelegramUtils.FormatValue(order.Price, TelegramFormatting.Magnitude)?.ToString() ?? "-";
-			var v6 = order.QuoteCurrency.ToString();
-			var v5 = $"Pr:{v4}({v6})  ";
+			var price = TelegramUtils.FormatValue(order.Price, TelegramFormatting.Magnitude)?.ToString() ?? "-";
+			var quoteCurrency = order.QuoteCurrency.ToString();
+			var priceCell = $"Pr:{price}({quoteCurrency})  ";
 
-			if (v5.Length > longest)
+			if (priceCell.Length > longest)
 			{
-				longest = v5.Length;
+				longest = priceCell.Length;
 			}
 
 			// Percent filled, e.g. 0.25 filled of 1.0 gives 25.
-			var v7 = TelegramUtils.FormatValue((order.FilledQuantity / order.QuantityExchange) * total, TelegramFormatting.TwoDecimals)?.ToString() ?? "-";
-			var v8 = $"Filled:{v7}%  ";
+			var percentFilled = TelegramUtils.FormatValue((order.FilledQuantity / order.QuantityExchange) * total, TelegramFormatting.TwoDecimals)?.ToString() ?? "-";
+			var filledCell = $"Filled:{percentFilled}%  ";
 
-			if (v8.Length > longest)
+			if (filledCell.Length > longest)
 			{
-				longest = v8.Length;
+				longest = filledCell.Length;
 			}
 
 			// All four cells get the length of the longest one, so the two-per-line layout lines
 			// up in monospace. For example, "Side:Buy  " (10) is brought to the 14 of
 			// "Qty:1.5(BTC)  ".
-			v = v.TruncateAndStuff(longest);
-			v2 = v2.TruncateAndStuff(longest);
-			v5 = v5.TruncateAndStuff(longest);
-			v8 = v8.TruncateAndStuff(longest);
+			sideCell = sideCell.TruncateAndStuff(longest);
+			quantityCell = quantityCell.TruncateAndStuff(longest);
+			priceCell = priceCell.TruncateAndStuff(longest);
+			filledCell = filledCell.TruncateAndStuff(longest);
 
-			var message = $"`🛒 {order.SymbolExchange} ({order.ExchangeName})\r\n{v}{v2}\r\n{v5}{v8}`";
+			var message = $"`🛒 {order.SymbolExchange} ({order.ExchangeName})\r\n{sideCell}{quantityCell}\r\n{priceCell}{filledCell}`";
 			return message;
 		}
 	}
