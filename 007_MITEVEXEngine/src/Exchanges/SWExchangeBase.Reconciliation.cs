@@ -319,7 +319,7 @@ namespace MITEVEX.Engine.Exchanges
         {
             try
             {
-                decimal waitTime = (decimal)await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
+                decimal waitTime = await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
                 // Ten polls spread over the exchange's wait time. For example, 2000 ms gives 200
                 // ms per poll, about 2 s in total. Convert.ToInt32 rounds half to even, so a 5 ms
                 // wait gives 0 ms delays.
@@ -362,7 +362,7 @@ namespace MITEVEX.Engine.Exchanges
         {
             try
             {
-                decimal waitTime = (decimal)await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
+                decimal waitTime = await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
                 int averageDelayMilliseconds = Convert.ToInt32(waitTime/10);
                 for (int i = 0; i < 10; i++)
                 {

@@ -1477,7 +1477,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 var scale = walletAsset.Scale;
                 // The value is computed with double and then converted to decimal. Powers of ten
                 // up to 10^9 are exact in double.
-                return (decimal)Math.Pow((double)10, (double)scale);
+                return (decimal)Math.Pow(10, scale);
             }
             else
             {

@@ -59,7 +59,7 @@ public partial class LighterSWExchange : SWExchangeBase
         {
             leverageFeedback.ErrorMessage = $"Leverage is already set to {newLeverage} for this instrument.";
             SWInstrumentsNotification accountInstrumentsNotification = new();
-            accountInstrumentsNotification.AddedOrUpdated = [(SWInstrumentDTO)accountInstrument.GetDTO()];
+            accountInstrumentsNotification.AddedOrUpdated = [accountInstrument.GetDTO()];
             await UpdateAccountInstruments(accountInstrumentsNotification);
             return leverageFeedback;
         }
@@ -213,7 +213,7 @@ public partial class LighterSWExchange : SWExchangeBase
         // The amount goes to the exchange as a count of whole step units, with the sign dropped.
         // If the step size were 0.000001, then 12.5 becomes 12500000. The decimal-places check
         // above keeps the quotient whole before the cast to long, so nothing is cut off.
-        request.Amount = (long)(decimal)(Math.Abs(transfer.Amount) / stepSize);
+        request.Amount = (long)(Math.Abs(transfer.Amount) / stepSize);
         try
         {
             await _lighterPrivateExchange.Transfer(request);

@@ -78,7 +78,7 @@ public class BosSocketTracker: IBosSocketTracker
         if (exchangeName == ExchangeName.None) return; 
         var exchanges = new List<ExchangeName> { exchangeName };
         // AllValid expands to every enum value except None and AllValid itself.
-        if ((int)exchangeName == (int)ExchangeName.All) 
+        if (exchangeName == ExchangeName.All) 
         {
             exchanges = new List<ExchangeName>();
             foreach (var exchange in Enum.GetValues(typeof(ExchangeName)))
