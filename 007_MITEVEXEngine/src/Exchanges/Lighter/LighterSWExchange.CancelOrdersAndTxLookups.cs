@@ -217,8 +217,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 ret.OrderType = (int)LighterOrderType.Limit;
                 ret.TimeInForce = limitOrder.TimeInForce switch
                 {
-                    TimeInForce.IOC => 0,
-                    TimeInForce.GTC => 1,
+                    TimeInForce.IOC => (int)LighterTIF.ImmediateOrCancel,
+                    TimeInForce.GTC => (int)LighterTIF.GoodTillTime,
                     _ =>
                         throw new Exception($"Unexpected TimeInForce {limitOrder.TimeInForce} on Exchange {PrivateExchange.ExchangeName} for SWPlaceLimitOrder.")
                 };
@@ -227,10 +227,10 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     ret.TimeInForce = (int)LighterTIF.ForcePostOnly;
                 // The expiry follows the final time in force: 0 only when it is 0 (IOC), otherwise
                 // -1.
-                if (ret.TimeInForce == 0)
-                    ret.OrderExpiry = 0;
+                if (ret.TimeInForce == (int)LighterTIF.ImmediateOrCancel)
+                    ret.OrderExpiry = (long)LighterOrderExpiry.DefaultIocExpiry;
                 else
-                    ret.OrderExpiry = -1;
+                    ret.OrderExpiry = (long)LighterOrderExpiry.Default28DayOrderExpiry;
                 // Price is sent in ticks and truncated toward zero. For example, 123.456 with step
                 // 0.01 gives 12345.
                 ret.Price = (int)(limitOrder.Price / (swInstrument.PriceStepSize ?? 1));
@@ -238,8 +238,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             else if (order is SWPlaceMarketOrder marketOrder)
             {
                 ret.OrderType = (int)LighterOrderType.Market;
-                ret.TimeInForce = 0;
-                ret.OrderExpiry = 0;
+                ret.TimeInForce = (int)LighterTIF.ImmediateOrCancel;
+                ret.OrderExpiry = (long)LighterOrderExpiry.DefaultIocExpiry;
                 // Market orders carry the extreme tick bounds (int.MaxValue for buys, 1 for
                 // sells), so the price does not limit matching.
                 if (marketOrder.BuySell == BuySell.Buy)
