@@ -81,7 +81,7 @@ public partial class LighterSWExchange : SWExchangeBase
 
         LighterUpdateMarginAndLeverage request = new LighterUpdateMarginAndLeverage();
         request.MarketIndex = marketIndex.Value;
-        request.InitialMarginFraction = (int)Math.Round((_waitForAccountTxWaitTimeMs / newLeverage) * _waitForAccountTxWaitTimeMs, 0);
+        request.InitialMarginFraction = (int)Math.Round(100m / newLeverage * 100m, 0);
         request.MarginMode = marginMode;
         try
         {
