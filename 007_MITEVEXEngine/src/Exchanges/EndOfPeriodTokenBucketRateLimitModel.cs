@@ -57,8 +57,7 @@ namespace MITEVEX.Engine.Exchanges
             // Fires 100 ms after the boundary. For example, a 60000 ms span at 10:00:45.300 gives
             // 36045300 % 60000 = 45300, then 60000 - 45300 + 100 = 14800 ms, firing at
             // 10:01:00.100.
-            long msOfDayToNextTimeSpan = dayTimeSpanInMilliseconds - modulusOfCurrentTimeDividedByTimeSpan + 100;
-            return msOfDayToNextTimeSpan;
+            return dayTimeSpanInMilliseconds - modulusOfCurrentTimeDividedByTimeSpan + 100;
         }
 
 #pragma warning disable

@@ -87,8 +87,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
             
             // The request message is disposed when this method returns. The response is not, so
             // the caller owns it.
-            HttpResponseMessage hrm = await _httpClient.SendAsync(request);
-            return hrm;
+            return await _httpClient.SendAsync(request);
         }
 
 
@@ -224,8 +223,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
             // AccountInstrument throws here.
             parms.SymbolSW = parms.AccountInstrument.SymbolSW;
             qp.JsonToPost = SWSerializer.Serialize(parms);
-            var res = (await Query<AlgoCreationFeedback>(qp)).Result;
-            return res;
+            return (await Query<AlgoCreationFeedback>(qp)).Result;
         }
 
         public async Task<bool> StartAlgo(Guid guid)

@@ -40,12 +40,10 @@ public class CustomBalanceSWExchange : SWExchangeBase, ICustomBalanceSWExchange
 
     public override List<ExchangeInstrumentKind> SupportedExchangeInstrumentKinds()
     {
-        var retVal = new List<ExchangeInstrumentKind>
+        return new List<ExchangeInstrumentKind>
         {
             ExchangeInstrumentKind.Spot
         };
-
-        return retVal;
     }
 
     protected override Task AssignClientIdToOrder(SWPlaceOrder order, ExchangeInstrumentKind exchangeInstrumentKind, SWPlaceOrderFeedback sWPlaceOrderFeedback)

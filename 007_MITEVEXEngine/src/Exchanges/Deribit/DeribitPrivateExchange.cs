@@ -529,8 +529,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
 			var timedResponse = await Requestor.Query<Deribit_QueryResponse<Deribit_HistoricalTrades_Wrap>>(qp);
 
-            var historicalTrades = timedResponse.Result.Result.Logs;
-			return historicalTrades;
+			return timedResponse.Result.Result.Logs;
 		}
 
 		public async Task<List<Deribit_HistoricalTrades>> GetDeribitHistoricalTrades(Deribit_Currencies currency, DateTime startDate)

@@ -580,8 +580,7 @@ namespace MITEVEX.Engine.Exchanges.GateIO
             if (candlestickMap == null)
                 throw new NotImplementedException($"{ExchangeName.ToString()} Spot does not suport the interval {interval.ToString()}");
 
-            var spotCandles = await GetMarketCandles(swInstrument, candlestickMap, startDateTime, endDateTime);
-            return spotCandles;
+            return await GetMarketCandles(swInstrument, candlestickMap, startDateTime, endDateTime);
         }
         /// <summary>
         /// Note that the timespan between startTime and endTime should not be larger than (interval * 1000)

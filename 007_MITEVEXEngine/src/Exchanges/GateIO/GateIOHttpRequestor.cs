@@ -92,9 +92,7 @@ namespace MITEVEX.Engine.Exchanges.GateIO
 
                 }
 
-                var responseMessage = await _httpClient.SendAsync(request);
-
-                return responseMessage;
+                return await _httpClient.SendAsync(request);
 
             }
             finally

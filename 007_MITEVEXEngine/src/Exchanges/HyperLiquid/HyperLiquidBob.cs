@@ -353,8 +353,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         public override async Task<CurrencyConverterPriceDTO?> GetCurrencyConverterPrice(string symbolSW)
         {
             var prices = await TryGetAllCurrencyConverterPricesForVolumeMapping();
-            var ccp = prices.FirstOrDefault(x => x.SymbolSW == symbolSW || x.SymbolSW.Contains(symbolSW + "-Perp"));
-            return ccp;
+            return prices.FirstOrDefault(x => x.SymbolSW == symbolSW || x.SymbolSW.Contains(symbolSW + "-Perp"));
         }
 
         /// <summary>

@@ -380,8 +380,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                     new RateLimitTopicAndWeight{Shared = true,Topic =Requestor.SyncContext.SharedRateLimitTopic,Weight = 20 }
                 }
             };
-            var response = await Requestor.Query<List<System.Text.Json.JsonElement>>(queryParameters);
-            return response;
+            return await Requestor.Query<List<System.Text.Json.JsonElement>>(queryParameters);
         }
 
         /// <summary>
@@ -404,8 +403,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             {
                 queryParameters.Parameters.Add("dex", dexName);
             }
-            var response = await Requestor.Query<List<System.Text.Json.JsonElement>>(queryParameters);
-            return response;
+            return await Requestor.Query<List<System.Text.Json.JsonElement>>(queryParameters);
         }
 
         /// <summary>
@@ -635,8 +633,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         public async Task<List<HyperliquidCandleData>> Get24HMinuteCandles(string symbolExchange)
         {
             var now = SWDateTime.UTCNow;
-            var result = await GetCandles(symbolExchange, now.AddDays(-1), now, "1m", MITEVEX.Models.EngineModels.Interval.OneMinute);
-            return result;
+            return await GetCandles(symbolExchange, now.AddDays(-1), now, "1m", MITEVEX.Models.EngineModels.Interval.OneMinute);
         }
 
         #endregion Market Data Endpoints

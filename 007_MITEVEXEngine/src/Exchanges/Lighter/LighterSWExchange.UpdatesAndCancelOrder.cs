@@ -419,10 +419,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         internal OrderCreationSource GetOrderCreationSourceFromClientOrderId(long clientOrderId)
         {
             long unshiftedLeftBits = (clientOrderId >> 20) & 0xFFFFFFF;
-            long src = unshiftedLeftBits;
-            OrderCreationSource orderCreationSource = (OrderCreationSource)src;
 
-            return orderCreationSource;
+            return (OrderCreationSource)unshiftedLeftBits;
         }
 
         #endregion Helpers
