@@ -30,8 +30,8 @@ namespace MITEVEX.Engine.Exchanges
             // rounds to the nearest integer.
             try
             {
-                decimal tenthOfExpectedReconDataSyncLatencyMilliseconds = await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
-                int averageDelayMilliseconds = Convert.ToInt32(tenthOfExpectedReconDataSyncLatencyMilliseconds / 10);
+                decimal waitTime = await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
+                int averageDelayMilliseconds = Convert.ToInt32(waitTime / 10);
 
                 // An order not tracked locally yields false. It is not counted as cancelled.
                 if (!_orders.TryGetValue(eoai.ExchangeOrderId, out SWOrder? order)) { return false; }
@@ -79,8 +79,8 @@ namespace MITEVEX.Engine.Exchanges
             // Same flow as the overload above, but the query also needs the exchange symbol.
             try
             {
-                decimal tenthOfExpectedReconDataSyncLatencyMilliseconds = await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
-                int averageDelayMilliseconds = Convert.ToInt32(tenthOfExpectedReconDataSyncLatencyMilliseconds / 10);
+                decimal waitTime = await _exchangeServicePackage.OnlineMonitor.GetExchangeSpecificWaitTimeMilliseconds(Bob.ExchangeName);
+                int averageDelayMilliseconds = Convert.ToInt32(waitTime / 10);
 
                 if (!_orders.TryGetValue(eoai.ExchangeOrderId, out SWOrder? order)) { return false; }
 
@@ -559,31 +559,31 @@ namespace MITEVEX.Engine.Exchanges
             return tasks.Select(x => x.Result).ToList();
         }
 
-        private async Task<SWPlaceLimitOrder> CreateSWPlaceLimitOrderFrom(SWPlaceMaxPercentSlippageIOCLimitOrder maxBpsSlippageOrder)
+        private async Task<SWPlaceLimitOrder> CreateSWPlaceLimitOrderFrom(SWPlaceMaxPercentSlippageIOCLimitOrder maxSlippageOrder)
         {
-            if (!Bob.TryGetSWInstrumentInternal(maxBpsSlippageOrder.SymbolSW, out var instrument))
+            if (!Bob.TryGetSWInstrumentInternal(maxSlippageOrder.SymbolSW, out var instrument))
             {
-                throw new Exception($"Could not get SWInstrument {maxBpsSlippageOrder.SymbolSW}");
+                throw new Exception($"Could not get SWInstrument {maxSlippageOrder.SymbolSW}");
             }
 
             // The limit price comes from the requested side and the maximum slippage percent.
             // Quantity, flags, ClientOrderId and TimeInForce are copied from the source order.
-            decimal price = await GetMaxSlippagePrice(maxBpsSlippageOrder.SymbolSW, maxBpsSlippageOrder.OrderSide, maxBpsSlippageOrder.MaxSlippageInPercent, instrument);
+            decimal price = await GetMaxSlippagePrice(maxSlippageOrder.SymbolSW, maxSlippageOrder.OrderSide, maxSlippageOrder.MaxSlippageInPercent, instrument);
 
             SWPlaceLimitOrder o = new()
             {
-                MarginMode = maxBpsSlippageOrder.MarginMode,
-                OrderSide = maxBpsSlippageOrder.OrderSide,
-                Quantity = maxBpsSlippageOrder.Quantity,
-                ReduceOnly = maxBpsSlippageOrder.ReduceOnly,
-                SymbolSW = maxBpsSlippageOrder.SymbolSW,
-                ClientOrderId = maxBpsSlippageOrder.ClientOrderId,
-                TimeInForce = maxBpsSlippageOrder.TimeInForce,
+                MarginMode = maxSlippageOrder.MarginMode,
+                OrderSide = maxSlippageOrder.OrderSide,
+                Quantity = maxSlippageOrder.Quantity,
+                ReduceOnly = maxSlippageOrder.ReduceOnly,
+                SymbolSW = maxSlippageOrder.SymbolSW,
+                ClientOrderId = maxSlippageOrder.ClientOrderId,
+                TimeInForce = maxSlippageOrder.TimeInForce,
                 Price = price
             };
 
             // The creation source is carried over so the converted order keeps its origin.
-            o.AddOrderCreationSource(maxBpsSlippageOrder.OrderCreationSource);
+            o.AddOrderCreationSource(maxSlippageOrder.OrderCreationSource);
 
             return o;
         }

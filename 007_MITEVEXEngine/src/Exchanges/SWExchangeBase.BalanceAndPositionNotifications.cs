@@ -250,14 +250,14 @@ namespace MITEVEX.Engine.Exchanges
                 await UpdateCustomCurrencyValuesOnPositions(positionList);
 
             List<SWPosition> dirtyList = new();
-            foreach (var bal in positionList)
+            foreach (var position in positionList)
             {
-                if (bal.IsDirty)
+                if (position.IsDirty)
                 {
-                    dirtyList.Add(bal);
+                    dirtyList.Add(position);
                     // The dirty flag is cleared before sending, as with balances, so a failed
                     // enqueue does not cause a resend.
-                    bal.IsDirty = false;
+                    position.IsDirty = false;
                 }
             }
 

@@ -133,11 +133,11 @@ namespace MITEVEX.Engine.Exchanges
             return GetPositionKey(ai.SymbolSW, ai.ExchangeInstrumentKind, positionSide, marginMode);
         }
 
-        internal string GetPositionKey(string symbolSW, WebService.Models.ExchangeInstrumentKind exhangeInstrumentKind, PositionSide positionSide, MarginMode marginMode)
+        internal string GetPositionKey(string symbolSW, WebService.Models.ExchangeInstrumentKind exchangeInstrumentKind, PositionSide positionSide, MarginMode marginMode)
         {
             // This format must match the keys that positions are stored under in _positions, or
             // lookups will miss.
-            return $"{symbolSW}|{exhangeInstrumentKind}|{positionSide}|{marginMode}";
+            return $"{symbolSW}|{exchangeInstrumentKind}|{positionSide}|{marginMode}";
         }
 
         /// <summary>
