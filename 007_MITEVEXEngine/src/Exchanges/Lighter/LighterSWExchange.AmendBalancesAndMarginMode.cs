@@ -424,14 +424,14 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             marginModeFeedback.ExchangeName = PrivateExchange.ExchangeName;
             marginModeFeedback.ExchangeSite = PrivateExchange.ExchangeSite;
 
-            if (!Bob.TryGetSWInstrumentInternal(symbolSW, out var swIntrument))
+            if (!Bob.TryGetSWInstrumentInternal(symbolSW, out var swInstrument))
             {
                 marginModeFeedback.ErrorMessage = $"Could not retrieve SWInstrument from symbolSW  {symbolSW} on Exchange {PrivateExchange.ExchangeName}";
                 await ProvideMarginAndLeverageFeedback(marginModeFeedback);
                 return marginModeFeedback;
             }
 
-            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(swIntrument.SymbolExchange, ExchangeInstrumentKind.Unified);
+            UniqueExchangeSymbol ues = new UniqueExchangeSymbol(swInstrument.SymbolExchange, ExchangeInstrumentKind.Unified);
 
             if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(ues, out var accountInstrument))
             {
@@ -490,15 +490,15 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 return marginModeFeedback;
             }
 
-            var updatemMarginAndLeverage = new LighterUpdateMarginAndLeverage();
-            updatemMarginAndLeverage.MarketIndex = marketIndex.Value;
-            updatemMarginAndLeverage.InitialMarginFraction = (int)Math.Round(100m / leverage.Value * 100m, 0);
-            updatemMarginAndLeverage.MarginMode = lighterMarginmode;
+            var updateMarginAndLeverage = new LighterUpdateMarginAndLeverage();
+            updateMarginAndLeverage.MarketIndex = marketIndex.Value;
+            updateMarginAndLeverage.InitialMarginFraction = (int)Math.Round(100m / leverage.Value * 100m, 0);
+            updateMarginAndLeverage.MarginMode = lighterMarginmode;
 
             try
             {
-                var loginResponse = await _lighterPrivateExchange.AdjustAccountInstrumentMarginModeAndLeverage(updatemMarginAndLeverage);
-                marginModeFeedback.ExchangeFeedback = loginResponse;
+                var txResponse = await _lighterPrivateExchange.AdjustAccountInstrumentMarginModeAndLeverage(updateMarginAndLeverage);
+                marginModeFeedback.ExchangeFeedback = txResponse;
                 // The local margin mode changes only after the exchange call returns without
                 // throwing. On failure, the cached instrument keeps its old mode and only
                 // ErrorMessage is filled.

@@ -54,12 +54,12 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     await ProvideTradingFeedback(cancelFeedback);
                     continue;
                 }
-                LighterOrderInfo lorderInfo = new LighterOrderInfo()
+                LighterOrderInfo lighterOrderInfo = new LighterOrderInfo()
                 {
                     MarketIndex = marketIndex.Value,
                     OrderIndex = orderIndex
                 };
-                orderInfosAndCancelFeedbacks.Add((lorderInfo, cancelFeedback));
+                orderInfosAndCancelFeedbacks.Add((lighterOrderInfo, cancelFeedback));
             }
             // All orders until here can be market as Valid as no subsequent operation has been made on them.
             cancelOrderFeedbacks
@@ -104,10 +104,10 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             }
             // Waits for websocket results for all hashes at once. A hash maps to null when polling
             // timed out, and has no entry when polling threw.
-            var cancelOrderfeedbacks = await TryGetCancelOrdersErrorMessages(sentCancelFeedbacksAndTxHashs.Select(x => x.txHash).ToList());
+            var errorMessagesByTxHash = await TryGetCancelOrdersErrorMessages(sentCancelFeedbacksAndTxHashs.Select(x => x.txHash).ToList());
             foreach (var sentCancelFeedbackAndTxHash in sentCancelFeedbacksAndTxHashs)
             {
-                cancelOrderfeedbacks.TryGetValue(sentCancelFeedbackAndTxHash.txHash, out string? errorMessage);
+                errorMessagesByTxHash.TryGetValue(sentCancelFeedbackAndTxHash.txHash, out string? errorMessage);
                 // With no websocket answer, the REST lookup is tried. A failure there is only
                 // logged.
                 if (errorMessage == null)
@@ -315,9 +315,9 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         {
             for (int retries = 0; retries < _waitForAccountTxAttemps; retries++)
             {
-                var order_id_and_order_feedback_from_websocket_if_exists = _lighterPrivateExchange.TryGetPlaceOrderFeedback(txHash);
-                string? orderId = order_id_and_order_feedback_from_websocket_if_exists.orderId;
-                LighterOrderPlacementFeedback? lighterOrderFeedback = order_id_and_order_feedback_from_websocket_if_exists.placeOrderFeedback;
+                var websocketFeedback = _lighterPrivateExchange.TryGetPlaceOrderFeedback(txHash);
+                string? orderId = websocketFeedback.orderId;
+                LighterOrderPlacementFeedback? lighterOrderFeedback = websocketFeedback.placeOrderFeedback;
                 if (orderId != null || lighterOrderFeedback != null)
                     return (orderId, lighterOrderFeedback);
                 await Task.Delay(_waitForAccountTxWaitTimeMs);

@@ -30,7 +30,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         {
             var feedbacks = new List<SWPlaceOrderFeedback>();
             var requests = new List<BatchOrderSendOrderInfo>();
-            var txTasks = new List<(BatchOrderSendOrderInfo, string)>();
+            var sentRequestsAndTxHashes = new List<(BatchOrderSendOrderInfo, string)>();
 
             // Prep all order info
             foreach (var order in orders)
@@ -70,18 +70,18 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 {
                     // Built inside a try so that one bad order fails only itself and the rest of
                     // the batch still goes out.
-                    var picklePlaceOrderInfo = GetLighterPlaceOrderInfo(order, swInstrument, marketIndex.Value, clientOrderIndex);
+                    var placeOrderInfo = GetLighterPlaceOrderInfo(order, swInstrument, marketIndex.Value, clientOrderIndex);
 
-                    if (picklePlaceOrderInfo.IntegratorFeeInHundredthsOfBps > 0)
+                    if (placeOrderInfo.IntegratorFeeInHundredthsOfBps > 0)
                     {
                         // The fee is in hundredths of a basis point. For example, 250 becomes 2.5
                         // bps. A zero fee leaves BuilderFeeAppliedInBps unset.
-                        feedback.BuilderFeeAppliedInBps = (decimal)picklePlaceOrderInfo.IntegratorFeeInHundredthsOfBps / 100;
+                        feedback.BuilderFeeAppliedInBps = (decimal)placeOrderInfo.IntegratorFeeInHundredthsOfBps / 100;
                     }
 
                     requests.Add(new BatchOrderSendOrderInfo
                     {
-                        LighterPlaceOrderInfo = picklePlaceOrderInfo,
+                        LighterPlaceOrderInfo = placeOrderInfo,
                         SWPlaceOrderFeedback = feedback,
                         SWInstrument = swInstrument
                     });
@@ -104,7 +104,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 // Send in batches
                 foreach (var batch in requests.Batch(_maxBatchTxsPerMessage))
                 {
-                    var promiseResponse =
+                    var txResponse =
                        await _lighterPrivateExchange.PlaceGroupedOrders(batch
                           .Select(x => x.LighterPlaceOrderInfo).ToList());
 
@@ -112,7 +112,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     // PlaceGroupedOrders returning hashes in request order. Zip stops at the
                     // shorter sequence, and a request with no hash gets no lookup or final
                     // feedback below.
-                    txTasks.AddRange(batch.Zip(promiseResponse.TxHashes));
+                    sentRequestsAndTxHashes.AddRange(batch.Zip(txResponse.TxHashes));
 
                   
                     foreach (var swPlaceOrderFeedback in batch.Select(x => x.SWPlaceOrderFeedback))
@@ -124,8 +124,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             catch (Exception ex)
             {
                 // A failure stops all later batches. Batches sent earlier stay ExchangeConfirmed,
-                // and their hashes remain in txTasks, so they are still looked up below.
-                var swException = ex as ExchangeException;
+                // and their hashes remain in sentRequestsAndTxHashes, so they are still looked up below.
+                var exchangeException = ex as ExchangeException;
                 // The inner exception usually holds the exchange's own message, so it is preferred
                 // over the wrapper's.
                 var msg = ex.InnerException?.Message ?? ex.Message;
@@ -138,9 +138,9 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                         item.SWPlaceOrderFeedback.TradeState = TradeState.Failed;
                         item.SWPlaceOrderFeedback.ErrorMessage = msg;
 
-                        if (swException is not null)
+                        if (exchangeException is not null)
                         {
-                            item.SWPlaceOrderFeedback.PopulateFailedTradeFeedbackFromExchangeException(swException);
+                            item.SWPlaceOrderFeedback.PopulateFailedTradeFeedbackFromExchangeException(exchangeException);
                         }
                       
                         errorTasks.Add(ProvideTradingFeedback(item.SWPlaceOrderFeedback));
@@ -153,10 +153,10 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             }
 
             // Fetch all OrderIds and Errors in one go
-            var orderDataAndFeedbacks = await TryGetOrderIdsAndOrderFeedbacks(txTasks.Select(x => x.Item2).ToList());
+            var orderDataAndFeedbacks = await TryGetOrderIdsAndOrderFeedbacks(sentRequestsAndTxHashes.Select(x => x.Item2).ToList());
 
             // Post-processing and feedback assignment
-            foreach (var (item, txHash) in txTasks)
+            foreach (var (item, txHash) in sentRequestsAndTxHashes)
             {
                 // A missing hash leaves response as default (null, null). This is what triggers
                 // the per-hash REST lookup.
@@ -212,15 +212,15 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     UpdatePlaceOrderFeedbackFromStatus(swFeedback, response.Item2.Status.Value);
             }
 
-            var billingTasks = new List<Task>();
+            var feedbackTasks = new List<Task>();
             // Only sent orders are published here. Orders that failed during preparation or
             // sending have already been published.
-            foreach (var swPlaceOrderFeedback in txTasks.Select(x => x.Item1.SWPlaceOrderFeedback))
+            foreach (var swPlaceOrderFeedback in sentRequestsAndTxHashes.Select(x => x.Item1.SWPlaceOrderFeedback))
             {
-                billingTasks.Add(ProvideTradingFeedback(swPlaceOrderFeedback));
+                feedbackTasks.Add(ProvideTradingFeedback(swPlaceOrderFeedback));
             }
 
-            await Task.WhenAll(billingTasks).WithAggregatedExceptions();
+            await Task.WhenAll(feedbackTasks).WithAggregatedExceptions();
 
         return feedbacks;
         }
@@ -278,11 +278,11 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 return feedback;
             }
 
-            LighterPlaceOrderInfo picklePlaceOrderInfo;
+            LighterPlaceOrderInfo placeOrderInfo;
 
             try
             {
-                 picklePlaceOrderInfo = GetLighterPlaceOrderInfo(order, swInstrument, marketIndex.Value, clientOrderIndex);
+                 placeOrderInfo = GetLighterPlaceOrderInfo(order, swInstrument, marketIndex.Value, clientOrderIndex);
             }
             catch (Exception ex)
             {
@@ -295,23 +295,23 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 return feedback;
             }
 
-            LighterTxResponse promiseResponse;
+            LighterTxResponse txResponse;
             try
             {
-                promiseResponse =
-                    await _lighterPrivateExchange.PlaceOrder(picklePlaceOrderInfo);
+                txResponse =
+                    await _lighterPrivateExchange.PlaceOrder(placeOrderInfo);
             }
             catch (Exception ex)
             {
-                var swException = ex as ExchangeException;
+                var exchangeException = ex as ExchangeException;
                 // The same message precedence as the batch path.
                 var msg = ex.InnerException?.Message ?? ex.Message;
                 feedback.TradeState = TradeState.Failed;
                 feedback.ErrorMessage = msg;
 
-                if (swException is not null)
+                if (exchangeException is not null)
                 {
-                    feedback.PopulateFailedTradeFeedbackFromExchangeException(swException);
+                    feedback.PopulateFailedTradeFeedbackFromExchangeException(exchangeException);
                 }
 
                 await ProvideTradingFeedback(feedback);
@@ -326,7 +326,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
             try
             {
-                (orderId, orderResponse) = await _lighterPrivateExchange.GetOrderIdAndOrderFeedbackRest(promiseResponse
+                (orderId, orderResponse) = await _lighterPrivateExchange.GetOrderIdAndOrderFeedbackRest(txResponse
                     .TxHash);
 
             }
@@ -348,14 +348,14 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
                 feedback.TradeState = TradeState.Sending;
 
-                var swOrder = new SWEnsureOrderAddedInfo
+                var ensureOrder = new SWEnsureOrderAddedInfo
                 {
                    ExchangeOrderId = orderId,
                    SymbolExchange = swInstrument.SymbolExchange,
                    ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind
 
                 };
-                feedback.OrderAddedToSWExchange = await EnsureThisOrderIsAddedToSWOrders(swOrder, TryFindOrder, async (orders, isSnapshot) => await UpdateOrders(orders, isSnapshot));
+                feedback.OrderAddedToSWExchange = await EnsureThisOrderIsAddedToSWOrders(ensureOrder, TryFindOrder, async (orders, isSnapshot) => await UpdateOrders(orders, isSnapshot));
                 await _exchangeServicePackage.Cashier.NewOrderPlacementFeedback(feedback, swInstrument);
             }
             else

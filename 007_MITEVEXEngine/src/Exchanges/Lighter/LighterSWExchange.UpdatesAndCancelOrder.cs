@@ -389,13 +389,13 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             // collision starts as null so the loop always runs at least once.
             while (collision != false)
             {
-                long constVal = Random.Shared.Next(0, 1048576) & 0x000FFFFF; // Take the lower 20 bits for the random part
+                long randomPart = Random.Shared.Next(0, 1048576) & 0x000FFFFF; // Take the lower 20 bits for the random part
 
                 long sourceAsBits = (long)orderCreationSource & 0xFFFFFFF;
 
                 long alteredSourceAsBits = sourceAsBits << 20;
 
-                orderNumber = constVal | alteredSourceAsBits;
+                orderNumber = randomPart | alteredSourceAsBits;
 
                 // 281474976710655 is 2^48 - 1, which keeps the result within 48 bits.
                 orderNumber &= 281474976710655;
