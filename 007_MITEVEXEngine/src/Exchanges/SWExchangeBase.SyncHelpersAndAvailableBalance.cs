@@ -491,10 +491,10 @@ namespace MITEVEX.Engine.Exchanges
         {
             try
             {
-                var subscribers1 = _balanceDeltaSubscribers.Count;
+                var balanceSubscriberCount = _balanceDeltaSubscribers.Count;
 
                 // Work is skipped when there are no balance-delta subscribers.
-                if (subscribers1 != 0)
+                if (balanceSubscriberCount != 0)
                 {
                     // User-currency values are refreshed before notifying, so subscribers see
                     // current converted amounts.

@@ -25,11 +25,11 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 		{
 			try
 			{
-				var tmp = DeserializeObject<BitmexSocketsMessageBase>(message);
+				var envelope = DeserializeObject<BitmexSocketsMessageBase>(message);
 
-				if (tmp.Table != null)
+				if (envelope.Table != null)
 				{
-					var subscriptionKey = tmp.Table + "|" + Key.Id;
+					var subscriptionKey = envelope.Table + "|" + Key.Id;
 
 					LogMessageCount(subscriptionKey);
 
@@ -38,7 +38,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 
 					BitmexSocketsMessageBase responseObj = null;
 
-					switch (tmp.Table)
+					switch (envelope.Table)
 					{
 						case "margin":
 							var balanceUpdateObj = DeserializeObject<BitmexSocketsDataMessage<List<BitmexMarginUpdate>>>(message);
@@ -76,7 +76,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 					if (responseObj != null)
 						await _messageProcessor(responseObj);
 				}
-				else if (tmp.Success == true && tmp.Request.Operation == "authKeyExpires")
+				else if (envelope.Success == true && envelope.Request.Operation == "authKeyExpires")
 				{
 					await WriteToSocketLog(message);
 
@@ -85,16 +85,16 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 					// take the reply as a plain acknowledgement.
 					await SetAsAuthenticated();
 				}
-				else if (tmp.Success == true)
+				else if (envelope.Success == true)
 				{
 					await WriteToSocketLog(message);
 
-					if (tmp.Subscribe != null)
+					if (envelope.Subscribe != null)
 					{
 						// Built the same way as in SubscribeToChannel ("table|keyId"). If the
 						// formats drift, the lookup misses and the subscription never becomes
 						// active.
-						var subscriptionKey = tmp.Subscribe + "|" + Key.Id;
+						var subscriptionKey = envelope.Subscribe + "|" + Key.Id;
 
 						LogMessageCount(subscriptionKey);
 
@@ -104,7 +104,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
 							socketSubscription.IsActive = true;
 					}
 				}
-				else if (tmp.Info != null)
+				else if (envelope.Info != null)
 				{
 					await WriteToSocketLog(message);
 				}

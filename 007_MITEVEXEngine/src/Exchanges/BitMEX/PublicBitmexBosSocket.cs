@@ -29,8 +29,8 @@ public class PublicBitmexBosSocket : BitmexBosSocketBase
         {
             // The first pass reads only the envelope fields (Table, Success, Subscribe,
             // Unsubscribe, Info) to decide how to parse the body.
-            var o = DeserializeObject<BitmexSocketsMessageBase>(message, nameof(ProcessMessage));
-            if (o.Table != null)
+            var envelope = DeserializeObject<BitmexSocketsMessageBase>(message, nameof(ProcessMessage));
+            if (envelope.Table != null)
             {
                 if (ShowMessagesInLog)
                 {
@@ -41,37 +41,37 @@ public class PublicBitmexBosSocket : BitmexBosSocketBase
                 // The symbol comes from the first row only. A batch holding several symbols is
                 // counted under the first one's channel.
                 string symbol = "";
-                switch (o.Table)
+                switch (envelope.Table)
                 {
                     case "instrument":
-                        var row1 = DeserializeObject<BitmexSocketsDataMessage<List<BitmexInstrumentUpdate>>>(message, nameof(ProcessMessage));
-                        var o1 = row1.Data;
-                        if (o1 != null && o1.Count > 0)
+                        var instrumentMessage = DeserializeObject<BitmexSocketsDataMessage<List<BitmexInstrumentUpdate>>>(message, nameof(ProcessMessage));
+                        var instruments = instrumentMessage.Data;
+                        if (instruments != null && instruments.Count > 0)
                         {
 
-                            msg = row1;
-                            symbol = row1.Data[0].Symbol;
+                            msg = instrumentMessage;
+                            symbol = instrumentMessage.Data[0].Symbol;
                         }
                         break;
                     case "trade":
-                        var row = DeserializeObject<BitmexSocketsDataMessage<List<BitmexTrade>>>(message, nameof(ProcessMessage));
-                        var o2 = row.Data;
-                        if (o2 != null && o2.Count > 0)
+                        var tradeMessage = DeserializeObject<BitmexSocketsDataMessage<List<BitmexTrade>>>(message, nameof(ProcessMessage));
+                        var trades = tradeMessage.Data;
+                        if (trades != null && trades.Count > 0)
                         {
-                            msg = row;
-                            symbol = row.Data[0].Symbol;
+                            msg = tradeMessage;
+                            symbol = tradeMessage.Data[0].Symbol;
                         }
                         break;
                     case "orderBookL2":
                     // Both order book tables share the same entry type and differ only in channel
                     // name.
                     case "orderBookL2_25":
-                        var row2 = DeserializeObject<BitmexSocketsDataMessage<List<BitmexOrderBookEntry>>>(message, nameof(ProcessMessage));
-                        var o3 = row2.Data;
-                        if (o3 != null && o3.Count > 0)
+                        var orderBookMessage = DeserializeObject<BitmexSocketsDataMessage<List<BitmexOrderBookEntry>>>(message, nameof(ProcessMessage));
+                        var orderBookEntries = orderBookMessage.Data;
+                        if (orderBookEntries != null && orderBookEntries.Count > 0)
                         {
-                            msg = row2;
-                            symbol = row2.Data[0].Symbol;
+                            msg = orderBookMessage;
+                            symbol = orderBookMessage.Data[0].Symbol;
                         }
                         break;
                 }
@@ -83,27 +83,27 @@ public class PublicBitmexBosSocket : BitmexBosSocketBase
                     // Rebuilds the subscription key from the table and symbol, e.g.
                     // "orderBookL2_25" and "xbtusd" give "orderBookL2_25:XBTUSD", which matches
                     // the key used when subscribing.
-                    string chanelName = GetChannelName(o.Table, symbol);
-                    LogMessageCount(chanelName);
+                    string channelName = GetChannelName(envelope.Table, symbol);
+                    LogMessageCount(channelName);
                     await _messageProcessor(msg);
                 }
             }
-            else if (o.Success == true && o.Subscribe != null)
+            else if (envelope.Success == true && envelope.Subscribe != null)
             {
                 await WriteToSocketLog(message);
                 // The subscribe confirmation also counts as a message for that subscription.
-                LogMessageCount(o.Subscribe);
-                if (o.Success == true && TryGetSubscription(o.Subscribe, out var su))
+                LogMessageCount(envelope.Subscribe);
+                if (envelope.Success == true && TryGetSubscription(envelope.Subscribe, out var su))
                 {
                     // IsActive is only ever set on server confirmation, and the inactivity timer
                     // resends only for active subscriptions.
                     su.IsActive = true;
                 }
             }
-            else if (o.Success == true && o.Unsubscribe != null)
+            else if (envelope.Success == true && envelope.Unsubscribe != null)
             {
                 await WriteToSocketLog(message);
-                if (TryGetSubscription(o.Unsubscribe, out var su))
+                if (TryGetSubscription(envelope.Unsubscribe, out var su))
                 {
                     // The entry is removed only if it is still marked for unsubscription. A
                     // Subscribe that arrived after the unsubscribe was sent clears the mark, and
@@ -112,11 +112,11 @@ public class PublicBitmexBosSocket : BitmexBosSocketBase
                     //delete any subscriptons that have already been unsubscribed (when no messages left)
                     if (su.MarkedForUnsubscription)
                     {
-                        await TryRemoveSubscription(o.Unsubscribe);
+                        await TryRemoveSubscription(envelope.Unsubscribe);
                     }
                 }
             }
-            else if (o.Info != null)
+            else if (envelope.Info != null)
             {
                 //do nothing but we have to catch these [{"info":"Welcome to the BitMEX Realtime API.","version":"2.9.0","timestamp":"2025-02-13T16:50:19.566Z","docs":"https://www.bitmex.com/app/wsAPI","heartbeatEnabled":false,"limit":{"remaining":39}}]
             }
