@@ -640,10 +640,10 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             // Only a fifth of the exchange rate is used, with the full burst. For example, Rate 20
             // gives 4.
             if (accountSummary?.Limits?.Matching_Engine_Limit != null)
-                Requestor.SyncContext.CreateTokenBucketRateLimitModel(((ApiKeyDTO)Requestor.Key).UniqueId, Requestor.HttpRequestorId, DeribitSyncContext.Matching_Engine_Topic, false, accountSummary.Limits.Matching_Engine_Limit.Trading.Total.Rate / 5, accountSummary.Limits.Matching_Engine_Limit.Trading.Total.Burst, 240, DeribitSyncContext.DefaultPercentageQueueLengthToNotify); // allow max 20% of the rate
+                Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, DeribitSyncContext.Matching_Engine_Topic, false, accountSummary.Limits.Matching_Engine_Limit.Trading.Total.Rate / 5, accountSummary.Limits.Matching_Engine_Limit.Trading.Total.Burst, 240, DeribitSyncContext.DefaultPercentageQueueLengthToNotify); // allow max 20% of the rate
 
             if (accountSummary?.Limits?.Non_Matching_Engine_Limit != null)
-                Requestor.SyncContext.CreateTokenBucketRateLimitModel(((ApiKeyDTO)Requestor.Key).UniqueId, Requestor.HttpRequestorId, DeribitSyncContext.Non_Matching_Engine_Topic, false, accountSummary.Limits.Non_Matching_Engine_Limit.Rate / 5, accountSummary.Limits.Non_Matching_Engine_Limit.Burst, 240, DeribitSyncContext.DefaultPercentageQueueLengthToNotify); // allow max 20% of the rate
+                Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, DeribitSyncContext.Non_Matching_Engine_Topic, false, accountSummary.Limits.Non_Matching_Engine_Limit.Rate / 5, accountSummary.Limits.Non_Matching_Engine_Limit.Burst, 240, DeribitSyncContext.DefaultPercentageQueueLengthToNotify); // allow max 20% of the rate
         }
 
         public override void Dispose()

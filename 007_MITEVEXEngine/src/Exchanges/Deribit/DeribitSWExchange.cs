@@ -66,7 +66,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
         // Add Deribit Specific Field Defaults
         protected internal override MITEVEX.Engine.Models.Private.AccountInstrument SetupDefaultAccountInstrumentsValues(ISWInstrument swi)
         {
-            var accountInstrument = new MITEVEX.Engine.Models.Private.AccountInstrument(((ApiKeyDTO)PrivateExchange.Requestor.Key).UniqueId);
+            var accountInstrument = new MITEVEX.Engine.Models.Private.AccountInstrument(PrivateExchange.Requestor.Key.UniqueId);
 
             if (swi.InstrumentKind == InstrumentKind.Future ||
                 swi.InstrumentKind == InstrumentKind.Perp)
@@ -483,11 +483,11 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                     // USD(C)/USD(Q) requires no conversion, some random amount between 1 and 10000 is fine as we are effectively dividing out the same number 
                     // it wont have a material effect (still does, but order of magnitude is guaranteed to be correct, so this is fine).
-                    var cvtd = await CurrencyConverter.ConvertCurrency(position.BaseCurrency, position.QuoteCurrency, cp, ((ApiKeyDTO)Key).ExchangeName, ((ApiKeyDTO)Key).Site);
+                    var cvtd = await CurrencyConverter.ConvertCurrency(position.BaseCurrency, position.QuoteCurrency, cp, Key.ExchangeName, Key.Site);
 
                     if (cvtd.ReturnedValue == null)
                     {
-                        await Logger.LogWarningMessageOnce("Unable to calculate EntryQuantityQuoteCurrency for position " + dp.Instrument_Name + " on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ". This position will not be shown.", dp);
+                        await Logger.LogWarningMessageOnce("Unable to calculate EntryQuantityQuoteCurrency for position " + dp.Instrument_Name + " on Exchange " + Key.ExchangeName.ToString() + ". This position will not be shown.", dp);
                         // The position is already in _positions and keeps its earlier figures.
                         // Only this message's values are dropped.
                         continue;
@@ -515,7 +515,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 }
                 else
                 {
-                    await Logger.LogWarningMessageOnce("Unknown InstrumentKindSW for symbol " + dp.Instrument_Name + " on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ". This position will not be shown.", dp);
+                    await Logger.LogWarningMessageOnce("Unknown InstrumentKindSW for symbol " + dp.Instrument_Name + " on Exchange " + Key.ExchangeName.ToString() + ". This position will not be shown.", dp);
                     continue;
                 }
 
@@ -933,23 +933,23 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     position.UnrealisedPnLQuoteCurrency = position.QuantityExchange / position.EntryPriceQuoteCurrency * (position.MarkPriceQuoteCurrency - position.EntryPriceQuoteCurrency);
                 }
 
-                position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.QuoteCurrency, position.SettlementCurrency, position.UnrealisedPnLQuoteCurrency, ExchangeName.Deribit, ((ApiKeyDTO)Key).Site)).ReturnedValue;
+                position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.QuoteCurrency, position.SettlementCurrency, position.UnrealisedPnLQuoteCurrency, ExchangeName.Deribit, Key.Site)).ReturnedValue;
             }
             else if (instrument.InstrumentKind == InstrumentKind.Option)
             {
                 // Option P&L is the size times the price move, in base currency. With size 2, mark
                 // 0.05 and entry 0.04 it is 0.02, which is then converted to settlement.
                 position.UnrealisedPnLBaseCurrency = position.QuantityExchange * (position.MarkPriceQuoteCurrency - position.EntryPriceQuoteCurrency);
-                position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.BaseCurrency, position.SettlementCurrency, position.UnrealisedPnLBaseCurrency, ExchangeName.Deribit, ((ApiKeyDTO)Key).Site)).ReturnedValue;
+                position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.BaseCurrency, position.SettlementCurrency, position.UnrealisedPnLBaseCurrency, ExchangeName.Deribit, Key.Site)).ReturnedValue;
             }
             else if (instrument.InstrumentKind == InstrumentKind.Perp && instrument.IsLinear())
             {
                 position.UnrealisedPnLQuoteCurrency = position.QuantityExchange * (position.MarkPriceQuoteCurrency - position.EntryPriceQuoteCurrency);
-                position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.QuoteCurrency, position.SettlementCurrency, position.UnrealisedPnLQuoteCurrency, ExchangeName.Deribit, ((ApiKeyDTO)Key).Site)).ReturnedValue;
+                position.UnrealisedPnLSettlementCurrency = (await CurrencyConverter.ConvertCurrency(position.QuoteCurrency, position.SettlementCurrency, position.UnrealisedPnLQuoteCurrency, ExchangeName.Deribit, Key.Site)).ReturnedValue;
             }
             else
             {
-                await Logger.LogWarningMessageOnce("Unknown Instrument type for symbol SW" + swPrice.SymbolSW + " on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ". UPnL for this position will not update in realtime.");
+                await Logger.LogWarningMessageOnce("Unknown Instrument type for symbol SW" + swPrice.SymbolSW + " on Exchange " + Key.ExchangeName.ToString() + ". UPnL for this position will not update in realtime.");
                 return;
             }
 
@@ -1078,7 +1078,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
             {
                 tf.TradeState = TradeState.Failed;
-                tf.ErrorMessage = "Order not available in Sandwich on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ".";
+                tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
             }
@@ -1150,7 +1150,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     {
 
                         var cancelOrder = new SWCancelOrder();
-                        cancelOrder.ApiKeyUniqueId = ((ApiKeyDTO)PrivateExchange.Requestor.Key).UniqueId;
+                        cancelOrder.ApiKeyUniqueId = PrivateExchange.Requestor.Key.UniqueId;
                         cancelOrder.OrderId = canceled.OrderId;
 
                         var tf = BuildSWCancelOrderFeedback(cancelOrder);
@@ -1158,7 +1158,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         if (!_orders.TryGetValue(cancelOrder.OrderId, out var swOrder))
                         {
                             tf.TradeState = TradeState.Failed;
-                            tf.ErrorMessage = "Order not available in Sandwich on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ".";
+                            tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                             await ProvideTradingFeedback(tf);
                         }
                         else
@@ -1332,7 +1332,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             if (!_orders.TryGetValue(amendOrder.OrderId, out var swOrder))
             {
                 tf.TradeState = TradeState.Failed;
-                tf.ErrorMessage = "Order not available in Sandwich on Exchange " + ((ApiKeyDTO)Key).ExchangeName.ToString() + ".";
+                tf.ErrorMessage = "Order not available in Sandwich on Exchange " + Key.ExchangeName.ToString() + ".";
                 await ProvideTradingFeedback(tf);
                 return tf;
             }
@@ -1671,7 +1671,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                     return OrderType.TrailingStop;
                 // Unknown strings return None and log a warning only once.
                 default:
-                    await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + ((ApiKeyDTO)Key).ExchangeName.ToString() + " from the string " + orderType);
+                    await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + Key.ExchangeName.ToString() + " from the string " + orderType);
                     break;
             }
 
@@ -1689,7 +1689,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 case "last_price":
                     return TriggerReferencePrice.LastPrice;
                 default:
-                    await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + ((ApiKeyDTO)Key).ExchangeName.ToString() + " from the string " + triggerType);
+                    await Logger.LogWarningMessageOnce("Could not determine OrderType for an order on " + Key.ExchangeName.ToString() + " from the string " + triggerType);
                     break;
             }
 
@@ -1716,7 +1716,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 case "triggered":
                     return OrderState.Open;
                 default:
-                    await Logger.LogWarningMessageOnce("Could not determine OrderState for an order on " + ((ApiKeyDTO)Key).ExchangeName.ToString() + " from the string " + orderState);
+                    await Logger.LogWarningMessageOnce("Could not determine OrderState for an order on " + Key.ExchangeName.ToString() + " from the string " + orderState);
                     break;
             }
 
@@ -1736,7 +1736,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                 case "immediate_or_cancel":
                     return TimeInForce.IOC;
                 default:
-                    await Logger.LogWarningMessageOnce("Could not determine TimeInForce for an order on " + ((ApiKeyDTO)Key).ExchangeName.ToString() + " from the string " + timeInForce);
+                    await Logger.LogWarningMessageOnce("Could not determine TimeInForce for an order on " + Key.ExchangeName.ToString() + " from the string " + timeInForce);
                     break;
             }
 

@@ -286,7 +286,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
         {
             ExchangeError exchangeError = new ExchangeError
             {
-                ApiKey = (ApiKeyDTO)Key
+                ApiKey = Key
             };
             exchangeError.SetExchangeErrorMessageAndCode(ExchangeName.Binance, "", hsb.Code, _exchangeServicePackage.ExchangeErrorHelper);
             exchangeError.ExchangeErrorJson = hsb.Json;

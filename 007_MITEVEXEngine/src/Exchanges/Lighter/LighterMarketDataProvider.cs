@@ -88,8 +88,8 @@ public class LighterMarketDataProvider : MarketDataProviderBase
     {
         // Explorer and mainnet calls are rate-limited by separate token-bucket topics, both
         // registered on the shared sync context.
-        Requestor.SyncContext.CreateTokenBucketRateLimitModel(((MITEVEX.Models.DTO.Private.ApiKeyDTO)Requestor.Key).UniqueId, Requestor.HttpRequestorId, "ExplorerTopic", true, 90, 90, 60000, _syncContext.DefaultPercentageQueueLengthToNotify);
-        Requestor.SyncContext.CreateTokenBucketRateLimitModel(((MITEVEX.Models.DTO.Private.ApiKeyDTO)Requestor.Key).UniqueId, Requestor.HttpRequestorId, "MainNetStandardTopic", true, 60, 60, 60000, _syncContext.DefaultPercentageQueueLengthToNotify);
+        Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, "ExplorerTopic", true, 90, 90, 60000, _syncContext.DefaultPercentageQueueLengthToNotify);
+        Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, "MainNetStandardTopic", true, 60, 60, 60000, _syncContext.DefaultPercentageQueueLengthToNotify);
     }
 
     /// <summary>
