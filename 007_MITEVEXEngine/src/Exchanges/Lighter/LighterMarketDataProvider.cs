@@ -74,7 +74,7 @@ public class LighterMarketDataProvider : MarketDataProviderBase
         _publicDataUpdateTimer = new System.Threading.Timer(_publicDataUpdateTimer_Tick);
         // The first refresh runs 60 seconds after Init. Later ones are scheduled by the tick
         // itself, never by a timer period.
-        _publicDataUpdateTimer.Change(60000, Timeout.Infinite);
+        _publicDataUpdateTimer.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
 
         _lighterBosSocket = new LighterMarketDataWebSocket(ProcessWebSocketMessage, Requestor.Key, Logger, _exchangeServicePackage, _sWFunnel);
         await _lighterBosSocket.Connect();
@@ -88,8 +88,8 @@ public class LighterMarketDataProvider : MarketDataProviderBase
     {
         // Explorer and mainnet calls are rate-limited by separate token-bucket topics, both
         // registered on the shared sync context.
-        Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, "ExplorerTopic", true, 90, 90, 60000, _syncContext.DefaultPercentageQueueLengthToNotify);
-        Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, "MainNetStandardTopic", true, 60, 60, 60000, _syncContext.DefaultPercentageQueueLengthToNotify);
+        Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, "ExplorerTopic", true, LighterSyncContext.ExplorerLimit, LighterSyncContext.ExplorerLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+        Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId, "MainNetStandardTopic", true, LighterSyncContext.StandardMainNetLimit, LighterSyncContext.StandardMainNetLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ public class LighterMarketDataProvider : MarketDataProviderBase
             // refreshes never overlap. This runs on every path, including the offline early return
             // and failures. The null check covers a Dispose that ran while the refresh was
             // awaiting.
-            _publicDataUpdateTimer?.Change(60000, Timeout.Infinite);
+            _publicDataUpdateTimer?.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
         }
     }
 

@@ -193,22 +193,22 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
         private void CreateStandardAccountRateLimits()
         {
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetStandardTopic", true, 60, 60, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetStandardTopic", true, LighterSyncContext.StandardMainNetLimit, LighterSyncContext.StandardMainNetLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
             Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetWeightedTopic", true, 24000, 24000, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
         }
 
         private async Task CreatePlusAccountRateLimits()
         {
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetWeightedTopic", true, 120000, 120000, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetSendTxTopic", true, 8000, 8000, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            await Requestor.SyncContext.CreateBasicRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "VolumeQuota", true, 15000000, 99.99933333333333333333333333m);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetWeightedTopic", true, LighterSyncContext.PlusMainNetWeightedLimit, LighterSyncContext.PlusMainNetWeightedLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetSendTxTopic", true, LighterSyncContext.PlusMainNetSendTxLimit, LighterSyncContext.PlusMainNetSendTxLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            await Requestor.SyncContext.CreateBasicRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "VolumeQuota", true, LighterSyncContext.MaxVolumeQuota, LighterSyncContext.VolumeQuotaPercentageToNotify);
         }
 
         private async Task CreatePremiumAccountRateLimits(int mainNetSendTxReqsPerMin)
         {
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetWeightedTopic", true, 24000, 24000, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetWeightedTopic", true, LighterSyncContext.PremiumMainNetWeightedLimit, LighterSyncContext.PremiumMainNetWeightedLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
             Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "MainNetSendTxTopic", true, mainNetSendTxReqsPerMin, mainNetSendTxReqsPerMin, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            await Requestor.SyncContext.CreateBasicRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "VolumeQuota", true, 15000000, 99.99933333333333333333333333m);
+            await Requestor.SyncContext.CreateBasicRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "VolumeQuota", true, LighterSyncContext.MaxVolumeQuota, LighterSyncContext.VolumeQuotaPercentageToNotify);
         }
 
         private async Task CreateRateLimitModel(decimal? effectiveLitStakes)
@@ -217,16 +217,16 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             // strings used in GetSendTxRateLimitTopicAndWeights exactly. Most windows are one
             // minute, TxL2MintShares and TxL2UnstakeAssets use 15 seconds, and FastWithdrawal uses
             // one hour.
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxDefault", true, 40, 40, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2Withdraw", true, 2, 2, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2CreateSubAccount", true, 2, 2, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2CreatePublicPool", true, 2, 2, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2UpdateLeverage", true, 40, 40, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2ChangePubKey", true, 300, 300, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2Transfer", true, 120, 120, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2MintShares", true, 15, 15, 15 * TimeUtils.MS_IN_SECOND, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2UnstakeAssets", true, 15, 15, 15 * TimeUtils.MS_IN_SECOND, _syncContext.DefaultPercentageQueueLengthToNotify);
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "FastWithdrawal", true, 10, 10, TimeUtils.MS_IN_HOUR, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxDefault", true, LighterSyncContext.TxDefaultLimit, LighterSyncContext.TxDefaultLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2Withdraw", true, LighterSyncContext.TxL2WithdrawLimit, LighterSyncContext.TxL2WithdrawLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2CreateSubAccount", true, LighterSyncContext.TxL2CreateSubAccountLimit, LighterSyncContext.TxL2CreateSubAccountLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2CreatePublicPool", true, LighterSyncContext.TxL2CreatePublicPoolLimit, LighterSyncContext.TxL2CreatePublicPoolLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2UpdateLeverage", true, LighterSyncContext.TxL2UpdateLeverageLimit, LighterSyncContext.TxL2UpdateLeverageLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2ChangePubKey", true, LighterSyncContext.TxL2ChangePubKeyLimit, LighterSyncContext.TxL2ChangePubKeyLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2Transfer", true, LighterSyncContext.TxL2TransferLimit, LighterSyncContext.TxL2TransferLimit, TimeUtils.MS_IN_MINUTE, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2MintShares", true, LighterSyncContext.TxL2MintSharesLimit, LighterSyncContext.TxL2MintSharesLimit, 15 * TimeUtils.MS_IN_SECOND, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "TxL2UnstakeAssets", true, LighterSyncContext.TxL2UnstakeAssetsLimit, LighterSyncContext.TxL2UnstakeAssetsLimit, 15 * TimeUtils.MS_IN_SECOND, _syncContext.DefaultPercentageQueueLengthToNotify);
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, _mainNetRequestor.HttpRequestorId, "FastWithdrawal", true, LighterSyncContext.FastWithdrawalLimit, LighterSyncContext.FastWithdrawalLimit, TimeUtils.MS_IN_HOUR, _syncContext.DefaultPercentageQueueLengthToNotify);
 
             // Tier-specific models are added on top of the shared ones above. An unexpected enum
             // value throws, which makes Init fail.
