@@ -72,7 +72,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 !_exchangeServicePackage.EngineSideBillingPolicy.PreferCreditBilling &&
                 !_exchangeServicePackage.EngineSideBillingPolicy.ShouldZeroRateOrder(order.OrderCreationSource))
             {
-                amendOrderInfo.IntegratorAccountIndex = 732858L;
+                amendOrderInfo.IntegratorAccountIndex = LighterPrivateExchange.IntegratorAccountIndex;
                 amendOrderInfo.IntegratorFeeInHundredthsOfBps = GetIntegratorFeeInHundredthsOfBps();
             }
 

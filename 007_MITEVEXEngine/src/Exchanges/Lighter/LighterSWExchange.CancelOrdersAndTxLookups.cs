@@ -257,7 +257,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 && !_exchangeServicePackage.EngineSideBillingPolicy.ShouldZeroRateOrder(order.OrderCreationSource))
             {
 
-                ret.IntegratorAccountIndex = 732858;
+                ret.IntegratorAccountIndex = LighterPrivateExchange.IntegratorAccountIndex;
                 ret.IntegratorFeeInHundredthsOfBps = GetIntegratorFeeInHundredthsOfBps();
             }
             ret.ClientOrderIndex = clientOrderIndex;
