@@ -51,7 +51,7 @@ namespace MITEVEX.Engine.Exchanges
             if(dayTimeSpanInMilliseconds == 0)
             {
                 //for sims etc
-                dayTimeSpanInMilliseconds = 60000;
+                dayTimeSpanInMilliseconds = TimeUtils.MS_IN_MINUTE;
             }
             long modulusOfCurrentTimeDividedByTimeSpan = milisecondsSinceDayStart % dayTimeSpanInMilliseconds;
             // Fires 100 ms after the boundary. For example, a 60000 ms span at 10:00:45.300 gives

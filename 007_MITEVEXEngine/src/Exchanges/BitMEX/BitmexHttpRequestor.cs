@@ -140,11 +140,11 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                             // One token refills every 60000/limit ms, treating the limit as per
                             // minute: a limit of 120 gives 500 ms. A limit of 0 raises
                             // DivideByZeroException.
-                            this.SyncContext.CreateTokenBucketRateLimitModel(((ApiKeyDTO)Key).UniqueId, HttpRequestorId, BitmexSyncContext.AuthenticatedCallsRateLimitTopic, false, 1, rateLimitLimit, 60000 / rateLimitLimit, BitmexSyncContext.DefaultPercentageQueueLengthToNotify);
+                            this.SyncContext.CreateTokenBucketRateLimitModel(((ApiKeyDTO)Key).UniqueId, HttpRequestorId, BitmexSyncContext.AuthenticatedCallsRateLimitTopic, false, 1, rateLimitLimit, TimeUtils.MS_IN_MINUTE / rateLimitLimit, BitmexSyncContext.DefaultPercentageQueueLengthToNotify);
                         }
                         else
                         {
-                            this.SyncContext.CreateTokenBucketRateLimitModel("", HttpRequestorId, SyncContext.SharedRateLimitTopic, true, 1, rateLimitLimit, 60000 / rateLimitLimit, BitmexSyncContext.DefaultPercentageQueueLengthToNotify); ;
+                            this.SyncContext.CreateTokenBucketRateLimitModel("", HttpRequestorId, SyncContext.SharedRateLimitTopic, true, 1, rateLimitLimit, TimeUtils.MS_IN_MINUTE / rateLimitLimit, BitmexSyncContext.DefaultPercentageQueueLengthToNotify); ;
                         }
                     }
                 }

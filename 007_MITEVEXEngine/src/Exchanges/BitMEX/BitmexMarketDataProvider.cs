@@ -56,7 +56,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             _publicDataSlowChangingTimer = new Timer(PublicDataSlowChangingTimer_Tick);
             // The first slow refresh runs 60 s after Init, because Init has just loaded the same
             // data.
-            _publicDataSlowChangingTimer.Change(60000, Timeout.Infinite);
+            _publicDataSlowChangingTimer.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
 
             _publicDataFastChangingTimer = new Timer(PublicDataFastChangingTimer_Tick);
             // The fast timer fires at once, then re-arms itself after each run.
@@ -94,7 +94,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                 // finished, so ticks never overlap and a failure still schedules the next run 60 s
                 // later. Dispose nulls the field, so a tick that ends after it sees null and does
                 // not re-arm.
-                _publicDataSlowChangingTimer?.Change(60000, Timeout.Infinite);
+                _publicDataSlowChangingTimer?.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
             }
         }
 

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Time;
 using MITEVEX.Engine.Utilities;
@@ -39,7 +40,7 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
             Bob = bob;
             // One-shot timer (period -1) that first fires after a minute. _timer_Tick re-arms it
             // in finally, so ticks never overlap.
-            _timer = new System.Threading.Timer(_timer_Tick, null, 60000, -1);
+            _timer = new System.Threading.Timer(_timer_Tick, null, TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
         }
 
         public override async System.Threading.Tasks.Task Init()
@@ -584,7 +585,7 @@ namespace MITEVEX.Engine.Exchanges.CurrencyConverters
             finally
             {
                 if (_timer != null)
-                    _timer.Change(60000, -1); // schedule again in 1 minute.
+                    _timer.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite); // schedule again in 1 minute.
             }
         }
 

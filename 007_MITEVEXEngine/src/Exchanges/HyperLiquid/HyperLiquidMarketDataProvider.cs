@@ -102,7 +102,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             finally
             {
                 // Dispose nulls the field, so a tick finishing after disposal does not re-arm.
-                _publicDataUpdateTimer?.Change(60_000, -1);
+                _publicDataUpdateTimer?.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
             }
         }
 

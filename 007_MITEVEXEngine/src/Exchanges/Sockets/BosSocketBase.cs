@@ -89,7 +89,7 @@ namespace MITEVEX.Engine.Exchanges.Sockets
 
         public ConcurrentQueue<DateTime> SubscriptionsSent = new();
         public ConcurrentQueue<DateTime> UnSubscriptionsSent = new();
-        public int MaximumMessageProcessDelay { get; protected set; } = 60000; // Used when you suspect the message queue has deadlocked and want to bounce it and start a new queue. This interval is in milliseconds.
+        public int MaximumMessageProcessDelay { get; protected set; } = TimeUtils.MS_IN_MINUTE; // Used when you suspect the message queue has deadlocked and want to bounce it and start a new queue. This interval is in milliseconds.
         private ConcurrentQueue<string> _socketLogMessages = new();
 
         private bool _messageBufferBusyBouncing;

@@ -1,3 +1,4 @@
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models;
 using MITEVEX.Models.DTO.Private;
@@ -210,7 +211,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                         _orderbookSnapshots.TryAdd(symbolSW, obs);
                         _ = Task.Run(async () =>
                         {
-                            await Task.Delay(60000);
+                            await Task.Delay(TimeUtils.MS_IN_MINUTE);
                             OrderBookSnapshot? removed;
                             _orderbookSnapshots?.TryRemove(symbolSW, out removed);
                         });
@@ -301,7 +302,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                         // task is not awaited.
                         _ = Task.Run(async () =>
                         {
-                            await Task.Delay(60000);
+                            await Task.Delay(TimeUtils.MS_IN_MINUTE);
                             TDTO? removed;
                             dataDictionary?.TryRemove(symbolSW, out removed);
                         });
@@ -382,7 +383,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                         dataDictionary.TryAdd(symbolSW, dto);
                         _ = Task.Run(async () =>
                         {
-                            await Task.Delay(60000);
+                            await Task.Delay(TimeUtils.MS_IN_MINUTE);
                             TDTO? removed;
                             dataDictionary?.TryRemove(symbolSW, out removed);
                         });
@@ -454,7 +455,7 @@ namespace MITEVEX.Engine.Exchanges.TradeTesting
                         dataDictionary.TryAdd(symbolSW, dto);
                         _ = Task.Run(async () =>
                         {
-                            await Task.Delay(60000);
+                            await Task.Delay(TimeUtils.MS_IN_MINUTE);
                             TDTO? removed;
                             dataDictionary?.TryRemove(symbolSW, out removed);
                         });
