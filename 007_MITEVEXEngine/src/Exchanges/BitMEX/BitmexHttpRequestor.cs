@@ -37,7 +37,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             // Only private requestors register the key's unique id for rate limiting.
             if (IsPrivate)
             {
-                await SyncContext.RegisterPrivateApiKeyUniqueIdForRateLimits(((ApiKeyDTO)Key).UniqueId);
+                await SyncContext.RegisterPrivateApiKeyUniqueIdForRateLimits(Key.UniqueId);
             }
 
             // Registered for every requestor, public or private. 10 tokens per 1200 ms averages
@@ -140,7 +140,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                             // One token refills every 60000/limit ms, treating the limit as per
                             // minute: a limit of 120 gives 500 ms. A limit of 0 raises
                             // DivideByZeroException.
-                            this.SyncContext.CreateTokenBucketRateLimitModel(((ApiKeyDTO)Key).UniqueId, HttpRequestorId, BitmexSyncContext.AuthenticatedCallsRateLimitTopic, false, 1, rateLimitLimit, TimeUtils.MS_IN_MINUTE / rateLimitLimit, BitmexSyncContext.DefaultPercentageQueueLengthToNotify);
+                            this.SyncContext.CreateTokenBucketRateLimitModel(Key.UniqueId, HttpRequestorId, BitmexSyncContext.AuthenticatedCallsRateLimitTopic, false, 1, rateLimitLimit, TimeUtils.MS_IN_MINUTE / rateLimitLimit, BitmexSyncContext.DefaultPercentageQueueLengthToNotify);
                         }
                         else
                         {
@@ -154,7 +154,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                     {
                         if (parms.PerformAuthentication)
                         {
-                            var rateLimitAvailable = new RateLimitAvailable(((ApiKeyDTO)Key).UniqueId, HttpRequestorId, BitmexSyncContext.AuthenticatedCallsRateLimitTopic, rateLimitRemaining);
+                            var rateLimitAvailable = new RateLimitAvailable(Key.UniqueId, HttpRequestorId, BitmexSyncContext.AuthenticatedCallsRateLimitTopic, rateLimitRemaining);
                             rateLimitAvailables.Add(rateLimitAvailable);
                         }
                         else
@@ -170,7 +170,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                     // The private remaining count is always tied to this requestor's key.
                     if (int.TryParse(header.Value, out int privateRateLimitRemaining))
                     {
-                        var rateLimitAvailable = new RateLimitAvailable(((ApiKeyDTO)Key).UniqueId, HttpRequestorId, BitmexSyncContext.PrivateRateLimitTopic, privateRateLimitRemaining);
+                        var rateLimitAvailable = new RateLimitAvailable(Key.UniqueId, HttpRequestorId, BitmexSyncContext.PrivateRateLimitTopic, privateRateLimitRemaining);
                         rateLimitAvailables.Add(rateLimitAvailable);
                     }
                 }
@@ -218,7 +218,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
                         // the sync context can react to it.
                         if (exchangeErrorResponse.Error.Name == "RateLimitError")
                         {
-                            SyncContext.RateLimitsExceeded(((ApiKeyDTO)Key).UniqueId, HttpRequestorId, qp);
+                            SyncContext.RateLimitsExceeded(Key.UniqueId, HttpRequestorId, qp);
                         }
                     }
                 }

@@ -37,7 +37,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         // Registering with the socket before connecting means updates that arrive right after the
         // connection opens already have a target. The cast requires Requestor.Key to be an
         // ApiKeyDTO, and its UniqueId is the key the socket routes by.
-        _clientSidePrivateSocket.RegisterClientSidePipeLine(((ApiKeyDTO)Requestor.Key).UniqueId, this);
+        _clientSidePrivateSocket.RegisterClientSidePipeLine(Requestor.Key.UniqueId, this);
         // The socket connection and the requestor start run at the same time, and Init completes
         // only when both have finished. A failure in either one surfaces from the WhenAll.
         Task concoPrivatesocket = _clientSidePrivateSocket.Connect();
@@ -63,7 +63,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
 
     public async Task SubscribeToChannel(SWSubscribeType subscribeType, SWChannel channel)
     {
-        await _clientSidePrivateSocket.SubscribeToChannel(subscribeType, ((ApiKeyDTO)Requestor.Key).UniqueId, channel);
+        await _clientSidePrivateSocket.SubscribeToChannel(subscribeType, Requestor.Key.UniqueId, channel);
     }
 
     #region Client-Side Pipelines
@@ -156,7 +156,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.GET,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/balances"
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/balances"
         };
         var result = await Requestor.Query<List<SWBalanceDTO>>(para);
         return result.Result;
@@ -167,7 +167,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.GET,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/positions"
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/positions"
         };
         var result = await Requestor.Query<List<SWPositionAPIDTO>>(para);
         return result.Result;
@@ -178,7 +178,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.GET,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/orders"
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/orders"
         };
         var result = await Requestor.Query<List<SWOrderAPIDTO>>(para);
         return result.Result;
@@ -189,7 +189,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.GET,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/fills"
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/fills"
         };
         var result = await Requestor.Query<List<SWFillAPIDTO>>(para);
         return result.Result;
@@ -200,7 +200,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.GET,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/account-transfers"
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/account-transfers"
         };
         var result = await Requestor.Query<ConcurrentHashSet<SupportedAccountTransfer>>(para);
         return result.Result;
@@ -211,7 +211,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.GET,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/internal-transfers"
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/internal-transfers"
         };
         var result = await Requestor.Query<ConcurrentHashSet<SupportedInternalTransfer>>(para);
         return result.Result;
@@ -222,7 +222,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/account-transfer",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/account-transfer",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(transfer)
         };
         var result = await Requestor.Query<SWTransferFeedback>(para);
@@ -234,7 +234,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/internal-transfer",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/internal-transfer",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(transfer)
         };
         var result = await Requestor.Query<SWTransferFeedback>(para);
@@ -246,7 +246,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/instrument-leverage",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/instrument-leverage",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(new AdjustAccountInstrumentLeverageRequest()
             {
                 SymbolSW = symbolSW,
@@ -263,7 +263,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/instrument-margin-mode",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/instrument-margin-mode",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(new AdjustAccountInstrumentMarginModeRequest()
             {
                 SymbolSW = symbolSW,
@@ -279,7 +279,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/position-leverage",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/position-leverage",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(new AdjustPositionLeverageRequest()
             {
                 PositionId = positionId,
@@ -296,7 +296,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/position-margin-mode",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/position-margin-mode",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(new AdjustPositionMarginModeRequest()
             {
                 PositionId = positionId,
@@ -312,7 +312,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/position-margin-transfer",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/position-margin-transfer",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(new TransferPositionMarginRequest()
             {
                 PositionId = positionId,
@@ -333,7 +333,7 @@ internal class ClientSidePrivateExchange : PrivateExchangeBase, IClientSidePriva
         QueryParameters para = new()
         {
             Method = HttpMethod.POST,
-            EndPoint = "private/" + ((ApiKeyDTO)Requestor.Key).UniqueId + "/position-hedge-mode",
+            EndPoint = "private/" + Requestor.Key.UniqueId + "/position-hedge-mode",
             JsonToPost = MITEVEX.Core.Utilities.SWSerializer.Serialize(new ChangePositionModeRequest()
             {
                 SymbolSW = symbolSW,

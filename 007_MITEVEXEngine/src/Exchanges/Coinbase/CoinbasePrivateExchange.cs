@@ -297,9 +297,9 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
                     keyInfo.Permissions = s.ToString();
                     keyInfo.Valid = CurrentKeyInfo.CanView;
                     if (CurrentKeyInfo.CanTrade == false)
-                        await Logger.LogWarningMessageOnce("API key (" + ((ApiKeyDTO)Requestor.Key).AccountName + ") does not have trade permissions. Trading on this account may be restricted.");
+                        await Logger.LogWarningMessageOnce("API key (" + Requestor.Key.AccountName + ") does not have trade permissions. Trading on this account may be restricted.");
                     if (CurrentKeyInfo.CanTransfer == false)
-                        await Logger.LogWarningMessageOnce("API key (" + ((ApiKeyDTO)Requestor.Key).AccountName + ") does not have transfer permissions on Coinbase. This account will be excluded as a source in wallet transfers.");
+                        await Logger.LogWarningMessageOnce("API key (" + Requestor.Key.AccountName + ") does not have transfer permissions on Coinbase. This account will be excluded as a source in wallet transfers.");
                     if (this.IsPerpetualsPortfolio)
                     {
                         keyInfo.Valid = false;

@@ -143,7 +143,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                     var exchangeError = new MITEVEX.Models.Logging.ExchangeError();
 
-                    exchangeError.ApiKey = (MITEVEX.Models.DTO.Private.ApiKeyDTO)Key;
+                    exchangeError.ApiKey = Key;
                     exchangeError.SetExchangeErrorMessageAndCode(WebService.Models.ExchangeName.Deribit, deribitQueryResponse.Error.Message, deribitQueryResponse.Error.Code, _exchangeServicePackage.ExchangeErrorHelper);
                     exchangeError.ExchangeErrorJson = message;
                     exchangeError.Base_URL = WsBaseUrl;

@@ -266,7 +266,7 @@ namespace MITEVEX.Engine.Exchanges.GateIO
             var ues = new UniqueExchangeSymbol(ticker.CurrencyPair, ExchangeInstrumentKind.Spot);
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
-                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {((ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString()}");
+                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {MarketDataProvider.Requestor.Key.ExchangeName.ToString()}");
 
             if (!_currencyConverterPrices.TryGetValue(swInstrument.SymbolSW, out CurrencyConverterPrice ccp))
             {
@@ -301,7 +301,7 @@ namespace MITEVEX.Engine.Exchanges.GateIO
             var ues = new UniqueExchangeSymbol(ticker.CurrencyPair, ExchangeInstrumentKind.Spot);
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
-                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {((ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString()}");
+                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {MarketDataProvider.Requestor.Key.ExchangeName.ToString()}");
 
 
             //Notify SWPrice Subscriber
@@ -332,7 +332,7 @@ namespace MITEVEX.Engine.Exchanges.GateIO
             var ues = new UniqueExchangeSymbol(ticker.CurrencyPair, ExchangeInstrumentKind.Spot);
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
-                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {((ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString()}");
+                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {ues} on Exchange {MarketDataProvider.Requestor.Key.ExchangeName.ToString()}");
 
 
             //Can not use `notifyChanged` because not all exchanges have the same SWTradeMetadata DTO

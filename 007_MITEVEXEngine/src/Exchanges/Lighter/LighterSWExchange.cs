@@ -162,7 +162,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
         internal protected override Models.Private.AccountInstrument SetupDefaultAccountInstrumentsValues(ISWInstrument swi)
         {
-            var defaultAccountInstrument = new Models.Private.AccountInstrument(((MITEVEX.Models.DTO.Private.ApiKeyDTO)PrivateExchange.Requestor.Key).UniqueId);
+            var defaultAccountInstrument = new Models.Private.AccountInstrument(PrivateExchange.Requestor.Key.UniqueId);
             if (swi.InstrumentKind == MITEVEX.Models.EngineModels.InstrumentKind.Perp)
             {
                 defaultAccountInstrument.PositionMode = PositionMode.Hedge;
