@@ -2017,10 +2017,10 @@ public abstract class Bob : IBob, IDisposable
         var timeSpan = GetTimeSpan(subscription.Frequency);
         // Hundred_MS gives 100 and Second gives 1000.
         var milliseconds = Convert.ToInt32(timeSpan.TotalMilliseconds);
-        if (_orderboookUpdateTimers.TryGetValue(subscription, out var existingTimer))
+        if (_orderbookUpdateTimers.TryGetValue(subscription, out var existingTimer))
             existingTimer?.Dispose();
         var timer = new System.Threading.Timer(OnTimerCallback, subscription, milliseconds, -1);
-        _orderboookUpdateTimers[subscription] = timer;
+        _orderbookUpdateTimers[subscription] = timer;
     }
 
     private void OnTimerCallback(object state)
@@ -2052,11 +2052,11 @@ public abstract class Bob : IBob, IDisposable
     /// </summary>
     private void StopIntervalTimerIfEmpty(SWOrderBookDeltasSubscription subscription)
     {
-        if (_orderboookUpdateTimers.TryRemove(subscription, out var timer))
+        if (_orderbookUpdateTimers.TryRemove(subscription, out var timer))
             timer?.Dispose();
     }
 
-    private SWConcDictionary<SWOrderBookDeltasSubscription, System.Threading.Timer> _orderboookUpdateTimers = new SWConcDictionary<SWOrderBookDeltasSubscription, System.Threading.Timer>();
+    private SWConcDictionary<SWOrderBookDeltasSubscription, System.Threading.Timer> _orderbookUpdateTimers = new SWConcDictionary<SWOrderBookDeltasSubscription, System.Threading.Timer>();
     private SWConcDictionary<string, SWConcDictionary<SWOrderBookDeltasSubscription, OrderBookSnapshot>> _orderBooksToCalculateDeltaBasedOn = new SWConcDictionary<string, SWConcDictionary<SWOrderBookDeltasSubscription, OrderBookSnapshot>>();
     /// <summary>
     /// Runs per delta subscription on its one-shot timer. The first tick, or any tick with no
@@ -2146,7 +2146,7 @@ public abstract class Bob : IBob, IDisposable
             // TryGetValue fails and the loop ends.
             var timeSpan = GetTimeSpan(subscription.Frequency);
             var milliseconds = Convert.ToInt32(timeSpan.TotalMilliseconds);
-            if (_orderboookUpdateTimers.TryGetValue(subscription, out var timer))
+            if (_orderbookUpdateTimers.TryGetValue(subscription, out var timer))
                 timer?.Change(milliseconds, -1);
         }
     }
@@ -2583,9 +2583,9 @@ public abstract class Bob : IBob, IDisposable
         _disposed = true;
 
         ExchangeCurrencyConverter?.Dispose();
-        foreach (var timerKey in _orderboookUpdateTimers.Keys.ToList())
+        foreach (var timerKey in _orderbookUpdateTimers.Keys.ToList())
         {
-            if (_orderboookUpdateTimers.TryRemove(timerKey, out var timer))
+            if (_orderbookUpdateTimers.TryRemove(timerKey, out var timer))
                 timer?.Dispose();
         }
         DisposeOfSubscriberDictionary(_fullOrderBookDeltasSubscribers);

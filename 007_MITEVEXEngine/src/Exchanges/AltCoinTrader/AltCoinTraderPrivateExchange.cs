@@ -25,7 +25,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
         private readonly SWConcDictionary<Func<List<AltCoinTraderOpenOrder>, Task>, bool> _orderSubscribers = new();
 
         private Timer _oneSecondTimer;
-        private long _ctr;
+        private long _tickCount;
         private long _forceRefreshNumber;
 
         private IBalancesPage _balancesPage;
@@ -247,15 +247,15 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
         {
             try
             {
-                _ctr++;
+                _tickCount++;
 
                 var force = false;
                 // A forced refresh happens every 600 to 899 ticks, which is roughly 4 to 9 hours
                 // at 25 to 35 seconds per tick. Setting ForceRefreshAtTheNextTimerIteration
                 // triggers one on the next tick.
-                if (_ctr >= _forceRefreshNumber || ForceRefreshAtTheNextTimerIteration)
+                if (_tickCount >= _forceRefreshNumber || ForceRefreshAtTheNextTimerIteration)
                 {
-                    _forceRefreshNumber = _ctr + GetRandomRefreshNumber();
+                    _forceRefreshNumber = _tickCount + GetRandomRefreshNumber();
 
                     // Clearing SignedIn skips order polling on this tick unless something sets it
                     // back to true before the check below.
@@ -274,7 +274,7 @@ namespace MITEVEX.Engine.Exchanges.AltCoinTrader
                 {
                     // This reminder is logged only on every tenth tick, roughly every five
                     // minutes.
-                    if (_ctr % 10 == 0)
+                    if (_tickCount % 10 == 0)
                     {
                         await Logger.Info("AltCoinTrader Balances page not signed in yet... Please sign in.");
                     }

@@ -42,7 +42,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
         /// </summary>
         private AbstractionState _abstractionState = AbstractionState.Unknown;
 
-        private string _defualtDexString = "";
+        private string _defaultDexString = "";
         /// <summary>
         /// Group name for position keys that match no named dex.
         /// </summary>

@@ -25,7 +25,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
         /// <summary>
         /// Single permit, so concurrent callers share one token instead of each signing a new one.
         /// </summary>
-        private readonly SemaphoreSlim _authTokenSemahpore = new SemaphoreSlim(1);
+        private readonly SemaphoreSlim _authTokenSemaphore = new SemaphoreSlim(1);
         private readonly LighterSigning.LighterSigner _signer;
 
         private LighterAuthToken _authToken;
@@ -44,7 +44,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
 
         internal async Task<string> RequestAuthToken()
         {
-            await _authTokenSemahpore.WaitAsync();
+            await _authTokenSemaphore.WaitAsync();
 
             // Release sits in finally, so a throw from the initialization check, the signer or
             // token parsing never leaves the semaphore held.
@@ -73,7 +73,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             }
             finally
             {
-                _authTokenSemahpore.Release();
+                _authTokenSemaphore.Release();
             }
         }
 

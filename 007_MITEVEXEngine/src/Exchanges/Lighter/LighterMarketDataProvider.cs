@@ -23,7 +23,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter;
 /// </summary>
 public class LighterMarketDataProvider : MarketDataProviderBase
 {
-    private LighterExplorerHttpRequestor _exporerRequestor;
+    private LighterExplorerHttpRequestor _explorerRequestor;
     private LighterMainnetHttpRequestor _mainNetRequestor;
     private LighterSyncContext _syncContext => (LighterSyncContext)Requestor.SyncContext;
     private LighterMarketDataWebSocket _lighterBosSocket;
@@ -55,7 +55,7 @@ public class LighterMarketDataProvider : MarketDataProviderBase
     {
         // The requestor passed in must be a LighterExplorerHttpRequestor, otherwise the cast
         // throws. The mainnet requestor shares its key and sync context.
-        _exporerRequestor = (LighterExplorerHttpRequestor)requestor;
+        _explorerRequestor = (LighterExplorerHttpRequestor)requestor;
         _mainNetRequestor = new LighterMainnetHttpRequestor(Requestor.Key, Requestor.SyncContext, requestor.RestLogger, _exchangeServicePackage);
     }
 
@@ -64,7 +64,7 @@ public class LighterMarketDataProvider : MarketDataProviderBase
         // Both requestors are initialised before the rate-limit models are created. Markets and
         // assets are loaded before the socket connects, because every subscribe call first
         // resolves the symbol in LighterMarketsBySymbol.
-        await _exporerRequestor.Init(false);
+        await _explorerRequestor.Init(false);
         await _mainNetRequestor.Init(false);
         SetupPublicRateLimitModel();
 
@@ -170,7 +170,7 @@ public class LighterMarketDataProvider : MarketDataProviderBase
         QueryParameters qp = new QueryParameters();
         qp.EndPoint = "api/markets";
         qp.Method = MITEVEX.Models.EngineModels.HttpMethod.GET;
-        var response = await _exporerRequestor.Query<List<LighterMarket>>(qp);
+        var response = await _explorerRequestor.Query<List<LighterMarket>>(qp);
         return response.Result;
     }
 
