@@ -65,7 +65,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             // change after this point.
             if (qp.PerformAuthentication)
             {
-                AddAuthenticatinHeaders(request, queryString);
+                AddAuthenticationHeaders(request, queryString);
             }
             AddHeadersToRequestIfPresent(request, qp);
             // GET always yields an empty string here, so GET requests carry no body.
@@ -102,7 +102,7 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             return WebRequestHelpers.GetEscapedQueryString(qs);
         }
 
-        private void AddAuthenticatinHeaders(HttpRequestMessage request, string postData)
+        private void AddAuthenticationHeaders(HttpRequestMessage request, string postData)
         {
             // Signed message is method, path with query, expiry and body, concatenated with no
             // separators, e.g. "POST" + path + "1003600" + "a=1". Any difference from what is

@@ -183,7 +183,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
 
                 if(hsb.Action == "req" && hsb.Channel == "auth")
                 {
-                    await HandleAuhenticationFeedback(hsb);
+                    await HandleAuthenticationFeedback(hsb);
                     return;
                 }
 
@@ -267,7 +267,7 @@ namespace MITEVEX.Engine.Exchanges.HTX
         }
 
 
-        private async Task HandleAuhenticationFeedback(HTX_Private_Spot_Socket_Base_Message hsb)
+        private async Task HandleAuthenticationFeedback(HTX_Private_Spot_Socket_Base_Message hsb)
         {
             // Only code "200" marks the socket authenticated. Any other code is logged as an
             // exchange error.

@@ -751,7 +751,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
                 return;
             }
 
-            await UpdatBBOsFromBBOFeed(swInstrument, bbo);
+            await UpdateBBOsFromBBOFeed(swInstrument, bbo);
         }
 
         private async Task OnAssetContextForCCPs(HyperLiquidAssetContextMessage assetContext)
@@ -1123,7 +1123,7 @@ namespace MITEVEX.Engine.Exchanges.HyperLiquid
             }
         }
 
-        private async Task UpdatBBOsFromBBOFeed(SWInstrument swInstrument, HyperLiquidBBO bboMessage)
+        private async Task UpdateBBOsFromBBOFeed(SWInstrument swInstrument, HyperLiquidBBO bboMessage)
         {
             if (bboMessage.Levels.IsNullOrEmpty())
             {

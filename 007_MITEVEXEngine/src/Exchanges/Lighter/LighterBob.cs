@@ -92,7 +92,7 @@ public class LighterBob : Bob
 
 		var newSWInstruments = new SWConcDictionary<string, SWInstrument>();
 		// Order book details are fetched once per refresh and matched to markets by market index.
-		var lighterOrderBookDetails = await _lighterMarketDataProvider.GetAllOrderBoodDetails();
+		var lighterOrderBookDetails = await _lighterMarketDataProvider.GetAllOrderBookDetails();
 
 		foreach (var lm in _lighterMarketDataProvider.LighterMarketsBySymbol.Values)
 		{

@@ -198,9 +198,9 @@ public class LighterMarketDataProvider : MarketDataProviderBase
     }
 
 
-    internal async Task<LighterOrderBookDetails> GetAllOrderBoodDetails()
+    internal async Task<LighterOrderBookDetails> GetAllOrderBookDetails()
     {
-        return await GetOrderBoodDetails();
+        return await GetOrderBookDetails();
     }
 
     internal async Task<List<LighterRestCandle>> GetCandles(int marketId, long startTime, long endTime, string resolution, int countBack = 500, bool setTimestampToEnd = false)
@@ -219,7 +219,7 @@ public class LighterMarketDataProvider : MarketDataProviderBase
         return response.Result?.Candles ?? new List<LighterRestCandle>();
     }
 
-    internal async Task<LighterOrderBookDetails> GetOrderBoodDetails(int? marketId = null)
+    internal async Task<LighterOrderBookDetails> GetOrderBookDetails(int? marketId = null)
     {
         QueryParameters qp = new QueryParameters();
         qp.EndPoint = "/api/v1/orderBookDetails";
@@ -243,7 +243,7 @@ public class LighterMarketDataProvider : MarketDataProviderBase
             return null;
         }
 
-        var result = await GetOrderBoodDetails(market.MarketIndex);
+        var result = await GetOrderBookDetails(market.MarketIndex);
 
         // A detail is returned only when exactly one perp entry or exactly one spot entry comes
         // back, with perp checked first. Unknown symbols and any other count give null.
