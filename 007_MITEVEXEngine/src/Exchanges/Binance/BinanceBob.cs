@@ -1081,7 +1081,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             var ues = new UniqueExchangeSymbol(twenty4HourTicker.Symbol, ExchangeInstrumentKind.Spot);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             if (!_bbos.TryGetValue(swInstrument.SymbolSW, out BBO bbo))
@@ -1133,7 +1133,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             var ues = new UniqueExchangeSymbol(twenty4HourTicker.Symbol, ExchangeInstrumentKind.Spot);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             if (!_swTradeMetadata.TryGetValue(swInstrument.SymbolSW, out SWTradeMetadatum swTradeMetadatum))
@@ -1714,7 +1714,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             var ues = new UniqueExchangeSymbol(twenty4HourTicker.Symbol, exchangeInstrumentKind);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             if (!_swTradeMetadata.TryGetValue(swInstrument.SymbolSW, out SWTradeMetadatum swTradeMetadatum))
@@ -1802,7 +1802,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             var ues = new UniqueExchangeSymbol(binanceMarkPrice.Symbol, exchangeInstrumentKind);
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out var swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             // Unlike the price-only handler, this creates the price object even without price

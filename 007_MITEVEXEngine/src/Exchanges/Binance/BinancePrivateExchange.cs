@@ -2795,17 +2795,17 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 {
                     // The cast requires the provider to return a List of this exact element type.
                     // Anything else throws InvalidCastException.
-                    usdtSymbols = (List<Binance_USDT_PriceTicker>)(await BinanceMarketDataProvider.GetAllUSDTSymbolPriceTickers());
+                    usdtSymbols = await BinanceMarketDataProvider.GetAllUSDTSymbolPriceTickers();
                     total = total + usdtSymbols.Count;
                 }
                 else if (historicalTradeParam == ExchangeInstrumentKind.CoinMarginedFuture)
                 {
-                    coinSymbols = (List<Binance_Coin_Margined_PriceTicker>)(await BinanceMarketDataProvider.GetAllCoinMarginedSymbolPriceTickers());
+                    coinSymbols = await BinanceMarketDataProvider.GetAllCoinMarginedSymbolPriceTickers();
                     total = total + coinSymbols.Count;
                 }
                 else if (historicalTradeParam == ExchangeInstrumentKind.Option)
                 {
-                    optionSymbols = (List<Binance_Options_Mark_Price>)(await BinanceMarketDataProvider.GetOptionMarkPrices());
+                    optionSymbols = await BinanceMarketDataProvider.GetOptionMarkPrices();
                     total = total + optionSymbols.Count;
                 }
             }

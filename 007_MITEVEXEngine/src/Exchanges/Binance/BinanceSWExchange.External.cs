@@ -115,7 +115,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             else
             {
               swOrder.Price = o.Price;
-              swOrder.TriggerPrice = o.StopPrice ?? (decimal?)null;
+              swOrder.TriggerPrice = o.StopPrice;
             }
             // Any side other than "SELL", including null, counts as a buy.
             bool isBuyOrder = o.Side == "SELL" ? false : true;

@@ -82,7 +82,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             }
                             await Logger.LogWarningMessageOnce("Unable to look up AccountInstrument from symbolExchange " + uniqueExchangeSymbol.SymbolExchange +
                                                 " for exchangeInstrumentKind " + exchangeInstrumentKind +
-                                                " on " + ((ApiKeyDTO)Key).ExchangeName + ". This position will not be shown.", p);
+                                                " on " + Key.ExchangeName + ". This position will not be shown.", p);
                             continue;
                         }
 
@@ -118,7 +118,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             swPosition.Tag = p;
                             if (p.PositionAmount == null)
                             {
-                                await Logger.LogWarningMessageOnce("Unable to obtain QuantityExchange for position " + p.Symbol + " on Exchange " + ((ApiKeyDTO)Key).ExchangeName + ". This position will not be shown.", p);
+                                await Logger.LogWarningMessageOnce("Unable to obtain QuantityExchange for position " + p.Symbol + " on Exchange " + Key.ExchangeName + ". This position will not be shown.", p);
                                 // Skipping here leaves Tag already replaced but the quantity
                                 // unchanged, and no stream is toggled.
                                 continue;
@@ -128,7 +128,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                             swPosition.EntryQuantityBaseCurrency = swPosition.QuantityExchange;
                             if (p.EntryPrice == null)
                             {
-                                await Logger.LogWarningMessageOnce("Unable to obtain EntryPrice for position " + p.Symbol + " on Exchange " + ((ApiKeyDTO)Key).ExchangeName + ". This position will not be shown.", p);
+                                await Logger.LogWarningMessageOnce("Unable to obtain EntryPrice for position " + p.Symbol + " on Exchange " + Key.ExchangeName + ". This position will not be shown.", p);
                                 // Skipping here leaves the new quantity stored but the entry
                                 // values and subscriptions not updated.
                                 continue;

@@ -61,7 +61,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             // The buffer name carries a substring of the API key id, giving each key its own
             // margin-adjustment buffer name.
-            _bufferMarginAdjustments = _exchangeServicePackage.BufferManager.CreateLastItemBuffer<EmptyBufferType>((Func<EmptyBufferType, Task>)ProcessPositionMarginAdjustments, 1000, "SWExchange|Binance|MarginAdjustment|" + Key.GetAPIKeyUniqueIdSubString(), null);
+            _bufferMarginAdjustments = _exchangeServicePackage.BufferManager.CreateLastItemBuffer<EmptyBufferType>(ProcessPositionMarginAdjustments, 1000, "SWExchange|Binance|MarginAdjustment|" + Key.GetAPIKeyUniqueIdSubString(), null);
 
         }
 
