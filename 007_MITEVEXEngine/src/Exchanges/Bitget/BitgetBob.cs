@@ -894,7 +894,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)this.MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + this.MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             await UpdateTickerForSWBBOs(swInstrument, ticker);
@@ -905,7 +905,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)this.MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + this.MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             await UpdateTradeMetadatum(swInstrument, ticker);
@@ -952,7 +952,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)this.MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + this.MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             await UpdateTickerForSWBBOs(swInstrument, ticker);
@@ -963,7 +963,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(ues, out SWInstrument swInstrument))
             {
-                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + ((ApiKeyDTO)this.MarketDataProvider.Requestor.Key).ExchangeName.ToString());
+                throw new Exception("Could not retrieve swInstrument from UniqueExchangeSymbol " + ues + " on Exchange " + this.MarketDataProvider.Requestor.Key.ExchangeName.ToString());
             }
 
             await UpdateTradeMetadatum(swInstrument, ticker);

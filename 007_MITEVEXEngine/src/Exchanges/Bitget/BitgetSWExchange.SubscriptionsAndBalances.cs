@@ -130,8 +130,8 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             instrument.PositionMode = response.PosMode == "hedge_mode" ? PositionMode.Hedge : PositionMode.Oneway;
             // Isolated leverage is read from the long side only. A null from the exchange stays
             // null.
-            instrument.IsolatedMarginLeverage = response.IsolatedLongLever == null ? null : (decimal)response.IsolatedLongLever;
-            instrument.CrossMarginLeverage = response.CrossedMarginLeverage == null ? null : (decimal)response.CrossedMarginLeverage;
+            instrument.IsolatedMarginLeverage = response.IsolatedLongLever;
+            instrument.CrossMarginLeverage = response.CrossedMarginLeverage;
         }
 
         protected internal override AccountInstrument SetupDefaultAccountInstrumentsValues(ISWInstrument swi)
