@@ -138,7 +138,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
         private void SetupPublicRateLimitModel()
         {
             // The public rate limit will utilize each httpRequestor's ID as a shared topic, while sharing the same endpoint name.
-            Requestor.SyncContext.CreateTokenBucketRateLimitModel(((ApiKeyDTO)Requestor.Key).UniqueId, Requestor.HttpRequestorId,
+            Requestor.SyncContext.CreateTokenBucketRateLimitModel(Requestor.Key.UniqueId, Requestor.HttpRequestorId,
                 this.KrakenSpotSyncContext.SharedRateLimitTopic, true, 1, 15, 1200,
                 this.KrakenSpotSyncContext.DefaultPercentageQueueLengthToNotify);
         }

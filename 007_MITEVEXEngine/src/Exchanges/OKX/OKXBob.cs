@@ -634,7 +634,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             // The interval is the gap between consecutive funding times, converted from
             // milliseconds to whole minutes, with the int cast truncating. For example, 28,800,000
             // ms gives 480.
-            swInstrument.FundingIntervalInMinutes = (decimal)((int)((okf.NextFundingTime - okf.FundingTime) / 1000 / 60));
+            swInstrument.FundingIntervalInMinutes = (int)((okf.NextFundingTime - okf.FundingTime) / 1000 / 60);
 
             // The interval is set before these calls because the instrument is passed to both.
             // This handler is what sets FundingIntervalInMinutes, and GetHistoricalFundingRates

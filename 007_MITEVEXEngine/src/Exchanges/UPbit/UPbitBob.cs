@@ -325,7 +325,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out MITEVEX.Engine.Models.Public.SWInstrument swInstrument))
             {
-                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {((MITEVEX.Models.DTO.Private.ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString()}");
+                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {MarketDataProvider.Requestor.Key.ExchangeName.ToString()}");
             }
 
             if (!_swTradeMetadata.TryGetValue(swInstrument.SymbolSW, out SWTradeMetadatum swTradeMetadatum))
@@ -356,7 +356,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out MITEVEX.Engine.Models.Public.SWInstrument swInstrument))
             {
-                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {((MITEVEX.Models.DTO.Private.ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString()}");
+                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {MarketDataProvider.Requestor.Key.ExchangeName.ToString()}");
             }
 
 
@@ -385,7 +385,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out MITEVEX.Engine.Models.Public.SWInstrument swInstrument))
             {
-                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {((MITEVEX.Models.DTO.Private.ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString()}");
+                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {MarketDataProvider.Requestor.Key.ExchangeName.ToString()}");
             }
 
             if (!_currencyConverterPrices.TryGetValue(swInstrument.SymbolSW, out CurrencyConverterPrice ccp))
@@ -426,7 +426,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
             if (!GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out MITEVEX.Engine.Models.Public.SWInstrument swInstrument))
             {
-                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {((MITEVEX.Models.DTO.Private.ApiKeyDTO)MarketDataProvider.Requestor.Key).ExchangeName.ToString()}");
+                throw new Exception($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol?.ToString()} on Exchange {MarketDataProvider.Requestor.Key.ExchangeName.ToString()}");
             }
 
             if (!_bbos.TryGetValue(swInstrument.SymbolSW, out MITEVEX.Engine.Models.Public.BBO bbo))

@@ -124,7 +124,7 @@ public class UPbitHttpRequestor : HttpRequestorBase
     {
         var payload = new JwtPayload
         {
-            { "access_key", (Key as ApiKey).Id},
+            { "access_key", Key.Id},
             { "nonce", Guid.NewGuid().ToString() },
             { "query_hash", queryString },
             { "query_hash_alg", "SHA512"},
@@ -132,7 +132,7 @@ public class UPbitHttpRequestor : HttpRequestorBase
 
         // On .NET 9, Encoding.Default is UTF-8, so the secret's UTF-8 bytes become the HMAC-SHA256
         // key.
-        var securityKey = new SymmetricSecurityKey(Encoding.Default.GetBytes((Key as ApiKey).Secret));
+        var securityKey = new SymmetricSecurityKey(Encoding.Default.GetBytes(Key.Secret));
 
         var credentials = new SigningCredentials(securityKey, SecurityAlgorithms.HmacSha256);
 

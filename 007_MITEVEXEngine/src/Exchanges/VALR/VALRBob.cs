@@ -251,7 +251,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
 
             // Bids are sorted best (highest) first before trimming. That way Take(40) keeps the
             // top of the book. For example, 45 bids become the 40 highest prices.
-            Array.Sort<OrderBookEntry>(bids, (IComparer<OrderBookEntry>)new DescendingOrderBookEntryComparer());
+            Array.Sort<OrderBookEntry>(bids, new DescendingOrderBookEntryComparer());
 
             // 40 matches the fixed depth the book was created with in
             // SubscribeToFullOrderBookInternal. Change both together.
@@ -260,7 +260,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
             var asks = ou.Asks.Select(x => new OrderBookEntry() { Price = x.Price, Size = x.Quantity }).ToArray();
 
             // Asks are sorted lowest first, so the trim keeps the best 40 offers.
-            Array.Sort<OrderBookEntry>(asks, (IComparer<OrderBookEntry>)new AscendingOrderBookEntryComparer());
+            Array.Sort<OrderBookEntry>(asks, new AscendingOrderBookEntryComparer());
 
             var asksList = asks.Take(40).ToList();
 

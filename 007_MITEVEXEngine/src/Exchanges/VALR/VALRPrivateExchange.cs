@@ -200,7 +200,7 @@ namespace MITEVEX.Engine.Exchanges.VALR
                     // the result may be incomplete.
                     if (beforeId == avoidEndlessLoopId)
                     {
-                        await Logger.Warn($"{((ApiKeyDTO)Requestor.Key).ExchangeName} encountered a rare situation where it could get stuck in an endless loop. Breaking out of loop - might not have all historical trade data. Try break up the request.");
+                        await Logger.Warn($"{Requestor.Key.ExchangeName} encountered a rare situation where it could get stuck in an endless loop. Breaking out of loop - might not have all historical trade data. Try break up the request.");
                         break;
                     }
                 }

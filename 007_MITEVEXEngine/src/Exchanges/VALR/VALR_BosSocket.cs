@@ -122,7 +122,7 @@ public abstract class VALRBosSocketBase : BosSocketBase
                 QueryResponseBase queryResponseBase = new QueryResponseBase();
                 queryResponseBase.ExchangeError = new ExchangeError();
                 queryResponseBase.ExchangeError.CallingMethodName = @"ProcessMessage";
-                queryResponseBase.ExchangeError.ApiKey = (MITEVEX.Models.DTO.Private.ApiKeyDTO)Key;
+                queryResponseBase.ExchangeError.ApiKey = Key;
                 queryResponseBase.ExchangeError.ExchangeErrorJson = message;
                 queryResponseBase.ExchangeError.ExchangeErrorMessage = messageHeader!.Payload!;
                 // Exchange errors are raised as exceptions out of ProcessMessage. The raw message
