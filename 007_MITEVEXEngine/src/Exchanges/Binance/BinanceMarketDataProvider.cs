@@ -289,8 +289,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // Spot exchange info costs 20, while the futures exchange info requests cost 1.
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = Requestor.SyncContext.SharedRateLimitTopic, Shared = true, Weight = 20 });
 
-            var exchangeInformation = await this.BinanceQuery<Binance_ExchangeInfo>(_spotHttpRequestor, qp);
-            return exchangeInformation;
+            return await this.BinanceQuery<Binance_ExchangeInfo>(_spotHttpRequestor, qp);
         }
 
         private async Task UpdateSpotSymbols()
@@ -545,9 +544,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // Spot klines are charged 2 whatever the limit.
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = Requestor.SyncContext.SharedRateLimitTopic, Shared = true, Weight = 2 });
 
-            var response = await this.BinanceQuery<List<List<string>>>(_spotHttpRequestor, qp);
-
-            return response;
+            return await this.BinanceQuery<List<List<string>>>(_spotHttpRequestor, qp);
         }
         #endregion
         #region Spot Socket Market Data
@@ -820,9 +817,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             int weight = limit <= 100 ? 1 : limit <= 500 ? 2 : limit <= 1000 ? 5 : 10;
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = Requestor.SyncContext.SharedRateLimitTopic, Shared = true, Weight = weight });
 
-            var response = await this.BinanceQuery<List<List<string>>>(_usdtMarginedHttpRequestor, qp);
-
-            return response;
+            return await this.BinanceQuery<List<List<string>>>(_usdtMarginedHttpRequestor, qp);
         }
 
         public async Task<List<Binance_USDT_PriceTicker>> GetAllUSDTSymbolPriceTickers()
@@ -841,8 +836,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             qp.Method = MITEVEX.Models.EngineModels.HttpMethod.GET;
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = Requestor.SyncContext.SharedRateLimitTopic, Shared = true, Weight = 1 });
 
-            var exchangeInformation = await this.BinanceQuery<Binance_ExchangeInfo>(_usdtMarginedHttpRequestor, qp);
-            return exchangeInformation;
+            return await this.BinanceQuery<Binance_ExchangeInfo>(_usdtMarginedHttpRequestor, qp);
         }
 
         // Funding info contains min and max funding rates for some symbols. FundingIntervalHours will be incorrect without.
@@ -855,8 +849,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // run for the USDT-margined requestor.
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "USDTFundingRateLimitTopic", Shared = true, Weight = 1 });
 
-            var fundingInformation = await this.BinanceQuery<List<Binance_FundingInfo>>(_usdtMarginedHttpRequestor, qp);
-            return fundingInformation;
+            return await this.BinanceQuery<List<Binance_FundingInfo>>(_usdtMarginedHttpRequestor, qp);
         }
 
         private async Task UpdateUSDTMarginedSymbols()
@@ -998,9 +991,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             qp.Parameters.Add("symbol", symbolExchange);
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = Requestor.SyncContext.SharedRateLimitTopic, Shared = true, Weight = 1 });
 
-            var response = await this.BinanceQuery<Binance_USDTM_Mark_Price>(_usdtMarginedHttpRequestor, qp);
-
-            return response;
+            return await this.BinanceQuery<Binance_USDTM_Mark_Price>(_usdtMarginedHttpRequestor, qp);
         }
 
         /// <summary>
@@ -1316,9 +1307,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             int weight = limit <= 100 ? 1 : limit <= 500 ? 2 : limit <= 1000 ? 5 : 10;
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = Requestor.SyncContext.SharedRateLimitTopic, Shared = true, Weight = weight });
 
-            var response = await this.BinanceQuery<List<List<string>>>(_coinMarginedHttpRequestor, qp);
-
-            return response;
+            return await this.BinanceQuery<List<List<string>>>(_coinMarginedHttpRequestor, qp);
         }
 
         public async Task<List<Binance_Coin_Margined_PriceTicker>> GetAllCoinMarginedSymbolPriceTickers()
@@ -1337,8 +1326,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             qp.Method = MITEVEX.Models.EngineModels.HttpMethod.GET;
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = Requestor.SyncContext.SharedRateLimitTopic, Shared = true, Weight = 1 });
 
-            var exchangeInformation = await this.BinanceQuery<Binance_ExchangeInfo>(_coinMarginedHttpRequestor, qp);
-            return exchangeInformation;
+            return await this.BinanceQuery<Binance_ExchangeInfo>(_coinMarginedHttpRequestor, qp);
         }
 
         private async Task UpdateCoinMarginedSymbols()

@@ -1445,9 +1445,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // "[11,12]", and an empty list gives "[]".
             qp.Parameters.Add("orderIdList", "[" + string.Join(",", orderIds) + "]");
 
-            var result = await BinanceQuery<List<Binance_Cancellation_Response>>(_usdtMarginedHttpRequestor, qp);
-
-            return result;
+            return await BinanceQuery<List<Binance_Cancellation_Response>>(_usdtMarginedHttpRequestor, qp);
         }
 
         public async Task<Binance_Cancellation_Response> CancelAllOpenOrders_USDTMarginedFuture(string symbol)
@@ -1460,9 +1458,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             };
             qp.Parameters.Add("symbol", symbol);
 
-            var result = await BinanceQuery<Binance_Cancellation_Response>(_usdtMarginedHttpRequestor, qp);
-
-            return result;
+            return await BinanceQuery<Binance_Cancellation_Response>(_usdtMarginedHttpRequestor, qp);
         }
 
         public async Task<Binance_Futures_AmendOrder_Response> AmendOrder_USDTMarginedFuture(Binance_Futures_AmendOrder amendOrder)
@@ -1856,9 +1852,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             // "[11,12]".
             qp.Parameters.Add("orderIdList", "[" + string.Join(",", orderIds) + "]");
 
-            var result = await BinanceQuery<List<Binance_Cancellation_Response>>(_coinMarginedHttpRequestor, qp);
-
-            return result;
+            return await BinanceQuery<List<Binance_Cancellation_Response>>(_coinMarginedHttpRequestor, qp);
         }
 
         public async Task<Binance_Cancellation_Response> CancelAllOpenOrders_CoinMarginedFuture(string symbol)
@@ -1871,9 +1865,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             };
             qp.Parameters.Add("symbol", symbol);
 
-            var result = await BinanceQuery<Binance_Cancellation_Response>(_coinMarginedHttpRequestor, qp);
-
-            return result;
+            return await BinanceQuery<Binance_Cancellation_Response>(_coinMarginedHttpRequestor, qp);
         }
 
         public async Task<Binance_Futures_AmendOrder_Response> AmendOrder_CoinMarginedFuture(Binance_Futures_AmendOrder amendOrder)
@@ -2604,9 +2596,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 PerformAuthentication = true
             };
 
-            var restPositions = await BinanceQuery<List<Binance_Options_Rest_Position>>(_optionsHttpRequestor, qp);
-
-            return restPositions;
+            return await BinanceQuery<List<Binance_Options_Rest_Position>>(_optionsHttpRequestor, qp);
         }
 
         /// <summary>
@@ -2660,8 +2650,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 PerformAuthentication = true
             };
             qp.Parameters.Add("symbol", symbol);
-            var results = await BinanceQuery<List<Binance_Options_Order>>(_optionsHttpRequestor, qp);
-            return results;
+            return await BinanceQuery<List<Binance_Options_Order>>(_optionsHttpRequestor, qp);
         }
 
         private async Task GetListenKeyForOptionsAccountUpdates()
@@ -3567,9 +3556,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 Weight = 1,
             });
 
-            var toReturn = await BinanceQuery<Bianance_Binance_SubAccount_Futures_Assets_Wrap>(_spotHttpRequestor, qp);
-
-            return toReturn;
+            return await BinanceQuery<Bianance_Binance_SubAccount_Futures_Assets_Wrap>(_spotHttpRequestor, qp);
         }
         public async Task<Binance_Transfer_Response> UniversalTransfer(Binance_SubAccount_Transfer transfer)
         {
@@ -3589,9 +3576,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 Weight = 1,
             });
 
-            var toReturn = await BinanceQuery<Binance_Transfer_Response>(_spotHttpRequestor, qp);
-
-            return toReturn;
+            return await BinanceQuery<Binance_Transfer_Response>(_spotHttpRequestor, qp);
         }
         public async Task<Binance_Transfer_Response> SubToMasterTransfer(Binance_SubAccount_Transfer transfer)
         {
@@ -3612,9 +3597,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 Weight = 1,
             });
 
-            var toReturn = await BinanceQuery<Binance_Transfer_Response>(_spotHttpRequestor, qp);
-
-            return toReturn;
+            return await BinanceQuery<Binance_Transfer_Response>(_spotHttpRequestor, qp);
         }
 
         public async Task<Binance_ErrorPayload> ChangePositionModeStableM(PositionMode positionMode)
@@ -3636,9 +3619,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 Weight = 1,
             });
 
-            var toReturn = await BinanceQuery<Binance_ErrorPayload>(_usdtMarginedHttpRequestor, qp);
-
-            return toReturn;
+            return await BinanceQuery<Binance_ErrorPayload>(_usdtMarginedHttpRequestor, qp);
         }
 
         public async Task<Binance_ErrorPayload> ChangePositionModeCoinM(PositionMode positionMode)
@@ -3659,9 +3640,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 Weight = 1,
             });
 
-            var toReturn = await BinanceQuery<Binance_ErrorPayload>(_coinMarginedHttpRequestor, qp);
-
-            return toReturn;
+            return await BinanceQuery<Binance_ErrorPayload>(_coinMarginedHttpRequestor, qp);
         }
 
         public async Task<Binance_ErrorPayload> ChangePositionModePMStableM(PositionMode positionMode)
@@ -3682,9 +3661,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 Weight = 1,
             });
 
-            var toReturn = await BinanceQuery<Binance_ErrorPayload>(_portfolioMarginedHttpRequestor, qp);
-
-            return toReturn;
+            return await BinanceQuery<Binance_ErrorPayload>(_portfolioMarginedHttpRequestor, qp);
         }
 
         public async Task<Binance_ErrorPayload> ChangePositionModePMCoinM(PositionMode positionMode)
@@ -3705,9 +3682,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 Weight = 1,
             });
 
-            var toReturn = await BinanceQuery<Binance_ErrorPayload>(_portfolioMarginedHttpRequestor, qp);
-
-            return toReturn;
+            return await BinanceQuery<Binance_ErrorPayload>(_portfolioMarginedHttpRequestor, qp);
         }
 
         public async Task<bool> GetSpotFeeBurnMode()

@@ -145,8 +145,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 			{
 				var raw = SWCryptographyService.ExtractED25519PrivateKeyBytes(Key.Secret);
 				var signature = SWCryptographyService.SignED25519(raw, sigbytes);
-				var raw64 = Convert.ToBase64String(signature);
-				return raw64;
+				return Convert.ToBase64String(signature);
 			}
 
 			var secret = UTF8Encoding.UTF8.GetBytes(Key.Secret);
