@@ -153,8 +153,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         if (t.Result == null)
             throw new Exception("AccountConfig - Query response was null");
 
-        var config = t.Result.Data;
-        return config;
+        return t.Result.Data;
     }
 
     public async Task<Bitget_Margin_Account_Configuration> GetFuturesAccountConfigForSymbol(string symbol, string productType, string settlementCurrency)
@@ -173,8 +172,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         if (t.Result == null)
             throw new Exception("MarginAccountConfig - Query response was null");
 
-        var config = t.Result.Data;
-        return config;
+        return t.Result.Data;
     }
     /// <summary>
     /// Unlike the account config calls, a missing response wrapper is not checked here and surfaces
@@ -751,8 +749,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Spot_Balance>>>(qp);
-        var assets = t.Result.Data;
-        return assets;
+        return t.Result.Data;
     }
 
     /// <summary>
@@ -768,8 +765,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Spot_Balance>>>(qp);
-        var assets = t.Result.Data;
-        return assets;
+        return t.Result.Data;
     }
 
     public async Task<List<Bitget_Futures_Balance>> GetUSDTFuturesBalances()
@@ -838,8 +834,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Subaccount_Spot_Balances>>>(qp);
-        var assets = t.Result.Data;
-        return assets;
+        return t.Result.Data;
     }
 
     /// <summary>
@@ -1009,8 +1004,7 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         // completed successfully.
         await Task.WhenAll(orderTasks).WithAggregatedExceptions();
         var successTasks = orderTasks.Where(t => t.IsCompletedSuccessfully);
-        var orders = successTasks.SelectMany(t => t.Result).ToList();
-        return orders;
+        return successTasks.SelectMany(t => t.Result).ToList();
     }
 
     public async Task<List<Bitget_Futures_Order>> GetAllOpenFuturesTriggerOrders()

@@ -106,8 +106,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
             // example, 20 available over a 2000 ms interval gives 10 per second, so 7 requests.
             // When the result is zero the batch is empty, and the loop only waits before asking
             // again.
-            var numberOfRequestsAvailableForNextSecond = (int)Math.Truncate((rateLimitSnapShot.Available / denominatorInSeconds) * 0.7);
-            return numberOfRequestsAvailableForNextSecond;
+            return (int)Math.Truncate((rateLimitSnapShot.Available / denominatorInSeconds) * 0.7);
         }
 
         private async Task UpdateMarginModeAndLeverageForSingleInstrument(AccountInstrument instrument)

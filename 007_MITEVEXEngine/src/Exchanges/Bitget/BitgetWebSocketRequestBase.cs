@@ -33,8 +33,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
         {
             get
             {
-                string json = SWSerializer.Serialize(this);
-                return json;
+                return SWSerializer.Serialize(this);
             }
         }
     }

@@ -1791,7 +1791,7 @@ public class BybitBob : Bob
     /// </summary>
     private string GetBybitInstrumentCategory(SWInstrument instrument)
     {
-        string exchangeInstrumentCategory = instrument.ExchangeInstrumentKind switch
+        return instrument.ExchangeInstrumentKind switch
         {
             ExchangeInstrumentKind.Spot => "spot",
             ExchangeInstrumentKind.LinearDerivative => "linear",
@@ -1799,6 +1799,5 @@ public class BybitBob : Bob
             _ => throw new NotImplementedException(
                 $"Unrecognized exchange instrument kind in Bybit Bob {instrument.ExchangeInstrumentKind}. Symbol: {instrument.SymbolSW}")
         };
-        return exchangeInstrumentCategory;
     }
 }

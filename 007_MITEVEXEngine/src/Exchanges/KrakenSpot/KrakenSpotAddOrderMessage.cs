@@ -61,8 +61,7 @@ public class KrakenSpotOrder
         {
             try
             {
-                var dec = element.GetDecimal();
-                return dec;
+                return element.GetDecimal();
             }
             catch
             {

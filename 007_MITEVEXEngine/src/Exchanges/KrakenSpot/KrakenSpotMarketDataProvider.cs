@@ -250,7 +250,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             // Value is null and building the ticker below throws.
             var kvp = response.FirstOrDefault();
 
-            KrakenSpotTickerMessageRest asset = new KrakenSpotTickerMessageRest
+            return new KrakenSpotTickerMessageRest
             {
                 Pair = kvp.Key,
 
@@ -276,8 +276,6 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 HighLast24Hours = Convert.ToDecimal(kvp.Value.H[1]),
                 OpenToday = Convert.ToDecimal(kvp.Value.O),
             };
-
-            return asset;
         }
 
         public async Task<KrakenSpotSpreadMessageSocket> GetSpreadSnapshot(string socket_pair)
@@ -287,16 +285,14 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             // written back so the snapshot matches the key that subscribers and the ticker cache
             // use.
             snapshotTickArray.Pair = socket_pair;
-            var snapshotSpreadMessage = new KrakenSpotSpreadMessageSocket(snapshotTickArray);
-            return snapshotSpreadMessage;
+            return new KrakenSpotSpreadMessageSocket(snapshotTickArray);
         }
 
         public async Task<KrakenSpotTickerMessageSocket> GetTickerSnapshot(string socket_pair)
         {
             var snapshotTickArray = await GetTickerInformation(socket_pair);
             snapshotTickArray.Pair = socket_pair;
-            var snapshotTickMessage = new KrakenSpotTickerMessageSocket(snapshotTickArray);
-            return snapshotTickMessage;
+            return new KrakenSpotTickerMessageSocket(snapshotTickArray);
         }
 
         public async Task<KrakenSpotTradesMessage> GetTradeSnapshot(string socket_pair)
@@ -359,8 +355,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 PerformAuthentication = false,
             };
 
-            var response = (await Requestor.Query<KrakenSpotResponse<KrakenSpotSystemStatus>>(qp)).Result.Result;
-            return response;
+            return (await Requestor.Query<KrakenSpotResponse<KrakenSpotSystemStatus>>(qp)).Result.Result;
         }
 
 
