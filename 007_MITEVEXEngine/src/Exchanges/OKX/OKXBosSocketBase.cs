@@ -160,7 +160,7 @@ public abstract class OKXBosSocketBase : BosSocketBase
 
         // Gives keys such as "tickers|BTC-USDT" or "instruments|SPOT". This shape must match
         // GetSubscriptionKey, or confirmations and pushes will not find the entry.
-        var bosSocketSubscriptionPOCO = new BosSocketSubscriptionBase()
+        return new BosSocketSubscriptionBase()
         {
             IsPrivate = isPrivate,
             SubscriptionId = channel + "|" + (symbolExchange != null
@@ -169,8 +169,6 @@ public abstract class OKXBosSocketBase : BosSocketBase
             SubscribeRequest = subRequest,
             UnSubscribeRequest = unSubRequest
         };
-
-        return bosSocketSubscriptionPOCO;
     }
 
     protected async Task SubscribeToChannel(string channel, SWSubscribeType subscribeType, string symbolExchange = null, string instrumentType = null, bool isPrivate = false)

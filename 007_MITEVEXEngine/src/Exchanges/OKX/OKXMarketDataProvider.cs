@@ -456,10 +456,7 @@ public class OKXMarketDataProvider : MarketDataProviderBase
         var response = await Requestor.Query<OKX_QueryResponse_Base<List<OKX_Position_Tiers>>>(qp);
 
         // Null data is turned into an empty list, so callers never get null.
-        var fundToUse = response.Result.Data ?? new List<OKX_Position_Tiers>();
-
-
-        return fundToUse;
+        return response.Result.Data ?? new List<OKX_Position_Tiers>();
     }
 
     public async Task SubscribeToTicker(SWSubscribeType subscribeType, string symbolExchange, Func<OKX_Ticker, Task> callBack)

@@ -729,9 +729,7 @@ namespace MITEVEX.Engine.Exchanges.OKX
             qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight { Topic = qp.EndPoint, Shared = false, Weight = 1 });
 
             var queryResponse = await Requestor.Query<OKX_QueryResponse_Base<List<OKK_Funding_Balance>>>(qp);
-            var balances = queryResponse.Result.Data;
-
-            return balances;
+            return queryResponse.Result.Data;
         }
 
         public async Task<List<OKX_Leverage>> GetLeverage(List<string> symbolsExchange, string marginMode)

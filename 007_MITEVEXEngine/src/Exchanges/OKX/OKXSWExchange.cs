@@ -667,7 +667,7 @@ public class OKXSWExchange : SWExchangeBase
 
         // The main-to-sub entries carry an empty coin list plus the warning, so they appear in the
         // list but cannot be used with these keys.
-        var supportedInternalTransfers = new ConcurrentHashSet<SupportedAccountTransfer>
+        return new ConcurrentHashSet<SupportedAccountTransfer>
         {
             new SupportedAccountTransfer()
             {
@@ -750,8 +750,6 @@ public class OKXSWExchange : SWExchangeBase
                 HasApiKeyPermissions = true
             },
         };
-
-        return supportedInternalTransfers;
     }
 
     public override async Task<SWTransferFeedback> AccountTransfer(SWAccountTransfer transfer)

@@ -31,21 +31,17 @@ public class SimExchangeHttpRequestor : HttpRequestorBase
         if (parms.Method == HttpMethod.POST)
         {
             var content = new StringContent(parms.JsonToPost, System.Text.Encoding.UTF8, "application/json");
-            var response = await _httpClient.PostAsync(parms.EndPoint, content);
-
-            return response;
+            return await _httpClient.PostAsync(parms.EndPoint, content);
         }
         else if (parms.Method == HttpMethod.GET)
         {
             var queryString = BuildQueryString(parms.Parameters.ToStringStringDictionary());
-            var response = await _httpClient.GetAsync(parms.EndPoint + queryString);
-            return response;
+            return await _httpClient.GetAsync(parms.EndPoint + queryString);
         }
         else if (parms.Method == HttpMethod.DELETE)
         {
             var queryString = BuildQueryString(parms.Parameters.ToStringStringDictionary());
-            var response = await _httpClient.DeleteAsync(parms.EndPoint + queryString);
-            return response;
+            return await _httpClient.DeleteAsync(parms.EndPoint + queryString);
         }
         else
         {

@@ -89,7 +89,7 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
     {
         // StepSize 0.00000001 matches the 8 quote decimal places. The simulation starts at
         // OpeningPrice, so changing that field before Init changes the starting mid price.
-        var config = new SimulationConfiguration
+        return new SimulationConfiguration
         {
             Symbol = "BTCUSDT",
             Volatility = conditions.Volatility,
@@ -100,7 +100,6 @@ public class SimExchangeMarketDataProvider : MarketDataProviderBase
             QuoteCurrencyDecimalPlaces = 8,
             MidPrice = OpeningPrice
         };
-        return config;
     }
 
     private Task CreateAndStartSimulation(SimulationConfiguration config)

@@ -619,8 +619,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 return false;
             }
 
-            bool fullOrderBookRebuilt = await RebuildFullOrderbook(orderBook, obAllLevels, dt);
-            return fullOrderBookRebuilt;
+            return await RebuildFullOrderbook(orderBook, obAllLevels, dt);
         }
 
         /// <summary>
@@ -718,8 +717,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
             // The merged book is always rebuilt from scratch, so nothing from an earlier merge
             // carries over.
-            bool success = await orderBook.BootstrapOrderBookFromFullSnapShot(fullBids, fullOffers, dt);
-            return success;
+            return await orderBook.BootstrapOrderBookFromFullSnapShot(fullBids, fullOffers, dt);
         }
     
 

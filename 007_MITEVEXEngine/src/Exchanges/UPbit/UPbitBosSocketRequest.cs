@@ -33,9 +33,7 @@ public class UPbitBosSocketRequest : BosSocketRequestBase
             items.Add(Ticket);
             items.AddRange(SubscriptionItems);
 
-            var subscriptionString = items.SerializeIgnoreNull();
-            
-            return subscriptionString;
+            return items.SerializeIgnoreNull();
         }
     }
 }

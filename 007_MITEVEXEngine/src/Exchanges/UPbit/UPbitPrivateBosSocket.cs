@@ -40,8 +40,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 		{
 			var authenticationString = GetAuthToken();
 
-			var headers = new Dictionary<string, string> { { "authorization", authenticationString} };
-			return headers;
+			return new Dictionary<string, string> { { "authorization", authenticationString} };
 		}
 
 

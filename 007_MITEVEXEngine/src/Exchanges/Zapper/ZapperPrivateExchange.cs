@@ -171,8 +171,7 @@ public class ZapperPrivateExchange(Bob bob, HttpRequestorBase requester,
 		queryParams.JsonToPost = queryParams.JsonToPost = SWSerializer.Serialize(request);
 
 		var result = await Requestor.Query<Zapper_Result<Zapper_Portfolio_Data>>(queryParams);
-		var portfolio = result.Result.Data.Portfolio;
-		return portfolio;
+		return result.Result.Data.Portfolio;
 	}
 
 	private async Task UpdateAndNotifyNFTs()

@@ -896,9 +896,7 @@ public class SimulationEngine : ISimulationEngine
         double u = random.NextDouble();
 
         // Use the inverse transform method to generate an exponentially distributed random value
-        double randomValue = -Math.Log(1 - u) / lambda;
-
-        return randomValue;
+        return -Math.Log(1 - u) / lambda;
     }
 
     public async Task GenerateNewMidPrice()
