@@ -890,7 +890,7 @@ public class SimulationEngine : ISimulationEngine
     public static double GenerateRandomOrderSize(Random random, double mean)
     {
         // Calculate the exponential distribution rate parameter (lambda) from the mean
-        double lambda = 1 / Convert.ToDouble(mean);
+        double lambda = 1 / mean;
 
         // Generate a random value in the range [0, 1)
         double u = random.NextDouble();
