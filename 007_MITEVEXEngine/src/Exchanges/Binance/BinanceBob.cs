@@ -70,7 +70,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             _publicDataSlowChangingTimer = new Timer(PublicDataSlowChangingTimer_Tick);
             // A due time of 60 s with a period of -1 makes the timer one-shot. The tick re-arms it
             // in finally, so runs never overlap and each starts 60 s after the previous one ended.
-            _publicDataSlowChangingTimer.Change(60000, -1);
+            _publicDataSlowChangingTimer.Change(MasterUtilities.MillisecondsInMinute, -1);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             {
                 // The field is null after Dispose, so a tick that finishes after disposal does not
                 // re-arm the timer.
-                _publicDataSlowChangingTimer?.Change(60000, -1);
+                _publicDataSlowChangingTimer?.Change(MasterUtilities.MillisecondsInMinute, -1);
             }
         }
 

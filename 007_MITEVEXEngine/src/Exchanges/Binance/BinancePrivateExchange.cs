@@ -161,7 +161,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             // The first key check runs 60 seconds after Init. From then on _listenKeyTimer_Tick
             // schedules itself 30 seconds after each run.
-            _listenKeyTimer = new System.Threading.Timer(_listenKeyTimer_Tick, null, 60 * 1000, System.Threading.Timeout.Infinite);
+            _listenKeyTimer = new System.Threading.Timer(_listenKeyTimer_Tick, null, MasterUtilities.MillisecondsInMinute, System.Threading.Timeout.Infinite);
         }
 
         /// <summary>

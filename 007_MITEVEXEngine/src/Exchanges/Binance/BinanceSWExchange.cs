@@ -79,10 +79,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             // The period is Timeout.Infinite, so each timer fires once after its delay and does
             // not repeat on its own. The delays are 60 s, 6 s, 4 s and 60 s.
-            _timerBPORecon = new Timer(_timerBPORecon_Tick, null, 60000, Timeout.Infinite);
+            _timerBPORecon = new Timer(_timerBPORecon_Tick, null, MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
             _timerMarginModeLeverage = new Timer(_timerMarginModeLeverage_Tick, null, 6000, Timeout.Infinite);
             _timerHedgeMode = new Timer(_timerHedgeMode_Tick, null, 4000, Timeout.Infinite);
-            _timerStakingBalances = new Timer(_timerStakingBalances_Tick, null, 60000, Timeout.Infinite);
+            _timerStakingBalances = new Timer(_timerStakingBalances_Tick, null, MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
             _swExchangeInfo.IsMainAccount = BinancePrivateExchange.IsMainAccount;
         }
 

@@ -589,7 +589,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             }
             finally
             {
-                _timerStakingBalances?.Change(60 * 1000, Timeout.Infinite);
+                _timerStakingBalances?.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
             }
         }
 

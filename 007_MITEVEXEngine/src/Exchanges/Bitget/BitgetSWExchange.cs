@@ -58,7 +58,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         // Fires once, 60 seconds after init, because the period is Timeout.Infinite. Any later run
         // depends on the callback calling Change again.
-        _bpoReconTimer.Change(1000 * 60, Timeout.Infinite);
+        _bpoReconTimer.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
 
         await CheckFuturesPermissionsOnAccountLoad();
 
@@ -74,7 +74,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         // A period of Timeout.Infinite makes this fire once, two minutes from now. It repeats only
         // if the callback re-arms it.
-        _leverageAndMarginUpdateTimer.Change(1000 * 60 * 2, Timeout.Infinite);
+        _leverageAndMarginUpdateTimer.Change(MasterUtilities.MillisecondsInMinute * 2, Timeout.Infinite);
 
     }
 
