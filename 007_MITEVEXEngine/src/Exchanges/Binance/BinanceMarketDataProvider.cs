@@ -400,7 +400,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         //Each USDT-M margined endpoint has it's own rate limit topic and we need an overarching rate limit for all fundingRate endpoint requests.
                         var limit = 500;
                         var interval = 300000;
-                        requestor.SyncContext.CreateTokenBucketRateLimitModel(string.Empty, requestor.HttpRequestorId, "USDTFundingRateLimitTopic", true, 1, limit, interval / limit, requestor.SyncContext.DefaultPercentageQueueLengthToNotify);
+                        requestor.SyncContext.CreateTokenBucketRateLimitModel(string.Empty, requestor.HttpRequestorId, BinanceSyncContext.USDTFundingRateLimitTopic, true, 1, limit, interval / limit, requestor.SyncContext.DefaultPercentageQueueLengthToNotify);
                     }
                 }
                 catch (Exception ex)
@@ -847,7 +847,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             qp.Method = MITEVEX.Models.EngineModels.HttpMethod.GET;
             // This is charged to the funding topic, which only exists once CreateRateLimits has
             // run for the USDT-margined requestor.
-            qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "USDTFundingRateLimitTopic", Shared = true, Weight = 1 });
+            qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = BinanceSyncContext.USDTFundingRateLimitTopic, Shared = true, Weight = 1 });
 
             return await this.BinanceQuery<List<Binance_FundingInfo>>(_usdtMarginedHttpRequestor, qp);
         }
@@ -1012,7 +1012,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
             qp.Parameters.Add("limit", 1000);
             // This is charged to the funding topic set up in CreateRateLimits, not to the shared
             // weight topic.
-            qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "USDTFundingRateLimitTopic", Shared = true, Weight = 1 });
+            qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = BinanceSyncContext.USDTFundingRateLimitTopic, Shared = true, Weight = 1 });
 
             List<Binance_USDT_FundingRateHistory> fullHistory = new List<Binance_USDT_FundingRateHistory>();
             List<Binance_USDT_FundingRateHistory> tranche = new List<Binance_USDT_FundingRateHistory>();
