@@ -131,12 +131,12 @@ namespace MITEVEX.Engine.Exchanges.Binance
         {
             // All four requestors initialise concurrently. All of them must finish before symbols
             // are loaded, because each catalogue request goes through one of them.
-            var trekU = _spotHttpRequestor.Init(false);
-            var trmU = _usdtMarginedHttpRequestor.Init(false);
-            var trcM = _coinMarginedHttpRequestor.Init(false);
-            var toptM = _optionsHttpRequestor.Init(false);
+            var spotInitTask = _spotHttpRequestor.Init(false);
+            var usdtMarginedInitTask = _usdtMarginedHttpRequestor.Init(false);
+            var coinMarginedInitTask = _coinMarginedHttpRequestor.Init(false);
+            var optionsInitTask = _optionsHttpRequestor.Init(false);
 
-            await Task.WhenAll(trekU, trmU, trcM, toptM);
+            await Task.WhenAll(spotInitTask, usdtMarginedInitTask, coinMarginedInitTask, optionsInitTask);
             await UpdateExchangeSymbols();
 
             // One-shot timer: the first tick fires two minutes after Init, and period -1 stops it
@@ -193,10 +193,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
         private async Task UpdateExchangeSymbols()
         {
             await UpdateSpotSymbols();
-            var trmU = UpdateUSDTMarginedSymbols();
-            var trcM = UpdateCoinMarginedSymbols();
-            var toptM = UpdateOptionInstrumentInfo();
-            await Task.WhenAll(trmU, trcM, toptM).WithAggregatedExceptions();
+            var usdtMarginedSymbolsTask = UpdateUSDTMarginedSymbols();
+            var coinMarginedSymbolsTask = UpdateCoinMarginedSymbols();
+            var optionInstrumentInfoTask = UpdateOptionInstrumentInfo();
+            await Task.WhenAll(usdtMarginedSymbolsTask, coinMarginedSymbolsTask, optionInstrumentInfoTask).WithAggregatedExceptions();
 
             // These events fire only after every refresh has returned. The futures refreshes
             // return normally on partial-load status codes, so the events can fire while those
