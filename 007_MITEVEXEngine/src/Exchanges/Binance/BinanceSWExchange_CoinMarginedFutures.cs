@@ -147,10 +147,10 @@ public partial class BinanceSWExchange : SWExchangeBase
                     importedOrder.ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture;
                     importedOrder.TriggerReferencePrice = TriggerReferencePrice.None;
                     importedOrder.ExchangeOrPOCOCreationTimeUTC = bh.Time;
-                    var usesu = new UniqueExchangeSymbol(bh.Symbol, ExchangeInstrumentKind.CoinMarginedFuture);
-                    if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(usesu, out var swInstrument))
+                    var uniqueExchangeSymbol = new UniqueExchangeSymbol(bh.Symbol, ExchangeInstrumentKind.CoinMarginedFuture);
+                    if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var swInstrument))
                     {
-                        await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {usesu} on Exchange {ExchangeName.Binance}");
+                        await Logger.LogWarningMessageOnce($"Could not retrieve swInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol} on Exchange {ExchangeName.Binance}");
                         // Without a matching instrument the fill is skipped and the rebuilt order
                         // is not stored.
                         continue;
@@ -383,14 +383,14 @@ public partial class BinanceSWExchange : SWExchangeBase
             // Do not throw away a 0 quantity position because this is an event update.
 
             var positionSide = GetPositionSide(p.PositionSide);
-            var usesu = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
-            if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(usesu, out var accountInstrument))
+            var uniqueExchangeSymbol = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
+            if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var accountInstrument))
             {
                 if (_swExchangeInfo.IsDisposed)
                     return;
                 
                 await Logger.LogWarningMessageOnce(
-                    $"Unable to look up AccountInstrument from symbolExchange {usesu.SymbolExchange} for exchangeInstrumentKind {exchangeInstrumentKind.ToString()} on {Key.ExchangeName}. This position will not be shown.",p);
+                    $"Unable to look up AccountInstrument from symbolExchange {uniqueExchangeSymbol.SymbolExchange} for exchangeInstrumentKind {exchangeInstrumentKind.ToString()} on {Key.ExchangeName}. This position will not be shown.",p);
                 continue;
             }
 

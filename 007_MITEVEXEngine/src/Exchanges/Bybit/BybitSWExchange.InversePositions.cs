@@ -57,10 +57,10 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 var positionSide = GetPositionSide(position.PositionIndex);
                 var exchangeInstrumentKind = ExchangeInstrumentKind.InverseDerivative;
-                var usdx = new UniqueExchangeSymbol(position.Symbol, exchangeInstrumentKind);
-                if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(usdx, out var accountInstrument))
+                var uniqueExchangeSymbol = new UniqueExchangeSymbol(position.Symbol, exchangeInstrumentKind);
+                if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var accountInstrument))
                 {
-                    await Logger.LogWarningMessageOnce($"Unable to look up AccountInstrument from symbolExchange {usdx.SymbolExchange} for exchangeInstrumentKind {exchangeInstrumentKind} on {Key.ExchangeName}. This position will not be shown.", position);
+                    await Logger.LogWarningMessageOnce($"Unable to look up AccountInstrument from symbolExchange {uniqueExchangeSymbol.SymbolExchange} for exchangeInstrumentKind {exchangeInstrumentKind} on {Key.ExchangeName}. This position will not be shown.", position);
                     continue;
                 }
                 // A TradeMode of 0 maps to cross margin. Any other value maps to isolated margin.

@@ -34,10 +34,10 @@ public partial class BybitSWExchange : SWExchangeBase
             // two sides of a hedge-mode pair never merge.
             var swPosiitionSide = GetPositionSide(p.PositionIndex);
             var exchangeInstrumentKind = ExchangeInstrumentKind.LinearDerivative;
-            var usesc = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
-            if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(usesc, out var accInstr))
+            var uniqueExchangeSymbol = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
+            if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var accInstr))
             {
-                await Logger.LogWarningMessageOnce($"Unable to look up AccountInstrument from symbolExchange {usesc.SymbolExchange} for exchangeInstrumentKind {exchangeInstrumentKind} on {Key.ExchangeName}. This position will not be shown.", p);
+                await Logger.LogWarningMessageOnce($"Unable to look up AccountInstrument from symbolExchange {uniqueExchangeSymbol.SymbolExchange} for exchangeInstrumentKind {exchangeInstrumentKind} on {Key.ExchangeName}. This position will not be shown.", p);
 
                 continue;
             }

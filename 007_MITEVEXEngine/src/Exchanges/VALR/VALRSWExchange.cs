@@ -180,10 +180,10 @@ public class VALRSWExchange : SWExchangeBase
         int valrMagicNumber = 100;
         foreach (var vo in voous)
         {
-            var uEs = new UniqueExchangeSymbol(vo.CurrencyPair, ExchangeInstrumentKind.Spot);
-            if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uEs, out var iI))
+            var uniqueExchangeSymbol = new UniqueExchangeSymbol(vo.CurrencyPair, ExchangeInstrumentKind.Spot);
+            if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var swInstrument))
             {
-                await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {uEs} for on VALR. This order will not be shown.", vo);
+                await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol} for on VALR. This order will not be shown.", vo);
                 continue;
             };
 
@@ -197,14 +197,14 @@ public class VALRSWExchange : SWExchangeBase
             order.Tag = vo;
             order.ClientOrderId = vo.CustomerOrderId;
             order.SymbolExchange = vo.CurrencyPair;
-            order.SymbolSW = iI.SymbolSW;
+            order.SymbolSW = swInstrument.SymbolSW;
             order.PositionSide = PositionSide.Net;
-            order.InstrumentHashCode = iI.HashCode;
-            order.SWDisplayBaseCurrency = iI.SWDisplayBaseCurrency;
+            order.InstrumentHashCode = swInstrument.HashCode;
+            order.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
             order.InstrumentKind = InstrumentKind.Spot;
             order.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-            order.BaseCurrency = iI.BaseCurrency;
-            order.QuoteCurrency = iI.QuoteCurrency;
+            order.BaseCurrency = swInstrument.BaseCurrency;
+            order.QuoteCurrency = swInstrument.QuoteCurrency;
             if (!vo.OriginalQuantity.HasValue)
             {
                 await Logger.LogWarningMessageOnce($"Unable to retreive QuantityExchange for symbol {order.SymbolExchange} on Exchange {Key.ExchangeName}. This order will not be shown.", vo);
@@ -268,10 +268,10 @@ public class VALRSWExchange : SWExchangeBase
 
     public async Task ParseTradeUpdate(VALR_Trade_Update vtu)
     {
-        var uEs = new UniqueExchangeSymbol(vtu.CurrencyPair, ExchangeInstrumentKind.Spot);
-        if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uEs, out var iI))
+        var uniqueExchangeSymbol = new UniqueExchangeSymbol(vtu.CurrencyPair, ExchangeInstrumentKind.Spot);
+        if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var swInstrument))
         {
-            await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {uEs} for on VALR. This fill will not be shown.", vtu);
+            await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {uniqueExchangeSymbol} for on VALR. This fill will not be shown.", vtu);
             return;
         };
         if (!_orders.TryGetValue(vtu.OrderId, out var order)) //create in event of bot fills arriving before order updates
@@ -279,15 +279,15 @@ public class VALRSWExchange : SWExchangeBase
             // Only instrument fields are set here. A later open-orders update fills in price,
             // side, type and client id.
             order = GetNewSWOrder(vtu.OrderId);
-            order.SymbolExchange = iI.SymbolExchange;
-            order.SymbolSW = iI.SymbolSW;
-            order.InstrumentHashCode = iI.HashCode;
-            order.SWDisplayBaseCurrency = iI.SWDisplayBaseCurrency;
+            order.SymbolExchange = swInstrument.SymbolExchange;
+            order.SymbolSW = swInstrument.SymbolSW;
+            order.InstrumentHashCode = swInstrument.HashCode;
+            order.SWDisplayBaseCurrency = swInstrument.SWDisplayBaseCurrency;
             order.PositionSide = PositionSide.Net;
             order.InstrumentKind = InstrumentKind.Spot;
             order.ExchangeInstrumentKind = ExchangeInstrumentKind.Spot;
-            order.BaseCurrency = iI.BaseCurrency;
-            order.QuoteCurrency = iI.QuoteCurrency;
+            order.BaseCurrency = swInstrument.BaseCurrency;
+            order.QuoteCurrency = swInstrument.QuoteCurrency;
             AssignSourceGuidAndCreationSourceIfClientOrderIdExists(order);
 
             _orders.TryAdd(vtu.OrderId, order);
@@ -304,8 +304,8 @@ public class VALRSWExchange : SWExchangeBase
             fill.OrderId = vtu.OrderId;
             fill.ClientOrderId = order.ClientOrderId;
             fill.SymbolExchange = vtu.CurrencyPair;
-            fill.SymbolSW = iI.SymbolSW;
-            fill.QuantityExchangeUnit = iI.GetDefaultQuantityCurrency();
+            fill.SymbolSW = swInstrument.SymbolSW;
+            fill.QuantityExchangeUnit = swInstrument.GetDefaultQuantityCurrency();
             // With no trade time, the local receive time stands in.
             fill.ExecutionTimeUTC = vtu.TradedAt == null ? SWDateTime.UTCNow : vtu.TradedAt.Value;
             fill.Tag = vtu;
