@@ -292,7 +292,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             {
                 // Clearing the marker lets the first snapshot trade after this subscribe reach
                 // subscribers.
-                _tradeSubscriptionSnapshotReceived.TryRemove(swInstrument.SymbolSW, out bool kk);
+                _tradeSubscriptionSnapshotReceived.TryRemove(swInstrument.SymbolSW, out _);
             }
             return UPbitMarketDataProvider.SubscribeToTrades(subscribeType, swInstrument.SymbolExchange, HandleTradesMessage);
         }
@@ -518,7 +518,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             // snapshot through again.
             var isSnapshot = trade.StreamType == "SNAPSHOT";
 
-            var entryExists = _tradeSubscriptionSnapshotReceived.TryGetValue(swTrade.SymbolSW, out bool gg);
+            var entryExists = _tradeSubscriptionSnapshotReceived.TryGetValue(swTrade.SymbolSW, out _);
             if (!entryExists || !isSnapshot)
             {
                 _swTrades.AddOrUpdate(swTrade.SymbolSW, swTrade, (key, oldValue) => swTrade);

@@ -325,14 +325,14 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                         return;
                     }
 
-                    var tik = new UPbitWebSocketSubscriptionTicket();
+                    var ticket = new UPbitWebSocketSubscriptionTicket();
                     // The ticket equals the subscription id.
-                    tik.Ticket = assumedSubname;
+                    ticket.Ticket = assumedSubname;
 
-                    var newSubscription = new UPbitBosSocketSubscription(tik, bosSocketSubscriptionPOCO);
+                    var newSubscription = new UPbitBosSocketSubscription(ticket, bosSocketSubscriptionPOCO);
                     newSubscription.SubscriptionId = assumedSubname;
-                    newSubscription.SubscribeRequest = new UPbitBosSocketRequest(tik, BosSocketRequestType.Subscribe);
-                    newSubscription.UnSubscribeRequest = new UPbitBosSocketRequest(tik, BosSocketRequestType.Unsubscribe);
+                    newSubscription.SubscribeRequest = new UPbitBosSocketRequest(ticket, BosSocketRequestType.Subscribe);
+                    newSubscription.UnSubscribeRequest = new UPbitBosSocketRequest(ticket, BosSocketRequestType.Unsubscribe);
 
                     if (!await TryAddSubscription(newSubscription.SubscriptionId, newSubscription))
                     {

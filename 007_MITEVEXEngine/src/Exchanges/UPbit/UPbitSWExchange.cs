@@ -247,7 +247,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
 
         protected internal override async Task<bool> PerformAdditionalChangesToAccountInstrument(AccountInstrument ai)
         {
-            bool torc = false;
+            bool changed = false;
             var aoi = await UPbitPrivateExchange.GetOrderInformation(ai.SymbolExchange);
             var timeInForce = new List<TimeInForce>();
             // A time in force counts only when both the ask and bid sides list it.
@@ -270,18 +270,18 @@ namespace MITEVEX.Engine.Exchanges.UPbit
             // result leaves the existing list alone.
             if (timeInForce.Any() && (ai.SupportedTimeInForce.Except(timeInForce).Any() || timeInForce.Except(ai.SupportedTimeInForce).Any()))
             {
-                torc = true;
+                changed = true;
                 ai.SupportedTimeInForce = timeInForce;
             }
 
             // The minimum order value is taken from the bid side's minimum total.
             if (ai.MinValue != aoi.Market.Bid.MinTotal)
             {
-                torc = true;
+                changed = true;
                 ai.MinValue = aoi.Market.Bid.MinTotal;
             }
 
-            return torc;
+            return changed;
         }
 
 
