@@ -925,13 +925,13 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
         var t = await Requestor.Query<Bitget_Query_Response_Base<List<Bitget_Futures_Position>>>(qp);
-        var postions = t.Result.Data;
+        var positions = t.Result.Data;
         
-        postions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture);
+        positions?.ForEach(x => x.ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture);
         // Never returns null. A missing Data yields a list with one default position, and that
         // position has no instrument kind set because the ForEach above ran on null. An empty Data
         // list is returned empty.
-        return postions ?? new List<Bitget_Futures_Position> { new Bitget_Futures_Position() };
+        return positions ?? new List<Bitget_Futures_Position> { new Bitget_Futures_Position() };
     }
 
     public async Task<List<Bitget_Futures_Position>> GetUSDCFuturesPositions()

@@ -32,7 +32,7 @@ public partial class BybitSWExchange : SWExchangeBase
         {
             // Each row becomes its own position keyed by instrument, side and margin mode, so the
             // two sides of a hedge-mode pair never merge.
-            var swPosiitionSide = GetPositionSide(p.PositionIndex);
+            var swPositionSide = GetPositionSide(p.PositionIndex);
             var exchangeInstrumentKind = ExchangeInstrumentKind.LinearDerivative;
             var uniqueExchangeSymbol = new UniqueExchangeSymbol(p.Symbol, exchangeInstrumentKind);
             if (!GetAccountInstrumentFromUniqueExchangeSymbolInternal(uniqueExchangeSymbol, out var accInstr))
@@ -49,7 +49,7 @@ public partial class BybitSWExchange : SWExchangeBase
             else
                 marginMode = _bybitPrivateExchange.IsIsolatedMarginMode ? MarginMode.Isolated : MarginMode.Cross;
 
-            var positionKeyNew = GetPositionKey(accInstr, swPosiitionSide, marginMode);
+            var positionKeyNew = GetPositionKey(accInstr, swPositionSide, marginMode);
             if (!_positions.TryGetValue(positionKeyNew, out var pos))
             {
                 pos = SetupSWPositionStaticInformation(positionKeyNew, accInstr);
@@ -109,7 +109,7 @@ public partial class BybitSWExchange : SWExchangeBase
             pos.ExposureQuoteCurrency = decimal.MinusOne * pos.EntryQuantityQuoteCurrency;
             pos.ExposureBaseCurrency = pos.EntryQuantityBaseCurrency;
 
-            pos.PositionSide = swPosiitionSide;
+            pos.PositionSide = swPositionSide;
             pos.Leverage = p.Leverage;
             pos.MarginMode = marginMode;
 

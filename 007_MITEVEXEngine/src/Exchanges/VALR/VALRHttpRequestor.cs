@@ -47,9 +47,9 @@ namespace MITEVEX.Engine.Exchanges.VALR
 			try
 			{
 				target = Path.GetFullPath(target);
-				var validr_key = SWSerializer.Deserialize<VALR_Key>(File.ReadAllText(target), null);
-				Key.Id = validr_key.Id;
-				Key.Secret = validr_key.Secret;
+				var valrKey = SWSerializer.Deserialize<VALR_Key>(File.ReadAllText(target), null);
+				Key.Id = valrKey.Id;
+				Key.Secret = valrKey.Secret;
 			}
 			catch (Exception e)
 			{
