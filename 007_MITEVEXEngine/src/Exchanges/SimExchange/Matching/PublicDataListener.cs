@@ -64,7 +64,7 @@ public class PublicDataListener : IPublicDataListener
             await Broadcast(message);
             // The book snapshot always goes out before any BBO message. This step runs only after
             // the book broadcast completed without error.
-            BoradcastBBOIfChanged(snapshot);
+            BroadcastBBOIfChanged(snapshot);
         }
         catch (Exception ex)
         {
@@ -81,7 +81,7 @@ public class PublicDataListener : IPublicDataListener
     /// four bid/ask prices or quantities replaces the stored BBO and publishes it. Identical values
     /// publish nothing.
     /// </summary>
-    private void BoradcastBBOIfChanged(SimExchangeOrderBookSnapshot snapshot)
+    private void BroadcastBBOIfChanged(SimExchangeOrderBookSnapshot snapshot)
     {
         var newBBO = new SimExchangeBBO();
 
