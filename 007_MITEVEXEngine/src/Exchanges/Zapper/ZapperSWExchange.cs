@@ -9,7 +9,7 @@ namespace MITEVEX.Engine.Exchanges.Zapper;
 public class ZapperSWExchange : SWExchangeBase
 {
     private System.Threading.Timer? _timerBalancesDone;
-    private ZapperPrivateExchange _pe => (ZapperPrivateExchange)PrivateExchange;
+    private ZapperPrivateExchange _zapperPrivateExchange => (ZapperPrivateExchange)PrivateExchange;
     private readonly SWConcDictionary<string, SWBalance> _walletBalances = new();
     private readonly SWConcDictionary<string, SWBalance> _nftBalances = new();
     public ZapperSWExchange(PrivateExchangeBase privateExchangeBase, ExchangeServicePackage exchangeServicePackage, SubWay subWay, ClassificationHelper classificationHelper, SWFunnel sWFunnel)
@@ -41,7 +41,7 @@ public class ZapperSWExchange : SWExchangeBase
     {
         try
         {
-            if (_pe.BalancesDone)
+            if (_zapperPrivateExchange.BalancesDone)
             {
                 // This tracker has no positions, orders or fills, so all four are marked loaded
                 // together with balances.
@@ -75,8 +75,8 @@ public class ZapperSWExchange : SWExchangeBase
             // not here.
             if (!_swExchangeInfo.BalancesLoaded)
             {
-                await _pe.SubscribeToPortfolio(SWSubscribeType.Subscribe, OnPortfolioUpdate);
-                await _pe.SubscribeToNFT(SWSubscribeType.Subscribe, OnNFTUpdate);
+                await _zapperPrivateExchange.SubscribeToPortfolio(SWSubscribeType.Subscribe, OnPortfolioUpdate);
+                await _zapperPrivateExchange.SubscribeToNFT(SWSubscribeType.Subscribe, OnNFTUpdate);
                 _timerBalancesDone?.Change(100, -1);
             }
         }
