@@ -1,4 +1,4 @@
-// Stands in for the Bybit.Net package (not served by NuGet): namespaces that BybitSWExchange.6.cs
+// Stands in for the Bybit.Net package (not served by NuGet): namespaces that BybitSWExchange.InversePositions.cs
 // imports with a using but takes no member from; the engine talks to Bybit through its own
 // connector. A namespace is only seen by a using when it holds a type, so each holds one internal
 // marker.

@@ -1,5 +1,5 @@
 // Stands in for the CryptoExchange.Net package (not served by NuGet): namespaces that
-// BybitSWExchange.6.cs imports with a using but takes no member from. A namespace is only seen by
+// BybitSWExchange.InversePositions.cs imports with a using but takes no member from. A namespace is only seen by
 // a using when it holds a type, so each holds one internal marker.
 namespace CryptoExchange.Net.Authentication
 {
