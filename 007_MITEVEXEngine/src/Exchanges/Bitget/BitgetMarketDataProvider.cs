@@ -98,7 +98,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 // Re-armed from the end of each run, so the gap is 60 seconds after the previous
                 // refresh finishes, not a fixed period. After Dispose the field is null and the
                 // timer stays stopped.
-                _publicDataUpdateTimer?.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
+                _publicDataUpdateTimer?.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
             }
         }
 

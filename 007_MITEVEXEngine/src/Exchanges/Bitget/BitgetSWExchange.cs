@@ -1,4 +1,5 @@
 using ConcurrentCollections;
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.ServicePackages;
 using MITEVEX.Models.DTO.Public;
 using MITEVEX.Models.EngineModels;
@@ -58,7 +59,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         // Fires once, 60 seconds after init, because the period is Timeout.Infinite. Any later run
         // depends on the callback calling Change again.
-        _bpoReconTimer.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
+        _bpoReconTimer.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
 
         await CheckFuturesPermissionsOnAccountLoad();
 
@@ -74,7 +75,7 @@ public partial class BitgetSWExchange : SWExchangeBase
 
         // A period of Timeout.Infinite makes this fire once, two minutes from now. It repeats only
         // if the callback re-arms it.
-        _leverageAndMarginUpdateTimer.Change(MasterUtilities.MillisecondsInMinute * 2, Timeout.Infinite);
+        _leverageAndMarginUpdateTimer.Change(TimeUtils.MS_IN_MINUTE * 2, Timeout.Infinite);
 
     }
 

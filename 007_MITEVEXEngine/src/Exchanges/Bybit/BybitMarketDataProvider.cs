@@ -133,7 +133,7 @@ public class BybitMarketDataProvider : MarketDataProviderBase
             // overlap even if a refresh takes longer than a minute. This also runs on the offline
             // early return, so the timer keeps ticking. Dispose nulls the field, so a late tick
             // does not re-arm a disposed timer.
-            _publicDataUpdateTimer?.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
+            _publicDataUpdateTimer?.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
         }
     }
 

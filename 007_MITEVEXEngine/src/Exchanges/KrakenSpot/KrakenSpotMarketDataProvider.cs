@@ -89,7 +89,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
             // Created without a due time, so it stays idle until Change arms it. By then the rate
             // limit model is already in place for its queries.
             _publicDataUpdateTimer = new System.Threading.Timer(PublicDataUpdateTimer_Tick);
-            _publicDataUpdateTimer.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
+            _publicDataUpdateTimer.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
 
             // Initialise Public Market Data Socket
             _krakenSpotBosSocket = new PublicKrakenSpotBosSocket(Requestor.Key, Logger, HandleMessage, _exchangeServicePackage, _sWFunnel);
@@ -127,7 +127,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 // ends, success or failure, and ticks never overlap. The null check matters
                 // because Dispose nulls the field, which stops a tick that finishes after disposal
                 // from rearming.
-                _publicDataUpdateTimer?.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite);
+                _publicDataUpdateTimer?.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite);
             }
         }
 

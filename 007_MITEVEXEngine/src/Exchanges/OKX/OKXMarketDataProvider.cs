@@ -105,7 +105,7 @@ public class OKXMarketDataProvider : MarketDataProviderBase
             // Runs on every exit path, including the offline early return and failures, so
             // refreshing keeps going at one-minute gaps measured from the end of the last tick.
             // After Dispose the field is null and this does nothing.
-            _publicDataUpdateTimer?.Change(MasterUtilities.MillisecondsInMinute, -1); //one minute
+            _publicDataUpdateTimer?.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite); //one minute
         }
     }
 

@@ -334,7 +334,7 @@ public class VALRSWExchange : SWExchangeBase
         }
         finally
         {
-            _bpoReconTimer.Change(MasterUtilities.MillisecondsInMinute, Timeout.Infinite); // Ensure this is always applied after it finishes, and regardless of an exception or not 
+            _bpoReconTimer.Change(TimeUtils.MS_IN_MINUTE, Timeout.Infinite); // Ensure this is always applied after it finishes, and regardless of an exception or not 
         }
     }
 
