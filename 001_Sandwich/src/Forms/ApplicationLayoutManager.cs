@@ -93,10 +93,10 @@ namespace Sandwich.Forms
                 return false;
 
             // Copies the template's content into the working layout rather than swapping objects,
-            // so the working layout keeps its name and ID. FormLayouts is the same list as the
-            // template's, so later SaveFormLayout calls change the template too.
+            // so the working layout keeps its name and ID. FormLayouts is a copy of the template's
+            // list, so later SaveFormLayout calls leave the template as it was saved.
             this._workingApplicationLayout.PanelDockConfig = templateLayout.PanelDockConfig;
-            this._workingApplicationLayout.FormLayouts = templateLayout.FormLayouts;
+            this._workingApplicationLayout.FormLayouts = new List<FormLayout>(templateLayout.FormLayouts);
 
             UserSettings.Instance.LastLoadedApplicationLayoutTemplateId = templateLayout.ID;
             UserSettings.Instance.Save();

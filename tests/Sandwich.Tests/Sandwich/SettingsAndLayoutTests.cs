@@ -62,4 +62,20 @@ public class SettingsAndLayoutTests
         Assert.Equal("dgvPositions", Assert.IsType<DataGridViewSettings>(configs[0]).DataGridName);
         Assert.Equal("BTC-USDT", Assert.IsType<DOMTraderSettings>(configs[1]).SymbolSW);
     }
+
+    [Fact]
+    public void Layout_ChangedAfterLoadingATemplate_LeavesTheTemplateAsSaved()
+    {
+        var manager = ApplicationLayoutManager.Instance;
+        manager.SaveTemplate("Orders", new ApplicationLayout
+        {
+            FormLayouts = { new FormLayout { FormName = "frmSWOrders" } },
+        });
+        Assert.True(manager.LoadApplicationLayoutTemplate("Orders"));
+        manager.SaveFormLayout(new FormLayout { FormName = "frmCli" });
+
+        Restart();
+        var template = UserSettings.Instance.AvailableApplicationLayoutTemplates.Single(x => x.Name == "Orders");
+        Assert.Equal(new[] { "frmSWOrders" }, template.FormLayouts.Select(x => x.FormName));
+    }
 }
