@@ -15,6 +15,7 @@ using MITEVEX.Utilities.Algos;
 using MITEVEX.WebService.Models;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.PortfolioManager.Forms.Algos;
+using Sandwich.PortfolioManager.Forms.Algos.Charting;
 using Sandwich.PortfolioManager.Forms.Automation;
 using Sandwich.ServiceProviders;
 using Sandwich.Tests.Automations;
@@ -111,6 +112,21 @@ public class AlgoScreenTests
             var grid = (DataGridView)summary.Controls.Find("dgv", true).Single();
             Assert.Equal(second.GetAlgoGuid(), summary.AlgoGuid);
             Assert.Equal(1, grid.Rows.Count);
+        });
+    }
+
+    [Fact]
+    public async Task The_algo_charts_housekeeping_timer_can_still_be_started_after_the_chart_is_initialized()
+    {
+        TestEngine.InitializeProgramServices();
+
+        await UiThread.Run(async () =>
+        {
+            using var chart = new GeneralAlgoChart();
+            await chart.Initialize(null);
+            var timer = (System.Threading.Timer)typeof(GeneralAlgoChart).GetField("_houseKeepingTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+
+            Assert.True(timer.Change(Timeout.Infinite, Timeout.Infinite));
         });
     }
 

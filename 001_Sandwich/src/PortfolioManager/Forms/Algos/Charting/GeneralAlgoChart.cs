@@ -351,6 +351,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                 ignore = await RunJavascript(toggleAnimation);
 
                 Initialized = true;
+                _houseKeepingTimer?.Change(_houseKeepingTimerInterval, -1);
 
                 end = DateTime.UtcNow;
                 _chartLoadTimes.C_PrivateInitialize = (end - initializeStart).TotalMilliseconds;
@@ -1312,6 +1313,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
         protected override void Dispose(bool disposing)
         {
             Cleanup();
+            _houseKeepingTimer?.Dispose();
             UnsubscribeFromAlgoFeeds();
             DOM_Orders.Instance.UnSubscribeToAutomationReadyStateChanged(_ordersBuffer.Id);
 
@@ -1450,7 +1452,6 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
             {
                 Initialized = false;
                 _houseKeepingTimer?.Change(-1, -1);
-                _houseKeepingTimer?.Dispose();
                 if (_bob != null && _algo != null)
                 {
                     await _bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe, _algo.GetAlgoInfo().SymbolSW, OnTrades);
