@@ -13,6 +13,7 @@ using MITEVEX.Models.Interfaces.Algos.Execution;
 using MITEVEX.Models.UIModels;
 using MITEVEX.Utilities.Algos;
 using MITEVEX.WebService.Models;
+using Sandwich.CustomControls;
 using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.Algos.Charting;
@@ -112,6 +113,23 @@ public class AlgoScreenTests
             var grid = (DataGridView)summary.Controls.Find("dgv", true).Single();
             Assert.Equal(second.GetAlgoGuid(), summary.AlgoGuid);
             Assert.Equal(1, grid.Rows.Count);
+        });
+    }
+
+    [Fact]
+    public async Task Switching_off_a_price_key_in_the_algo_metrics_switches_off_the_price_under_it()
+    {
+        TestEngine.InitializeProgramServices();
+        var (algo, _) = await CreateTwap();
+
+        await UiThread.Run(async () =>
+        {
+            using var metrics = new ucAlgoMetrics();
+            await metrics.SelectAlgo(algo);
+            var prices = (TableLayoutPanel)metrics.Controls.Find("tpnlPrices", true).Single();
+            ((swHoverLabel)prices.GetControlFromPosition(0, 0)).Enabled = false;
+
+            Assert.False(((swLabel)prices.GetControlFromPosition(0, 1)).Enabled);
         });
     }
 

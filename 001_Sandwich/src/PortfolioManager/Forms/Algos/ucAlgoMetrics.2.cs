@@ -372,7 +372,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             {
                 if (sender is swHoverLabel lbl)
                 {
-                    var cellPos = tpnlPerformance.GetCellPosition(lbl);
+                    var cellPos = tpnlPrices.GetCellPosition(lbl);
                     var swLabelVal = tpnlPrices.GetControlFromPosition(cellPos.Column, cellPos.Row + 1) as Sandwich.CustomControls.swLabel;
                     if (swLabelVal != null)
                     {

@@ -649,7 +649,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 {
                     return;
                 }
-                var position = this.tpnlPerformance.GetCellPosition(lblKey);
+                var position = this.tpnlPrices.GetCellPosition(lblKey);
                 var lblPriceCtrl = this.tpnlPrices.GetControlFromPosition(position.Column, position.Row + 1);
                 swLabel lblPrice = lblPriceCtrl as swLabel;
                 if (lblPrice is null)
