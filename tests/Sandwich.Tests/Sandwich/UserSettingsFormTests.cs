@@ -1,5 +1,9 @@
 using System.Reflection;
+using MITEVEX.Models.DTO.Settings;
+using Sandwich.CustomControls;
 using Sandwich.PortfolioManager.Forms;
+using Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings;
+using Sandwich.Tests.Exchanges;
 using Sandwich.Tests.Utilities;
 using Xunit;
 
@@ -23,6 +27,21 @@ public class UserSettingsFormTests
             display.Invoke(form, new object[] { view });
             Assert.True(views[view].Visible && views[view].IsHandleCreated, view.ToString());
         }
+        return Task.CompletedTask;
+    });
+
+    [Fact]
+    public Task A_new_close_position_algo_is_added_from_the_Smart_TWAP_ticket_on_Create() => UiThread.Run(() =>
+    {
+        using var list = new swListBox();
+        using var form = new frmAddOrEditClosePositionAlgo(list);
+        form.Show();
+        var footer = VenueTestHelpers.Field<swFormFooter>(form, "swFormFooter1");
+        VenueTestHelpers.Field<swButton>(footer, "btnProceed").PerformClick();
+
+        Assert.Equal(DialogResult.OK, form.DialogResult);
+        var added = Assert.IsType<ClosePositionWithTWAPConfiguration>(Assert.Single(list.Items.Cast<DisplayClosingAlgo>()).Prms);
+        Assert.Equal(("New SmartTWAP", 300, 0.05m), (added.DisplayName, added.TotalTimeSpanInSeconds, added.Deviation));
         return Task.CompletedTask;
     });
 }

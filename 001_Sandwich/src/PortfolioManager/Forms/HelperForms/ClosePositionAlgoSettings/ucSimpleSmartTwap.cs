@@ -20,7 +20,7 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
             _executionAlgoParameters = new SmartTWAPParams();
 
             lblInfoTotalTimespan.Tag = nameof(ClosePositionWithTWAPConfiguration.TotalTimeSpanInSeconds);
-            lblInfoDeviation.Tag = nameof(ClosePositionWithTWAPConfiguration.Deviation);
+            lblInfoDeviation.Tag = nameof(SmartTWAPParams.DeviationPercent);
 
             var toolTip = CreateNewInfoToolTip();
             SetInfoLabels(tableLayoutPanel1.Controls, toolTip);
