@@ -75,7 +75,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
                 // closes with Abort and the list is left as it was.
                 if (_simpleAlgoTicket is IGetSimpleAlgoParams tckt)
                 {
-                    // If the parameters are rejected, no item is added or replaced.
+                    // If the parameters are rejected, no item is added or replaced and the dialog
+                    // stays open.
                     if (tckt.TryGetGetAlgoParams(txtName.Text, out var prms))
                     {
                         var item = new DisplayClosingAlgo
@@ -95,8 +96,8 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.ClosePositionAlgoSettings
                             _lb.Items.Add(item);
 
                         }
+                        this.DialogResult = DialogResult.OK;
                     }
-                    this.DialogResult = DialogResult.OK;
                 }
                 else
                 {
