@@ -533,7 +533,8 @@ public partial class frmAddWatchlistItem : Form
 
     /// <summary>
     /// Collects starred instruments from every exchange and kind, not only those the filter shows.
-    /// Instruments from exchanges that failed to load are not in this list.
+    /// Instruments from exchanges that failed to load are not in this list, so their favourites
+    /// are kept as they were.
     /// </summary>
     private void swFormFooter1_Accept(object sender, EventArgs e)
     {
@@ -543,6 +544,7 @@ public partial class frmAddWatchlistItem : Form
                 .Where(x => x.IsFavourite)
                 .Select(x => new FavouriteSymbol(x))
                 .ToList();
+            favourites.AddRange(UserSettings.Instance.TradeSettings.Favourites.Where(f => !_allInstruments.Exists(x => (x.ExchangeName == f.ExchangeName) && (x.SymbolSW == f.SymbolSW))));
 
             UserSettings.Instance.TradeSettings.UpdateFavouritesTo(favourites);
 

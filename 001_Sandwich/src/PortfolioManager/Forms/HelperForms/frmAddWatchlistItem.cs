@@ -736,9 +736,10 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms
             {
                 // Save rebuilds the whole favourites list from the stars in _allInstruments, not
                 // from the filtered grid, so stars hidden by the current filters are kept. Any
-                // favourite that never got a row here is not in the new list. That includes one on
-                // an exchange whose fetch failed, and a delisted one the user chose to keep.
+                // favourite that never got a row here is kept as it was. That includes one on an
+                // exchange whose fetch failed, and a delisted one the user chose to keep.
                 var favourites = _allInstruments.Where(x => x.IsFavourite).Select(x => new FavouriteSymbol(x)).ToList();
+                favourites.AddRange(UserSettings.Instance.TradeSettings.Favourites.Where(f => !_allInstruments.Exists(x => x.ExchangeName == f.ExchangeName && x.SymbolSW == f.SymbolSW)));
                 UserSettings.Instance.TradeSettings.UpdateFavouritesTo(favourites);
                 UserSettings.Instance.Save();
 
