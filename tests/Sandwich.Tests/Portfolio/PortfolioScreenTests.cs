@@ -80,6 +80,20 @@ public class PortfolioScreenTests
         Assert.Equal(new object[] { "Any", "Any" }, boxes.Select(x => x.SelectedItem));
     }
 
+    public record LiquidationRow(decimal? Distance);
+
+    [Fact]
+    public async Task Liquidation_filter_offers_only_the_thresholds_that_a_position_is_under()
+    {
+        // As on the positions screen: 0.4 is 40% from liquidation.
+        var liquidation = new swFilterLiquidation { LiqPercentPropName = nameof(LiquidationRow.Distance) };
+        liquidation.SetDisplayColumns(new[] { new DisplayColumn { ColumnHeader = "% to Liquidation", DataBoundProperty = typeof(LiquidationRow).GetProperty(nameof(LiquidationRow.Distance)) } });
+
+        await liquidation.UpdatedData(new object[] { new LiquidationRow(0.4m), new LiquidationRow(null) });
+
+        Assert.Equal(new[] { false, true, true }, new[] { "rgb25", "rgb50", "rgb75" }.Select(x => liquidation.Controls.Find(x, true).Single().Enabled));
+    }
+
     [Fact]
     public void Watch_list_keeps_one_favourite_per_symbol_and_exchange()
     {

@@ -179,14 +179,14 @@ namespace UI_Prototypes.QuickFilters.Filters
 
         private IEnumerable<RadioButton> GetAvailableOptions()
         {
-            // Rows whose value is null count as 100, so they never enable a threshold. The value
-            // must box a decimal for the cast to succeed. Example: a smallest value of 40 enables
-            // 50 and 75 and disables 25.
-            decimal minValue = (decimal)_underlyingDataList.Min(x => _filter.FilterByColumn.DataBoundProperty.GetValue(x) ?? 100m);
+            // Values are fractions, as the filter thresholds are. Rows whose value is null count as
+            // 1 (100%), so they never enable a threshold. The value must box a decimal for the cast
+            // to succeed. Example: a smallest value of 0.4 enables 50 and 75 and disables 25.
+            decimal minValue = (decimal)_underlyingDataList.Min(x => _filter.FilterByColumn.DataBoundProperty.GetValue(x) ?? 1m);
 
             HashSet<RadioButton> buttons = new HashSet<RadioButton>();
             // Show options
-            if (minValue <= 25)
+            if (minValue <= 0.25m)
             {
                 buttons.Add(rgb25);
                 rgb25.Enabled = true;
@@ -196,7 +196,7 @@ namespace UI_Prototypes.QuickFilters.Filters
                 rgb25.Enabled = false;
 
             }
-            if (minValue <= 50)
+            if (minValue <= 0.5m)
             {
                 buttons.Add(rgb50);
                 rgb50.Enabled = true;
@@ -205,7 +205,7 @@ namespace UI_Prototypes.QuickFilters.Filters
             {
                 rgb50.Enabled = false;
             }
-            if (minValue <= 75)
+            if (minValue <= 0.75m)
             {
                 buttons.Add(rgb75);
                 rgb75.Enabled = true;
