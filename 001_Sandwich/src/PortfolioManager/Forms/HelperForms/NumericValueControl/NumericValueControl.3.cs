@@ -250,14 +250,15 @@ namespace Sandwich.PortfolioManager.Forms.HelperForms.NumericValueControl
                     }
                 }
 
-                // Trim the ending 0s e.g. 0.33330 -> 0.3333
+                // Trim the ending 0s e.g. 0.33330 -> 0.3333. The sign is kept, so a negative value
+                // is refused unless MinimumValue is below zero.
                 if (value.ToString().Contains("."))
                 {
-                    bool isError = TrySetValue($"{Math.Abs(value)}".TrimEnd('0'), out string errorMessage);
+                    bool isError = TrySetValue($"{value}".TrimEnd('0'), out string errorMessage);
                 }
                 else
                 {
-                    bool isError = TrySetValue($"{Math.Abs(value)}", out string errorMessage);
+                    bool isError = TrySetValue($"{value}", out string errorMessage);
                 }
             }
         }
