@@ -322,9 +322,9 @@ namespace MITEVEX.Engine.Algos.Bots
             // Null when no persisted overview has this guid.
             if (botOverview == null) { return null; }
             string serializedFileContents = await _botPersistor.GetSerialisedBotFromFile(botOverview.BotInfo.ConstructedUTC, botOverview.BotInfo.BotName, botOverview.BotInfo.BotGuid);
-            // Called without apiKeyUniqueId, so on a client-side engine the Spreader case throws.
+            // A client-side engine needs the apiKeyUniqueId; it is taken from the bot's first leg.
             // For a name InstantiateBot does not handle, Bot is null and the cast below fails.
-            var instantiateResult = await InstantiateBot(botOverview.BotInfo.BotName);
+            var instantiateResult = await InstantiateBot(botOverview.BotInfo.BotName, botOverview.BotParameters?.BotLegParameters?.Values.FirstOrDefault()?.ApiKeyUniqueId);
             var bot = instantiateResult.bot;
             ((Bot)bot).ConstructBotFromSerialisedFileContents(serializedFileContents);
             return bot;
