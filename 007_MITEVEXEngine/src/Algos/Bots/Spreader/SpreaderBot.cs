@@ -1692,12 +1692,12 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     await PlaceMarketOrderOnLeg(_anchorLeg, -1M * spreaderBotFeedback.NetFilledQuantityUserCurrency.Value, true);
                     return true;
                 }
-                else if (contraLegFeedback.BuyQuantityRemainingUserCurrency > 0)
+                else if (contraLegFeedback.SellQuantityRemainingUserCurrency < 0)
                 {
-                    await AddInfoLogEntryAndNotify($"Rebalance trade: SpreaderBot is buying the contra leg in order to close the imbalance.");
+                    await AddInfoLogEntryAndNotify($"Rebalance trade: SpreaderBot is selling the contra leg in order to close the imbalance.");
                     _botInfo.ThereWereRebalancingTrades = true;
                     await AddLogEntryAndNotify(_botInfo);
-                    await PlaceMarketOrderOnLeg(_contraLeg, spreaderBotFeedback.NetFilledQuantityUserCurrency.Value, true);
+                    await PlaceMarketOrderOnLeg(_contraLeg, -1M * spreaderBotFeedback.NetFilledQuantityUserCurrency.Value, true);
                     return true;
                 }
                 else
@@ -1717,12 +1717,12 @@ namespace MITEVEX.Engine.Algos.Bots.Spreader
                     await PlaceMarketOrderOnLeg(_anchorLeg, -1M * spreaderBotFeedback.NetFilledQuantityUserCurrency.Value, true);
                     return true;
                 }
-                else if (contraLegFeedback.SellQuantityRemainingUserCurrency < 0)
+                else if (contraLegFeedback.BuyQuantityRemainingUserCurrency > 0)
                 {
-                    await AddInfoLogEntryAndNotify($"Rebalance trade: SpreaderBot is selling the contra leg in order to close the imbalance.");
+                    await AddInfoLogEntryAndNotify($"Rebalance trade: SpreaderBot is buying the contra leg in order to close the imbalance.");
                     _botInfo.ThereWereRebalancingTrades = true;
                     await AddLogEntryAndNotify(_botInfo);
-                    await PlaceMarketOrderOnLeg(_contraLeg, spreaderBotFeedback.NetFilledQuantityUserCurrency.Value, true);
+                    await PlaceMarketOrderOnLeg(_contraLeg, -1M * spreaderBotFeedback.NetFilledQuantityUserCurrency.Value, true);
                     return true;
                 }
                 else
