@@ -106,16 +106,16 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 _targetVolumeModel = expectationsAndModels.TargetVolumeModel;
                 _lowerBoundaryVolumeModel = expectationsAndModels.LowerBoundaryVolumeModel;
 
-                // Set before the server request, so the state stays Created even if the server
-                // rejects the algo.
+                // Set before the server request; a rejection below turns it to Error, so Start
+                // refuses the algo.
                 _algoInfoBase.State = AlgorithmState.Ready;
 
                 //we ask the brains to create the algo.
                 AlgoCreationFeedback creationFeedback = await _newDelhiHttpRequestor.CreateAlgo(prms, _algoInfoBase.AlgoName);
 
                 // Guid assignment, manager registration and pipeline registration happen only on
-                // success with a non-empty guid. Otherwise the feedback is still returned and both
-                // log entries are still written.
+                // success with a non-empty guid. Otherwise the state becomes Error, and the
+                // feedback is still returned and both log entries are still written.
                 if (creationFeedback.Success && !string.IsNullOrEmpty(creationFeedback.Guid))
                 {
                     Guid algoGuid = new Guid(creationFeedback.Guid);
@@ -125,6 +125,10 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                     await _executionAlgoManager.AddAlgo(this);
                     // The pipeline is keyed by the guid's string form.
                     _clientSidePrivateSocket.RegisterClientSidePipeLine(algoGuid.ToString(), this);
+                }
+                else
+                {
+                    _algoInfoBase.State = AlgorithmState.Error;
                 }
 
                 await AddLogEntryAndNotify(_algoInfoBase);
