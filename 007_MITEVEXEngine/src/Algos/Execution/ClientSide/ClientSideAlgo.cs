@@ -94,7 +94,7 @@ namespace MITEVEX.Engine.Algos.Execution.ClientSide
                 // Runs after rounding, so it sees the final quantity.
                 await SetUserCurrencyTotalOrderAmountAtCreation();
                 // State becomes Created before the server call. If CreateAlgo or the Guid parse
-                // throws, the catch returns failure feedback and this state is left as set.
+                // throws, the catch sets it to Error and returns failure feedback.
                 _algoInfoBase.State = AlgorithmState.Ready;
                 var creationFeedback = await _newDelhiHttpRequestor.CreateAlgo(prms, _algoInfoBase.AlgoName);
                 // new Guid throws on a null or malformed string, which lands in the catch below.
