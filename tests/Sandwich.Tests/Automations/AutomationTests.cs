@@ -77,6 +77,42 @@ public class AutomationTests
         Assert.NotNull(condition.ConditionModelBase.LastConditionMetTimeUtc);
     }
 
+    private static async Task<(SimExchangeBob Bob, string SymbolSW)> SimBtcPerp()
+    {
+        var bob = (SimExchangeBob)await TestEngine.Services.GetRequiredService<SubWay>().GetBob(ExchangeName.SimExchange, ExchangeSite.Live);
+        Assert.True(await TestEngine.WaitUntil(() => bob.GetSWInstruments().Any(i => i.SymbolExchange == "BTCUSDT"), 60));
+        return (bob, bob.GetSWInstruments().First(i => i.SymbolExchange == "BTCUSDT" && i.ExchangeInstrumentKind == ExchangeInstrumentKind.Swap).SymbolSW);
+    }
+
+    [Fact]
+    public async Task A_best_bid_trigger_subscribes_to_the_bbo_and_fires_on_the_bid()
+    {
+        var manager = TestEngine.Services.GetRequiredService<AutomationManager>();
+        var (bob, symbolSW) = await SimBtcPerp();
+
+        var worker = (AutomationWorker)await manager.CreateAutomation(new AutomationParameters
+        {
+            Name = "bid trigger",
+            Repetition = AutomationRepetition.OnceOnly,
+            ConditionParameters = [new BBOPriceConditionParameters
+            {
+                BBOSide = BBOSide.BestBid,
+                ExchangeName = ExchangeName.SimExchange,
+                Site = ExchangeSite.Live,
+                SymbolSW = symbolSW,
+                PriceBasedConditionOperator = PriceBasedConditionOperators.GreaterThanOrEqualToTargetPrice,
+                TargetPrice = 10_000_000m
+            }]
+        });
+        Assert.True(await manager.StartAutomation(worker.AutomationModel.Id));
+        var condition = worker.GetConditionWorkers().Single();
+
+        // Sent again until it fires, as the simulated market's own best bid and offer may replace it before it is read.
+        var bbo = new SimExchangeBBO { Symbol = "BTCUSDT", BestBidPrice = 11_000_000m, BestBidQuantity = 1m, BestAskPrice = 11_000_001m, BestAskQuantity = 1m };
+        Assert.True(await TestEngine.WaitUntil(() => { _ = bob.OnBBO(bbo); return worker.AutomationModel.ActionsExecutionTimesUtc.Count > 0; }));
+        Assert.Equal(11_000_000m, worker.AutomationModel.Parameters[$"[@{condition.ConditionModelBase.Name}]"]);
+    }
+
     [Fact]
     public async Task An_automation_saved_by_the_old_version_converts_to_the_current_model()
     {

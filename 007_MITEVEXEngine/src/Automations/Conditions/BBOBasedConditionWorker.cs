@@ -43,7 +43,7 @@ namespace MITEVEX.Engine.Automations.Conditions
             AddLogEntry("Subscribing to BBO feed for " + v_bboConditionModel.Instrument.SymbolSW, AutomationLogLevel.Info);
             if (Bob != null)
             {
-                await Bob.SubscribeToSWBBO(SWSubscribeType.Subscribe, v_bboConditionModel.Instrument.SymbolSW, Callback_BB, -1);
+                await Bob.SubscribeToSWBBO(SWSubscribeType.Subscribe, v_bboConditionModel.Instrument.SymbolSW, Callback_BB, 0);
             }
         }
         /// <summary>
