@@ -114,6 +114,43 @@ public class AutomationTests
     }
 
     [Fact]
+    public async Task A_sweep_price_trigger_compares_the_estimated_fill_price_with_its_target()
+    {
+        var manager = TestEngine.Services.GetRequiredService<AutomationManager>();
+        var (bob, symbolSW) = await SimBtcPerp();
+
+        var worker = (AutomationWorker)await manager.CreateAutomation(new AutomationParameters
+        {
+            Name = "sweep trigger",
+            Repetition = AutomationRepetition.OnceOnly,
+            ConditionParameters = [new SweepPriceConditionParameters
+            {
+                Side = MITEVEX.Models.EngineModels.BuySell.Buy,
+                Quantity = 2m,
+                ExchangeName = ExchangeName.SimExchange,
+                Site = ExchangeSite.Live,
+                SymbolSW = symbolSW,
+                PriceBasedConditionOperator = PriceBasedConditionOperators.LessThanOrEqualToTargetPrice,
+                TargetPrice = 1_000m
+            }]
+        });
+        Assert.True(await manager.StartAutomation(worker.AutomationModel.Id));
+        var condition = worker.GetConditionWorkers().Single();
+        try
+        {
+            // Buying 2 costs 2,001 on average here, and more in the simulated market's own books: above the 1,000 target, which the quantity 2 is below.
+            await bob.HandleFullOrderBookSnapshot(new SimExchangeOrderBookSnapshot { Symbol = "BTCUSDT", Bids = [new() { Price = 1_999m, Quantity = 5m }], Offers = [new() { Price = 2_000m, Quantity = 1m }, new() { Price = 2_002m, Quantity = 5m }] });
+            Assert.True(await TestEngine.WaitUntil(() => condition.LastValue != null));
+            Assert.False(condition.ConditionIsMet);
+        }
+        finally
+        {
+            // Still monitoring, as its target is never met: the main window's closing would ask about it.
+            await manager.StopAndRemoveAutomation(worker.AutomationModel);
+        }
+    }
+
+    [Fact]
     public async Task An_automation_saved_by_the_old_version_converts_to_the_current_model()
     {
         var manager = TestEngine.Services.GetRequiredService<AutomationManager>();

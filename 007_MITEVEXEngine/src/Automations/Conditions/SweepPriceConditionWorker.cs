@@ -84,9 +84,9 @@ namespace MITEVEX.Engine.Automations.Conditions
                 if (_sweepPriceConditionModel.SweepPriceParameters.Side == BuySell.Sell)
                     side = -1m * Abs(side);
 
-                this.LastValue = side;
-
                 EstimatedMarketFill estimate = snapshot.EstimateMarketFill(side);
+
+                this.LastValue = estimate.AveragePrice;
 
                 // Fires only when the estimate fills the whole signed quantity. These comparisons
                 // are strict, unlike EvaluateConditionIsMet. Every qualifying snapshot raises the
