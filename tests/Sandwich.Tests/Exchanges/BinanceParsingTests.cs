@@ -112,4 +112,34 @@ public class BinanceParsingTests
         var fill = Assert.Single(swExchange.GetFills());
         Assert.Equal(new DateTime(2017, 7, 7, 6, 34, 18, 657), fill.ExecutionTimeUTC);
     }
+
+    [Fact]
+    public async Task A_take_profit_update_on_a_futures_user_socket_keeps_its_limit_price_and_sets_its_trigger()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var requestor = new BinanceSpotHttpRequestor(Key(ExchangeName.Binance), new BinanceSyncContext(ExchangeName.Binance, logger, null), null, services, false);
+        using var bob = new BinanceBob(1, new BinanceMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSDT-Perp", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", SettlementCurrency = "USDT", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        BinanceSWExchange Exchange()
+        {
+            var swExchange = new BinanceSWExchange(new BinancePrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+            VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+            return swExchange;
+        }
+
+        // An ORDER_TRADE_UPDATE for a TAKE_PROFIT sell: limit 31,000, triggered at 30,000 ("fs" is read on the portfolio-margin socket only).
+        var json = """
+            [{"e":"ORDER_TRADE_UPDATE","fs":"UM","E":1568879465651,"T":1568879465650,"i":"SfsR","o":{"s":"BTCUSDT","c":"TEST","S":"SELL","o":"TAKE_PROFIT","f":"GTC",
+            "q":"0.001","p":"31000","ap":"0","sp":"30000","x":"NEW","X":"NEW","i":8886774,"l":"0","z":"0","L":"0","T":1568879465650,"t":0,"b":"0","a":"0",
+            "m":false,"R":false,"wt":"CONTRACT_PRICE","ot":"TAKE_PROFIT","ps":"BOTH","cp":false,"rp":"0"}}]
+            """;
+        var portfolioMargin = Exchange();
+        await VenueTestHelpers.Call(portfolioMargin, "OnPortfolioMarginedUserDataUpdates", MITEVEX.Core.Utilities.SWSerializer.Deserialize<List<Binance_PM_UserData_Update>>(json)!);
+        var usdtMargined = Exchange();
+        await VenueTestHelpers.Call(usdtMargined, "OnUSDTMarginedUserDataUpdates", MITEVEX.Core.Utilities.SWSerializer.Deserialize<List<Binance_USDT_Margined_User_Data_Update>>(json)!);
+
+        foreach (var order in new[] { Assert.Single(portfolioMargin.GetOrders()), Assert.Single(usdtMargined.GetOrders()) })
+            Assert.Equal((OrderType.TakeProfitLimit, (decimal?)31000m, (decimal?)30000m), (order.OrderType, order.Price, order.TriggerPrice));
+    }
 }

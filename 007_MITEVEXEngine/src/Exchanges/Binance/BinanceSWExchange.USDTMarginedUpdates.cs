@@ -263,10 +263,10 @@ namespace MITEVEX.Engine.Exchanges.Binance
                         swOrder.PostOnly = bfo.TimeInForce == "GTX";
                         swOrder.ReduceOnly = bfo.ReduceOnly;
 
-                        // For these trigger types the stop price is shown as the order price.
+                        // For stop-market orders the stop price is shown as the order price.
                         // Trailing stops use the activation price and callback rate and have no
                         // fixed trigger.
-                        if (swOrder.OrderType == OrderType.TakeProfitLimit || swOrder.OrderType == OrderType.StopLossMarket)
+                        if (swOrder.OrderType == OrderType.StopLossMarket)
                         {
                             swOrder.Price = bfo.StopPrice;
                         }

@@ -82,7 +82,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
 
             // For these types the stop price becomes Price, and TriggerPrice keeps whatever value
             // it had before.
-            if (newSWOrder.OrderType is OrderType.StopLossMarket or OrderType.TakeProfitLimit)
+            if (newSWOrder.OrderType is OrderType.StopLossMarket or OrderType.TakeProfitMarket)
             {
                 newSWOrder.Price = bfo.StopPrice;
             }
