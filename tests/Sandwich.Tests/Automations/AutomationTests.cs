@@ -151,6 +151,22 @@ public class AutomationTests
     }
 
     [Fact]
+    public async Task A_toast_notification_records_when_it_was_sent()
+    {
+        var logger = new TestLogger();
+        var userInterface = new MITEVEX.Engine.UserInterface.EngineRequiredUserInterface(logger);
+        userInterface.SetEngineRequiredUserInterface(new MITEVEX.Engine.UserInterface.AlgoTestingUserInterface(logger));
+        var bufferManager = TestEngine.Services.GetRequiredService<IBufferManager>();
+        var services = new MITEVEX.Engine.ServicePackages.AutomationServicePackage(logger, null, null, null, null, null, bufferManager, null, userInterface, null, null, null, null);
+        var notification = new ToastNotificationModel { Parameters = new MITEVEX.Models.EngineModels.Automations.Notifications.CreationParameters.ToastNotificationParameters { ToastMessage = "it fired" } };
+        using var automationLogger = new AutomationLogger(TempLogName("toast"), bufferManager, logger);
+
+        await new MITEVEX.Engine.Automations.Notifications.ToastNotificationWorker(automationLogger, notification, services).Notify(new AutomationModel(new AutomationParameters { Name = "toast" }));
+
+        Assert.NotNull(notification.LastNotificationSendTimeUtc);
+    }
+
+    [Fact]
     public async Task An_automation_saved_by_the_old_version_converts_to_the_current_model()
     {
         var manager = TestEngine.Services.GetRequiredService<AutomationManager>();

@@ -62,6 +62,9 @@ namespace MITEVEX.Engine.Automations.Notifications
             {
                 await AutomationServicePackage.EngineRequiredUserInterface.ShowToast(b_message, Engine.UserInterface.ToastType.AutomationNotification);
             }
+
+            // toast notification set time
+            NotificationModel.LastNotificationSendTimeUtc = SWDateTime.UTCNow;
         }
     }
 }
