@@ -76,4 +76,19 @@ public class BitmexParsingTests
         Assert.Equal(("57cd1b4e-4ad1-4e2f-8ef1-2b9f8a8e3c11", "XBTUSD", OrderState.PartFilled, OrderType.Limit), (order.Id, order.SymbolSW, order.OrderState, order.OrderType));
         Assert.Equal((100m, 40m, 42000.5m, true), (order.QuantityExchange, order.FilledQuantity, order.Price, order.PostOnly));
     }
+
+    [Fact]
+    public void A_position_update_without_isOpen_or_posState_keeps_the_stored_ones()
+    {
+        var stored = System.Text.Json.JsonSerializer.Deserialize<BitmexPositionUpdate>("""{"account":123456,"symbol":"XBTUSD","currency":"XBt","isOpen":true,"posState":"Liquidation","currentQty":100,"markPrice":42000}""")!;
+        // A BitMEX "position" update carries the keys and only the fields that changed.
+        var update = System.Text.Json.JsonSerializer.Deserialize<BitmexPositionUpdate>("""{"account":123456,"symbol":"XBTUSD","currency":"XBt","markPrice":42001.5}""")!;
+
+        BitmexPositionUpdate.UpdateBaseObject(stored, update);
+
+        Assert.True(stored.IsOpen);
+        Assert.Equal("Liquidation", stored.PosState);
+        Assert.Equal(42001.5m, stored.MarkPrice);
+        Assert.Equal(100m, stored.CurrentQty);
+    }
 }

@@ -158,12 +158,8 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         [JsonPropertyName("grossExecCost")]
         public decimal? GrossExecCost { get; set; }
 
-        /// <summary>
-        /// Non-nullable, so an absent "isOpen" cannot be told apart from false. Both deserialize to
-        /// false, and the merge always copies it.
-        /// </summary>
         [JsonPropertyName("isOpen")]
-        public bool IsOpen { get; set; }
+        public bool? IsOpen { get; set; }
 
         [JsonPropertyName("markPrice")]
         public decimal? MarkPrice { get; set; }
@@ -180,10 +176,6 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
         [JsonPropertyName("foreignNotional")]
         public decimal? ForeignNotional { get; set; }
 
-        /// <summary>
-        /// Copied unconditionally like the identity strings, so an update without "posState" clears
-        /// the stored state to null.
-        /// </summary>
         [JsonPropertyName("posState")]
         public string PosState { get; set; }
 
@@ -380,17 +372,13 @@ namespace MITEVEX.Engine.Exchanges.BitMEX
             if (updateObj.GrossOpenCost.HasValue) baseObj.GrossOpenCost = updateObj.GrossOpenCost.Value;
             if (updateObj.GrossOpenPremium.HasValue) baseObj.GrossOpenPremium = updateObj.GrossOpenPremium.Value;
             if (updateObj.GrossExecCost.HasValue) baseObj.GrossExecCost = updateObj.GrossExecCost.Value;
-            // Always copied, because a bool has no absent state. A partial message lacking
-            // "isOpen" therefore marks the stored position as not open.
-            baseObj.IsOpen = updateObj.IsOpen;
+            if (updateObj.IsOpen.HasValue) baseObj.IsOpen = updateObj.IsOpen.Value;
             if (updateObj.MarkPrice.HasValue) baseObj.MarkPrice = updateObj.MarkPrice.Value;
             if (updateObj.MarkValue.HasValue) baseObj.MarkValue = updateObj.MarkValue.Value;
             if (updateObj.RiskValue.HasValue) baseObj.RiskValue = updateObj.RiskValue.Value;
             if (updateObj.HomeNotional.HasValue) baseObj.HomeNotional = updateObj.HomeNotional.Value;
             if (updateObj.ForeignNotional.HasValue) baseObj.ForeignNotional = updateObj.ForeignNotional.Value;
-            // Copied without a null check, unlike the nullable fields around it. The stored
-            // PosState always mirrors the latest update, including null.
-            baseObj.PosState = updateObj.PosState;
+            if (updateObj.PosState != null) baseObj.PosState = updateObj.PosState;
             if (updateObj.PosCost.HasValue) baseObj.PosCost = updateObj.PosCost.Value;
             if (updateObj.PosCost2.HasValue) baseObj.PosCost2 = updateObj.PosCost2.Value;
             if (updateObj.PosCross.HasValue) baseObj.PosCross = updateObj.PosCross.Value;
