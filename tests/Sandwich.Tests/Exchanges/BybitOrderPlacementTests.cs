@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Bybit;
@@ -22,6 +23,34 @@ public class BybitOrderPlacementTests
             Body = await request.Content.ReadAsStringAsync();
             return new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("""{"retCode":0,"retMsg":"OK","result":{"orderId":"1321003749386327552","orderLinkId":"link-1"},"retExtInfo":{},"time":1672211918471}""", Encoding.UTF8, "application/json") };
         }
+    }
+
+    /// <summary>Answers Bybit's execution/list as the stand-in does: executions from startTime on, oldest first, a page at a time.</summary>
+    private class ExecutionPages : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            long Parameter(string name) => long.Parse(Regex.Match(request.RequestUri!.Query, name + "=([0-9]+)").Groups[1].Value);
+            // 101 executions, one a millisecond from 1,700,000,000,000.
+            var list = Enumerable.Range(0, 101).Select(i => 1700000000000L + i).Where(t => t >= Parameter("startTime")).Take((int)Parameter("limit"))
+                .Select(t => $$"""{"category":"spot","symbol":"BTCUSDT","execId":"e{{t}}","execPrice":"55000","execQty":"0.001","side":"Buy","orderId":"1","execTime":"{{t}}"}""");
+            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent($$"""{"retCode":0,"retMsg":"OK","result":{"list":[{{string.Join(",", list)}}],"nextPageCursor":""},"retExtInfo":{},"time":1700000001000}""", Encoding.UTF8, "application/json") });
+        }
+    }
+
+    [Fact]
+    public async Task Executions_history_past_a_full_page_holds_each_execution_once()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger);
+        var key = new ApiKey { ExchangeName = ExchangeName.Bybit, Site = ExchangeSite.Live, Id = "key", Secret = "secret" };
+        var requestor = new BybitHttpRequestor(key, new EmptySyncContext(ExchangeName.Bybit, logger), null, true, services);
+        VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(new ExecutionPages()));
+        var privateExchange = VenueTestHelpers.PrivateExchange<BybitPrivateExchange>(null, requestor, services);
+
+        var executions = await privateExchange.GetHistoricalExecutions("spot", DateTimeOffset.FromUnixTimeMilliseconds(1700000000000).UtcDateTime);
+
+        Assert.Equal(Enumerable.Range(0, 101).Select(i => $"e{1700000000000L + i}"), executions.Select(e => e.ExecId));
     }
 
     [Fact]

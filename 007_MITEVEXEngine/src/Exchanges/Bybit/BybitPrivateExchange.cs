@@ -936,10 +936,11 @@ public class BybitPrivateExchange : PrivateExchangeBase
             if (fillsBatch.Count > 0)
             {
                 fills.AddRange(fillsBatch);
-                // The next page starts at the newest execution time in this batch. An empty batch
-                // leaves startTime unchanged and ends the loop.
+                // The next page starts 1 ms after the newest execution time in this batch, so the
+                // executions already collected are not asked for again. An empty batch leaves
+                // startTime unchanged and ends the loop.
                 var maxExchangeTime = fillsBatch.Select(f => f.ExecTime).Max();
-                qp.Parameters.AddOrOverride("startTime", maxExchangeTime);
+                qp.Parameters.AddOrOverride("startTime", maxExchangeTime + 1);
             }
 
         } while (fillsBatch.Count == 100);
