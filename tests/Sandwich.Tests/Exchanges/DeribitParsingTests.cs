@@ -1,3 +1,4 @@
+using System.Net.Http;
 using ConcurrentCollections;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Exchanges;
@@ -51,6 +52,41 @@ public class DeribitParsingTests
         var order = Assert.Single(swExchange.GetOrders());
         Assert.Equal(("ETH-584827850", "BTCUSD-Perp(BTC)", "sw123", OrderState.Open, OrderType.Limit, true), (order.Id, order.SymbolSW, order.ClientOrderId, order.OrderState, order.OrderType, order.PostOnly));
         Assert.Equal((-100m, -40m, 51000m), (order.QuantityExchange, order.FilledQuantity, order.Price));
+    }
+
+    [Fact]
+    public async Task A_position_reconciliation_asked_before_a_websocket_change_leaves_the_newer_size()
+    {
+        // As the engine's start leaves them: a position's figures log through the global services.
+        _ = global::Sandwich.Tests.Automations.TestEngine.Services;
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Deribit);
+        Func<Task> websocketChange = null;
+        // The reconciliation's answer holds the position at 100; while its request is in flight the websocket reports it grown to 200.
+        var answers = new VenueTestHelpers.Answers(_ =>
+        {
+            websocketChange().GetAwaiter().GetResult();
+            return """{"jsonrpc":"2.0","result":[{"instrument_name":"BTC-PERPETUAL","kind":"future","direction":"buy","size":100.0,"size_currency":0.002,"average_price":50000.0,"mark_price":50000.0,"initial_margin":0.0001,"maintenance_margin":0.00005,"floating_profit_loss":0.0,"realized_profit_loss":0.0,"total_profit_loss":0.0,"leverage":50,"delta":0.002}]}""";
+        });
+        var requestor = new DeribitHttpRequestor(key, new DeribitSyncContext(ExchangeName.Deribit, logger, null), null, services) { RestAuthenticationPackage = new() { Access_Token = "token" } };
+        VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(answers));
+        var provider = new DeribitMarketDataProvider(requestor, services, null, null);
+        using var bob = new DeribitBob(1, provider, services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSD-Perp(BTC)", SymbolExchange = "BTC-PERPETUAL", BaseCurrency = "BTC", QuoteCurrency = "USD", SettlementCurrency = "BTC", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.Future });
+        var privateExchange = new DeribitPrivateExchange(bob, requestor, services, null, null);
+        VenueTestHelpers.SetField(privateExchange, "<RestIsAuthenticated>k__BackingField", true);
+        using var privateSocket = new PrivateDeribitBosSocket(key, logger, provider, privateExchange.HandleMessage, services, null);
+        websocketChange = () => Feed(privateSocket, """{"jsonrpc":"2.0","method":"subscription","params":{"channel":"user.changes.future.BTC.raw","data":{"trades":[],"orders":[],"positions":[{"instrument_name":"BTC-PERPETUAL","kind":"future","direction":"buy","size":200.0,"size_currency":0.004,"average_price":50000.0,"mark_price":50000.0,"initial_margin":0.0002,"maintenance_margin":0.0001,"floating_profit_loss":0.0,"realized_profit_loss":0.0,"total_profit_loss":0.0,"leverage":50,"delta":0.004}]}}}""");
+        VenueTestHelpers.SetField(privateExchange, "_deribitBosSocket", privateSocket);
+        var swExchange = new DeribitSWExchange(privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        VenueTestHelpers.Field<ConcurrentHashSet<Func<List<Deribit_Subscription_User_Changes>, Task>>>(privateExchange, "_userChangesSubscribers").Add(VenueTestHelpers.Handler<Func<List<Deribit_Subscription_User_Changes>, Task>>(swExchange, "OnUserChanges"));
+
+        await VenueTestHelpers.Call(swExchange, "GetPositionsAndUpdate");
+
+        var position = Assert.Single(swExchange.GetPositions());
+        Assert.Equal((200m, 0.0002m), (position.QuantityExchange, position.MarginInitialSettlementCurrency));
     }
 
     [Fact]

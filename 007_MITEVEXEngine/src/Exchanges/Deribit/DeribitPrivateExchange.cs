@@ -146,6 +146,7 @@ namespace MITEVEX.Engine.Exchanges.Deribit
             qp.PerformAuthentication = true;
 
 			var timedResponse = await Requestor.Query<Deribit_QueryResponse<List<Deribit_Position>>>(qp);
+			timedResponse.Result.Result.ForEach(p => p.RestRequestTimeUTC = qp.RequestTimeUTC);
 			return timedResponse.Result.Result;
         }
 

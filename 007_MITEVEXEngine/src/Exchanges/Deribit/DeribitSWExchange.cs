@@ -429,10 +429,12 @@ namespace MITEVEX.Engine.Exchanges.Deribit
 
                 positionKeysInMessage.Add(positionKey);
 
-                // A message older than the position's last SW update disables the reconciliation.
+                // A message older than the position's last SW update leaves that position unchanged
+                // and disables the reconciliation.
                 if (!await ShouldUpdateSWPositionBasedOnSWUpdateTime(dp.RestRequestTimeUTC, position, false))
                 {
                     enforceRecon = false;
+                    continue;
                 }
 
                 position.Tag = dp;
