@@ -1,5 +1,6 @@
 using System.Net.Http;
 using ConcurrentCollections;
+using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Deribit;
@@ -87,6 +88,32 @@ public class DeribitParsingTests
 
         var position = Assert.Single(swExchange.GetPositions());
         Assert.Equal((200m, 0.0002m), (position.QuantityExchange, position.MarginInitialSettlementCurrency));
+    }
+
+    [Fact]
+    public async Task Cancel_all_reports_the_tracked_order_after_one_it_does_not_track()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Deribit);
+        // Detailed private/cancel_all: an OTO order, which the connector does not track, and then a tracked order.
+        var answers = new VenueTestHelpers.Answers(_ => """{"jsonrpc":"2.0","result":[{"currency":"BTC","type":"limit","instrument_name":"BTC-PERPETUAL","result":[{"order_id":"OTO-1234","instrument_name":"BTC-PERPETUAL","order_state":"cancelled"},{"order_id":"ETH-584827850","instrument_name":"BTC-PERPETUAL","order_state":"cancelled"}]}]}""");
+        var requestor = new DeribitHttpRequestor(key, new DeribitSyncContext(ExchangeName.Deribit, logger, null), null, services) { RestAuthenticationPackage = new() { Access_Token = "token" } };
+        VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(answers));
+        var provider = new DeribitMarketDataProvider(requestor, services, null, null);
+        using var bob = new DeribitBob(1, provider, services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSD-Perp(BTC)", SymbolExchange = "BTC-PERPETUAL", BaseCurrency = "BTC", QuoteCurrency = "USD", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.Future });
+        var privateExchange = new DeribitPrivateExchange(bob, requestor, services, null, null);
+        using var privateSocket = new PrivateDeribitBosSocket(key, logger, provider, privateExchange.HandleMessage, services, null);
+        VenueTestHelpers.SetField(privateExchange, "_deribitBosSocket", privateSocket);
+        var swExchange = new DeribitSWExchange(privateExchange, services, null, new ClassificationHelper(), global::Sandwich.Tests.Automations.TestEngine.Services.GetRequiredService<SWFunnel>());
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        VenueTestHelpers.Field<ConcurrentHashSet<Func<List<Deribit_Subscription_User_Changes>, Task>>>(privateExchange, "_userChangesSubscribers").Add(VenueTestHelpers.Handler<Func<List<Deribit_Subscription_User_Changes>, Task>>(swExchange, "OnUserChanges"));
+        await Feed(privateSocket, """{"jsonrpc":"2.0","method":"subscription","params":{"channel":"user.changes.future.BTC.raw","data":{"trades":[],"positions":[],"orders":[{"order_id":"ETH-584827850","instrument_name":"BTC-PERPETUAL","label":"sw123","direction":"sell","order_state":"open","order_type":"limit","time_in_force":"good_til_cancelled","post_only":true,"reduce_only":false,"price":51000.0,"amount":100.0,"filled_amount":0.0,"average_price":0.0,"creation_timestamp":1700000000000,"last_update_timestamp":1700000000500}]}}}""");
+
+        var feedback = await swExchange.CancelAllOrders();
+
+        Assert.Contains(feedback, f => f.ExchangeOrderId == "ETH-584827850" && f.TradeState == TradeState.Successful);
     }
 
     [Fact]

@@ -1178,8 +1178,8 @@ namespace MITEVEX.Engine.Exchanges.Deribit
                         var orderTargetInfo = new SWEnsureOrderAddedInfo()
                         {
                             ExchangeOrderId = tf.ExchangeOrderId,
-                            SymbolExchange = tf.SWOrder.SymbolExchange,
-                            ExchangeInstrumentKind = tf.SWOrder.ExchangeInstrumentKind
+                            SymbolExchange = tf.SWOrder?.SymbolExchange ?? canceled.InstrumentName,
+                            ExchangeInstrumentKind = tf.SWOrder?.ExchangeInstrumentKind ?? ExchangeInstrumentKind.Future
                         };
 
                         tf.OrderStateIsCancelledInSWExchange = await EnsureThisOrderIsCancelled(orderTargetInfo, DeribitPrivateExchange.QueryOrder, UpdateOrders);
