@@ -152,11 +152,11 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleSpreadOrderbookSnapshots(message.SpreadOrderbookSnapshots);
                 }
 
-                topics.Add($"{SWChannel.FullOrderbookSnapshots}|{message.SpreadOrderbookSnapshots.BotGuid}");
+                topics.Add($"{SWChannel.SpreadOrderbookSnapshots}|{message.SpreadOrderbookSnapshots.BotGuid}");
             }
 
 
-            // Spread candles are announced on the Candles channel.
+            // Spread candles are announced on the SpreaderBotCandles channel they are subscribed on.
             if (message.SpreadCandle != null && message.SpreadCandle.BotGuid != Guid.Empty)
             {
                 if (_clientSidePipeLines.TryGetValue(message.SpreadCandle.BotGuid.ToString()!, out var pipeline))
@@ -164,7 +164,7 @@ namespace MITEVEX.Engine.Exchanges.ClientSide
                     await pipeline.HandleSpreaderBotCandles(message.SpreadCandle);
                 }
 
-                topics.Add($"{SWChannel.MarketCandles}|{message.SpreadCandle.BotGuid}");
+                topics.Add($"{SWChannel.SpreaderBotCandles}|{message.SpreadCandle.BotGuid}");
             }
 
             // Notification comes only after every handler has been awaited; an exception in one
