@@ -43,4 +43,23 @@ public class KrakenSpotParsingTests
         var ticker = Assert.Single(tickers);
         Assert.Equal((5525.4m, 1m, 5525.1m), (ticker.Ask.BestPrice, ticker.Ask.WholeLotVolume, ticker.Bid.BestPrice));
     }
+
+    [Fact]
+    public async Task Own_trades_message_keeps_the_fills_after_a_trade_on_an_unknown_pair()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var requestor = new KrakenSpotHttpRequestor(Key(ExchangeName.KrakenSpot), new KrakenSpotSyncContext(ExchangeName.KrakenSpot, logger, null), null, services);
+        var bob = new KrakenSpotBob(1, new KrakenSpotMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new MITEVEX.Engine.Models.Public.SWInstrument { SymbolSW = "BTCUSD", SymbolExchange = "XBT/USD", ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, BaseCurrency = "BTC", QuoteCurrency = "USD" });
+        var swExchange = new KrakenSpotSWExchange(VenueTestHelpers.PrivateExchange<KrakenSpotPrivateExchange>(bob, requestor, services), services, null, new MITEVEX.Engine.Exchanges.ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+
+        var trades = new KrakenSpotOwnTradesMessage(JsonDocument.Parse(
+            """[[{"items":{"TDLH43-DVQXD-2KHVYY":{"ordertxid":"TDLH43-DVQXD-AAAAAA","pair":"FOO/BAR","price":1.5,"time":1560516023,"type":"buy","vol":2}}},{"items":{"TDLH43-DVQXD-3KHVYY":{"ordertxid":"TDLH43-DVQXD-BBBBBB","pair":"XBT/USD","price":5541.2,"time":1560516024,"type":"sell","vol":0.5}}}],"ownTrades"]""").RootElement).Trades;
+        await swExchange.OnOwnTrades(trades);
+
+        var fill = Assert.Single(swExchange.GetFills());
+        Assert.Equal(("TDLH43-DVQXD-3KHVYY", "BTCUSD", -0.5m), (fill.Id, fill.SymbolSW, fill.FilledQuantity));
+    }
 }

@@ -483,7 +483,7 @@ namespace MITEVEX.Engine.Exchanges.KrakenSpot
                 if (!Bob.GetSWInstrumentFromUniqueExchangeSymbolInternal(symbol, out var swInstrument))
                 {
                     await Logger.LogWarningMessageOnce($"Unable to retrieve SWInstrument from UniqueExchangeSymbol {symbol} for a trade on {PrivateExchange.ExchangeName}. Fills on this instrument will not be shown.", trade);
-                    return;
+                    continue;
                 }
 
                 // A fill for an order not yet known creates that order here, so the fill can take
