@@ -83,6 +83,37 @@ public class LighterTests
     }
 
     [Fact]
+    public async Task Account_orders_message_for_a_completely_filled_buy_order_marks_it_filled()
+    {
+        var swExchange = await SWExchange();
+
+        var message = SWSerializer.Deserialize<LighterUserOrders>("""
+            {"channel":"account_all_orders:7","type":"update/account_all_orders","orders":{"0":[{"order_index":281476929781780,"client_order_index":0,"order_id":"281476929781780","market_index":0,"initial_base_amount":"2.0000","price":"3100.00","is_ask":false,"filled_base_amount":"2.0000","filled_quote_amount":"6200.000000","type":"limit","time_in_force":"good-till-time","reduce_only":false,"trigger_price":"0.00","status":"filled","created_at":1735000000,"updated_at":1735000001}]}}
+            """);
+        await VenueTestHelpers.Call(swExchange, "UpdateOrders", message.Orders.Values.SelectMany(x => x).ToList(), false);
+
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal((OrderState.Filled, 2m), (order.OrderState, order.FilledQuantity));
+    }
+
+    /// <summary>A Lighter SWExchange with ETH-USD loaded, built as in the account orders test.</summary>
+    private static async Task<LighterSWExchange> SWExchange()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger);
+        var key = new ApiKey { ExchangeName = ExchangeName.Lighter, Site = ExchangeSite.Live, Id = "1", AccountName = "main" };
+        var syncContext = VenueTestHelpers.Create<SyncContext>("MITEVEX.Engine.Exchanges.Lighter.LighterSyncContext", ExchangeName.Lighter, logger, null);
+        var requestor = VenueTestHelpers.Create<HttpRequestorBase>("MITEVEX.Engine.Exchanges.Lighter.LighterExplorerHttpRequestor", key, syncContext, null, services);
+        var provider = new LighterMarketDataProvider(requestor, services, null, null);
+        var bob = new LighterBob(1, provider, services);
+        VenueTestHelpers.Field<SWConcDictionary<int, string>>(provider, "LighterMarketIdToSymbolExchange")[0] = "ETH";
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "ETH-USD", SymbolExchange = "ETH", ExchangeInstrumentKind = ExchangeInstrumentKind.PerpetualSwap, InstrumentKind = InstrumentKind.Perp, BaseCurrency = "ETH", QuoteCurrency = "USD", DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var swExchange = new LighterSWExchange(VenueTestHelpers.PrivateExchange<LighterPrivateExchange>(bob, requestor, services), services, null, new MITEVEX.Engine.Exchanges.ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        return swExchange;
+    }
+
+    [Fact]
     public async Task Funding_history_whose_oldest_entry_is_after_the_start_is_read_once()
     {
         var logger = new TestLogger();

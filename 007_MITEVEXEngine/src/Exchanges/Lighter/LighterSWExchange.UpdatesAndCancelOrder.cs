@@ -302,11 +302,11 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                     swOrder.UpdateAveragePrice(swOrder.FilledQuantityQuote / swOrder.FilledQuantity);
                 }
 
-                // Ensure the order state is "InsertedPartiallyExecuted" instead of "InsertedFullyExecuted" if it is filled
-                // partially or fully
+                // Ensure the order state is "PartFilled" instead of "Filled" if it is filled
+                // only partially
                 if (swOrder.OrderState == OrderState.Filled)
                 {
-                    if (swOrder.FilledQuantity > 0)
+                    if (order.FilledBaseAmount < order.InitialBaseAmount)
                     {
                         swOrder.OrderState = OrderState.PartFilled;
                     }
