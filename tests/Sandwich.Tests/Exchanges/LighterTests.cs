@@ -96,6 +96,16 @@ public class LighterTests
         Assert.Equal((OrderState.Filled, 2m), (order.OrderState, order.FilledQuantity));
     }
 
+    [Fact]
+    public async Task Cancel_of_an_order_not_held_is_returned_as_failed()
+    {
+        var swExchange = await SWExchange();
+
+        var feedback = Assert.Single(await swExchange.CancelOrders([new SWCancelOrder { OrderId = "281476929781779", ProvideTradingFeedback = false }]));
+
+        Assert.Equal(TradeState.Failed, feedback.TradeState);
+    }
+
     /// <summary>A Lighter SWExchange with ETH-USD loaded, built as in the account orders test.</summary>
     private static async Task<LighterSWExchange> SWExchange()
     {

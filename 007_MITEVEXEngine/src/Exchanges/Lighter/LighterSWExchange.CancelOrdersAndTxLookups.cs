@@ -61,9 +61,9 @@ namespace MITEVEX.Engine.Exchanges.Lighter
                 };
                 orderInfosAndCancelFeedbacks.Add((lighterOrderInfo, cancelFeedback));
             }
-            // All orders until here can be market as Valid as no subsequent operation has been made on them.
-            cancelOrderFeedbacks
-                .ForEach(tf => tf.TradeState = TradeState.Successful);
+            // All orders that passed the lookups can be marked as Valid as no subsequent operation has been made on them.
+            orderInfosAndCancelFeedbacks
+                .ForEach(x => x.Item2.TradeState = TradeState.Successful);
             List<(SWCancelOrderFeedback cancelOrderFeedback, string txHash)> sentCancelFeedbacksAndTxHashs = new List<(SWCancelOrderFeedback, string)>();
             try
             {
