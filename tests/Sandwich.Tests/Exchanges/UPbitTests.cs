@@ -50,6 +50,7 @@ public class UPbitTests
         Assert.Equal(0.03656812m, bbo.BidSize);
         Assert.Equal(137002000m, bbo.Offer);
         Assert.Equal(0.10623869m, bbo.OfferSize);
+        Assert.Equal(CurrencyType.BaseCurrency, bbo.SizeCurrencyType);
     }
 
     [Fact]

@@ -435,7 +435,7 @@ namespace MITEVEX.Engine.Exchanges.UPbit
                 bbo.SymbolExchange = swInstrument.SymbolExchange;
                 bbo.ExchangeInstrumentKind = swInstrument.ExchangeInstrumentKind;
                 bbo.SymbolSW = swInstrument.SymbolSW;
-                bbo.SizeCurrencyType = CurrencyType.QuoteCurrency;
+                bbo.SizeCurrencyType = swInstrument.DefaultQuantityCurrencyType;
 
                 _bbos.TryAdd(bbo.SymbolSW, bbo);
             }
