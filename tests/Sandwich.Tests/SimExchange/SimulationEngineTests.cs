@@ -128,6 +128,30 @@ public class SimulationEngineTests
     }
 
     [Fact]
+    public async Task A_simulation_started_again_after_a_stop_takes_subscribers_and_orders()
+    {
+        _engine.SetTradingHalted(true);
+        _engine.Start();
+        await Task.Delay(200);
+        _engine.Stop();
+        // The order loop ends after its current wait.
+        await Task.Delay(1000);
+
+        _engine.Start();
+        try
+        {
+            var messages = Subscribe(1);
+            await Place(2, false, 100m, 1m);
+            await Place(1, true, 100m, 1m);
+            Assert.Single(Fills(messages));
+        }
+        finally
+        {
+            _engine.Stop();
+        }
+    }
+
+    [Fact]
     public async Task Trades_build_the_live_candle_and_the_history()
     {
         await Place(2, false, 100m, 1m);

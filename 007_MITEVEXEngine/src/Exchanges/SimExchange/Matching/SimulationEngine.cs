@@ -171,9 +171,11 @@ public class SimulationEngine : ISimulationEngine
     /// </summary>
     public void Stop()
     {
-        // Stop only sets the state. The order loop sees it after its current delay, and the timer
-        // keeps running until Dispose.
+        // The order loop sees the state after its current delay. The timer is released here and
+        // Start makes a new one.
         State = SimulationEngineState.Stopped;
+        _midPriceTimer?.Dispose();
+        _midPriceTimer = null;
     }
 
     public void SetTradingHalted(bool halted)
@@ -336,8 +338,7 @@ public class SimulationEngine : ISimulationEngine
         // held.
         foreach (var candle in updatedCandles)
         {
-            // The null-conditional guards against the engine being released after the simulation
-            // stops or on Dispose.
+            // The null-conditional guards against the engine being released on Dispose.
             _matchingEngine?.PublicListener?.OnCandle(candle);
         }
     }
@@ -843,14 +844,11 @@ public class SimulationEngine : ISimulationEngine
                 }
             }
         }
-
-        // The matching engine is released once the loop ends.
-        _matchingEngine = null;
     }
 
     /// <summary>
     /// The timer is one-shot and rescheduled in finally, so ticks never overlap and a failing tick
-    /// still schedules the next one. Dispose nulls the timer, which ends the rescheduling.
+    /// still schedules the next one. Stop and Dispose null the timer, which ends the rescheduling.
     /// </summary>
     private async void _Timer_Tick(object state)
     {
