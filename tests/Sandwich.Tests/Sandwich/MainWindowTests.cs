@@ -1,6 +1,7 @@
 using MITEVEX.Engine.Billing;
 using MITEVEX.WebService.Models;
 using Sandwich.Forms;
+using Sandwich.Forms.TaskManager;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.PortfolioManager.Forms.Algos;
 using Sandwich.PortfolioManager.Forms.HelperForms;
@@ -119,6 +120,24 @@ public class MainWindowTests
             var initialised = WinFormsServiceProvider.SubWay.GetBobDTOs().Where(x => x.Initialised).Select(x => $"{x.ExchangeName} | {x.ExchangeSite}");
             Assert.Equal(initialised, rates.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
             Assert.All(rates.DropDownItems.Cast<ToolStripItem>(), i => Assert.IsType<Tuple<ExchangeName, ExchangeSite>>(i.Tag));
+        });
+    }
+
+    [Fact]
+    public async Task A_task_manager_closed_from_the_system_menu_stops_following_mute_changes()
+    {
+        var main = await MainWindow();
+        await UiThread.Run(() =>
+        {
+            Item(main, "miLog").PerformClick();
+            var taskManager = OpenForm(f => f is frmTaskManager && f.Visible);
+            Assert.NotNull(taskManager);
+            taskManager.Close();
+
+            Assert.True(taskManager.IsDisposed);
+            var muteSubscribers = VenueTestHelpers.Field<IEnumerable<Delegate>>(WinFormsServiceProvider.HelicopterMom, "_muteUntilCallbacks");
+            Assert.DoesNotContain(muteSubscribers, x => x.Target == taskManager);
+            return Task.CompletedTask;
         });
     }
 

@@ -235,9 +235,10 @@ public partial class frmTaskManager : Form
 
 	protected override void Dispose(bool disposing)
 	{
-		// ThemeChanged is static, so without this the closed form would stay referenced and keep
-		// receiving theme changes.
+		// ThemeChanged is static and Helicopter Mom lives for the whole run, so without these the
+		// closed form would stay referenced and keep receiving theme and mute changes.
 		ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
+		WinFormsServiceProvider.HelicopterMom.SubscribeToMuteUntilUpdated(SWSubscribeType.UnSubscribe, OnMuteStatusChanged);
 		if (disposing && (components != null))
 		{
 			components.Dispose();
