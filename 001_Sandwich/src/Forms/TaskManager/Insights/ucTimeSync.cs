@@ -37,7 +37,7 @@ namespace Sandwich.Forms.TaskManager.Insights
 
             ThemeColors.ThemeChanged += ThemeColors_ThemeChanged;
 
-            // Weak subscriptions, so the nanny's handler list does not keep this control alive.
+            // Removed again in Dispose, so the nanny's handler list does not keep this control alive.
             _timeSyncNanny.SubscribeToDataUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, TimeSyncDisplayUpdated);
             _timeSyncNanny.SubscribeToStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.Subscribe, SyncButtonUpdated);
 
@@ -448,8 +448,8 @@ namespace Sandwich.Forms.TaskManager.Insights
         protected override void Dispose(bool disposing)
         {
             ThemeColors.ThemeChanged -= ThemeColors_ThemeChanged;
-            // Dispose resubscribes both handlers with a strong reference. Any change here also
-            // decides whether the nanny keeps this control reachable after disposal.
+            // Both handlers are removed, so the nanny neither keeps this control reachable nor
+            // calls into it after disposal.
             _timeSyncNanny.SubscribeToDataUpdated(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, TimeSyncDisplayUpdated);
             _timeSyncNanny.SubscribeToStatusChanged(MITEVEX.Models.EngineModels.SWSubscribeType.UnSubscribe, SyncButtonUpdated);
             if (disposing && (components != null))
