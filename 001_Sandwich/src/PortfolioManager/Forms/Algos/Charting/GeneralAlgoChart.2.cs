@@ -1103,7 +1103,7 @@ Highcharts.charts[0].series.forEach(series => {
     }
 
     /// <summary>
-    /// Unsubscribes from the current algo's events and stops the full-history trade feed. Errors
+    /// Unsubscribes from the current algo's events and stops its trade feed. Errors
     /// are logged, so disposal and re-initialization continue.
     /// </summary>
     private void Cleanup()
@@ -1121,7 +1121,7 @@ Highcharts.charts[0].series.forEach(series => {
             }
 
             if (_bob != null && _algo != null)
-                _bob.SubscribeToSWTrades(SWSubscribeType.Ongoing, _algo.SymbolSW, OnTrades);
+                _bob.SubscribeToSWTrades(SWSubscribeType.UnSubscribe, _algo.SymbolSW, OnTrades);
         }
         catch (Exception ex)
         {
