@@ -1,10 +1,13 @@
+using System.Net.Http;
 using MITEVEX.Engine.Components.Orderbooks;
+using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Bitget;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
+using Sandwich.Tests.Utilities;
 using Xunit;
 using static Sandwich.Tests.Exchanges.VenueSocketHarness;
 
@@ -96,5 +99,33 @@ public class BitgetParsingTests
         var sent = await (Task<Bitget_Place_Order>)VenueTestHelpers.Invoke(swExchange, "CreateOrder", order, ai, null);
 
         Assert.Equal(("sell", "close"), (sent.Side, sent.TradeSide));
+    }
+
+    [Fact]
+    public async Task A_live_trigger_order_queried_by_id_comes_back_live()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        // Bitget v2 orders-plan-pending (trimmed): the pending trigger orders come in a list, as for the list getters.
+        var answers = new VenueTestHelpers.Answers(_ => """
+            {"code":"00000","msg":"success","requestTime":1695806875837,"data":{"entrustedList":[{"planType":"normal_plan","symbol":"BTCUSDT","size":"0.01","orderId":"1118016418394013698",
+            "clientOid":"1118016418394013699","price":"25000","executePrice":"25000","triggerPrice":"25500","planStatus":"live","side":"buy","posSide":"net","marginCoin":"USDT",
+            "marginMode":"crossed","enterPointSource":"API","tradeSide":"open","posMode":"one_way_mode","orderType":"limit","orderSource":"plan","cTime":"1695806875837","uTime":"1695806875837"}],"endId":"1118016418394013698"}}
+            """);
+        var requestor = Requestor(logger, services, answers);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var privateExchange = new BitgetPrivateExchange(bob, requestor, services, null, null);
+
+        var order = await privateExchange.QueryUSDTFuturesLimitTriggerOrder("BTCUSDT", "1118016418394013698");
+
+        Assert.Equal(("1118016418394013698", "normal_plan", "live", null, true), (order.OrderId, order.PlanType, order.PlanStatus, order.Status, order.IsTrigger));
+    }
+
+    private static BitgetHttpRequestor Requestor(TestLogger logger, MITEVEX.Engine.ServicePackages.ExchangeServicePackage services, VenueTestHelpers.Answers answers)
+    {
+        var key = new ApiKey { ExchangeName = ExchangeName.Bitget, Site = ExchangeSite.Live, Id = "key", Secret = "secret", ThirdEntry = "passphrase" };
+        var requestor = new BitgetHttpRequestor(key, new BitgetSyncContext(ExchangeName.Bitget, logger, null), null, false, services);
+        VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(answers));
+        return requestor;
     }
 }

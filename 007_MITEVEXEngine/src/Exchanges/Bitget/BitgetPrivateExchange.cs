@@ -1557,12 +1557,12 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        // A response without PlanType is taken to mean the order is no longer pending. A cancelled
-        // placeholder carrying the requested id and plan type is returned instead of the empty
-        // data.
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        // The reply wraps the matching pending orders in a list, as the list getters read it. No
+        // entry (or one without PlanType) means the order is no longer pending, so a cancelled
+        // placeholder carrying the requested id and plan type is returned instead.
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture, OrderId = orderId, PlanType = "normal_plan" };
         }
@@ -1583,9 +1583,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture, OrderId = orderId, PlanType = "profit_loss" };
         }
@@ -1606,9 +1606,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDTMarginedFuture, OrderId = orderId, PlanType = "track_plan" };
         }
@@ -1629,9 +1629,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDCFuture, OrderId = orderId, PlanType = "normal_plan" };
         }
@@ -1652,9 +1652,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDCFuture, OrderId = orderId, PlanType = "profit_loss" };
         }
@@ -1675,9 +1675,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.USDCFuture, OrderId = orderId, PlanType = "track_plan" };
         }
@@ -1698,9 +1698,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture, OrderId = orderId, PlanType = "normal_plan" };
         }
@@ -1721,9 +1721,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture, OrderId = orderId, PlanType = "profit_loss" };
         }
@@ -1744,9 +1744,9 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = qp.EndPoint, Shared = false, Weight = 1 });
         qp.RateLimitTopicsAndWeight.Add(new RateLimitTopicAndWeight() { Topic = "bitget-shared-topic", Shared = true, Weight = 1 });
 
-        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_Futures_Order>>(qp);
-        var order = t.Result.Data;
-        if (order.PlanType == null)
+        var t = await Requestor.Query<Bitget_Query_Response_Base<Bitget_USDTFutures_Order_Repsonse>>(qp);
+        var order = t.Result.Data.Orders?.FirstOrDefault();
+        if (order?.PlanType == null)
         {
             return new Bitget_Futures_Order() { Status = "cancelled", InstrumentType = ExchangeInstrumentKind.CoinMarginedFuture, OrderId = orderId, PlanType = "track_plan" };
         }
