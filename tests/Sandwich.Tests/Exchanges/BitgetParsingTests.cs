@@ -3,9 +3,11 @@ using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Bitget;
+using MITEVEX.Engine.Models.Private;
 using MITEVEX.Engine.Models.Public;
 using MITEVEX.Engine.Utilities;
 using MITEVEX.Models.EngineModels;
+using MITEVEX.Models.EngineModels.TradingFeedback;
 using MITEVEX.WebService.Models;
 using Sandwich.Tests.Utilities;
 using Xunit;
@@ -121,11 +123,49 @@ public class BitgetParsingTests
         Assert.Equal(("1118016418394013698", "normal_plan", "live", null, true), (order.OrderId, order.PlanType, order.PlanStatus, order.Status, order.IsTrigger));
     }
 
+    [Fact]
+    public async Task A_futures_order_placed_in_a_batch_is_confirmed_through_the_futures_order_query()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        // A measured round trip, so that the confirmation asks the exchange after its short wait.
+        VenueTestHelpers.SetField(services.OnlineMonitor, "<LatestAverageRoundTripTimes>k__BackingField", new SWConcDictionary<ExchangeName, decimal> { [ExchangeName.Bitget] = 10m });
+        // Bitget v2 futures order detail (trimmed); any other query finds no order.
+        var answers = new VenueTestHelpers.Answers(r => r.RequestUri.AbsolutePath == "/api/v2/mix/order/detail" ? """
+            {"code":"00000","msg":"success","requestTime":1695806875837,"data":{"symbol":"BTCUSDT","size":"0.01","orderId":"1118016418394013698","clientOid":"c1","baseVolume":"0",
+            "fee":"0","price":"26000","status":"live","side":"buy","force":"gtc","posSide":"net","marginCoin":"USDT","orderType":"limit","leverage":"20","marginMode":"crossed",
+            "reduceOnly":"NO","enterPointSource":"API","tradeSide":"open","posMode":"one_way_mode","orderSource":"normal","cTime":"1695806875837","uTime":"1695806875837"}}
+            """ : """{"code":"00000","msg":"success","requestTime":1695806875837,"data":[]}""");
+        var requestor = Requestor(logger, services, answers);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = SWExchange(bob, requestor, services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSDT.P", SymbolExchange = "BTCUSDT", BaseCurrency = "BTC", QuoteCurrency = "USDT", SettlementCurrency = "USDT", InstrumentKind = InstrumentKind.Perp, ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        VenueTestHelpers.Field<SWConcDictionary<string, AccountInstrument>>(swExchange, "<_accountInstruments>k__BackingField")["BTCUSDT.P"] =
+            new AccountInstrument("k1") { SymbolSW = "BTCUSDT.P", SymbolExchange = "BTCUSDT", ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, MarginMode = MarginMode.Cross, PositionMode = PositionMode.Oneway };
+        var order = new SWPlaceLimitOrder { SymbolSW = "BTCUSDT.P", ClientOrderId = "c1", Quantity = 0.01m, Price = 26000m, OrderSide = OrderSide.Buy, ProvideTradingFeedback = false };
+        var feedbacks = new Dictionary<string, SWPlaceOrderFeedback> { ["c1"] = new(order, ExchangeName.Bitget, ExchangeSite.Live) { TradeState = TradeState.Sending } };
+        // The batch placement's answer: the order is accepted, and is not yet known locally.
+        var placed = Task.FromResult(new Bitget_Batch_Order_Amendment_Feedback { Successes = [new() { OrderId = "1118016418394013698", ClientOid = "c1" }], Failures = [] });
+
+        // The cashier, which these tests' services leave out, is told of the placement after it is confirmed.
+        await Record.ExceptionAsync(() => (Task)VenueTestHelpers.Invoke(swExchange, "LoopThroughBatchOrderPlacementTasksAndProvideFeedback", feedbacks, new List<Task<Bitget_Batch_Order_Amendment_Feedback>> { placed }, ""));
+
+        var confirmed = Assert.Single(swExchange.GetOrders());
+        Assert.Equal(("1118016418394013698", ExchangeInstrumentKind.USDTMarginedFuture, OrderState.Open), (confirmed.Id, confirmed.ExchangeInstrumentKind, confirmed.OrderState));
+    }
+
     private static BitgetHttpRequestor Requestor(TestLogger logger, MITEVEX.Engine.ServicePackages.ExchangeServicePackage services, VenueTestHelpers.Answers answers)
     {
         var key = new ApiKey { ExchangeName = ExchangeName.Bitget, Site = ExchangeSite.Live, Id = "key", Secret = "secret", ThirdEntry = "passphrase" };
         var requestor = new BitgetHttpRequestor(key, new BitgetSyncContext(ExchangeName.Bitget, logger, null), null, false, services);
         VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(answers));
         return requestor;
+    }
+
+    private static BitgetSWExchange SWExchange(BitgetBob bob, BitgetHttpRequestor requestor, MITEVEX.Engine.ServicePackages.ExchangeServicePackage services)
+    {
+        var swExchange = new BitgetSWExchange(new BitgetPrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        return swExchange;
     }
 }

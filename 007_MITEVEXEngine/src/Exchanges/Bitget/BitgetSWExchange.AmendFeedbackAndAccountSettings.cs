@@ -179,13 +179,20 @@ public partial class BitgetSWExchange : SWExchangeBase
                             ExchangeInstrumentKind = ai.ExchangeInstrumentKind
                         };
 
-                        // The spot query and UpdateSpotOrders are used here whatever the
-                        // instrument kind.
-                        swFeedback.OrderAddedToSWExchange =
-                            await EnsureThisOrderIsAddedToSWOrders<Bitget_Order_Base>(
+                        // As for a single placement, spot orders are confirmed through the spot
+                        // query and update, and every other kind through its futures query.
+                        swFeedback.OrderAddedToSWExchange = ai.ExchangeInstrumentKind switch
+                        {
+                            MITEVEX.WebService.Models.ExchangeInstrumentKind.Spot
+                                => await EnsureThisOrderIsAddedToSWOrders<Bitget_Order_Base>(
+                                    ensureOrderAddedInfo,
+                                    _bitgetPrivateExchange.QuerySpotOrder,
+                                    UpdateSpotOrders),
+                            _ => await EnsureThisOrderIsAddedToSWOrders<Bitget_Futures_Order>(
                                 ensureOrderAddedInfo,
-                                _bitgetPrivateExchange.QuerySpotOrder,
-                                UpdateSpotOrders);
+                                GetQueryOrderMethod(ai.ExchangeInstrumentKind, null),
+                                UpdateFuturesOrders)
+                        };
                     }
                     else
                     {
