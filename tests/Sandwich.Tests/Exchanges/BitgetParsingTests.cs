@@ -124,6 +124,27 @@ public class BitgetParsingTests
     }
 
     [Fact]
+    public async Task A_batch_cancel_of_futures_trigger_orders_carries_each_order_product_type()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var answers = new VenueTestHelpers.Answers(_ => """{"code":"00000","msg":"success","requestTime":1695806875837,"data":{"successList":[],"failureList":[]}}""");
+        var requestor = Requestor(logger, services, answers);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = SWExchange(bob, requestor, services);
+        // Two resting trigger orders, one on USDT futures and one on coin futures.
+        var orders = VenueTestHelpers.Field<SWConcDictionary<string, SWOrder>>(swExchange, "_orders");
+        orders["111"] = new SWOrder("USDT") { Id = "111", SymbolSW = "BTCUSDT.P", SymbolExchange = "BTCUSDT", ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, OrderType = OrderType.Trigger, OrderState = OrderState.Open };
+        orders["222"] = new SWOrder("USDT") { Id = "222", SymbolSW = "BTCUSDPERP", SymbolExchange = "BTCUSD", ExchangeInstrumentKind = ExchangeInstrumentKind.CoinMarginedFuture, OrderType = OrderType.Trigger, OrderState = OrderState.Open };
+
+        await swExchange.CancelOrders([new SWCancelOrder { OrderId = "111", ProvideTradingFeedback = false }, new SWCancelOrder { OrderId = "222", ProvideTradingFeedback = false }]);
+
+        Assert.Equal(2, answers.Bodies.Count);
+        Assert.Contains(answers.Bodies, b => b.Contains("\"productType\":\"USDT-FUTURES\"") && b.Contains("111") && !b.Contains("222"));
+        Assert.Contains(answers.Bodies, b => b.Contains("\"productType\":\"COIN-FUTURES\"") && b.Contains("222") && !b.Contains("111"));
+    }
+
+    [Fact]
     public async Task A_futures_order_placed_in_a_batch_is_confirmed_through_the_futures_order_query()
     {
         var logger = Logger();

@@ -70,10 +70,9 @@ public partial class BitgetSWExchange : SWExchangeBase
             // orders found in _orders.
             foreach (KeyValuePair<ExchangeInstrumentKind, List<SWOrderDTO>> instrumentKindGroup in groupByInstrumentKind)
             {
-                // separate out trigger orders and group by planType
-                Dictionary<string, List<SWOrderDTO>> groupedByPlanType = swTradeFeedback.Values
-                    .Where(o => o.SWOrder != null && o.SWOrder.OrderType is not (OrderType.Limit or OrderType.Market or OrderType.Limit))
-                    .Select(o => o.SWOrder)
+                // separate out this kind's trigger orders and group by planType
+                Dictionary<string, List<SWOrderDTO>> groupedByPlanType = instrumentKindGroup.Value
+                    .Where(o => o.OrderType is not (OrderType.Limit or OrderType.Market or OrderType.Limit))
                     .ToList()
                     .GroupBy(x => GetPlanType(x.OrderType))
                     .ToDictionary(o => o.Key, o => o.ToList());
@@ -212,7 +211,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                 var batchedSWOrders = new Bitget_Batch_Orders<Bitget_Cancel_Order>
                 {
                     Symbol = batch.First().SymbolExchange,
-                    ProductType = "USDC-FUTURES",
+                    ProductType = productType,
                     PlanType = triggerGroup.Key,
                     OrderIdList = batch.Select(order => new Bitget_Cancel_Order()
                     {
