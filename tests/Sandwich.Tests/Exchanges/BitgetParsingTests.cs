@@ -104,6 +104,24 @@ public class BitgetParsingTests
     }
 
     [Fact]
+    public async Task A_hedge_mode_order_without_a_side_is_not_built()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var key = Key(ExchangeName.Bitget);
+        var requestor = new BitgetHttpRequestor(key, new BitgetSyncContext(ExchangeName.Bitget, logger, null), null, false, services);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = new BitgetSWExchange(new BitgetPrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        var ai = new AccountInstrument("k1") { SymbolExchange = "BTCUSDT", ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, MarginMode = MarginMode.Cross, PositionMode = PositionMode.Hedge };
+        var order = new SWPlaceLimitOrder { SymbolSW = "BTCUSDT.P", Quantity = 0.01m, Price = 26000m, ProvideTradingFeedback = false };
+
+        // Hedge mode needs a side to tell opening from closing; the order fails, and a batch leaves it out (a null request).
+        var sent = await (Task<Bitget_Place_Order>)VenueTestHelpers.Invoke(swExchange, "CreateOrder", order, ai, new SWPlaceOrderFeedback(order, ExchangeName.Bitget, ExchangeSite.Live));
+
+        Assert.Null(sent);
+    }
+
+    [Fact]
     public async Task A_live_trigger_order_queried_by_id_comes_back_live()
     {
         var logger = Logger();

@@ -422,12 +422,12 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                             BitgetPlaceOrder.Side = "sell";
                             break;
                         default:
-                            // An unknown side reports an error through the feedback and returns an
-                            // empty order with no symbol, side or size set.
+                            // An unknown side reports an error through the feedback and returns no
+                            // order, so the callers send nothing for it.
                             tf.TradeState = TradeState.Failed;
                             tf.ErrorMessage = "Unknown orderside for an instrument in Hedge Mode. This likely means you have switched position mode since creating the algo/automation placing this order";
                             await ProvideTradingFeedback(tf);
-                            return new Bitget_Place_Order();
+                            return null;
 
                     };
                 }
