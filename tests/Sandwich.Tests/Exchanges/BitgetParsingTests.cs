@@ -142,6 +142,21 @@ public class BitgetParsingTests
     }
 
     [Fact]
+    public void The_route_from_funding_to_usdt_futures_offers_the_usdt_held_in_funding()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var requestor = Requestor(logger, services, new VenueTestHelpers.Answers(_ => "{}"));
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = SWExchange(bob, requestor, services);
+
+        // USDT and BTC are held in the funding wallet, and nothing is held in the futures wallets.
+        var routes = (List<SupportedAccountTransfer>)VenueTestHelpers.Invoke(swExchange, "CreateSupportedAccountTransfers", "Main Account", "Sub", new List<string> { "USDT", "BTC" }, new List<string>(), new List<string>(), new List<string>(), new List<string>());
+
+        Assert.Equal(["USDT"], routes.Single(r => r.FromExchangeInstrumentKind == ExchangeInstrumentKind.Funding && r.ToExchangeInstrumentKind == ExchangeInstrumentKind.USDTMarginedFuture).TransferableCoins);
+    }
+
+    [Fact]
     public async Task A_batch_cancel_of_futures_trigger_orders_carries_each_order_product_type()
     {
         var logger = Logger();

@@ -299,7 +299,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                 ToAccountName = toAccountName,
                 FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
                 ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDTMarginedFuture,
-                TransferableCoins = usdtFutures,
+                TransferableCoins = funding.Where(x => x == "USDT").ToList(),
                 HasApiKeyPermissions = true
             },
             new SupportedAccountTransfer
@@ -308,7 +308,7 @@ public partial class BitgetSWExchange : SWExchangeBase
                 ToAccountName = toAccountName,
                 FromExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.Funding,
                 ToExchangeInstrumentKind = MITEVEX.WebService.Models.ExchangeInstrumentKind.USDCFuture,
-                TransferableCoins = usdcFutures,
+                TransferableCoins = funding.Where(x => x == "USDC").ToList(),
                 HasApiKeyPermissions = true
             },
             new SupportedAccountTransfer
