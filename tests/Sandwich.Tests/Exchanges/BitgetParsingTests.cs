@@ -1,4 +1,5 @@
 using System.Net.Http;
+using MITEVEX.Core.Utilities;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
@@ -119,6 +120,26 @@ public class BitgetParsingTests
         var sent = await (Task<Bitget_Place_Order>)VenueTestHelpers.Invoke(swExchange, "CreateOrder", order, ai, new SWPlaceOrderFeedback(order, ExchangeName.Bitget, ExchangeSite.Live));
 
         Assert.Null(sent);
+    }
+
+    [Fact]
+    public async Task A_spot_symbol_without_a_minimum_trade_amount_has_one_quantity_step_as_its_minimum()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var provider = new BitgetMarketDataProvider(new BitgetHttpRequestor(Key(ExchangeName.Bitget), new BitgetSyncContext(ExchangeName.Bitget, logger, null), null, false, services), services, null, null);
+        using var bob = new BitgetBob(1, provider, services);
+        VenueTestHelpers.SetField(bob, "_swInstrumentsUpdatedBuffer", services.BufferManager.CreateAllItemsBuffer<SWInstrumentsNotification>(_ => Task.CompletedTask, "instruments"));
+        // Bitget v2 spot symbols entry (trimmed) whose minimum trade amount is zero.
+        provider.SpotInstruments["BTCUSDT"] = SWSerializer.Deserialize<Bitget_Spot_Symbol>("""
+            {"symbol":"BTCUSDT","baseCoin":"BTC","quoteCoin":"USDT","minTradeAmount":"0","maxTradeAmount":"10000000000","takerFeeRate":"0.002","makerFeeRate":"0.002",
+            "pricePrecision":"2","quantityPrecision":"4","quotePrecision":"6","status":"online","minTradeUSDT":"5","buyLimitPriceRatio":"0.05","sellLimitPriceRatio":"0.05","areaSymbol":"no","offTime":""}
+            """);
+
+        await VenueTestHelpers.Call(bob, "UpdateSWInstruments");
+
+        var instrument = Assert.Single(bob.GetSWInstruments());
+        Assert.Equal((0.0001m, 0.0001m), (instrument.QuantityStepSize, instrument.MinQuantity));
     }
 
     [Fact]

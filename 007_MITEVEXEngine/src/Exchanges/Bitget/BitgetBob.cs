@@ -244,9 +244,11 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                     si.SWInstrumentTradeable = i.Status?.ToLower() == "online";
                     si.DefaultQuantityCurrencyType = CurrencyType.BaseCurrency;
 
+                    // The step is only set further down, so one step is taken from the precision
+                    // here: a zero minimum with precision 4 gives 0.0001.
                     if (i.MinTradeAmount == 0.0m)
                     {
-                        si.MinQuantity = si.QuantityStepSize;
+                        si.MinQuantity = i.QuantityPrecision is null ? null : (decimal)Math.Pow(10, -(double)i.QuantityPrecision);
                     }
                     else
                     {
