@@ -258,4 +258,42 @@ public class TicketTests
             Assert.Same(row1, cli.SelectedInstrument);
         });
     }
+
+    [Fact]
+    public async Task Cli_sell_places_a_sell_order()
+    {
+        var subWay = TestEngine.Services.GetRequiredService<SubWay>();
+        var keys = TestEngine.Services.GetRequiredService<KeyFileManager>();
+        var bob = (SimExchangeBob)await subWay.GetBob(ExchangeName.SimExchange, ExchangeSite.Live);
+        Assert.True(await TestEngine.WaitUntil(() => bob.GetSWInstruments().Any(i => i.SymbolExchange == "BTCUSDT"), 60));
+        string path = Path.Combine(Path.GetTempPath(), $"keys_{Guid.NewGuid():N}.swk");
+        await keys.New(path);
+        await keys.AddKey(new ApiKeyFullDTO { ExchangeName = ExchangeName.SimExchange, Site = ExchangeSite.Live, AccountName = "Cli", Id = "cli-id", Secret = "cli-secret" });
+        var keyDTO = keys.GetKeys().Single().GetApiKeyDTO();
+        try
+        {
+            // As RiskManagerTests loads the account; the command finds it in the SubWay.
+            var (_, swExchange, _) = await (Task<(bool, SWExchangeBase, SWApiKeyValidationResultInfo)>)VenueTestHelpers.Invoke(subWay, "GetSWExchangeInternal", keyDTO);
+            await (Task)VenueTestHelpers.Invoke(swExchange, "UpdateLoadingStatus", SWExchangeLoadingStatus.Done);
+            swExchange.TryGetAccountInstrument(bob.GetSWInstruments().First(i => i.SymbolExchange == "BTCUSDT" && i.SWInstrumentTradeable).SymbolSW, out var instrument);
+            UserSettings.Instance.CliRequireConfirmation = false;
+            await UiThread.Run(async () =>
+            {
+                using var cli = new swCLIWindow { SelectedAccount = new CliAccount(keyDTO), SelectedInstrument = instrument.As<CliInstrument>() };
+                // A sell far above the market rests; a buy there would fill at once.
+                await new SellCommand(cli).RunCommand(["sell", "0.002", "100000000"]);
+            });
+
+            var order = swExchange.GetOrders().Single(o => o.Price == 100_000_000m);
+            await swExchange.CancelOrder(new SWCancelOrder { ApiKeyUniqueId = keyDTO.UniqueId, OrderId = order.Id });
+            Assert.Equal((BuySell.Sell, -0.002m), (order.BuySell, order.QuantityExchange));
+        }
+        finally
+        {
+            UserSettings.Instance.CliRequireConfirmation = true;
+            await subWay.UnloadKey(keyDTO);
+            keys.CloseFile();
+            File.Delete(path);
+        }
+    }
 }

@@ -51,7 +51,7 @@ namespace Sandwich.PortfolioManager.Forms
 
             SWPlaceOrder order = price == null ? new SWPlaceMarketOrder() : new SWPlaceLimitOrder { Price = price.Value };
             order.SymbolSW = instrument.SymbolSW;
-            order.Quantity = quantity;
+            order.Quantity = CMDName == CommandName.buy ? quantity : -quantity;
             order.OrderSide = CMDName == CommandName.buy ? OrderSide.Buy : OrderSide.Sell;
             order.AddOrderCreationSource(OrderCreationSource.Cli);
 
