@@ -28,6 +28,25 @@ public class KrakenSpotParsingTests
     }
 
     [Fact]
+    public async Task Open_orders_update_carrying_only_a_status_cancels_the_order()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var requestor = new KrakenSpotHttpRequestor(Key(ExchangeName.KrakenSpot), new KrakenSpotSyncContext(ExchangeName.KrakenSpot, logger, null), null, services);
+        var bob = new KrakenSpotBob(1, new KrakenSpotMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new MITEVEX.Engine.Models.Public.SWInstrument { SymbolSW = "ETHUSD", SymbolExchange = "ETH/USD", ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, BaseCurrency = "ETH", QuoteCurrency = "USD" });
+        var swExchange = new KrakenSpotSWExchange(VenueTestHelpers.PrivateExchange<KrakenSpotPrivateExchange>(bob, requestor, services), services, null, new MITEVEX.Engine.Exchanges.ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        Task Receive(string json) => swExchange.OnOrderUpdates(new KrakenSpotOpenOrdersMessage(JsonDocument.Parse(json).RootElement).Orders);
+
+        // Kraken's documented feed: the new order in full, then an update with its status alone, without "userref".
+        await Receive("""[[{"OH6WIE-OYECX-FIIN3H":{"avg_price":"0.00000","cost":"0.00000","descr":{"close":"","leverage":"5:1","order":"buy 0.00200000 ETH/USD @ limit 100.00000 with 5:1 leverage","ordertype":"limit","pair":"ETH/USD","price":"100.00000","price2":"0.00000","type":"buy"},"expiretm":"1570445592","fee":"0.00000","limitprice":"0.00000","misc":"","oflags":"fciq","opentm":"1570445562.883878","refid":null,"starttm":null,"status":"pending","stopprice":"0.00000","userref":0,"vol":"0.00200000","vol_exec":"0.00000000"}}],"openOrders"]""");
+        await Receive("""[[{"OH6WIE-OYECX-FIIN3H":{"status":"canceled"}}],"openOrders"]""");
+
+        Assert.Equal(MITEVEX.Models.EngineModels.OrderState.Cancelled, Assert.Single(swExchange.GetOrders()).OrderState);
+    }
+
+    [Fact]
     public async Task Ticker_feed_message_reaches_its_subscriber_once()
     {
         var logger = Logger();

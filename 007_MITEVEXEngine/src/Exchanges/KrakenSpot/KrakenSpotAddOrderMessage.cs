@@ -13,14 +13,14 @@ public class KrakenSpotOrder
     public KrakenSpotOrder(string orderId, JsonElement orderObject)
     {
         // Properties are assigned in the order written. A failure stops the rest, so order decides
-        // what survives. With no "userref" (GetProperty throws), only OrderId and RefId are set.
+        // what survives. Updates may carry only some fields, e.g. a status alone without "userref".
         try
         {
             OrderId = orderId;
             // ToString accepts any JSON kind without throwing, whereas GetString throws on
             // numbers.
             RefId = orderObject.TryGetProperty("refid", out var refIdProperty) ? refIdProperty.ToString() : null;
-            UserRef = orderObject.GetProperty("userref").GetInt64();
+            UserRef = orderObject.TryGetProperty("userref", out var userRefProperty) && userRefProperty.ValueKind == JsonValueKind.Number ? userRefProperty.GetInt64() : 0;
             Status = orderObject.TryGetProperty("status", out var statusProperty) ? statusProperty.GetString() : null;
 
             OpenTimestamp = GetDecimal(orderObject, "opentm");
@@ -98,7 +98,7 @@ public class KrakenSpotOrder
     public string RefId { get; set; }
 
     /// <summary>
-    /// Not nullable, so it stays 0 when parsing stopped before "userref".
+    /// Not nullable, so it is 0 when "userref" is absent or null.
     /// </summary>
     public long UserRef { get; set; }
 
