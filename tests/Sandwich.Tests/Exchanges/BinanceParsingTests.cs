@@ -75,6 +75,29 @@ public class BinanceParsingTests
     }
 
     [Fact]
+    public async Task A_cross_margin_execution_report_for_a_new_order_is_a_spot_order()
+    {
+        var logger = Logger();
+        var services = Services(logger, "BTC");
+        var requestor = new BinanceSpotHttpRequestor(Key(ExchangeName.Binance), new BinanceSyncContext(ExchangeName.Binance, logger, null), null, services, false);
+        using var bob = new BinanceBob(1, new BinanceMarketDataProvider(requestor, services, null, null), services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "ETHBTC", SymbolExchange = "ETHBTC", BaseCurrency = "ETH", QuoteCurrency = "BTC", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, DefaultQuantityCurrencyType = CurrencyType.BaseCurrency });
+        var swExchange = new BinanceSWExchange(new BinancePrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+
+        // The documented executionReport, as the cross-margin user-data stream sends it.
+        await VenueTestHelpers.Call(swExchange, "OnCrossMarginOrderUpdate", MITEVEX.Core.Utilities.SWSerializer.Deserialize<List<Binance_Spot_Order_Update>>("""
+            [{"e":"executionReport","E":1499405658658,"s":"ETHBTC","c":"mUvoqJxFIILMdfAW5iGSOW","S":"BUY","o":"LIMIT","f":"GTC",
+            "q":"1.00000000","p":"0.10264410","P":"0.00000000","F":"0.00000000","g":-1,"C":"","x":"NEW","X":"NEW","r":"NONE","i":4293153,
+            "l":"0.00000000","z":"0.00000000","L":"0.00000000","n":"0","N":null,"T":1499405658657,"t":-1,"v":3,"I":8641984,"w":true,"m":false,
+            "M":false,"O":1499405658657,"Z":"0.00000000","Y":"0.00000000","Q":"0.00000000","W":1499405658657,"V":"NONE"}]
+            """)!);
+
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal((InstrumentKind.Spot, ExchangeInstrumentKind.CrossMargin), (order.InstrumentKind, order.ExchangeInstrumentKind));
+    }
+
+    [Fact]
     public void A_usdt_margined_price_ticker_keeps_its_time_and_counts_an_unsuffixed_symbol_as_perpetual()
     {
         // Binance's documented /fapi/v1/ticker/price reply, and a quarterly contract beside it.

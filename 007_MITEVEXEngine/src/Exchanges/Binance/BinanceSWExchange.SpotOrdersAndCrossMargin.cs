@@ -421,7 +421,7 @@ namespace MITEVEX.Engine.Exchanges.Binance
                     o.ClientOrderId = bo.ClientOrderId?.ToString();
                     o.SymbolExchange = bo.Symbol;
                     o.PositionSide = PositionSide.Net;
-                    o.InstrumentKind = InstrumentKind.Future;
+                    o.InstrumentKind = InstrumentKind.Spot;
                     o.ExchangeInstrumentKind = ExchangeInstrumentKind.CrossMargin;
                     o.TriggerReferencePrice = TriggerReferencePrice.LastPrice;
                     o.ExchangeOrPOCOCreationTimeUTC = TimeUtils.DateTimeFromMilliseconds(bo.OrderCreationTime);
