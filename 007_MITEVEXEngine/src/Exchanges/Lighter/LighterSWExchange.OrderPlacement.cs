@@ -300,6 +300,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             {
                 txResponse =
                     await _lighterPrivateExchange.PlaceOrder(placeOrderInfo);
+                feedback.TradeState = TradeState.Successful;
             }
             catch (Exception ex)
             {
@@ -321,8 +322,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             // Required as a small delay for results to show
             await Task.Delay(_waitForAccountTxWaitTimeMs);
 
-            string orderId;
-            LighterOrderPlacementFeedback orderResponse;
+            string orderId = null;
+            LighterOrderPlacementFeedback orderResponse = null;
 
             try
             {
@@ -332,8 +333,8 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             }
             catch (Exception e)
             {
+              // As in the batch path, the order then falls through to the no-order-id warning.
               await Logger.Error(e, nameof(PlaceOrder_Internal));
-              return feedback;
             }
             // An exchange error wins over an order id, as in the batch path.
             if (orderResponse?.Error != null)
