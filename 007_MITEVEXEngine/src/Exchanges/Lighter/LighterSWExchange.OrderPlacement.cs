@@ -347,7 +347,7 @@ namespace MITEVEX.Engine.Exchanges.Lighter
             {
                 feedback.ExchangeOrderId = orderId;
 
-                feedback.TradeState = TradeState.Sending;
+                feedback.TradeState = TradeState.Successful;
 
                 var ensureOrder = new SWEnsureOrderAddedInfo
                 {
