@@ -276,5 +276,31 @@ public class AutomationTests
         Assert.Same(socket.Received.Task, await Task.WhenAny(socket.Received.Task, Task.Delay(5000)));
         Assert.Equal("abcdef", socket.Received.Task.Result);
     }
+
+    private class AutomationSocket(MITEVEX.Engine.ServicePackages.BaseServicesPackage services, AutomationManager manager)
+        : MITEVEX.Engine.NewDelhi.EngineSideModels.EngineSideAutomationSocket(new FragmentedClient(), services, null, manager)
+    {
+        public Task Receive(string message) => OnSocketMessage(message);
+    }
+
+    [Fact]
+    public async Task An_automation_socket_drops_its_automation_list_subscription_when_disposed()
+    {
+        var manager = TestEngine.Services.GetRequiredService<AutomationManager>();
+        var logger = new TestLogger();
+        var socket = new AutomationSocket(new(logger, null, new MITEVEX.Utilities.Buffers.BufferManager(logger)), manager);
+        var subscriber = typeof(MITEVEX.Engine.NewDelhi.EngineSideModels.EngineSideAutomationSocket)
+            .GetField("_automationManagerSubscriptionManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(socket);
+        await socket.Receive(SWSerializer.Serialize(new MITEVEX.Engine.NewDelhi.SWAutomationSocketMessage
+        {
+            MessageId = 1,
+            SubscriptionRequest = new MITEVEX.Engine.NewDelhi.SubscriptionRequest { Subscribe = true, Channel = "AutomationAddUpdateRemove" }
+        }));
+        Assert.Single(manager.GetSWSubscriptions(subscriber));
+
+        socket.Dispose();
+
+        Assert.True(await TestEngine.WaitUntil(() => manager.GetSWSubscriptions(subscriber).Count == 0, 5));
+    }
 }
 

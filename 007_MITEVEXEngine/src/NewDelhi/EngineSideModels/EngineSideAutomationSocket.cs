@@ -128,5 +128,19 @@ namespace MITEVEX.Engine.NewDelhi.EngineSideModels
                 }
             }
         }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+
+            _automationManagerSubscriptionManager.Dispose();
+
+            foreach (var subscriptionManager in _subscriptionManagers.Values)
+            {
+                subscriptionManager?.Dispose();
+            }
+
+            _subscriptionManagers.Clear();
+        }
     }
 }
