@@ -134,6 +134,16 @@ public class AlgoScreenTests
     }
 
     [Fact]
+    public async Task The_sim_button_of_the_algo_manager_lists_its_sim_algos()
+    {
+        TestEngine.InitializeProgramServices();
+        OpenAlgoDisplayList();
+        DOM_Algos.Instance.Sim_Init(3);
+
+        Assert.True(await TestEngine.WaitUntil(() => DOM_Algos.Instance.GetDisplayList().Count(x => x.Algo?.GetType().Name == "Sim_SessionAlgo") == 3));
+    }
+
+    [Fact]
     public async Task The_algo_charts_housekeeping_timer_can_still_be_started_after_the_chart_is_initialized()
     {
         TestEngine.InitializeProgramServices();

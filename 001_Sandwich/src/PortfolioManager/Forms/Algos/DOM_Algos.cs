@@ -326,6 +326,7 @@ namespace Sandwich.PortfolioManager.Forms.Algos
                 simSessionAlgo.Set_AlgoName(algoNames[random.Next(algoNames.Count)]);
                 simSessionAlgo.Set_Side(sides[random.Next(sides.Count)]);
                 _sim_SessionAlgos.Add(simSessionAlgo);
+                _displayAlgos.Add(simSessionAlgo.GetAlgoGuid(), new DisplayAlgo(simSessionAlgo));
             }
             Sim_Update();
         }
