@@ -144,6 +144,37 @@ public class AlgoScreenTests
     }
 
     [Fact]
+    public async Task The_algo_metrics_give_the_chart_row_back_to_a_twap_selected_after_a_limit_chase()
+    {
+        TestEngine.InitializeProgramServices();
+        var (twap, _) = await CreateTwap();
+        var (instantiated, chase, prms) = await WinFormsServiceProvider.ExecutionAlgoHelper.InstantiateSessionAlgo(ExecutionAlgoName.LimitChase, _account.UniqueId);
+        Assert.True(instantiated);
+        prms.ApiKeyDTO = _account;
+        prms.AccountInstrument = _instrument;
+        prms.SymbolSW = _instrument.SymbolSW;
+        prms.OrderSide = OrderSide.Buy;
+        var limitChase = (LimitChaseParams)prms;
+        limitChase.TotalOrderQuantity = 10m;
+        limitChase.MinOrderSize = 1m;
+        limitChase.MaxOrderSize = 2m;
+        limitChase.ChaseDistance = 0.01m;
+        limitChase.TimeIntervalSeconds = 5;
+        var creation = await chase.Create(prms, OrderCreationSource.AlgoManager);
+        Assert.True(creation.Success, creation.ErrorMessage);
+
+        await UiThread.Run(async () =>
+        {
+            using var metrics = new ucAlgoMetrics();
+            await metrics.SelectAlgo(chase);
+            await metrics.SelectAlgo(twap);
+
+            var rows = ((TableLayoutPanel)metrics.Controls.Find("tpnlMetrics", true).Single()).RowStyles;
+            Assert.Equal(40F, rows[3].Height);
+        });
+    }
+
+    [Fact]
     public async Task The_algo_charts_housekeeping_timer_can_still_be_started_after_the_chart_is_initialized()
     {
         TestEngine.InitializeProgramServices();

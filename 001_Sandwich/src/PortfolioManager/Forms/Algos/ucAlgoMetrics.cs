@@ -171,9 +171,11 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             this.twapAlgoChart1.Visible = algoInfo.AlgoName == ExecutionAlgoName.SmartTWAP;
 
             // Row 3 holds pnlGeneralChart, which contains the TWAP chart. It is collapsed for
-            // cost-limit algos.
+            // cost-limit algos and given back its designer height of 40% for every other algo.
             if(algoInfo.AlgoName == ExecutionAlgoName.LimitChase)
                 this.tpnlMetrics.RowStyles[3].Height = 0;
+            else
+                this.tpnlMetrics.RowStyles[3].Height = 40;
 
             this.SetUpPricesTablePanel(this.tpnlPrices, pricePairs);
             this.SetUpTablePanel(this.tpnlPerformance, performancePairs);
