@@ -163,6 +163,10 @@ namespace Sandwich.Forms
                 appLayout.Name = alreadyExisting.Name;
                 appLayout.ID = alreadyExisting.ID;
                 _availableLayoutTemplates.Remove(alreadyExisting);
+                // Saving over the working layout makes the new object the working layout, so
+                // later SaveFormLayout calls land in the stored one.
+                if (alreadyExisting == _workingApplicationLayout)
+                    _workingApplicationLayout = appLayout;
             }
             else
             {

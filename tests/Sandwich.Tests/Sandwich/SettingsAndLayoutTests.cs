@@ -78,4 +78,16 @@ public class SettingsAndLayoutTests
         var template = UserSettings.Instance.AvailableApplicationLayoutTemplates.Single(x => x.Name == "Orders");
         Assert.Equal(new[] { "frmSWOrders" }, template.FormLayouts.Select(x => x.FormName));
     }
+
+    [Fact]
+    public void Layout_OfAFormSavedAfterTheWorkingLayout_IsReadBackOnTheNextStart()
+    {
+        var manager = ApplicationLayoutManager.Instance;
+        // At exit the main window saves the whole working layout, then other forms still closing save theirs.
+        manager.SaveWorkingLayout(new ApplicationLayout { PanelDockConfig = "<DockPanel />" });
+        manager.SaveFormLayout(new FormLayout { FormName = "frmApiKeyManager" });
+
+        Restart();
+        Assert.Equal(new[] { "frmApiKeyManager" }, ApplicationLayoutManager.Instance.WorkingApplicationLayout.FormLayouts.Select(x => x.FormName));
+    }
 }
