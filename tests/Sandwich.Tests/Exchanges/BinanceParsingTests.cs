@@ -98,6 +98,19 @@ public class BinanceParsingTests
     }
 
     [Fact]
+    public void Hedge_mode_usdt_margined_orders_name_the_side_they_open_or_close()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var requestor = new BinanceSpotHttpRequestor(Key(ExchangeName.Binance), new BinanceSyncContext(ExchangeName.Binance, logger, null), null, services, false);
+        using var bob = new BinanceBob(1, new BinanceMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = new BinanceSWExchange(new BinancePrivateExchange(bob, requestor, services, null, null), services, null, new ClassificationHelper(), null);
+        string PositionSide(OrderSide side, decimal quantity) => ((Binance_Futures_PlaceOrder)VenueTestHelpers.Invoke(swExchange, "CreateOrder_USDTMarginedFutures", new SWPlaceMarketOrder { OrderSide = side, Quantity = quantity }, new SWInstrument { SymbolExchange = "BTCUSDT" })).PositionSide;
+
+        Assert.Equal(("LONG", "SHORT", "LONG", "SHORT"), (PositionSide(OrderSide.OpenLong, 1), PositionSide(OrderSide.OpenShort, -1), PositionSide(OrderSide.CloseLong, -1), PositionSide(OrderSide.CloseShort, 1)));
+    }
+
+    [Fact]
     public void A_usdt_margined_price_ticker_keeps_its_time_and_counts_an_unsuffixed_symbol_as_perpetual()
     {
         // Binance's documented /fapi/v1/ticker/price reply, and a quarterly contract beside it.

@@ -527,11 +527,11 @@ namespace MITEVEX.Engine.Exchanges.Binance
                 // sent (see below).
                 wo.PositionSide = "BOTH";
             }
-            else if (order.OrderSide == OrderSide.OpenLong || order.OrderSide == OrderSide.OpenShort)
+            else if (order.OrderSide == OrderSide.OpenLong || order.OrderSide == OrderSide.CloseLong)
             {
                 wo.PositionSide = "LONG";
             }
-            else if (order.OrderSide == OrderSide.CloseShort || order.OrderSide == OrderSide.CloseLong)
+            else if (order.OrderSide == OrderSide.CloseShort || order.OrderSide == OrderSide.OpenShort)
             {
                 wo.PositionSide = "SHORT";
             }
