@@ -111,6 +111,14 @@ public class BinanceParsingTests
     }
 
     [Fact]
+    public void A_usdt_margined_position_shows_its_unrealised_profit_over_its_initial_margin_as_exchange_roi()
+    {
+        var position = new MITEVEX.Engine.Models.Private.SWPosition { ExchangeName = ExchangeName.Binance, UnrealisedPnLSettlementCurrency = 5m, MarginInitialSettlementCurrency = 50m, Tag = new Binance_USDT_Margined_PositionRisk() };
+
+        Assert.Equal(0.1m, position.ROIExchange);
+    }
+
+    [Fact]
     public void A_usdt_margined_price_ticker_keeps_its_time_and_counts_an_unsuffixed_symbol_as_perpetual()
     {
         // Binance's documented /fapi/v1/ticker/price reply, and a quarterly contract beside it.

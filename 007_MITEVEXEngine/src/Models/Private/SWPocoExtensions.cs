@@ -102,16 +102,12 @@ namespace MITEVEX.Engine.Models.Private
 
 					case ExchangeName.Binance:
 
-						var bintagUnrealisedPnlPcnt = swp.Tag! as BitmexPositionUpdate;
-						if (bintagUnrealisedPnlPcnt != null)
-						{
-							return bintagUnrealisedPnlPcnt.UnrealisedRoePcnt;
-						}
-                        else
-                        {
-							GlobalServices.Logger.LogWarningMessageOnce($"Received a Bitmex position update of type {swp.Tag!.GetType()}. ExchangeROI will not be populated.");
-						    return null;
-						}
+						// Binance sends no ROI with its positions; its ROI is the unrealised PnL over the
+						// position's initial margin.
+						return
+							(swp.MarginInitialSettlementCurrency == 0)
+								? null
+								: swp.UnrealisedPnLSettlementCurrency / swp.MarginInitialSettlementCurrency;
 
 					default:
 						GlobalServices.Logger.LogDebugMessageOnce($"Exchange {swp.ExchangeName} has no ExchangeROI logic set. Will use ROMSW logic");
