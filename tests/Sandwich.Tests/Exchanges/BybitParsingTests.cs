@@ -46,6 +46,20 @@ public class BybitParsingTests
     }
 
     [Fact]
+    public async Task A_linear_perpetual_from_the_instrument_refresh_belongs_to_its_bob()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        using var bob = new BybitBob(7, new BybitMarketDataProvider(new BybitHttpRequestor(Key(ExchangeName.Bybit), null, null, false, services), services, null, null), services);
+        // An item of Bybit's documented instruments-info reply for the linear category.
+        var symbolInfo = MITEVEX.Core.Utilities.SWSerializer.Deserialize<Bybit_Derivative_SymbolInfo>("""{"symbol":"BTCUSDT","contractType":"LinearPerpetual","status":"Trading","baseCoin":"BTC","quoteCoin":"USDT","settleCoin":"USDT","launchTime":"1585526400000","deliveryTime":"0","fundingInterval":480,"priceFilter":{"minPrice":"0.10","maxPrice":"199999.80","tickSize":"0.10"},"lotSizeFilter":{"maxOrderQty":"100.000","minOrderQty":"0.001","qtyStep":"0.001","maxMktOrderQty":"100.000","minNotionalValue":"5"}}""")!;
+        var swInstrument = new SWInstrument();
+
+        Assert.True(await (Task<bool>)VenueTestHelpers.Invoke(bob, "PopulateBybitDerivativeSWInstrument", swInstrument, symbolInfo));
+        Assert.Equal(7, swInstrument.BobId);
+    }
+
+    [Fact]
     public async Task A_spot_order_push_becomes_a_part_filled_sell_order()
     {
         var logger = Logger();

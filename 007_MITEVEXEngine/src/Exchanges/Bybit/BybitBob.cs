@@ -1582,6 +1582,7 @@ public class BybitBob : Bob
     /// </summary>
     private async Task<bool> PopulateBybitDerivativeSWInstrument(SWInstrument swi, Bybit_Derivative_SymbolInfo ei)
     {
+        swi.BobId = Id;
         swi.ExchangeName = ExchangeName.Bybit;
         swi.ExchangeSite = BybitMarketDataProvider.ExchangeSite;
         swi.SymbolExchange = ei.Symbol;
