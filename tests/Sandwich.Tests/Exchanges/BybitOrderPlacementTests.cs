@@ -2,9 +2,12 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
 using MITEVEX.Engine.Exchanges.Bybit;
+using MITEVEX.Engine.Utilities;
+using MITEVEX.Models.EngineModels;
 using MITEVEX.WebService.Models;
 using Sandwich.Tests.Utilities;
 using Xunit;
@@ -73,5 +76,23 @@ public class BybitOrderPlacementTests
         Assert.Contains("\"qty\":\"0.01\"", answer.Body);
         Assert.Contains("\"price\":\"55000\"", answer.Body);
         Assert.Contains("\"category\":\"spot\"", answer.Body);
+    }
+
+    [Fact]
+    public async Task Cancel_all_reports_an_order_it_does_not_track_as_failed()
+    {
+        var logger = new TestLogger();
+        var services = VenueTestHelpers.Services(logger);
+        var key = new ApiKey { ExchangeName = ExchangeName.Bybit, Site = ExchangeSite.Live, Id = "key", Secret = "secret" };
+        var requestor = new BybitHttpRequestor(key, new EmptySyncContext(ExchangeName.Bybit, logger), null, true, services);
+        // Bybit's documented order/cancel-all reply, for an order placed outside this program.
+        VenueTestHelpers.SetField(requestor, "_httpClient", new HttpClient(new VenueTestHelpers.Answers(_ => """{"retCode":0,"retMsg":"OK","result":{"list":[{"orderId":"1616024329462743808","orderLinkId":"1616024329462743809"}],"success":"1"},"retExtInfo":{},"time":1707381118116}""")));
+        using var bob = new BybitBob(1, new BybitMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = new BybitSWExchange(VenueTestHelpers.PrivateExchange<BybitPrivateExchange>(bob, requestor, services), services, null, new ClassificationHelper(), global::Sandwich.Tests.Automations.TestEngine.Services.GetRequiredService<SWFunnel>());
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+
+        var feedback = Assert.Single(await swExchange.CancelAllOrders());
+
+        Assert.Equal(("1616024329462743808", TradeState.Failed), (feedback.ExchangeOrderId, feedback.TradeState));
     }
 }

@@ -200,13 +200,15 @@ namespace MITEVEX.Engine.Exchanges.Bybit
 
                 var tf = BuildSWCancelOrderFeedback(cancelOrder);
 
-                // Orders cancelled on Bybit but not tracked locally still get feedback, without an
-                // SWOrder or a confirmation step.
+                // Orders cancelled on Bybit but not tracked locally still get feedback, marked
+                // Failed, without an SWOrder or a confirmation step.
                 if (!_orders.TryGetValue(cancelOrder.OrderId, out SWOrder? swOrder))
                 {
                     tf.TradeState = TradeState.Failed;
                     tf.ErrorMessage = $"Order not available in Sandwich on Exchange {Key.ExchangeName}.";
                     await ProvideTradingFeedback(tf);
+                    swTradeFeedback.TryAdd(cancelOrder.OrderId, tf);
+                    continue;
                 }
                 else
                 {
