@@ -123,6 +123,20 @@ public class BitgetParsingTests
     }
 
     [Fact]
+    public async Task A_usdc_futures_ticker_is_labelled_a_usdc_future()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        // Bitget v2 mix market ticker (trimmed).
+        var requestor = Requestor(logger, services, new VenueTestHelpers.Answers(_ => """{"code":"00000","msg":"success","requestTime":1695806875837,"data":[{"symbol":"BTCPERP","lastPr":"26000"}]}"""));
+        var provider = new BitgetMarketDataProvider(requestor, services, null, null);
+
+        var ticker = await provider.GetDerivativeTicker("BTCPERP", "USDC-FUTURES");
+
+        Assert.Equal(ExchangeInstrumentKind.USDCFuture, ticker!.InstrumentType);
+    }
+
+    [Fact]
     public async Task A_spot_symbol_without_a_minimum_trade_amount_has_one_quantity_step_as_its_minimum()
     {
         var logger = Logger();

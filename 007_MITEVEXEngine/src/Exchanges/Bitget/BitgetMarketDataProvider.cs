@@ -902,7 +902,7 @@ namespace MITEVEX.Engine.Exchanges.Bitget
                 case "USDT-FUTURES":
                     return ExchangeInstrumentKind.USDTMarginedFuture;
                 case "USDC-FUTURES":
-                    return ExchangeInstrumentKind.CoinMarginedFuture;
+                    return ExchangeInstrumentKind.USDCFuture;
                 case "COIN-FUTURES":
                     return ExchangeInstrumentKind.CoinMarginedFuture;
                 case "SPOT":
