@@ -177,6 +177,33 @@ public class BitgetParsingTests
     }
 
     [Fact]
+    public async Task The_order_history_of_each_futures_kind_starts_from_its_newest_order()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var queries = new List<string>();
+        // Spot history has a full page of 100 orders and then an empty page; every futures kind has none.
+        var spotPage = string.Join(",", Enumerable.Range(1, 100).Select(i => $$"""{"orderId":"{{1000 - i}}","symbol":"BTCUSDT","feeDetail":""}"""));
+        var answers = new VenueTestHelpers.Answers(r =>
+        {
+            queries.Add(r.RequestUri.PathAndQuery);
+            if (r.RequestUri.AbsolutePath == "/api/v2/mix/order/orders-history")
+                return """{"code":"00000","msg":"success","requestTime":1695806875837,"data":{"entrustedList":[],"endId":""}}""";
+            return r.RequestUri.Query.Contains("idLessThan") ? """{"code":"00000","msg":"success","requestTime":1695806875837,"data":[]}"""
+                : "{\"code\":\"00000\",\"msg\":\"success\",\"requestTime\":1695806875837,\"data\":[" + spotPage + "]}";
+        });
+        var requestor = Requestor(logger, services, answers);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var privateExchange = new BitgetPrivateExchange(bob, requestor, services, null, null);
+
+        var trades = await privateExchange.GetHistoricalTrades(new HistoricalTradesParams { StartDate = new DateTime(2023, 9, 1, 0, 0, 0, DateTimeKind.Utc), EndDate = new DateTime(2023, 10, 1, 0, 0, 0, DateTimeKind.Utc), Feedback = (_, _) => { }, CancellationTokenSource = new CancellationTokenSource() });
+
+        Assert.Equal(100, trades["Spot"].Count);
+        Assert.Equal(3, queries.Count(q => q.StartsWith("/api/v2/mix/order/orders-history")));
+        Assert.DoesNotContain(queries, q => q.StartsWith("/api/v2/mix/order/orders-history") && q.Contains("idLessThan"));
+    }
+
+    [Fact]
     public void The_route_from_funding_to_usdt_futures_offers_the_usdt_held_in_funding()
     {
         var logger = Logger();

@@ -1891,14 +1891,17 @@ public class BitgetPrivateExchange : PrivateExchangeBase
         spotOrders.ForEach(x => spotTrades.Add(x));
         tradesByType.Add("Spot", spotTrades);
 
+        orderHistoryParams.IdLessThan = null;
         var usdtFuturesOrders = await GetHistoryFuturesOrders(orderHistoryParams, historicalTradesParams, "USDT-FUTURES", 500);
         usdtFuturesOrders.ForEach(x => usdtFuturesTrades.Add(x));
         tradesByType.Add("USDT-Futures", usdtFuturesTrades);
 
+        orderHistoryParams.IdLessThan = null;
         var usdcFuturesOrders = await GetHistoryFuturesOrders(orderHistoryParams, historicalTradesParams, "USDC-FUTURES", 500);
         usdcFuturesOrders.ForEach(x => usdcFuturesTrades.Add(x));
         tradesByType.Add("USDC-Futures", usdcFuturesTrades);
 
+        orderHistoryParams.IdLessThan = null;
         var coinFuturesOrders = await GetHistoryFuturesOrders(orderHistoryParams, historicalTradesParams, "COIN-FUTURES", 500);
         coinFuturesOrders.ForEach(x => coinFuturesTrades.Add(x));
         tradesByType.Add("Coin-Futures", coinFuturesTrades);
