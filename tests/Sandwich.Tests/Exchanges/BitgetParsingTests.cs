@@ -1,5 +1,7 @@
 using System.Net.Http;
+using Microsoft.Extensions.DependencyInjection;
 using MITEVEX.Core.Utilities;
+using MITEVEX.Engine.Algos.Execution;
 using MITEVEX.Engine.Components.Orderbooks;
 using MITEVEX.Engine.Credentials;
 using MITEVEX.Engine.Exchanges;
@@ -134,6 +136,30 @@ public class BitgetParsingTests
         var ticker = await provider.GetDerivativeTicker("BTCPERP", "USDC-FUTURES");
 
         Assert.Equal(ExchangeInstrumentKind.USDCFuture, ticker!.InstrumentType);
+    }
+
+    [Fact]
+    public async Task A_batch_order_that_cannot_be_built_keeps_its_failure_reason()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var answers = new VenueTestHelpers.Answers(_ => """{"code":"00000","msg":"success","requestTime":1695806875837,"data":{"successList":[],"failureList":[]}}""");
+        var requestor = Requestor(logger, services, answers);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = SWExchange(bob, requestor, services);
+        // The client order id is built with the algo manager, which these tests' services leave out.
+        VenueTestHelpers.SetField(services, "<ExecutionAlgoManager>k__BackingField", Automations.TestEngine.Services.GetRequiredService<ExecutionAlgoManager>());
+        VenueTestHelpers.Field<SWConcDictionary<string, AccountInstrument>>(swExchange, "<_accountInstruments>k__BackingField")["BTCUSDT.P"] =
+            new AccountInstrument("k1") { SymbolSW = "BTCUSDT.P", SymbolExchange = "BTCUSDT", ExchangeInstrumentKind = ExchangeInstrumentKind.USDTMarginedFuture, MarginMode = MarginMode.Cross, PositionMode = PositionMode.Hedge };
+        // Hedge mode with no side: CreateOrder fails the order and returns no request.
+        var order = new SWPlaceLimitOrder { SymbolSW = "BTCUSDT.P", Quantity = 0.01m, Price = 26000m, ProvideTradingFeedback = false };
+
+        var feedbacks = await (Task<List<SWPlaceOrderFeedback>>)VenueTestHelpers.Invoke(swExchange, "PlaceBatchOrder_Internal", new List<SWPlaceOrder> { order });
+
+        var feedback = Assert.Single(feedbacks);
+        Assert.Equal(TradeState.Failed, feedback.TradeState);
+        Assert.StartsWith("Unknown orderside", feedback.ErrorMessage);
+        Assert.Empty(answers.Bodies);
     }
 
     [Fact]

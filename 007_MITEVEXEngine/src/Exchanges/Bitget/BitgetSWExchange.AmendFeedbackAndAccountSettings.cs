@@ -223,7 +223,8 @@ public partial class BitgetSWExchange : SWExchangeBase
         }
 
         // Any order still Submitted got no answer from any batch, so it is failed with the
-        // caller's errorMessage. This relies on every dictionary entry being Submitted on entry.
+        // caller's errorMessage. This relies on every entry sent in a batch being Submitted on
+        // entry; an entry whose request could not be built is already Failed.
         var timedOutOrWaitingForFirstResponse = swTradeFeedback.Values.Where(v => v.TradeState == TradeState.Sending).ToList();
         foreach (var tf in timedOutOrWaitingForFirstResponse)
         {

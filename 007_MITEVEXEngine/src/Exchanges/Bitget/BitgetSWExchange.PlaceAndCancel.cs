@@ -194,9 +194,8 @@ public partial class BitgetSWExchange : SWExchangeBase
             if (exchangeOrderRequest != null)
             {
                 bitgetOrders.Add(exchangeOrderRequest);
+                tf.TradeState = TradeState.Sending;
             }
-
-            tf.TradeState = TradeState.Sending;
         }
 
         // ensures that orders are grouped by product type and symbol
