@@ -266,6 +266,27 @@ public class BitgetParsingTests
     }
 
     [Fact]
+    public async Task A_batch_cancel_sends_a_spot_one_cancels_other_order_with_the_regular_spot_orders()
+    {
+        var logger = Logger();
+        var services = Services(logger);
+        var answers = new VenueTestHelpers.Answers(_ => """{"code":"00000","msg":"success","requestTime":1695806875837,"data":{"successList":[],"failureList":[]}}""");
+        var requestor = Requestor(logger, services, answers);
+        using var bob = new BitgetBob(1, new BitgetMarketDataProvider(requestor, services, null, null), services);
+        var swExchange = SWExchange(bob, requestor, services);
+        // A resting spot limit order and a spot one-cancels-other order, which a single cancel sends as a regular order.
+        var orders = VenueTestHelpers.Field<SWConcDictionary<string, SWOrder>>(swExchange, "_orders");
+        orders["111"] = new SWOrder("USDT") { Id = "111", SymbolSW = "BTCUSDT", SymbolExchange = "BTCUSDT", ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, OrderType = OrderType.Limit, OrderState = OrderState.Open };
+        orders["222"] = new SWOrder("USDT") { Id = "222", SymbolSW = "BTCUSDT", SymbolExchange = "BTCUSDT", ExchangeInstrumentKind = ExchangeInstrumentKind.Spot, OrderType = OrderType.OneCancelsOther, OrderState = OrderState.Open };
+
+        await swExchange.CancelOrders([new SWCancelOrder { OrderId = "111", ProvideTradingFeedback = false }, new SWCancelOrder { OrderId = "222", ProvideTradingFeedback = false }]);
+
+        var body = Assert.Single(answers.Bodies);
+        Assert.Contains("111", body);
+        Assert.Contains("222", body);
+    }
+
+    [Fact]
     public async Task A_futures_order_placed_in_a_batch_is_confirmed_through_the_futures_order_query()
     {
         var logger = Logger();

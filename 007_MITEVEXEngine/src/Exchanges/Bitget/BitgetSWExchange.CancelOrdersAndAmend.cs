@@ -72,14 +72,14 @@ public partial class BitgetSWExchange : SWExchangeBase
             {
                 // separate out this kind's trigger orders and group by planType
                 Dictionary<string, List<SWOrderDTO>> groupedByPlanType = instrumentKindGroup.Value
-                    .Where(o => o.OrderType is not (OrderType.Limit or OrderType.Market or OrderType.Limit))
+                    .Where(o => o.OrderType is not (OrderType.Limit or OrderType.Market or OrderType.OneCancelsOther))
                     .ToList()
                     .GroupBy(x => GetPlanType(x.OrderType))
                     .ToDictionary(o => o.Key, o => o.ToList());
 
                 // separate out regular orders and group by symbol
                 var groupedByRegularOrderType = instrumentKindGroup.Value
-                    .Where(o => o.OrderType is OrderType.Limit or OrderType.Market or OrderType.Limit)
+                    .Where(o => o.OrderType is OrderType.Limit or OrderType.Market or OrderType.OneCancelsOther)
                     .Select(o => o)
                     .GroupBy(x => x.SymbolExchange).ToDictionary(g => g.Key, g => g.ToList());
 
