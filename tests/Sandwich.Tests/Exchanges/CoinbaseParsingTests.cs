@@ -58,4 +58,27 @@ public class CoinbaseParsingTests
 
         Assert.Equal([0.0004m, 0.0006m], swExchange.GetFills().Select(f => f.FilledQuantity).OrderBy(q => q));
     }
+
+    [Fact]
+    public async Task Rest_open_order_without_fill_figures_is_read_as_an_open_limit_order()
+    {
+        var logger = Logger();
+        var services = Services(logger, "USD");
+        var key = Key(ExchangeName.Coinbase);
+        var requestor = new CoinbaseHttpRequestor(key, new CoinbaseSyncContext(ExchangeName.Coinbase, logger, null), null, false, services);
+        var provider = new CoinbaseMarketDataProvider(requestor, services, null, null);
+        using var bob = VenueTestHelpers.Create<Bob>("MITEVEX.Engine.Exchanges.Coinbase.CoinbaseBob", 1, provider, services);
+        await VenueTestHelpers.AddInstruments(bob, new SWInstrument { SymbolSW = "BTCUSD", SymbolExchange = "BTC-USD", BaseCurrency = "BTC", QuoteCurrency = "USD", InstrumentKind = InstrumentKind.Spot, ExchangeInstrumentKind = ExchangeInstrumentKind.Spot });
+        var privateExchange = new CoinbasePrivateExchange(bob, requestor, services, null, null);
+        var swExchange = VenueTestHelpers.Create<SWExchangeBase>("MITEVEX.Engine.Exchanges.Coinbase.CoinbaseSWExchange", privateExchange, services, null, new ClassificationHelper(), null);
+        VenueTestHelpers.SetField(swExchange, "<Bob>k__BackingField", bob);
+        // An unfilled open order read back over REST carries no filled size, filled value or average price.
+        var restOrder = new CoinbaseRestOrder { OrderId = "XXX", ProductId = "BTC-USD", Side = "BUY", Status = "OPEN", TimeInForce = "GOOD_UNTIL_CANCELLED", CreatedTime = DateTime.UtcNow, RestRequestTimeUTC = DateTime.UtcNow };
+        restOrder.OrderConfiguration.LimitLimitGtc = new CoinbaseSocketEventOrderConfiguration { BaseSize = 0.001m, LimitPrice = 21000m };
+
+        await VenueTestHelpers.Call(swExchange, "UpdateOrdersFromRest", new List<CoinbaseRestOrder> { restOrder }, false);
+
+        var order = Assert.Single(swExchange.GetOrders());
+        Assert.Equal((OrderState.Open, OrderType.Limit, 0.001m, 21000m), (order.OrderState, order.OrderType, order.QuantityExchange, order.Price));
+    }
 }

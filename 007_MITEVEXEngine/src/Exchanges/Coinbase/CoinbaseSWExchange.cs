@@ -692,10 +692,10 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
 
                 // This runs before the state and fill updates. It sets type, time in force, price
                 // and total quantity from whichever configuration the order carries.
-                await UpdateOrderByConfigurationType(swOrder, cbOrder.OrderConfiguration, cbOrder.AverageFilledPrice.Value * cbOrder.FilledSize.Value, isSell);
+                await UpdateOrderByConfigurationType(swOrder, cbOrder.OrderConfiguration, cbOrder.AverageFilledPrice * cbOrder.FilledSize, isSell);
                 swOrder.OrderState = await GetRestAdvancedOrderState(cbOrder);
-                swOrder.UpdateFilledQuantity(isSell, cbOrder.FilledSize.Value);
-                await swOrder.UpdateFilledQuantityQuoteAndAveragePrice(Bob, isSell, cbOrder.FilledValue.Value, cbOrder.AverageFilledPrice.Value, CurrencyConverter);
+                swOrder.UpdateFilledQuantity(isSell, cbOrder.FilledSize);
+                await swOrder.UpdateFilledQuantityQuoteAndAveragePrice(Bob, isSell, cbOrder.FilledValue, cbOrder.AverageFilledPrice, CurrencyConverter);
 
                 if (string.IsNullOrEmpty(swOrder.ExchangeFeeCurrency))
                     swOrder.ExchangeFeeCurrency = swOrder.QuoteCurrency;
