@@ -80,5 +80,14 @@ public class CoinbaseParsingTests
 
         var order = Assert.Single(swExchange.GetOrders());
         Assert.Equal((OrderState.Open, OrderType.Limit, 0.001m, 21000m), (order.OrderState, order.OrderType, order.QuantityExchange, order.Price));
+
+        // A filled market buy read back over REST: its price is the average fill price, not the filled value.
+        var marketOrder = new CoinbaseRestOrder { OrderId = "ZZZ", ProductId = "BTC-USD", Side = "BUY", Status = "FILLED", TimeInForce = "IMMEDIATE_OR_CANCEL", CreatedTime = DateTime.UtcNow, RestRequestTimeUTC = DateTime.UtcNow, FilledSize = 0.001m, FilledValue = 21m, AverageFilledPrice = 21000m };
+        marketOrder.OrderConfiguration.MarketMarketIoc = new CoinbaseSocketEventOrderConfiguration { QuoteSize = 21m };
+
+        await VenueTestHelpers.Call(swExchange, "UpdateOrdersFromRest", new List<CoinbaseRestOrder> { marketOrder }, false);
+
+        var market = swExchange.GetOrders().Single(o => o.Id == "ZZZ");
+        Assert.Equal((OrderType.Market, 21000m), (market.OrderType, market.Price));
     }
 }

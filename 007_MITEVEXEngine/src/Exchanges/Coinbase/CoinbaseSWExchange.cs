@@ -692,7 +692,7 @@ namespace MITEVEX.Engine.Exchanges.Coinbase
 
                 // This runs before the state and fill updates. It sets type, time in force, price
                 // and total quantity from whichever configuration the order carries.
-                await UpdateOrderByConfigurationType(swOrder, cbOrder.OrderConfiguration, cbOrder.AverageFilledPrice * cbOrder.FilledSize, isSell);
+                await UpdateOrderByConfigurationType(swOrder, cbOrder.OrderConfiguration, cbOrder.AverageFilledPrice, isSell);
                 swOrder.OrderState = await GetRestAdvancedOrderState(cbOrder);
                 swOrder.UpdateFilledQuantity(isSell, cbOrder.FilledSize);
                 await swOrder.UpdateFilledQuantityQuoteAndAveragePrice(Bob, isSell, cbOrder.FilledValue, cbOrder.AverageFilledPrice, CurrencyConverter);
