@@ -7,7 +7,7 @@ namespace MITEVEX.Engine.Utilities.Reflection
     /// One instance per closed TPoco caches an object-typed getter and setter for every public
     /// non-indexed instance property with both accessors. Properties lacking either accessor are never listed.
     /// </summary>
-    public class TypedReflectionHelper<TPoco>
+    public class TypedReflectionHelper<TPoco> where TPoco : class
     {
         /// <summary>
         /// Setup runs once per TPoco inside the static initializer. If it throws, Instance keeps
