@@ -573,6 +573,12 @@ namespace MITEVEX.Engine.Algos.Execution
                         // ticks do not overlap.
                         _timer?.Change(millisecondInterval, Timeout.Infinite);
                     }
+                    else
+                    {
+                        // Within 2 seconds of a would-fill sweep this tick places nothing, but it
+                        // must still schedule the next one.
+                        _timer?.Change(GetNextTimerMillisecondInterval(), Timeout.Infinite);
+                    }
                 }
             }
             catch (Exception ex)
