@@ -143,11 +143,8 @@ public class AlgoScreenTests
         Assert.True(await TestEngine.WaitUntil(() => DOM_Algos.Instance.GetDisplayList().Count(x => x.Algo?.GetType().Name == "Sim_SessionAlgo") == 3));
     }
 
-    [Fact]
-    public async Task The_algo_metrics_give_the_chart_row_back_to_a_twap_selected_after_a_limit_chase()
+    private static async Task<ISessionAlgo> CreateLimitChase()
     {
-        TestEngine.InitializeProgramServices();
-        var (twap, _) = await CreateTwap();
         var (instantiated, chase, prms) = await WinFormsServiceProvider.ExecutionAlgoHelper.InstantiateSessionAlgo(ExecutionAlgoName.LimitChase, _account.UniqueId);
         Assert.True(instantiated);
         prms.ApiKeyDTO = _account;
@@ -162,6 +159,15 @@ public class AlgoScreenTests
         limitChase.TimeIntervalSeconds = 5;
         var creation = await chase.Create(prms, OrderCreationSource.AlgoManager);
         Assert.True(creation.Success, creation.ErrorMessage);
+        return chase;
+    }
+
+    [Fact]
+    public async Task The_algo_metrics_give_the_chart_row_back_to_a_twap_selected_after_a_limit_chase()
+    {
+        TestEngine.InitializeProgramServices();
+        var (twap, _) = await CreateTwap();
+        var chase = await CreateLimitChase();
 
         await UiThread.Run(async () =>
         {
@@ -171,6 +177,23 @@ public class AlgoScreenTests
 
             var rows = ((TableLayoutPanel)metrics.Controls.Find("tpnlMetrics", true).Single()).RowStyles;
             Assert.Equal(40F, rows[3].Height);
+        });
+    }
+
+    [Fact]
+    public async Task The_algo_metrics_chart_plots_only_the_active_orders_of_a_twap_selected_after_a_limit_chase()
+    {
+        TestEngine.InitializeProgramServices();
+        var (twap, _) = await CreateTwap();
+        var chase = await CreateLimitChase();
+
+        await UiThread.Run(async () =>
+        {
+            using var metrics = new ucAlgoMetrics();
+            await metrics.SelectAlgo(chase);
+            await metrics.SelectAlgo(twap);
+
+            Assert.True(((GeneralAlgoChart)metrics.Controls.Find("generalAlgoChart1", true).Single()).ShowActiveOrdersOnly);
         });
     }
 

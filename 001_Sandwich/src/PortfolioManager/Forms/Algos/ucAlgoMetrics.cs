@@ -143,10 +143,14 @@ namespace Sandwich.PortfolioManager.Forms.Algos
             {
                 List<Task> charting = new();
                 // The designer defaults ShowActiveOrdersOnly to true. Cost-limit algos plot all
-                // their orders instead.
+                // their orders instead, and every other algo is given back the default.
                 if (algoInfo.AlgoName == ExecutionAlgoName.LimitChase)
                 {
                     this.generalAlgoChart1.ShowActiveOrdersOnly = false;
+                }
+                else
+                {
+                    this.generalAlgoChart1.ShowActiveOrdersOnly = true;
                 }
                 // Chart colours are applied only after Initialize completes, because
                 // SetAlgoChartColors returns early while the chart is not yet initialized.

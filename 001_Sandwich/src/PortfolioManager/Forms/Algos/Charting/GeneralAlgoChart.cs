@@ -300,6 +300,14 @@ namespace Sandwich.PortfolioManager.Forms.Algos.Charting
                     var updateSeries4 = $"Highcharts.charts[0].series[{_seriesIndex_OffBookOrders}].update({{type: \"line\", lineWidth: 1.5, marker: {{enabled: false}}, dashStyle: 'ShortDash',}});";
                     ignore = await RunJavascript(updateSeries1 + updateSeries4 + updateSeries3);
                 }
+                else
+                {
+                    // Give back the page's scatter series, which an earlier algo may have turned into lines
+                    var resetSeries1 = $"Highcharts.charts[0].series[{_seriesIndex_Orders}].update({{type: \"scatter\", lineWidth: 0, marker: {{enabled: true}}, dashStyle: 'Solid',}});";
+                    var resetSeries3 = $"Highcharts.charts[0].series[{_seriesIndex_FilledOrders}].update({{type: \"scatter\", showInLegend: false, marker: {{enabled: true}}}});";
+                    var resetSeries4 = $"Highcharts.charts[0].series[{_seriesIndex_OffBookOrders}].update({{type: \"scatter\", lineWidth: 0, marker: {{enabled: true}}, dashStyle: 'Solid',}});";
+                    ignore = await RunJavascript(resetSeries1 + resetSeries4 + resetSeries3);
+                }
                 end = DateTime.UtcNow;
                 _chartLoadTimes.E_ClearAllData = (end - start).TotalMilliseconds;
 
