@@ -95,6 +95,44 @@ public class AlgoScreenTests
     }
 
     [Fact]
+    public async Task The_algo_manager_reports_a_selection_made_after_a_delete_press_released_outside_the_button()
+    {
+        TestEngine.InitializeProgramServices();
+        var (first, _) = await CreateTwap();
+        var (second, _) = await CreateTwap();
+        var stopped = new DisplayAlgo(first);
+        stopped.Info.State = AlgorithmState.Stopped;
+
+        await UiThread.Run(async () =>
+        {
+            using var form = new Form { Width = 1400, Height = 600 };
+            var summary = new ucAlgoSummary();
+            var selected = Guid.Empty;
+            summary.OnSelectionChanged += (s, e) => selected = e.AlgoGuid;
+            summary.Dock = DockStyle.Fill;
+            form.Controls.Add(summary);
+            form.Show();
+            await summary.UpdateAlgos(new List<DisplayAlgo> { stopped, new(second) });
+            await summary.SelectAlgo(first);
+
+            // Press the stopped algo's Delete button, then release the mouse beside the grid.
+            var grid = (DataGridView)summary.Controls.Find("dgv", true).Single();
+            var row = grid.SelectedRows[0].Index;
+            var column = grid.Columns.Cast<DataGridViewColumn>().Single(x => x.DataPropertyName == "Button").Index;
+            var bounds = (Rectangle)typeof(ucAlgoSummary).GetMethod("GetButtonBounds", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(summary, new object[] { row, column, grid.GetCellDisplayRectangle(column, row, false) });
+            var mouse = new DataGridViewCellMouseEventArgs(column, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Cursor.Position = grid.PointToScreen(new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
+            typeof(ucAlgoSummary).GetMethod("Dgv_CellMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(summary, new object[] { grid, mouse });
+            Cursor.Position = grid.PointToScreen(new Point(bounds.X + bounds.Width / 2, grid.Height + 20));
+            typeof(ucAlgoSummary).GetMethod("Dgv_CellMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(summary, new object[] { grid, mouse });
+            await summary.SelectAlgo(second);
+
+            Assert.Equal(second.GetAlgoGuid(), selected);
+        });
+    }
+
+    [Fact]
     public async Task An_algo_insight_table_shows_only_the_algo_it_was_given()
     {
         TestEngine.InitializeProgramServices();

@@ -527,8 +527,8 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             if (dgv.Rows[e.RowIndex].DataBoundItem is AlgoDisplaySummary algo && (algo.Button == AlgoButtonText.Delete || algo.Button == AlgoButtonText.Archive))
             {
                 // This flag keeps selection changes during the hard refresh that Clear and Delete
-                // trigger from overwriting the stored selection; it is reset at the end of a
-                // completed click in the mouse-up handler.
+                // trigger from overwriting the stored selection; it is reset in the mouse-up
+                // handler, after the click or on a release outside the button.
                 _clearDeleteButtonPressed = true;
             }
         }
@@ -550,6 +550,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             if (!_clickableColumns.Contains(dgv.Columns[e.ColumnIndex]))
             {
                 _cellDown = null;
+                _clearDeleteButtonPressed = false;
                 return;
             }
 
@@ -567,6 +568,7 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
             if (bounds == null || !bounds.Value.Contains(dgv.PointToClient(mousePosition)) || _cellDown == null)
             {
                 _cellDown = null;
+                _clearDeleteButtonPressed = false;
                 return;
             }
 
@@ -615,8 +617,8 @@ public partial class ucAlgoSummary : UserControl, IAlgoInsight
                 await UpdateAlgos(DOM_Algos.Instance.GetDisplayList());
             }
 
-            // These resets happen only after a full click; the early returns above clear _cellDown
-            // but leave _clearDeleteButtonPressed set.
+            // These resets happen after a full click; the early returns above for a release outside
+            // the button clear both as well.
             _cellDown = null;
             _clearDeleteButtonPressed = false;
         }
