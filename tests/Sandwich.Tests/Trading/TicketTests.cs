@@ -9,6 +9,7 @@ using MITEVEX.Models.EngineModels.Algos.Execution;
 using MITEVEX.Models.UIModels;
 using MITEVEX.Utilities;
 using MITEVEX.WebService.Models;
+using Sandwich.CustomControls.AdvancedDataGridView;
 using Sandwich.Forms;
 using Sandwich.PortfolioManager.Forms;
 using Sandwich.PortfolioManager.Forms.DOMTrader;
@@ -256,6 +257,26 @@ public class TicketTests
             await Assert.ThrowsAnyAsync<Exception>(() => new AvailableCommand(cli).RunCommand(["avail", "1"]));
 
             Assert.Same(row1, cli.SelectedInstrument);
+        });
+    }
+
+    [Fact]
+    public async Task Show_all_from_account_in_the_dma_lists_the_selected_instruments_orders_and_the_others()
+    {
+        await UiThread.Run(async () =>
+        {
+            var (instrument, _) = await Btc(OrderType.Limit);
+            using var panel = new ucPositionsOrders();
+            await panel.SelectNewInstrument(instrument);
+            var grid = (swDataGridView<DisplayOrder>)((swOrdersTable)panel.Controls.Find("swOrdersDMA", true).Single()).DataGrid;
+            await (Task)typeof(swDataGridView<DisplayOrder>).GetMethod("UpdateUnderlyingDataList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new List<DisplayOrder> { new() { SymbolSW = instrument.SymbolSW }, new() { SymbolSW = "ETH-USDT" } } });
+            var showAll = (CheckBox)panel.Controls.Find("cbxShowAllOrders", true).Single();
+            showAll.Checked = false;
+            showAll.Checked = true;
+            await grid.ProcessUpdate();
+
+            Assert.Equal(new[] { instrument.SymbolSW, "ETH-USDT" }, grid.DisplayRows.Select(x => x.Row.SymbolSW).OrderBy(x => x == "ETH-USDT"));
         });
     }
 

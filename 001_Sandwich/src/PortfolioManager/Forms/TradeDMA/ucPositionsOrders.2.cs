@@ -1020,9 +1020,9 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
 
         /// <summary>
         /// The three Show All boxes share this handler and are kept in step. A box already in the
-        /// target state is left alone, so the copies do not keep raising the event. Checked uses
-        /// Equals on the symbol, and unchecked uses Like. The state is persisted under the
-        /// positions setting.
+        /// target state is left alone, so the copies do not keep raising the event. Checked drops
+        /// the symbol filter, and unchecked uses Equals on the symbol. The state is persisted
+        /// under the positions setting.
         /// </summary>
         private void cbInstrumentFilter_CheckedChanged(object sender, EventArgs e)
         {
@@ -1045,8 +1045,8 @@ namespace Sandwich.PortfolioManager.Forms.TradeDMA
                 syncCheckedStates(cbxShowAll, isChecked);
                 syncCheckedStates(cbxShowAllOrders, isChecked);
                 syncCheckedStates(cbxShowAllCompletedOrders, isChecked);
-                _positionsInstrumentFilter.FilterOperator = isChecked ? FilterOperator.Equals : FilterOperator.Like;
-                _ordersInstrumentFilter.FilterOperator = isChecked ? FilterOperator.Equals : FilterOperator.Like;
+                _positionsInstrumentFilter.FilterOperator = isChecked ? FilterOperator.NoFilter : FilterOperator.Equals;
+                _ordersInstrumentFilter.FilterOperator = isChecked ? FilterOperator.NoFilter : FilterOperator.Equals;
                 swOrdersDMA.DataGrid.ProcessUpdate();
                 swCompletedOrdersDMA.DataGrid.ProcessUpdate();
                 swPositionsDMA.DataGrid.ProcessUpdate();

@@ -1040,9 +1040,9 @@ public partial class ucPositionsOrders : UserControl, IDMASelection
             // Each instrument filter object is shared, and the orders one also filters the
             // completed orders grid, so these three operators cover all four grids. The refreshes
             // are started but not awaited.
-            this._positionsInstrumentFilter.FilterOperator = checkedValue ? FilterOperator.NotEquals : FilterOperator.Equals;
-            this._ordersInstrumentFilter.FilterOperator = checkedValue ? FilterOperator.NotEquals : FilterOperator.Equals;
-            this._algosInstrumentFilter.FilterOperator = checkedValue ? FilterOperator.NotEquals : FilterOperator.Equals;
+            this._positionsInstrumentFilter.FilterOperator = checkedValue ? FilterOperator.NoFilter : FilterOperator.Equals;
+            this._ordersInstrumentFilter.FilterOperator = checkedValue ? FilterOperator.NoFilter : FilterOperator.Equals;
+            this._algosInstrumentFilter.FilterOperator = checkedValue ? FilterOperator.NoFilter : FilterOperator.Equals;
             _ = this.swOrdersDMA.DataGrid.ProcessUpdate(true);
             _ = this.swCompletedOrdersDMA.DataGrid.ProcessUpdate(true);
             _ = this.swPositionsDMA.DataGrid.ProcessUpdate(true);
