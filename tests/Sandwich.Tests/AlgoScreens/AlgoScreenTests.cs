@@ -201,7 +201,7 @@ public class AlgoScreenTests
     }
 
     [Fact]
-    public async Task The_algo_metrics_give_the_chart_row_back_to_a_twap_selected_after_a_limit_chase()
+    public async Task The_algo_metrics_give_the_chart_row_and_active_orders_mode_back_to_a_twap_selected_after_a_limit_chase()
     {
         TestEngine.InitializeProgramServices();
         var (twap, _) = await CreateTwap();
@@ -215,22 +215,6 @@ public class AlgoScreenTests
 
             var rows = ((TableLayoutPanel)metrics.Controls.Find("tpnlMetrics", true).Single()).RowStyles;
             Assert.Equal(40F, rows[3].Height);
-        });
-    }
-
-    [Fact]
-    public async Task The_algo_metrics_chart_plots_only_the_active_orders_of_a_twap_selected_after_a_limit_chase()
-    {
-        TestEngine.InitializeProgramServices();
-        var (twap, _) = await CreateTwap();
-        var chase = await CreateLimitChase();
-
-        await UiThread.Run(async () =>
-        {
-            using var metrics = new ucAlgoMetrics();
-            await metrics.SelectAlgo(chase);
-            await metrics.SelectAlgo(twap);
-
             Assert.True(((GeneralAlgoChart)metrics.Controls.Find("generalAlgoChart1", true).Single()).ShowActiveOrdersOnly);
         });
     }
